@@ -1,0 +1,11 @@
+/// <summary>
+/// Adds no members; all behaviour comes from DataAIBase.
+/// </summary>
+public class DataAIAttack : DataAIBase
+{
+
+
+	public DataAIAttack()
+	{
+	}
+}

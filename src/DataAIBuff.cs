@@ -1,0 +1,9 @@
+/// <summary>
+/// Adds no members; all behaviour comes from DataAIBase.
+/// </summary>
+public class DataAIBuff : DataAIBase
+{
+	public DataAIBuff()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty placeholder type with only a default constructor.
+/// </summary>
+public class DataFieldName {
+    public DataFieldName() {
+    }
+}

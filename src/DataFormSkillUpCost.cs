@@ -1,0 +1,11 @@
+#region using
+#endregion
+
+/// <summary>
+/// Five product codes, one per skill level.
+/// </summary>
+public class DataFormSkillUpCost : IDataForm
+{
+	public int skillInfoNo;
+	public string[] productCodeByLv = new string[5];
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Chapter that tags a map stage item and scrolls to it.
+/// </summary>
+public class TutoCallback10413 : TutoCallbackBase {
+
+	public override cUITutorial.TutorialCallbackDelegate[] GetCallback() {
+		cUITutorial.TutorialCallbackDelegate[] callback_list = 
+				new cUITutorial.TutorialCallbackDelegate[]{
+				//0
+				 new cUITutorial.TutorialCallbackDelegate(AddBattleFieldStageItemTag)
+				//1
+				, new cUITutorial.TutorialCallbackDelegate(ScrollBattleField)
+			};
+
+		return callback_list;
+	}
+
+}

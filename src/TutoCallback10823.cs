@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a battlefield stage item, then scrolls to it.
+/// </summary>
+public class TutoCallback10823 : TutoCallbackBase
+{
+	public override cUITutorial.TutorialCallbackDelegate[] GetCallback()
+	{
+		return new cUITutorial.TutorialCallbackDelegate[]
+		{
+			AddBattleFieldStageItemTag,
+			ScrollBattleField
+		};
+	}
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// While tired, raises skill attack rate by Value percent, e.g. 10 adds 0.10; mIsActive stops
+/// double application.
+/// </summary>
+public class cAdditive117 : cAdditiveHpChange
+{
+	private bool mIsActive;
+
+	public cAdditive117()
+	{
+	}
+
+	public override void Add(params object[] param)
+	{
+		base.Add(param);
+		run(AdditiveReceiver);
+	}
+
+	public override void Remove()
+	{
+		base.Remove();
+		// Subtracts only if the bonus is currently applied.
+		if (mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE -= Value * 0.01f;
+			mIsActive = false;
+		}
+	}
+
+	protected override bool run(cHeroInfo target)
+	{
+		// Reacts only to the receiver's own HP change.
+		if (AdditiveReceiver != target)
+		{
+			return false;
+		}
+		if (AdditiveReceiver.IsTired && !mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE += Value * 0.01f;
+			mIsActive = true;
+			return true;
+		}
+		if (!AdditiveReceiver.IsTired && mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE -= Value * 0.01f;
+			mIsActive = false;
+		}
+		return false;
+	}
+}

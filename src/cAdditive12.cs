@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Flat critical rate bonus for as long as the effect lasts; Value 8 gives 0.08.
+/// </summary>
+public class cAdditive12 : cAdditiveNone
+{
+
+	public cAdditive12()
+	{
+	}
+
+	public override void Add(params object[] param)
+	{
+		base.Add(param);
+		float num = Value * 0.01f;
+		AdditiveReceiver.status.AdditiveStatus.CRI_RATE += num;
+	}
+
+	/// <summary>
+	/// Remove must subtract the same amount Add gave.
+	/// </summary>
+	public override void Remove()
+	{
+		base.Remove();
+		float num = Value * 0.01f;
+		AdditiveReceiver.status.AdditiveStatus.CRI_RATE -= num;
+	}
+}

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// While tired, raises physical defence rate by Value percent; mIsActive prevents adding it twice.
+/// </summary>
+public class cAdditive120 : cAdditiveHpChange
+{
+	private bool mIsActive;
+
+	public cAdditive120()
+	{
+	}
+
+	public override void Add(params object[] param)
+	{
+		base.Add(param);
+		run(AdditiveReceiver);
+	}
+
+	public override void Remove()
+	{
+		base.Remove();
+		// Subtracts only if the bonus is currently applied.
+		if (mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.PHYSICS_DEF_RATE -= Value * 0.01f;
+			mIsActive = false;
+		}
+	}
+
+	protected override bool run(cHeroInfo target)
+	{
+		// Reacts only to the receiver's own HP change.
+		if (AdditiveReceiver != target)
+		{
+			return false;
+		}
+		if (AdditiveReceiver.IsTired && !mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.PHYSICS_DEF_RATE += Value * 0.01f;
+			mIsActive = true;
+			return true;
+		}
+		if (!AdditiveReceiver.IsTired && mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.PHYSICS_DEF_RATE -= Value * 0.01f;
+			mIsActive = false;
+		}
+		return false;
+	}
+}

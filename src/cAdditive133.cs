@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// While at full HP, raises physical and skill attack rates by Value percent; mIsActive ensures
+/// each transition changes them once.
+/// </summary>
+public class cAdditive133 : cAdditiveHpChange
+{
+	private bool mIsActive;
+
+	public cAdditive133()
+	{
+	}
+
+	public override void Add(params object[] param)
+	{
+		base.Add(param);
+		// Checks at once so a hero starting at full HP is buffed immediately.
+		run(AdditiveReceiver);
+	}
+
+	public override void Remove()
+	{
+		base.Remove();
+		// Both rates are undone together only if currently applied.
+		if (mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.PHYSICS_ATTACK_RATE -= Value * 0.01f;
+			AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE -= Value * 0.01f;
+			mIsActive = false;
+		}
+	}
+
+	protected override bool run(cHeroInfo target)
+	{
+		// Reacts only to the receiver's own HP change.
+		if (AdditiveReceiver != target)
+		{
+			return false;
+		}
+		if (AdditiveReceiver.status.IsMaxHP && !mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.PHYSICS_ATTACK_RATE += Value * 0.01f;
+			AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE += Value * 0.01f;
+			mIsActive = true;
+			return true;
+		}
+		if (!AdditiveReceiver.status.IsMaxHP && mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.PHYSICS_ATTACK_RATE -= Value * 0.01f;
+			AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE -= Value * 0.01f;
+			mIsActive = false;
+		}
+		return false;
+	}
+}

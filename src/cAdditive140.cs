@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// For ranged heroes at full HP, raises physical and skill attack rates by Value percent; mIsActive
+/// keeps changes paired.
+/// </summary>
+public class cAdditive140 : cAdditiveHpChange
+{
+	private bool mIsActive;
+
+	public cAdditive140()
+	{
+	}
+
+	public override void Add(params object[] param)
+	{
+		base.Add(param);
+		run(AdditiveReceiver);
+	}
+
+	public override void Remove()
+	{
+		base.Remove();
+		// Both rates are undone together only if currently applied.
+		if (mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.PHYSICS_ATTACK_RATE -= Value * 0.01f;
+			AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE -= Value * 0.01f;
+			mIsActive = false;
+		}
+	}
+
+	protected override bool run(cHeroInfo target)
+	{
+		// Reacts only to the receiver's own HP change.
+		if (AdditiveReceiver != target)
+		{
+			return false;
+		}
+		// Heroes of any other attack type never receive this bonus.
+		if (target.status.AttackType != EHeroAttackType.Range)
+		{
+			return false;
+		}
+		if (AdditiveReceiver.status.IsMaxHP && !mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.PHYSICS_ATTACK_RATE += Value * 0.01f;
+			AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE += Value * 0.01f;
+			mIsActive = true;
+			return true;
+		}
+		if (!AdditiveReceiver.status.IsMaxHP && mIsActive)
+		{
+			AdditiveReceiver.status.AdditiveStatus.PHYSICS_ATTACK_RATE -= Value * 0.01f;
+			AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE -= Value * 0.01f;
+			mIsActive = false;
+		}
+		return false;
+	}
+}

@@ -1,0 +1,15 @@
+public class cAdditive184 : cAdditiveDamageCalcBefore
+{
+	protected override bool run(cHeroInfo attacker, cHeroInfo target, cBattleSkill skill)
+	{
+		if (AdditiveReceiver != attacker) return false;
+
+		// Crit chance rises by Value percent for this hit if the target is stunned.
+		if (target.IsStun)
+		{
+			attacker.status.TempStatus.CRI_RATE += Value * 0.01f;
+			return true;
+		}
+		return false;
+	}
+}

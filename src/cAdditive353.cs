@@ -1,0 +1,37 @@
+/// <summary>
+/// 적에게 가하는 평타 명중시 불구or맹독
+/// params[0] = 효과 확률
+/// params[1] = 적중률
+/// params[2] = 수치
+/// params[3] = 턴
+/// </summary>
+public class cAdditive353 : cAdditiveAttackAfter
+{
+    public cAdditive353()
+    {
+    }
+
+    protected override bool run(cHeroInfo attacker, cHeroInfo target, cBattleSkill skill)
+    {
+        if (AdditiveReceiver != attacker)
+        {
+            return false;
+        }
+
+        if (!skill.IsNormalAttack)
+        {
+            return false;
+        }
+
+        int additive_info_no = 115;
+        // Roll in 0 to 100: below 50 picks info 95, otherwise 115.
+        int Rand = cBattleRandom.AdditiveRange(this, 0, 100);
+        if (Rand < 50)
+        {
+            additive_info_no = 95;
+        }
+        DataFormAdditiveInfo info = GameData.Instance.mAdditiveInfo.Get(additive_info_no);
+        target.Core.AdditiveManager.Add(target, cAdditiveFactory.GetAdditive(info.additive_info_no, Chance, Rate, info.value, info.turn, attacker, target, true, AdditiveLevel), null);
+        return true;
+    }
+}

@@ -1,0 +1,41 @@
+/// <summary>
+/// 적상대 공격력증감
+/// params[0] = 공격력 증감 비율
+/// </summary>
+public class cAdditive364 : cAdditiveDamageCalcAfter
+{
+    public cAdditive364()
+    {
+    }
+
+    protected override bool run(cHeroInfo attacker, cHeroInfo target, cBattleSkill skill)
+    {
+        if (AdditiveReceiver != attacker)
+        {
+            return false;
+        }
+
+        if (skill.IsTargetAllie)
+        {
+            return false;
+        }
+
+        if (skill.IsNormalAttack)
+        {
+            return false;
+        }
+
+        if (target.TribeType != cBattleType.ETribeType.Attack)
+        {
+            return false;
+        }
+
+        // Adds Value percent to this attacker's pending damage against Attack-tribe targets,
+        // floored at 0. For example, 1,000 damage with Value 20 becomes 1,200. Normal attacks and
+        // ally-targeted skills are excluded.
+        long damage = target.status.TempStatus.GetDamage(attacker, true);
+        damage = LocalDefine.LongMax(0, damage + (long)(damage * Value * 0.01f));
+        target.status.TempStatus.SetDamage(attacker, damage);
+        return true;
+    }
+}

@@ -1,0 +1,20 @@
+public class cAdditive389 : cAdditiveDamageCalcAfter
+{
+	public cAdditive389()
+	{
+
+	}
+
+	protected override bool run( cHeroInfo attacker, cHeroInfo target, cBattleSkill skill )
+	{
+		if( AdditiveReceiver != target ){ return false; }
+
+		long damage = target.status.TempStatus.GetDamage( attacker, true );
+		// This acts only when the stored damage is zero or less, and then lowers it further by
+		// Value percent of a fresh damage calculation.
+		if( damage > 0 ) return false;
+		target.status.TempStatus.SetDamage( attacker, damage - (long)( cBattleDamage.GetDamage(attacker, target, skill) * Value * 0.01f ) );
+
+		return true;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Serializable placeholder type.
+/// </summary>
+[System.Serializable]
+public class cAnimationPlayListener
+{
+	
+}

@@ -1,0 +1,2058 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Field-selection screen: lists normal, hard and special worlds, shows the chosen field's stages
+/// on a scrolling 3D map, and places the leader hero on the current stage.
+/// </summary>
+public class cBattleField : FieldBase
+{
+	public class c3DMapWorldIcon
+	{
+		public string name;
+
+		public string icon;
+	}
+
+	/// <summary>
+	/// Orders worlds by ascending worldNo. Equal numbers compare as 0, so sort order among them is
+	/// not fixed.
+	/// </summary>
+	public class IComparerWorldData : IComparer<WorldData>
+	{
+		public int Compare(WorldData s1, WorldData s2)
+		{
+			return (s1.worldNo == s2.worldNo) ? 0 : ((s1.worldNo < s2.worldNo) ? -1 : 1);
+		}
+	}
+
+	public class WorldData
+	{
+		public bool isOpend;
+
+		public int worldNo;
+
+		public bool isSpecialField;
+
+		public string name = string.Empty;
+
+		public List<DataFormField> fields = new List<DataFormField>();
+
+		/// <summary>
+		/// isOpend latches. Once any added field is open it stays true, and later closed fields
+		/// never reset it.
+		/// </summary>
+		public void AddField(DataFormField f)
+		{
+			fields.Add(f);
+			bool flag = !isOpend && GlobalData.Instance.UserInfo.mField.IsOpenField(f, true);
+			if (flag)
+			{
+				isOpend = true;
+			}
+		}
+	}
+
+	public class cFieldWorldData
+	{
+		public bool isOpend;
+
+		public int worldNo;
+
+		public bool isSpecialField;
+
+		public List<DataFormField> fields = new List<DataFormField>();
+
+		/// <summary>
+		/// Same latch as WorldData.AddField: the first open field marks the whole world open.
+		/// </summary>
+		public void AddField(DataFormField f)
+		{
+			fields.Add(f);
+			bool flag = !isOpend && GlobalData.Instance.UserInfo.mField.IsOpenField(f, true);
+			if (flag)
+			{
+				isOpend = true;
+			}
+		}
+	}
+
+	public enum EDiffType
+	{
+		Normal,
+		Hard
+	}
+
+	public delegate void SelectDelegate();
+
+	private delegate void VoidDlegate();
+
+	public delegate void delegateSelectStage();
+
+	public enum eEnterType
+	{
+		Mission,
+		Special,
+		NetherWorld
+	}
+
+	public const int _dFIELD_TYPE_MISSION = 1;
+
+	public const int _dFIELD_TYPE_HELL_1 = 10;
+
+	public const int _dFIELD_TYPE_HELL_2 = 11;
+
+	public const int _dFIELD_TYPE_DAILY = 3;
+
+	public const int _dFIELD_TYPE_EVENT = 2;
+
+	public const int _dFIELD_TYPE_EVENTEX = 9;
+
+	public const int _dFIELD_TYPE_SEASON = 8;
+
+	public const int _dFIELD_TYPE_MISSION_HARD = 16;
+
+	public const int _dFIELD_TYPE_HERO_DUNGEON = 17;
+
+	private const int _dSF_BUTTON_SEQ_HELL1 = 0;
+
+	private const int _dSF_BUTTON_SEQ_HELL2 = 1;
+
+	private const int _dSF_BUTTON_SEQ_DAILY = 2;
+
+	private const int _dSF_BUTTON_SEQ_EVENT = 3;
+
+	private const int _dSF_BUTTON_SEQ_EVENT_EX = 4;
+
+	private const int _dSF_BUTTON_SEQ_SEASON = 5;
+
+	private const int _dSF_BUTTON_SEQ_HERO_DUNGEON = 6;
+
+	/// <summary>
+	/// Seconds without a press on the world list before UpdateFieldScroll folds it away.
+	/// </summary>
+	private const float NotPressTime = 5f;
+
+	public UIDraggablePanel2 mScrollView;
+
+	public GameObject mMapBase;
+
+	public GameObject mStageInfoPrefab;
+
+	public UIPanel mUIPanel;
+
+	public Camera mCamera;
+
+	public GameObject mStageInfoPopupPrefab;
+
+	public UILabel mLblWorldName;
+
+	public UISprite mSprEdge;
+
+	public BoxCollider mSprScroll;
+
+	public UIAtlas[] mAtlas;
+
+	public cHelpManager HelpButton;
+
+	public GameObject mSprHotTimeObject;
+
+	public UIGrid mGridHottime;
+
+	public UIToggle NormalToggle;
+
+	public UIToggle HardToggle;
+
+	public GameObject HardModeLock;
+
+	private cFieldScrollMap3D mFieldScrollMap3D;
+
+	private cFieldCircles mFieldCircles;
+
+	private int mFieldCircleCount;
+
+	public UILabel mLblTitle;
+
+	private List<c3DMapStageInfoItem> mStageInfoItemList;
+
+	private c3DMapWorldItem[] mWorldList;
+
+	private Dictionary<int, c3DMapWorldItem> mWorldListSP;
+
+	private c3DMapWorldItem mCurrentWorldItem;
+
+	private c3DMapWorldItem mCurrentNormalWorldItem;
+
+	private c3DMapWorldItem mCurrentSpecialWorldItem;
+
+	private int mCurrentWorldNo;
+
+	private cUserInfo mUserInfo;
+
+	private AssetBundleOperation mPrefabLoader;
+
+	[HideInInspector]
+	public GameObject mFieldMapGameObject;
+
+	public GameObject mTopInfoObject;
+
+	public GameObject[] mUIs;
+
+	public int mFieldType;
+
+	private bool mbFirst;
+
+	private bool mbLoadComplete;
+
+	private int mSelectWorldNo;
+
+	private int mSelectFieldInfoNo;
+
+	private cActorManager mActorManager;
+
+	private cActor mUserActor;
+
+	private int mUserStandOnStage;
+
+	private bool mbScroll;
+
+	private bool mIs_FieldScroll_Press;
+
+	/// <summary>
+	/// Counts up to NotPressTime while the world list is not pressed. Writing IsFieldPress resets
+	/// it.
+	/// </summary>
+	private float CurrNotPressTime;
+
+	public GameObject[] mSpecialFieldButtons;
+
+	public UILabel[] mLblSpecialFieldName;
+
+	public UIGrid mSpecialFieldGrid;
+
+	public c3DMapWorldItem[] HardModeItem;
+
+	private List<c3DMapWorldItem> mHardWorldItemList = new List<c3DMapWorldItem>();
+
+	public GameObject mRewardCollectItemObject;
+
+	public c3DMapRewardCollectItem[] mRewardCollectItem;
+
+	public UIGrid mRewardCollectGrid;
+
+	public cFieldClearReward mFieldClearReward;
+
+	private bool mDoStart;
+
+	private bool mbAllClear;
+
+	private bool mbGetStar;
+
+	private Dictionary<string, GameObject> mFieldMapDic = new Dictionary<string, GameObject>();
+
+	private Dictionary<string, ABManager.AssetLoader> mPrefabLoaderDic = new Dictionary<string, ABManager.AssetLoader>();
+
+	private int mFieldClearRewardItemType;
+
+	private int mFieldClearItemInfoNo;
+
+	private int mFieldClearItemCnt;
+
+	public GameObject WorldItemParent;
+
+	public UISprite WorldItemFoldArrow;
+
+	private bool mIsWorldItemFold;
+
+	/// <summary>
+	/// Static, so it carries across scene loads. initUI reads it and puts Special back to Mission
+	/// after use.
+	/// </summary>
+	public static eEnterType EnterType;
+
+	private EDiffType mDiffType;
+
+	public int mUserActorPosition;
+
+	private float mRightWorldScrollRatioTime;
+
+	private int mWorldScrollRatioState;
+
+	private float mFadeOutTime;
+
+	private float mTargetWorldScrollRatio;
+
+	private float mPreScrollViewRatio;
+
+	public List<GameObject> mEffectObjectsList;
+
+	private Dictionary<int, WorldData> mDicWorldData;
+
+	/// <summary>
+	/// Set before leaving for battle so the screen reopens on that world. initUI reads it once and
+	/// clears it to 0.
+	/// </summary>
+	public static int mBattleWorldNo;
+
+	/// <summary>
+	/// Remembers, for this process only, which fields have already shown the first-visit popup.
+	/// PlayerPrefs keeps the same fact across sessions.
+	/// </summary>
+	private static Dictionary<int, bool> gFirstFieldDict = new Dictionary<int, bool>();
+
+    public c3DMapStageInfoItem GetStageInfoItem(int stage_info_no)
+	{
+		for (int i = 0; i < mStageInfoItemList.Count; i++)
+		{
+			if (mStageInfoItemList[i].mForm.stage_info_no == stage_info_no)
+			{
+				return mStageInfoItemList[i];
+			}
+		}
+		return null;
+	}
+
+	public bool IsFieldPress
+	{
+		get
+		{
+			return mIs_FieldScroll_Press;
+		}
+		// Any press or release restarts the idle timer, so the auto-fold waits a full NotPressTime
+		// after the last touch.
+		set
+		{
+			CurrNotPressTime = 0f;
+			mIs_FieldScroll_Press = value;
+		}
+	}
+
+	public EDiffType DiffType
+	{
+		get
+		{
+			return mDiffType;
+		}
+	}
+
+	private void Awake()
+	{
+		ScreenLock.Instance.LockNothingImage();
+		cUIRootPopup.HotTimeCheck(delegate
+		{
+		}, false);
+	}
+
+	public override void Start()
+	{
+		base.Start();
+		cFader.FadeInImmediate();
+		mDoStart = true;
+		mCurrentWorldItem = null;
+		ScreenLock.Instance.LockNothingImage();
+		mDoStart = false;
+		hideUIs();
+		initUI();
+	}
+
+	private void setTestActor()
+	{
+	}
+
+	private void initLines()
+	{
+		for (int i = 0; i < mFieldCircleCount; i++)
+		{
+			mFieldCircles.setLine(i, i < mUserActorPosition);
+		}
+	}
+
+	/// <summary>
+	/// The order of the branches sets the priority: a returning battle world, then a special entry,
+	/// then nether entry, then no stage chosen (highest stage), then a given stage.
+	/// </summary>
+	private void initUI()
+	{
+		// makeWorldData must run before any selectItem call, because selectItem returns at once
+		// while mWorldList is null.
+		Util.makeTopAdd(mTopInfoObject, MoneyCostType.HONOR, true, true, MoneyCostType.AP);
+		mUserInfo = GlobalData.Instance.UserInfo;
+		makeWorldData();
+		mbLoadComplete = true;
+		mbFirst = false;
+		mDiffType = EDiffType.Normal;
+		// The selected stage is consumed here and reset to 0, so a later re-entry does not reuse
+		// it.
+		int stage_no = cFieldData.mSelectStageNo;
+		cFieldData.mSelectStageNo = 0;
+		if (mBattleWorldNo != 0)
+		{
+			// This is the first selectItem call (mbFirst is false), so it bypasses the same-world
+			// check.
+			selectItem(mBattleWorldNo, GameData.Instance.mField.getFieldInfoNoFromWorldNo(mBattleWorldNo), null);
+			mBattleWorldNo = 0;
+		}
+		else if (EnterType == eEnterType.Special)
+		{
+			selectItem(GameData.Instance.mField.getWorldNoFromFieldInfoNo(stage_no), stage_no, null);
+			EnterType = eEnterType.Mission;
+			bool flag = stage_no == 202;
+			if (flag && HelpButton != null)
+			{
+				HelpButton.gameObject.SetActive(false);
+			}
+			bool flag2 = stage_no == 290;
+			if (flag2 && HelpButton != null)
+			{
+				HelpButton.info_no = 45;
+			}
+		}
+		else if (EnterType == eEnterType.NetherWorld)
+		{
+			SpecialField();
+			setFieldObject(false);
+			// The nether entry always opens the first special button, the Hell 1 slot.
+			c3DMapWorldItem component = mSpecialFieldButtons[0].GetComponent<c3DMapWorldItem>();
+			selectItem(GameData.Instance.mField.getWorldNoFromFieldInfoNo(component.mFieldInfoNo), component.mFieldInfoNo, component.UpdateNewIcon);
+		}
+		else if (stage_no == 0)
+		{
+			selectItemHighestStage();
+		}
+		else
+		{
+			DataFormStage stage = GameData.Instance.mStages.GetStage(stage_no);
+			int field_info_no = stage.field_info_no;
+			bool flag3 = field_info_no == 290;
+			if (flag3 && HelpButton != null)
+			{
+				HelpButton.info_no = 45;
+			}
+			bool flag4 = field_info_no == 202;
+			if (flag4 && HelpButton != null)
+			{
+				HelpButton.gameObject.SetActive(false);
+			}
+			selectItem(GameData.Instance.mField.getWorldNoFromFieldInfoNo(field_info_no), field_info_no, null);
+		}
+	}
+
+	/// <summary>
+	/// Opens the field that follows the player's highest cleared stage. If there is no such stage
+	/// it uses field 101. A next_field_info_no of 0 falls back to the stage's own field.
+	/// </summary>
+	private void selectItemHighestStage()
+	{
+		DataFormStage stage = GameData.Instance.mStages.GetStage(cFieldData.mHighestStageNo);
+		int fieldInfoNo = (stage == null) ? 101 : stage.next_field_info_no;
+		bool flag = fieldInfoNo == 0;
+		if (flag)
+		{
+			fieldInfoNo = stage.field_info_no;
+		}
+		selectItem(GameData.Instance.mField.getWorldNoFromFieldInfoNo(fieldInfoNo), fieldInfoNo, null);
+	}
+
+	public void hideUIs()
+	{
+		for (int i = 0; i < mUIs.Length; i++)
+		{
+			mUIs[i].SetActive(false);
+		}
+	}
+
+	public void showUIs()
+	{
+		for (int i = 0; i < mUIs.Length; i++)
+		{
+			mUIs[i].SetActive(true);
+		}
+		mSpecialFieldGrid.Reposition();
+		mRewardCollectGrid.Reposition();
+		// The mission map object shows only for normal (1) and hard (16) mission fields.
+		setFieldObject(mFieldType == 1 || mFieldType == 16);
+		if (mGridHottime != null)
+		{
+			mGridHottime.Reposition();
+		}
+	}
+
+	private void setFieldObject(bool bMission)
+	{
+		mUIs[3].SetActive(bMission);
+		mUIs[4].SetActive(false);
+	}
+
+	/// <summary>
+	/// mbLoadComplete keeps a second load from starting while one runs. selectItem also refuses
+	/// world changes until it is set again.
+	/// </summary>
+	private IEnumerator loadFieldMap(string fieldmap)
+	{
+		bool flag = mbLoadComplete;
+		if (flag)
+		{
+			mbLoadComplete = false;
+			// Stage items and the hero belong to the old map, so they go before the map object is
+			// destroyed.
+			unloadActorAll();
+			bool flag2 = mFieldMapGameObject != null;
+			if (flag2)
+			{
+				UnityEngine.Object.Destroy(mFieldMapGameObject);
+				mFieldMapGameObject = null;
+			}
+			bool flag3 = mPrefabLoader == null;
+			if (flag3)
+			{
+				mPrefabLoader = AssetBundleManager.Instance.GetAssetBundleOperation("fieldmap");
+			}
+			// Waits a moment before loading the new prefab.
+			yield return new WaitForSeconds(0.1f);
+			GameObject obj = mPrefabLoader.LoadAssetBundle<GameObject>(fieldmap, ".prefab", true);
+			bool flag4 = obj != null;
+			if (flag4)
+			{
+				mFieldMapGameObject = UnityEngine.Object.Instantiate(obj);
+				mFieldMapGameObject.SetActive(true);
+				Util.offShadows(mFieldMapGameObject);
+				mFieldMapGameObject.transform.parent = mMapBase.transform;
+			}
+			// The lines below assume the loaded prefab carries cFieldScrollMap3D and
+			// cFieldCircles.
+			mFieldScrollMap3D = mFieldMapGameObject.GetComponent<cFieldScrollMap3D>();
+			mFieldCircles = mFieldScrollMap3D.mCircles.GetComponent<cFieldCircles>();
+			mFieldCircleCount = mFieldCircles.mCircles.Length;
+			setStages();
+			DataFormField form = GameData.Instance.mField.Get(mCurrentWorldItem.mFieldInfoNo);
+			bool flag5 = form != null;
+			if (flag5)
+			{
+				bool flag6 = mSprHotTimeObject != null;
+				if (flag6)
+				{
+					bool active = GlobalData.Instance.mEventManager.CheckHotTimeField(mCurrentWorldItem.mFieldInfoNo);
+					mSprHotTimeObject.SetActive(active);
+				}
+				string worldName = form.worldName;
+				// Hard fields (type 16) get the orange title colors. Every other type gets the
+				// cyan set.
+				bool flag7 = form.fieldType == 16;
+				if (flag7)
+				{
+					mLblTitle.gradientBottom = new Color(1f, 0.47058824f, 0f);
+					mLblTitle.effectColor = new Color(0.21960784f, 0.03529412f, 0.03529412f);
+				}
+				else
+				{
+					mLblTitle.gradientBottom = new Color(0.5803922f, 0.9882353f, 0.99215686f);
+					mLblTitle.effectColor = new Color(0.08235294f, 0.2f, 0.23529412f);
+				}
+				mLblTitle.text = worldName;
+			}
+			initLines();
+			mbLoadComplete = true;
+		}
+		yield return StartCoroutine(LocalDefine.ieWaitFrameDrop());
+	}
+
+	/// <summary>
+	/// True only once the world list has reached the ratio computed for the current world.
+	/// </summary>
+	private bool checkRightWorldScrollRatio()
+	{
+		bool result = mCurrentWorldItem != null && mWorldList != null && mScrollView.ScrollRatio == mTargetWorldScrollRatio;
+		return result;
+	}
+
+	public override void Update()
+	{
+		base.Update();
+		// While a tutorial guide focus is active, the scroll collider is disabled so drags cannot
+		// move the map under the guide.
+		bool flag = cTutorialManager.Instance.ui != null && !cTutorialManager.Instance.ui.IsNull_GuideFocus();
+		if (flag)
+		{
+			bool enabled = mSprScroll.enabled;
+			if (enabled)
+			{
+				mSprScroll.enabled = false;
+			}
+		}
+		else
+		{
+			bool flag2 = !mSprScroll.enabled;
+			if (flag2)
+			{
+				mSprScroll.enabled = true;
+			}
+		}
+		bool flag3 = mDoStart;
+		if (!flag3)
+		{
+			// Runs only after a map has loaded and stage items exist.
+			bool flag4 = mFieldCircles == null || mStageInfoItemList == null || mStageInfoItemList.Count == 0;
+			if (!flag4)
+			{
+				for (int i = 0; i < mStageInfoItemList.Count; i++)
+				{
+					// Stage items are created one per circle in setStages, so index i addresses
+					// both lists. Null circles are skipped.
+					bool flag5 = mStageInfoItemList[i] == null || mFieldCircles.mCircles[i] == null;
+					if (!flag5)
+					{
+						mStageInfoItemList[i].showUI(mStageInfoItemList[i].mbOpenStage);
+						// Keeps each NGUI stage label on its 3D circle. The circle's world
+						// position goes to a screen point through the map camera, then back to a
+						// world point through the UI camera.
+						Vector3 vector = mFieldScrollMap3D.mMapCamera.WorldToScreenPoint(mFieldCircles.mCircles[i].transform.position);
+						Vector3 vector2 = mCamera.ScreenToWorldPoint(vector);
+						mStageInfoItemList[i].gameObject.transform.position = vector2;
+					}
+				}
+				UpdateFieldScroll();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Auto-folds the world list after NotPressTime seconds with no press. It does nothing while
+	/// the list is already folded.
+	/// </summary>
+	private void UpdateFieldScroll()
+	{
+		bool mIsWorldItemFold = this.mIsWorldItemFold;
+		if (!mIsWorldItemFold)
+		{
+			bool flag = !IsFieldPress;
+			if (flag)
+			{
+				bool flag2 = CurrNotPressTime < 5f;
+				if (flag2)
+				{
+					CurrNotPressTime += Time.deltaTime;
+				}
+				else
+				{
+					CurrNotPressTime = 0f;
+					OnWorldItemArrowClick();
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// If the hero stands on a stage that has its own actor, the hero plays an attack first and
+	/// starts running 3 seconds later.
+	/// </summary>
+	public void actorRun()
+	{
+		bool flag = mUserActor != null;
+		if (flag)
+		{
+			bool flag2 = mStageInfoItemList != null && mStageInfoItemList[mUserStandOnStage].isActor();
+			if (flag2)
+			{
+				mUserActor.Attack(false, false);
+				Invoke("UserActorRun", 3f);
+			}
+			else
+			{
+				mUserActor.Run(false);
+			}
+		}
+	}
+
+	private void ActiveEdgeSprite(bool tf)
+	{
+		mSprEdge.gameObject.SetActive(tf);
+	}
+
+	private void UserActorRun()
+	{
+		bool flag = mUserActor != null;
+		if (flag)
+		{
+			mUserActor.Run(false);
+		}
+	}
+
+	private void doBack()
+	{
+		try
+		{
+			// Stops a pending delayed run from firing on a hero that is about to be destroyed.
+			CancelInvoke("UserActorRun");
+		}
+		catch (Exception)
+		{
+		}
+		unloadActorAll();
+		GlobalData.Instance.CoreType = ECoreType.None;
+		SceneChanger.LoadLevel("Lobby");
+	}
+
+	/// <summary>
+	/// Destroys every stage item together with its boss actor, then the hero and the map effects.
+	/// The stage list becomes null, which the per-frame update treats as nothing to place.
+	/// </summary>
+	private void unloadActorAll()
+	{
+		bool flag = mStageInfoItemList != null;
+		if (flag)
+		{
+			for (int i = 0; i < mStageInfoItemList.Count; i++)
+			{
+				mStageInfoItemList[i].UnLoadBossActor();
+				UnityEngine.Object.Destroy(mStageInfoItemList[i].gameObject);
+			}
+			mStageInfoItemList = null;
+		}
+		unloadUserActor();
+		removeAllEffectObjects();
+	}
+
+	/// <summary>
+	/// Remembers whether the screen was already locked, so the finish handler unlocks only a lock
+	/// it took itself.
+	/// </summary>
+	public void fieldClearInfo(int fieldInfoNo)
+	{
+		bool already_lock = ScreenLock.IsLock;
+		ScreenLock.Instance.LockNetwork();
+		Protocol.OnFinish = delegate(bool is_success)
+		{
+			bool flag = !already_lock;
+			if (flag)
+			{
+				ScreenLock.Instance.UnLock();
+			}
+			bool flag2 = is_success;
+			if (flag2)
+			{
+				mbScroll = false;
+				// The map loads only after clear info arrives, so stage clear and star state is
+				// current when setStages reads it.
+				StartCoroutine("ieLoadFieldMap", mFadeOutTime);
+			}
+		};
+		Protocol.FieldClearInfo(fieldInfoNo, new tNetworkReceiver(this, ResultFieldClearInfo, cNetworkManager.ERetryType.ForceRetry));
+	}
+
+	/// <summary>
+	/// A non-200 result either passes a global error back to the network manager, or shows a popup
+	/// and then returns to the previous scene after OK.
+	/// </summary>
+	private void ResultFieldClearInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
+	{
+		int status = res.Status;
+		if (status != 200)
+		{
+			bool is_global_error = res.is_global_error;
+			if (is_global_error)
+			{
+				next_step_callback(ProceedNetworkManager.CallBackRESPONSE.OTHER_ERROR);
+			}
+			else
+			{
+				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+				popup.clickOk = delegate
+				{
+					next_step_callback(ProceedNetworkManager.CallBackRESPONSE.OTHER_ERROR);
+					SceneChanger.LoadLevelPrev();
+				};
+			}
+		}
+		else
+		{
+			// The whole result is stored for clear-count rewards before per-stage values are
+			// applied.
+			GlobalData.Instance.UserInfo.FieldClearCountRewardInfo.Add(res.ResultJson);
+			LitJson.JsonData resultJson = res.ResultJson["stages"];
+			GameData.Instance.mStages.FormatToBestStarAndClearCntByFieldInfoNo(201);
+			int count = resultJson.Count;
+			DataStage mStages = GameData.Instance.mStages;
+			// Writes each returned stage's best stars and clear count into the shared stage data.
+			for (int num = 0; num < count; num++)
+			{
+				DataFormStage stage = mStages.GetStage((int)resultJson[num]["stage_info_no"]);
+				stage.bestStarCnt = (int)resultJson[num]["best_star_cnt"];
+				stage.clearCnt = (int)resultJson[num]["clear_cnt"];
+			}
+			next_step_callback(ProceedNetworkManager.CallBackRESPONSE.OK);
+		}
+	}
+
+	/// <summary>
+	/// The map prefab comes from the first field of the current world. A "NULL" name shows a popup
+	/// and loads fieldmap_1 instead.
+	/// </summary>
+	private IEnumerator ieLoadFieldMap(float time)
+	{
+		string map_name = mCurrentWorldItem.FormList[0].field_map_prefab_name;
+		bool flag = map_name == "NULL";
+		if (flag)
+		{
+			Popup.Show("map_name is wrong.. " + map_name);
+			map_name = "fieldmap_1";
+		}
+		yield return StartCoroutine(loadFieldMap(map_name));
+		showUIs();
+		cFader.FadeInImmediate();
+		SceneLoaderBase.DestroyLoadingObject();
+		cChatManager.Instance.ActiveChatForBattleField(true);
+		// With a hero placed and no stage requested, the map scrolls to the hero's circle.
+		// Otherwise it scrolls to the requested stage's circle.
+		bool flag2 = mUserActor != null && cFieldData.mSelectStageNo == 0;
+		if (flag2)
+		{
+			tryScroll(mUserActor.gameObject.transform.parent.transform.position, 1f);
+		}
+		else
+		{
+			bool flag3 = false;
+			int i = 0;
+			// The index goes over the circles but reads StageList, so StageList must have at least
+			// as many entries as there are circles.
+			while (i < mFieldCircles.mCircles.Length)
+			{
+				bool flag4 = mCurrentWorldItem.StageList[i].stage_info_no == cFieldData.mSelectStageNo;
+				if (flag4)
+				{
+					flag3 = true;
+					tryScroll(mFieldCircles.mCircles[i].transform.position, 1f);
+					break;
+				}
+				i++;
+			}
+			// If no circle matches, no scroll callback will call CreateFinished. It is called here
+			// after a frame under an input lock.
+			bool flag5 = !flag3;
+			if (flag5)
+			{
+				ScreenLock.Instance.LockWithoutImg();
+				LocalDefine.WaitFrameDrop(delegate
+				{
+					ScreenLock.Instance.UnLock();
+					CreateFinished();
+				});
+			}
+		}
+		actorRun();
+		ActiveEdgeSprite(true);
+	}
+
+	/// <summary>
+	/// The first call always goes through. Later calls are ignored for the world already selected,
+	/// or while a map is loading. worldNo values below 1 become 1.
+	/// </summary>
+	public void selectItem(int worldNo, int fieldInfoNo, SelectDelegate callback)
+	{
+		bool flag = mWorldList == null;
+		if (!flag)
+		{
+			bool flag2 = mbFirst;
+			bool flag3 = !flag2;
+			if (flag3)
+			{
+				mbFirst = true;
+			}
+			else
+			{
+				bool flag4 = mSelectWorldNo == worldNo || !mbLoadComplete;
+				bool flag5 = flag4;
+				if (flag5)
+				{
+					return;
+				}
+			}
+			bool flag6 = worldNo < 1;
+			if (flag6)
+			{
+				worldNo = 1;
+			}
+			int fieldType = GameData.Instance.mField.getFieldType(fieldInfoNo);
+			// If the first selection is refused, it retries with stage 10101's field. Later
+			// refusals just leave the current selection.
+			bool flag7 = !IsImpossibleCheckAndNavigationCheck(fieldInfoNo, fieldType, callback);
+			if (flag7)
+			{
+				bool flag8 = flag3;
+				if (flag8)
+				{
+					int stageNo = 10101;
+					cFieldData.mSelectStageNo = stageNo;
+					DataFormStage stage = GameData.Instance.mStages.GetStage(stageNo);
+					int field_info_no = stage.field_info_no;
+					selectItem(GameData.Instance.mField.getWorldNoFromFieldInfoNo(field_info_no), field_info_no, null);
+				}
+			}
+			else
+			{
+				mFieldType = fieldType;
+				mSelectWorldNo = worldNo;
+				mSelectFieldInfoNo = fieldInfoNo;
+				bool flag9 = fieldType == 1;
+				if (flag9)
+				{
+					mDiffType = EDiffType.Normal;
+					bool flag10 = flag3;
+					if (flag10)
+					{
+						// Scroll ratio for a normal world, capped at 1. For example, with 13
+						// worlds, world 5 gives (5-1)/(13-5) = 0.5.
+						mScrollView.ScrollRatio = Mathf.Min(1f, (float)(mSelectWorldNo - 1) / (float)(mWorldList.Length - 5));
+					}
+					for (int i = 0; i < mWorldList.Length; i++)
+					{
+						bool flag11 = mWorldList[i] == null;
+						if (!flag11)
+						{
+							bool flag12 = mWorldList[i].mWorldNo == worldNo;
+							bool flag13 = flag12;
+							if (flag13)
+							{
+								mCurrentNormalWorldItem = mWorldList[i];
+							}
+							mWorldList[i].mSprSelect.gameObject.SetActive(flag12);
+							mWorldList[i].SetDifficultUI(mDiffType);
+						}
+					}
+					mCurrentWorldItem = mCurrentNormalWorldItem;
+					mCurrentWorldNo = mCurrentWorldItem.mWorldNo;
+					// On later selections the world list animates to the new world instead of
+					// jumping to it.
+					bool flag14 = mCurrentWorldItem != null && !flag3;
+					if (flag14)
+					{
+						tryWorldScrollRatio();
+					}
+					bool flag15 = NormalToggle != null;
+					if (flag15)
+					{
+						NormalToggle.value = true;
+					}
+					bool flag16 = HardToggle != null;
+					if (flag16)
+					{
+						HardToggle.value = false;
+					}
+				}
+				else
+				{
+					bool flag17 = fieldType == 16;
+					if (flag17)
+					{
+						mDiffType = EDiffType.Hard;
+						// Hard worlds come from the fixed HardModeItem list. Each entry's position
+						// selects the matching slot in mWorldList to highlight.
+						for (int j = 0; j < mHardWorldItemList.Count; j++)
+						{
+							bool flag18 = mHardWorldItemList[j] == null;
+							if (!flag18)
+							{
+								bool flag19 = mHardWorldItemList[j].mWorldNo == worldNo;
+								bool flag20 = flag19;
+								if (flag20)
+								{
+									mCurrentNormalWorldItem = mHardWorldItemList[j];
+								}
+								bool flag21 = j < mWorldList.Length;
+								if (flag21)
+								{
+									mWorldList[j].mSprSelect.gameObject.SetActive(flag19);
+									mWorldList[j].SetDifficultUI(mDiffType);
+								}
+							}
+						}
+						int count = mHardWorldItemList.Count;
+						// Slots past the last hard world are unhighlighted but still switched to
+						// the hard look.
+						for (int k = count; k < mWorldList.Length; k++)
+						{
+							bool flag22 = mWorldList[k] == null;
+							if (!flag22)
+							{
+								mWorldList[k].mSprSelect.gameObject.SetActive(false);
+								mWorldList[k].SetDifficultUI(mDiffType);
+							}
+						}
+						mCurrentWorldItem = mCurrentNormalWorldItem;
+						mCurrentWorldNo = mCurrentWorldItem.mWorldNo;
+						bool flag23 = NormalToggle != null;
+						if (flag23)
+						{
+							NormalToggle.value = false;
+						}
+						bool flag24 = HardToggle != null;
+						if (flag24)
+						{
+							HardToggle.value = true;
+						}
+					}
+					else
+					{
+						// Special buttons are built the first time they are needed.
+						bool flag25 = mWorldListSP == null || mWorldListSP.Count == 0;
+						if (flag25)
+						{
+							SpecialField();
+						}
+						bool flag26 = mWorldListSP.ContainsKey(mSelectFieldInfoNo);
+						if (flag26)
+						{
+							mCurrentSpecialWorldItem = mWorldListSP[mSelectFieldInfoNo];
+							mCurrentWorldItem = mCurrentSpecialWorldItem;
+							mCurrentWorldNo = mCurrentWorldItem.mWorldNo;
+						}
+					}
+				}
+				bool flag27 = mCurrentWorldItem == null;
+				if (!flag27)
+				{
+					mSprEdge.color = mCurrentWorldItem.FormList[0].edgeColor;
+					ActiveEdgeSprite(false);
+					CheckHardModeLock();
+					// The clear-info request is what starts the map load, through its finish
+					// handler.
+					fieldClearInfo(mCurrentWorldItem.mFieldInfoNo);
+					bool flag28 = mLblWorldName != null;
+					if (flag28)
+					{
+						// Shows the world number mod 100, so hard world 1003 is labeled "3.".
+						mLblWorldName.text = string.Concat(new string[]
+						{
+							(worldNo % 100).ToString(),
+							".",
+							mCurrentWorldItem.FormList[0].worldName
+						});
+					}
+					actorRun();
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Hard mode unlocks when field 109 is open.
+	/// </summary>
+	private void CheckHardModeLock()
+	{
+		bool flag = GlobalData.Instance.UserInfo.mField.IsOpenField(109, true);
+		if (HardModeLock != null)
+		{
+			HardModeLock.SetActive(!flag);
+		}
+	}
+
+	/// <summary>
+	/// Returns false only when the field form is missing, or a mission field is closed. World 1 is
+	/// never treated as closed. The callback runs only when new-content navigation is pending.
+	/// </summary>
+	private bool IsImpossibleCheckAndNavigationCheck(int field_info_no, int field_type, SelectDelegate callback)
+	{
+		DataFormField dataFormField = GameData.Instance.mField.Get(field_info_no);
+		bool flag = dataFormField == null;
+		if (flag)
+		{
+			return false;
+		}
+		cFieldData field = GlobalData.Instance.UserInfo.mField;
+		switch (dataFormField.fieldType)
+		{
+		case 1:
+		case 16:
+		{
+			bool flag4 = field == null;
+			if (flag4)
+			{
+				return false;
+			}
+			bool flag5 = dataFormField.worldNo != 1 && !field.IsOpenField(field_info_no, true);
+			if (flag5)
+			{
+				Popup.Show(DataString.Get("UI_TEXT_FIELD_IS_NOT_OPEN", new object[0]));
+				return false;
+			}
+			bool flag6 = cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
+			{
+				0,
+				field_info_no
+			});
+			if (flag6)
+			{
+				cNavNewContentManager.SetMissionNewMapOpen(field_info_no, false);
+				cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Mission);
+				bool flag7 = callback != null;
+				if (flag7)
+				{
+					callback();
+				}
+			}
+			break;
+		}
+		case 2:
+		case 4:
+		case 5:
+		case 8:
+		case 9:
+		{
+			bool flag8 = cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
+			{
+				1,
+				mFieldType
+			});
+			if (flag8)
+			{
+				cNavNewContentManager.SetMissionLastEventFieldInfoNo(mFieldType, field_info_no);
+				cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Mission);
+				bool flag9 = callback != null;
+				if (flag9)
+				{
+					callback();
+				}
+			}
+			break;
+		}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Animates the world list to the current world over 0.5 s using the same ratio formula as
+	/// selectItem.
+	/// </summary>
+	private void tryWorldScrollRatio()
+	{
+		mRightWorldScrollRatioTime = 0f;
+		bool flag = mCurrentWorldItem == null || mWorldList == null;
+		if (!flag)
+		{
+			mWorldScrollRatioState = 1;
+			iTween.Stop(base.gameObject);
+			mTargetWorldScrollRatio = Mathf.Min(1f, (float)(mCurrentWorldNo - 1) / (float)(mWorldList.Length - 5));
+			iTween.ValueTo(base.gameObject, iTween.Hash(new object[]
+			{
+				"from",
+				mScrollView.ScrollRatio,
+				"to",
+				mTargetWorldScrollRatio,
+				"time",
+				0.5f,
+				"easetype",
+				iTween.EaseType.linear,
+				"onupdate",
+				"fnUpdateScrollRatio",
+				"oncomplete",
+				"fnCompleteScrollRatio"
+			}));
+		}
+	}
+
+	/// <summary>
+	/// If the list moved more than 0.1 since the last tween step, a user drag is assumed. The tween
+	/// stops and the current position becomes the target.
+	/// </summary>
+	private void fnUpdateScrollRatio(float v)
+	{
+		bool flag = Mathf.Abs(mPreScrollViewRatio - mScrollView.ScrollRatio) > 0.1f;
+		if (flag)
+		{
+			mWorldScrollRatioState = 0;
+			mTargetWorldScrollRatio = mScrollView.ScrollRatio;
+			mPreScrollViewRatio = mScrollView.ScrollRatio;
+			iTween.Stop(base.gameObject);
+		}
+		else
+		{
+			mPreScrollViewRatio = mScrollView.ScrollRatio;
+			mScrollView.ScrollRatio = v;
+		}
+	}
+
+	private void fnCompleteScrollRatio()
+	{
+		mWorldScrollRatioState = 0;
+	}
+
+	private void removeAllEffectObjects()
+	{
+		bool flag = mEffectObjectsList != null;
+		if (flag)
+		{
+			for (int i = 0; i < mEffectObjectsList.Count; i++)
+			{
+				UnityEngine.Object.Destroy(mEffectObjectsList[i].gameObject);
+			}
+			mEffectObjectsList = null;
+		}
+	}
+
+	/// <summary>
+	/// Builds one stage item per active circle and places the hero on the target stage. mFieldType
+	/// and mCurrentWorldItem must be set and the circles loaded.
+	/// </summary>
+	private void setStages()
+	{
+		bool flag = mCurrentWorldItem == null;
+		if (!flag)
+		{
+			mUserActorPosition = 0;
+			removeAllEffectObjects();
+			mEffectObjectsList = new List<GameObject>();
+			mStageInfoItemList = new List<c3DMapStageInfoItem>();
+			int targetStageNo = -1;
+			mbAllClear = false;
+			mbGetStar = false;
+			int lastClearIndex = -1;
+			int fieldType = mFieldType;
+			// Special field types take their stages from the sorted stage list. The target is the
+			// first uncleared stage after the last cleared one.
+			bool flag2 = fieldType == 2 || fieldType == 3 || fieldType == 8 || fieldType == 9 || fieldType == 10 || fieldType == 11 || fieldType == 17;
+			if (flag2)
+			{
+				List<DataFormStage> stagesWithSort = GameData.Instance.mStages.GetStagesWithSort(mSelectFieldInfoNo);
+				for (int i = 0; i < stagesWithSort.Count; i++)
+				{
+					bool flag3 = GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[i].stage_info_no);
+					if (flag3)
+					{
+						lastClearIndex = i;
+					}
+				}
+				// When nothing is cleared, the first stage is the target and the item list starts
+				// at index 0.
+				bool flag4 = lastClearIndex == -1;
+				if (flag4)
+				{
+					lastClearIndex = 0;
+					bool flag5 = !GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[0].stage_info_no);
+					if (flag5)
+					{
+						targetStageNo = stagesWithSort[0].stage_info_no;
+					}
+				}
+				else
+				{
+					bool flag6 = lastClearIndex < stagesWithSort.Count - 1 && !GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[lastClearIndex + 1].stage_info_no);
+					if (flag6)
+					{
+						targetStageNo = mCurrentWorldItem.StageList[lastClearIndex + 1].stage_info_no;
+					}
+				}
+				mFieldCircleCount = mFieldCircles.mCircles.Length;
+				mbAllClear = GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[stagesWithSort.Count - 1].stage_info_no);
+				mbGetStar = true;
+				bool flag7 = mbAllClear;
+				if (flag7)
+				{
+					mUserActorPosition = stagesWithSort.Count - 1;
+				}
+			}
+			else
+			{
+				// Mission fields: the first stage 10101, while not cleared, is always the target.
+				bool flag8 = cFieldData.mCurrentStageInfoNo == 10101 && !GlobalData.Instance.UserInfo.mField.isStageClear(cFieldData.mCurrentStageInfoNo);
+				if (flag8)
+				{
+					targetStageNo = cFieldData.mCurrentStageInfoNo;
+				}
+				else
+				{
+					for (int i = 0; i < mCurrentWorldItem.StageList.Count; i++)
+					{
+						bool flag9 = cFieldData.mCurrentStageInfoNo == mCurrentWorldItem.StageList[i].stage_info_no;
+						if (flag9)
+						{
+							lastClearIndex = i;
+							break;
+						}
+					}
+					bool flag10 = lastClearIndex == -1;
+					if (flag10)
+					{
+						lastClearIndex = 0;
+						bool flag11 = cFieldData.mHighestStageNo < mCurrentWorldItem.StageList[0].stage_info_no && !GlobalData.Instance.UserInfo.mField.isStageClear(mCurrentWorldItem.StageList[0].stage_info_no) && GlobalData.Instance.UserInfo.mField.IsOpenStage(mCurrentWorldItem.StageList[0]);
+						if (flag11)
+						{
+							targetStageNo = mCurrentWorldItem.StageList[0].stage_info_no;
+						}
+					}
+					else
+					{
+						// For mission fields the last StageList entry is not a regular stage, so
+						// progress stops at Count-2.
+						bool flag12 = lastClearIndex < mCurrentWorldItem.StageList.Count - 2 && !GlobalData.Instance.UserInfo.mField.isStageClear(mCurrentWorldItem.StageList[lastClearIndex + 1].stage_info_no);
+						if (flag12)
+						{
+							targetStageNo = mCurrentWorldItem.StageList[lastClearIndex + 1].stage_info_no;
+						}
+					}
+				}
+				mbAllClear = GlobalData.Instance.UserInfo.mField.isStageClear(mCurrentWorldItem.StageList[mCurrentWorldItem.StageList.Count - 2].stage_info_no);
+				// Full stars means 3 per regular stage. For example, 11 entries give (11-1)*3 = 30
+				// stars.
+				mbGetStar = GlobalData.Instance.UserInfo.mField.isGetStars(mCurrentWorldItem.mFieldInfoNo, (mCurrentWorldItem.StageList.Count - 1) * 3);
+				// One circle fewer takes part in path lines for mission fields, matching the extra
+				// StageList entry.
+				mFieldCircleCount = mFieldCircles.mCircles.Length - 1;
+				bool flag13 = mbAllClear;
+				if (flag13)
+				{
+					mUserActorPosition = mCurrentWorldItem.StageList.Count - 2;
+				}
+			}
+			for (int i = 0; i < mFieldCircles.mCircles.Length; i++)
+			{
+				bool flag15 = mFieldCircles.mCircles[i] == null;
+				if (!flag15)
+				{
+					// Circles beyond the stage list are hidden and get no stage item.
+					bool flag16 = mCurrentWorldItem.StageList.Count <= i;
+					if (flag16)
+					{
+						mFieldCircles.mCircles[i].gameObject.SetActive(false);
+					}
+					else
+					{
+						bool flag17 = mUserActor == null && mCurrentWorldItem.StageList[i].stage_info_no == targetStageNo;
+						// If the highest stage overall is this world's last regular stage, the
+						// hero stands there even when no target was found.
+						bool flag18 = i == mCurrentWorldItem.StageList.Count - 2 && mUserActor == null && cFieldData.mHighestStageNo == mCurrentWorldItem.StageList[i].stage_info_no;
+						bool flag19 = flag18;
+						if (flag19)
+						{
+							flag17 = true;
+						}
+						GameObject gameObject = UnityEngine.Object.Instantiate(mStageInfoPrefab);
+						c3DMapStageInfoItem stageInfoItem = gameObject.GetComponent<c3DMapStageInfoItem>();
+						bool flag20 = i < mCurrentWorldItem.StageList.Count;
+						if (flag20)
+						{
+							stageInfoItem.setData(this, mFieldScrollMap3D, mFieldScrollMap3D.mMapCamera.gameObject, mFieldCircles.mCircles[i], i, mCurrentWorldItem, flag17, mbAllClear && mbGetStar);
+						}
+						else
+						{
+							stageInfoItem.setData(this, mFieldScrollMap3D, mFieldScrollMap3D.mMapCamera.gameObject, mFieldCircles.mCircles[i], mCurrentWorldItem.StageList.Count - 1, mCurrentWorldItem, flag17, mbAllClear && mbGetStar);
+						}
+						UIForwardEvents component = stageInfoItem.mTouchObject.GetComponent<UIForwardEvents>();
+						component.target = base.gameObject;
+						mStageInfoItemList.Add(stageInfoItem);
+						stageInfoItem.gameObject.transform.parent = mUIPanel.transform;
+						stageInfoItem.gameObject.transform.localScale = Vector3.one;
+						NGUITools.SetLayer(stageInfoItem.gameObject, mUIPanel.gameObject.layer);
+						// Elite dungeon fields (type 8) never place the hero.
+						bool flag21 = flag17 && mFieldType != 8;
+						if (flag21)
+						{
+							mUserStandOnStage = i;
+							cHeroInfo heroInfo = GlobalData.Instance.UserInfo.GetHero(cPlacementGroupManager.Instance.getCurrentLeaderHeroNo());
+							DataFormHero dataFormHero;
+							bool flag22 = heroInfo != null;
+							if (flag22)
+							{
+								dataFormHero = heroInfo.hero_data;
+							}
+							else
+							{
+								// Without a leader hero, hero 1001 is used as a Boss type with no
+								// costume.
+								dataFormHero = GameData.Instance.mHeros.GetHero(1001);
+							}
+							mActorManager = cActorManager.Instance;
+							mUserActor = mActorManager.MakeActor(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : ((cHeroInfo.EBossType)heroInfo.BossType), (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no, true);
+							bool flag23 = mUserActor == null;
+							if (flag23)
+							{
+								// MakeActor can return null until the model is loaded, so it loads
+								// the model once and tries again.
+								mActorManager.LoadActorImmediately(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : ((cHeroInfo.EBossType)heroInfo.BossType), (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no);
+								mUserActor = mActorManager.MakeActor(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : ((cHeroInfo.EBossType)heroInfo.BossType), (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no, true);
+							}
+							bool flag24 = mUserActor != null;
+							if (flag24)
+							{
+								mUserActor.hideShadow();
+								GlobalData.SetHeroDefaultShader(mUserActor);
+								mUserActorPosition = i;
+								mUserActor.gameObject.transform.parent = mFieldCircles.mCircles[i].transform;
+								bool m_Is2DMap = mFieldScrollMap3D.m_Is2DMap;
+								if (m_Is2DMap)
+								{
+									// Hero scale depends on the map kind: 70 on 2D maps, 0.4 on 3D
+									// maps.
+									mUserActor.gameObject.transform.localScale = new Vector3(70f, 70f, 70f);
+								}
+								else
+								{
+									mUserActor.gameObject.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
+								}
+								bool flag25 = stageInfoItem.Actor != null;
+								if (flag25)
+								{
+									// When the stage has its own actor, the hero stands beside it
+									// and the two face each other. Otherwise the hero faces the
+									// next circle, or uses a fixed turn on the last circle.
+									mUserActor.gameObject.transform.localPosition = new Vector3(0.3f, 0.08f, 0.05f);
+									Transform target = stageInfoItem.Actor.gameObject.transform;
+									mUserActor.gameObject.transform.LookAt(target);
+									stageInfoItem.Actor.gameObject.transform.LookAt(mUserActor.gameObject.transform);
+								}
+								else
+								{
+									mUserActor.gameObject.transform.localPosition = new Vector3(0f, 0.08f, 0.05f);
+									bool flag26 = i < mFieldCircles.mCircles.Length - 1 && mFieldCircles.mCircles[i + 1] != null;
+									if (flag26)
+									{
+										mUserActor.gameObject.transform.LookAt(mFieldCircles.mCircles[i + 1].transform);
+									}
+									else
+									{
+										mUserActor.gameObject.transform.Rotate(new Vector3(-50f, 180f, 0f));
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+			CheckFieldClearReward();
+			CheckFieldRewardInfo();
+		}
+	}
+
+	private void CheckFieldClearReward()
+	{
+		mFieldClearReward.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// Hides every reward slot first, then shows one per exchange entry of this world. Entries
+	/// beyond the slot count are dropped.
+	/// </summary>
+	private void CheckFieldRewardInfo()
+	{
+		List<cExchangeItemInfoList.cExchangeItemInfo> exchangeItemInfoListByWorldNo = GlobalData.Instance.mHeroPieceExchangeInfo.GetExchangeItemInfoListByWorldNo(mCurrentWorldNo);
+		for (int i = 0; i < mRewardCollectItem.Length; i++)
+		{
+			mRewardCollectItem[i].gameObject.SetActive(false);
+		}
+		mRewardCollectGrid.transform.parent.gameObject.SetActive(false);
+		for (int i = 0; i < exchangeItemInfoListByWorldNo.Count; i++)
+		{
+			bool flag = mRewardCollectItem == null || mRewardCollectItem.Length <= i || mRewardCollectItem[i] == null;
+			if (!flag)
+			{
+				mRewardCollectItem[i].gameObject.SetActive(true);
+				mRewardCollectItem[i].SetData(mAtlas, exchangeItemInfoListByWorldNo[i]);
+				mRewardCollectGrid.transform.parent.gameObject.SetActive(true);
+			}
+		}
+		mRewardCollectGrid.Reposition();
+	}
+
+	public void unloadUserActor()
+	{
+		bool flag = mActorManager == null;
+		if (flag)
+		{
+			mActorManager = cActorManager.Instance;
+		}
+		bool flag2 = mUserActor != null && mUserActor.HeroInfo != null;
+		if (flag2)
+		{
+			mActorManager.UnloadActor(mUserActor.HeroInfo.hero_data, mUserActor.HeroInfo.CostumeInfo.costume_info_no);
+			UnityEngine.Object.Destroy(mUserActor.gameObject);
+			mUserActor = null;
+		}
+	}
+
+	/// <summary>
+	/// Groups field forms into worlds by worldNo. Only types 1, 5 and 16 are listed here.
+	/// </summary>
+	private void makeWorldData()
+	{
+		mDicWorldData = new Dictionary<int, WorldData>();
+		foreach (KeyValuePair<int, DataFormField> current in GameData.Instance.mField.list)
+		{
+			bool flag = current.Value.fieldType == 1 || current.Value.fieldType == 5 || current.Value.fieldType == 16;
+			if (flag)
+			{
+				WorldData worldData = null;
+				bool flag2 = !mDicWorldData.TryGetValue(current.Value.worldNo, out worldData);
+				if (flag2)
+				{
+					worldData = new WorldData();
+					worldData.worldNo = current.Value.worldNo;
+					worldData.name = current.Value.worldName;
+					mDicWorldData.Add(current.Value.worldNo, worldData);
+				}
+				worldData.AddField(current.Value);
+			}
+		}
+		updateWorldScrollView();
+	}
+
+	/// <summary>
+	/// Worlds numbered below 1000 fill the scrolling normal list. Higher numbers are hard worlds,
+	/// matched to HardModeItem by their sorted position.
+	/// </summary>
+	private void updateWorldScrollView()
+	{
+		List<WorldData> except_hard_world_data_list = new List<WorldData>();
+		List<WorldData> list = new List<WorldData>();
+		foreach (KeyValuePair<int, WorldData> current in mDicWorldData)
+		{
+			bool flag = current.Value.worldNo < 1000;
+			if (flag)
+			{
+				except_hard_world_data_list.Add(current.Value);
+			}
+			else
+			{
+				list.Add(current.Value);
+			}
+		}
+		except_hard_world_data_list.Sort(new IComparerWorldData());
+		list.Sort(new IComparerWorldData());
+		bool flag2 = except_hard_world_data_list.Count > 0;
+		if (flag2)
+		{
+			mWorldList = new c3DMapWorldItem[except_hard_world_data_list.Count];
+			mScrollView.Init(except_hard_world_data_list.Count, delegate(UIListItem item, int index)
+			{
+				c3DMapWorldItem component5 = item.Target.GetComponent<c3DMapWorldItem>();
+				WorldData worldData = except_hard_world_data_list[index];
+				component5.setData(this, worldData.worldNo, worldData.fields);
+				bool flag16 = mCurrentWorldItem != null;
+				if (flag16)
+				{
+					component5.mSprSelect.gameObject.SetActive(mSelectWorldNo == component5.mWorldNo);
+				}
+				else
+				{
+					// Before any world is current, a stored hard world number minus 1000
+					// highlights its normal counterpart.
+					bool flag17 = mSelectWorldNo - 1000 == component5.mWorldNo;
+					if (flag17)
+					{
+						component5.mSprSelect.gameObject.SetActive(true);
+					}
+					else
+					{
+						component5.mSprSelect.gameObject.SetActive(false);
+					}
+				}
+				component5.PressCallback = delegate
+				{
+					IsFieldPress = true;
+				};
+				component5.ReleaseCallback = delegate
+				{
+					IsFieldPress = false;
+				};
+				bool flag18 = component5.mWorldNo > 1000;
+				if (flag18)
+				{
+					component5.gameObject.SetActive(false);
+				}
+				mWorldList[index] = component5;
+			});
+		}
+		bool flag3 = list.Count > 0;
+		if (flag3)
+		{
+			mHardWorldItemList.Clear();
+			for (int i = 0; i < list.Count; i++)
+			{
+				bool flag4 = list[i] == null;
+				if (!flag4)
+				{
+					bool flag5 = HardModeItem == null || HardModeItem[i] == null;
+					if (!flag5)
+					{
+						HardModeItem[i].setData(this, list[i].worldNo, list[i].fields);
+						mHardWorldItemList.Add(HardModeItem[i]);
+					}
+				}
+			}
+		}
+		// Starts scrolled to the end when the highest world lies past the first screenful.
+		bool flag6 = cFieldData.HighestWorldNo > mScrollView.MinShowCount - 1;
+		if (flag6)
+		{
+			mScrollView.ScrollRatio = 1f;
+		}
+		else
+		{
+			mScrollView.ScrollRatio = 0f;
+		}
+		mTargetWorldScrollRatio = mScrollView.ScrollRatio;
+		mPreScrollViewRatio = mTargetWorldScrollRatio;
+	}
+
+	/// <summary>
+	/// mbScroll blocks drags, presses and other scrolls until the map scroll completes. A first
+	/// visit to a field shows its popup before CreateFinished.
+	/// </summary>
+	private void tryScroll(Vector3 pt, float time)
+	{
+		bool flag = mbScroll;
+		if (!flag)
+		{
+			mbScroll = true;
+			mFieldScrollMap3D.tryScroll(pt, time, delegate
+			{
+				bool flag2 = IsFirstField();
+				if (flag2)
+				{
+					ShowFirstField(delegate
+					{
+						ScreenLock.Instance.LockWithoutImg();
+						LocalDefine.WaitFrameDrop(delegate
+						{
+							ScreenLock.Instance.UnLock();
+							CreateFinished();
+						});
+					});
+				}
+				else
+				{
+					ScreenLock.Instance.LockWithoutImg();
+					LocalDefine.WaitFrameDrop(delegate
+					{
+						ScreenLock.Instance.UnLock();
+						CreateFinished();
+					});
+				}
+				mbScroll = false;
+			});
+		}
+	}
+
+	public void tryScroll(Vector3 pt, float time, delegateSelectStage callback)
+	{
+		bool flag = mbScroll;
+		if (!flag)
+		{
+			mbScroll = true;
+			mFieldScrollMap3D.tryScroll(pt, time, delegate
+			{
+				mbScroll = false;
+				bool flag2 = callback != null;
+				if (flag2)
+				{
+					callback();
+				}
+			});
+		}
+	}
+
+	private void OnDrag(Vector2 delta)
+	{
+		bool flag = mbScroll;
+		if (!flag)
+		{
+			bool flag2 = mFieldScrollMap3D == null;
+			if (!flag2)
+			{
+				mFieldScrollMap3D.myOnDrag(delta);
+			}
+		}
+	}
+
+	private void OnPress(bool pressed)
+	{
+		bool flag = mbScroll;
+		if (!flag)
+		{
+			bool flag2 = mFieldScrollMap3D == null;
+			if (!flag2)
+			{
+				mFieldScrollMap3D.myOnPress(pressed);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Scrolls to the stage first. A closed stage shows a notice, and secret stages name the world
+	/// to clear at 3 stars. Otherwise the detail popup opens.
+	/// </summary>
+	public void selectStage(c3DMapStageInfoItem item, int worldNo, DataFormStage form)
+	{
+		tryScroll(item.mActorPosObject.transform.position, 0.5f, delegate
+		{
+			bool flag = !GlobalData.Instance.UserInfo.mField.IsOpenStage(form);
+			if (flag)
+			{
+				bool flag2 = LocalDefine.IsSecretStage(form.type);
+				if (flag2)
+				{
+					DataFormField dataFormField = GameData.Instance.mField.Get(form.field_info_no);
+					string arg = (dataFormField != null) ? dataFormField.worldName : string.Empty;
+					Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), "<00ff00>" + arg + "<->" + DataString.Get("UI_ALERT_YOU_MUST_ALL_CLEAR_STAR3", new object[0]));
+				}
+				else
+				{
+					Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_TEXT_NOT_OPEN_STAGE", new object[0]));
+				}
+			}
+			else
+			{
+				ShowStageInfoPopup(form);
+			}
+		});
+	}
+
+	public void ShowStageInfoPopup(DataFormStage stageData)
+	{
+		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, mStageInfoPopupPrefab);
+		cUIStageInfo stageInfoUI = gameObject.GetComponent<cUIStageInfo>();
+		stageInfoUI.setData(mAtlas, stageData);
+		NGUITools.SetLayer(gameObject, UICamera.popupEventHandler.gameObject.layer);
+		stageInfoUI.clickCancel = delegate
+		{
+			stageInfoUI.ClosePopup();
+		};
+		GlobalStageSetting.Instance().SetStage(stageData);
+	}
+
+	public override void GoBattleWithData(DataFormStage stageData, bool skipPlacement)
+	{
+		stGotoBattleWithData(stageData, skipPlacement);
+	}
+
+	/// <summary>
+	/// A missing field form counts as type 1. Without skipPlacement the switch then reads fieldType
+	/// from that null form.
+	/// </summary>
+	public static void stGotoBattleWithData(DataFormStage stageData, bool skipPlacement)
+	{
+		GlobalStageSetting.Instance().SetStage(stageData);
+		DataFormField dataFormField = GameData.Instance.mField.Get(stageData.field_info_no);
+		GlobalData.Instance.CoreType = ECoreType.Normal;
+		bool flag = dataFormField == null;
+		if (flag)
+		{
+			GlobalData.Instance.FieldType = 1;
+		}
+		else
+		{
+			GlobalData.Instance.FieldType = dataFormField.fieldType;
+		}
+		bool flag2 = skipPlacement;
+		if (flag2)
+		{
+			GlobalItemSetting.Instance().ReadLastSetting();
+			cGlobalPlacement.Instance.setGroupInfo(cPlacementGroupManager.Instance.getCurrentGroupInfo());
+			SceneChanger.LoadLevel("BattleNormal");
+		}
+		else
+		{
+			switch (dataFormField.fieldType)
+			{
+			case 1:
+			case 16:
+				SceneChanger.LoadLevel("MissionLobby");
+				break;
+			case 3:
+			case 14:
+			case 15:
+				SceneChanger.LoadLevel("TodayDungeonTeamLobby");
+				break;
+			case 8:
+				SceneChanger.LoadLevel("EliteDungeonTeamLobby");
+				break;
+			default:
+				SceneChanger.LoadLevel("MissionLobby");
+				break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Maps each special field to its fixed button slot. Daily fields (type 3) get no button.
+	/// </summary>
+	private void SpecialField()
+	{
+		mWorldListSP = new Dictionary<int, c3DMapWorldItem>();
+		bool flag = false;
+		int count = MetaData.SpecialFieldDataList.Count;
+		for (int i = 0; i < count; i++)
+		{
+			DataFormField dataFormField = GameData.Instance.mField.Get(MetaData.SpecialFieldDataList[i].field_info_no);
+			c3DMapWorldItem worldItem = null;
+			GameObject gameObject = null;
+			int buttonSeq = -1;
+			switch (dataFormField.fieldType)
+			{
+			case 2:
+				buttonSeq = 3;
+				break;
+			case 3:
+				continue;
+			case 8:
+				buttonSeq = 5;
+				break;
+			case 9:
+				buttonSeq = 4;
+				break;
+			case 10:
+				buttonSeq = 0;
+				flag = true;
+				break;
+			case 11:
+				buttonSeq = 1;
+				flag = true;
+				break;
+			case 17:
+				buttonSeq = 6;
+				break;
+			}
+			bool flag2 = buttonSeq != -1;
+			if (flag2)
+			{
+				gameObject = mSpecialFieldButtons[buttonSeq];
+				mLblSpecialFieldName[buttonSeq].text = dataFormField.worldName;
+			}
+			bool flag3 = gameObject == null;
+			if (!flag3)
+			{
+				worldItem = gameObject.GetComponent<c3DMapWorldItem>();
+				bool flag4 = worldItem == null;
+				if (!flag4)
+				{
+					gameObject.SetActive(true);
+					List<DataFormField> list = new List<DataFormField>();
+					list.Add(dataFormField);
+					worldItem.setData(this, dataFormField.worldNo, list);
+					mWorldListSP[dataFormField.fieldInfoNo] = worldItem;
+				}
+			}
+		}
+		// When the nether is open but no Hell field came from meta data, the two Hell buttons are
+		// filled from the field types directly.
+		bool is_nether_open = GlobalData.Instance.HellGateOpen.is_nether_open;
+		if (is_nether_open)
+		{
+			bool flag5 = !flag;
+			if (flag5)
+			{
+				GameObject hellButton1 = mSpecialFieldButtons[0];
+				c3DMapWorldItem hellItem1 = null;
+				DataFormField withFieldType = GameData.Instance.mField.GetWithFieldType(10);
+				bool flag6 = withFieldType != null;
+				if (flag6)
+				{
+					List<DataFormField> list2 = new List<DataFormField>();
+					list2.Add(withFieldType);
+					hellItem1 = hellButton1.GetComponent<c3DMapWorldItem>();
+					hellItem1.setData(this, withFieldType.worldNo, list2);
+					mWorldListSP[withFieldType.fieldInfoNo] = hellItem1;
+					hellButton1.SetActive(true);
+					DataFormField withFieldType2 = GameData.Instance.mField.GetWithFieldType(withFieldType.fieldType);
+					bool flag7 = withFieldType2 != null;
+					if (flag7)
+					{
+						hellItem1.mLblName.text = withFieldType2.worldName;
+					}
+				}
+				GameObject hellButton2 = mSpecialFieldButtons[1];
+				c3DMapWorldItem hellItem2 = null;
+				DataFormField withFieldType3 = GameData.Instance.mField.GetWithFieldType(11);
+				bool flag8 = withFieldType3 != null;
+				if (flag8)
+				{
+					List<DataFormField> list3 = new List<DataFormField>();
+					list3.Add(withFieldType3);
+					hellItem2 = hellButton2.GetComponent<c3DMapWorldItem>();
+					hellItem2.setData(this, withFieldType3.worldNo, list3);
+					mWorldListSP[withFieldType3.fieldInfoNo] = hellItem2;
+					hellButton2.SetActive(true);
+					DataFormField withFieldType4 = GameData.Instance.mField.GetWithFieldType(withFieldType3.fieldType);
+					bool flag9 = withFieldType4 != null;
+					if (flag9)
+					{
+						hellItem2.mLblName.text = withFieldType4.worldName;
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Shows the popup only on the first visit: not seen this session, not stored in prefs, and the
+	/// field's first stage not cleared.
+	/// </summary>
+	private bool IsFirstField()
+	{
+		bool flag = gFirstFieldDict.ContainsKey(mSelectFieldInfoNo);
+		bool result;
+		if (flag)
+		{
+			result = false;
+		}
+		else
+		{
+			int firstFieldValue = cCustomPrefs.GetInt(PlayerPrefsString.GetFirstField(mSelectFieldInfoNo), 0);
+			List<DataFormStage> stagesWithSort = GameData.Instance.mStages.GetStagesWithSort(mSelectFieldInfoNo);
+			bool flag2 = GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[0].stage_info_no);
+			result = (firstFieldValue != 1 && !flag2);
+		}
+		return result;
+	}
+
+	private void ShowFirstField(VoidDlegate callback)
+	{
+		bool flag = !gFirstFieldDict.ContainsKey(mSelectFieldInfoNo);
+		if (flag)
+		{
+			gFirstFieldDict.Add(mSelectFieldInfoNo, true);
+		}
+		// Marks the field as seen before the popup opens, so it never shows twice.
+		cCustomPrefs.SetInt(PlayerPrefsString.GetFirstField(mSelectFieldInfoNo), 1, true);
+		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Map_Open");
+		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		cUIFirstFieldPopup component = gameObject.GetComponent<cUIFirstFieldPopup>();
+		component.SetData(GameData.Instance.mField.Get(mSelectFieldInfoNo));
+		component.closedCallback = delegate
+		{
+			bool flag2 = callback != null;
+			if (flag2)
+			{
+				callback();
+			}
+		};
+	}
+
+	private void OnWorldItemArrowClick()
+	{
+		iTween.Stop(WorldItemParent);
+		// Folding moves the list 120 down. Unfolding returns it to the origin.
+		Vector3 position = mIsWorldItemFold ? Vector3.zero : new Vector3(0f, -120f, 0f);
+		iTween.MoveTo(WorldItemParent, iTween.Hash(new object[]
+		{
+			"position",
+			position,
+			"time",
+			0.5f,
+			"islocal",
+			true,
+			"ignoretimesacle",
+			false,
+			"easetype",
+			iTween.EaseType.easeOutQuad
+		}));
+		WorldItemFoldArrow.transform.localEulerAngles = (mIsWorldItemFold ? new Vector3(0f, 0f, 270f) : new Vector3(0f, 0f, 90f));
+		mIsWorldItemFold = !mIsWorldItemFold;
+		CurrNotPressTime = 0f;
+	}
+
+	private void OnDifficultNormal()
+	{
+		bool flag = mIsWorldItemFold;
+		if (flag)
+		{
+			OnWorldItemArrowClick();
+		}
+		bool flag2 = mDiffType == EDiffType.Normal;
+		if (!flag2)
+		{
+			// Leaves hard mode by mapping back: world -1000, field -8. For example, 1003/111
+			// becomes 3/103.
+			bool flag3 = mSelectWorldNo < 1001;
+			if (!flag3)
+			{
+				bool flag4 = mSelectFieldInfoNo > 108 && mSelectFieldInfoNo < 200;
+				if (flag4)
+				{
+					mDiffType = EDiffType.Normal;
+					int worldNoParam = mSelectWorldNo - 1000;
+					int fieldInfoNoParam = mSelectFieldInfoNo - 8;
+					selectItem(worldNoParam, fieldInfoNoParam, null);
+				}
+			}
+		}
+	}
+
+	private void OnDifficultHard()
+	{
+		bool flag = mIsWorldItemFold;
+		if (flag)
+		{
+			OnWorldItemArrowClick();
+		}
+		bool flag2 = mDiffType == EDiffType.Hard;
+		if (!flag2)
+		{
+			// Hard mode exists only for worlds 1–8. World +1000, field +8, so 3/103 becomes
+			// 1003/111. If the player's progress has not reached that field, it opens the highest
+			// stage's field instead.
+			bool flag3 = mSelectWorldNo > 8;
+			if (!flag3)
+			{
+				bool flag4 = mSelectFieldInfoNo <= 108;
+				if (flag4)
+				{
+					int hardWorldNo = mSelectWorldNo + 1000;
+					int hardFieldInfoNo = mSelectFieldInfoNo + 8;
+					DataFormStage stage = GameData.Instance.mStages.GetStage(cFieldData.mHighestStageNo);
+					DataFormField dataFormField = GameData.Instance.mField.Get(hardFieldInfoNo);
+					bool flag5 = stage != null;
+					if (flag5)
+					{
+						bool flag6 = dataFormField == null || stage.field_info_no < hardFieldInfoNo;
+						if (flag6)
+						{
+							selectItemHighestStage();
+						}
+						else
+						{
+							selectItem(hardWorldNo, hardFieldInfoNo, null);
+						}
+					}
+					else
+					{
+						bool flag7 = dataFormField == null;
+						if (flag7)
+						{
+							selectItemHighestStage();
+						}
+						else
+						{
+							selectItem(hardWorldNo, hardFieldInfoNo, null);
+						}
+					}
+				}
+			}
+		}
+	}
+
+	private void OnHardModeLock()
+	{
+		Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_TEXT_BATTLE_FIELD_HARD_LOCK_DESC", new object[0]));
+	}
+
+	public override void CreateFinished()
+	{
+		base.CreateFinished();
+		bool flag = !cTutorialManager.Instance.IsTutorial();
+		if (flag)
+		{
+			cNoticeNavigationManager.Instance.ShowNoticeNavigationByCheckNoti();
+		}
+	}
+
+	private void doHotTime()
+	{
+		cUIRootPopup.HotTimeCheck(delegate
+		{
+			GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_HotTime");
+			GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+			cUIPopupHotTime component = gameObject.GetComponent<cUIPopupHotTime>();
+			component.SetData();
+		}, false);
+	}
+}

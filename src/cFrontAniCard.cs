@@ -1,0 +1,13 @@
+using UnityEngine;
+using Quest;
+
+/// <summary>
+/// Holds only inspector references for a card face; it contains no logic.
+/// </summary>
+public class cFrontAniCard : MonoBehaviour
+{
+	public UISprite mFrontspr;
+	public UISprite mBGspr;
+	public UISprite mGrade;
+	public UILabel mName;
+}

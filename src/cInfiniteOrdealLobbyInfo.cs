@@ -1,0 +1,122 @@
+using System;
+using LitJson;
+
+/// <summary>
+/// Stage panel for infinite ordeal: restriction, mission type and the chosen completion reward.
+/// </summary>
+public class cInfiniteOrdealLobbyInfo : UnityEngine.MonoBehaviour
+{
+	public UILabel RestrictionText;
+
+	public UILabel MissionText;
+
+	public cInfiniteOrdealLobbyInfo.cRewardInfoUI CompleteReward;
+
+	public void SetData()
+	{
+		this.BuildUI();
+	}
+
+	private void BuildUI()
+	{
+		DataFormInfiniteOrdeal dataFormInfiniteOrdeal = GameData.Instance.mInfiniteOrdeal.Get(GlobalData.Instance.UserInfo.InfiniteOrdealInfo.current_stage_id);
+		DataFormStage stage = GameData.Instance.mStages.GetStage(dataFormInfiniteOrdeal.stage_info_no);
+		this.SetRestrictionType(dataFormInfiniteOrdeal.restriction, dataFormInfiniteOrdeal.restriction_count);
+		this.SetMissionType(stage);
+		this.CompleteReward.SetRewardInfo(dataFormInfiniteOrdeal);
+	}
+
+	private void SetRestrictionType(int restriction, int restriction_count)
+	{
+		string restrictionTypeText = LocalDefine.GetRestrictionTypeText(restriction, restriction_count);
+		// Format is called with no arguments, so the text must not hold placeholders such as {0}.
+		this.RestrictionText.text = string.Format(restrictionTypeText, new object[0]);
+	}
+
+	private void SetMissionType(DataFormStage stage_form)
+	{
+		DataFormMission dataFormMission = GameData.Instance.mMission.Get(stage_form.mission_info_no);
+		string missionTypeString = cUIMissionInfoPopup.GetMissionTypeString((DataFormMission.EMissionType)dataFormMission.mission_type);
+		this.MissionText.text = string.Format(missionTypeString, new object[0]);
+	}
+
+	[Serializable]
+	public class cRewardInfoUI
+	{
+		public UnityEngine.GameObject HeroParent;
+
+		public UITexture HeroIcon;
+
+		public UISprite HeroGrade;
+
+		public UnityEngine.GameObject EquipParent;
+
+		public UISprite EquipIcon;
+
+		public UISprite EquipGrade;
+
+		public UnityEngine.GameObject ItemParent;
+
+		public UISprite ItemIcon;
+
+		public UILabel ItemCount;
+
+		public UILabel RewardDesc;
+
+		public void SetRewardInfo(DataFormInfiniteOrdeal data)
+		{
+			this.HeroParent.SetActive(false);
+			this.EquipParent.SetActive(false);
+			this.ItemParent.SetActive(false);
+			// SelectRewardIndex counts from 1, and 0 or less falls back to the first entry; for
+			// example 3 picks reward_info[2].
+			int num = UnityEngine.Mathf.Max(0, GlobalData.Instance.InfiniteShopInfo.SelectRewardIndex - 1);
+			DataFormInfiniteOrdeal.tRewardData tRewardData = data.reward_info[num];
+			switch (tRewardData.type)
+			{
+			case 1:
+			{
+				DataFormItem dataFormItem = GameData.Instance.mItems.Get(tRewardData.info_no);
+				if (dataFormItem != null)
+				{
+					this.ItemParent.SetActive(true);
+					this.ItemIcon.spriteName = dataFormItem.icon;
+					this.ItemCount.text = (dataFormItem.item_amount * tRewardData.count).ToString();
+					this.RewardDesc.text = dataFormItem.GetItemDesc(tRewardData.count);
+					return;
+				}
+				break;
+			}
+			case 2:
+			{
+				cEquipInfo cEquipInfo2 = new cEquipInfo(-1, GameData.Instance.mEquip.Get(tRewardData.info_no), 0, 0, 0, 0, null, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, cEquipInfo.INIT_EXTRA_ADDITIVE, true);
+				if (cEquipInfo2 != null)
+				{
+					this.EquipParent.SetActive(true);
+					this.EquipIcon.spriteName = cEquipInfo2.getIcon();
+					this.EquipGrade.spriteName = cEquipInfo2.getIconGrade6();
+					this.EquipGrade.MakePixelPerfect();
+					this.RewardDesc.text = cEquipInfo2.getSimpleDesc();
+					return;
+				}
+				break;
+			}
+			case 3:
+			{
+				cHeroInfo cHeroInfo = new cHeroInfo(-1, GameData.Instance.mHeros.GetHero(tRewardData.info_no));
+				if (cHeroInfo != null)
+				{
+					this.HeroParent.SetActive(true);
+					this.HeroIcon.mainTexture = Util.getFaceTex(cHeroInfo.hero_data, cHeroInfo.CostumeInfo.costume_info_no);
+					this.HeroGrade.spriteName = cHeroInfo.getUIIconGrade3();
+					this.HeroGrade.MakePixelPerfect();
+					this.RewardDesc.text = cHeroInfo.hero_data.mDesc;
+				}
+				break;
+			}
+			default:
+				return;
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty popup type; it only has what PopupBase provides.
+/// </summary>
+public class cPopupInfiniteTowerUserInfo : PopupBase {
+
+
+}

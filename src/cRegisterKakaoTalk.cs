@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class cRegisterKakaoTalk : cRegisterPlatform
+{
+    public cRegisterKakaoTalk()
+    {
+    }
+}

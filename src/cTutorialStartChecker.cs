@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class cTutorialStartChecker : MonoBehaviour
+{
+    public string tutorial_id;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+}

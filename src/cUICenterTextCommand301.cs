@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class cUICenterTextCommand301 : cUICenterTextAnimationClipBase {
+	/// <summary>
+	/// This banner has nothing to set up before its clip plays.
+	/// </summary>
+	public override void Init() {
+	}
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Normal parties refuse the tutorial hero, missing heroes and heroes that are searching or hired
+/// out.
+/// </summary>
+public class cUIHeroManagementPartyCheckerNormal : cUIHeroManagementPartyCheckerBase 
+{
+	public cUIHeroManagementPartyCheckerNormal()
+	{
+
+	}
+
+	protected override string IsPossibleImpl(Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> group_data
+		, int[] hero_no_list, int insert_hero_no, int insert_index)
+	{
+		cUserInfo user_info = GlobalData.Instance.UserInfo;
+		
+		cHeroInfo hero_info = user_info.GetHero(insert_hero_no);
+		
+		// -999 marks the tutorial hero.
+		if (insert_hero_no == -999)
+			return "POPUP_TEXT_IMPOSSIBLE_BATCH_TUTORIAL_HERO";
+
+		if(hero_info == null)
+			return "POPUP_ALERT_BATCHED_HERO_NULL";
+		
+		switch(hero_info.hero_status)
+		{
+		case cHeroInfo.EHeroStatus.Search:
+			return "POPUP_ALERT_BATCHED_HERO_TO_SEARCH";
+		case cHeroInfo.EHeroStatus.Hire:
+			return "POPUP_ALERT_BATCHED_HERO_TO_HIRE_SOLDIER";
+		}
+		
+		return string.Empty;
+	}
+}

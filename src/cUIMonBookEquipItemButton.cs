@@ -1,0 +1,70 @@
+using UnityEngine;
+
+/// <summary>
+/// One equipment icon in the collection list: type icon, grade stars, an unowned overlay and a
+/// "new" badge.
+/// </summary>
+public class cUIMonBookEquipItemButton : MonoBehaviour
+{
+    public UISprite mEquip;
+    public UISprite mStar;
+    public GameObject mAlpha;
+
+    public UISprite mSprNew;
+
+    public UISprite mTypeIcon;
+
+    public UILabel SpecialType;
+
+    DataFormEquip mFormHero;
+
+    public void setData(DataFormEquip dfh)
+    {
+        mFormHero = dfh;
+        if (dfh.mType == (int)EEquip.Weapon)
+        {
+            // Armor and accessory use the same shield icon.
+            mTypeIcon.spriteName = "vocabu_char_sword";
+        }
+        else if (dfh.mType == (int)EEquip.Armor)
+        {
+            mTypeIcon.spriteName = "vocabu_char_shield";
+        }
+        else if (dfh.mType == (int)EEquip.Accesory)
+        {
+            mTypeIcon.spriteName = "vocabu_char_shield";
+        }
+
+        mEquip.spriteName = dfh.mIcon.ToString();
+        mStar.spriteName = LocalDefine.GetConcatString("cs_vocabu_star_", dfh.mGrade);
+        mStar.MakePixelPerfect();
+
+        // The overlay is dimmed when the item is not owned in the collection book.
+        mAlpha.SetActive( dfh.isHave4MonBook == false );
+
+        if (SpecialType != null)
+        {
+            SpecialType.text = LocalDefine.GetEquipSpecialTypeString(dfh.mSpecial);
+        }
+
+        UpdateNewIcon();
+    }
+
+    void doSelectItem()
+    {
+        var prefab = LocalDefine.GetPopupPrefab("Popup_MonBookEquipItemInfo");
+        var obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+        var popup = obj.GetComponent<cUIMonBookEquipItemPopup>();
+        popup.setData(mFormHero);
+
+        // Clears this item's "new" mark once its detail has been opened, then refreshes the badge.
+        cNavigationManager.Instance.ReleaseNewContent(cNavNewContentManager.EContent.Monbook, new int[] { 2, mFormHero.mEquipInfoNo });
+        UpdateNewIcon();
+    }
+
+    void UpdateNewIcon()
+    {
+        mSprNew.gameObject.SetActive(cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Monbook, new int[3] { 2, 1, mFormHero.mEquipInfoNo }));
+    }
+
+}

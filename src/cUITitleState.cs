@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// 타이틀 화면
+/// </summary>
+public class cUITitleState : cUIState
+{
+    public cUITitleState(STATE_ID id) : base(id) { }
+
+    /// <summary>
+    /// Shows both title roots; the title root must carry cCallevoTitle for Init.
+    /// </summary>
+    public override bool OnEnter()
+    {
+        MonoSingleton<cUIController>.Instance.ShowUI(UITYPE.TITLE);
+        MonoSingleton<cUIController>.Instance.ShowUI(UITYPE.TITLE_CHARACTER);
+        // 서버 찾기
+        MonoSingleton<cUIController>.Instance.GetUIRoot<cCallevoTitle>(UITYPE.TITLE).Init();
+
+        return true;
+    }
+
+    public override void OnUpdate()
+    {
+    }
+
+    /// <summary>
+    /// Leaves title UI visible; the register state hides it on entry.
+    /// </summary>
+    public override void OnExit()
+    {
+    }
+    public override bool IsLoading()
+    {
+        return false;
+    }
+}
