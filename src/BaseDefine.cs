@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using VikingsSimulator;
 
 //! 세력 정보
 public enum ECommandType : int

@@ -136,7 +136,7 @@ public class Native
 		// directly.
 		System.DateTime current = cTime.ToDateTime( cTime.Now_Unix );
 
-		writer.WritePropertyName( "server_type" ).Write( Connector._TARGET_TYPE[ Connector.mTargetType ] );
+		writer.WritePropertyName("server_type"); writer.Write( Connector._TARGET_TYPE[ Connector.mTargetType ] );
 		// The placeholders are passed as name and value pairs, each "<>NAME<>" followed by the
 		// number that replaces it.
 		string localTime = DataString.Get( "UI_LABEL_DEBUG_LOCAL_TIME" , new object[]{ "<>YEAR<>" , current.Year , 
@@ -145,24 +145,24 @@ public class Native
 																					    "<>HOUR<>" , current.Hour ,
 																					    "<>MINUTE<>" , current.Minute ,
 																					    "<>SECOND<>" , current.Second } );
-		writer.WritePropertyName( "err_time" ).Write( localTime );
+		writer.WritePropertyName("err_time"); writer.Write( localTime );
 
 		cUserInfo info = GlobalData.Instance.UserInfo;
 		if ( info != null )
 		{
-			writer.WritePropertyName( "user_no" ).Write( info.mUserNo );
-			writer.WritePropertyName( "nickname" ).Write( info.mNick );
+			writer.WritePropertyName("user_no"); writer.Write( info.mUserNo );
+			writer.WritePropertyName("nickname"); writer.Write( info.mNick );
 		}
 		else
 		{
 			// Without a user only user_no is written as 0 and nickname is left out of the report.
-			writer.WritePropertyName( "user_no" ).Write( 0 );
+			writer.WritePropertyName("user_no"); writer.Write( 0 );
 		}
 
-		writer.WritePropertyName( "deviceModel" ).Write( UnityEngine.SystemInfo.deviceModel );
-		writer.WritePropertyName( "deviceName" ).Write( UnityEngine.SystemInfo.deviceName );
-		writer.WritePropertyName( "current_scene" ).Write( SceneChanger.CurrentScene );
-		writer.WritePropertyName( "replay" ).Write( str );
+		writer.WritePropertyName("deviceModel"); writer.Write( UnityEngine.SystemInfo.deviceModel );
+		writer.WritePropertyName("deviceName"); writer.Write( UnityEngine.SystemInfo.deviceName );
+		writer.WritePropertyName("current_scene"); writer.Write( SceneChanger.CurrentScene );
+		writer.WritePropertyName("replay"); writer.Write( str );
 		
 		writer.WriteObjectEnd();
 

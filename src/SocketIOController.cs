@@ -290,10 +290,10 @@ public class SocketIOController : MonoBehaviour {
 		JsonWriter writeer = new JsonWriter();
 		writeer.WriteObjectStart();
 		// 2 is ESocketCmd.Handshake.
-		writeer.WritePropertyName( "cmd" ).Write( 2 );
+		writeer.WritePropertyName("cmd"); writeer.Write( 2 );
 		writeer.WritePropertyName( "data" );
 		writeer.WriteObjectStart();
-		writeer.WritePropertyName( "user_no" ).Write(	GlobalData.Instance.UserInfo.mUserNo);
+		writeer.WritePropertyName("user_no"); writeer.Write(	GlobalData.Instance.UserInfo.mUserNo);
 		writeer.WriteObjectEnd();
 		writeer.WriteObjectEnd();
 		

@@ -153,7 +153,7 @@ public class SocketIOManager : MonoBehaviour
 			string encrypt_str = Crypto.AES_encrypt(ePayLoad, cNetworkManager.Instance.GetChatEncryptKey());
 			JsonWriter json_packet = new JsonWriter();
 			json_packet.WriteObjectStart();
-			json_packet.WritePropertyName("data").Write(encrypt_str);
+			json_packet.WritePropertyName("data"); json_packet.Write(encrypt_str);
 			json_packet.WriteObjectEnd();
 			
 			aSocket.Emit(eEventName, json_packet.ToString());

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using NewLandDefine;
+using static NewLandDefine;
 using UnityEngine;
 
 /// <summary>

@@ -28,10 +28,10 @@ public class TutoCallback10612 : TutoCallbackBase
 		
 		// All four element stores are set to the step value, not raised by it. With value 50 each
 		// store shows 50.
-		writer.WritePropertyName("water_item_storage").Write(value);
-		writer.WritePropertyName("wood_item_storage").Write(value);
-		writer.WritePropertyName("fire_item_storage").Write(value);
-		writer.WritePropertyName("none_item_storage").Write(value);
+		writer.WritePropertyName("water_item_storage"); writer.Write(value);
+		writer.WritePropertyName("wood_item_storage"); writer.Write(value);
+		writer.WritePropertyName("fire_item_storage"); writer.Write(value);
+		writer.WritePropertyName("none_item_storage"); writer.Write(value);
 		
 		writer.WriteObjectEnd();
 		
@@ -90,10 +90,10 @@ public class TutoCallback10612 : TutoCallbackBase
 		
 		writer.WriteObjectStart();
 		
-		writer.WritePropertyName("water_item_storage").Write(water_item_storage);
-		writer.WritePropertyName("wood_item_storage").Write(wood_item_storage);
-		writer.WritePropertyName("fire_item_storage").Write(fire_item_storage);
-		writer.WritePropertyName("none_item_storage").Write(none_item_storage);
+		writer.WritePropertyName("water_item_storage"); writer.Write(water_item_storage);
+		writer.WritePropertyName("wood_item_storage"); writer.Write(wood_item_storage);
+		writer.WritePropertyName("fire_item_storage"); writer.Write(fire_item_storage);
+		writer.WritePropertyName("none_item_storage"); writer.Write(none_item_storage);
 		
 		writer.WriteObjectEnd();
 		

@@ -29,10 +29,10 @@ public class TutoCallback10615 : TutoCallbackBase
 		
 		writer.WriteObjectStart();
 		
-		writer.WritePropertyName("water_item_storage").Write(water_item_storage);
-		writer.WritePropertyName("wood_item_storage").Write(wood_item_storage);
-		writer.WritePropertyName("fire_item_storage").Write(fire_item_storage);
-		writer.WritePropertyName("none_item_storage").Write(none_item_storage);
+		writer.WritePropertyName("water_item_storage"); writer.Write(water_item_storage);
+		writer.WritePropertyName("wood_item_storage"); writer.Write(wood_item_storage);
+		writer.WritePropertyName("fire_item_storage"); writer.Write(fire_item_storage);
+		writer.WritePropertyName("none_item_storage"); writer.Write(none_item_storage);
 		
 		writer.WriteObjectEnd();
 		

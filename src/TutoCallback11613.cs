@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SimpleJson;
 
 public class TutoCallback11613 : TutoCallbackBase
 {

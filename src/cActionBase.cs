@@ -1,8 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using Network;
-using Protocol;
+using static Protocol;
 
 /* 전투시 캐릭터의 움직임을 관리하는 class의 abstract class */
 public abstract class cActionBase : cFakeMonoBehaviour

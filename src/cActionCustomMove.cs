@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Protocol;
+using static Protocol;
 
 public class cActionCustomMove : cActionBase
 {

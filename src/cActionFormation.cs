@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using Protocol;
+using static Protocol;
 
 public class cActionFormation : cActionBase
 {

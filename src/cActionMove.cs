@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Protocol;
+using static Protocol;
 
 public class cActionMove : cActionBase
 {

@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// Fires when another hero on the receiver's own side dies. It then grants the receiver the

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// When an ally of the receiver dies, every hero on the opposing team gains Value aggro toward the

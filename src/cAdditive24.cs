@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// Lowers both defence rates by Value percent while attached. For example, Value 20 subtracts 0.2

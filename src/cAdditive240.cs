@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// After the receiver lands a normal attack, this applies the follow-up effect to the hero that was

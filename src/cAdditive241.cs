@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// Makes the receiver ignore incoming effects numbered 78 or 299.

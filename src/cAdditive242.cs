@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// Makes the receiver ignore incoming effect number 83.

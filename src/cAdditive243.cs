@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// When the receiver itself dies, its killer gets the follow-up effect, with the dead receiver

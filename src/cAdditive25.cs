@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// Lowers the physical defence rate by Value percent while attached. For example, Value 15

@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// Runs before damage is calculated. If the receiver attacks an opposing hero that is burning, this

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// Lowers the magic defence rate by Value percent while attached. For example, Value 15 subtracts

@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// Makes the receiver ignore incoming effects numbered 21, 22 or 23.

@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// Makes the receiver ignore incoming effects 24, 25 and 26, which are the defence-lowering effects

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// On attach, a diseased receiver takes Value percent of its total disease damage. Otherwise the

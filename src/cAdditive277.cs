@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// At each wave start, grants the receiver the follow-up effect from master data, with no sender,

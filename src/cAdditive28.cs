@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// When the receiver is hit by a non-melee attack aimed at enemies, this raises both defence rates

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// Adds Value to COUNTER while the receiver is tired and takes it back when it is not. mIsActive

@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// After the receiver deals normal-attack damage, it heals by Value percent of that damage. For

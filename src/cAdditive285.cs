@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// When the receiver dies, each living teammate gets the follow-up effect, with no sender.

@@ -1,4 +1,3 @@
-using Master;
 
 public class cAdditive286 : cAdditiveWaveStart
 {

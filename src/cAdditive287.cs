@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// After damage is calculated, raises the receiver's damage to a poisoned target by Value percent.

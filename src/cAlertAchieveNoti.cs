@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
 using UnityEngine.Rendering;
 
 public class cAlertAchieveNoti : MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ConstVariables;
 
 /// <summary>
 /// 영웅 자체의 기본 능력치를 관리한다.

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameDataEditor;
 
 /// <summary>
 /// Timed defence command that targets the living heroes of the team opposite the caster.

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameDataEditor;
 
 /// <summary>
 /// Timed defence command that targets the caster's own team's living heroes.

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using GameDataEnum;
-using seltanex.MelneroDevelopers;
-using MetaData;
+using static MetaData;
 using seltanex.BattleAnimation;
 
 public class cBattleView : MonoBehaviour

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using MetaData;
+using static MetaData;
 
 /// <summary>
 /// Startup scene: reads saved settings and static resources in Awake, then Start always goes

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MetaData;
+using static MetaData;
 
 /// <summary>
 /// Talent popup with three groups (O, D, U) and three sections. Points spent here stay temporary in

@@ -107,7 +107,7 @@ public class cCallevoTestScript : cTitleBase
             doGameLoad();
         };
 
-        SceneManager.LoadScene("Patch", LoadSceneMode.Additive);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Patch", LoadSceneMode.Additive);
 
     }
 
@@ -782,9 +782,9 @@ public class cCallevoTestScript : cTitleBase
         writer.WriteObjectStart();
         writer.WritePropertyName("reward_list");
         writer.WriteObjectStart();
-        writer.WritePropertyName("reward_type").Write(rewardInfo.mRewardType);
-        writer.WritePropertyName("info_no").Write(rewardInfo.mRewardInfoNo);
-        writer.WritePropertyName("cnt").Write(rewardInfo.mRewardCnt);
+        writer.WritePropertyName("reward_type"); writer.Write(rewardInfo.mRewardType);
+        writer.WritePropertyName("info_no"); writer.Write(rewardInfo.mRewardInfoNo);
+        writer.WritePropertyName("cnt"); writer.Write(rewardInfo.mRewardCnt);
         writer.WriteObjectEnd();
         writer.WriteObjectEnd();
         

@@ -93,7 +93,7 @@ public class cCallevoTitle : cTitleBase
 		mTouchTheScreenBox.SetActive(false);
         
         PatchManager.OnComplete = this.GoPatch;
-        SceneManager.LoadScene("Patch", LoadSceneMode.Additive);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Patch", LoadSceneMode.Additive);
     }
 
 	public void GoPatch()

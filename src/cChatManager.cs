@@ -322,8 +322,8 @@ public class cChatManager : MonoBehaviour, IObserver
 
 			JsonWriter writer = new JsonWriter();
 			writer.WriteObjectStart();
-			writer.WritePropertyName("message").Write(message);
-			writer.WritePropertyName("response_time").Write(time);
+			writer.WritePropertyName("message"); writer.Write(message);
+			writer.WritePropertyName("response_time"); writer.Write(time);
 			writer.WriteObjectEnd();
 			
 			var chatLineInfoBase = cChattingLineInfoBase.MakeInstance(GetChatType(channel), LitJson.JsonMapper.ToObject(writer.ToString()));
@@ -683,18 +683,18 @@ public class cChatManager : MonoBehaviour, IObserver
 
 		JsonWriter writer = new JsonWriter();
 		writer.WriteObjectStart();
-		writer.WritePropertyName("cmd").Write((int)ChatCmd.Message);
+		writer.WritePropertyName("cmd"); writer.Write((int)ChatCmd.Message);
 		writer.WritePropertyName("data");
 		writer.WriteObjectStart();
-		writer.WritePropertyName("chat_type").Write((int)ChatCmd.JoinChannel);
-		writer.WritePropertyName("user_no").Write(GlobalData.Instance.UserInfo.mUserNo);
+		writer.WritePropertyName("chat_type"); writer.Write((int)ChatCmd.JoinChannel);
+		writer.WritePropertyName("user_no"); writer.Write(GlobalData.Instance.UserInfo.mUserNo);
 		// For a normal channel switch, the previous normal channel is sent so the server can move
 		// the user across.
 		if(is_normal && !string.IsNullOrEmpty(mCurrentChannel))
 		{
-			writer.WritePropertyName("prev_channel").Write(mCurrentChannel);
+			writer.WritePropertyName("prev_channel"); writer.Write(mCurrentChannel);
 		}
-		writer.WritePropertyName("channel").Write(channel);
+		writer.WritePropertyName("channel"); writer.Write(channel);
 		writer.WriteObjectEnd();
 		writer.WriteObjectEnd();
 
@@ -741,12 +741,12 @@ public class cChatManager : MonoBehaviour, IObserver
 	{
 		JsonWriter writer = new JsonWriter();
 		writer.WriteObjectStart();
-		writer.WritePropertyName("cmd").Write((int)ChatCmd.Message);
+		writer.WritePropertyName("cmd"); writer.Write((int)ChatCmd.Message);
 		writer.WritePropertyName("data");
 		writer.WriteObjectStart();
-		writer.WritePropertyName("chat_type").Write((int)ChatCmd.LeaveChannel);
-		writer.WritePropertyName("user_no").Write(GlobalData.Instance.UserInfo.mUserNo);
-		writer.WritePropertyName("channel").Write(channel);
+		writer.WritePropertyName("chat_type"); writer.Write((int)ChatCmd.LeaveChannel);
+		writer.WritePropertyName("user_no"); writer.Write(GlobalData.Instance.UserInfo.mUserNo);
+		writer.WritePropertyName("channel"); writer.Write(channel);
 		writer.WriteObjectEnd();
 		writer.WriteObjectEnd();
 		
@@ -757,12 +757,12 @@ public class cChatManager : MonoBehaviour, IObserver
 	{	
 		JsonWriter writer = new JsonWriter();
 		writer.WriteObjectStart();
-		writer.WritePropertyName("cmd").Write((int)ChatCmd.Message);
+		writer.WritePropertyName("cmd"); writer.Write((int)ChatCmd.Message);
 		writer.WritePropertyName("data");
 		writer.WriteObjectStart();
-		writer.WritePropertyName("chat_type").Write((int)ChatCmd.JoinChannel);
-		writer.WritePropertyName("user_no").Write(GlobalData.Instance.UserInfo.mUserNo);
-		writer.WritePropertyName("channel").Write(channel);
+		writer.WritePropertyName("chat_type"); writer.Write((int)ChatCmd.JoinChannel);
+		writer.WritePropertyName("user_no"); writer.Write(GlobalData.Instance.UserInfo.mUserNo);
+		writer.WritePropertyName("channel"); writer.Write(channel);
 		writer.WriteObjectEnd();
 		writer.WriteObjectEnd();
 		
@@ -773,12 +773,12 @@ public class cChatManager : MonoBehaviour, IObserver
 	{
 		JsonWriter writer = new JsonWriter();
 		writer.WriteObjectStart();
-		writer.WritePropertyName("cmd").Write((int)ChatCmd.Message);
+		writer.WritePropertyName("cmd"); writer.Write((int)ChatCmd.Message);
 		writer.WritePropertyName("data");
 		writer.WriteObjectStart();
-		writer.WritePropertyName("chat_type").Write((int)ChatCmd.NoticeList);
-		writer.WritePropertyName("user_no").Write(GlobalData.Instance.UserInfo.mUserNo);
-		writer.WritePropertyName("channel").Write("s1");
+		writer.WritePropertyName("chat_type"); writer.Write((int)ChatCmd.NoticeList);
+		writer.WritePropertyName("user_no"); writer.Write(GlobalData.Instance.UserInfo.mUserNo);
+		writer.WritePropertyName("channel"); writer.Write("s1");
 		writer.WriteObjectEnd();
 		writer.WriteObjectEnd();
 		
@@ -812,14 +812,14 @@ public class cChatManager : MonoBehaviour, IObserver
 		
 		JsonWriter writer = new JsonWriter();
 		writer.WriteObjectStart();
-		writer.WritePropertyName("cmd").Write((int)ChatCmd.Message);
+		writer.WritePropertyName("cmd"); writer.Write((int)ChatCmd.Message);
 		writer.WritePropertyName("data");
 		writer.WriteObjectStart();
-		writer.WritePropertyName("chat_type").Write((int)ChatCmd.Message);
-		writer.WritePropertyName("user_no").Write(GlobalData.Instance.UserInfo.mUserNo);
-		writer.WritePropertyName("channel").Write(channel);
-		writer.WritePropertyName("nick_name").Write(GlobalData.Instance.UserInfo.mNick);
-		writer.WritePropertyName("message").Write(msg);
+		writer.WritePropertyName("chat_type"); writer.Write((int)ChatCmd.Message);
+		writer.WritePropertyName("user_no"); writer.Write(GlobalData.Instance.UserInfo.mUserNo);
+		writer.WritePropertyName("channel"); writer.Write(channel);
+		writer.WritePropertyName("nick_name"); writer.Write(GlobalData.Instance.UserInfo.mNick);
+		writer.WritePropertyName("message"); writer.Write(msg);
 		writer.WriteObjectEnd();
 		writer.WriteObjectEnd();
 		

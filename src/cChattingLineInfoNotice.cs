@@ -1,4 +1,3 @@
-using SimpleJSON;
 using LitJson;
 
 public class cChattingLineInfoNotice : cChattingLineInfoBase {

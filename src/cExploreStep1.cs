@@ -1,9 +1,7 @@
 using UnityEngine;
 using LitJson;
 using System;
-using DataKey;
 using System.Collections.Generic;
-using NetLib;
 
 public class cExploreStep1 : MonoBehaviour
 {

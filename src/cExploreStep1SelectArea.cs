@@ -1,8 +1,6 @@
 using UnityEngine;
 using LitJson;
-using DataKey;
 using System.Collections.Generic;
-using NetLib;
 
 public class cExploreStep1SelectArea : PopupBase
 {

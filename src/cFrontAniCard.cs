@@ -1,5 +1,4 @@
 using UnityEngine;
-using Quest;
 
 /// <summary>
 /// Holds only inspector references for a card face; it contains no logic.

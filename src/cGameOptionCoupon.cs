@@ -82,9 +82,9 @@ public class cGameOptionCoupon : PopupBase
 			for (int i = 0; i < rewardData.Count; i++)
 			{
 				writer.WriteObjectStart();
-				writer.WritePropertyName("target_type").Write((int)rewardData[i]["target_type"]);
-				writer.WritePropertyName("target_info_no").Write((int)rewardData[i]["target_info_no"]);
-				writer.WritePropertyName("target_cnt").Write((int)rewardData[i]["target_cnt"]);
+				writer.WritePropertyName("target_type"); writer.Write((int)rewardData[i]["target_type"]);
+				writer.WritePropertyName("target_info_no"); writer.Write((int)rewardData[i]["target_info_no"]);
+				writer.WritePropertyName("target_cnt"); writer.Write((int)rewardData[i]["target_cnt"]);
 				writer.WriteObjectEnd();
 			}
 			writer.WriteArrayEnd();

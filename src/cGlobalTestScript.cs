@@ -1,5 +1,3 @@
-using GameDataEnum;
-using Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -79,7 +77,7 @@ public class cGlobalTestScript : cTitleBase
 		{
 			this.doGameLoad();
 		};
-		SceneManager.LoadScene("Patch", LoadSceneMode.Additive);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Patch", LoadSceneMode.Additive);
 	}
 
 	private void doGameLoad()

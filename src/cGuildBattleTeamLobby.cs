@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using DataTable;
 
 /// <summary>
 /// Guild battle lobby: party setup plus today's and the previous day's member and guild rankings.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using LitJson;
-using DataTable;
 
 /// <summary>
 /// Guild raid lobby: party setup, my rank and score, the member ranking list and the AP cost. It

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 
 /// <summary>
 /// One reward row. Atlas index 0 is used for item, gold and gem icons, 1 for equipment and 2 for

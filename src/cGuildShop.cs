@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using cGuildDataInfo;
-using tNetJsonFunc;
+using static cGuildDataInfo;
 
 public class cGuildShop : cTradeShopBase
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using ClientCommon;
-using SimpleDoubleLinkedList;
 
 /// <summary>
 /// The base scene for hero-list screens. The FEEDBACK_TYPE values tell selectHeroItem which screen

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Quest;
 
 /// <summary>
 /// Shows the portrait, grade icon and name for one hero.

@@ -6,7 +6,6 @@ using UnityEngine;
 
 using LitJson;
 
-using Network;
 
 public class cMissionLobby : cUIHeroManagementBaseByScene {
 	public cUIMissionInfo			MissionInfo;

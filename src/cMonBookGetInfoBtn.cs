@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using LitJson;
 
 /// <summary>
 /// One row in the collection book's list of stages that can give a hero, equipment or item. setData

@@ -1,5 +1,4 @@
 using UnityEngine;
-using strNameSpace;
 using System.Collections.Generic;
 
 /// <summary>

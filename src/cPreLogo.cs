@@ -27,6 +27,6 @@ public class cPreLogo : MonoBehaviour {
         //연출을 위해0.3 초 delay
         yield return new WaitForSeconds(0.3f);
 		
-		SceneManager.LoadScene ("0_Logo");
+		UnityEngine.SceneManagement.SceneManager.LoadScene ("0_Logo");
     }
 }

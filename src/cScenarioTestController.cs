@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
 
-using ixnevan_define;
 
 /// <summary>
 /// Singleton that runs the scenario test screen and starts the chosen scenario or the opening
@@ -86,7 +85,7 @@ public class cScenarioTestController : MonoBehaviour
         {
             // Backspace or Escape reloads the test scene and frees atlases, unused assets and
             // managed memory, then reloads the cached assets.
-            SceneManager.LoadScene("ScenarioTest");
+            UnityEngine.SceneManagement.SceneManager.LoadScene("ScenarioTest");
 
             cAtlasManager.Instance.UnloadAllLoader();
             Resources.UnloadUnusedAssets();

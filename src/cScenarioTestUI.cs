@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ixnevan_define;
 
 /// <summary>
 /// Reads the test fields from the screen and passes them to the controller.

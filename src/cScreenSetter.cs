@@ -47,7 +47,7 @@ public class cScreenSetter : MonoBehaviour
             mOriginalAspect < 1.78f)
             return;
 
-        if (SceneManager.GetActiveScene().name.Contains("Logo"))
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.Contains("Logo"))
             return;
 
         updateAspectChange();

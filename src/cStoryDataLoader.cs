@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SERVER;
 
 /// <summary>
 /// Builds dialogue data from the tutorial or event story tables; any other story type yields null.

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using Ionic.Zlib;
-using SocketIO;
 using IAP;
 
 

@@ -108,11 +108,11 @@ public class cTutorialCustomFucntions
 
 		JsonWriter writer = new JsonWriter();
 		writer.WriteObjectStart();
-		writer.WritePropertyName("region").Write(1);
-		writer.WritePropertyName("user_no").Write(-1000);
-		writer.WritePropertyName("level").Write(1);
-		writer.WritePropertyName("nickname").Write(@"TUTO1");
-		writer.WritePropertyName("rank").Write(1034234);
+		writer.WritePropertyName("region"); writer.Write(1);
+		writer.WritePropertyName("user_no"); writer.Write(-1000);
+		writer.WritePropertyName("level"); writer.Write(1);
+		writer.WritePropertyName("nickname"); writer.Write(@"TUTO1");
+		writer.WritePropertyName("rank"); writer.Write(1034234);
 		writer.WritePropertyName("mercenary_list");
 
 		writer.WriteArrayStart();
@@ -122,11 +122,11 @@ public class cTutorialCustomFucntions
 			{
 				writer.WriteObjectStart();
 				{
-					writer.WritePropertyName("mercenary_info_no").Write(mercenaryInfoList[ix].mercenary_info_no);
-					writer.WritePropertyName("mercenary_no").Write(1 + ix); // 서버에서 1부터 시작해서 부여함
-					writer.WritePropertyName("level").Write(1);
-					writer.WritePropertyName("slot_no").Write(ix);
-					writer.WritePropertyName("is_leader").Write((ix == 0) ? 1 : 0);
+					writer.WritePropertyName("mercenary_info_no"); writer.Write(mercenaryInfoList[ix].mercenary_info_no);
+					writer.WritePropertyName("mercenary_no"); writer.Write(1 + ix); // 서버에서 1부터 시작해서 부여함
+					writer.WritePropertyName("level"); writer.Write(1);
+					writer.WritePropertyName("slot_no"); writer.Write(ix);
+					writer.WritePropertyName("is_leader"); writer.Write((ix == 0) ? 1 : 0);
 				}
 				writer.WriteObjectEnd();
 			}
@@ -141,8 +141,8 @@ public class cTutorialCustomFucntions
 			{
 				writer.WriteObjectStart();
 				{
-					writer.WritePropertyName("talent_info_no").Write(ix);
-					writer.WritePropertyName("count").Write(0);
+					writer.WritePropertyName("talent_info_no"); writer.Write(ix);
+					writer.WritePropertyName("count"); writer.Write(0);
 				}
 				writer.WriteObjectEnd();
 			}

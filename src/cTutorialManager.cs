@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-using DG.Tweening;
 
 public class cTutorialManager : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System;
 using LitJson;
-using UI.CharacterInformation;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,4 +1,3 @@
-using UI.CharacterInformation;
 using UnityEngine;
 
 /// <summary>

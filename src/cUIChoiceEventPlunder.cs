@@ -1,5 +1,5 @@
 using UnityEngine;
-using Protocol;
+using static Protocol;
 
 /// <summary>
 /// Lets the player choose which event land to raid before opening the plunder lobby.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 
 /// <summary>
 /// One hero row in the package popup, with face icon, owned marker and selection highlight.

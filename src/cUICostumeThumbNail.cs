@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 
 /// <summary>
 /// Hero thumbnail that also stands for an empty slot when the hero info is null.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Protocol;
+using static Protocol;
 using LitJson;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Protocol;
+using static Protocol;
 
 /// <summary>
 /// Slider popup for the location search radius; the slider runs 0 to 1, and mSearchRange is slider

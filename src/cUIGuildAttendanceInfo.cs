@@ -1,7 +1,6 @@
 using UnityEngine;
 using LitJson;
-using tNetJsonFunc;
-using cGuildDataInfo;
+using static cGuildDataInfo;
 
 /// <summary>
 /// Older attendance popup that shows the guild's total attendance day count.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using tNetJsonFunc;
 
 public class cUIGuildAttendanceInfoNew : PopupBase 
 {
@@ -13,7 +12,7 @@ public class cUIGuildAttendanceInfoNew : PopupBase
 	public GameObject RewardButton;
 	public GameObject RewardNoneButton;
 
-	private cGuildDataInfo.GuildInfo mMyGuildDetailInfo;
+	private GuildInfo mMyGuildDetailInfo;
 
 	/// <summary>
 	/// Closes itself when no guild detail is cached, because every label below reads from it.
@@ -236,7 +235,7 @@ public class cUIGuildAttendanceInfoNew : PopupBase
 			return;
 		}
 
-		cGuildDataInfo.GuildInfo guild_info = new cGuildDataInfo.GuildInfo();
+		GuildInfo guild_info = new GuildInfo();
 		guild_info.Build(res.ResultJson);
 
 		if(guild_info.guild_no == GlobalData.Instance.GuildDataInfo.MyGuildInfo.guild_no)

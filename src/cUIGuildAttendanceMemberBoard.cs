@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using tNetJsonFunc;
 
 /// <summary>
 /// Popup listing only members who attended today.
@@ -8,9 +7,9 @@ using tNetJsonFunc;
 public class cUIGuildAttendanceMemberBoard : PopupBase 
 {
 	public UIDraggablePanel2 ScrollView;
-	private cGuildDataInfo.GuildInfo mMyGuildDetailInfo;
+	private GuildInfo mMyGuildDetailInfo;
 
-	private List<cGuildDataInfo.GuildMemberList.List> mAttendanceMemberList = new List<cGuildDataInfo.GuildMemberList.List>();
+	private List<GuildMemberList.List> mAttendanceMemberList = new List<GuildMemberList.List>();
 
 	public override void Start()
 	{

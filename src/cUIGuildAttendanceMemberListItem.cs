@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using tNetJsonFunc;
 
 public class cUIGuildAttendanceMemberListItem : cUIScrollListBase 
 {
@@ -11,9 +10,9 @@ public class cUIGuildAttendanceMemberListItem : cUIScrollListBase
 	public GameObject MasterTie;
 	public GameObject ElderTie;
 
-	private cGuildDataInfo.GuildMemberList.List mMemberData;
+	private GuildMemberList.List mMemberData;
 
-	public void SetData(cGuildDataInfo.GuildMemberList.List member_data)
+	public void SetData(GuildMemberList.List member_data)
 	{
 		mMemberData = member_data;
 		BuildUI();

@@ -1,4 +1,4 @@
-using MetaData;
+using static MetaData;
 using UnityEngine;
 
 /// <summary>

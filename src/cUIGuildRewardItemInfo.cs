@@ -1,10 +1,7 @@
 /*---------------------------------------------------------------------------------------*/
 using UnityEngine;
 using System.Collections.Generic;
-using BririRix;
 using LitJson;
-using Facebook.Unity;
-using Lorsator;
 /*---------------------------------------------------------------------------------------*/
 
 public class cUIGuildRewardItemInfo : MonoBehaviour {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// The attribute makes every use of this type raise a compiler warning; the message text is kept as

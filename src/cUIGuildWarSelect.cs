@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using ClientCommon;
 
 /// <summary>
 /// Guild battle selection screen. It counts down to the next battle while the siege is closed, and

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Screen that merges a base item with one chosen material item for gold, then shows the merged
@@ -191,12 +190,12 @@ public class cUIHeroDetailEquipMerge : MonoBehaviour
 				// 화면 잠금 해제
 				ScreenLock.Instance.UnLock();
 			};
-			Protocol.EquipMerge(mEquipBase.mEquipNo, mEquipMaterial.mEquipNo, new tNetworkReceiver(this, ResultMerge, Network.cNetworkManager.ERetryType.ForceRetry));
+			Protocol.EquipMerge(mEquipBase.mEquipNo, mEquipMaterial.mEquipNo, new tNetworkReceiver(this, ResultMerge, cNetworkManager.ERetryType.ForceRetry));
 		}
 	}
 
 
-	private void ResultMerge(Network.tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
+	private void ResultMerge(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
         int request_status = res.Status;
         switch (request_status)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Screen that tries to add one gem socket to an item by spending a drill item and a fixed gold
@@ -232,7 +231,7 @@ public class cUIHeroDetailEquipSocket : MonoBehaviour
         ele.Init(cPopupHeroDetailAddSocketResult.ESocketType.Normal, _target, result, null);
     }
 
-    private void CALLBACK_RECVED_RESULT(Network.tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
+    private void CALLBACK_RECVED_RESULT(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int request_status = res.Status;
         switch (request_status)

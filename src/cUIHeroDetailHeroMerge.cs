@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UI;
 
 public class cUIHeroDetailHeroMerge : cUIHeroDetailParent
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJson;
 
 /// <summary>
 /// Panel filled by setData; updateStatus can be called again to refresh the stats and level

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataEditor;
 using System.Collections.Generic;
 
 // 편성화면의 영웅구성을 표현하는 UI controller

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pathfinding.Serialization.JsonFx;
 
 /// <summary>
 /// Friends popup: switches between four tab panels, loads data for each one, and keeps the tab

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BasicToolBox;
 
 /// <summary>
 /// One row of the collection list. mIndex holds the element group in its hundreds and the row in

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 
-using C2;
 
 /// <summary>
 /// Store window with one tab per ETabType; each tab owns the matching index in ScrollView,

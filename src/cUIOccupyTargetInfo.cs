@@ -1,5 +1,4 @@
 using UnityEngine;
-using DRABETRO;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 
-using C2;
 using LitJson;
 
 /// <summary>

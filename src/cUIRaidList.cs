@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using MetaData;
+using static MetaData;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// Row for a recommended or searched guild. Both SetData overloads fill the same fields, so a

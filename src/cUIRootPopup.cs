@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 using IAP;
-using IA.TW;
 
 /// <summary>
 /// Persistent popup root that survives scene loads; all static entry points do nothing while no

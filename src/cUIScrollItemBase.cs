@@ -1,4 +1,3 @@
-using DownloadData;
 
 public class cUIScrollItemBase : cUIScrollListBase
 {

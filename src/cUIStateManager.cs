@@ -381,14 +381,14 @@ public class cUIStateManager : MonoSingleton<cUIStateManager>
         {
             yield return 0;
 
-            load = SceneManager.LoadSceneAsync(state.SceneName);
+            load = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(state.SceneName);
 
             yield return load;
         }
         else
         {
 
-            load = SceneManager.LoadSceneAsync(state.SceneName);
+            load = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(state.SceneName);
 
             yield return load;
         }
@@ -401,7 +401,7 @@ public class cUIStateManager : MonoSingleton<cUIStateManager>
         if (!dict_LoadedScene.ContainsKey(state))
         {
             // 로딩이 완료된 씬을 저장합니다.
-            dict_LoadedScene.Add(state, SceneManager.GetSceneByName(state.SceneName));
+            dict_LoadedScene.Add(state, UnityEngine.SceneManagement.SceneManager.GetSceneByName(state.SceneName));
         }
 
         if (loadComplete != null)
@@ -422,9 +422,9 @@ public class cUIStateManager : MonoSingleton<cUIStateManager>
     {
         // Synchronous load; the scene becomes loaded only on a later frame, hence the polling
         // loop.
-        SceneManager.LoadScene(state.SceneName, mode);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(state.SceneName, mode);
 
-        UnityEngine.SceneManagement.Scene nowScene = SceneManager.GetSceneByName(state.SceneName);
+        UnityEngine.SceneManagement.Scene nowScene = UnityEngine.SceneManagement.SceneManager.GetSceneByName(state.SceneName);
 
         while (true)
         {
@@ -438,7 +438,7 @@ public class cUIStateManager : MonoSingleton<cUIStateManager>
         if (!dict_LoadedScene.ContainsKey(state))
         {
             // 로딩이 완료된 씬을 저장합니다.
-            dict_LoadedScene.Add(state, SceneManager.GetSceneByName(state.SceneName));
+            dict_LoadedScene.Add(state, UnityEngine.SceneManagement.SceneManager.GetSceneByName(state.SceneName));
         }
 
         if (callback_LoadComplete != null)
@@ -456,7 +456,7 @@ public class cUIStateManager : MonoSingleton<cUIStateManager>
     {
         // Compares only the active scene's name, so states sharing one scene switch without a
         // load.
-        return SceneManager.GetActiveScene().name.CompareTo(sceneName) == 0;
+        return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.CompareTo(sceneName) == 0;
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using tNetJsonFunc;
 
 /// <summary>
 /// Index picks the buff: 0 is attack, 1 is defense and 2 is HP. Other values leave the price and

@@ -1,6 +1,5 @@
 using UnityEngine;
-using MetaData;
-using SERVER;
+using static MetaData;
 
 /// <summary>
 /// One shop row that shows either a single event/premium gacha entry or a pair of normal gacha

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MetaData;
+using static MetaData;
 
 /// <summary>
 /// Confirmation popup for buying a trade-shop target with an exchange item; the caller's clickOk

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 
 /// <summary>
 /// Costume upgrade list item; touching passes the costume and its top-grade hero.

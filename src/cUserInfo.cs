@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using MetaData;
+using static MetaData;
 
 /// <summary>
 /// The signed-in player's profile as parsed from server responses. cFriendInfo reuses it through

@@ -1,4 +1,3 @@
-using GameDataDefine;
 
 /// <summary>
 /// Enchant logic wrapped around a cEquipInfo. It writes directly to that object, and the

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using NewLandDefine;
+using static NewLandDefine;
 
 
 /// <summary>

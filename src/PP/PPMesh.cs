@@ -56,7 +56,7 @@ namespace PP
 			_meshLayer = meshLayer;
 			// On the client with no forced mesh object, the mesh is drawn directly through
 			// Graphics.DrawMesh; otherwise a GameObject with a MeshRenderer holds it.
-			if (pp.UseEnv == PhantomParticle.EUseEnv.Client && PPCONST.ForceUseMeshObject == false)
+			if (pp.UseEnv == PhantomParticle.E3D2D.UseWith3D && PPCONST.ForceUseMeshObject == false)
 				_mesh = new Mesh ();
 			else
 				CreateMeshObj (pp, material);
@@ -84,7 +84,7 @@ namespace PP
 		{
 			get
 			{
-				if (_pp.UseEnv == PhantomParticle.EUseEnv.Client && PPCONST.ForceUseMeshObject == false) 
+				if (_pp.UseEnv == PhantomParticle.E3D2D.UseWith3D && PPCONST.ForceUseMeshObject == false) 
 				{
 					return _mesh;
 				} 
@@ -100,7 +100,7 @@ namespace PP
 
 		public void Destroy()
 		{
-			if (_pp.UseEnv == PhantomParticle.EUseEnv.Client && PPCONST.ForceUseMeshObject == false) 
+			if (_pp.UseEnv == PhantomParticle.E3D2D.UseWith3D && PPCONST.ForceUseMeshObject == false) 
 			{
 				GameObject.DestroyImmediate (_mesh);
 			} 
@@ -296,7 +296,7 @@ namespace PP
 			VertChanged = false;
 			TangentsChanged = false;
 			NormalChanged = false;
-			if (_pp.UseEnv == PhantomParticle.EUseEnv.Client && PPCONST.ForceUseMeshObject == false) {
+			if (_pp.UseEnv == PhantomParticle.E3D2D.UseWith3D && PPCONST.ForceUseMeshObject == false) {
 				// Scale is applied by the matrix here; in the GameObject path it comes from the
 				// object's localScale.
 				Matrix4x4 matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, Vector3.one * _pp.Scale);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ixnevan_define;
 
 namespace seltanex.BattleAnimation
 {

@@ -1,0 +1,108 @@
+// Replacement of NGUI's UIToggle, UIInput, UIProgressBar and UISlider: they keep their value and call onChange when it changes.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIToggle : MonoBehaviour
+{
+	public static UIToggle current;
+
+	public bool startsActive;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	bool mValue;
+	bool mStarted;
+
+	public bool value
+	{
+		get { return mStarted ? mValue : startsActive; }
+		set { if (mStarted) Set(value, true); else startsActive = value; }
+	}
+
+	// The game's own: sets the value without calling onChange.
+	public bool value_nocallback
+	{
+		set { if (mStarted) Set(value, false); else startsActive = value; }
+	}
+
+	// The starting value is applied as a change, so onChange hears it.
+	void Start()
+	{
+		mValue = !startsActive;
+		mStarted = true;
+		Set(startsActive, true);
+	}
+
+	void OnClick()
+	{
+		if (enabled) value = !value;
+	}
+
+	void Set(bool state, bool notify)
+	{
+		if (mValue == state) return;
+		mValue = state;
+		if (!notify) return;
+		UIToggle before = current;
+		current = this;
+		EventDelegate.Execute(onChange);
+		current = before;
+	}
+}
+
+public class UIInput : MonoBehaviour
+{
+	public static UIInput current;
+
+	public UILabel label;
+	public string defaultText = "";
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	string mValue = "";
+
+	public string value
+	{
+		get { return mValue; }
+		set
+		{
+			string v = value ?? "";
+			if (v == mValue) return;
+			mValue = v;
+			if (label != null) label.text = v.Length > 0 ? v : defaultText;
+			UIInput before = current;
+			current = this;
+			EventDelegate.Execute(onChange);
+			current = before;
+		}
+	}
+
+	public string text { get { return value; } set { this.value = value; } }
+}
+
+public class UIProgressBar : MonoBehaviour
+{
+	public static UIProgressBar current;
+
+	public UIWidget foregroundWidget;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	protected float mValue = 1f;
+
+	public float value
+	{
+		get { return mValue; }
+		set
+		{
+			float v = Mathf.Clamp01(value);
+			if (v == mValue) return;
+			mValue = v;
+			UIProgressBar before = current;
+			current = this;
+			EventDelegate.Execute(onChange);
+			current = before;
+		}
+	}
+}
+
+public class UISlider : UIProgressBar
+{
+	// The game's own: moves the thumb without calling onChange.
+	public void SetValueWithoutDelegate(float v) { mValue = Mathf.Clamp01(v); }
+}

@@ -1,0 +1,178 @@
+// Stand-in for Unity's scene manager: no scene files; a scene (or prefab path) is a row of SceneTable, built as a root object
+// carrying the row's components, with null serialized object fields filled by blank placeholders as a scene file would wire them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+    internal class SceneData
+    {
+        public string name;
+        public int buildIndex;
+        public bool loaded;
+    }
+
+    public struct Scene
+    {
+        internal SceneData mData;
+        public string name { get { return mData == null ? null : mData.name; } }
+        public int buildIndex { get { return mData == null ? -1 : mData.buildIndex; } }
+        public bool isLoaded { get { return mData != null && mData.loaded; } }
+    }
+
+    public static class SceneTable
+    {
+        static readonly List<string> sOrder = new List<string>();
+        static readonly Dictionary<string, Type[]> sRows = new Dictionary<string, Type[]>(StringComparer.OrdinalIgnoreCase);
+
+        // Registers a scene name (or a Resources prefab path) with the components of its root object; the first one added is build index 0.
+        public static void Add(string sceneName, params Type[] components)
+        {
+            if (!sRows.ContainsKey(sceneName)) sOrder.Add(sceneName);
+            sRows[sceneName] = components;
+        }
+
+        internal static bool TryGet(string name, out Type[] components) { return sRows.TryGetValue(name, out components); }
+        internal static int IndexOf(string name) { return sOrder.FindIndex(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)); }
+
+        // Builds an object carrying the components, fills its placeholders, then (unless it stays a prefab) wakes it up.
+        internal static GameObject Build(string name, Type[] components, bool asPrefab)
+        {
+            GameObject go = new GameObject(name);
+            go.mTemplate = true;
+            foreach (Type t in components) go.AddComponent(t);
+            foreach (Component c in go.mComponents.ToArray())
+                if (c is MonoBehaviour) FillPlaceholders(c);
+            if (!asPrefab)
+            {
+                go.mTemplate = false;
+                go.ActivateTree();
+            }
+            return go;
+        }
+
+        static void FillPlaceholders(Component owner)
+        {
+            for (Type t = owner.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!Object.IsSerialized(f) || f.GetValue(owner) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+                    {
+                        GameObject child = new GameObject(f.Name);
+                        child.transform.AttachTo(owner.transform);
+                        f.SetValue(owner, ft == typeof(GameObject) ? (object)child : ft == typeof(Transform) ? child.transform : child.AddComponent(ft));
+                    }
+                    else if (ft.IsArray && IsObjectType(ft.GetElementType()))
+                        f.SetValue(owner, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsObjectType(ft.GetGenericArguments()[0]))
+                        f.SetValue(owner, Activator.CreateInstance(ft));
+                }
+        }
+
+        static bool IsObjectType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
+    }
+
+    public static class SceneManager
+    {
+        class Request
+        {
+            public SceneData scene;
+            public LoadSceneMode mode;
+            public AsyncOperation op;
+        }
+
+        internal static readonly SceneData sDontDestroy = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, loaded = true };
+        internal static SceneData sActive = NewStartScene();
+        static readonly List<SceneData> sScenes = new List<SceneData> { sActive };
+        static readonly List<Request> sPending = new List<Request>();
+
+        static SceneData NewStartScene() { return new SceneData { name = "", buildIndex = -1, loaded = true }; }
+
+        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName, mode, null); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            AsyncOperation op = new AsyncOperation(false);
+            return Queue(sceneName, mode, op) ? op : null;
+        }
+
+        public static Scene GetActiveScene() { return new Scene { mData = sActive }; }
+
+        public static Scene GetSceneByName(string name)
+        {
+            foreach (SceneData s in sScenes)
+                if (string.Equals(s.name, name, StringComparison.OrdinalIgnoreCase)) return new Scene { mData = s };
+            return new Scene();
+        }
+
+        // The load itself happens at the start of the next frame, as in Unity.
+        static bool Queue(string sceneName, LoadSceneMode mode, AsyncOperation op)
+        {
+            Type[] components;
+            if (!SceneTable.TryGet(sceneName, out components))
+            {
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings (SceneTable).");
+                return false;
+            }
+            SceneData scene = new SceneData { name = sceneName, buildIndex = SceneTable.IndexOf(sceneName) };
+            sScenes.Add(scene);
+            sPending.Add(new Request { scene = scene, mode = mode, op = op });
+            return true;
+        }
+
+        internal static void LoadPending()
+        {
+            while (sPending.Count > 0)
+            {
+                Request r = sPending[0];
+                if (r.op != null && !r.op.allowSceneActivation) { r.op.mProgress = 0.9f; return; }
+                sPending.RemoveAt(0);
+                Load(r);
+                if (r.op != null) { r.op.mProgress = 1f; r.op.mDone = true; }
+            }
+        }
+
+        static void Load(Request r)
+        {
+            if (r.mode == LoadSceneMode.Single)
+            {
+                foreach (GameObject go in FrameLoop.sObjects.ToArray())
+                    if (!go.mDestroyed && !go.mTemplate && go.transform.parent == null && go.mScene != sDontDestroy) go.DestroyTree(true);
+                sScenes.RemoveAll(s => s != r.scene && !IsPending(s));
+                sActive = r.scene;
+            }
+            SceneData previous = sActive;
+            sActive = r.scene;
+            Type[] components;
+            SceneTable.TryGet(r.scene.name, out components);
+            SceneTable.Build(r.scene.name, components, false);
+            if (r.mode == LoadSceneMode.Additive) sActive = previous;
+            r.scene.loaded = true;
+            if (r.mode == LoadSceneMode.Single)
+                foreach (MonoBehaviour mb in FrameLoop.sBehaviours.ToArray())
+                    if (!mb.mDestroyed && mb.gameObject.activeInHierarchy)
+                    {
+                        MethodInfo m = FrameLoop.FindMethod(mb.GetType(), "OnLevelWasLoaded", 1);
+                        if (m != null) FrameLoop.Call(mb, m, new object[] { r.scene.buildIndex });
+                    }
+        }
+
+        static bool IsPending(SceneData s) { return sPending.Exists(p => p.scene == s); }
+
+        internal static void Reset()
+        {
+            sPending.Clear();
+            sScenes.Clear();
+            sActive = NewStartScene();
+            sScenes.Add(sActive);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+using Xunit;
+
+// The engine stand-in keeps one frame loop and one scene state per process.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
