@@ -2,6 +2,7 @@ using UnityEngine;
 using LitJson;
 
 
+public partial class cPlayerPrefs {
 /// <summary>
 /// Each member's name is used as the stored key, so renaming a member orphans its saved value;
 /// reordering is harmless.
@@ -44,8 +45,9 @@ public enum EPlayerPrefs
 
     SwapGuide,
 }
+}
 
-public class cPlayerPrefs
+public partial class cPlayerPrefs
 {
 	public cPlayerPrefs ()
 	{

@@ -1,3 +1,4 @@
+using UnityEngine;
 /// <summary>
 /// 인벤토리 장비 리스트 아이템 관련
 /// </summary>

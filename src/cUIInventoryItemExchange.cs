@@ -1,3 +1,4 @@
+using UnityEngine;
 /// <summary>
 /// 인벤토리 아이템 구매 & 획득 처리
 /// </summary>

@@ -1,3 +1,4 @@
+using UnityEngine;
 /// <summary>
 /// 인벤토리 화면드의 장비 아이템 클릭 시 선택 팝업 처리
 /// </summary>

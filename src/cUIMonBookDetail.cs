@@ -283,7 +283,7 @@ public class cUIMonBookDetail : PopupRootType
         {
             // 데이터가 없습니다.
             Popup popup = Popup.Show( DataString.Get( "POPUP_HAS_NOT_EVOLUTION_INFO" ) );
-            NGUITools.AddChild( this.mUICamera.gameObject, popup );
+            NGUITools.AddChild( this.mUICamera.gameObject, popup.gameObject );
             NGUITools.SetLayer( popup.gameObject, mMonBookHeroDetail.gameObject.layer );
         }
         else

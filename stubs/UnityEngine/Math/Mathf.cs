@@ -12,6 +12,12 @@ namespace UnityEngine
 
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
+        public static float Max(params float[] values)
+        {
+            float max = values.Length > 0 ? values[0] : 0f;
+            for (int i = 1; i < values.Length; i++) max = Max(max, values[i]);
+            return max;
+        }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Abs(float f) { return Math.Abs(f); }
