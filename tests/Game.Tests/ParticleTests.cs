@@ -1,0 +1,26 @@
+using PP;
+using UnityEngine;
+using Xunit;
+
+public class ParticleTests
+{
+    [Fact]
+    public void EffectEmitsOverFramesThenSwitchesItselfOff()
+    {
+        FrameLoop.Reset();
+        var effect = new GameObject("effect").AddComponent<PhantomParticle>();
+        var layerObject = new GameObject("layer");
+        layerObject.transform.parent = effect.transform;
+        var layer = layerObject.AddComponent<PPLayer>();
+        layer.Mat = new Material(Shader.Find("Particles/Additive"));
+        layer.EmitterData.Duration = 1f;
+        layer.EmitterData.ParticleLife = new DFloat(0.5f);
+
+        FrameLoop.Run(6, 0.1f);
+        Assert.NotEmpty(layer.Emitter.ActiveNodes);
+
+        FrameLoop.Run(20, 0.1f);
+        Assert.Empty(layer.Emitter.ActiveNodes);
+        Assert.False(effect.gameObject.activeSelf);
+    }
+}
