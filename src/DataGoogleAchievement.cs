@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 
 /// <summary>
 /// Achievement definitions keyed by info_no, reported to Google Play Games by type.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Tapjoy;
 
 public class SampleCode : MonoBehaviour {
 
