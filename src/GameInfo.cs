@@ -439,13 +439,13 @@ public class GameInfo : MonoBehaviour
 
             if (res.is_global_error)
             {
-                next_step_callback(NetErrorInfo.ErrorType.GlobalError);
+                next_step_callback(1);
             }
             else
             {
                 Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate ()
                 {
-                    next_step_callback(NetErrorInfo.ErrorType.None);
+                    next_step_callback(0);
                 };
             }
             return;
@@ -455,7 +455,7 @@ public class GameInfo : MonoBehaviour
         GlobalData.Instance.UserInfo.mAp = (int)data["ap"];
         GlobalData.Instance.UserInfo.mApUpdateTime = (int)data["ap_charge_dt"];
 
-        next_step_callback(NetErrorInfo.ErrorType.GlobalError);
+        next_step_callback(1);
     }
 
     /// <summary>
@@ -565,7 +565,7 @@ public class GameInfo : MonoBehaviour
 
     void ResultGCM2Server(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
-        next_step_callback(NetErrorInfo.ErrorType.GlobalError);
+        next_step_callback(1);
     }
 
     private void GCMLog(string str)

@@ -25,7 +25,7 @@ public class NetUtil
         writer.WritePropertyName("session"); writer.Write(info.mSession);
         if (use_retry)
         {
-            writer.WritePropertyName("retry_type"); writer.Write((int)cNetworkManager.ERetryType.Retry);
+            writer.WritePropertyName("retry_type"); writer.Write((int)cNetworkManager.ERetryType.ForceRetry);
             writer.WritePropertyName("retry_seq"); writer.Write(mRequestSeq += 1);
         }
         else

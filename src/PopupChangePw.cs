@@ -63,9 +63,9 @@ public class PopupChangePw : PopupBase
         // A 403 means the current password was wrong; the popup stays open so the player can
         // retry.
         int HttpStatus = res.Status;
-        if (HttpStatus != DataStatusCode.CODE_200)
+        if (HttpStatus != 200)
         {
-            if(HttpStatus == DataStatusCode.CODE_403)
+            if(HttpStatus == 403)
             {
                 // 기존 비번이 틀린 경우
                 Popup.Show(DataString.Get("POPUP_PASSWORD_WRONG_TITLE"), DataString.Get("POPUP_PASSWORD_INPUT_WRONG"), 0.0f).clickOk = ()=> {

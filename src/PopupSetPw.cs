@@ -68,7 +68,7 @@ public class PopupSetPw : PopupBase
 	void ResultSetPw(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int HttpStatus = res.Status;
-        if (HttpStatus != DataStatusCode.CODE_200)
+        if (HttpStatus != 200)
         {
             if (res.is_global_error)
             {

@@ -635,7 +635,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultSetAttendance(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -645,7 +645,7 @@ public class SceneLoaderBase : MonoBehaviour
             {
                 GlobalData.Instance.mAttendance.mSkipMakePopup = true;
 
-                if (status == (int)tResult.eResultCode.RESULT_ATTENDANCE_VALIDATION_ERROR || status == (int)tResult.eResultCode.RESULT_ALREADY_ATTENDANCE_TODAY)
+                if (status == 402 || status == 403)
                     GlobalData.Instance.mAttendance.BuildSetAttendanceData(res.ResultJson);
 
                 next_step_callback(1);
@@ -667,7 +667,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildMyInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -698,7 +698,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultEventPVPDetailInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -724,7 +724,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultEventPVPPartyList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -750,7 +750,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultColosseumMyInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -776,7 +776,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultRaidBossList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -817,7 +817,7 @@ public class SceneLoaderBase : MonoBehaviour
         GlobalData.Instance.RaidInfo.InitRaid();
 
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -847,7 +847,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultRaidBossMyRank(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -887,7 +887,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultRaidBossSimpleList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -914,7 +914,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultNetherWorldState(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -952,7 +952,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultNetherWorldValue(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -980,7 +980,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultRecommendGuildList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1008,7 +1008,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildJoinRequestList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1036,7 +1036,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1077,7 +1077,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildBattleInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1105,7 +1105,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildJoinRequestUserList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1133,7 +1133,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildWarTopList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1161,7 +1161,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultRaidItemLimit(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1187,7 +1187,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildRaidListAll(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1282,7 +1282,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildWarCastleInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1310,7 +1310,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildWarGuildSelected(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1339,7 +1339,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildWarUserRank(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1369,7 +1369,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGuildWarGuildRank(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1402,7 +1402,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultGetServerNotice(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             next_step_callback(0);
         }
@@ -1415,7 +1415,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultInfiniteOrdealInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1443,7 +1443,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultInfiniteChallengeInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1471,7 +1471,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultNewLandGetMyLandList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1502,7 +1502,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultHotLandListInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -1528,7 +1528,7 @@ public class SceneLoaderBase : MonoBehaviour
     void ResultNewLandGetHireSoldierList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)tResult.eResultCode.RESULT_OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {

@@ -52,7 +52,7 @@ public class TutoCallback10202 : TutoCallbackBase {
 	void ResultOriginalGotchaHeroRare(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
 		int status = res.Status;
-		if (status != cNetworkManager.HTTP_OK)
+		if (status != 200)
 		{
 			if (res.is_global_error == true)
 			{

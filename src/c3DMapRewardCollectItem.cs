@@ -224,12 +224,12 @@ public class c3DMapRewardCollectItem : MonoBehaviour
                     }
                 }
 
-                next_step_callback.Invoke(cNetworkManager.NextQueue.ImmediateRemoveOnly);
+                next_step_callback.Invoke(1);
                 break;
             default:
                 if (res.is_global_error)
                 {
-                    next_step_callback.Invoke(cNetworkManager.NextQueue.Standby);
+                    next_step_callback.Invoke(0);
                 }
                 else
                 {
@@ -238,7 +238,7 @@ public class c3DMapRewardCollectItem : MonoBehaviour
                     Popup popup = Popup.ShowUpFader(network_error_desc, error_msg, Popup.Type.OK);
                     popup.clickOk = delegate
                     {
-                        next_step_callback.Invoke(cNetworkManager.NextQueue.Standby);
+                        next_step_callback.Invoke(0);
                     };
                 }
                 break;

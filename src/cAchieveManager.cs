@@ -407,11 +407,11 @@ public class cAchieveManager
     void ResultAchieveList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         var status = res.Status;
-        if (status != (int)cNetworkDefine.EHTTPReqResultCode.SUCCESS)
+        if (status != 200)
         {
             if (res.is_global_error == true)
             {
-                next_step_callback(cNetworkManager.ENET_NEXT_STEP.NEXT);
+                next_step_callback(0);
                 return;
             }
             else
@@ -419,7 +419,7 @@ public class cAchieveManager
                 var popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
                 popup.clickOk = () =>
                 {
-                    next_step_callback(cNetworkManager.ENET_NEXT_STEP.NEXT);
+                    next_step_callback(0);
                 };
                 return;
             }
@@ -444,7 +444,7 @@ public class cAchieveManager
 
         achieveManager.makeList();
 
-        next_step_callback(cNetworkManager.ENET_NEXT_STEP.SUCCESS);
+        next_step_callback(1);
     }
 
     /// <summary>
@@ -494,11 +494,11 @@ public class cAchieveManager
     public void ResultSetNotify(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         var status = res.Status;
-        if (status != (int)cNetworkDefine.EHTTPReqResultCode.SUCCESS)
+        if (status != 200)
         {            
                 if (res.is_global_error == true)
                 {
-                    next_step_callback(cNetworkManager.ENET_NEXT_STEP.NEXT);
+                    next_step_callback(0);
                     return;
                 }
                 else
@@ -506,7 +506,7 @@ public class cAchieveManager
                     var popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
                     popup.clickOk = () =>
                     {
-                        next_step_callback(cNetworkManager.ENET_NEXT_STEP.NEXT);
+                        next_step_callback(0);
                     };
                     return;
                 }        
@@ -517,7 +517,7 @@ public class cAchieveManager
         // sent for.
         int notiType = (int)param["noti_type"];
         GlobalData.Instance.mNotifyInfo.clearNotifyType(notiType);
-        next_step_callback(cNetworkManager.ENET_NEXT_STEP.SUCCESS);
+        next_step_callback(1);
     }
 
     /// <summary>

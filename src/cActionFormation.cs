@@ -6,7 +6,7 @@ using static Protocol;
 public class cActionFormation : cActionBase
 {
     private cTeamInfo mTeam = null;
-    private cBattleCoreBase.EFormationType mType = cBattleCoreBase.EFormationType.NORMAL;
+    private cBattleCoreBase.EFormationType mType = cBattleCoreBase.EFormationType.Normal;
 
     public cActionFormation(cBattleView view, cTeamInfo team, cBattleCoreBase.EFormationType type) : base(view)
     {
@@ -39,7 +39,7 @@ public class cActionFormation : cActionBase
 
             // Huge bosses use scale size/100; others get size/100 times 1.2. Example: size 100
             // gives 1.0 for a boss, 1.2 otherwise.
-            if (heroList[i].GetFormationType() == cHeroInfo.EBossType.HugeBoss)
+            if (heroList[i].BossType == cHeroInfo.EBossType.HugeBoss)
             {
                 // A costume size overrides the hero size only when a costume number is set and its
                 // data exists.

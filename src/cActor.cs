@@ -1673,7 +1673,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                 mShaderSetNo = shader_set_no;
                                 }
                                 
-                                public void PopShaderSetNo( int shader_set_no )
+                                public void PopShaderSetNo( int shader_set_no = 0 )
                                 {
                                                 cRimShaderCTRL	rim_ctrl = null;
                                 

@@ -9,7 +9,7 @@ public class cAdditive297 : cAdditiveNone {
 		// Only physical-damage heroes gain the bonus; Remove repeats the same type check so add
 		// and remove stay paired.
 		EDamageType type = LocalDefine.GetDamageType(this.AdditiveReceiver);
-		if(type == EDamageType.Physical) {
+		if(type == EDamageType.Physics) {
 			float fRate = this.Value * 0.01f;
 			this.AdditiveReceiver.status.AdditiveStatus.PHYSICS_ATTACK_RATE += fRate;
 			this.AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE += fRate;
@@ -20,7 +20,7 @@ public class cAdditive297 : cAdditiveNone {
 		base.Remove();
 		// Checks the damage type again, so the rates are only taken back when Add granted them.
 		EDamageType type = LocalDefine.GetDamageType(this.AdditiveReceiver);
-		if(type == EDamageType.Physical) {
+		if(type == EDamageType.Physics) {
 			float fRate = this.Value * 0.01f;
 			this.AdditiveReceiver.status.AdditiveStatus.PHYSICS_ATTACK_RATE -= fRate;
 			this.AdditiveReceiver.status.AdditiveStatus.SKILL_ATTACK_RATE -= fRate;

@@ -18,7 +18,7 @@ public class cAdditive91 : cAdditiveDamageCalcAfter
 
         // Only physical damage from an enemy is nullified; magic passes.
         EDamageType damageType = LocalDefine.GetDamageType(attacker);
-        if (damageType != EDamageType.Physical)
+        if (damageType != EDamageType.Physics)
             return false;
 
         // Also blocks the attack's debuff for this hit.

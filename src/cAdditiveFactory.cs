@@ -30,7 +30,7 @@ public class cAdditiveFactory
         }
     }
 
-    public static cAdditiveBase GetAdditive(int additive_info_no, cHeroInfo attacker, cHeroInfo target, bool isActive, int level)
+    public static cAdditiveBase GetAdditive(int additive_info_no, cHeroInfo attacker, cHeroInfo target, bool isActive, int level = 0)
     {
         DataFormAdditiveInfo info = GameData.Instance.mAdditiveInfo.Get(additive_info_no);
         return GetAdditive(info.additive_info_no, info.chance, info.rate, info.value, info.turn, attacker, target, isActive, level);
@@ -40,7 +40,7 @@ public class cAdditiveFactory
     /// Returns null when the info row is missing, when the number is listed below, or when no
     /// matching class exists. Callers must accept null.
     /// </summary>
-    public static cAdditiveBase GetAdditive(int additive_info_no, int chance, int rate, int addValue, int turn, cHeroInfo attacker, cHeroInfo target, bool isActive, int level)
+    public static cAdditiveBase GetAdditive(int additive_info_no, int chance, int rate, int addValue, int turn, cHeroInfo attacker, cHeroInfo target, bool isActive = true, int level = 0)
     {
         DataFormAdditiveInfo info = GameData.Instance.mAdditiveInfo.Get(additive_info_no);
         if (info == null)

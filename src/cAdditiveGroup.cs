@@ -1,5 +1,42 @@
 using System.Collections.Generic;
 
+// 行動開始前
+public abstract class cAdditiveActionBefore : cAdditiveBase
+{
+    protected override bool Run(params object[] param)
+    {
+        cHeroInfo commander = (cHeroInfo)param[0];
+        cBattleSkill skill = (cBattleSkill)param[1];
+
+        if( IsObjectType(commander)) {
+            return false;
+        }
+
+        return this.run(commander, skill);
+    }
+
+    protected abstract bool run(cHeroInfo commander, cBattleSkill skill);
+}
+
+// 攻撃終了後
+public abstract class cAdditiveAttackAfter : cAdditiveBase
+{
+    protected override bool Run(params object[] param)
+    {
+        cHeroInfo attacker = (cHeroInfo)param[0];
+        cHeroInfo target = (cHeroInfo)param[1];
+        cBattleSkill skill = (cBattleSkill)param[2];
+
+        if( IsObjectType(attacker) || IsObjectType(target)) {
+            return false;
+        }
+
+        return this.run(attacker, target, skill);
+    }
+
+    protected abstract bool run(cHeroInfo attacker, cHeroInfo target, cBattleSkill skill);
+}
+
 // 敵味方攻撃時
 public abstract class cAdditiveCritical : cAdditiveBase
 {

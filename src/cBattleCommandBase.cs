@@ -18,7 +18,7 @@ public abstract class cBattleCommandBase : cFakeMonoBehaviour {
     public abstract IEnumerator Run();
     //-------------------------------------------------------------------------
 
-    public cBattleCommandBase( cBattleCoreBase core, cHeroInfo commander, cHeroSkill skill ) : base( core.BattleController ) {
+    public cBattleCommandBase( cBattleCoreBase core, cHeroInfo commander = null, cHeroSkill skill = null ) : base( core.BattleController ) {
         mCore = core;
         mCommander = commander;
         mSkill = skill;
@@ -723,7 +723,7 @@ public abstract class cBattleCommandBase : cFakeMonoBehaviour {
     /// 크리티컬 발생 트리거는 핏, 크리티컬 발생시 회피 트리거는 핏
     /// </summary>
     /// <param name="cri_mode">0: normal, 1: 무조건 크리, 2: 크리 없음</param>
-    protected void calcEvaCri(cHeroInfo attacker, cHeroInfo target, cBattleSkill skill, int cri_mode) {
+    protected void calcEvaCri(cHeroInfo attacker, cHeroInfo target, cBattleSkill skill, int cri_mode = 0) {
         bool isEva = false, isCri = false;
 
         // Only Attack skills can be evaded or crit. Crits are rolled only when the attack is not
@@ -890,7 +890,7 @@ public abstract class cBattleCommandBase : cFakeMonoBehaviour {
             target.HeroAdditiveManager.AttackRemoveCheck(attacker, target.status.TempStatus.IsEva( attacker ), target.status.TempStatus.IsCri( attacker ) );
         }
     }
-    protected void EnqueueSimulateData(cBattleSimulateData.AttackType attackType, cBattleTarget battleTarget) {
+    protected void EnqueueSimulateData(cBattleSimulateData.AttackType attackType, cBattleTarget battleTarget = null) {
         if( GlobalData.Instance.IsSimulateBattle == false ) return;
         if( battleTarget == null ) {
             GlobalData.Instance.BattleSimulateDataManager.Enqueue( mCommander.OrigPosition, new Point2D(-1, -1), attackType,

@@ -228,16 +228,16 @@ public abstract class cBattleCommandHeroChangeBase : cBattleCommandUserCommandBa
         cBattleCommandNormal skill_cmd = new cBattleCommandNormal(mCore, in_hero, new cHeroSkill(-1, 0, 0, 0, cHeroSkill.EType.Normal), true);
 
         // The critical mode is only set for a friend hero while helper info exists. MyFriend uses
-        // Self, and any other type uses Helper.
+        // 1 (always crit), any other type 2 (never crit); see calcEvaCri.
         if (GlobalData.Instance.mHelperInfo != null && in_hero.IsFriend)
         {
             if (GlobalData.Instance.mHelperInfo.mFriendType == cFriendInfo.EFriendType.MyFriend)
             {
-                skill_cmd.SetCriMode(cBattleCommandCritical.eMode.Self);
+                skill_cmd.SetCriMode(1);
             }
             else
             {
-                skill_cmd.SetCriMode(cBattleCommandCritical.eMode.Helper);
+                skill_cmd.SetCriMode(2);
             }
         }
 

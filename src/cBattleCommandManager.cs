@@ -329,7 +329,7 @@ public class cBattleCommandManager
             return null;
         }
 
-        if (GameData.Instance.mSkills.Get(skill.SkillNo).aiType != (int)cHeroSkill.EAIType.AUTO_REVIVE)
+        if (GameData.Instance.mSkills.Get(skill.SkillNo).aiType != (int)cBattleSkill.EAIType.Revive)
         {
             return null;
         }

@@ -10,7 +10,7 @@ public class cBattleCommandNormal : cBattleCommandBase
 	bool mIsNoOriginalPos = false;
 	int mCriMode = 0;
 	
-	public cBattleCommandNormal( cBattleCoreBase core, cHeroInfo commander, cHeroSkill skill, bool is_no_original_pos = false) : base(core, commander, skill)
+	public cBattleCommandNormal( cBattleCoreBase core, cHeroInfo commander, cHeroSkill skill = null, bool is_no_original_pos = false) : base(core, commander, skill)
 	{
 		mIsNoOriginalPos = is_no_original_pos;
 	}

@@ -16,7 +16,7 @@ public class cBattleCommandSkill : cBattleCommandBase
     private int mCustomDamage = 0;
 
     public cBattleCommandSkill(cBattleCoreBase core, cHeroInfo commander,
-                               cHeroSkill skill, ECastType cast_type,
+                               cHeroSkill skill, ECastType cast_type = ECastType.None,
                                bool is_no_original_pos = false) : base(core, commander, skill)
     {
         mCastType = cast_type;

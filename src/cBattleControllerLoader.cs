@@ -1199,8 +1199,8 @@ public abstract class cBattleControllerLoader : MonoBehaviour
 		
 		View.InitFocusActor();
 		View.AnimationManager.PlayWithCamerAction(is_win ?
-			cCameraAnimationData.EAnimationType.VICTORY :
-			cCameraAnimationData.EAnimationType.FAIL);
+			cCameraAnimationData.EAnimationType.BattleWin :
+			cCameraAnimationData.EAnimationType.BattleLose);
 		View.AnimationManager.Pause();
 		
 		cActor leaderActor								= GetLeaderActor(team, _replay);
@@ -1231,8 +1231,8 @@ public abstract class cBattleControllerLoader : MonoBehaviour
 		leaderActor.PopShaderSetNo();
 		
 		View.AnimationManager.PlayWithCamerAction(is_win ?
-			cCameraAnimationData.EAnimationType.VICTORY :
-			cCameraAnimationData.EAnimationType.FAIL);
+			cCameraAnimationData.EAnimationType.BattleWin :
+			cCameraAnimationData.EAnimationType.BattleLose);
 
 		// The wait is capped at 1.5 seconds even when the camera clip is longer.
 		float wait_time = Mathf.Min(1.5f, View.AnimationManager.GetLength());

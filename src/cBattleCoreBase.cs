@@ -2510,7 +2510,7 @@ public abstract class cBattleCoreBase : cFakeMonoBehaviour
         plusDefenseLevel = 0;
         plusHpLevel = 0;
 
-        if ( emBattleType == cNewLandManager.EBattleType.Attack )
+        if ( emBattleType == cNewLandManager.EBattleType.Plunder )
         {
             if (defender_attack_plus_level != 0)
             {

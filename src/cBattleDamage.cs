@@ -389,7 +389,7 @@ public class cBattleDamage
 			{
 				EDamageType dType = LocalDefine.GetDamageType(attacker);
 
-				if (dType == EDamageType.Physical)
+				if (dType == EDamageType.Physics)
 				{
 					def = target.status.PHYSICS_DEF;
 				}

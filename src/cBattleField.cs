@@ -753,14 +753,14 @@ public class cBattleField : FieldBase
 			bool is_global_error = res.is_global_error;
 			if (is_global_error)
 			{
-				next_step_callback(ProceedNetworkManager.CallBackRESPONSE.OTHER_ERROR);
+				next_step_callback(0);
 			}
 			else
 			{
 				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate
 				{
-					next_step_callback(ProceedNetworkManager.CallBackRESPONSE.OTHER_ERROR);
+					next_step_callback(0);
 					SceneChanger.LoadLevelPrev();
 				};
 			}
@@ -781,7 +781,7 @@ public class cBattleField : FieldBase
 				stage.bestStarCnt = (int)resultJson[num]["best_star_cnt"];
 				stage.clearCnt = (int)resultJson[num]["clear_cnt"];
 			}
-			next_step_callback(ProceedNetworkManager.CallBackRESPONSE.OK);
+			next_step_callback(1);
 		}
 	}
 

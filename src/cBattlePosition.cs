@@ -214,7 +214,7 @@ public class cBattlePosition : MonoBehaviour
 				GetAllyTransform(i,j,type);
 	}
 	
-	public Vector3 GetAllyPosition(int i, int j, cBattleCoreBase.EFormationType type)
+	public Vector3 GetAllyPosition(int i, int j, cBattleCoreBase.EFormationType type = cBattleCoreBase.EFormationType.Normal)
 	{
 		switch(type)
 		{

@@ -491,7 +491,7 @@ public class cCallevoTitle : cTitleBase
 	{
 		int code = res.Status;
 
-		if(code != Protocol.HTTP_OK)
+		if(code != 200)
 		{
 			if(res.is_global_error == true)
 			{
@@ -501,12 +501,12 @@ public class cCallevoTitle : cTitleBase
 
 			switch(code)
 			{
-			case Protocol.HTTP_FORBIDDEN:
+			case 403:
 				// 암호가 틀렸을 때
 				Popup.Show(DataString.Get("POPUP_PASSWORD_INPUT_WRONG"));
 				break;
 				
-			case Protocol.HTTP_NOT_FOUND: // db에 존재하지 않는 경우(not exist id)
+			case 404: // db에 존재하지 않는 경우(not exist id)
 				Popup.Show(DataString.Get("USER_NICK_INVAILD"));
 				break;
 				

@@ -1309,7 +1309,7 @@ public class cCommandFriendChoice : cCommandChoiceBase
 			if (GlobalData.Instance.CoreType == ECoreType.NewLand)
 			{
 				// In NewLand, only the expedition battle type plays the spend animation.
-				if (cNewLandManager.Instance.BattleType == tNewLandDefine.EBattleType.Expedition)
+				if (cNewLandManager.Instance.BattleType == cNewLandManager.EBattleType.Plunder)
 				{
 					SpendSwordAni(() => {
 						if (callback != null)

@@ -151,7 +151,7 @@ public class cDailyDungeonLobby : cUIHeroManagementBaseByScene
     {
         int status = res.Status;
 
-        if (status != BaseNetworkSetting.RESULT_SUCCESS)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
@@ -413,7 +413,7 @@ public class cDailyDungeonLobby : cUIHeroManagementBaseByScene
     {
 		int status = res.Status;
 
-		if( status != BaseNetworkSetting.RESULT_SUCCESS )
+		if( status != 200 )
 		{
 			if( res.is_global_error )
 			{
@@ -535,7 +535,7 @@ public class cDailyDungeonLobby : cUIHeroManagementBaseByScene
     {
 		int status = res.Status;
 
-		if( status != BaseNetworkSetting.RESULT_SUCCESS )
+		if( status != 200 )
 		{
 			if( res.is_global_error )
 			{

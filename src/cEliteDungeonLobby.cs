@@ -147,7 +147,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
 
         switch (response)
         {
-            case (int)HTTP_STATUS_CODE.HTTP_200_OK:
+            case 200:
             {
                 JsonData json = res.ResultJson;
 
@@ -173,7 +173,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
 
                 cCustomRetryData.Instance.SaveBattleData(json, true);
 
-                next_step_callback.Invoke(cNetworkManager.RET_NEXT);
+                next_step_callback.Invoke(1);
 
                 break;
             }
@@ -181,7 +181,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
             {
                 if(res.is_global_error)
                 {
-                    next_step_callback.Invoke(cNetworkManager.RET_FINISH);
+                    next_step_callback.Invoke(0);
                     break;
                 }
 
@@ -197,7 +197,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
                 {
                     Popup.ShowUpFader(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("POPUP_ALERT_CLOSE_ELITE_DUNGEON")).clickOk = () =>
                     {
-                        next_step_callback.Invoke(cNetworkManager.RET_FINISH);
+                        next_step_callback.Invoke(0);
                         SceneChanger.LoadLevel("Lobby");
                     };
                     break;
@@ -205,7 +205,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
 
                 Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () =>
                 {
-                    next_step_callback.Invoke(cNetworkManager.RET_FINISH);
+                    next_step_callback.Invoke(0);
                 };
                 break;
             }
@@ -372,7 +372,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
 
         switch (response)
         {
-            case (int)HTTP_STATUS_CODE.HTTP_200_OK:
+            case 200:
                 {
                     JsonData json = res.ResultJson;
 
@@ -462,20 +462,20 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
                             mRecommendFriends[i] = friend;
                         }
                     }
-                    next_step_callback.Invoke(cNetworkManager.RET_NEXT);
+                    next_step_callback.Invoke(1);
                 }
                 break;
             default:
                 {
                     if (res.is_global_error)
                     {
-                        next_step_callback.Invoke(cNetworkManager.RET_FINISH);
+                        next_step_callback.Invoke(0);
                         break;
                     }
 
                     Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () =>
                     {
-                        next_step_callback.Invoke(cNetworkManager.RET_FINISH);
+                        next_step_callback.Invoke(0);
                     };
                     break;
                 }
@@ -513,23 +513,23 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
 
         switch (response)
         {
-            case (int)HTTP_STATUS_CODE.HTTP_200_OK:
+            case 200:
                 {
                     GlobalData.Instance.UserInfo.readFriends(res);
-                    next_step_callback.Invoke(cNetworkManager.RET_NEXT);
+                    next_step_callback.Invoke(1);
                 }
                 break;
             default:
                 {
                     if (res.is_global_error)
                     {
-                        next_step_callback.Invoke(cNetworkManager.RET_FINISH);
+                        next_step_callback.Invoke(0);
                         break;
                     }
 
                     Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () =>
                     {
-                        next_step_callback.Invoke(cNetworkManager.RET_FINISH);
+                        next_step_callback.Invoke(0);
                     };
                     break;
                 }

@@ -271,13 +271,13 @@ public class cEliteDungeonLobbyInfo : MonoBehaviour
 			DataFormItem itemForm = GameData.Instance.mItems.Get(in_form.item_info_no);
 
 			// Assumes every Item reward resolves to an item form; a missing form throws here.
-			switch ((eItemType)( itemForm.itemType ))
+			switch ((cItemInfo.EItemType)( itemForm.itemType ))
 			{
-			case eItemType.RedDia:	
-			case eItemType.Gold:
-			case eItemType.Stamina:
-			case eItemType.FriendShipPoint:
-			case eItemType.Ascend:
+			case cItemInfo.EItemType.STAR:	
+			case cItemInfo.EItemType.GOLD:
+			case cItemInfo.EItemType.AP:
+			case cItemInfo.EItemType.HONOR:
+			case cItemInfo.EItemType.HERO_EXP_POINT:
 				return true;
 			}
 		}

@@ -83,7 +83,7 @@ public class cEventPVPLobby: SceneManager
 
 		switch (Status)
 		{
-		case (int)cNetworkManager.ERESULT.SUCCESS:
+		case 200:
 		{
 			JsonData json = res.ResultJson;
 			cEventPVPManager.Instance.BuildPVPParty(json);
@@ -94,7 +94,7 @@ public class cEventPVPLobby: SceneManager
 			// was already built above.
 			if (list == null || !list.IsArray)
 			{
-				next_step_callback(cNetworkManager.RESULT_NEXT);
+				next_step_callback(1);
 				return;
 			}
 
@@ -107,7 +107,7 @@ public class cEventPVPLobby: SceneManager
 				GlobalData.Instance.UserInfo.AddEventHero(heroinfo);
 			}
 
-			next_step_callback(cNetworkManager.RESULT_NEXT);
+			next_step_callback(1);
 		}
 			break;
 
@@ -117,13 +117,13 @@ public class cEventPVPLobby: SceneManager
 			// for the player to dismiss the popup before ending it.
 			if (res.is_global_error == true)
 			{
-				next_step_callback(cNetworkManager.RESULT_FINAL);
+				next_step_callback(0);
 			}
 			else
 			{
 				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate ()
 				{
-					next_step_callback(cNetworkManager.RESULT_FINAL);
+					next_step_callback(0);
 				};
 			}
 		}
@@ -232,9 +232,9 @@ public class cEventPVPLobby: SceneManager
 
 		switch (Status)
 		{
-			case (int)cNetworkManager.ERESULT.SUCCESS:
+			case 200:
 				{
-					next_step_callback(cNetworkManager.RESULT_NEXT);
+					next_step_callback(1);
 				}
 				break;
 
@@ -242,13 +242,13 @@ public class cEventPVPLobby: SceneManager
 				{
 					if (res.is_global_error == true)
 					{
-						next_step_callback(cNetworkManager.RESULT_FINAL);
+						next_step_callback(0);
 					}
 					else
 					{
 						Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate ()
 						{
-							next_step_callback(cNetworkManager.RESULT_FINAL);
+							next_step_callback(0);
 						};
 					}
 				}
@@ -334,7 +334,7 @@ public class cEventPVPLobby: SceneManager
 
 		switch (Status)
 		{
-			case (int)cNetworkManager.ERESULT.SUCCESS:
+			case 200:
 				{
 					JsonData json = res.ResultJson;
 					int use_gold = Util.ParseInt(json["use_gold"]);
@@ -351,7 +351,7 @@ public class cEventPVPLobby: SceneManager
 					// An item_no of 0 or below means no item was spent as the fee.
 					if (item_no > 0) GlobalData.Instance.UserInfo.AddItem(item_no, item_info_no, current_item_cnt);
 
-					next_step_callback(cNetworkManager.RESULT_NEXT);
+					next_step_callback(1);
 				}
 				break;
 
@@ -359,13 +359,13 @@ public class cEventPVPLobby: SceneManager
 				{
 					if (res.is_global_error == true)
 					{
-						next_step_callback(cNetworkManager.RESULT_FINAL);
+						next_step_callback(0);
 					}
 					else
 					{
 						Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate ()
 						{
-							next_step_callback(cNetworkManager.RESULT_FINAL);
+							next_step_callback(0);
 						};
 					}
 				}
@@ -379,12 +379,12 @@ public class cEventPVPLobby: SceneManager
 
 		switch (Status)
 		{
-			case (int)cNetworkManager.ERESULT.SUCCESS:
+			case 200:
 				{
 					JsonData json = res.ResultJson;
 					cEventPVPManager.Instance.BuildPVPDetail(json);
 
-					next_step_callback(cNetworkManager.RESULT_NEXT);
+					next_step_callback(1);
 				}
 				break;
 
@@ -392,13 +392,13 @@ public class cEventPVPLobby: SceneManager
 				{
 					if (res.is_global_error == true)
 					{
-						next_step_callback(cNetworkManager.RESULT_FINAL);
+						next_step_callback(0);
 					}
 					else
 					{
 						Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate ()
 						{
-							next_step_callback(cNetworkManager.RESULT_FINAL);
+							next_step_callback(0);
 						};
 					}
 				}
@@ -428,11 +428,11 @@ public class cEventPVPLobby: SceneManager
 
 		switch (Status)
 		{
-			case (int)cNetworkManager.ERESULT.SUCCESS:
+			case 200:
 				{
 					cEventPVPManager.Instance.BuildPVPEnemyList(res.ResultJson);
 
-					next_step_callback(cNetworkManager.RESULT_NEXT);
+					next_step_callback(1);
 				}
 				break;
 
@@ -440,13 +440,13 @@ public class cEventPVPLobby: SceneManager
 				{
 					if (res.is_global_error == true)
 					{
-						next_step_callback(cNetworkManager.RESULT_FINAL);
+						next_step_callback(0);
 					}
 					else
 					{
 						Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate ()
 						{
-							next_step_callback(cNetworkManager.RESULT_FINAL);
+							next_step_callback(0);
 						};
 					}
 				}
@@ -502,11 +502,11 @@ public class cEventPVPLobby: SceneManager
 
 		switch (Status)
 		{
-			case (int)cNetworkManager.ERESULT.SUCCESS:
+			case 200:
 				{
 					cEventPVPManager.Instance.BuildPVPRank(res.ResultJson);
 
-					next_step_callback(cNetworkManager.RESULT_NEXT);
+					next_step_callback(1);
 				}
 				break;
 
@@ -514,13 +514,13 @@ public class cEventPVPLobby: SceneManager
 				{
 					if (res.is_global_error == true)
 					{
-						next_step_callback(cNetworkManager.RESULT_FINAL);
+						next_step_callback(0);
 					}
 					else
 					{
 						Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate ()
 						{
-							next_step_callback(cNetworkManager.RESULT_FINAL);
+							next_step_callback(0);
 						};
 					}
 				}

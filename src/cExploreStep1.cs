@@ -221,20 +221,20 @@ public class cExploreStep1 : MonoBehaviour
 			cNavNewContentManager.SetExplorerTime(mRegion_Idx, 0);
 			cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Explorer);
 
-			next_step_callback(cNetworkManager.ENextQueue.Receiver_Forward);
+			next_step_callback(1);
 		}
 		else
 		{
 			// Global errors go straight back to the queue; other errors wait for the player to
 			// press OK before moving on.
 			if(res.is_global_error) {
-				next_step_callback(cNetworkManager.ENextQueue.Receiver_Backward);
+				next_step_callback(0);
 				return;
 			}
 
 			Popup Pop = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			Pop.clickOk = delegate() {
-				next_step_callback(cNetworkManager.ENextQueue.Receiver_Backward);
+				next_step_callback(0);
 				};
 		}
 	}

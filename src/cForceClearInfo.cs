@@ -87,7 +87,7 @@ public class cForceClearInfo
             if (res.is_global_error)
             {
                 // 글로벌 처리 에러
-                next_step_callback(cNetworkManager.NEXTSTEP.STOP);
+                next_step_callback(0);
                 return;
             }
 
@@ -95,7 +95,7 @@ public class cForceClearInfo
             Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
             popup.clickOk = delegate()
             {
-                next_step_callback(cNetworkManager.NEXTSTEP.STOP);
+                next_step_callback(0);
             };
             return;
         }
@@ -108,7 +108,7 @@ public class cForceClearInfo
         info.BuildResult(res_data);
         GlobalData.Instance.UserInfo.FieldClearCountRewardInfo.UpdateFieldClearCountRewardInfoByCount(cFieldData.lastFieldNo, res_data);
 
-        next_step_callback(cNetworkManager.NEXTSTEP.RESUME);
+        next_step_callback(1);
     }
 
     /// <summary>

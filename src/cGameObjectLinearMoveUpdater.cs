@@ -123,7 +123,7 @@ public class cGameObjectLinearMoveUpdater : MonoBehaviour
 		
 		private float mLerp;
 		
-		public cDataSpeed(Transform mover, Vector3 target_pos, float speed, bool is_local, FinishDelegate finish_callback)
+		public cDataSpeed(Transform mover, Vector3 target_pos, float speed, bool is_local = false, FinishDelegate finish_callback = null)
 			: base(mover, target_pos, is_local, finish_callback)
 		{
 			mSpeed = speed;
@@ -180,7 +180,7 @@ public class cGameObjectLinearMoveUpdater : MonoBehaviour
 	{
 		public float mTime = 0;
 
-		public cDataTime(Transform mover, Vector3 target_pos, float time, bool is_local, FinishDelegate finish_callback)
+		public cDataTime(Transform mover, Vector3 target_pos, float time, bool is_local = false, FinishDelegate finish_callback = null)
 			: base(mover, target_pos, is_local, finish_callback)
 		{
 			mTime = time;

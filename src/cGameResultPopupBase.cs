@@ -150,11 +150,11 @@ public class cGameResultPopupBase : PopupBase, IObserver
         {
             if (res.is_global_error)
             {
-                next_step_callback(cNetworkManager.ERetryResult.Retry_NoLimit);
+                next_step_callback(0);
             }
             else if (res.Status == 401)
             {
-                next_step_callback(cNetworkManager.ERetryResult.NextStep);
+                next_step_callback(1);
             }
             else
             {
@@ -167,7 +167,7 @@ public class cGameResultPopupBase : PopupBase, IObserver
                 // the previous scene.
                 p.clickOk = () =>
                 {
-                    next_step_callback(cNetworkManager.ERetryResult.Retry_NoLimit);
+                    next_step_callback(0);
 
                     SceneChanger.LoadLevelPrev();
                 };
@@ -188,7 +188,7 @@ public class cGameResultPopupBase : PopupBase, IObserver
                 GlobalData.Instance.mNotifyInfo.addNotifyType(type);
             }
         }
-        next_step_callback(cNetworkManager.ERetryResult.NextStep);
+        next_step_callback(1);
     }
 
     void ShowAchievePopup()

@@ -351,19 +351,19 @@ public class cGlobalRaidBCLoader : cBattleControllerLoader
 				}
 			}
 			GlobalData.Instance.RaidInfo.MyBossRaidRank.Build(resultData);
-			next_step_callback(cNetworkManager.CONTINUE);
+			next_step_callback(1);
 		}
 		else
 		{
 			// Global errors are handled elsewhere, so this step is only skipped here.
 			if( res.is_global_error == true)
 			{
-				next_step_callback(cNetworkManager.SKIP);
+				next_step_callback(0);
 				return;
 			}
 			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = ()=>
 			{
-				next_step_callback(cNetworkManager.SKIP);
+				next_step_callback(0);
 				SceneChanger.LoadLevelPrev();
 			};
 		}
@@ -508,7 +508,7 @@ public class cGlobalRaidBCLoader : cBattleControllerLoader
 		{
 			if( res.is_global_error == true)
 			{
-				next_step_callback(cNetworkManager.SKIP);
+				next_step_callback(0);
 				return;
 			}
 			// Status 406: the whole remaining local boss HP is queued as friend damage, so the
@@ -532,7 +532,7 @@ public class cGlobalRaidBCLoader : cBattleControllerLoader
 		if(mQueryCallback != null)
 			mQueryCallback();
 		mQueryCallback = null;
-		next_step_callback(cNetworkManager.CONTINUE);
+		next_step_callback(1);
 	}	
 	
 	protected override void SetCustomUI()

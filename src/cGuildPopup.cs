@@ -197,7 +197,7 @@ public class cGuildPopup : PopupBase
     void ResultGuildBattleInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int statusCode = res.Status;
-        if (statusCode != cConstData.HTTP_OK)
+        if (statusCode != 200)
         {
             // On a global error the callback is resolved and the scene goes back at once. Other
             // errors wait for the player to press OK first.
@@ -265,7 +265,7 @@ public class cGuildPopup : PopupBase
     void ResultGuildMyInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int statusCode = res.Status;
-        if (statusCode != cConstData.HTTP_OK)
+        if (statusCode != 200)
         {
             if (res.is_global_error)
             {
@@ -293,7 +293,7 @@ public class cGuildPopup : PopupBase
     void ResultGuildInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int statusCode = res.Status;
-        if (statusCode != cConstData.HTTP_OK)
+        if (statusCode != 200)
         {
             if (res.is_global_error)
             {
@@ -332,7 +332,7 @@ public class cGuildPopup : PopupBase
     void ResultGuildSetAttendance(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int statusCode = res.Status;
-        if (statusCode != cConstData.HTTP_OK)
+        if (statusCode != 200)
         {
             if (res.is_global_error)
             {
@@ -388,7 +388,7 @@ public class cGuildPopup : PopupBase
     void ResultGetGuildRanking(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int statusCode = res.Status;
-        if (statusCode != cConstData.HTTP_OK)
+        if (statusCode != 200)
         {
             if (res.is_global_error)
             {
@@ -500,7 +500,7 @@ public class cGuildPopup : PopupBase
     void ResultSetNotify(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int statusCode = res.Status;
-        if (statusCode != cConstData.HTTP_OK)
+        if (statusCode != 200)
         {
             if (res.is_global_error)
             {
@@ -619,7 +619,7 @@ public class cGuildPopup : PopupBase
     {
         int statusCode = res.Status;
 
-        if (statusCode != cConstData.HTTP_OK)
+        if (statusCode != 200)
         {
             if (res.is_global_error)
             {
@@ -647,7 +647,7 @@ public class cGuildPopup : PopupBase
     void ResultRecommendGuildList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int statusCode = res.Status;
-        if (statusCode != cConstData.HTTP_OK)
+        if (statusCode != 200)
         {
             if (res.is_global_error)
             {
@@ -674,7 +674,7 @@ public class cGuildPopup : PopupBase
     void ResultGuildJoinRequestList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int statusCode = res.Status;
-        if (statusCode != cConstData.HTTP_OK)
+        if (statusCode != 200)
         {
             if (res.is_global_error)
             {
@@ -701,7 +701,7 @@ public class cGuildPopup : PopupBase
     void ResultGuildJoinRequestUserList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int statusCode = res.Status;
-        if (statusCode != cConstData.HTTP_OK)
+        if (statusCode != 200)
         {
             if (res.is_global_error)
             {

@@ -113,7 +113,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     cGuildStruggleManager.Instance.Info.Build(json);
@@ -180,7 +180,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     // Uses the stored castle number. A second rank query started before this reply
@@ -242,7 +242,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     // An entry failure for this request is reported through the callback only
@@ -259,7 +259,7 @@ public class cGuildStruggleQuery
                     next_step_callback(0);
                 }
                 // 강제 탈퇴
-                else if (status == (int)HTTP_STATUS.UNAUTHORIZED)
+                else if (status == 401)
                 {
                     Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.Get("UI_TEXT_POPUP_ERROR_GUILD_EXPELLED"), Popup.Type.OK)
                     .clickOk = () =>
@@ -315,7 +315,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     cGuildStruggleManager.Instance.SpaceSearch.Build(json);
@@ -380,7 +380,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     
@@ -485,7 +485,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     
@@ -522,7 +522,7 @@ public class cGuildStruggleQuery
                 {
                     next_step_callback(0);
                 }
-                else if (status == (int)HTTP_STATUS.PRECONDITION_FAILED)
+                else if (status == 412)
                 {
                     RefreshMyGuildInfo(next_step_callback);
                 }
@@ -573,7 +573,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
 
@@ -594,14 +594,14 @@ public class cGuildStruggleQuery
                 {
                     // Here the player's guild state is refreshed on 404, not on 412 as in the
                     // start handler, and without a different notice text.
-                    case (int)HTTP_STATUS.NOT_FOUND:   // 404
+                    case 404:   // 404
                         RefreshMyGuildInfo(next_step_callback);
                         break;
 
                     // 401 and 403 both mean the enemy guild has no valid, fully registered party,
                     // so there is nothing to surrender to. They share one notice.
-                    case (int)HTTP_STATUS.UNAUTHORIZED:    // 401 상대 길드에 정상적인 부대 정보가 없음
-                    case (int)HTTP_STATUS.FORBIDDEN:       // 403 상대 길드에 부대 번호 등록이 완료되지 않음
+                    case 401:    // 401 상대 길드에 정상적인 부대 정보가 없음
+                    case 403:       // 403 상대 길드에 부대 번호 등록이 완료되지 않음
                         Popup.ShowUpFader(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("POPUP_ALERT_GUILD_STRUGGLE_NOT_HAVE_GIVE_UP")) 
                         .clickOk = () =>
                         {
@@ -609,7 +609,7 @@ public class cGuildStruggleQuery
                         };
                         break;
 
-                    case (int)HTTP_STATUS.PAYMENT_REQUIRED:    // 402
+                    case 402:    // 402
                         Popup.ShowUpFader(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("POPUP_ALERT_GUILD_STRUGGLE_SHIELD_GIVE_UP"))
                         .clickOk = () =>
                         {
@@ -619,7 +619,7 @@ public class cGuildStruggleQuery
 
                     // Season over. The chain fails before the lobby loads, the reverse of the
                     // order used in RefreshMyGuildInfo.
-                    case (int)HTTP_STATUS.METHOD_NOT_ALLOWED: // 405 시즌 종료
+                    case 405: // 405 시즌 종료
                         Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK)
                         .clickOk = () =>
                         {
@@ -680,7 +680,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
 
@@ -766,7 +766,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     // replay_data is an array and only its first entry is used. An empty array
@@ -836,7 +836,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
 
@@ -880,7 +880,7 @@ public class cGuildStruggleQuery
                     return;
                 }
 
-                if (status == (int)HTTP_STATUS.UNAUTHORIZED) // 401
+                if (status == 401) // 401
                 {
                     // 401 reuses the surrender notice text.
                     Popup.ShowUpFader(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("POPUP_ALERT_GUILD_STRUGGLE_NOT_HAVE_GIVE_UP"))
@@ -889,13 +889,13 @@ public class cGuildStruggleQuery
                         next_step_callback(0);
                     };
                 }
-                else if (status == (int)HTTP_STATUS.PAYMENT_REQUIRED) // 402
+                else if (status == 402) // 402
                 {
                     // For this request, 402 (not 404 or 412) means the player is no longer in the
                     // guild.
                     RefreshMyGuildInfo(next_step_callback);
                 }
-                else if (status == (int)HTTP_STATUS.FORBIDDEN) // 403
+                else if (status == 403) // 403
                 {
                     Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK)
                     .clickOk = () =>
@@ -951,7 +951,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
 
@@ -975,7 +975,7 @@ public class cGuildStruggleQuery
                 }
 
                 // For this request, 403 means the player is not in the guild war.
-                if (status == (int)HTTP_STATUS.FORBIDDEN) // 403 길드쟁탈전에 속해 있지 않습니다.
+                if (status == 403) // 403 길드쟁탈전에 속해 있지 않습니다.
                 {
                     RefreshMyGuildInfo(next_step_callback);
                 }
@@ -1026,7 +1026,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     cGuildStruggleManager.Instance.RegisterHireSoldier.Build(json);
@@ -1097,7 +1097,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
 
@@ -1173,7 +1173,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     cGuildStruggleManager.Instance.MyInfo.Build(json);
@@ -1187,7 +1187,7 @@ public class cGuildStruggleQuery
                     next_step_callback(0);
                 }
                 // 강제 탈퇴
-                else if (status == (int)HTTP_STATUS.UNAUTHORIZED)
+                else if (status == 401)
                 {
                     Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.Get("UI_TEXT_POPUP_ERROR_GUILD_EXPELLED"), Popup.Type.OK)
                     .clickOk = () =>
@@ -1244,7 +1244,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:   // 200
+            case 200:   // 200
                 {
                     var json = res.ResultJson;
                     cGuildStruggleManager.Instance.OccupyRank.Build(json);
@@ -1330,7 +1330,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     // The raw reply is kept instead of being built into the manager, because only
@@ -1392,7 +1392,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     // The reward is built into RewardData. Changes to items or currency are left
@@ -1454,7 +1454,7 @@ public class cGuildStruggleQuery
         var status = res.Status;
         switch (status)
         {
-            case (int)HTTP_STATUS.OK:
+            case 200:
                 {
                     var json = res.ResultJson;
                     cGuildStruggleManager.Instance.CheckReward.Build(json);

@@ -1194,7 +1194,7 @@ public class cHeroInfo
 		//그 당시의 상태를 기억해두어 나중에 부활할 때 돌아올수 있도록 해야한다.
 		status.ChangeHP(long.MinValue, false, false);
 	}
-	public static void Revive(cHeroInfo hero, float hp_ratio, int revive_type, bool makeHud = true, bool show_effect = true)
+	public static void Revive(cHeroInfo hero, float hp_ratio = 1f, int revive_type = 0, bool makeHud = true, bool show_effect = true)
 	{
 		if (hero == null) return;
 		// hp_ratio is a fraction of MAX_HP truncated to int; for example 0.5 of 1001 gives 500.
@@ -1994,7 +1994,7 @@ public class cHeroInfo
 			}
 		}
 		
-		return GlobalData.Instance.mEventManager.GetGold_DC((int)CostEvent.eType.HeroUpgrade, (int)cost);
+		return GlobalData.Instance.mEventManager.GetGold_DC(10, (int)cost);
 	}
 	
 	public int GetHeroLevelUpCost(List<cHeroInfo> hero_info_list) 
@@ -2008,7 +2008,7 @@ public class cHeroInfo
 			}
 		}
 
-		return GlobalData.Instance.mEventManager.GetGold_DC((int)CostEvent.eType.HeroLevelUp, cost);
+		return GlobalData.Instance.mEventManager.GetGold_DC(4, cost);
 	}
 	
 	public int getLimitBreakCost()
@@ -2016,7 +2016,7 @@ public class cHeroInfo
 		// 2014.09.19 수정
 		// 2015.09.19 수정
 		int cost = (LevelInfo.LimitBreakCount + 1) * hero_data.grade * LocalDefine.GetHeroLimitConst();
-		return GlobalData.Instance.mEventManager.GetGold_DC((int)CostEvent.eType.LimitBreak, cost);
+		return GlobalData.Instance.mEventManager.GetGold_DC(11, cost);
 	}
 	
 

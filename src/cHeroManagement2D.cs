@@ -185,7 +185,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 
         switch (status)
         {
-		case tResult.OK:
+		case 200:
 	        {
 	            LocalDefine.BattleStartData = res.ResultJson;
 	
@@ -241,7 +241,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 
         switch (status)
         {
-        case tResult.OK:
+        case 200:
 	        {
 		        if(GlobalData.Instance.GuildDataInfo.SelectedWeapon != null)
 				{
@@ -307,7 +307,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 
         switch (status)
         {
-        case tResult.OK:
+        case 200:
 	        {
 		        LitJson.JsonData data = res.ResultJson;
 		        LocalDefine.BattleStartData = res.ResultJson;
@@ -392,7 +392,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 
         switch (status)
         {
-        case tResult.OK:
+        case 200:
 	        {
 		        if(GlobalData.Instance.GuildDataInfo.SelectedWeapon != null)
 				{
@@ -457,7 +457,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
         int status = res.Status;
         switch(status)
         {
-			case tResult.OK:
+			case 200:
 			{
 				if(GlobalData.Instance.GuildDataInfo.SelectedWeapon != null)
 				{
@@ -542,7 +542,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
         int status = res.Status;
         switch(status)
         {
-		case tResult.OK:
+		case 200:
 	        {
 	            // Status 0 moves to 1 when the first battle starts.
 	            if(GlobalData.Instance.UserInfo.InfiniteChallengeInfo.status == 0)
@@ -665,7 +665,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
         int status = res.Status;
         switch(status)
         {
-        case tResult.OK:
+        case 200:
 	        {
 	            LocalDefine.BattleStartData = res.ResultJson;
 	            GlobalData.Instance.UserInfo.mAp = (int)LocalDefine.BattleStartData["ap"];
@@ -789,7 +789,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 
 	    switch (status)
 	    {
-	    case tResult.OK:
+	    case 200:
 	    {
 	        LitJson.JsonData data = res.ResultJson;	        
 	        LocalDefine.BattleStartData = res.ResultJson;
@@ -972,7 +972,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
         int status = res.Status;
         switch (status)
         {
-		case tResult.OK:
+		case 200:
 	        {
 	            LitJson.JsonData list_data = res.ResultJson["list"];
 	            int cnt = list_data.Count;
@@ -1114,7 +1114,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
         int status = res.Status;
         switch (status)
         {
-		case tResult.OK:
+		case 200:
 	        {
 	            GlobalData.Instance.UserInfo.readFriends(res);
 				next_step_callback(1);
@@ -1162,7 +1162,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
         int status = res.Status;
         switch(status)
         {
-		case tResult.OK:
+		case 200:
 			{
 			    MetaData.ClearBattleReward(); 
 
@@ -1218,7 +1218,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
         int status = res.Status;
         switch (status)
         {
-		case tResult.OK:
+		case 200:
 	        {
 	            MetaData.ClearBattleReward();
 	
@@ -2476,7 +2476,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 
         switch (status)
         {
-        case tResult.OK:
+        case 200:
 	        {
 				next_step_callback(1);
 	        }
@@ -2507,7 +2507,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 
         switch (status)
         {
-        case tResult.OK:
+        case 200:
 	        {
 				next_step_callback(1);  
 			}break;
@@ -3007,7 +3007,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 
         switch (status)
         {
-        case tResult.OK:
+        case 200:
 	        {
 	            LitJson.JsonData ret = res.ResultJson;
 				// The max-slot label reads mMaxHeroSlot after the base and VIP parts have been
@@ -3228,7 +3228,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 		int status = res.Status;
 		switch (status)
 		{
-		case tResult.OK:
+		case 200:
 			{
 				LitJson.JsonData ResInfo = LocalDefine.getSimpleHeroListWithJsonData(res.ResultJson);
                 
@@ -3484,7 +3484,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 
         switch (nResult)
         {
-		case tResult.OK:
+		case 200:
 	        {
 	            cUserInfo UserInfo = GlobalData.Instance.UserInfo;
 				// Heroes are removed locally from mFireList. This must run before OnFinish,

@@ -278,7 +278,7 @@ public class cHeroStatus
 		}
 	}
 
-	public void SetBP(float in_bp, bool include_sound)
+	public void SetBP(float in_bp, bool include_sound = true)
 	{
 		int max = MAX_BP;
 		bp = UnityEngine.Mathf.Clamp(in_bp, 0, max);
@@ -910,7 +910,7 @@ public class cHeroStatus
 		}
 	}
 
-	public void ChangeHP(long val, bool makeHud, bool isCri = false, bool is_my_damage = true) {
+	public void ChangeHP(long val, bool makeHud = true, bool isCri = false, bool is_my_damage = true) {
 		ChangeHPWithAttacker(null, val, makeHud, isCri, is_my_damage, 0);
 	}
 

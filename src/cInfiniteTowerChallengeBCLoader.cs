@@ -324,7 +324,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 		{
 			if (res.is_global_error)
 			{
-				next_step_callback(cNetworkManager.ENextQueueOption.NextQueueNormal);
+				next_step_callback(0);
 			}
 			else
 			{
@@ -332,7 +332,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate()
 				{
-					next_step_callback(cNetworkManager.ENextQueueOption.NextQueueNormal);
+					next_step_callback(0);
 					SceneChanger.LoadLevelPrev();
 				};
 			}
@@ -354,7 +354,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 			}
 			this.AddReward(resultJson["reward_list"]);
 			// Rewards are added before the queue moves on and the result screen is shown.
-			next_step_callback(cNetworkManager.ENextQueueOption.NextQueueAfterAdd);
+			next_step_callback(1);
 			this.Result();
 		}
 	}
@@ -574,11 +574,11 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 		if (is_enemy)
 		{
 			float percent = cBattleRandom.Range(0.4f, 0.7f);
-			hero.status.AP = cHeroStatus.MAX_AP * (double)percent;
+			hero.status.AP = cHeroStatus.MAX_AP * (float)percent;
 			percent = cBattleRandom.Range(0.4f, 0.7f);
-			hero.status.SP = hero.status.MAX_SP * (double)percent;
+			hero.status.SP = hero.status.MAX_SP * (float)percent;
 			percent = cBattleRandom.Range(0.4f, 0.7f);
-			hero.status.SetBP(hero.status.MAX_BP * (double)percent, false);
+			hero.status.SetBP(hero.status.MAX_BP * (float)percent, false);
 		}
 		else
 		{
@@ -588,37 +588,37 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 			{
 				if (partyHeroInfo.ap != -1)
 				{
-					hero.status.AP = (double)partyHeroInfo.ap;
+					hero.status.AP = (float)partyHeroInfo.ap;
 				}
 				else
 				{
-					hero.status.AP = cHeroStatus.MAX_AP * 0.5;
+					hero.status.AP = cHeroStatus.MAX_AP * 0.5f;
 				}
 				if (partyHeroInfo.sp != -1)
 				{
-					hero.status.SP = (double)partyHeroInfo.sp;
+					hero.status.SP = (float)partyHeroInfo.sp;
 				}
 				else
 				{
-					hero.status.SP = hero.status.MAX_SP * 0.5;
+					hero.status.SP = hero.status.MAX_SP * 0.5f;
 				}
 				if (partyHeroInfo.bp != -1)
 				{
-					hero.status.SetBP((double)partyHeroInfo.bp, false);
+					hero.status.SetBP((float)partyHeroInfo.bp, false);
 				}
 				else
 				{
-					hero.status.SetBP(hero.status.MAX_BP * 0.7000000238418579, false);
+					hero.status.SetBP(hero.status.MAX_BP * 0.7000000238418579f, false);
 				}
 			}
 			else
 			{
 				float percent = cBattleRandom.Range(0.5f, 0.5f);
-				hero.status.AP = cHeroStatus.MAX_AP * (double)percent;
+				hero.status.AP = cHeroStatus.MAX_AP * (float)percent;
 				percent = cBattleRandom.Range(0.5f, 0.5f);
-				hero.status.SP = hero.status.MAX_SP * (double)percent;
+				hero.status.SP = hero.status.MAX_SP * (float)percent;
 				percent = cBattleRandom.Range(0.7f, 0.7f);
-				hero.status.SetBP(hero.status.MAX_BP * (double)percent, false);
+				hero.status.SetBP(hero.status.MAX_BP * (float)percent, false);
 			}
 		}
 	}

@@ -263,14 +263,14 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 		{
 			if (res.is_global_error)
 			{
-				next_step_callback(cNetworkManager.ENextQueueOption.NextQueueNormal);
+				next_step_callback(0);
 			}
 			else
 			{
 				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate()
 				{
-					next_step_callback(cNetworkManager.ENextQueueOption.NextQueueNormal);
+					next_step_callback(0);
 					SceneChanger.LoadLevelPrev();
 				};
 			}
@@ -297,7 +297,7 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 			{
 				this.Controller.GotoLobby();
 			}
-			next_step_callback(cNetworkManager.ENextQueueOption.NextQueueAfterAdd);
+			next_step_callback(1);
 		}
 	}
 
@@ -402,7 +402,7 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 				// blocked.
 				if (dataFormMission.mission_type == 7 && hero.IsBlockSkill)
 				{
-					hero.status.SP = 0.0;
+					hero.status.SP = 0.0f;
 				}
 			}
 		}
@@ -418,7 +418,7 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 				DataFormMission dataFormMission = GameData.Instance.mMission.Get(stage.mission_info_no);
 				if (dataFormMission.mission_type == 7 && hero.IsBlockSkill)
 				{
-					hero.status.BP = 0.0;
+					hero.status.BP = 0.0f;
 				}
 			}
 		}

@@ -654,7 +654,7 @@ public class cLobbyVisitFriend : PopupRootType
 		// until its popup is dismissed before reporting.
 		next_step_callback.Invoke (1);
 
-		GameData.Instance.mGoogleAchievement.QueryUpdateType (cGoogleAchievement.UpdateAchievement.FriendGiftNum, 1);
+		GameData.Instance.mGoogleAchievement.QueryUpdateType (5, 1);
     }
 
 

@@ -549,7 +549,7 @@ public class cMalManager : MonoBehaviour {
 	public	DataFormMalTable	getDialogueMalTable() {
 		List< int >				indexList	= new List<int>();
 		for( int li = 0; li < mMalTableList.Count; ++li ) {
-			if( mMalTableList[ li ].type == DataFormMalTable._dTYPE_DIALOGUE ) {
+			if( mMalTableList[ li ].type == DataFormMal._dTYPE_DIALOGUE ) {
 				DataFormMalTable table = mMalTableList[ li ];
 				if( checkHero( table	) ) {
 					indexList.Add( li );

@@ -188,7 +188,7 @@ public class cMissionDetails : MonoBehaviour {
 
 	void ResultGetFieldClearCountReward( tResult res, cNetworkManager.NextQueueDelegate next_step_callback ) {
 		switch( res.Status ) {
-			case Defines.STATUS_OK: {
+			case 200: {
 
 					GlobalData.Instance.RewardSimpleBySingleReward(
 						DataString.Get( "UI_LABEL_REWARD" ),
@@ -219,7 +219,7 @@ public class cMissionDetails : MonoBehaviour {
 
 	void ResultFieldClearInfo( tResult res, cNetworkManager.NextQueueDelegate next_step_callback ) {
 		switch( res.Status ) {
-			case Defines.STATUS_OK: {
+			case 200: {
 					GlobalData.Instance.UserInfo.FieldClearCountRewardInfo.Add( res.ResultJson );
 
 					next_step_callback( 1 );

@@ -495,7 +495,7 @@ public class cMissionManager
     public void StageStartWithNormal(DataFormMission mission_form, cBattleControllerLoader.StageStartDelegate callback)
     {
         cBattleView viewInstance = cBattleView.ViewInstance;
-        cUIBattleMain.ECenterTextKey target = mCore.IsBossWave() ? (cUIBattleMain.ECenterTextKey.Boss) : (cUIBattleMain.ECenterTextKey.Mission);
+        cUIBattleMain.ECenterTextKey target = mCore.IsBossWave() ? (cUIBattleMain.ECenterTextKey.BossBattle) : (cUIBattleMain.ECenterTextKey.BattleStart);
         // Normal stages show the boss or mission center text instead of the mission title popup.
         viewInstance.BattleUI.ShowCenterText(target, 0, delegate() 
         {

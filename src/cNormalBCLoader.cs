@@ -1392,7 +1392,7 @@ public class cNormalBCLoader : cBattleControllerLoader
         {
             // A boss wave shows a different centre text before the start effect.
             cUIBattleMain.ECenterTextKey key = Core.IsBossWave() ?
-                cUIBattleMain.ECenterTextKey.BossComing : cUIBattleMain.ECenterTextKey.WaveStart;
+                cUIBattleMain.ECenterTextKey.BossBattle : cUIBattleMain.ECenterTextKey.NextBattle;
             View.BattleUI.ShowCenterText(key, 0f, delegate
             {
                 mMissionManager.ShowStartEffect(delegate

@@ -251,7 +251,7 @@ public class cObjectPoolManager : MonoBehaviour
     /// An unknown key is loaded with a pool size of 1 first. The result can still be null if no
     /// effect was found for that key.
     /// </summary>
-    public GameObject Get(string key, float life_time, bool include_play_time, GameObject parent = null)
+    public GameObject Get(string key, float life_time = -1f, bool include_play_time = false, GameObject parent = null)
     {
         if (!m_dicPoolObjectManager.ContainsKey(key))
             CreateEffectObject(key, 1);

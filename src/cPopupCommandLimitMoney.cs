@@ -157,7 +157,7 @@ public class cPopupCommandLimitMoney : PopupBase {
 
 	void ResultBuyCommand( tResult res, cNetworkManager.NextQueueDelegate next_step_callback ) {
 		switch( res.Status ) {
-			case Defines.STATUS_OK:
+			case 200:
 				JsonData result = res.ResultJson;
 
 				SetBuyCommand( result );
@@ -232,7 +232,7 @@ public class cPopupCommandLimitMoney : PopupBase {
 		ScreenLock.Instance.UnLock();
 
 		switch( res.Status ) {
-			case Defines.STATUS_OK: {
+			case 200: {
 					// 최초의 추천 커맨드 리스트 받기(1레벨)
 					JsonData command_list = res.ResultJson["command_list"];
 

@@ -256,7 +256,7 @@ public class cPopupPVPGetEnemyList : PopupBase
 		// The simulated outcome is sent as 1 for a win and 0 for a loss, along with the random
 		// seed used.
 		int battle_result = GlobalData.Instance.BattleSimulateDataManager.IsUserWin ? 1 : 0;
-		string random_seed = cBattleRandom.GetRandomSeed();
+		int random_seed = cBattleRandom.GetRandomSeed();
 		int attacker_level = GlobalData.Instance.UserInfo.LordInfo.Level;
 		
 		Protocol.NewBattleStartColosseum(

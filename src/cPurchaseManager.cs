@@ -937,7 +937,7 @@ public class cPurchaseManager : MonoBehaviour
 		}
 
 		//- 재화 등으로 아이템 갱신 시, 기존 아이템에서 차감 처리
-		if (mShopData.money_type == (int)MetaData.ECurrencyMoneyType.ITEM)
+		if (mShopData.money_type == Types._dCOST_TYPE_ITEM)
 		{
 			cItemInfo item;
 
@@ -974,14 +974,14 @@ public class cPurchaseManager : MonoBehaviour
 		}
 
 		cVIPManager.Instance.Build(result_json);
-		switch ((MetaData.ECurrencyMoneyType)mShopData.money_type)
+		switch (mShopData.money_type)
 		{
-			case MetaData.ECurrencyMoneyType.GOLD:
-			case MetaData.ECurrencyMoneyType.STAR:
-			case MetaData.ECurrencyMoneyType.ITEM:
+			case Types._dCOST_TYPE_GOLD:
+			case Types._dCOST_TYPE_STAR:
+			case Types._dCOST_TYPE_ITEM:
 				TapjoyIntegration.TrackEvent("Economy", "SHOP", mShopData.name, mShopData.product_code, LocalDefine.GetConcatString(mShopData.money_type, "_", mShopData.item_info_no), mShopData.sale_cost); 
 				break;
-			case MetaData.ECurrencyMoneyType.CASH:
+			case Types._dCOST_TYPE_CASH:
 				TapjoyIntegration.TrackPurchaseKRW(mShopData.product_code, mShopData.sale_cost);
 				TapjoyIntegration.TrackEvent("Economy", "SHOP", mShopData.name, mShopData.product_code, "cash", mShopData.sale_cost); 
 				cAdjustManager.Instance.TrackEventForPrice(mShopData.adjust_code, mShopData.sale_cost);	
@@ -1082,9 +1082,9 @@ public class cPurchaseManager : MonoBehaviour
 
 		int moneyType = GetMoneyType();
 
-		switch ((MetaData.ECurrencyMoneyType)moneyType)
+		switch (moneyType)
 		{
-		case MetaData.ECurrencyMoneyType.CASH:
+		case Types._dCOST_TYPE_CASH:
 			ShowAskPopup();
 			break;
 		default:
@@ -1099,7 +1099,7 @@ public class cPurchaseManager : MonoBehaviour
 	/// </summary>
 	void OnBuyShopItem()
 	{
-		if (mShopData.money_type == (int)MetaData.ECurrencyMoneyType.STAR)
+		if (mShopData.money_type == Types._dCOST_TYPE_STAR)
 		{
 			Popup popup = Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_BUY_FROM_STAR", "<>STAR<>", mShopData.sale_cost), Popup.Type.YESNO);
 			popup.clickOk = () => 
@@ -1142,13 +1142,13 @@ public class cPurchaseManager : MonoBehaviour
 		if (mDataType != DataType.Basic)
 			return false;
 
-		switch ((MetaData.ECurrencyMoneyType)money_type)
+		switch (money_type)
 		{
-		case MetaData.ECurrencyMoneyType.STAR:
+		case Types._dCOST_TYPE_STAR:
 			return GlobalData.Instance.UserInfo.mStar < mShopData.sale_cost;
-		case MetaData.ECurrencyMoneyType.GOLD:
+		case Types._dCOST_TYPE_GOLD:
 			return GlobalData.Instance.UserInfo.mGold < mShopData.sale_cost;
-		case MetaData.ECurrencyMoneyType.ITEM:
+		case Types._dCOST_TYPE_ITEM:
 			int hasCount = 0;
 			if (GlobalData.Instance.UserInfo.GetItemByItemInfoNo(mShopData.item_info_no) != null)
 				hasCount = GlobalData.Instance.UserInfo.GetItemByItemInfoNo(mShopData.item_info_no).mCount;
@@ -1182,19 +1182,19 @@ public class cPurchaseManager : MonoBehaviour
 	void AskChargeMoney()
 	{
 		int money_type = GetMoneyType();
-		switch ((MetaData.ECurrencyMoneyType)money_type)
+		switch (money_type)
 		{
-		case MetaData.ECurrencyMoneyType.STAR:
+		case Types._dCOST_TYPE_STAR:
 			{
 				LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.STAR, false);
 			}
 			break;
-		case MetaData.ECurrencyMoneyType.GOLD:
+		case Types._dCOST_TYPE_GOLD:
 			{
 				LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.GOLD, false);
 			}
 			break;
-		case MetaData.ECurrencyMoneyType.ITEM:
+		case Types._dCOST_TYPE_ITEM:
 			{
 				Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_EXCHANGE_ITEM_LACK"));
 			}

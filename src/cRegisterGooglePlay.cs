@@ -108,7 +108,7 @@ public class cRegisterGooglePlay : MonoBehaviour {
 	void resultRegisterSNS(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
 		int code = res.Status;
-		if(code != Protocol.HTTP_OK) 
+		if(code != 200) 
 		{
 			if(res.is_global_error == true)
 			{
@@ -118,7 +118,7 @@ public class cRegisterGooglePlay : MonoBehaviour {
 
 			switch(code)
 			{
-			case Protocol.HTTP_FORBIDDEN:
+			case 403:
 				// case : USER_NICK_2MORE
 				Popup.Show(DataString.Get("UI_REGIST_DONOT_TITLE"), DataString.Get("UI_REGIST_INPUT_NICK_2MORE"), Popup.Type.OK);
 				break;
@@ -128,7 +128,7 @@ public class cRegisterGooglePlay : MonoBehaviour {
 				Popup.Show(DataString.Get("UI_REGIST_DONOT_TITLE"), DataString.Get("UI_REGIST_INPUT_LORD_INFO_NO_EXIST"), Popup.Type.OK);
                 break;
 
-			case Protocol.HTTP_NOT_ACCEPTABLE:
+			case 406:
 				// case : INVAILD_NICK
 				Popup.Show(DataString.Get("UI_REGIST_DONOT_TITLE"), DataString.Get("UI_REGIST_INVALID_NICK"), Popup.Type.OK);
 				break;

@@ -101,7 +101,7 @@ public class cRewardInfoListItem : cUIScrollListBase
     {
         // The reward box is expanded into its items. A null or empty box leaves every reward slot
         // as it was.
-        List<DataFormItemBoxInfo> item_list = GameData.Instance.mItemBoxes.ToListByItemInfoNo(mRankingData.item_info_no);
+        List<DataFormItemBoxInfo> item_list = GameData.Instance.mItemBox.ToListByItemInfoNo(mRankingData.item_info_no);
 
         if (item_list == null || item_list.Count < 1)
         {

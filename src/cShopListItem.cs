@@ -1259,7 +1259,7 @@ public class cShopListItem : cUIScrollListBase
     {
         int result_code = res.Status;
 
-        if (result_code != (int)EFLA.eHTTP_StatusCode.OK)
+        if (result_code != 200)
         {
             if (res.is_global_error)
 			{
@@ -1268,7 +1268,7 @@ public class cShopListItem : cUIScrollListBase
             else
             {
 				// 구매시 일일 구매 제한 걸릴 경우 (구매가 더 이상 불가능 하므로 수량 꽉 찬걸로 처리함)
-				if (result_code == (int)EFLA.eHTTP_StatusCode.CANNOT_BUY_BECAUSE_DAILY_BUY_LIMIT && mShopData != null)
+				if (result_code == 414 && mShopData != null)
 				{
 					// The server refused because of the daily limit, so the local count is set to
 					// the limit and the row reads as sold out on its next check.
@@ -1389,7 +1389,7 @@ public class cShopListItem : cUIScrollListBase
     {
         int result_code = res.Status;
 
-        if (result_code != (int)EFLA.eHTTP_StatusCode.OK)
+        if (result_code != 200)
         {
             if (res.is_global_error)
             {
@@ -1569,7 +1569,7 @@ public class cShopListItem : cUIScrollListBase
     {
         int result_code = res.Status;
 
-        if (result_code != (int)EFLA.eHTTP_StatusCode.OK)
+        if (result_code != 200)
         {
             if (res.is_global_error)
 			{

@@ -255,7 +255,7 @@ public class cStoryDialogData
 
         public cStoryNormalData()
         {
-            this.select_type = (int)DataFormStorySelect.en_story_type.Normal;
+            this.select_type = cStoryDialogBox.STORY_NORMAL;
         }
         
         /// <summary>
@@ -374,7 +374,7 @@ public class cStoryDialogData
         
         public cStoryLetterData()
         {
-            this.select_type = (int)DataFormStorySelect.en_story_type.Letter;
+            this.select_type = cStoryDialogBox.STORY_LETTER;
         }
         
         public void setData(DataFormStoryLetter form)
@@ -518,7 +518,7 @@ public class cStoryDialogData
         
         public cStoryNarrationData()
         {
-            this.select_type = (int)DataFormStorySelect.en_story_type.Narration;
+            this.select_type = cStoryDialogBox.STORY_NARRATION;
         }
         
         public void setData(DataFormStoryNarration form)

@@ -858,7 +858,7 @@ public class cTeamSkillManager : IObserver {
 	/// <summary>
 	/// Only reports whether the AI would pick a skill for this hero. It never uses the skill.
 	/// </summary>
-	public bool AutoSkillWithSingleHero(cHeroInfo hero, bool is_skill1, bool is_skill2) {
+	public bool AutoSkillWithSingleHero(cHeroInfo hero, bool is_skill1 = true, bool is_skill2 = false) {
 		cAutoSkillData data = mAutoSkillAI.GetAutoSkillWithSingleHero(hero, is_skill1, is_skill2);
 		if(data == null || data.Hero == null || data.Skill == null) {
 			return false;

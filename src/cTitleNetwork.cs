@@ -2755,7 +2755,7 @@ public class cTitleNetwork : MonoBehaviour {
         }
         cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleMyInfo(delegate(cGuildStruggleQuery.EResult result)
         {
-                if(result == cGuildStruggleQuery.EResult.SUCCESS)
+                if(result == cGuildStruggleQuery.EResult.Success)
                 {
                     NextStep();
                 }
@@ -2774,7 +2774,7 @@ public class cTitleNetwork : MonoBehaviour {
         }
         cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleCheckReward(delegate(cGuildStruggleQuery.EResult result)
        {
-           if(result == cGuildStruggleQuery.EResult.SUCCESS)
+           if(result == cGuildStruggleQuery.EResult.Success)
            {
                NextStep();
            }

@@ -543,7 +543,7 @@ public class cTopAddInfo : MonoBehaviour {
                                 cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleBuyBattlePoint( net_shop_info.product_code, 
                                     ( cGuildStruggleQuery.EResult result ) =>
                                     {
-                                        if ( result == cGuildStruggleQuery.EResult.SUCCEED )
+                                        if ( result == cGuildStruggleQuery.EResult.Success )
                                         {
                                            RefreshFirstPoint();
                                         }

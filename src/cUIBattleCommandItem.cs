@@ -305,7 +305,7 @@ public class cUIBattleCommandItem : MonoBehaviour
 		}
 		
 		// 다른 커맨드가 사용중.
-		if (this.mData.form.use_selector != (int)eUseSelector.Not && view.BattleController.HeroSelector.CurrentSelectType != eUseSelector.Not)
+		if (this.mData.form.use_selector != 0 && view.BattleController.HeroSelector.CurrentSelectType != 0)
 		{
 			this.CommandUI.ShowOtherCommandUsed(this.mIndex);
 			return false;
@@ -319,7 +319,7 @@ public class cUIBattleCommandItem : MonoBehaviour
 
 	private bool IsSelectorUse(cCommandDataLord data)
 	{
-		if (data.form.use_selector == (int)eUseSelector.Not)
+		if (data.form.use_selector == 0)
 			return false;
 
 		return true;

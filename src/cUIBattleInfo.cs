@@ -72,7 +72,7 @@ public class cUIBattleInfo : MonoBehaviour
 		this.WaveProgress.Reposition();
 	}
 
-	public void SetWave(int current, int max /*max index start 0*/, bool immediately)
+	public void SetWave(int current, int max /*max index start 0*/, bool immediately = false)
 	{
 		this.SetWaveProgress(current, max, immediately);
 	}

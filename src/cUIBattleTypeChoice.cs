@@ -146,19 +146,19 @@ public class cUIBattleTypeChoice : PopupBase
                 int notify_type = (int)result_wis["noti_type"];
                 GlobalData.Instance.mNotifyInfo.clearNotifyType(notify_type);
                 
-                next_step_callback(InGameNetwork.QueueProcessResult.SUCCESS);
+                next_step_callback(1);
                 break;
                 
             default:
                 if (res.is_global_error)
                 {
-                    next_step_callback(InGameNetwork.QueueProcessResult.GLOBAL_ERROR);
+                    next_step_callback(0);
                 }
                 else
                 {
                     // Non-global errors still report SUCCESS, so a failed notify clear never
                     // blocks entry to the raid list.
-                    next_step_callback(InGameNetwork.QueueProcessResult.SUCCESS);
+                    next_step_callback(1);
                 }
                 break;
         }

@@ -89,7 +89,7 @@ public class cUIBuyCostumePackage : PopupBase
 
         cCostumeManager.Instance.QueryBuyCostumePackage(mCostumePackageData.costume_package_info_no, (cCostumeManager.EResult result) =>
         {
-            if (cCostumeManager.EResult.Success == result)
+            if (cCostumeManager.EResult.SUCCESS == result)
             {
                 string title = DataString.Get("UI_TITLE_NOTICE");
 

@@ -68,11 +68,11 @@ public class cUIChoiceGuild : PopupBase
 
         // Every non-OK reply reports Global to the queue; a non-global error first waits for the
         // player to close the error popup.
-        if (status != (int)HTTP.EResultCode.OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
-                next_step_callback((int)cProtocol.RequestErrorType.Global);
+                next_step_callback(0);
                 return;
             }
 
@@ -80,7 +80,7 @@ public class cUIChoiceGuild : PopupBase
                 DataString.GetNetErrMsg(res),
                 Popup.Type.OK).clickOk = delegate ()
             {
-                next_step_callback((int)cProtocol.RequestErrorType.Global);               
+                next_step_callback(0);               
             };
         }
         else
@@ -91,21 +91,21 @@ public class cUIChoiceGuild : PopupBase
             GlobalData.Instance.GuildDataInfo.MyGuildInfo = new GuildMyInfo();
             GlobalData.Instance.GuildDataInfo.MyGuildInfo.Build(json_data);
 
-            next_step_callback((int)cProtocol.RequestErrorType.Success);
+            next_step_callback(1);
         }
     }
 	
     void ResultSetNotify(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status = res.Status;
-        if (status != (int)HTTP.EResultCode.OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
-                next_step_callback((int)cProtocol.RequestErrorType.Global);
+                next_step_callback(0);
                 return;
             }
-            next_step_callback((int)cProtocol.RequestErrorType.Global);
+            next_step_callback(0);
         }
         else
         {
@@ -115,7 +115,7 @@ public class cUIChoiceGuild : PopupBase
             int noti_type = (int)json_data["noti_type"];
             GlobalData.Instance.mNotifyInfo.clearNotifyType(noti_type);
 
-            next_step_callback((int)cProtocol.RequestErrorType.Success);
+            next_step_callback(1);
         }
     }
 
@@ -149,11 +149,11 @@ public class cUIChoiceGuild : PopupBase
     {
         int status = res.Status;
 
-        if (status != (int)HTTP.EResultCode.OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
-                next_step_callback((int)cProtocol.RequestErrorType.Global);
+                next_step_callback(0);
                 return;
             }
 
@@ -161,7 +161,7 @@ public class cUIChoiceGuild : PopupBase
                 DataString.GetNetErrMsg(res),
                 Popup.Type.OK).clickOk = delegate ()
             {
-                next_step_callback((int)cProtocol.RequestErrorType.Global);
+                next_step_callback(0);
             };
         }
         else
@@ -178,7 +178,7 @@ public class cUIChoiceGuild : PopupBase
             }
             GlobalData.Instance.GuildDataInfo.CurrentGuildDetailInfo = info;
 
-            next_step_callback((int)cProtocol.RequestErrorType.Success);
+            next_step_callback(1);
         }
     }
 
@@ -186,11 +186,11 @@ public class cUIChoiceGuild : PopupBase
     {
         int status = res.Status;
 
-        if (status != (int)HTTP.EResultCode.OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
-                next_step_callback((int)cProtocol.RequestErrorType.Global);
+                next_step_callback(0);
                 // On failure the menu goes back to the previous scene as well as failing the queue
                 // step.
                 SceneChanger.LoadLevelPrev();
@@ -201,7 +201,7 @@ public class cUIChoiceGuild : PopupBase
                 DataString.GetNetErrMsg(res),
                 Popup.Type.OK).clickOk = delegate ()
             {
-                next_step_callback((int)cProtocol.RequestErrorType.Global);
+                next_step_callback(0);
                 SceneChanger.LoadLevelPrev();
             };
             return;
@@ -235,7 +235,7 @@ public class cUIChoiceGuild : PopupBase
         }
 
         // Reached only on success; the error branches return earlier.
-        next_step_callback((int)cProtocol.RequestErrorType.Success);
+        next_step_callback(1);
     }
     private void OnGuildStruggle()
     {

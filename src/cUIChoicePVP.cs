@@ -94,13 +94,13 @@ public class cUIChoicePVP : PopupBase
             case 200:
                 var resultWus = res.ResultJson;
                 cEventPVPManager.Instance.BuildPVPList(resultWus);
-                next_step_callback(InGameNetwork.QueueProcessResult.SUCCESS);
+                next_step_callback(1);
                 break;
                 
             default:
                 if (res.is_global_error)
                 {
-                    next_step_callback(InGameNetwork.QueueProcessResult.GLOBAL_ERROR);
+                    next_step_callback(0);
                     // After a global error the previous scene is loaded.
                     SceneChanger.LoadLevelPrev();
                 }
@@ -110,7 +110,7 @@ public class cUIChoicePVP : PopupBase
                     // confirms.
                     Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () =>
                     {
-                        next_step_callback(InGameNetwork.QueueProcessResult.GLOBAL_ERROR);
+                        next_step_callback(0);
                     };
                 }
                 break;

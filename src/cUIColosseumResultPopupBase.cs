@@ -126,7 +126,7 @@ public abstract class cUIColosseumResultPopupBase : cUIRankResultPopupBase
                 var visitJson = res.ResultJson;
                 if (visitJson == null)
                 {
-                    next_step_callback(InGameNetwork.QueueProcessResult.GLOBAL_ERROR);
+                    next_step_callback(0);
                     return;
                 }
                 
@@ -175,19 +175,19 @@ public abstract class cUIColosseumResultPopupBase : cUIRankResultPopupBase
 				// lets OnFinish open it.
 				cLobbyVisitFriend.mFriendInfo = friendInfo;
 				
-				next_step_callback(InGameNetwork.QueueProcessResult.SUCCESS);
+				next_step_callback(1);
 				return;
             default:
                 if (res.is_global_error)
 				{
-	                next_step_callback(InGameNetwork.QueueProcessResult.GLOBAL_ERROR);
+	                next_step_callback(0);
 					return;
 				}
 				else
 				{
                     Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () =>
                     {
-						next_step_callback(InGameNetwork.QueueProcessResult.GLOBAL_ERROR);
+						next_step_callback(0);
 					};
 				}
                 break;

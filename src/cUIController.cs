@@ -5,7 +5,7 @@ using UnityEngine;
 /// Singleton that maps each UITYPE to one root GameObject, filled from the serialized
 /// ManagedObjects list in Awake.
 /// </summary>
-public class cUIController : MonoSingleton<cUIController>
+public class cUIController : PP.SingletonMonoBehaviour<cUIController>
 {
 
     [System.Serializable]

@@ -303,9 +303,9 @@ public class cUICostumeEnchantNew : PopupBase {
         
         cCostumeManager.Instance.QueryEnchantCostume(mMyCostume.costume_no, mMaterialEquip.mEquipNo, delegate(cCostumeManager.EResult result)
         {
-            if (result == cCostumeManager.EResult.SUCCESS_ENCHANT)
+            if (result == cCostumeManager.EResult.SUCCESS)
             {
-                tResult res = Protocol.GetResult((int)cProtocol.EResCode.RES_COSTUME_ENCHANT);
+                tResult res = Protocol.GetResult(ServerCmd.ENCHANT_COSTUME);
                 LitJson.JsonData json = res.ResultJson;
 
                 // A result of 1 means success; any other value means failure.

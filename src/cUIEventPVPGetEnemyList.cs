@@ -368,7 +368,7 @@ public class cUIEventPVPGetEnemyList : PopupBase
     void ResultEventPVPStart(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status_code = res.Status;
-        if (!(status_code == LocalDefine.eHttpStatusCode.OK))
+        if (!(status_code == 200))
         {
             if (res.is_global_error)
             {
@@ -450,7 +450,7 @@ public class cUIEventPVPGetEnemyList : PopupBase
     void ResultEventPVPGetEnemyList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int status_code = res.Status;
-        if (!(status_code == LocalDefine.eHttpStatusCode.OK))
+        if (!(status_code == 200))
         {
             if (res.is_global_error)
             {

@@ -297,7 +297,7 @@ public class cUIEventPVPInfoList : PopupBase
     {
         // 실패 처리.
         int status_code = res.Status;
-        if (!(status_code == LocalDefine.eHttpStatusCode.OK))
+        if (!(status_code == 200))
         {
             if (res.is_global_error)
             {

@@ -109,7 +109,7 @@ public class cUIEventPVPRankInfoListItem : cUIScrollListBase
 
     protected void ResultVisitFriend(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
-        if (res.Status != (int)tResult.eHttpStatus.success_200)
+        if (res.Status != 200)
         {
             // Global errors are reported elsewhere, so only the queue is advanced here without a
             // second popup.

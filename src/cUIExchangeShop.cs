@@ -16,7 +16,7 @@ public class cUIExchangeShop : PopupBase
 
 	void Start()
 	{
-		mExchangeItemList = GameData.Instance.mItemExchangeInfo.ToListByItemExchangeType((int)DataItemExchange.EType.Even);
+		mExchangeItemList = GameData.Instance.mItemExchangeInfo.ToListByItemExchangeType(3);
 
 		Util.makeTopAdd(TopAddInfo, MoneyCostType.HONOR, true, true, MoneyCostType.AP);
 		MakeScrollView();

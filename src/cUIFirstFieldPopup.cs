@@ -19,7 +19,7 @@ public class cUIFirstFieldPopup : PopupBase {
    public void SetData(DataFormField form)
    {
       // Only FIELD-type areas show a numbered label. Other types show just the name.
-      if (form.fieldType == DataField.Type.FIELD) {
+      if (form.fieldType == Types.FIELD_TYPE_NORMAL) {
          FieldNo.text = string.Format(DataString.Get("UI_TEXT_FIELD_OPEN_FIELD_NO"), form.worldNo);
       }
       else {

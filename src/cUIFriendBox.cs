@@ -337,7 +337,7 @@ public class cUIFriendBox : MonoBehaviour, IObserver
 		}
 
 		// Tagging is blocked while any hero selection mode is open.
-		if (view.BattleController.HeroSelector.CurrentSelectType != cHeroSelector.HeroSelectType.None)
+		if (view.BattleController.HeroSelector.CurrentSelectType != 0)
 		{
 			return false;
 		}

@@ -145,21 +145,21 @@ public class cUIFriendRaidLobbyInfo : MonoBehaviour
 
         // A raid not yet marked won or failed whose end time has passed is treated as failed
         // locally, so the panel closes at zero without waiting for the server.
-        if (status != ApiProtocol.CommonParam.RaidStatus.SUCCESS && status != ApiProtocol.CommonParam.RaidStatus.EXPIRED_SUCCESS
-            && status != ApiProtocol.CommonParam.RaidStatus.FAILED && (end_dt - current_time) <= 0)
+        if (status != 7 && status != 17
+            && status != 9 && (end_dt - current_time) <= 0)
         {
-            status = ApiProtocol.CommonParam.RaidStatus.FAILED;
+            status = 9;
         }
 
         // Both a normal and an expired success count as a win.
-        if (status == ApiProtocol.CommonParam.RaidStatus.SUCCESS || status == ApiProtocol.CommonParam.RaidStatus.EXPIRED_SUCCESS)
+        if (status == 7 || status == 17)
         {
             str_remain = string.Format("{0} {1}", DataString.Get("UI_FRIEND_RAID_STATUS_CLOSE"), DataString.Get("UI_FRIEND_RAID_STATUS_SUCCESS"));
             mState     = EState.Win;
 
             Boss_RemainTime.color = STATUS_SUCCESS_TEXT_COLOR;
         }
-        else if (status == ApiProtocol.CommonParam.RaidStatus.FAILED || (end_dt - current_time) < 0)
+        else if (status == 9 || (end_dt - current_time) < 0)
         {
             str_remain = string.Format("{0} {1}", DataString.Get("UI_FRIEND_RAID_STATUS_CLOSE"), DataString.Get("UI_FRIEND_RAID_STATUS_FAILED"));
             mState     = EState.Failed;

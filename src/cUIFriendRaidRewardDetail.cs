@@ -122,7 +122,7 @@ public class cUIFriendRaidRewardDetail : PopupBase {
                 DataFormJanggumaiTargetInfo boxInfo = new DataFormJanggumaiTargetInfo();
                 boxInfo.janggumai_target_info_no = -1;
                 boxInfo.janggumai_info_no = itemInfo.jangumai_info_no;
-                boxInfo.janggumai_target_type = ApiProtocol.CommonParam.JanggumaiTargetInfo.TargetType.ITEM;
+                boxInfo.janggumai_target_type = Types.REWARD_TYPE_ITEM;
                 boxInfo.target_no = info.item_info_no;
                 boxInfo.level = 1;
                 boxInfo.amount = info.item_cnt;

@@ -58,7 +58,7 @@ public class cUIFriendRaidRewardDetailItem : cUIScrollListBase
     /// </summary>
     public void SetDataForJanggumai(DataFormJanggumaiTargetInfo data)
     {
-        if (data.janggumai_target_type == ApiProtocol.CommonParam.JanggumaiTargetInfo.TargetType.ITEM)
+        if (data.janggumai_target_type == Types.REWARD_TYPE_ITEM)
         {
             DataFormItem item = GameData.Instance.mItems.Get(data.target_no);
 
@@ -67,7 +67,7 @@ public class cUIFriendRaidRewardDetailItem : cUIScrollListBase
 
             Name.text = item.name + (item.item_amount < 0 ? " MAX" : " x" + data.amount * item.item_amount);
         }
-        else if (data.janggumai_target_type == ApiProtocol.CommonParam.JanggumaiTargetInfo.TargetType.EQUIP)
+        else if (data.janggumai_target_type == Types.REWARD_TYPE_EQUIP)
         {
             DataFormEquip equip = GameData.Instance.mEquip.Get(data.target_no);
 
@@ -76,7 +76,7 @@ public class cUIFriendRaidRewardDetailItem : cUIScrollListBase
 
             Name.text = equip.mName + " x" + data.amount;
         }
-        else if (data.janggumai_target_type == ApiProtocol.CommonParam.JanggumaiTargetInfo.TargetType.HERO)
+        else if (data.janggumai_target_type == Types.REWARD_TYPE_HERO)
         {
             DataFormHero hero = cDataUtil.GetDataFormHero(data.target_no);
 

@@ -43,7 +43,7 @@ public class cUIFriendRaidRewardDetailItemNew : cUIScrollListBase
 	{
 		switch( mRewardData.item_type_no )
 		{
-			case ApiProtocol.CommonParam.RewardItemInfo.TargetType.ITEM:
+			case Types.REWARD_TYPE_ITEM:
 				{
 					HeroParent.SetActive( false );
 					EquipParent.SetActive( false );
@@ -73,7 +73,7 @@ public class cUIFriendRaidRewardDetailItemNew : cUIScrollListBase
 				}
 				break;
 
-			case ApiProtocol.CommonParam.RewardItemInfo.TargetType.EQUIP:
+			case Types.REWARD_TYPE_EQUIP:
 				{
 					HeroParent.SetActive( false );
 					ItemParent.SetActive( false );
@@ -96,7 +96,7 @@ public class cUIFriendRaidRewardDetailItemNew : cUIScrollListBase
 				}
 				break;
 
-			case ApiProtocol.CommonParam.RewardItemInfo.TargetType.HERO:
+			case Types.REWARD_TYPE_HERO:
 				{
 					EquipParent.SetActive( false );
 					ItemParent.SetActive( false );

@@ -92,7 +92,7 @@ public class cUIGlobalRaidRankListItem : cUIScrollListBase
 	protected void ResultVisitFriend(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
 		int status = res.Status;
-		if (status != (int)EResultCode.SUCCESS)
+		if (status != 200)
 		{
 			if (res.is_global_error == true)
 			{

@@ -71,7 +71,7 @@ public class cUIGlobalRaidSummon : PopupBase
 	private void ResultGuildRaidBossSummonImmediately(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
 		int status = res.Status;
-		if (status != (int)EResultCode.SUCCESS)
+		if (status != 200)
 		{
 			if (res.is_global_error == true)
 			{

@@ -59,18 +59,18 @@ public class cUIGuildAttendanceInfo : PopupBase
 	{
 		int result_code = res.Status;
 
-		if(result_code != Const.HTTP_OK)
+		if(result_code != 200)
 		{
 			if(res.is_global_error)
 			{
 				//강제 재시도.
-				next_step_callback(cNetworkManager.QueueStep_ForceRepeat);
+				next_step_callback(0);
 				return;
 			}
 			Popup pp = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			pp.clickOk = () => {
 				//강제 재시도.
-				next_step_callback(cNetworkManager.QueueStep_ForceRepeat);
+				next_step_callback(0);
 			};
 			return;
 		}
@@ -88,7 +88,7 @@ public class cUIGuildAttendanceInfo : PopupBase
 
 		GlobalData.Instance.GuildDataInfo.CurrentGuildDetailInfo = guild_info;
 
-		next_step_callback(cNetworkManager.QueueStep_TakeOver);
+		next_step_callback(1);
 	}
 
 	/// <summary>
@@ -99,18 +99,18 @@ public class cUIGuildAttendanceInfo : PopupBase
 	{
 		int result_code = res.Status;
 
-		if(result_code != Const.HTTP_OK)
+		if(result_code != 200)
 		{
 			if(res.is_global_error)
 			{
 				//강제 재시도.
-				next_step_callback(cNetworkManager.QueueStep_ForceRepeat);
+				next_step_callback(0);
 				return;
 			}
 			Popup pp = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			pp.clickOk = () => {
 				//강제 재시도.
-				next_step_callback(cNetworkManager.QueueStep_ForceRepeat);
+				next_step_callback(0);
 			};
 			return;
 		}
@@ -121,6 +121,6 @@ public class cUIGuildAttendanceInfo : PopupBase
 
 		GlobalData.Instance.rewardSimple(DataString.Get("UI_LABEL_REWARD"), reward_tip, reward_data, null);
 
-		next_step_callback(cNetworkManager.QueueStep_TakeOver);
+		next_step_callback(1);
 	}
 }

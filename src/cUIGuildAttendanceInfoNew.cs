@@ -219,18 +219,18 @@ public class cUIGuildAttendanceInfoNew : PopupBase
 	{
 		int result_code = res.Status;
 
-		if(result_code != Const.HTTP_OK)
+		if(result_code != 200)
 		{
 			if(res.is_global_error)
 			{
 				//강제 재시도.
-				next_step_callback(cNetworkManager.QueueStep_ForceRepeat);
+				next_step_callback(0);
 				return;
 			}
 			Popup pp = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			pp.clickOk = () => {
 				//강제 재시도.
-				next_step_callback(cNetworkManager.QueueStep_ForceRepeat);
+				next_step_callback(0);
 			};
 			return;
 		}
@@ -246,25 +246,25 @@ public class cUIGuildAttendanceInfoNew : PopupBase
 
 		GlobalData.Instance.GuildDataInfo.CurrentGuildDetailInfo = guild_info;
 
-		next_step_callback(cNetworkManager.QueueStep_TakeOver);
+		next_step_callback(1);
 	}
 
 	void ResultReceiveGuildAttendanceReward(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
 		int result_code = res.Status;
 
-		if(result_code != Const.HTTP_OK)
+		if(result_code != 200)
 		{
 			if(res.is_global_error)
 			{
 				//강제 재시도.
-				next_step_callback(cNetworkManager.QueueStep_ForceRepeat);
+				next_step_callback(0);
 				return;
 			}
 			Popup pp = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			pp.clickOk = () => {
 				//강제 재시도.
-				next_step_callback(cNetworkManager.QueueStep_ForceRepeat);
+				next_step_callback(0);
 			};
 			return;
 		}
@@ -275,6 +275,6 @@ public class cUIGuildAttendanceInfoNew : PopupBase
 
 		GlobalData.Instance.rewardSimple(DataString.Get("UI_LABEL_REWARD"), reward_tip, reward_data, null);
 
-		next_step_callback(cNetworkManager.QueueStep_TakeOver);
+		next_step_callback(1);
 	}
 }

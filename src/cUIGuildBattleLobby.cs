@@ -86,11 +86,11 @@ public class cUIGuildBattleGuildRankListItem : cUIScrollListBase
     {
         int status = res.Status;
 
-        if (status != (int)HTTP.EResultCode.OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
-                next_step_callback((int)cProtocol.RequestErrorType.Global);
+                next_step_callback(0);
                 return;
             }
 
@@ -98,7 +98,7 @@ public class cUIGuildBattleGuildRankListItem : cUIScrollListBase
                 DataString.GetNetErrMsg(res),
                 Popup.Type.OK).clickOk = delegate()
                 {
-                    next_step_callback((int)cProtocol.RequestErrorType.Global);
+                    next_step_callback(0);
                 };
         }
         else
@@ -115,7 +115,7 @@ public class cUIGuildBattleGuildRankListItem : cUIScrollListBase
             }
             GlobalData.Instance.GuildDataInfo.CurrentGuildDetailInfo = info;
 
-            next_step_callback((int)cProtocol.RequestErrorType.Success);
+            next_step_callback(1);
         }
     }
 }
@@ -434,11 +434,11 @@ public class cUIGuildBattleLobby : SceneManager
     {
         int status = res.Status;
 
-        if (status != (int)HTTP.EResultCode.OK)
+        if (status != 200)
         {
             if (res.is_global_error)
             {
-                next_step_callback((int)cProtocol.RequestErrorType.Global);
+                next_step_callback(0);
                 return;
             }
 
@@ -446,7 +446,7 @@ public class cUIGuildBattleLobby : SceneManager
                               DataString.GetNetErrMsg(res),
                               Popup.Type.OK).clickOk = delegate ()
             {
-                next_step_callback((int)cProtocol.RequestErrorType.Global);
+                next_step_callback(0);
             };
         }
         else 
@@ -457,7 +457,7 @@ public class cUIGuildBattleLobby : SceneManager
 			GlobalData.Instance.GuildDataInfo.GuildBattleInfo.max_play_cnt = (int)json_data["max_play_cnt"];
 			GlobalData.Instance.GuildDataInfo.GuildBattleInfo.use_play_cnt = (int)json_data["use_play_cnt"];
 			
-            next_step_callback((int)cProtocol.RequestErrorType.Success);
+            next_step_callback(1);
         }
     }
 

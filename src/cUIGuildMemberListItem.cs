@@ -187,7 +187,7 @@ public class cUIGuildMemberListItem : cUIScrollListBase {
         int status = res.Status;
         switch (status)
         {
-            case cProtocols.HttpSuccessStatus:
+            case 200:
                 {
 					JsonData move_data = res.ResultJson;
 
@@ -218,7 +218,7 @@ public class cUIGuildMemberListItem : cUIScrollListBase {
     {
         int iStatus = res.Status;
         switch (iStatus) {
-            case cProtocols.HttpSuccessStatus:
+            case 200:
                 {
 					JsonData data = res.ResultJson;
 
@@ -316,7 +316,7 @@ public class cUIGuildMemberListItem : cUIScrollListBase {
         int status = res.Status;
         switch (status)
         {
-            case cProtocols.HttpSuccessStatus:
+            case 200:
                 {
 					GuildInfo guild_info = new GuildInfo();
 					guild_info.Build(res.ResultJson);
@@ -350,7 +350,7 @@ public class cUIGuildMemberListItem : cUIScrollListBase {
         int status = res.Status;
         switch (status)
         {
-            case cProtocols.HttpSuccessStatus:
+            case 200:
                 {
 					next_step_callback(1);
                 }
@@ -438,7 +438,7 @@ public class cUIGuildMemberListItem : cUIScrollListBase {
         int status = res.Status;
         switch (status)
         {
-            case cProtocols.HttpSuccessStatus:
+            case 200:
                 {
 					next_step_callback(1);
                 }

@@ -546,19 +546,19 @@ public class cUIGuildRanking : PopupBase
 		{
 			if (res.is_global_error)
 			{
-				next_step_callback(cNetworkManager.eNextControl.NoAction);
+				next_step_callback(0);
 				return;
 			}
 			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			popup.clickOk = delegate
 			{
-				next_step_callback(cNetworkManager.eNextControl.NoAction);
+				next_step_callback(0);
 			};
 		}
 		else
 		{
 			GlobalData.Instance.GuildDataInfo.GuildRankingManager.BuildCurrentGuildRankinfo(res.ResultJson);
-			next_step_callback(cNetworkManager.eNextControl.ExecNext);
+			next_step_callback(1);
 		}
 	}
 
@@ -572,19 +572,19 @@ public class cUIGuildRanking : PopupBase
 		{
 			if (res.is_global_error)
 			{
-				next_step_callback(cNetworkManager.eNextControl.NoAction);
+				next_step_callback(0);
 				return;
 			}
 			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			popup.clickOk = delegate
 			{
-				next_step_callback(cNetworkManager.eNextControl.NoAction);
+				next_step_callback(0);
 			};
 		}
 		else
 		{
 			GlobalData.Instance.GuildDataInfo.GuildRankingManager.BuildPastGuildRankinfo(res.ResultJson);
-			next_step_callback(cNetworkManager.eNextControl.ExecNext);
+			next_step_callback(1);
 		}
 	}
 
@@ -598,19 +598,19 @@ public class cUIGuildRanking : PopupBase
 		{
 			if (res.is_global_error)
 			{
-				next_step_callback(cNetworkManager.eNextControl.NoAction);
+				next_step_callback(0);
 				return;
 			}
 			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			popup.clickOk = delegate
 			{
-				next_step_callback(cNetworkManager.eNextControl.NoAction);
+				next_step_callback(0);
 			};
 		}
 		else
 		{
 			GlobalData.Instance.GuildDataInfo.GuildRankingManager.BuildCurrentMemberRankinfo(res.ResultJson);
-			next_step_callback(cNetworkManager.eNextControl.ExecNext);
+			next_step_callback(1);
 		}
 	}
 
@@ -624,19 +624,19 @@ public class cUIGuildRanking : PopupBase
 		{
 			if (res.is_global_error)
 			{
-				next_step_callback(cNetworkManager.eNextControl.NoAction);
+				next_step_callback(0);
 				return;
 			}
 			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			popup.clickOk = delegate
 			{
-				next_step_callback(cNetworkManager.eNextControl.NoAction);
+				next_step_callback(0);
 			};
 		}
 		else
 		{
 			GlobalData.Instance.GuildDataInfo.GuildRankingManager.BuildPastMemberRankinfo(res.ResultJson);
-			next_step_callback(cNetworkManager.eNextControl.ExecNext);
+			next_step_callback(1);
 		}
 	}
 

@@ -199,7 +199,7 @@ public class cUIGuildStruggleHistoryListItem : cUIScrollListBase
         cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleReplayData(
             mHistoryData.history_seq, (result) =>
         {
-            if (result == cGuildStruggleQuery.EResult.SUCC)
+            if (result == cGuildStruggleQuery.EResult.Success)
             {
                 float ReplayClientVersion = cGuildStruggleManager.Instance.ReplayData.replay_version;
                 float UseClientVersion = GlobalData.Instance.BattleSimulateVersion;

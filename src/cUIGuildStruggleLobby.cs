@@ -163,7 +163,7 @@ public class cUIGuildStruggleLobby : SceneManager
             GlobalData.Instance.UserInfo.mGuildNo,
             (cGuildStruggleQuery.EResult r) =>
         {
-            if (r == cGuildStruggleQuery.EResult.SUCC)
+            if (r == cGuildStruggleQuery.EResult.Success)
             {
                 MakeMemberOccupyScrollView();
                 MakeCityOccupyScrollView();
@@ -335,7 +335,7 @@ public class cUIGuildStruggleLobby : SceneManager
             cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleHistory(GuildNo, 2, 0,
             (cGuildStruggleQuery.EResult result) =>
             {
-                if (result == cGuildStruggleQuery.EResult.SUCC)
+                if (result == cGuildStruggleQuery.EResult.Success)
                 {
                     GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Guild_Struggle_History");
                     GameObject go = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
@@ -362,7 +362,7 @@ public class cUIGuildStruggleLobby : SceneManager
             cGuildStruggleManager.Instance.CheckReward.UpdateRewardFlag(false);
             BuildUI();
 
-            if (result == cGuildStruggleQuery.EResult.SUCC)
+            if (result == cGuildStruggleQuery.EResult.Success)
             {
                 GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Guild_Struggle_Reward_Acquisition");
                 GameObject go = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
@@ -396,13 +396,13 @@ public class cUIGuildStruggleLobby : SceneManager
     private void ResultGetTradeShopInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int stat = res.Status;
-        if (stat != (int)cNetworkManager.eHTTP_STATUS.HTTP_STATUS_OK)        // 200
+        if (stat != 200)        // 200
         {
             // Global errors are taken to be reported elsewhere, so the queue only stops here, with
             // no popup of its own.
             if (res.is_global_error)
             {
-                next_step_callback((int)cNetworkManager.eNEXT_QUEUE.OK_STATE_STOP);
+                next_step_callback(0);
                 return;
             }
 
@@ -413,7 +413,7 @@ public class cUIGuildStruggleLobby : SceneManager
             // The queue stops only after the player confirms the error popup.
             popup.clickOk = delegate()
             {
-                next_step_callback((int)cNetworkManager.eNEXT_QUEUE.OK_STATE_STOP);
+                next_step_callback(0);
             };
             return;
         }
@@ -424,7 +424,7 @@ public class cUIGuildStruggleLobby : SceneManager
 
         GlobalData.Instance.ShopData.Build(trade_shop_type, res.ResultJson);
       
-        next_step_callback((int)cNetworkManager.eNEXT_QUEUE.OK_AND_CONTINUE);
+        next_step_callback(1);
     }
    
     private void OnTabOccupyInfo()
@@ -448,7 +448,7 @@ public class cUIGuildStruggleLobby : SceneManager
             cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleRank(mCurrRankCastleInfoNo,
                 (cGuildStruggleQuery.EResult result) =>
             {
-                if (result == cGuildStruggleQuery.EResult.SUCC)
+                if (result == cGuildStruggleQuery.EResult.Success)
                 {
                     MakeCityGuildRankScrollView(cUISortMenu.EAlign.Ascending);
                 }
@@ -464,7 +464,7 @@ public class cUIGuildStruggleLobby : SceneManager
         cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleOccupyRank( GuildNo,
             (cGuildStruggleQuery.EResult result) =>
         {
-            if (result == cGuildStruggleQuery.EResult.SUCC)
+            if (result == cGuildStruggleQuery.EResult.Success)
             {
                 LeftUI.SetActive(false);
                 OccupyPointRankParent.SetActive(true);
@@ -503,7 +503,7 @@ public class cUIGuildStruggleLobby : SceneManager
 
         cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleSearch((cGuildStruggleQuery.EResult result) =>
         {
-            if (result == cGuildStruggleQuery.EResult.SUCC)
+            if (result == cGuildStruggleQuery.EResult.Success)
             {
                 GameObject prefab = LocalDefine.GetPopupPrefab("Popup_GuildStruggle_Map");
                 GameObject go = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
@@ -545,7 +545,7 @@ public class cUIGuildStruggleLobby : SceneManager
             cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleRank(castle_info_no,
                 (cGuildStruggleQuery.EResult result) =>
             {
-                if (result == cGuildStruggleQuery.EResult.SUCC)
+                if (result == cGuildStruggleQuery.EResult.Success)
                 {
                     MakeCityGuildRankScrollView(align);
                 }

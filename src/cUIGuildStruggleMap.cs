@@ -155,7 +155,7 @@ public class cUIGuildStruggleMap : PopupBase
 
 		// Enemy info is refreshed first so the empty-space check below reads current data.
 		cGuildStruggleManager.Instance.FuncQuery.QueryGetGuildStruggleEnemyInfo(0, 0, result => {
-			if (result == cGuildStruggleQuery.EResult.SUCCESS) {
+			if (result == cGuildStruggleQuery.EResult.Success) {
 				if (cGuildStruggleManager.Instance.MyInfo.space_party_list.Count <= 0) {
 					Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("POPUP_TEXT_IMPOSSIBLE_GUILD_STRUGGLE_EMPTY"));
 					return;
@@ -183,7 +183,7 @@ public class cUIGuildStruggleMap : PopupBase
 		{
 			cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleHistory(my_guild_no, (int)cUIGuildStruggleHistory.ESetType.Me, 1, result =>
 			{
-				if (result == cGuildStruggleQuery.EResult.SUCCESS) 
+				if (result == cGuildStruggleQuery.EResult.Success) 
 				{
 					var prefab = LocalDefine.GetPopupPrefab("Popup_Guild_Struggle_History");
 					var obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
@@ -236,7 +236,7 @@ public class cUIGuildStruggleMap : PopupBase
 	{
 		cGuildStruggleManager.Instance.FuncQuery.QueryGetGuildStruggleEnemyInfo(0, 0, result =>
 		{
-			if (result == cGuildStruggleQuery.EResult.SUCCESS)
+			if (result == cGuildStruggleQuery.EResult.Success)
 			{
 				if (cGuildStruggleManager.Instance.MyInfo.space_party_list.Count <= 0)
 				{
@@ -259,7 +259,7 @@ public class cUIGuildStruggleMap : PopupBase
 	{
 		cGuildStruggleManager.Instance.FuncQuery.QueryGetGuildStruggleEnemyInfo(0, 0, result =>
 		{
-			if (result == cGuildStruggleQuery.EResult.SUCCESS)
+			if (result == cGuildStruggleQuery.EResult.Success)
 			{
 				if (cGuildStruggleManager.Instance.MyInfo.space_party_list.Count <= 0)
 				{

@@ -120,7 +120,7 @@ public class cUIGuildStruggleMemberListItem : cUIScrollListBase
 		int status = res.Status;
 		switch(status)
 		{
-		case Protocol.HTTP_SUCCESS:
+		case 200:
 			LitJson.JsonData lds = res.ResultJson;
 			if (lds == null) {
 				// A success with no body still continues the queue, leaving the previous friend

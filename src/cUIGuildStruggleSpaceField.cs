@@ -390,7 +390,7 @@ public class cUIGuildStruggleSpaceField : PopupRootType
 	{
 		cGuildStruggleManager.Instance.FuncQuery.QueryGetGuildStruggleEnemyInfo(0, 0, (result) =>
 		{	
-			if( result == cGuildStruggleQuery.EResult.SUCCESS )
+			if( result == cGuildStruggleQuery.EResult.Success )
 			{
 				// Checked after the query succeeds because the query refreshes MyInfo.
 				if( cGuildStruggleManager.Instance.MyInfo.space_party_list.Count <= 0 )
@@ -428,7 +428,7 @@ public class cUIGuildStruggleSpaceField : PopupRootType
 		if( is_possible_defence ) {
 			cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleHistory(guild_no, 2, 1, (result) =>
 			{	
-				if( result == cGuildStruggleQuery.EResult.SUCCESS )
+				if( result == cGuildStruggleQuery.EResult.Success )
 				{
 					GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Guild_Struggle_History");
 					GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab );

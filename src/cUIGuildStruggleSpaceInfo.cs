@@ -162,7 +162,7 @@ public class cUIGuildStruggleSpaceInfo : PopupBase
 				
 		cGuildStruggleManager.Instance.FuncQuery.QueryGetGuildStruggleEnemyInfo(mCastleSpaceInfoData.castle_info_no, mCastleSpaceInfoData.space_num, (result) =>
 		{	
-			if( result == cGuildStruggleQuery.EResult.SUCCESS )
+			if( result == cGuildStruggleQuery.EResult.Success )
 			{
 				GameObject prefab = LocalDefine.GetPopupPrefab("Popup_GuildStruggleTeamLobby");
 				GameObject matchobj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab );
@@ -180,7 +180,7 @@ public class cUIGuildStruggleSpaceInfo : PopupBase
 	{
 		cGuildStruggleManager.Instance.FuncQuery.QueryGetGuildStruggleEnemyInfo(0, 0, (result) =>
 		{
-			if( result == cGuildStruggleQuery.EResult.SUCCESS )
+			if( result == cGuildStruggleQuery.EResult.Success )
 			{
 				if( cGuildStruggleManager.Instance.MyInfo.space_party_list.Count <= 0 )
 				{

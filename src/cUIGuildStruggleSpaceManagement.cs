@@ -638,7 +638,7 @@ public class cUIGuildStruggleSpaceManagement : PopupBase
 
                     BuildUI();
                 }
-                else if( Protocol.GetResult( P.E_PROTOCOL_RESULT.GUILD_CASTLE_OVER_GETSEAL_CNT ).Status == 401 ) // 401 - 오색의조각 획득 숫자 초과, 버튼 갱신
+                else if( Protocol.GetResult( ServerCmd.GUILD_STRUGGLE_GET_SEAL ).Status == 401 ) // 401 - 오색의조각 획득 숫자 초과, 버튼 갱신
                 {
                     cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleMyInfo( ( cGuildStruggleQuery.EResult result6 ) =>
                     {

@@ -361,7 +361,7 @@ public class cUIHeroBox : MonoBehaviour, IObserver {
 			} else {
 				cBattleView battleView = cBattleView.ViewInstance;
 				// Outside friend raids, reserving is refused while a boss wave is running.
-				if ((GlobalData.Instance.CoreType != ECoreType.FriendRaid) && (battleView.BattleController.Core.IsBossWave() == true) && (battleView.BattleController.Core.BattleState == cBattleCore.EBattleState.Run)) {
+				if ((GlobalData.Instance.CoreType != ECoreType.FriendRaid) && (battleView.BattleController.Core.IsBossWave() == true) && (battleView.BattleController.Core.BattleState == cBattleCoreBase.EState.Normal)) {
 					return;
 				}
 

@@ -705,7 +705,7 @@ public class cUIHeroDetailEquipEnchant : MonoBehaviour
 					popup.SetData(popup_data, setData);
 
 					// The network queue continues only after the result popup is built.
-					next_step_callback(cNetworkManager.ENextQueueType.Continue);
+					next_step_callback(1);
 
 				}
 				break;
@@ -716,7 +716,7 @@ public class cUIHeroDetailEquipEnchant : MonoBehaviour
 					if (res.is_global_error == true)
 					{
 						// For global errors the queue stops with no popup here.
-						next_step_callback(cNetworkManager.ENextQueueType.Stop);
+						next_step_callback(0);
                     }
 					else
 					{
@@ -726,7 +726,7 @@ public class cUIHeroDetailEquipEnchant : MonoBehaviour
 						{
 							// For other errors the queue stays paused until the player confirms
 							// the error popup.
-							next_step_callback(cNetworkManager.ENextQueueType.Stop);
+							next_step_callback(0);
 						};
 					}
 				}

@@ -594,7 +594,7 @@ public class cUIHeroDetailHeroEvolution : cUIHeroDetailParent {
     void ResultRegistLeaderHero(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int res_cd = res.Status;
-        if (res_cd == (int)tResult.RESULT_CODE.RC_OK)
+        if (res_cd == 200)
         {
             next_step_callback(1);
         }
@@ -617,7 +617,7 @@ public class cUIHeroDetailHeroEvolution : cUIHeroDetailParent {
     void ResultSaveParty(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         int res_cd = res.Status;
-        if (res_cd == (int)tResult.RESULT_CODE.RC_OK)
+        if (res_cd == 200)
         {
             next_step_callback(1);
         }
@@ -692,7 +692,7 @@ public class cUIHeroDetailHeroEvolution : cUIHeroDetailParent {
         ScreenLock.Instance.UnLock();
 
         int res_cd = res.Status;
-        if (res_cd == (int)tResult.RESULT_CODE.RC_OK)
+        if (res_cd == 200)
         {
             cUIRootPopup.checkAchieveAlert();
             cUserInfo userInfo = GlobalData.Instance.UserInfo;

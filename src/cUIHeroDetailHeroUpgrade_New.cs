@@ -278,10 +278,10 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
         int max_slot_cnt = 1;
         switch (item_info.mForm.grade)
         {
-            case (int)cResident.EGradeType.C: case (int)cResident.EGradeType.B : max_slot_cnt = 10; break;
-            case (int)cResident.EGradeType.A: max_slot_cnt =  5; break;
-            case (int)cResident.EGradeType.S: max_slot_cnt =  2; break;
-            case (int)cResident.EGradeType.SR: case (int)cResident.EGradeType.SSR : default: max_slot_cnt =  1; break;
+            case 0: case 1 : max_slot_cnt = 10; break;
+            case 2: max_slot_cnt =  5; break;
+            case 3: max_slot_cnt =  2; break;
+            case 4: case 5 : default: max_slot_cnt =  1; break;
         }
 
         for (int i = 0; i < mItemMaterials.Length; ++i)
@@ -328,7 +328,7 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
                 cHeroUpgradeController.tMaterialData tmp_material_data;
                 switch (material_data.Value.item_grade)
                 {
-                    case (int)cResident.EGradeType.C: case (int)cResident.EGradeType.B :
+                    case 0: case 1 :
                         if (j < max_slot_cnt - 1)
                         {
                             tmp_material_data = new cHeroUpgradeController.tMaterialData(material_data.Value.item_no, material_data.Value.item_info_no, material_data.Value.item_grade, 10);
@@ -340,7 +340,7 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
                         }
                         break;
 
-                    case (int)cResident.EGradeType.A:
+                    case 2:
                         if (j < max_slot_cnt - 1)
                         {
                             tmp_material_data = new cHeroUpgradeController.tMaterialData(material_data.Value.item_no, material_data.Value.item_info_no, material_data.Value.item_grade,  5);
@@ -352,7 +352,7 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
                         }
                         break;
 
-                    case (int)cResident.EGradeType.S:
+                    case 3:
                         if (j < max_slot_cnt - 1)
                         {
                             tmp_material_data = new cHeroUpgradeController.tMaterialData(material_data.Value.item_no, material_data.Value.item_info_no, material_data.Value.item_grade,  2);

@@ -73,7 +73,7 @@ public class cUIHeroFirePopup : PopupBase {
         {
             cCostumeManager.Instance.QueryUnSetCostume(mHero.hero_no, (result) =>
             {
-                if (result == cCostumeManager.EResult.SUCCESS_SETTING_COSTUME)
+                if (result == cCostumeManager.EResult.SUCCESS)
                 {
                     QueryHeroFire();
                 }
@@ -90,20 +90,20 @@ public class cUIHeroFirePopup : PopupBase {
         int code = res.Status;
         switch (code)
         {
-            case cNetworkManager.RET_CODE_SUCCESS:
-                next_step_callback(cNetworkManager.NEXT_TYPE.FINISH);
+            case 200:
+                next_step_callback(1);
                 break;
 
             default:
                 if(res.is_global_error)
                 {
-                    next_step_callback(cNetworkManager.NEXT_TYPE.QUIT);
+                    next_step_callback(0);
                     break;
                 }
                 Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res))
                 .clickOk = () =>
                 {
-                    next_step_callback(cNetworkManager.NEXT_TYPE.QUIT);
+                    next_step_callback(0);
                 };
                 break;
         }
@@ -115,20 +115,20 @@ public class cUIHeroFirePopup : PopupBase {
         int code = res.Status;
         switch (code)
         {
-            case cNetworkManager.RET_CODE_SUCCESS:
-                next_step_callback(cNetworkManager.NEXT_TYPE.FINISH);
+            case 200:
+                next_step_callback(1);
                 break;
 
             default:
                 if (res.is_global_error)
                 {
-                    next_step_callback(cNetworkManager.NEXT_TYPE.QUIT);
+                    next_step_callback(0);
                     break;
                 }
                 Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res))
                 .clickOk = () =>
                 {
-                    next_step_callback(cNetworkManager.NEXT_TYPE.QUIT);
+                    next_step_callback(0);
                 };
                 break;
         }
@@ -171,7 +171,7 @@ public class cUIHeroFirePopup : PopupBase {
         int code = res.Status;
         switch (code)
         {
-            case cNetworkManager.RET_CODE_SUCCESS:
+            case 200:
                 {
                     cUserInfo user = GlobalData.Instance.UserInfo;
                     // The hero is removed from local data only after the server reports success.
@@ -190,20 +190,20 @@ public class cUIHeroFirePopup : PopupBase {
                     // 도전 과제 체크 해줌 
                     cUIRootPopup.checkAchieveAlert();
 
-                    next_step_callback(cNetworkManager.NEXT_TYPE.FINISH);
+                    next_step_callback(1);
                 }
                 break;
 
                       default:
                 if(res.is_global_error)
                 {
-                    next_step_callback(cNetworkManager.NEXT_TYPE.QUIT);
+                    next_step_callback(0);
                     break;
                 }
                 Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res))
                 .clickOk = () =>
                 {
-                    next_step_callback(cNetworkManager.NEXT_TYPE.QUIT);
+                    next_step_callback(0);
                 };
                 break;
         }

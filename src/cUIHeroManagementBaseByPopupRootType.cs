@@ -59,9 +59,9 @@ public class cUIHeroManagementBaseByPopupRootType : PopupRootType {
 			int land_seq = land_list[i].land_seq;
 			List<tNewLandPostingHeroInfo> posting_hero_list = new_land_manager.GetMyPostingHeroWithLandSeq( land_seq );
 
-			// Each land group has five slots, all starting as EMPTY_SLOT, so a slot with no posted
+			// Each land group has five slots, all starting as -1 (empty), so a slot with no posted
 			// hero stays empty.
-			int[] hero_nos = new int[5] { cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT };
+			int[] hero_nos = new int[5] { -1, -1, -1, -1, -1 };
 			// Stays -1 when no posted hero has is_leader == 1; if several do, the last one in the
 			// list wins.
 			int leader = -1;
@@ -90,7 +90,7 @@ public class cUIHeroManagementBaseByPopupRootType : PopupRootType {
 
 		// Every tab without an owned land gets this one shared object, so changing it through one
 		// tab changes all the empty tabs.
-		int[] hero_nos_empty = new int[5] { cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT };
+		int[] hero_nos_empty = new int[5] { -1, -1, -1, -1, -1 };
 		cUIHeroManagementController.tHeroManagementGroupData new_empty_data = new cUIHeroManagementController.tHeroManagementGroupData(	cUIHeroManagementController.tHeroManagementGroupData.EType.NewLand,
 																																		-1,
 																																		hero_nos_empty,

@@ -113,9 +113,9 @@ public class cUIHeroManagementBaseByScene : SceneManager {
 			int land_seq = land_list[i].land_seq;
 			List<tNewLandPostingHeroInfo> posting_hero_list = new_land_manager.GetMyPostingHeroWithLandSeq( land_seq );
 
-			// Five slots start as EMPTY_SLOT, and posted heroes fill them by slot_no, which must
+			// Five slots start as -1 (empty), and posted heroes fill them by slot_no, which must
 			// be 0 to 4.
-			int[] hero_nos = new int[5] { cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT };
+			int[] hero_nos = new int[5] { -1, -1, -1, -1, -1 };
 			// Stays -1 when no hero has is_leader == 1; if several do, the last one wins.
 			int leader = -1;
 			int talent_setion = land_list[i].talent_section;
@@ -141,7 +141,7 @@ public class cUIHeroManagementBaseByScene : SceneManager {
 
 		// One shared placeholder object fills every unused tab, so all empty tabs reference the
 		// same instance.
-		int[] hero_nos_empty = new int[5] { cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT, cUIHeroManagmentLeaderSlot.EMPTY_SLOT };
+		int[] hero_nos_empty = new int[5] { -1, -1, -1, -1, -1 };
 		cUIHeroManagementController.tHeroManagementGroupData new_empty_data = new cUIHeroManagementController.tHeroManagementGroupData(	cUIHeroManagementController.tHeroManagementGroupData.EType.NewLand,
 																																		-1,
 																																		hero_nos_empty,

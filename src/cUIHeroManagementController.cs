@@ -2249,7 +2249,7 @@ public class cUIHeroManagementController : MonoBehaviour
                 {
                     CloneGroupData();
                     cAutoSellAndRegisterManager.Instance.OnAutoSellHero(delegate(cAutoSellAndRegisterManager.EResult result) {
-                        if(result == cAutoSellAndRegisterManager.EResult.SUCCESS)
+                        if(result == cAutoSellAndRegisterManager.EResult.Success)
                         {
                             popup.ClosePopup();
                             MultiFireResultProcess();

@@ -233,17 +233,17 @@ public class cUIHeroMergePopup : PopupBase
 
         // A global error skips the popup and just advances the queue. Any other error shows a
         // message and advances the queue only after OK is pressed.
-        if( iStatus != cNetworkManager.HTTP_RESULT_NORMAL )
+        if( iStatus != 200 )
         {
             if( res.is_global_error )
             {
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
                 return;
             }
             Popup popup = Popup.ShowUpFader( DataString.Get( "NETWORK_ERROR_NOTICE" ), DataString.GetNetErrMsg( res ), Popup.Type.OK );
             popup.clickOk = delegate()
             {
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
             };
 
             return;
@@ -270,30 +270,30 @@ public class cUIHeroMergePopup : PopupBase
             costume.UpdateStatus( tCostumeData.eStatus.Active );
         }
 
-        next_step_callback( cNetworkManager.NextQueuePopType.AS_IS );
+        next_step_callback( 1 );
     }
 
     private void ResultRegistLeaderHero( tResult res, cNetworkManager.NextQueueDelegate next_step_callback )
     {
         int iStatus = res.Status;
 
-        if( iStatus != cNetworkManager.HTTP_RESULT_NORMAL )
+        if( iStatus != 200 )
         {
             if( res.is_global_error )
             {
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
                 return;
             }
             Popup popup = Popup.ShowUpFader( DataString.Get( "NETWORK_ERROR_NOTICE" ), DataString.GetNetErrMsg( res ), Popup.Type.OK );
             popup.clickOk = delegate()
             {
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
             };
 
             return;
         }
 
-        next_step_callback( cNetworkManager.NextQueuePopType.AS_IS );
+        next_step_callback( 1 );
 
     }
 
@@ -301,23 +301,23 @@ public class cUIHeroMergePopup : PopupBase
     {
         int iStatus = res.Status;
 
-        if( iStatus != cNetworkManager.HTTP_RESULT_NORMAL )
+        if( iStatus != 200 )
         {
             if( res.is_global_error )
             {
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
                 return;
             }
             Popup popup = Popup.ShowUpFader( DataString.Get( "NETWORK_ERROR_NOTICE" ), DataString.GetNetErrMsg( res ), Popup.Type.OK );
             popup.clickOk = delegate()
             {
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
             };
 
             return;
         }
 
-        next_step_callback( cNetworkManager.NextQueuePopType.AS_IS );
+        next_step_callback( 1 );
     }
 
     private void SendTutoMergeProtocol()
@@ -367,26 +367,26 @@ public class cUIHeroMergePopup : PopupBase
     {
         int iStatus = res.Status;
 
-        if( iStatus != cNetworkManager.HTTP_RESULT_NORMAL )
+        if( iStatus != 200 )
         {
             // Any error while the tutorial handler is registered falls back to the local no-data
             // path, and no error popup is shown.
             if( cDelegateManager.Instance.IsContainDelegate( "coupon_query_result" ) )
             {
                 cDelegateManager.Instance.RunDelegate( "coupon_query_result", true, null );
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
                 return;
             }
 
             if( res.is_global_error )
             {
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
                 return;
             }
             Popup popup = Popup.ShowUpFader( DataString.Get( "NETWORK_ERROR_NOTICE" ), DataString.GetNetErrMsg( res ), Popup.Type.OK );
             popup.clickOk = delegate()
             {
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
             };
 
             return;
@@ -395,7 +395,7 @@ public class cUIHeroMergePopup : PopupBase
         JsonData json_data = res.ResultJson;
 
         cDelegateManager.Instance.RunDelegate( "coupon_query_result", true, json_data );
-        next_step_callback( cNetworkManager.NextQueuePopType.AS_IS );
+        next_step_callback( 1 );
     }
 
     private string GetTutoCouponCode()
@@ -429,17 +429,17 @@ public class cUIHeroMergePopup : PopupBase
         // The lock is released here and again in OnFinish.
         ScreenLock.Instance.UnLock();
         int iStatus = res.Status;
-        if( iStatus != cNetworkManager.HTTP_RESULT_NORMAL )
+        if( iStatus != 200 )
         {
             if( res.is_global_error )
             {
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
                 return;
             }
             Popup popup = Popup.ShowUpFader( DataString.Get( "NETWORK_ERROR_NOTICE" ), DataString.GetNetErrMsg( res ), Popup.Type.OK );
             popup.clickOk = delegate()
             {
-                next_step_callback( cNetworkManager.NextQueuePopType.NEXT_QUEUE );
+                next_step_callback( 0 );
             };
 
             return;
@@ -481,7 +481,7 @@ public class cUIHeroMergePopup : PopupBase
         cHeroManagement2D.IsChangeParty = false;
 
         MergeResult( mercenary_no, mercenary_info_no, refund_red_ball_cnt );
-        next_step_callback( cNetworkManager.NextQueuePopType.AS_IS );
+        next_step_callback( 1 );
     }
 
     /// <summary>

@@ -261,6 +261,6 @@ public class cUIHeroPieceListItem : cUIScrollListBase
         }
 
         // 완료 되었다면.
-        next_step_callback(cGoalDataManager.eEventTrigger.EXCHANGE_ITEM);
+        next_step_callback(1);
     }
 }

@@ -239,7 +239,7 @@ public class cUIHomeLandDetailInfo : PopupBase
 				                                          (cNewLandManager.EResult result)=>
 				{
 					// On failure the ask popup stays open and nothing is refreshed.
-					if(result == cNewLandManager.EResult.E_SUCCESS)
+					if(result == cNewLandManager.EResult.Success)
 					{
 						SetMercenary();
 
@@ -265,7 +265,7 @@ public class cUIHomeLandDetailInfo : PopupBase
 		(
 			(cNewLandManager.EResult result)=>
 			{ 
-				if(result == cNewLandManager.EResult.E_SUCCESS)
+				if(result == cNewLandManager.EResult.Success)
 				{
 					HireSoldierInfo.gameObject.SetActive(true);
 					HireSoldierInfo.SetData(cNewLandManager.Instance.GetRegisteredHireSoldierList());
@@ -309,7 +309,7 @@ public class cUIHomeLandDetailInfo : PopupBase
 		{
 			cNewLandManager.Instance.QuerySetProvocationMessage(provocation_message, (cNewLandManager.EResult result)=>
 				{
-					if(result == cNewLandManager.EResult.E_SUCCESS)
+					if(result == cNewLandManager.EResult.Success)
 					{
 						// The local message only changes after the server confirms it.
 						cNewLandManager.Instance.DataInfo.provocation_message = provocation_message;

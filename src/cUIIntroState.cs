@@ -12,8 +12,8 @@ public class cUIIntroState : cUIState
     /// </summary>
     public override bool OnEnter()
     {
-        MonoSingleton<cUIController>.Instance.ShowUI(UITYPE.INTRO_LOGO);
-        MonoSingleton<cUIController>.Instance.GetUIRoot<cCallevoLogo>(UITYPE.INTRO_LOGO).Init();
+        PP.SingletonMonoBehaviour<cUIController>.Instance.ShowUI(UITYPE.INTRO_LOGO);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.GetUIRoot<cCallevoLogo>(UITYPE.INTRO_LOGO).Init();
 
         return true;
     }
@@ -27,7 +27,7 @@ public class cUIIntroState : cUIState
     /// </summary>
     public override void OnExit()
     {
-        MonoSingleton<cUIController>.Instance.HideUI(UITYPE.INTRO_LOGO);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.HideUI(UITYPE.INTRO_LOGO);
     }
     public override bool IsLoading()
     {

@@ -59,7 +59,7 @@ public class cUIInventoryItemExchange : PopupBase
         mItemInfo = item_info;
         // This can return null when no convert rule exists for this material. BuildUI then leaves
         // the labels untouched.
-        mExchangeData = GameData.Instance.mItemExchangeInfo.GetDataByTypeAndMaterialItemInfoNo(DataItemExchange.EExchangeType.NEED_ITEM_CONVERT_ITEM, mItemInfo.mItemInfoNo);
+        mExchangeData = GameData.Instance.mItemExchangeInfo.GetDataByTypeAndMaterialItemInfoNo(1, mItemInfo.mItemInfoNo);
         BuildUI();
     }
 
@@ -80,7 +80,7 @@ public class cUIInventoryItemExchange : PopupBase
                         return;
                     }
 
-                    if (mExchangeData.target_type != DataItemExchange.EReward.REWARD_ITEM)
+                    if (mExchangeData.target_type != Types.REWARD_TYPE_ITEM)
                     {
                         return;
                     }
@@ -258,7 +258,7 @@ public class cUIInventoryItemExchange : PopupBase
         // 튜토리얼인 경우 가짜로 받아주기
         if (cTutorialManager.Instance.IsTutorial())
         {
-            DataFormItemExchangeInfo giveData = GameData.Instance.mItemExchangeInfo.GetDataByTypeAndMaterialItemInfoNo(DataItemExchange.EExchangeType.NEED_ITEM_CONVERT_ITEM, mItemInfo.mItemInfoNo);
+            DataFormItemExchangeInfo giveData = GameData.Instance.mItemExchangeInfo.GetDataByTypeAndMaterialItemInfoNo(1, mItemInfo.mItemInfoNo);
 
             GameObject popupInfo = LocalDefine.GetPopupPrefab("Popup_Reward_Get");
             GameObject popup = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupInfo);
@@ -355,7 +355,7 @@ public class cUIInventoryItemExchange : PopupBase
         GlobalData.Instance.UserInfo.AddItem(itemUpdateno, updateItem.mItemInfoNo, iUpdateCount);
 
         // 획득 처리
-        if (iTargetType == DataItemExchange.EReward.REWARD_EQUIP)
+        if (iTargetType == Types.REWARD_TYPE_EQUIP)
         {
             DataFormEquip EquipForm = GameData.Instance.mEquip.Get(itemInfoNo);
             if (EquipForm != null)
@@ -383,7 +383,7 @@ public class cUIInventoryItemExchange : PopupBase
                 // 지급할 아이템이 없습니다.
             }
         }
-        else if (iTargetType == DataItemExchange.EReward.REWARD_UNIT)
+        else if (iTargetType == Types.REWARD_TYPE_HERO)
         {
             DataFormHero HeroForm = cDataUtil.GetDataFormHero(itemInfoNo);
             if (HeroForm != null)

@@ -64,7 +64,7 @@ public class cUIInventoryItemTouchByEquip : PopupBase
         SlotInfo.setData(equip);
 
         //장비 일반 type은 터치 blocker 제거
-        obj_ButtonBlocker.SetActive(equip.form.only_type != DataEquip.EOnlyType.NORMAL);
+        obj_ButtonBlocker.SetActive(equip.form.only_type != 0);
 
         BuildUI();
     }
@@ -404,7 +404,7 @@ public class cUIInventoryItemTouchByEquip : PopupBase
     /// <returns></returns>
     private bool IsNormalEquip()
     {
-        if (mEquipInfo.form.only_type == DataEquip.EOnlyType.NORMAL)
+        if (mEquipInfo.form.only_type == 0)
             return true;
         else
             return false;
@@ -448,7 +448,7 @@ public class cUIInventoryItemTouchByEquip : PopupBase
         if (mEquipInfo == null) return;
 
         // 진화 정보 팝업 생성
-        if (mEquipInfo.form.only_type != DataEquip.EOnlyType.NORMAL)
+        if (mEquipInfo.form.only_type != 0)
         {
             Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_EVOLUTION_NONE_DATA"));
             return;

@@ -91,18 +91,18 @@ public class cUIJumpingReward : PopupBase
 			cTutorialManager.Instance.SetJumpingRewardFlag((cTutorialManager.EReceiveReward) flag);
 			cTutorialManager.Instance.JumpingRewardData.Build(json);
 			
-			next_step_callback((int) cNetworkManager.ENextStep.NextMethod);
+			next_step_callback(1);
 		}
 		else
 		{
 			// A global error stops at once; any other error waits until the player closes the
 			// error popup.
 			if (res.is_global_error)
-				next_step_callback((int) cNetworkManager.ENextStep.Stop);
+				next_step_callback(0);
 			else
 				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate() 
 				{
-					next_step_callback((int) cNetworkManager.ENextStep.Stop);
+					next_step_callback(0);
 				};
 		}
 	}

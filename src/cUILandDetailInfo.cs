@@ -97,7 +97,7 @@ public class cUILandDetailInfo : MonoBehaviour
 	private void SetResourceInfo()
 	{
 		// Daily lands show no resource panel.
-		if (mNewLandInfo.GetLandType () == ELandType.DAILY) {
+		if (mNewLandInfo.GetLandType () == NewLandDefine.LandResourceType.none) {
 			Resource.gameObject.SetActive (false);
 			return;
 		}

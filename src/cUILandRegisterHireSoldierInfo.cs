@@ -71,7 +71,7 @@ public class cUILandRegisterHireSoldierInfo : MonoBehaviour {
             ).clickOk = () => {
                     cNewLandManager.Instance.QueryUnregisterHireSoldier(mHireSoldierInfo.mercenary_no
                         , (result) => {
-                            if (result == cNewLandManager.EResult.SUCCESS) {
+                            if (result == cNewLandManager.EResult.Success) {
                                 if (UnregisterCallback != null) {
                                     UnregisterCallback();
                                 }

@@ -83,7 +83,7 @@ public class cUILobbyFriendsListItem2_2 : cUILobbyFriendsListItemBase
 		int status_code = res.Status;		
 		switch( status_code )
 		{
-		case ( int )eNetworkErrorCode.RESULT_SUCCESS:
+		case ( int )200:
 			{
 				Popup.Show(DataString.Get("POPUP_INVITE_FIRNED"), DataString.Get("POPUP_SUCCESS_INVITE_FRIEND", new object[] { "<>WHO<>", mFriend.mNick }));
 
@@ -108,7 +108,7 @@ public class cUILobbyFriendsListItem2_2 : cUILobbyFriendsListItemBase
                 }
 
                 // 팝업이 뜨지 않은 에러는 핸들링해준다.
-                if (status_code == (int)eNetworkErrorCode.RESULT_FAIE_ALREADY_INVITED_FRIEND)
+                if (status_code == 403)
                 {   // 이미 초대한 상태.
                     // An earlier invite counts as done: the row is removed and the step reported
                     // as success, the same as a fresh invite.

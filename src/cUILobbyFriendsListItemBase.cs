@@ -36,7 +36,7 @@ public class cUILobbyFriendsListItemBase : cUIScrollListBase
 		int status_code = res.Status;
 		switch( status_code )
 		{
-		case ( int )eNetworkErrorCode.RESULT_SUCCESS:
+		case ( int )200:
 			{
 				// 플레이  	
 				mFriend.clearHeros();
@@ -124,7 +124,7 @@ public class cUILobbyFriendsListItemBase : cUIScrollListBase
         int status_code = res.Status;
         switch (status_code)
         {
-            case (int)eNetworkErrorCode.RESULT_SUCCESS:
+            case 200:
                 {
                     /*
                      "gift_honor":{"t":"G_REWARD","glt":1455068842,"game":{"honor":10,"honor_item_no":1},"orig":{"honor":463493,"honor_item_no":697042},"add":{"honor":10,"honor_item_no":1},"to":{"honor":463503,"honor_item_no":697043}}
@@ -215,7 +215,7 @@ public class cUILobbyFriendsListItemBase : cUIScrollListBase
         int status_code = res.Status;
         switch (status_code)
         {
-            case (int)eNetworkErrorCode.RESULT_SUCCESS:
+            case 200:
                 {
                     JsonData result_json = res.ResultJson;
 

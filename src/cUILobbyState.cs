@@ -12,7 +12,7 @@ public class cUILobbyState : cUIState
     /// </summary>
     public override bool OnEnter()
     {
-        MonoSingleton<cUIController>.Instance.ShowUI(UITYPE.LOBBY);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.ShowUI(UITYPE.LOBBY);
 
 
         return true;
@@ -24,7 +24,7 @@ public class cUILobbyState : cUIState
 
     public override void OnExit()
     {
-        MonoSingleton<cUIController>.Instance.HideUI(UITYPE.LOBBY);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.HideUI(UITYPE.LOBBY);
     }
     public override bool IsLoading()
     {

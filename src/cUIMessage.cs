@@ -156,13 +156,13 @@ public class cUIMessage : cPopupBaseListener
 				JsonData result = JsonMapper.ToObject(res.Input);
 				int noti_type = (int)result["noti_type"];
 				GlobalData.Instance.mNotifyInfo.clearNotifyType(noti_type);
-				next_step_callback(cNetworkManager.NextQueueResultType.Success);
+				next_step_callback(1);
 				break;
 			default:
 				{
 					if (res.is_global_error)
 					{
-						next_step_callback(cNetworkManager.NextQueueResultType.Error);
+						next_step_callback(0);
 					}
 				}
 				break;
@@ -710,19 +710,19 @@ public class cUIMessage : cPopupBaseListener
 				initScrollView(mChooseMessageListItem.mTab);
 				updateNewContent();
 
-				next_step_callback(cNetworkManager.NextQueueResultType.Success);
+				next_step_callback(1);
 				break;
 			default:
 				{
 					if (res.is_global_error)
 					{
-						next_step_callback(cNetworkManager.NextQueueResultType.Error);
+						next_step_callback(0);
 					}
 					else
 					{
 						Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () =>
 						{
-							next_step_callback(cNetworkManager.NextQueueResultType.Error);
+							next_step_callback(0);
 						};
 					}
 				}
@@ -791,7 +791,7 @@ public class cUIMessage : cPopupBaseListener
 				JsonData data = res.ResultJson;
 				// The queue is advanced before rewards are applied, and the list and currency
 				// updates run later in the rewardFromMessage callback.
-				next_step_callback(cNetworkManager.NextQueueResultType.Success);
+				next_step_callback(1);
 
 				GlobalData.Instance.rewardFromMessage(data, delegate ()
 				{
@@ -908,7 +908,7 @@ public class cUIMessage : cPopupBaseListener
 				{
 					if (res.is_global_error)
 					{
-						next_step_callback(cNetworkManager.NextQueueResultType.Error);
+						next_step_callback(0);
 					}
 					else
 					{
@@ -918,14 +918,14 @@ public class cUIMessage : cPopupBaseListener
 							{
 								Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () =>
 								{
-									next_step_callback(cNetworkManager.NextQueueResultType.Error);
+									next_step_callback(0);
 								};
 							}
 							else
 							{
 								Popup.Show(DataString.Get("POPUP_ALERT_NO_MESSAGE_ITEM"), Popup.Type.OK).clickOk = () =>
 								{
-									next_step_callback(cNetworkManager.NextQueueResultType.Success);
+									next_step_callback(1);
 								};
 							}
 						}
@@ -933,7 +933,7 @@ public class cUIMessage : cPopupBaseListener
 						{
 							Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () =>
 							{
-								next_step_callback(cNetworkManager.NextQueueResultType.Error);
+								next_step_callback(0);
 							};
 						}
 					}
@@ -994,19 +994,19 @@ public class cUIMessage : cPopupBaseListener
 		{
 			case 200:
 				setData(res.ResultJson);
-				next_step_callback(cNetworkManager.NextQueueResultType.Success);
+				next_step_callback(1);
 				break;
 			default:
 				{
 					if (res.is_global_error)
 					{
-						next_step_callback(cNetworkManager.NextQueueResultType.Error);
+						next_step_callback(0);
 					}
 					else
 					{
 						Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () =>
 						{
-							next_step_callback(cNetworkManager.NextQueueResultType.Error);
+							next_step_callback(0);
 						};
 					}
 				}

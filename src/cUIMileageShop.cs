@@ -149,20 +149,20 @@ public class cUIMileageShop : cTradeShopBase {
 
 				GlobalData.Instance.ShopData.Build(shop_type, res.ResultJson);
 
-				next_step_callback(cNetworkManager.NextProcessType.Continue);
+				next_step_callback(1);
 			}
 			break;
 		default:
 			{
 				if(res.is_global_error == true)
 				{
-					next_step_callback(cNetworkManager.NextProcessType.Break);
+					next_step_callback(0);
 					return;
 				}
 
 				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate() {
-					next_step_callback(cNetworkManager.NextProcessType.Break);
+					next_step_callback(0);
 				};
 			}
 			break;

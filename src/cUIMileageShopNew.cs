@@ -159,20 +159,20 @@ public class cUIMileageShopNew : PopupBase
 					GameInfo.Instance.netShopManager.AddShopBuyNextStepList(res.ResultJson["shop_buy_next_step"]);
 				}
 				
-				next_step_callback(cNetworkManager.NextProcessType.Continue);
+				next_step_callback(1);
 			}
 			break;
 		default:
 			{
 				if(res.is_global_error == true)
 				{
-					next_step_callback(cNetworkManager.NextProcessType.Break);
+					next_step_callback(0);
 					return;
 				}
 				
 				// Non-global errors still continue the queue without a popup, unlike the other
 				// handlers.
-				next_step_callback(cNetworkManager.NextProcessType.Continue);
+				next_step_callback(1);
 			}
 			break;
 		}
@@ -209,20 +209,20 @@ public class cUIMileageShopNew : PopupBase
 		case 200:
 			{
 				GlobalData.Instance.UserInfo.AccumMileageData.Build(res.ResultJson);
-				next_step_callback(cNetworkManager.NextProcessType.Continue);
+				next_step_callback(1);
 			}
 			break;
 		default:
 			{
 				if(res.is_global_error == true)
 				{
-					next_step_callback(cNetworkManager.NextProcessType.Break);
+					next_step_callback(0);
 					return;
 				}
 				
 				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate() {
-					next_step_callback(cNetworkManager.NextProcessType.Break);
+					next_step_callback(0);
 				};
 			}
 			break;

@@ -198,7 +198,7 @@ public class cUIMissionInfo : MonoBehaviour
     {
         switch (res.Status)
         {
-            case (int)tNetworkManager.ResponseCode.OK:
+            case 200:
             {
                 // mSubMissiongString is filled only by UpdateUI when a reward record exists, which
                 // DoGetFieldClearCountReward requires before any claim is sent.
@@ -208,7 +208,7 @@ public class cUIMissionInfo : MonoBehaviour
                 // afterwards previews the following target rather than the one just claimed.
                 GlobalData.Instance.UserInfo.FieldClearCountRewardInfo.UpdateFieldClearCountRewardInfoByTarget(mStageData.field_info_no, res.ResultJson["next_field_clear_reward"]);
 				
-                next_step_callback(cNetworkManager.NextQueueType.ProssecedMoveNext);
+                next_step_callback(1);
             }
                 break;
             default:
@@ -217,7 +217,7 @@ public class cUIMissionInfo : MonoBehaviour
                 {
                     // Global errors are left to the queue's shared handling; other errors wait for
                     // the user to dismiss a popup before the queue is cleaned up.
-                    next_step_callback(cNetworkManager.NextQueueType.CleanUpNotHandledNetwork);   
+                    next_step_callback(0);   
                 }
                 else
                 {
@@ -226,7 +226,7 @@ public class cUIMissionInfo : MonoBehaviour
 						              Popup.Type.OK).clickOk = 
 						delegate()
 	                	{ 
-							next_step_callback(cNetworkManager.NextQueueType.CleanUpNotHandledNetwork);
+							next_step_callback(0);
 	                	};                    
                 }
             }
@@ -238,11 +238,11 @@ public class cUIMissionInfo : MonoBehaviour
     {
         switch (res.Status)
         {
-            case (int)tNetworkManager.ResponseCode.OK:
+            case 200:
             {
                 GlobalData.Instance.UserInfo.FieldClearCountRewardInfo.Add(res.ResultJson);
 
-                next_step_callback(cNetworkManager.NextQueueType.ProssecedMoveNext);
+                next_step_callback(1);
             }
                 break;
             default:
@@ -251,7 +251,7 @@ public class cUIMissionInfo : MonoBehaviour
                 {
                     // Same error handling as the claim response, so a failed refresh also ends
                     // with OnFinish reporting failure.
-                    next_step_callback(cNetworkManager.NextQueueType.CleanUpNotHandledNetwork);   
+                    next_step_callback(0);   
                 }
                 else
                 {
@@ -260,7 +260,7 @@ public class cUIMissionInfo : MonoBehaviour
 						              Popup.Type.OK).clickOk = 
 						delegate()
 	                	{ 
-							next_step_callback(cNetworkManager.NextQueueType.CleanUpNotHandledNetwork);
+							next_step_callback(0);
 	                	};                    
                 }
             }

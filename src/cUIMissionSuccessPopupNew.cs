@@ -707,12 +707,12 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 		{
 			if ( res.is_global_error )
 			{
-				next_step_callback(cNetworkManager.NextQueueStatus.IN_PROGRESS);
+				next_step_callback(0);
 				return;
 			}
 		}
 		
-		next_step_callback(cNetworkManager.NextQueueStatus.IN_COMPLETE);
+		next_step_callback(1);
 		this.CheckWorldClearReward(new TutoDelegate(this.TutorialCheck));
 	}
 	public void SetData(int battleTime, int getExp, int hunt_gold, int rank, int first_perfect_clear, cCardSelectInfo[] card_info, int flip_count , int prev_vip_level , int current_vip_level)
@@ -1095,14 +1095,14 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 		{
 			if (res.is_global_error)
 			{
-				next_step_callback(cNetworkManager.NextQueueStatus.IN_PROGRESS);
+				next_step_callback(0);
 			}
 			else
 			{
 				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk =
 					delegate()
 				{
-					next_step_callback(cNetworkManager.NextQueueStatus.IN_PROGRESS);
+					next_step_callback(0);
 				};
 			}
 		}
@@ -1114,7 +1114,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 			
 			GlobalData.Instance.SpecialField.Build( data );
 			
-			next_step_callback(cNetworkManager.NextQueueStatus.IN_COMPLETE);
+			next_step_callback(1);
 		}
 	}
 
@@ -1268,7 +1268,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 		{
 			if (res.is_global_error)
 			{
-				next_step_callback(cNetworkManager.NextQueueStatus.IN_PROGRESS);
+				next_step_callback(0);
 				SceneChanger.LoadLevelPrev();
 			}
 			else
@@ -1276,7 +1276,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk =
 					delegate()
 				{
-					next_step_callback(cNetworkManager.NextQueueStatus.IN_PROGRESS); 
+					next_step_callback(0); 
 				};
 				
 			}
@@ -1298,7 +1298,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 			}
 			
 			GlobalData.Instance.HellGateOpen.Build(data); 
-			next_step_callback(cNetworkManager.NextQueueStatus.IN_COMPLETE);
+			next_step_callback(1);
 		}
 	}
 	
@@ -1310,7 +1310,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 		{
 			if (res.is_global_error)
 			{
-				next_step_callback(cNetworkManager.NextQueueStatus.IN_PROGRESS);
+				next_step_callback(0);
 				SceneChanger.LoadLevelPrev();
 			}
 			else
@@ -1318,7 +1318,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk =
 					delegate()
 				{
-					next_step_callback(cNetworkManager.NextQueueStatus.IN_PROGRESS);
+					next_step_callback(0);
 					SceneChanger.LoadLevelPrev();
 				};
 				
@@ -1329,7 +1329,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 		{
 			GlobalData.Instance.GuildDataInfo.NetherWorldValue = new cNetherWorldValue();
 			GlobalData.Instance.GuildDataInfo.NetherWorldValue.Build(res.ResultJson);
-			next_step_callback(cNetworkManager.NextQueueStatus.IN_COMPLETE);
+			next_step_callback(1);
 		}
 	}
 	
@@ -1375,7 +1375,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 		{
 			if (res.is_global_error)
 			{
-				next_step_callback(cNetworkManager.NextQueueStatus.IN_PROGRESS);
+				next_step_callback(0);
 			}
 			else
 			{
@@ -1387,7 +1387,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 					popup.clickOk =
 					delegate ()
 					{
-						next_step_callback(cNetworkManager.NextQueueStatus.IN_PROGRESS);
+						next_step_callback(0);
 
 						SceneChanger.LoadLevel( "Lobby" );
 					};
@@ -1397,7 +1397,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 					Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk =
 					delegate()
 					{
-						next_step_callback(cNetworkManager.NextQueueStatus.IN_PROGRESS);
+						next_step_callback(0);
 					};
 				}
 			}
@@ -1415,7 +1415,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 			if( cMacroAutoPlay.Instance.mbEnabled && ((IDictionary)data).Contains( "current_gold" ) )
 				user_info.mGold = (int)data["current_gold"];
 			
-			next_step_callback(cNetworkManager.NextQueueStatus.IN_COMPLETE);
+			next_step_callback(1);
 		}
 	}
 

@@ -324,7 +324,7 @@ public class cUINewLandHistoryListItem : cUIScrollListBase {
 
         int[] history_datas = new int[] { m_historyData.land_plunder_history_seq };
         cNewLandManager.Instance.QueryReceiveHistoryReward(history_datas, (result) => {
-            if (result == cNewLandManager.EResult.SUCCESS) {
+            if (result == cNewLandManager.EResult.Success) {
                 cNewLandManager.Instance.m_uiPlunderLobby.UpdataTopMenu();
                 RewardInfo.RewardParent.SetActive(false);
                 ReaminTime.gameObject.SetActive(true);
@@ -343,7 +343,7 @@ public class cUINewLandHistoryListItem : cUIScrollListBase {
         cNewLandManager.Instance.NewLandHistory.SelectHistoryData(m_historyData);
 
         cNewLandManager.Instance.QueryGetHistoryData(m_historyData.land_plunder_history_seq, (result) => {
-            if (result != cNewLandManager.EResult.SUCCESS) {
+            if (result != cNewLandManager.EResult.Success) {
                 return;
             }
 

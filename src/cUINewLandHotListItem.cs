@@ -83,7 +83,7 @@ public class cUINewLandHotListItem : cUIScrollListBase
 
         // The popup opens only after the detail query succeeds; any other result shows nothing.
         cNewLandManager.Instance.QueryDetailInfoHotLand( m_hotLandInfo.land_hot_stage_seq, delegate(cNewLandManager.EResult result) {
-            if ( result == cNewLandManager.EResult.Succeed )
+            if ( result == cNewLandManager.EResult.Success )
             {
                 GameObject obj = LocalDefine.GetPopupPrefab( "Popup_Plunder_Land_Search_By_LocalOccupy_New" );
                 GameObject landBaseObj = NGUITools.AddChild( UICamera.popupEventHandler.gameObject, obj );

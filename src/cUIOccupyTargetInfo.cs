@@ -455,7 +455,7 @@ public class cUIOccupyTargetInfo : PopupBase
             LandName.text = landInfo.land_name;
         }
 
-        if (landInfo.GetLandType() != cNewLandInfo.emLandType.MapLand)
+        if (landInfo.GetLandType() == NewLandDefine.LandResourceType.none)
         {
             LandResource.gameObject.SetActive(false);
         }
@@ -557,7 +557,7 @@ public class cUIOccupyTargetInfo : PopupBase
         NewLandDefine.SetLandGradeLabel(LandGradeText, land_type);
         LandName.text = landInfo.land_name;
 
-        if (landInfo.GetLandType() != cNewLandInfo.emLandType.MapLand)
+        if (landInfo.GetLandType() == NewLandDefine.LandResourceType.none)
         {
             LandResource.gameObject.SetActive(false);
         }
@@ -724,7 +724,7 @@ public class cUIOccupyTargetInfo : PopupBase
         NewLandDefine.SetLandGradeLabel(LandGradeText, landInfo.land_type);
         LandName.text = landInfo.land_name;
 
-        if (landInfo.GetLandType() != cNewLandInfo.emLandType.MapLand)
+        if (landInfo.GetLandType() == NewLandDefine.LandResourceType.none)
         {
             LandResource.gameObject.SetActive(false);
         }

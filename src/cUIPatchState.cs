@@ -12,9 +12,9 @@ public class cUIPatchState : cUIState
     /// </summary>
     public override bool OnEnter()
     {
-        MonoSingleton<cUIController>.Instance.ShowUI(UITYPE.PATCH);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.ShowUI(UITYPE.PATCH);
         // 서버 찾기
-        MonoSingleton<cUIController>.Instance.GetUIRoot<PatchManager>(UITYPE.PATCH).Init();
+        PP.SingletonMonoBehaviour<cUIController>.Instance.GetUIRoot<PatchManager>(UITYPE.PATCH).Init();
 
         return true;
     }
@@ -25,7 +25,7 @@ public class cUIPatchState : cUIState
 
     public override void OnExit()
     {
-        MonoSingleton<cUIController>.Instance.HideUI(UITYPE.PATCH);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.HideUI(UITYPE.PATCH);
     }
     public override bool IsLoading()
     {

@@ -235,11 +235,11 @@ public class cUIPlunderLobby : SceneManager
 		// Plunder history is fetched first, then occupy history inside its callback, so both are
 		// loaded before the damage report is checked. Each popup closes into CheckLevelUp, then
 		// CheckAxRewardAndRetake, so the popups appear one after another.
-		cNewLandManager.Instance.QueryGetHistory(NewLands.ReqGetHistory.Plunder, true, delegate (cNewLandManager.EResult result) 
+		cNewLandManager.Instance.QueryGetHistory(1, true, delegate (cNewLandManager.EResult result) 
 		{
-			if (result == cNewLandManager.EResult.OK)
+			if (result == cNewLandManager.EResult.Success)
 			{
-				cNewLandManager.Instance.QueryGetHistory(NewLands.ReqGetHistory.Occupy, true, delegate (cNewLandManager.EResult result2) 
+				cNewLandManager.Instance.QueryGetHistory(2, true, delegate (cNewLandManager.EResult result2) 
 				{
 					// The damage popup shows only when the newest report time is later than the
 					// one stored in prefs. The stored time is updated first so the same report is
@@ -814,11 +814,11 @@ public class cUIPlunderLobby : SceneManager
 		// the new land appears.
 		cNewLandManager.Instance.QueryRegisterLand(cNewLandManager.Instance.CurrLandPosition, delegate(cNewLandManager.EResult result)
 		{
-			if (result == cNewLandManager.EResult.OK)
+			if (result == cNewLandManager.EResult.Success)
 			{
 				cNewLandManager.Instance.QueryGetMyLandList(delegate(cNewLandManager.EResult result2)
 				{
-					if (result2 == cNewLandManager.EResult.OK)
+					if (result2 == cNewLandManager.EResult.Success)
 					{
 						SetManagementType(ManagementType.Normal);
 						BuildMyLandSetData();
@@ -843,7 +843,7 @@ public class cUIPlunderLobby : SceneManager
 				{
 					cNewLandManager.Instance.QueryGPSAgree(delegate(cNewLandManager.EResult result)
 					{
-						if (result == cNewLandManager.EResult.OK)
+						if (result == cNewLandManager.EResult.Success)
 						{
 							NewSearchLand();
 						}
@@ -874,7 +874,7 @@ public class cUIPlunderLobby : SceneManager
 								int lat = 1242753;
 								cNewLandManager.Instance.QueryExplorerImpl(lon, lat, isUseGold, delegate (cNewLandManager.EResult result)
 								{
-									if (result == cNewLandManager.EResult.OK)
+									if (result == cNewLandManager.EResult.Success)
 									{
 										TemporaryLandCallback(cNewLandManager.Instance.GetCurrentTemporaryLand());
 									}
@@ -891,7 +891,7 @@ public class cUIPlunderLobby : SceneManager
 						int lat = 1242753;
 						cNewLandManager.Instance.QueryExplorerImpl(lon, lat, isUseGold, delegate (cNewLandManager.EResult result)
 						{
-							if (result == cNewLandManager.EResult.OK)
+							if (result == cNewLandManager.EResult.Success)
 							{
 								TemporaryLandCallback(cNewLandManager.Instance.GetCurrentTemporaryLand());
 							}
@@ -960,7 +960,7 @@ public class cUIPlunderLobby : SceneManager
 			newland_manager.QueryExplorerImpl(lon, lat, isUseGold, delegate (cNewLandManager.EResult explorer_result)
 			{
 				ui.ClosePopup();
-				if (explorer_result == cNewLandManager.EResult.OK)
+				if (explorer_result == cNewLandManager.EResult.Success)
 				{
 					TemporaryLandCallback(newland_manager.GetCurrentTemporaryLand());
 				}
@@ -971,7 +971,7 @@ public class cUIPlunderLobby : SceneManager
 
 			newland_manager.QueryExplorer(isUseGold, delegate (cNewLandManager.EResult result)
 			{
-				if (result == cNewLandManager.EResult.OK)
+				if (result == cNewLandManager.EResult.Success)
 				{
 					// Only on success is the map texture downloaded. The register popup opens when
 					// the search effect popup closes.
@@ -1020,7 +1020,7 @@ public class cUIPlunderLobby : SceneManager
 	{
 		cNewLandManager.Instance.QueryReceiveHomeLandReward(delegate (cNewLandManager.EResult result)
 		{
-			if (result == cNewLandManager.EResult.OK)
+			if (result == cNewLandManager.EResult.Success)
 			{
 				cNewLandManager.Instance.NewLandMyInfo.ResetHomeLandRewardMinutes();
 				HomeLand.BuildUI();
@@ -1037,7 +1037,7 @@ public class cUIPlunderLobby : SceneManager
 		}
 		cNewLandManager.Instance.QueryReceiveLandReward(land_info.land_seq, land_info.land_type, delegate (cNewLandManager.EResult result)
         {
-            if (result == cNewLandManager.EResult.OK)
+            if (result == cNewLandManager.EResult.Success)
             {
 				land_info.ResetRewardPastMinutes();
                 BuildMyLandSetData();
@@ -1073,9 +1073,9 @@ public class cUIPlunderLobby : SceneManager
 
 	void OnHistory()
 	{
-		cNewLandManager.Instance.QueryGetHistory(NewLands.ReqGetHistory.Plunder, false, delegate (cNewLandManager.EResult result) 
+		cNewLandManager.Instance.QueryGetHistory(1, false, delegate (cNewLandManager.EResult result) 
 		{
-			if (result == cNewLandManager.EResult.OK)
+			if (result == cNewLandManager.EResult.Success)
 			{
 				GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Plunder_History");
 				GameObject popup_ui = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
@@ -1160,7 +1160,7 @@ public class cUIPlunderLobby : SceneManager
 			cNewLandManager.Instance.SetBattleType(cNewLandManager.EBattleType.Plunder);
 			cNewLandManager.Instance.QuerySearchForPlunder(delegate (cNewLandManager.EResult result)
 			{
-				if (result == cNewLandManager.EResult.OK)
+				if (result == cNewLandManager.EResult.Success)
 				{
 					GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Plunder_Lobby_Match");
 					GameObject popup_ui = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
@@ -1334,7 +1334,7 @@ public class cUIPlunderLobby : SceneManager
 		cNewLandManager.Instance.QueryReceiveAxReward(
 			delegate(cNewLandManager.EResult result)
 			{
-				if( result == cNewLandManager.EResult.OK )
+				if( result == cNewLandManager.EResult.Success )
 				{
 					UpdataTopMenu();
 				}
@@ -1409,9 +1409,9 @@ public class cUIPlunderLobby : SceneManager
 			return;
 		}
 
-		cNewLandManager.Instance.QueryNewLandGetEventPlunderInfo(cNewLands.ReqGetEventPlunderInfo.EVENT_AREA, delegate(cNewLandManager.EResult result)
+		cNewLandManager.Instance.QueryNewLandGetEventPlunderInfo(1, delegate(cNewLandManager.EResult result)
 		{
-			if (result == cNewLandManager.EResult.OK)
+			if (result == cNewLandManager.EResult.Success)
 			{
 				// The flag is cleared on every callback path, whether the try limit was reached or
 				// not.
@@ -1445,9 +1445,9 @@ public class cUIPlunderLobby : SceneManager
 
 		m_bRequestPlunder = true;
 
-		cNewLandManager.Instance.QueryNewLandGetEventPlunderInfo(cNewLands.ReqGetEventPlunderInfo.EVENT_TRION_SOCIETY, delegate(cNewLandManager.EResult result)
+		cNewLandManager.Instance.QueryNewLandGetEventPlunderInfo(2, delegate(cNewLandManager.EResult result)
         {
-			if (result == cNewLandManager.EResult.OK)
+			if (result == cNewLandManager.EResult.Success)
 			{
 				if (cNewLandManager.Instance.EventPlunderInfo.m_tryCount >= NewLandDefine.MAX_EVENT_PLUNDER_COUNT)
 				{

@@ -53,7 +53,7 @@ public class cUIPlunderSearchSelect : PopupBase
                 // other result nothing further happens.
                 cNewLandManager.Instance.QueryGPSAgree((cNewLandManager.EResult result) =>
                 {
-                    if (result == cNewLandManager.EResult.NONE)
+                    if (result == cNewLandManager.EResult.Success)
                     {
                         LocalSearchCallback(search_range);
                     }
@@ -84,7 +84,7 @@ public class cUIPlunderSearchSelect : PopupBase
 
         cNewLandManager.Instance.QuerySearchNearLandList(search_range, (cNewLandManager.EResult result) =>
         {
-            if (result == cNewLandManager.EResult.NONE)
+            if (result == cNewLandManager.EResult.Success)
             {
                 if (!is_cancel)
                 {
@@ -164,7 +164,7 @@ public class cUIPlunderSearchSelect : PopupBase
         // stays open on failure.
         cNewLandManager.Instance.QuerySearchAllArea(cNewLandManager.Instance.DataInfo.previous_search_type, (cNewLandManager.EResult result) =>
         {
-            if (result == cNewLandManager.EResult.NONE)
+            if (result == cNewLandManager.EResult.Success)
             {
                 ClosePopup();
 

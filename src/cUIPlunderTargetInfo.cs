@@ -821,7 +821,7 @@ public class cUIPlunderTargetInfo : PopupBase
 			cNewLandManager.Instance.QueryNewLandStartEventPlunder((int)GlobalData.Instance.NewLandShopInfo.Type, m_bUseStar, eventLandInfo.event_home_land_info_no
 			                                                   	, 1, (cNewLandManager.EResult result) =>
 			                                                   	{   
-				                                                   	if(result == cNewLandManager.EResult.SUCCESS)
+				                                                   	if(result == cNewLandManager.EResult.Success)
 				                                                   	{
 					                                                   	SceneChanger.LoadLevelPPL("BattleNormal");
 				                                                   	}
@@ -835,7 +835,7 @@ public class cUIPlunderTargetInfo : PopupBase
 		{
 			cNewLandManager.Instance.QueryPlunderBattleStart((int)GlobalData.Instance.NewLandShopInfo.Type, m_bUseStar, delegate(cNewLandManager.EResult result)
 			{
-				if (result == cNewLandManager.EResult.SUCCESS)
+				if (result == cNewLandManager.EResult.Success)
 				{
 					// The local count of plunders left is lowered at once on success, so it
 					// matches before the battle scene loads.
@@ -924,7 +924,7 @@ public class cUIPlunderTargetInfo : PopupBase
 	{ 
 		cNewLandManager.Instance.QuerySearchForPlunder((cNewLandManager.EResult result) =>
 		{
-			if (result == cNewLandManager.EResult.SUCCESS)
+			if (result == cNewLandManager.EResult.Success)
 			{		
 				// 이미 만들어진 정보로 다시 팝업창을 만들어 준다.
 				ClosePopup();

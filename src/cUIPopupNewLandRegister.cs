@@ -95,7 +95,7 @@ public class cUIPopupNewLandRegister : PopupBase
 
         if (this.Resource != null)
         {
-            if(mLandInfo.GetLandType() == NewLandDefine.LANDTYPE.none)
+            if(mLandInfo.GetLandType() == NewLandDefine.LandResourceType.none)
             {
                 this.Resource.gameObject.SetActive(false);
             }

@@ -147,7 +147,7 @@ public class cUIPopupNewLandRegisterHireSoldier : PopupBase
 			// The ask popup stays open on any result other than SUCCESS, so the user can retry or
 			// cancel.
 			mgr.QueryRegisterHireSoldier(hero.hero_no, (result) => {
-				if (result == cNewLandManager.EResult.SUCCESS)
+				if (result == cNewLandManager.EResult.Success)
 				{
 					ui.ClosePopup();
                     // Only the slots are redrawn after success; the registered hero stays in the

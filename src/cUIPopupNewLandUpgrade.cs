@@ -107,7 +107,7 @@ public class cUIPopupNewLandUpgrade : PopupBase
 		// request.
 		ui.clickOk = () => {
 			cNewLandManager.Instance.QueryUpgradeLand(mLandSeq, (int)type, (result) => {
-				if (result == cNewLandManager.EResult.SUCCESS)
+				if (result == cNewLandManager.EResult.Success)
 				{
 					ui.ClosePopup();
 					BuildUI();
@@ -180,7 +180,7 @@ public class cUIPopupNewLandUpgrade : PopupBase
         popup.clickOk = () =>
         {
 			cNewLandManager.Instance.QueryBuyProtectLand(mLandSeq, (int)type, (result) => {
-				if (result == cNewLandManager.EResult.SUCCESS)
+				if (result == cNewLandManager.EResult.Success)
 				{
 					BuildUI();
 					if (RefreshCallback != null)

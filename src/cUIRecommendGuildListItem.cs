@@ -111,10 +111,10 @@ public class cUIRecommendGuildListItem : cUIScrollListBase {
 
             default:
                 if (res.is_global_error) {
-                    next_step_callback(cNetworkManager.ErrorCorrectLevel.Global_PopUp);
+                    next_step_callback(0);
                 } else {
                     Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
-                        next_step_callback(cNetworkManager.ErrorCorrectLevel.Global_PopUp);
+                        next_step_callback(0);
                     };
                 }
                 return;
@@ -133,7 +133,7 @@ public class cUIRecommendGuildListItem : cUIScrollListBase {
 
         GlobalData.Instance.GuildDataInfo.CurrentGuildDetailInfo = guildInfo;
 
-        next_step_callback(cNetworkManager.ErrorCorrectLevel.NextQueue);
+        next_step_callback(1);
     }
 
     void QueryComplete() {

@@ -13,12 +13,12 @@ public class cUIRegisterState : cUIState
     /// </summary>
     public override bool OnEnter()
     {
-        MonoSingleton<cUIController>.Instance.HideUI(UITYPE.TITLE_CHARACTER);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.HideUI(UITYPE.TITLE_CHARACTER);
         // 타이틀
-        MonoSingleton<cUIController>.Instance.HideUI(UITYPE.TITLE);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.HideUI(UITYPE.TITLE);
         // 가입
-        MonoSingleton<cUIController>.Instance.ShowUI(UITYPE.REGISTER);
-        MonoSingleton<cUIController>.Instance.GetUIRoot<cRegister>(UITYPE.REGISTER).Init();
+        PP.SingletonMonoBehaviour<cUIController>.Instance.ShowUI(UITYPE.REGISTER);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.GetUIRoot<cRegister>(UITYPE.REGISTER).Init();
 
         return true;
     }
@@ -33,7 +33,7 @@ public class cUIRegisterState : cUIState
     public override void OnExit()
     {
         // 가입
-        MonoSingleton<cUIController>.Instance.HideUI(UITYPE.REGISTER);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.HideUI(UITYPE.REGISTER);
     }
     public override bool IsLoading()
     {

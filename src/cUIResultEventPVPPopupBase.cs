@@ -157,7 +157,7 @@ public abstract class cUIResultEventPVPPopupBase : cGameResultPopupBase
     {
         int status = res.Status;
 
-        if(status != (int)tResult.eHttpStatus.success_200)
+        if(status != 200)
         {
             if(res.is_global_error)
             {
@@ -213,7 +213,7 @@ public abstract class cUIResultEventPVPPopupBase : cGameResultPopupBase
     /// </summary>
     protected void ResultVisitFriend(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
-        if (res.Status != (int)tResult.eHttpStatus.success_200)
+        if (res.Status != 200)
         {
             if (res.is_global_error)
             {

@@ -126,7 +126,7 @@ public class cUIRewardItem : cUIScrollListBase
 		if ( 60 != form.itemType )
 			return;
 
-		DataFormItemExchangeInfo data = GameData.Instance.mItemExchangeInfo.GetDataByTypeAndMaterialItemInfoNo( (int)cItemExchangeInfoList.ExchangeType.HERO_PIECE, form.itemInfoNo );
+		DataFormItemExchangeInfo data = GameData.Instance.mItemExchangeInfo.GetDataByTypeAndMaterialItemInfoNo( (int)ItemExchangeType.FIELD_PIECE, form.itemInfoNo );
 
 		if ( null == data )
 			return;

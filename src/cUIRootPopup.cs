@@ -122,7 +122,7 @@ public class cUIRootPopup : MonoBehaviour
 		
 		switch(res.Status)
 		{
-		case tResult.Success:
+		case 200:
 			{
 				cUserInfo my = GlobalData.Instance.UserInfo;
 				cAchieveManager my_achieve = my.mAchieve;
@@ -155,7 +155,7 @@ public class cUIRootPopup : MonoBehaviour
 				
 				// The queue step is released before the achievement list refresh, so that refresh
 				// can run its own request through the same queue.
-				next_step_callback(tResult.ErrorPopup);		
+				next_step_callback(1);		
 				
 				// cnt counts every entry the server sent, not only the newly queued ones, so the
 				// list is refreshed even when all were already shown.
@@ -174,18 +174,18 @@ public class cUIRootPopup : MonoBehaviour
 			// Global errors are already reported elsewhere, so this skips its own popup.
 			if (res.is_global_error) 
 			{
-				next_step_callback(tResult.NoErrorPopup);
+				next_step_callback(0);
 				break;
 			}
-			if (res.Status == tResult.Unauthorized)
+			if (res.Status == 401)
 			{
-				next_step_callback(tResult.ErrorPopup);
+				next_step_callback(1);
 				break;						
 			}
 			
 			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			// The network queue resumes only after the player dismisses the error.
-			popup.clickOk = delegate() { next_step_callback(tResult.NoErrorPopup); };
+			popup.clickOk = delegate() { next_step_callback(0); };
 			
 			break;
 		}
@@ -260,10 +260,10 @@ public class cUIRootPopup : MonoBehaviour
 	{
 		switch(res.Status)
 		{
-			case tResult.Success:
+			case 200:
 			{
 				GlobalData.Instance.mNotifyInfo.clearNotifyType(mSetNotifyType);
-				next_step_callback(tResult.ErrorPopup);
+				next_step_callback(1);
 				if (mCallback != null)
 					mCallback();
 			}
@@ -275,13 +275,13 @@ public class cUIRootPopup : MonoBehaviour
 				// reply.
 				if (res.is_global_error)
 				{
-					next_step_callback(tResult.ErrorPopup);
+					next_step_callback(1);
 					break;
 				}
 				
 				// Other failures still run the callback, so the caller continues as if the call
 				// were done, but the local notify type stays set.
-				next_step_callback(tResult.ErrorPopup);	
+				next_step_callback(1);	
 				if (mCallback != null)
 					mCallback();	
 			}	
@@ -521,7 +521,7 @@ public class cUIRootPopup : MonoBehaviour
 	{
 		ScreenLock.Instance.UnLock();
 		if (mSendGCMSwitchCallback != null)		mSendGCMSwitchCallback();
-		next_step_callback(tResult.ErrorPopup);
+		next_step_callback(1);
 	}
 	#endregion
 	
@@ -602,28 +602,28 @@ public class cUIRootPopup : MonoBehaviour
 	{
 		switch(res.Status)
 		{
-		case tResult.Success:
+		case 200:
 			{
 				JsonData result = res.ResultJson;
 				
 				GlobalData.Instance.mEventManager.HotTimeEventBuild(result);	
 				GameInfo.Instance.netShopManager.BuildStepShopGroupNoList(result);
 				
-				next_step_callback(tResult.ErrorPopup);
+				next_step_callback(1);
 			}
 			break;
 		default:
 			{
 				if (res.is_global_error)
 				{
-					next_step_callback(tResult.NoErrorPopup);
+					next_step_callback(0);
 					break;
 				}
 				
 				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate() { return; };
 				
-				next_step_callback(tResult.NoErrorPopup);
+				next_step_callback(0);
 			}	
 			break;
 		}				
@@ -645,27 +645,27 @@ public class cUIRootPopup : MonoBehaviour
 	{
 		switch(res.Status)
 		{
-		case tResult.Success:
+		case 200:
 			{
 				JsonData result = res.ResultJson;
 				
 				GlobalData.Instance.mEventManager.HeroBuffEventBuild(result);					
 				
-				next_step_callback(tResult.ErrorPopup);
+				next_step_callback(1);
 			}
 			break;
 		default:
 			{
 				if (res.is_global_error)
 				{
-					next_step_callback(tResult.NoErrorPopup);
+					next_step_callback(0);
 					break;
 				}
 				
 				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate() { return; };
 				
-				next_step_callback(tResult.NoErrorPopup);
+				next_step_callback(0);
 			}	
 			break;
 		}				
@@ -821,7 +821,7 @@ public class cUIRootPopup : MonoBehaviour
 	{
 		switch(res.Status)
 		{
-		case tResult.Success:
+		case 200:
 			{
 				JsonData result = res.ResultJson;
 				
@@ -845,20 +845,20 @@ public class cUIRootPopup : MonoBehaviour
 					cAdjustManager.Instance.TrackEventForPrice(itemm.adjust_code, itemm.sale_cost);
 				}
 
-				next_step_callback(tResult.ErrorPopup);
+				next_step_callback(1);
 			}
 			break;
 		default:
 			{
 				if (res.is_global_error)
 				{
-					next_step_callback(tResult.NoErrorPopup);
+					next_step_callback(0);
 					break;
 				}
 				
 				// Unauthorized here is read as a package already bought, so it is marked owned
 				// before the error popup shows.
-				if (res.Status == tResult.Unauthorized)
+				if (res.Status == 401)
 				{
 					// 이미 구매 했음. 갱신해줘야됨.					
 					if (product_id != null)
@@ -872,7 +872,7 @@ public class cUIRootPopup : MonoBehaviour
 				}
 				
 				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
-				popup.clickOk = delegate() { next_step_callback(tResult.NoErrorPopup); };
+				popup.clickOk = delegate() { next_step_callback(0); };
 			}	
 			break;
 		}				
@@ -882,7 +882,7 @@ public class cUIRootPopup : MonoBehaviour
 	{
 		switch(res.Status)
 		{
-		case tResult.Success:
+		case 200:
 			{
 				// A growth package can complete achievements, so the notice check is run again.
 				checkAchieveAlert();
@@ -899,19 +899,19 @@ public class cUIRootPopup : MonoBehaviour
 					}
 				}
 				
-				next_step_callback(tResult.ErrorPopup);
+				next_step_callback(1);
 			}
 			break;
 		default:
 			{
 				if (res.is_global_error)
 				{
-					next_step_callback(tResult.NoErrorPopup);
+					next_step_callback(0);
 					break;
 				}
 				
 				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
-				popup.clickOk = delegate() { next_step_callback(tResult.NoErrorPopup); };
+				popup.clickOk = delegate() { next_step_callback(0); };
 			}	
 			break;
 		}				
@@ -936,22 +936,22 @@ public class cUIRootPopup : MonoBehaviour
 	{
 		switch(res.Status)
 		{
-		case tResult.Success:
+		case 200:
 			{
 				JsonData result = res.ResultJson;
 				
-				next_step_callback(tResult.ErrorPopup);
+				next_step_callback(1);
 			}
 			break;
 		default:
 			{
 				if (res.is_global_error)
 				{
-					next_step_callback(tResult.NoErrorPopup);
+					next_step_callback(0);
 					break;
 				}
 				
-				next_step_callback(tResult.NoErrorPopup);
+				next_step_callback(0);
 			}	
 			break;
 		}				

@@ -111,7 +111,7 @@ public class cUISearchNewLandPosition : MonoBehaviour, IObserver
 		{
 			return;
 		}
-		if (land_info.GetLandType() == NewLandDefine.LandGrade.Small)
+		if (land_info.GetLandType() == NewLandDefine.LandResourceType.none)
 		{
 			this.Resource.gameObject.SetActive(false);
 		}

@@ -12,7 +12,7 @@ public class cUIStartState : cUIState
     /// </summary>
     public override bool OnEnter()
     {
-        MonoSingleton<cUIStateManager>.Instance.GotoState(STATE_ID.INTRO);
+        PP.SingletonMonoBehaviour<cUIStateManager>.Instance.GotoState(STATE_ID.INTRO);
         return true;
     }
 

@@ -11,7 +11,7 @@ public abstract class cUIState
 
     public cUIState(STATE_ID id)
     {
-        MonoSingleton<cUIStateManager>.Instance.AddState(id, this);
+        PP.SingletonMonoBehaviour<cUIStateManager>.Instance.AddState(id, this);
         ID = id;
         IsEnter = false;
     }

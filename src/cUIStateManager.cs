@@ -7,7 +7,7 @@ using System;
 /// <summary>
 /// UI 컨텐츠 상태 관리
 /// </summary>
-public class cUIStateManager : MonoSingleton<cUIStateManager>
+public class cUIStateManager : PP.SingletonMonoBehaviour<cUIStateManager>
 {
     /// <summary>
     /// Scene names passed to SceneManager; they must match the names of scenes in the build.

@@ -163,7 +163,7 @@ public class cUISummonShop : PopupBase
 		cEventManager manager = GlobalData.Instance.mEventManager;
 
 		// Each event's event_value is used as a shop group number.
-		List<cEventManager.cHotTimeEventData> shopGroupHotTimeEvent = manager.GetHotTimeListByEventType(ProductManager.EnumEventType.SummonShopList);
+		List<cEventManager.cHotTimeEventData> shopGroupHotTimeEvent = manager.GetHotTimeListByEventType(5);
 		for (int i = 0; i < shopGroupHotTimeEvent.Count; i++)
 		{
 			if (!manager.IsProgressHotTimeEvent(shopGroupHotTimeEvent[i].event_seq)) continue;

@@ -12,10 +12,10 @@ public class cUITitleState : cUIState
     /// </summary>
     public override bool OnEnter()
     {
-        MonoSingleton<cUIController>.Instance.ShowUI(UITYPE.TITLE);
-        MonoSingleton<cUIController>.Instance.ShowUI(UITYPE.TITLE_CHARACTER);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.ShowUI(UITYPE.TITLE);
+        PP.SingletonMonoBehaviour<cUIController>.Instance.ShowUI(UITYPE.TITLE_CHARACTER);
         // 서버 찾기
-        MonoSingleton<cUIController>.Instance.GetUIRoot<cCallevoTitle>(UITYPE.TITLE).Init();
+        PP.SingletonMonoBehaviour<cUIController>.Instance.GetUIRoot<cCallevoTitle>(UITYPE.TITLE).Init();
 
         return true;
     }

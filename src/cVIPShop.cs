@@ -150,11 +150,11 @@ public class cVIPShop : cTradeShopBase
     void ResultGetTradeShopInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
         var status = res.Status;
-        if (status != (int)cNetworkDefine.EHTTPReqResultCode.SUCCESS)
+        if (status != 200)
         {
             if (res.is_global_error == true)
             {
-                next_step_callback(cNetworkManager.ENET_NEXT_STEP.NEXT);
+                next_step_callback(0);
                 return;
             }
             else
@@ -162,7 +162,7 @@ public class cVIPShop : cTradeShopBase
                 var popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
                 popup.clickOk = () =>
                 {
-                    next_step_callback(cNetworkManager.ENET_NEXT_STEP.NEXT);
+                    next_step_callback(0);
                 };
                 return;
             }
@@ -174,7 +174,7 @@ public class cVIPShop : cTradeShopBase
         int trade_shop_type = (int)Input["trade_shop_type"];
 
         GlobalData.Instance.ShopData.Build(trade_shop_type, res.ResultJson);
-        next_step_callback(cNetworkManager.ENET_NEXT_STEP.SUCCESS);
+        next_step_callback(1);
     }
 
     private void doRefresh()

@@ -189,4 +189,109 @@ namespace seltanex.BattleAnimation
             return data;
         }
     }
+
+    // 위치를 바라보는 클래스
+    [System.Serializable]
+    public class cBattleAnimationDataLookAtPosition : cBattleAnimationDataLookAt
+    {
+        public cBattleAnimationDataLookAtPosition()
+        {
+            type = EAnimationType.LookAtPosition;
+        }
+
+        public static cBattleAnimationDataBase GetWithJsonData(JsonData json_data)
+        {
+            cBattleAnimationDataLookAtPosition data = new cBattleAnimationDataLookAtPosition();
+            data.target = (ETarget)(int)json_data["target"];
+            data.look_speed = (double)json_data["look_speed"];
+            return data;
+        }
+    }
+
+    // 카메라 이동 (전투 위치 기준 offset, move_frame 프레임 동안)
+    [System.Serializable]
+    public class cBattleAnimationDataMove : cBattleAnimationDataBase
+    {
+        private float m_pos_x;
+        private float m_pos_y;
+        private float m_pos_z;
+
+        public int move_frame;
+        public iTween.EaseType ease_type = iTween.EaseType.linear;
+
+        public double pos_x
+        { get { return m_pos_x; } set { m_pos_x = (float)value; } }
+        public double pos_y
+        { get { return m_pos_y; } set { m_pos_y = (float)value; } }
+        public double pos_z
+        { get { return m_pos_z; } set { m_pos_z = (float)value; } }
+
+        public cBattleAnimationDataMove()
+        {
+            type = EAnimationType.Move;
+        }
+
+        public static cBattleAnimationDataBase GetWithJsonData(JsonData json_data)
+        {
+            cBattleAnimationDataMove data = new cBattleAnimationDataMove();
+            data.pos_x = (double)json_data["pos_x"];
+            data.pos_y = (double)json_data["pos_y"];
+            data.pos_z = (double)json_data["pos_z"];
+            data.move_frame = (int)json_data["move_frame"];
+            data.ease_type = (iTween.EaseType)(int)json_data["ease_type"];
+            return data;
+        }
+    }
+
+    // 카메라 회전 (기본 회전 + offset, rotate_frame 프레임 동안)
+    [System.Serializable]
+    public class cBattleAnimationDataRotate : cBattleAnimationDataBase
+    {
+        private float m_rot_x;
+        private float m_rot_y;
+        private float m_rot_z;
+
+        public int rotate_frame;
+        public iTween.EaseType ease_type = iTween.EaseType.linear;
+
+        public double rot_x
+        { get { return m_rot_x; } set { m_rot_x = (float)value; } }
+        public double rot_y
+        { get { return m_rot_y; } set { m_rot_y = (float)value; } }
+        public double rot_z
+        { get { return m_rot_z; } set { m_rot_z = (float)value; } }
+
+        public cBattleAnimationDataRotate()
+        {
+            type = EAnimationType.Rotate;
+        }
+
+        public static cBattleAnimationDataBase GetWithJsonData(JsonData json_data)
+        {
+            cBattleAnimationDataRotate data = new cBattleAnimationDataRotate();
+            data.rot_x = (double)json_data["rot_x"];
+            data.rot_y = (double)json_data["rot_y"];
+            data.rot_z = (double)json_data["rot_z"];
+            data.rotate_frame = (int)json_data["rotate_frame"];
+            data.ease_type = (iTween.EaseType)(int)json_data["ease_type"];
+            return data;
+        }
+    }
+
+    // 카메라를 원래 자리로
+    [System.Serializable]
+    public class cBattleAnimationDataRestore : cBattleAnimationDataBase
+    {
+        public cBattleAnimationDataRestore()
+        {
+            type = EAnimationType.Restore;
+        }
+
+        public static cBattleAnimationDataBase GetWithJsonData(JsonData json_data)
+        {
+            cBattleAnimationDataRestore data = new cBattleAnimationDataRestore();
+
+            return data;
+        }
+    }
 }

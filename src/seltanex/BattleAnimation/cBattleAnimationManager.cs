@@ -85,18 +85,18 @@ namespace seltanex.BattleAnimation
 		{
 			// One launcher per EType; a type with no launcher set here leaves a null slot and
 			// LaunchAnimation would fail on it.
-			mLaunchers = new cBattleAnimationLauncherBase[(int)cBattleAnimationDataBase.EType.Max];
-			mLaunchers[(int)cBattleAnimationDataBase.EType.LookAtPosition] = new cBattleAnimationLookAtPosition(this);
-            mLaunchers[(int)cBattleAnimationDataBase.EType.LookAtTarget] = new cBattleAnimationLookAtTarget(this);
-            mLaunchers[(int)cBattleAnimationDataBase.EType.FollowToTarget] = new cBattleAnimationFollow(this);
+			mLaunchers = new cBattleAnimationLauncherBase[(int)EAnimationType.Count];
+			mLaunchers[(int)EAnimationType.LookAtPosition] = new cBattleAnimationLookAtPosition(this);
+            mLaunchers[(int)EAnimationType.LookAtTarget] = new cBattleAnimationLookAtTarget(this);
+            mLaunchers[(int)EAnimationType.Follow] = new cBattleAnimationFollow(this);
 
-			mLaunchers[(int)cBattleAnimationDataBase.EType.Move] = new cBattleAnimationMove(this);
-			mLaunchers[(int)cBattleAnimationDataBase.EType.Rotate] = new cBattleAnimationRotate(this);
-			mLaunchers[(int)cBattleAnimationDataBase.EType.KeyframeAnimation] = new cBattleAnimationKeyframe(this);
+			mLaunchers[(int)EAnimationType.Move] = new cBattleAnimationMove(this);
+			mLaunchers[(int)EAnimationType.Rotate] = new cBattleAnimationRotate(this);
+			mLaunchers[(int)EAnimationType.KeyframeAnimation] = new cBattleAnimationKeyframe(this);
 
-			mLaunchers[(int)cBattleAnimationDataBase.EType.ShowObject] = new cBattleAnimationObjectShow(this);
-			mLaunchers[(int)cBattleAnimationDataBase.EType.HideObject] = new cBattleAnimationObjectHide(this);
-			mLaunchers[(int)cBattleAnimationDataBase.EType.RestoreCamera] = new cBattleAnimationRestore(this);
+			mLaunchers[(int)EAnimationType.ObjectShow] = new cBattleAnimationObjectShow(this);
+			mLaunchers[(int)EAnimationType.ObjectHide] = new cBattleAnimationObjectHide(this);
+			mLaunchers[(int)EAnimationType.Restore] = new cBattleAnimationRestore(this);
 		}
 
 		/// <summary>
@@ -230,7 +230,7 @@ namespace seltanex.BattleAnimation
 			mCurrentAction = null;
 		}
 
-		public void SetAction(cHeroInfo target_hero, int[] actions, bool is_skill_camera)
+		public void SetAction(cHeroInfo target_hero, int[] actions, bool is_skill_camera = false)
 		{
 			mTargetHero = target_hero;
 			mIsFireStarted = false;
@@ -452,7 +452,7 @@ namespace seltanex.BattleAnimation
 			BattleCamera.GetComponent<Camera>().transform.parent.transform.localRotation = Quaternion.identity;
 		}
 
-		public void RestoreCamera(bool init_camera)
+		public void RestoreCamera(bool init_camera = true)
 		{
 			// Guards against stacking restore tweens while one is running.
 			if (mIsRestoreCamera) { return; }

@@ -1,8 +1,48 @@
 using System;
+using System.Collections.Generic;
 using LitJson;
 
 namespace seltanex.BattleAnimation
 {
+    /// <summary>
+    /// The action sets of every hero (character_animation_data.txt). A hero with no saved entry gets
+    /// the default set for its attack type.
+    /// </summary>
+    public class cCharacterAnimationExportData
+    {
+        public List<cCharacterAnimationData> list = new List<cCharacterAnimationData>();
+
+        public static cCharacterAnimationExportData GetWithJsonData(LitJson.JsonData json_data)
+        {
+            cCharacterAnimationExportData result = new cCharacterAnimationExportData();
+
+            JsonData list_data = json_data["list"];
+            for (int i = 0; i < list_data.Count; ++i)
+            {
+                result.list.Add(cCharacterAnimationData.GetWithJsonData(list_data[i]));
+            }
+
+            return result;
+        }
+
+        public cCharacterAnimationData GetDataWithHeroInfoNo(int hero_info_no)
+        {
+            for (int i = 0; i < list.Count; ++i)
+            {
+                if (list[i].hero_info_no == hero_info_no)
+                {
+                    return list[i];
+                }
+            }
+
+            cCharacterAnimationData data = new cCharacterAnimationData();
+            data.Init(hero_info_no);
+            data.SetDefault();
+            list.Add(data);
+            return data;
+        }
+    }
+
     /// <summary>
     /// Holds one action set per attack kind for one hero.
     /// </summary>

@@ -1,0 +1,4 @@
+// Row of ai_attack.
+public class DataFormAIAttack : DataFormAIBase
+{
+}

@@ -1,0 +1,4 @@
+// Row of ai_buff.
+public class DataFormAIBuff : DataFormAIBase
+{
+}

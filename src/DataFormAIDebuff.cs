@@ -1,0 +1,4 @@
+// Row of ai_debuff.
+public class DataFormAIDebuff : DataFormAIBase
+{
+}

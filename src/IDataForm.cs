@@ -1,0 +1,4 @@
+// Marker interface of every DataForm* table row.
+public interface IDataForm
+{
+}

@@ -1,0 +1,2 @@
+// Called when a hidden (simulated) battle has finished.
+public delegate void SimulateFinish();

@@ -1,0 +1,18 @@
+// A team's global skill cooltime: Set() starts it (Last = now + Cooltime); it runs while Last is later than the battle time.
+public class cGlobalCooltime : cSubjectParam
+{
+	public cTeamInfo Team;
+	public float Cooltime;
+	public float Last;
+
+	public cGlobalCooltime(cTeamInfo team, float cooltime)
+	{
+		Team = team;
+		Cooltime = cooltime;
+	}
+
+	public void Set()
+	{
+		Last = cBattleTimer.ElapseTime + Cooltime;
+	}
+}

@@ -1,0 +1,4 @@
+// Notice that the hero died.
+public class cHeroDead : cSubjectParam
+{
+}

@@ -1,0 +1,4 @@
+// Notice that the hero came back to life.
+public class cHeroRevive : cSubjectParam
+{
+}

@@ -1,0 +1,4 @@
+// Notice that the hero upgrade materials were cleared.
+public class cHeroUpgradeMaterialResetParam : cSubjectParam
+{
+}

@@ -1,0 +1,10 @@
+// Notice that the hero used a skill.
+public class cHeroUseSkillParam : cSubjectParam
+{
+	public cHeroSkill Skill;
+
+	public cHeroUseSkillParam(cHeroSkill skill)
+	{
+		Skill = skill;
+	}
+}

@@ -1,0 +1,18 @@
+// A team's SP skill global cooltime: Set() starts it (Last = now + Cooltime); it runs while Last is later than the battle time.
+public class cSPGlobalCooltime : cSubjectParam
+{
+	public cTeamInfo Team;
+	public float Cooltime;
+	public float Last;
+
+	public cSPGlobalCooltime(cTeamInfo team, float cooltime)
+	{
+		Team = team;
+		Cooltime = cooltime;
+	}
+
+	public void Set()
+	{
+		Last = cBattleTimer.ElapseTime + Cooltime;
+	}
+}

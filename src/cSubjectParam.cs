@@ -1,0 +1,4 @@
+// Base of every notification handed by a cSubject to its observers (IObserver.UpdateSubject).
+public class cSubjectParam
+{
+}

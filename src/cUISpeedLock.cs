@@ -1,0 +1,4 @@
+// Notice that the battle speed button is unlocked.
+public class cUISpeedLock : cSubjectParam
+{
+}

@@ -1,0 +1,15 @@
+// Column indexes of the home_land_info table, as DBReaderHomeLandInfo reads them (11 columns).
+public enum eHomeLandInfoType
+{
+	LAND_LEVEL,
+	REWARD_TYPE1_ITEM_INFO_NO,
+	REWARD_TYPE2_ITEM_INFO_NO,
+	REWARD_TYPE3_ITEM_INFO_NO,
+	AX_REWARD_INFO_NO_1,
+	AX_REWARD_INFO_NO_2,
+	AX_REWARD_INFO_NO_3,
+	NEED_LEVEL_UP_POINT,
+	ITEM_STORAGE_CAPACITY,
+	GOLD_STORAGE_CAPACITY,
+	LAND_CNT,
+}
