@@ -255,7 +255,7 @@ public class cGuildStruggleManager
 		writer.WriteObjectStart();
 
 		writer.WritePropertyName("version");
-		writer.Write(GlobalData.Instance.BattleSimulateVersion.ToString());
+		writer.Write((double)GlobalData.Instance.BattleSimulateVersion);
 
 		if (mCurrCastleSpace != null)
 		{
