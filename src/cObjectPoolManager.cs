@@ -261,6 +261,11 @@ public class cObjectPoolManager : MonoBehaviour
         return pool_object;
     }
 
+    public GameObject Get(string key, float life_time, GameObject parent)
+    {
+        return Get(key, life_time, false, parent);
+    }
+
     public void removeActiveEffect(cPoolObject poolObject)
     {
         if (m_listCurrentActiveObject.Contains(poolObject))

@@ -25,6 +25,7 @@ public class tEventPVPData
 	public int		join_cost_type;
 	public int		join_cost;
 	public int		join_cost_item_info_no;
+	public int		need_ap;				// 1회 전투에 드는 AP
 
 	public void Build(JsonData data)
 	{
@@ -46,6 +47,7 @@ public class tEventPVPData
 		join_cost_type					= GetInt(data, "join_cost_type");
 		join_cost						= GetInt(data, "join_cost");
 		join_cost_item_info_no			= GetInt(data, "join_cost_item_info_no");
+		need_ap							= GetInt(data, "need_ap");
 	}
 
 	static int GetInt(JsonData data, string key)
