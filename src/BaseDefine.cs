@@ -100,6 +100,7 @@ public enum EHeroChoiceType : int
 {
     NONE = 0,
     MULTI_SELL,
+    SALE_HERO,
 }
 
 //! 퍼널 타입

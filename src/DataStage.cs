@@ -33,7 +33,7 @@ public class DataStage
     /// known and passes the rule for its field type. Either way the result is sorted by
     /// stage_info_no.
     /// </summary>
-    public List<DataFormStage> GetAllStages(bool isNavigation)
+    public List<DataFormStage> GetAllStages(bool isNavigation = false)
     {
         List<DataFormStage> list = new List<DataFormStage>();
         // Fetched once before the loop. Navigation mode looks up each stage's field here.

@@ -547,7 +547,7 @@ public class GlobalData
 	bool mbProcRewardSimple = false;
 	AutoRewardItemsDelegate mAutoRewardItemsCallback;
 	public delegate void AutoRewardItemsDelegate();
-	public void rewardSimple(string str_title, string str_sub_title, JsonData data, AutoRewardItemsDelegate callback)
+	public void rewardSimple(string str_title, string str_sub_title, JsonData data, AutoRewardItemsDelegate callback = null)
 	{
 		// Only one simple reward popup may be open at a time; a call made while one is showing is
 		// dropped, and its callback never runs.
@@ -575,7 +575,7 @@ public class GlobalData
 		});
 	}
 
-	public void RewardSimpleBySingleReward(string str_title, string str_sub_title, JsonData data, AutoRewardItemsDelegate callback)
+	public void RewardSimpleBySingleReward(string str_title, string str_sub_title, JsonData data, AutoRewardItemsDelegate callback = null)
 	{
 		if(mbProcRewardSimple) return;
 		mbProcRewardSimple = true;

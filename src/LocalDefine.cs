@@ -132,7 +132,7 @@ public static class LocalDefine
 	/// <summary>
 	/// 입력을 막고 프레임 안정 + 팝업 트윈이 끝난 뒤 등장 연출을 재생하고, 연출이 끝나면 입력을 푼다.
 	/// </summary>
-	public static void WaitFrameDropWithTweenAutoTouchLock(GameObject obj, ICreateListener listener, bool is_wait_network = false, ICreateListenerDelegate callback = null)
+	public static void WaitFrameDropWithTweenAutoTouchLock<T>(GameObject obj, T listener, bool is_wait_network = false, ICreateListenerDelegate callback = null) where T : ICreateListener
 	{
 		ScreenLock.Instance.LockWithoutImg();
 		SceneChanger.Instance.StartCoroutine(ieWaitFrameDropWithTween(obj, listener, is_wait_network, callback));
@@ -779,13 +779,13 @@ public static class LocalDefine
 	#endregion
 
 	#region Hero / Equip JSON
-	public static JsonData getSimpleHeroListWithJsonData(JsonData data)
+	public static JsonData getSimpleHeroListWithJsonData(JsonData canvasData)
 	{
-		if (data == null) return null;
-		if (data.ContainKey("mercenary_list")) return data["mercenary_list"];
-		if (data.ContainKey("posting_mercenary_list")) return data["posting_mercenary_list"];
-		if (data.ContainKey("enemy")) return data["enemy"];
-		if (data.ContainKey("list")) return data["list"];
+		if (canvasData == null) return null;
+		if (canvasData.ContainKey("mercenary_list")) return canvasData["mercenary_list"];
+		if (canvasData.ContainKey("posting_mercenary_list")) return canvasData["posting_mercenary_list"];
+		if (canvasData.ContainKey("enemy")) return canvasData["enemy"];
+		if (canvasData.ContainKey("list")) return canvasData["list"];
 		return null;
 	}
 

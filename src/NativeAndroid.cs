@@ -5,6 +5,18 @@ public class NativeAndroid : NativeComponent
     const string CLASS_NAME = "com.valvanix.nus.ydonline.NativePlugin";
     UnityEngine.AndroidJavaObject m_AndroidObject;
 
+    static NativeAndroid gInstance;
+
+    public static NativeAndroid Instance
+    {
+        get
+        {
+            if (gInstance == null)
+                gInstance = new NativeAndroid();
+            return gInstance;
+        }
+    }
+
     NativeAndroid() : base()
     {
         // The Java object is created once here and reused by every call. Creating it fails if

@@ -233,6 +233,7 @@ public static class Protocol
 	public static void HeroSell(int[] mercenary_no_list, tNetworkReceiver r) { Send(ServerCmd.MER_FIRE, r, "mercenary_no_list", mercenary_no_list); }
 	public static void HeroEvolution(int mercenary_no, int[] material_list, tNetworkReceiver r) { Send(ServerCmd.MER_EVO, r, "mercenary_no", mercenary_no, "material_list", material_list); }
 	public static void HeroUpgrade(int mercenary_no, int[] material_list, tNetworkReceiver r) { Send(ServerCmd.MER_UPGRADE, r, "mercenary_no", mercenary_no, "material_list", material_list); }
+	public static void HeroLevelUpByMaterialHero(int mercenary_no, int[] material_list, tNetworkReceiver r) { Send(ServerCmd.HERO_LEVEL_UP_BY_MATERIAL_HERO, r, "mercenary_no", mercenary_no, "material_list", material_list); }
 	public static void HeroUpgradeByItem(int mercenary_no, int[][] item_list, tNetworkReceiver r) { Send(ServerCmd.MER_UPGRADE_BY_ITEM, r, "mercenary_no", mercenary_no, "item_list", item_list); }
 	public static void HeroLimitBreak(int mercenary_no, int material_mercenary_no, tNetworkReceiver r) { Send(ServerCmd.MER_BREAK_LIMIT, r, "mercenary_no", mercenary_no, "material_mercenary_no", material_mercenary_no); }
 	public static void HeroMerge(int mercenary_no, int material_mercenary_no, tNetworkReceiver r) { Send(ServerCmd.MER_MERGE, r, "mercenary_no", mercenary_no, "material_mercenary_no", material_mercenary_no); }

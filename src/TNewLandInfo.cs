@@ -236,9 +236,9 @@ public class cNewLandInfo
 		List< tNewLandInfo > list = new List<tNewLandInfo>();
 		for (int i = 0; i < land_list.Count; i++)
 		{
-			if (land_list[i].status == (int)ENewLandStatus.Plundering || 
-				land_list[i].status == (int)ENewLandStatus.StandbyOccupation ||
-                land_list[i].status == (int)ENewLandStatus.Reclaiming )
+			if (land_list[i].status == (int)tNewLandInfo.EStatus.Plundering || 
+				land_list[i].status == (int)tNewLandInfo.EStatus.StandByOccupation ||
+                land_list[i].status == (int)tNewLandInfo.EStatus.Reclaiming )
             {
                 list.Add(land_list[i]);
 			}
@@ -298,7 +298,7 @@ public class cNewLandInfo
 		List< tNewLandInfo > list = new List<tNewLandInfo>();
 		for (int i = 0; i < land_list.Count; i++) 
 		{
-			if (land_list[i].status == (int)ENewLandStatus.JurisdictionBuilding)
+			if (land_list[i].status == (int)tNewLandInfo.EStatus.JurisdictionBuilding)
 				list.Add(land_list[i]);
 		}
 
@@ -309,7 +309,7 @@ public class cNewLandInfo
 	{
 		for( int i = 0; i < land_list.Count; i++ )
 		{
-			if (land_list[i].status == (int)ENewLandStatus.JurisdictionBuilding)
+			if (land_list[i].status == (int)tNewLandInfo.EStatus.JurisdictionBuilding)
 				return land_list[i];
 		}
 		
@@ -322,7 +322,7 @@ public class cNewLandInfo
 		for (int i = 0; i < land_list.Count; i++) 
 		{
 			// Excludes lands the current user owns.
-			if (land_list[i].status == (int)ENewLandStatus.StandbyOccupation &&  
+			if (land_list[i].status == (int)tNewLandInfo.EStatus.StandByOccupation &&  
 				land_list[i].owner_no != GlobalData.Instance.UserInfo.mUserNo)
 				list.Add(land_list[i]);
 		}

@@ -28,7 +28,7 @@ public class cAdditive408 : cAdditiveRevive
 					cUIAdditiveUI	addUI = cUIAdditiveUI.Make();
 					addUI.SetData(AdditiveReceiver, _buff);
 					addUI.Run();	
-				} );
+				}, null );
 			}
 		}
 		

@@ -40,7 +40,7 @@ public class cAdditiveFactory
     /// Returns null when the info row is missing, when the number is listed below, or when no
     /// matching class exists. Callers must accept null.
     /// </summary>
-    public static cAdditiveBase GetAdditive(int additive_info_no, int chance, int rate, int addValue, int turn, cHeroInfo attacker, cHeroInfo target, bool isActive = true, int level = 0)
+    public static cAdditiveBase GetAdditive(int additive_info_no, int chance, int rate, int addValue, int turn, cHeroInfo attacker = null, cHeroInfo target_hero = null, bool isActive = true, int level = 0, bool mission = false)
     {
         DataFormAdditiveInfo info = GameData.Instance.mAdditiveInfo.Get(additive_info_no);
         if (info == null)
@@ -102,9 +102,10 @@ public class cAdditiveFactory
             additive.Turn = turn;
             additive.Show = info.show_text;
             additive.AdditiveSender = attacker;
-            additive.AdditiveReceiver = target;
+            additive.AdditiveReceiver = target_hero;
             additive.IsActive = isActive;
             additive.AdditiveLevel = level;
+            additive.IsTempAdditive = mission;
         }
 
         return additive;

@@ -85,7 +85,7 @@ public class cAtlasManager {
     /// Only the cached atlas bundle is unloaded. The argument is not used, and the cached operation
     /// is kept for later loads.
     /// </summary>
-    public void UnloadAllLoader(bool unloadAllLoadedObjects)
+    public void UnloadAllLoader(bool unloadAllLoadedObjects = true)
 	{
         if (atlasABO != null)
         {

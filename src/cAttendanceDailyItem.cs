@@ -27,7 +27,7 @@ public class cAttendanceDailyItem : MonoBehaviour {
             ItemParent.SetActive(false);
             switch( reward_data.target_type )
             {
-                case (int)RewardType.ITEM:
+                case Types.REWARD_TYPE_ITEM:
                 {
                     DataFormItem itemData = GameData.Instance.mItems.Get(reward_data.target_info_no);
                     if (itemData != null)
@@ -42,7 +42,7 @@ public class cAttendanceDailyItem : MonoBehaviour {
                 }
                 break;
 
-                case (int)RewardType.EQUIP:
+                case Types.REWARD_TYPE_EQUIP:
                 {
                     cEquipInfo equipData = new cEquipInfo(-1, GameData.Instance.mEquip.Get(reward_data.target_info_no), 0, 0, 0, 0, null, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, cEquipInfo.INIT_EXTRA_ADDITIVE, true);
                     if (equipData != null)
@@ -58,7 +58,7 @@ public class cAttendanceDailyItem : MonoBehaviour {
                 }
                 break;
 
-                case (int)RewardType.HERO:
+                case Types.REWARD_TYPE_HERO:
                 {
                     cHeroInfo heroData = new cHeroInfo(-1, GameData.Instance.mHeros.GetHero(reward_data.target_info_no));
                     if (heroData != null)

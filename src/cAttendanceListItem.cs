@@ -46,7 +46,7 @@ public class cAttendanceListItem : cUIScrollListBase {
 
         switch ( item.target_type )
         {
-        case (int)RewardType.ITEM:
+        case Types.REWARD_TYPE_ITEM:
             mHeroIcon.gameObject.SetActive(false);
             mSprIcon.gameObject.SetActive(true);
 
@@ -61,7 +61,7 @@ public class cAttendanceListItem : cUIScrollListBase {
             mSprIcon.spriteName = itemData.icon;
             break;
 
-        case (int)RewardType.EQUIP:
+        case Types.REWARD_TYPE_EQUIP:
             mHeroIcon.gameObject.SetActive(false);
             mSprIcon.gameObject.SetActive(true);
 
@@ -72,7 +72,7 @@ public class cAttendanceListItem : cUIScrollListBase {
             mSprIcon.atlas = mAtlas[item.target_type - 1];
             mSprIcon.spriteName = equipData.mIcon;
             break;
-        case (int)RewardType.HERO:
+        case Types.REWARD_TYPE_HERO:
             mHeroIcon.gameObject.SetActive(true);
             mSprIcon.gameObject.SetActive(false);
 

@@ -23,6 +23,9 @@ public class cAutoSellAndRegisterManager
 
 	public delegate void EResultDelegate(EResult result);
 
+	// Heroes from this grade up are never sold automatically (selling them by hand asks first).
+	const int HERO_AUTO_SELL_GRADE_LIMIT = 3;
+
 	private static cAutoSellAndRegisterManager gInstance;
 
 	private HashSet<int> mLockHeroNo = new HashSet<int>();
@@ -31,7 +34,6 @@ public class cAutoSellAndRegisterManager
 	private HashSet<int> mEquipSellGrade = new HashSet<int>();
 	private HashSet<int> mEquipSellType = new HashSet<int>();
 	private HashSet<int> mEquipSellSpecial = new HashSet<int>();
-	private HashSet<int> mHeroSellGrade = new HashSet<int>();
 	private HashSet<int> mAutoRegisterHeroGrade = new HashSet<int>();
 	private bool mIsOnlyLevelUpHeroPriority;
 	private EHeroSellType mHeroSellType = EHeroSellType.Normal;
@@ -97,9 +99,6 @@ public class cAutoSellAndRegisterManager
 
 	public bool IsEquipSellBySpecial(int special) { return mEquipSellSpecial.Contains(special); }
 	public void SetIsEquipSellBySpecial(int special, bool is_sell) { SetFlag(mEquipSellSpecial, special, is_sell); }
-
-	public bool IsHeroSellByGrade(int grade) { return mHeroSellGrade.Contains(grade); }
-	public void SetIsHeroSellByGrade(int grade, bool is_sell) { SetFlag(mHeroSellGrade, grade, is_sell); }
 
 	public bool IsAutoRegisterHeroByGrade(int grade) { return mAutoRegisterHeroGrade.Contains(grade); }
 	public void SetIsAutoRegisterHeroByGrade(int grade, bool is_register) { SetFlag(mAutoRegisterHeroGrade, grade, is_register); }
@@ -169,7 +168,7 @@ public class cAutoSellAndRegisterManager
 	}
 
 	/// <summary>
-	/// Sells every free hero of the shown list (normal or evolution) whose grade is chosen.
+	/// Sells every free hero of the shown list (normal or evolution) below the grade limit.
 	/// </summary>
 	public void OnAutoSellHero(EResultDelegate callback)
 	{
@@ -181,7 +180,7 @@ public class cAutoSellAndRegisterManager
 			bool is_evolution = hero.OnlyType == DataHero.OnlyType.Evolution;
 			if (is_evolution != (mHeroSellType == EHeroSellType.Evolution))
 				continue;
-			if (IsFreeHero(hero) && IsHeroSellByGrade(hero.hero_data.grade))
+			if (IsFreeHero(hero) && hero.hero_data.grade < HERO_AUTO_SELL_GRADE_LIMIT)
 				sell_list.Add(hero.hero_no);
 		}
 

@@ -470,7 +470,7 @@ public abstract class cBattleCommandBase : cFakeMonoBehaviour {
             }
             return false;
         }
-        if( attacker.CastState != cHeroInfo.ECastStateType.None ) {
+        if( attacker.CastState != cHeroInfo.ECastState.None ) {
             if( GlobalData.Instance.IsSimulateBattle ) {
                 GlobalData.Instance.BattleSimulateDataManager.CounterAttackEnqueue( false );
             }

@@ -165,7 +165,7 @@ public class cBattleCommandHeroSelector : cFakeMonoBehaviour {
         mLastIconName = icon_name;
 
         for (int i = 0; i < hero_list.Count; i++) {
-            if(mSelectCondition == ESelectCondition.OnlyMyHero && hero_list[i].HeroType != cBattleType.EHeroType.Friend) {
+            if(mSelectCondition == ESelectCondition.OnlyMyHero && hero_list[i].HeroType != cHeroInfo.EHeroType.Friend) {
                 continue;
             }
             if(mSelectCondition == ESelectCondition.Object && hero_list[i].TribeType != cBattleType.ETribeType.Object) {

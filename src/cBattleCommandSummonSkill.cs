@@ -225,7 +225,7 @@ public class cBattleCommandSummonSkill : cBattleCommandSkill
 
 		// 시간 멈추기
 		int speedIndex = cBattleTimer.Speed;
-		// The battle timer stays at 0 during the attack so other timers do not run.
+		// The attack plays at speed step 0 (normal speed), whatever speed the player chose.
 		cBattleTimer.SetSpeedOnly(0);
 		
 		View.AnimationManager.PlayWithActionType(seltanex.BattleAnimation.cActionData.EActionType.Attack);

@@ -126,7 +126,7 @@ public class cBattleCommandTutorialSkill : cBattleCommandBase
 		
 		// 시간 멈추기
 		int speedIndex = cBattleTimer.Speed;
-		// The timer is held at 0 while the attack resolves and restored after HideSkillName.
+		// The attack plays at normal speed (step 0); the chosen speed is restored after HideSkillName.
 		cBattleTimer.SetSpeedOnly(0);
 		
 		View.AnimationManager.PlayWithActionType(seltanex.BattleAnimation.cActionData.EActionType.Attack);

@@ -96,7 +96,7 @@ public class cBattleController : MonoBehaviour
 		if (!mIsSimulate)
 		{
 			GlobalData.Instance.BattleController = this;
-			mView = cBattleView.ViewInstance != null ? cBattleView.ViewInstance : FindObjectOfType<cBattleView>();
+			mView = cBattleView.ViewInstance != null ? cBattleView.ViewInstance : (cBattleView)FindObjectOfType(typeof(cBattleView));
 			if (mView != null)
 				mView.BattleController = this;
 		}

@@ -1317,7 +1317,7 @@ public abstract class cBattleControllerLoader : MonoBehaviour
 	{
 		if (Controller.Core.UserTeam.SummonHero == null)
 		{
-			cCommandDataLord command_data = Controller.CommandManager.UserCommandList[(int)ES_CommandSequence.C];
+			cCommandDataLord command_data = Controller.CommandManager.UserCommandList[2];
 			if (IsSummonCommand(command_data))
 			{
 				Controller.Core.UserTeam.SummonHero = MakeSummonHero(command_data);
@@ -1326,7 +1326,7 @@ public abstract class cBattleControllerLoader : MonoBehaviour
 
 		if (Controller.Core.EnemyTeam.SummonHero == null)
 		{
-			cCommandDataLord command_data = Controller.CommandManager.EnemyCommandList[(int)ES_CommandSequence.C];
+			cCommandDataLord command_data = Controller.CommandManager.EnemyCommandList[2];
 			if (IsSummonCommand(command_data))
 			{
 				Controller.Core.EnemyTeam.SummonHero = MakeSummonHero(command_data);
@@ -1336,7 +1336,7 @@ public abstract class cBattleControllerLoader : MonoBehaviour
 
 	private bool IsSummonCommand(cCommandDataLord command_data)
 	{
-		if (command_data == null || command_data.form == null || command_data.form.parent_info_no != (int)eCommandTree.SUMMON)
+		if (command_data == null || command_data.form == null || command_data.form.parent_info_no != 303)
 		{
 			return false;
 		}
@@ -1450,7 +1450,7 @@ public abstract class cBattleControllerLoader : MonoBehaviour
 		additive_ui.Run();
 
 		additive_ui = cUIAdditiveUI.Make();
-		additive_ui.SetData(btt, DataString.Get("UI_TEXT_FRIEND_DAMAGE"), (int)AdditiveUIType.AdditiveString);
+		additive_ui.SetData(btt, DataString.Get("UI_TEXT_FRIEND_DAMAGE"), 1);
 		additive_ui.SetFirstPos(90f);
 		additive_ui.SetAddPos(100f);
 		additive_ui.SetScale(1.5f);

@@ -1361,7 +1361,7 @@ public abstract class cBattleCoreBase : cFakeMonoBehaviour
 
         hero.Update();
 
-        if (hero.State == cHeroInfo.EHeroState.Idle && hero.status.IsMaxAP && GlobalData.Instance.IsUseSimulateData() == false)
+        if (hero.State == cHeroInfo.EHeroState.Normal && hero.status.IsMaxAP && GlobalData.Instance.IsUseSimulateData() == false)
 		{
             hero.SetState(cHeroInfo.EHeroState.NormalQueue);
 
@@ -1399,7 +1399,7 @@ public abstract class cBattleCoreBase : cFakeMonoBehaviour
             return;
         }
 
-        if (hero.State == cHeroInfo.EHeroState.Idle && hero.status.IsMaxAP)
+        if (hero.State == cHeroInfo.EHeroState.Normal && hero.status.IsMaxAP)
         {
             hero.SetState(cHeroInfo.EHeroState.NormalQueue);
 			

@@ -10,7 +10,7 @@ public class cBattleCoreReplay : cBattleCoreBase {
 	}
 
 	public override void SetEnemyData() {
-		if( GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.Pvp ) {
+		if( GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.PVP ) {
 			// PVP replays skip temporary heroes and buffs.
 			SetSimulateDefenderInfo( LocalDefine.DeCompressString( GlobalData.Instance.CurrentHistory.defender_replay_info ), false, 0 );
 		}

@@ -22,7 +22,7 @@ public class cBattleCoreTutorialRaid : cBattleCoreBase {
 		hero.Update();
 
 		// 무조건적인 큐입력.
-		if( hero.State == cHeroInfo.EHeroState.WaitAP ) {
+		if( hero.State == cHeroInfo.EHeroState.Normal ) {
 			if( hero.status.IsMaxAP == true ) {
 				hero.SetState( cHeroInfo.EHeroState.NormalQueue );
 

@@ -848,7 +848,7 @@ public class cBattleField : FieldBase
 	/// The first call always goes through. Later calls are ignored for the world already selected,
 	/// or while a map is loading. worldNo values below 1 become 1.
 	/// </summary>
-	public void selectItem(int worldNo, int fieldInfoNo, SelectDelegate callback)
+	public void selectItem(int worldNo, int fieldInfoNo, SelectDelegate callback = null)
 	{
 		bool flag = mWorldList == null;
 		if (!flag)

@@ -596,7 +596,7 @@ public class cBattleView : MonoBehaviour
 		cComboSkill comboSkill = null;
 		bool isShow = false;
 
-		// The battle clock is frozen and locked while combo intros play. After the loop it is
+		// Combo intros play at normal speed (step 0) with the speed locked. After the loop it is
 		// unlocked and set back to the stored Speed.
 		cBattleTimer.SetSpeedOnly(0);
 		cBattleTimer.LockSpeed = true;

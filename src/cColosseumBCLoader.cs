@@ -195,7 +195,7 @@ public class cColosseumBCLoader : cBattleControllerLoader
                 // of 100 counts.
                 if (new_rank <= 100)
                 {
-                    GameData.Instance.mGoogleAchievement.QueryUpdateType((int)tAchievement.Type.CollosseumTop100);
+                    GameData.Instance.mGoogleAchievement.QueryUpdateType(3, 1);
                 }
                 break;
         }
@@ -440,7 +440,7 @@ public class cColosseumBCLoader : cBattleControllerLoader
 
     public override void PlayBGM()
     {
-        ESoundManager.Instance.Play(eSound.SND_BGM_BATTLE, false);
+        ESoundManager.Instance.Play(9, false);
     }
 
     public override void SetInitStatus(cHeroInfo hero, bool is_enemy)

@@ -12,7 +12,7 @@ public class cCommandDataLord : cCommandDataBase
 
     public DataFormCommand form;
 
-    public cCommandDataLord(int index, DataFormCommand form, bool is_user_team)
+    public cCommandDataLord(int index, DataFormCommand form, bool is_user_team = true)
         : base(is_user_team)
     {
         this.index = index;

@@ -662,7 +662,7 @@ public class cCommandFriendChoice : cCommandChoiceBase
 			}
 			break;
 
-		case ECoreType.WorldBoss:
+		case ECoreType.GlobalRaid:
 			{
 			}
 			break;

@@ -189,7 +189,7 @@ public class cCustomPrefs
     /// <param name="key"></param>
     /// <param name="value"></param>
     /// <param name="is_userdata"></param>
-    public static void SetInt(string key, int value, bool is_userdata)
+    public static void SetInt(string key, int value, bool is_userdata = true)
     {
         cCustomPrefsStorage.PrefData user_data = cCustomPrefsStorage.Instance.UserPrefData;
         cCustomPrefsStorage.PrefData global_data = cCustomPrefsStorage.Instance.GlobalPrefData;

@@ -309,7 +309,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
                 continue;
             }
 
-            if (placementSetting[i].Hero.HeroType != cHeroInfo.EHeroType.User)
+            if (placementSetting[i].Hero.HeroType != cHeroInfo.EHeroType.Normal)
             {
                 continue;
             }
@@ -342,7 +342,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
                 continue;
             }
 
-            if (placementSetting[i].Hero.HeroType != cHeroInfo.EHeroType.User)
+            if (placementSetting[i].Hero.HeroType != cHeroInfo.EHeroType.Normal)
             {
                 continue;
             }

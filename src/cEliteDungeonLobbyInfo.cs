@@ -103,7 +103,7 @@ public class cEliteDungeonLobbyInfo : MonoBehaviour
 			(cUIStageInfoBase.cReward s1, cUIStageInfoBase.cReward s2) => 
 			{
 				//NOTE: ItemType 내림 차순으로 정렬한다.
-				if (s1.form.item_type_no == (int)eRewardItemInfoType.Item)
+				if (s1.form.item_type_no == Types.REWARD_TYPE_ITEM)
 				{
 					DataFormItem itemform1 = GameData.Instance.mItems.Get(s1.form.item_info_no);
 					DataFormItem itemform2 = GameData.Instance.mItems.Get(s2.form.item_info_no);
@@ -172,7 +172,7 @@ public class cEliteDungeonLobbyInfo : MonoBehaviour
 		}
 
         // NOTE: 툴팁 뿌리기
-        if (reward_item.form.item_type_no != (int)eRewardItemInfoType.Item)
+        if (reward_item.form.item_type_no != Types.REWARD_TYPE_ITEM)
             return;
         
         ToolTipParent.SetActive(true);
@@ -195,21 +195,21 @@ public class cEliteDungeonLobbyInfo : MonoBehaviour
 		DataFormRewardItemInfo data = reward_item.form;
 		switch (data.item_type_no)
 		{
-		case (int)eRewardItemInfoType.Item:
+		case Types.REWARD_TYPE_ITEM:
 			DataFormItem itemData = GameData.Instance.mItems.Get(data.item_info_no);
 			if (itemData != null)
 			{
 				strReturn = LocalDefine.GetConcatString("<ffff00>", itemData.name, "(", DataString.Get("UI_LABEL_ITEM"), ")\n<ffffff>", itemData.GetItemDesc(1)); 
 			}
 			break;
-		case (int)eRewardItemInfoType.Equip:
+		case Types.REWARD_TYPE_EQUIP:
 			DataFormEquip equipData = GameData.Instance.mEquip.Get(data.item_info_no);
 			if (equipData != null)
 			{
 				strReturn = LocalDefine.GetConcatString("<ffff00>", equipData.mName, "(", DataString.Get("UI_LABEL_EQUIP_ITEM"), ")\n<ffffff>", equipData.mDesc); 
 			}
 			break;
-		case (int)eRewardItemInfoType.Hero:
+		case Types.REWARD_TYPE_HERO:
 			DataFormHero heroData = GameData.Instance.mHeros.GetHero(data.item_info_no);
 			if (heroData != null)
 			{
@@ -266,7 +266,7 @@ public class cEliteDungeonLobbyInfo : MonoBehaviour
 	bool HasStageReward(DataFormRewardItemInfo in_form)
 	{
 		//NOTE: 골드, 다이아, 어센던트 가루, 스태미나는 리스트에서 뺀다.
-		if ((int)eRewardItemInfoType.Item == in_form.item_type_no)
+		if (Types.REWARD_TYPE_ITEM == in_form.item_type_no)
 		{   
 			DataFormItem itemForm = GameData.Instance.mItems.Get(in_form.item_info_no);
 

@@ -54,12 +54,20 @@ public class cExchangeItemInfoList
 
 	public int GetExchangeInfoItemCount()
 	{
-		return mList.Count;
+		return GetExchangeInfoItemList().Count;
 	}
 
-	public List<cExchangeItemInfo> GetExchangeInfoItemList()
+	// 교환 재료 중 내가 가진 아이템들 (교환 목록 순서)
+	public List<cItemInfo> GetExchangeInfoItemList()
 	{
-		return mList;
+		List<cItemInfo> items = new List<cItemInfo>();
+		for (int i = 0; i < mList.Count; i++)
+		{
+			cItemInfo item = GlobalData.Instance.UserInfo.GetItemByItemInfoNo(mList[i].material_item_info_no);
+			if (item != null && item.mCount > 0 && !items.Contains(item))
+				items.Add(item);
+		}
+		return items;
 	}
 
 	public List<cExchangeItemInfo> GetExchangeItemInfoListByWorldNo(int world_no)

@@ -176,7 +176,7 @@ public class cExploreResult_New : PopupRootType
 	
 	private void SoundHeroLevelUpPlay()
 	{
-		ESoundManager.Instance.Play((int)ESOUND_GLOBAL.hero_levelup, false );
+		ESoundManager.Instance.Play(1833, false );
 	}
 	
 	private void SoundExplorePlay()
@@ -330,7 +330,7 @@ public class cExploreResult_New : PopupRootType
 					extra_additive_info_no[1] = Util.ParseInt(Info["extra_additive_info_no2"]);
 				}
 				
-				if (target_type == (int) ETargetType.ETARGET_TYPE_ITEM)
+				if (target_type == Types.REWARD_TYPE_ITEM)
 				{
 					
 					MetaData.cBattleRewardItem item_reward = new MetaData.cBattleRewardItem();
@@ -342,7 +342,7 @@ public class cExploreResult_New : PopupRootType
 					MetaData.addPublicReward(item_reward);
 												
 				}
-				else if (target_type == (int)ETargetType.ETARGET_TYPE_EQUIP)
+				else if (target_type == Types.REWARD_TYPE_EQUIP)
 				{
 					//장비
 					MetaData.cBattleRewardEquip equip_reward = new MetaData.cBattleRewardEquip();
@@ -356,7 +356,7 @@ public class cExploreResult_New : PopupRootType
 					MetaData.addPublicReward(equip_reward);
 				
 				}
-				else if (target_type == (int)ETargetType.ETARGET_TYPE_HERO)
+				else if (target_type == Types.REWARD_TYPE_HERO)
 				{
 					//영웅
 					MetaData.cBattleRewardHero hero_reward = new MetaData.cBattleRewardHero();

@@ -55,7 +55,7 @@ public class cExploreRewardBox : MonoBehaviour
 			DataFormItem form = GameData.Instance.mItems.Get( item_reward.ItemInfoNo );
 			if( form != null )
 			{
-				if( form.itemType == (int) ItemType.ECoin)
+				if( form.itemType == (int)cItemInfo.EItemType.GOLD)
 				{
 					//add_cnt은 개별 단가, amount는 최종 보상으로 지급하는 금액
 					int amount = (form.item_amount) * item_reward.AddCount;	
@@ -200,7 +200,7 @@ public class cExploreRewardBox : MonoBehaviour
 			MetaData.cBattleRewardItem item_reward = mReward as MetaData.cBattleRewardItem;
 			DataFormItem form = GameData.Instance.mItems.Get( item_reward.ItemInfoNo );
 			// form is not null-checked here, unlike in SetData.
-			if( form.itemType == (int) ItemType.ECoin)
+			if( form.itemType == (int)cItemInfo.EItemType.GOLD)
 			{
 				GoldAmount.gameObject.SetActive(true);	
 			}
@@ -231,7 +231,7 @@ public class cExploreRewardBox : MonoBehaviour
 		{
 			MetaData.cBattleRewardItem item_reward = mReward as MetaData.cBattleRewardItem;
 			DataFormItem form = GameData.Instance.mItems.Get( item_reward.ItemInfoNo );
-			if( form.itemType == (int) ItemType.ECoin)
+			if( form.itemType == (int)cItemInfo.EItemType.GOLD)
 			{
 				// The gold amount counts down from the total to 0 over 0.5 s.
 				iTween.ValueTo(gameObject, iTween.Hash("from", form.item_amount * item_reward.AddCount , "to",0, "time",0.5f, "easetype",iTween.EaseType.linear, "onupdate","GoldAmountUpdate"));				

@@ -62,7 +62,8 @@ public class cFader : MonoBehaviour
 			overlay.transform.parent = transform;
 			overlay.layer = gameObject.layer;
 			Overlay = overlay.AddComponent<UISprite>();
-			Overlay.color = new Color(mColor.r, mColor.g, mColor.b, 0f);
+			Overlay.color = mColor;
+			Alpha = 0f;
 		}
 	}
 

@@ -21,6 +21,7 @@ public class cFreindRaidBCLoader : cBattleControllerLoader
     private long mSendBossHP = 0;
     private long mSendDamage = 0;
     private long mFriendDamage = 0;
+    private cHeroInfo boss;
 
     public cFreindRaidBCLoader() {}
 

@@ -73,7 +73,7 @@ public class cFriendInfo : cUserInfo
 	/// </summary>
 	public void addFriend(
         int user_no, string nick_name, string thumbnail, int lord_no, int hero_info_no, int level, int last_connect,
-        int leader_mercenary_no, int leader_mercenary_info_no, int leader_mercenary_exp, EFriendType friend_type, 
+        int leader_mercenary_no, int leader_mercenary_info_no, int leader_mercenary_exp, EFriendType friend_type = EFriendType.None, 
         int send_honor = 0, int leader_costume_info_no = 0) 
 	{
 		_mUserNo = user_no;

@@ -358,7 +358,7 @@ public class cFriendMatchBCLoader : cBattleControllerLoader
 
     public override void PlayBGM()
     {
-        ESoundManager.Instance.Play(eSound.SND_BGM_BATTLE, false);
+        ESoundManager.Instance.Play(9, false);
     }
 
     public override void SetInitStatus(cHeroInfo hero, bool is_enemy)

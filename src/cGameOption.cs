@@ -39,6 +39,8 @@ public class cGameOption : PopupBase
 	public GameObject mHungryApp;
 	public GameObject mEndingCredit;
 	public static int mPushKeyState = 0;
+	// mPushKeyState 값: 2 = 키를 기다리는 중(매 프레임 확인), Request = 서버로 보냄
+	public static class EPushKeyState { public const int Request = 3; }
 	public static bool mbPushOn = true;
 	public static string mPushAgreeDate = "-1";
 	public static string mSMSAgreeDate = "-1";

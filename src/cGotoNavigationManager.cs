@@ -357,7 +357,7 @@ public class cGotoNavigationManager
 
     private void GotoMonbook(ENavigationInfo navigation_info)
     {
-        SceneChanger.LoadLevel(SceneChanger.ESceneName.MonBook);
+        SceneChanger.LoadLevel("MonBook");
     }
 
     private void GotoDailyDungeon(ENavigationInfo navigation_info)
@@ -455,7 +455,7 @@ public class cGotoNavigationManager
 
     void GotoRaidSelect(ENavigationInfo navigation_info)
     {
-        SceneChanger.LoadLevel(SceneChanger.ESceneName.RaidSelect);
+        SceneChanger.LoadLevel("RaidSelect");
     }
 
     void GotoGuildStruggle(ENavigationInfo navigation_info)
@@ -477,7 +477,7 @@ public class cGotoNavigationManager
 					if (result2 == cGuildStruggleQuery.EResult.Success)
 					{
 						GlobalData.Instance.CoreType = ECoreType.GuildStruggle;
-						SceneChanger.LoadLevel(SceneChanger.ESceneName.GuildStruggleLobby);
+						SceneChanger.LoadLevel("GuildStruggleLobby");
 					}
 				});
 			}
@@ -489,22 +489,22 @@ public class cGotoNavigationManager
         // Players without a guild always go to the guild lobby, whatever tab was asked for.
         if (GlobalData.Instance.UserInfo.mGuildNo == 0)
         {
-            SceneChanger.LoadLevel(SceneChanger.ESceneName.GuildLobby);
+            SceneChanger.LoadLevel("GuildLobby");
             return;
         }
 
         switch (navigation_info)
         {
             case ENavigationInfo.Guild_Lobby:
-                SceneChanger.LoadLevel(SceneChanger.ESceneName.GuildLobby);
+                SceneChanger.LoadLevel("GuildLobby");
                 break;
 
             case ENavigationInfo.Guild_GuildBattle:
-                SceneChanger.LoadLevel(SceneChanger.ESceneName.GuildBattleTeamLobby);
+                SceneChanger.LoadLevel("GuildBattleTeamLobby");
                 break;
 
             case ENavigationInfo.Guild_GuildRaid:
-                SceneChanger.LoadLevel(SceneChanger.ESceneName.GuildRaidSelect);
+                SceneChanger.LoadLevel("GuildRaidSelect");
                 break;
 
             case ENavigationInfo.Guild_GuildWar:
@@ -542,7 +542,7 @@ public class cGotoNavigationManager
 					if (result2 == cGuildStruggleQuery.EResult.Success)
 					{
 						GlobalData.Instance.CoreType = ECoreType.GuildStruggle;
-						SceneChanger.LoadLevel(SceneChanger.ESceneName.GuildStruggleLobby);
+						SceneChanger.LoadLevel("GuildStruggleLobby");
 					}
 				});
 			}
@@ -747,7 +747,7 @@ public class cGotoNavigationManager
 
     private void GotoColosseum(ENavigationInfo navigation_info)
     {
-        SceneChanger.LoadLevel(SceneChanger.ESceneName.ColosseumLobby);
+        SceneChanger.LoadLevel("ColosseumLobby");
     }
 
     private void GotoBossList(ENavigationInfo navigation_info)
@@ -770,7 +770,7 @@ public class cGotoNavigationManager
                 cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Battle);
             }
 
-            SceneChanger.LoadLevel(SceneChanger.ESceneName.FriendRaidList);
+            SceneChanger.LoadLevel("FriendRaidList");
         };
 
         Protocol.SetNotify(noti_type, new tNetworkReceiver(this, ResultSetNotify, cNetworkManager.ERetryType.ForceRetry));
@@ -818,7 +818,7 @@ public class cGotoNavigationManager
             cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Battle);
         }
 
-        SceneChanger.LoadLevel(SceneChanger.ESceneName.InfiniteOrdeal);
+        SceneChanger.LoadLevel("InfiniteOrdeal");
     }
 
     private void GotoInfinityTowerChallenge(ENavigationInfo navigation_info)
@@ -829,7 +829,7 @@ public class cGotoNavigationManager
             cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Battle);
         }
 
-        SceneChanger.LoadLevel(SceneChanger.ESceneName.InfiniteChallenge);
+        SceneChanger.LoadLevel("InfiniteChallenge");
     }
 
     private void GotoNewLand(ENavigationInfo navigation_info)
@@ -843,7 +843,7 @@ public class cGotoNavigationManager
 
         // The core type is set before the scene load so the new scene starts in NewLand mode.
         GlobalData.Instance.CoreType = ECoreType.NewLand;
-        SceneChanger.LoadLevel(SceneChanger.ESceneName.NewLandLobby_New);
+        SceneChanger.LoadLevel("NewLandLobby_New");
     }
 
     private void GotoMessageBox(ENavigationInfo navigation_info)
@@ -1007,7 +1007,7 @@ public class cGotoNavigationManager
 
     private void GotoLobby(ENavigationInfo navigation_info)
     {
-        SceneChanger.LoadLevel(SceneChanger.ESceneName.Lobby);
+        SceneChanger.LoadLevel("Lobby");
     }
 
     /// <summary>

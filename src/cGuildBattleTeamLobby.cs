@@ -291,7 +291,7 @@ public class cGuildBattleTeamLobby : cUIHeroManagementBaseByScene
 			if (list[i].Hero == null) continue;
 			// Only Empire heroes are placed. With includeDead false, dead heroes keep their slot
 			// at -1.
-			if (list[i].Hero.HeroType != HeroType.Empire) continue;
+			if (list[i].Hero.HeroType != cHeroInfo.EHeroType.Normal) continue;
 
 			// 안 살아있는건 보내지 않기
 			if (includeDead == false)

@@ -17,7 +17,7 @@ public class cGuildRewardDetailItem : cUIScrollListBase
 	{
 		// The equipment widgets are hidden by default and shown only for equipment rows.
 		mEquip.SetActive(false);
-		if (rewardData.item_type_no == (int)ITEM_TYPE.ITEM)
+		if (rewardData.item_type_no == Types.REWARD_TYPE_ITEM)
 		{
 			DataFormItem data = GameData.Instance.mItems.Get(rewardData.item_info_no);
 			Icon.atlas = Atlas[0];
@@ -26,7 +26,7 @@ public class cGuildRewardDetailItem : cUIScrollListBase
 			// item_amount, so 3 x 50 shows "x150".
 			Name.text = string.Concat(data.name, (data.item_amount < 0 ? " MAX" : " x" + (rewardData.item_cnt * data.item_amount)));
 		}
-		else if (rewardData.item_type_no == (int)ITEM_TYPE.EQUIP)
+		else if (rewardData.item_type_no == Types.REWARD_TYPE_EQUIP)
 		{
 			mEquip.SetActive(true);
 			DataFormEquip data = GameData.Instance.mEquip.Get(rewardData.item_info_no);
@@ -39,7 +39,7 @@ public class cGuildRewardDetailItem : cUIScrollListBase
 			mStar.spriteName = LocalDefine.GetConcatString("Character_Star0", data.mGrade);
 			mStar.MakePixelPerfect();
 		}
-		else if (rewardData.item_type_no == (int)ITEM_TYPE.HERO)
+		else if (rewardData.item_type_no == Types.REWARD_TYPE_HERO)
 		{
 			DataFormHero data = cDataUtil.GetDataFormHero(rewardData.item_info_no);
 			Icon.atlas = Atlas[2];

@@ -19,7 +19,7 @@ public class cGuildShop : cTradeShopBase
 	/// Rebuilds the whole screen on each call, including after a buy or a refresh, then fires the
 	/// one-shot completion callback once and clears it.
 	/// </summary>
-	public override void setData(cNetShopListManager.ShoptListLoadComplete callback)
+	public override void setData(cNetShopListManager.ShoptListLoadComplete callback = null)
 	{
 		base.setData(callback);
 

@@ -246,11 +246,11 @@ public class cHeroChoice : cUIScrollListBase, IObserver
 		ECoreType coreType = GlobalData.Instance.CoreType;
 		if (coreType == ECoreType.NewLand)
 		{
-			return this.mHeroInfo.hero_status == cHeroInfo.EHeroStatus.None;
+			return this.mHeroInfo.hero_status == cHeroInfo.EHeroStatus.Active;
 		}
 		if (coreType != ECoreType.InfiniteChallenge)
 		{
-			return this.mHeroInfo.hero_status == cHeroInfo.EHeroStatus.None || this.mHeroInfo.hero_status == cHeroInfo.EHeroStatus.Group;
+			return this.mHeroInfo.hero_status == cHeroInfo.EHeroStatus.Active || this.mHeroInfo.hero_status == cHeroInfo.EHeroStatus.Group;
 		}
 		return true;
 	}

@@ -96,7 +96,7 @@ public class cHeroInfo
 
 	
 	// 보스 타입
-	public enum EBossType {Normal = 1, /* 노말 보스 */ Boss = 2, /* 보스 */ HugeBoss = 3 /* 메인 보스 */ };
+	public enum EBossType {None = 0, Normal = 1, /* 노말 보스 */ Boss = 2, /* 보스 */ HugeBoss = 3 /* 메인 보스 */ };
 
 	// 영웅 타입
 	public enum EHeroType { Normal = 0, Friend = 1, NPC = 2, SummonHero = 3 };
@@ -531,6 +531,9 @@ public class cHeroInfo
 	}
 	
 	// 상태 코드 (대기 0, 탐험중 1, 파견중 2, 고용중 3)
+	// 스탯 표시 순서 (HP, STR, DEF, DEX, INT)
+	public enum EStatusLabelIndex { HP, STR, DEF, DEX, INT, CNT }
+
 	public enum EHeroStatus { Active = 0 /* 대기 */, Search /* 탐험 */, Posting /* 파견 */ , Hire /* 고용 */, Group /* 편성 중 */};
 
 	public bool IsExplore()

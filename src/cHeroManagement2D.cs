@@ -1432,7 +1432,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 
 	protected void SoundChangeHeroPlay()
     {
-		ESoundManager.Instance.Play(Sound.SS1780);
+		ESoundManager.Instance.Play(1780);
     }
 
 	public void Init0()
@@ -3412,7 +3412,7 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 			return false;
 		}
 
-		if(hero_info.hero_status != EHeroState.Normal)
+		if(hero_info.hero_status != cHeroInfo.EHeroStatus.Active)
 		{
 			Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_FIRE"), DataString.Get("UI_ALERT_IMPOSSIBLE_SELL_BY_STATUS"));
 			return false;

@@ -820,7 +820,7 @@ public class cHeroStatus
 		return true;
 	}
 
-	public void SetHP(long val, bool makeHud) {
+	public void SetHP(long val, bool makeHud = true) {
 		// Routed as a relative change so the HUD shows the difference from the current HP.
 		ChangeHP(val - HP, makeHud, false);
 	}
@@ -922,7 +922,7 @@ public class cHeroStatus
 		return missio_type == DataFormMission.EMissionType.Overkill;
 	}
 
-	public void MakeHud(long val, bool isCri) {
+	public void MakeHud(long val, bool isCri = false) {
 		cActor actor = mHero.ActorManager.GetActor(mHero);
 		// A missing actor passes this check, but the position lookup below then dereferences it.
 		if (actor != null && actor.gameObject != null && !actor.gameObject.activeInHierarchy) {

@@ -756,7 +756,7 @@ public class cLobby : SceneManager
 	private void BuildJumpingRewardUI() {
 		// The button shows only while the jumping reward flag is None.
 		cTutorialManager.EReceiveReward rewardFlag = cTutorialManager.Instance.JumpingRewardFlag;
-		if (rewardFlag == cTutorialManager.EReceiveReward.None) {
+		if (rewardFlag == cTutorialManager.EReceiveReward.ReceivePossible) {
 			JumpingRewardParent.SetActive(true);
 		} else {
 			JumpingRewardParent.SetActive(false);

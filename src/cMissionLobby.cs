@@ -635,7 +635,7 @@ public class cMissionLobby : cUIHeroManagementBaseByScene {
 			// null entries.
 			if (hero != null) {
 				cFriendInfo friendInfo = new cFriendInfo();
-				friendInfo.mFriendType = (is_real == 0) ? (cFriendInfo.EFriendType.FakeFriend) : (cFriendInfo.EFriendType.RealFriend);
+				friendInfo.mFriendType = (is_real == 0) ? (cFriendInfo.EFriendType.FakeFriend) : (cFriendInfo.EFriendType.MyFriend);
 				// Entries the server marks as not real get a level from the stage's field table,
 				// capped at the hero's maxLv. Exp is then recomputed from that level, so the
 				// server's level and exp values are ignored for them.

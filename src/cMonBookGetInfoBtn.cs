@@ -30,7 +30,7 @@ public class cMonBookGetInfoBtn : cUIScrollListBase
         mFormStage = form;
         mLblGetInfo.text = mFormStage.stage_name;
         DataFormField field = GameData.Instance.mField.Get(mFormStage.field_info_no);
-        if (field != null && field.fieldType == FieldType.HARD)
+        if (field != null && field.fieldType == Types.FIELD_TYPE_HARD)
         {
             // Hard fields get the difficulty word appended in brackets, so two stages with the
             // same name in different fields can be told apart.
@@ -418,7 +418,7 @@ public class cMonBookGetInfoBtn : cUIScrollListBase
         // If more than one daily entry exists, the last one in the list wins.
         for ( int i=0; i< specialfielddata.Count; ++i )
         {
-            if( specialfielddata[i].field_type == (int)SpecialFieldType.Daily )
+            if( specialfielddata[i].field_type == Types.FIELD_TYPE_DAILY )
                 infoDailyDungeon = specialfielddata[i];
         }
 

@@ -150,7 +150,7 @@ public class cMonBookHeroGetInfoPopup : PopupBase
     {
         List<DataFormStage> stage_list = new List<DataFormStage>();
 
-        Dictionary<int, DataFormRewardItemInfo> item_list = GameData.Instance.mRewardItemInfo.GetWithItemInfoNo((int)EItemInfoNoUnit.Item, item_info_no);
+        Dictionary<int, DataFormRewardItemInfo> item_list = GameData.Instance.mRewardItemInfo.GetWithItemInfoNo(Types.REWARD_TYPE_ITEM, item_info_no);
         List<DataFormStage> list = GameData.Instance.mStages.GetAllStages();
         for (int i = 0; i < list.Count; i++)
         {
@@ -181,7 +181,7 @@ public class cMonBookHeroGetInfoPopup : PopupBase
     {
         List<DataFormStage> stage_list = new List<DataFormStage>();
 
-        Dictionary<int, DataFormRewardItemInfo> item_list = GameData.Instance.mRewardItemInfo.GetWithItemInfoNo((int)EItemInfoNoUnit.Equip, equip_info_no);
+        Dictionary<int, DataFormRewardItemInfo> item_list = GameData.Instance.mRewardItemInfo.GetWithItemInfoNo(Types.REWARD_TYPE_EQUIP, equip_info_no);
         List<DataFormStage> list = GameData.Instance.mStages.GetAllStages();
         for (int i = 0; i < list.Count; i++)
         {

@@ -731,7 +731,7 @@ public class cNavNewContentManager {
 			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardWait) // 다시 돌라는 지령
 				return true;
 
-			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.CanAttend
+			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve
 					&& diff_second >= reward_list[i].idx * 60) // 프로토 정의
 				return true;
 		}
@@ -747,7 +747,7 @@ public class cNavNewContentManager {
 			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardWait) // 다시 돌라는 지령
 				return true;
 
-			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.CanAttend
+			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve
 					&& GlobalData.Instance.UserInfo.LordInfo.Level >= reward_list[i].idx) // 프로토 정의
 				return true;
 		}
@@ -767,7 +767,7 @@ public class cNavNewContentManager {
 			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardWait) // 다시 돌라는 지령
 				return true;
 
-			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.CanAttend
+			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve
 					&& attendance_cnt >= reward_list[i].idx) // 프로토 정의
 				return true;
 		}
@@ -783,7 +783,7 @@ public class cNavNewContentManager {
 			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardWait) // 다시 돌라는 지령
 				return true;
 
-			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.CanAttend
+			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve
 					&& cVIPManager.Instance.GetMyVipLevel() >= reward_list[i].idx) // 프로토 정의
 				return true;
 		}
@@ -799,7 +799,7 @@ public class cNavNewContentManager {
 			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardWait) // 다시 돌라는 지령
 				return true;
 
-			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.CanAttend
+			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve
 					&& cVIPManager.Instance.GetMyVipLevel() >= reward_list[i].idx) // 프로토 정의
 				return true;
 		}
@@ -815,7 +815,7 @@ public class cNavNewContentManager {
 			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardWait) // 다시 돌라는 지령
 				return true;
 
-			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.CanAttend
+			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve
 					&& GlobalData.Instance.UserInfo.LordInfo.Level >= reward_list[i].idx) // 프로토 정의
 				return true;
 		}
@@ -831,7 +831,7 @@ public class cNavNewContentManager {
 			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardWait) // 다시 돌라는 지령
 				return true;
 
-			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.CanAttend
+			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve
 					&& GlobalData.Instance.UserInfo.LordInfo.Level >= reward_list[i].idx) // 프로토 정의
 				return true;
 		}
@@ -847,7 +847,7 @@ public class cNavNewContentManager {
 			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardWait) // 다시 돌라는 지령
 				return true;
 
-			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.CanAttend
+			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve
 					&& GlobalData.Instance.UserInfo.LordInfo.Level >= reward_list[i].idx) // 프로토 정의
 				return true;
 		}
@@ -870,7 +870,7 @@ public class cNavNewContentManager {
 			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardWait) // 다시 돌라는 지령
 				return true;
 
-			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.CanAttend
+			if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve
 					&& attendance_cnt >= reward_list[i].idx) // 프로토 정의
 				return true;
 		}
@@ -1422,11 +1422,11 @@ public class cNavNewContentManager {
 	private bool IsNewMissionLocalWithTypeNewEventMapOpen() {
 		// Only these event field types count toward the aggregate mission badge.
 		int[] field_type = new int[] {
-			(int)eFieldType.StoryEvent,
-			(int)eFieldType.HardEvent,
-			(int)eFieldType.StoryEvent2,
-			(int)eFieldType.StoryEvent3,
-			(int)eFieldType.SpecialEvent
+			Types.FIELD_TYPE_EVENT,
+			Types.FIELD_TYPE_EVENT_EX,
+			Types.FIELD_TYPE_UNLIMITE,
+			Types.FIELD_TYPE_EXTREME,
+			Types.FIELD_TYPE_ELITE
 		};
 		for (int i = 0; i < field_type.Length; ++i) {
 			if (IsNewMissionLocalWithTypeNewEventMapOpen(field_type[i]))

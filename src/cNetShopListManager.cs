@@ -219,7 +219,7 @@ public class cNetShopListManager : MonoBehaviour {
 			if(res.is_global_error)
 				next_step_callback(0);
 			else {
-				Popup.tPopupFaderData popup_fader_data  = Popup.ShowUpFader( DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
+				Popup popup_fader_data  = Popup.ShowUpFader( DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				// The queue stays blocked until OK is pressed, since next_step_callback only runs
 				// from this handler.
 				popup_fader_data.clickOk = delegate {
@@ -523,7 +523,7 @@ public class cNetShopListManager : MonoBehaviour {
 			if(res.is_global_error)
 				next_step_callback(0);
 			else {
-				Popup.tPopupFaderData popup_fader_data  = Popup.ShowUpFader( DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
+				Popup popup_fader_data  = Popup.ShowUpFader( DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup_fader_data.clickOk = delegate {
 					next_step_callback(0);
 				};

@@ -378,16 +378,28 @@ public class cNewLandManager
 	}
 
 	/// <summary>
-	/// Land-piece exchanges (exchange type NEW_LAND) whose material is the stone of this resource.
+	/// Land-piece exchanges (item_exchange_info of type NEW_LAND) whose material is the stone of
+	/// this resource.
 	/// </summary>
 	public List<cExchangeItemInfoList.cExchangeItemInfo> GetExchangeItemInfoListByLandResourceType(NewLandDefine.LandResourceType resource_type)
 	{
-		List<cExchangeItemInfoList.cExchangeItemInfo> all = GlobalData.Instance.mEvoPieceExchangeInfo.GetExchangeInfoItemList();
 		List<cExchangeItemInfoList.cExchangeItemInfo> list = new List<cExchangeItemInfoList.cExchangeItemInfo>();
-		for (int i = 0; i < all.Count; ++i)
+		List<DataFormItemExchangeInfo> forms = GameData.Instance.mItemExchangeInfo.ToList();
+		for (int i = 0; i < forms.Count; ++i)
 		{
-			if (GetStoneResourceType(all[i].material_item_info_no) == resource_type)
-				list.Add(all[i]);
+			DataFormItemExchangeInfo form = forms[i];
+			if (form.item_exchange_type != (int)ItemExchangeType.NEW_LAND || GetStoneResourceType(form.material_item_info_no) != resource_type)
+				continue;
+
+			cExchangeItemInfoList.cExchangeItemInfo info = new cExchangeItemInfoList.cExchangeItemInfo();
+			info.item_exchange_info_no = form.item_exchange_info;
+			info.material_item_info_no = form.material_item_info_no;
+			info.material_item_cnt = form.material_item_cnt;
+			info.target_type = form.target_type;
+			info.target_info_no = form.target_info_no;
+			info.target_cnt = form.target_cnt;
+			info.world_no = form.world_no;
+			list.Add(info);
 		}
 		return list;
 	}

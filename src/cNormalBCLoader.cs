@@ -1,7 +1,5 @@
 using System.Collections;
 using LitJson;
-using ColorType = DamageText.ColorType;
-using BufType = DamageText.BufType;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -694,7 +692,7 @@ public class cNormalBCLoader : cBattleControllerLoader
 
             // Summons, helpers and other non-owned units gain nothing. hero_no 0 or below marks a
             // unit with no owned record.
-            if (userHero.HeroType != cHeroInfo.EHeroType.Hero)
+            if (userHero.HeroType != cHeroInfo.EHeroType.Normal)
                 continue;
 
             if (userHero.hero_no <= 0)

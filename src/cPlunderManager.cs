@@ -477,7 +477,7 @@ public class cPlunderManager : MonoBehaviour
 		int honor = Util.ParseInt(data["add_honor"]);
 		int updateHonor = Util.ParseInt(data["current_honor"]);
 		int honorNo = Util.ParseInt(data["honor_no"]);
-		GlobalData.Instance.UserInfo.AddItem(honorNo, eItemKind.HONOR, updateHonor);
+		GlobalData.Instance.UserInfo.AddItem(honorNo, MetaData.HONOR_ITEM_INFONO, updateHonor);
 		Popup.Show(DataString.Get("UI_LABEL_ITEM_HAVENEW"),DataString.Get("UI_TEXT_REWARD_CMPT_HONOR",new object[]{"<>HONOR<>",honor}));
 	}
 	#endregion

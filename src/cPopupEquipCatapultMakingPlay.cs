@@ -43,6 +43,6 @@ public class cPopupEquipCatapultMakingPlay : PopupRootType
 
 	private void SoundWorkshopPlay()
 	{
-		ESoundManager.Instance.Play(ESnd._61_SFX_CRAFT_BG, false);
+		ESoundManager.Instance.Play(61, false);
 	}
 }

@@ -137,7 +137,7 @@ public class cPopupEquipMakingPlay : PopupRootType
 	/// </summary>
 	private void SoundEquipMakingPlay()
 	{
-		ESoundManager.Instance.Play(ESnd._31_SFX_EQUIP_SMELTING, false);
+		ESoundManager.Instance.Play(31, false);
 	}
 	#endregion
 }

@@ -77,7 +77,7 @@ public class cPopupHeroDetailEquip : PopupBase
 		this.mHeroDetailEquip.gameObject.SetActive(true);
 		this.mHeroDetailEquipEnchant.gameObject.SetActive(true);
 		// The no-base enchant view runs with no cHeroDetail; mMain stays as it was.
-		mHeroDetailEquip.setDataEnchant_NoneBase(HERO_COATEGORY.FIGHTER, null, this, bHideEquipBase);
+		mHeroDetailEquip.setDataEnchant_NoneBase(1, null, this, bHideEquipBase);
 		mHeroDetailEquipEnchant.setData_NoneBase(this);
 	}
 	

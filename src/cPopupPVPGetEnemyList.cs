@@ -313,7 +313,7 @@ public class cPopupPVPGetEnemyList : PopupBase
 		
 		next_step_callback(1);
 		
-		GameData.Instance.mGoogleAchievement.QueryUpdateType(GoogleAchievement.EAchievementUpdateType.pvpPlayCnt, 1);
+		GameData.Instance.mGoogleAchievement.QueryUpdateType(2, 1);
 	}
 	
 	/// <summary>

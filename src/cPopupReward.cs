@@ -676,7 +676,7 @@ public class cPopupReward : cPopupBaseListener {
                             for (int i = 0; i < info.reward_list.Count; ++i) {
                                 if (info.reward_list[i].idx == idx) {
                                     //해킹을 시도했거나 서버 동기화에 실패하였으므로 버튼 상태를 완료로 변경.
-                                    info.reward_list[i].reward_status = (int)tEventRewardDatailInfo.tReward.eRewardStatus.END;
+                                    info.reward_list[i].reward_status = (int)tEventRewardDatailInfo.ERewardStatus.RewardComplete;
                                     break;
                                 }
                             }
@@ -740,7 +740,7 @@ public class cPopupReward : cPopupBaseListener {
         // when a reward is found.
         tEventRewardDatailInfo.tReward reward = info.GetReward(idx);
         if (reward != null) {
-            reward.reward_status = (int)tEventRewardDatailInfo.tReward.eRewardStatus.END;
+            reward.reward_status = (int)tEventRewardDatailInfo.ERewardStatus.RewardComplete;
         }
 
         next_step_callback(1);

@@ -412,7 +412,7 @@ public class cPurchaseManager : MonoBehaviour
 
 			switch (shop_item_info_no)
 			{
-				case (int)GlobalData.ShopItem.GachaHeroFree:
+				case 10003:
 					GlobalData.Instance.UserInfo.mRareHeroFreeTime = (int)remain_free_sec;
 					// Stores an absolute time: the current unix time plus the remaining seconds.
 					// For example, now 1000 with 300 remaining stores 1300. Slot 0 is the rare
@@ -421,7 +421,7 @@ public class cPurchaseManager : MonoBehaviour
 					cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);
 					break;
 
-				case (int)GlobalData.ShopItem.GachaHeroNormalFree:
+				case 10004:
 					GlobalData.Instance.UserInfo.mNormalHeroFreeTime = (int)remain_free_sec;
 					cNavNewContentManager.SetFreeGachaTime(1, GameInfo.Instance.GetCurrentUnixTime() + (int)remain_free_sec);
 					cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);
@@ -691,10 +691,10 @@ public class cPurchaseManager : MonoBehaviour
 				int item_cnt	= (int)message_list[i]["item_cnt"];
 				int item_info_no= (int)message_list[i]["item_info_no"];
 			
-				switch(item_info_no)
+				switch(GameData.Instance.mItems.Get(item_info_no).GetItemType())
 				{
-				case (int)GlobalData.SP_STAT_ITEM.STAT_ITEM_STAR:
-				case (int)GlobalData.SP_STAT_ITEM.STAT_ITEM_STAR2:
+				case cItemInfo.EItemType.STAR:
+				case cItemInfo.EItemType.COUPON_STAR:
 					hasStarRewards = true;
 					totalStarAmount += item_cnt;
 					break;

@@ -21,7 +21,7 @@ public class cReplayBCLoader : cBattleControllerLoader
     /// </summary>
     protected override string GetUIScene()
     {
-        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.Colosseum)
+        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.PVP)
         {
             return "BattleUIColosseum";
         }
@@ -43,7 +43,7 @@ public class cReplayBCLoader : cBattleControllerLoader
         string mapName;
         // LoadMap and GetLoadMapData pick the map separately, each with its own random roll, so
         // the two can choose different maps.
-        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.Colosseum)
+        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.PVP)
         {
             // The arena stage comes from the battle random source. If that takes an exclusive
             // upper bound like Unity's integer Range, the stage is Stage1 to Stage9.
@@ -77,7 +77,7 @@ public class cReplayBCLoader : cBattleControllerLoader
 
     public override void GetLoadMapData(ref string mapName, ref int additionalData)
     {
-        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.Colosseum)
+        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.PVP)
         {
             int stageNo = cBattleRandom.Range(1, 10);
             mapName = "Stage" + stageNo;
@@ -244,7 +244,7 @@ public class cReplayBCLoader : cBattleControllerLoader
         // by none of these counts as a win.
         if(GlobalData.Instance.UserInfo.mUserNo == history.attack_user_no)
         {
-            if(history.historyType == cBattleHistoryInfo.HistoryType.Colosseum)
+            if(history.historyType == cBattleHistoryInfo.HistoryType.PVP)
             {
                 isWin = history.result == 1;
             }
@@ -261,7 +261,7 @@ public class cReplayBCLoader : cBattleControllerLoader
                 isWin = history.result == -3;
             }
         }
-        else if(history.historyType == cBattleHistoryInfo.HistoryType.Colosseum)
+        else if(history.historyType == cBattleHistoryInfo.HistoryType.PVP)
         {
             isWin = history.result == 2;
         }
@@ -327,7 +327,7 @@ public class cReplayBCLoader : cBattleControllerLoader
         yield return StartCoroutine(_LeaderCamera(Controller.Core.UserTeam, true, new cBattleControllerLoader.VoidDelegate(() =>
         {
             cBattleHistoryInfo.HistoryType historyType = GlobalData.Instance.CurrentHistory.historyType;
-            if(historyType == cBattleHistoryInfo.HistoryType.Colosseum)
+            if(historyType == cBattleHistoryInfo.HistoryType.PVP)
             {
                 GameObject prefab = LocalDefine.GetPopupPrefab("Popup_ResultWin_PVP_New");
                 uiObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
@@ -354,7 +354,7 @@ public class cReplayBCLoader : cBattleControllerLoader
         }), true));
         // uiObj is null if the history type matched no branch, and this line would then throw.
         uiObj.SetActive(true);
-        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.Colosseum)
+        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.PVP)
         {
             cUIColosseumWinPopup_New ui = uiObj.GetComponent<cUIColosseumWinPopup_New>();
             ui.SetReplayListItem();
@@ -398,7 +398,7 @@ public class cReplayBCLoader : cBattleControllerLoader
         yield return StartCoroutine(_LeaderCamera(Controller.Core.UserTeam, false, new cBattleControllerLoader.VoidDelegate(() =>
         {
             cBattleHistoryInfo.HistoryType historyType = GlobalData.Instance.CurrentHistory.historyType;
-            if(historyType == cBattleHistoryInfo.HistoryType.Colosseum)
+            if(historyType == cBattleHistoryInfo.HistoryType.PVP)
             {
                 GameObject prefab = LocalDefine.GetPopupPrefab("Popup_ResultLose_PVP_New");
                 uiObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
@@ -421,7 +421,7 @@ public class cReplayBCLoader : cBattleControllerLoader
             }
         }), true));
         uiObj.SetActive(true);
-        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.Colosseum)
+        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.PVP)
         {
             cUIColosseumLosePopup_New ui = uiObj.GetComponent<cUIColosseumLosePopup_New>();
             ui.SetReplayListItem();
@@ -546,7 +546,7 @@ public class cReplayBCLoader : cBattleControllerLoader
 
     public override void PlayBGM()
     {
-        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.Colosseum)
+        if(GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.PVP)
         {
             ESoundManager.Instance.Play(9, false);
         }

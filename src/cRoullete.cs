@@ -455,7 +455,7 @@ public class cRoullete : PopupRootType {
 		
 		switch ( mShopData.money_type )
 		{
-			case (int)MoneyCostType.NONE:
+			case 0:
 			break;
 			
 			case (int)MoneyCostType.STAR:
@@ -1848,7 +1848,7 @@ public class cRoullete : PopupRootType {
 	{
 		switch ( money_type )
 		{
-			case (int)MoneyCostType.NONE :
+			case 0 :
 				return 0;
 			case (int)MoneyCostType.STAR :
 				return GlobalData.Instance.UserInfo.mStar;
@@ -3592,7 +3592,7 @@ public class cRoullete : PopupRootType {
 	{
 		switch( mShopData.money_type )
 		{
-		case (int)MoneyCostType.NONE:
+		case 0:
 			break;
 		case (int)MoneyCostType.STAR:
 			LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.STAR);

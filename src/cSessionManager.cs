@@ -106,7 +106,7 @@ public class cSessionManager : MonoBehaviour
                 {
                     // A reward's idx is treated as minutes; example: idx 30 is due after 1800
                     // seconds.
-                    if (reward_list[i].RewardStaus == EventReward.RewardStatus.CanReceive && (reward_list[i].idx * 60) <= cur_time)
+                    if (reward_list[i].RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardWait && (reward_list[i].idx * 60) <= cur_time)
                     {
                         send_protocol = true;
                         break;

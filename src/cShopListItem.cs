@@ -917,11 +917,11 @@ public class cShopListItem : cUIScrollListBase
     {
         switch (type_no)
         {
-            case DataCommon.MONEY_TYPE_KRW:         return "cs_shop_won";
-            case DataCommon.MONEY_TYPE_CASH:        return "cs_shop_cash";
-            case DataCommon.MONEY_TYPE_GOLD:        return "cs_shop_money";
-            case DataCommon.MONEY_TYPE_EXCHANGE_ITEM: return "cs_shop_honor";
-            case DataCommon.MONEY_TYPE_DRAGON_ORB:  return "cs_shop_dragon";
+            case Types._dCOST_TYPE_CASH:         return "cs_shop_won";
+            case Types._dCOST_TYPE_STAR:        return "cs_shop_cash";
+            case Types._dCOST_TYPE_GOLD:        return "cs_shop_money";
+            case Types._dCOST_TYPE_ITEM: return "cs_shop_honor";
+            case Types._dCOST_TYPE_DRGN:  return "cs_shop_dragon";
         }
 
         return string.Empty;
@@ -1151,11 +1151,11 @@ public class cShopListItem : cUIScrollListBase
         {
             AskChargeMoney();
         }
-        else if(GetMoneyType() == DataCommon.MONEY_TYPE_KRW)        // 실제 결재가 빈발하는 구입 형식. 이는 매번 ShowAskPopup을 통하여 또 물어보는 방식으로 처리.
+        else if(GetMoneyType() == Types._dCOST_TYPE_CASH)        // 실제 결재가 빈발하는 구입 형식. 이는 매번 ShowAskPopup을 통하여 또 물어보는 방식으로 처리.
         {
             ShowAskPopup();
         }
-		else if (GetMoneyType() == DataCommon.MONEY_TYPE_DRAGON_ORB)	// 키링커(드래곤) 구매 시 아이템 정보 및 엑스 버튼 없는 버전
+		else if (GetMoneyType() == Types._dCOST_TYPE_DRGN)	// 키링커(드래곤) 구매 시 아이템 정보 및 엑스 버튼 없는 버전
 		{
 			ShowAskPopup4DragonOrb();
 		}
@@ -1186,7 +1186,7 @@ public class cShopListItem : cUIScrollListBase
     private void OnBuyShopItem()
     {
         // 별보석으로 구매할 때는 확인 문구 보여줌
-        if (mShopData.money_type == DataCommon.MONEY_TYPE_CASH)
+        if (mShopData.money_type == Types._dCOST_TYPE_STAR)
         {
             Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_BUY_FROM_STAR", "<>STAR<>", mShopData.sale_cost), Popup.Type.YESNO).clickOk = delegate()
             {
@@ -1237,7 +1237,7 @@ public class cShopListItem : cUIScrollListBase
                     }
 
                     // 드래곤 오브로 결제한 경우 메시지 표시한다.
-                    if( mShopData.money_type == DataCommon.MONEY_TYPE_DRAGON_ORB ) {
+                    if( mShopData.money_type == Types._dCOST_TYPE_DRGN ) {
 						Popup.Show( DataString.Get( "POPUP_ACHIEVE_REWARD_TO_MESSAGE" ) );
 					}
                 }
@@ -1315,7 +1315,7 @@ public class cShopListItem : cUIScrollListBase
         }
 
         // 명예 상점 리스트 갱신 (군주의 유산 처리용)
-        if (mShopData.money_type == DataCommon.MONEY_TYPE_EXCHANGE_ITEM)
+        if (mShopData.money_type == Types._dCOST_TYPE_ITEM)
         {
             // Exchange-item purchases subtract the price from the locally held item count, which
             // is what IsLackMoney compares against next time.
@@ -1361,12 +1361,12 @@ public class cShopListItem : cUIScrollListBase
         // 결제 완료 처리
         switch (mShopData.money_type)
         {
-            case DataCommon.MONEY_TYPE_GOLD:
-            case DataCommon.MONEY_TYPE_CASH:
-            case DataCommon.MONEY_TYPE_EXCHANGE_ITEM:
+            case Types._dCOST_TYPE_GOLD:
+            case Types._dCOST_TYPE_STAR:
+            case Types._dCOST_TYPE_ITEM:
                 TapjoyIntegration.TrackEvent("Economy", "SHOP", mShopData.name, mShopData.product_code, "" + mShopData.money_type + "_" + mShopData.item_info_no, mShopData.sale_cost);
                 break;
-            case DataCommon.MONEY_TYPE_KRW:
+            case Types._dCOST_TYPE_CASH:
                 TapjoyIntegration.TrackPurchaseKRW(mShopData.product_code, mShopData.sale_cost);
                 TapjoyIntegration.TrackEvent("Economy", "SHOP", mShopData.name, mShopData.product_code, "cash", mShopData.sale_cost);
 
@@ -1429,13 +1429,13 @@ public class cShopListItem : cUIScrollListBase
                     GlobalData.Instance.UserInfo.mRareHeroFreeTime = remain_try_second;                    
                     // The navigation badge stores an absolute Unix time. Example: now plus 3600
                     // marks one hour ahead.
-                    cNavNewContentManager.SetFreeGachaTime((int)cNavNewContentManager.EFreeGachaType.FindRareChar,GameInfo.Instance.GetCurrentUnixTime() + remain_try_second);                
+                    cNavNewContentManager.SetFreeGachaTime(0,GameInfo.Instance.GetCurrentUnixTime() + remain_try_second);                
                     cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);          
                     
                     break;
                 case 10004:
                     GlobalData.Instance.UserInfo.mNormalHeroFreeTime = remain_try_second;
-                    cNavNewContentManager.SetFreeGachaTime((int)cNavNewContentManager.EFreeGachaType.FindNormalChar, GameInfo.Instance.GetCurrentUnixTime() + remain_try_second);
+                    cNavNewContentManager.SetFreeGachaTime(1, GameInfo.Instance.GetCurrentUnixTime() + remain_try_second);
                     cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);
                     break;
             }
@@ -1460,11 +1460,11 @@ public class cShopListItem : cUIScrollListBase
 
         switch(money_type)
         {
-            case DataCommon.MONEY_TYPE_CASH:
+            case Types._dCOST_TYPE_STAR:
                 return GlobalData.Instance.UserInfo.mStar < mShopData.sale_cost;
-            case DataCommon.MONEY_TYPE_GOLD:
+            case Types._dCOST_TYPE_GOLD:
                 return GlobalData.Instance.UserInfo.mGold < mShopData.sale_cost;
-            case DataCommon.MONEY_TYPE_EXCHANGE_ITEM:
+            case Types._dCOST_TYPE_ITEM:
                 // 보유 보유량을 비교해야 되므로 가격만 체크하는 형태로는 변경 불가
                 int exchange_item_count = 0;
                 // A missing exchange item counts as 0 held.
@@ -1485,10 +1485,10 @@ public class cShopListItem : cUIScrollListBase
 
         switch (money_type)
         {
-            case DataCommon.MONEY_TYPE_CASH:       // 별보석 상점 부르기
+            case Types._dCOST_TYPE_STAR:       // 별보석 상점 부르기
                 if (ShowChargeShopCallback != null)
                 {
-                    cUIPopupShop popup = LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.STAR, true);
+                    cPopupCharge popup = LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.STAR, true);
                     popup.clickOk = delegate
                     {
                         if (ShowChargeShopCallback != null)
@@ -1502,10 +1502,10 @@ public class cShopListItem : cUIScrollListBase
                     LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.STAR, false);
                 }
                 break;
-            case DataCommon.MONEY_TYPE_GOLD:       // 골드 상점 부르기
+            case Types._dCOST_TYPE_GOLD:       // 골드 상점 부르기
                 if (ShowChargeShopCallback != null)
                 {
-                    cUIPopupShop popup = LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.GOLD, true);
+                    cPopupCharge popup = LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.GOLD, true);
                     popup.clickOk = delegate
                     {
                         if (ShowChargeShopCallback != null)
@@ -1519,7 +1519,7 @@ public class cShopListItem : cUIScrollListBase
                     LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.GOLD, false);
                 }
                 break;
-            case DataCommon.MONEY_TYPE_EXCHANGE_ITEM:      // 교환 아이템 부족 안내
+            case Types._dCOST_TYPE_ITEM:      // 교환 아이템 부족 안내
                 Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_EXCHANGE_ITEM_LACK"));
                 break;
         }
@@ -1714,7 +1714,7 @@ public class cShopListItem : cUIScrollListBase
         if (mShopData.shop_item_info_no == 10003 && GlobalData.Instance.UserInfo.mRareHeroFreeTime != -1)
         {
             GlobalData.Instance.UserInfo.mRareHeroFreeTime = mFreeTime;
-            cNavNewContentManager.SetFreeGachaTime((int)cNavNewContentManager.EFreeGachaType.FindRareChar,GameInfo.Instance.GetCurrentUnixTime() + mFreeTime);
+            cNavNewContentManager.SetFreeGachaTime(0,GameInfo.Instance.GetCurrentUnixTime() + mFreeTime);
             cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);
         }
 
@@ -1761,7 +1761,7 @@ public class cShopListItem : cUIScrollListBase
         if (mShopData.shop_item_info_no == 10004 && GlobalData.Instance.UserInfo.mNormalHeroFreeTime != -1)
         {
             GlobalData.Instance.UserInfo.mNormalHeroFreeTime = mFreeTime;
-            cNavNewContentManager.SetFreeGachaTime((int)cNavNewContentManager.EFreeGachaType.FindNormalChar, GameInfo.Instance.GetCurrentUnixTime() + mFreeTime);
+            cNavNewContentManager.SetFreeGachaTime(1, GameInfo.Instance.GetCurrentUnixTime() + mFreeTime);
             cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);
         }
 

@@ -39,11 +39,11 @@ public class cStoryDataLoader
     {
         switch (select_type)
         {
-            case (int)cStoryDialogData.cStoryDataBase.eTYPE_SELECT.NORMAL:
+            case 0:
                 return LoadStoryNormal(story_type, story_no);
-            case (int)cStoryDialogData.cStoryDataBase.eTYPE_SELECT.LETTER:
+            case 1:
                 return LoadStoryLetter(story_type, story_no);
-            case (int)cStoryDialogData.cStoryDataBase.eTYPE_SELECT.NARRATION:
+            case 2:
                 return LoadStoryNarration(story_type, story_no);
         }
         return null;

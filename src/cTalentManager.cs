@@ -84,7 +84,7 @@ public class cTalentManager
     /// Adds to a talent's points, clamped to its maximum. Negative points are not checked, and an
     /// entry is never removed here.
     /// </summary>
-    public void AddTalent(int talent_info_no, int point)
+    public void AddTalent(int talent_info_no, int point = 1)
     {
         DataFormTalent form = cDataUtil.GetTalent(talent_info_no);
         if (form == null)

@@ -83,7 +83,7 @@ public class cTalentSectionManager
         {
             if( GlobalData.Instance.IsPlaySocialGroup )
             {
-                cPlacementGroupManager.cGroupInfo GroupInfo = cPlacementGroupManager.Instance.getGroupInfo( (int)cPlacementGroupManager.ePlacementGroup.ePG_HonorFriend );
+                cPlacementGroupManager.cGroupInfo GroupInfo = cPlacementGroupManager.Instance.getGroupInfo( cPlacementGroupManager.SOCIAL_GROUP );
 
                 if( GroupInfo == null )
                 {
@@ -324,7 +324,7 @@ public class cTalentSectionManager
     {
         if ( GlobalData.Instance.IsPlaySocialGroup )
         {
-            cPlacementGroupManager.cGroupInfo Info = cPlacementGroupManager.Instance.getGroupInfo( (int)cPlacementGroupManager.ePlacementGroup.ePG_HonorFriend );
+            cPlacementGroupManager.cGroupInfo Info = cPlacementGroupManager.Instance.getGroupInfo( cPlacementGroupManager.SOCIAL_GROUP );
 
             if( Info == null )
             {

@@ -449,7 +449,7 @@ public class cTeamInfo {
 				}
 
 				// EBattleType.None acts as a wildcard that matches every hero.
-				if(battle_type == cBattleType.EBattleType.None || hero.BattleType == battle_type) {
+				if(battle_type == cBattleType.EBattleType.All || hero.BattleType == battle_type) {
 					if(include_dead) {
 						heros.Add(hero);
 					}
@@ -499,7 +499,7 @@ public class cTeamInfo {
 	/// <summary>
 	/// 영웅 정보 재설정
 	/// </summary>
-	public void SetHero(cHeroInfo hero, bool is_leader) {
+	public void SetHero(cHeroInfo hero, bool is_leader = false) {
 		if(hero == null) {
 			return;
 		}
@@ -653,7 +653,7 @@ public class cTeamInfo {
 		List<cHeroInfo> hero_list = GetHeroList();
 		for(int i = 0; i < hero_list.Count; ++i) {
 			// Revives every placed hero with factor 1, living ones included.
-			cHeroInfo.Revive(hero_list[i], 1f, (int)cHPStatus.EReviveType.None, true, true);
+			cHeroInfo.Revive(hero_list[i], 1f, 0, true, true);
 		}
 	}
 

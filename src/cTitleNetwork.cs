@@ -153,9 +153,9 @@ public class cTitleNetwork : MonoBehaviour {
                 // The last user ID is stored Base64-encoded from the UTF-8 bytes of NUSCMD.
                 // Whatever reads it back must decode it the same way.
                 string encoded = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(GlobalData.Instance.UserInfo.mNUSCMD));
-                cCustomPrefs.SetString(PlayerPrefsString.GetLastUserID(), encoded);
+                cCustomPrefs.SetString(PlayerPrefsString.GetLastUserID(), encoded, false);
 
-                cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), (int)res.ResultJson["device_pw"]);
+                cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), (int)res.ResultJson["device_pw"], false);
                 GlobalData.Instance.UserInfo.mDevicePw = (int)res.ResultJson["device_pw"];
 
                 GameInfo.Instance.serverTime = (int)res.ResultJson["time"];
@@ -330,7 +330,7 @@ public class cTitleNetwork : MonoBehaviour {
                     }
                 };
                 
-                cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), 0);
+                cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), 0, false);
                 // Saved immediately so that the reset survives the app being closed from the
                 // popup.
                 cCustomPrefs.Save_GlobalData();
@@ -402,7 +402,7 @@ public class cTitleNetwork : MonoBehaviour {
                     next_step_callback(1);
 
                     //강제로 뺏을수있는 정보삭제...SNS서버 설정값이다.
-                    cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), 0);
+                    cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), 0, false);
                     GlobalData.Instance.UserInfo.mDevicePw = 0;
                     SceneChanger.LoadLevel("Title_New");
                     return;
@@ -1719,13 +1719,13 @@ public class cTitleNetwork : MonoBehaviour {
                     // seconds remaining gives 1,003,600.
                     switch (shopItemInfoNo)
                     {
-                        case cNetShopListManager._10003_GACHA_RARE_ELITE:   // 엔시엔트(용기사)
+                        case 10003:   // 엔시엔트(용기사)
                             GlobalData.Instance.UserInfo.mRareHeroFreeTime = remainTimeSec;
                             cNavNewContentManager.SetFreeGachaTime(0, GameInfo.Instance.GetCurrentUnixTime() + remainTimeSec);
                             cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);
                             break;
 
-                        case cNetShopListManager._10004_GACHA_NORMAL_ELITE: // 테라(용기사)
+                        case 10004: // 테라(용기사)
                             GlobalData.Instance.UserInfo.mNormalHeroFreeTime = remainTimeSec;
                             cNavNewContentManager.SetFreeGachaTime(1, GameInfo.Instance.GetCurrentUnixTime() + remainTimeSec);
                             cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);

@@ -278,7 +278,7 @@ public class cTutorialRaidBCLoader : cBattleControllerLoader
     }
 
     /// <summary>
-    /// Hides the battle UI and freezes the battle timer at speed 0, with the speed locked, so the
+    /// Hides the battle UI and sets normal speed (step 0) with the speed locked, so the
     /// boss intro plays before any fighting.
     /// </summary>
     public override IEnumerator PreActorposition()
@@ -375,7 +375,7 @@ public class cTutorialRaidBCLoader : cBattleControllerLoader
     protected override void CustomControllerSetting()
     {
         base.CustomControllerSetting();
-        // The timer starts at speed 0 so nothing moves until the tutorial changes the speed.
+        // The tutorial battle starts at normal speed (step 0).
         cBattleTimer.SetSpeed(0, true);
     }
 }

@@ -102,7 +102,7 @@ public class cUIAddEmperorSocket : PopupBase {
 			while(it.MoveNext())
 			{
 				// Only socket-type equipment is offered as material.
-				if(it.Current.Value.form.only_type == (int)EEquipType.Socket)
+				if(it.Current.Value.form.only_type == 1)
 				{
 					tempList.Add(it.Current.Value);
 				}
@@ -134,7 +134,7 @@ public class cUIAddEmperorSocket : PopupBase {
 		                {
 			cEquipChoice_New equip_item = item.Target.GetComponent<cEquipChoice_New>();
 
-			equip_item.setData(index, null, mMaterialList[index], (int)UpgradeCategory.SYNTHESIS);
+			equip_item.setData(index, null, mMaterialList[index], 5);
 			equip_item.EmperorSocketChoiceCallback = OnSelectedMtrlDrill;
 
 			if(mMaterialEquip != null)

@@ -167,7 +167,7 @@ public class cUIAskHeroFusionHigh : PopupBase {
     {
         cHeroDetailManager.Instance.HeroFusion.OnHeroFusionHigh( ( cHeroFusionController.EResult result, cHeroInfo new_hero, int refund_red_ball_cnt ) => 
         {
-            if ( result == cHeroFusionController.EResult.SUCCEEDED )
+            if ( result == cHeroFusionController.EResult.Success )
             {
                 DoHeroFusionHighPlay( new_hero, refund_red_ball_cnt );
             }

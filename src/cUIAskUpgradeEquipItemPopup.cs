@@ -21,7 +21,7 @@ public class cUIAskUpgradeEquipItemPopup : PopupBase
         base.Awake();
     }
 
-    public void SetData( cEquipInfo equip, cHeroDetail _heroDetail )
+    public void SetData( cEquipInfo equip, cHeroDetail _heroDetail = null )
     {
         mMain = _heroDetail;
 

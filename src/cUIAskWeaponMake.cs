@@ -55,19 +55,19 @@ public class cUIAskWeaponMake : PopupBase
         string name = null;
         switch (mData.battle_type)
         {
-        case (int)EBattleType.Aqua:     
+        case (int)cBattleType.EBattleType.Water:     
 			name = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_BATTLE_TYPE_WATER"), " ", type_name);
 			break;
 
-        case (int)EBattleType.Plant:
+        case (int)cBattleType.EBattleType.Wood:
 			name = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_BATTLE_TYPE_WOOD"), " ", type_name); 
 			break;
 			
-        case (int)EBattleType.Fire:
+        case (int)cBattleType.EBattleType.Fire:
 			name = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_BATTLE_TYPE_FIRE"), " ", type_name);
 			break;
 			
-        case (int)EBattleType.Thunder:
+        case (int)cBattleType.EBattleType.Special:
 			name = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_BATTLE_TYPE_SPECIAL"), " ", type_name);
 			break;
         }

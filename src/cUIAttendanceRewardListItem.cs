@@ -65,12 +65,12 @@ public class cUIAttendanceRewardListItem : cUIRewardListItemBase
 	{
 		// An ACTIVE event shows a denied entry as failed. Otherwise a denied entry shows no marker
 		// at all.
-		if(status == cRewardInfo.EStatus.ACTIVE)
+		if(status == cRewardInfo.EStatus.Active)
 		{
 			switch(reward_status)
 			{
 				// 불가능 상태
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardDeny:
+			case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
 			{
 				this.Success.SetActive(false);
 				this.Complete.SetActive(false);
@@ -82,7 +82,7 @@ public class cUIAttendanceRewardListItem : cUIRewardListItemBase
 			break;
 
 				// 보상 가능 상태
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardPossible:
+			case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
 			{
 				this.Fail.SetActive(false);
 				this.Success.SetActive(true);
@@ -113,7 +113,7 @@ public class cUIAttendanceRewardListItem : cUIRewardListItemBase
 			switch(reward_status)
 			{
 				// 불가능 상태
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardDeny:
+			case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
 			{
 				this.Success.SetActive(false);
 				this.Complete.SetActive(false);
@@ -125,7 +125,7 @@ public class cUIAttendanceRewardListItem : cUIRewardListItemBase
 			break;
 
 				// 보상 가능 상태
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardPossible:
+			case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
 			{
 				this.Fail.SetActive(false);
 				this.Success.SetActive(true);

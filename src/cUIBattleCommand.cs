@@ -227,12 +227,12 @@ public class cUIBattleCommand : MonoBehaviour, IObserver
 
     public bool CheckShowCommnadUI()
     {
-        return cLockMenuManager.Instance.IsLock(LD.LockMenu.EType.Command) == false;
+        return cLockMenuManager.Instance.IsLock(23) == false;
     }
 
 	public bool CheckShowCommnadUI_Else()
 	{
-		return cLockMenuManager.Instance.IsLock(LD.LockMenu.EType.Command) == false;
+		return cLockMenuManager.Instance.IsLock(23) == false;
 	}
 
     public void ShowNotEnoughFuryGauge(int index)

@@ -198,7 +198,7 @@ public class cUIBossInfo : MonoBehaviour
         List<cHeroInfo> enemys = enemy.GetHeroList();
 
         // The boss is read from a fixed slot, at index 1 in the back row.
-        cHeroInfo boss = enemy.GetHero(1, (int)ePosition.BACK);
+        cHeroInfo boss = enemy.GetHero(1, 1);
         if (boss == null)
             return;
 

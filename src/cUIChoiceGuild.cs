@@ -25,7 +25,7 @@ public class cUIChoiceGuild : PopupBase
                        Popup.Type.OK);
             return;
         }
-        if (cLockMenuManager.Instance.IsLock(eLockMenu.GuildBossRaid_before_2_0)) return;
+        if (cLockMenuManager.Instance.IsLock(64)) return;
 
         // Relies on MyGuildInfo already being set; this read happens before GuildMyInfo refreshes
         // it below.
@@ -131,13 +131,13 @@ public class cUIChoiceGuild : PopupBase
         }
 
         // 길드 배틀에서 주간일 때는 할 수 없음.
-        if (cLockMenuManager.Instance.IsLock(eLockMenu.GuildBattle_Weekday_before_2_0))
+        if (cLockMenuManager.Instance.IsLock(69))
         {
             Popup.Show(DataString.Get("UI_TITLE_NOTICE"),
                        DataString.Get("UI_TEXT_GUILD_BATTLE_PLAYING_WEEKDAY"));
             return;
         }
-        if (cLockMenuManager.Instance.IsLock(eLockMenu.GuildCorePlay_before_2_0)) return;
+        if (cLockMenuManager.Instance.IsLock(19)) return;
 
         // Both requests are queued in this order, so ResultGuildInfo updates the guild cache
         // before the battle info decides whether to open the lobby.
@@ -246,7 +246,7 @@ public class cUIChoiceGuild : PopupBase
                        Popup.Type.OK);
             return;
         }
-        if (cLockMenuManager.Instance.IsLock(eLockMenu.GuildStruggle_2_0)) return;
+        if (cLockMenuManager.Instance.IsLock(cLockMenuManager.ELockMenu.MENU_GuildStruggle)) return;
 		if (GlobalData.Instance.UserInfo.mGuildNo == 0) return;
 
         // The new-content mark is cleared before the server queries, so it is cleared even if they

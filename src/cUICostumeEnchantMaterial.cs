@@ -25,7 +25,7 @@ public class cUICostumeEnchantMaterial : cUIScrollListBase
     }
     
 
-    public void SetData(cItemInfo item_info, int item_count)
+    public void SetData(cItemInfo item_info, int item_count = 0)
     {
         mItemInfo = item_info;
         mItemCount = item_count;

@@ -182,7 +182,7 @@ public class cUICostumeEnchantNew : PopupBase {
     #region Make
     private void MakeMaterialList()
     {
-        mMaterialList = GlobalData.Instance.UserInfo.GetEquipListByType((int)ITEM_TYPE.STRENGTHEN_STONE);
+        mMaterialList = GlobalData.Instance.UserInfo.GetEquipListByType((int)cItemInfo.EItemType.STRENGTHEN_STONE);
         NoneMaterial.SetActive(mMaterialList.Count <= 0);
     }
 

@@ -85,10 +85,10 @@ public class cUICostumePackage : PopupRootType
             int type = mCostumePackageData.money_type[i];
             switch (type)
             {
-                case (int)MoneyCostType.COIN:
+                case (int)MoneyCostType.GOLD:
                     TotalMoneyType[i].spriteName = "cs_lobby_icon_money";
                     break;
-                case (int)MoneyCostType.JEWEL:
+                case (int)MoneyCostType.STAR:
                     TotalMoneyType[i].spriteName = "cs_lobby_icon_jewel";
                     break;
                 case (int)MoneyCostType.DRAGON_ORB:

@@ -513,21 +513,21 @@ public class cUIDailyDungeon : cUIStageInfoBase
 		int nCount = 0;
 
 		cSpecialFieldInfo specialField = GlobalData.Instance.SpecialField;
-		if (mOpenFieldInfo.field_type == (int)FIELD_TYPE.Daily)
+		if (mOpenFieldInfo.field_type == Types.FIELD_TYPE_DAILY)
 		{
 			nBalance = specialField.max_day_field_play_cnt - specialField.use_day_field_play_cnt;
 			nCount = specialField.max_day_field_play_cnt;
 
 			mLblBattleStart.text = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_TODAYDUNGEON_START"), " ", Mathf.Clamp(nBalance, 0, nCount), "/", nCount);
 		}
-		else if (mOpenFieldInfo.field_type == (int)FIELD_TYPE.GOLD_DUNGEON)
+		else if (mOpenFieldInfo.field_type == Types.FIELD_TYPE_GOLD_DUNGEON)
 		{
 			nBalance = specialField.remain_gold_dungeon_play_cnt;
 			nCount = specialField.possible_gold_dungeon_field_max_play_cnt;
 
 			mLblBattleStart.text = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_GOLD_DUNGEON_START"), " ", nBalance, "/", nCount);
 		}
-		else if (mOpenFieldInfo.field_type == (int)FIELD_TYPE.EXP_DUNGEON)
+		else if (mOpenFieldInfo.field_type == Types.FIELD_TYPE_EXP_DUNGEON)
 		{
 			nBalance = specialField.remain_exp_dungeon_play_cnt;
 			nCount = specialField.possible_exp_dungeon_field_max_play_cnt;
@@ -696,7 +696,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
 		{
 			cSpecialFieldInfo specialField = GlobalData.Instance.SpecialField;
 
-			if (mOpenFieldInfo.field_type == (int)FIELD_TYPE.GOLD_DUNGEON)
+			if (mOpenFieldInfo.field_type == Types.FIELD_TYPE_GOLD_DUNGEON)
 			{
 				if (specialField.remain_gold_dungeon_play_cnt <= 0)
 				{
@@ -704,7 +704,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
 					return;
 				}
 			}
-			else if (mOpenFieldInfo.field_type == (int)FIELD_TYPE.EXP_DUNGEON)
+			else if (mOpenFieldInfo.field_type == Types.FIELD_TYPE_EXP_DUNGEON)
 			{
 				if (specialField.remain_exp_dungeon_play_cnt <= 0)
 				{

@@ -144,10 +144,10 @@ public class cUIEquipEvolutionListItem : cUIScrollListBase
 		
 		// The final row is drawn only when the recipe rewards exactly one entry and it is
 		// equipment; otherwise the row keeps its earlier content.
-		if( ItemInfoList.Count != ( int )EConstDefQuantity.VAL_1 )
+		if( ItemInfoList.Count != 1 )
 			return;
 		
-		if( ItemInfoList[0].item_type_no != ( int )EItemType.EQUIP )
+		if( ItemInfoList[0].item_type_no != Types.REWARD_TYPE_EQUIP )
 			return;
 		
 		// The final row shows only the equipment, with the material items hidden.

@@ -190,7 +190,7 @@ public class cUIEquipJewelBase : MonoBehaviour
 	{
 		// Each grid first goes to its discharge state; the branches below hide the discharge
 		// button unless the socket holds a gem.
-		for( int i=0; i < (int)EGemSocketType.NORMAL_SOCKET_MAX; ++i )
+		for( int i=0; i < 2; ++i )
 		{
             mJewelButtonGrids[i].SetButton_Discharge();
 			if( mEquipInfo == null )
@@ -402,7 +402,7 @@ public class cUIEquipJewelBase : MonoBehaviour
 	/// </summary>
 	public	void setInsertJewelButtonState(bool bShow)
 	{		
-		for( int i=0; i < (int)EGemSocketType.NORMAL_SOCKET_MAX; ++i )
+		for( int i=0; i < 2; ++i )
 		{
             mJewelButtonGrids[i].SetButton_Equip();
 

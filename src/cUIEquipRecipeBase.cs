@@ -52,10 +52,10 @@ public class cUIEquipRecipeBase : MonoBehaviour
 
             // Only a recipe rewarding exactly one equipment entry is drawn; otherwise the grade
             // and icon stay enabled over the earlier content.
-            if( ItemInfoList.Count != ( int )EConstDefQuantity.VAL_1 )
+            if( ItemInfoList.Count != 1 )
                 return;
 
-            if(ItemInfoList[0].item_type_no != ( int )EItemType.EQUIP )
+            if(ItemInfoList[0].item_type_no != Types.REWARD_TYPE_EQUIP )
                 return;
 			
 			DataFormEquip equiplist = GameData.Instance.mEquip.Get(ItemInfoList[0].item_info_no);		//!< 아이템 정보 추출 - 장비
@@ -191,7 +191,7 @@ public class cUIEquipRecipeBase : MonoBehaviour
     private void SetExtraAdditiveOption(cEquipInfo equip_info)
     {
         string context = string.Empty;
-        for (int i = 0; i < (int)EAdditiveExtraIndex.COUNT; ++i)
+        for (int i = 0; i < 5; ++i)
         {
             context = LocalDefine.GetConcatString(context, equip_info.GetPossibleExtraAdditiveText(i));
             // A newline follows only the first five entries, so a count of 5 leaves no trailing

@@ -282,7 +282,7 @@ public class cUIFriends02 : MonoBehaviour {
 			// is_real 0 marks a generated player; its level and exp are computed locally instead
 			// of read from the response.
 			int is_real = (int)Json[i]["is_real"];
-			cFriendInfo.EFriendType friend_type = (is_real == 0) ? cFriendInfo.EFriendType.FakeFriend : cFriendInfo.EFriendType.RealFriend;
+			cFriendInfo.EFriendType friend_type = (is_real == 0) ? cFriendInfo.EFriendType.FakeFriend : cFriendInfo.EFriendType.MyFriend;
 			int leaderMercenaryInfoNo = ParsingLeaderMercenaryInfoNo(Json[i]["leader_mercenary_info_no"]);
 			DataFormHero leaderHeroData = GameData.Instance.mHeros.GetHero(leaderMercenaryInfoNo);
 			if (leaderHeroData == null)

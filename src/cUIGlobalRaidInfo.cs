@@ -40,11 +40,11 @@ public class cUIGlobalRaidInfo : MonoBehaviour
 	{
 		// The title depends on the boss's zone. Hell and Expert each have their own string, and
 		// every other zone uses the default title.
-		if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)ECSBossArea.Hell)
+		if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)EBossAppearZone.Hellgate)
 		{
 			mLblTitle.text = DataString.Get("UI_LABEL_GLOBAL_RAID_LOBBY_TITLE_HELL");
 		}
-		else if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)ECSBossArea.Expert)
+		else if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)EBossAppearZone.Event)
 		{
 			mLblTitle.text = DataString.Get("UI_LABEL_GLOBAL_RAID_LOBBY_TITLE_EVENT");
 		}
@@ -196,7 +196,7 @@ public class cUIGlobalRaidInfo : MonoBehaviour
 			case 1:
 				// A Hell raid has no time limit, so it shows the infinite text instead of a
 				// countdown.
-				if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)ECSBossArea.Hell)
+				if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)EBossAppearZone.Hellgate)
 				{
 					text = string.Format("{0}", DataString.Get("UI_FRIEND_RAID_STATUS_REMAIN_INFINITE"));
 				}

@@ -36,11 +36,11 @@ public class cUIGlobalRaidLobbyInfo : MonoBehaviour
 
 	private void Awake()
 	{
-		if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)ECSBossArea.Hell)
+		if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)EBossAppearZone.Hellgate)
 		{
 			mLblTitle.text = DataString.Get("UI_LABEL_GLOBAL_RAID_LOBBY_TITLE_HELL");
 		}
-		else if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)ECSBossArea.Expert)
+		else if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)EBossAppearZone.Event)
 		{
 			mLblTitle.text = DataString.Get("UI_LABEL_GLOBAL_RAID_LOBBY_TITLE_EVENT");
 		}

@@ -42,12 +42,12 @@ public class cUIGosuRewardListItem : cUIRewardListItemBase
 	{
 		// An ACTIVE event shows a denied entry as failed and shows a possible entry as claimable
 		// whatever the count.
-		if(status == cRewardInfo.EStatus.ACTIVE)
+		if(status == cRewardInfo.EStatus.Active)
 		{
 			switch(reward_status)
 			{
 				// 불가능 상태
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardDeny:
+			case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
 			{
 				this.Success.SetActive(false);
 				this.Complete.SetActive(false);
@@ -59,7 +59,7 @@ public class cUIGosuRewardListItem : cUIRewardListItemBase
 			break;
 
 				// 보상 가능 상태
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardPossible:
+			case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
 			{
 				this.Fail.SetActive(false);
 				this.Success.SetActive(true);
@@ -90,7 +90,7 @@ public class cUIGosuRewardListItem : cUIRewardListItemBase
 			switch(reward_status)
 			{
 				// 불가능 상태
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardDeny:
+			case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
 			{
 				this.Success.SetActive(false);
 				this.Complete.SetActive(false);
@@ -102,7 +102,7 @@ public class cUIGosuRewardListItem : cUIRewardListItemBase
 			break;
 
 				// 보상 가능 상태
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardPossible:
+			case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
 			{
 				this.Fail.SetActive(false);
 				// For example, a count of 3 against an idx of 5 hides Success and disables the

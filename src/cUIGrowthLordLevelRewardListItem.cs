@@ -58,7 +58,7 @@ public class cUIGrowthLordLevelRewardListItem : cUIRewardListItemBase
 		{
 		// A denied status alone does not block the claim. Once the current level reaches the
 		// target, the entry shows as claimable.
-		case (int)tEventRewardDatailInfo.ERewardStatus.RewardDeny:
+		case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
 			// 레벨 조건을 달성하지 못한 상태.
 			if(currentLevel < level)
 			{
@@ -81,7 +81,7 @@ public class cUIGrowthLordLevelRewardListItem : cUIRewardListItemBase
 
 
 		// A possible status is claimable without checking the level.
-		case (int)tEventRewardDatailInfo.ERewardStatus.RewardPossible:
+		case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
 			this.Success.SetActive(true);
 			this.Complete.SetActive(false);
 
@@ -118,7 +118,7 @@ public class cUIGrowthLordLevelRewardListItem : cUIRewardListItemBase
 
 			// Only a denied entry below the target level is refused. For example, a denied entry
 			// with level 10 against an idx of 10 is still sent as a claim.
-			if(mReward.RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardDeny && currentLevel < mReward.idx)
+			if(mReward.RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve && currentLevel < mReward.idx)
 			{
 				Popup.Show(DataString.Get("UI_TEXT_CANNOT_RECEIVE_REWARD"));
 			}

@@ -467,7 +467,7 @@ public class cUIGuildBattleLobby : SceneManager
         GameObject instance = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, rewardPrefab);
         cUIFriendRaidRewardInfo cs = instance.GetComponent<cUIFriendRaidRewardInfo>();
 
-        List<DataFormScoreRewardInfo> datas = GameData.Instance.mScoreRewardInfo.toList((int)cRewardInfo.ERewardGroupNo.GuildBattle);
+        List<DataFormScoreRewardInfo> datas = GameData.Instance.mScoreRewardInfo.toList(1);
         cs.SetTitle(string.Format(DataString.Get("UI_TEXT_REWARD_TITLE"), DataString.Get("UI_TEXT_GUILD_BATTLE")));
         cs.SetDataForJanggumai(datas);
     }

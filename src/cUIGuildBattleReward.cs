@@ -38,7 +38,7 @@ public class cUIGuildBattleReward : PopupBase
         int myGuildScore = guildBattleInfo.guild_score;
         int myRewardIndex = -1;
         int maxRewardScore = 0;
-        List<DataFormScoreRewardInfo> datas = GameData.Instance.mScoreRewardInfo.toList((int)cRewardInfo.ERewardGroupNo.GuildBattle);
+        List<DataFormScoreRewardInfo> datas = GameData.Instance.mScoreRewardInfo.toList(1);
         // The arrays are filled in reverse so index 0 holds the last data row; the gauge below
         // reads them in that order.
         int[] startScores = new int[datas.Count];
@@ -133,7 +133,7 @@ public class cUIGuildBattleReward : PopupBase
 
     private string GetGuildRank(int score)
     {
-        List<DataFormScoreRewardInfo> datas = GameData.Instance.mScoreRewardInfo.toList((int)cRewardInfo.ERewardGroupNo.GuildBattle);
+        List<DataFormScoreRewardInfo> datas = GameData.Instance.mScoreRewardInfo.toList(1);
 
         for (int i = 0; i < datas.Count; ++i)
         {

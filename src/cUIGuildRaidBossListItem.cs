@@ -165,12 +165,12 @@ public class cUIGuildRaidBossListItem : cUIScrollListBase {
         string raidStatusText;
         int current_unix_time = GameInfo.Instance.GetCurrentUnixTime();
 
-        if (status == (int)EGuildRaidStatus.BOSS_JUST_KILLED || status == (int)EGuildRaidStatus.UNTIL_BOSS_DEAD)
+        if (status == 7 || status == 17)
         {
             raidStatusText = string.Format("{0} {1}", DataString.Get("UI_FRIEND_RAID_STATUS_CLOSE"), DataString.Get("UI_FRIEND_RAID_STATUS_SUCCESS"));
             RemainTime.color = STATUS_SUCCESS_TEXT_COLOR;
         }
-        else if (status == (int)EGuildRaidStatus.BOSS_JUST_DIED)
+        else if (status == 9)
         {
             raidStatusText = string.Format("{0} {1}", DataString.Get("UI_FRIEND_RAID_STATUS_CLOSE"), DataString.Get("UI_FRIEND_RAID_STATUS_FAILED"));
             RemainTime.color = STATUS_FAIL_TEXT_COLOR;

@@ -107,7 +107,7 @@ public class cUIGuildStruggleCityInfo : PopupBase
 			return;
 
 		int item_type = reward_item_list[0].item_type_no;
-		if (item_type != (int)eRewardItemType.ITEM)
+		if (item_type != Types.REWARD_TYPE_ITEM)
 			return;
 
 		DataFormItem item_data = GameData.Instance.mItems.Get(reward_item_list[0].item_info_no);
@@ -147,8 +147,8 @@ public class cUIGuildStruggleCityInfo : PopupBase
 		{
 			// The holding time applies only to SPACE castles and is hidden again once end_event_dt
 			// has passed, so no negative remaining time is left on screen.
-			HoldingTime.gameObject.SetActive(mGuildCastleData.castle_type == (int)eGSCastleType.SPACE);
-			if (mGuildCastleData.castle_type == (int)eGSCastleType.SPACE)
+			HoldingTime.gameObject.SetActive(mGuildCastleData.castle_type == (int)DataGuildCastleInfo.ECastleType.Event);
+			if (mGuildCastleData.castle_type == (int)DataGuildCastleInfo.ECastleType.Event)
 			{
 				HoldingTime.text = Util.GetRemainTime(occupying[0].end_event_dt - cTime.Now_Unix);
 				if (occupying[0].end_event_dt < cTime.Now_Unix)

@@ -85,7 +85,7 @@ public class cUIGuildStruggleMemberListItem : cUIScrollListBase
 				// Clamped at 0 so a clock ahead of the device does not give a negative duration.
 				int occupy_time = Mathf.Max(0, cTime.Now_Unix - occupy_list[i].occupy_time);
 				// Under one minute shows a fixed text instead of a duration.
-				if (occupy_time < cTimeSpanConstant.SPAN_SECONDS_OF_MIN) {
+				if (occupy_time < 60) {
 					CityOccupyTime[i].text = DataString.Get("UI_TEXT_BELOW_ONE_MINUTE_OCCUPY");
 				} else {
 					CityOccupyTime[i].text = LocalDefine.GetConcatString(Util.GetRemainTimeByOne(occupy_time), " ", DataString.Get("UI_LABEL_OCCUPYING"));

@@ -109,7 +109,7 @@ public class cUIHeroBoxManager : MonoBehaviour, IObserver {
 		return hero_box;
 	}
 
-	public void RemoveHeroBox(cHeroInfo hero, bool sort_immediately) {
+	public void RemoveHeroBox(cHeroInfo hero, bool sort_immediately = false) {
 		if (hero == null) {
 			return;
 		}

@@ -417,7 +417,7 @@ public class cUIHeroDetailHeroEvolution : cUIHeroDetailParent {
                 continue;
             }
 
-            if (heroinfo.Value.hero_status != ActionState.NORMAL)
+            if (heroinfo.Value.hero_status != cHeroInfo.EHeroStatus.Active)
             {
                 continue;
             }

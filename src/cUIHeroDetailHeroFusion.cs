@@ -142,7 +142,7 @@ public class cUIHeroDetailHeroFusion : PopupRootType {
                 continue;
             }
 
-            if (itr.Current.Value.hero_status != HERO_STATE.NONE)
+            if (itr.Current.Value.hero_status != cHeroInfo.EHeroStatus.Active)
             {
                 continue;
             }

@@ -168,7 +168,7 @@ public class cUIHeroDetailHeroFusionHigh : PopupRootType
 				continue;
 			}
 			
-			if (info.Value.hero_status != cHeroInfo.HERO_STATUS.NONE)
+			if (info.Value.hero_status != cHeroInfo.EHeroStatus.Active)
 			{
 				continue;
 			}

@@ -240,7 +240,7 @@ public class cUIHeroDetailHeroFusionHighPlay : PopupRootType {
 	
 	private void QueryHeroFusionHighAgain() {
 		cHeroDetailManager.Instance.HeroFusion.QueryHeroFusionHighAgain(delegate(cHeroFusionController.EResult result, cHeroInfo new_hero, int refund_reball_cnt) {
-			if (result == cHeroFusionController.EResult.SUCCESS && new_hero != null) {
+			if (result == cHeroFusionController.EResult.Success && new_hero != null) {
 				//Popup 닫기
 				base.ClosePopup();
 				

@@ -227,7 +227,7 @@ public class cUIHeroDetailHeroFusionNormalPlay : PopupRootType {
 	
 	private void QueryHeroFusionNormalAgain() {
 		cHeroDetailManager.Instance.HeroFusion.QueryHeroFusionNormalAgain(delegate(cHeroFusionController.EResult result, cHeroInfo new_hero, int refund_reball_cnt) {
-			if (result == cHeroFusionController.EResult.SUCCESS && new_hero != null) {
+			if (result == cHeroFusionController.EResult.Success && new_hero != null) {
 				//Popup 닫기
 				base.ClosePopup();
 

@@ -162,7 +162,7 @@ public class cUIHeroDetailHeroLimitBreak : cUIHeroDetailParent
 
 		// Special-role heroes always ask for confirmation. Other heroes ask only when their
 		// evolution data resolves to an existing hero.
-		if(mHeroBase.mHero.OnlyType != cHeroInfo.ONLY_TYPE.NONE)
+		if(mHeroBase.mHero.OnlyType != DataHero.OnlyType.Normal)
 		{
 			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_HERO_DETAIL_LIMIT_BREAK_ASK_SPECIAL_ROLE_HERO"), Popup.Type.YESNO).clickOk = () => {
 				SendLimitBreakProtocol();

@@ -173,7 +173,7 @@ public class cUIHeroDetailHeroList : cHeroListFeedback
             continue;
           if (cGuildStruggleManager.Instance.MyInfo.IsContainPartyHero(it.Current.Value.hero_no))
             continue;
-          if (it.Current.Value.hero_status != liberated_type.none)
+          if (it.Current.Value.hero_status != cHeroInfo.EHeroStatus.Active)
             continue;
 
           this.mList.Add(it.Current.Value);
@@ -201,7 +201,7 @@ public class cUIHeroDetailHeroList : cHeroListFeedback
               continue;
             if (cGuildStruggleManager.Instance.MyInfo.IsContainPartyHero(it.Current.Value.hero_no))
               continue;
-            if (it.Current.Value.hero_status != liberated_type.none)
+            if (it.Current.Value.hero_status != cHeroInfo.EHeroStatus.Active)
               continue;
 
 
@@ -254,7 +254,7 @@ public class cUIHeroDetailHeroList : cHeroListFeedback
             continue;
           if (cGuildStruggleManager.Instance.MyInfo.IsContainPartyHero(it.Current.Value.hero_no))
             continue;
-          if (it.Current.Value.hero_status != liberated_type.none)
+          if (it.Current.Value.hero_status != cHeroInfo.EHeroStatus.Active)
             continue;
 
           this.mList.Add(it.Current.Value);
@@ -280,7 +280,7 @@ public class cUIHeroDetailHeroList : cHeroListFeedback
             continue;
           if (cGuildStruggleManager.Instance.MyInfo.IsContainPartyHero(it.Current.Value.hero_no))
             continue;
-          if (it.Current.Value.hero_status != liberated_type.none)
+          if (it.Current.Value.hero_status != cHeroInfo.EHeroStatus.Active)
             continue;
 
           this.mList.Add(it.Current.Value);

@@ -181,7 +181,7 @@ public class cUIHeroDetailHeroMerge : cUIHeroDetailParent
 					{
 						continue;
 					}
-					if (m.Value.hero_status != (int) eHeroStatus.BASE) // 유물 착용시
+					if (m.Value.hero_status != cHeroInfo.EHeroStatus.Active) // 유물 착용시
 					{
 						continue;
 					}

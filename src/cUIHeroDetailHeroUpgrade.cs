@@ -1143,7 +1143,7 @@ public class cUIHeroDetailHeroUpgrade : cUIHeroDetailParent
         {
             if(current_red_ball_cnt > 0)
             {
-                GlobalData.Instance.UserInfo.AddItem(red_ball_no, (int)GameDefine2.ItemCode.STRENGTHEN_STONE, current_red_ball_cnt);
+                GlobalData.Instance.UserInfo.AddItem(red_ball_no, MetaData.RED_BALL_ITEM_INFO_NO, current_red_ball_cnt);
             }         
         }
         else
@@ -1402,7 +1402,7 @@ public class cUIHeroDetailHeroUpgrade : cUIHeroDetailParent
             if (hero.Value.LevelInfo.IsPossibleLimitBreak)
                 continue;
 
-            if (hero.Value.hero_status != cHeroInfo.State.NORMAL) continue;
+            if (hero.Value.hero_status != cHeroInfo.EHeroStatus.Active) continue;
 
             {
                 mList.Add(hero.Value);

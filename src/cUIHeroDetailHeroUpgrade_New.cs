@@ -237,7 +237,7 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
 
         if(item.mForm.battleType == (int)mHero.BattleType)
             exp *= 2;
-        else if (item.mForm.battleType == (int)cBattleType.EBattleType.Dark && mHero.BattleType == cBattleType.EBattleType.Light)
+        else if (item.mForm.battleType == (int)cBattleType.EBattleType.Special && mHero.BattleType == cBattleType.EBattleType.Light)
             exp *= 2;
 
         if (param.IsInsert)
@@ -408,7 +408,7 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
                 switch(mHero.BattleType)
                 {
                     case cBattleType.EBattleType.Light:
-                        battleType = (int)cBattleType.EBattleType.Dark;
+                        battleType = (int)cBattleType.EBattleType.Special;
                         break;
                     default:
                         battleType = (int)mHero.BattleType;

@@ -1196,7 +1196,7 @@ public class cUIHeroDetailInfo_New : MonoBehaviour, IObserver {
 
 	void SoundHeroLevelUpPlay()
 	{
-		ESoundManager.Instance.Play( ESoundType.etc_hero_LevelUp );
+		ESoundManager.Instance.Play( 1833 );
 	}
 
 	/// <summary>

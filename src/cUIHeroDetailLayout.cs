@@ -166,7 +166,7 @@ public class cUIHeroDetailLayout : MonoBehaviour{
             return;
         }
 
-        cUIHeroPreviewUI.Type_PrePopup = cUIHeroPreviewUI.ETYPE_PrePopup.ETYPE_PrePopup_HeroDetail;
+        cUIHeroPreviewUI.Type_PrePopup = cUIHeroPreviewUI.TYPE_HERO_DETAIL;
         SceneChanger.LoadLevelPPL("HeroPreview");
     }
 

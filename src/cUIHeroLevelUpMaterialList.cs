@@ -96,7 +96,7 @@ public class cUIHeroLevelUpMaterialList : MonoBehaviour {
             if(group_list.Contains(cur.Value)) continue;
             if(it_group_list.Contains(cur.Value)) continue;
 			if(cGuildStruggleManager.Instance.MyInfo.IsContainPartyHero(cur.Value.hero_no)) continue;
-            if(cur.Value.hero_status != HeroStatus.STAND) continue;
+            if(cur.Value.hero_status != cHeroInfo.EHeroStatus.Active) continue;
             if(cur.Value.hero_no == -999) continue;
             
             mList.Add(cur.Value);

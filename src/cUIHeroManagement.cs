@@ -543,7 +543,7 @@ public class cUIHeroManagement : PopupRootType
 
 	bool IsShowFriendList()
 	{
-		if (cLockMenuManager.Instance.IsLock((int)LOCK_MENU_INDEX.FRIEND_LIST) == true)
+		if (cLockMenuManager.Instance.IsLock(22) == true)
 			return false;
 
 		return true;
@@ -1384,7 +1384,7 @@ public class cUIHeroManagement : PopupRootType
         return ui;
     }
 
-	public static cUIHeroManagement MakeHeroManagement(cUIHeroManagementController.tHeroManagementGroupData.EType group, int group_index)
+	public static cUIHeroManagement MakeHeroManagement(cUIHeroManagementController.tHeroManagementGroupData.EType group, int group_index = 0)
 	{
 		SetCurrSaveType(cUIHeroManagementController.EPartySaveType.Normal);
 		cAutoSellAndRegisterManager.Instance.SetHeroSellType(cAutoSellAndRegisterManager.EHeroSellType.Normal);
@@ -1410,32 +1410,32 @@ public class cUIHeroManagement : PopupRootType
 
 	public static void MakePartyDataWithMission(Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> dict)
 	{
-		cPlacementGroupManager.cGroupInfo missionGroup1 = cPlacementGroupManager.Instance.getGroupInfo((int)cPlacementGroupManager.eGroupEntryType.Mission_Group1);
-		cPlacementGroupManager.cGroupInfo missionGroup2 = cPlacementGroupManager.Instance.getGroupInfo((int)cPlacementGroupManager.eGroupEntryType.Mission_Group2);
-		cPlacementGroupManager.cGroupInfo missionGroup3 = cPlacementGroupManager.Instance.getGroupInfo((int)cPlacementGroupManager.eGroupEntryType.Mission_Group3);
-		cPlacementGroupManager.cGroupInfo missionGroup4 = cPlacementGroupManager.Instance.getGroupInfo((int)cPlacementGroupManager.eGroupEntryType.Mission_Group4);
+		cPlacementGroupManager.cGroupInfo missionGroup1 = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.GROUP_1);
+		cPlacementGroupManager.cGroupInfo missionGroup2 = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.GROUP_2);
+		cPlacementGroupManager.cGroupInfo missionGroup3 = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.GROUP_3);
+		cPlacementGroupManager.cGroupInfo missionGroup4 = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.GROUP_4);
 
 		cUIHeroManagementController.tHeroManagementGroupData data_mission1 = new cUIHeroManagementController.tHeroManagementGroupData(
-			cUIHeroManagementController.tHeroManagementGroupData.EType.Mission, (int)cPlacementGroupManager.eGroupEntryType.Mission_Group1, missionGroup1.mHeroNos, missionGroup1.mLeaderHeroNo, missionGroup1.mTalentSection);
+			cUIHeroManagementController.tHeroManagementGroupData.EType.Mission, cPlacementGroupManager.GROUP_1, missionGroup1.mHeroNos, missionGroup1.mLeaderHeroNo, missionGroup1.mTalentSection);
 
 		cUIHeroManagementController.tHeroManagementGroupData data_mission2 = new cUIHeroManagementController.tHeroManagementGroupData(
-			cUIHeroManagementController.tHeroManagementGroupData.EType.Mission, (int)cPlacementGroupManager.eGroupEntryType.Mission_Group2, missionGroup2.mHeroNos, missionGroup2.mLeaderHeroNo, missionGroup2.mTalentSection);
+			cUIHeroManagementController.tHeroManagementGroupData.EType.Mission, cPlacementGroupManager.GROUP_2, missionGroup2.mHeroNos, missionGroup2.mLeaderHeroNo, missionGroup2.mTalentSection);
 
 		cUIHeroManagementController.tHeroManagementGroupData data_mission3 = new cUIHeroManagementController.tHeroManagementGroupData(
-			cUIHeroManagementController.tHeroManagementGroupData.EType.Mission, (int)cPlacementGroupManager.eGroupEntryType.Mission_Group3, missionGroup3.mHeroNos, missionGroup3.mLeaderHeroNo, missionGroup3.mTalentSection);
+			cUIHeroManagementController.tHeroManagementGroupData.EType.Mission, cPlacementGroupManager.GROUP_3, missionGroup3.mHeroNos, missionGroup3.mLeaderHeroNo, missionGroup3.mTalentSection);
 
 		cUIHeroManagementController.tHeroManagementGroupData data_mission4 = new cUIHeroManagementController.tHeroManagementGroupData(
-			cUIHeroManagementController.tHeroManagementGroupData.EType.Mission, (int)cPlacementGroupManager.eGroupEntryType.Mission_Group4, missionGroup4.mHeroNos, missionGroup4.mLeaderHeroNo, missionGroup4.mTalentSection);
+			cUIHeroManagementController.tHeroManagementGroupData.EType.Mission, cPlacementGroupManager.GROUP_4, missionGroup4.mHeroNos, missionGroup4.mLeaderHeroNo, missionGroup4.mTalentSection);
 		
 		dict.Add(cUIHeroManagementController.tHeroManagementGroupData.EType.Mission, new cUIHeroManagementController.tHeroManagementGroupData[] { data_mission1, data_mission2, data_mission3, data_mission4 });
 	}
 
 	public static void MakePartyDataWithSocial(Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> dict)
 	{
-		cPlacementGroupManager.cGroupInfo placeMentGroup = cPlacementGroupManager.Instance.getGroupInfo((int)cPlacementGroupManager.eGroupEntryType.Social);
+		cPlacementGroupManager.cGroupInfo placeMentGroup = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.SOCIAL_GROUP);
 
 		cUIHeroManagementController.tHeroManagementGroupData data_placeMentGroup = new cUIHeroManagementController.tHeroManagementGroupData(
-	        cUIHeroManagementController.tHeroManagementGroupData.EType.Social, (int)cPlacementGroupManager.eGroupEntryType.Social, placeMentGroup.mHeroNos, placeMentGroup.mLeaderHeroNo, placeMentGroup.mTalentSection);
+	        cUIHeroManagementController.tHeroManagementGroupData.EType.Social, cPlacementGroupManager.SOCIAL_GROUP, placeMentGroup.mHeroNos, placeMentGroup.mLeaderHeroNo, placeMentGroup.mTalentSection);
 
 		dict.Add(cUIHeroManagementController.tHeroManagementGroupData.EType.Social, new cUIHeroManagementController.tHeroManagementGroupData[] { data_placeMentGroup });
 	}
@@ -1534,20 +1534,20 @@ public class cUIHeroManagement : PopupRootType
 
     public static void MakePartyDataWithInfiniteOrdeal(Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> dict)
     {
-        cPlacementGroupManager.cGroupInfo placeMentGroup = cPlacementGroupManager.Instance.getGroupInfo((int)cPlacementGroupManager.eGroupEntryType.InfiniteOrdeal);
+        cPlacementGroupManager.cGroupInfo placeMentGroup = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.INFINITE_ORDEAL_1);
 
         cUIHeroManagementController.tHeroManagementGroupData data_placeMentGroup = new cUIHeroManagementController.tHeroManagementGroupData(
-            cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteOrdeal, (int)cPlacementGroupManager.eGroupEntryType.InfiniteOrdeal, placeMentGroup.mHeroNos, placeMentGroup.mLeaderHeroNo, placeMentGroup.mTalentSection);
+            cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteOrdeal, cPlacementGroupManager.INFINITE_ORDEAL_1, placeMentGroup.mHeroNos, placeMentGroup.mLeaderHeroNo, placeMentGroup.mTalentSection);
 
         dict.Add(cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteOrdeal, new cUIHeroManagementController.tHeroManagementGroupData[] { data_placeMentGroup });
     }
 
     public static void MakePartyDataWithInfiniteChallenge(Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> dict)
     {
-        cPlacementGroupManager.cGroupInfo placeMentGroup = cPlacementGroupManager.Instance.getGroupInfo((int)cPlacementGroupManager.eGroupEntryType.InfiniteChallenge);
+        cPlacementGroupManager.cGroupInfo placeMentGroup = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.INFINITE_CHALLENGE_1);
 
         cUIHeroManagementController.tHeroManagementGroupData data_placeMentGroup = new cUIHeroManagementController.tHeroManagementGroupData(
-            cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteChallenge, (int)cPlacementGroupManager.eGroupEntryType.InfiniteChallenge, placeMentGroup.mHeroNos, placeMentGroup.mLeaderHeroNo, placeMentGroup.mTalentSection);
+            cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteChallenge, cPlacementGroupManager.INFINITE_CHALLENGE_1, placeMentGroup.mHeroNos, placeMentGroup.mLeaderHeroNo, placeMentGroup.mTalentSection);
 
         dict.Add(cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteChallenge, new cUIHeroManagementController.tHeroManagementGroupData[] { data_placeMentGroup });
     }

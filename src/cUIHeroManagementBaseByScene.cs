@@ -59,28 +59,28 @@ public class cUIHeroManagementBaseByScene : SceneManager {
 	protected void MakePartyDataWithMission( Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> dict )
 	{
 		// Scene form: four mission groups, one more than the popup root form builds.
-		cPlacementGroupManager.cGroupInfo task_1 = cPlacementGroupManager.Instance.getGroupInfo(cUIHeroManagementController.Group_Task_1);
-		cPlacementGroupManager.cGroupInfo task_2 = cPlacementGroupManager.Instance.getGroupInfo(cUIHeroManagementController.Group_Task_2);
-		cPlacementGroupManager.cGroupInfo task_3 = cPlacementGroupManager.Instance.getGroupInfo(cUIHeroManagementController.Group_Task_3);
-		cPlacementGroupManager.cGroupInfo task_4 = cPlacementGroupManager.Instance.getGroupInfo(cUIHeroManagementController.Group_Task_4);
+		cPlacementGroupManager.cGroupInfo task_1 = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.GROUP_1);
+		cPlacementGroupManager.cGroupInfo task_2 = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.GROUP_2);
+		cPlacementGroupManager.cGroupInfo task_3 = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.GROUP_3);
+		cPlacementGroupManager.cGroupInfo task_4 = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.GROUP_4);
 
 		cUIHeroManagementController.tHeroManagementGroupData data_1 = new cUIHeroManagementController.tHeroManagementGroupData(	cUIHeroManagementController.tHeroManagementGroupData.EType.Mission,
-																																cUIHeroManagementController.Group_Task_1,
+																																cPlacementGroupManager.GROUP_1,
 																																task_1.mHeroNos,
 																																task_1.mLeaderHeroNo, task_1.mTalentSection );
 
 		cUIHeroManagementController.tHeroManagementGroupData data_2 = new cUIHeroManagementController.tHeroManagementGroupData(	cUIHeroManagementController.tHeroManagementGroupData.EType.Mission,
-																																cUIHeroManagementController.Group_Task_2,
+																																cPlacementGroupManager.GROUP_2,
 																																task_2.mHeroNos,
 																																task_2.mLeaderHeroNo, task_2.mTalentSection );
 
 		cUIHeroManagementController.tHeroManagementGroupData data_3 = new cUIHeroManagementController.tHeroManagementGroupData(	cUIHeroManagementController.tHeroManagementGroupData.EType.Mission,
-																																cUIHeroManagementController.Group_Task_3,
+																																cPlacementGroupManager.GROUP_3,
 																																task_3.mHeroNos,
 																																task_3.mLeaderHeroNo, task_3.mTalentSection );
 
 		cUIHeroManagementController.tHeroManagementGroupData data_4 = new cUIHeroManagementController.tHeroManagementGroupData(	cUIHeroManagementController.tHeroManagementGroupData.EType.Mission,
-																																cUIHeroManagementController.Group_Task_4,
+																																cPlacementGroupManager.GROUP_4,
 																																task_4.mHeroNos,
 																																task_4.mLeaderHeroNo, task_4.mTalentSection );
 
@@ -91,10 +91,10 @@ public class cUIHeroManagementBaseByScene : SceneManager {
 	//--------------------------------------------------
 	protected void MakePartyDataWithSocial( Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> dict )
 	{
-		cPlacementGroupManager.cGroupInfo social = cPlacementGroupManager.Instance.getGroupInfo(cUIHeroManagementController.Group_Social);
+		cPlacementGroupManager.cGroupInfo social = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.SOCIAL_GROUP);
 
 		cUIHeroManagementController.tHeroManagementGroupData data = new cUIHeroManagementController.tHeroManagementGroupData( cUIHeroManagementController.tHeroManagementGroupData.EType.Social,
-																															cUIHeroManagementController.Group_Social,
+																															cPlacementGroupManager.SOCIAL_GROUP,
 																															social.mHeroNos,
 																															social.mLeaderHeroNo, social.mTalentSection );
 
@@ -159,10 +159,10 @@ public class cUIHeroManagementBaseByScene : SceneManager {
 	//--------------------------------------------------
 	protected void MakePartyDataWithInfiniteOrdeal( Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> dict )
 	{
-		cPlacementGroupManager.cGroupInfo party = cPlacementGroupManager.Instance.getGroupInfo(cUIHeroManagementController.Group_InfiniteOrdeal);
+		cPlacementGroupManager.cGroupInfo party = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.INFINITE_ORDEAL_1);
 
 		cUIHeroManagementController.tHeroManagementGroupData data = new cUIHeroManagementController.tHeroManagementGroupData(cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteOrdeal,
-																															cUIHeroManagementController.Group_InfiniteOrdeal,
+																															cPlacementGroupManager.INFINITE_ORDEAL_1,
 																															party.mHeroNos,
 																															party.mLeaderHeroNo, party.mTalentSection );
 
@@ -171,10 +171,10 @@ public class cUIHeroManagementBaseByScene : SceneManager {
 	//--------------------------------------------------
 	protected void MakePartyDataWithInfiniteChallenge( Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> dict )
 	{
-		cPlacementGroupManager.cGroupInfo party = cPlacementGroupManager.Instance.getGroupInfo(cUIHeroManagementController.Group_InfiniteChallenge);
+		cPlacementGroupManager.cGroupInfo party = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.INFINITE_CHALLENGE_1);
 
 		cUIHeroManagementController.tHeroManagementGroupData data = new cUIHeroManagementController.tHeroManagementGroupData(
-			cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteChallenge, cUIHeroManagementController.Group_InfiniteChallenge, party.mHeroNos, party.mLeaderHeroNo, party.mTalentSection );
+			cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteChallenge, cPlacementGroupManager.INFINITE_CHALLENGE_1, party.mHeroNos, party.mLeaderHeroNo, party.mTalentSection );
 
 		dict.Add( cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteChallenge, new cUIHeroManagementController.tHeroManagementGroupData[] { data } );
 	}

@@ -19,6 +19,9 @@ public class cUIHeroManagementController : MonoBehaviour
         GuildStruggle_Attack,
     }
 
+    // 신대륙 영지 탭 수
+    public const int New_Land_Tab_Max = 3;
+
     public class tHeroManagementGroupData
     {
         public enum EType
@@ -379,7 +382,7 @@ public class cUIHeroManagementController : MonoBehaviour
     /// The dictionary is kept by reference. UI edits change the caller's group objects directly,
     /// and the snapshot is taken last.
     /// </summary>
-    public void SetData(tHeroManagementGroupData.EType current_group_type, int current_group_index, Dictionary<tHeroManagementGroupData.EType, tHeroManagementGroupData[]> group_data, List<cHeroInfo> hero_list)
+    public void SetData(tHeroManagementGroupData.EType current_group_type, int current_group_index, Dictionary<tHeroManagementGroupData.EType, tHeroManagementGroupData[]> group_data, List<cHeroInfo> hero_list = null)
     {
         mCurrentGroupType = current_group_type;
         mCurrentGroupIndex = current_group_index;

@@ -75,15 +75,15 @@ public class cUIHeroPieceListItem : cUIScrollListBase
     {
         switch (ExchangeItemInfo.target_type)
         {
-            case (int)cItemInfo.PRIZE_TYPE_COIN:
+            case Types.REWARD_TYPE_ITEM:
                 mSprGrade.gameObject.SetActive(false);
                 break;
-            case (int)cItemInfo.PRIZE_TYPE_EQUIP:
+            case Types.REWARD_TYPE_EQUIP:
                 DataFormEquip equip = GameData.Instance.mEquip.Get(ExchangeItemInfo.target_info_no);
                 mSprGrade.spriteName = cEquipInfo.GetIconGrade(equip.mGrade);
                 mSprGrade.MakePixelPerfect();
                 break;
-            case (int)cItemInfo.PRIZE_TYPE_HERO:
+            case Types.REWARD_TYPE_HERO:
                 DataFormHero hero = GameData.Instance.mHeros.GetHero(ExchangeItemInfo.target_info_no);
                 mSprGrade.spriteName = cHeroInfo.GetIconGrade(hero.grade);
                 mSprGrade.MakePixelPerfect();
@@ -197,7 +197,7 @@ public class cUIHeroPieceListItem : cUIScrollListBase
 
         // The reward is added to the user's data before its popup shows; rewards that are neither
         // equipment nor a hero are treated as items.
-        if (target_type == cItemInfo.PRIZE_TYPE_EQUIP)
+        if (target_type == Types.REWARD_TYPE_EQUIP)
         {
             DataFormEquip equipForm = GameData.Instance.mEquip.Get(target_info_no);
             if (null != equipForm)
@@ -218,7 +218,7 @@ public class cUIHeroPieceListItem : cUIScrollListBase
                 };
             }
         }
-        else if (target_type == cItemInfo.PRIZE_TYPE_HERO)
+        else if (target_type == Types.REWARD_TYPE_HERO)
         {
             DataFormHero hero_form = cDataUtil.GetDataFormHero(target_info_no);
             if (null != hero_form)

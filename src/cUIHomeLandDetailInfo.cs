@@ -108,7 +108,7 @@ public class cUIHomeLandDetailInfo : PopupBase
 
 		int amount = 0;
 		UISprite forward_sprite = null;
-		DataFormHomeLandUpgradeInfo mining_info = GameData.Instance.mHomeLandUpgradeInfo.Get( (int)NewLandDefine.LandUpgradeType.mining_plus ); 
+		DataFormHomeLandUpgradeInfo mining_info = GameData.Instance.mHomeLandUpgradeInfo.Get( (int)DataFormHomeLandInfo.UpgradeTypeNo.MINING ); 
 		// The first upgrade level adds nothing; with value 5 and level 3 this shows +10%.
 		int mining_amount = (mining_info.value * (cNewLandManager.Instance.MyHomeLandInfo.mining_plus_level-1));
 		

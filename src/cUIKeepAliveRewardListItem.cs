@@ -75,7 +75,7 @@ public class cUIKeepAliveRewardListItem : cUIRewardListItemBase, IObserver
 		{
 		// A denied status alone does not block the claim. Once the time is reached, the entry
 		// shows as claimable with a full bar.
-		case (int)tEventRewardDatailInfo.ERewardStatus.RewardDeny:
+		case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
 			if(elapsedSeconds < limit_seconds)
 			{
 				this.Success.SetActive(false);
@@ -103,7 +103,7 @@ public class cUIKeepAliveRewardListItem : cUIRewardListItemBase, IObserver
 			break;
 
 		// A possible or complete entry always shows a full bar, whatever the elapsed time.
-		case (int)tEventRewardDatailInfo.ERewardStatus.RewardPossible:
+		case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
 			this.Success.SetActive(true);
 			this.Complete.SetActive(false);
 
@@ -176,7 +176,7 @@ public class cUIKeepAliveRewardListItem : cUIRewardListItemBase, IObserver
 
 			// Only a denied entry whose time has not been reached is refused. A possible entry is
 			// sent without checking the time.
-			if(mReward.RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardDeny && elapsedSeconds < (mReward.idx * 60))
+			if(mReward.RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve && elapsedSeconds < (mReward.idx * 60))
 			{
 				Popup.Show(DataString.Get("UI_TEXT_CANNOT_RECEIVE_REWARD"));
 			}

@@ -31,7 +31,7 @@ public class cUILandBuffInfo : MonoBehaviour
 	
 	}
 
-    public void SetData(EType type, int level, int finish_time)
+    public void SetData(EType type, int level, int finish_time = 0)
     {
         string level_text = string.Empty;
 		

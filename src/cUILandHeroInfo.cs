@@ -65,7 +65,7 @@ public class cUILandHeroInfo : MonoBehaviour
 		if (MaxUpgradeOutline != null) {
 
 			//최대 강화일때는 테두리가 보이도록 합니다.
-			if (strengthen < (int)EHeroUpgrad.MAX) {					
+			if (strengthen < 9) {					
 				MaxUpgradeOutline.SetActive (false);
 			} else {
 				MaxUpgradeOutline.SetActive (true);
@@ -118,7 +118,7 @@ public class cUILandHeroInfo : MonoBehaviour
 		if (MaxUpgradeOutline != null) {
 
 			//최대 강화일때는 테두리가 보이도록 합니다.
-			if (strengthen < (int)EHeroUpgrad.MAX) {					
+			if (strengthen < 9) {					
 				MaxUpgradeOutline.SetActive (false);
 			} else {
 				MaxUpgradeOutline.SetActive (true);

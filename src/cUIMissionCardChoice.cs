@@ -174,7 +174,7 @@ public class cUIMissionCardChoice : PopupBase
 
 	void SoundPlay()
 	{
-		ESoundManager.Instance.Play(SoundData.UI_SOUND.DNF_1098);
+		ESoundManager.Instance.Play(1098);
 	}
 
 	public void OnOnemoreButton()
@@ -239,7 +239,7 @@ public class cUIMissionCardChoice : PopupBase
 
 	IEnumerator SelectCard(int index)
 	{
-		ESoundManager.Instance.Play(SoundData.UI_SOUND.DNF_1090);
+		ESoundManager.Instance.Play(1090);
 
 		CongratulationTextParent.SetActive(false);
 		SelectCardTextParent.SetActive(false);

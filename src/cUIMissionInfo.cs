@@ -42,7 +42,7 @@ public class cUIMissionInfo : MonoBehaviour
         /// </summary>
         public void SetReward(cFieldClearCountRewardInfo.FieldClearReward reward)
         {
-            if (reward.target_type == (int)eSimpleRewardType.Item)
+            if (reward.target_type == Types.REWARD_TYPE_ITEM)
             {
                 Parent.SetActive(true);
                 Item.SetActive(true);
@@ -57,7 +57,7 @@ public class cUIMissionInfo : MonoBehaviour
                 ToolTip.text = formItem.name;
                 mName = formItem.name;
             }
-            else if (reward.target_type == (int)eSimpleRewardType.Equip)
+            else if (reward.target_type == Types.REWARD_TYPE_EQUIP)
             {
                 Parent.SetActive(true);
                 Item.SetActive(false);
@@ -71,7 +71,7 @@ public class cUIMissionInfo : MonoBehaviour
                 ToolTip.text = formEquip.mName;
                 mName = formEquip.mName;
             }
-            else if (reward.target_type == (int)eSimpleRewardType.Hero)
+            else if (reward.target_type == Types.REWARD_TYPE_HERO)
             {
                 Parent.SetActive(true);
                 Item.SetActive(false);

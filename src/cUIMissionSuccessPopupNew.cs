@@ -1435,7 +1435,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 			if (locations[i].Hero == null)
 				continue;
 
-			if (locations[i].Hero.HeroType != cHeroInfo.EHeroType.Hero)
+			if (locations[i].Hero.HeroType != cHeroInfo.EHeroType.Normal)
 				continue;
 
 			if (includeDead == false && locations[i].Hero.IsDead)
@@ -1466,7 +1466,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 			if (locations[i].Hero == null)
 				continue;
 
-			if (locations[i].Hero.HeroType != cHeroInfo.EHeroType.Hero)
+			if (locations[i].Hero.HeroType != cHeroInfo.EHeroType.Normal)
 				continue;
 
 			if (includeDead == false && locations[i].Hero.IsDead)

@@ -21,16 +21,16 @@ public class cUIMonBookEquipItemButton : MonoBehaviour
     public void setData(DataFormEquip dfh)
     {
         mFormHero = dfh;
-        if (dfh.mType == (int)EEquip.Weapon)
+        if (dfh.mType == (int)cEquipInfo.EType.Weapon)
         {
             // Armor and accessory use the same shield icon.
             mTypeIcon.spriteName = "vocabu_char_sword";
         }
-        else if (dfh.mType == (int)EEquip.Armor)
+        else if (dfh.mType == (int)cEquipInfo.EType.Armor)
         {
             mTypeIcon.spriteName = "vocabu_char_shield";
         }
-        else if (dfh.mType == (int)EEquip.Accesory)
+        else if (dfh.mType == (int)cEquipInfo.EType.Accessory)
         {
             mTypeIcon.spriteName = "vocabu_char_shield";
         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A list row for the equipment book. Index ranges [0,D), [D,2D) and [2D,...) map to weapon, armor
-/// and accessory, where D is cMonBook.mDividValue. The first row of each range is the title with
+/// and accessory, where D is 100. The first row of each range is the title with
 /// its owned count.
 /// </summary>
 public class cUIMonBookEquipItem_All : cUIScrollListBase
@@ -48,7 +48,7 @@ public class cUIMonBookEquipItem_All : cUIScrollListBase
             {
                 switch (kv.Value.mType)
                 {
-                    case (int)EEquip.Weapon:
+                    case (int)cEquipInfo.EType.Weapon:
                     // Type 3 is grouped with weapons.
                     case 3:
                         mListWeapon.Add(kv.Value);
@@ -57,14 +57,14 @@ public class cUIMonBookEquipItem_All : cUIScrollListBase
                             mWeaponCnt++;
                         }
                         break;
-                    case (int)EEquip.Armor:
+                    case (int)cEquipInfo.EType.Armor:
                         mListArmor.Add(kv.Value);
                         if (kv.Value.isHave4MonBook)
                         {
                             mArmorCnt++;
                         }
                         break;
-                    case (int)EEquip.Accesory:
+                    case (int)cEquipInfo.EType.Accessory:
                         mListAccessory.Add(kv.Value);
                         if (kv.Value.isHave4MonBook)
                         {
@@ -83,18 +83,18 @@ public class cUIMonBookEquipItem_All : cUIScrollListBase
     {
         setType();
 
-        int viewIdx = mIndex % cMonBook.mDividValue;
+        int viewIdx = mIndex % 100;
         mTitle.SetActive(viewIdx == 0);
         mButtons.SetActive(viewIdx != 0);
         // These indexes are the title rows for each category. They match the viewIdx == 0 rows.
-        if (mIndex == 0 || mIndex == cMonBook.mDividValue || mIndex == cMonBook.mDividValue * 2)
+        if (mIndex == 0 || mIndex == 100 || mIndex == 100 * 2)
         {
             mLblInfo.enabled = true;
             if (mIndex == 0)
             {
                 mLblTitle.text = DataString.Get("UI_LABEL_WEAPON");
             }
-            else if (mIndex == cMonBook.mDividValue)
+            else if (mIndex == 100)
             {
                 mLblTitle.text = DataString.Get("UI_LABEL_ARMOR");
             }
@@ -136,21 +136,21 @@ public class cUIMonBookEquipItem_All : cUIScrollListBase
 
     void setType()
     {
-        if (mIndex < cMonBook.mDividValue)
+        if (mIndex < 100)
         {
-            mType = (int)EEquip.Weapon;
+            mType = (int)cEquipInfo.EType.Weapon;
             mList = mListWeapon;
             mCnt = mWeaponCnt;
         }
-        else if (mIndex >= cMonBook.mDividValue && mIndex < cMonBook.mDividValue * 2)
+        else if (mIndex >= 100 && mIndex < 100 * 2)
         {
-            mType = (int)EEquip.Armor;
+            mType = (int)cEquipInfo.EType.Armor;
             mList = mListArmor;
             mCnt = mArmorCnt;
         }
-        else if (mIndex >= cMonBook.mDividValue * 2)
+        else if (mIndex >= 100 * 2)
         {
-            mType = (int)EEquip.Accesory;
+            mType = (int)cEquipInfo.EType.Accessory;
             mList = mListAccessory;
             mCnt = mAccessoryCnt;
         }

@@ -40,7 +40,7 @@ public class cUINewHudUI : MonoBehaviour
 		{
 			Number.text = System.Math.Abs(value).ToString();
 			// 회복은 초록, 크리티컬은 노랑
-			Number.color = value > 0 ? Color.green : (type == EHudType.Critical ? Color.yellow : Color.white);
+			Number.color = value > 0 ? new Color(0f, 1f, 0f) : (type == EHudType.Critical ? new Color(1f, 0.92f, 0.016f) : Color.white);
 		}
 		else
 		{

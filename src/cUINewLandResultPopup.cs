@@ -326,7 +326,7 @@ public class cUINewLandResultPopup : cGameResultPopupBase
         // 생산 자원
         if( reclaim_land.mining_gold_cnt_by_min > 0 )
         {
-            DataFormItem dataForm = GameData.Instance.mItems.Get( (int)CDefinition.EGameItem.GAME_ITEM_10300_GOLD );
+            DataFormItem dataForm = GameData.Instance.mItems.Get( 10300 );
 
             ResourceIcon.spriteName = dataForm.icon;
             AttackHP.text = string.Format( DataString.Get( "UI_TEXT_MINING_PER_MINUTE" ), reclaim_land.mining_gold_cnt_by_min );
@@ -352,7 +352,7 @@ public class cUINewLandResultPopup : cGameResultPopupBase
         // 생산 자원
         if( land.mining_gold_cnt_by_min > 0 )
         {
-            DataFormItem dataForm = GameData.Instance.mItems.Get( (int)CDefinition.EGameItem.GAME_ITEM_10300_GOLD );
+            DataFormItem dataForm = GameData.Instance.mItems.Get( 10300 );
 
             ResourceIcon.spriteName = dataForm.icon;
             AttackHP.text = string.Format( DataString.Get( "UI_TEXT_MINING_PER_MINUTE" ), land.mining_gold_cnt_by_min );
@@ -638,7 +638,7 @@ public class cUINewLandResultPopup : cGameResultPopupBase
             cUIMissionRewardBoxNew rewardBox = addRewardBox();
             rewardBoxIndex++;
             rewardBox.name = rewardBoxIndex + "_reward";
-            rewardBox.SetItem( (int)CDefinition.EGameItem.GAME_ITEM_70001_FIRE, result.plunder_fire_item_amount );
+            rewardBox.SetItem( 70001, result.plunder_fire_item_amount );
             rewardBox.ShowTooltipCallback = delegate()
             {
                 ShowInfo( rewardBox );
@@ -654,7 +654,7 @@ public class cUINewLandResultPopup : cGameResultPopupBase
             cUIMissionRewardBoxNew rewardBox = addRewardBox();
             rewardBoxIndex++;
             rewardBox.name = rewardBoxIndex + "_reward";
-            rewardBox.SetItem( (int)CDefinition.EGameItem.GAME_ITEM_70002_WATER, result.plunder_water_item_amount );
+            rewardBox.SetItem( 70002, result.plunder_water_item_amount );
             rewardBox.ShowTooltipCallback = delegate()
             {
                 ShowInfo( rewardBox );
@@ -670,7 +670,7 @@ public class cUINewLandResultPopup : cGameResultPopupBase
             cUIMissionRewardBoxNew rewardBox = addRewardBox();
             rewardBoxIndex++;
             rewardBox.name = rewardBoxIndex + "_reward";
-            rewardBox.SetItem( (int)CDefinition.EGameItem.GAME_ITEM_70003_WOOD, result.plunder_wood_item_amount );
+            rewardBox.SetItem( 70003, result.plunder_wood_item_amount );
             rewardBox.ShowTooltipCallback = delegate()
             {
                 ShowInfo( rewardBox );
@@ -686,7 +686,7 @@ public class cUINewLandResultPopup : cGameResultPopupBase
             cUIMissionRewardBoxNew rewardBox = addRewardBox();
             rewardBoxIndex++;
             rewardBox.name = rewardBoxIndex + "_reward";
-            rewardBox.SetItem( (int)CDefinition.EGameItem.GAME_ITEM_70004_NONE, result.plunder_none_item_amount );
+            rewardBox.SetItem( 70004, result.plunder_none_item_amount );
             rewardBox.ShowTooltipCallback = delegate()
             {
                 ShowInfo( rewardBox );

@@ -26,20 +26,20 @@ public class cUINoblessRewardListItem : cUIRewardListItemBase
     /// </summary>
     protected void SetStatus(int attendance_cnt, cRewardInfo.EStatus status, int idx, int reward_status)
     {
-        if (status == cRewardInfo.EStatus.Now)
+        if (status == cRewardInfo.EStatus.Active)
         {
             // A reward_status value outside the three cases changes nothing, so the markers keep
             // whatever state they had before.
             switch (reward_status)
             {
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardFail:
+                case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
                     Success.SetActive(false);
                     Complete.SetActive(false);
                     Fail.SetActive(true);
                     SetRewardButton(false);
                     break;
 
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardSuccess:
+                case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
                     Fail.SetActive(false);
                     Success.SetActive(true);
                     Complete.SetActive(false);
@@ -58,14 +58,14 @@ public class cUINoblessRewardListItem : cUIRewardListItemBase
         {
             switch (reward_status)
             {
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardFail:
+                case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
                     Success.SetActive(false);
                     Complete.SetActive(false);
                     Fail.SetActive(false);
                     SetRewardButton(false);
                     break;
 
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardSuccess:
+                case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
                     Fail.SetActive(false);
                     Success.SetActive(attendance_cnt >=  idx);
                     Complete.SetActive(false);

@@ -22,18 +22,18 @@ public class cUIOpenRewardListItem : cUIRewardListItemBase
     /// </summary>
     protected void SetStatus(int attendance_cnt, cRewardInfo.EStatus status, int idx, int reward_status)
     {
-        if (status == cRewardInfo.EStatus.Now)
+        if (status == cRewardInfo.EStatus.Active)
         {
             switch (reward_status)
             {
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardFail:
+                case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
                     Success.SetActive(false);
                     Complete.SetActive(false);
                     Fail.SetActive(true);
                     SetRewardButton(false);
                     break;
 
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardSuccess:
+                case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
                     Fail.SetActive(false);
                     Success.SetActive(true);
                     Complete.SetActive(false);
@@ -54,14 +54,14 @@ public class cUIOpenRewardListItem : cUIRewardListItemBase
             // locked.
             switch (reward_status)
             {
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardFail:
+                case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
                     Success.SetActive(false);
                     Complete.SetActive(false);
                     Fail.SetActive(false);
                     SetRewardButton(false);
                     break;
 
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardSuccess:
+                case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
                     Fail.SetActive(false);
                     Success.SetActive(attendance_cnt >= idx);
                     Complete.SetActive(false);

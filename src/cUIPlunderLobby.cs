@@ -1346,7 +1346,7 @@ public class cUIPlunderLobby : SceneManager
 
 	void SoundPlayFireLand()
 	{
-		ESoundManager.Instance.Play(ESoundData.Effect.SE_2143, false);
+		ESoundManager.Instance.Play(2143, false);
 	}
 	
 	#endregion

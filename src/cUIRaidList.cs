@@ -267,11 +267,11 @@ public class cUIRaidList : MonoBehaviour
     {
         if (GlobalData.Instance.HellGateOpen.is_nether_open)
         {
-            ESoundManager.Instance.Play(BGM.RAID_NETHER, false);
+            ESoundManager.Instance.Play(8, false);
         }
         else
         {
-            ESoundManager.Instance.Play(BGM.RAID_LIST, false);
+            ESoundManager.Instance.Play(11, false);
         }
     }
 }

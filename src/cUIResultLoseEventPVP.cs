@@ -31,6 +31,6 @@ public class cUIResultLoseEventPVP : cUIResultEventPVPPopupBase
 
     public void SoundLosePlay()
     {
-        ESoundManager.Instance.Play((int)ESoundBGMID._27_pvp_spine_Lose);
+        ESoundManager.Instance.Play(27);
     }
 }

@@ -32,6 +32,6 @@ public class cUIResultWinEventPVP : cUIResultEventPVPPopupBase
 
     public void SoundWinPlay()
     {
-        ESoundManager.Instance.Play((int)ESoundBGMID._26_pvp_spine_Win);
+        ESoundManager.Instance.Play(26);
     }
 }

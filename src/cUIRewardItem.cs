@@ -31,7 +31,7 @@ public class cUIRewardItem : cUIScrollListBase
 		DataFormRewardItemInfo rewardInfo = this.mRewardItem.form;
 		switch (rewardInfo.item_type_no)
 		{
-			case (int)cReward.Type.Normal:
+			case Types.REWARD_TYPE_ITEM:
 				this.form_item = GameData.Instance.mItems.Get(rewardInfo.item_info_no);
 				if (this.form_item != null) 
 				{
@@ -39,7 +39,7 @@ public class cUIRewardItem : cUIScrollListBase
 				}
 				break;
 			
-			case (int)cReward.Type.Equip:
+			case Types.REWARD_TYPE_EQUIP:
 				this.form_equip = GameData.Instance.mEquip.Get(rewardInfo.item_info_no);
 				if (this.form_equip != null) 
 				{
@@ -47,7 +47,7 @@ public class cUIRewardItem : cUIScrollListBase
 				}
 				break;
 
-			case (int)cReward.Type.Hero:
+			case Types.REWARD_TYPE_HERO:
 				this.form_hero = GameData.Instance.mHeros.GetHero(rewardInfo.item_info_no);
 				if (this.form_hero != null) 
 				{
@@ -69,7 +69,7 @@ public class cUIRewardItem : cUIScrollListBase
 		DataFormRewardItemInfo data = mRewardItem.form;
 		switch(data.item_type_no)
 		{
-		case (int)cReward.Type.Normal:
+		case Types.REWARD_TYPE_ITEM:
 			form_item = GameData.Instance.mItems.Get(data.item_info_no);
 
 			Icon.gameObject.SetActive(true);
@@ -86,7 +86,7 @@ public class cUIRewardItem : cUIScrollListBase
 			}
 			break;
 
-		case (int)cReward.Type.Equip:
+		case Types.REWARD_TYPE_EQUIP:
 			form_equip = GameData.Instance.mEquip.Get(data.item_info_no);
 			Icon.gameObject.SetActive(true);
 			HeroIcon.gameObject.SetActive(false);
@@ -101,7 +101,7 @@ public class cUIRewardItem : cUIScrollListBase
 			}
 			break;
 
-		case (int)cReward.Type.Hero:
+		case Types.REWARD_TYPE_HERO:
 			form_hero = GameData.Instance.mHeros.GetHero(data.item_info_no);
 			
 			Icon.gameObject.SetActive(false);
@@ -133,7 +133,7 @@ public class cUIRewardItem : cUIScrollListBase
 
 		switch( data.target_type ) 
 		{
-			case (int)DataConstClient.Reward.HERO:
+			case Types.REWARD_TYPE_HERO:
 				DataFormHero hero = GameData.Instance.mHeros.GetHero ( data.target_info_no );
 				if ( null != hero )
 				{
@@ -164,10 +164,10 @@ public class cUIRewardItem : cUIScrollListBase
 		// nothing.
 		switch(mRewardItem.form.item_type_no)
 		{
-		case (int)cReward.Type.Equip:
+		case Types.REWARD_TYPE_EQUIP:
 			ShowCommonEquipInfo();
 			break;
-		case (int)cReward.Type.Hero:
+		case Types.REWARD_TYPE_HERO:
 			ShowCommonHeroInfo();
 			break;
 		}

@@ -34,7 +34,7 @@ public class cUIRewardMenuItem : MonoBehaviour {
                 // VIP tabs are locked only at VIP level 0 or below, and they stay visible even
                 // while locked.
                 Lock.SetActive(cVIPManager.Instance.GetMyVipLevel() <= 0);
-                NewIcon.SetActive(cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Gift, (int)cNavNewContentManager.EGiftType.VipReward));
+                NewIcon.SetActive(cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Gift, (int)cNavNewContentManager.EGiftType.VIPLevel));
                 break;
 
             case cPopupReward.EReward.VIPDaily:

@@ -23,19 +23,19 @@ public class cUIRewardSeasonLimitListItem : cUIRewardListItemBase
     /// </summary>
     private void SetStatus(int attendance_cnt, cRewardInfo.EStatus status, int idx, int reward_status)
     {
-        if (status == cRewardInfo.EStatus.Now)
+        if (status == cRewardInfo.EStatus.Active)
         {
             switch (reward_status)
             {
                 // Only in the current period is a failed reward shown with the Fail marker.
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardFail:
+                case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
                     Success.SetActive(false);
                     Complete.SetActive(false);
                     Fail.SetActive(true);
                     SetRewardButton(false);
                     break;
 
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardSuccess:
+                case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
                     Fail.SetActive(false);
                     Success.SetActive(true);
                     Complete.SetActive(false);
@@ -55,14 +55,14 @@ public class cUIRewardSeasonLimitListItem : cUIRewardListItemBase
             switch (reward_status)
             {
                 // In other periods a failed reward hides every marker and the button is disabled.
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardFail:
+                case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
                     Success.SetActive(false);
                     Complete.SetActive(false);
                     Fail.SetActive(false);
                     SetRewardButton(false);
                     break;
 
-                case (int)tEventRewardDatailInfo.ERewardStatus.RewardSuccess:
+                case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
                     Fail.SetActive(false);
                     Success.SetActive(attendance_cnt >= idx);
                     Complete.SetActive(false);

@@ -82,13 +82,13 @@ public class cUIShopBuyAsk : PopupBase {
     {
         switch (type_no)
         {
-            case Define.ITEM_TYPE.WON:
+            case Types._dCOST_TYPE_CASH:
                 return "cs_shop_won";
-            case Define.ITEM_TYPE.CASH:
+            case Types._dCOST_TYPE_STAR:
                 return "cs_shop_cash";
-            case Define.ITEM_TYPE.GOLD:
+            case Types._dCOST_TYPE_GOLD:
                 return "cs_shop_money";
-            case Define.ITEM_TYPE.ITEM:
+            case Types._dCOST_TYPE_ITEM:
                 {
                     if (mData.item_info_no == 10601)
                         return "cs_shop_honor";

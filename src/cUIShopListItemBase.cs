@@ -134,13 +134,13 @@ public class cUIShopListItemBase : cUIScrollListBase
     {
         switch (type_no)
         {
-            case Define.ITEM_TYPE.WON:
+            case Types._dCOST_TYPE_CASH:
                 return "cs_shop_won";
-            case Define.ITEM_TYPE.CASH:
+            case Types._dCOST_TYPE_STAR:
                 return "cs_shop_cash";
-            case Define.ITEM_TYPE.GOLD:
+            case Types._dCOST_TYPE_GOLD:
                 return "cs_shop_money";
-            case Define.ITEM_TYPE.ITEM:
+            case Types._dCOST_TYPE_ITEM:
                 {
                     if (mShopData.item_info_no == 10601)
                         return "cs_shop_honor";
@@ -237,7 +237,7 @@ public class cUIShopListItemBase : cUIScrollListBase
         int money_type = GetMoneyType();
         switch (money_type)
         {
-            case Define.ITEM_TYPE.WON:
+            case Types._dCOST_TYPE_CASH:
                 ShowAskPopup();
                 break;
             default:
@@ -266,7 +266,7 @@ public class cUIShopListItemBase : cUIScrollListBase
     {
         // Star purchases ask for a second confirmation naming the star cost; other currencies send
         // the request straight away.
-        if (mShopData.money_type == Define.ITEM_TYPE.CASH)
+        if (mShopData.money_type == Types._dCOST_TYPE_STAR)
         {
             Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_BUY_FROM_STAR", "<>STAR<>", mShopData.sale_cost), Popup.Type.YESNO).clickOk = () =>
             {
@@ -365,7 +365,7 @@ public class cUIShopListItemBase : cUIScrollListBase
 
         // The server reply carries no spent exchange item, so the local item count is reduced here
         // by the sale cost.
-        if (mShopData.money_type == Define.ITEM_TYPE.ITEM)
+        if (mShopData.money_type == Types._dCOST_TYPE_ITEM)
         {
             cItemInfo exchange_item = GlobalData.Instance.UserInfo.GetItemByItemInfoNo(mShopData.item_info_no);
             if (exchange_item != null)
@@ -407,12 +407,12 @@ public class cUIShopListItemBase : cUIScrollListBase
         
         switch (mShopData.money_type)
         {
-            case Define.ITEM_TYPE.GOLD:
-            case Define.ITEM_TYPE.CASH:
-            case Define.ITEM_TYPE.ITEM:
+            case Types._dCOST_TYPE_GOLD:
+            case Types._dCOST_TYPE_STAR:
+            case Types._dCOST_TYPE_ITEM:
                 TapjoyIntegration.TrackEvent("Economy", "SHOP", mShopData.name, mShopData.product_code, mShopData.money_type + "_" + mShopData.item_info_no, mShopData.sale_cost);
                 break;
-            case Define.ITEM_TYPE.WON:
+            case Types._dCOST_TYPE_CASH:
                 TapjoyIntegration.TrackPurchaseKRW(mShopData.product_code, mShopData.sale_cost);
                 TapjoyIntegration.TrackEvent("Economy", "SHOP", mShopData.name, mShopData.product_code, "cash", mShopData.sale_cost);
                 // Adjust track
@@ -429,12 +429,12 @@ public class cUIShopListItemBase : cUIScrollListBase
         int money_type = GetMoneyType();
         switch (money_type)
         {
-            case Define.ITEM_TYPE.CASH:
+            case Types._dCOST_TYPE_STAR:
                 return (GlobalData.Instance.UserInfo.mStar < mShopData.sale_cost);
-            case Define.ITEM_TYPE.GOLD:
+            case Types._dCOST_TYPE_GOLD:
                 return (GlobalData.Instance.UserInfo.mGold < mShopData.sale_cost);
             // A missing exchange item counts as 0, so any positive cost is short.
-            case Define.ITEM_TYPE.ITEM:
+            case Types._dCOST_TYPE_ITEM:
                 int item_count = 0;
                 if (GlobalData.Instance.UserInfo.GetItemByItemInfoNo(mShopData.item_info_no) != null)
                 {
@@ -452,13 +452,13 @@ public class cUIShopListItemBase : cUIScrollListBase
         int money_type = GetMoneyType();
         switch (money_type)
         {
-            case Define.ITEM_TYPE.CASH:
+            case Types._dCOST_TYPE_STAR:
                 LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.STAR, false);
                 break;
-            case Define.ITEM_TYPE.GOLD:
+            case Types._dCOST_TYPE_GOLD:
                 LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.GOLD, false);
                 break;
-            case Define.ITEM_TYPE.ITEM:
+            case Types._dCOST_TYPE_ITEM:
                 Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_EXCHANGE_ITEM_LACK"));
                 break;
         }

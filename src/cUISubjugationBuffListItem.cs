@@ -112,17 +112,17 @@ public class cUISubjugationBuffListItem : MonoBehaviour
 		{
 			case 0:
 			{
-				GlobalData.Instance.SubjugationShopInfo.Type = GlobalData.Instance.SubjugationShopInfo.Type == tSubjugationShopInfo.EType.AtkUp ? tSubjugationShopInfo.EType.Off : tSubjugationShopInfo.EType.AtkUp;
+				GlobalData.Instance.SubjugationShopInfo.Type = GlobalData.Instance.SubjugationShopInfo.Type == tSubjugationShopInfo.EType.AtkUp ? tSubjugationShopInfo.EType.None : tSubjugationShopInfo.EType.AtkUp;
 			}
 			break;
 			case 1:
 			{
-				GlobalData.Instance.SubjugationShopInfo.Type = GlobalData.Instance.SubjugationShopInfo.Type == tSubjugationShopInfo.EType.DefUp ? tSubjugationShopInfo.EType.Off : tSubjugationShopInfo.EType.DefUp;
+				GlobalData.Instance.SubjugationShopInfo.Type = GlobalData.Instance.SubjugationShopInfo.Type == tSubjugationShopInfo.EType.DefUp ? tSubjugationShopInfo.EType.None : tSubjugationShopInfo.EType.DefUp;
 			}
 			break;
 			case 2:
 			{
-				GlobalData.Instance.SubjugationShopInfo.Type = GlobalData.Instance.SubjugationShopInfo.Type == tSubjugationShopInfo.EType.HpUp ? tSubjugationShopInfo.EType.Off : tSubjugationShopInfo.EType.HpUp;
+				GlobalData.Instance.SubjugationShopInfo.Type = GlobalData.Instance.SubjugationShopInfo.Type == tSubjugationShopInfo.EType.HpUp ? tSubjugationShopInfo.EType.None : tSubjugationShopInfo.EType.HpUp;
 			}
 			break;
 		}

@@ -295,13 +295,13 @@ public class cUISummonShopListItem : cUIScrollListBase
             return;
         }
 
-        ShopClientBuyType buy_type = (ShopClientBuyType)mEventShopData.client_buy_type;
+        DataCommon.BUY_SHOP_CLIENT_TYPE buy_type = (DataCommon.BUY_SHOP_CLIENT_TYPE)mEventShopData.client_buy_type;
 
         switch( buy_type )
         {
-            case ShopClientBuyType.Rare_Equip:
-            case ShopClientBuyType.Normal_Equip:
-            case ShopClientBuyType.Normal_Equip_Ten:
+            case DataCommon.BUY_SHOP_CLIENT_TYPE.RARE_EQUIP:
+            case DataCommon.BUY_SHOP_CLIENT_TYPE.NORMAL_EQUIP:
+            case DataCommon.BUY_SHOP_CLIENT_TYPE.RARE_EQUIP_TEN:
                 EventGachaParent.SetActive(false);
                 PremiumGachaParent.SetActive(false);
                 EventEquipGachaParent.SetActive(true);
@@ -465,11 +465,11 @@ public class cUISummonShopListItem : cUIScrollListBase
     {
         switch (money_type)
         {
-            case (int)cItemInfo.MoneyType.won:
+            case Types._dCOST_TYPE_CASH:
                 return "cs_shop_won";
-            case (int)cItemInfo.MoneyType.cash:
+            case Types._dCOST_TYPE_STAR:
                 return "cs_shop_cash";
-            case (int)cItemInfo.MoneyType.money:
+            case Types._dCOST_TYPE_GOLD:
                 return "cs_shop_money";
             case 3:
                 return "cs_shop_honor";
@@ -607,7 +607,7 @@ public class cUISummonShopListItem : cUIScrollListBase
             free_data != null)
         {
             GlobalData.Instance.UserInfo.mRareHeroFreeTime = free_data.remain_free_second;
-            cNavNewContentManager.SetFreeGachaTime(cNavNewContentManager.eFreeGachaType.RARE_HERO, GameInfo.Instance.GetCurrentUnixTime() + free_data.remain_free_second);
+            cNavNewContentManager.SetFreeGachaTime(0, GameInfo.Instance.GetCurrentUnixTime() + free_data.remain_free_second);
             cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);
 
         }
@@ -665,7 +665,7 @@ public class cUISummonShopListItem : cUIScrollListBase
             free_data != null)
         {
             GlobalData.Instance.UserInfo.mNormalHeroFreeTime = free_data.remain_free_second;
-            cNavNewContentManager.SetFreeGachaTime(cNavNewContentManager.eFreeGachaType.NORMAL_HERO, GameInfo.Instance.GetCurrentUnixTime() + free_data.remain_free_second);
+            cNavNewContentManager.SetFreeGachaTime(1, GameInfo.Instance.GetCurrentUnixTime() + free_data.remain_free_second);
             cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);
         }
 

@@ -30,15 +30,15 @@ public class cUITradeShopBuyAsk : PopupBase
         // untouched.
         switch (mForm.target_type)
         {
-            case (int)SHOP_ITEM_TYPE.ITEM:
+            case Types.REWARD_TYPE_ITEM:
                 DataFormItem form_item = GameData.Instance.mItems.Get(mForm.target_info_no);
                 UpdateUIForItem(form_item);
                 break;
-            case (int)SHOP_ITEM_TYPE.EQUIPMENT:
+            case Types.REWARD_TYPE_EQUIP:
                 DataFormEquip form_equip = GameData.Instance.mEquip.Get(mForm.target_info_no);
                 UpdateUIForEquip(form_equip);
                 break;
-            case (int)SHOP_ITEM_TYPE.HERO:
+            case Types.REWARD_TYPE_HERO:
                 DataFormHero f = GameData.Instance.mHeros.GetHero(mForm.target_info_no);
                 UpdateUIForHero(f);
                 break;

@@ -369,7 +369,7 @@ public class cUIUpgradeEquipItemPopup : PopupBase
         GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroDetailEquip");
         GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
         cPopupHeroDetailEquip popup = obj.GetComponent<cPopupHeroDetailEquip>();
-        popup.setDataSocket(null, null, (int)EQUIP_TYPE.NECK, mEquipInfo, true, null);
+        popup.setDataSocket(null, null, 4, mEquipInfo, true, null);
     }
 
     private void OnTryEmperorSocket()
@@ -650,7 +650,7 @@ public class cUIUpgradeEquipItemPopup : PopupBase
 
         // Evolution info exists only for COMMON items that have a base recipe, meaning infoNo is
         // greater than 0.
-        if (mEquipInfo.form.only_type != (int)ONLY_TYPE.COMMON)
+        if (mEquipInfo.form.only_type != 0)
         {
             Popup.Show(DataString.Get("UI_TITLE_NOTICE"),
                 DataString.Get("UI_LABEL_EVOLUTION_NONE_DATA"));

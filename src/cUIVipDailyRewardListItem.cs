@@ -38,7 +38,7 @@ public class cUIVipDailyRewardListItem : cUIRewardListItemBase {
         int my_level = cVIPManager.Instance.GetMyVipLevel();
         switch (reward_status)
 		{
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardFail:
+			case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
                 // A failed reward becomes claimable once the player's VIP level reaches the
                 // required level. For example, at VIP 4 a level 3 reward is claimable.
                 if (my_level < level)
@@ -55,7 +55,7 @@ public class cUIVipDailyRewardListItem : cUIRewardListItemBase {
                 }
 				break;
 
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardSuccess:
+			case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
 				Success.SetActive(true);
 				Complete.SetActive(false);
 				SetRewardButton(true);
@@ -82,7 +82,7 @@ public class cUIVipDailyRewardListItem : cUIRewardListItemBase {
             int level = cVIPManager.Instance.GetMyVipLevel();
 
             // 지금 받을 수 없음.
-            if (mReward.RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardFail && level < mReward.idx)
+            if (mReward.RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve && level < mReward.idx)
             {
                 Popup.Show(DataString.Get("UI_TEXT_CANNOT_RECEIVE_REWARD"));
                 return;

@@ -37,7 +37,7 @@ public class cUIVipLevelRewardListItem : cUIRewardListItemBase
         int my_level = cVIPManager.Instance.GetMyVipLevel();
         switch (reward_status)
 		{
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardFail:
+			case (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve:
                 // The lock depends on the live VIP level, not on a value captured when the row was
                 // built.
                 if (my_level < level)
@@ -54,7 +54,7 @@ public class cUIVipLevelRewardListItem : cUIRewardListItemBase
                 }
 				break;
 
-			case (int)tEventRewardDatailInfo.ERewardStatus.RewardSuccess:
+			case (int)tEventRewardDatailInfo.ERewardStatus.RewardWait:
 				Success.SetActive(true);
 				Complete.SetActive(false);
 				SetRewardButton(true);
@@ -81,7 +81,7 @@ public class cUIVipLevelRewardListItem : cUIRewardListItemBase
             int level = cVIPManager.Instance.GetMyVipLevel();
 
             // 지금 받을 수 없음.
-            if (mReward.RewardStaus == tEventRewardDatailInfo.ERewardStatus.RewardFail && level < mReward.idx)
+            if (mReward.RewardStaus == tEventRewardDatailInfo.ERewardStatus.DontAchieve && level < mReward.idx)
             {
                 Popup.Show(DataString.Get("UI_TEXT_CANNOT_RECEIVE_REWARD"));
                 return;

@@ -13,8 +13,11 @@ public class tNewLandInfo
 	// status 값
 	public enum EStatus
 	{
-		TemporaryLand		= 1,	// 관할 건설 중인 임시 영지
-		StandByOccupation	= 10,	// 점령 대기
+		JurisdictionBuilding	= 1,	// 관할 건설 중 (임시 영지)
+		TemporaryLand			= JurisdictionBuilding,
+		Plundering				= 2,	// 약탈 중
+		Reclaiming				= 3,	// 탈환 중
+		StandByOccupation		= 10,	// 점령 대기
 	}
 
 	/// <summary>

@@ -46,7 +46,7 @@ public class cHomeLandBaseInfo
     public int GetMaxItemStorage()
     {
         DataFormHomeLandInfo homeLandInfo = GameData.Instance.mHomeLandInfo.Get(this.home_land_level);
-        DataFormHomeLandUpgradeInfo upgardeInfo = GameData.Instance.mHomeLandUpgradeInfo.Get( (int) ENewLandUpgradeType.storage_capacity );
+        DataFormHomeLandUpgradeInfo upgardeInfo = GameData.Instance.mHomeLandUpgradeInfo.Get( (int)DataFormHomeLandInfo.UpgradeTypeNo.STORAGE );
 
         // Base capacity for the level plus the per-step bonus times the upgrades above 1; for
         // example, 1000 + 50 * (3 - 1) = 1100.
@@ -56,14 +56,14 @@ public class cHomeLandBaseInfo
     public int GetMaxGoldStorage()
     {
         DataFormHomeLandInfo homeLandInfo = GameData.Instance.mHomeLandInfo.Get(this.home_land_level);
-        DataFormHomeLandUpgradeInfo upgardeInfo = GameData.Instance.mHomeLandUpgradeInfo.Get( (int)ENewLandUpgradeType.storage_capacity );
+        DataFormHomeLandUpgradeInfo upgardeInfo = GameData.Instance.mHomeLandUpgradeInfo.Get( (int)DataFormHomeLandInfo.UpgradeTypeNo.STORAGE );
 
         return ( homeLandInfo.gold_storage_capacity + ( upgardeInfo.value * ( this.storage_plus_level -1 ) ) );
     }
 
     public float GetMiningRiseValue()
     {
-        DataFormHomeLandUpgradeInfo upgardeInfo = GameData.Instance.mHomeLandUpgradeInfo.Get( (int)ENewLandUpgradeType.mining_eff );
+        DataFormHomeLandUpgradeInfo upgardeInfo = GameData.Instance.mHomeLandUpgradeInfo.Get( (int)DataFormHomeLandInfo.UpgradeTypeNo.MINING );
 
         // Percent bonus as a multiplier: a value of 10 at mining level 3 gives 1 + 10 * 2 * 0.01 =
         // 1.2.

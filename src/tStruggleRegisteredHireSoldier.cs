@@ -36,4 +36,17 @@ public class tStruggleRegisteredHireSoldier
 			registered_soldier_list.Add(soldier);
 		}
 	}
+
+	// 내 방어 공간 중 하나에 이미 고용해 둔 용병인가
+	public bool IsMyHireSoldier(int hire_soldier_seq)
+	{
+		List<tGuildStruggleMyInfo.tSpacePartyData> list = cGuildStruggleManager.Instance.MyInfo.space_party_list;
+		for (int i = 0; i < list.Count; i++)
+		{
+			JsonData hire_soldier = list[i].hire_soldier;
+			if (hire_soldier.ContainKey("hire_soldier_seq") && (int)hire_soldier["hire_soldier_seq"] == hire_soldier_seq)
+				return true;
+		}
+		return false;
+	}
 }
