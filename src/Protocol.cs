@@ -146,7 +146,18 @@ public static class Protocol
 	#region account / user
 
 	public static void ServerCheckFreePass(tNetworkReceiver r) { Send(ServerCmd.SERVER_CHECK_FREE_PASS, r); }
-	public static void LoginSNS(tNetworkReceiver r) { Send(ServerCmd.LOGIN_SNS, r); }
+	/// <summary>
+	/// 저장된 sns_uid 와 device_pw 로 로그인한다. 둘 중 하나라도 없으면 보내지 않고 false.
+	/// </summary>
+	public static bool LoginSNS(tNetworkReceiver r)
+	{
+		string sns_uid = GlobalData.Instance.UserInfo.mNUSCMD;
+		int pw = Util.getDevicePW();
+		if (string.IsNullOrEmpty(sns_uid) || pw == 0)
+			return false;
+		Send(ServerCmd.LOGIN_SNS, r, "sns_uid", sns_uid, "pw", pw);
+		return true;
+	}
 	public static void ContinueSNS(string sns_uid, string pw, tNetworkReceiver r) { Send(ServerCmd.LOGIN_CONTINUE_SNS, r, "sns_uid", sns_uid, "pw", pw); }
 	public static void RegisterSNS(string sns_uid, string nick, string device_id, string adid, string pw, tNetworkReceiver r) { Send(ServerCmd.REGISTER_SNS, r, "sns_uid", sns_uid, "nick", nick, "device_id", device_id, "adid", adid, "pw", pw); }
 	public static void SetPassword(string pw, string mail, tNetworkReceiver r) { Send(ServerCmd.SET_PASSWORD, r, "pw", pw, "mail", mail); }

@@ -469,10 +469,10 @@ public class SceneChanger : MonoBehaviour
         ScreenLock.Instance.UnLock();
     }
 
-    public static void LoadLevelPPL(string scene)
+    public static void LoadLevelPPL(string scene, CoroutineManager.CoroutineDelegate callback = null)
     {
         SceneChanger s = SceneChanger.Instance;
-        s.StartCoroutine(s.loadLevelPPL(scene));
+        s.StartCoroutine(CoroutineManager.CoroutineWithCallback(s, s.loadLevelPPL(scene), callback));
     }
 
     IEnumerator loadLevelPPL(string scene)

@@ -1024,7 +1024,7 @@ public abstract class cBattleControllerLoader : MonoBehaviour
 		cDataAnimation data_animation = GameData.Instance.mAnimationEvent.Get(hero.hero_data.animation_info_no);
 		if (data_animation == null)
 		{
-			if (hero.hero_data.tribeType == (int)eTribe.DEMON_LORD)
+			if (hero.hero_data.tribeType == 7)
             {
 				return;
             }

@@ -242,5 +242,13 @@ public class cBattleSkill
 		AllieCenterBuff = 23, //味方中列中心にBUFF攻撃
 		AllieCenterDebuff = 24, //味方中列中心にDEBUFF攻撃
 	}
+
+	//コンボスキル発動条件 (DataFormComboSkill.type)
+	public enum ESkillTriggerKind
+	{
+		ComboByUniqueNumber = 1,	//英雄番号
+		ComboByBattleType,	//属性
+		ComboByTribeType,	//種族
+	}
 	#endregion
 }

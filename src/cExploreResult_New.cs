@@ -181,7 +181,7 @@ public class cExploreResult_New : PopupRootType
 	
 	private void SoundExplorePlay()
 	{
-		ESoundManager.Instance.Play((int)ESOUND_GLOBAL.result_explore, false );
+		ESoundManager.Instance.Play(1785, false );
 	} 
 	
 	/// <summary>

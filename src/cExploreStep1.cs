@@ -165,7 +165,7 @@ public class cExploreStep1 : MonoBehaviour
 		foreach(KeyValuePair<int, cHeroInfo> pHero in GlobalData.Instance.UserInfo.mMercenaries)
 		{
 			if( pHero.Value.mExploreResionNo == 0 && 
-				cPlacementGroupManager.Instance.isAnyGroupPlacement(pHero.Value.hero_no)==false) {
+				cPlacementGroupManager.Instance.isAnyGroupPlacement(pHero.Value.hero_no)==null) {
 				nCanUseHeroCnt++;
 			}
 		}

@@ -55,11 +55,11 @@ public class cFieldData
                 // only when isMissionClear is true.
                 if (stageInfoNo == 10820)
                 {
-                    GameData.Instance.mGoogleAchievement.QueryUpdateType(EAchievementProtocol.UpdateMDStageId, 1);
+                    GameData.Instance.mGoogleAchievement.QueryUpdateType(6, 1);
                 }
                 else if (stageInfoNo == 40016)
                 {
-                    GameData.Instance.mGoogleAchievement.QueryUpdateType(EAchievementProtocol.UpdatePKIDStageId, 1);
+                    GameData.Instance.mGoogleAchievement.QueryUpdateType(7, 1);
                 }
             }
         }

@@ -46,14 +46,14 @@ public class cGuildRewardDetailItem : cUIScrollListBase
 			Icon.spriteName = data.face;
 			Name.text = data.name + " x" + rewardData.item_cnt;
 		}
-		else if (rewardData.item_type_no == (int)ITEM_TYPE.GOLD)
+		else if (rewardData.item_type_no == 4)
 		{
 			DataFormItem data = GameData.Instance.mItems.Get(rewardData.item_info_no);
 			Icon.atlas = Atlas[0];
 			Icon.spriteName = data.icon;
 			Name.text = data.name + " x" + rewardData.item_cnt;
 		}
-        else if (rewardData.item_type_no == (int)ITEM_TYPE.GEM) {
+        else if (rewardData.item_type_no == 5) {
             DataFormItem data = GameData.Instance.mItems.Get(rewardData.item_info_no);
             Icon.atlas = Atlas[0];
             Icon.spriteName = data.icon;

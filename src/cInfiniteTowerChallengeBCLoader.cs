@@ -561,7 +561,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 
 	public override void PlayBGM()
 	{
-		ESoundManager.Instance.Play(ESoundManager.ESOUND_NO.INFINITY_TOWER_MUSIC, false);
+		ESoundManager.Instance.Play(9, false);
 	}
 
 	/// <summary>

@@ -203,7 +203,7 @@ public class cMissionPenaltyUpdater : cMissionUpdater
 	private void run_additive(DataFormMissionType9 type_form)
 	{
 		cTeamInfo team = null;
-		if (type_form.target ==	(int)cBattleTeamHold.ETeam.User)
+		if (type_form.target ==	1)
 		{
 			team = Core.UserTeam;
 		}

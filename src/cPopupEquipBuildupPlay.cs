@@ -169,32 +169,32 @@ public class cPopupEquipBuildupPlay : PopupRootType
 
 	private void SoundBuildUp1Play()
 	{
-		ESoundManager.Instance.Play(ESnd.SFX_EQUIP_BUILD_UP_1, false);
+		ESoundManager.Instance.Play(31, false);
 	}
 
 	private void SoundBuildUp2Play()
 	{
-		ESoundManager.Instance.Play(ESnd.SFX_EQUIP_BUILD_UP_2, false);
+		ESoundManager.Instance.Play(31, false);
 	}
 
 	private void SoundBuildUp3Play()
 	{
-		ESoundManager.Instance.Play(ESnd.SFX_EQUIP_BUILD_UP_3, false);
+		ESoundManager.Instance.Play(31, false);
 	}
 
 	private void SoundBuildUp4Play()
 	{
-		ESoundManager.Instance.Play(ESnd.SFX_EQUIP_BUILD_UP_4, false);
+		ESoundManager.Instance.Play(31, false);
 	}
 
 	private void SoundBuildSuccessPlay()
 	{
-		ESoundManager.Instance.Play(ESnd.UI_EQUIP_BUILD_SUCCESS, false);
+		ESoundManager.Instance.Play(1784, false);
 	}
 
 	private void SoundBuildFailedPlay()
 	{
-		ESoundManager.Instance.Play(ESnd.UI_EQUIP_BUILD_FAILED, false);
+		ESoundManager.Instance.Play(178, false);
 	}
 
 	#endregion

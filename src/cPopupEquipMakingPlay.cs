@@ -109,27 +109,27 @@ public class cPopupEquipMakingPlay : PopupRootType
 	
 	private void SoundBuildUp1Play()
 	{
-		ESoundManager.Instance.Play(ESnd.SFX_EQUIP_BUILD_UP_1, false);
+		ESoundManager.Instance.Play(31, false);
 	}
 	
 	private void SoundBuildUp2Play()
 	{
-		ESoundManager.Instance.Play(ESnd.SFX_EQUIP_BUILD_UP_2, false);
+		ESoundManager.Instance.Play(31, false);
 	}
 	
 	private void SoundBuildUp3Play()
 	{
-		ESoundManager.Instance.Play(ESnd.SFX_EQUIP_BUILD_UP_3, false);
+		ESoundManager.Instance.Play(31, false);
 	}
 	
 	private void SoundBuildUp4Play()
 	{
-		ESoundManager.Instance.Play(ESnd.SFX_EQUIP_BUILD_UP_4, false);
+		ESoundManager.Instance.Play(31, false);
 	}
 	
 	private void SoundBuildSuccessPlay()
 	{
-		ESoundManager.Instance.Play(ESnd.UI_EQUIP_BUILD_SUCCESS, false);
+		ESoundManager.Instance.Play(1784, false);
 	}
 
 	/// <summary>

@@ -248,7 +248,7 @@ public class cShopBase : PopupBase
 	private List<int> GetProgressHotTimeShopGroupNo(){
 		List<int> gotcha_list = new List<int> ();
 		cEventManager ev_manager = GlobalData.Instance.mEventManager;
-		List<cEventManager.cHotTimeEventData> hottime_list = ev_manager.GetHotTimeListByEventType(cEventManager.cHotTimeEventData.TypeHotTime.SHOP);
+		List<cEventManager.cHotTimeEventData> hottime_list = ev_manager.GetHotTimeListByEventType(5);
 		for (int i = 0; i < hottime_list.Count; i++) {
 			if(!ev_manager.IsProgressHotTimeEvent(hottime_list[i].event_seq, null)){
 				continue;

@@ -2425,10 +2425,10 @@ public class cTitleNetwork : MonoBehaviour {
             {
                 for(int i = 0; i < data.reward_list.Count; ++i)
                 {
-                    if(data.reward_list[i].RewardStaus != tEventRewardInfo.EStatus.None)
+                    if(data.reward_list[i].RewardStaus != tEventRewardDatailInfo.ERewardStatus.DontAchieve)
                     {
                         // The elapsed keep-alive time is the largest idx*60 among rewards whose
-                        // status is not None. For example, indices 2 and 5 give 300, and none
+                        // status is not DontAchieve. For example, indices 2 and 5 give 300, and none
                         // gives 0.
                         elapsed_time = Mathf.Max(elapsed_time, data.reward_list[i].idx * 60);
                     }

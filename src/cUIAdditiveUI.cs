@@ -140,7 +140,7 @@ public class cUIAdditiveUI : MonoBehaviour
         return this; 
     }
 
-    public cUIAdditiveUI SetData(cHeroInfo target, string text, int color_index)
+    public cUIAdditiveUI SetData(cHeroInfo target, string text, int color_index = 0)
     {
         Init();
         mTarget = target;

@@ -186,7 +186,7 @@ public class cUIAskHeroFusionHigh : PopupBase {
             GameObject inst = NGUITools.AddChild( null, prefab );    // 이벤트 처리 다음에 하기 위해
 
             cUIHeroDetailHeroFusionHighPlay new_popup = inst.GetComponent<cUIHeroDetailHeroFusionHighPlay>();
-            new_popup.SetData( mBaseHero, new_hero, mMatHeroList, refund_red_ball_cnt, isResult: true, play_callback: mPlayCallback );
+            new_popup.SetData( mBaseHero, new_hero, mMatHeroList, refund_red_ball_cnt, true, mPlayCallback );
         }
     }
 }

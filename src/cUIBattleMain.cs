@@ -188,7 +188,7 @@ public class cUIBattleMain : MonoBehaviour, IObserver
     void OnExitButton()
     {
 		//퇴장
-		if (GlobalData.Instance.CurrentHistory.historyType == Defines.ArenaHistoryType.PLAYER)
+		if (GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.PVP)
 		{
 			GlobalData.Instance.CoreType = ECoreType.None;
 			SceneChanger.LoadLevel("ColosseumLobby");
@@ -311,7 +311,7 @@ public class cUIBattleMain : MonoBehaviour, IObserver
                 }
             case ECoreType.Replay:
                 {
-                    if (GlobalData.Instance.CurrentHistory.historyType == Defines.ArenaHistoryType.PLAYER)
+                    if (GlobalData.Instance.CurrentHistory.historyType == cBattleHistoryInfo.HistoryType.PVP)
                         return LocalDefine.GetPopupPrefab("Popup_Pause_Vs");
                     else
                         return LocalDefine.GetPopupPrefab("Popup_Pause_NewLand");
@@ -822,13 +822,13 @@ public class cUIBattleMain : MonoBehaviour, IObserver
 
     void SoundNextWavePlay()
     {
-        ESoundManager.Instance.Play(ESoundDefine.SoundKey.sfx_battle_next_wave);
+        ESoundManager.Instance.Play(41);
 
     }
 
     void SoundClearMissionPlay()
     {
-        ESoundManager.Instance.Play(ESoundDefine.SoundKey.sfx_clear_jingle);
+        ESoundManager.Instance.Play(10);
     }
 
     /// <summary>

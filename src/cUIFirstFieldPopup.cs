@@ -40,7 +40,7 @@ public class cUIFirstFieldPopup : PopupBase {
    }
 
    private void SoundNewCommingPlay(){
-      ESoundManager.Instance.Play(ESE.se_00_03);
+      ESoundManager.Instance.Play(1871);
    }
 
 

@@ -75,8 +75,8 @@ public class cUIFriendMatchInfo : MonoBehaviour
 		var list = team.GetHeroList();
 		for (int i = 0; i < list.Count; i++)
 		{
-			maxHP += list[i].status.MAX_HP;
-			currHP += list[i].status.HP;
+			maxHP += (int)list[i].status.MAX_HP;
+			currHP += (int)list[i].status.HP;
 		}
 		// Ratio is team current HP over summed max HP; e.g. 300 of 1200 gives 0.25.
 		float ratio = (float)currHP / (float)maxHP;

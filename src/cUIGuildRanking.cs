@@ -124,7 +124,7 @@ public class cUIGuildRanking : PopupBase
 	private void OnEnable()
 	{
 		// The top bar is built each time the popup is enabled, and its scale is reset to one.
-		GameObject gameObject = Util.makeTopAdd(this.mTopInfoObject, MoneyCostType.HONOR, true, true, MoneyCostType.AP, MoneyCostType.NONE, MoneyCostType.NONE);
+		GameObject gameObject = Util.makeTopAdd(this.mTopInfoObject, MoneyCostType.HONOR, true, true, MoneyCostType.AP);
 		gameObject.transform.localScale = Vector3.one;
 	}
 

@@ -1143,7 +1143,7 @@ public class cUIHeroManagementController : MonoBehaviour
 
     void SoundChangeHeroPlay()
     {
-        ESoundManager.Instance.Play(ESoundPath.SFX_COMMON_02_AMBITION, false);
+        ESoundManager.Instance.Play(1780, false);
     }
 
     /// <summary>
@@ -2334,7 +2334,7 @@ public class cUIHeroManagementController : MonoBehaviour
 
     void SoundHeroSellPlay()
     {
-        ESoundManager.Instance.Play(ESoundPath.SFX_12_KANE, false);
+        ESoundManager.Instance.Play(1781, false);
     }
 
     void QueryMultiFire()
@@ -2754,15 +2754,15 @@ public class cUIHeroManagementController : MonoBehaviour
                         Protocol.NewLandMyInfoSimple(new tNetworkReceiver(this, ResultNewLandGetMyLandList, cNetworkManager.ERetryType.ForceRetry));
 
                         // 공성전 수성전 리스트 갱신
-                        SocialIF.SocialManager social_mgr = SocialIF.SocialManager.Instance;
+                        var social_mgr = GlobalData.Instance;
                         if(social_mgr != null)
                         {
-                            var _person_data = social_mgr.LocalPersonData;
+                            var _person_data = social_mgr.UserInfo;
                             if(_person_data != null)
                             {
                                 // Guild struggle info is only reloaded when the local person has
                                 // guild data.
-                                if(_person_data.GuildSmallData != null)
+                                if(_person_data.mGuildNo > 0)
                                 {
                                     ScreenLock.Instance.LockNetwork();
                                     Protocol.GuildStruggleMyInfo(new tNetworkReceiver(this, ResultGuildStruggleMyInfo, cNetworkManager.ERetryType.ForceRetry));

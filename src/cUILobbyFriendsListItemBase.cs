@@ -110,7 +110,7 @@ public class cUILobbyFriendsListItemBase : cUIScrollListBase
                 //  -이미 선물한 경우.
                 //  -7일이 지나지 않은 경우.
                 //  -스팸 방지.
-                cCustomPrefs.SetInt(PlayerPrefsString.GetSendHonorToFriendUse(mFriend.mUserNo), IS_SEND_HONOR_FRIEND, isApplyUserNo: true);
+                cCustomPrefs.SetInt(PlayerPrefsString.GetSendHonorToFriendUse(mFriend.mUserNo), IS_SEND_HONOR_FRIEND, true);
                 cCustomPrefs.Save_UserData();
 
                 mFriend.isSendHonor = IS_SEND_HONOR_FRIEND;
@@ -134,7 +134,7 @@ public class cUILobbyFriendsListItemBase : cUIScrollListBase
                     JsonData input_json = JsonMapper.ToObject(res.Input);
                     // The receiver is read back from the request input, not from mFriend.
                     int recv_user_no = (int)input_json[ "recv_user_no" ];                                       // value check는 필수가 아니다. 어차피 내부에서 동일해서.
-                    cCustomPrefs.SetInt(PlayerPrefsString.GetSendHonorToFriendUse(recv_user_no), IS_SEND_HONOR_FRIEND, isApplyUserNo: true);
+                    cCustomPrefs.SetInt(PlayerPrefsString.GetSendHonorToFriendUse(recv_user_no), IS_SEND_HONOR_FRIEND, true);
                     cCustomPrefs.Save_UserData();
                     
                     JsonData result_json = res.ResultJson;

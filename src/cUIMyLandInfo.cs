@@ -153,7 +153,7 @@ public class cUIMyLandInfo : MonoBehaviour, IObserver
 	// サウンド　土地追加作成
 	private void SoundPlayMakeLand()
 	{
-		ESoundManager.Instance.Play( ESoundDefine.SEName.MAP_BUILGS, false );
+		ESoundManager.Instance.Play( 2147, false );
 	}
 
 	public void SetDataOwn( tNewLandInfo data )

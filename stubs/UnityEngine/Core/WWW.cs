@@ -105,6 +105,9 @@ namespace UnityEngine
             }
         }
 
+        // Images are not decoded: the downloaded picture is a blank texture (missing art is a blank placeholder).
+        public Texture2D texture { get { return mDone ? new Texture2D(0, 0) : null; } }
+
         public void Dispose() { mBytes = null; mBundle = null; }
     }
 }

@@ -13,5 +13,26 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
+
+        public static readonly LocationService location = new LocationService();
+    }
+
+    public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
+
+    public struct LocationInfo
+    {
+        public float latitude;
+        public float longitude;
+    }
+
+    // There is no location device: the user has not enabled the service, and starting it fails.
+    public class LocationService
+    {
+        public bool isEnabledByUser { get { return false; } }
+        public LocationServiceStatus status { get; private set; }
+        public LocationInfo lastData { get { return new LocationInfo(); } }
+
+        public void Start() { status = LocationServiceStatus.Failed; }
+        public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 }
