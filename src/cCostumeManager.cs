@@ -251,20 +251,13 @@ public class cCostumeManager
 		return false;
 	}
 
-	private void UpdateMoney(JsonData data)
-	{
-		if (data.ContainKey("current_gold"))
-			GlobalData.Instance.UserInfo.mGold = (int)data["current_gold"];
-		if (data.ContainKey("current_star"))
-			GlobalData.Instance.UserInfo.mStar = (int)data["current_star"];
-	}
 
 	private void ResultBuy(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
 		if (!CheckResult(res, next_step_callback))
 			return;
 
-		UpdateMoney(res.ResultJson);
+		Util.ApplyCurrency(res.ResultJson);
 		AddMyCostume(res.ResultJson);
 		next_step_callback(1);
 	}
@@ -337,7 +330,7 @@ public class cCostumeManager
 				return;
 
 			JsonData json = res.ResultJson;
-			UpdateMoney(json);
+			Util.ApplyCurrency(json);
 			GlobalData.Instance.UserInfo.RemoveEquip(material_equip_no);
 
 			// A worn costume is taken off and put on again so the hero gets the new stats.

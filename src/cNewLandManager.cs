@@ -484,14 +484,6 @@ public class cNewLandManager
 		return false;
 	}
 
-	private void UpdateMoney(JsonData json_data)
-	{
-		if (json_data.ContainKey("current_gold"))
-			GlobalData.Instance.UserInfo.mGold = (int)json_data["current_gold"];
-		if (json_data.ContainKey("current_star"))
-			GlobalData.Instance.UserInfo.mStar = (int)json_data["current_star"];
-	}
-
 	/// <summary>
 	/// A reply carrying land_info updates that land of mine (or adds it).
 	/// </summary>
@@ -518,7 +510,7 @@ public class cNewLandManager
 		if (!CheckResult(res, next_step_callback))
 			return;
 
-		UpdateMoney(res.ResultJson);
+		Util.ApplyCurrency(res.ResultJson);
 		next_step_callback(1);
 	}
 
@@ -549,7 +541,7 @@ public class cNewLandManager
 			return;
 
 		JsonData json_data = res.ResultJson;
-		UpdateMoney(json_data);
+		Util.ApplyCurrency(json_data);
 		cNewLandResultInfo result = new cNewLandResultInfo();
 		result.Build(json_data);
 		mResultInfo = result;
@@ -624,7 +616,7 @@ public class cNewLandManager
 				return;
 
 			JsonData json_data = res.ResultJson;
-			UpdateMoney(json_data);
+			Util.ApplyCurrency(json_data);
 
 			tNewLandInfo land = new tNewLandInfo();
 			land.Build(json_data["land_info"]);
@@ -659,7 +651,7 @@ public class cNewLandManager
 		{
 			if (!CheckResult(res, next))
 				return;
-			UpdateMoney(res.ResultJson);
+			Util.ApplyCurrency(res.ResultJson);
 			mCurrRegistLandSeq = land.land_seq;
 			mCurrTemporaryLandSeq = -1;
 			next(1);
@@ -694,7 +686,7 @@ public class cNewLandManager
 		{
 			if (!CheckResult(res, next))
 				return;
-			UpdateMoney(res.ResultJson);
+			Util.ApplyCurrency(res.ResultJson);
 			UpdateMyLand(res.ResultJson);
 			next(1);
 		}));
@@ -707,7 +699,7 @@ public class cNewLandManager
 		{
 			if (!CheckResult(res, next))
 				return;
-			UpdateMoney(res.ResultJson);
+			Util.ApplyCurrency(res.ResultJson);
 			UpdateMyLand(res.ResultJson);
 			next(1);
 		}));
@@ -726,7 +718,7 @@ public class cNewLandManager
 		{
 			if (!CheckResult(res, next))
 				return;
-			UpdateMoney(res.ResultJson);
+			Util.ApplyCurrency(res.ResultJson);
 			MyHomeLandInfo.BuildStorage(res.ResultJson);
 			next(1);
 		}));
@@ -739,7 +731,7 @@ public class cNewLandManager
 		{
 			if (!CheckResult(res, next))
 				return;
-			UpdateMoney(res.ResultJson);
+			Util.ApplyCurrency(res.ResultJson);
 			MyHomeLandInfo.BuildStorage(res.ResultJson);
 			next(1);
 		}));
@@ -764,7 +756,7 @@ public class cNewLandManager
 		{
 			if (!CheckResult(res, next))
 				return;
-			UpdateMoney(res.ResultJson);
+			Util.ApplyCurrency(res.ResultJson);
 			MyHomeLandInfo.Build(res.ResultJson);
 			next(1);
 		}));
@@ -778,7 +770,7 @@ public class cNewLandManager
 			if (!CheckResult(res, next))
 				return;
 			JsonData json_data = res.ResultJson;
-			UpdateMoney(json_data);
+			Util.ApplyCurrency(json_data);
 			DataInfo.ax_reward_cnt = json_data.ContainKey("ax_reward_cnt") ? (int)json_data["ax_reward_cnt"] : 0;
 			m_oldAxCount = DataInfo.ax_reward_cnt;
 			next(1);
@@ -794,7 +786,7 @@ public class cNewLandManager
 		{
 			if (!CheckResult(res, next))
 				return;
-			UpdateMoney(res.ResultJson);
+			Util.ApplyCurrency(res.ResultJson);
 			BuildPlunderTargetInfo(res.ResultJson);
 			next(1);
 		}));
@@ -849,7 +841,7 @@ public class cNewLandManager
 			{
 				if (!CheckResult(res, next))
 					return;
-				UpdateMoney(res.ResultJson);
+				Util.ApplyCurrency(res.ResultJson);
 				cNewLandSearchInfo info = new cNewLandSearchInfo();
 				info.Build(res.ResultJson, true);
 				mSearchInfo = info;
@@ -865,7 +857,7 @@ public class cNewLandManager
 		{
 			if (!CheckResult(res, next))
 				return;
-			UpdateMoney(res.ResultJson);
+			Util.ApplyCurrency(res.ResultJson);
 			cNewLandSearchInfo info = new cNewLandSearchInfo();
 			info.Build(res.ResultJson, false);
 			mSearchInfo = info;
@@ -1065,7 +1057,7 @@ public class cNewLandManager
 				return;
 
 			JsonData json_data = res.ResultJson;
-			UpdateMoney(json_data);
+			Util.ApplyCurrency(json_data);
 
 			tNewLandRegisteredHireSoldierInfo registered = mRegisteredHireSoldierList.Find(obj => obj.hire_soldier_seq == hire_soldier_seq);
 			if (registered != null)
