@@ -62,8 +62,6 @@ public static class Protocol
 
 	/// <summary>
 	/// param: "name", value, "name", value ...
-	/// </summary>
-	/// <summary>
 	/// 재시도 되는 요청에는 retry_seq 를 붙여 서버가 같은 요청임을 알수 있게 한다.
 	/// </summary>
 	private static JsonWriter Begin(int cmd, tNetworkReceiver receiver, params object[] param)
