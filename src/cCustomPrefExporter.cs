@@ -34,7 +34,7 @@ public class cCustomPrefExporter
 
         string json_data = null;
         try {
-            json_data = Crypto.AES_decrypt(encryped_json_data, "");
+            json_data = Crypto.AES_decrypt(encryped_json_data, "<AES_KEY_PLACEHOLDER>00000000000");
         }
         catch (Exception)
         {
@@ -167,7 +167,7 @@ public class cCustomPrefExporter
             string json_data = cJsonStringIndentation.GetIndentationString(prefdata);
 
 
-            string encrypted_json_data = Crypto.AES_encrypt(json_data, "<AES_KEY_PLACEHOLDER>");
+            string encrypted_json_data = Crypto.AES_encrypt(json_data, "<AES_KEY_PLACEHOLDER>00000000000");
 
             #region Save File.
             if (File.Exists(path))

@@ -40,8 +40,7 @@ public class cRegister : cTitleBase
     }
     public override void Update()
     {
-        // With ||, this runs whenever the selector exists, not only once loading is set.
-        if (mRegisterLordSelector != null || bLoading)
+        if (mRegisterLordSelector != null && bLoading)
         {
             bLoading = false;
 

@@ -78,9 +78,10 @@ namespace UnityEngine
             bool untyped = type == typeof(Object);
             bool component = typeof(Component).IsAssignableFrom(type);
             Type[] components;
-            if ((untyped || type == typeof(GameObject) || component) && (SceneManagement.SceneTable.TryGet(path, out components) || SceneManagement.SceneTable.TryGet(name, out components)))
+            string key = SceneManagement.SceneTable.TryGet(path, out components) ? path : SceneManagement.SceneTable.TryGet(name, out components) ? name : null;
+            if ((untyped || type == typeof(GameObject) || component) && key != null)
             {
-                GameObject prefab = SceneManagement.SceneTable.Build(name, components, true);
+                GameObject prefab = SceneManagement.SceneTable.Build(name, components, true, key);
                 return component ? (Object)prefab.GetComponent(type) : prefab;
             }
             if (type.IsAssignableFrom(typeof(AssetBundleManifest)) && string.Equals(name, "AssetBundleManifest", StringComparison.OrdinalIgnoreCase) && data != null)

@@ -28,25 +28,32 @@ namespace UnityEngine.SceneManagement
     {
         static readonly List<string> sOrder = new List<string>();
         static readonly Dictionary<string, Type[]> sRows = new Dictionary<string, Type[]>(StringComparer.OrdinalIgnoreCase);
+        static readonly Dictionary<string, Action<GameObject>> sBuilders = new Dictionary<string, Action<GameObject>>(StringComparer.OrdinalIgnoreCase);
 
         // Registers a scene name (or a Resources prefab path) with the components of its root object; the first one added is build index 0.
-        public static void Add(string sceneName, params Type[] components)
+        public static void Add(string sceneName, params Type[] components) { Add(sceneName, null, components); }
+
+        // The same, with a callback that wires what the scene file would (e.g. a list's row template) before the object wakes.
+        public static void Add(string sceneName, Action<GameObject> build, params Type[] components)
         {
             if (!sRows.ContainsKey(sceneName)) sOrder.Add(sceneName);
             sRows[sceneName] = components;
+            sBuilders[sceneName] = build;
         }
 
         internal static bool TryGet(string name, out Type[] components) { return sRows.TryGetValue(name, out components); }
         internal static int IndexOf(string name) { return sOrder.FindIndex(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)); }
 
         // Builds an object carrying the components, fills its placeholders, then (unless it stays a prefab) wakes it up.
-        internal static GameObject Build(string name, Type[] components, bool asPrefab)
+        internal static GameObject Build(string name, Type[] components, bool asPrefab, string key = null)
         {
             GameObject go = new GameObject(name);
             go.mTemplate = true;
             foreach (Type t in components) go.AddComponent(t);
             foreach (Component c in go.mComponents.ToArray())
                 if (c is MonoBehaviour) FillPlaceholders(c);
+            Action<GameObject> build;
+            if (sBuilders.TryGetValue(key ?? name, out build) && build != null) build(go);
             if (!asPrefab)
             {
                 go.mTemplate = false;
@@ -55,14 +62,20 @@ namespace UnityEngine.SceneManagement
             return go;
         }
 
-        static void FillPlaceholders(Component owner)
+        // Gives each null serialized GameObject/Component field of the script the component of that type on its own object or
+        // above it, else a blank placeholder child (arrays, lists: empty ones); a builder calls it on placeholders' own scripts
+        // where a prefab is wired deeper than one level.
+        public static void FillPlaceholders(Component owner)
         {
             for (Type t = owner.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     if (!Object.IsSerialized(f) || f.GetValue(owner) != null) continue;
                     Type ft = f.FieldType;
-                    if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+                    Component above = typeof(Component).IsAssignableFrom(ft) ? FindAbove(owner, ft) : null;
+                    if (above != null)
+                        f.SetValue(owner, above);
+                    else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
                     {
                         GameObject child = new GameObject(f.Name);
                         child.transform.AttachTo(owner.transform);
@@ -73,6 +86,14 @@ namespace UnityEngine.SceneManagement
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsObjectType(ft.GetGenericArguments()[0]))
                         f.SetValue(owner, Activator.CreateInstance(ft));
                 }
+        }
+
+        static Component FindAbove(Component owner, Type type)
+        {
+            for (Transform t = owner.transform; t != null; t = t.parent)
+                foreach (Component c in t.gameObject.mComponents)
+                    if (type.IsInstanceOfType(c) && !(c is Transform) && c != owner) return c;
+            return null;
         }
 
         static bool IsObjectType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }

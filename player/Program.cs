@@ -1,0 +1,69 @@
+// The start: does what Unity's player does for the game: fills the scene table, loads build index 0 and runs frames.
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		int frames = -1;
+		float step = 1f / 30f;
+		for (int i = 0; i < args.Length; i++)
+		{
+			string value = i + 1 < args.Length ? args[i + 1] : null;
+			switch (args[i])
+			{
+				case "--frames": frames = int.Parse(value, CultureInfo.InvariantCulture); i++; break;
+				case "--server": Environment.SetEnvironmentVariable("GAME_HOST_MAP", value); i++; break;
+				case "--step": step = float.Parse(value, CultureInfo.InvariantCulture); i++; break;
+				default:
+					Console.Error.WriteLine("usage: Player [--frames N] [--server URL] [--step SECONDS]");
+					return 2;
+			}
+		}
+
+		string data = FindData(Directory.GetCurrentDirectory()) ?? FindData(AppContext.BaseDirectory);
+		if (data == null)
+		{
+			Console.Error.WriteLine("No data/ folder found above the working directory or the program.");
+			return 1;
+		}
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", data);
+
+		// What the device's Java plug-in answers: the permissions are granted, and the device's ids.
+		AndroidJavaObject.Answers["GetCheckPermissionsComplete"] = true;
+		AndroidJavaObject.Answers["CheckNetworkStatus"] = true;
+		AndroidJavaObject.Answers["GetDeviceUniqueID"] = AndroidJavaObject.Answers["GetAndroidID"] = "player-" + Environment.MachineName;
+		AndroidJavaObject.Answers["GetADID"] = "";
+
+		string first = Scenes.Fill();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(first);
+
+		Stopwatch clock = new Stopwatch();
+		bool quit = false;
+		for (int frame = 0; (frames < 0 || frame < frames) && !quit; frame++)
+		{
+			clock.Restart();
+			quit = FrameLoop.Run(1, step);
+			int rest = (int)(step * 1000f - clock.ElapsedMilliseconds);
+			if (rest > 0) Thread.Sleep(rest);
+		}
+
+		Console.WriteLine("[player] " + (quit ? "the game quit" : "frames ran out") + " after " + Time.frameCount + " frames; scene: "
+			+ UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		return 0;
+	}
+
+	// The repo's data/ folder: the first folder at or above start that holds Game.csproj and data/.
+	static string FindData(string start)
+	{
+		for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+			if (File.Exists(Path.Combine(d.FullName, "Game.csproj")) && Directory.Exists(Path.Combine(d.FullName, "data")))
+				return Path.Combine(d.FullName, "data");
+		return null;
+	}
+}

@@ -1,0 +1,106 @@
+// The build's scene list, as Unity's build settings would hold it: each scene with the controller(s) on its root object.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Scenes
+{
+	// The pre-logo scene (build index 0); its name is none of SceneLevel's.
+	public const string PRE_LOGO = "PreLogo";
+
+	// Fills the scene table (scenes, then the prefabs opened by path) and returns the first scene.
+	public static string Fill()
+	{
+		Scene(PRE_LOGO, ChatSocket, typeof(cPreLogo));
+		Scene(SceneLevel.LOGO, typeof(cCallevoLogo));
+		Scene(SceneLevel.TITLE, TitleText, typeof(cCallevoTitle), typeof(cTitleNetwork));
+		Scene("Patch", typeof(PatchManager));
+		Scene(SceneLevel.REGISTER, typeof(cRegister));
+		Scene(SceneLevel.LOBBY, typeof(cLobby));
+		Scene(SceneChanger.LOADER_SIMPLES, typeof(SceneLoader));
+		Scene(SceneChanger.LOADER_TIP, typeof(SceneLoaderTip));
+		Scene(SceneChanger.LOADER_PPL, typeof(SceneLoaderPPL));
+		Scene(SceneChanger.LOADER_PPL2, typeof(SceneLoaderPPL2));
+		Scene(SceneChanger.LOADER_COLOSSEUM, typeof(SceneLoaderColosseum));
+		Scene(SceneChanger.LOADER_EVENTPVP, typeof(SceneLoaderEventPVP));
+		Scene(SceneChanger.LOADER_RAID_BOSS, typeof(SceneLoaderRaidBoss));
+		SceneTable.Add("EmptyScene");
+		Scene(SceneLevel.OPENING_CUTSCENE, typeof(cCutSceneManager));
+		Scene(SceneLevel.NEWLAND_LOBBY_NEW, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
+		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
+		Scene(SceneLevel.HERO_PREVIEW, typeof(cHeroPreviewController));
+		Scene(SceneLevel.HERO_MANAGEMENT, typeof(cHeroManagement2D));
+		Scene(SceneLevel.FIELD, typeof(cBattleField));
+		Scene(SceneLevel.MISSION_LOBBY, typeof(cMissionLobby));
+		Scene(SceneLevel.COLOSSEUM_LOBBY, typeof(cColosseum_New));
+		Scene(SceneLevel.EVENT_PVP_LOBBY, typeof(cEventPVPLobby));
+		Scene(SceneLevel.INFINITE_ORDEAL_LOBBY, typeof(cInfiniteOrdealLobby));
+		Scene(SceneLevel.INFINITE_CHALLENGE_LOBBY, typeof(cInfiniteChallengeLobby));
+		Scene(SceneLevel.DAILY_DUNGEON_LOBBY, typeof(cDailyDungeonLobby));
+		Scene(SceneLevel.ELITE_DUNGEON_LOBBY, typeof(cEliteDungeonLobby));
+		Scene(SceneLevel.BATTLE_MAIN, typeof(cBattleController));
+		Scene(SceneLevel.FRIEND_BOSS_FOUND, typeof(cFriendBossFound));
+		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
+		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
+		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, typeof(cGlobalRaidTeamLobby));
+		Scene(SceneLevel.INFINITE_ORDEAL, typeof(cPopupInfiniteTowerOrdealList));
+		Scene(SceneLevel.INFINITE_CHALLENGE, typeof(cPopupInfiniteTowerChallengeList));
+		Scene(SceneLevel.GUILD_LOBBY, typeof(cUIGuildLobby));
+		Scene(SceneLevel.GUILD_INFO, typeof(cUIGuildInfo));
+		Scene(SceneLevel.GUILD_BATTLE_LOBBY, typeof(cUIGuildBattleLobby));
+		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, typeof(cGuildBattleTeamLobby));
+		Scene(SceneLevel.GUILD_RAID_SELECT, typeof(cUIGuildRaidList));
+		Scene(SceneLevel.GUILD_RAID_PREPARE, typeof(cUIGuildRaidPrepare));
+		Scene(SceneLevel.GUILD_RAID_LOBBY, typeof(cUIGuildRaidLobby));
+		Scene(SceneLevel.GUILD_RAID_TEAM_LOBBY, typeof(cGuildRaidTeamLobby));
+		Scene(SceneLevel.GUILD_WAR_SELECT, typeof(cUIGuildWarSelect));
+		Scene(SceneLevel.GUILD_WAR_LOBBY, typeof(cUIGuildWarLobby));
+		Scene(SceneLevel.GUILD_WAR_INFO, typeof(cUIGuildWarInfo));
+		Scene(SceneLevel.RAID_SELECT, typeof(cUIRaidList));
+		Scene(SceneLevel.GUILD_STRUGGLE_LOBBY, typeof(cUIGuildStruggleLobby));
+		Scene(SceneLevel.CHEAT_SHOP, typeof(cCallevoCheatShop));
+		Scene(SceneLevel.TEST_EQUIP, typeof(cCallevoEquipment));
+		Scene(SceneLevel.EFFECT_PERFORMANCE_TEST, typeof(cEffectPerformanceController));
+		Prefabs.Fill();
+		return PRE_LOGO;
+	}
+
+	// A scene with its controller(s) on the root object, which also holds the scene's UI camera ("Camera", as NGUI's UI Root has it).
+	static void Scene(string name, params Type[] controllers) { Scene(name, null, controllers); }
+
+	static void Scene(string name, Action<GameObject> build, params Type[] controllers)
+	{
+		SceneTable.Add(name, root =>
+		{
+			GameObject camera = new GameObject("Camera");
+			camera.transform.parent = root.transform;
+			camera.AddComponent<Camera>();
+			camera.AddComponent<UICamera>();
+			if (build != null) build(root);
+			Prefabs.Deep(root, Prefabs.Levels);
+		}, controllers);
+	}
+
+	// The chat socket's object (SocketIOController + SocketIOManager, which only a scene can make), kept for the whole run.
+	static void ChatSocket(GameObject root)
+	{
+		GameObject socket = new GameObject("SocketIOController", typeof(SocketIOController), typeof(SocketIOManager));
+		UnityEngine.Object.DontDestroyOnLoad(socket);
+	}
+
+	// The new-land lobby: one land slot per land tab, one "new" mark per kind.
+	static void PlunderLobby(GameObject root)
+	{
+		cUIPlunderLobby lobby = root.GetComponent<cUIPlunderLobby>();
+		lobby.MyLand = Prefabs.Items<cUIMyLandInfo>(root, "MyLand", cUIHeroManagementController.New_Land_Tab_Max);
+		lobby.NewIcon = Prefabs.Children(root, "NewIcon", 2);
+	}
+
+	// The title scene's built-in strings (its Text field): the strings table of the data.
+	static void TitleText(GameObject root)
+	{
+		string file = Path.Combine(Application.dataPath, "bundles", "db", "strings.txt");
+		if (File.Exists(file)) root.GetComponent<cCallevoTitle>().Text = new TextAsset(File.ReadAllText(file));
+	}
+}
