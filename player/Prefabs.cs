@@ -1,6 +1,7 @@
 // The prefabs the start path and the lobby open by path (Resources.Load "UI/..."), each with the component(s) its callers
 // GetComponent<> on the instantiated object (player/prefabs.py lists them from src); a popup's root also carries its UIPanel.
 using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -8,8 +9,14 @@ public static class Prefabs
 {
 	public static void Fill()
 	{
+		// Hero models of the "avatar" bundle: each a model (Animation, a skinned mesh) as the bundle's files carry no components.
+		string avatars = Path.Combine(Application.dataPath, "bundles", "avatar");
+		if (Directory.Exists(avatars))
+			foreach (string file in Directory.GetFiles(avatars, "*.prefab", SearchOption.AllDirectories))
+				Prefab(Path.GetFileNameWithoutExtension(file), Model, typeof(Animation));
+
 		// Title, patch, register
-		SceneTable.Add("UI/UIPatch", typeof(cUIPatchManager));
+		Prefab("UI/UIPatch", typeof(cUIPatchManager));
 		Popup("UI/Popup_Terms_New", typeof(cTermsNew));
 		Popup("UI/Popup_NoticeVersionCheck", typeof(cPopupVersionCheck));
 		Popup("UI/Register/GooglePlayMenu", typeof(cGooglePlayMenu));
@@ -27,20 +34,118 @@ public static class Prefabs
 
 		foreach (string name in new[] { "Popup_NetworkYesNo", "Popup_NetworkOK", "Popup_Network_RetryOrGotoLobby" })
 			Popup("UI/" + name, typeof(NetworkPopup));
-		SceneTable.Add("ScreenLock", typeof(ScreenLock));
+		Prefab("ScreenLock", typeof(ScreenLock));
 
 		// Loading screens (SceneLoaderBase, cUIRootPopup)
-		SceneTable.Add("UI/loading_default", typeof(UIPanel));
-		SceneTable.Add("UI/loading_struggle", typeof(cLoadingPPL), typeof(UIPanel));
-		for (int i = 1; i <= 7; i++) SceneTable.Add("UI/loading_fullscreen_00" + i, typeof(cLoadingPPL), typeof(UIPanel));
+		Prefab("UI/loading_default", typeof(UIPanel));
+		Prefab("UI/loading_struggle", typeof(cLoadingPPL), typeof(UIPanel));
+		for (int i = 1; i <= 7; i++) Prefab("UI/loading_fullscreen_00" + i, typeof(cLoadingPPL), typeof(UIPanel));
 		Popup("UI/GameToastAlarm", typeof(cGameToastAlarm));
-		SceneTable.Add("UI/Auto_Misson", typeof(cMacroLoading));
-		Popup("UI/chat_New", typeof(cChat_New));
-		SceneTable.Add("UI/Popup_Tutorial", typeof(cUITutorial));
+		Prefab("UI/Auto_Misson", typeof(cMacroLoading));
+		Popup("UI/chat_New", go =>
+		{
+			cUINormalChat chat = go.GetComponent<cChat_New>().NormalChat;
+			Row(chat.ChatView, typeof(cChattingLine_New));
+			Row(chat.NoticeView, typeof(cChattingLine_New));
+		}, typeof(cChat_New));
+
+		// Tutorial
+		Prefab("UI/Popup_Tutorial", typeof(cUITutorial));
+		Prefab("UI/UISkipEvent", typeof(cUISkipEvent));
+		Prefab("UI/Popup_GuideFocus", typeof(cUIGuideFocus));
+		Popup("UI/Popup_Tutorial_Reward_Get", typeof(cUIPopupTutorialReward));
+
+		// New-land lobby (cUIPlunderLobby)
+		Popup("UI/Popup_LandDetailInfo_New", typeof(cUIPopupLandDetailInfo));
+		Popup("UI/Popup_Message_Taunt", typeof(cUIReclaimMessageInfo));
+		Popup("UI/Popup_Plunder_Area_Register", typeof(cUIPopupNewLandRegister));
+		Popup("UI/Popup_Plunder_Ax", typeof(cUINewlandAxReward));
+		Popup("UI/Popup_Plunder_DamgeHistory", go => Row(go.GetComponent<cUIPopupNewLandDamageHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandDamageHistory));
+		Popup("UI/Popup_Plunder_History", go => Row(go.GetComponent<cUIPopupNewLandHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandHistory));
+		Popup("UI/Popup_Plunder_Hot_Land", go => Row(go.GetComponent<cUIPopupNewLandHotList>().HotScrollView, typeof(cUINewLandHotListItem)), typeof(cUIPopupNewLandHotList));
+		Popup("UI/Popup_Plunder_Lobby_Match", typeof(cUIPlunderTargetInfo));
+		Popup("UI/Popup_Plunder_Main_Lv_Up", typeof(cUIHomeLandLevelUP));
+		Popup("UI/Popup_Plunder_Main_New", typeof(cUIHomeLandDetailInfo));
+		Popup("UI/Popup_Plunder_Search_New", typeof(cUIPopupNewLandExplorerEffect));
+		Popup("UI/Popup_Plunder_Search_Select", typeof(cUIPlunderSearchSelect));
+		Popup("UI/Popup_Terms_GPS", typeof(cTermsGPS));
+		Popup("UI/Popup_ChoiceEvent", typeof(cUIChoiceEventPlunder));
+
+		// Battle UIs (cBattleControllerLoader.LoadBattleUI, by each loader's GetUIScene); the info panels of the other modes are off.
+		foreach (string name in new[] { "BattleUINormal", "BattleUITutorialRaid", "BattleUIFriendRaid", "BattleUIGlobalRaid", "BattleUIGuildRaid",
+			"BattleUIInfiniteTowerChallenge", "BattleUIInfiniteTowerOrdeal", "BattleUIColosseum", "BattleUIGuildStruggle", "BattleUIEventPVP",
+			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar" })
+		{
+			string mode = name;
+			Prefab("UI/BattleUI/" + name, go =>
+			{
+				cUIBattleMain ui = go.GetComponent<cUIBattleMain>();
+				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
+				ui.ColosseumInfo.gameObject.SetActive(colosseum);
+				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");
+				ui.FriendMatchGaugeInfo.gameObject.SetActive(mode == "BattleUIFriendMatch");
+				ui.GuildBattleGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildBattle");
+				ui.GuildWarGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildWar");
+				ui.PlunderInfo.gameObject.SetActive(false);
+			}, typeof(cUIBattleMain));
+		}
+
+		Prefab("UI/ActorUI_New", typeof(cUIActorUI));
+
+		// The money bar many popups add at their top (Util.makeTopAdd).
+		Prefab("UI/Top_Add", typeof(cTopAddInfo));
+
+		// Lobby (cLobby); the guild flag comes from the "lobby" bundle.
+		Prefab("Actor/shadow");
+		Prefab("Lobby_flag_01", go => go.GetComponent<cLobbyFlag>().mSymbolRenderer.sharedMaterial = new Material(Shader.Find("Diffuse")), typeof(cLobbyFlag));
+		Popup("UI/Popup_01ChoiceType", typeof(cUIBattleTypeChoice));
+		Popup("UI/Popup_Achieve", go => Rows(go.GetComponent<cUIAchieve>().mScrollViews, typeof(cUIAchieveListItem)), typeof(cUIAchieve));
+		Popup("UI/Popup_ChoiceMission", typeof(cChoiceMissionPopup));
+		// Only the first button's "new" mark is used.
+		Popup("UI/Popup_ChoicePVP", go => go.GetComponent<cUIChoicePVP>().NewIcon = Children(go, "NewIcon", 1), typeof(cUIChoicePVP));
+		Popup("UI/Popup_Costume", go =>
+		{
+			cUICostume costume = go.GetComponent<cUICostume>();
+			Row(costume.IndividualHeroScrollView, typeof(cUICostumeHeroListItem));
+			Row(costume.PackageHeroScrollView, typeof(cUICostumePackageListItem));
+			Row(costume.BannerScrollView, typeof(cUICostumeBannerListItem));
+		}, typeof(cUICostume));
+		Popup("UI/Popup_GameOption", typeof(cGameOption));
+		Popup("UI/Popup_Guild_Lobby", typeof(cGuildPopup));
+		Popup("UI/Popup_HeroBuff", go => Row(go.GetComponent<cUIHeroBuff>().mScrollView, typeof(cUIHeroBuffItem)), typeof(cUIHeroBuff));
+		Popup("UI/Popup_HeroDetailRenewal_New", typeof(cHeroDetail));
+		Popup("UI/Popup_HeroPiece", go => Row(go.GetComponent<cUIHeroPiece>().mScrollView, typeof(cUIHeroPieceListItem)), typeof(cUIHeroPiece));
+		Popup("UI/Popup_HotTime", go => Row(go.GetComponent<cUIPopupHotTime>().mScrollView, typeof(cUIHotTimeItem)), typeof(cUIPopupHotTime));
+		Popup("UI/Popup_Infinity_Select", typeof(cPopupInfiniteTowerChoice));
+		Popup("UI/Popup_Inventory", go =>
+		{
+			// One list per tab (cUIInventory.TapType 1..5); the equipment tab has its own rows.
+			UIDraggablePanel2[] lists = Items<UIDraggablePanel2>(go, "List", (int)cUIInventory.TapType.Equip);
+			Rows(lists, typeof(cUIInventoryListItem));
+			Row(lists[(int)cUIInventory.TapType.Equip - 1], typeof(cUIInventoryEquipListItem));
+			go.GetComponent<cUIInventory>().ScrollView = lists;
+		}, typeof(cUIInventory));
+		Popup("UI/Popup_JumpingReward", go => Row(go.GetComponent<cUIJumpingReward>().RewardSetScrollView, typeof(cUIJumpingRewardListItem)), typeof(cUIJumpingReward));
+		Popup("UI/Popup_LobbyFriends", typeof(cUILobbyFriends));
+		Popup("UI/Popup_LordTalent", typeof(cCallevoLordTalent));
+		Popup("UI/Popup_Message", go => Rows(go.GetComponent<cUIMessage>().mScrollViews, typeof(cUIMessageListItem)), typeof(cUIMessage));
+		Popup("UI/Popup_RewardSystem", typeof(cPopupReward));
+		Popup("UI/Popup_Shop", go => Rows(go.GetComponent<cShopBase>().mScrollViews, typeof(cShopListItem)), typeof(cShopBase));
+		Popup("UI/Popup_Shop_Event", go => Row(go.GetComponent<cEventShopBase>().mScrollView, typeof(cShopListItem)), typeof(cEventShopBase));
+		Popup("UI/Popup_Shop_Hero", go =>
+		{
+			cUISummonShop shop = go.GetComponent<cUISummonShop>();
+			Row(shop.BannerScrollView, typeof(cUISummonShopBannerListItem));
+			Row(shop.ShopScrollView, typeof(cUISummonShopListItem));
+		}, typeof(cUISummonShop));
+		Popup("UI/Popup_Shop_Select", typeof(cUIShopSelect));
+		Popup("UI/Popup_UnderWorld_End", typeof(cUINetherWorldEnd));
+		Popup("UI/Popup_Underworld_Boss", typeof(cUINetherBossAppear));
+		Popup("UI/Popup_VisitFriend", typeof(cLobbyVisitFriend));
 	}
 
 	// How deep scenes and popups are wired below their root's own fields.
-	public const int Levels = 2;
+	public const int Levels = 1;
 
 	// Wires the placeholders' own scripts too, `levels` levels further down, as a prefab whose parts are wired inside.
 	public static void Deep(GameObject go, int levels)
@@ -50,16 +155,52 @@ public static class Prefabs
 				SceneTable.FillPlaceholders(mb);
 	}
 
+	// A model's parts: a skinned mesh with its material, and the bones the game looks up by name.
+	static void Model(GameObject go)
+	{
+		Child(go, "mesh").AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+		GameObject bip = Child(go, "Bip01");
+		foreach (string bone in new[] { "Bip01 HeadNub", "Bip01 L UpperArm", "Bip01 R UpperArm" }) Child(bip, bone);
+	}
+
+	// Wires an object the way its scene or prefab file would: placeholders, then what the builder sets.
+	public static void Wire(GameObject go, Action<GameObject> build)
+	{
+		Deep(go, Levels);
+		if (build != null) build(go);
+	}
+
+	// A list's row template: an inactive child carrying the row's scripts, which the list copies for each row.
+	public static void Row(UIDraggablePanel2 list, params Type[] row)
+	{
+		if (list.Template != null) UnityEngine.Object.DestroyImmediate(list.Template);
+		GameObject template = new GameObject("Row");
+		template.SetActive(false);
+		template.transform.parent = list.transform;
+		foreach (Type t in row) template.AddComponent(t);
+		Deep(template, Levels + 1);
+		list.Template = template;
+	}
+
+	// The same row template for each list of a prefab's array of lists.
+	static void Rows(UIDraggablePanel2[] lists, params Type[] row)
+	{
+		foreach (UIDraggablePanel2 list in lists) Row(list, row);
+	}
+
 	// count blank children of the prefab, for an array field the prefab fills.
 	public static GameObject[] Children(GameObject go, string name, int count)
 	{
 		GameObject[] children = new GameObject[count];
-		for (int i = 0; i < count; i++)
-		{
-			children[i] = new GameObject(name + i);
-			children[i].transform.parent = go.transform;
-		}
+		for (int i = 0; i < count; i++) children[i] = Child(go, name + i);
 		return children;
+	}
+
+	public static GameObject Child(GameObject go, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = go.transform;
+		return child;
 	}
 
 	// count children of the prefab carrying T, for an array field the prefab fills.
@@ -67,8 +208,20 @@ public static class Prefabs
 	{
 		T[] items = new T[count];
 		GameObject[] children = Children(go, name, count);
-		for (int i = 0; i < count; i++) items[i] = children[i].AddComponent<T>();
+		for (int i = 0; i < count; i++)
+		{
+			items[i] = children[i].AddComponent<T>();
+			Deep(children[i], Levels + 1);
+		}
 		return items;
+	}
+
+	// A prefab opened by path, with its scripts on the root.
+	static void Prefab(string path, params Type[] scripts) { Prefab(path, null, scripts); }
+
+	static void Prefab(string path, Action<GameObject> build, params Type[] scripts)
+	{
+		SceneTable.Add(path, go => Wire(go, build), scripts);
 	}
 
 	// A popup prefab: its script and, on the same root, the UIPanel that its panel field points at (the table wires it).
@@ -79,6 +232,6 @@ public static class Prefabs
 		Type[] components = new Type[scripts.Length + 1];
 		scripts.CopyTo(components, 0);
 		components[scripts.Length] = typeof(UIPanel);
-		SceneTable.Add(path, go => { if (build != null) build(go); Deep(go, Levels); }, components);
+		Prefab(path, build, components);
 	}
 }

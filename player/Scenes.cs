@@ -17,7 +17,7 @@ public static class Scenes
 		Scene(SceneLevel.TITLE, TitleText, typeof(cCallevoTitle), typeof(cTitleNetwork));
 		Scene("Patch", typeof(PatchManager));
 		Scene(SceneLevel.REGISTER, typeof(cRegister));
-		Scene(SceneLevel.LOBBY, typeof(cLobby));
+		Scene(SceneLevel.LOBBY, Lobby, typeof(cLobby));
 		Scene(SceneChanger.LOADER_SIMPLES, typeof(SceneLoader));
 		Scene(SceneChanger.LOADER_TIP, typeof(SceneLoaderTip));
 		Scene(SceneChanger.LOADER_PPL, typeof(SceneLoaderPPL));
@@ -39,7 +39,7 @@ public static class Scenes
 		Scene(SceneLevel.INFINITE_CHALLENGE_LOBBY, typeof(cInfiniteChallengeLobby));
 		Scene(SceneLevel.DAILY_DUNGEON_LOBBY, typeof(cDailyDungeonLobby));
 		Scene(SceneLevel.ELITE_DUNGEON_LOBBY, typeof(cEliteDungeonLobby));
-		Scene(SceneLevel.BATTLE_MAIN, typeof(cBattleController));
+		Scene(SceneLevel.BATTLE_MAIN, Battle, typeof(cBattleView), typeof(cBattleController));
 		Scene(SceneLevel.FRIEND_BOSS_FOUND, typeof(cFriendBossFound));
 		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
@@ -77,8 +77,7 @@ public static class Scenes
 			camera.transform.parent = root.transform;
 			camera.AddComponent<Camera>();
 			camera.AddComponent<UICamera>();
-			if (build != null) build(root);
-			Prefabs.Deep(root, Prefabs.Levels);
+			Prefabs.Wire(root, build);
 		}, controllers);
 	}
 
@@ -87,6 +86,25 @@ public static class Scenes
 	{
 		GameObject socket = new GameObject("SocketIOController", typeof(SocketIOController), typeof(SocketIOManager));
 		UnityEngine.Object.DontDestroyOnLoad(socket);
+	}
+
+	// The lobby: each hero's HUD gets its actor at run time (cLobbyHUD.setData), not from the scene.
+	static void Lobby(GameObject root)
+	{
+		foreach (cLobbyHUD hud in root.GetComponent<cLobby>().mHUD)
+			if (hud.mActor != null)
+			{
+				UnityEngine.Object.DestroyImmediate(hud.mActor.gameObject);
+				hud.mActor = null;
+			}
+	}
+
+	// The battle scene: its UI is the loader's "UI/BattleUI/..." prefab (cBattleView.SetBattleUI), not part of the scene.
+	static void Battle(GameObject root)
+	{
+		cBattleView view = root.GetComponent<cBattleView>();
+		UnityEngine.Object.DestroyImmediate(view.BattleUI.gameObject);
+		view.BattleUI = null;
 	}
 
 	// The new-land lobby: one land slot per land tab, one "new" mark per kind.

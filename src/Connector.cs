@@ -341,7 +341,7 @@ public class Crypto
 			dest = outStream.ToArray();
 		}
 
-		string returnValue = System.Text.Encoding.UTF8.GetString(dest);
+		string returnValue = System.Text.Encoding.UTF8.GetString(dest).TrimEnd((char)0);
 
 		return returnValue;
 	}

@@ -91,6 +91,7 @@ namespace GameServer
 				{ ServerCmd.FIELD_FORCE_CLEAR_INFO, (a, r) => Json.Obj("forced_clear_stage_use_cnt", 0, "forced_clear_stage_max_cnt", ForceClearMax) },
 				{ ServerCmd.NEWLAND_MY_INFO_SIMPLE, (a, r) => Json.Obj("land_list", none, "posting_mercenary_list", none, "hire_soldier_list", none) },
 				{ ServerCmd.NEWLAND_GET_MY_HIRE_SOLDIER_LIST, (a, r) => Json.Obj("hire_soldier_list", none) },
+				{ ServerCmd.NEWLAND_GET_HISTORY, (a, r) => { Json.Int(r, "history_type"); return Json.Obj("land_plunder_history_list", none); } },	// no plunder/occupy battles are fought here
 				{ ServerCmd.EVENT_PVP_GET_ALL_PARTY_LIST, (a, r) => Json.Obj("party_list", none) },
 				{ ServerCmd.CLS_INFO, (a, r) => Json.Obj("rank", 0, "win", 0, "lose", 0, "winning_streak", 0, "max_play_cnt", ColosseumPlays, "use_play_cnt", 0) },
 				{ ServerCmd.SET_NOTIFY, (a, r) => { a.Notify.Remove(Json.Int(r, "noti_type")); return Json.Obj(); } },

@@ -63,29 +63,58 @@ namespace UnityEngine.SceneManagement
         }
 
         // Gives each null serialized GameObject/Component field of the script the component of that type on its own object or
-        // above it, else a blank placeholder child (arrays, lists: empty ones); a builder calls it on placeholders' own scripts
-        // where a prefab is wired deeper than one level.
-        public static void FillPlaceholders(Component owner)
+        // above it, else a blank placeholder child (arrays, lists: empty ones; the null slots of an array the script sizes
+        // itself: a placeholder each; a [Serializable] class: an instance, wired the same way, as Unity never leaves one null);
+        // a builder calls it on placeholders' own scripts where a prefab is wired deeper.
+        public static void FillPlaceholders(Component owner) { Fill(owner, owner.GetType(), owner, 0); }
+
+        static void Fill(object target, Type type, Component owner, int depth)
         {
-            for (Type t = owner.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (!Object.IsSerialized(f) || f.GetValue(owner) != null) continue;
+                    if (!Object.IsSerialized(f)) continue;
                     Type ft = f.FieldType;
+                    Array sized = f.GetValue(target) as Array;
+                    if (sized != null && IsPlaceable(sized.GetType().GetElementType()))
+                        for (int i = 0; i < sized.Length; i++)
+                            if (sized.GetValue(i) == null) sized.SetValue(Placeholder(owner, f.Name + i, sized.GetType().GetElementType()), i);
+                    object value = f.GetValue(target);
+                    if (value == null && IsPlainSerializable(ft) && depth < 3)
+                        f.SetValue(target, value = ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                            ? Activator.CreateInstance(ft, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft));
+                    if (value != null)
+                    {
+                        if (IsPlainSerializable(ft) && depth < 3) Fill(value, ft, owner, depth + 1);
+                        continue;
+                    }
                     Component above = typeof(Component).IsAssignableFrom(ft) ? FindAbove(owner, ft) : null;
                     if (above != null)
-                        f.SetValue(owner, above);
-                    else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
-                    {
-                        GameObject child = new GameObject(f.Name);
-                        child.transform.AttachTo(owner.transform);
-                        f.SetValue(owner, ft == typeof(GameObject) ? (object)child : ft == typeof(Transform) ? child.transform : child.AddComponent(ft));
-                    }
-                    else if (ft.IsArray && IsObjectType(ft.GetElementType()))
-                        f.SetValue(owner, Array.CreateInstance(ft.GetElementType(), 0));
+                        f.SetValue(target, above);
+                    else if (IsPlaceable(ft))
+                        f.SetValue(target, Placeholder(owner, f.Name, ft));
+                    else if (ft.IsArray && (IsObjectType(ft.GetElementType()) || IsPlainSerializable(ft.GetElementType())))
+                        f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsObjectType(ft.GetGenericArguments()[0]))
-                        f.SetValue(owner, Activator.CreateInstance(ft));
+                        f.SetValue(target, Activator.CreateInstance(ft));
                 }
+        }
+
+        // A class of the scripts that Unity serializes inline (not an engine object, a delegate or a system type).
+        static bool IsPlainSerializable(Type t)
+        {
+            return t.IsClass && !t.IsAbstract && !t.IsGenericType && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+                && t.Assembly != typeof(object).Assembly && t.IsDefined(typeof(SerializableAttribute), false);
+        }
+
+        static bool IsPlaceable(Type t) { return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
+
+        // A blank child of the owner carrying the type (or the child itself for GameObject/Transform).
+        static object Placeholder(Component owner, string name, Type type)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.AttachTo(owner.transform);
+            return type == typeof(GameObject) ? (object)child : type == typeof(Transform) ? child.transform : child.AddComponent(type);
         }
 
         static Component FindAbove(Component owner, Type type)
