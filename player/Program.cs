@@ -26,21 +26,12 @@ public static class Program
 			}
 		}
 
-		string data = FindData(Directory.GetCurrentDirectory()) ?? FindData(AppContext.BaseDirectory);
-		if (data == null)
+		string first = Prepare();
+		if (first == null)
 		{
 			Console.Error.WriteLine("No data/ folder found above the working directory or the program.");
 			return 1;
 		}
-		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", data);
-
-		// What the device's Java plug-in answers: the permissions are granted, and the device's ids.
-		AndroidJavaObject.Answers["GetCheckPermissionsComplete"] = true;
-		AndroidJavaObject.Answers["CheckNetworkStatus"] = true;
-		AndroidJavaObject.Answers["GetDeviceUniqueID"] = AndroidJavaObject.Answers["GetAndroidID"] = "player-" + Environment.MachineName;
-		AndroidJavaObject.Answers["GetADID"] = "";
-
-		string first = Scenes.Fill();
 		UnityEngine.SceneManagement.SceneManager.LoadScene(first);
 
 		Stopwatch clock = new Stopwatch();
@@ -56,6 +47,24 @@ public static class Program
 		Console.WriteLine("[player] " + (quit ? "the game quit" : "frames ran out") + " after " + Time.frameCount + " frames; scene: "
 			+ UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		return 0;
+	}
+
+	// What Unity's player does before the first scene: the data folder, the device's answers, the scene table.
+	// Returns the first scene, or null when no data/ folder is found.
+	public static string Prepare()
+	{
+		string data = FindData(Directory.GetCurrentDirectory()) ?? FindData(AppContext.BaseDirectory);
+		if (data == null)
+			return null;
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", data);
+
+		// What the device's Java plug-in answers: the permissions are granted, and the device's ids.
+		AndroidJavaObject.Answers["GetCheckPermissionsComplete"] = true;
+		AndroidJavaObject.Answers["CheckNetworkStatus"] = true;
+		AndroidJavaObject.Answers["GetDeviceUniqueID"] = AndroidJavaObject.Answers["GetAndroidID"] = "player-" + Environment.MachineName;
+		AndroidJavaObject.Answers["GetADID"] = "";
+
+		return Scenes.Fill();
 	}
 
 	// The repo's data/ folder: the first folder at or above start that holds Game.csproj and data/.

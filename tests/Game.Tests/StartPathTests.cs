@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The start as the player runs it, against the server stand-in; the test taps where a player would.
+public class StartPathTests : IDisposable
+{
+    readonly GameServer.Server mServer = new GameServer.Server();
+    readonly HashSet<UnityEngine.Object> mTapped = new HashSet<UnityEngine.Object>();
+
+    public StartPathTests()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        if (Directory.Exists(Application.persistentDataPath))
+            Directory.Delete(Application.persistentDataPath, true);
+        FrameLoop.Reset();
+        string first = Program.Prepare();
+        mServer.Start(port, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));
+        Environment.SetEnvironmentVariable("GAME_HOST_MAP", "http://127.0.0.1:" + port);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(first);
+    }
+
+    public void Dispose()
+    {
+        mServer.Stop();
+    }
+
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+    }
+
+    // Runs frames (about real time, for the HTTP replies) and taps what a player would, until done() or the frames run out.
+    bool RunUntil(Func<bool> done, int frames)
+    {
+        for (int f = 0; f < frames; f++)
+        {
+            if (done()) return true;
+            FrameLoop.Run(1, 1f / 30f);
+            Thread.Sleep(5);
+
+            var terms = Find<cTermsNew>();
+            if (terms != null && mTapped.Add(terms)) { terms.SendMessage("doAgreeAll"); terms.SendMessage("doAgreeOK"); }
+            foreach (Popup popup in UnityEngine.Object.FindObjectsOfType(typeof(Popup)))
+                if (!(popup is NetworkPopup) && mTapped.Add(popup)) popup.OkClick();
+            var title = Find<cCallevoTitle>();
+            if (title != null && title.mBtnGooglePlusObject != null && title.mBtnGooglePlusObject.activeSelf && mTapped.Add(title))
+                title.SendMessage("doGoogleLogin");
+            var skip = Find<cUISkipEvent>();
+            if (skip != null && skip.SkipButton != null && skip.SkipButton.activeSelf && mTapped.Add(skip)) skip.SendMessage("doSkip");
+            var lord = Find<cRegisterLordSelector2D>();
+            if (lord != null && lord.mState == 0 && f % 20 == 0) lord.SendMessage("doConfirmLord");
+            else if (lord != null && lord.mState == 1 && mTapped.Add(lord))
+            {
+                lord.mStep2.mInputNick.value = "Tester";
+                lord.mStep2.SendMessage("doRegister");
+            }
+        }
+        return done();
+    }
+
+    static string Scene()
+    {
+        return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+    }
+
+    [Fact]
+    public void NewPlayerRegistersSkipsTheOpeningAndReachesTheLobby()
+    {
+        // No account yet: the title sends the player to Register; after RegisterSNS the title network
+        // syncs the new account and the opening tutorial starts its battle.
+        Assert.True(RunUntil(() => Scene() == "BattleNormal", 3000), "the first launch stopped in " + Scene());
+        Assert.Equal("Tester", GlobalData.Instance.UserInfo.mNick);
+
+        // Its skip button shows after 10 s; skipping goes through the opening cut scene to the lobby
+        // (by way of the new-land tutorial lobby while tutorial 1031 is not done).
+        Assert.True(RunUntil(() => Scene() == SceneLevel.LOBBY, 3000), "after the opening: " + Scene());
+    }
+}
