@@ -87,10 +87,43 @@ public static class Prefabs
 				ui.GuildBattleGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildBattle");
 				ui.GuildWarGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildWar");
 				ui.PlunderInfo.gameObject.SetActive(false);
+				// One box per hero (a template the manager copies); both sides' skill names; the defence mission's gauge, wired inside.
+				GameObject box = ui.HeroBoxManager.HeroBoxPrefab = Template(ui.HeroBoxManager.transform, typeof(cUIHeroBox));
+				box.GetComponent<cUIHeroBox>().BurstAni = Children(box, "BurstAni", 4);
+				box.GetComponent<cUIHeroBox>().BurstUpObjects = Children(box, "BurstUp", 2);
+				ui.SkillInfoName = Items<cUISkillName>(go, "SkillInfoName", 2);
+				SceneTable.FillPlaceholders(ui.BattleInfo.MissionDefenceGauge);
+				// The UI finds the scene's view by its tag when it wakes.
+				UnityEngine.Object.DestroyImmediate(ui.View.gameObject);
+				ui.View = null;
 			}, typeof(cUIBattleMain));
 		}
 
-		Prefab("UI/ActorUI_New", typeof(cUIActorUI));
+		// The battle's centre banners and its focus layers.
+		Prefab("UI/centertext/BattleStart", typeof(cUICenterTextBattleStart));
+		Prefab("UI/centertext/BattleEnd", typeof(cUICenterTextBattleEnd));
+		Prefab("FocusLayerParent", typeof(cBattleFocusLayerManager));
+		Prefab("BattleEffectCameraFront", typeof(Camera));
+		Prefab("BattleEffectCameraBack", typeof(Camera));
+
+		// An actor's HUD: its actor is set at run time.
+		Prefab("UI/ActorUI_New", go =>
+		{
+			cUIActorUI hud = go.GetComponent<cUIActorUI>();
+			UnityEngine.Object.DestroyImmediate(hud.Actor.gameObject);
+			hud.Actor = null;
+		}, typeof(cUIActorUI));
+
+		// The "battle" bundle: each map's hero positions and its camera (cBattleView.MakeBattlePosition / MakeBattleCamera).
+		string battle = Path.Combine(Application.dataPath, "bundles", "battle");
+		foreach (string kind in new[] { "position", "camera" })
+			if (Directory.Exists(Path.Combine(battle, kind)))
+				foreach (string file in Directory.GetFiles(Path.Combine(battle, kind), "*.prefab"))
+				{
+					string path = AssetBundleDefine.ASSET_FILE_DIR + "battle/" + kind + "/" + Path.GetFileName(file);
+					if (kind == "position") Prefab(path, Position, typeof(cBattlePosition));
+					else Prefab(path, typeof(Camera), typeof(Animation));
+				}
 
 		// The money bar many popups add at their top (Util.makeTopAdd).
 		Prefab("UI/Top_Add", typeof(cTopAddInfo));
@@ -144,6 +177,32 @@ public static class Prefabs
 		Popup("UI/Popup_VisitFriend", typeof(cLobbyVisitFriend));
 	}
 
+	// A 3x3 grid a side, laid out by the prefab's own Set; the formations stand on the plain grid.
+	static void Position(GameObject go)
+	{
+		cBattlePosition p = go.GetComponent<cBattlePosition>();
+		p.Positioning = new Vector2(3, 3);
+		p.Gap = new Vector2(2.5f, 2.5f);
+		p.CenterDistance = 5f;
+		p.MiddleDistance = 2f;
+		p.Ally = Children(p.AllyParent, "Ally", 9);
+		p.AllyMiddle = Children(p.AllyParent, "AllyMiddle", 3);
+		p.AllyFormationAtk = Children(p.AllyFormationAtkParent, "AllyAtk", 9);
+		p.AllyFormationDef = Children(p.AllyFormationDefParent, "AllyDef", 9);
+		p.Enemy = Children(p.EnemyParent, "Enemy", 9);
+		p.EnemyMiddle = Children(p.EnemyParent, "EnemyMiddle", 3);
+		p.EnemyFormationAtk = Children(p.EnemyFormationAtkParent, "EnemyAtk", 9);
+		p.EnemyFormationDef = Children(p.EnemyFormationDefParent, "EnemyDef", 9);
+		p.Combo2Position = Children(p.ComboSkillParent, "Combo2", 2);
+		p.Combo3Position = Children(p.ComboSkillParent, "Combo3", 3);
+		p.Set();
+		for (int i = 0; i < 9; i++)
+		{
+			p.AllyFormationAtk[i].transform.position = p.AllyFormationDef[i].transform.position = p.Ally[i].transform.position;
+			p.EnemyFormationAtk[i].transform.position = p.EnemyFormationDef[i].transform.position = p.Enemy[i].transform.position;
+		}
+	}
+
 	// How deep scenes and popups are wired below their root's own fields.
 	public const int Levels = 1;
 
@@ -174,12 +233,18 @@ public static class Prefabs
 	public static void Row(UIDraggablePanel2 list, params Type[] row)
 	{
 		if (list.Template != null) UnityEngine.Object.DestroyImmediate(list.Template);
+		list.Template = Template(list.transform, row);
+	}
+
+	// An inactive child carrying the scripts, wired inside, that its owner copies (a row, a box).
+	public static GameObject Template(Transform parent, params Type[] scripts)
+	{
 		GameObject template = new GameObject("Row");
 		template.SetActive(false);
-		template.transform.parent = list.transform;
-		foreach (Type t in row) template.AddComponent(t);
+		template.transform.parent = parent;
+		foreach (Type t in scripts) template.AddComponent(t);
 		Deep(template, Levels + 1);
-		list.Template = template;
+		return template;
 	}
 
 	// The same row template for each list of a prefab's array of lists.

@@ -1,5 +1,6 @@
 // The build's scene list, as Unity's build settings would hold it: each scene with the controller(s) on its root object.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -39,7 +40,7 @@ public static class Scenes
 		Scene(SceneLevel.INFINITE_CHALLENGE_LOBBY, typeof(cInfiniteChallengeLobby));
 		Scene(SceneLevel.DAILY_DUNGEON_LOBBY, typeof(cDailyDungeonLobby));
 		Scene(SceneLevel.ELITE_DUNGEON_LOBBY, typeof(cEliteDungeonLobby));
-		Scene(SceneLevel.BATTLE_MAIN, Battle, typeof(cBattleView), typeof(cBattleController));
+		Scene(SceneLevel.BATTLE_MAIN, Battle, typeof(cBattleView), typeof(cBattleController), typeof(cObjectPoolManager));
 		Scene(SceneLevel.FRIEND_BOSS_FOUND, typeof(cFriendBossFound));
 		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
@@ -62,6 +63,8 @@ public static class Scenes
 		Scene(SceneLevel.CHEAT_SHOP, typeof(cCallevoCheatShop));
 		Scene(SceneLevel.TEST_EQUIP, typeof(cCallevoEquipment));
 		Scene(SceneLevel.EFFECT_PERFORMANCE_TEST, typeof(cEffectPerformanceController));
+		foreach (string map in MapNames())
+			SceneTable.Add(map, root => root.tag = "BattleMap");
 		Prefabs.Fill();
 		return PRE_LOGO;
 	}
@@ -99,12 +102,36 @@ public static class Scenes
 			}
 	}
 
-	// The battle scene: its UI is the loader's "UI/BattleUI/..." prefab (cBattleView.SetBattleUI), not part of the scene.
+	// The battle scene: its UI is the loader's "UI/BattleUI/..." prefab (cBattleView.SetBattleUI), not part of the scene;
+	// that UI finds the view by its tag. The camera script's custom target is set at run time.
 	static void Battle(GameObject root)
 	{
+		root.tag = "BattleView";
 		cBattleView view = root.GetComponent<cBattleView>();
 		UnityEngine.Object.DestroyImmediate(view.BattleUI.gameObject);
 		view.BattleUI = null;
+		UnityEngine.Object.DestroyImmediate(view.AnimationManager.CustomTargetActor.gameObject);
+		view.AnimationManager.CustomTargetActor = null;
+	}
+
+	// The battle maps (art scenes loaded beside the battle, each a root tagged "BattleMap") that the stage and boss tables name.
+	static List<string> MapNames()
+	{
+		List<string> maps = new List<string>();
+		AddColumn(maps, "stage_info.txt", 2);
+		AddColumn(maps, "boss_Battle_info.txt", 1);
+		return maps;
+	}
+
+	static void AddColumn(List<string> values, string table, int column)
+	{
+		string path = Path.Combine(Application.dataPath, "bundles", "db", table);
+		if (!File.Exists(path)) return;
+		foreach (string row in File.ReadAllLines(path))
+		{
+			string[] columns = row.Split('|');
+			if (columns.Length > column && !values.Contains(columns[column])) values.Add(columns[column]);
+		}
 	}
 
 	// The new-land lobby: one land slot per land tab, one "new" mark per kind.

@@ -93,9 +93,10 @@ public class cBattleController : MonoBehaviour
 
 		cBattleTimer.Init();
 
+		// 숨은 전투도 영웅들이 GlobalData 의 컨트롤러로 코어를 찾는다.
+		GlobalData.Instance.BattleController = this;
 		if (!mIsSimulate)
 		{
-			GlobalData.Instance.BattleController = this;
 			mView = cBattleView.ViewInstance != null ? cBattleView.ViewInstance : (cBattleView)FindObjectOfType(typeof(cBattleView));
 			if (mView != null)
 				mView.BattleController = this;

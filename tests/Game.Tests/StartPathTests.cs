@@ -22,6 +22,7 @@ public class StartPathTests : IDisposable
         if (Directory.Exists(Application.persistentDataPath))
             Directory.Delete(Application.persistentDataPath, true);
         FrameLoop.Reset();
+        GameInfo.Instance.Init();       // as GlobalData's first use does (a test before may have used it; the reset took its GameInfo)
         string first = Program.Prepare();
         mServer.Start(port, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));
         Environment.SetEnvironmentVariable("GAME_HOST_MAP", "http://127.0.0.1:" + port);
@@ -54,8 +55,6 @@ public class StartPathTests : IDisposable
             var title = Find<cCallevoTitle>();
             if (title != null && title.mBtnGooglePlusObject != null && title.mBtnGooglePlusObject.activeSelf && mTapped.Add(title))
                 title.SendMessage("doGoogleLogin");
-            var skip = Find<cUISkipEvent>();
-            if (skip != null && skip.SkipButton != null && skip.SkipButton.activeSelf && mTapped.Add(skip)) skip.SendMessage("doSkip");
             var lord = Find<cRegisterLordSelector2D>();
             if (lord != null && lord.mState == 0 && f % 20 == 0) lord.SendMessage("doConfirmLord");
             else if (lord != null && lord.mState == 1 && mTapped.Add(lord))
@@ -73,15 +72,15 @@ public class StartPathTests : IDisposable
     }
 
     [Fact]
-    public void NewPlayerRegistersSkipsTheOpeningAndReachesTheLobby()
+    public void NewPlayerRegistersPlaysTheOpeningAndReachesTheLobby()
     {
         // No account yet: the title sends the player to Register; after RegisterSNS the title network
         // syncs the new account and the opening tutorial starts its battle.
         Assert.True(RunUntil(() => Scene() == "BattleNormal", 3000), "the first launch stopped in " + Scene());
         Assert.Equal("Tester", GlobalData.Instance.UserInfo.mNick);
 
-        // Its skip button shows after 10 s; skipping goes through the opening cut scene to the lobby
-        // (by way of the new-land tutorial lobby while tutorial 1031 is not done).
-        Assert.True(RunUntil(() => Scene() == SceneLevel.LOBBY, 3000), "after the opening: " + Scene());
+        // Nothing is skipped: the opening's script plays its battle, then the opening cut scene, then
+        // the lobby (by way of the new-land tutorial lobby while tutorial 1031 is not done).
+        Assert.True(RunUntil(() => Scene() == SceneLevel.LOBBY, 4500), "after the opening: " + Scene());
     }
 }

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+// The hidden battle the colosseum fights before it asks the server (cPopupPVPGetEnemyList.CreateSimulateData).
+public class BattleTests
+{
+    [Fact]
+    public void ColosseumSimulationFollowsItsSeedAndTheStrongerPartyWins()
+    {
+        FrameLoop.Reset();
+        if (Program.Prepare() == null)
+        {
+            // Built outside the repo (artifacts folder): the repo's data/ is beside this file's folder.
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "..", "data"));
+            Scenes.Fill();
+        }
+        LoadTables();
+
+        // The player's colosseum party (the social group): heroes 1001..1005 at level 20.
+        var group = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.SOCIAL_GROUP);
+        for (int slot = 0; slot < 5; slot++)
+        {
+            GlobalData.Instance.UserInfo.AddOldHero(LocalDefine.AddDetailHero(JsonMapper.ToObject(Hero(9100 + slot, slot, 20))));
+            group.SetHero(slot, 9100 + slot, slot == 0);
+        }
+
+        bool win;
+        string history = Simulate(1, true, out win);
+        Assert.True(win, "a level 20 party lost to a level 1 party");
+
+        // The same seed (a replay sets it before the run) fights the same battle.
+        bool again;
+        cBattleRandom.SetRandomSeed(cBattleRandom.GetRandomSeed());
+        Assert.Equal(history, Simulate(1, false, out again));
+        Assert.Equal(win, again);
+
+        Simulate(30, true, out win);
+        Assert.False(win, "a level 20 party beat a level 30 party");
+    }
+
+    // One colosseum battle against an enemy party of the given level; returns its history (each turn and the HP after it).
+    static string Simulate(int enemy_level, bool new_seed, out bool user_win)
+    {
+        var enemies = new List<string>();
+        for (int slot = 0; slot < 5; slot++) enemies.Add(Hero(9200 + slot, slot, enemy_level));
+        GlobalData.Instance.CoreType = ECoreType.Colosseum;
+        LocalDefine.BattleStartData = JsonMapper.ToObject("{\"mercenary_list\":[" + string.Join(",", enemies) + "],\"talent_list\":[]}");
+        cPlacementGroupManager.Instance.SetCurrentGroupForSocialGroup();
+        cGlobalPlacement.Instance.setGroupInfo(cPlacementGroupManager.Instance.getGroupInfo(1));
+
+        bool done = false;
+        var go = new GameObject("colosseum");
+        new cBattleSimulateController().CreateBattleSimulateData(go, cGlobalPlacement.Instance.GetLocationsHeroInfo(), () => done = true, new_seed);
+        FrameLoop.Run(1, 1f / 30f);
+        UnityEngine.Object.Destroy(go);
+        Assert.True(done, "the simulation did not finish");
+
+        var data = GlobalData.Instance.BattleSimulateDataManager;
+        user_win = data.IsUserWin;
+        var history = new StringBuilder();
+        for (cBattleSimulateData turn = data.Dequeue(); turn != null; turn = data.Dequeue())
+            history.Append(turn.AttackerPosition.x).Append(turn.AttackerPosition.y).Append(turn.bAtkUserTeam).Append('>')
+                .Append(turn.TargetPosition.x).Append(turn.TargetPosition.y).Append(turn.bTarUserTeam).Append(turn.attackType).Append(';');
+        for (cBattleSimulateHPData hp = GlobalData.Instance.BattleSimulateHPManager.DequeueHP(); hp != null; hp = GlobalData.Instance.BattleSimulateHPManager.DequeueHP())
+        {
+            foreach (int value in hp.DicUserHeroHP.Values) history.Append(value).Append(' ');
+            foreach (int value in hp.DicEnemyHeroHp.Values) history.Append(value).Append(' ');
+            history.Append('|');
+        }
+        Assert.NotEqual(0, history.Length);
+        return history.ToString();
+    }
+
+    static string ThisFile([CallerFilePath] string path = "")
+    {
+        return path;
+    }
+
+    // A hero as the server sends it in a party (mercenary_list).
+    static string Hero(int hero_no, int slot, int level)
+    {
+        return "{\"mercenary_no\":" + hero_no + ",\"mercenary_info_no\":" + (1001 + slot) + ",\"level\":" + level
+            + ",\"slot_no\":" + slot + ",\"is_leader\":" + (slot == 0 ? 1 : 0) + "}";
+    }
+
+    // The tables (bundle "db") and the animation clips a simulation loads, from data/bundles, as the patch would have cached them.
+    static void LoadTables()
+    {
+        string root = Path.Combine(Path.GetTempPath(), "battle-" + Path.GetRandomFileName());
+        foreach (string type in new[] { "db", "animations" })
+        {
+            if (AssetBundleManager.Instance.GetAssetBundleOperation(type) != null) continue;
+            string from = Path.Combine(Application.dataPath, "bundles", type);
+            string to = Path.Combine(root, type, AssetBundleDefine.ASSET_FILE_DIR + type);
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string dest = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(dest));
+                File.Copy(file, dest);
+            }
+            AssetBundleManager.Instance.AddAssetBundlePackage(type, AssetBundle.LoadFromFile(Path.Combine(root, type)));
+        }
+        if (GameData.Instance.isLoaded) return;
+        GameData.Instance.Load(null);
+        for (int i = 0; i < 300 && !GameData.Instance.isLoaded; i++) FrameLoop.Run(1, 1f / 30f);
+        Assert.True(GameData.Instance.isLoaded, "the tables did not load");
+    }
+}

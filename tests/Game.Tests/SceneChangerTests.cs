@@ -1,0 +1,26 @@
+using UnityEngine;
+using Xunit;
+
+public class SceneChangerTests
+{
+    // The title's GoLobby: a logged-in player goes to the new-land tutorial lobby until tutorial 1031 is done.
+    [Fact]
+    public void LobbyIsTheTutorialLobbyUntilTutorial1031IsDone()
+    {
+        FrameLoop.Reset();
+        Program.Prepare();
+        GlobalData.mbSkipTuto = false;      // as the logo sets it on the live path
+        cTutorialManager.Instance.Init();   // as the title does
+        GlobalData.Instance.UserInfo.setUserNo(1);
+
+        SceneChanger.CurrentScene = SceneLevel.TITLE;
+        SceneChanger.LoadLevel(SceneLevel.LOBBY);
+        Assert.Equal("NewLandLobby_New_Tuto", SceneChanger.Instance.getNextScene());
+
+        cTutorialManager.Instance.AddCompleteTutorial(1031);
+        SceneChanger.CurrentScene = SceneLevel.TITLE;
+        SceneChanger.LoadLevel(SceneLevel.LOBBY);
+        Assert.Equal(SceneLevel.LOBBY, SceneChanger.Instance.getNextScene());
+        SceneChanger.CurrentScene = null;
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using Xunit;
+
+// Rows as the DBReaders take them, and the texts of the strings table as the UI asks for them.
+public class TableTests
+{
+    [Fact]
+    public void RowsAreCleanedAndCheckedBeforeTheyReachATable()
+    {
+        new DBReaderString(GameData.Instance.mString).Load(new TextAsset(
+            "T_EMPTY|NULL\r\nNULL|first field\r\nT_WIDE|a|b\r\nT_LAST|end\r\n"));
+        Assert.Equal("0", DataString.Get("T_EMPTY"));
+        Assert.True(DataString.Contain("NULL"));
+        Assert.False(DataString.Contain("T_WIDE"));
+        Assert.Equal("end", DataString.Get("T_LAST"));
+
+        // A reader without a column check: a blank line would add "" and match every text.
+        new DBReaderBadWord(new DataBadWord()).Load(new TextAsset("Darn\r\n\r\n"));
+        Assert.True(DataBadWord.hasBadWord("oh DARN"));
+        Assert.False(DataBadWord.hasBadWord("hello"));
+    }
+
+    [Fact]
+    public void TextsFillTheirPlaceholdersAndPickTheKoreanParticle()
+    {
+        new DBReaderString(GameData.Instance.mString).Load(new TextAsset(
+            "T_JOIN|<>NAME<> joined channel <>CH<>, welcome <>NAME<>\nJONGSUNG_EUL|을\nJONGSUNG_REUL|를\n"));
+        Assert.Equal("Kim joined channel 3, welcome Kim", DataString.Get("T_JOIN", "<>NAME<>", "Kim", "<>CH<>", 3));
+        Assert.Equal("T_NOT_IN_TABLE", DataString.Get("T_NOT_IN_TABLE"));
+
+        Assert.Equal("을", HangulJongsungChecker.Get("사람", EHangulJongsungChecker.Eul_Reul));
+        Assert.Equal("를", HangulJongsungChecker.Get("사과", EHangulJongsungChecker.Eul_Reul));
+    }
+}
