@@ -9,7 +9,6 @@ public class ListScreenTests
     public void GuildMarkListFillsItsRowsAndReportsTheChoice()
     {
         FrameLoop.Reset();
-        Screen.SetResolution(1280, 720, true);     // the start path lowers it (Util.UpdateResolution); the panel shows rows by screen size
         string bundle = Path.Combine(Path.GetTempPath(), "guild_mark-" + Path.GetRandomFileName());
         string dir = Path.Combine(bundle, AssetBundleDefine.ASSET_FILE_DIR + "guild_mark");
         Directory.CreateDirectory(dir);

@@ -108,6 +108,7 @@ namespace UnityEngine
             PlayerPrefs.sValues = null;
             Application.sLogCallback = null;
             Application.sOpenedUrls.Clear();
+            Screen.SetResolution(1280, 720, true);
         }
 
         static void Quit()
