@@ -388,7 +388,7 @@ public class cNewLandManager
 		for (int i = 0; i < forms.Count; ++i)
 		{
 			DataFormItemExchangeInfo form = forms[i];
-			if (form.item_exchange_type != (int)ItemExchangeType.NEW_LAND || GetStoneResourceType(form.material_item_info_no) != resource_type)
+			if (form.item_exchange_type != (int)ItemExchangeType.NEW_LAND || NewLandDefine.GetLandResourceType(form.material_item_info_no) != resource_type)
 				continue;
 
 			cExchangeItemInfoList.cExchangeItemInfo info = new cExchangeItemInfoList.cExchangeItemInfo();
@@ -402,17 +402,6 @@ public class cNewLandManager
 			list.Add(info);
 		}
 		return list;
-	}
-
-	private NewLandDefine.LandResourceType GetStoneResourceType(int item_info_no)
-	{
-		switch (item_info_no)
-		{
-			case 70001: return NewLandDefine.LandResourceType.fire;
-			case 70002: return NewLandDefine.LandResourceType.water;
-			case 70003: return NewLandDefine.LandResourceType.wood;
-		}
-		return NewLandDefine.LandResourceType.none;
 	}
 
 	public void SetLandImageSprite(UISprite sprite, string land_icon)

@@ -38,16 +38,9 @@ public class tNewLandReclaimLandInfo
 
 	public int reclaim_remain_sec { get { return reclaim_end_time - cTime.Now_Unix; } }
 
-	// 채굴하는 보석(70001 불, 70002 물, 70003 나무)의 속성.
 	public NewLandDefine.LandResourceType GetLandType()
 	{
-		switch (mining_item_info_no)
-		{
-			case 70001: return NewLandDefine.LandResourceType.fire;
-			case 70002: return NewLandDefine.LandResourceType.water;
-			case 70003: return NewLandDefine.LandResourceType.wood;
-		}
-		return NewLandDefine.LandResourceType.none;
+		return NewLandDefine.GetLandResourceType(mining_item_info_no);
 	}
 
 	public cUILandResource.tResourceData GetResourceData()
