@@ -1,5 +1,6 @@
 // The start: does what Unity's player does for the game: fills the scene table, loads build index 0 and runs frames.
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -34,12 +35,29 @@ public static class Program
 		}
 		UnityEngine.SceneManagement.SceneManager.LoadScene(first);
 
+		// The player's taps: lines of the standard input, one a frame; a second after each, what the screen shows then.
+		ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
+		new Thread(() => { string l; while ((l = Console.In.ReadLine()) != null) lines.Enqueue(l); }) { IsBackground = true }.Start();
+		int lookAt = -1;
+
 		Stopwatch clock = new Stopwatch();
 		bool quit = false;
 		for (int frame = 0; (frames < 0 || frame < frames) && !quit; frame++)
 		{
 			clock.Restart();
+			string line;
+			if (lookAt < 0 && lines.TryDequeue(out line))
+			{
+				string answer = Taps.Line(line);
+				if (answer != null) Console.WriteLine("[player] " + answer);
+				lookAt = frame + (int)(1f / step);
+			}
 			quit = FrameLoop.Run(1, step);
+			if (frame == lookAt)
+			{
+				Console.WriteLine("[player] " + Taps.Look());
+				lookAt = -1;
+			}
 			int rest = (int)(step * 1000f - clock.ElapsedMilliseconds);
 			if (rest > 0) Thread.Sleep(rest);
 		}
@@ -63,6 +81,7 @@ public static class Program
 		AndroidJavaObject.Answers["CheckNetworkStatus"] = true;
 		AndroidJavaObject.Answers["GetDeviceUniqueID"] = AndroidJavaObject.Answers["GetAndroidID"] = "player-" + Environment.MachineName;
 		AndroidJavaObject.Answers["GetADID"] = "";
+		AndroidJavaObject.Answers["GetPushKey"] = "push-" + Environment.MachineName;
 
 		return Scenes.Fill();
 	}

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-	public class Account
+	public partial class Account
 	{
 		public class Hero { public int No, InfoNo, Exp; }
 		public class Item { public int No, InfoNo, Count; }

@@ -7,7 +7,7 @@ using LitJson;
 
 namespace GameServer
 {
-	public class Game
+	public partial class Game
 	{
 		public const int OK = 200, NoHandler = 300, ParamErr = 600, SessionErr = 700;
 
@@ -108,6 +108,45 @@ namespace GameServer
 				{ ServerCmd.GET_SERVER_NOTICE, (a, r) => Json.Obj() },
 				{ ServerCmd.RAID_BOSS_SIMPLE_LIST, (a, r) => { Json.Int(r, "guild_no"); return Json.Obj("guild_boss", 0, "event_boss", 0); } },
 			};
+			// Each area's commands, from its own file (Game.<Area>.cs); an area's command replaces the plain answer above.
+			AddHost();
+			AddHeroes();
+			AddEquipment();
+			AddPvp();
+			AddGuilds();
+			AddNewLand();
+			AddShops();
+			AddSocial();
+			AddBattles();
+		}
+
+		partial void AddHost();
+		partial void AddHeroes();
+		partial void AddEquipment();
+		partial void AddPvp();
+		partial void AddGuilds();
+		partial void AddNewLand();
+		partial void AddShops();
+		partial void AddSocial();
+		partial void AddBattles();
+
+		// Registers (or replaces) a logged-in account's command.
+		void On(int cmd, Func<Account, JsonData, JsonData> command) { mCommands[cmd] = command; }
+
+		// What a test's own call reaches: the accounts that registered, by nick; a hook run on each new account.
+		public Account FindAccount(string nick) { return mByUser.Values.FirstOrDefault(x => x.Nick == nick); }
+		public IEnumerable<Account> Accounts { get { return mByUser.Values; } }
+		public Action<Account> OnRegister;
+
+		// A table of data/bundles/db (<name>.txt, '|'-separated): its rows, each split into columns.
+		public List<string[]> Rows(string table)
+		{
+			List<string[]> rows = new List<string[]>();
+			string file = Path.Combine(mDataDir, "bundles", "db", table + ".txt");
+			if (!File.Exists(file)) return rows;
+			foreach (string line in File.ReadAllText(file).Replace("\r\n", "\n").Split('\n'))
+				if (line.Trim().Length > 0) rows.Add(line.Split('|'));
+			return rows;
 		}
 
 		// One request (the JSON the client built) -> the reply JSON {status, cmd: cmd+1, data}.
@@ -219,6 +258,7 @@ namespace GameServer
 				DeviceId = Json.Str(r, "device_id"), Adid = Json.Str(r, "adid"), DevicePw = mRandom.Next(1, int.MaxValue), ApChargeDt = Account.Now };
 			mBySns[uid] = a;
 			mByUser[a.UserNo] = a;
+			if (OnRegister != null) OnRegister(a);
 			return Json.Obj("user_no", a.UserNo, "hero_no", a.LordNo, "device_pw", a.DevicePw);
 		}
 
@@ -236,11 +276,8 @@ namespace GameServer
 		List<int> Lords()
 		{
 			List<int> lords = new List<int>();
-			string file = Path.Combine(mDataDir, "bundles", "db", "lord_info.txt");
-			if (!File.Exists(file)) return lords;
-			foreach (string line in File.ReadAllText(file).Replace("\r\n", "\n").Split('\n'))
+			foreach (string[] f in Rows("lord_info"))
 			{
-				string[] f = line.Split('|');
 				int no;
 				if (f.Length == 16 && f[13] != "D" && int.TryParse(f[0], out no)) lords.Add(no);
 			}

@@ -16,6 +16,9 @@ namespace GameServer
 		PatchFiles mPatch;
 		Game mGame;
 
+		// The game's state, for a test's own calls (lock it while changing an account).
+		public Game Game { get { return mGame; } }
+
 		public void Start(int port, string dataDir)
 		{
 			mPort = port;

@@ -47,6 +47,7 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return mParent; } set { SetParent(value, true); } }
+        public Transform root { get { Transform t = this; while (t.mParent != null) t = t.mParent; return t; } }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {

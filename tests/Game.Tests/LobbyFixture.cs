@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+
+// Reaches the Lobby once for a test class, from the program's start against the server stand-in, tapping where a player
+// would. A test class's own account needs (heroes, items, a level) are set by its own call when the server registers the
+// account (Give), before the title syncs it; later changes go through Change and the game's own commands.
+public class LobbyFixture : IDisposable
+{
+    public const string Nick = "Tester";
+    public readonly GameServer.Server Server = new GameServer.Server();
+    public GameServer.Account Account;
+    readonly HashSet<UnityEngine.Object> mTapped = new HashSet<UnityEngine.Object>();
+
+    public LobbyFixture()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        if (Directory.Exists(Application.persistentDataPath))
+            Directory.Delete(Application.persistentDataPath, true);
+        FrameLoop.Reset();
+        GameInfo.Instance.Init();
+        string first = Program.Prepare();
+        Server.Start(port, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));
+        Server.Game.OnRegister = a => { if (a.Nick == Nick) Give(a); };
+        Environment.SetEnvironmentVariable("GAME_HOST_MAP", "http://127.0.0.1:" + port);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(first);
+        if (!RunUntil(() => Scene == SceneLevel.LOBBY && UnityEngine.Object.FindObjectOfType(typeof(cLobby)) != null, 9000, StartTaps))
+            throw new Exception("the start stopped in " + Scene);
+        Account = Server.Game.FindAccount(Nick);
+        Frames(60);
+    }
+
+    public void Dispose()
+    {
+        Server.Stop();
+    }
+
+    // What the test class's account starts with (a test's own call on the server's account state).
+    protected virtual void Give(GameServer.Account account) { }
+
+    // Changes the account on the server, as a test's own call (the client learns it from the next reply that carries it).
+    public void Change(Action<GameServer.Account> change)
+    {
+        lock (Server.Game) change(Account);
+    }
+
+    public static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
+    // Runs frames (about real time, for the HTTP replies) until done() or the frames run out.
+    public bool RunUntil(Func<bool> done, int frames = 900, Action<int> each = null)
+    {
+        for (int f = 0; f < frames; f++)
+        {
+            if (done()) return true;
+            FrameLoop.Run(1, 1f / 30f);
+            Thread.Sleep(3);
+            if (each != null) each(f);
+        }
+        return done();
+    }
+
+    public void Frames(int frames)
+    {
+        RunUntil(() => false, frames);
+    }
+
+    // A player's tap on the front screen (player/Taps), then frames until the screen settles.
+    public void Tap(string handler, int frames = 30)
+    {
+        if (!Taps.Tap(handler)) throw new Exception("no screen has the handler " + handler + ":\n" + Taps.Look());
+        Frames(frames);
+    }
+
+    // Waits for an active T (a screen the game opens) and returns it.
+    public T WaitFor<T>(int frames = 600) where T : UnityEngine.Object
+    {
+        T found = null;
+        if (!RunUntil(() => (found = (T)UnityEngine.Object.FindObjectOfType(typeof(T))) != null, frames))
+            throw new Exception("no " + typeof(T).Name + " appeared; the screen:\n" + Taps.Look());
+        return found;
+    }
+
+    // Back to the Lobby with no popup open, as the back key would take the player.
+    public void ToLobby()
+    {
+        PopupBase.DestroyAllPopup();
+        if (Scene != SceneLevel.LOBBY)
+            SceneChanger.LoadLevel(SceneLevel.LOBBY);
+        if (!RunUntil(() => Scene == SceneLevel.LOBBY && UnityEngine.Object.FindObjectOfType(typeof(cLobby)) != null, 3000))
+            throw new Exception("the way back to the Lobby stopped in " + Scene);
+        Frames(30);
+    }
+
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+    }
+
+    // The taps of a new player on the start path: terms, notices, Google sign-in, the lord and the nick.
+    void StartTaps(int f)
+    {
+        var terms = Find<cTermsNew>();
+        if (terms != null && mTapped.Add(terms)) { terms.SendMessage("doAgreeAll"); terms.SendMessage("doAgreeOK"); }
+        foreach (Popup popup in UnityEngine.Object.FindObjectsOfType(typeof(Popup)))
+            if (!(popup is NetworkPopup) && mTapped.Add(popup)) popup.OkClick();
+        var title = Find<cCallevoTitle>();
+        if (title != null && title.mBtnGooglePlusObject != null && title.mBtnGooglePlusObject.activeSelf && mTapped.Add(title))
+            title.SendMessage("doGoogleLogin");
+        var lord = Find<cRegisterLordSelector2D>();
+        if (lord != null && lord.mState == 0 && f % 20 == 0) lord.SendMessage("doConfirmLord");
+        else if (lord != null && lord.mState == 1 && mTapped.Add(lord))
+        {
+            lord.mStep2.mInputNick.value = Nick;
+            lord.mStep2.SendMessage("doRegister");
+        }
+    }
+}
