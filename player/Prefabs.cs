@@ -5,8 +5,19 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public static class Prefabs
+public static partial class Prefabs
 {
+	// Each area's screens, from its own file (Prefabs.<Area>.cs).
+	static partial void FillHost();
+	static partial void FillHeroes();
+	static partial void FillEquipment();
+	static partial void FillPvp();
+	static partial void FillGuilds();
+	static partial void FillNewLand();
+	static partial void FillShops();
+	static partial void FillSocial();
+	static partial void FillBattles();
+
 	public static void Fill()
 	{
 		// Hero models of the "avatar" bundle: each a model (Animation, a skinned mesh) as the bundle's files carry no components.
@@ -175,6 +186,16 @@ public static class Prefabs
 		Popup("UI/Popup_UnderWorld_End", typeof(cUINetherWorldEnd));
 		Popup("UI/Popup_Underworld_Boss", typeof(cUINetherBossAppear));
 		Popup("UI/Popup_VisitFriend", typeof(cLobbyVisitFriend));
+
+		FillHost();
+		FillHeroes();
+		FillEquipment();
+		FillPvp();
+		FillGuilds();
+		FillNewLand();
+		FillShops();
+		FillSocial();
+		FillBattles();
 	}
 
 	// A 3x3 grid a side, laid out by the prefab's own Set; the formations stand on the plain grid.
