@@ -161,14 +161,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_HeroPiece", go => Row(go.GetComponent<cUIHeroPiece>().mScrollView, typeof(cUIHeroPieceListItem)), typeof(cUIHeroPiece));
 		Popup("UI/Popup_HotTime", go => Row(go.GetComponent<cUIPopupHotTime>().mScrollView, typeof(cUIHotTimeItem)), typeof(cUIPopupHotTime));
 		Popup("UI/Popup_Infinity_Select", typeof(cPopupInfiniteTowerChoice));
-		Popup("UI/Popup_Inventory", go =>
-		{
-			// One list per tab (cUIInventory.TapType 1..5); the equipment tab has its own rows.
-			UIDraggablePanel2[] lists = Items<UIDraggablePanel2>(go, "List", (int)cUIInventory.TapType.Equip);
-			Rows(lists, typeof(cUIInventoryListItem));
-			Row(lists[(int)cUIInventory.TapType.Equip - 1], typeof(cUIInventoryEquipListItem));
-			go.GetComponent<cUIInventory>().ScrollView = lists;
-		}, typeof(cUIInventory));
 		Popup("UI/Popup_JumpingReward", go => Row(go.GetComponent<cUIJumpingReward>().RewardSetScrollView, typeof(cUIJumpingRewardListItem)), typeof(cUIJumpingReward));
 		Popup("UI/Popup_LobbyFriends", typeof(cUILobbyFriends));
 		Popup("UI/Popup_LordTalent", typeof(cCallevoLordTalent));

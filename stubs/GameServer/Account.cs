@@ -8,7 +8,7 @@ namespace GameServer
 	{
 		public class Hero { public int No, InfoNo, Exp; }
 		public class Item { public int No, InfoNo, Count; }
-		public class Equip { public int No, InfoNo; }
+		public partial class Equip { public int No, InfoNo; }
 		public class PartySlot { public int SortNo, SlotNo, HeroNo, IsLeader; }
 		public class Talent { public int Section, InfoNo, Count; }
 

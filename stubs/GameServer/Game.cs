@@ -12,7 +12,7 @@ namespace GameServer
 		public const int OK = 200, NoHandler = 300, ParamErr = 600, SessionErr = 700;
 
 		// Server settings a real server would take from its own tables.
-		const int HeroSlots = 50, SlotMax = 100, BattleItemSlots = 3, FriendSlots = 30, FirstField = 1, PvpMinLevel = 10,
+		const int HeroSlots = 50, BattleItemSlots = 3, FriendSlots = 30, FirstField = 1, PvpMinLevel = 10,
 			NetherLimit = 100, DailyFieldPlays = 3, DungeonPlays = 3, ClearTicketsFree = 3, ClearTicketsBuy = 5, ForceClearMax = 3,
 			ColosseumPlays = 5, OrdealFreeBuffs = 3, TradeShopChanges = 3, TradeShopChangeStars = 50;
 
@@ -52,7 +52,7 @@ namespace GameServer
 				{ ServerCmd.GET_LORD_LIST, (a, r) => Json.Obj("heros", Json.Arr(new[] { a }, x => Json.Obj("hero_no", x.LordNo, "hero_info_no", x.LordInfoNo, "level", x.LordLevel, "exp", x.LordExp))) },
 				{ ServerCmd.TALENT_LIST, (a, r) => Json.Obj("talent_max_point", a.TalentMaxPoint, "talent_bonus_point", 0, "max_talent_bonus_point", 0,
 					"talent_section", Json.Arr(a.Talents, t => Json.Obj("talent_section", t.Section, "talent_info_no", t.InfoNo, "cnt", t.Count))) },
-				{ ServerCmd.GET_MERS, (a, r) => Json.Obj("list", Json.Arr(a.Heroes, h => Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "status", "A"))) },
+				{ ServerCmd.GET_MERS, (a, r) => Json.Obj("list", Json.Arr(a.Heroes, h => Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "status", "A", "equips", EquipsJson(a.EquipsOf(h.No))))) },
 				{ ServerCmd.GET_INVENTORY, (a, r) => Json.Obj("list", Json.Arr(a.Items, i => Json.Obj("item_no", i.No, "item_info_no", i.InfoNo, "item_cnt", i.Count))) },
 				{ ServerCmd.EQUIP_LIST, (a, r) => Json.Obj("list", Json.Arr(a.Equips, e => Json.Obj("equip_no", e.No, "equip_info_no", e.InfoNo))) },
 				{ ServerCmd.FRIEND_LIST, (a, r) => Json.Obj("friends", none) },
@@ -291,7 +291,7 @@ namespace GameServer
 			a.ChargeAp();
 			return Json.Obj("yongok", a.DragonOrb, "star", a.Star, "gold", a.Gold, "ap", a.Ap, "ap_max", Account.ApMax, "ap_charge_dt", a.ApChargeDt,
 				"point", a.Point, "selected_hero_no", a.LordNo, "mercenary_cnt", HeroSlots, "mercenary_add_cnt_for_vip", 0,
-				"equip_slot_max_cnt", SlotMax, "max_item_slot_cnt", SlotMax, "battle_itemslot_cnt", BattleItemSlots,
+				"equip_slot_max_cnt", a.EquipSlots, "max_item_slot_cnt", a.ItemSlots, "battle_itemslot_cnt", BattleItemSlots,
 				"last_open_field_info_no", FirstField, "friend_slot_cnt", FriendSlots, "nick", a.Nick);
 		}
 
