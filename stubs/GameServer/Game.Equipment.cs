@@ -27,6 +27,8 @@ namespace GameServer
 				a.EquipSlots = BuySlots(a, a.EquipSlots, EquipSlotCap);
 				return Json.Obj("slot_cnt", a.EquipSlots, "star", a.Star);
 			});
+			On(ServerCmd.EXCHANGE_ITEM_LIST, (a, r) => Json.Obj("list", Json.Arr(ExchangeRows(Json.Int(r, "item_exchange_type")), f => Json.Obj("item_exchange_info_no", int.Parse(f[0])))));
+			On(ServerCmd.EXCHANGE_ITEM_TRADE, TradeItems);
 		}
 
 		// A piece as the client reads it (LocalDefine.GetEquipInfoWithJson).
@@ -94,6 +96,40 @@ namespace GameServer
 			if (a.Star < SlotStepStars) throw new Fail(403);
 			a.Star -= SlotStepStars;
 			return Math.Min(cap, slots + SlotStep);
+		}
+
+		// The item_exchange_info rows (8 columns) of an exchange type (1 hero pieces, 2 stones).
+		IEnumerable<string[]> ExchangeRows(int type)
+		{
+			return Rows("item_exchange_info").Where(f => f.Length == 8 && f[1] == type.ToString());
+		}
+
+		// exchange_cnt times the row's material for its target (1 items; 2 a piece of equipment, 3 a hero, once): 404 no such row of the type,
+		// 406 too little material.
+		JsonData TradeItems(Account a, JsonData r)
+		{
+			int type = Json.Int(r, "item_exchange_type"), no = Json.Int(r, "item_exchange_info_no"), times = Json.Int(r, "exchange_cnt");
+			string[] row = ExchangeRows(type).FirstOrDefault(f => f[0] == no.ToString());
+			if (row == null || times <= 0) throw new Fail(404);
+			if (row[4] != "1") times = 1;	// one piece or hero a trade
+			int material = int.Parse(row[2]), need = int.Parse(row[3]) * times, target = int.Parse(row[4]), info = int.Parse(row[5]), count = int.Parse(row[6]) * times;
+			Account.Item item = a.ItemOf(material);
+			if (item == null || item.Count < need) throw new Fail(406);
+			a.TakeItem(item, need);
+			int targetNo;
+			if (target == 2)
+			{
+				targetNo = a.AddEquip(info).No;
+			}
+			else if (target == 3)
+			{
+				targetNo = a.Heroes.Select(h => h.No).Concat(new[] { a.LordNo }).Max() + 1;
+				a.Heroes.Add(new Account.Hero { No = targetNo, InfoNo = info });
+			}
+			else
+				targetNo = a.AddItem(info, count).No;
+			return Json.Obj("material_item_no", item.No, "material_item_cnt", Math.Max(0, item.Count), "target_type", target,
+				"target_no", targetNo, "target_info_no", info, "target_cnt", count);
 		}
 	}
 }

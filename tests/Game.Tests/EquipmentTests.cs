@@ -6,16 +6,18 @@ using Xunit;
 // The account of the equipment jobs: gold and stars, an item of each inventory kind, pieces in the bag and a hero to wear them.
 public class EquipmentFixture : LobbyFixture
 {
-    public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201;
+    public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, PineStone = 70002;
     public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004;
+    public const int PieceHero = 1002;
 
+    // Each job its own pieces, so that the jobs run in any order.
     protected override void Give(Account a)
     {
         a.Gold = 500000;
         a.Star = 1000;
-        foreach (int item in new[] { Piece, Stone, Ore, Ruby }) a.AddItem(item, 5);
-        foreach (int equip in new[] { Sword, Mail, Ring, Bow, Sword, Sword }) a.AddEquip(equip);
-        a.Heroes.Add(new Account.Hero { No = 1, InfoNo = 1001 });
+        foreach (int item in new[] { Piece, Stone, Ore, Ruby, Shard }) a.AddItem(item, 5);
+        foreach (int equip in new[] { Sword, Sword, Sword, Ring, Ring, Bow }) a.AddEquip(equip);
+        a.Heroes.Add(new Account.Hero { No = 101, InfoNo = 1001 });
     }
 }
 
@@ -50,10 +52,10 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
     public void InventorySellsAnItem()
     {
         cUIInventory inventory = OpenInventory();
-        Assert.Equal("4", inventory.CurrentItemCount.text);
+        Assert.Equal("5", inventory.CurrentItemCount.text);
         mGame.Tap("DoShowMaterial");
         mGame.Tap("DoSetChoiceTypeSell");
-        mGame.Tap("OnClickItem");
+        TapRow<cUIInventoryListItem>(r => r.ItemInfo.mItemInfoNo == EquipmentFixture.Ore, "OnClickItem");
         cUIInventorySellItem sell = mGame.WaitFor<cUIInventorySellItem>();
         Assert.Equal("Iron Ore", sell.ItemName.text);
         mGame.Tap("AddAllCount");
@@ -61,6 +63,94 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Null(mGame.Account.ItemOf(EquipmentFixture.Ore));
         Assert.Equal(500000 + 5 * 20, mGame.Account.Gold);
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
-        Assert.Equal("3", inventory.CurrentItemCount.text);
+        Assert.Equal("4", inventory.CurrentItemCount.text);
+    }
+
+    // A tap on the row that shows what the test names, in the front screen's lists, scrolling them as a player would to find it.
+    void TapRow<T>(System.Func<T, bool> which, string handler) where T : Component
+    {
+        mGame.Frames(10);
+        T row = Row(which);
+        foreach (UIDraggablePanel2 list in Taps.Front()[0].GetComponentsInChildren<UIDraggablePanel2>())
+            for (float ratio = 0f; row == null && ratio <= 1f; ratio += 0.05f)
+            {
+                list.ScrollRatio = ratio;
+                row = Row(which);
+            }
+        Assert.True(row != null, "no such " + typeof(T).Name + ":\n" + Taps.Look());
+        row.SendMessage(handler);
+        mGame.Frames(30);
+    }
+
+    static T Row<T>(System.Func<T, bool> which) where T : Component
+    {
+        return Taps.Front()[0].GetComponentsInChildren<T>().FirstOrDefault(which);
+    }
+
+    [Fact]
+    public void InventoryBuysItemAndEquipmentSlots()
+    {
+        cUIInventory inventory = OpenInventory();
+        int stars = mGame.Account.Star, items = mGame.Account.ItemSlots, equips = mGame.Account.EquipSlots;
+        mGame.Tap("OnBuyItemSlot");
+        mGame.Tap("OkClick", 60);
+        Assert.Equal(items + 20, mGame.Account.ItemSlots);
+        Assert.Equal((items + 20).ToString(), inventory.MaxItemCount.text);
+        mGame.Tap("OkClick");
+        mGame.Tap("DoShowEquip");
+        mGame.Tap("OnBuyEquipSlot");
+        mGame.Tap("OkClick", 60);
+        Assert.Equal(equips + 20, mGame.Account.EquipSlots);
+        Assert.Equal((equips + 20).ToString(), inventory.MaxEquipCount.text);
+        Assert.Equal(stars - 200, mGame.Account.Star);
+        Assert.Equal(mGame.Account.Star, GlobalData.Instance.UserInfo.mStar);
+    }
+
+    [Fact]
+    public void InventoryAutoSellsTheChosenKinds()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        mGame.Tap("DoSetChoiceTypeSell");
+        mGame.WaitFor<cUIAutoSellEquip>();
+        int gold = mGame.Account.Gold, count = mGame.Account.Equips.Count;
+        mGame.Tap("OnCheckEquipGrade1");
+        mGame.Tap("OnCheckEquipTypeAccessory");
+        mGame.Tap("OnCheckEquipSpecialNormal");
+        mGame.Tap("OnEquipSell", 60);
+        Assert.Null(Object.FindObjectOfType(typeof(cUIAutoSellEquip)));
+        Assert.DoesNotContain(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Ring);
+        Assert.Equal(count - 2, mGame.Account.Equips.Count);
+        Assert.Equal(gold + 2 * 100, mGame.Account.Gold);
+        Assert.Equal(count - 2, GlobalData.Instance.UserInfo.mEquips.Count);
+    }
+
+    [Fact]
+    public void InventoryExchangesHeroPiecesForAHero()
+    {
+        OpenInventory();
+        int heroes = mGame.Account.Heroes.Count;
+        mGame.Tap("OnClickItem");
+        cUIInventoryItemTouchByHeroPiece touch = mGame.WaitFor<cUIInventoryItemTouchByHeroPiece>();
+        Assert.Equal("5/5", touch.ItemCount[0].text);
+        mGame.Tap("DoExchangeHero", 60);
+        Assert.Null(mGame.Account.ItemOf(EquipmentFixture.Piece));
+        Assert.Equal(heroes + 1, mGame.Account.Heroes.Count);
+        Assert.Equal(EquipmentFixture.PieceHero, mGame.Account.Heroes.Last().InfoNo);
+        Assert.NotNull(GlobalData.Instance.UserInfo.GetHero(mGame.Account.Heroes.Last().No));
+        Assert.Equal("0/5", touch.ItemCount[0].text);
+    }
+
+    [Fact]
+    public void InventoryExchangesShardsForAStone()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowMaterial");
+        TapRow<cUIInventoryListItem>(r => r.ItemInfo.mItemInfoNo == EquipmentFixture.Shard, "OnClickItem");
+        mGame.WaitFor<cUIInventoryItemTouchByMaterialStrengthenStone>();
+        mGame.Tap("DoExchangeStrengthenStone", 60);
+        Assert.Null(mGame.Account.ItemOf(EquipmentFixture.Shard));
+        Assert.Equal(1, mGame.Account.ItemOf(EquipmentFixture.PineStone).Count);
+        Assert.Equal(1, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(EquipmentFixture.PineStone).mCount);
     }
 }
