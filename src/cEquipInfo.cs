@@ -112,10 +112,10 @@ public class cEquipInfo
 		return mEnchant > 0 ? LocalDefine.GetConcatString("+", mEnchant) : string.Empty;
 	}
 
-	// 실패로 쌓인 보너스 포인트가 그대로 성공 확률(%)에 더해진다.
+	// 실패로 쌓인 보너스 포인트 10 마다 성공 확률 3% (강화 결과 화면이 보여주는 값).
 	public int addRandRate()
 	{
-		return mBonusEnchantPoint;
+		return 3 * (mBonusEnchantPoint / 10);
 	}
 
 	/// <summary>

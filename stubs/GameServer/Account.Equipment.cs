@@ -12,7 +12,7 @@ namespace GameServer
 		public partial class Equip
 		{
 			public int HeroNo, Enchant, BonusPoint;									// HeroNo 0: in the inventory
-			public int SocketAdd, EmperorSocketAdd;
+			public int Sockets, SocketAdd, EmperorSockets, EmperorSocketAdd;			// sockets open, sockets added by a drill
 			public int[] Jewels = new int[2], EmperorJewels = new int[1];				// item_info_no of the jewel in each socket, 0 when empty
 			public int[] ExtraAdditive = new int[2];
 		}
