@@ -56,6 +56,34 @@ public static partial class Prefabs
 			hero.PreStatus = Items<UILabel>(go, "PreStatus", 5);
 			hero.CurrStatus = Items<UILabel>(go, "CurrStatus", 5);
 		}, typeof(cRoulleteCharacter));
+
+		// A piece of the bag tapped: its sockets, then enchant, build-up, jewels, sockets, sale.
+		Popup("UI/Popup_InventoryItemTouchByEquip", go => SlotInfo(go.GetComponent<cUIInventoryItemTouchByEquip>().SlotInfo), typeof(cUIInventoryItemTouchByEquip));
+		Popup("UI/Popup_HeroDetailEquip", go =>
+		{
+			// Enchant, build-up and socket panels over one list of pieces to choose from; five material icons.
+			Deep(go, 2);
+			cPopupHeroDetailEquip equip = go.GetComponent<cPopupHeroDetailEquip>();
+			UnityEngine.Object.DestroyImmediate(equip.mHeroDetailEquip.mHeroDetailEquipEnchant.gameObject);
+			equip.mHeroDetailEquip.mHeroDetailEquipEnchant = equip.mHeroDetailEquipEnchant;
+			Row(equip.mHeroDetailEquip.mScrollView, typeof(cEquipChoice_New));
+			Row(equip.mHeroDetailEquipEnchant.mBaseScrollView, typeof(cEquipBaseList));
+			SortMenu(equip.mHeroDetailEquip.SortMenu);
+			equip.mHeroDetailEquipEnchant.mMaterialEquip = Inline<cUIEquipIcon>(equip.mHeroDetailEquipEnchant.gameObject, "Material", 5);
+			equip.mHeroDetailEquipSocket._targetUI = Inline<cUIEquipIcon>(equip.mHeroDetailEquipSocket.gameObject, "Target", 1)[0];
+			equip.mHeroDetailEquipSocket._mtrlUI = Inline<cUIEquipIcon>(equip.mHeroDetailEquipSocket.gameObject, "Drill", 1)[0];
+		}, typeof(cPopupHeroDetailEquip));
+		Popup("UI/Popup_HeroDetailEquip_Upgrade", go =>
+		{
+			// The result of each of the five materials: its icon, where its effect plays, the effects of success and failure; the
+			// piece's lines of stats (five stats, three options, two extra options).
+			cPopupEquipEnchantResult result = go.GetComponent<cPopupEquipEnchantResult>();
+			result.mStateList = Items<UILabel>(go, "State", 10);
+			result.mMaterialIcon = Inline<cUIResultEquip>(go, "Material", 5);
+			result.mMaterialEffect_pos = Children(go, "EffectPos", 5);
+			result.mMat_success = Template(go.transform, typeof(cEquipEffectState));
+			result.mMat_fail = Template(go.transform, typeof(cEquipEffectState));
+		}, typeof(cPopupEquipEnchantResult));
 	}
 
 	// A sort menu's item template and its background widget.
@@ -63,5 +91,25 @@ public static partial class Prefabs
 	{
 		menu.MenuPrefab = Template(menu.transform, typeof(cUISortMenuItem));
 		if (menu.ActiveBackground.GetComponent<UIWidget>() == null) menu.ActiveBackground.AddComponent<UIWidget>();
+	}
+
+	// A piece's two sockets and its emperor socket, each shown empty, filled or closed.
+	static void SlotInfo(cUIUpgradeEquipItemSlotInfo info)
+	{
+		info.Slots = Inline<cUIUpgradeEquipItemSlotInfo.SlotCollection>(info.gameObject, "Slot", 2);
+	}
+
+	// count instances of a [Serializable] group of widgets, each widget a blank child of the prefab.
+	static T[] Inline<T>(GameObject go, string name, int count) where T : new()
+	{
+		T[] items = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			items[i] = new T();
+			foreach (System.Reflection.FieldInfo f in typeof(T).GetFields())
+				if (f.FieldType == typeof(GameObject)) f.SetValue(items[i], Child(go, name + i + f.Name));
+				else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(items[i], Child(go, name + i + f.Name).AddComponent(f.FieldType));
+		}
+		return items;
 	}
 }

@@ -67,7 +67,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
     }
 
     // A tap on the row that shows what the test names, in the front screen's lists, scrolling them as a player would to find it.
-    void TapRow<T>(System.Func<T, bool> which, string handler) where T : Component
+    T TapRow<T>(System.Func<T, bool> which, string handler) where T : Component
     {
         mGame.Frames(10);
         T row = Row(which);
@@ -80,6 +80,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.True(row != null, "no such " + typeof(T).Name + ":\n" + Taps.Look());
         row.SendMessage(handler);
         mGame.Frames(30);
+        return row;
     }
 
     static T Row<T>(System.Func<T, bool> which) where T : Component
@@ -152,5 +153,27 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Null(mGame.Account.ItemOf(EquipmentFixture.Shard));
         Assert.Equal(1, mGame.Account.ItemOf(EquipmentFixture.PineStone).Count);
         Assert.Equal(1, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(EquipmentFixture.PineStone).mCount);
+    }
+
+    [Fact]
+    public void InventoryEnchantsAPieceWithTwoOthers()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        int no = TapRow<cUIInventoryEquipListItem>(r => r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Sword, "OnClickEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIInventoryItemTouchByEquip>();
+        mGame.Tap("DoTryEnchant");
+        mGame.WaitFor<cPopupHeroDetailEquip>();
+        int gold = mGame.Account.Gold, count = mGame.Account.Equips.Count;
+        TapRow<cEquipChoice_New>(r => r.mEquip != null && r.mEquip.form.mEquipInfoNo == EquipmentFixture.Sword && !r.mCheck.gameObject.activeSelf, "doChoiceItem");
+        TapRow<cEquipChoice_New>(r => r.mEquip != null && r.mEquip.form.mEquipInfoNo == EquipmentFixture.Sword && !r.mCheck.gameObject.activeSelf, "doChoiceItem");
+        mGame.Tap("doEnchant", 60);
+        cPopupEquipEnchantResult result = mGame.WaitFor<cPopupEquipEnchantResult>();
+        Assert.Equal("2", result.enchantAfter.text);
+        Assert.Equal(2, mGame.Account.FindEquip(no).Enchant);
+        Assert.Equal(count - 2, mGame.Account.Equips.Count);
+        Assert.Equal(gold - (1 * 200 + 2 * 200), mGame.Account.Gold);
+        Assert.Equal(2, GlobalData.Instance.UserInfo.GetEquip(no).mEnchant);
+        Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
     }
 }
