@@ -15,12 +15,12 @@ public static class DataCommon
 		CHANGE_NICKNAME	= 8,
 	}
 
-	// shop_group_no (1 소환, 4 골드, 5 스페셜 = MetaData.tShopListData.EShopGroup)
+	// shop_group_no (소환, 골드, 스페셜 = MetaData.tShopListData.EShopGroup)
 	public enum BUY_SHOP_GROUP_TYPE
 	{
-		CALL_CHAR	= 1,
-		CALL_GOLD	= 4,
-		SPECIAL		= 5,
+		CALL_CHAR	= (int)MetaData.tShopListData.EShopGroup.Summon,
+		CALL_GOLD	= (int)MetaData.tShopListData.EShopGroup.Gold,
+		SPECIAL		= (int)MetaData.tShopListData.EShopGroup.Special,
 		PACKAGE		= 6,
 		BENEFIT		= 7,
 	}

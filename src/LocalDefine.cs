@@ -194,10 +194,12 @@ public static class LocalDefine
 	}
 
 	/// <summary>
-	/// 보석 사용 확인. 확인을 누르면 callback. (가격 표시는 desc 안에 들어 있다)
+	/// 보석 사용 확인. 확인을 누르면 callback. 값이 원가와 다르면 원가, 값, dc(%)를 desc 아래에 보인다.
 	/// </summary>
 	public static void ShowUseJewel(int origin_cost, int cost, int dc, string desc, PopupBase.ResultHandler callback)
 	{
+		if (origin_cost != cost)
+			desc = string.Format("{0}\n{1} → {2}", desc, origin_cost, cost) + (dc > 0 ? string.Format(" ({0}%)", dc) : "");
 		Popup popup = Popup.Show(DataString.Get("UI_TITLE_NOTICE"), desc, Popup.Type.YESNO);
 		popup.clickOk = callback;
 	}

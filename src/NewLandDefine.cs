@@ -30,14 +30,14 @@ public static class NewLandDefine
 		return values;
 	}
 
-	// 채굴하는 보석(70001 불, 70002 물, 70003 나무)의 속성.
+	// 채굴하는 보석(불, 물, 나무)의 속성.
 	public static LandResourceType GetLandResourceType(int item_info_no)
 	{
 		switch (item_info_no)
 		{
-			case 70001: return LandResourceType.fire;
-			case 70002: return LandResourceType.water;
-			case 70003: return LandResourceType.wood;
+			case MetaData.STRENGTHEN_STONE_PIECE_FIRE: return LandResourceType.fire;
+			case MetaData.STRENGTHEN_STONE_PIECE_WATER: return LandResourceType.water;
+			case MetaData.STRENGTHEN_STONE_PIECE_EARTH: return LandResourceType.wood;
 		}
 		return LandResourceType.none;
 	}

@@ -433,16 +433,12 @@ public class cBattleController : MonoBehaviour
 }
 
 /// <summary>
-/// Counts the items used in this battle, by item number.
+/// The battle's messages to the server. No command of the protocol carries an item used in a battle (the battle start
+/// sends no items, the battle end no uses), so the server is not told of one; the battle lowers the item's count itself.
 /// </summary>
 public class cBattleNetManager
 {
-	private Dictionary<int, int> mUsedItemCount = new Dictionary<int, int>();
-
 	public void SendUseItem(cItemInfo item)
 	{
-		int count;
-		mUsedItemCount.TryGetValue(item.mItemNo, out count);
-		mUsedItemCount[item.mItemNo] = count + 1;
 	}
 }

@@ -211,7 +211,7 @@ public class cCustomPrefs
     /// <param name="key"></param>
     /// <param name="value"></param>
     /// <param name="is_userdata"></param>
-    public static void SetString(string key, string value, bool is_userdata)
+    public static void SetString(string key, string value, bool is_userdata = true)
     {
         cCustomPrefsStorage.PrefData user_data = cCustomPrefsStorage.Instance.UserPrefData;
         cCustomPrefsStorage.PrefData global_data = cCustomPrefsStorage.Instance.GlobalPrefData;

@@ -12,12 +12,7 @@ public class cCustomRetryData
 
 	private int mSendType;
 	private int mStageInfoNo;
-	private int[] mPartyInfo;
-	private int[] mItemInfo;
-	private int mBuffType;
 	private int mFriendUserNo;
-	private bool mIsRealFriend;
-	private bool mIsFriend;
 	private cFriendInfo mHelperInfo;
 
 	private JsonData mSaved;
@@ -35,18 +30,14 @@ public class cCustomRetryData
 	}
 
 	/// <summary>
-	/// What the battle start request is sent with; kept until the start reply is saved.
+	/// What the battle start request is sent with, as far as the retry needs it (the party stays in the placement and the
+	/// rest in the start reply): the kind, the stage and the helper; kept with the start reply when it is saved.
 	/// </summary>
 	public void SetSendBattleStart(int send_type, int stage_info_no, int[] party_info, int[] item_info, int buff_type, int friend_user_no, bool is_real_friend, bool is_friend, cFriendInfo helper_info)
 	{
 		mSendType = send_type;
 		mStageInfoNo = stage_info_no;
-		mPartyInfo = party_info;
-		mItemInfo = item_info;
-		mBuffType = buff_type;
-		mFriendUserNo = friend_user_no;
-		mIsRealFriend = is_real_friend;
-		mIsFriend = is_friend;
+		mFriendUserNo = helper_info != null ? helper_info.mUserNo : friend_user_no;
 		mHelperInfo = helper_info;
 	}
 
@@ -64,6 +55,8 @@ public class cCustomRetryData
 		writer.Write(mSendType);
 		writer.WritePropertyName("stage_info_no");
 		writer.Write(mStageInfoNo);
+		writer.WritePropertyName("friend_user_no");
+		writer.Write(mFriendUserNo);
 		writer.WritePropertyName("is_retry");
 		writer.Write(is_retry ? 1 : 0);
 		writer.WritePropertyName("battle_data");
@@ -93,6 +86,14 @@ public class cCustomRetryData
 		return mSaved != null && (int)mSaved["is_retry"] == 1;
 	}
 
+	// The battle's helper: the one it started with, or after a restart that friend again from the friend list.
+	private cFriendInfo Helper(int friend_user_no)
+	{
+		if (friend_user_no == 0 || (mHelperInfo != null && mHelperInfo.mUserNo == friend_user_no))
+			return mHelperInfo;
+		return GlobalData.Instance.UserInfo.GetFriendList().Find(f => f.mUserNo == friend_user_no);
+	}
+
 	/// <summary>
 	/// Asks to go back into the unfinished battle; no forgets it.
 	/// </summary>
@@ -110,7 +111,7 @@ public class cCustomRetryData
 				GlobalStageSetting.Instance().SetStage(stage);
 
 			LocalDefine.BattleStartData = JsonMapper.ToObject((string)mSaved["battle_data"]);
-			GlobalData.Instance.mHelperInfo = mHelperInfo;
+			GlobalData.Instance.mHelperInfo = Helper((int)mSaved["friend_user_no"]);
 			GlobalData.Instance.CoreType = send_type == SEND_TYPE_GUILD_BATTLE ? ECoreType.GuildBattle : ECoreType.Normal;
 			SceneChanger.LoadLevelPPL("BattleNormal");
 		};

@@ -423,9 +423,9 @@ public class cNewLandManager
 
 		switch (land_info.mining_item_info_no)
 		{
-			case 70001: return "cs_icon_fire";
-			case 70002: return "cs_icon_water";
-			case 70003: return "cs_icon_green";
+			case MetaData.STRENGTHEN_STONE_PIECE_FIRE: return "cs_icon_fire";
+			case MetaData.STRENGTHEN_STONE_PIECE_WATER: return "cs_icon_water";
+			case MetaData.STRENGTHEN_STONE_PIECE_EARTH: return "cs_icon_green";
 		}
 		return "cs_icon_mu";
 	}

@@ -153,9 +153,9 @@ public class cTitleNetwork : MonoBehaviour {
                 // The last user ID is stored Base64-encoded from the UTF-8 bytes of NUSCMD.
                 // Whatever reads it back must decode it the same way.
                 string encoded = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(GlobalData.Instance.UserInfo.mNUSCMD));
-                cCustomPrefs.SetString(PlayerPrefsString.GetLastUserID(), encoded, false);
+                cCustomPrefs.SetString(PlayerPrefsString.GetLastUserID(), encoded);
 
-                cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), (int)res.ResultJson["device_pw"], false);
+                cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), (int)res.ResultJson["device_pw"]);
                 GlobalData.Instance.UserInfo.mDevicePw = (int)res.ResultJson["device_pw"];
 
                 GameInfo.Instance.serverTime = (int)res.ResultJson["time"];
@@ -330,7 +330,7 @@ public class cTitleNetwork : MonoBehaviour {
                     }
                 };
                 
-                cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), 0, false);
+                cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), 0);
                 // Saved immediately so that the reset survives the app being closed from the
                 // popup.
                 cCustomPrefs.Save_GlobalData();
@@ -402,7 +402,7 @@ public class cTitleNetwork : MonoBehaviour {
                     next_step_callback(1);
 
                     //강제로 뺏을수있는 정보삭제...SNS서버 설정값이다.
-                    cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), 0, false);
+                    cCustomPrefs.SetInt(PlayerPrefsString.GetDevicePw(), 0);
                     GlobalData.Instance.UserInfo.mDevicePw = 0;
                     SceneChanger.LoadLevel("Title_New");
                     return;

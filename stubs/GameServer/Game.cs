@@ -225,7 +225,7 @@ namespace GameServer
 		{
 			Account a;
 			if (!mBySns.TryGetValue(Json.Str(r, "sns_uid"), out a)) throw new Fail(404);
-			if (a.Pw != Json.Str(r, "pw")) throw new Fail(401);
+			if (a.Pw != Json.Str(r, "pw")) throw new Fail(403);
 			a.DevicePw = mRandom.Next(1, int.MaxValue);
 			return Json.Obj("device_pw", a.DevicePw, "time", Account.Now, "pvp_user_min_level", PvpMinLevel);
 		}

@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using LitJson;
@@ -11,8 +13,9 @@ namespace GameServer
 {
 	public class PatchFiles
 	{
-		// The key Patcher decrypts target_enc.info with.
-		const string TargetKey = "AES_KEY_PLACEHOLDER_000000000000";
+		// The key Patcher decrypts target_enc.info with, as the client's own Patcher builds it.
+		static readonly string TargetKey = (string)typeof(Patcher).GetProperty("key", BindingFlags.Instance | BindingFlags.NonPublic)
+			.GetValue(RuntimeHelpers.GetUninitializedObject(typeof(Patcher)));
 		public const string CdnPath = "/cdn/";
 
 		readonly string mDataDir;
