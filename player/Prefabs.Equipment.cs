@@ -57,6 +57,15 @@ public static partial class Prefabs
 			hero.CurrStatus = Items<UILabel>(go, "CurrStatus", 5);
 		}, typeof(cRoulleteCharacter));
 
+		// A new piece shown (made, built up, exchanged): its ten lines of stats and options, its two sockets.
+		Popup("UI/Popup_RoulleteEquip", go =>
+		{
+			cRoulleteEquip equip = go.GetComponent<cRoulleteEquip>();
+			equip.mStates = Items<UILabel>(go, "State", 10);
+			equip.mSlots = Children(go, "Slot", 2);
+		}, typeof(cRoulleteEquip));
+		Prefab("UI/Popup_Equiment_Buildup", typeof(cPopupEquipBuildupPlay), typeof(UIPanel));
+
 		// A piece of the bag tapped: its sockets, then enchant, build-up, jewels, sockets, sale.
 		Popup("UI/Popup_InventoryItemTouchByEquip", go => SlotInfo(go.GetComponent<cUIInventoryItemTouchByEquip>().SlotInfo), typeof(cUIInventoryItemTouchByEquip));
 		Popup("UI/Popup_HeroDetailEquip", go =>

@@ -7,7 +7,7 @@ using Xunit;
 public class EquipmentFixture : LobbyFixture
 {
     public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, PineStone = 70002;
-    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004;
+    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102;
     public const int PieceHero = 1002;
 
     // Each job its own pieces, so that the jobs run in any order.
@@ -17,6 +17,8 @@ public class EquipmentFixture : LobbyFixture
         a.Star = 1000;
         foreach (int item in new[] { Piece, Stone, Ore, Ruby, Shard }) a.AddItem(item, 5);
         foreach (int equip in new[] { Sword, Sword, Sword, Ring, Ring, Bow }) a.AddEquip(equip);
+        a.AddEquip(Steel).Enchant = 5;
+        a.AddEquip(Steel).Enchant = 5;
         a.Heroes.Add(new Account.Hero { No = 101, InfoNo = 1001 });
     }
 }
@@ -174,6 +176,27 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal(count - 2, mGame.Account.Equips.Count);
         Assert.Equal(gold - (1 * 200 + 2 * 200), mGame.Account.Gold);
         Assert.Equal(2, GlobalData.Instance.UserInfo.GetEquip(no).mEnchant);
+        Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
+    }
+
+    [Fact]
+    public void InventoryBuildsUpTwoPiecesIntoOneOfTheNextGrade()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        TapRow<cUIInventoryEquipListItem>(r => r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Steel, "OnClickEquipItem");
+        mGame.WaitFor<cUIInventoryItemTouchByEquip>();
+        mGame.Tap("DoEquipMerge");
+        mGame.WaitFor<cPopupHeroDetailEquip>();
+        int gold = mGame.Account.Gold;
+        TapRow<cEquipChoice_New>(r => r.mEquip != null && r.mEquip.form.mEquipInfoNo == EquipmentFixture.Steel, "doChoiceItem");
+        mGame.Tap("doMerge", 60);
+        cRoulleteEquip made = mGame.WaitFor<cRoulleteEquip>(300);
+        Assert.StartsWith("Knight Sword", made.mName.text);
+        Assert.DoesNotContain(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Steel);
+        Assert.Single(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Knight);
+        Assert.Equal(gold - 3000, mGame.Account.Gold);
+        Assert.Single(GlobalData.Instance.UserInfo.GetEquipList(), e => e.form.mEquipInfoNo == EquipmentFixture.Knight);
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
     }
 }
