@@ -66,6 +66,19 @@ public static partial class Prefabs
 		}, typeof(cRoulleteEquip));
 		Prefab("UI/Popup_Equiment_Buildup", typeof(cPopupEquipBuildupPlay), typeof(UIPanel));
 
+		// A socket tried: the piece's icon and stats (three options, two extra options), each socket's effect, the clips it plays
+		// (the first a second long, then the outcome for the first or second socket).
+		Popup("UI/Popup_Socket_Equip_Result", go =>
+		{
+			cPopupHeroDetailAddSocketResult result = go.GetComponent<cPopupHeroDetailAddSocketResult>();
+			result._statusDesc.lbl_Additive = Items<UILabel>(go, "Additive", 3);
+			result._statusDesc.lbl_ExtraAdditive = Items<UILabel>(go, "ExtraAdditive", 2);
+			result.eff_Slot = Children(go, "SlotEffect", 2);
+			Animation anim = go.GetComponent<Animation>();
+			foreach (string clip in new[] { "", "_Success1", "_Success2", "_Failure1", "_Failure2" })
+				anim.AddClip(new AnimationClip { length = 1f }, "Popup_Socket_Equip_Result" + clip);
+		}, typeof(cPopupHeroDetailAddSocketResult), typeof(Animation));
+
 		// A piece of the bag tapped: its sockets, then enchant, build-up, jewels, sockets, sale.
 		Popup("UI/Popup_InventoryItemTouchByEquip", go => SlotInfo(go.GetComponent<cUIInventoryItemTouchByEquip>().SlotInfo), typeof(cUIInventoryItemTouchByEquip));
 		Popup("UI/Popup_HeroDetailEquip", go =>

@@ -7,7 +7,7 @@ using Xunit;
 public class EquipmentFixture : LobbyFixture
 {
     public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, PineStone = 70002;
-    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102;
+    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103;
     public const int PieceHero = 1002;
 
     // Each job its own pieces, so that the jobs run in any order.
@@ -19,6 +19,8 @@ public class EquipmentFixture : LobbyFixture
         foreach (int equip in new[] { Sword, Sword, Sword, Ring, Ring, Bow }) a.AddEquip(equip);
         a.AddEquip(Steel).Enchant = 5;
         a.AddEquip(Steel).Enchant = 5;
+        a.AddEquip(Mail);
+        a.AddEquip(Drill);
         a.Heroes.Add(new Account.Hero { No = 101, InfoNo = 1001 });
     }
 }
@@ -198,5 +200,28 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal(gold - 3000, mGame.Account.Gold);
         Assert.Single(GlobalData.Instance.UserInfo.GetEquipList(), e => e.form.mEquipInfoNo == EquipmentFixture.Knight);
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
+    }
+
+    [Fact]
+    public void InventoryOpensASocketWithADrill()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        int no = TapRow<cUIInventoryEquipListItem>(r => r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Mail, "OnClickEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIInventoryItemTouchByEquip>();
+        mGame.Tap("DoTrySocket");
+        mGame.WaitFor<cPopupHeroDetailEquip>();
+        int gold = mGame.Account.Gold;
+        TapRow<cEquipChoice_New>(r => r.mEquip != null && r.mEquip.form.mEquipInfoNo == EquipmentFixture.Drill, "doChoiceItem");
+        mGame.Tap("OnPressedTry");
+        mGame.Tap("OkClick", 60);
+        mGame.WaitFor<cPopupHeroDetailAddSocketResult>();
+        Assert.Equal(1, mGame.Account.FindEquip(no).Sockets);
+        Assert.Equal(1, mGame.Account.FindEquip(no).SocketAdd);
+        Assert.DoesNotContain(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Drill);
+        Assert.Equal(gold - 100000, mGame.Account.Gold);
+        Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
+        mGame.Tap("doClose", 90);
+        Assert.Equal(1, GlobalData.Instance.UserInfo.GetEquip(no).mSocketItemCnt);
     }
 }
