@@ -79,6 +79,25 @@ public static partial class Prefabs
 				anim.AddClip(new AnimationClip { length = 1f }, "Popup_Socket_Equip_Result" + clip);
 		}, typeof(cPopupHeroDetailAddSocketResult), typeof(Animation));
 
+		// Jewels: the piece with its stat lines, each socket's three button states (filled, empty, closed) and button groups (two
+		// sockets, the emperor socket); the jewels of the bag, those checked for sale; the questions before a jewel goes in or out.
+		Popup("UI/Popup_Jewel", go =>
+		{
+			Deep(go, 1);
+			cPopupEquipInsertJewel jewel = go.GetComponent<cPopupEquipInsertJewel>();
+			cUIEquipJewelBase piece = jewel.mEquipBase;
+			piece.mStatus = Items<UILabel>(piece.gameObject, "Status", 10);
+			piece.mSprSlot1_Buttons = Children(piece.gameObject, "Slot1Button", 3);
+			piece.mSprSlot2_Buttons = Children(piece.gameObject, "Slot2Button", 3);
+			piece.mSprEmperorSlot_Buttons = Children(piece.gameObject, "EmperorSlotButton", 3);
+			piece.mJewelButtonGrids = Inline<cUIEquipJewelBase.ButtonsRoot>(piece.gameObject, "Buttons", 3);
+			Row(jewel.mScrollView, typeof(cUIJewelListItem));
+			Row(jewel.mSellCheckItemBase.mScrollView, typeof(cUISellCheckJewelListItem));
+		}, typeof(cPopupEquipInsertJewel));
+		Popup("UI/Popup_equipJewel", typeof(cPopupAskInsertJewel));
+		Popup("UI/Popup_ChangeJewel", typeof(cPopupAskInsertJewel));
+		Popup("UI/Popup_EquipDischargeJewel", typeof(cPopupAskDischargeJewel));
+
 		// A piece of the bag tapped: its sockets, then enchant, build-up, jewels, sockets, sale.
 		Popup("UI/Popup_InventoryItemTouchByEquip", go => SlotInfo(go.GetComponent<cUIInventoryItemTouchByEquip>().SlotInfo), typeof(cUIInventoryItemTouchByEquip));
 		Popup("UI/Popup_HeroDetailEquip", go =>

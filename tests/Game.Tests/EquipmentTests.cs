@@ -7,7 +7,7 @@ using Xunit;
 public class EquipmentFixture : LobbyFixture
 {
     public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, PineStone = 70002;
-    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103;
+    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105;
     public const int PieceHero = 1002;
 
     // Each job its own pieces, so that the jobs run in any order.
@@ -21,6 +21,8 @@ public class EquipmentFixture : LobbyFixture
         a.AddEquip(Steel).Enchant = 5;
         a.AddEquip(Mail);
         a.AddEquip(Drill);
+        a.AddEquip(Necklace).Sockets = 1;
+        a.DragonOrb = 100;
         a.Heroes.Add(new Account.Hero { No = 101, InfoNo = 1001 });
     }
 }
@@ -223,5 +225,35 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
         mGame.Tap("doClose", 90);
         Assert.Equal(1, GlobalData.Instance.UserInfo.GetEquip(no).mSocketItemCnt);
+    }
+
+    [Fact]
+    public void InventoryPutsAJewelInASocketAndTakesItOut()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        int no = TapRow<cUIInventoryEquipListItem>(r => r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Necklace, "OnClickEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIInventoryItemTouchByEquip>();
+        mGame.Tap("DoEquipJewel");
+        cPopupEquipInsertJewel jewels = mGame.WaitFor<cPopupEquipInsertJewel>();
+        int rubies = mGame.Account.ItemOf(EquipmentFixture.Ruby).Count;
+        TapRow<cUIJewelListItem>(r => r.ItemInfo != null && r.ItemInfo.mItemInfoNo == EquipmentFixture.Ruby, "doChoiceItem");
+        mGame.Tap("doInsertSlot1");
+        mGame.WaitFor<cPopupAskInsertJewel>();
+        mGame.Tap("doOK", 60);
+        Assert.Equal(EquipmentFixture.Ruby, mGame.Account.FindEquip(no).Jewels[0]);
+        Assert.Equal(rubies - 1, mGame.Account.ItemOf(EquipmentFixture.Ruby).Count);
+        Assert.Equal(EquipmentFixture.Ruby, GlobalData.Instance.UserInfo.GetEquip(no).mSocketItemInfoNo[0]);
+
+        int orbs = mGame.Account.DragonOrb;
+        mGame.Tap("doDischargeSlot1");
+        mGame.WaitFor<cPopupAskDischargeJewel>();
+        mGame.Tap("doOK", 60);
+        Assert.Equal(0, mGame.Account.FindEquip(no).Jewels[0]);
+        Assert.Equal(rubies, mGame.Account.ItemOf(EquipmentFixture.Ruby).Count);
+        Assert.Equal(orbs - 30, mGame.Account.DragonOrb);
+        Assert.Equal(0, GlobalData.Instance.UserInfo.GetEquip(no).mSocketItemInfoNo[0]);
+        Assert.Equal(rubies, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(EquipmentFixture.Ruby).mCount);
+        Assert.Equal(mGame.Account.DragonOrb, GlobalData.Instance.UserInfo.mDragonOrb);
     }
 }
