@@ -98,6 +98,29 @@ public static partial class Prefabs
 		Popup("UI/Popup_ChangeJewel", typeof(cPopupAskInsertJewel));
 		Popup("UI/Popup_EquipDischargeJewel", typeof(cPopupAskDischargeJewel));
 
+		// Making: the choice of what to make; the recipes of each group (weapon, armour, accessory) with its tabs and a tab
+		// of each kind, the recipe's piece and three items; the making's play before the new piece shows.
+		Popup("UI/Popup_ChoiceMakeRecipe", typeof(cUIChoiceMakeRecipe));
+		Popup("UI/Popup_ProductEquip", go =>
+		{
+			Deep(go, 1);
+			cPopupProductEquip make = go.GetComponent<cPopupProductEquip>();
+			make.mScrollView = Items<UIDraggablePanel2>(go, "List", 3);
+			Rows(make.mScrollView, typeof(cUIEquipRecipeListItem));
+			make.mTabsObject = Children(go, "Tab", 6);
+			make.mRecipeBase.mLblStatus = Items<UILabel>(make.mRecipeBase.gameObject, "Status", 10);
+			make.TapItemParent = Children(go, "Kinds", 3);
+			int[] kinds = { 0, 1, 2, 3, 4, 5, 6, 10, 11, 12, 13, 14, 15, 16, 20, 21, 22, 23 };
+			make.TapItem = new cUIEquipProductTapItem[kinds.Length];
+			for (int i = 0; i < kinds.Length; i++)
+			{
+				make.TapItem[i] = Items<cUIEquipProductTapItem>(make.TapItemParent[kinds[i] / 10], "Kind", 1)[0];
+				make.TapItem[i].KindType = (DataFormEquip.EKindType)kinds[i];
+			}
+			SortMenu(make.SortMenu);
+		}, typeof(cPopupProductEquip));
+		Prefab("UI/Popup_Equiment_Making", typeof(cPopupEquipMakingPlay), typeof(UIPanel));
+
 		// A piece of the bag tapped: its sockets, then enchant, build-up, jewels, sockets, sale.
 		Popup("UI/Popup_InventoryItemTouchByEquip", go => SlotInfo(go.GetComponent<cUIInventoryItemTouchByEquip>().SlotInfo), typeof(cUIInventoryItemTouchByEquip));
 		Popup("UI/Popup_HeroDetailEquip", go =>

@@ -6,8 +6,8 @@ using Xunit;
 // The account of the equipment jobs: gold and stars, an item of each inventory kind, pieces in the bag and a hero to wear them.
 public class EquipmentFixture : LobbyFixture
 {
-    public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, PineStone = 70002;
-    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105;
+    public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, Scrap = 81103, PineStone = 70002;
+    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105, Blade = 5106;
     public const int PieceHero = 1002;
 
     // Each job its own pieces, so that the jobs run in any order.
@@ -15,7 +15,7 @@ public class EquipmentFixture : LobbyFixture
     {
         a.Gold = 500000;
         a.Star = 1000;
-        foreach (int item in new[] { Piece, Stone, Ore, Ruby, Shard }) a.AddItem(item, 5);
+        foreach (int item in new[] { Piece, Stone, Ore, Ruby, Shard, Scrap }) a.AddItem(item, 5);
         foreach (int equip in new[] { Sword, Sword, Sword, Ring, Ring, Bow }) a.AddEquip(equip);
         a.AddEquip(Steel).Enchant = 5;
         a.AddEquip(Steel).Enchant = 5;
@@ -23,6 +23,7 @@ public class EquipmentFixture : LobbyFixture
         a.AddEquip(Drill);
         a.AddEquip(Necklace).Sockets = 1;
         a.DragonOrb = 100;
+        a.LordLevel = 5;	// equipment making opens
         a.Heroes.Add(new Account.Hero { No = 101, InfoNo = 1001 });
     }
 }
@@ -45,31 +46,22 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         return mGame.WaitFor<cUIInventory>();
     }
 
-    // The front popup of type T, once it is open.
-    T Front<T>() where T : Component
-    {
-        T found = null;
-        Assert.True(mGame.RunUntil(() => (found = Taps.Popups().Select(p => p.GetComponent<T>()).FirstOrDefault(c => c != null)) != null, 300),
-            "no " + typeof(T).Name + ":\n" + Taps.Look());
-        return found;
-    }
-
     [Fact]
     public void InventorySellsAnItem()
     {
         cUIInventory inventory = OpenInventory();
-        Assert.Equal("5", inventory.CurrentItemCount.text);
+        int gold = mGame.Account.Gold, kinds = int.Parse(inventory.CurrentItemCount.text);
         mGame.Tap("DoShowMaterial");
         mGame.Tap("DoSetChoiceTypeSell");
-        TapRow<cUIInventoryListItem>(r => r.ItemInfo.mItemInfoNo == EquipmentFixture.Ore, "OnClickItem");
+        TapRow<cUIInventoryListItem>(r => r.ItemInfo.mItemInfoNo == EquipmentFixture.Scrap, "OnClickItem");
         cUIInventorySellItem sell = mGame.WaitFor<cUIInventorySellItem>();
-        Assert.Equal("Iron Ore", sell.ItemName.text);
+        Assert.Equal("Scrap Iron", sell.ItemName.text);
         mGame.Tap("AddAllCount");
         mGame.Tap("DoSell", 60);
-        Assert.Null(mGame.Account.ItemOf(EquipmentFixture.Ore));
-        Assert.Equal(500000 + 5 * 20, mGame.Account.Gold);
+        Assert.Null(mGame.Account.ItemOf(EquipmentFixture.Scrap));
+        Assert.Equal(gold + 5 * 20, mGame.Account.Gold);
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
-        Assert.Equal("4", inventory.CurrentItemCount.text);
+        Assert.Equal((kinds - 1).ToString(), inventory.CurrentItemCount.text);
     }
 
     // A tap on the row that shows what the test names, in the front screen's lists, scrolling them as a player would to find it.
@@ -255,5 +247,28 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal(0, GlobalData.Instance.UserInfo.GetEquip(no).mSocketItemInfoNo[0]);
         Assert.Equal(rubies, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(EquipmentFixture.Ruby).mCount);
         Assert.Equal(mGame.Account.DragonOrb, GlobalData.Instance.UserInfo.mDragonOrb);
+    }
+
+    [Fact]
+    public void InventoryMakesAPieceFromARecipe()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        mGame.Tap("OnMakeEquip");
+        mGame.WaitFor<cUIChoiceMakeRecipe>();
+        mGame.Tap("OnMakeEquip");
+        cPopupProductEquip make = mGame.WaitFor<cPopupProductEquip>();
+        int gold = mGame.Account.Gold, ore = mGame.Account.ItemOf(EquipmentFixture.Ore) == null ? 0 : mGame.Account.ItemOf(EquipmentFixture.Ore).Count;
+        TapRow<cUIEquipRecipeListItem>(r => r.Form != null && r.Form.equip_make_info_no == 8101, "doSetEquipMake");
+        Assert.Equal("1,000", make.mLblCost.text);
+        mGame.Tap("doProductEquip", 60);
+        cRoulleteEquip made = mGame.WaitFor<cRoulleteEquip>(300);
+        Assert.StartsWith("Hunter Blade", made.mName.text);
+        Assert.Single(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Blade);
+        Assert.DoesNotContain(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Bow);
+        Assert.Equal(gold - 1000, mGame.Account.Gold);
+        Assert.Equal(ore - 2, mGame.Account.ItemOf(EquipmentFixture.Ore) == null ? 0 : mGame.Account.ItemOf(EquipmentFixture.Ore).Count);
+        Assert.Single(GlobalData.Instance.UserInfo.GetEquipList(), e => e.form.mEquipInfoNo == EquipmentFixture.Blade);
+        Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
     }
 }
