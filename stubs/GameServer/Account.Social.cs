@@ -1,0 +1,24 @@
+// The game server's stand-in: an account's social state (mailbox).
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		// A mailbox entry: text (type 10 or below) or a reward (target type 1 item, 2 hero, 3 mercenary, 4 equip) sent by a
+		// player or by the game (SendUserNo 0).
+		public class Mail { public int No, Type, SendUserNo, LeaderInfoNo, TargetType, InfoNo, Count, Expire; public string Nick, Msg; public bool New = true; }
+
+		public List<Mail> Mails = new List<Mail>();
+		public int NextMailNo = 1;
+		public int AttendanceNewCount = -1, AttendanceReturnCount = -1;	// -1: in no new-player or returning-player attendance
+
+		public Mail SendMail(int type, Account from, string msg, int targetType, int infoNo, int count)
+		{
+			Mail m = new Mail { No = NextMailNo++, Type = type, SendUserNo = from == null ? 0 : from.UserNo, Nick = from == null ? "" : from.Nick,
+				LeaderInfoNo = from == null ? 0 : from.LordInfoNo, Msg = msg, TargetType = targetType, InfoNo = infoNo, Count = count, Expire = Now + 30 * 86400 };
+			Mails.Add(m);
+			return m;
+		}
+	}
+}
