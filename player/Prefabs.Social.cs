@@ -14,5 +14,16 @@ public static partial class Prefabs
 			Row(list, typeof(cAttendanceListItem));
 			list.Template.GetComponent<cAttendanceListItem>().mAtlas = Items<UIAtlas>(list.Template, "Atlas", 2);
 		}, typeof(cAttendanceBoard));
+
+		// Mailbox: one list per tab, a row's reward icon atlas by kind (item, equip); the reward popup its rewards open.
+		Popup("UI/Popup_Message", go =>
+		{
+			foreach (UIDraggablePanel2 list in go.GetComponent<cUIMessage>().mScrollViews)
+			{
+				Row(list, typeof(cUIMessageListItem));
+				list.Template.GetComponent<cUIMessageListItem>().mAtlas = Items<UIAtlas>(list.Template, "Atlas", 2);
+			}
+		}, typeof(cUIMessage));
+		Popup("UI/Popup_Reward_Get", typeof(cUIPopupRewardItem), typeof(Animation));
 	}
 }

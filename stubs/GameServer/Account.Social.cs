@@ -1,12 +1,13 @@
 // The game server's stand-in: an account's social state (mailbox).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
 	public partial class Account
 	{
-		// A mailbox entry: text (type 10 or below) or a reward (target type 1 item, 2 hero, 3 mercenary, 4 equip) sent by a
-		// player or by the game (SendUserNo 0).
+		// A mailbox entry: text (type 10 or below) or a reward (target type Types.REWARD_TYPE_*: 1 item, 2 equip, 3 hero) sent by
+		// a player or by the game (SendUserNo 0).
 		public class Mail { public int No, Type, SendUserNo, LeaderInfoNo, TargetType, InfoNo, Count, Expire; public string Nick, Msg; public bool New = true; }
 
 		public List<Mail> Mails = new List<Mail>();
@@ -18,7 +19,20 @@ namespace GameServer
 			Mail m = new Mail { No = NextMailNo++, Type = type, SendUserNo = from == null ? 0 : from.UserNo, Nick = from == null ? "" : from.Nick,
 				LeaderInfoNo = from == null ? 0 : from.LordInfoNo, Msg = msg, TargetType = targetType, InfoNo = infoNo, Count = count, Expire = Now + 30 * 86400 };
 			Mails.Add(m);
+			Notify.Add(MailNotify);
 			return m;
+		}
+
+		public const int MailNotify = 10;	// the mailbox's red dot (noti_type)
+
+		// Adds count of an item (a new item number for a kind the account has none of).
+		public Item GainItem(int infoNo, int count)
+		{
+			Item item = Items.FirstOrDefault(i => i.InfoNo == infoNo);
+			if (item == null)
+				Items.Add(item = new Item { No = Items.Select(i => i.No).DefaultIfEmpty(0).Max() + 1, InfoNo = infoNo });
+			item.Count += count;
+			return item;
 		}
 	}
 }

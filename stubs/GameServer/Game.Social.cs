@@ -19,6 +19,77 @@ namespace GameServer
 				"attendance_reward", Json.Arr(Enumerable.Range(0, AttendanceBoard.Length), i => Json.Obj("day_n", i + 1, "target_type", AttendanceBoard[i][0],
 					"target_info_no", AttendanceBoard[i][1], "target_cnt", AttendanceBoard[i][2], "icon_sprite_name", ItemIcon(AttendanceBoard[i][1])))));
 			On(ServerCmd.SET_ATTENDANCE, SetAttendanceSocial);
+			On(ServerCmd.MESSAGE_LIST, (a, r) => Json.Obj("message_list", Json.Arr(a.Mails, m => Json.Obj("message_no", m.No, "message_type", m.Type,
+				"send_user_no", m.SendUserNo, "nickname", m.Nick, "leader_mercenary_info_no", m.LeaderInfoNo, "msg", m.Msg, "target_type", m.TargetType,
+				"target_info_no", m.InfoNo, "target_cnt", m.Count, "is_new", m.New ? 1 : 0, "expire_date", m.Expire))));
+			On(ServerCmd.GET_MESSAGE_ITEM, ReceiveMail);
+			On(ServerCmd.DELETE_TEXT_MESSAGE, (a, r) =>
+			{
+				int no = Json.Int(r, "message_no");
+				if (a.Mails.RemoveAll(m => m.No == no && m.Type <= MailText) == 0) throw new Fail(402);	// no such text
+				return Json.Obj();
+			});
+		}
+
+		const int MailText = 10;
+
+		// receive_type 1-4: every reward mail of the mailbox's tab (all, honor, gifts, stamina); 9: the one mail message_no.
+		// The rewards go to the account: honor and stamina as they are, items, equipment and heroes into the inventory. 401: none.
+		JsonData ReceiveMail(Account a, JsonData r)
+		{
+			int type = Json.Int(r, "receive_type"), no = Json.Int(r, "message_no");
+			if (type != 9 && (type < 1 || type > 4)) throw new Fail(ParamErr);
+			List<Account.Mail> mails = a.Mails.Where(m => m.Type > MailText && (type == 9 ? m.No == no : InMailTab(m, type))).ToList();
+			if (mails.Count == 0) throw new Fail(401);
+			int addHonor = 0, addAp = 0;
+			JsonData got = Json.Empty();
+			foreach (Account.Mail m in mails)
+			{
+				a.Mails.Remove(m);
+				if (m.TargetType == Types.REWARD_TYPE_EQUIP)
+				{
+					Account.Equip e = new Account.Equip { No = a.Equips.Select(x => x.No).DefaultIfEmpty(0).Max() + 1, InfoNo = m.InfoNo };
+					a.Equips.Add(e);
+					got.Add(Json.Obj("target_type", m.TargetType, "target_info_no", m.InfoNo, "target_no", e.No, "target_cnt", 1));
+				}
+				else if (m.TargetType == Types.REWARD_TYPE_HERO)
+				{
+					Account.Hero h = new Account.Hero { No = a.Heroes.Select(x => x.No).DefaultIfEmpty(a.LordNo).Max() + 1, InfoNo = m.InfoNo };
+					a.Heroes.Add(h);
+					got.Add(Json.Obj("target_type", m.TargetType, "target_info_no", m.InfoNo, "target_no", h.No, "target_cnt", 1));
+				}
+				else if (ItemType(m.InfoNo) == (int)cItemInfo.EItemType.HONOR)
+					addHonor += m.Count;
+				else if (IsApItem(m.InfoNo))
+					addAp += ItemAmount(m.InfoNo) * m.Count;
+				else
+					got.Add(Json.Obj("target_type", m.TargetType, "target_info_no", m.InfoNo, "target_no", a.GainItem(m.InfoNo, m.Count).No, "target_cnt", m.Count));
+			}
+			Account.Item honor = addHonor > 0 ? a.GainItem(HonorItem, addHonor) : a.Items.FirstOrDefault(i => i.InfoNo == HonorItem);
+			a.Ap += addAp;
+			if (a.Mails.Count == 0) a.Notify.Remove(Account.MailNotify);
+			return Json.Obj("gold", a.Gold, "star", a.Star, "ap", a.Ap, "honor", honor == null ? 0 : honor.Count, "honor_item_no", honor == null ? 0 : honor.No,
+				"hero_card", 0, "yongok", a.DragonOrb, "add_gold", 0, "add_star", 0, "add_ap", addAp, "add_honor", addHonor, "add_yongok", 0,
+				"receive_target_info_list", got, "message_list", Json.Arr(mails, m => Json.Obj("message_no", m.No)));
+		}
+
+		const int HonorItem = 10601;
+
+		// The mailbox's tabs as the client sorts reward mail: 1 all, 2 honor, 3 gifts (items but honor and stamina, equipment,
+		// heroes), 4 stamina.
+		bool InMailTab(Account.Mail m, int tab)
+		{
+			if (m.TargetType != Types.REWARD_TYPE_ITEM) return tab == 1 || tab == 3;
+			int itemType = ItemType(m.InfoNo);
+			if (itemType < 0) return false;
+			bool honor = itemType == (int)cItemInfo.EItemType.HONOR, ap = IsApItem(m.InfoNo);
+			return tab == 1 || (tab == 2 && honor) || (tab == 4 && ap) || (tab == 3 && !honor && !ap);
+		}
+
+		bool IsApItem(int infoNo)
+		{
+			int t = ItemType(infoNo);
+			return t == (int)cItemInfo.EItemType.AP || t == (int)cItemInfo.EItemType.AP_DONT_ALL_RECEIVE;
 		}
 
 		// One attendance a day, its reward sent to the mailbox; 403 (with the counts) when today's is taken already.
@@ -35,11 +106,10 @@ namespace GameServer
 			return Json.Obj("attendance_cnt", a.AttendanceCount, "attendance_new_cnt", a.AttendanceNewCount, "attendance_return_cnt", a.AttendanceReturnCount);
 		}
 
-		// An item's icon: its item_info row's icon column.
-		string ItemIcon(int infoNo)
-		{
-			string[] row = Rows("item_info").FirstOrDefault(f => f.Length > 8 && f[1] == infoNo.ToString());
-			return row == null ? "" : row[8];
-		}
+		// An item's item_info row (eItemType columns), or null.
+		string[] ItemRow(int infoNo) { return Rows("item_info").FirstOrDefault(f => f.Length > (int)eItemType.ITEM_AMOUNT && f[1] == infoNo.ToString()); }
+		string ItemIcon(int infoNo) { string[] f = ItemRow(infoNo); return f == null ? "" : f[(int)eItemType.ICON]; }
+		int ItemType(int infoNo) { string[] f = ItemRow(infoNo); return f == null ? -1 : int.Parse(f[(int)eItemType.ITEM_TYPE]); }
+		int ItemAmount(int infoNo) { string[] f = ItemRow(infoNo); return f == null ? 0 : int.Parse(f[(int)eItemType.ITEM_AMOUNT]); }
 	}
 }
