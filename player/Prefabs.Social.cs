@@ -2,6 +2,7 @@
 // speech bubbles, the damage meter and the hub.
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static partial class Prefabs
 {
@@ -25,5 +26,25 @@ public static partial class Prefabs
 			}
 		}, typeof(cUIMessage));
 		Popup("UI/Popup_Reward_Get", typeof(cUIPopupRewardItem), typeof(Animation));
+		// A reward's summary (achievements, the monster book's sets): one reward alone, or a list of them.
+		Popup("UI/Popup_Achieve_Reward", go =>
+		{
+			cUIPopupSimpleRewardAlram popup = go.GetComponent<cUIPopupSimpleRewardAlram>();
+			popup.mAtlas = Items<UIAtlas>(go, "Atlas", 2);
+			Row(popup.mScrollView, typeof(cUISimpleRewardInfo));
+		}, typeof(cUIPopupSimpleRewardAlram));
+	}
+
+	// The monster book scene (cMonBook): its three lists' rows; an equipment row's buttons, a set row's reward button (its collider
+	// is switched with the set's state).
+	public static void MonBook(GameObject root)
+	{
+		cMonBook book = root.GetComponent<cMonBook>();
+		Row(book.mHeroScrollView, typeof(cUIMonBookItem_All));
+		Row(book.mEquipScrollView, typeof(cUIMonBookEquipItem_All));
+		foreach (GameObject button in book.mEquipScrollView.Template.GetComponent<cUIMonBookEquipItem_All>().mImgBtnList)
+			SceneTable.FillPlaceholders(button.AddComponent<cUIMonBookEquipItemButton>());
+		Row(book.mSetScrollView, typeof(cUIMonBookSetItem));
+		book.mSetScrollView.Template.GetComponent<cUIMonBookSetItem>().mImgBtnReward.gameObject.AddComponent<BoxCollider>();
 	}
 }

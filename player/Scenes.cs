@@ -31,6 +31,7 @@ public static class Scenes
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
 		Scene(SceneLevel.HERO_PREVIEW, typeof(cHeroPreviewController));
+		Scene(SceneLevel.MON_BOOK, Prefabs.MonBook, typeof(cMonBook));
 		Scene(SceneLevel.HERO_MANAGEMENT, typeof(cHeroManagement2D));
 		Scene(SceneLevel.FIELD, typeof(cBattleField));
 		Scene(SceneLevel.MISSION_LOBBY, typeof(cMissionLobby));

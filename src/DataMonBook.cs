@@ -20,6 +20,16 @@ public class DataMonBook : IZenreroData
 	}
 
 	/// <summary>
+	/// Every group, in the book's order (sort_no).
+	/// </summary>
+	public List<DataFormMonBook> ToListBySortNo()
+	{
+		List<DataFormMonBook> list = new List<DataFormMonBook>(mList.Values);
+		list.Sort((a, b) => a.sort_no.CompareTo(b.sort_no));
+		return list;
+	}
+
+	/// <summary>
 	/// True when any group is complete and its reward not yet received.
 	/// </summary>
 	public bool IsNew()

@@ -47,7 +47,7 @@ public class cUIMonBookEquipItem : cUIScrollListBase
     /// </summary>
     void selectItem(int idx)
     {
-        int viewIdx = mIndex % 100;
+        int viewIdx = mIndex % (cMonBook.mDividValue);
         int itemIdx = idx;
         if (itemIdx < 0 || mList.Count <= itemIdx)
         {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A list row for the equipment book. Index ranges [0,D), [D,2D) and [2D,...) map to weapon, armor
-/// and accessory, where D is 100. The first row of each range is the title with
+/// and accessory, where D is cMonBook.mDividValue. The first row of each range is the title with
 /// its owned count.
 /// </summary>
 public class cUIMonBookEquipItem_All : cUIScrollListBase
@@ -83,18 +83,18 @@ public class cUIMonBookEquipItem_All : cUIScrollListBase
     {
         setType();
 
-        int viewIdx = mIndex % 100;
+        int viewIdx = mIndex % cMonBook.mDividValue;
         mTitle.SetActive(viewIdx == 0);
         mButtons.SetActive(viewIdx != 0);
         // These indexes are the title rows for each category. They match the viewIdx == 0 rows.
-        if (mIndex == 0 || mIndex == 100 || mIndex == 100 * 2)
+        if (mIndex == 0 || mIndex == cMonBook.mDividValue || mIndex == cMonBook.mDividValue * 2)
         {
             mLblInfo.enabled = true;
             if (mIndex == 0)
             {
                 mLblTitle.text = DataString.Get("UI_LABEL_WEAPON");
             }
-            else if (mIndex == 100)
+            else if (mIndex == cMonBook.mDividValue)
             {
                 mLblTitle.text = DataString.Get("UI_LABEL_ARMOR");
             }
@@ -136,19 +136,19 @@ public class cUIMonBookEquipItem_All : cUIScrollListBase
 
     void setType()
     {
-        if (mIndex < 100)
+        if (mIndex < cMonBook.mDividValue)
         {
             mType = (int)cEquipInfo.EType.Weapon;
             mList = mListWeapon;
             mCnt = mWeaponCnt;
         }
-        else if (mIndex >= 100 && mIndex < 100 * 2)
+        else if (mIndex >= cMonBook.mDividValue && mIndex < cMonBook.mDividValue * 2)
         {
             mType = (int)cEquipInfo.EType.Armor;
             mList = mListArmor;
             mCnt = mArmorCnt;
         }
-        else if (mIndex >= 100 * 2)
+        else if (mIndex >= cMonBook.mDividValue * 2)
         {
             mType = (int)cEquipInfo.EType.Accessory;
             mList = mListAccessory;

@@ -12,6 +12,7 @@ namespace GameServer
 
 		public List<Mail> Mails = new List<Mail>();
 		public int NextMailNo = 1;
+		public List<int> BookRewards = new List<int>();	// the monster book sets whose reward was taken
 		public int AttendanceNewCount = -1, AttendanceReturnCount = -1;	// -1: in no new-player or returning-player attendance
 
 		public Mail SendMail(int type, Account from, string msg, int targetType, int infoNo, int count)

@@ -29,6 +29,45 @@ namespace GameServer
 				if (a.Mails.RemoveAll(m => m.No == no && m.Type <= MailText) == 0) throw new Fail(402);	// no such text
 				return Json.Obj();
 			});
+			On(ServerCmd.MONBOOK_LIST, (a, r) => Json.Obj(
+				"monsters", Json.Arr(a.Heroes.Select(h => h.InfoNo).Distinct(), n => Json.Obj("mercenary_info_no", n)),
+				"groups", Json.Arr(a.BookRewards, n => Json.Obj("group_no", n)),
+				"equips", Json.Arr(a.Equips.Select(e => e.InfoNo).Distinct(), n => Json.Obj("equip_info_no", n))));
+			On(ServerCmd.MONBOOK_RECIEVE, BookReward);
+		}
+
+		// A monster book set's reward (monster_book_group_info), once every hero of the set is the account's: 404 no such set,
+		// 403 a hero is missing, 402 taken already.
+		JsonData BookReward(Account a, JsonData r)
+		{
+			int group = Json.Int(r, "group_index");
+			string[] f = Rows("monster_book_group_info").FirstOrDefault(x => x.Length == 14 && x[0] == group.ToString() && x[13] == "A");
+			if (f == null) throw new Fail(404);
+			for (int i = 0; i < int.Parse(f[1]); i++)
+				if (!a.Heroes.Any(h => h.InfoNo.ToString() == f[2 + i])) throw new Fail(403);
+			if (a.BookRewards.Contains(group)) throw new Fail(402);
+			a.BookRewards.Add(group);
+			int type = int.Parse(f[7]), infoNo = int.Parse(f[8]), count = int.Parse(f[9]);
+			return Json.Obj("reward_list", Json.Arr(new[] { Give(a, type, infoNo, count) }, x => x));
+		}
+
+		// A reward of the tables (target type Types.REWARD_TYPE_*) into the account: {target_type, target_info_no, target_no, target_cnt}.
+		JsonData Give(Account a, int type, int infoNo, int count)
+		{
+			int no;
+			if (type == Types.REWARD_TYPE_EQUIP)
+			{
+				a.Equips.Add(new Account.Equip { No = no = a.Equips.Select(x => x.No).DefaultIfEmpty(0).Max() + 1, InfoNo = infoNo });
+				count = 1;
+			}
+			else if (type == Types.REWARD_TYPE_HERO)
+			{
+				a.Heroes.Add(new Account.Hero { No = no = a.Heroes.Select(x => x.No).DefaultIfEmpty(a.LordNo).Max() + 1, InfoNo = infoNo });
+				count = 1;
+			}
+			else
+				no = a.GainItem(infoNo, count).No;
+			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", count);
 		}
 
 		const int MailText = 10;
@@ -46,24 +85,12 @@ namespace GameServer
 			foreach (Account.Mail m in mails)
 			{
 				a.Mails.Remove(m);
-				if (m.TargetType == Types.REWARD_TYPE_EQUIP)
-				{
-					Account.Equip e = new Account.Equip { No = a.Equips.Select(x => x.No).DefaultIfEmpty(0).Max() + 1, InfoNo = m.InfoNo };
-					a.Equips.Add(e);
-					got.Add(Json.Obj("target_type", m.TargetType, "target_info_no", m.InfoNo, "target_no", e.No, "target_cnt", 1));
-				}
-				else if (m.TargetType == Types.REWARD_TYPE_HERO)
-				{
-					Account.Hero h = new Account.Hero { No = a.Heroes.Select(x => x.No).DefaultIfEmpty(a.LordNo).Max() + 1, InfoNo = m.InfoNo };
-					a.Heroes.Add(h);
-					got.Add(Json.Obj("target_type", m.TargetType, "target_info_no", m.InfoNo, "target_no", h.No, "target_cnt", 1));
-				}
-				else if (ItemType(m.InfoNo) == (int)cItemInfo.EItemType.HONOR)
+				if (m.TargetType == Types.REWARD_TYPE_ITEM && ItemType(m.InfoNo) == (int)cItemInfo.EItemType.HONOR)
 					addHonor += m.Count;
-				else if (IsApItem(m.InfoNo))
+				else if (m.TargetType == Types.REWARD_TYPE_ITEM && IsApItem(m.InfoNo))
 					addAp += ItemAmount(m.InfoNo) * m.Count;
 				else
-					got.Add(Json.Obj("target_type", m.TargetType, "target_info_no", m.InfoNo, "target_no", a.GainItem(m.InfoNo, m.Count).No, "target_cnt", m.Count));
+					got.Add(Give(a, m.TargetType, m.InfoNo, m.Count));
 			}
 			Account.Item honor = addHonor > 0 ? a.GainItem(HonorItem, addHonor) : a.Items.FirstOrDefault(i => i.InfoNo == HonorItem);
 			a.Ap += addAp;

@@ -10,6 +10,13 @@ public class SocialFixture : LobbyFixture
     public readonly bool EntryBoardDay1Stamped;
     public readonly int[] EntryMailItems;
 
+    // Two heroes of the monster book's first set (a test's own call, at register).
+    protected override void Give(GameServer.Account account)
+    {
+        account.Heroes.Add(new GameServer.Account.Hero { No = 2, InfoNo = 1001 });
+        account.Heroes.Add(new GameServer.Account.Hero { No = 3, InfoNo = 1002 });
+    }
+
     public SocialFixture()
     {
         EntryMailItems = Account.Mails.Select(m => m.InfoNo).ToArray();
@@ -63,6 +70,30 @@ public class SocialTests : IClassFixture<SocialFixture>
         mGame.Frames(30);
         Assert.DoesNotContain(Rows<cUIMessageListItem>(), r => r.mMessageItem.msg == "Welcome");
         Assert.DoesNotContain(mGame.Account.Mails, m => m.Msg == "Welcome");
+    }
+
+    [Fact]
+    public void TheMonsterBookListsItsBooksAndGivesACompleteSetsReward()
+    {
+        mGame.Tap("doMonBook");
+        mGame.WaitFor<cMonBook>();
+        mGame.Frames(30);
+        Assert.Equal("  <9ce123>1 <ffffff>/ 5", Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue).mLblInfo.text);
+        Assert.True(Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue + 1).mMonBookItemBtn.Count(b => b.gameObject.activeSelf) == 5);
+        mGame.Tap("doEquip");
+        Assert.Equal("  <9ce123>0 <ffffff>/ 2", Row<cUIMonBookEquipItem_All>(r => r.mIndex == 0).mLblInfo.text);
+
+        mGame.Tap("doSet");
+        int scrolls = Count(20002);
+        cUIMonBookSetItem set = Row<cUIMonBookSetItem>(r => r.mGroupIndex == 1);
+        Assert.True(set.mImgBtnReward.GetComponent<BoxCollider>().enabled);
+        set.SendMessage("doGetReward");
+        mGame.WaitFor<cUIPopupSimpleRewardAlram>();
+        mGame.Frames(30);
+        Assert.True(set.mRewardComplete.activeSelf);
+        Assert.Equal(scrolls + 3, Count(20002));
+        Assert.Equal(new[] { 1 }, mGame.Account.BookRewards);
+        Assert.False(Row<cUIMonBookSetItem>(r => r.mGroupIndex == 2).mImgBtnReward.GetComponent<BoxCollider>().enabled);
     }
 
     int Count(int itemInfoNo)
