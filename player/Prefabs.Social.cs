@@ -26,6 +26,23 @@ public static partial class Prefabs
 			}
 		}, typeof(cUIMessage));
 		Popup("UI/Popup_Reward_Get", typeof(cUIPopupRewardItem), typeof(Animation));
+		// Friends: four tab panels with their buttons; the friends list (with its sort menu), the invitations, recommendations and
+		// search results lists; the search box's label.
+		Popup("UI/Popup_LobbyFriends", go =>
+		{
+			cUILobbyFriends friends = go.GetComponent<cUILobbyFriends>();
+			friends.mTabs = Items<cUIFriendTabButton>(go, "Tab", cUILobbyFriends._dMAX);
+			friends.mUIs = new[] { friends.mFriends01.gameObject, friends.mFriends02.gameObject, friends.mFriends03.gameObject, friends.mFriends04.gameObject };
+			Row(friends.mFriends01.mScrollView, typeof(cUILobbyFriendsListItem1));
+			cUISortMenu sort = friends.mFriends01.SortMenu;
+			SceneTable.FillPlaceholders(sort);
+			sort.MenuPrefab = Template(sort.transform, typeof(cUISortMenuItem));
+			sort.ActiveBackground.AddComponent<UIWidget>();
+			Row(friends.mFriends02.mScrollViewAccept, typeof(cUILobbyFriendsListItem2_1));
+			Row(friends.mFriends02.mScrollViewFriends, typeof(cUILobbyFriendsListItem2_2));
+			Row(friends.mFriends02.mScrollViewSearch, typeof(cUILobbyFriendsListItem2_2));
+			SceneTable.FillPlaceholders(friends.mFriends02.mInput);
+		}, typeof(cUILobbyFriends));
 		// A reward's summary (achievements, the monster book's sets): one reward alone, or a list of them.
 		Popup("UI/Popup_Achieve_Reward", go =>
 		{

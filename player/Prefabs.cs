@@ -170,7 +170,6 @@ public static partial class Prefabs
 			go.GetComponent<cUIInventory>().ScrollView = lists;
 		}, typeof(cUIInventory));
 		Popup("UI/Popup_JumpingReward", go => Row(go.GetComponent<cUIJumpingReward>().RewardSetScrollView, typeof(cUIJumpingRewardListItem)), typeof(cUIJumpingReward));
-		Popup("UI/Popup_LobbyFriends", typeof(cUILobbyFriends));
 		Popup("UI/Popup_LordTalent", typeof(cCallevoLordTalent));
 		Popup("UI/Popup_RewardSystem", typeof(cPopupReward));
 		Popup("UI/Popup_Shop", go => Rows(go.GetComponent<cShopBase>().mScrollViews, typeof(cShopListItem)), typeof(cShopBase));

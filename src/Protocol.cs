@@ -425,12 +425,12 @@ public static class Protocol
 
 	public static void FriendList(tNetworkReceiver r) { Send(ServerCmd.FRIEND_LIST, r); }
 	public static void FriendInvitationList(int list_type, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITATIONS, r, "list_type", list_type); }
-	public static void FriendInvite(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE, r, "user_no", user_no); }
-	public static void FriendDelete(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_DELETE, r, "user_no", user_no); }
-	public static void FriendInviteAccept(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE_ACCEPT, r, "user_no", user_no); }
-	public static void FriendInviteReject(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE_REJECT, r, "user_no", user_no); }
+	public static void FriendInvite(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE, r, "friend_user_no", user_no); }
+	public static void FriendDelete(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_DELETE, r, "friend_user_no", user_no); }
+	public static void FriendInviteAccept(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE_ACCEPT, r, "friend_user_no", user_no); }
+	public static void FriendInviteReject(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE_REJECT, r, "friend_user_no", user_no); }
 	public static void FriendSearch(string nick, tNetworkReceiver r) { Send(ServerCmd.FRIEND_SERCH, r, "nick", nick); }
-	public static void VisitFriend(int user_no, tNetworkReceiver r) { Send(ServerCmd.VISIT_FRIEND, r, "user_no", user_no); }
+	public static void VisitFriend(int user_no, tNetworkReceiver r) { Send(ServerCmd.VISIT_FRIEND, r, "friend_user_no", user_no); }
 	public static void RecommendFriendList(int field_info_no, int cnt, tNetworkReceiver r) { Send(ServerCmd.FRIEND_RECOMMEND_LIST, r, "field_info_no", field_info_no, "cnt", cnt); }
 	public static void RecommendFriendListNoneField(int cnt, tNetworkReceiver r) { Send(ServerCmd.FRIEND_RECOMMEND_LIST_NONE_FIELD, r, "cnt", cnt); }
 	public static void SendHonor(int recv_user_no, tNetworkReceiver r) { Send(ServerCmd.MESSAGE_SEND_HONOR, r, "recv_user_no", recv_user_no); }

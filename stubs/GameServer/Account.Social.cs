@@ -12,6 +12,23 @@ namespace GameServer
 
 		public List<Mail> Mails = new List<Mail>();
 		public int NextMailNo = 1;
+		public List<int> Friends = new List<int>();			// user numbers of the account's friends (a friendship is on both accounts)
+		public List<int> Invites = new List<int>();			// user numbers that invited this account, oldest first
+		public Dictionary<int, int> HonorSent = new Dictionary<int, int>();	// friend's user number -> the day honor was last sent to them
+		public int LastLogin = Now;
+		public const int InviteNotify = 21, FriendNotify = 22;	// the friends popup's red dots: an invitation came, a friend was added
+
+		// The hero the account shows to others: its party leader, else its first hero; null with no hero.
+		public Hero Leader
+		{
+			get
+			{
+				PartySlot slot = Parties.FirstOrDefault(p => p.IsLeader == 1);
+				Hero leader = slot == null ? null : Heroes.FirstOrDefault(h => h.No == slot.HeroNo);
+				return leader ?? Heroes.FirstOrDefault();
+			}
+		}
+
 		public List<int> BookRewards = new List<int>();	// the monster book sets whose reward was taken
 		public int AttendanceNewCount = -1, AttendanceReturnCount = -1;	// -1: in no new-player or returning-player attendance
 

@@ -34,6 +34,105 @@ namespace GameServer
 				"groups", Json.Arr(a.BookRewards, n => Json.Obj("group_no", n)),
 				"equips", Json.Arr(a.Equips.Select(e => e.InfoNo).Distinct(), n => Json.Obj("equip_info_no", n))));
 			On(ServerCmd.MONBOOK_RECIEVE, BookReward);
+
+			On(ServerCmd.FRIEND_LIST, (a, r) => Json.Obj("friends", Json.Arr(FriendsOf(a), f => Player(f, a))));
+			On(ServerCmd.FRIEND_INVITATIONS, (a, r) =>
+			{
+				if (Json.Int(r, "list_type") != 1) throw new Fail(ParamErr);	// 1: the invitations the account received
+				return Json.Obj("invitations", Json.Arr(a.Invites.Select(n => mByUser[n]), f => Player(f, a)));
+			});
+			On(ServerCmd.FRIEND_RECOMMEND_LIST_NONE_FIELD, (a, r) => Json.Obj("list", Json.Arr(Strangers(a).Take(Json.Int(r, "cnt")), f => Player(f, a))));
+			On(ServerCmd.FRIEND_SERCH, (a, r) =>
+			{
+				string nick = Json.Str(r, "nick");
+				Account f = mByUser.Values.FirstOrDefault(x => x.Nick == nick && !x.Withdrawn);
+				if (f == null) throw new Fail(404);
+				return Player(f, a);
+			});
+			On(ServerCmd.FRIEND_INVITE, Invite);
+			On(ServerCmd.FRIEND_INVITE_ACCEPT, (a, r) =>
+			{
+				Account f = Invited(a, r);
+				if (a.Friends.Count >= FriendSlots || f.Friends.Count >= FriendSlots) throw new Fail(406);
+				a.Invites.Remove(f.UserNo);
+				f.Invites.Remove(a.UserNo);
+				a.Friends.Add(f.UserNo);
+				f.Friends.Add(a.UserNo);
+				f.Notify.Add(Account.FriendNotify);
+				return Json.Obj();
+			});
+			On(ServerCmd.FRIEND_INVITE_REJECT, (a, r) => { a.Invites.Remove(Invited(a, r).UserNo); return Json.Obj(); });
+			On(ServerCmd.FRIEND_DELETE, (a, r) =>
+			{
+				Account f = Friend(a, Json.Int(r, "friend_user_no"));
+				a.Friends.Remove(f.UserNo);
+				f.Friends.Remove(a.UserNo);
+				return Json.Obj();
+			});
+			On(ServerCmd.MESSAGE_SEND_HONOR, SendHonor);
+		}
+
+		// Honor a friend's gift gives, once a day a friend: the giver earns it, the friend gets it by mail.
+		const int FriendHonor = 10;
+
+		IEnumerable<Account> FriendsOf(Account a) { return a.Friends.Select(n => mByUser[n]); }
+
+		// The accounts the account may invite: not itself, not withdrawn, neither friends nor invited either way; the last seen first.
+		IEnumerable<Account> Strangers(Account a)
+		{
+			return mByUser.Values.Where(x => x != a && !x.Withdrawn && !a.Friends.Contains(x.UserNo) && !a.Invites.Contains(x.UserNo) && !x.Invites.Contains(a.UserNo))
+				.OrderByDescending(x => x.LastLogin);
+		}
+
+		// Another player as the friends screens read one: the lord, its level, the leader hero, how long ago it was seen.
+		JsonData Player(Account f, Account me)
+		{
+			Account.Hero leader = f.Leader;
+			int sent;
+			return Json.Obj("user_no", f.UserNo, "nick_name", f.Nick, "thumbnail", "", "hero_no", f.LordNo, "hero_info_no", f.LordInfoNo, "level", f.LordLevel,
+				"last_connect", Account.Now - f.LastLogin, "leader_mercenary_no", leader == null ? 0 : leader.No,
+				"leader_mercenary_info_no", leader == null ? 0 : leader.InfoNo, "leader_mercenary_exp", leader == null ? 0 : leader.Exp,
+				"is_send_honor", me.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today ? 1 : 0, "use_friend_left_sec", 0, "is_real", 1);
+		}
+
+		// 404 no such player, 405 a friend already, 403 invited already (either way), 406 either friend list is full.
+		JsonData Invite(Account a, JsonData r)
+		{
+			Account f;
+			if (!mByUser.TryGetValue(Json.Int(r, "friend_user_no"), out f) || f == a || f.Withdrawn) throw new Fail(404);
+			if (a.Friends.Contains(f.UserNo)) throw new Fail(405);
+			if (f.Invites.Contains(a.UserNo) || a.Invites.Contains(f.UserNo)) throw new Fail(403);
+			if (a.Friends.Count >= FriendSlots || f.Friends.Count >= FriendSlots) throw new Fail(406);
+			f.Invites.Add(a.UserNo);
+			f.Notify.Add(Account.InviteNotify);
+			return Json.Obj();
+		}
+
+		// The player whose invitation the account holds; 404 none.
+		Account Invited(Account a, JsonData r)
+		{
+			int no = Json.Int(r, "friend_user_no");
+			if (!a.Invites.Contains(no)) throw new Fail(404);
+			return mByUser[no];
+		}
+
+		// The account's friend; 404 not a friend.
+		Account Friend(Account a, int no)
+		{
+			if (!a.Friends.Contains(no)) throw new Fail(404);
+			return mByUser[no];
+		}
+
+		// 403 sent to this friend today already. The giver's honor total comes back.
+		JsonData SendHonor(Account a, JsonData r)
+		{
+			Account f = Friend(a, Json.Int(r, "recv_user_no"));
+			int sent;
+			if (a.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today) throw new Fail(403);
+			a.HonorSent[f.UserNo] = Account.Today;
+			Account.Item honor = a.GainItem(HonorItem, FriendHonor);
+			f.SendMail(MailReward, a, "", Types.REWARD_TYPE_ITEM, HonorItem, FriendHonor);
+			return Json.Obj("honor", honor.Count, "honor_item_no", honor.No);
 		}
 
 		// A monster book set's reward (monster_book_group_info), once every hero of the set is the account's: 404 no such set,

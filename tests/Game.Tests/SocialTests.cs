@@ -10,9 +10,10 @@ public class SocialFixture : LobbyFixture
     public readonly bool EntryBoardDay1Stamped;
     public readonly int[] EntryMailItems;
 
-    // Two heroes of the monster book's first set (a test's own call, at register).
+    // Two heroes of the monster book's first set and a lord past the friends' menu lock (a test's own call, at register).
     protected override void Give(GameServer.Account account)
     {
+        account.LordLevel = 3;
         account.Heroes.Add(new GameServer.Account.Hero { No = 2, InfoNo = 1001 });
         account.Heroes.Add(new GameServer.Account.Hero { No = 3, InfoNo = 1002 });
     }
@@ -94,6 +95,117 @@ public class SocialTests : IClassFixture<SocialFixture>
         Assert.Equal(scrolls + 3, Count(20002));
         Assert.Equal(new[] { 1 }, mGame.Account.BookRewards);
         Assert.False(Row<cUIMonBookSetItem>(r => r.mGroupIndex == 2).mImgBtnReward.GetComponent<BoxCollider>().enabled);
+    }
+
+    [Fact]
+    public void AnInvitationIsAcceptedAndTheNewFriendHonoured()
+    {
+        OtherPlayer ally = Register("Ally");
+        Assert.Equal(200, ally.Send(ServerCmd.FRIEND_INVITE, "friend_user_no", mGame.Account.UserNo).Status);
+        mGame.Tap("doFriend");
+        mGame.WaitFor<cUILobbyFriends>();
+        mGame.Tap("doTabClickFindFriend");
+        Row<cUILobbyFriendsListItem2_1>(r => r.mLblName.text == "Lv1 Ally").SendMessage("doAccept");
+        mGame.Frames(30);
+        Assert.Contains(ally.UserNo, mGame.Account.Friends);
+        Assert.Contains(mGame.Account.UserNo, ally.Account.Friends);
+
+        mGame.Tap("doTabClickFriends");
+        cUILobbyFriendsListItem1 friend = Row<cUILobbyFriendsListItem1>(r => r.mLblName.text == "Lv1 Ally");
+        friend.SendMessage("doGift");
+        mGame.Frames(30);
+        Assert.True(friend.WaitHonor.activeSelf);
+        Assert.Equal(10, Count(10601));
+        Assert.Contains(ally.Account.Mails, m => m.SendUserNo == mGame.Account.UserNo && m.InfoNo == 10601 && m.Count == 10);
+        // Once a day a friend.
+        Assert.Equal(200, ally.Send(ServerCmd.MESSAGE_SEND_HONOR, "recv_user_no", mGame.Account.UserNo).Status);
+        Assert.Equal(403, ally.Send(ServerCmd.MESSAGE_SEND_HONOR, "recv_user_no", mGame.Account.UserNo).Status);
+    }
+
+    [Fact]
+    public void APlayerFoundByNickIsInvitedOnce()
+    {
+        OtherPlayer seeker = Register("Seeker");
+        mGame.Tap("doFriend");
+        mGame.WaitFor<cUILobbyFriends>();
+        mGame.Tap("doTabClickFindFriend");
+        Row<cUILobbyFriendsListItem2_2>(r => r.mLblName.text == "Lv1 Seeker");
+        Assert.True(Taps.Type("Seeker"));
+        mGame.Tap("doSearch");
+        Row<cUILobbyFriendsListItem2_2>(r => r.mLblName.text == "Lv1 Seeker").SendMessage("doInviteFriend");
+        mGame.Frames(30);
+        Assert.Equal(new[] { mGame.Account.UserNo }, seeker.Account.Invites);
+
+        // Invited already: the client's 403 says so and drops the row.
+        mGame.Tap("OkClick");
+        mGame.Tap("doSearch");
+        Row<cUILobbyFriendsListItem2_2>(r => r.mLblName.text == "Lv1 Seeker").SendMessage("doInviteFriend");
+        mGame.Frames(30);
+        Assert.Empty(Rows<cUILobbyFriendsListItem2_2>());
+        Assert.Equal(new[] { mGame.Account.UserNo }, seeker.Account.Invites);
+    }
+
+    [Fact]
+    public void AnInvitationRefusedAndAFriendDeletedLeaveBothAccounts()
+    {
+        OtherPlayer pal = Register("Pal"), rival = Register("Rival");
+        pal.Send(ServerCmd.FRIEND_INVITE, "friend_user_no", mGame.Account.UserNo);
+        rival.Send(ServerCmd.FRIEND_INVITE, "friend_user_no", mGame.Account.UserNo);
+        mGame.Tap("doFriend");
+        mGame.WaitFor<cUILobbyFriends>();
+        mGame.Tap("doTabClickFindFriend");
+        Row<cUILobbyFriendsListItem2_1>(r => r.mLblName.text == "Lv1 Rival").SendMessage("doRefuse");
+        mGame.Frames(30);
+        Row<cUILobbyFriendsListItem2_1>(r => r.mLblName.text == "Lv1 Pal").SendMessage("doAccept");
+        mGame.Frames(30);
+        Assert.Empty(mGame.Account.Invites);
+        Assert.DoesNotContain(rival.UserNo, mGame.Account.Friends);
+
+        mGame.Tap("doTabClickFriends");
+        Row<cUILobbyFriendsListItem1>(r => r.mLblName.text == "Lv1 Pal").SendMessage("doDelete");
+        mGame.Tap("OkClick");
+        Assert.DoesNotContain(Rows<cUILobbyFriendsListItem1>(), r => r.mLblName.text == "Lv1 Pal");
+        Assert.DoesNotContain(pal.UserNo, mGame.Account.Friends);
+        Assert.DoesNotContain(mGame.Account.UserNo, pal.Account.Friends);
+    }
+
+    // Another player: an account registered and logged in through the server's own commands (a test's own call).
+    class OtherPlayer
+    {
+        public GameServer.Game Game;
+        public int UserNo;
+        public string Session;
+        public GameServer.Account Account { get { return Game.FindAccount(Nick); } }
+        public string Nick;
+
+        // A command as this player's client would send it: its status and data.
+        public (int Status, LitJson.JsonData Data) Send(int cmd, params object[] pairs)
+        {
+            LitJson.JsonData req = GameServer.Json.Obj(pairs);
+            req["cmd"] = cmd;
+            req["user_no"] = UserNo;
+            req["session"] = Session;
+            return Answer(Game, req);
+        }
+    }
+
+    OtherPlayer Register(string nick)
+    {
+        GameServer.Game game = mGame.Server.Game;
+        LitJson.JsonData reg = Answer(game, GameServer.Json.Obj("cmd", ServerCmd.REGISTER_SNS, "sns_uid", "sns-" + nick, "nick", nick, "pw", "pw-" + nick,
+            "device_id", "device-" + nick, "adid", "")).Data;
+        LitJson.JsonData login = Answer(game, GameServer.Json.Obj("cmd", ServerCmd.LOGIN_SNS, "sns_uid", "sns-" + nick, "pw", (int)reg["device_pw"])).Data;
+        OtherPlayer player = new OtherPlayer { Game = game, Nick = nick, UserNo = (int)login["user_no"], Session = (string)login["session"] };
+        lock (game) player.Account.Heroes.Add(new GameServer.Account.Hero { No = 2, InfoNo = 1003 });	// the hero it shows others
+        return player;
+    }
+
+    static (int Status, LitJson.JsonData Data) Answer(GameServer.Game game, LitJson.JsonData req)
+    {
+        string reply;
+        lock (game) reply = game.Answer(req.ToJson());
+        LitJson.JsonData json = LitJson.JsonMapper.ToObject(reply);
+        return ((int)json["status"], json["data"]);
     }
 
     int Count(int itemInfoNo)
