@@ -43,6 +43,19 @@ public static partial class Prefabs
 			Row(friends.mFriends02.mScrollViewSearch, typeof(cUILobbyFriendsListItem2_2));
 			SceneTable.FillPlaceholders(friends.mFriends02.mInput);
 		}, typeof(cUILobbyFriends));
+		// A player's visit: the friend's profile and heroes (actors on the five positions), its hero view.
+		Popup("UI/Popup_VisitFriend", go =>
+		{
+			Deep(go, 2);
+			cUIVisitFriendHeroManage heroes = go.GetComponent<cLobbyVisitFriend>().mVisitFriendHeroManage;
+			Row(heroes.mScrollView, typeof(cHeroChoice));
+			// The shown hero's skills: the leader skill, two actives, two passives.
+			cUISkillToolTipInfo skills = heroes.mSetSkillInfo;
+			skills.SkillRoots = Children(skills.gameObject, "Skill", 5);
+			skills.TooltipParents = Children(skills.gameObject, "Tooltip", 5);
+			skills.TooltipTitle = Items<UILabel>(skills.gameObject, "TooltipTitle", 5);
+			skills.Tooltip = Items<UILabel>(skills.gameObject, "TooltipText", 5);
+		}, typeof(cLobbyVisitFriend));
 		// A reward's summary (achievements, the monster book's sets): one reward alone, or a list of them.
 		Popup("UI/Popup_Achieve_Reward", go =>
 		{

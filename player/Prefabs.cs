@@ -183,7 +183,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_Shop_Select", typeof(cUIShopSelect));
 		Popup("UI/Popup_UnderWorld_End", typeof(cUINetherWorldEnd));
 		Popup("UI/Popup_Underworld_Boss", typeof(cUINetherBossAppear));
-		Popup("UI/Popup_VisitFriend", typeof(cLobbyVisitFriend));
 
 		FillHost();
 		FillHeroes();

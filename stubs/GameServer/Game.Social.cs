@@ -70,6 +70,24 @@ namespace GameServer
 				return Json.Obj();
 			});
 			On(ServerCmd.MESSAGE_SEND_HONOR, SendHonor);
+			On(ServerCmd.VISIT_FRIEND, (a, r) =>
+			{
+				Account f;
+				if (!mByUser.TryGetValue(Json.Int(r, "friend_user_no"), out f) || f.Withdrawn) throw new Fail(404);
+				JsonData visit = Player(f, a);
+				visit["mercenary_list"] = Json.Arr(Team(f), h => Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "status", "A"));
+				return visit;
+			});
+		}
+
+		// The heroes an account shows a visitor: its first party's (or, with none saved, its first five heroes), the leader among them.
+		IEnumerable<Account.Hero> Team(Account f)
+		{
+			List<Account.Hero> team = f.Parties.Where(p => p.SortNo == 1).Select(p => f.Heroes.FirstOrDefault(h => h.No == p.HeroNo)).Where(h => h != null).ToList();
+			if (team.Count == 0) team = f.Heroes.Take(5).ToList();
+			Account.Hero leader = f.Leader;
+			if (leader != null && !team.Contains(leader)) team.Insert(0, leader);
+			return team.Take(5);
 		}
 
 		// Honor a friend's gift gives, once a day a friend: the giver earns it, the friend gets it by mail.

@@ -169,6 +169,26 @@ public class SocialTests : IClassFixture<SocialFixture>
         Assert.DoesNotContain(mGame.Account.UserNo, pal.Account.Friends);
     }
 
+    [Fact]
+    public void AVisitShowsThePlayersHeroes()
+    {
+        OtherPlayer host = Register("Host");
+        mGame.Tap("doFriend");
+        mGame.WaitFor<cUILobbyFriends>();
+        mGame.Tap("doTabClickFindFriend");
+        Row<cUILobbyFriendsListItem2_2>(r => r.mLblName.text == "Lv1 Host").SendMessage("doVisit");
+        cLobbyVisitFriend visit = mGame.WaitFor<cLobbyVisitFriend>();
+        mGame.Frames(30);
+        Assert.Equal(host.UserNo, cLobbyVisitFriend.mFriendInfo.mUserNo);
+        Assert.Equal(new[] { 1003 }, visit.GetComponentsInChildren<cActor>().Select(x => x.HeroInfo.hero_info_no).ToArray());
+        Assert.True(visit.mInviteObject.activeSelf);
+        mGame.Tap("doHero");
+        Assert.True(visit.mFriendHeroManage.activeSelf);
+        Assert.Equal("Dorak", visit.mVisitFriendHeroManage.mName.text);
+        mGame.Tap("doInviteFriend");
+        Assert.Equal(new[] { mGame.Account.UserNo }, host.Account.Invites);
+    }
+
     // Another player: an account registered and logged in through the server's own commands (a test's own call).
     class OtherPlayer
     {
