@@ -60,14 +60,6 @@ namespace GameServer
 			return row;
 		}
 
-		// An item_info row (36 columns, not deleted) by its number; 404 when there is none.
-		string[] ItemRow(int infoNo)
-		{
-			string[] row = Rows("item_info").FirstOrDefault(f => f.Length == 36 && f[0] != "D" && f[1] == infoNo.ToString());
-			if (row == null) throw new Fail(404);
-			return row;
-		}
-
 		// 404 no such item, 405 not for sale, 406 fewer than asked.
 		JsonData SellItem(Account a, JsonData r)
 		{
@@ -75,10 +67,11 @@ namespace GameServer
 			Account.Item item = a.ItemOf(infoNo);
 			if (item == null) throw new Fail(404);
 			string[] row = ItemRow(infoNo);
-			if (row[14] != "1") throw new Fail(405);
+			if (row == null) throw new Fail(404);
+			if (row[(int)eItemType.SELL_YN] != "1") throw new Fail(405);
 			if (count <= 0 || count > item.Count) throw new Fail(406);
 			a.TakeItem(item, count);
-			a.Gold += count * int.Parse(row[11]);
+			a.Gold += count * int.Parse(row[(int)eItemType.SELL_GOLD]);
 			return Json.Obj("item_no", item.No, "item_cnt", Math.Max(0, item.Count), "gold", a.Gold);
 		}
 
@@ -272,7 +265,7 @@ namespace GameServer
 			Account.Equip equip = a.FindEquip(Json.Int(r, "equip_no"));
 			int slot = Json.Int(r, "slot_no"), type = Json.Int(r, "jewel_type");
 			Account.Item jewel = a.FindItem(Json.Int(r, "item_no"));
-			if (equip == null || jewel == null || ItemRow(jewel.InfoNo)[4] != (type == 0 ? "30" : "34")) throw new Fail(404);
+			if (equip == null || jewel == null || ItemType(jewel.InfoNo) != (int)(type == 0 ? cItemInfo.EItemType.JEWEL : cItemInfo.EItemType.EMPEROR_JEWEL)) throw new Fail(404);
 			if (slot < 1 || slot > (type == 0 ? equip.Sockets : equip.EmperorSockets)) throw new Fail(403);
 			(type == 0 ? equip.Jewels : equip.EmperorJewels)[slot - 1] = jewel.InfoNo;
 			a.TakeItem(jewel, 1);

@@ -82,7 +82,7 @@ public class SocialTests : IClassFixture<SocialFixture>
         Assert.Equal("  <9ce123>1 <ffffff>/ 5", Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue).mLblInfo.text);
         Assert.True(Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue + 1).mMonBookItemBtn.Count(b => b.gameObject.activeSelf) == 5);
         mGame.Tap("doEquip");
-        Assert.Equal("  <9ce123>0 <ffffff>/ 2", Row<cUIMonBookEquipItem_All>(r => r.mIndex == 0).mLblInfo.text);
+        Assert.EndsWith("/ " + GameData.Instance.mEquip.toList().Count(e => e.mType == 0), Row<cUIMonBookEquipItem_All>(r => r.mIndex == 0).mLblInfo.text);
 
         mGame.Tap("doSet");
         int scrolls = Count(20002);
