@@ -121,6 +121,14 @@ public static partial class Prefabs
 		}, typeof(cPopupProductEquip));
 		Prefab("UI/Popup_Equiment_Making", typeof(cPopupEquipMakingPlay), typeof(UIPanel));
 
+		// A line of evolution: a row a recipe (its piece and two items), then the piece it ends in.
+		Popup("UI/Popup_EquipEvolution", go =>
+		{
+			UIDraggablePanel2 list = go.GetComponent<cUIEquipEvolution>().ScrollView;
+			Row(list, typeof(cUIEquipEvolutionListItem));
+			list.Template.GetComponent<cUIEquipEvolutionListItem>().MatItem = Inline<cUIEquipEvolutionListItem.cUIMatItem>(list.Template, "MatItem", 2);
+		}, typeof(cUIEquipEvolution));
+
 		// A piece of the bag tapped: its sockets, then enchant, build-up, jewels, sockets, sale.
 		Popup("UI/Popup_InventoryItemTouchByEquip", go => SlotInfo(go.GetComponent<cUIInventoryItemTouchByEquip>().SlotInfo), typeof(cUIInventoryItemTouchByEquip));
 		Popup("UI/Popup_HeroDetailEquip", go =>

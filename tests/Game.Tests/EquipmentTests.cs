@@ -16,7 +16,7 @@ public class EquipmentFixture : LobbyFixture
         a.Gold = 500000;
         a.Star = 1000;
         foreach (int item in new[] { Piece, Stone, Ore, Ruby, Shard, Scrap }) a.AddItem(item, 5);
-        foreach (int equip in new[] { Sword, Sword, Sword, Ring, Ring, Bow }) a.AddEquip(equip);
+        foreach (int equip in new[] { Sword, Sword, Sword, Ring, Ring, Bow, Bow }) a.AddEquip(equip);
         a.AddEquip(Steel).Enchant = 5;
         a.AddEquip(Steel).Enchant = 5;
         a.AddEquip(Mail);
@@ -258,17 +258,33 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         mGame.WaitFor<cUIChoiceMakeRecipe>();
         mGame.Tap("OnMakeEquip");
         cPopupProductEquip make = mGame.WaitFor<cPopupProductEquip>();
-        int gold = mGame.Account.Gold, ore = mGame.Account.ItemOf(EquipmentFixture.Ore) == null ? 0 : mGame.Account.ItemOf(EquipmentFixture.Ore).Count;
+        int gold = mGame.Account.Gold, ore = mGame.Account.ItemOf(EquipmentFixture.Ore).Count, bows = mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Bow);
         TapRow<cUIEquipRecipeListItem>(r => r.Form != null && r.Form.equip_make_info_no == 8101, "doSetEquipMake");
         Assert.Equal("1,000", make.mLblCost.text);
         mGame.Tap("doProductEquip", 60);
         cRoulleteEquip made = mGame.WaitFor<cRoulleteEquip>(300);
         Assert.StartsWith("Hunter Blade", made.mName.text);
         Assert.Single(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Blade);
-        Assert.DoesNotContain(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Bow);
+        Assert.Equal(bows - 1, mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Bow));
         Assert.Equal(gold - 1000, mGame.Account.Gold);
         Assert.Equal(ore - 2, mGame.Account.ItemOf(EquipmentFixture.Ore) == null ? 0 : mGame.Account.ItemOf(EquipmentFixture.Ore).Count);
         Assert.Single(GlobalData.Instance.UserInfo.GetEquipList(), e => e.form.mEquipInfoNo == EquipmentFixture.Blade);
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
+    }
+
+    [Fact]
+    public void InventoryShowsAPiecesLineOfEvolution()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        TapRow<cUIInventoryEquipListItem>(r => r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Bow, "OnClickEquipItem");
+        mGame.WaitFor<cUIInventoryItemTouchByEquip>();
+        mGame.Tap("OnEquipEvoInfo");
+        cUIEquipEvolution tree = mGame.WaitFor<cUIEquipEvolution>();
+        mGame.Frames(10);
+        tree.ScrollView.ScrollRatio = 0f;
+        Assert.Equal("Hunting Bow", tree.GetComponentsInChildren<cUIEquipEvolutionListItem>().First().MatEquip.EquipName.text);
+        tree.ScrollView.ScrollRatio = 1f;
+        Assert.Equal("Hunter Blade", tree.GetComponentsInChildren<cUIEquipEvolutionListItem>().Last().MatEquip.EquipName.text);
     }
 }
