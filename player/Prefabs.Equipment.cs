@@ -120,6 +120,21 @@ public static partial class Prefabs
 			SortMenu(make.SortMenu);
 		}, typeof(cPopupProductEquip));
 		Prefab("UI/Popup_Equiment_Making", typeof(cPopupEquipMakingPlay), typeof(UIPanel));
+		// Making jewels and stones: the two tabs (jewels, upgrade stones) with their lists, the four indexes of the stones (all,
+		// weapon, armour, accessory), the recipe's piece and three items.
+		Popup("UI/Popup_ProductJewelStone", go =>
+		{
+			Deep(go, 1);
+			cUIProductJewelStone make = go.GetComponent<cUIProductJewelStone>();
+			Row(make.JewelStoneScrollView, typeof(cUIRecipeListItem));
+			Row(make.UpgradeStoneScrollView, typeof(cUIRecipeListItem));
+			make.RecipeMatItem = Items<cUIEquipRecipeMaterialItem>(go, "MatItem", 3);
+			make.TabActiveList = Children(go, "TabActive", 2);
+			make.TabDeactiveList = Children(go, "TabDeactive", 2);
+			make.IndexActiveList = Children(go, "IndexActive", 4);
+			make.IndexDeactiveList = Children(go, "IndexDeactive", 4);
+			SortMenu(make.SortMenu);
+		}, typeof(cUIProductJewelStone));
 
 		// A line of evolution: a row a recipe (its piece and two items), then the piece it ends in.
 		Popup("UI/Popup_EquipEvolution", go =>

@@ -16,6 +16,7 @@ public class EquipmentFixture : LobbyFixture
         a.Gold = 500000;
         a.Star = 1000;
         foreach (int item in new[] { Piece, Stone, Ore, Ruby, Shard, Scrap }) a.AddItem(item, 5);
+        a.AddItem(Ore, 5);
         foreach (int equip in new[] { Sword, Sword, Sword, Ring, Ring, Bow, Bow }) a.AddEquip(equip);
         a.AddEquip(Steel).Enchant = 5;
         a.AddEquip(Steel).Enchant = 5;
@@ -286,5 +287,25 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal("Hunting Bow", tree.GetComponentsInChildren<cUIEquipEvolutionListItem>().First().MatEquip.EquipName.text);
         tree.ScrollView.ScrollRatio = 1f;
         Assert.Equal("Hunter Blade", tree.GetComponentsInChildren<cUIEquipEvolutionListItem>().Last().MatEquip.EquipName.text);
+    }
+
+    [Fact]
+    public void InventoryMakesAJewelFromOre()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowJewel");
+        mGame.Tap("OnMakeEquip");
+        mGame.WaitFor<cUIChoiceMakeRecipe>();
+        mGame.Tap("OnMakeJewel");
+        mGame.WaitFor<cUIProductJewelStone>();
+        int gold = mGame.Account.Gold, ore = mGame.Account.ItemOf(EquipmentFixture.Ore).Count, rubies = mGame.Account.ItemOf(EquipmentFixture.Ruby).Count;
+        TapRow<cUIRecipeListItem>(r => r.RecipeData != null && r.RecipeData.equip_make_info_no == 8104, "OnSetRecipe");
+        mGame.Tap("OnProductJewelStone", 60);
+        cUIPopupRewardItem made = mGame.WaitFor<cUIPopupRewardItem>(300);
+        Assert.Equal(rubies + 1, mGame.Account.ItemOf(EquipmentFixture.Ruby).Count);
+        Assert.Equal(ore - 2, mGame.Account.ItemOf(EquipmentFixture.Ore).Count);
+        Assert.Equal(gold - 300, mGame.Account.Gold);
+        Assert.Equal(rubies + 1, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(EquipmentFixture.Ruby).mCount);
+        Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
     }
 }
