@@ -171,7 +171,6 @@ public static partial class Prefabs
 		}, typeof(cUIInventory));
 		Popup("UI/Popup_JumpingReward", go => Row(go.GetComponent<cUIJumpingReward>().RewardSetScrollView, typeof(cUIJumpingRewardListItem)), typeof(cUIJumpingReward));
 		Popup("UI/Popup_LobbyFriends", typeof(cUILobbyFriends));
-		Popup("UI/Popup_LordTalent", typeof(cCallevoLordTalent));
 		Popup("UI/Popup_Message", go => Rows(go.GetComponent<cUIMessage>().mScrollViews, typeof(cUIMessageListItem)), typeof(cUIMessage));
 		Popup("UI/Popup_RewardSystem", typeof(cPopupReward));
 		Popup("UI/Popup_Shop", go => Rows(go.GetComponent<cShopBase>().mScrollViews, typeof(cShopListItem)), typeof(cShopBase));

@@ -1,0 +1,25 @@
+// The heroes area's screens (heroes, the lord's talents and commands, costumes), opened by path as in Prefabs.cs.
+using System;
+using UnityEngine;
+
+public static partial class Prefabs
+{
+	static partial void FillHeroes()
+	{
+		// Lord talents: 33 items numbered by their place (setData), 11 under each of the offence, defence and utility parents.
+		Popup("UI/Popup_LordTalent", go =>
+		{
+			cCallevoLordTalent talent = go.GetComponent<cCallevoLordTalent>();
+			GameObject[] parents = { talent.OffenceParent, talent.DefenceParent, talent.UtilityParent };
+			for (int i = 0; i < talent.mTalentItems.Length; i++)
+				talent.mTalentItems[i].transform.parent = parents[i * parents.Length / talent.mTalentItems.Length].transform;
+			talent.SectionToggle = Items<UIToggle>(go, "SectionToggle", 3);
+			// Its rows: the level, the group's points and the three parent talents.
+			talent.mLordTalentInfoImpossible.ConditionParents = Children(talent.mLordTalentInfoImpossible.gameObject, "Condition", 5);
+		}, typeof(cCallevoLordTalent));
+		Popup("UI/Popup_TalentUpgrade", typeof(cPopupTalentUpgrade));
+		Popup("UI/Popup_TalentImpossible", go => go.GetComponent<cPopupTalentImpossible>().ConditionParents = Children(go, "Condition", 5), typeof(cPopupTalentImpossible));
+		Popup("UI/Popup_TalentBuy", typeof(cPopupTalentBuy));
+		Popup("UI/Popup_TalentInit", typeof(cPopupTalentInit));
+	}
+}

@@ -1,0 +1,50 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The account of the heroes jobs: heroes to manage, items and money to spend.
+public class HeroesFixture : LobbyFixture
+{
+    protected override void Give(GameServer.Account a)
+    {
+        a.Gold = 100000;
+        a.Star = 1000;
+        a.LordLevel = 20;
+        a.TalentMaxPoint = 10;
+        foreach (int info in new[] { 1001, 1002, 1003, 1004, 1005, 2002, 2003 })
+            a.Heroes.Add(new GameServer.Account.Hero { No = a.Heroes.Count + 1, InfoNo = info });
+    }
+}
+
+public class HeroesTests : IClassFixture<HeroesFixture>
+{
+    readonly HeroesFixture mGame;
+
+    public HeroesTests(HeroesFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    static string Texts(Component screen)
+    {
+        return string.Join(" | ", screen.GetComponentsInChildren<UILabel>(true).Select(l => l.text));
+    }
+
+    [Fact]
+    public void TalentPointsAreSavedToTheLordsSection()
+    {
+        mGame.Tap("doLord");
+        var talent = mGame.WaitFor<cCallevoLordTalent>();
+        // The popup opens with the first talent picked: each tap on it spends a point; then the save and its question.
+        mGame.Tap("OnTalentItemClick");
+        mGame.Tap("OnTalentItemClick");
+        mGame.Tap("OnUpgradeTalent");
+        mGame.Tap("OkClick");
+        Assert.Contains("UI_TALENT_POPUP_SAVE_DESC", Taps.Look());
+        var saved = mGame.Account.Talents.Single();
+        Assert.Equal(new[] { 2, 1, 2 }, new[] { saved.Section, saved.InfoNo, saved.Count });
+        Assert.Contains("2/5", Texts(talent));
+        Assert.Equal("8", talent.mLblRemainPoint.text);
+    }
+}
