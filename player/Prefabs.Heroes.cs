@@ -21,5 +21,28 @@ public static partial class Prefabs
 		Popup("UI/Popup_TalentImpossible", go => go.GetComponent<cPopupTalentImpossible>().ConditionParents = Children(go, "Condition", 5), typeof(cPopupTalentImpossible));
 		Popup("UI/Popup_TalentBuy", typeof(cPopupTalentBuy));
 		Popup("UI/Popup_TalentInit", typeof(cPopupTalentInit));
+
+		// Hero management (cLobby.doHero): the team (group buttons, five heroes) and the hero list with its row template.
+		Popup("UI/Popup_HeroManagement", go =>
+		{
+			Deep(go, 2);
+			cUIHeroManagementController controller = go.GetComponent<cUIHeroManagement>().HeroManagementController;
+			cUIHeroManagementTeam team = controller.TeamUI;
+			team.GroupButtons = Items<cUIHeroManagementGroupButton>(team.gameObject, "GroupButton", cPlacementGroupManager.MAX_GROUP);
+			team.HeroItems = Items<cUIHeroManagementTeamHero>(team.gameObject, "Hero", 5);
+			team.GroupTypeMenu.MenuPrefab = Template(team.GroupTypeMenu.transform, typeof(cUIGroupTypeMenuItem));
+			team.TalentSectionMenu.SectionToggle = Items<UIToggle>(team.TalentSectionMenu.gameObject, "Section", 3);
+			HeroRow(controller.HeroListUI.HeroListScrollView);
+			controller.HeroListUI.gameObject.AddComponent<Animation>();	// its multi-sale mode's animations
+		}, typeof(cUIHeroManagement));
+	}
+
+	// A hero list's row: one tie mark per group kind (GroupTieType), each with a mark per other kind it is also in.
+	static void HeroRow(UIDraggablePanel2 list)
+	{
+		Row(list, typeof(cUIHeroManagementHeroListItem));
+		cUIHeroManagementHeroListItem row = list.Template.GetComponent<cUIHeroManagementHeroListItem>();
+		row.Ties = Items<cUITie>(row.TieParent, "Tie", (int)GroupTieType.COUNT);
+		foreach (cUITie tie in row.Ties) tie.SubGroup = Items<UISprite>(tie.gameObject, "SubGroup", (int)GroupTieType.COUNT);
 	}
 }
