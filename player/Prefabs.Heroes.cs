@@ -35,6 +35,7 @@ public static partial class Prefabs
 			HeroRow(controller.HeroListUI.HeroListScrollView);
 			controller.HeroListUI.gameObject.AddComponent<Animation>();	// its multi-sale mode's animations
 		}, typeof(cUIHeroManagement));
+		Popup("UI/Popup_Buy_Slot", typeof(cUIBuySomething));
 	}
 
 	// A hero list's row: one tie mark per group kind (GroupTieType), each with a mark per other kind it is also in.

@@ -8,8 +8,9 @@ namespace GameServer
 {
 	public partial class Game
 	{
-		// Server settings: the talent points a lord may buy, the stars a talent reset costs (the client shows the same).
-		const int TalentBonusMax = 30, TalentInitStars = 100;
+		// Server settings: the talent points a lord may buy, the stars a talent reset costs; the hero slots bought at a time, their
+		// price in stars and the most slots (the client shows the same while no shop lists the slots).
+		const int TalentBonusMax = 30, TalentInitStars = 100, HeroSlotStep = 10, HeroSlotStars = 200, HeroSlotMax = 500;
 
 		partial void AddHeroes()
 		{
@@ -19,6 +20,7 @@ namespace GameServer
 			On(ServerCmd.TALENT_INIT, TalentInit);
 			On(ServerCmd.TALENT_POINT_BUY, TalentPointBuy);
 			On(ServerCmd.SET_PARTY_TALENT, SetPartyTalent);
+			On(ServerCmd.MER_SLOT_EXTEND, BuyHeroSlots);
 		}
 
 		static int Int(string s) { return int.Parse(s); }
@@ -105,6 +107,15 @@ namespace GameServer
 			if (!a.Parties.Any(p => p.SortNo == sort)) throw new Fail(404);
 			a.PartyTalents[sort] = section;
 			return Json.Obj();
+		}
+
+		// HeroSlotStep more hero slots for HeroSlotStars; 403 at HeroSlotMax or when the stars are short.
+		JsonData BuyHeroSlots(Account a, JsonData r)
+		{
+			if (a.HeroSlots >= HeroSlotMax || a.Star < HeroSlotStars) throw new Fail(403);
+			a.Star -= HeroSlotStars;
+			a.HeroSlots = Math.Min(HeroSlotMax, a.HeroSlots + HeroSlotStep);
+			return Json.Obj("slot_cnt", a.HeroSlots, "mercenary_add_cnt_for_vip", 0, "star", a.Star);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace GameServer
 		public const int OK = 200, NoHandler = 300, ParamErr = 600, SessionErr = 700;
 
 		// Server settings a real server would take from its own tables.
-		const int HeroSlots = 50, SlotMax = 100, BattleItemSlots = 3, FriendSlots = 30, FirstField = 1, PvpMinLevel = 10,
+		const int SlotMax = 100, BattleItemSlots = 3, FriendSlots = 30, FirstField = 1, PvpMinLevel = 10,
 			NetherLimit = 100, DailyFieldPlays = 3, DungeonPlays = 3, ClearTicketsFree = 3, ClearTicketsBuy = 5, ForceClearMax = 3,
 			ColosseumPlays = 5, OrdealFreeBuffs = 3, TradeShopChanges = 3, TradeShopChangeStars = 50;
 
@@ -290,7 +290,7 @@ namespace GameServer
 		{
 			a.ChargeAp();
 			return Json.Obj("yongok", a.DragonOrb, "star", a.Star, "gold", a.Gold, "ap", a.Ap, "ap_max", Account.ApMax, "ap_charge_dt", a.ApChargeDt,
-				"point", a.Point, "selected_hero_no", a.LordNo, "mercenary_cnt", HeroSlots, "mercenary_add_cnt_for_vip", 0,
+				"point", a.Point, "selected_hero_no", a.LordNo, "mercenary_cnt", a.HeroSlots, "mercenary_add_cnt_for_vip", 0,
 				"equip_slot_max_cnt", SlotMax, "max_item_slot_cnt", SlotMax, "battle_itemslot_cnt", BattleItemSlots,
 				"last_open_field_info_no", FirstField, "friend_slot_cnt", FriendSlots, "nick", a.Nick);
 		}

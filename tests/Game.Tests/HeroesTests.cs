@@ -47,4 +47,18 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Contains("2/5", Texts(talent));
         Assert.Equal("8", talent.mLblRemainPoint.text);
     }
+
+    [Fact]
+    public void HeroSlotsAreBoughtWithStars()
+    {
+        int stars = mGame.Account.Star, slots = mGame.Account.HeroSlots;
+        mGame.Tap("doHero");
+        var list = mGame.WaitFor<cUIHeroManagementHeroList>();
+        mGame.Tap("OnBuyHeroInvenButton");
+        mGame.WaitFor<cUIBuySomething>();
+        mGame.Tap("OnBuySomething");
+        Assert.Equal(slots + 10, mGame.Account.HeroSlots);
+        Assert.Equal(stars - 200, mGame.Account.Star);
+        Assert.Equal((slots + 10).ToString(), list.MaxHeroSlot.text);
+    }
 }
