@@ -36,6 +36,8 @@ public static partial class Prefabs
 			controller.HeroListUI.gameObject.AddComponent<Animation>();	// its multi-sale mode's animations
 		}, typeof(cUIHeroManagement));
 		Popup("UI/Popup_Buy_Slot", typeof(cUIBuySomething));
+		Popup("UI/Popup_Multiple_Sales_Hero", typeof(cUIAutoSellHero));
+		Popup("UI/Popup_HeroFire", typeof(cUIHeroFirePopup));
 	}
 
 	// A hero list's row: one tie mark per group kind (GroupTieType), each with a mark per other kind it is also in.

@@ -1,11 +1,25 @@
-// The game server's stand-in: what the heroes area keeps of an account (hero slots, talent points bought).
+// The game server's stand-in: what the heroes area keeps of an account (its heroes' growth, hero slots, talent points bought).
 namespace GameServer
 {
 	public partial class Account
 	{
-		public const int StartHeroSlots = 50;
+		public const int StartHeroSlots = 50, SkillSlots = 4;
 
 		public int HeroSlots = StartHeroSlots;
 		public int TalentBonusPoint;	// talent points bought with stars, on top of TalentMaxPoint
+
+		public partial class Hero
+		{
+			public int LimitBreak, Strengthen, StrengthenExp;
+			public int[] SkillLevel = { 1, 1, 1, 1 }, SkillExp = new int[SkillSlots];
+		}
+
+		// The number a new hero of the account takes.
+		public int NextHeroNo()
+		{
+			int no = 0;
+			foreach (Hero h in Heroes) if (h.No > no) no = h.No;
+			return no + 1;
+		}
 	}
 }

@@ -6,7 +6,7 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		public class Hero { public int No, InfoNo, Exp; }
+		public partial class Hero { public int No, InfoNo, Exp; }
 		public class Item { public int No, InfoNo, Count; }
 		public class Equip { public int No, InfoNo; }
 		public class PartySlot { public int SortNo, SlotNo, HeroNo, IsLeader; }

@@ -14,6 +14,8 @@ namespace GameServer
 
 		partial void AddHeroes()
 		{
+			On(ServerCmd.GET_MERS, (a, r) => Json.Obj("list", Json.Arr(a.Heroes, h => HeroJson(h))));
+			On(ServerCmd.MER_FIRE, SellHeroes);
 			On(ServerCmd.TALENT_LIST, (a, r) => Json.Obj("talent_max_point", a.TalentMaxPoint + a.TalentBonusPoint, "talent_bonus_point", a.TalentBonusPoint,
 				"max_talent_bonus_point", TalentBonusMax, "talent_section", Json.Arr(a.Talents, t => Json.Obj("talent_section", t.Section, "talent_info_no", t.InfoNo, "cnt", t.Count))));
 			On(ServerCmd.TALENT_APPLY, TalentApply);
@@ -24,6 +26,88 @@ namespace GameServer
 		}
 
 		static int Int(string s) { return int.Parse(s); }
+
+		#region heroes
+
+		// A hero as the client reads it (LocalDefine.SyncHero).
+		static JsonData HeroJson(Account.Hero h)
+		{
+			JsonData data = Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "limit_break_cnt", h.LimitBreak,
+				"strengthen", h.Strengthen, "strengthen_exp", h.StrengthenExp, "status", "A");
+			for (int i = 0; i < Account.SkillSlots; i++)
+			{
+				data["skill_" + (i + 1) + "_level"] = h.SkillLevel[i];
+				data["skill_" + (i + 1) + "_exp"] = h.SkillExp[i];
+			}
+			return data;
+		}
+
+		// The hero_info row of a hero kind (70 columns, eHeroInfoDBType).
+		string[] HeroRow(int info)
+		{
+			string[] row = Rows("hero_info").FirstOrDefault(f => f.Length == 70 && f[(int)eHeroInfoDBType.HERO_INFO_NO] == info.ToString());
+			if (row == null) throw new Fail(404);
+			return row;
+		}
+
+		static int HeroValue(string[] row, eHeroInfoDBType column) { return Int(row[(int)column]); }
+
+		// A hero's level from its exp, as the client reckons it (LocalDefine.GetHeroLevel): exp_per_level_info's cumulative exp
+		// of the level below, scaled by the kind's exp rate, capped at the kind's max level plus two a limit break.
+		int HeroLevel(Account.Hero h)
+		{
+			string[] row = HeroRow(h.InfoNo);
+			int rate = HeroValue(row, eHeroInfoDBType.LV_UP_EXP), level = 1, curr = 0;
+			Dictionary<int, int> exp = Rows("exp_per_level_info").Where(f => f.Length == 2).ToDictionary(f => Int(f[0]), f => Int(f[1]));
+			while (true)
+			{
+				int next = exp.ContainsKey(level) ? (int)Math.Floor(exp[level] * (rate * 0.01f)) : 0;
+				if (next <= curr || h.Exp < next) break;
+				curr = next;
+				level++;
+			}
+			return Math.Min(level, HeroValue(row, eHeroInfoDBType.MAXLV) + h.LimitBreak * 2);
+		}
+
+		// The account's hero of a request's number; 404 when the account has none of that number.
+		static Account.Hero FindHero(Account a, int no)
+		{
+			Account.Hero h = a.Heroes.FirstOrDefault(x => x.No == no);
+			if (h == null) throw new Fail(404);
+			return h;
+		}
+
+		static int[] IntList(JsonData r, string key)
+		{
+			if (!Json.Has(r, key) || !r[key].IsArray) throw new ParamError(key);
+			List<int> list = new List<int>();
+			foreach (JsonData v in r[key])
+			{
+				if (!v.IsInt) throw new ParamError(key);
+				list.Add((int)v);
+			}
+			return list.ToArray();
+		}
+
+		// Heroes sold for their kind's gold, 2% more a level above the first and 20% more a strengthen level
+		// (cHeroInfo.getSellCost); 404 a hero the account doesn't have, 403 one in a party.
+		JsonData SellHeroes(Account a, JsonData r)
+		{
+			List<Account.Hero> sold = IntList(r, "mercenary_no_list").Distinct().Select(n => FindHero(a, n)).ToList();
+			if (sold.Count == 0) throw new ParamError("mercenary_no_list");
+			if (sold.Any(h => a.Parties.Any(p => p.HeroNo == h.No))) throw new Fail(403);
+			int gold = 0;
+			foreach (Account.Hero h in sold)
+			{
+				int discharge = HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.DISCHARGE_GOLD);
+				gold += (int)Math.Floor(discharge + discharge * (HeroLevel(h) - 1) * 0.02f + discharge * h.Strengthen * 0.2f);
+				a.Heroes.Remove(h);
+			}
+			a.Gold += gold;
+			return Json.Obj("current_gold", a.Gold, "add_gold", gold);
+		}
+
+		#endregion
 
 		// The constant table's value of a name (constant.txt: name|value).
 		int Constant(string name)

@@ -61,4 +61,21 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(stars - 200, mGame.Account.Star);
         Assert.Equal((slots + 10).ToString(), list.MaxHeroSlot.text);
     }
+
+    [Fact]
+    public void TheMultipleSaleSellsTheFreeHeroesBelowGradeThree()
+    {
+        int gold = mGame.Account.Gold, heroes = mGame.Account.Heroes.Count;
+        mGame.Tap("doHero");
+        var list = mGame.WaitFor<cUIHeroManagementHeroList>();
+        mGame.Tap("OnMultiFireStartButton");
+        mGame.WaitFor<cUIAutoSellHero>();
+        mGame.Tap("OnHeroSell");
+        // The goblin (grade 1, 100 gold) and its chief (grade 2, 200 gold) go; the grade 3 and 4 heroes stay.
+        Assert.DoesNotContain(mGame.Account.Heroes, h => h.InfoNo == 2002 || h.InfoNo == 2003);
+        Assert.Equal(heroes - 2, mGame.Account.Heroes.Count);
+        Assert.Equal(gold + 300, mGame.Account.Gold);
+        Assert.Equal((heroes - 2 + 1).ToString(), list.CurHeroSlot.text);	// and the lord
+        Assert.Equal(gold + 300, GlobalData.Instance.UserInfo.mGold);
+    }
 }
