@@ -38,6 +38,40 @@ public static partial class Prefabs
 		Popup("UI/Popup_Buy_Slot", typeof(cUIBuySomething));
 		Popup("UI/Popup_Multiple_Sales_Hero", typeof(cUIAutoSellHero));
 		Popup("UI/Popup_HeroFire", typeof(cUIHeroFirePopup));
+
+		// Costumes (cLobby.OnCostume, Popup_Costume): a hero's costumes, their packages and the enchant; two money slots each.
+		Popup("UI/Popup_CostumeHero", go =>
+		{
+			cUICostumeHero hero = go.GetComponent<cUICostumeHero>();
+			hero.CostumeItem.MoneyType = Items<UISprite>(hero.CostumeItem.gameObject, "MoneyType", 2);
+			hero.CostumeItem.Cost = Items<UILabel>(hero.CostumeItem.gameObject, "Cost", 2);
+			Row(hero.WearHeroScrollView, typeof(cUIPossibleWearCostumeHeroListItem));
+		}, typeof(cUICostumeHero), typeof(Animation));
+		Popup("UI/Popup_CostumePackage", go =>
+		{
+			cUICostumePackage package = go.GetComponent<cUICostumePackage>();
+			package.TotalMoneyType = Items<UISprite>(go, "TotalMoneyType", 2);
+			package.TotalBuyCost = Items<UILabel>(go, "TotalBuyCost", 2);
+			Row(package.HeroScrollView, typeof(cUICostumePackageHeroItem));
+		}, typeof(cUICostumePackage));
+		Popup("UI/Popup_Buy_Costume_Package", go =>
+		{
+			cUIBuyCostumePackage buy = go.GetComponent<cUIBuyCostumePackage>();
+			buy.PackageCostIcon = Items<UISprite>(go, "PackageCostIcon", 2);
+			buy.PackageCost = Items<UILabel>(go, "PackageCost", 2);
+			buy.DeductCostIcon = Items<UISprite>(go, "DeductCostIcon", 2);
+			buy.DeductCost = Items<UILabel>(go, "DeductCost", 2);
+			buy.TotalBuyCostIcon = Items<UISprite>(go, "TotalBuyCostIcon", 2);
+			buy.TotalBuyCost = Items<UILabel>(go, "TotalBuyCost", 2);
+		}, typeof(cUIBuyCostumePackage));
+		Popup("UI/Popup_CostumeEnchant_New", go => Row(go.GetComponent<cUICostumeEnchantNew>().MaterialScrollView, typeof(cUICostumeEnchantMaterialListItem)), typeof(cUICostumeEnchantNew));
+		// Its stats: hp, str, def, dex, int.
+		Popup("UI/Popup_Costume_Levelup", go =>
+		{
+			cUICostumeEnchantPlay play = go.GetComponent<cUICostumeEnchantPlay>();
+			play.lbl_PreStatus = Items<UILabel>(go, "PreStatus", 5);
+			play.lbl_CurrStatus = Items<UILabel>(go, "CurrStatus", 5);
+		}, typeof(cUICostumeEnchantPlay));
 	}
 
 	// A hero list's row: one tie mark per group kind (GroupTieType), each with a mark per other kind it is also in.

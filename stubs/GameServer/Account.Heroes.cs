@@ -1,11 +1,17 @@
-// The game server's stand-in: what the heroes area keeps of an account (its heroes' growth, hero slots, talent points bought).
+// The game server's stand-in: what the heroes area keeps of an account (its heroes' growth, costumes, hero slots, talent
+// points bought).
+using System.Collections.Generic;
+
 namespace GameServer
 {
 	public partial class Account
 	{
 		public const int StartHeroSlots = 50, SkillSlots = 4;
 
+		public class Costume { public int No, InfoNo, EnchantCount, EnchantExp, HeroNo; public bool Visible = true; }
+
 		public int HeroSlots = StartHeroSlots;
+		public List<Costume> Costumes = new List<Costume>();
 		public int TalentBonusPoint;	// talent points bought with stars, on top of TalentMaxPoint
 
 		public partial class Hero

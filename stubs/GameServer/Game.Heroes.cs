@@ -14,8 +14,14 @@ namespace GameServer
 
 		partial void AddHeroes()
 		{
-			On(ServerCmd.GET_MERS, (a, r) => Json.Obj("list", Json.Arr(a.Heroes, h => HeroJson(h))));
+			On(ServerCmd.GET_MERS, (a, r) => Json.Obj("list", Json.Arr(a.Heroes, h => HeroJson(a, h))));
 			On(ServerCmd.MER_FIRE, SellHeroes);
+			On(ServerCmd.GET_MY_COSTUME_INFO, (a, r) => Json.Obj("costume_list", Json.Arr(a.Costumes, CostumeJson)));
+			On(ServerCmd.BUY_COSTUME, BuyCostume);
+			On(ServerCmd.BUY_COSTUME_PACKAGE, BuyCostumePackage);
+			On(ServerCmd.SET_COSTUME, SetCostume);
+			On(ServerCmd.UNSET_COSTUME, UnsetCostume);
+			On(ServerCmd.SET_COSTUME_VISIBLE, SetCostumeVisible);
 			On(ServerCmd.TALENT_LIST, (a, r) => Json.Obj("talent_max_point", a.TalentMaxPoint + a.TalentBonusPoint, "talent_bonus_point", a.TalentBonusPoint,
 				"max_talent_bonus_point", TalentBonusMax, "talent_section", Json.Arr(a.Talents, t => Json.Obj("talent_section", t.Section, "talent_info_no", t.InfoNo, "cnt", t.Count))));
 			On(ServerCmd.TALENT_APPLY, TalentApply);
@@ -29,11 +35,13 @@ namespace GameServer
 
 		#region heroes
 
-		// A hero as the client reads it (LocalDefine.SyncHero).
-		static JsonData HeroJson(Account.Hero h)
+		// A hero as the client reads it (LocalDefine.SyncHero), with the costume it wears.
+		static JsonData HeroJson(Account a, Account.Hero h)
 		{
+			Account.Costume worn = a.Costumes.FirstOrDefault(c => c.HeroNo == h.No);
 			JsonData data = Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "limit_break_cnt", h.LimitBreak,
-				"strengthen", h.Strengthen, "strengthen_exp", h.StrengthenExp, "status", "A");
+				"strengthen", h.Strengthen, "strengthen_exp", h.StrengthenExp, "status", "A",
+				"costume_info_no", worn == null ? 0 : worn.InfoNo, "costume_enchant_cnt", worn == null ? 0 : worn.EnchantCount);
 			for (int i = 0; i < Account.SkillSlots; i++)
 			{
 				data["skill_" + (i + 1) + "_level"] = h.SkillLevel[i];
@@ -102,9 +110,138 @@ namespace GameServer
 				int discharge = HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.DISCHARGE_GOLD);
 				gold += (int)Math.Floor(discharge + discharge * (HeroLevel(h) - 1) * 0.02f + discharge * h.Strengthen * 0.2f);
 				a.Heroes.Remove(h);
+				foreach (Account.Costume c in a.Costumes.Where(c => c.HeroNo == h.No)) c.HeroNo = 0;
 			}
 			a.Gold += gold;
 			return Json.Obj("current_gold", a.Gold, "add_gold", gold);
+		}
+
+		#endregion
+
+		#region costumes
+
+		static JsonData CostumeJson(Account.Costume c)
+		{
+			return Json.Obj("costume_no", c.No, "costume_info_no", c.InfoNo, "enchant_cnt", c.EnchantCount, "enchant_exp", c.EnchantExp,
+				"is_visible", c.Visible ? 1 : 0, "use_mercenary_no", c.HeroNo);
+		}
+
+		// costume_info rows (28 columns) on sale ("A"), by number.
+		Dictionary<int, string[]> CostumeRows()
+		{
+			return Rows("costume_info").Where(f => f.Length == 28 && f[22] == "A").ToDictionary(f => Int(f[0]));
+		}
+
+		// The account's money of a table's money type (1 gold, 2 stars, 5 dragon orbs), as the costume screens reckon it.
+		static int Money(Account a, int type)
+		{
+			switch (type)
+			{
+				case 1: return a.Gold;
+				case 2: return a.Star;
+				case 5: return a.DragonOrb;
+			}
+			return 0;
+		}
+
+		static void Pay(Account a, int type, int cost)
+		{
+			switch (type)
+			{
+				case 1: a.Gold -= cost; break;
+				case 2: a.Star -= cost; break;
+				case 5: a.DragonOrb -= cost; break;
+			}
+		}
+
+		// Pays each money slot's cost at once, or none (403 when one is short or of a kind the costumes aren't sold for).
+		static void PayAll(Account a, int[] types, int[] costs)
+		{
+			for (int i = 0; i < types.Length; i++)
+				if (costs[i] > 0 && (types[i] != 1 && types[i] != 2 && types[i] != 5 || Money(a, types[i]) < costs[i])) throw new Fail(403);
+			for (int i = 0; i < types.Length; i++)
+				if (costs[i] > 0) Pay(a, types[i], costs[i]);
+		}
+
+		static JsonData WithMoney(Account a, JsonData data)
+		{
+			data["current_gold"] = a.Gold;
+			data["current_star"] = a.Star;
+			data["current_yongok"] = a.DragonOrb;
+			return data;
+		}
+
+		Account.Costume NewCostume(Account a, int info)
+		{
+			Account.Costume c = new Account.Costume { No = a.Costumes.Count == 0 ? 1 : a.Costumes.Max(x => x.No) + 1, InfoNo = info };
+			a.Costumes.Add(c);
+			return c;
+		}
+
+		// A costume at its sale costs (columns 10-15: two money slots of type, prime and sale cost); 404 no such costume on sale,
+		// 406 one the account has.
+		JsonData BuyCostume(Account a, JsonData r)
+		{
+			int info = Json.Int(r, "costume_info_no");
+			string[] row;
+			if (!CostumeRows().TryGetValue(info, out row)) throw new Fail(404);
+			if (a.Costumes.Any(c => c.InfoNo == info)) throw new Fail(406);
+			PayAll(a, new[] { Int(row[10]), Int(row[13]) }, new[] { Int(row[12]), Int(row[15]) });
+			return WithMoney(a, Json.Obj("costume_info", CostumeJson(NewCostume(a, info))));
+		}
+
+		// The package's costumes not owned yet, at its sale costs less the sale costs of those owned (cCostumeManager.GetPackageCost);
+		// 404 no such package on sale, 406 all of it owned.
+		JsonData BuyCostumePackage(Account a, JsonData r)
+		{
+			int package = Json.Int(r, "costume_package_info_no");
+			string[] row = Rows("costume_package_info").FirstOrDefault(f => f.Length == 14 && f[12] == "A" && Int(f[0]) == package);
+			if (row == null) throw new Fail(404);
+			Dictionary<int, string[]> costumes = CostumeRows();
+			List<int> infos = Rows("costume_package_item_info").Where(f => f.Length == 3 && Int(f[1]) == package).Select(f => Int(f[2])).ToList();
+			if (infos.All(i => a.Costumes.Any(c => c.InfoNo == i))) throw new Fail(406);
+			int[] types = { Int(row[4]), Int(row[8]) }, costs = { Int(row[6]), Int(row[10]) };
+			foreach (int owned in infos.Where(i => a.Costumes.Any(c => c.InfoNo == i) && costumes.ContainsKey(i)))
+				for (int slot = 0; slot < 2; slot++) costs[slot] -= Int(costumes[owned][12 + slot * 3]);
+			PayAll(a, types, costs.Select(c => Math.Max(0, c)).ToArray());
+			List<Account.Costume> bought = infos.Where(i => !a.Costumes.Any(c => c.InfoNo == i)).Select(i => NewCostume(a, i)).ToList();
+			return WithMoney(a, Json.Obj("costume_list", Json.Arr(bought, CostumeJson)));
+		}
+
+		static Account.Costume FindCostume(Account a, int no)
+		{
+			Account.Costume c = a.Costumes.FirstOrDefault(x => x.No == no);
+			if (c == null) throw new Fail(404);
+			return c;
+		}
+
+		// Dresses a hero in the account's costume made for its character (hero_info's CHARACTER_NO); 404 no such hero or costume,
+		// 403 a costume of another character or worn by another hero, or a hero dressed already (the client takes it off first).
+		JsonData SetCostume(Account a, JsonData r)
+		{
+			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
+			Account.Costume c = FindCostume(a, Json.Int(r, "costume_no"));
+			string[] row;
+			if (!CostumeRows().TryGetValue(c.InfoNo, out row) || Int(row[8]) != HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.CHARACTER_NO)) throw new Fail(403);
+			if (c.HeroNo != 0 || a.Costumes.Any(x => x.HeroNo == h.No)) throw new Fail(403);
+			c.HeroNo = h.No;
+			return Json.Obj();
+		}
+
+		// 404 no such hero, or one wearing no costume.
+		JsonData UnsetCostume(Account a, JsonData r)
+		{
+			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
+			Account.Costume c = a.Costumes.FirstOrDefault(x => x.HeroNo == h.No);
+			if (c == null) throw new Fail(404);
+			c.HeroNo = 0;
+			return Json.Obj();
+		}
+
+		JsonData SetCostumeVisible(Account a, JsonData r)
+		{
+			FindCostume(a, Json.Int(r, "costume_no")).Visible = Json.Int(r, "is_visible") == 1;
+			return Json.Obj();
 		}
 
 		#endregion

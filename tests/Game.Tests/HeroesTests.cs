@@ -9,6 +9,7 @@ public class HeroesFixture : LobbyFixture
     {
         a.Gold = 100000;
         a.Star = 1000;
+        a.DragonOrb = 100;
         a.LordLevel = 20;
         a.TalentMaxPoint = 10;
         foreach (int info in new[] { 1001, 1002, 1003, 1004, 1005, 2002, 2003 })
@@ -77,5 +78,25 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(gold + 300, mGame.Account.Gold);
         Assert.Equal((heroes - 2 + 1).ToString(), list.CurHeroSlot.text);	// and the lord
         Assert.Equal(gold + 300, GlobalData.Instance.UserInfo.mGold);
+    }
+
+    [Fact]
+    public void ACostumeIsBoughtAndWorn()
+    {
+        int orbs = mGame.Account.DragonOrb;
+        mGame.Tap("OnCostume");
+        mGame.WaitFor<cUICostume>();
+        mGame.Tap("OnCostumeDetail");			// Baran's costumes, from the basic look
+        var screen = mGame.WaitFor<cUICostumeHero>();
+        mGame.Tap("OnRightCostume");			// the Winter Coat, 50 dragon orbs
+        mGame.Tap("OnBuyCostume");
+        mGame.Tap("OkClick");
+        mGame.Tap("OnWearCostume");
+        var coat = mGame.Account.Costumes.Single(c => c.InfoNo == 9101);
+        Assert.Equal(mGame.Account.Heroes.Single(h => h.InfoNo == 1001).No, coat.HeroNo);
+        Assert.Equal(orbs - 50, mGame.Account.DragonOrb);
+        Assert.Equal(9101, cCostumeManager.Instance.SelectHero.CostumeInfo.costume_info_no);
+        Assert.True(screen.WearingButton.activeSelf);
+        Assert.False(screen.BuyCostumeButton.activeSelf);
     }
 }
