@@ -22,6 +22,20 @@ public static partial class Prefabs
 		Popup("UI/Popup_TalentBuy", typeof(cPopupTalentBuy));
 		Popup("UI/Popup_TalentInit", typeof(cPopupTalentInit));
 
+		// The lord's battle commands before a battle (battles, tower and social open it): the set's three slots, the twelve
+		// commands of a kind with their three level groups, the helper and weapon lists.
+		Popup("UI/Popup_CommandFriendChoice", go =>
+		{
+			Deep(go, 2);
+			cCommandFriendChoice choice = go.GetComponent<cCommandFriendChoice>();
+			choice.mCommandUI.Name = Items<UILabel>(choice.mCommandUI.gameObject, "Name", (int)cUserInfo.COMMAND_TYPE.MAX);
+			choice.mCommandSelect.gameObject.AddComponent<Animation>();
+			Row(choice.mFriend.mScrollView, typeof(cFriendListItem));
+			Row(choice.ChooseWeapon.mScrollView, typeof(cWeaponListItem));
+		}, typeof(cCommandFriendChoice), typeof(Animation));
+		Popup("UI/Popup_Command_Limlt_Lv", typeof(cPopupCommandLimitLevel));
+		Popup("UI/Popup_Command_Limlt_Money", typeof(cPopupCommandLimitMoney), typeof(Animation));
+
 		// Hero management (cLobby.doHero): the team (group buttons, five heroes) and the hero list with its row template.
 		Popup("UI/Popup_HeroManagement", go =>
 		{

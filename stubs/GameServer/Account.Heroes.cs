@@ -1,5 +1,5 @@
 // The game server's stand-in: what the heroes area keeps of an account (its heroes' growth, costumes, hero slots, talent
-// points bought).
+// points and battle commands bought, the command sets saved).
 using System.Collections.Generic;
 
 namespace GameServer
@@ -12,6 +12,8 @@ namespace GameServer
 
 		public int HeroSlots = StartHeroSlots;
 		public List<Costume> Costumes = new List<Costume>();
+		public Dictionary<int, int[]> CommandSets = new Dictionary<int, int[]>();	// set number -> the attack, defence and utility command
+		public HashSet<int> PaidCommands = new HashSet<int>();
 		public int TalentBonusPoint;	// talent points bought with stars, on top of TalentMaxPoint
 
 		public partial class Hero

@@ -9,8 +9,9 @@ namespace GameServer
 	public partial class Game
 	{
 		// Server settings: the talent points a lord may buy, the stars a talent reset costs; the hero slots bought at a time, their
-		// price in stars and the most slots (the client shows the same while no shop lists the slots).
-		const int TalentBonusMax = 30, TalentInitStars = 100, HeroSlotStep = 10, HeroSlotStars = 200, HeroSlotMax = 500;
+		// price in stars and the most slots (the client shows the same while no shop lists the slots); the command sets a lord
+		// keeps (cUserInfo.mCommandSkill).
+		const int TalentBonusMax = 30, TalentInitStars = 100, HeroSlotStep = 10, HeroSlotStars = 200, HeroSlotMax = 500, CommandSets = 5;
 
 		partial void AddHeroes()
 		{
@@ -22,6 +23,11 @@ namespace GameServer
 			On(ServerCmd.SET_COSTUME, SetCostume);
 			On(ServerCmd.UNSET_COSTUME, UnsetCostume);
 			On(ServerCmd.SET_COSTUME_VISIBLE, SetCostumeVisible);
+			On(ServerCmd.GET_COMMAND_LIST, (a, r) => Json.Obj(
+				"command_list", Json.Arr(a.CommandSets.OrderBy(s => s.Key), s => Json.Obj("sort_no", s.Key, "command_slot1", s.Value[0], "command_slot2", s.Value[1], "command_slot3", s.Value[2])),
+				"paid_command_list", Json.Arr(a.PaidCommands.OrderBy(n => n), n => Json.Obj("command_info_no", n))));
+			On(ServerCmd.SET_COMMAND_LIST, SetCommandList);
+			On(ServerCmd.BUY_COMMAND, BuyCommand);
 			On(ServerCmd.TALENT_LIST, (a, r) => Json.Obj("talent_max_point", a.TalentMaxPoint + a.TalentBonusPoint, "talent_bonus_point", a.TalentBonusPoint,
 				"max_talent_bonus_point", TalentBonusMax, "talent_section", Json.Arr(a.Talents, t => Json.Obj("talent_section", t.Section, "talent_info_no", t.InfoNo, "cnt", t.Count))));
 			On(ServerCmd.TALENT_APPLY, TalentApply);
@@ -338,5 +344,54 @@ namespace GameServer
 			a.HeroSlots = Math.Min(HeroSlotMax, a.HeroSlots + HeroSlotStep);
 			return Json.Obj("slot_cnt", a.HeroSlots, "mercenary_add_cnt_for_vip", 0, "star", a.Star);
 		}
+
+		#region lord commands
+
+		// command_info rows (26 columns), by number.
+		Dictionary<int, string[]> CommandRows()
+		{
+			return Rows("command_info").Where(f => f.Length == 26).ToDictionary(f => Int(f[0]));
+		}
+
+		// A command the lord has: a free one (money type 0) of its level, or one bought.
+		static bool HasCommand(Account a, string[] row)
+		{
+			return Int(row[18]) == 0 ? a.LordLevel >= Int(row[4]) : a.PaidCommands.Contains(Int(row[0]));
+		}
+
+		// A set's attack, defence and utility command; 404 an unknown command, 403 one of another kind or one the lord hasn't.
+		JsonData SetCommandList(Account a, JsonData r)
+		{
+			int set = Json.Int(r, "set_no");
+			int[] commands = IntList(r, "command_list");
+			if (set < 0 || set >= CommandSets) throw new ParamError("set_no");
+			if (commands.Length != 3) throw new ParamError("command_list");
+			Dictionary<int, string[]> rows = CommandRows();
+			for (int type = 0; type < 3; type++)
+			{
+				string[] row;
+				if (!rows.TryGetValue(commands[type], out row)) throw new Fail(404);
+				if (Int(row[5]) != type || !HasCommand(a, row)) throw new Fail(403);
+			}
+			a.CommandSets[set] = commands;
+			return Json.Obj();
+		}
+
+		// A command bought at its prime cost (money type 2 stars, 3 gold); 404 an unknown command, 403 a free or owned one, one
+		// above the lord's level, one for honour (the account keeps none) or money short.
+		JsonData BuyCommand(Account a, JsonData r)
+		{
+			string[] row;
+			if (!CommandRows().TryGetValue(Json.Int(r, "command_info_no"), out row)) throw new Fail(404);
+			int type = Int(row[18]), price = Int(row[19]);
+			if (type == 0 || HasCommand(a, row) || a.LordLevel < Int(row[4])) throw new Fail(403);
+			if (type == 2 && a.Star >= price) a.Star -= price;
+			else if (type == 3 && a.Gold >= price) a.Gold -= price;
+			else throw new Fail(403);
+			a.PaidCommands.Add(Int(row[0]));
+			return Json.Obj("money_type", type, "currentGoods", type == 2 ? a.Star : a.Gold);
+		}
+
+		#endregion
 	}
 }
