@@ -237,13 +237,6 @@ namespace GameServer
 			return reply;
 		}
 
-		// A value of the constant table (name|value); 0 when it has none.
-		int Constant(string name)
-		{
-			string[] row = Rows("constant").FirstOrDefault(f => f.Length == 2 && f[0] == name);
-			return row == null ? 0 : int.Parse(row[1]);
-		}
-
 		// A drill (only_type 1) from the bag opens a socket at its socket_rate (in 10000ths) for SocketGold, spent either way: a
 		// second socket once, then the emperor socket of a legend piece (special 4). 401 no such piece or drill, 402 no more
 		// sockets, 403 the socket was added already, 404 short of gold.

@@ -12,7 +12,7 @@ namespace GameServer
 		public const int OK = 200, NoHandler = 300, ParamErr = 600, SessionErr = 700;
 
 		// Server settings a real server would take from its own tables.
-		const int HeroSlots = 50, BattleItemSlots = 3, FriendSlots = 30, FirstField = 1, PvpMinLevel = 10,
+		const int BattleItemSlots = 3, FriendSlots = 30, FirstField = 1, PvpMinLevel = 10,
 			NetherLimit = 100, DailyFieldPlays = 3, DungeonPlays = 3, ClearTicketsFree = 3, ClearTicketsBuy = 5, ForceClearMax = 3,
 			ColosseumPlays = 5, OrdealFreeBuffs = 3, TradeShopChanges = 3, TradeShopChangeStars = 50;
 
@@ -137,6 +137,13 @@ namespace GameServer
 		public Account FindAccount(string nick) { return mByUser.Values.FirstOrDefault(x => x.Nick == nick); }
 		public IEnumerable<Account> Accounts { get { return mByUser.Values; } }
 		public Action<Account> OnRegister;
+
+		// A value of the constant table (name|value); 0 when it has none.
+		int Constant(string name)
+		{
+			string[] row = Rows("constant").FirstOrDefault(f => f.Length == 2 && f[0] == name);
+			return row == null ? 0 : int.Parse(row[1]);
+		}
 
 		// A table of data/bundles/db (<name>.txt, '|'-separated): its rows, each split into columns.
 		public List<string[]> Rows(string table)
@@ -291,7 +298,7 @@ namespace GameServer
 		{
 			a.ChargeAp();
 			return Json.Obj("yongok", a.DragonOrb, "star", a.Star, "gold", a.Gold, "ap", a.Ap, "ap_max", Account.ApMax, "ap_charge_dt", a.ApChargeDt,
-				"point", a.Point, "selected_hero_no", a.LordNo, "mercenary_cnt", HeroSlots, "mercenary_add_cnt_for_vip", 0,
+				"point", a.Point, "selected_hero_no", a.LordNo, "mercenary_cnt", a.HeroSlots, "mercenary_add_cnt_for_vip", 0,
 				"equip_slot_max_cnt", a.EquipSlots, "max_item_slot_cnt", a.ItemSlots, "battle_itemslot_cnt", BattleItemSlots,
 				"last_open_field_info_no", FirstField, "friend_slot_cnt", FriendSlots, "nick", a.Nick);
 		}
