@@ -1,0 +1,72 @@
+// The shop area's screens: the main shop and its buy and top-up popups.
+using UnityEngine;
+
+public static partial class Prefabs
+{
+	static partial void FillShops()
+	{
+		// The main shop: one list of cShopListItem rows a tab.
+		Popup("UI/Popup_Shop", go => ShopRows(go.GetComponent<cShopBase>().mScrollViews), typeof(cShopBase));
+		Popup("UI/Popup_Buy_Shop_Item", go => go.GetComponent<cUIPopupShopItem>().mPackageThumnailAtals = Items<UIAtlas>(go, "Atlas", 2), typeof(cUIPopupShopItem));
+		Popup("UI/Popup_Charge", typeof(cPopupCharge));
+
+		// The summon machine: its lever pressed through the popup's camera, each effect in a gold and a silver kind; the ten-card
+		// popups are made from their own prefabs when a ten-summon first needs them.
+		Prefab("UI/Popup_Roullete1", go =>
+		{
+			cRoullete r = go.GetComponent<cRoullete>();
+			r.mPopupCamera.gameObject.AddComponent<UICamera>();
+			r.EffectBallHero = Children(go, "EffectBallHero", cRoullete.EFFECT_MAX);
+			r.EffectBallEquip = Children(go, "EffectBallEquip", cRoullete.EFFECT_MAX);
+			r.EffectLever = Children(go, "EffectLever", cRoullete.EFFECT_MAX);
+			r.EffectIdle = Children(go, "EffectIdle", cRoullete.EFFECT_MAX);
+			r.EffectActive = Children(go, "EffectActive", cRoullete.EFFECT_MAX);
+			r.EffectTrigger = Children(go, "EffectTrigger", cRoullete.EFFECT_MAX);
+			UnityEngine.Object.DestroyImmediate(r.mHeroCardTen.gameObject);
+			UnityEngine.Object.DestroyImmediate(r.mEquipCardTen.gameObject);
+			r.mHeroCardTen = null;
+			r.mEquipCardTen = null;
+		}, typeof(cRoullete), typeof(UIPanel));
+		Popup("UI/Popup_Each_TopAdd", typeof(cEachTopAddInfo));
+		Popup("UI/Popup_RoulleteCharacter", typeof(cRoulleteCharacter));
+		Popup("UI/Popup_RoulleteEquip", typeof(cRoulleteEquip));
+		// Eleven cards: ten summons and one more.
+		Popup("UI/Popup_HeroCardTen", go =>
+		{
+			cHeroCardTen cards = go.GetComponent<cHeroCardTen>();
+			cards.mCardParent = Items<UISprite>(go, "Card", 11);
+			cards.mHeroCard = Items<cHeroCard>(go, "HeroCard", 11);
+		}, typeof(cHeroCardTen));
+		Popup("UI/Popup_WeaponCardTen", go =>
+		{
+			cEquipCardTen cards = go.GetComponent<cEquipCardTen>();
+			cards.mCardParent = Items<UISprite>(go, "Card", 11);
+			cards.mEquipCard = Items<cEquipCard>(go, "EquipCard", 11);
+		}, typeof(cEquipCardTen));
+
+		// The top-up shop (cPopupCharge, the money bar): a list, a tab background, icon and name for each tab of cUINormalShop.ETabType;
+		// the star, AP and gold tabs list shop rows, the trade shops their slots.
+		Popup("UI/Popup_Shop_Normal", go =>
+		{
+			cUINormalShop shop = go.GetComponent<cUINormalShop>();
+			int tabs = (int)cUINormalShop.ETabType.Count;
+			shop.ScrollView = Items<UIDraggablePanel2>(go, "List", tabs);
+			shop.TabBackGround = Items<UISprite>(go, "TabBackGround", tabs);
+			shop.TabIcon = Items<UISprite>(go, "TabIcon", tabs);
+			shop.TabName = Items<UILabel>(go, "TabName", tabs);
+			for (int i = 0; i < tabs; i++)
+				if (i <= (int)cUINormalShop.ETabType.Gold) ShopRows(shop.ScrollView[i]);
+				else Row(shop.ScrollView[i], typeof(cTradeShopListItem));
+		}, typeof(cUINormalShop));
+	}
+
+	// Shop rows: their thumbnails come from two atlases (icons named cs2_* from the second).
+	static void ShopRows(params UIDraggablePanel2[] lists)
+	{
+		foreach (UIDraggablePanel2 list in lists)
+		{
+			Row(list, typeof(cShopListItem));
+			list.Template.GetComponent<cShopListItem>().mPackageThumnailAtals = Items<UIAtlas>(list.Template, "Atlas", 2);
+		}
+	}
+}
