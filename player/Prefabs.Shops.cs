@@ -7,6 +7,22 @@ public static partial class Prefabs
 	{
 		// The main shop: one list of cShopListItem rows a tab.
 		Popup("UI/Popup_Shop", go => ShopRows(go.GetComponent<cShopBase>().mScrollViews), typeof(cShopBase));
+		Popup("UI/Popup_Shop_Event", go => ShopRows(go.GetComponent<cEventShopBase>().mScrollView), typeof(cEventShopBase));
+		// The special shop (cUIShopSelect): a list and a tab (its root, background, icon and name) for each cUISpecialShop.ETabType.
+		Popup("UI/Popup_Shop_Special", go =>
+		{
+			cUISpecialShop shop = go.GetComponent<cUISpecialShop>();
+			int tabs = (int)cUISpecialShop.ETabType.Count;
+			shop.ScrollView = Items<UIDraggablePanel2>(go, "List", tabs);
+			ShopRows(shop.ScrollView);
+			shop.Tabs = new cUISpecialShop.Tab[tabs];
+			for (int i = 0; i < tabs; i++)
+			{
+				GameObject tab = Child(go, "Tab" + i);
+				shop.Tabs[i] = new cUISpecialShop.Tab { root = tab, bg = Child(tab, "bg").AddComponent<UISprite>(),
+					icon = Child(tab, "icon").AddComponent<UISprite>(), name = Child(tab, "name").AddComponent<UILabel>() };
+			}
+		}, typeof(cUISpecialShop));
 		Popup("UI/Popup_Buy_Shop_Item", go => go.GetComponent<cUIPopupShopItem>().mPackageThumnailAtals = Items<UIAtlas>(go, "Atlas", 2), typeof(cUIPopupShopItem));
 		Popup("UI/Popup_Charge", typeof(cPopupCharge));
 

@@ -174,7 +174,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_LordTalent", typeof(cCallevoLordTalent));
 		Popup("UI/Popup_Message", go => Rows(go.GetComponent<cUIMessage>().mScrollViews, typeof(cUIMessageListItem)), typeof(cUIMessage));
 		Popup("UI/Popup_RewardSystem", typeof(cPopupReward));
-		Popup("UI/Popup_Shop_Event", go => Row(go.GetComponent<cEventShopBase>().mScrollView, typeof(cShopListItem)), typeof(cEventShopBase));
 		Popup("UI/Popup_Shop_Hero", go =>
 		{
 			cUISummonShop shop = go.GetComponent<cUISummonShop>();

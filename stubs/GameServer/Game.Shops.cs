@@ -14,11 +14,15 @@ namespace GameServer
 		const int ItemStar = 9, ItemAp = 11, ItemGold = 13, ItemHonor = 10;
 		// janggumai_target_type: what a summon draws.
 		const int DrawItem = 1, DrawEquip = 2, DrawHero = 3;
+		// The shop group of the event shop (open while it has rows).
+		const int EventShopGroup = 1000;
 
 		partial void AddShops()
 		{
 			On(ServerCmd.GET_SHOP_LIST, GetShopList);
 			On(ServerCmd.BUY_SHOP_ITEM, BuyShopItem);
+			On(ServerCmd.IS_EVENT_SHOP_OPEN, (a, r) => Json.Obj("is_open", ShopRows().Any(s => s.Group == EventShopGroup) ? 1 : 0));
+			On(ServerCmd.GET_EVENT_SHOP_LIST, GetEventShopList);
 		}
 
 		// A shop_item_info row (31 columns); columns 18 and 19, which the client skips, hold the item the row gives and how many.
@@ -64,6 +68,14 @@ namespace GameServer
 			return Json.Obj("list", Json.Arr(rows, s => ShopRowJson(a, s)),
 				"free_try_list", Json.Arr(rows.Where(s => s.FreeTry > 0), s => Json.Obj("shop_item_info_no", s.No, "free_try_second", s.FreeTry,
 					"remain_try_second", a.FreeTryLeft(s.No, s.FreeTry))));
+		}
+
+		// The event shop's rows; 401 while it has none.
+		JsonData GetEventShopList(Account a, JsonData r)
+		{
+			List<ShopRow> rows = ShopRows().Where(s => s.Group == EventShopGroup).ToList();
+			if (rows.Count == 0) throw new Fail(401);
+			return Json.Obj("list", Json.Arr(rows, s => ShopRowJson(a, s)));
 		}
 
 		// buy_straight above 1 is a repeated summon at the straight price. A row with a free try waiting is free.

@@ -145,4 +145,22 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.True(cards.gameObject.activeInHierarchy);
         Assert.All(mGame.Account.Heroes.Skip(heroes), h => Assert.NotNull(GlobalData.Instance.UserInfo.GetHero(h.No)));
     }
+
+    [Fact]
+    public void TheSpecialShopSellsTheEventShopsChest()
+    {
+        int stars = Stars, gold = mGame.Account.Gold;
+        Assert.True(((cLobby)UnityEngine.Object.FindObjectOfType(typeof(cLobby))).mEventShopButton.activeSelf);	// the event shop is open
+        mGame.Tap("OnShopSelect");
+        mGame.OpenShop("OnSpecialShop");
+        mGame.Tap("OnTabSpecialEvent");
+        mGame.TapRow(31001, "doBuyShopItem");
+        mGame.Tap("OkClick");	// pay 100 stars
+        mGame.Tap("OkClick");
+
+        Assert.Equal(stars - 100, Stars);
+        Assert.Equal(gold + 30000, mGame.Account.Gold);
+        Assert.Equal(1, mGame.Account.Bought(31001));
+        Assert.Contains("1 / 1", Taps.Look());
+    }
 }
