@@ -14,8 +14,9 @@ namespace GameServer
 		const int ItemStar = 9, ItemAp = 11, ItemGold = 13, ItemHonor = 10;
 		// janggumai_target_type: what a summon draws.
 		const int DrawItem = 1, DrawEquip = 2, DrawHero = 3;
-		// The shop group of the event shop (open while it has rows).
-		const int EventShopGroup = 1000;
+		// The shop group of the event shop (open while it has rows); client_buy_type of the row that sells a new nick.
+		const int EventShopGroup = 1000, NickChangeRow = 8;
+		const int NickChangeWait = 7 * 86400;
 
 		partial void AddShops()
 		{
@@ -23,6 +24,7 @@ namespace GameServer
 			On(ServerCmd.BUY_SHOP_ITEM, BuyShopItem);
 			On(ServerCmd.IS_EVENT_SHOP_OPEN, (a, r) => Json.Obj("is_open", ShopRows().Any(s => s.Group == EventShopGroup) ? 1 : 0));
 			On(ServerCmd.GET_EVENT_SHOP_LIST, GetEventShopList);
+			On(ServerCmd.CHANGE_NICK_NAME, ChangeNickName);
 		}
 
 		// A shop_item_info row (31 columns); columns 18 and 19, which the client skips, hold the item the row gives and how many.
@@ -40,6 +42,7 @@ namespace GameServer
 			public int BonusPercent { get { return int.Parse(F[20]); } }
 			public int Limit { get { return int.Parse(F[21]); } }
 			public int FreeTry { get { return int.Parse(F[24]); } }
+			public int BuyType { get { return int.Parse(F[25]); } }
 		}
 
 		IEnumerable<ShopRow> ShopRows()
@@ -95,6 +98,22 @@ namespace GameServer
 			Goods got = Give(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
 			return Json.Obj("result", got.Reply(), "current_gold", a.Gold, "current_star", a.Star, "current_ap", a.Ap, "current_yongok", a.DragonOrb,
 				"vip_level", a.VipLevel, "total_paid_star", a.TotalPaidStar);
+		}
+
+		// A new nick for the stars of the shop's nick row, once a week: 402 within the week, 403 shorter than 2, 405 another
+		// player's, 404 too few stars.
+		JsonData ChangeNickName(Account a, JsonData r)
+		{
+			string nick = Json.Str(r, "nick");
+			ShopRow row = ShopRows().First(s => s.BuyType == NickChangeRow);
+			if (a.NickChangedAt > 0 && Account.Now < a.NickChangedAt + NickChangeWait) throw new Fail(402);
+			if (nick.Length < 2) throw new Fail(403);
+			if (mByUser.Values.Any(x => x != a && x.Nick == nick)) throw new Fail(405);
+			if (a.Star < row.Sale) throw new Fail(404);
+			a.Star -= row.Sale;
+			a.Nick = nick;
+			a.NickChangedAt = Account.Now;
+			return Json.Obj("current_star", a.Star);
 		}
 
 		void Pay(Account a, ShopRow s, int cost, string order, string auth)

@@ -163,4 +163,32 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Equal(1, mGame.Account.Bought(31001));
         Assert.Contains("1 / 1", Taps.Look());
     }
+
+    // A nick another player has is refused (405) and the input emptied; a free one is bought for the row's stars.
+    [Fact]
+    public void TheNameChangeRowRenamesTheLordForStars()
+    {
+        mGame.Server.Game.Answer("{\"cmd\":" + ServerCmd.REGISTER_SNS + ",\"sns_uid\":\"other-player\",\"nick\":\"Taken\",\"pw\":\"pw\",\"device_id\":\"d\",\"adid\":\"\"}");
+        int stars = Stars;
+        mGame.OpenShop("doShop");
+        mGame.TapRow(30502, "doBuyShopItem");
+        mGame.WaitFor<cUIPopupBuyChangeNickName>();
+        Assert.True(Taps.Type("Taken"));
+        mGame.Tap("OnClickChangeNickName");
+        mGame.Tap("OkClick");
+        Assert.Contains(DataString.Get("UI_TEXT_POPUP_ALREAY_REGISTERED_NICK_NAME"), Taps.Look());
+        mGame.Tap("OkClick");
+        Assert.Equal("", mGame.WaitFor<cUIPopupBuyChangeNickName>().NickNameInput.value);
+        Assert.Equal(stars, Stars);
+
+        Assert.True(Taps.Type("Renamed"));
+        mGame.Tap("OnClickChangeNickName");
+        mGame.Tap("OkClick");
+        mGame.Tap("OkClick");
+
+        Assert.Equal("Renamed", mGame.Account.Nick);
+        Assert.Equal(stars - 100, Stars);
+        mGame.ToLobby();
+        Assert.Contains("Renamed", Taps.Look());
+    }
 }
