@@ -26,6 +26,7 @@ public static partial class Prefabs
 		Popup("UI/Popup_Buy_Shop_Item", go => go.GetComponent<cUIPopupShopItem>().mPackageThumnailAtals = Items<UIAtlas>(go, "Atlas", 2), typeof(cUIPopupShopItem));
 		Popup("UI/Popup_Charge", typeof(cPopupCharge));
 		Popup("UI/Popup_Change_Name", typeof(cUIPopupBuyChangeNickName));
+		Popup("UI/popup_change_pw", typeof(PopupChangePw));
 
 		// The summon machine: its lever pressed through the popup's camera, each effect in a gold and a silver kind; the ten-card
 		// popups are made from their own prefabs when a ten-summon first needs them.

@@ -25,6 +25,7 @@ namespace GameServer
 			On(ServerCmd.IS_EVENT_SHOP_OPEN, (a, r) => Json.Obj("is_open", ShopRows().Any(s => s.Group == EventShopGroup) ? 1 : 0));
 			On(ServerCmd.GET_EVENT_SHOP_LIST, GetEventShopList);
 			On(ServerCmd.CHANGE_NICK_NAME, ChangeNickName);
+			On(ServerCmd.CHANGE_PASSWORD, ChangePassword);
 		}
 
 		// A shop_item_info row (31 columns); columns 18 and 19, which the client skips, hold the item the row gives and how many.
@@ -114,6 +115,16 @@ namespace GameServer
 			a.Nick = nick;
 			a.NickChangedAt = Account.Now;
 			return Json.Obj("current_star", a.Star);
+		}
+
+		// The account's password (what continuing on another device asks) and its recovery mail; 403 when pw is not the current one.
+		JsonData ChangePassword(Account a, JsonData r)
+		{
+			string pw = Json.Str(r, "pw"), newPw = Json.Str(r, "new_pw"), mail = Json.Str(r, "mail");
+			if (pw != a.Pw) throw new Fail(403);
+			a.Pw = newPw;
+			a.Mail = mail;
+			return Json.Obj();
 		}
 
 		void Pay(Account a, ShopRow s, int cost, string order, string auth)

@@ -191,4 +191,29 @@ public class ShopTests : IClassFixture<ShopFixture>
         mGame.ToLobby();
         Assert.Contains("Renamed", Taps.Look());
     }
+
+    // The options' password change: a wrong current password is refused (403) and the popup stays for another try.
+    [Fact]
+    public void TheOptionsChangeThePassword()
+    {
+        string current = mGame.Account.Pw;
+        mGame.Tap("doOption");
+        mGame.Tap("doPassword");
+        PopupChangePw popup = mGame.WaitFor<PopupChangePw>();
+        popup.txtPWCurrent.value = "wrong-pw";
+        popup.txtPWNew1.value = popup.txtPWNew2.value = "new-pw-1";
+        popup.txtPWMail.value = "lord@example.com";
+        mGame.Tap("OkClick");
+        Assert.Contains(DataString.Get("POPUP_PASSWORD_INPUT_WRONG"), Taps.Look());
+        mGame.Tap("OkClick");
+        Assert.Equal(current, mGame.Account.Pw);
+
+        popup.txtPWCurrent.value = current;
+        mGame.Tap("OkClick");
+
+        Assert.Equal("new-pw-1", mGame.Account.Pw);
+        Assert.Equal("lord@example.com", mGame.Account.Mail);
+        Assert.Contains(DataString.Get("POPUP_PASSWORD_CHANGED"), Taps.Look());
+        Assert.True(popup == null);
+    }
 }
