@@ -163,8 +163,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_Infinity_Select", typeof(cPopupInfiniteTowerChoice));
 		Popup("UI/Popup_JumpingReward", go => Row(go.GetComponent<cUIJumpingReward>().RewardSetScrollView, typeof(cUIJumpingRewardListItem)), typeof(cUIJumpingReward));
 		Popup("UI/Popup_RewardSystem", typeof(cPopupReward));
-		Popup("UI/Popup_Shop", go => Rows(go.GetComponent<cShopBase>().mScrollViews, typeof(cShopListItem)), typeof(cShopBase));
-		Popup("UI/Popup_Shop_Event", go => Row(go.GetComponent<cEventShopBase>().mScrollView, typeof(cShopListItem)), typeof(cEventShopBase));
 		Popup("UI/Popup_Shop_Hero", go =>
 		{
 			cUISummonShop shop = go.GetComponent<cUISummonShop>();
