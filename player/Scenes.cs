@@ -47,8 +47,8 @@ public static class Scenes
 		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, typeof(cGlobalRaidTeamLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL, typeof(cPopupInfiniteTowerOrdealList));
 		Scene(SceneLevel.INFINITE_CHALLENGE, typeof(cPopupInfiniteTowerChallengeList));
-		Scene(SceneLevel.GUILD_LOBBY, typeof(cUIGuildLobby));
-		Scene(SceneLevel.GUILD_INFO, typeof(cUIGuildInfo));
+		Scene(SceneLevel.GUILD_LOBBY, Prefabs.GuildLobby, typeof(cUIGuildLobby));
+		Scene(SceneLevel.GUILD_INFO, Prefabs.GuildInfo, typeof(cUIGuildInfo));
 		Scene(SceneLevel.GUILD_BATTLE_LOBBY, typeof(cUIGuildBattleLobby));
 		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, typeof(cGuildBattleTeamLobby));
 		Scene(SceneLevel.GUILD_RAID_SELECT, typeof(cUIGuildRaidList));

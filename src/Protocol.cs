@@ -453,15 +453,15 @@ public static class Protocol
 	public static void GuildJoinRequest(int guild_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_JOIN_REQUEST, r, "guild_no", guild_no); }
 	public static void GuildJoinRequestCancel(int guild_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_JOIN_REQUEST_CANCEL, r, "guild_no", guild_no); }
 	public static void GuildUnregister(int guild_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_UNREGISTER, r, "guild_no", guild_no); }
-	public static void GuildJoinAccept(int guild_no, int user_no, int request_type, tNetworkReceiver r) { Send(ServerCmd.GUILD_JOIN_ACCEPT, r, "guild_no", guild_no, "user_no", user_no, "request_type", request_type); }
-	public static void GuildBanUser(int guild_no, int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_BAN_USER, r, "guild_no", guild_no, "user_no", user_no); }
+	public static void GuildJoinAccept(int guild_no, int user_no, int request_type, tNetworkReceiver r) { Send(ServerCmd.GUILD_JOIN_ACCEPT, r, "guild_no", guild_no, "target_user_no", user_no, "request_type", request_type); }
+	public static void GuildBanUser(int guild_no, int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_BAN_USER, r, "guild_no", guild_no, "target_user_no", user_no); }
 	public static void SendGuildMessage(int guild_no, string message, tNetworkReceiver r) { Send(ServerCmd.GUILD_SEND_MESSAGE, r, "guild_no", guild_no, "message", message); }
 	public static void GuildJoinTypeSet(int guild_no, int join_type, tNetworkReceiver r) { Send(ServerCmd.GUILD_TYPE_SET, r, "guild_no", guild_no, "join_type", join_type); }
 	public static void GuildJoinRequestUserList(int guild_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_JOIN_REQUEST_USER_LIST, r, "guild_no", guild_no); }
 	public static void GuildDestroy(int guild_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_DESTROY, r, "guild_no", guild_no); }
-	public static void GuildAppointElder(int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_APPOINT_ELDER, r, "user_no", user_no); }
-	public static void GuildDismissElder(int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_DISMISS_ELDER, r, "user_no", user_no); }
-	public static void SetGuildMaster(int user_no, tNetworkReceiver r) { Send(ServerCmd.SET_GUILD_MASTER, r, "user_no", user_no); }
+	public static void GuildAppointElder(int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_APPOINT_ELDER, r, "target_user_no", user_no); }
+	public static void GuildDismissElder(int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_DISMISS_ELDER, r, "target_user_no", user_no); }
+	public static void SetGuildMaster(int user_no, tNetworkReceiver r) { Send(ServerCmd.SET_GUILD_MASTER, r, "target_user_no", user_no); }
 	public static void GetGuildRanking(int rank_type, tNetworkReceiver r) { Send(ServerCmd.GET_GUILD_RANKING, r, "rank_type", rank_type); }
 	public static void GetGuildMemberRanking(int rank_type, tNetworkReceiver r) { Send(ServerCmd.GET_GUILD_MEMBER_RANKING, r, "rank_type", rank_type); }
 

@@ -16,8 +16,8 @@ namespace GameServer
 			NetherLimit = 100, DailyFieldPlays = 3, DungeonPlays = 3, ClearTicketsFree = 3, ClearTicketsBuy = 5, ForceClearMax = 3,
 			ColosseumPlays = 5, OrdealFreeBuffs = 3, TradeShopChanges = 3, TradeShopChangeStars = 50;
 
-		// A command's error status: the client's handler for that command reads it.
-		class Fail : Exception { public readonly int Status; public Fail(int status) { Status = status; } }
+		// A command's error status: the client's handler for that command reads it (and the data, where it reads that too).
+		class Fail : Exception { public readonly int Status; public readonly JsonData Data; public Fail(int status, JsonData data = null) { Status = status; Data = data; } }
 
 		readonly string mDataDir;
 		readonly Dictionary<int, Func<JsonData, JsonData>> mOpen;				// commands sent before there is a session
@@ -200,13 +200,14 @@ namespace GameServer
 					Account account = FindSession(req);
 					if (account == null)
 						return SessionErr;
+					account.LastConnect = Account.Now;
 					data = command(account, req);
 				}
 				else
 					return NoHandler;
 				return OK;
 			}
-			catch (Fail f) { return f.Status; }
+			catch (Fail f) { if (f.Data != null) data = f.Data; return f.Status; }
 			catch (ParamError) { return ParamErr; }
 		}
 

@@ -56,7 +56,17 @@ public class UIInput : MonoBehaviour
 	public UILabel label;
 	public string defaultText = "";
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	string mValue = "";
+
+	// The return key: hands the text on to the submit handlers.
+	public void Submit()
+	{
+		UIInput before = current;
+		current = this;
+		EventDelegate.Execute(onSubmit);
+		current = before;
+	}
 
 	public string value
 	{

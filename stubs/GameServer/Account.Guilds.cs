@@ -1,0 +1,60 @@
+// The game server's stand-in: a player's part in a guild, and the guilds themselves (shared by their members' accounts,
+// kept by the Game).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		public Guild Guild;					// null: in no guild
+		public string GuildGrade = "G";		// "M" master, "E" elder, "G" member
+		public int GuildAttendanceDay, GuildRewardDay, GuildJoinDay;
+		public int GuildDailyPoint, GuildWeeklyPoint, GuildPointDay, GuildPointWeek;
+		public int LastConnect = Now;
+
+		// The leader of the first party (the lord's own face when no party was saved).
+		public int LeaderInfoNo
+		{
+			get
+			{
+				PartySlot leader = Parties.FirstOrDefault(p => p.IsLeader == 1);
+				Hero hero = leader == null ? null : Heroes.FirstOrDefault(h => h.No == leader.HeroNo);
+				return hero != null ? hero.InfoNo : LordInfoNo;
+			}
+		}
+
+		public bool IsTodayGuildAttendance { get { return GuildAttendanceDay == Today; } }
+
+		// What the member gave the guild today and this week.
+		public void AddGuildPoint(int point)
+		{
+			if (GuildPointDay != Today) { GuildPointDay = Today; GuildDailyPoint = 0; }
+			if (GuildPointWeek != Guild.Week) { GuildPointWeek = Guild.Week; GuildWeeklyPoint = 0; }
+			GuildDailyPoint += point;
+			GuildWeeklyPoint += point;
+		}
+	}
+
+	public class Guild
+	{
+		public int No, Icon, Level = 1, Gp, JoinType = 1, Created = Account.Today;
+		public string Name, Notice = "", Description = "";
+		public int FameExp, PeaceExp, ResearchExp;
+		public Account Master;
+		public readonly List<Account> Members = new List<Account>();
+		public readonly List<Account> Requests = new List<Account>();
+		public readonly Dictionary<int, int> Attendance = new Dictionary<int, int>();	// day -> members who attended
+
+		// Weeks start on day 0 of the unix clock (a Thursday) and last 7 days.
+		public static int Week { get { return Account.Today / 7; } }
+
+		public int AttendanceOn(int day) { int n; return Attendance.TryGetValue(day, out n) ? n : 0; }
+
+		// The days of this week the guild attended (a member or more came), today included.
+		public int WeekAttendance { get { return Enumerable.Range(Week * 7, 7).Count(d => AttendanceOn(d) > 0); } }
+
+		public Account Member(int user_no) { return Members.FirstOrDefault(m => m.UserNo == user_no); }
+	}
+}
