@@ -149,7 +149,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 
         Assert.Equal(mGame.Account.Guild, asking.Guild);
         Assert.Empty(mGame.Account.Guild.Requests);
-        mGame.Tap("OnInfoTab");
-        Assert.Contains(lobby.GuildMemberScrollView.GetComponentsInChildren<cUIGuildMemberListItem>(), r => r.NickName.text == asking.Nick);
+        Assert.DoesNotContain(asking.Nick, Taps.Look());
+        Assert.Equal("2/20", lobby.InfoGuildMemberCount.text);
     }
 }
