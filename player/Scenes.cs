@@ -45,8 +45,8 @@ public static class Scenes
 		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, typeof(cGlobalRaidTeamLobby));
-		Scene(SceneLevel.INFINITE_ORDEAL, typeof(cPopupInfiniteTowerOrdealList));
-		Scene(SceneLevel.INFINITE_CHALLENGE, typeof(cPopupInfiniteTowerChallengeList));
+		Scene(SceneLevel.INFINITE_ORDEAL, Prefabs.OrdealList, typeof(cPopupInfiniteTowerOrdealList), typeof(Animation));
+		Scene(SceneLevel.INFINITE_CHALLENGE, Prefabs.ChallengeList, typeof(cPopupInfiniteTowerChallengeList), typeof(Animation));
 		Scene(SceneLevel.GUILD_LOBBY, typeof(cUIGuildLobby));
 		Scene(SceneLevel.GUILD_INFO, typeof(cUIGuildInfo));
 		Scene(SceneLevel.GUILD_BATTLE_LOBBY, typeof(cUIGuildBattleLobby));
