@@ -47,6 +47,11 @@ public static partial class Prefabs
 		Popup("UI/Popup_ResultWin_EventPVP", go => EventResultCards(go.GetComponent<cUIResultWinEventPVP>(), 2), typeof(cUIResultWinEventPVP), typeof(Animation));
 		Popup("UI/Popup_ResultLose_EventPVP", go => EventResultCards(go.GetComponent<cUIResultLoseEventPVP>(), 1), typeof(cUIResultLoseEventPVP), typeof(Animation));
 
+		// The battle maps the PvP loaders pick at random (colosseum, friendly match, event PvP, replay: "Stage1".."Stage9";
+		// the challenge: "War_InfinitTower_03", "_04"), each a root tagged "BattleMap" as the maps of the tables.
+		for (int i = 1; i <= 9; i++) SceneTable.Add("Stage" + i, root => root.tag = "BattleMap");
+		foreach (string map in new[] { "War_InfinitTower_03", "War_InfinitTower_04" }) SceneTable.Add(map, root => root.tag = "BattleMap");
+
 		// Infinite tower: a lost floor.
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Ordeal", typeof(cUIInfiniteLosePopup), typeof(Animation));
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Challenge", typeof(cUIInfiniteLosePopup), typeof(Animation));
