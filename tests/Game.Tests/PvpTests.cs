@@ -3,28 +3,33 @@ using System.Linq;
 using LitJson;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // The player: past the menu locks, the colosseum's tutorial done, five level-20 heroes in the colosseum and tower parties.
-// The enemy: another account the server registered first, with five level-1 heroes, that entered the colosseum before
-// the player (rank 1).
+// The other players: two accounts the server registered first, each with five level-1 heroes, that entered the colosseum
+// (ranks 1 and 2) and joined the running event before the player.
 public class PvpFixture : LobbyFixture
 {
-    public const string EnemyNick = "Rival";
-    public GameServer.Account Enemy;
+    public GameServer.Account Rival, Rival2;
 
     protected override void Give(GameServer.Account a)
     {
-        Enemy = Register(EnemyNick);
-        Enemy.LordLevel = 12;
-        Team(Enemy, 0, 1);
-        Call(Enemy, ServerCmd.CLS_INFO);
-        var party = new JsonData();
-        for (int slot = 0; slot < 5; slot++) party.Add(GameServer.Json.Arr(new[] { 1, slot, slot == 0 ? 1 : 0, 9101 + slot }, n => new JsonData(n)));
-        Call(Enemy, ServerCmd.EVENT_PVP_JOIN, "event_pvp_seq", 1, "party", party);
+        Rival = Enemy("Rival");
+        Rival2 = Enemy("Rival2");
         a.LordLevel = 30;
         a.Tutorials.UnionWith(new[] { 11106, 11107 });
         Team(a, 19000, 1, 6, 7);
+    }
+
+    GameServer.Account Enemy(string nick)
+    {
+        GameServer.Account e = Register(nick);
+        e.LordLevel = 12;
+        Team(e, 0, 1);
+        Call(e, ServerCmd.CLS_INFO);
+        var party = new JsonData();
+        for (int slot = 0; slot < 5; slot++) party.Add(GameServer.Json.Arr(new[] { 1, slot, slot == 0 ? 1 : 0, 9101 + slot }, n => new JsonData(n)));
+        Call(e, ServerCmd.EVENT_PVP_JOIN, "event_pvp_seq", 1, "party", party);
+        return e;
     }
 
     // Five heroes (hero_info 1001..1005) of the exp, in the parties of the sort numbers, the first the leader.
@@ -61,53 +66,134 @@ public class PvpFixture : LobbyFixture
 
     JsonData Answer(JsonData request)
     {
-        JsonData reply = JsonMapper.ToObject(Server.Game.Answer(request.ToJson()));
+        JsonData reply;
+        lock (Server.Game) reply = JsonMapper.ToObject(Server.Game.Answer(request.ToJson()));
         if ((int)reply["status"] != 200) throw new Exception("cmd " + request["cmd"] + " -> " + reply["status"]);
         return reply["data"];
+    }
+
+    // The colosseum battles the server keeps of the player (attacks and defences), newest first.
+    public JsonData History()
+    {
+        return Call(Account, ServerCmd.BATTLE_HISTORY, "battle_type", 3, "user_no", Account.UserNo, "page", 1, "page_size", 20, "last_seq", 0)["history_list"];
     }
 }
 
 public class PvpTests : IClassFixture<PvpFixture>
 {
     readonly PvpFixture mGame;
-    readonly ITestOutputHelper mOut;
 
-    public PvpTests(PvpFixture game, ITestOutputHelper output)
+    public PvpTests(PvpFixture game)
     {
         mGame = game;
-        mOut = output;
         mGame.ToLobby();
+    }
+
+    // From the Lobby to the colosseum's lobby.
+    void ToColosseum()
+    {
+        mGame.Tap("OnPVPButton");
+        mGame.Tap("DoEnterPVP");
+        mGame.WaitFor<cColosseum_New>();
+        mGame.Frames(30);
+    }
+
+    // A match from the Lobby against the first enemy offered (the weakest); the name of the enemy beaten.
+    string FightColosseum()
+    {
+        mGame.Change(a => a.PvpRestartAt = 0);
+        ToColosseum();
+        mGame.Tap("OnColosseumStartButton");
+        var list = mGame.WaitFor<cPopupPVPGetEnemyList>();
+        mGame.Frames(30);
+        mGame.Tap("OnSelectEnemy1");
+        string enemy = list.mEnemyNickname.text;
+        mGame.Tap("doStartPVP");
+        mGame.WaitFor<cUIColosseumWinPopup_New>(6000);
+        return enemy;
+    }
+
+    [Fact]
+    public void ColosseumMatchAgainstAnotherAccountTakesItsRankAndIsKept()
+    {
+        GameServer.Account me = mGame.Account;
+        int battles = mGame.History().Count, wins = me.PvpWin, rank = me.PvpRank;
+        GameServer.Account[] enemies = { mGame.Rival, mGame.Rival2 };
+        int[] ranks = enemies.Select(e => e.PvpRank).ToArray();
+
+        string enemy = FightColosseum();
+
+        var win = mGame.WaitFor<cUIColosseumWinPopup_New>();
+        Assert.Equal(enemy, win.ListItem[0].Name.text);
+        GameServer.Account beaten = enemies.Single(e => e.Nick == enemy);
+        int beatenRank = ranks[Array.IndexOf(enemies, beaten)];
+        Assert.Equal(Math.Min(rank, beatenRank), me.PvpRank);
+        Assert.Equal(Math.Max(rank, beatenRank), beaten.PvpRank);
+        Assert.Equal(wins + 1, me.PvpWin);
+        JsonData history = mGame.History();
+        Assert.Equal(battles + 1, history.Count);
+        Assert.Equal(enemy, (string)history[0]["defense_user_name"]);
+        Assert.Equal(1, (int)history[0]["result"]);
+    }
+
+    [Fact]
+    public void ColosseumReplayPlaysAKeptBattle()
+    {
+        if (mGame.History().Count == 0)
+        {
+            FightColosseum();
+            mGame.ToLobby();
+        }
+        ToColosseum();
+        mGame.Tap("doShowHistory");
+        var history = mGame.WaitFor<cPopupPVPHistory>();
+        mGame.Frames(10);
+        mGame.Tap("OnReplayView");
+        var win = mGame.WaitFor<cUIColosseumWinPopup_New>(6000);
+        Assert.Equal(ECoreType.Replay, GlobalData.Instance.CoreType);
+        Assert.Equal((string)mGame.History()[0]["defense_user_name"], win.ListItem[0].Name.text);
     }
 
     [Fact]
     public void OrdealFloorIsClearedAndTheNextFloorShown()
     {
+        int floor = mGame.Account.OrdealStage;
         mGame.Tap("OnTowerButton");
         mGame.Tap("OnOrdealButton");
         var list = mGame.WaitFor<cPopupInfiniteTowerOrdealList>();
-        mGame.Frames(60);
-        mOut.WriteLine(Taps.Look());
-        Assert.Equal("1" + DataString.Get("UI_DOOR_GATEWAY"), list.MyBestDoor.text);
+        mGame.Frames(30);
+        Assert.Equal(floor + DataString.Get("UI_DOOR_GATEWAY"), list.MyBestDoor.text);
         mGame.Tap("OnReadyButton");
-        var lobby = mGame.WaitFor<cInfiniteOrdealLobby>();
-        mGame.Frames(60);
-        mOut.WriteLine(Taps.Look());
+        mGame.WaitFor<cInfiniteOrdealLobby>();
+        mGame.Frames(30);
         mGame.Tap("OnStartButton");
-        mGame.Frames(60);
-        mOut.WriteLine(Taps.Look());
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Tap("doBattleStart");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.INFINITE_ORDEAL && UnityEngine.Object.FindObjectOfType(typeof(cPopupInfiniteTowerOrdealList)) != null, 6000));
+        list = mGame.WaitFor<cPopupInfiniteTowerOrdealList>();
+        mGame.Frames(30);
+        Assert.Equal(floor + 1, mGame.Account.OrdealStage);
+        Assert.Equal(floor + 1 + DataString.Get("UI_DOOR_GATEWAY"), list.MyBestDoor.text);
     }
 
     [Fact]
     public void ChallengeFloorIsClearedAndTheNextFloorShown()
     {
+        int floor = mGame.Account.ChallengeStage;
         mGame.Tap("OnTowerButton");
         mGame.Tap("OnChallengeButton");
-        var list = mGame.WaitFor<cPopupInfiniteTowerChallengeList>();
-        mGame.Frames(60);
-        mOut.WriteLine(Taps.Look());
+        mGame.WaitFor<cPopupInfiniteTowerChallengeList>();
+        mGame.Frames(30);
         mGame.Tap("OnReadyButton");
-        mGame.Frames(60);
-        mOut.WriteLine(Taps.Look());
+        mGame.WaitFor<cInfiniteChallengeLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.INFINITE_CHALLENGE && UnityEngine.Object.FindObjectOfType(typeof(cPopupInfiniteTowerChallengeList)) != null, 6000));
+        var list = mGame.WaitFor<cPopupInfiniteTowerChallengeList>();
+        mGame.Frames(30);
+        Assert.Equal(floor + 1, mGame.Account.ChallengeStage);
+        Assert.Contains(" " + (floor + 1) + DataString.Get("UI_DOOR_GATEWAY"), list.MyBestFloor.text);
+        Assert.Contains(mGame.Account.Items, i => i.InfoNo == 60003);
     }
 
     [Fact]
@@ -115,27 +201,24 @@ public class PvpTests : IClassFixture<PvpFixture>
     {
         mGame.Tap("OnPVPButton");
         mGame.Tap("DoEnterEventPVP");
-        var list = mGame.WaitFor<cUIEventPVPInfoList>();
+        mGame.WaitFor<cUIEventPVPInfoList>();
         mGame.Frames(30);
-        mOut.WriteLine(Taps.Look());
-        mGame.Tap("OnJoinEvent");
+        mGame.Tap(mGame.Account.EventRanks.ContainsKey(1) ? "OnBattleEnter" : "OnJoinEvent");
         mGame.WaitFor<cEventPVPLobby>();
-        mGame.Frames(60);
-        mOut.WriteLine(Taps.Look());
-    }
-
-    [Fact]
-    public void ColosseumMatchAgainstAnotherAccount()
-    {
-        Assert.Equal(1, mGame.Enemy.PvpRank);
-        Assert.Equal(2, mGame.Account.PvpRank);
-        mGame.Tap("OnPVPButton");
-        mGame.Tap("DoEnterPVP");
-        var lobby = mGame.WaitFor<cColosseum_New>();
-        mGame.Frames(60);
-        mOut.WriteLine(Taps.Look());
-        mGame.Tap("OnColosseumStartButton");
-        mGame.Frames(60);
-        mOut.WriteLine(Taps.Look());
+        mGame.Frames(30);
+        if (!mGame.Account.EventRanks.ContainsKey(1))
+        {
+            int gold = mGame.Account.Gold;
+            mGame.Tap("OnEventPVPJoin");
+            Assert.True(mGame.RunUntil(() => mGame.Account.EventRanks.ContainsKey(1)));
+            Assert.Equal(gold - 1000, mGame.Account.Gold);
+        }
+        int rank = mGame.Account.EventRanks[1];
+        mGame.Tap("OnEventPVPReady");
+        var list = mGame.WaitFor<cUIEventPVPGetEnemyList>();
+        mGame.Frames(30);
+        mGame.Tap("doStartEventPVP");
+        mGame.WaitFor<cUIResultWinEventPVP>(6000);
+        Assert.True(mGame.Account.EventRanks[1] <= rank);
     }
 }
