@@ -47,6 +47,9 @@ public static partial class Prefabs
 		Popup("UI/Popup_ResultWin_EventPVP", go => EventResultCards(go.GetComponent<cUIResultWinEventPVP>(), 2), typeof(cUIResultWinEventPVP), typeof(Animation));
 		Popup("UI/Popup_ResultLose_EventPVP", go => EventResultCards(go.GetComponent<cUIResultLoseEventPVP>(), 1), typeof(cUIResultLoseEventPVP), typeof(Animation));
 
+		// The replay's mark over the battle's versus bar (cReplayBCLoader).
+		Prefab("UI/Popup_Replay");
+
 		// The battle maps the PvP loaders pick at random (colosseum, friendly match, event PvP, replay: "Stage1".."Stage9";
 		// the challenge: "War_InfinitTower_03", "_04"), each a root tagged "BattleMap" as the maps of the tables.
 		for (int i = 1; i <= 9; i++) SceneTable.Add("Stage" + i, root => root.tag = "BattleMap");
@@ -55,6 +58,14 @@ public static partial class Prefabs
 		// Infinite tower: a lost floor.
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Ordeal", typeof(cUIInfiniteLosePopup), typeof(Animation));
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Challenge", typeof(cUIInfiniteLosePopup), typeof(Animation));
+	}
+
+	// The duel's loading screen (SceneLoaderColosseum, SceneLoaderEventPVP): each side's talent points (O, D, U).
+	public static void PvpLoader(GameObject root)
+	{
+		SceneLoaderPVPBase loader = root.GetComponent<SceneLoaderPVPBase>();
+		loader.MyTalents = Items<UILabel>(root, "MyTalent", 3);
+		loader.EnemyTalents = Items<UILabel>(root, "EnemyTalent", 3);
 	}
 
 	static void ResultCards(cUIResultPVPPopupBase popup, int count)

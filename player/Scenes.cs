@@ -23,8 +23,8 @@ public static class Scenes
 		Scene(SceneChanger.LOADER_TIP, typeof(SceneLoaderTip));
 		Scene(SceneChanger.LOADER_PPL, typeof(SceneLoaderPPL));
 		Scene(SceneChanger.LOADER_PPL2, typeof(SceneLoaderPPL2));
-		Scene(SceneChanger.LOADER_COLOSSEUM, typeof(SceneLoaderColosseum));
-		Scene(SceneChanger.LOADER_EVENTPVP, typeof(SceneLoaderEventPVP));
+		Scene(SceneChanger.LOADER_COLOSSEUM, Prefabs.PvpLoader, typeof(SceneLoaderColosseum));
+		Scene(SceneChanger.LOADER_EVENTPVP, Prefabs.PvpLoader, typeof(SceneLoaderEventPVP));
 		Scene(SceneChanger.LOADER_RAID_BOSS, typeof(SceneLoaderRaidBoss));
 		SceneTable.Add("EmptyScene");
 		Scene(SceneLevel.OPENING_CUTSCENE, typeof(cCutSceneManager));

@@ -163,6 +163,7 @@ public class PvpTests : IClassFixture<PvpFixture>
         var list = mGame.WaitFor<cPopupInfiniteTowerOrdealList>();
         mGame.Frames(30);
         Assert.Equal(floor + DataString.Get("UI_DOOR_GATEWAY"), list.MyBestDoor.text);
+        mGame.Tap("OnSelectRewardOrdeal");
         mGame.Tap("OnReadyButton");
         mGame.WaitFor<cInfiniteOrdealLobby>();
         mGame.Frames(30);
