@@ -23,8 +23,8 @@ public static class Scenes
 		Scene(SceneChanger.LOADER_TIP, typeof(SceneLoaderTip));
 		Scene(SceneChanger.LOADER_PPL, typeof(SceneLoaderPPL));
 		Scene(SceneChanger.LOADER_PPL2, typeof(SceneLoaderPPL2));
-		Scene(SceneChanger.LOADER_COLOSSEUM, typeof(SceneLoaderColosseum));
-		Scene(SceneChanger.LOADER_EVENTPVP, typeof(SceneLoaderEventPVP));
+		Scene(SceneChanger.LOADER_COLOSSEUM, Prefabs.PvpLoader, typeof(SceneLoaderColosseum));
+		Scene(SceneChanger.LOADER_EVENTPVP, Prefabs.PvpLoader, typeof(SceneLoaderEventPVP));
 		Scene(SceneChanger.LOADER_RAID_BOSS, typeof(SceneLoaderRaidBoss));
 		SceneTable.Add("EmptyScene");
 		Scene(SceneLevel.OPENING_CUTSCENE, typeof(cCutSceneManager));
@@ -46,8 +46,8 @@ public static class Scenes
 		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, typeof(cGlobalRaidTeamLobby));
-		Scene(SceneLevel.INFINITE_ORDEAL, typeof(cPopupInfiniteTowerOrdealList));
-		Scene(SceneLevel.INFINITE_CHALLENGE, typeof(cPopupInfiniteTowerChallengeList));
+		Scene(SceneLevel.INFINITE_ORDEAL, Prefabs.OrdealList, typeof(cPopupInfiniteTowerOrdealList), typeof(Animation));
+		Scene(SceneLevel.INFINITE_CHALLENGE, Prefabs.ChallengeList, typeof(cPopupInfiniteTowerChallengeList), typeof(Animation));
 		Scene(SceneLevel.GUILD_LOBBY, Prefabs.GuildLobby, typeof(cUIGuildLobby));
 		Scene(SceneLevel.GUILD_INFO, Prefabs.GuildInfo, typeof(cUIGuildInfo));
 		Scene(SceneLevel.GUILD_BATTLE_LOBBY, typeof(cUIGuildBattleLobby));
