@@ -88,6 +88,7 @@ namespace UnityEngine
                 return new AssetBundleManifest(Encoding.UTF8.GetString(data));
             bool textFile = data != null && Array.IndexOf(sTextExtensions, ext.ToLowerInvariant()) >= 0;
             if (type.IsAssignableFrom(typeof(TextAsset)) && textFile) return new TextAsset(name, data);
+            if (type == typeof(AnimationClip) && data != null && data.Length > 0) return AnimationClip.Read(name, data);
             if (untyped || type == typeof(TextAsset) || type.IsAbstract) return null;
             if (type == typeof(GameObject) || component)
             {

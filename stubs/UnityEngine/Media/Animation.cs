@@ -2,6 +2,8 @@
 // A clip name that was never added gets a blank placeholder clip (length 0), as missing art does elsewhere.
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -14,6 +16,30 @@ namespace UnityEngine
 
         // Unity reads the length from the clip's curves; there are none here, so it is what a loader sets (0 if none).
         public float length { get; set; }
+
+        // A clip file (.anim, Unity's text form): its sample rate, wrap mode and the start and stop times of its settings.
+        internal static AnimationClip Read(string name, byte[] data)
+        {
+            AnimationClip clip = new AnimationClip();
+            clip.mName = name;
+            float start = 0f, stop = 0f;
+            foreach (string line in Encoding.UTF8.GetString(data).Split('\n'))
+            {
+                string[] pair = line.Trim().Split(new[] { ':' }, 2);
+                if (pair.Length < 2) continue;
+                float value;
+                if (!float.TryParse(pair[1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out value)) continue;
+                switch (pair[0])
+                {
+                    case "m_SampleRate": clip.frameRate = value; break;
+                    case "m_WrapMode": clip.wrapMode = (WrapMode)(int)value; break;
+                    case "m_StartTime": start = value; break;
+                    case "m_StopTime": stop = value; break;
+                }
+            }
+            clip.length = stop - start;
+            return clip;
+        }
     }
 
     [System.Serializable]
