@@ -82,41 +82,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_Terms_GPS", typeof(cTermsGPS));
 		Popup("UI/Popup_ChoiceEvent", typeof(cUIChoiceEventPlunder));
 
-		// Battle UIs (cBattleControllerLoader.LoadBattleUI, by each loader's GetUIScene); the info panels of the other modes are off.
-		foreach (string name in new[] { "BattleUINormal", "BattleUITutorialRaid", "BattleUIFriendRaid", "BattleUIGlobalRaid", "BattleUIGuildRaid",
-			"BattleUIInfiniteTowerChallenge", "BattleUIInfiniteTowerOrdeal", "BattleUIColosseum", "BattleUIGuildStruggle", "BattleUIEventPVP",
-			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar" })
-		{
-			string mode = name;
-			Prefab("UI/BattleUI/" + name, go =>
-			{
-				cUIBattleMain ui = go.GetComponent<cUIBattleMain>();
-				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
-				ui.ColosseumInfo.gameObject.SetActive(colosseum);
-				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");
-				ui.FriendMatchGaugeInfo.gameObject.SetActive(mode == "BattleUIFriendMatch");
-				ui.GuildBattleGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildBattle");
-				ui.GuildWarGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildWar");
-				ui.PlunderInfo.gameObject.SetActive(false);
-				// One box per hero (a template the manager copies); both sides' skill names; the defence mission's gauge, wired inside.
-				GameObject box = ui.HeroBoxManager.HeroBoxPrefab = Template(ui.HeroBoxManager.transform, typeof(cUIHeroBox));
-				box.GetComponent<cUIHeroBox>().BurstAni = Children(box, "BurstAni", 4);
-				box.GetComponent<cUIHeroBox>().BurstUpObjects = Children(box, "BurstUp", 2);
-				ui.SkillInfoName = Items<cUISkillName>(go, "SkillInfoName", 2);
-				SceneTable.FillPlaceholders(ui.BattleInfo.MissionDefenceGauge);
-				// The UI finds the scene's view by its tag when it wakes.
-				UnityEngine.Object.DestroyImmediate(ui.View.gameObject);
-				ui.View = null;
-			}, typeof(cUIBattleMain));
-		}
-
-		// The battle's centre banners and its focus layers.
-		Prefab("UI/centertext/BattleStart", typeof(cUICenterTextBattleStart));
-		Prefab("UI/centertext/BattleEnd", typeof(cUICenterTextBattleEnd));
-		Prefab("FocusLayerParent", typeof(cBattleFocusLayerManager));
-		Prefab("BattleEffectCameraFront", typeof(Camera));
-		Prefab("BattleEffectCameraBack", typeof(Camera));
-
 		// An actor's HUD: its actor is set at run time.
 		Prefab("UI/ActorUI_New", go =>
 		{

@@ -72,7 +72,7 @@ public static class Scenes
 	// A scene with its controller(s) on the root object, which also holds the scene's UI camera ("Camera", as NGUI's UI Root has it).
 	static void Scene(string name, params Type[] controllers) { Scene(name, null, controllers); }
 
-	static void Scene(string name, Action<GameObject> build, params Type[] controllers)
+	internal static void Scene(string name, Action<GameObject> build, params Type[] controllers)
 	{
 		SceneTable.Add(name, root =>
 		{

@@ -1,0 +1,153 @@
+// The PvE battles' screens: the world map and its stage popup, the field maps of the "fieldmap" bundle.
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class Prefabs
+{
+	static partial void FillBattles()
+	{
+		// Battle UIs (cBattleControllerLoader.LoadBattleUI, by each loader's GetUIScene); the info panels of the other modes are off.
+		foreach (string name in new[] { "BattleUINormal", "BattleUITutorialRaid", "BattleUIFriendRaid", "BattleUIGlobalRaid", "BattleUIGuildRaid",
+			"BattleUIInfiniteTowerChallenge", "BattleUIInfiniteTowerOrdeal", "BattleUIColosseum", "BattleUIGuildStruggle", "BattleUIEventPVP",
+			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar" })
+		{
+			string mode = name;
+			Prefab("UI/BattleUI/" + name, go =>
+			{
+				cUIBattleMain ui = go.GetComponent<cUIBattleMain>();
+				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
+				ui.ColosseumInfo.gameObject.SetActive(colosseum);
+				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");
+				ui.FriendMatchGaugeInfo.gameObject.SetActive(mode == "BattleUIFriendMatch");
+				ui.GuildBattleGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildBattle");
+				ui.GuildWarGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildWar");
+				ui.PlunderInfo.gameObject.SetActive(false);
+				// One box per hero (a template the manager copies); both sides' skill names; the defence mission's gauge, wired inside.
+				GameObject box = ui.HeroBoxManager.HeroBoxPrefab = Template(ui.HeroBoxManager.transform, typeof(cUIHeroBox));
+				box.GetComponent<cUIHeroBox>().BurstAni = Children(box, "BurstAni", 4);
+				box.GetComponent<cUIHeroBox>().BurstUpObjects = Children(box, "BurstUp", 2);
+				ui.SkillInfoName = Items<cUISkillName>(go, "SkillInfoName", 2);
+				SceneTable.FillPlaceholders(ui.BattleInfo.MissionDefenceGauge);
+				// A marker for each wave (a stage has up to ten).
+				ui.BattleInfo.WaveIcon = Items<cUIWaveIcon>(ui.BattleInfo.gameObject, "WaveIcon", 10);
+				// The UI finds the scene's view by its tag when it wakes.
+				UnityEngine.Object.DestroyImmediate(ui.View.gameObject);
+				ui.View = null;
+			}, typeof(cUIBattleMain));
+		}
+
+		// The battle's centre banners (cUIBattleMain.LoadCenterText), each playing its clip; only the start banner shows the leader's
+		// skill. Then its focus layers.
+		foreach (string name in new[] { "BattleStart", "BossBattle", "NextBattle" })
+		{
+			string clip = name;
+			Prefab("UI/centertext/" + name, go =>
+			{
+				cUICenterTextBattleStart banner = go.GetComponent<cUICenterTextBattleStart>();
+				banner.AnimName = clip;
+				if (clip == "BattleStart") return;
+				UnityEngine.Object.DestroyImmediate(banner.LeaderSkillParent);
+				banner.LeaderSkillParent = null;
+			}, typeof(cUICenterTextBattleStart), typeof(Animation));
+		}
+		Prefab("UI/centertext/BattleEnd", go => go.GetComponent<cUICenterTextBattleEnd>().AnimName = "BattleEnd", typeof(cUICenterTextBattleEnd), typeof(Animation));
+		Prefab("UI/centertext/Tag", go => go.GetComponent<cUICenterTextTag>().AnimName = "Tag", typeof(cUICenterTextTag), typeof(Animation));
+		Prefab("FocusLayerParent", typeof(cBattleFocusLayerManager));
+		Prefab("BattleEffectCameraFront", typeof(Camera));
+		Prefab("BattleEffectCameraBack", typeof(Camera));
+
+		// The pooled battle texts (cBattleControllerLoader._LoadHudUI): damage numbers, overkill, additive names in their colours
+		// (one a hud type); the fury that flies to a hero.
+		Prefab("UI/NewHUDRoot", typeof(cUINewHudUI));
+		Prefab("UI/Over_Kill", typeof(cUIOverKillUI));
+		Prefab("UI/AdditiveRoot", go =>
+		{
+			cUIAdditiveUI additive = go.GetComponent<cUIAdditiveUI>();
+			additive.TypeColor = new cUIAdditiveUI.ColorType[5];
+			for (int i = 0; i < additive.TypeColor.Length; i++) additive.TypeColor[i] = new cUIAdditiveUI.ColorType();
+		}, typeof(cUIAdditiveUI));
+		Prefab("Effect/FuryObject", typeof(cFuryObjectAction));
+
+		// A stage's mission banner (a colour set for each mission type past the plain one) and the pause popup.
+		Popup("UI/Popup_Mission_title", go =>
+		{
+			cUIMissionTitle title = go.GetComponent<cUIMissionTitle>();
+			title.Missions = new cUIMissionTitle.ColorSet[(int)DataFormMission.EMissionType.Overkill - 1];
+			for (int i = 0; i < title.Missions.Length; i++) title.Missions[i] = new cUIMissionTitle.ColorSet { ColorSets = new cUIMissionTitle.WidgetColor[0] };
+		}, typeof(cUIMissionTitle), typeof(Animation));
+		Popup("UI/Popup_Pause_Mission", typeof(cUIPopupPause));
+
+		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
+		// The prefabs the world map copies (its scene's prefab references, loaded as assets).
+		Prefab(StageItem, go => go.GetComponent<c3DMapStageInfoItem>().mTouchObject.AddComponent<UIForwardEvents>(), typeof(c3DMapStageInfoItem));
+		Popup(StagePopup, StageInfo, typeof(cUIStageInfo));
+		Popup("UI/Popup_Map_Open", typeof(cUIFirstFieldPopup));
+
+		// The "fieldmap" bundle: each world's map (cBattleField.loadFieldMap), its camera and the circles the stages stand on.
+		string maps = Path.Combine(Application.dataPath, "bundles", "fieldmap");
+		if (Directory.Exists(maps))
+			foreach (string file in Directory.GetFiles(maps, "*.prefab"))
+				Prefab(Path.GetFileNameWithoutExtension(file), FieldMap, typeof(cFieldScrollMap3D));
+	}
+
+	const string StageItem = "BattleField/StageInfoItem", StagePopup = "BattleField/Popup_02ChoiceMap";
+
+	// The world map: the world list's rows, its five panels (mUIs 3 is the mission map's), the stage marker and popup, the special fields' buttons (cBattleField.SpecialField numbers them 0-6) and the hard worlds' items.
+	static void Field(GameObject root)
+	{
+		cBattleField field = root.GetComponent<cBattleField>();
+		Row(field.mScrollView, typeof(c3DMapWorldItem));
+		field.mUIs = Children(root, "UI", 5);
+		field.mStageInfoPrefab = (GameObject)Resources.Load(StageItem);
+		field.mStageInfoPopupPrefab = (GameObject)Resources.Load(StagePopup);
+		c3DMapWorldItem[] special = Items<c3DMapWorldItem>(root, "SpecialField", 7);
+		field.mSpecialFieldButtons = new GameObject[special.Length];
+		for (int i = 0; i < special.Length; i++)
+		{
+			field.mSpecialFieldButtons[i] = special[i].gameObject;
+			special[i].gameObject.SetActive(false);
+		}
+		field.mLblSpecialFieldName = Items<UILabel>(root, "SpecialFieldName", 7);
+		field.HardModeItem = Items<c3DMapWorldItem>(root, "HardWorld", 8);
+		// The reward grid sits in a panel of its own, which the map shows only when the world has rewards to collect.
+		field.mRewardCollectGrid.transform.parent = Child(root, "RewardCollect").transform;
+	}
+
+	// The stage popup: its lists' rows, the clear grade of each star count (0-3) and the force clear's two locks.
+	static void StageInfo(GameObject go)
+	{
+		cUIStageInfo info = go.GetComponent<cUIStageInfo>();
+		Row(info.mScrollViewRewardHeros, typeof(cUIStageInfoRewardHero));
+		Row(info.mScrollViewRewardItems, typeof(cUIStageInfoRewardItem));
+		info.ClearGradeObjects = Children(go, "ClearGrade", 4);
+		info.ForceClearLockObject = Children(go, "ForceClearLock", 2);
+	}
+
+	// A field map: the moving map, its camera and a circle for each stage of the fields drawn on it (field_info column 28).
+	static void FieldMap(GameObject go)
+	{
+		cFieldScrollMap3D map = go.GetComponent<cFieldScrollMap3D>();
+		List<string> fields = new List<string>();
+		foreach (string[] row in Table("field_info"))
+			if (row.Length == 29 && row[28] == go.name) fields.Add(row[0]);
+		int stages = 0;
+		foreach (string[] row in Table("stage_info"))
+			if (row.Length == 61 && fields.Contains(row[1])) stages++;
+		map.mCircles.mCircles = Children(map.mCircles.gameObject, "Circle", stages);
+		for (int i = 0; i < map.mCircles.mCircles.Length; i++)
+			map.mCircles.mCircles[i].transform.localPosition = new Vector3(i - 5, 0f, -8f);
+	}
+
+	// The rows of a db table (data/bundles/db/<name>.txt), each split into its columns.
+	static List<string[]> Table(string name)
+	{
+		List<string[]> rows = new List<string[]>();
+		string path = Path.Combine(Application.dataPath, "bundles", "db", name + ".txt");
+		if (File.Exists(path))
+			foreach (string line in File.ReadAllLines(path))
+				if (line.Trim().Length > 0) rows.Add(line.Split('|'));
+		return rows;
+	}
+}

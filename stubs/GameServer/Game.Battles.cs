@@ -1,0 +1,208 @@
+// The game server's stand-in: the PvE battles' commands (world map, stage battles and their rewards), from the account and the
+// stage, wave, hero and reward tables.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LitJson;
+
+namespace GameServer
+{
+	public partial class Game
+	{
+		const int HonorItem = 10601, BoostNone = 10;
+
+		partial void AddBattles()
+		{
+			On(ServerCmd.FIELD_CLEAR_INFO, FieldClearInfo);
+			On(ServerCmd.BATTLE_START, BattleStart);
+			On(ServerCmd.BATTLE_COMPLETE, BattleComplete);
+		}
+
+		#region tables
+
+		// A row of a table by its number (column `key`), with the column count its DBReader reads; null when none.
+		string[] Find(string table, int no, int columns, int key = 0)
+		{
+			return Rows(table).FirstOrDefault(r => r.Length == columns && r[key] == no.ToString());
+		}
+
+		static int N(string[] row, int column) { return int.Parse(row[column]); }
+
+		string[] StageRow(int stage_info_no) { return Find("stage_info", stage_info_no, 61); }
+		string[] HeroRow(int hero_info_no) { return Find("hero_info", hero_info_no, 70, 1); }
+		string[] FieldRow(int field_info_no) { return Find("field_info", field_info_no, 29); }
+
+		// The stages of a field (stage_info column 1).
+		IEnumerable<string[]> FieldStages(int field_info_no)
+		{
+			return Rows("stage_info").Where(r => r.Length == 61 && N(r, 1) == field_info_no);
+		}
+
+		#endregion
+
+		// A field's stages as the account has played them, and its clear count.
+		JsonData FieldClearInfo(Account a, JsonData r)
+		{
+			int field = Json.Int(r, "field_info_no");
+			if (FieldRow(field) == null) throw new Fail(404);
+			List<int> stages = FieldStages(field).Select(s => N(s, 0)).Where(n => a.Stages.ContainsKey(n)).ToList();
+			return Json.Obj("field_info_no", field, "field_clear_cnt", stages.Sum(n => a.Stages[n].ClearCount), "field_clear_reward_cnt", 0,
+				"field_clear_reward", Json.Obj(),
+				"stages", Json.Arr(stages, n => Json.Obj("stage_info_no", n, "best_star_cnt", a.Stages[n].BestStar, "clear_cnt", a.Stages[n].ClearCount)));
+		}
+
+		// Whether the account may play the stage: its open conditions (stage_info columns 6-11: 1 a stage cleared, 4 stars in the field).
+		bool IsOpen(Account a, string[] stage)
+		{
+			for (int i = 0; i < 3; i++)
+			{
+				int type = N(stage, 6 + i * 2), value = N(stage, 7 + i * 2);
+				if (type == 1 && value != 0 && !a.IsCleared(value)) return false;
+				if (type == 4 && FieldStages(N(stage, 1)).Sum(s => a.Stages.ContainsKey(N(s, 0)) ? a.Stages[N(s, 0)].BestStar : 0) < value) return false;
+			}
+			return true;
+		}
+
+		// 404 no such stage, 403 not open yet or the lord's level too low, 405 too little AP.
+		JsonData BattleStart(Account a, JsonData r)
+		{
+			int stage_no = Json.Int(r, "stage_info_no");
+			string[] stage = StageRow(stage_no);
+			if (stage == null) throw new Fail(404);
+			if (!IsOpen(a, stage) || a.LordLevel < N(stage, 14)) throw new Fail(403);
+			a.ChargeAp();
+			int ap = N(stage, 15);
+			if (a.Ap < ap) throw new Fail(405);
+			a.Ap -= ap;
+
+			string[] field = FieldRow(N(stage, 1));
+			Account.Battle b = new Account.Battle { No = a.UserNo + "-" + a.NextBattleNo++, StageInfoNo = stage_no, FieldType = field == null ? 1 : N(field, 3) };
+			if (Json.Has(r, "party") && r["party"].IsArray)
+				foreach (JsonData no in r["party"]) if ((int)no > 0) b.Party.Add((int)no);
+			int type = N(stage, 17), gold_rate = field == null ? 100 : N(field, 21), monster = 1;
+			for (int w = 0; w < N(stage, 25) && w < 10; w++)
+			{
+				string[] wave = Find("wave_info", N(stage, 26 + w), 13);
+				List<Account.Monster> monsters = new List<Account.Monster>();
+				if (wave != null)
+					for (int i = 5; i < 13 && monsters.Count < Math.Min(N(wave, 3), LocalDefine.PositionLength); i++)
+					{
+						string[] hero = N(wave, i) == 0 ? null : HeroRow(N(wave, i));
+						if (hero == null) continue;
+						// Boss and secret stages field their monsters at the boss level, but for those marked a plain monster (boss type 1).
+						bool boss = (LocalDefine.IsBossStage(type) || LocalDefine.IsSecretStage(type)) && N(hero, 5) != 1;
+						monsters.Add(new Account.Monster { No = monster++, InfoNo = N(hero, 1), Slot = monsters.Count, Level = N(stage, boss ? 24 : 23),
+							Gold = N(hero, 38) * gold_rate / 100 });
+					}
+				b.Waves.Add(monsters);
+			}
+			// Each of the stage's three wave rewards (columns 37-42: reward_info_no and its rate in percent) drops in a random wave.
+			for (int i = 0; i < 3; i++)
+			{
+				int reward = N(stage, 37 + i * 2), rate = N(stage, 38 + i * 2);
+				if (reward == 0 || mRandom.Next(100) >= rate) continue;
+				string[] item = Pick(Rows("reward_item_info").Where(x => x.Length == 7 && x[6] != "D" && N(x, 1) == reward).ToList());
+				if (item != null)
+					b.Rewards.Add(new Account.Reward { Wave = mRandom.Next(b.Waves.Count), Type = N(item, 2), InfoNo = N(item, 3), Count = N(item, 5) });
+			}
+			a.CurrentBattle = b;
+
+			int wave_no = 0;
+			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", BoostNone),
+				"reward_info", Json.Arr(b.Rewards, x => Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "cnt", x.Count)),
+				"wave", Json.Arr(b.Waves, w => Json.Obj("wave_no", ++wave_no, "monsters", Json.Arr(w, m => Json.Obj("monster_no", m.No,
+					"mercenary_info_no", m.InfoNo, "slot", m.Slot, "level", m.Level, "gold", m.Gold)))));
+		}
+
+		// One of the rows by their choice rates (column 4); null when there are none.
+		string[] Pick(List<string[]> rows)
+		{
+			int total = rows.Sum(x => N(x, 4)), roll = total > 0 ? mRandom.Next(total) : 0;
+			foreach (string[] x in rows)
+				if ((roll -= N(x, 4)) < 0) return x;
+			return rows.FirstOrDefault();
+		}
+
+		// The exp a wave's monsters give (hero_info hunt exp 36 and its rate 37, times the monster's level and the stage's rate 45).
+		int WaveExp(List<Account.Monster> wave, string[] stage)
+		{
+			int exp = 0;
+			foreach (Account.Monster m in wave)
+			{
+				string[] hero = HeroRow(m.InfoNo);
+				exp += (int)Math.Floor(N(hero, 36) * m.Level * N(hero, 37) * 0.01 * N(stage, 45) * (BoostNone / 10.0) * 0.01);
+			}
+			return exp;
+		}
+
+		// The lord's level for an exp (exp_per_level_info, at the lord's lord_info rate, column 9).
+		int LordLevelFor(Account a, int exp)
+		{
+			string[] lord = Find("lord_info", a.LordInfoNo, 16);
+			int rate = lord == null ? 100 : N(lord, 9), level = 1;
+			foreach (string[] row in Rows("exp_per_level_info").Where(x => x.Length == 2).OrderBy(x => N(x, 0)))
+				if (exp >= (int)Math.Floor(N(row, 1) * rate * 0.01)) level = N(row, 0) + 1;
+			return level;
+		}
+
+		// A won battle gives the account its wave rewards, the monsters' gold, the exp (heroes alive in each wave, the lord), the
+		// stage's stars (clear_rank: 3, 2 or 1 by the heroes lost) and, the first time, the stage's first-clear reward; a lost one
+		// ends the battle. 402 when the battle is not the account's current one.
+		JsonData BattleComplete(Account a, JsonData r)
+		{
+			Account.Battle b = a.CurrentBattle;
+			if (b == null || b.No != Json.Str(r, "battle_no")) throw new Fail(402);
+			a.CurrentBattle = null;
+			string[] stage = StageRow(b.StageInfoNo);
+			if (Json.Int(r, "is_win") != 1)
+				return Json.Obj("type", 0);
+
+			int rank = Math.Max(1, Math.Min(3, Json.Int(r, "clear_rank")));
+			// The heroes alive in each cleared wave (wave_party_list, by the client's count) share that wave's exp.
+			if (Json.Has(r, "wave_party_list") && r["wave_party_list"].IsArray)
+				for (int w = 0; w < r["wave_party_list"].Count && w < b.Waves.Count; w++)
+				{
+					int exp = WaveExp(b.Waves[w], stage);
+					foreach (JsonData no in r["wave_party_list"][w])
+					{
+						Account.Hero hero = a.Heroes.FirstOrDefault(h => h.No == (int)no && b.Party.Contains(h.No));
+						if (hero != null) hero.Exp += exp;
+					}
+				}
+			int hunt_exp = b.Waves.Sum(w => WaveExp(w, stage)), hunt_gold = b.Waves.Sum(w => w.Sum(m => m.Gold));
+			a.LordExp += hunt_exp;
+			a.LordLevel = Math.Max(a.LordLevel, LordLevelFor(a, a.LordExp));
+			a.Gold += hunt_gold;
+
+			JsonData rewards = Json.Arr(b.Rewards, x =>
+			{
+				int target = 0;
+				if (x.Type == 1) target = a.AddItemCount(x.InfoNo, x.Count).No;
+				else if (x.Type == 2) { target = a.Equips.Count == 0 ? 1 : a.Equips.Max(e => e.No) + 1; a.Equips.Add(new Account.Equip { No = target, InfoNo = x.InfoNo }); }
+				return Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "target_no", target, "cnt", x.Count);
+			});
+
+			// The first clear gives the stage's first-clear item (columns 19 and 20); a first clear at three stars is a perfect one.
+			Account.StageRecord record = a.Stage(b.StageInfoNo);
+			bool first = !a.IsCleared(b.StageInfoNo), first_perfect = record.BestStar < 3 && rank == 3;
+			JsonData items = Json.Empty();
+			if (first && N(stage, 19) > 0 && N(stage, 20) > 0)
+			{
+				Account.Item item = a.AddItemCount(N(stage, 19), N(stage, 20));
+				items.Add(Json.Obj("item_no", item.No, "item_info_no", item.InfoNo, "item_cnt", N(stage, 20)));
+			}
+			if (first) a.ClearedStages.Add(b.StageInfoNo);
+			record.ClearCount++;
+			record.BestStar = Math.Max(record.BestStar, rank);
+			Account.Item honor = a.AddItemCount(HonorItem, 0);
+
+			int field = N(stage, 1);
+			return Json.Obj("type", 1, "reward_info", rewards, "clear_rank", rank, "first_perfect_clear", first_perfect ? 1 : 0,
+				"hero_level", a.LordLevel, "hero_exp", a.LordExp, "hunt_gold", hunt_gold,
+				"first_clear_reward", Json.Obj("receive_item_info_list", items, "current_gold", a.Gold, "add_gold", 0, "current_star", a.Star, "add_star", 0,
+					"current_ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "add_ap", 0, "max_ap", Account.ApMax, "current_honor", honor.Count, "add_honor", 0,
+					"honor_item_no", honor.No, "search_bonus_item_info_no", 0, "search_bonus_item_cnt", 0),
+				"field_clear_cnt", FieldStages(field).Sum(s => a.Stages.ContainsKey(N(s, 0)) ? a.Stages[N(s, 0)].ClearCount : 0), "field_clear_reward_cnt", 0);
+		}
+	}
+}
