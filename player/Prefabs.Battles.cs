@@ -79,6 +79,30 @@ public static partial class Prefabs
 		}, typeof(cUIMissionTitle), typeof(Animation));
 		Popup("UI/Popup_Pause_Mission", typeof(cUIPopupPause));
 
+		// A stage battle's result: won (its three stars, a box for each reward), lost (a box for each reward already dropped); the
+		// lord's level-up.
+		Popup("UI/Popup_ResultWin_New_New", go =>
+		{
+			cUIMissionSuccessPopupNew win = go.GetComponent<cUIMissionSuccessPopupNew>();
+			win.Stars = Children(go, "Star", 3);
+			win.StarEffects = Children(go, "StarEffect", 3);
+			win.RewardBoxParent = Children(go, "RewardBox", RewardBoxes);
+			win.RewardBox = new cUIMissionRewardBoxNew[RewardBoxes];
+			for (int i = 0; i < RewardBoxes; i++)
+			{
+				win.RewardBox[i] = Items<cUIMissionRewardBoxNew>(win.RewardBoxParent[i], "Box", 1)[0];
+				win.RewardBox[i].RewardTypeBoxs = Children(win.RewardBox[i].gameObject, "RewardType", 4);
+			}
+			win.SwitchButtons = Children(go, "SwitchButton", 2);
+		}, typeof(cUIMissionSuccessPopupNew), typeof(Animation));
+		Popup("UI/Popup_ResultLose_New", go =>
+		{
+			cUIMissionFailPopup lose = go.GetComponent<cUIMissionFailPopup>();
+			lose.RewardBox = Items<cUIMissionRewardBox>(go, "RewardBox", RewardBoxes);
+			lose.SwitchButtons = Children(go, "SwitchButton", 2);
+		}, typeof(cUIMissionFailPopup), typeof(Animation));
+		Popup("UI/Popup_King_Levelup", typeof(cUILordLevelUp), typeof(Animation));
+
 		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
 		// The prefabs the world map copies (its scene's prefab references, loaded as assets).
 		Prefab(StageItem, go => go.GetComponent<c3DMapStageInfoItem>().mTouchObject.AddComponent<UIForwardEvents>(), typeof(c3DMapStageInfoItem));
@@ -92,6 +116,7 @@ public static partial class Prefabs
 				Prefab(Path.GetFileNameWithoutExtension(file), FieldMap, typeof(cFieldScrollMap3D));
 	}
 
+	const int RewardBoxes = 8;
 	const string StageItem = "BattleField/StageInfoItem", StagePopup = "BattleField/Popup_02ChoiceMap";
 
 	// The world map: the world list's rows, its five panels (mUIs 3 is the mission map's), the stage marker and popup, the special fields' buttons (cBattleField.SpecialField numbers them 0-6) and the hard worlds' items.

@@ -146,8 +146,9 @@ namespace GameServer
 		}
 
 		// A won battle gives the account its wave rewards, the monsters' gold, the exp (heroes alive in each wave, the lord), the
-		// stage's stars (clear_rank: 3, 2 or 1 by the heroes lost) and, the first time, the stage's first-clear reward; a lost one
-		// ends the battle. 402 when the battle is not the account's current one.
+		// stage's stars (clear_rank: 3, 2 or 1 by the heroes lost) and, the first time, the stage's first-clear reward (no table
+		// gives jewels for a first perfect clear: first_perfect_clear 0); a lost one ends the battle. 402 when the battle is not
+		// the account's current one.
 		JsonData BattleComplete(Account a, JsonData r)
 		{
 			Account.Battle b = a.CurrentBattle;
@@ -182,9 +183,9 @@ namespace GameServer
 				return Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "target_no", target, "cnt", x.Count);
 			});
 
-			// The first clear gives the stage's first-clear item (columns 19 and 20); a first clear at three stars is a perfect one.
+			// The first clear gives the stage's first-clear item (columns 19 and 20).
 			Account.StageRecord record = a.Stage(b.StageInfoNo);
-			bool first = !a.IsCleared(b.StageInfoNo), first_perfect = record.BestStar < 3 && rank == 3;
+			bool first = !a.IsCleared(b.StageInfoNo);
 			JsonData items = Json.Empty();
 			if (first && N(stage, 19) > 0 && N(stage, 20) > 0)
 			{
@@ -197,7 +198,7 @@ namespace GameServer
 			Account.Item honor = a.AddItemCount(HonorItem, 0);
 
 			int field = N(stage, 1);
-			return Json.Obj("type", 1, "reward_info", rewards, "clear_rank", rank, "first_perfect_clear", first_perfect ? 1 : 0,
+			return Json.Obj("type", 1, "reward_info", rewards, "clear_rank", rank, "first_perfect_clear", 0,
 				"hero_level", a.LordLevel, "hero_exp", a.LordExp, "hunt_gold", hunt_gold,
 				"first_clear_reward", Json.Obj("receive_item_info_list", items, "current_gold", a.Gold, "add_gold", 0, "current_star", a.Star, "add_star", 0,
 					"current_ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "add_ap", 0, "max_ap", Account.ApMax, "current_honor", honor.Count, "add_honor", 0,
