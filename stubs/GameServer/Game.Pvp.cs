@@ -208,17 +208,6 @@ namespace GameServer
 			return Convert.ToBase64String(NetUtil.CompressSharpZipLib(Encoding.UTF8.GetBytes(text)));
 		}
 
-		// A hero's level from its exp: exp_per_level_info scaled by the hero's exp rate (hero_info LV_UP_EXP, percent).
-		int HeroLevel(Account.Hero h)
-		{
-			string[] hero = Rows("hero_info").FirstOrDefault(f => f.Length > 34 && f[1] == h.InfoNo.ToString());
-			int rate = hero == null || hero[34] == "0" ? 100 : int.Parse(hero[34]);
-			Dictionary<int, int> table = Rows("exp_per_level_info").ToDictionary(f => int.Parse(f[0]), f => int.Parse(f[1]));
-			int level = 1, need;
-			while (table.TryGetValue(level, out need) && h.Exp >= (long)need * rate / 100) level++;
-			return level;
-		}
-
 		#endregion
 
 		#region event pvp
@@ -388,7 +377,7 @@ namespace GameServer
 			string[] floor = OrdealRows().FirstOrDefault(f => int.Parse(f[0]) == a.OrdealStage);
 			if (floor == null) throw new Fail(404);
 			if (reward < 1 || reward > 2 || floor[6 + (reward - 1) * 3] == "0") throw new Fail(ParamErr);
-			string[] stage = StageRow(int.Parse(floor[5]));
+			string[] stage = TowerStageRow(int.Parse(floor[5]));
 			int ap = int.Parse(stage[15]);
 			int gold = buff == 0 || a.OrdealBuffs < OrdealFreeBuffs ? 0 : Constant(new[] { "", "infinite_buff_price_atk", "infinite_buff_price_def", "infinite_buff_price_hp" }[buff]);
 			a.ChargeAp();
@@ -544,17 +533,11 @@ namespace GameServer
 			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", item.No, "target_cnt", item.Count);
 		}
 
-		string[] StageRow(int stageInfoNo)
+		string[] TowerStageRow(int stageInfoNo)
 		{
 			string[] row = Rows("stage_info").FirstOrDefault(f => f.Length == 61 && f[0] == stageInfoNo.ToString());
 			if (row == null) throw new Fail(404);
 			return row;
-		}
-
-		int Constant(string name)
-		{
-			string[] row = Rows("constant").FirstOrDefault(f => f[0] == name);
-			return row == null ? 0 : int.Parse(row[1]);
 		}
 
 		// A stage's waves (stage_info columns 23 monster level, 25 wave count, 26.. wave numbers) with the monsters of each
