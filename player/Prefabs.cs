@@ -173,7 +173,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_LobbyFriends", typeof(cUILobbyFriends));
 		Popup("UI/Popup_LordTalent", typeof(cCallevoLordTalent));
 		Popup("UI/Popup_Message", go => Rows(go.GetComponent<cUIMessage>().mScrollViews, typeof(cUIMessageListItem)), typeof(cUIMessage));
-		Popup("UI/Popup_RewardSystem", typeof(cPopupReward));
 		Popup("UI/Popup_Shop", go => Rows(go.GetComponent<cShopBase>().mScrollViews, typeof(cShopListItem)), typeof(cShopBase));
 		Popup("UI/Popup_Shop_Event", go => Row(go.GetComponent<cEventShopBase>().mScrollView, typeof(cShopListItem)), typeof(cEventShopBase));
 		Popup("UI/Popup_Shop_Hero", go =>
@@ -233,6 +232,7 @@ public static partial class Prefabs
 		for (int i = 0; i < levels; i++)
 			foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true))
 				SceneTable.FillPlaceholders(mb);
+		SortMenus(go);
 	}
 
 	// A model's parts: a skinned mesh with its material, and the bones the game looks up by name.

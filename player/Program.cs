@@ -76,12 +76,13 @@ public static class Program
 			return null;
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", data);
 
-		// What the device's Java plug-in answers: the permissions are granted, and the device's ids.
+		// What the device's Java plug-in answers: the permissions are granted, the device's ids and its screen (width, height).
 		AndroidJavaObject.Answers["GetCheckPermissionsComplete"] = true;
 		AndroidJavaObject.Answers["CheckNetworkStatus"] = true;
 		AndroidJavaObject.Answers["GetDeviceUniqueID"] = AndroidJavaObject.Answers["GetAndroidID"] = "player-" + Environment.MachineName;
 		AndroidJavaObject.Answers["GetADID"] = "";
 		AndroidJavaObject.Answers["GetPushKey"] = "push-" + Environment.MachineName;
+		AndroidJavaObject.Answers["GetResolution"] = (Screen.width << 16) | Screen.height;
 
 		return Scenes.Fill();
 	}

@@ -112,7 +112,14 @@ namespace UnityEngine
                 if (o != null && map.TryGetValue(o, out mapped)) result = mapped;
                 return true;
             }
-            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type.IsValueType) return true;
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string)) return true;
+            if (type.IsValueType)
+            {
+                // A [Serializable] struct of the scripts (v is a fresh box): its references remapped as a class's are.
+                if (v != null && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(Object).Assembly && depth <= 7)
+                    CopyFields(v, v, type, map, depth + 1);
+                return true;
+            }
             if (depth > 7) return false;
             if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
             {

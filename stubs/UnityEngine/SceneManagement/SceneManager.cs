@@ -64,8 +64,8 @@ namespace UnityEngine.SceneManagement
 
         // Gives each null serialized GameObject/Component field of the script the component of that type on its own object or
         // above it, else a blank placeholder child (arrays, lists: empty ones; the null slots of an array the script sizes
-        // itself: a placeholder each; a [Serializable] class: an instance, wired the same way, as Unity never leaves one null);
-        // a builder calls it on placeholders' own scripts where a prefab is wired deeper.
+        // itself: a placeholder each; a [Serializable] class or struct, alone or in an array: an instance, wired the same way,
+        // as Unity never leaves one null); a builder calls it on placeholders' own scripts where a prefab is wired deeper.
         public static void FillPlaceholders(Component owner) { Fill(owner, owner.GetType(), owner, 0); }
 
         static void Fill(object target, Type type, Component owner, int depth)
@@ -75,46 +75,67 @@ namespace UnityEngine.SceneManagement
                 {
                     if (!Object.IsSerialized(f)) continue;
                     Type ft = f.FieldType;
-                    Array sized = f.GetValue(target) as Array;
-                    if (sized != null && IsPlaceable(sized.GetType().GetElementType()))
-                        for (int i = 0; i < sized.Length; i++)
-                            if (sized.GetValue(i) == null) sized.SetValue(Placeholder(owner, f.Name + i, sized.GetType().GetElementType()), i);
                     object value = f.GetValue(target);
-                    if (value == null && IsPlainSerializable(ft) && depth < 3)
-                        f.SetValue(target, value = ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                            ? Activator.CreateInstance(ft, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft));
-                    if (value != null)
+                    Array sized = value as Array;
+                    if (sized != null)
                     {
-                        if (IsPlainSerializable(ft) && depth < 3) Fill(value, ft, owner, depth + 1);
+                        Type et = sized.GetType().GetElementType();
+                        for (int i = 0; i < sized.Length; i++)
+                            if (IsPlaceable(et) && sized.GetValue(i) == null) sized.SetValue(Placeholder(owner, f.Name + i, et), i);
+                            else if (IsInline(et) && depth < 3) sized.SetValue(Inline(sized.GetValue(i), et, owner, depth), i);
                         continue;
                     }
+                    if (IsInline(ft) && depth < 3)
+                    {
+                        f.SetValue(target, Inline(value, ft, owner, depth));
+                        continue;
+                    }
+                    if (value != null) continue;
                     Component above = typeof(Component).IsAssignableFrom(ft) ? FindAbove(owner, ft) : null;
                     if (above != null)
                         f.SetValue(target, above);
                     else if (IsPlaceable(ft))
                         f.SetValue(target, Placeholder(owner, f.Name, ft));
-                    else if (ft.IsArray && (IsObjectType(ft.GetElementType()) || IsPlainSerializable(ft.GetElementType())))
+                    else if (ft.IsArray && (IsObjectType(ft.GetElementType()) || IsInline(ft.GetElementType())))
                         f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsObjectType(ft.GetGenericArguments()[0]))
                         f.SetValue(target, Activator.CreateInstance(ft));
                 }
         }
 
-        // A class of the scripts that Unity serializes inline (not an engine object, a delegate or a system type).
-        static bool IsPlainSerializable(Type t)
+        // A [Serializable] class or struct (null: a new one) with its own fields wired.
+        static object Inline(object value, Type t, Component owner, int depth)
         {
-            return t.IsClass && !t.IsAbstract && !t.IsGenericType && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
-                && t.Assembly != typeof(object).Assembly && t.IsDefined(typeof(SerializableAttribute), false);
+            if (value == null)
+                value = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            Fill(value, t, owner, depth + 1);
+            return value;
+        }
+
+        // A class or struct of the scripts that Unity serializes inline (not an engine object, a delegate, a system type or an engine struct).
+        static bool IsInline(Type t)
+        {
+            return (t.IsClass ? !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+                : t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.Assembly != typeof(Object).Assembly)
+                && !t.IsGenericType && t.Assembly != typeof(object).Assembly && t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         static bool IsPlaceable(Type t) { return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
+
+        // What the player knows of a script's placeholder that the engine does not (a popup's starts inactive, with its panel).
+        public static Action<GameObject, Type> Placed;
 
         // A blank child of the owner carrying the type (or the child itself for GameObject/Transform).
         static object Placeholder(Component owner, string name, Type type)
         {
             GameObject child = new GameObject(name);
             child.transform.AttachTo(owner.transform);
-            return type == typeof(GameObject) ? (object)child : type == typeof(Transform) ? child.transform : child.AddComponent(type);
+            if (type == typeof(GameObject)) return child;
+            if (type == typeof(Transform)) return child.transform;
+            Component c = child.AddComponent(type);
+            if (Placed != null) Placed(child, type);
+            return c;
         }
 
         static Component FindAbove(Component owner, Type type)
