@@ -14,7 +14,7 @@ public static class Scenes
 	public static string Fill()
 	{
 		Scene(PRE_LOGO, ChatSocket, typeof(cPreLogo));
-		Scene(SceneLevel.LOGO, typeof(cCallevoLogo));
+		Scene(SceneLevel.LOGO, PopupRoot, typeof(cCallevoLogo));
 		Scene(SceneLevel.TITLE, TitleText, typeof(cCallevoTitle), typeof(cTitleNetwork));
 		Scene("Patch", typeof(PatchManager));
 		Scene(SceneLevel.REGISTER, typeof(cRegister));
@@ -89,6 +89,17 @@ public static class Scenes
 	{
 		GameObject socket = new GameObject("SocketIOController", typeof(SocketIOController), typeof(SocketIOManager));
 		UnityEngine.Object.DontDestroyOnLoad(socket);
+	}
+
+	// The logo scene (the first that calls cUIRootPopup.Init) holds the popup root that stays for the whole run (cUIRootPopup
+	// keeps it): the parent of every popup and loading screen, with the session keeper beside it.
+	static void PopupRoot(GameObject root)
+	{
+		if (cUIRootPopup.Instance != null) return;
+		GameObject popups = new GameObject("UI Root (Popup)", typeof(UIRoot), typeof(Camera), typeof(UICamera));
+		UICamera.popupEventHandler = popups.GetComponent<UICamera>();
+		popups.AddComponent<cUIRootPopup>().mCamera = popups.GetComponent<Camera>();
+		popups.AddComponent<cSessionManager>();
 	}
 
 	// The lobby: each hero's HUD gets its actor at run time (cLobbyHUD.setData), not from the scene.

@@ -44,7 +44,6 @@ namespace GameServer
 			{
 				{ ServerCmd.UNREGISTER, (a, r) => { a.Withdrawn = true; a.Session = null; return Json.Obj(); } },
 				{ ServerCmd.PING, (a, r) => Json.Obj() },
-				{ ServerCmd.PUSH_KEY_REGIST, (a, r) => { a.PushKey = Json.Str(r, "push_key"); return Json.Obj(); } },
 				{ ServerCmd.GCM_SWITCH, (a, r) => { a.PushOn = Json.Int(r, "is_on") == 1; return Json.Obj(); } },
 				{ ServerCmd.AP_RESTORE, (a, r) => { a.ChargeAp(); return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt); } },
 				{ ServerCmd.GET_USERINFO, UserInfo },

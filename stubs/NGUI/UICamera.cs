@@ -24,7 +24,7 @@ public class UICamera : MonoBehaviour
 
 	public float touchDragThreshold = 40f;
 
-	// The game's own addition: the camera whose object is the parent of popups. Where no scene set one,
+	// The game's own addition: the camera whose object is the parent of popups, as a scene sets it. Where no scene set one,
 	// a popup root is made (it goes with the scene, as the scene's own would).
 	public static UICamera popupEventHandler
 	{
@@ -39,6 +39,7 @@ public class UICamera : MonoBehaviour
 			}
 			return mPopup;
 		}
+		set { mPopup = value; }
 	}
 
 	// The camera that handles events: the first of the sorted cameras.
