@@ -1,4 +1,4 @@
-// The host's part of the prefab table: what every screen's wiring needs (sub-popups, sort menus), the reward screen.
+// The host's part of the prefab table: what every screen's wiring needs (sub-popups, sort menus), the reward screen, the team lobbies.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,8 +14,9 @@ public static partial class Prefabs
 			go.AddComponent<UIPanel>();
 			go.SetActive(false);
 		};
-		// The item a sort menu copies for each entry: a prefab of its own.
+		// The items that a sort menu and a team's group-type menu copy for each entry: prefabs of their own.
 		Prefab(SortMenuItem, typeof(cUISortMenuItem));
+		Prefab(GroupTypeMenuItem, typeof(cUIGroupTypeMenuItem));
 
 		// The reward screen: a tab a reward kind (indexed by cPopupReward.EReward), each list with the row its build method reads.
 		Popup("UI/Popup_RewardSystem", go =>
@@ -39,7 +40,38 @@ public static partial class Prefabs
 		foreach (cPopupReward.EReward tab in tabs) Row(reward.Menu[(int)tab].ScrollView, row);
 	}
 
-	const string SortMenuItem = "cUISortMenu.MenuPrefab";
+	const string SortMenuItem = "cUISortMenu.MenuPrefab", GroupTypeMenuItem = "cUIGroupTypeMenu.MenuPrefab";
+
+	// A team lobby scene (cUIHeroManagementBaseByScene): its team controller shows the team of the party the scene gives it;
+	// the scene gives it no hero list, so it has none (SetData(..., null)).
+	public static void TeamLobby(GameObject root)
+	{
+		cUIHeroManagementController controller = root.GetComponent<cUIHeroManagementBaseByScene>().HeroManagementController;
+		UnityEngine.Object.DestroyImmediate(controller.HeroListUI.gameObject);
+		controller.HeroListUI = null;
+		HeroTeam(controller.TeamUI);
+	}
+
+	// The stage team lobby: its own team field is the controller's team.
+	public static void MissionLobby(GameObject root)
+	{
+		TeamLobby(root);
+		cMissionLobby lobby = root.GetComponent<cMissionLobby>();
+		UnityEngine.Object.DestroyImmediate(lobby.mTeamUI.gameObject);
+		lobby.mTeamUI = lobby.HeroManagementController.TeamUI;
+	}
+
+	// A team's parts: its five slots, a button a group (at most five: the new-land teams), the three talent sections and the
+	// item its group-type menu copies for each entry.
+	public static void HeroTeam(cUIHeroManagementTeam team)
+	{
+		Deep(team.gameObject, Levels + 1);
+		team.HeroItems = Items<cUIHeroManagementTeamHero>(team.gameObject, "Hero", 5);
+		team.GroupButtons = Items<cUIHeroManagementGroupButton>(team.gameObject, "Group", 5);
+		team.TalentSectionMenu.SectionToggle = Items<UIToggle>(team.TalentSectionMenu.gameObject, "Section", 3);
+		UnityEngine.Object.DestroyImmediate(team.GroupTypeMenu.MenuPrefab);
+		team.GroupTypeMenu.MenuPrefab = Resources.Load<GameObject>(GroupTypeMenuItem);
+	}
 
 	// A sort menu's parts as its prefab holds them: the background widget it sizes, and the menu item it copies for each entry.
 	static void SortMenus(GameObject go)

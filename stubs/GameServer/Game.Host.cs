@@ -1,4 +1,6 @@
-// The game server's stand-in: the host's commands (the push key).
+// The game server's stand-in: the host's commands (the push key, the parties every team screen saves).
+using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -16,6 +18,38 @@ namespace GameServer
 				a.PushKey = Json.Str(r, "push_key");
 				return Json.Obj();
 			};
+			On(ServerCmd.GET_PARTY_ALL, (a, r) => Json.Obj(
+				"party_list", Json.Arr(a.Parties, p => Json.Obj("sort_no", p.SortNo, "slot_no", p.SlotNo, "mercenary_no", p.HeroNo, "is_leader", p.IsLeader)),
+				"party_talent_list", Json.Arr(a.PartyTalents, t => Json.Obj("sort_no", t.Key, "talent_section", t.Value))));
+			On(ServerCmd.SET_PARTY_ALL_NEW2, SetPartyAll);
+		}
+
+		// The teams by sort number (1 social, 2-5 missions, 6 and 7 the infinite towers: mission_party_list[sort_no - 1], five
+		// slots each), their leaders' slots and talent sections. 401 when a team names a hero or a land that is not
+		// the account's (the client then reloads its lands and saves again without the lands it lost).
+		JsonData SetPartyAll(Account a, JsonData r)
+		{
+			JsonData teams = List(r, "mission_party_list"), leaders = List(r, "mission_leader_index"), talents = List(r, "mission_talent_section");
+			if (leaders.Count != teams.Count || talents.Count != teams.Count) throw new ParamError("mission_leader_index");
+			List<Account.PartySlot> parties = new List<Account.PartySlot>();
+			for (int t = 0; t < teams.Count; t++)
+				for (int slot = 0; slot < teams[t].Count; slot++)
+				{
+					int hero = (int)teams[t][slot];
+					if (hero <= 0) continue;	// an empty slot (-1), or a tutorial's stand-in hero that no account owns
+					if (!a.Heroes.Any(h => h.No == hero)) throw new Fail(401);
+					parties.Add(new Account.PartySlot { SortNo = t + 1, SlotNo = slot, HeroNo = hero, IsLeader = (int)leaders[t] == slot ? 1 : 0 });
+				}
+			if (List(r, "land_seq").Count > 0) throw new Fail(401);	// the account holds no land
+			a.Parties = parties;
+			for (int t = 0; t < talents.Count; t++) a.PartyTalents[t + 1] = (int)talents[t];
+			return Json.Obj();
+		}
+
+		static JsonData List(JsonData r, string key)
+		{
+			if (!Json.Has(r, key) || !r[key].IsArray) throw new ParamError(key);
+			return r[key];
 		}
 	}
 }

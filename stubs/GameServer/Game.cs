@@ -65,7 +65,6 @@ namespace GameServer
 				{ ServerCmd.NETHER_WORLD_VALUE, (a, r) => Json.Obj("now_point", a.NetherPoint, "limit_point", NetherLimit) },
 				{ ServerCmd.TUTORIAL_CHECK, (a, r) => Json.Obj("list", Json.Arr(a.Tutorials.OrderBy(n => n), n => Json.Obj("tutorial_no", n))) },
 				{ ServerCmd.TUTORIAL_COMPLETE, (a, r) => { int n = Json.Int(r, "tutorial_no"); a.Tutorials.Add(n); return Json.Obj("tutorial_no", n); } },
-				{ ServerCmd.GET_PARTY_ALL, PartyAll },
 				{ ServerCmd.GET_ATTENDANCE_BOARD, (a, r) => Json.Obj("attendance_cnt", a.AttendanceCount, "attendance_reward", none) },
 				{ ServerCmd.SET_ATTENDANCE, SetAttendance },
 				{ ServerCmd.GET_COMMAND_LIST, (a, r) => Json.Obj("command_list", none, "paid_command_list", none) },	// no set saved, none bought
@@ -258,6 +257,7 @@ namespace GameServer
 			mBySns[uid] = a;
 			mByUser[a.UserNo] = a;
 			if (OnRegister != null) OnRegister(a);
+			a.FirstParties();
 			return Json.Obj("user_no", a.UserNo, "hero_no", a.LordNo, "device_pw", a.DevicePw);
 		}
 
@@ -292,15 +292,6 @@ namespace GameServer
 				"point", a.Point, "selected_hero_no", a.LordNo, "mercenary_cnt", HeroSlots, "mercenary_add_cnt_for_vip", 0,
 				"equip_slot_max_cnt", SlotMax, "max_item_slot_cnt", SlotMax, "battle_itemslot_cnt", BattleItemSlots,
 				"last_open_field_info_no", FirstField, "friend_slot_cnt", FriendSlots, "nick", a.Nick);
-		}
-
-		// 404 when no party was ever saved (the client keeps its empty placement).
-		JsonData PartyAll(Account a, JsonData r)
-		{
-			if (a.Parties.Count == 0) throw new Fail(404);
-			return Json.Obj(
-				"party_list", Json.Arr(a.Parties, p => Json.Obj("sort_no", p.SortNo, "slot_no", p.SlotNo, "mercenary_no", p.HeroNo, "is_leader", p.IsLeader)),
-				"party_talent_list", Json.Arr(a.PartyTalents, t => Json.Obj("sort_no", t.Key, "talent_section", t.Value)));
 		}
 
 		// One attendance a day; 403 when today's is taken already.
