@@ -127,7 +127,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_HotTime", go => Row(go.GetComponent<cUIPopupHotTime>().mScrollView, typeof(cUIHotTimeItem)), typeof(cUIPopupHotTime));
 		Popup("UI/Popup_Infinity_Select", typeof(cPopupInfiniteTowerChoice));
 		Popup("UI/Popup_JumpingReward", go => Row(go.GetComponent<cUIJumpingReward>().RewardSetScrollView, typeof(cUIJumpingRewardListItem)), typeof(cUIJumpingReward));
-		Popup("UI/Popup_RewardSystem", typeof(cPopupReward));
 		Popup("UI/Popup_Shop_Hero", go =>
 		{
 			cUISummonShop shop = go.GetComponent<cUISummonShop>();
@@ -184,6 +183,7 @@ public static partial class Prefabs
 		for (int i = 0; i < levels; i++)
 			foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true))
 				SceneTable.FillPlaceholders(mb);
+		SortMenus(go);
 	}
 
 	// A model's parts: a skinned mesh with its material, and the bones the game looks up by name.

@@ -14,7 +14,7 @@ public static class Scenes
 	public static string Fill()
 	{
 		Scene(PRE_LOGO, ChatSocket, typeof(cPreLogo));
-		Scene(SceneLevel.LOGO, typeof(cCallevoLogo));
+		Scene(SceneLevel.LOGO, PopupRoot, typeof(cCallevoLogo));
 		Scene(SceneLevel.TITLE, TitleText, typeof(cCallevoTitle), typeof(cTitleNetwork));
 		Scene("Patch", typeof(PatchManager));
 		Scene(SceneLevel.REGISTER, typeof(cRegister));
@@ -34,28 +34,28 @@ public static class Scenes
 		Scene(SceneLevel.MON_BOOK, Prefabs.MonBook, typeof(cMonBook));
 		Scene(SceneLevel.HERO_MANAGEMENT, typeof(cHeroManagement2D));
 		Scene(SceneLevel.FIELD, typeof(cBattleField));
-		Scene(SceneLevel.MISSION_LOBBY, typeof(cMissionLobby));
-		Scene(SceneLevel.COLOSSEUM_LOBBY, typeof(cColosseum_New));
+		Scene(SceneLevel.MISSION_LOBBY, Prefabs.MissionLobby, typeof(cMissionLobby));
+		Scene(SceneLevel.COLOSSEUM_LOBBY, Prefabs.TeamLobby, typeof(cColosseum_New));
 		Scene(SceneLevel.EVENT_PVP_LOBBY, typeof(cEventPVPLobby));
-		Scene(SceneLevel.INFINITE_ORDEAL_LOBBY, typeof(cInfiniteOrdealLobby));
-		Scene(SceneLevel.INFINITE_CHALLENGE_LOBBY, typeof(cInfiniteChallengeLobby));
-		Scene(SceneLevel.DAILY_DUNGEON_LOBBY, typeof(cDailyDungeonLobby));
-		Scene(SceneLevel.ELITE_DUNGEON_LOBBY, typeof(cEliteDungeonLobby));
+		Scene(SceneLevel.INFINITE_ORDEAL_LOBBY, Prefabs.TeamLobby, typeof(cInfiniteOrdealLobby));
+		Scene(SceneLevel.INFINITE_CHALLENGE_LOBBY, Prefabs.TeamLobby, typeof(cInfiniteChallengeLobby));
+		Scene(SceneLevel.DAILY_DUNGEON_LOBBY, Prefabs.TeamLobby, typeof(cDailyDungeonLobby));
+		Scene(SceneLevel.ELITE_DUNGEON_LOBBY, Prefabs.TeamLobby, typeof(cEliteDungeonLobby));
 		Scene(SceneLevel.BATTLE_MAIN, Battle, typeof(cBattleView), typeof(cBattleController), typeof(cObjectPoolManager));
 		Scene(SceneLevel.FRIEND_BOSS_FOUND, typeof(cFriendBossFound));
 		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
-		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, typeof(cGlobalRaidTeamLobby));
+		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGlobalRaidTeamLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL, Prefabs.OrdealList, typeof(cPopupInfiniteTowerOrdealList), typeof(Animation));
 		Scene(SceneLevel.INFINITE_CHALLENGE, Prefabs.ChallengeList, typeof(cPopupInfiniteTowerChallengeList), typeof(Animation));
 		Scene(SceneLevel.GUILD_LOBBY, Prefabs.GuildLobby, typeof(cUIGuildLobby));
 		Scene(SceneLevel.GUILD_INFO, Prefabs.GuildInfo, typeof(cUIGuildInfo));
 		Scene(SceneLevel.GUILD_BATTLE_LOBBY, typeof(cUIGuildBattleLobby));
-		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, typeof(cGuildBattleTeamLobby));
+		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGuildBattleTeamLobby));
 		Scene(SceneLevel.GUILD_RAID_SELECT, typeof(cUIGuildRaidList));
 		Scene(SceneLevel.GUILD_RAID_PREPARE, typeof(cUIGuildRaidPrepare));
 		Scene(SceneLevel.GUILD_RAID_LOBBY, typeof(cUIGuildRaidLobby));
-		Scene(SceneLevel.GUILD_RAID_TEAM_LOBBY, typeof(cGuildRaidTeamLobby));
+		Scene(SceneLevel.GUILD_RAID_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGuildRaidTeamLobby));
 		Scene(SceneLevel.GUILD_WAR_SELECT, typeof(cUIGuildWarSelect));
 		Scene(SceneLevel.GUILD_WAR_LOBBY, typeof(cUIGuildWarLobby));
 		Scene(SceneLevel.GUILD_WAR_INFO, typeof(cUIGuildWarInfo));
@@ -90,6 +90,17 @@ public static class Scenes
 	{
 		GameObject socket = new GameObject("SocketIOController", typeof(SocketIOController), typeof(SocketIOManager));
 		UnityEngine.Object.DontDestroyOnLoad(socket);
+	}
+
+	// The logo scene (the first that calls cUIRootPopup.Init) holds the popup root that stays for the whole run (cUIRootPopup
+	// keeps it): the parent of every popup and loading screen, with the session keeper beside it.
+	static void PopupRoot(GameObject root)
+	{
+		if (cUIRootPopup.Instance != null) return;
+		GameObject popups = new GameObject("UI Root (Popup)", typeof(UIRoot), typeof(Camera), typeof(UICamera));
+		UICamera.popupEventHandler = popups.GetComponent<UICamera>();
+		popups.AddComponent<cUIRootPopup>().mCamera = popups.GetComponent<Camera>();
+		popups.AddComponent<cSessionManager>();
 	}
 
 	// The lobby: each hero's HUD gets its actor at run time (cLobbyHUD.setData), not from the scene.
