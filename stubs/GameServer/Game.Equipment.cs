@@ -60,6 +60,14 @@ namespace GameServer
 			return row;
 		}
 
+		// An item_info row (36 columns, not deleted) by its number; 404 when there is none.
+		string[] ItemRow(int infoNo)
+		{
+			string[] row = Rows("item_info").FirstOrDefault(f => f.Length == 36 && f[0] != "D" && f[1] == infoNo.ToString());
+			if (row == null) throw new Fail(404);
+			return row;
+		}
+
 		// 404 no such item, 405 not for sale, 406 fewer than asked.
 		JsonData SellItem(Account a, JsonData r)
 		{
@@ -67,7 +75,6 @@ namespace GameServer
 			Account.Item item = a.ItemOf(infoNo);
 			if (item == null) throw new Fail(404);
 			string[] row = ItemRow(infoNo);
-			if (row == null) throw new Fail(404);
 			if (row[(int)eItemType.SELL_YN] != "1") throw new Fail(405);
 			if (count <= 0 || count > item.Count) throw new Fail(406);
 			a.TakeItem(item, count);
@@ -230,13 +237,6 @@ namespace GameServer
 			return reply;
 		}
 
-		// A value of the constant table (name|value); 0 when it has none.
-		int Constant(string name)
-		{
-			string[] row = Rows("constant").FirstOrDefault(f => f.Length == 2 && f[0] == name);
-			return row == null ? 0 : int.Parse(row[1]);
-		}
-
 		// A drill (only_type 1) from the bag opens a socket at its socket_rate (in 10000ths) for SocketGold, spent either way: a
 		// second socket once, then the emperor socket of a legend piece (special 4). 401 no such piece or drill, 402 no more
 		// sockets, 403 the socket was added already, 404 short of gold.
@@ -265,7 +265,7 @@ namespace GameServer
 			Account.Equip equip = a.FindEquip(Json.Int(r, "equip_no"));
 			int slot = Json.Int(r, "slot_no"), type = Json.Int(r, "jewel_type");
 			Account.Item jewel = a.FindItem(Json.Int(r, "item_no"));
-			if (equip == null || jewel == null || ItemType(jewel.InfoNo) != (int)(type == 0 ? cItemInfo.EItemType.JEWEL : cItemInfo.EItemType.EMPEROR_JEWEL)) throw new Fail(404);
+			if (equip == null || jewel == null || int.Parse(ItemRow(jewel.InfoNo)[(int)eItemType.ITEM_TYPE]) != (int)(type == 0 ? cItemInfo.EItemType.JEWEL : cItemInfo.EItemType.EMPEROR_JEWEL)) throw new Fail(404);
 			if (slot < 1 || slot > (type == 0 ? equip.Sockets : equip.EmperorSockets)) throw new Fail(403);
 			(type == 0 ? equip.Jewels : equip.EmperorJewels)[slot - 1] = jewel.InfoNo;
 			a.TakeItem(jewel, 1);

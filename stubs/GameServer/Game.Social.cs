@@ -217,7 +217,6 @@ namespace GameServer
 				"receive_target_info_list", got, "message_list", Json.Arr(mails, m => Json.Obj("message_no", m.No)));
 		}
 
-		const int HonorItem = 10601;
 
 		// The mailbox's tabs as the client sorts reward mail: 1 all, 2 honor, 3 gifts (items but honor and stamina, equipment,
 		// heroes), 4 stamina.
@@ -251,9 +250,9 @@ namespace GameServer
 		}
 
 		// An item's item_info row (eItemType columns), or null.
-		string[] ItemRow(int infoNo) { return Rows("item_info").FirstOrDefault(f => f.Length > (int)eItemType.ITEM_AMOUNT && f[1] == infoNo.ToString()); }
-		string ItemIcon(int infoNo) { string[] f = ItemRow(infoNo); return f == null ? "" : f[(int)eItemType.ICON]; }
-		int ItemType(int infoNo) { string[] f = ItemRow(infoNo); return f == null ? -1 : int.Parse(f[(int)eItemType.ITEM_TYPE]); }
-		int ItemAmount(int infoNo) { string[] f = ItemRow(infoNo); return f == null ? 0 : int.Parse(f[(int)eItemType.ITEM_AMOUNT]); }
+		string[] ItemInfoRow(int infoNo) { return Rows("item_info").FirstOrDefault(f => f.Length > (int)eItemType.ITEM_AMOUNT && f[1] == infoNo.ToString()); }
+		string ItemIcon(int infoNo) { string[] f = ItemInfoRow(infoNo); return f == null ? "" : f[(int)eItemType.ICON]; }
+		int ItemType(int infoNo) { string[] f = ItemInfoRow(infoNo); return f == null ? -1 : int.Parse(f[(int)eItemType.ITEM_TYPE]); }
+		int ItemAmount(int infoNo) { string[] f = ItemInfoRow(infoNo); return f == null ? 0 : int.Parse(f[(int)eItemType.ITEM_AMOUNT]); }
 	}
 }
