@@ -1,6 +1,7 @@
 // The equipment area's screens: the inventory, its item and equipment popups, the hero detail's equipment popups.
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static partial class Prefabs
 {
@@ -21,9 +22,7 @@ public static partial class Prefabs
 			inventory.NonePiece = Children(go, "NonePiece", tabs);
 			inventory.NewIcon = Children(go, "NewIcon", tabs);
 			inventory.TapActive = new cUIInventory.cTapActive[tabs];
-			for (int i = 0; i < tabs; i++)
-				inventory.TapActive[i] = new cUIInventory.cTapActive { ActiveImg = Child(go, "Active" + i), InActiveImg = Child(go, "InActive" + i) };
-			SortMenu(inventory.SortMenu);
+			SceneTable.FillPlaceholders(inventory);
 		}, typeof(cUIInventory));
 		Popup("UI/Popup_SellItem", typeof(cUIInventorySellItem));
 		Popup("UI/Popup_Multiple_Sales_Eq", go =>
@@ -90,7 +89,6 @@ public static partial class Prefabs
 			piece.mSprSlot1_Buttons = Children(piece.gameObject, "Slot1Button", 3);
 			piece.mSprSlot2_Buttons = Children(piece.gameObject, "Slot2Button", 3);
 			piece.mSprEmperorSlot_Buttons = Children(piece.gameObject, "EmperorSlotButton", 3);
-			piece.mJewelButtonGrids = Inline<cUIEquipJewelBase.ButtonsRoot>(piece.gameObject, "Buttons", 3);
 			Row(jewel.mScrollView, typeof(cUIJewelListItem));
 			Row(jewel.mSellCheckItemBase.mScrollView, typeof(cUISellCheckJewelListItem));
 		}, typeof(cPopupEquipInsertJewel));
@@ -117,7 +115,6 @@ public static partial class Prefabs
 				make.TapItem[i] = Items<cUIEquipProductTapItem>(make.TapItemParent[kinds[i] / 10], "Kind", 1)[0];
 				make.TapItem[i].KindType = (DataFormEquip.EKindType)kinds[i];
 			}
-			SortMenu(make.SortMenu);
 		}, typeof(cPopupProductEquip));
 		Prefab("UI/Popup_Equiment_Making", typeof(cPopupEquipMakingPlay), typeof(UIPanel));
 		// Making jewels and stones: the two tabs (jewels, upgrade stones) with their lists, the four indexes of the stones (all,
@@ -133,7 +130,6 @@ public static partial class Prefabs
 			make.TabDeactiveList = Children(go, "TabDeactive", 2);
 			make.IndexActiveList = Children(go, "IndexActive", 4);
 			make.IndexDeactiveList = Children(go, "IndexDeactive", 4);
-			SortMenu(make.SortMenu);
 		}, typeof(cUIProductJewelStone));
 
 		// A line of evolution: a row a recipe (its piece and two items), then the piece it ends in.
@@ -141,7 +137,9 @@ public static partial class Prefabs
 		{
 			UIDraggablePanel2 list = go.GetComponent<cUIEquipEvolution>().ScrollView;
 			Row(list, typeof(cUIEquipEvolutionListItem));
-			list.Template.GetComponent<cUIEquipEvolutionListItem>().MatItem = Inline<cUIEquipEvolutionListItem.cUIMatItem>(list.Template, "MatItem", 2);
+			cUIEquipEvolutionListItem row = list.Template.GetComponent<cUIEquipEvolutionListItem>();
+			row.MatItem = new cUIEquipEvolutionListItem.cUIMatItem[2];
+			SceneTable.FillPlaceholders(row);
 		}, typeof(cUIEquipEvolution));
 
 		// A piece of the bag tapped: its sockets, then enchant, build-up, jewels, sockets, sale.
@@ -155,10 +153,6 @@ public static partial class Prefabs
 			equip.mHeroDetailEquip.mHeroDetailEquipEnchant = equip.mHeroDetailEquipEnchant;
 			Row(equip.mHeroDetailEquip.mScrollView, typeof(cEquipChoice_New));
 			Row(equip.mHeroDetailEquipEnchant.mBaseScrollView, typeof(cEquipBaseList));
-			SortMenu(equip.mHeroDetailEquip.SortMenu);
-			equip.mHeroDetailEquipEnchant.mMaterialEquip = Inline<cUIEquipIcon>(equip.mHeroDetailEquipEnchant.gameObject, "Material", 5);
-			equip.mHeroDetailEquipSocket._targetUI = Inline<cUIEquipIcon>(equip.mHeroDetailEquipSocket.gameObject, "Target", 1)[0];
-			equip.mHeroDetailEquipSocket._mtrlUI = Inline<cUIEquipIcon>(equip.mHeroDetailEquipSocket.gameObject, "Drill", 1)[0];
 		}, typeof(cPopupHeroDetailEquip));
 		Popup("UI/Popup_HeroDetailEquip_Upgrade", go =>
 		{
@@ -166,37 +160,16 @@ public static partial class Prefabs
 			// piece's lines of stats (five stats, three options, two extra options).
 			cPopupEquipEnchantResult result = go.GetComponent<cPopupEquipEnchantResult>();
 			result.mStateList = Items<UILabel>(go, "State", 10);
-			result.mMaterialIcon = Inline<cUIResultEquip>(go, "Material", 5);
 			result.mMaterialEffect_pos = Children(go, "EffectPos", 5);
 			result.mMat_success = Template(go.transform, typeof(cEquipEffectState));
 			result.mMat_fail = Template(go.transform, typeof(cEquipEffectState));
 		}, typeof(cPopupEquipEnchantResult));
 	}
 
-	// A sort menu's item template and its background widget.
-	static void SortMenu(cUISortMenu menu)
-	{
-		menu.MenuPrefab = Template(menu.transform, typeof(cUISortMenuItem));
-		if (menu.ActiveBackground.GetComponent<UIWidget>() == null) menu.ActiveBackground.AddComponent<UIWidget>();
-	}
-
 	// A piece's two sockets and its emperor socket, each shown empty, filled or closed.
 	static void SlotInfo(cUIUpgradeEquipItemSlotInfo info)
 	{
-		info.Slots = Inline<cUIUpgradeEquipItemSlotInfo.SlotCollection>(info.gameObject, "Slot", 2);
-	}
-
-	// count instances of a [Serializable] group of widgets, each widget a blank child of the prefab.
-	static T[] Inline<T>(GameObject go, string name, int count) where T : new()
-	{
-		T[] items = new T[count];
-		for (int i = 0; i < count; i++)
-		{
-			items[i] = new T();
-			foreach (System.Reflection.FieldInfo f in typeof(T).GetFields())
-				if (f.FieldType == typeof(GameObject)) f.SetValue(items[i], Child(go, name + i + f.Name));
-				else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(items[i], Child(go, name + i + f.Name).AddComponent(f.FieldType));
-		}
-		return items;
+		info.Slots = new cUIUpgradeEquipItemSlotInfo.SlotCollection[2];
+		SceneTable.FillPlaceholders(info);
 	}
 }
