@@ -1,5 +1,6 @@
 // The equipment area's screens: the inventory, its item and equipment popups, the hero detail's equipment popups.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -142,6 +143,15 @@ public static partial class Prefabs
 			SceneTable.FillPlaceholders(row);
 		}, typeof(cUIEquipEvolution));
 
+		// The hero detail (its equipment part, HeroDetailEquipment) and what its equipment opens: a piece's choices, putting it on
+		// an empty slot or in place of another (each piece's ten stat lines and sockets), taking it off, selling it.
+		Popup("UI/Popup_HeroDetailRenewal_New", HeroDetailEquipment, typeof(cHeroDetail));
+		Popup("UI/Popup_UpgradeEquipItem", go => SlotInfo(go.GetComponent<cUIUpgradeEquipItemPopup>().mSlotInfo), typeof(cUIUpgradeEquipItemPopup));
+		Popup("UI/Popup_EmptyChangeEquipItem", go => SlotInfo(go.GetComponent<cUIEmptyChangeEquipItemPopup>().mSlotInfo), typeof(cUIEmptyChangeEquipItemPopup));
+		Popup("UI/Popup_ChangeEquipItem", go => go.GetComponent<cUIChangeEquipItemPopup>().SpecialType = Items<UILabel>(go, "SpecialType", 2), typeof(cUIChangeEquipItemPopup));
+		Popup("UI/Popup_EquipItem_Release", typeof(cUIAskEquipItemRelease));
+		Popup("UI/Popup_AskSellEquipItem", typeof(cUIAskUpgradeEquipItemPopup));
+
 		// A piece of the bag tapped: its sockets, then enchant, build-up, jewels, sockets, sale.
 		Popup("UI/Popup_InventoryItemTouchByEquip", go => SlotInfo(go.GetComponent<cUIInventoryItemTouchByEquip>().SlotInfo), typeof(cUIInventoryItemTouchByEquip));
 		Popup("UI/Popup_HeroDetailEquip", go =>
@@ -164,6 +174,27 @@ public static partial class Prefabs
 			result.mMat_success = Template(go.transform, typeof(cEquipEffectState));
 			result.mMat_fail = Template(go.transform, typeof(cEquipEffectState));
 		}, typeof(cPopupEquipEnchantResult));
+	}
+
+	// The hero detail's equipment, its panels wired a level further: the list of the bag's pieces; what a change of
+	// equipment redraws (the heroes to compare, the stat graph's five corners and its line and point at each).
+	public static void HeroDetailEquipment(GameObject go)
+	{
+		cHeroDetail detail = go.GetComponent<cHeroDetail>();
+		foreach (MonoBehaviour panel in new MonoBehaviour[] { detail.mHeroDetailInfo, detail.mHeroDetailLayout, detail.mHeroDetailEquip, detail.mHeroDetailEquipEnchant,
+			detail.mHeroDetailEquipLayout, detail.mHeroDetailEquipMerge, detail.mHeroDetailEquipSocket })
+			Deep(panel.gameObject, 1);
+		Row(detail.mHeroDetailInfo.EquipScrollView, typeof(cUIEquipChoiceRenewal));
+		Row(detail.mHeroDetailEquip.mScrollView, typeof(cEquipChoice_New));
+		UnityEngine.Object.DestroyImmediate(detail.mHeroDetailEquip.mHeroDetailEquipEnchant.gameObject);
+		detail.mHeroDetailEquip.mHeroDetailEquipEnchant = detail.mHeroDetailEquipEnchant;
+		Row(detail.mHeroDetailLayout.mScrollView, typeof(cHeroCompareList));
+		cUIStatusGraph graph = detail.mStatusGraph;
+		graph.MaxPositions = Children(graph.gameObject, "Max", cUIStatusGraph.STATUS_COUNT).Select(c => c.transform).ToArray();
+		graph.TargetPrefab = Template(graph.transform, typeof(cUIStatusGraphTargetWidgets));
+		cUIStatusGraphTargetWidgets target = graph.TargetPrefab.GetComponent<cUIStatusGraphTargetWidgets>();
+		target.Lines = Items<UISprite>(graph.TargetPrefab, "Line", cUIStatusGraph.STATUS_COUNT);
+		target.Points = Items<UISprite>(graph.TargetPrefab, "Point", cUIStatusGraph.STATUS_COUNT);
 	}
 
 	// A piece's two sockets and its emperor socket, each shown empty, filled or closed.

@@ -43,7 +43,7 @@ namespace GameServer
 		}
 
 		// A piece as the client reads it (LocalDefine.GetEquipInfoWithJson).
-		JsonData EquipsJson(IEnumerable<Account.Equip> equips)
+		static JsonData EquipsJson(IEnumerable<Account.Equip> equips)
 		{
 			return Json.Arr(equips, e => Json.Obj("equip_no", e.No, "equip_info_no", e.InfoNo, "equip_enchant_cnt", e.Enchant,
 				"equip_bonus_point", e.BonusPoint, "socket_add_cnt", e.SocketAdd, "socket_cnt", e.Sockets,

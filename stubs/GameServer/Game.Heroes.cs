@@ -47,7 +47,8 @@ namespace GameServer
 			Account.Costume worn = a.Costumes.FirstOrDefault(c => c.HeroNo == h.No);
 			JsonData data = Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "limit_break_cnt", h.LimitBreak,
 				"strengthen", h.Strengthen, "strengthen_exp", h.StrengthenExp, "status", "A",
-				"costume_info_no", worn == null ? 0 : worn.InfoNo, "costume_enchant_cnt", worn == null ? 0 : worn.EnchantCount);
+				"costume_info_no", worn == null ? 0 : worn.InfoNo, "costume_enchant_cnt", worn == null ? 0 : worn.EnchantCount,
+				"equips", EquipsJson(a.EquipsOf(h.No)));
 			for (int i = 0; i < Account.SkillSlots; i++)
 			{
 				data["skill_" + (i + 1) + "_level"] = h.SkillLevel[i];

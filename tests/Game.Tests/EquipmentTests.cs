@@ -7,7 +7,8 @@ using Xunit;
 public class EquipmentFixture : LobbyFixture
 {
     public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, Scrap = 81103, PineStone = 70002;
-    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105, Blade = 5106;
+    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105, Blade = 5106, Spear = 5109, LongSpear = 5110, GuardMail = 5111, Shield = 5112;
+    public const int Hero = 101;
     public const int PieceHero = 1002;
 
     // Each job its own pieces, so that the jobs run in any order.
@@ -25,7 +26,9 @@ public class EquipmentFixture : LobbyFixture
         a.AddEquip(Necklace).Sockets = 1;
         a.DragonOrb = 100;
         a.LordLevel = 5;	// equipment making opens
-        a.Heroes.Add(new Account.Hero { No = 101, InfoNo = 1001 });
+        a.Heroes.Add(new Account.Hero { No = Hero, InfoNo = 1001 });
+        foreach (int equip in new[] { Spear, LongSpear, Shield }) a.AddEquip(equip);
+        a.AddEquip(GuardMail).HeroNo = Hero;
     }
 }
 
@@ -63,6 +66,19 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal(gold + 5 * 20, mGame.Account.Gold);
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
         Assert.Equal((kinds - 1).ToString(), inventory.CurrentItemCount.text);
+    }
+
+    // The hero detail of the fixture's hero, from the hero management's list (a tap selects it, a second opens its detail).
+    cHeroDetail OpenHeroDetail()
+    {
+        mGame.Tap("doHero");
+        mGame.WaitFor<cUIHeroManagementHeroList>();
+        mGame.Frames(30);
+        TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == EquipmentFixture.Hero, "OnDetailButton");
+        TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == EquipmentFixture.Hero, "OnDetailButton");
+        cHeroDetail detail = mGame.WaitFor<cHeroDetail>();
+        mGame.Frames(60);
+        return detail;
     }
 
     // A tap on the row that shows what the test names, in the front screen's lists, scrolling them as a player would to find it.
@@ -306,6 +322,64 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal(ore - 2, mGame.Account.ItemOf(EquipmentFixture.Ore).Count);
         Assert.Equal(gold - 300, mGame.Account.Gold);
         Assert.Equal(rubies + 1, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(EquipmentFixture.Ruby).mCount);
+        Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
+    }
+
+    [Fact]
+    public void HeroDetailPutsAPieceOnAndChangesIt()
+    {
+        OpenHeroDetail();
+        mGame.Tap("DoShowTapEquip");
+        int spear = TapRow<cUIEquipChoiceRenewal>(r => r.EquipInfo != null && r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Spear, "OnTouchEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIUpgradeEquipItemPopup>();
+        mGame.Tap("doEquipItem");
+        mGame.WaitFor<cUIEmptyChangeEquipItemPopup>();
+        mGame.Tap("doChangeEquipItem", 60);
+        Assert.Equal(EquipmentFixture.Hero, mGame.Account.FindEquip(spear).HeroNo);
+        Assert.Equal(spear, cHeroDetail.mHero.getWeapon().mEquipNo);
+        Assert.Null(GlobalData.Instance.UserInfo.GetEquip(spear));
+
+        int longSpear = TapRow<cUIEquipChoiceRenewal>(r => r.EquipInfo != null && r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.LongSpear, "OnTouchEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIUpgradeEquipItemPopup>();
+        mGame.Tap("doEquipItem");
+        mGame.WaitFor<cUIChangeEquipItemPopup>();
+        mGame.Tap("doChangeEquipItem", 60);
+        Assert.Equal(EquipmentFixture.Hero, mGame.Account.FindEquip(longSpear).HeroNo);
+        Assert.Null(mGame.Account.FindEquip(spear));
+        Assert.Equal(longSpear, cHeroDetail.mHero.getWeapon().mEquipNo);
+    }
+
+    [Fact]
+    public void HeroDetailTakesAPieceOffForStars()
+    {
+        OpenHeroDetail();
+        int stars = mGame.Account.Star, mail = cHeroDetail.mHero.getArmor().mEquipNo;
+        mGame.Tap("doArmorUpgrade");
+        mGame.WaitFor<cUIUpgradeEquipItemPopup>();
+        mGame.Tap("DoReleaseEquip");
+        mGame.WaitFor<cUIAskEquipItemRelease>();
+        mGame.Tap("DoReleaseEquip", 60);
+        Assert.Equal(0, mGame.Account.FindEquip(mail).HeroNo);
+        Assert.Equal(stars - 100, mGame.Account.Star);
+        Assert.Null(cHeroDetail.mHero.getArmor());
+        Assert.NotNull(GlobalData.Instance.UserInfo.GetEquip(mail));
+        Assert.Equal(mGame.Account.Star, GlobalData.Instance.UserInfo.mStar);
+    }
+
+    [Fact]
+    public void HeroDetailSellsAPieceOfTheBag()
+    {
+        OpenHeroDetail();
+        mGame.Tap("DoShowTapEquip");
+        int gold = mGame.Account.Gold;
+        int shield = TapRow<cUIEquipChoiceRenewal>(r => r.EquipInfo != null && r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Shield, "OnTouchEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIUpgradeEquipItemPopup>();
+        mGame.Tap("doTrySell");
+        mGame.WaitFor<cUIAskUpgradeEquipItemPopup>();
+        mGame.Tap("doSell", 60);
+        Assert.Null(mGame.Account.FindEquip(shield));
+        Assert.Equal(gold + 100, mGame.Account.Gold);
+        Assert.Null(GlobalData.Instance.UserInfo.GetEquip(shield));
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
     }
 }
