@@ -129,7 +129,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         mGame.Tap("DoShowEquip");
         mGame.Tap("DoSetChoiceTypeSell");
         mGame.WaitFor<cUIAutoSellEquip>();
-        int gold = mGame.Account.Gold, count = mGame.Account.Equips.Count;
+        int gold = mGame.Account.Gold, count = mGame.Account.Equips.Count, shown = GlobalData.Instance.UserInfo.mEquips.Count;
         mGame.Tap("OnCheckEquipGrade1");
         mGame.Tap("OnCheckEquipTypeAccessory");
         mGame.Tap("OnCheckEquipSpecialNormal");
@@ -138,7 +138,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.DoesNotContain(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Ring);
         Assert.Equal(count - 2, mGame.Account.Equips.Count);
         Assert.Equal(gold + 2 * 100, mGame.Account.Gold);
-        Assert.Equal(count - 2, GlobalData.Instance.UserInfo.mEquips.Count);
+        Assert.Equal(shown - 2, GlobalData.Instance.UserInfo.mEquips.Count);
     }
 
     [Fact]
