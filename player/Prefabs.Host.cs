@@ -61,6 +61,12 @@ public static partial class Prefabs
 		lobby.mTeamUI = lobby.HeroManagementController.TeamUI;
 	}
 
+	// The scene form of hero management (guild war, friend raid): its list of the player's heroes.
+	public static void HeroManagement(GameObject root)
+	{
+		Row(root.GetComponent<cHeroManagement2D>().mScrollViewMyHeros, typeof(cHeroChoice));
+	}
+
 	// A team's parts: its five slots, a button a group (at most five: the new-land teams), the three talent sections and the
 	// item its group-type menu copies for each entry.
 	public static void HeroTeam(cUIHeroManagementTeam team)

@@ -31,7 +31,7 @@ public static class Scenes
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
 		Scene(SceneLevel.HERO_PREVIEW, typeof(cHeroPreviewController));
-		Scene(SceneLevel.HERO_MANAGEMENT, typeof(cHeroManagement2D));
+		Scene(SceneLevel.HERO_MANAGEMENT, Prefabs.HeroManagement, typeof(cHeroManagement2D));
 		Scene(SceneLevel.FIELD, typeof(cBattleField));
 		Scene(SceneLevel.MISSION_LOBBY, Prefabs.MissionLobby, typeof(cMissionLobby));
 		Scene(SceneLevel.COLOSSEUM_LOBBY, Prefabs.TeamLobby, typeof(cColosseum_New));
@@ -42,7 +42,7 @@ public static class Scenes
 		Scene(SceneLevel.ELITE_DUNGEON_LOBBY, Prefabs.TeamLobby, typeof(cEliteDungeonLobby));
 		Scene(SceneLevel.BATTLE_MAIN, Battle, typeof(cBattleView), typeof(cBattleController), typeof(cObjectPoolManager));
 		Scene(SceneLevel.FRIEND_BOSS_FOUND, typeof(cFriendBossFound));
-		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
+		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, Prefabs.HeroManagement, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGlobalRaidTeamLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL, typeof(cPopupInfiniteTowerOrdealList));
