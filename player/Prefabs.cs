@@ -82,41 +82,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_Terms_GPS", typeof(cTermsGPS));
 		Popup("UI/Popup_ChoiceEvent", typeof(cUIChoiceEventPlunder));
 
-		// Battle UIs (cBattleControllerLoader.LoadBattleUI, by each loader's GetUIScene); the info panels of the other modes are off.
-		foreach (string name in new[] { "BattleUINormal", "BattleUITutorialRaid", "BattleUIFriendRaid", "BattleUIGlobalRaid", "BattleUIGuildRaid",
-			"BattleUIInfiniteTowerChallenge", "BattleUIInfiniteTowerOrdeal", "BattleUIColosseum", "BattleUIGuildStruggle", "BattleUIEventPVP",
-			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar" })
-		{
-			string mode = name;
-			Prefab("UI/BattleUI/" + name, go =>
-			{
-				cUIBattleMain ui = go.GetComponent<cUIBattleMain>();
-				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
-				ui.ColosseumInfo.gameObject.SetActive(colosseum);
-				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");
-				ui.FriendMatchGaugeInfo.gameObject.SetActive(mode == "BattleUIFriendMatch");
-				ui.GuildBattleGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildBattle");
-				ui.GuildWarGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildWar");
-				ui.PlunderInfo.gameObject.SetActive(false);
-				// One box per hero (a template the manager copies); both sides' skill names; the defence mission's gauge, wired inside.
-				GameObject box = ui.HeroBoxManager.HeroBoxPrefab = Template(ui.HeroBoxManager.transform, typeof(cUIHeroBox));
-				box.GetComponent<cUIHeroBox>().BurstAni = Children(box, "BurstAni", 4);
-				box.GetComponent<cUIHeroBox>().BurstUpObjects = Children(box, "BurstUp", 2);
-				ui.SkillInfoName = Items<cUISkillName>(go, "SkillInfoName", 2);
-				SceneTable.FillPlaceholders(ui.BattleInfo.MissionDefenceGauge);
-				// The UI finds the scene's view by its tag when it wakes.
-				UnityEngine.Object.DestroyImmediate(ui.View.gameObject);
-				ui.View = null;
-			}, typeof(cUIBattleMain));
-		}
-
-		// The battle's centre banners and its focus layers.
-		Prefab("UI/centertext/BattleStart", typeof(cUICenterTextBattleStart));
-		Prefab("UI/centertext/BattleEnd", typeof(cUICenterTextBattleEnd));
-		Prefab("FocusLayerParent", typeof(cBattleFocusLayerManager));
-		Prefab("BattleEffectCameraFront", typeof(Camera));
-		Prefab("BattleEffectCameraBack", typeof(Camera));
-
 		// An actor's HUD: its actor is set at run time.
 		Prefab("UI/ActorUI_New", go =>
 		{
@@ -161,20 +126,7 @@ public static partial class Prefabs
 		Popup("UI/Popup_HeroPiece", go => Row(go.GetComponent<cUIHeroPiece>().mScrollView, typeof(cUIHeroPieceListItem)), typeof(cUIHeroPiece));
 		Popup("UI/Popup_HotTime", go => Row(go.GetComponent<cUIPopupHotTime>().mScrollView, typeof(cUIHotTimeItem)), typeof(cUIPopupHotTime));
 		Popup("UI/Popup_Infinity_Select", typeof(cPopupInfiniteTowerChoice));
-		Popup("UI/Popup_Inventory", go =>
-		{
-			// One list per tab (cUIInventory.TapType 1..5); the equipment tab has its own rows.
-			UIDraggablePanel2[] lists = Items<UIDraggablePanel2>(go, "List", (int)cUIInventory.TapType.Equip);
-			Rows(lists, typeof(cUIInventoryListItem));
-			Row(lists[(int)cUIInventory.TapType.Equip - 1], typeof(cUIInventoryEquipListItem));
-			go.GetComponent<cUIInventory>().ScrollView = lists;
-		}, typeof(cUIInventory));
 		Popup("UI/Popup_JumpingReward", go => Row(go.GetComponent<cUIJumpingReward>().RewardSetScrollView, typeof(cUIJumpingRewardListItem)), typeof(cUIJumpingReward));
-		Popup("UI/Popup_LobbyFriends", typeof(cUILobbyFriends));
-		Popup("UI/Popup_LordTalent", typeof(cCallevoLordTalent));
-		Popup("UI/Popup_Message", go => Rows(go.GetComponent<cUIMessage>().mScrollViews, typeof(cUIMessageListItem)), typeof(cUIMessage));
-		Popup("UI/Popup_Shop", go => Rows(go.GetComponent<cShopBase>().mScrollViews, typeof(cShopListItem)), typeof(cShopBase));
-		Popup("UI/Popup_Shop_Event", go => Row(go.GetComponent<cEventShopBase>().mScrollView, typeof(cShopListItem)), typeof(cEventShopBase));
 		Popup("UI/Popup_Shop_Hero", go =>
 		{
 			cUISummonShop shop = go.GetComponent<cUISummonShop>();
@@ -184,7 +136,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_Shop_Select", typeof(cUIShopSelect));
 		Popup("UI/Popup_UnderWorld_End", typeof(cUINetherWorldEnd));
 		Popup("UI/Popup_Underworld_Boss", typeof(cUINetherBossAppear));
-		Popup("UI/Popup_VisitFriend", typeof(cLobbyVisitFriend));
 
 		FillHost();
 		FillHeroes();

@@ -23,14 +23,15 @@ public static class Scenes
 		Scene(SceneChanger.LOADER_TIP, typeof(SceneLoaderTip));
 		Scene(SceneChanger.LOADER_PPL, typeof(SceneLoaderPPL));
 		Scene(SceneChanger.LOADER_PPL2, typeof(SceneLoaderPPL2));
-		Scene(SceneChanger.LOADER_COLOSSEUM, typeof(SceneLoaderColosseum));
-		Scene(SceneChanger.LOADER_EVENTPVP, typeof(SceneLoaderEventPVP));
+		Scene(SceneChanger.LOADER_COLOSSEUM, Prefabs.PvpLoader, typeof(SceneLoaderColosseum));
+		Scene(SceneChanger.LOADER_EVENTPVP, Prefabs.PvpLoader, typeof(SceneLoaderEventPVP));
 		Scene(SceneChanger.LOADER_RAID_BOSS, typeof(SceneLoaderRaidBoss));
 		SceneTable.Add("EmptyScene");
 		Scene(SceneLevel.OPENING_CUTSCENE, typeof(cCutSceneManager));
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
 		Scene(SceneLevel.HERO_PREVIEW, typeof(cHeroPreviewController));
+		Scene(SceneLevel.MON_BOOK, Prefabs.MonBook, typeof(cMonBook));
 		Scene(SceneLevel.HERO_MANAGEMENT, Prefabs.HeroManagement, typeof(cHeroManagement2D));
 		Scene(SceneLevel.FIELD, typeof(cBattleField));
 		Scene(SceneLevel.MISSION_LOBBY, Prefabs.MissionLobby, typeof(cMissionLobby));
@@ -45,10 +46,10 @@ public static class Scenes
 		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, Prefabs.HeroManagement, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGlobalRaidTeamLobby));
-		Scene(SceneLevel.INFINITE_ORDEAL, typeof(cPopupInfiniteTowerOrdealList));
-		Scene(SceneLevel.INFINITE_CHALLENGE, typeof(cPopupInfiniteTowerChallengeList));
-		Scene(SceneLevel.GUILD_LOBBY, typeof(cUIGuildLobby));
-		Scene(SceneLevel.GUILD_INFO, typeof(cUIGuildInfo));
+		Scene(SceneLevel.INFINITE_ORDEAL, Prefabs.OrdealList, typeof(cPopupInfiniteTowerOrdealList), typeof(Animation));
+		Scene(SceneLevel.INFINITE_CHALLENGE, Prefabs.ChallengeList, typeof(cPopupInfiniteTowerChallengeList), typeof(Animation));
+		Scene(SceneLevel.GUILD_LOBBY, Prefabs.GuildLobby, typeof(cUIGuildLobby));
+		Scene(SceneLevel.GUILD_INFO, Prefabs.GuildInfo, typeof(cUIGuildInfo));
 		Scene(SceneLevel.GUILD_BATTLE_LOBBY, typeof(cUIGuildBattleLobby));
 		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGuildBattleTeamLobby));
 		Scene(SceneLevel.GUILD_RAID_SELECT, typeof(cUIGuildRaidList));
@@ -72,7 +73,7 @@ public static class Scenes
 	// A scene with its controller(s) on the root object, which also holds the scene's UI camera ("Camera", as NGUI's UI Root has it).
 	static void Scene(string name, params Type[] controllers) { Scene(name, null, controllers); }
 
-	static void Scene(string name, Action<GameObject> build, params Type[] controllers)
+	internal static void Scene(string name, Action<GameObject> build, params Type[] controllers)
 	{
 		SceneTable.Add(name, root =>
 		{

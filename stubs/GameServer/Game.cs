@@ -12,12 +12,12 @@ namespace GameServer
 		public const int OK = 200, NoHandler = 300, ParamErr = 600, SessionErr = 700;
 
 		// Server settings a real server would take from its own tables.
-		const int HeroSlots = 50, SlotMax = 100, BattleItemSlots = 3, FriendSlots = 30, FirstField = 1, PvpMinLevel = 10,
+		const int BattleItemSlots = 3, FriendSlots = 30, FirstField = 1, PvpMinLevel = 10,
 			NetherLimit = 100, DailyFieldPlays = 3, DungeonPlays = 3, ClearTicketsFree = 3, ClearTicketsBuy = 5, ForceClearMax = 3,
 			ColosseumPlays = 5, OrdealFreeBuffs = 3, TradeShopChanges = 3, TradeShopChangeStars = 50;
 
-		// A command's error status: the client's handler for that command reads it.
-		class Fail : Exception { public readonly int Status; public Fail(int status) { Status = status; } }
+		// A command's error status: the client's handler for that command reads it (and the data, where it reads that too).
+		class Fail : Exception { public readonly int Status; public readonly JsonData Data; public Fail(int status, JsonData data = null) { Status = status; Data = data; } }
 
 		readonly string mDataDir;
 		readonly Dictionary<int, Func<JsonData, JsonData>> mOpen;				// commands sent before there is a session
@@ -51,7 +51,7 @@ namespace GameServer
 				{ ServerCmd.GET_LORD_LIST, (a, r) => Json.Obj("heros", Json.Arr(new[] { a }, x => Json.Obj("hero_no", x.LordNo, "hero_info_no", x.LordInfoNo, "level", x.LordLevel, "exp", x.LordExp))) },
 				{ ServerCmd.TALENT_LIST, (a, r) => Json.Obj("talent_max_point", a.TalentMaxPoint, "talent_bonus_point", 0, "max_talent_bonus_point", 0,
 					"talent_section", Json.Arr(a.Talents, t => Json.Obj("talent_section", t.Section, "talent_info_no", t.InfoNo, "cnt", t.Count))) },
-				{ ServerCmd.GET_MERS, (a, r) => Json.Obj("list", Json.Arr(a.Heroes, h => Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "status", "A"))) },
+				{ ServerCmd.GET_MERS, (a, r) => Json.Obj("list", Json.Arr(a.Heroes, h => Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "status", "A", "equips", EquipsJson(a.EquipsOf(h.No))))) },
 				{ ServerCmd.GET_INVENTORY, (a, r) => Json.Obj("list", Json.Arr(a.Items, i => Json.Obj("item_no", i.No, "item_info_no", i.InfoNo, "item_cnt", i.Count))) },
 				{ ServerCmd.EQUIP_LIST, (a, r) => Json.Obj("list", Json.Arr(a.Equips, e => Json.Obj("equip_no", e.No, "equip_info_no", e.InfoNo))) },
 				{ ServerCmd.FRIEND_LIST, (a, r) => Json.Obj("friends", none) },
@@ -136,6 +136,13 @@ namespace GameServer
 		public IEnumerable<Account> Accounts { get { return mByUser.Values; } }
 		public Action<Account> OnRegister;
 
+		// A value of the constant table (name|value); 0 when it has none.
+		int Constant(string name)
+		{
+			string[] row = Rows("constant").FirstOrDefault(f => f.Length == 2 && f[0] == name);
+			return row == null ? 0 : int.Parse(row[1]);
+		}
+
 		// A table of data/bundles/db (<name>.txt, '|'-separated): its rows, each split into columns.
 		public List<string[]> Rows(string table)
 		{
@@ -198,13 +205,14 @@ namespace GameServer
 					Account account = FindSession(req);
 					if (account == null)
 						return SessionErr;
+					account.LastConnect = Account.Now;
 					data = command(account, req);
 				}
 				else
 					return NoHandler;
 				return OK;
 			}
-			catch (Fail f) { return f.Status; }
+			catch (Fail f) { if (f.Data != null) data = f.Data; return f.Status; }
 			catch (ParamError) { return ParamErr; }
 		}
 
@@ -236,6 +244,7 @@ namespace GameServer
 			if (a.Withdrawn) { mLastWithdrawn = a; throw new Fail(406); }
 			if (a.DevicePw != Json.Int(r, "pw")) throw new Fail(405);
 			a.Session = Guid.NewGuid().ToString("N");
+			a.LastLogin = Account.Now;
 			a.ChargeAp();
 			// point: points this login earns (none here).
 			return Json.Obj("time", Account.Now, "user_no", a.UserNo, "session", a.Session, "point", 0,
@@ -289,8 +298,8 @@ namespace GameServer
 		{
 			a.ChargeAp();
 			return Json.Obj("yongok", a.DragonOrb, "star", a.Star, "gold", a.Gold, "ap", a.Ap, "ap_max", Account.ApMax, "ap_charge_dt", a.ApChargeDt,
-				"point", a.Point, "selected_hero_no", a.LordNo, "mercenary_cnt", HeroSlots, "mercenary_add_cnt_for_vip", 0,
-				"equip_slot_max_cnt", SlotMax, "max_item_slot_cnt", SlotMax, "battle_itemslot_cnt", BattleItemSlots,
+				"point", a.Point, "selected_hero_no", a.LordNo, "mercenary_cnt", a.HeroSlots, "mercenary_add_cnt_for_vip", 0,
+				"equip_slot_max_cnt", a.EquipSlots, "max_item_slot_cnt", a.ItemSlots, "battle_itemslot_cnt", BattleItemSlots,
 				"last_open_field_info_no", FirstField, "friend_slot_cnt", FriendSlots, "nick", a.Nick);
 		}
 
