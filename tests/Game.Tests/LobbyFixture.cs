@@ -25,6 +25,7 @@ public class LobbyFixture : IDisposable
         if (Directory.Exists(Application.persistentDataPath))
             Directory.Delete(Application.persistentDataPath, true);
         FrameLoop.Reset();
+        PopupBase.PopupStack.Clear();    // the game's popup stack starts empty, as in a new process
         GameInfo.Instance.Init();
         string first = Program.Prepare();
         Server.Start(port, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));

@@ -24,6 +24,7 @@ public class NetworkTests : IDisposable
         mPort = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         FrameLoop.Reset();
+        PopupBase.PopupStack.Clear();    // the game's popup stack starts empty, as in a new process
         Program.Prepare();
         new GameObject("Camera");    // the scene's UI camera, which the chat UI (closing a popup sets its icon) is built under
         mServer.Start(mPort, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));

@@ -22,6 +22,7 @@ public class StartPathTests : IDisposable
         if (Directory.Exists(Application.persistentDataPath))
             Directory.Delete(Application.persistentDataPath, true);
         FrameLoop.Reset();
+        PopupBase.PopupStack.Clear();    // the game's popup stack starts empty, as in a new process
         GameInfo.Instance.Init();       // as GlobalData's first use does (a test before may have used it; the reset took its GameInfo)
         string first = Program.Prepare();
         mServer.Start(port, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));
