@@ -152,6 +152,9 @@ public static partial class Prefabs
 		Popup("UI/Popup_EquipItem_Release", typeof(cUIAskEquipItemRelease));
 		Popup("UI/Popup_AskSellEquipItem", typeof(cUIAskUpgradeEquipItemPopup));
 
+		// The emperor socket of a legend piece: the drills to choose from.
+		Popup("UI/Popup_AddEmperorSocket", go => Row(go.GetComponent<cUIAddEmperorSocket>().ScrollView, typeof(cEquipChoice_New)), typeof(cUIAddEmperorSocket));
+
 		// A piece of the bag tapped: its sockets, then enchant, build-up, jewels, sockets, sale.
 		Popup("UI/Popup_InventoryItemTouchByEquip", go => SlotInfo(go.GetComponent<cUIInventoryItemTouchByEquip>().SlotInfo), typeof(cUIInventoryItemTouchByEquip));
 		Popup("UI/Popup_HeroDetailEquip", go =>

@@ -7,7 +7,7 @@ using Xunit;
 public class EquipmentFixture : LobbyFixture
 {
     public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, Scrap = 81103, PineStone = 70002;
-    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105, Blade = 5106, Spear = 5109, LongSpear = 5110, GuardMail = 5111, Shield = 5112;
+    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105, Blade = 5106, Spear = 5109, LongSpear = 5110, GuardMail = 5111, Shield = 5112, DragonMail = 5113;
     public const int Hero = 101;
     public const int PieceHero = 1002;
 
@@ -23,6 +23,10 @@ public class EquipmentFixture : LobbyFixture
         a.AddEquip(Steel).Enchant = 5;
         a.AddEquip(Mail);
         a.AddEquip(Drill);
+        a.AddEquip(Drill);
+        Account.Equip dragon = a.AddEquip(DragonMail);
+        dragon.Sockets = 2;
+        dragon.SocketAdd = 1;
         a.AddEquip(Necklace).Sockets = 1;
         a.DragonOrb = 100;
         a.LordLevel = 5;	// equipment making opens
@@ -222,18 +226,40 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         mGame.WaitFor<cUIInventoryItemTouchByEquip>();
         mGame.Tap("DoTrySocket");
         mGame.WaitFor<cPopupHeroDetailEquip>();
-        int gold = mGame.Account.Gold;
+        int gold = mGame.Account.Gold, drills = mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Drill);
         TapRow<cEquipChoice_New>(r => r.mEquip != null && r.mEquip.form.mEquipInfoNo == EquipmentFixture.Drill, "doChoiceItem");
         mGame.Tap("OnPressedTry");
         mGame.Tap("OkClick", 60);
         mGame.WaitFor<cPopupHeroDetailAddSocketResult>();
         Assert.Equal(1, mGame.Account.FindEquip(no).Sockets);
         Assert.Equal(1, mGame.Account.FindEquip(no).SocketAdd);
-        Assert.DoesNotContain(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Drill);
+        Assert.Equal(drills - 1, mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Drill));
         Assert.Equal(gold - 100000, mGame.Account.Gold);
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
         mGame.Tap("doClose", 90);
         Assert.Equal(1, GlobalData.Instance.UserInfo.GetEquip(no).mSocketItemCnt);
+    }
+
+    [Fact]
+    public void InventoryOpensTheEmperorSocketOfALegendPiece()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        int no = TapRow<cUIInventoryEquipListItem>(r => r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.DragonMail, "OnClickEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIInventoryItemTouchByEquip>();
+        mGame.Tap("OnTryEmperorSocket");
+        mGame.WaitFor<cUIAddEmperorSocket>();
+        int gold = mGame.Account.Gold, drills = mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Drill);
+        TapRow<cEquipChoice_New>(r => r.mEquip != null && r.mEquip.form.mEquipInfoNo == EquipmentFixture.Drill, "doChoiceItem");
+        mGame.Tap("OnPressedTry");
+        mGame.Tap("OkClick", 60);
+        mGame.WaitFor<cPopupHeroDetailAddSocketResult>();
+        Assert.Equal(1, mGame.Account.FindEquip(no).EmperorSockets);
+        Assert.Equal(2, mGame.Account.FindEquip(no).Sockets);
+        Assert.Equal(drills - 1, mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Drill));
+        Assert.Equal(gold - 100000, mGame.Account.Gold);
+        mGame.Tap("doClose", 90);
+        Assert.Equal(1, GlobalData.Instance.UserInfo.GetEquip(no).nEmperorSocketCnt);
     }
 
     [Fact]
