@@ -1,5 +1,4 @@
 // The equipment area's screens: the inventory, its item and equipment popups, the hero detail's equipment popups.
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -47,23 +46,6 @@ public static partial class Prefabs
 		}, typeof(cUIInventoryItemTouchByHeroPiece));
 		Popup("UI/Popup_InventoryItemTouchByMaterialStrengthenStone", typeof(cUIInventoryItemTouchByMaterialStrengthenStone));
 
-		// What an exchange gives: an item, or a hero shown with its combo sets and its five stats before and after.
-		Popup("UI/Popup_Reward_Get", typeof(cUIPopupRewardItem), typeof(Animation));
-		Popup("UI/Popup_RoulleteCharacter", go =>
-		{
-			cRoulleteCharacter hero = go.GetComponent<cRoulleteCharacter>();
-			hero.mHeroComboSet = Items<cHeroComboSet>(go, "ComboSet", 2);
-			hero.PreStatus = Items<UILabel>(go, "PreStatus", 5);
-			hero.CurrStatus = Items<UILabel>(go, "CurrStatus", 5);
-		}, typeof(cRoulleteCharacter));
-
-		// A new piece shown (made, built up, exchanged): its ten lines of stats and options, its two sockets.
-		Popup("UI/Popup_RoulleteEquip", go =>
-		{
-			cRoulleteEquip equip = go.GetComponent<cRoulleteEquip>();
-			equip.mStates = Items<UILabel>(go, "State", 10);
-			equip.mSlots = Children(go, "Slot", 2);
-		}, typeof(cRoulleteEquip));
 		Prefab("UI/Popup_Equiment_Buildup", typeof(cPopupEquipBuildupPlay), typeof(UIPanel));
 
 		// A socket tried: the piece's icon and stats (three options, two extra options), each socket's effect, the clips it plays

@@ -46,8 +46,21 @@ public static partial class Prefabs
 			r.mEquipCardTen = null;
 		}, typeof(cRoullete), typeof(UIPanel));
 		Popup("UI/Popup_Each_TopAdd", typeof(cEachTopAddInfo));
-		Popup("UI/Popup_RoulleteCharacter", typeof(cRoulleteCharacter));
-		Popup("UI/Popup_RoulleteEquip", typeof(cRoulleteEquip));
+		// A new hero shown with its combo sets and its five stats before and after; a new piece with its ten lines of stats and
+		// options and its two sockets.
+		Popup("UI/Popup_RoulleteCharacter", go =>
+		{
+			cRoulleteCharacter hero = go.GetComponent<cRoulleteCharacter>();
+			hero.mHeroComboSet = Items<cHeroComboSet>(go, "ComboSet", 2);
+			hero.PreStatus = Items<UILabel>(go, "PreStatus", 5);
+			hero.CurrStatus = Items<UILabel>(go, "CurrStatus", 5);
+		}, typeof(cRoulleteCharacter));
+		Popup("UI/Popup_RoulleteEquip", go =>
+		{
+			cRoulleteEquip equip = go.GetComponent<cRoulleteEquip>();
+			equip.mStates = Items<UILabel>(go, "State", 10);
+			equip.mSlots = Children(go, "Slot", 2);
+		}, typeof(cRoulleteEquip));
 		// Eleven cards: ten summons and one more.
 		Popup("UI/Popup_HeroCardTen", go =>
 		{

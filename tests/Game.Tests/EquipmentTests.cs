@@ -7,7 +7,8 @@ using Xunit;
 public class EquipmentFixture : LobbyFixture
 {
     public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, Scrap = 81103, PineStone = 70002;
-    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105, Blade = 5106, Spear = 5109, LongSpear = 5110, GuardMail = 5111, Shield = 5112, DragonMail = 5113;
+    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105,
+        Blade = 5106, Spear = 5109, LongSpear = 5110, GuardMail = 5111, Shield = 5112, DragonMail = 5113;
     public const int Hero = 101;
     public const int PieceHero = 1002;
 
