@@ -12,11 +12,20 @@ namespace GameServer
 		// price in stars and the most slots (the client shows the same while no shop lists the slots); the command sets a lord
 		// keeps (cUserInfo.mCommandSkill).
 		const int TalentBonusMax = 30, TalentInitStars = 100, HeroSlotStep = 10, HeroSlotStars = 200, HeroSlotMax = 500, CommandSets = 5;
+		// A hero's strengthen levels before a limit break, and with all of them (cHeroUpgradeLevel, cHeroLevel); the exp of a
+		// hero exp potion (cUIHeroDetailInfo_New); the plain success of a strengthening (no table gives the greater ones' odds).
+		const int MaxStrengthen = 5, MaxStrengthenAll = 9, HeroPotionExp = 300, UpgradeNormal = 0;
 
 		partial void AddHeroes()
 		{
 			On(ServerCmd.GET_MERS, (a, r) => Json.Obj("list", Json.Arr(a.Heroes, h => HeroJson(a, h))));
 			On(ServerCmd.MER_FIRE, SellHeroes);
+			On(ServerCmd.HERO_LEVEL_UP_BY_MATERIAL_HERO, LevelUpByHeroes);
+			On(ServerCmd.USE_HERO_LEVEL_POTION, UseLevelPotion);
+			On(ServerCmd.MER_UPGRADE_BY_ITEM, UpgradeByItems);
+			On(ServerCmd.MER_BREAK_LIMIT, BreakLimit);
+			On(ServerCmd.MER_EVO, Evolve);
+			On(ServerCmd.USE_HERO_SKILL_POTION, UseSkillPotions);
 			On(ServerCmd.GET_MY_COSTUME_INFO, (a, r) => Json.Obj("costume_list", Json.Arr(a.Costumes, CostumeJson)));
 			On(ServerCmd.BUY_COSTUME, BuyCostume);
 			On(ServerCmd.BUY_COSTUME_PACKAGE, BuyCostumePackage);
@@ -101,6 +110,226 @@ namespace GameServer
 				list.Add((int)v);
 			}
 			return list.ToArray();
+		}
+
+		// exp_per_level_info: a level's cumulative exp.
+		Dictionary<int, int> LevelExp()
+		{
+			return Rows("exp_per_level_info").Where(f => f.Length == 2).ToDictionary(f => Int(f[0]), f => Int(f[1]));
+		}
+
+		// The exp a hero of the kind has at a level (LocalDefine.GetHeroExpWithRate).
+		int HeroExpAt(string[] row, int level)
+		{
+			int exp;
+			return level <= 1 || !LevelExp().TryGetValue(level - 1, out exp) ? 0 : (int)Math.Floor(exp * (HeroValue(row, eHeroInfoDBType.LV_UP_EXP) * 0.01f));
+		}
+
+		// Adds exp up to the hero's max level (its kind's, two more a limit break).
+		void AddHeroExp(Account.Hero h, int exp)
+		{
+			string[] row = HeroRow(h.InfoNo);
+			h.Exp = Math.Min(h.Exp + exp, HeroExpAt(row, HeroValue(row, eHeroInfoDBType.MAXLV) + h.LimitBreak * 2));
+		}
+
+		// Heroes given up for another's growth: the account's, none the target itself or in a party (403), each once.
+		List<Account.Hero> Materials(Account a, Account.Hero target, IEnumerable<int> nos)
+		{
+			List<int> list = nos.Where(n => n != 0).ToList();
+			if (list.Count != list.Distinct().Count()) throw new ParamError("material_list");
+			List<Account.Hero> heroes = list.Select(n => FindHero(a, n)).ToList();
+			if (heroes.Any(m => m == target || a.Parties.Any(p => p.HeroNo == m.No))) throw new Fail(403);
+			return heroes;
+		}
+
+		void RemoveHeroes(Account a, IEnumerable<Account.Hero> heroes)
+		{
+			foreach (Account.Hero h in heroes.ToList())
+			{
+				a.Heroes.Remove(h);
+				foreach (Account.Costume c in a.Costumes.Where(c => c.HeroNo == h.No)) c.HeroNo = 0;
+			}
+		}
+
+		// Up to 12 heroes fed to one: each gives its kind's MERCENARY_EXP and a thirtieth of it a level above the first, for its
+		// grade times 1000 gold (cHeroLevelUpController, cHeroInfo.GetHeroLevelUpCost); 403 when the gold is short.
+		JsonData LevelUpByHeroes(Account a, JsonData r)
+		{
+			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
+			List<Account.Hero> materials = Materials(a, h, IntList(r, "material_list"));
+			if (materials.Count == 0 || materials.Count > 12) throw new ParamError("material_list");
+			int exp = 0, gold = 0;
+			foreach (Account.Hero m in materials)
+			{
+				string[] row = HeroRow(m.InfoNo);
+				int merc = HeroValue(row, eHeroInfoDBType.MERCENARY_EXP);
+				exp += merc + merc * (HeroLevel(m) - 1) / 30;
+				gold += HeroValue(row, eHeroInfoDBType.GRADE) * 1000;
+			}
+			if (a.Gold < gold) throw new Fail(403);
+			a.Gold -= gold;
+			RemoveHeroes(a, materials);
+			AddHeroExp(h, exp);
+			return Json.Obj("mercenary_no", h.No, "exp", h.Exp, "gold", a.Gold);
+		}
+
+		// The account's item of a number; 404 none.
+		static Account.Item FindItem(Account a, int no)
+		{
+			Account.Item i = a.Items.FirstOrDefault(x => x.No == no);
+			if (i == null) throw new Fail(404);
+			return i;
+		}
+
+		// item_info rows (36 columns, eItemType) by number.
+		Dictionary<int, string[]> ItemRows()
+		{
+			Dictionary<int, string[]> rows = new Dictionary<int, string[]>();
+			foreach (string[] f in Rows("item_info").Where(f => f.Length == 36))
+				rows[Int(f[(int)eItemType.ITEM_INFO_NO])] = f;
+			return rows;
+		}
+
+		static int ItemValue(string[] row, eItemType column) { return Int(row[(int)column]); }
+
+		// The account's items of a kind (an item_info ITEM_TYPE), the first of which a hero's potion is taken from.
+		Account.Item ItemOfType(Account a, cItemInfo.EItemType type)
+		{
+			Dictionary<int, string[]> rows = ItemRows();
+			return a.Items.FirstOrDefault(i => i.Count > 0 && rows.ContainsKey(i.InfoNo) && ItemValue(rows[i.InfoNo], eItemType.ITEM_TYPE) == (int)type);
+		}
+
+		// Hero exp potions (item type 51), HeroPotionExp exp each, up to the hero's max level; 403 more than the account has.
+		JsonData UseLevelPotion(Account a, JsonData r)
+		{
+			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
+			int count = Json.Int(r, "potion_cnt");
+			Account.Item potion = ItemOfType(a, cItemInfo.EItemType.HERO_EXP_POINT);
+			if (count <= 0) throw new ParamError("potion_cnt");
+			if (potion == null || potion.Count < count) throw new Fail(403);
+			potion.Count -= count;
+			AddHeroExp(h, count * HeroPotionExp);
+			return Json.Obj("level", HeroLevel(h), "exp", h.Exp, "used_potion_item_cnt", count, "current_potion_item_cnt", potion.Count);
+		}
+
+		// The exp to leave a strengthen level (DataLevelUpExp.GetStrenthenExp).
+		int StrengthenExp(string[] row, int level)
+		{
+			int exp;
+			LevelExp().TryGetValue(level + 1, out exp);
+			return (int)Math.Floor(exp * HeroValue(row, eHeroInfoDBType.STRENGTHEN_EXP_RATE) * 0.01f * HeroValue(row, eHeroInfoDBType.GRADE));
+		}
+
+		// Strengthen stones (item type 65) for a hero: each gives its EXP, twice for a stone of the hero's battle type; the
+		// strengthen level rises while the exp passes its mark, to 5 and one more a limit break. Gold: (level + 1) times the
+		// grade's hero_upgrade_const_grade, and (grade² × 1000 + 1000) a slot each stone kind fills (cHeroInfo.GetStrengthenCost,
+		// cHeroUpgradeController.GetSlotCount). 403 a stone of another kind, more than the account has, a hero at its most or
+		// gold short.
+		JsonData UpgradeByItems(Account a, JsonData r)
+		{
+			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
+			if (!Json.Has(r, "item_list") || !r["item_list"].IsArray) throw new ParamError("item_list");
+			string[] hero = HeroRow(h.InfoNo);
+			Dictionary<int, string[]> rows = ItemRows();
+			int max = MaxStrengthen + h.LimitBreak, exp = 0;
+			float gold = (h.Strengthen + 1) * Constant("hero_upgrade_const_grade" + HeroValue(hero, eHeroInfoDBType.GRADE));
+			List<KeyValuePair<Account.Item, int>> used = new List<KeyValuePair<Account.Item, int>>();
+			foreach (JsonData pair in r["item_list"])
+			{
+				if (!pair.IsArray || pair.Count != 2 || !pair[0].IsInt || !pair[1].IsInt || (int)pair[1] < 0) throw new ParamError("item_list");
+				Account.Item item = FindItem(a, (int)pair[0]);
+				int count = (int)pair[1];
+				string[] row = rows.ContainsKey(item.InfoNo) ? rows[item.InfoNo] : null;
+				if (row == null || ItemValue(row, eItemType.ITEM_TYPE) != (int)cItemInfo.EItemType.STRENGTHEN_STONE || item.Count < count) throw new Fail(403);
+				int battle = ItemValue(row, eItemType.BATTLE_TYPE), grade = ItemValue(row, eItemType.GRADE);
+				bool match = battle == HeroValue(hero, eHeroInfoDBType.BATTLE_TYPE)
+					|| battle == (int)cBattleType.EBattleType.Special && HeroValue(hero, eHeroInfoDBType.BATTLE_TYPE) == (int)cBattleType.EBattleType.Light;
+				exp += count * ItemValue(row, eItemType.EXP) * (match ? 2 : 1);
+				int per = grade <= 1 ? 10 : grade == 2 ? 5 : grade == 3 ? 2 : 1;
+				gold += (float)Math.Floor(grade * grade * 1000f + 1000f) * (count <= 0 ? 0 : (count - 1) / per + 1);
+				used.Add(new KeyValuePair<Account.Item, int>(item, count));
+			}
+			if (exp <= 0) throw new ParamError("item_list");
+			if (h.Strengthen >= max || a.Gold < (int)gold) throw new Fail(403);
+			a.Gold -= (int)gold;
+			foreach (KeyValuePair<Account.Item, int> u in used) u.Key.Count -= u.Value;
+			h.StrengthenExp = Math.Max(h.StrengthenExp, h.Strengthen <= 0 ? 0 : StrengthenExp(hero, h.Strengthen - 1)) + exp;
+			while (h.Strengthen < max && h.StrengthenExp >= StrengthenExp(hero, h.Strengthen)) h.Strengthen++;
+			return Json.Obj("mercenary_no", h.No, "current_gold", a.Gold, "result", UpgradeNormal, "strengthen", h.Strengthen, "strengthen_exp", h.StrengthenExp,
+				"used_item_list", Json.Arr(used.Select(u => u.Key).Distinct(), i => Json.Obj("item_no", i.No, "item_cnt", i.Count)));
+		}
+
+		// A hero strengthened to its most breaks its limit with a copy of its kind, for (breaks + 1) × grade ×
+		// hero_limit_break_const gold (cHeroInfo.getLimitBreakCost); up to MaxStrengthenAll. 403 another kind, a hero not at its
+		// most, or gold short.
+		JsonData BreakLimit(Account a, JsonData r)
+		{
+			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
+			Account.Hero m = Materials(a, h, new[] { Json.Int(r, "material_mercenary_no") }).Single();
+			int gold = (h.LimitBreak + 1) * HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.GRADE) * Constant("hero_limit_break_const");
+			if (m.InfoNo != h.InfoNo || h.Strengthen < MaxStrengthen + h.LimitBreak || h.Strengthen >= MaxStrengthenAll || a.Gold < gold) throw new Fail(403);
+			a.Gold -= gold;
+			RemoveHeroes(a, new[] { m });
+			h.LimitBreak++;
+			return Json.Obj("gold", a.Gold, "mercenary_no1", m.No,
+				"result", Json.Obj("success", 1, "mercenary_no", h.No, "limit_break_count", h.LimitBreak, "limit_break_exp", 0));
+		}
+
+		// Evolution by the hero's hero_info_evo row (12 columns): at its level it becomes a new hero of the evolved kind at that
+		// row's level, taking the one or two heroes of the kinds and levels it names, and its gold. 404 a kind that doesn't
+		// evolve, 403 a level short, materials of other kinds or levels, or gold short.
+		JsonData Evolve(Account a, JsonData r)
+		{
+			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
+			int[] nos = IntList(r, "material_list");
+			string[] evo = Rows("hero_info_evo").FirstOrDefault(f => f.Length == 12 && Int(f[0]) == h.InfoNo);
+			if (evo == null) throw new Fail(404);
+			List<Account.Hero> materials = Materials(a, h, nos);
+			List<int[]> needs = new[] { new[] { Int(evo[4]), Int(evo[5]) }, new[] { Int(evo[6]), Int(evo[7]) } }.Where(n => n[0] != 0).ToList();
+			bool fits = materials.Count == needs.Count && needs.All(n => materials.Count(m => m.InfoNo == n[0] && HeroLevel(m) >= n[1]) >= needs.Count(o => o[0] == n[0]));
+			int gold = Int(evo[8]);
+			if (HeroLevel(h) < Int(evo[1]) || !fits || a.Gold < gold) throw new Fail(403);
+			a.Gold -= gold;
+			Account.Hero evolved = new Account.Hero { No = a.NextHeroNo(), InfoNo = Int(evo[2]) };
+			evolved.Exp = HeroExpAt(HeroRow(evolved.InfoNo), Int(evo[3]));
+			RemoveHeroes(a, materials.Concat(new[] { h }));
+			a.Heroes.Add(evolved);
+			return Json.Obj("mercenary_no", h.No, "mercenary_no1", nos.Length > 0 ? nos[0] : 0, "mercenary_no2", nos.Length > 1 ? nos[1] : 0,
+				"mercenary", HeroJson(a, evolved), "gold", a.Gold);
+		}
+
+		// Skill potions (item type 52), one skill exp each, shared by the hero's four skill slots (HeroSkill: kind, slot, skill);
+		// a skill's level rises while its exp passes skill_up's need_point of the level, up to the exp of its last level. 403 a
+		// slot with no skill, more potions than the account has.
+		JsonData UseSkillPotions(Account a, JsonData r)
+		{
+			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
+			int[] counts = IntList(r, "skill_potion_cnt");
+			if (counts.Length != Account.SkillSlots || counts.Any(c => c < 0) || counts.Sum() <= 0) throw new ParamError("skill_potion_cnt");
+			Account.Item potion = ItemOfType(a, cItemInfo.EItemType.SKILL_EXP_POINT);
+			if (potion == null || potion.Count < counts.Sum()) throw new Fail(403);
+			List<string[]> ups = Rows("skill_up").Where(f => f.Length == 18 && f[14] != "D").ToList();
+			int used = 0;
+			for (int slot = 0; slot < Account.SkillSlots; slot++)
+			{
+				if (counts[slot] == 0) continue;
+				string[] skill = Rows("HeroSkill").FirstOrDefault(f => f.Length == 3 && Int(f[0]) == h.InfoNo && Int(f[1]) == slot + 1);
+				if (skill == null) throw new Fail(403);
+				Dictionary<int, int> need = ups.Where(f => f[0] == skill[2]).ToDictionary(f => Int(f[1]), f => Int(f[2]));
+				int top = need.Count == 0 ? 1 : need.Keys.Max(), most = top <= 1 ? 0 : need[top - 1];
+				int add = Math.Min(counts[slot], Math.Max(0, most - h.SkillExp[slot]));
+				h.SkillExp[slot] += add;
+				used += add;
+				while (h.SkillLevel[slot] < top && need.ContainsKey(h.SkillLevel[slot]) && h.SkillExp[slot] >= need[h.SkillLevel[slot]]) h.SkillLevel[slot]++;
+			}
+			potion.Count -= used;
+			JsonData data = Json.Obj("used_potion_item_cnt", used, "current_potion_item_cnt", potion.Count);
+			for (int i = 0; i < Account.SkillSlots; i++)
+			{
+				data["skill_" + (i + 1) + "_level"] = h.SkillLevel[i];
+				data["skill_" + (i + 1) + "_exp"] = h.SkillExp[i];
+			}
+			return data;
 		}
 
 		// Heroes sold for their kind's gold, 2% more a level above the first and 20% more a strengthen level
@@ -241,7 +470,7 @@ namespace GameServer
 			Account.Costume c = a.Costumes.FirstOrDefault(x => x.HeroNo == h.No);
 			if (c == null) throw new Fail(404);
 			c.HeroNo = 0;
-			return Json.Obj();
+			return Json.Obj("mercenary_no", h.No, "costume_no", c.No);
 		}
 
 		JsonData SetCostumeVisible(Account a, JsonData r)
