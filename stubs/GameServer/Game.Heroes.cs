@@ -15,6 +15,8 @@ namespace GameServer
 		// A hero's strengthen levels before a limit break, and with all of them (cHeroUpgradeLevel, cHeroLevel); the exp of a
 		// hero exp potion (cUIHeroDetailInfo_New); the plain success of a strengthening (no table gives the greater ones' odds).
 		const int MaxStrengthen = 5, MaxStrengthenAll = 9, HeroPotionExp = 300, UpgradeNormal = 0;
+		// The grade fusion takes and gives (cUIHeroDetailHeroFusion).
+		const int FusionGrade = 6;
 
 		partial void AddHeroes()
 		{
@@ -26,6 +28,12 @@ namespace GameServer
 			On(ServerCmd.MER_BREAK_LIMIT, BreakLimit);
 			On(ServerCmd.MER_EVO, Evolve);
 			On(ServerCmd.USE_HERO_SKILL_POTION, UseSkillPotions);
+			On(ServerCmd.MER_MERGE, Merge);
+			On(ServerCmd.MER_MERGE_AGAIN, (a, r) => Again(a, r, Json.Int(r, "result_mercenary_no"), Constant("again_hero_merge_cost")));
+			On(ServerCmd.MER_FUSION_NORMAL, (a, r) => Fuse(a, r, 2, false));
+			On(ServerCmd.MER_FUSION_HIGH, (a, r) => Fuse(a, r, 4, true));
+			On(ServerCmd.MER_FUSION_NORMAL_AGAIN, (a, r) => Again(a, r, Json.Int(r, "result_mercenary_no"), Constant("hero_fusion_normal_again_star_cost")));
+			On(ServerCmd.MER_FUSION_HIGH_AGAIN, (a, r) => Again(a, r, Json.Int(r, "result_mercenary_no"), Constant("hero_fusion_high_again_star_cost")));
 			On(ServerCmd.GET_MY_COSTUME_INFO, (a, r) => Json.Obj("costume_list", Json.Arr(a.Costumes, CostumeJson)));
 			On(ServerCmd.BUY_COSTUME, BuyCostume);
 			On(ServerCmd.BUY_COSTUME_PACKAGE, BuyCostumePackage);
@@ -330,6 +338,83 @@ namespace GameServer
 				data["skill_" + (i + 1) + "_exp"] = h.SkillExp[i];
 			}
 			return data;
+		}
+
+		// A new hero of a kind drawn from the hero kinds of a grade (hero_info: no boss, below 10000, of no only-type); 404 none.
+		Account.Hero DrawHero(Account a, int grade)
+		{
+			List<int> kinds = Rows("hero_info").Where(f => f.Length == 70 && f[0] == "A" && HeroValue(f, eHeroInfoDBType.GRADE) == grade
+				&& HeroValue(f, eHeroInfoDBType.BOSS_TYPE) == 0 && HeroValue(f, eHeroInfoDBType.ONLY_TYPE) == 0 && HeroValue(f, eHeroInfoDBType.HERO_INFO_NO) < 10000)
+				.Select(f => HeroValue(f, eHeroInfoDBType.HERO_INFO_NO)).ToList();
+			if (kinds.Count == 0) throw new Fail(404);
+			Account.Hero h = new Account.Hero { No = a.NextHeroNo(), InfoNo = kinds[mRandom.Next(kinds.Count)] };
+			a.Heroes.Add(h);
+			return h;
+		}
+
+		// The skill exp of heroes given up comes back as skill potions (item type 52, the account's or a new one of the first kind).
+		JsonData RefundSkillPotions(Account a, IEnumerable<Account.Hero> heroes, JsonData data)
+		{
+			int refund = heroes.Sum(h => h.SkillExp.Sum());
+			Account.Item potion = ItemOfType(a, cItemInfo.EItemType.SKILL_EXP_POINT);
+			if (potion == null && refund > 0)
+			{
+				int info = ItemRows().Where(p => ItemValue(p.Value, eItemType.ITEM_TYPE) == (int)cItemInfo.EItemType.SKILL_EXP_POINT).Select(p => p.Key).First();
+				potion = a.Items.FirstOrDefault(i => i.InfoNo == info);
+				if (potion == null) a.Items.Add(potion = new Account.Item { No = a.Items.Count == 0 ? 1 : a.Items.Max(i => i.No) + 1, InfoNo = info });
+			}
+			if (potion != null) potion.Count += refund;
+			data["refund_red_ball_cnt"] = refund;
+			data["current_red_ball_cnt"] = potion == null ? 0 : potion.Count;
+			data["red_ball_no"] = potion == null ? 0 : potion.No;
+			return data;
+		}
+
+		// Two heroes of a grade, both at their basic max level and strengthened to 5, become a hero drawn from the next grade,
+		// for the grade's hero_merge_cost_grade gold (cHeroInfo.getMergeCost); 403 otherwise or gold short.
+		JsonData Merge(Account a, JsonData r)
+		{
+			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
+			Account.Hero m = Materials(a, h, new[] { Json.Int(r, "material_mercenary_no") }).Single();
+			int grade = HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.GRADE), gold = Constant("hero_merge_cost_grade" + grade);
+			foreach (Account.Hero x in new[] { h, m })
+			{
+				string[] row = HeroRow(x.InfoNo);
+				if (HeroValue(row, eHeroInfoDBType.GRADE) != grade || x.Strengthen < MaxStrengthen || HeroLevel(x) < HeroValue(row, eHeroInfoDBType.MAXLV)) throw new Fail(403);
+			}
+			if (a.Gold < gold) throw new Fail(403);
+			a.Gold -= gold;
+			RemoveHeroes(a, new[] { h, m });
+			Account.Hero merged = DrawHero(a, grade + 1);
+			return RefundSkillPotions(a, new[] { h, m }, Json.Obj("mercenary_no", merged.No, "mercenary_info_no", merged.InfoNo, "current_gold", a.Gold));
+		}
+
+		// Two (normal, for hero_fusion_normal_gold_cost gold) or four (high, for hero_fusion_high_star_cost stars) grade 6
+		// heroes become one drawn from grade 6; 403 another grade, or money short.
+		JsonData Fuse(Account a, JsonData r, int count, bool high)
+		{
+			int[] nos = IntList(r, "mercenary_no_list");
+			if (nos.Length != count) throw new ParamError("mercenary_no_list");
+			List<Account.Hero> heroes = Materials(a, null, nos);
+			int cost = Constant(high ? "hero_fusion_high_star_cost" : "hero_fusion_normal_gold_cost");
+			if (heroes.Any(h => HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.GRADE) != FusionGrade) || (high ? a.Star : a.Gold) < cost) throw new Fail(403);
+			if (high) a.Star -= cost; else a.Gold -= cost;
+			RemoveHeroes(a, heroes);
+			Account.Hero fused = DrawHero(a, FusionGrade);
+			JsonData data = Json.Obj("mercenary_no", fused.No, "mercenary_info_no", fused.InfoNo, "current_gold", a.Gold, "current_star", a.Star);
+			return RefundSkillPotions(a, heroes, data);
+		}
+
+		// The last merge's or fusion's hero drawn again for stars; 404 a result the account no longer has, 403 stars short.
+		JsonData Again(Account a, JsonData r, int result, int stars)
+		{
+			Account.Hero last = FindHero(a, result);
+			int grade = HeroValue(HeroRow(last.InfoNo), eHeroInfoDBType.GRADE);
+			if (a.Star < stars) throw new Fail(403);
+			a.Star -= stars;
+			RemoveHeroes(a, new[] { last });
+			Account.Hero again = DrawHero(a, grade);
+			return Json.Obj("mercenary_no", again.No, "mercenary_info_no", again.InfoNo, "current_star", a.Star);
 		}
 
 		// Heroes sold for their kind's gold, 2% more a level above the first and 20% more a strengthen level
