@@ -53,6 +53,42 @@ public static partial class Prefabs
 		Popup("UI/Popup_Multiple_Sales_Hero", typeof(cUIAutoSellHero));
 		Popup("UI/Popup_HeroFire", typeof(cUIHeroFirePopup));
 
+		// The hero detail's growth screens (cHeroDetail): each with its list of material heroes or items and its rows.
+		Popup("UI/Popup_HeroDetailHeroLevelUp", go =>
+		{
+			Deep(go, 2);
+			Row(go.GetComponent<cPopupHeroDetailHeroLevelUp>().mHeroLevelUpMaterialList.mScrollView, typeof(cUIScrollHeroHeroLevelUp));
+		}, typeof(cPopupHeroDetailHeroLevelUp));
+		Popup("UI/Popup_HeroDetailHeroUpgrade_New", go =>
+		{
+			Deep(go, 2);
+			cPopupHeroDetailHeroUpgrade_New popup = go.GetComponent<cPopupHeroDetailHeroUpgrade_New>();
+			cUIHeroDetailHeroUpgrade_New upgrade = popup.mHeroDetailHeroUpgrade;
+			// One effect a material slot.
+			upgrade.MaterialEffect = Children(upgrade.gameObject, "MaterialEffect", upgrade.mItemMaterials.Length);
+			Row(upgrade.mBaseScrollView, typeof(cHeroUpgradeBaseList));
+			Row(popup.mHeroDetailMaterialListUpgrade.mScrollView, typeof(cUIScrollItemHeroUpgrade));
+		}, typeof(cPopupHeroDetailHeroUpgrade_New));
+		Popup("UI/Popup_HeroDetailEvolution", go =>
+		{
+			Deep(go, 2);
+			cPopupHeroDetailEvolution popup = go.GetComponent<cPopupHeroDetailEvolution>();
+			Row(popup.mHeroDetailHeroEvolution.mBaseScrollView, typeof(cHeroUpgradeBaseList));
+			Row(popup.mHeroDetailHeroListEvolution.mScrollView, typeof(cHeroChoiceBig));
+		}, typeof(cPopupHeroDetailEvolution));
+		Popup("UI/Popup_HeroDetailHeroLimitBreak", go =>
+		{
+			Deep(go, 2);
+			Row(go.GetComponent<cPopupHeroDetailHeroLimitBreak>().mHeroDetailHeroListLimitBreak.mScrollView, typeof(cHeroChoiceBig));
+		}, typeof(cPopupHeroDetailHeroLimitBreak));
+		Popup("UI/Popup_HeroDetailHeroMerge", go =>
+		{
+			Deep(go, 2);
+			cPopupHeroDetailHeroMerge popup = go.GetComponent<cPopupHeroDetailHeroMerge>();
+			Row(popup.mHeroDetailHeroMerge.mBaseScrollView, typeof(cHeroUpgradeBaseList));
+			Row(popup.mHeroDetailHeroListMerge.mScrollView, typeof(cHeroChoiceBig));
+		}, typeof(cPopupHeroDetailHeroMerge));
+
 		// Costumes (cLobby.OnCostume, Popup_Costume): a hero's costumes, their packages and the enchant; two money slots each.
 		Popup("UI/Popup_CostumeHero", go =>
 		{

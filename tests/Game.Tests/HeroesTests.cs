@@ -81,7 +81,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     }
 
     [Fact]
-    public void ACostumeIsBoughtAndWorn()
+    public void ACostumeIsBoughtAndWornAndThePackageLeavesOutItsPrice()
     {
         int orbs = mGame.Account.DragonOrb;
         mGame.Tap("OnCostume");
@@ -98,5 +98,19 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(9101, cCostumeManager.Instance.SelectHero.CostumeInfo.costume_info_no);
         Assert.True(screen.WearingButton.activeSelf);
         Assert.False(screen.BuyCostumeButton.activeSelf);
+
+        // The coat and cloak package, 60 orbs, less the coat's 50 now that it is owned.
+        mGame.ToLobby();
+        mGame.Tap("OnCostume");
+        mGame.Tap("OnActivePackage");
+        mGame.Tap("OnCostumePackage");
+        mGame.WaitFor<cUICostumePackage>();
+        mGame.Tap("OnBuyCostumePackage");
+        Assert.Equal("10", mGame.WaitFor<cUIBuyCostumePackage>().TotalBuyCost[0].text);
+        mGame.Tap("OnBuyCostumePackage");
+        mGame.Tap("OkClick");
+        Assert.Equal(orbs - 60, mGame.Account.DragonOrb);
+        Assert.Contains(mGame.Account.Costumes, c => c.InfoNo == 9102);
+        Assert.True(cCostumeManager.Instance.IsHaveCostume(9102));
     }
 }
