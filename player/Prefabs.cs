@@ -93,6 +93,7 @@ public static partial class Prefabs
 				cUIBattleMain ui = go.GetComponent<cUIBattleMain>();
 				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
 				ui.ColosseumInfo.gameObject.SetActive(colosseum);
+				if (colosseum) Deep(ui.ColosseumInfo.gameObject, 1);	// its gauges' bars, wired inside
 				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");
 				ui.FriendMatchGaugeInfo.gameObject.SetActive(mode == "BattleUIFriendMatch");
 				ui.GuildBattleGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildBattle");
@@ -161,20 +162,8 @@ public static partial class Prefabs
 		Popup("UI/Popup_HeroPiece", go => Row(go.GetComponent<cUIHeroPiece>().mScrollView, typeof(cUIHeroPieceListItem)), typeof(cUIHeroPiece));
 		Popup("UI/Popup_HotTime", go => Row(go.GetComponent<cUIPopupHotTime>().mScrollView, typeof(cUIHotTimeItem)), typeof(cUIPopupHotTime));
 		Popup("UI/Popup_Infinity_Select", typeof(cPopupInfiniteTowerChoice));
-		Popup("UI/Popup_Inventory", go =>
-		{
-			// One list per tab (cUIInventory.TapType 1..5); the equipment tab has its own rows.
-			UIDraggablePanel2[] lists = Items<UIDraggablePanel2>(go, "List", (int)cUIInventory.TapType.Equip);
-			Rows(lists, typeof(cUIInventoryListItem));
-			Row(lists[(int)cUIInventory.TapType.Equip - 1], typeof(cUIInventoryEquipListItem));
-			go.GetComponent<cUIInventory>().ScrollView = lists;
-		}, typeof(cUIInventory));
 		Popup("UI/Popup_JumpingReward", go => Row(go.GetComponent<cUIJumpingReward>().RewardSetScrollView, typeof(cUIJumpingRewardListItem)), typeof(cUIJumpingReward));
-		Popup("UI/Popup_LobbyFriends", typeof(cUILobbyFriends));
-		Popup("UI/Popup_Message", go => Rows(go.GetComponent<cUIMessage>().mScrollViews, typeof(cUIMessageListItem)), typeof(cUIMessage));
 		Popup("UI/Popup_RewardSystem", typeof(cPopupReward));
-		Popup("UI/Popup_Shop", go => Rows(go.GetComponent<cShopBase>().mScrollViews, typeof(cShopListItem)), typeof(cShopBase));
-		Popup("UI/Popup_Shop_Event", go => Row(go.GetComponent<cEventShopBase>().mScrollView, typeof(cShopListItem)), typeof(cEventShopBase));
 		Popup("UI/Popup_Shop_Hero", go =>
 		{
 			cUISummonShop shop = go.GetComponent<cUISummonShop>();
@@ -184,7 +173,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_Shop_Select", typeof(cUIShopSelect));
 		Popup("UI/Popup_UnderWorld_End", typeof(cUINetherWorldEnd));
 		Popup("UI/Popup_Underworld_Boss", typeof(cUINetherBossAppear));
-		Popup("UI/Popup_VisitFriend", typeof(cLobbyVisitFriend));
 
 		FillHost();
 		FillHeroes();

@@ -567,13 +567,6 @@ namespace GameServer
 		#endregion
 
 		// The constant table's value of a name (constant.txt: name|value).
-		int Constant(string name)
-		{
-			string[] row = Rows("constant").FirstOrDefault(f => f[0] == name);
-			if (row == null) throw new InvalidOperationException("no constant " + name);
-			return Int(row[1]);
-		}
-
 		// A section's talents as the client lists them.
 		static JsonData TalentSection(Account a, int section)
 		{
