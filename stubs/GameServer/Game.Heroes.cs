@@ -28,7 +28,7 @@ namespace GameServer
 			On(ServerCmd.MER_BREAK_LIMIT, BreakLimit);
 			On(ServerCmd.MER_EVO, Evolve);
 			On(ServerCmd.USE_HERO_SKILL_POTION, UseSkillPotions);
-			On(ServerCmd.MER_MERGE, Merge);
+			On(ServerCmd.MER_MERGE, MergeHeroes);
 			On(ServerCmd.MER_MERGE_AGAIN, (a, r) => Again(a, r, Json.Int(r, "result_mercenary_no"), Constant("again_hero_merge_cost")));
 			On(ServerCmd.MER_FUSION_NORMAL, (a, r) => Fuse(a, r, 2, false));
 			On(ServerCmd.MER_FUSION_HIGH, (a, r) => Fuse(a, r, 4, true));
@@ -58,13 +58,14 @@ namespace GameServer
 
 		#region heroes
 
-		// A hero as the client reads it (LocalDefine.SyncHero), with the costume it wears.
-		static JsonData HeroJson(Account a, Account.Hero h)
+		// A hero as the client reads it (LocalDefine.SyncHero), with the costume and equipment it wears.
+		JsonData HeroJson(Account a, Account.Hero h)
 		{
 			Account.Costume worn = a.Costumes.FirstOrDefault(c => c.HeroNo == h.No);
 			JsonData data = Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "limit_break_cnt", h.LimitBreak,
 				"strengthen", h.Strengthen, "strengthen_exp", h.StrengthenExp, "status", "A",
-				"costume_info_no", worn == null ? 0 : worn.InfoNo, "costume_enchant_cnt", worn == null ? 0 : worn.EnchantCount);
+				"costume_info_no", worn == null ? 0 : worn.InfoNo, "costume_enchant_cnt", worn == null ? 0 : worn.EnchantCount,
+				"equips", EquipsJson(a.EquipsOf(h.No)));
 			for (int i = 0; i < Account.SkillSlots; i++)
 			{
 				data["skill_" + (i + 1) + "_level"] = h.SkillLevel[i];
@@ -85,7 +86,7 @@ namespace GameServer
 
 		// A hero's level from its exp, as the client reckons it (LocalDefine.GetHeroLevel): exp_per_level_info's cumulative exp
 		// of the level below, scaled by the kind's exp rate, capped at the kind's max level plus two a limit break.
-		int HeroLevel(Account.Hero h)
+		int GrownLevel(Account.Hero h)
 		{
 			string[] row = HeroRow(h.InfoNo);
 			int rate = HeroValue(row, eHeroInfoDBType.LV_UP_EXP), level = 1, curr = 0;
@@ -171,7 +172,7 @@ namespace GameServer
 			{
 				string[] row = HeroRow(m.InfoNo);
 				int merc = HeroValue(row, eHeroInfoDBType.MERCENARY_EXP);
-				exp += merc + merc * (HeroLevel(m) - 1) / 30;
+				exp += merc + merc * (GrownLevel(m) - 1) / 30;
 				gold += HeroValue(row, eHeroInfoDBType.GRADE) * 1000;
 			}
 			if (a.Gold < gold) throw new Fail(403);
@@ -217,7 +218,7 @@ namespace GameServer
 			if (potion == null || potion.Count < count) throw new Fail(403);
 			potion.Count -= count;
 			AddHeroExp(h, count * HeroPotionExp);
-			return Json.Obj("level", HeroLevel(h), "exp", h.Exp, "used_potion_item_cnt", count, "current_potion_item_cnt", potion.Count);
+			return Json.Obj("level", GrownLevel(h), "exp", h.Exp, "used_potion_item_cnt", count, "current_potion_item_cnt", potion.Count);
 		}
 
 		// The exp to leave a strengthen level (DataLevelUpExp.GetStrenthenExp).
@@ -294,9 +295,9 @@ namespace GameServer
 			if (evo == null) throw new Fail(404);
 			List<Account.Hero> materials = Materials(a, h, nos);
 			List<int[]> needs = new[] { new[] { Int(evo[4]), Int(evo[5]) }, new[] { Int(evo[6]), Int(evo[7]) } }.Where(n => n[0] != 0).ToList();
-			bool fits = materials.Count == needs.Count && needs.All(n => materials.Count(m => m.InfoNo == n[0] && HeroLevel(m) >= n[1]) >= needs.Count(o => o[0] == n[0]));
+			bool fits = materials.Count == needs.Count && needs.All(n => materials.Count(m => m.InfoNo == n[0] && GrownLevel(m) >= n[1]) >= needs.Count(o => o[0] == n[0]));
 			int gold = Int(evo[8]);
-			if (HeroLevel(h) < Int(evo[1]) || !fits || a.Gold < gold) throw new Fail(403);
+			if (GrownLevel(h) < Int(evo[1]) || !fits || a.Gold < gold) throw new Fail(403);
 			a.Gold -= gold;
 			Account.Hero evolved = new Account.Hero { No = a.NextHeroNo(), InfoNo = Int(evo[2]) };
 			evolved.Exp = HeroExpAt(HeroRow(evolved.InfoNo), Int(evo[3]));
@@ -341,7 +342,7 @@ namespace GameServer
 		}
 
 		// A new hero of a kind drawn from the hero kinds of a grade (hero_info: no boss, below 10000, of no only-type); 404 none.
-		Account.Hero DrawHero(Account a, int grade)
+		Account.Hero DrawNewHero(Account a, int grade)
 		{
 			List<int> kinds = Rows("hero_info").Where(f => f.Length == 70 && f[0] == "A" && HeroValue(f, eHeroInfoDBType.GRADE) == grade
 				&& HeroValue(f, eHeroInfoDBType.BOSS_TYPE) == 0 && HeroValue(f, eHeroInfoDBType.ONLY_TYPE) == 0 && HeroValue(f, eHeroInfoDBType.HERO_INFO_NO) < 10000)
@@ -372,7 +373,7 @@ namespace GameServer
 
 		// Two heroes of a grade, both at their basic max level and strengthened to 5, become a hero drawn from the next grade,
 		// for the grade's hero_merge_cost_grade gold (cHeroInfo.getMergeCost); 403 otherwise or gold short.
-		JsonData Merge(Account a, JsonData r)
+		JsonData MergeHeroes(Account a, JsonData r)
 		{
 			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
 			Account.Hero m = Materials(a, h, new[] { Json.Int(r, "material_mercenary_no") }).Single();
@@ -380,12 +381,12 @@ namespace GameServer
 			foreach (Account.Hero x in new[] { h, m })
 			{
 				string[] row = HeroRow(x.InfoNo);
-				if (HeroValue(row, eHeroInfoDBType.GRADE) != grade || x.Strengthen < MaxStrengthen || HeroLevel(x) < HeroValue(row, eHeroInfoDBType.MAXLV)) throw new Fail(403);
+				if (HeroValue(row, eHeroInfoDBType.GRADE) != grade || x.Strengthen < MaxStrengthen || GrownLevel(x) < HeroValue(row, eHeroInfoDBType.MAXLV)) throw new Fail(403);
 			}
 			if (a.Gold < gold) throw new Fail(403);
 			a.Gold -= gold;
 			RemoveHeroes(a, new[] { h, m });
-			Account.Hero merged = DrawHero(a, grade + 1);
+			Account.Hero merged = DrawNewHero(a, grade + 1);
 			return RefundSkillPotions(a, new[] { h, m }, Json.Obj("mercenary_no", merged.No, "mercenary_info_no", merged.InfoNo, "current_gold", a.Gold));
 		}
 
@@ -400,7 +401,7 @@ namespace GameServer
 			if (heroes.Any(h => HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.GRADE) != FusionGrade) || (high ? a.Star : a.Gold) < cost) throw new Fail(403);
 			if (high) a.Star -= cost; else a.Gold -= cost;
 			RemoveHeroes(a, heroes);
-			Account.Hero fused = DrawHero(a, FusionGrade);
+			Account.Hero fused = DrawNewHero(a, FusionGrade);
 			JsonData data = Json.Obj("mercenary_no", fused.No, "mercenary_info_no", fused.InfoNo, "current_gold", a.Gold, "current_star", a.Star);
 			return RefundSkillPotions(a, heroes, data);
 		}
@@ -413,7 +414,7 @@ namespace GameServer
 			if (a.Star < stars) throw new Fail(403);
 			a.Star -= stars;
 			RemoveHeroes(a, new[] { last });
-			Account.Hero again = DrawHero(a, grade);
+			Account.Hero again = DrawNewHero(a, grade);
 			return Json.Obj("mercenary_no", again.No, "mercenary_info_no", again.InfoNo, "current_star", a.Star);
 		}
 
@@ -428,7 +429,7 @@ namespace GameServer
 			foreach (Account.Hero h in sold)
 			{
 				int discharge = HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.DISCHARGE_GOLD);
-				gold += (int)Math.Floor(discharge + discharge * (HeroLevel(h) - 1) * 0.02f + discharge * h.Strengthen * 0.2f);
+				gold += (int)Math.Floor(discharge + discharge * (GrownLevel(h) - 1) * 0.02f + discharge * h.Strengthen * 0.2f);
 				a.Heroes.Remove(h);
 				foreach (Account.Costume c in a.Costumes.Where(c => c.HeroNo == h.No)) c.HeroNo = 0;
 			}
