@@ -75,7 +75,7 @@ namespace GameServer
 		}
 
 		// The hero_info row of a hero kind (70 columns, eHeroInfoDBType).
-		string[] HeroRow(int info)
+		string[] HeroKind(int info)
 		{
 			string[] row = Rows("hero_info").FirstOrDefault(f => f.Length == 70 && f[(int)eHeroInfoDBType.HERO_INFO_NO] == info.ToString());
 			if (row == null) throw new Fail(404);
@@ -86,9 +86,9 @@ namespace GameServer
 
 		// A hero's level from its exp, as the client reckons it (LocalDefine.GetHeroLevel): exp_per_level_info's cumulative exp
 		// of the level below, scaled by the kind's exp rate, capped at the kind's max level plus two a limit break.
-		int GrownLevel(Account.Hero h)
+		int HeroLevel(Account.Hero h)
 		{
-			string[] row = HeroRow(h.InfoNo);
+			string[] row = HeroKind(h.InfoNo);
 			int rate = HeroValue(row, eHeroInfoDBType.LV_UP_EXP), level = 1, curr = 0;
 			Dictionary<int, int> exp = Rows("exp_per_level_info").Where(f => f.Length == 2).ToDictionary(f => Int(f[0]), f => Int(f[1]));
 			while (true)
@@ -137,7 +137,7 @@ namespace GameServer
 		// Adds exp up to the hero's max level (its kind's, two more a limit break).
 		void AddHeroExp(Account.Hero h, int exp)
 		{
-			string[] row = HeroRow(h.InfoNo);
+			string[] row = HeroKind(h.InfoNo);
 			h.Exp = Math.Min(h.Exp + exp, HeroExpAt(row, HeroValue(row, eHeroInfoDBType.MAXLV) + h.LimitBreak * 2));
 		}
 
@@ -170,9 +170,9 @@ namespace GameServer
 			int exp = 0, gold = 0;
 			foreach (Account.Hero m in materials)
 			{
-				string[] row = HeroRow(m.InfoNo);
+				string[] row = HeroKind(m.InfoNo);
 				int merc = HeroValue(row, eHeroInfoDBType.MERCENARY_EXP);
-				exp += merc + merc * (GrownLevel(m) - 1) / 30;
+				exp += merc + merc * (HeroLevel(m) - 1) / 30;
 				gold += HeroValue(row, eHeroInfoDBType.GRADE) * 1000;
 			}
 			if (a.Gold < gold) throw new Fail(403);
@@ -218,7 +218,7 @@ namespace GameServer
 			if (potion == null || potion.Count < count) throw new Fail(403);
 			potion.Count -= count;
 			AddHeroExp(h, count * HeroPotionExp);
-			return Json.Obj("level", GrownLevel(h), "exp", h.Exp, "used_potion_item_cnt", count, "current_potion_item_cnt", potion.Count);
+			return Json.Obj("level", HeroLevel(h), "exp", h.Exp, "used_potion_item_cnt", count, "current_potion_item_cnt", potion.Count);
 		}
 
 		// The exp to leave a strengthen level (DataLevelUpExp.GetStrenthenExp).
@@ -238,7 +238,7 @@ namespace GameServer
 		{
 			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
 			if (!Json.Has(r, "item_list") || !r["item_list"].IsArray) throw new ParamError("item_list");
-			string[] hero = HeroRow(h.InfoNo);
+			string[] hero = HeroKind(h.InfoNo);
 			Dictionary<int, string[]> rows = ItemRows();
 			int max = MaxStrengthen + h.LimitBreak, exp = 0;
 			float gold = (h.Strengthen + 1) * Constant("hero_upgrade_const_grade" + HeroValue(hero, eHeroInfoDBType.GRADE));
@@ -275,7 +275,7 @@ namespace GameServer
 		{
 			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
 			Account.Hero m = Materials(a, h, new[] { Json.Int(r, "material_mercenary_no") }).Single();
-			int gold = (h.LimitBreak + 1) * HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.GRADE) * Constant("hero_limit_break_const");
+			int gold = (h.LimitBreak + 1) * HeroValue(HeroKind(h.InfoNo), eHeroInfoDBType.GRADE) * Constant("hero_limit_break_const");
 			if (m.InfoNo != h.InfoNo || h.Strengthen < MaxStrengthen + h.LimitBreak || h.Strengthen >= MaxStrengthenAll || a.Gold < gold) throw new Fail(403);
 			a.Gold -= gold;
 			RemoveHeroes(a, new[] { m });
@@ -295,12 +295,12 @@ namespace GameServer
 			if (evo == null) throw new Fail(404);
 			List<Account.Hero> materials = Materials(a, h, nos);
 			List<int[]> needs = new[] { new[] { Int(evo[4]), Int(evo[5]) }, new[] { Int(evo[6]), Int(evo[7]) } }.Where(n => n[0] != 0).ToList();
-			bool fits = materials.Count == needs.Count && needs.All(n => materials.Count(m => m.InfoNo == n[0] && GrownLevel(m) >= n[1]) >= needs.Count(o => o[0] == n[0]));
+			bool fits = materials.Count == needs.Count && needs.All(n => materials.Count(m => m.InfoNo == n[0] && HeroLevel(m) >= n[1]) >= needs.Count(o => o[0] == n[0]));
 			int gold = Int(evo[8]);
-			if (GrownLevel(h) < Int(evo[1]) || !fits || a.Gold < gold) throw new Fail(403);
+			if (HeroLevel(h) < Int(evo[1]) || !fits || a.Gold < gold) throw new Fail(403);
 			a.Gold -= gold;
 			Account.Hero evolved = new Account.Hero { No = a.NextHeroNo(), InfoNo = Int(evo[2]) };
-			evolved.Exp = HeroExpAt(HeroRow(evolved.InfoNo), Int(evo[3]));
+			evolved.Exp = HeroExpAt(HeroKind(evolved.InfoNo), Int(evo[3]));
 			RemoveHeroes(a, materials.Concat(new[] { h }));
 			a.Heroes.Add(evolved);
 			return Json.Obj("mercenary_no", h.No, "mercenary_no1", nos.Length > 0 ? nos[0] : 0, "mercenary_no2", nos.Length > 1 ? nos[1] : 0,
@@ -377,11 +377,11 @@ namespace GameServer
 		{
 			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
 			Account.Hero m = Materials(a, h, new[] { Json.Int(r, "material_mercenary_no") }).Single();
-			int grade = HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.GRADE), gold = Constant("hero_merge_cost_grade" + grade);
+			int grade = HeroValue(HeroKind(h.InfoNo), eHeroInfoDBType.GRADE), gold = Constant("hero_merge_cost_grade" + grade);
 			foreach (Account.Hero x in new[] { h, m })
 			{
-				string[] row = HeroRow(x.InfoNo);
-				if (HeroValue(row, eHeroInfoDBType.GRADE) != grade || x.Strengthen < MaxStrengthen || GrownLevel(x) < HeroValue(row, eHeroInfoDBType.MAXLV)) throw new Fail(403);
+				string[] row = HeroKind(x.InfoNo);
+				if (HeroValue(row, eHeroInfoDBType.GRADE) != grade || x.Strengthen < MaxStrengthen || HeroLevel(x) < HeroValue(row, eHeroInfoDBType.MAXLV)) throw new Fail(403);
 			}
 			if (a.Gold < gold) throw new Fail(403);
 			a.Gold -= gold;
@@ -398,7 +398,7 @@ namespace GameServer
 			if (nos.Length != count) throw new ParamError("mercenary_no_list");
 			List<Account.Hero> heroes = Materials(a, null, nos);
 			int cost = Constant(high ? "hero_fusion_high_star_cost" : "hero_fusion_normal_gold_cost");
-			if (heroes.Any(h => HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.GRADE) != FusionGrade) || (high ? a.Star : a.Gold) < cost) throw new Fail(403);
+			if (heroes.Any(h => HeroValue(HeroKind(h.InfoNo), eHeroInfoDBType.GRADE) != FusionGrade) || (high ? a.Star : a.Gold) < cost) throw new Fail(403);
 			if (high) a.Star -= cost; else a.Gold -= cost;
 			RemoveHeroes(a, heroes);
 			Account.Hero fused = DrawNewHero(a, FusionGrade);
@@ -410,7 +410,7 @@ namespace GameServer
 		JsonData Again(Account a, JsonData r, int result, int stars)
 		{
 			Account.Hero last = FindHero(a, result);
-			int grade = HeroValue(HeroRow(last.InfoNo), eHeroInfoDBType.GRADE);
+			int grade = HeroValue(HeroKind(last.InfoNo), eHeroInfoDBType.GRADE);
 			if (a.Star < stars) throw new Fail(403);
 			a.Star -= stars;
 			RemoveHeroes(a, new[] { last });
@@ -428,8 +428,8 @@ namespace GameServer
 			int gold = 0;
 			foreach (Account.Hero h in sold)
 			{
-				int discharge = HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.DISCHARGE_GOLD);
-				gold += (int)Math.Floor(discharge + discharge * (GrownLevel(h) - 1) * 0.02f + discharge * h.Strengthen * 0.2f);
+				int discharge = HeroValue(HeroKind(h.InfoNo), eHeroInfoDBType.DISCHARGE_GOLD);
+				gold += (int)Math.Floor(discharge + discharge * (HeroLevel(h) - 1) * 0.02f + discharge * h.Strengthen * 0.2f);
 				a.Heroes.Remove(h);
 				foreach (Account.Costume c in a.Costumes.Where(c => c.HeroNo == h.No)) c.HeroNo = 0;
 			}
@@ -543,7 +543,7 @@ namespace GameServer
 			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
 			Account.Costume c = FindCostume(a, Json.Int(r, "costume_no"));
 			string[] row;
-			if (!CostumeRows().TryGetValue(c.InfoNo, out row) || Int(row[8]) != HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.CHARACTER_NO)) throw new Fail(403);
+			if (!CostumeRows().TryGetValue(c.InfoNo, out row) || Int(row[8]) != HeroValue(HeroKind(h.InfoNo), eHeroInfoDBType.CHARACTER_NO)) throw new Fail(403);
 			if (c.HeroNo != 0 || a.Costumes.Any(x => x.HeroNo == h.No)) throw new Fail(403);
 			c.HeroNo = h.No;
 			return Json.Obj();
