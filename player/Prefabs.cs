@@ -122,7 +122,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_GameOption", typeof(cGameOption));
 		Popup("UI/Popup_Guild_Lobby", typeof(cGuildPopup));
 		Popup("UI/Popup_HeroBuff", go => Row(go.GetComponent<cUIHeroBuff>().mScrollView, typeof(cUIHeroBuffItem)), typeof(cUIHeroBuff));
-		Popup("UI/Popup_HeroDetailRenewal_New", typeof(cHeroDetail));
 		Popup("UI/Popup_HeroPiece", go => Row(go.GetComponent<cUIHeroPiece>().mScrollView, typeof(cUIHeroPieceListItem)), typeof(cUIHeroPiece));
 		Popup("UI/Popup_HotTime", go => Row(go.GetComponent<cUIPopupHotTime>().mScrollView, typeof(cUIHotTimeItem)), typeof(cUIPopupHotTime));
 		Popup("UI/Popup_Infinity_Select", typeof(cPopupInfiniteTowerChoice));

@@ -13,7 +13,7 @@ public class HeroesFixture : LobbyFixture
         a.LordLevel = 20;
         a.TalentMaxPoint = 10;
         foreach (int info in new[] { 1001, 1002, 1003, 1004, 1005, 2002, 2003 })
-            a.Heroes.Add(new GameServer.Account.Hero { No = a.Heroes.Count + 1, InfoNo = info });
+            a.Heroes.Add(new GameServer.Account.Hero { No = 101 + a.Heroes.Count, InfoNo = info });
     }
 }
 
