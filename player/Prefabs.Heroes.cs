@@ -82,6 +82,7 @@ public static partial class Prefabs
 			Row(detail.mHeroDetailMaterialListUpgrade.mScrollView, typeof(cUIScrollItemHeroUpgrade));
 			Row(detail.mHeroLevelUpMaterialList.mScrollView, typeof(cUIScrollHeroHeroLevelUp));
 		}, typeof(cHeroDetail));
+		Prefab("UI/Skill_LevelUpEffect");
 
 		// The hero detail's growth screens (cHeroDetail): each with its list of material heroes or items and its rows.
 		Popup("UI/Popup_HeroDetailHeroLevelUp", go =>
@@ -96,9 +97,12 @@ public static partial class Prefabs
 			cUIHeroDetailHeroUpgrade_New upgrade = popup.mHeroDetailHeroUpgrade;
 			// One effect a material slot.
 			upgrade.MaterialEffect = Children(upgrade.gameObject, "MaterialEffect", upgrade.mItemMaterials.Length);
+			upgrade.mButtonBack.AddComponent<BoxCollider>();	// off while the stones are used up
+			upgrade.mSuccessParent.AddComponent<Animation>();
 			Row(upgrade.mBaseScrollView, typeof(cHeroUpgradeBaseList));
 			Row(popup.mHeroDetailMaterialListUpgrade.mScrollView, typeof(cUIScrollItemHeroUpgrade));
 		}, typeof(cPopupHeroDetailHeroUpgrade_New));
+		Popup("UI/Popup_HeroUpgrade_Warning", typeof(cUIAskHeroUpgradeWarning));
 		Popup("UI/Popup_HeroDetailEvolution", go =>
 		{
 			Deep(go, 2);
@@ -118,6 +122,13 @@ public static partial class Prefabs
 			Row(popup.mHeroDetailHeroMerge.mBaseScrollView, typeof(cHeroUpgradeBaseList));
 			Row(popup.mHeroDetailHeroListMerge.mScrollView, typeof(cHeroChoiceBig));
 		}, typeof(cPopupHeroDetailHeroMerge));
+		// Their plays: the evolved, merged and limit-broken hero shown; the merge asked first and offered again for stars.
+		foreach (string play in new[] { "Popup_HeroDetailEvolutionPlay", "Popup_HeroDetailEvolutionPlay_B" })
+			Popup("UI/" + play, typeof(cPopupHeroDetailEvolutionPlay), typeof(Animation));
+		Popup("UI/Popup_HeroDetailtranscendencePlay", typeof(cPopupHeroDetailLimitBreakPlay), typeof(Animation));
+		Popup("UI/Popup_AskHeroMerge", typeof(cUIHeroMergePopup));
+		Popup("UI/Popup_HeroDetailHeroMergePlay", typeof(cPopupHeroDetailHeroMergePlay), typeof(Animation));
+		Popup("UI/Popup_Buy_Restart_Merge", typeof(cUIAgainMerge));
 
 		// Costumes (cLobby.OnCostume, Popup_Costume): a hero's costumes, their packages and the enchant; two money slots each.
 		Popup("UI/Popup_CostumeHero", go =>

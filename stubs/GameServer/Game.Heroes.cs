@@ -284,9 +284,9 @@ namespace GameServer
 				"result", Json.Obj("success", 1, "mercenary_no", h.No, "limit_break_count", h.LimitBreak, "limit_break_exp", 0));
 		}
 
-		// Evolution by the hero's hero_info_evo row (12 columns): at its level it becomes a new hero of the evolved kind at that
-		// row's level, taking the one or two heroes of the kinds and levels it names, and its gold. 404 a kind that doesn't
-		// evolve, 403 a level short, materials of other kinds or levels, or gold short.
+		// Evolution by the hero's hero_info_evo row (12 columns): at its level and strengthened to 5, out of the parties, it becomes
+		// a new hero of the evolved kind at that row's level, taking the one or two heroes of the kinds and levels it names, and
+		// its gold. 404 a kind that doesn't evolve, 403 otherwise, materials of other kinds or levels, or gold short.
 		JsonData Evolve(Account a, JsonData r)
 		{
 			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
@@ -297,7 +297,7 @@ namespace GameServer
 			List<int[]> needs = new[] { new[] { Int(evo[4]), Int(evo[5]) }, new[] { Int(evo[6]), Int(evo[7]) } }.Where(n => n[0] != 0).ToList();
 			bool fits = materials.Count == needs.Count && needs.All(n => materials.Count(m => m.InfoNo == n[0] && HeroLevel(m) >= n[1]) >= needs.Count(o => o[0] == n[0]));
 			int gold = Int(evo[8]);
-			if (HeroLevel(h) < Int(evo[1]) || !fits || a.Gold < gold) throw new Fail(403);
+			if (HeroLevel(h) < Int(evo[1]) || h.Strengthen < MaxStrengthen || a.Parties.Any(p => p.HeroNo == h.No) || !fits || a.Gold < gold) throw new Fail(403);
 			a.Gold -= gold;
 			Account.Hero evolved = new Account.Hero { No = a.NextHeroNo(), InfoNo = Int(evo[2]) };
 			evolved.Exp = HeroExpAt(HeroKind(evolved.InfoNo), Int(evo[3]));

@@ -1,10 +1,15 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The account of the heroes jobs: heroes to manage, items and money to spend.
+// The account of the heroes jobs: its first five heroes in its teams (101-105), free heroes to grow them with, items and money
+// to spend, a lord past the talents' levels.
 public class HeroesFixture : LobbyFixture
 {
+    // Exp at level 30 and 40 of a hero of exp rate 100 (exp_per_level_info's levels 29 and 39).
+    public const int Level30 = 43500, Level40 = 78000;
+
     protected override void Give(GameServer.Account a)
     {
         a.Gold = 100000;
@@ -12,8 +17,30 @@ public class HeroesFixture : LobbyFixture
         a.DragonOrb = 100;
         a.LordLevel = 20;
         a.TalentMaxPoint = 10;
-        foreach (int info in new[] { 1001, 1002, 1003, 1004, 1005, 2002, 2003 })
-            a.Heroes.Add(new GameServer.Account.Hero { No = 101 + a.Heroes.Count, InfoNo = info });
+        Hero(a, 101, 1001, 0);
+        Hero(a, 102, 1002, 0);
+        Hero(a, 103, 1003, Level30).Strengthen = 5;   // Dorak, at his most before a limit break
+        Hero(a, 104, 1004, 0);
+        Hero(a, 105, 1005, 0);
+        Hero(a, 106, 2002, 0);              // the goblins, sold together
+        Hero(a, 107, 2003, 0);
+        Hero(a, 108, 1003, 0);              // a Dorak to feed, one to break his limit with, a Selin to evolve Baran with
+        Hero(a, 109, 1003, 0);
+        Hero(a, 110, 1002, 0);
+        foreach (int no in new[] { 111, 112 })
+            Hero(a, no, 1005, Level40).Strengthen = 5;  // two Kestrels at their most, to merge
+        Hero(a, 113, 1004, 0);              // a Hana to sell alone
+        Hero(a, 114, 1001, Level30).Strengthen = 5;     // a Baran ready to evolve
+        a.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 20011, Count = 10 });   // hero exp potions
+        a.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 20002, Count = 150 });  // skill scrolls
+        a.Items.Add(new GameServer.Account.Item { No = 3, InfoNo = 70101, Count = 20 });   // whetstones
+    }
+
+    static GameServer.Account.Hero Hero(GameServer.Account a, int no, int info, int exp)
+    {
+        var hero = new GameServer.Account.Hero { No = no, InfoNo = info, Exp = exp };
+        a.Heroes.Add(hero);
+        return hero;
     }
 }
 
@@ -30,6 +57,42 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     static string Texts(Component screen)
     {
         return string.Join(" | ", screen.GetComponentsInChildren<UILabel>(true).Select(l => l.text));
+    }
+
+    // A player's tap on the row of a list that shows what is chosen, dragging the list along until the row is shown.
+    void TapRow<T>(Func<T, bool> which, string handler) where T : Component
+    {
+        var lists = UnityEngine.Object.FindObjectsOfType(typeof(UIDraggablePanel2)).Cast<UIDraggablePanel2>().ToList();
+        for (int step = 0; step <= 10; step++)
+        {
+            if (step > 0) foreach (var list in lists) list.ScrollRatio = step / 10f;
+            T row = UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(which);
+            if (row == null) continue;
+            row.SendMessage(handler);
+            mGame.Frames(30);
+            return;
+        }
+        throw new Exception("no row of " + typeof(T).Name + " shows it");
+    }
+
+    // The hero detail of a hero from the Lobby's hero list: its row tapped twice.
+    cHeroDetail Detail(int heroNo)
+    {
+        mGame.Tap("doHero");
+        mGame.WaitFor<cUIHeroManagementHeroList>();
+        TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == heroNo, "OnDetailButton");
+        TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == heroNo, "OnDetailButton");
+        return mGame.WaitFor<cHeroDetail>();
+    }
+
+    GameServer.Account.Hero Hero(int no)
+    {
+        return mGame.Account.Heroes.SingleOrDefault(h => h.No == no);
+    }
+
+    static cHeroInfo ClientHero(int no)
+    {
+        return GlobalData.Instance.UserInfo.GetHero(no);
     }
 
     [Fact]
@@ -93,9 +156,11 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         mGame.Tap("OkClick");
         mGame.Tap("OnWearCostume");
         var coat = mGame.Account.Costumes.Single(c => c.InfoNo == 9101);
-        Assert.Equal(mGame.Account.Heroes.Single(h => h.InfoNo == 1001).No, coat.HeroNo);
+        cHeroInfo baran = cCostumeManager.Instance.SelectHero;     // the strongest Baran
+        Assert.Equal(1001, baran.hero_data.character_no);
+        Assert.Equal(baran.hero_no, coat.HeroNo);
         Assert.Equal(orbs - 50, mGame.Account.DragonOrb);
-        Assert.Equal(9101, cCostumeManager.Instance.SelectHero.CostumeInfo.costume_info_no);
+        Assert.Equal(9101, baran.CostumeInfo.costume_info_no);
         Assert.True(screen.WearingButton.activeSelf);
         Assert.False(screen.BuyCostumeButton.activeSelf);
 
@@ -112,5 +177,131 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(orbs - 60, mGame.Account.DragonOrb);
         Assert.Contains(mGame.Account.Costumes, c => c.InfoNo == 9102);
         Assert.True(cCostumeManager.Instance.IsHaveCostume(9102));
+    }
+
+    [Fact]
+    public void AHeroLevelsUpOnAnotherHero()
+    {
+        int gold = mGame.Account.Gold;
+        Detail(102);
+        mGame.Tap("DoHeroLevelUp");
+        mGame.WaitFor<cPopupHeroDetailHeroLevelUp>();
+        TapRow<cUIScrollHeroHeroLevelUp>(r => r.HeroInfo.hero_no == 108, "OnClickHero");   // a Dorak: 150 exp, 3000 gold
+        mGame.Tap("OnLevelUp");
+        Assert.Null(Hero(108));
+        Assert.Equal(150, Hero(102).Exp);
+        Assert.Equal(gold - 3000, mGame.Account.Gold);
+        Assert.Equal(2, ClientHero(102).LevelInfo.Level);
+        Assert.Null(ClientHero(108));
+    }
+
+    [Fact]
+    public void AHeroLevelsUpOnExpPotions()
+    {
+        int potions = mGame.Account.Items.Single(i => i.InfoNo == 20011).Count;
+        Detail(101);
+        mGame.Tap("doPressHeroExpUp");      // held a moment, then let go
+        mGame.Frames(20);
+        mGame.Tap("doReleaseLevelExp");
+        int used = potions - mGame.Account.Items.Single(i => i.InfoNo == 20011).Count;
+        Assert.True(used > 0);
+        Assert.Equal(300 * used, Hero(101).Exp);
+        Assert.Equal(Hero(101).Exp, ClientHero(101).LevelInfo.Exp);
+        Assert.Equal(potions - used, GlobalData.Instance.UserInfo.GetItemByItemType(cItemInfo.EItemType.HERO_EXP_POINT).mCount);
+    }
+
+    [Fact]
+    public void AHeroIsStrengthenedWithStones()
+    {
+        int gold = mGame.Account.Gold;
+        Detail(104);
+        mGame.Tap("doHeroUpgrade");
+        mGame.WaitFor<cPopupHeroDetailHeroUpgrade_New>();
+        for (int i = 0; i < 4; i++)     // four whetstones of 100 exp: Hana's first strengthen level (400)
+            TapRow<cUIScrollItemHeroUpgrade>(r => r.ItemInfo.mItemInfoNo == 70101, "OnClickItem");
+        mGame.Tap("doHeroUpgrade");
+        mGame.Tap("DoUpgrade", 120);
+        Assert.Equal(1, Hero(104).Strengthen);
+        Assert.Equal(16, mGame.Account.Items.Single(i => i.InfoNo == 70101).Count);
+        Assert.Equal(gold - 6000, mGame.Account.Gold);       // 4000 for grade 4, 2000 for the stones' slot
+        Assert.Equal(1, ClientHero(104).UpgradeLevelInfo.mCurrStrengthenLevel);
+    }
+
+    [Fact]
+    public void AHeroBreaksItsLimitWithACopy()
+    {
+        int gold = mGame.Account.Gold;
+        Detail(103);
+        mGame.Tap("doHeroUpgrade");         // strengthened to the most: the limit break
+        mGame.WaitFor<cPopupHeroDetailHeroLimitBreak>();
+        TapRow<cHeroChoiceBig>(r => r.mHeroInfo.hero_no == 109, "selectHeroItem");
+        mGame.Tap("doHeroLimitBreak");
+        Assert.Equal(1, Hero(103).LimitBreak);
+        Assert.Null(Hero(109));
+        Assert.Equal(gold - 15, mGame.Account.Gold);         // once, grade 3, hero_limit_break_const 5
+        Assert.Equal(1, ClientHero(103).LevelInfo.LimitBreakCount);
+        mGame.WaitFor<cPopupHeroDetailLimitBreakPlay>();
+    }
+
+    [Fact]
+    public void AHeroEvolvesWithItsMaterial()
+    {
+        int gold = mGame.Account.Gold;
+        Detail(114);
+        mGame.Tap("doHeroEvolution");
+        mGame.WaitFor<cPopupHeroDetailEvolution>();
+        TapRow<cHeroChoiceBig>(r => r.mHeroInfo.hero_no == 110, "selectHeroItem");
+        mGame.Tap("doHeroEvolution");
+        var evolved = mGame.Account.Heroes.Single(h => h.InfoNo == 1101);
+        Assert.Null(Hero(114));
+        Assert.Null(Hero(110));
+        Assert.Equal(gold - 10000, mGame.Account.Gold);
+        Assert.Equal(1101, ClientHero(evolved.No).hero_info_no);
+        mGame.WaitFor<cPopupHeroDetailEvolutionPlay>();
+    }
+
+    [Fact]
+    public void TwoHeroesMergeIntoOneOfTheNextGrade()
+    {
+        int gold = mGame.Account.Gold;
+        Detail(111);
+        mGame.Tap("doHeroMerge");
+        mGame.WaitFor<cPopupHeroDetailHeroMerge>();
+        TapRow<cHeroChoiceBig>(r => r.mHeroInfo.hero_no == 112, "selectHeroItem");
+        mGame.Tap("doHeroMerge");
+        mGame.Tap("OnTouchConfirm");
+        Assert.Null(Hero(111));
+        Assert.Null(Hero(112));
+        var merged = mGame.Account.Heroes.OrderBy(h => h.No).Last();
+        Assert.Equal(5, ClientHero(merged.No).hero_data.grade);
+        Assert.Equal(gold - 8000, mGame.Account.Gold);      // hero_merge_cost_grade4
+        mGame.WaitFor<cPopupHeroDetailHeroMergePlay>();
+    }
+
+    [Fact]
+    public void ASkillLevelsUpOnScrolls()
+    {
+        int scrolls = mGame.Account.Items.Single(i => i.InfoNo == 20002).Count;
+        Detail(105);
+        mGame.Tap("doShowTapSkill");
+        mGame.Tap("OnFullSkillLevelExp1");   // Swift Cut to level 2: 100 scrolls
+        Assert.Equal(2, Hero(105).SkillLevel[0]);
+        Assert.Equal(100, Hero(105).SkillExp[0]);
+        Assert.Equal(scrolls - 100, mGame.Account.Items.Single(i => i.InfoNo == 20002).Count);
+        Assert.Equal(2, ClientHero(105).mSkillLevel[0]);
+    }
+
+    [Fact]
+    public void AHeroIsSoldFromItsDetail()
+    {
+        int gold = mGame.Account.Gold;
+        Detail(113);
+        mGame.Tap("doHeroFire");
+        mGame.WaitFor<cUIHeroFirePopup>();
+        mGame.Tap("doHeroFire");
+        Assert.Null(Hero(113));
+        Assert.Equal(gold + 400, mGame.Account.Gold);
+        Assert.Null(ClientHero(113));
+        Assert.Equal(gold + 400, GlobalData.Instance.UserInfo.mGold);
     }
 }
