@@ -34,6 +34,7 @@ public class HeroesFixture : LobbyFixture
         a.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 20011, Count = 10 });   // hero exp potions
         a.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 20002, Count = 150 });  // skill scrolls
         a.Items.Add(new GameServer.Account.Item { No = 3, InfoNo = 70101, Count = 20 });   // whetstones
+        a.Items.Add(new GameServer.Account.Item { No = 4, InfoNo = 60101, Count = 10 });   // Hana's pieces
     }
 
     static GameServer.Account.Hero Hero(GameServer.Account a, int no, int info, int exp)
@@ -303,5 +304,19 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(gold + 400, mGame.Account.Gold);
         Assert.Null(ClientHero(113));
         Assert.Equal(gold + 400, GlobalData.Instance.UserInfo.mGold);
+    }
+
+    [Fact]
+    public void TenPiecesCallTheirHero()
+    {
+        int hanas = mGame.Account.Heroes.Count(h => h.InfoNo == 1004);
+        mGame.Tap("doHeroPiece");
+        var piece = mGame.WaitFor<cUIHeroPieceListItem>();
+        Assert.Equal("10 / 10", piece.mLblCount.text);
+        mGame.Tap("doExchangeItem");
+        Assert.DoesNotContain(mGame.Account.Items, i => i.InfoNo == 60101 && i.Count > 0);
+        Assert.Equal(hanas + 1, mGame.Account.Heroes.Count(h => h.InfoNo == 1004));
+        Assert.NotNull(ClientHero(mGame.Account.Heroes.Max(h => h.No)));
+        Assert.Equal("0 / 10", piece.mLblCount.text);
     }
 }
