@@ -129,6 +129,27 @@ public static partial class Prefabs
 		Popup("UI/Popup_AskHeroMerge", typeof(cUIHeroMergePopup));
 		Popup("UI/Popup_HeroDetailHeroMergePlay", typeof(cPopupHeroDetailHeroMergePlay), typeof(Animation));
 		Popup("UI/Popup_Buy_Restart_Merge", typeof(cUIAgainMerge));
+		// Fusion of grade 6 heroes: normal (the hero and one more) or high (the hero and three more), asked, played and offered again.
+		Popup("UI/Popup_ChoiceFusion", typeof(cUIChoiceFusion));
+		Popup("UI/Popup_HeroDetailHeroFusion", go => Row(go.GetComponent<cUIHeroDetailHeroFusion>().MaterialScrollView, typeof(cUIScrollHeroHeroFusion)), typeof(cUIHeroDetailHeroFusion));
+		Popup("UI/Popup_HeroDetailHeroFusionHigh", go =>
+		{
+			cUIHeroDetailHeroFusionHigh high = go.GetComponent<cUIHeroDetailHeroFusionHigh>();
+			high.HeroMat = Items<cUIFusionHighHeroMat>(go, "HeroMat", 3);
+			Row(high.MaterialScrollView, typeof(cUIScrollHeroHeroFusion));
+		}, typeof(cUIHeroDetailHeroFusionHigh));
+		Popup("UI/Popup_AskHeroFusionHigh", go =>
+		{
+			cUIAskHeroFusionHigh ask = go.GetComponent<cUIAskHeroFusionHigh>();
+			ask.Face = Items<UITexture>(go, "Face", 4);
+			ask.Grade = Items<UISprite>(go, "Grade", 4);
+			ask.BattleType = Items<UISprite>(go, "BattleType", 4);
+			ask.Name = Items<UILabel>(go, "Name", 4);
+			ask.Level = Items<UILabel>(go, "Level", 4);
+		}, typeof(cUIAskHeroFusionHigh));
+		Popup("UI/Popup_HeroDetailHeroFusionNormalPlay", typeof(cUIHeroDetailHeroFusionNormalPlay), typeof(Animation));
+		Popup("UI/Popup_HeroDetailHeroFusionHighPlay", go => go.GetComponent<cUIHeroDetailHeroFusionHighPlay>().HeroMatPos = Children(go, "HeroMatPos", 3),
+			typeof(cUIHeroDetailHeroFusionHighPlay), typeof(Animation));
 
 		// Costumes (cLobby.OnCostume, Popup_Costume): a hero's costumes, their packages and the enchant; two money slots each.
 		Popup("UI/Popup_CostumeHero", go =>

@@ -22,12 +22,13 @@ namespace GameServer
 			public int[] SkillLevel = { 1, 1, 1, 1 }, SkillExp = new int[SkillSlots];
 		}
 
-		// The number a new hero of the account takes.
+		int mLastHeroNo;
+
+		// The number a new hero of the account takes: never one a hero had before.
 		public int NextHeroNo()
 		{
-			int no = 0;
-			foreach (Hero h in Heroes) if (h.No > no) no = h.No;
-			return no + 1;
+			foreach (Hero h in Heroes) if (h.No > mLastHeroNo) mLastHeroNo = h.No;
+			return ++mLastHeroNo;
 		}
 	}
 }

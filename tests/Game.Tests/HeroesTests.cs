@@ -31,6 +31,8 @@ public class HeroesFixture : LobbyFixture
             Hero(a, no, 1005, Level40).Strengthen = 5;  // two Kestrels at their most, to merge
         Hero(a, 113, 1004, 0);              // a Hana to sell alone
         Hero(a, 114, 1001, Level30).Strengthen = 5;     // a Baran ready to evolve
+        Hero(a, 115, 2001, 0);              // two trolls to fuse
+        Hero(a, 116, 2001, 0);
         a.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 20011, Count = 10 });   // hero exp potions
         a.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 20002, Count = 150 });  // skill scrolls
         a.Items.Add(new GameServer.Account.Item { No = 3, InfoNo = 70101, Count = 20 });   // whetstones
@@ -318,5 +320,24 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(hanas + 1, mGame.Account.Heroes.Count(h => h.InfoNo == 1004));
         Assert.NotNull(ClientHero(mGame.Account.Heroes.Max(h => h.No)));
         Assert.Equal("0 / 10", piece.mLblCount.text);
+    }
+
+    [Fact]
+    public void TwoGradeSixHeroesFuseIntoAnother()
+    {
+        int gold = mGame.Account.Gold;
+        Detail(115);
+        mGame.Tap("doHeroMerge");           // grade 6: the fusion's choice
+        mGame.Tap("OnNormalFusion");
+        mGame.WaitFor<cUIHeroDetailHeroFusion>();
+        TapRow<cUIScrollHeroHeroFusion>(r => r.HeroInfo.hero_no == 116, "OnClickHero");
+        mGame.Tap("OnHeroFusion");
+        mGame.Tap("OnTouchConfirm");
+        Assert.Null(Hero(115));
+        Assert.Null(Hero(116));
+        var fused = mGame.Account.Heroes.OrderBy(h => h.No).Last();
+        Assert.Equal(6, ClientHero(fused.No).hero_data.grade);
+        Assert.Equal(gold - 5000, mGame.Account.Gold);      // hero_fusion_normal_gold_cost
+        mGame.WaitFor<cUIHeroDetailHeroFusionNormalPlay>();
     }
 }
