@@ -6,8 +6,9 @@ using Xunit;
 // The account of the equipment jobs: gold and stars, an item of each inventory kind, pieces in the bag and a hero to wear them.
 public class EquipmentFixture : LobbyFixture
 {
-    public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, PineStone = 70002;
-    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105;
+    public const int Piece = 81001, Stone = 70001, Ore = 81101, Ruby = 81201, Shard = 81102, Scrap = 81103, PineStone = 70002;
+    public const int Sword = 5001, Mail = 5002, Ring = 5003, Bow = 5004, Steel = 5101, Knight = 5102, Drill = 5103, Necklace = 5105, Blade = 5106, Spear = 5109, LongSpear = 5110, GuardMail = 5111, Shield = 5112, DragonMail = 5113;
+    public const int Hero = 101;
     public const int PieceHero = 1002;
 
     // Each job its own pieces, so that the jobs run in any order.
@@ -15,15 +16,23 @@ public class EquipmentFixture : LobbyFixture
     {
         a.Gold = 500000;
         a.Star = 1000;
-        foreach (int item in new[] { Piece, Stone, Ore, Ruby, Shard }) a.AddItem(item, 5);
-        foreach (int equip in new[] { Sword, Sword, Sword, Ring, Ring, Bow }) a.AddEquip(equip);
+        foreach (int item in new[] { Piece, Stone, Ore, Ruby, Shard, Scrap }) a.AddItem(item, 5);
+        a.AddItem(Ore, 5);
+        foreach (int equip in new[] { Sword, Sword, Sword, Ring, Ring, Bow, Bow }) a.AddEquip(equip);
         a.AddEquip(Steel).Enchant = 5;
         a.AddEquip(Steel).Enchant = 5;
         a.AddEquip(Mail);
         a.AddEquip(Drill);
+        a.AddEquip(Drill);
+        Account.Equip dragon = a.AddEquip(DragonMail);
+        dragon.Sockets = 2;
+        dragon.SocketAdd = 1;
         a.AddEquip(Necklace).Sockets = 1;
         a.DragonOrb = 100;
-        a.Heroes.Add(new Account.Hero { No = 101, InfoNo = 1001 });
+        a.LordLevel = 5;	// equipment making opens
+        a.Heroes.Add(new Account.Hero { No = Hero, InfoNo = 1001 });
+        foreach (int equip in new[] { Spear, LongSpear, Shield }) a.AddEquip(equip);
+        a.AddEquip(GuardMail).HeroNo = Hero;
     }
 }
 
@@ -45,31 +54,35 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         return mGame.WaitFor<cUIInventory>();
     }
 
-    // The front popup of type T, once it is open.
-    T Front<T>() where T : Component
-    {
-        T found = null;
-        Assert.True(mGame.RunUntil(() => (found = Taps.Popups().Select(p => p.GetComponent<T>()).FirstOrDefault(c => c != null)) != null, 300),
-            "no " + typeof(T).Name + ":\n" + Taps.Look());
-        return found;
-    }
-
     [Fact]
     public void InventorySellsAnItem()
     {
         cUIInventory inventory = OpenInventory();
-        Assert.Equal("5", inventory.CurrentItemCount.text);
+        int gold = mGame.Account.Gold, kinds = int.Parse(inventory.CurrentItemCount.text);
         mGame.Tap("DoShowMaterial");
         mGame.Tap("DoSetChoiceTypeSell");
-        TapRow<cUIInventoryListItem>(r => r.ItemInfo.mItemInfoNo == EquipmentFixture.Ore, "OnClickItem");
+        TapRow<cUIInventoryListItem>(r => r.ItemInfo.mItemInfoNo == EquipmentFixture.Scrap, "OnClickItem");
         cUIInventorySellItem sell = mGame.WaitFor<cUIInventorySellItem>();
-        Assert.Equal("Iron Ore", sell.ItemName.text);
+        Assert.Equal("Scrap Iron", sell.ItemName.text);
         mGame.Tap("AddAllCount");
         mGame.Tap("DoSell", 60);
-        Assert.Null(mGame.Account.ItemOf(EquipmentFixture.Ore));
-        Assert.Equal(500000 + 5 * 20, mGame.Account.Gold);
+        Assert.Null(mGame.Account.ItemOf(EquipmentFixture.Scrap));
+        Assert.Equal(gold + 5 * 20, mGame.Account.Gold);
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
-        Assert.Equal("4", inventory.CurrentItemCount.text);
+        Assert.Equal((kinds - 1).ToString(), inventory.CurrentItemCount.text);
+    }
+
+    // The hero detail of the fixture's hero, from the hero management's list (a tap selects it, a second opens its detail).
+    cHeroDetail OpenHeroDetail()
+    {
+        mGame.Tap("doHero");
+        mGame.WaitFor<cUIHeroManagementHeroList>();
+        mGame.Frames(30);
+        TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == EquipmentFixture.Hero, "OnDetailButton");
+        TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == EquipmentFixture.Hero, "OnDetailButton");
+        cHeroDetail detail = mGame.WaitFor<cHeroDetail>();
+        mGame.Frames(60);
+        return detail;
     }
 
     // A tap on the row that shows what the test names, in the front screen's lists, scrolling them as a player would to find it.
@@ -120,7 +133,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         mGame.Tap("DoShowEquip");
         mGame.Tap("DoSetChoiceTypeSell");
         mGame.WaitFor<cUIAutoSellEquip>();
-        int gold = mGame.Account.Gold, count = mGame.Account.Equips.Count;
+        int gold = mGame.Account.Gold, count = mGame.Account.Equips.Count, shown = GlobalData.Instance.UserInfo.mEquips.Count;
         mGame.Tap("OnCheckEquipGrade1");
         mGame.Tap("OnCheckEquipTypeAccessory");
         mGame.Tap("OnCheckEquipSpecialNormal");
@@ -129,7 +142,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.DoesNotContain(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Ring);
         Assert.Equal(count - 2, mGame.Account.Equips.Count);
         Assert.Equal(gold + 2 * 100, mGame.Account.Gold);
-        Assert.Equal(count - 2, GlobalData.Instance.UserInfo.mEquips.Count);
+        Assert.Equal(shown - 2, GlobalData.Instance.UserInfo.mEquips.Count);
     }
 
     [Fact]
@@ -213,18 +226,40 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         mGame.WaitFor<cUIInventoryItemTouchByEquip>();
         mGame.Tap("DoTrySocket");
         mGame.WaitFor<cPopupHeroDetailEquip>();
-        int gold = mGame.Account.Gold;
+        int gold = mGame.Account.Gold, drills = mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Drill);
         TapRow<cEquipChoice_New>(r => r.mEquip != null && r.mEquip.form.mEquipInfoNo == EquipmentFixture.Drill, "doChoiceItem");
         mGame.Tap("OnPressedTry");
         mGame.Tap("OkClick", 60);
         mGame.WaitFor<cPopupHeroDetailAddSocketResult>();
         Assert.Equal(1, mGame.Account.FindEquip(no).Sockets);
         Assert.Equal(1, mGame.Account.FindEquip(no).SocketAdd);
-        Assert.DoesNotContain(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Drill);
+        Assert.Equal(drills - 1, mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Drill));
         Assert.Equal(gold - 100000, mGame.Account.Gold);
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
         mGame.Tap("doClose", 90);
         Assert.Equal(1, GlobalData.Instance.UserInfo.GetEquip(no).mSocketItemCnt);
+    }
+
+    [Fact]
+    public void InventoryOpensTheEmperorSocketOfALegendPiece()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        int no = TapRow<cUIInventoryEquipListItem>(r => r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.DragonMail, "OnClickEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIInventoryItemTouchByEquip>();
+        mGame.Tap("OnTryEmperorSocket");
+        mGame.WaitFor<cUIAddEmperorSocket>();
+        int gold = mGame.Account.Gold, drills = mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Drill);
+        TapRow<cEquipChoice_New>(r => r.mEquip != null && r.mEquip.form.mEquipInfoNo == EquipmentFixture.Drill, "doChoiceItem");
+        mGame.Tap("OnPressedTry");
+        mGame.Tap("OkClick", 60);
+        mGame.WaitFor<cPopupHeroDetailAddSocketResult>();
+        Assert.Equal(1, mGame.Account.FindEquip(no).EmperorSockets);
+        Assert.Equal(2, mGame.Account.FindEquip(no).Sockets);
+        Assert.Equal(drills - 1, mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Drill));
+        Assert.Equal(gold - 100000, mGame.Account.Gold);
+        mGame.Tap("doClose", 90);
+        Assert.Equal(1, GlobalData.Instance.UserInfo.GetEquip(no).nEmperorSocketCnt);
     }
 
     [Fact]
@@ -255,5 +290,122 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal(0, GlobalData.Instance.UserInfo.GetEquip(no).mSocketItemInfoNo[0]);
         Assert.Equal(rubies, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(EquipmentFixture.Ruby).mCount);
         Assert.Equal(mGame.Account.DragonOrb, GlobalData.Instance.UserInfo.mDragonOrb);
+    }
+
+    [Fact]
+    public void InventoryMakesAPieceFromARecipe()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        mGame.Tap("OnMakeEquip");
+        mGame.WaitFor<cUIChoiceMakeRecipe>();
+        mGame.Tap("OnMakeEquip");
+        cPopupProductEquip make = mGame.WaitFor<cPopupProductEquip>();
+        int gold = mGame.Account.Gold, ore = mGame.Account.ItemOf(EquipmentFixture.Ore).Count, bows = mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Bow);
+        TapRow<cUIEquipRecipeListItem>(r => r.Form != null && r.Form.equip_make_info_no == 8101, "doSetEquipMake");
+        Assert.Equal("1,000", make.mLblCost.text);
+        mGame.Tap("doProductEquip", 60);
+        cRoulleteEquip made = mGame.WaitFor<cRoulleteEquip>(300);
+        Assert.StartsWith("Hunter Blade", made.mName.text);
+        Assert.Single(mGame.Account.Equips, e => e.InfoNo == EquipmentFixture.Blade);
+        Assert.Equal(bows - 1, mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Bow));
+        Assert.Equal(gold - 1000, mGame.Account.Gold);
+        Assert.Equal(ore - 2, mGame.Account.ItemOf(EquipmentFixture.Ore) == null ? 0 : mGame.Account.ItemOf(EquipmentFixture.Ore).Count);
+        Assert.Single(GlobalData.Instance.UserInfo.GetEquipList(), e => e.form.mEquipInfoNo == EquipmentFixture.Blade);
+        Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
+    }
+
+    [Fact]
+    public void InventoryShowsAPiecesLineOfEvolution()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        TapRow<cUIInventoryEquipListItem>(r => r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Bow, "OnClickEquipItem");
+        mGame.WaitFor<cUIInventoryItemTouchByEquip>();
+        mGame.Tap("OnEquipEvoInfo");
+        cUIEquipEvolution tree = mGame.WaitFor<cUIEquipEvolution>();
+        mGame.Frames(10);
+        tree.ScrollView.ScrollRatio = 0f;
+        Assert.Equal("Hunting Bow", tree.GetComponentsInChildren<cUIEquipEvolutionListItem>().First().MatEquip.EquipName.text);
+        tree.ScrollView.ScrollRatio = 1f;
+        Assert.Equal("Hunter Blade", tree.GetComponentsInChildren<cUIEquipEvolutionListItem>().Last().MatEquip.EquipName.text);
+    }
+
+    [Fact]
+    public void InventoryMakesAJewelFromOre()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowJewel");
+        mGame.Tap("OnMakeEquip");
+        mGame.WaitFor<cUIChoiceMakeRecipe>();
+        mGame.Tap("OnMakeJewel");
+        mGame.WaitFor<cUIProductJewelStone>();
+        int gold = mGame.Account.Gold, ore = mGame.Account.ItemOf(EquipmentFixture.Ore).Count, rubies = mGame.Account.ItemOf(EquipmentFixture.Ruby).Count;
+        TapRow<cUIRecipeListItem>(r => r.RecipeData != null && r.RecipeData.equip_make_info_no == 8104, "OnSetRecipe");
+        mGame.Tap("OnProductJewelStone", 60);
+        cUIPopupRewardItem made = mGame.WaitFor<cUIPopupRewardItem>(300);
+        Assert.Equal(rubies + 1, mGame.Account.ItemOf(EquipmentFixture.Ruby).Count);
+        Assert.Equal(ore - 2, mGame.Account.ItemOf(EquipmentFixture.Ore).Count);
+        Assert.Equal(gold - 300, mGame.Account.Gold);
+        Assert.Equal(rubies + 1, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(EquipmentFixture.Ruby).mCount);
+        Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
+    }
+
+    [Fact]
+    public void HeroDetailPutsAPieceOnAndChangesIt()
+    {
+        OpenHeroDetail();
+        mGame.Tap("DoShowTapEquip");
+        int spear = TapRow<cUIEquipChoiceRenewal>(r => r.EquipInfo != null && r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Spear, "OnTouchEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIUpgradeEquipItemPopup>();
+        mGame.Tap("doEquipItem");
+        mGame.WaitFor<cUIEmptyChangeEquipItemPopup>();
+        mGame.Tap("doChangeEquipItem", 60);
+        Assert.Equal(EquipmentFixture.Hero, mGame.Account.FindEquip(spear).HeroNo);
+        Assert.Equal(spear, cHeroDetail.mHero.getWeapon().mEquipNo);
+        Assert.Null(GlobalData.Instance.UserInfo.GetEquip(spear));
+
+        int longSpear = TapRow<cUIEquipChoiceRenewal>(r => r.EquipInfo != null && r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.LongSpear, "OnTouchEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIUpgradeEquipItemPopup>();
+        mGame.Tap("doEquipItem");
+        mGame.WaitFor<cUIChangeEquipItemPopup>();
+        mGame.Tap("doChangeEquipItem", 60);
+        Assert.Equal(EquipmentFixture.Hero, mGame.Account.FindEquip(longSpear).HeroNo);
+        Assert.Null(mGame.Account.FindEquip(spear));
+        Assert.Equal(longSpear, cHeroDetail.mHero.getWeapon().mEquipNo);
+    }
+
+    [Fact]
+    public void HeroDetailTakesAPieceOffForStars()
+    {
+        OpenHeroDetail();
+        int stars = mGame.Account.Star, mail = cHeroDetail.mHero.getArmor().mEquipNo;
+        mGame.Tap("doArmorUpgrade");
+        mGame.WaitFor<cUIUpgradeEquipItemPopup>();
+        mGame.Tap("DoReleaseEquip");
+        mGame.WaitFor<cUIAskEquipItemRelease>();
+        mGame.Tap("DoReleaseEquip", 60);
+        Assert.Equal(0, mGame.Account.FindEquip(mail).HeroNo);
+        Assert.Equal(stars - 100, mGame.Account.Star);
+        Assert.Null(cHeroDetail.mHero.getArmor());
+        Assert.NotNull(GlobalData.Instance.UserInfo.GetEquip(mail));
+        Assert.Equal(mGame.Account.Star, GlobalData.Instance.UserInfo.mStar);
+    }
+
+    [Fact]
+    public void HeroDetailSellsAPieceOfTheBag()
+    {
+        OpenHeroDetail();
+        mGame.Tap("DoShowTapEquip");
+        int gold = mGame.Account.Gold;
+        int shield = TapRow<cUIEquipChoiceRenewal>(r => r.EquipInfo != null && r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Shield, "OnTouchEquipItem").EquipInfo.mEquipNo;
+        mGame.WaitFor<cUIUpgradeEquipItemPopup>();
+        mGame.Tap("doTrySell");
+        mGame.WaitFor<cUIAskUpgradeEquipItemPopup>();
+        mGame.Tap("doSell", 60);
+        Assert.Null(mGame.Account.FindEquip(shield));
+        Assert.Equal(gold + 100, mGame.Account.Gold);
+        Assert.Null(GlobalData.Instance.UserInfo.GetEquip(shield));
+        Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
     }
 }
