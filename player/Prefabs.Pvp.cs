@@ -27,6 +27,15 @@ public static partial class Prefabs
 		Popup("UI/Popup_ResultWin_PVP_New", go => ResultCards(go.GetComponent<cUIColosseumWinPopup_New>(), 2), typeof(cUIColosseumWinPopup_New), typeof(Animation));
 		Popup("UI/Popup_ResultLose_PVP_New", go => ResultCards(go.GetComponent<cUIColosseumLosePopup_New>(), 1), typeof(cUIColosseumLosePopup_New), typeof(Animation));
 
+		// The friendly match's result (cFriendMatchBCLoader): the player's card and the opponent's.
+		Popup("UI/Popup_ResultWin_Friendvs", go =>
+		{
+			cUIFriendMatchWinPopup popup = go.GetComponent<cUIFriendMatchWinPopup>();
+			popup.ListItem = new cUIFriendMatchWinPopup.cListItem[2];
+			SceneTable.FillPlaceholders(popup);
+		}, typeof(cUIFriendMatchWinPopup), typeof(Animation));
+		Popup("UI/Popup_ResultLose_Friendvs", typeof(cUIFriendMatchLosePopup), typeof(Animation));
+
 		// Event PvP (cUIChoicePVP, cEventPVPLobby): the events' list, the enemies (as the colosseum's), the ranking, the result.
 		Popup("UI/Popup_EventPVPInfoList", go =>
 		{
@@ -55,7 +64,9 @@ public static partial class Prefabs
 		for (int i = 1; i <= 9; i++) SceneTable.Add("Stage" + i, root => root.tag = "BattleMap");
 		foreach (string map in new[] { "War_InfinitTower_03", "War_InfinitTower_04" }) SceneTable.Add(map, root => root.tag = "BattleMap");
 
-		// Infinite tower: a lost floor.
+		// Infinite tower: the battle's end banner with the floor's name; a lost floor.
+		Prefab("UI/centertext/BattleEndInfinityOrdeal", typeof(cUICenterTextBattleEndInfinite), typeof(Animation));
+		Prefab("UI/centertext/BattleEndInfinityChallenge", typeof(cUICenterTextBattleEndInfinite), typeof(Animation));
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Ordeal", typeof(cUIInfiniteLosePopup), typeof(Animation));
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Challenge", typeof(cUIInfiniteLosePopup), typeof(Animation));
 	}

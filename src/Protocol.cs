@@ -390,7 +390,7 @@ public static class Protocol
 			"defender_level", defender_level, "attacker_info", attacker_info, "defender_info", defender_info, "is_paid_star", is_paid_star);
 	}
 
-	public static void FriendMatch(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIENDLY_MATCH, r, "user_no", user_no); }
+	public static void FriendMatch(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIENDLY_MATCH, r, "target_user_no", user_no); }
 	public static void BattleHistory(tNetworkReceiver r, int battle_type, int user_no, int page, int page_size, int last_seq) { Send(ServerCmd.BATTLE_HISTORY, r, "battle_type", battle_type, "user_no", user_no, "page", page, "page_size", page_size, "last_seq", last_seq); }
 
 	public static void EventPVPGetList(tNetworkReceiver r) { Send(ServerCmd.EVENT_PVP_GET_LIST, r); }

@@ -169,7 +169,7 @@ namespace GameServer
 		JsonData FriendlyMatch(Account a, JsonData r)
 		{
 			Account e;
-			if (!mByUser.TryGetValue(Json.Int(r, "user_no"), out e) || e == a || e.Withdrawn) throw new Fail(404);
+			if (!mByUser.TryGetValue(Json.Int(r, "target_user_no"), out e) || e == a || e.Withdrawn) throw new Fail(404);
 			return Json.Obj("target", PvpParty(e));
 		}
 

@@ -4,7 +4,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// The player: past the menu locks, the colosseum's tutorial done, five level-20 heroes in the colosseum and tower parties.
+// The player: past the menu locks, the colosseum's tutorial done, five level-20 heroes in the first, colosseum and tower parties.
 // The other players: two accounts the server registered first, each with five level-1 heroes, that entered the colosseum
 // (ranks 1 and 2) and joined the running event before the player.
 public class PvpFixture : LobbyFixture
@@ -17,7 +17,7 @@ public class PvpFixture : LobbyFixture
         Rival2 = Enemy("Rival2");
         a.LordLevel = 30;
         a.Tutorials.UnionWith(new[] { 11106, 11107 });
-        Team(a, 19000, 1, 6, 7);
+        Team(a, 19000, 1, 2, 6, 7);
     }
 
     GameServer.Account Enemy(string nick)
