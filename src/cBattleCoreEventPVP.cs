@@ -53,4 +53,8 @@ public class cBattleCoreEventPVP : cBattleCoreBase {
 
 		UserTeam.SetCore( this );
 	}
+
+	public override void SetEnemyData() {
+		SetSimulateDefenderInfo( GlobalData.Instance.BattleSimulateDataManager.DefenderInfo, false );
+	}
 }
