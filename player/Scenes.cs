@@ -31,6 +31,7 @@ public static class Scenes
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
 		Scene(SceneLevel.HERO_PREVIEW, typeof(cHeroPreviewController));
+		Scene(SceneLevel.MON_BOOK, Prefabs.MonBook, typeof(cMonBook));
 		Scene(SceneLevel.HERO_MANAGEMENT, typeof(cHeroManagement2D));
 		Scene(SceneLevel.FIELD, typeof(cBattleField));
 		Scene(SceneLevel.MISSION_LOBBY, typeof(cMissionLobby));
@@ -47,8 +48,8 @@ public static class Scenes
 		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, typeof(cGlobalRaidTeamLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL, Prefabs.OrdealList, typeof(cPopupInfiniteTowerOrdealList), typeof(Animation));
 		Scene(SceneLevel.INFINITE_CHALLENGE, Prefabs.ChallengeList, typeof(cPopupInfiniteTowerChallengeList), typeof(Animation));
-		Scene(SceneLevel.GUILD_LOBBY, typeof(cUIGuildLobby));
-		Scene(SceneLevel.GUILD_INFO, typeof(cUIGuildInfo));
+		Scene(SceneLevel.GUILD_LOBBY, Prefabs.GuildLobby, typeof(cUIGuildLobby));
+		Scene(SceneLevel.GUILD_INFO, Prefabs.GuildInfo, typeof(cUIGuildInfo));
 		Scene(SceneLevel.GUILD_BATTLE_LOBBY, typeof(cUIGuildBattleLobby));
 		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, typeof(cGuildBattleTeamLobby));
 		Scene(SceneLevel.GUILD_RAID_SELECT, typeof(cUIGuildRaidList));

@@ -1,0 +1,80 @@
+// The social area's screens: friends, visits, chat, mail, attendance, event rewards, achievements, monster book, options, help,
+// speech bubbles, the damage meter and the hub.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class Prefabs
+{
+	static partial void FillSocial()
+	{
+		// Attendance board: one row a day; a row's icon atlas is picked by reward type (item, equip).
+		Popup("UI/Popup_Attendance", go =>
+		{
+			UIDraggablePanel2 list = go.GetComponent<cAttendanceBoard>().mScrollView;
+			Row(list, typeof(cAttendanceListItem));
+			list.Template.GetComponent<cAttendanceListItem>().mAtlas = Items<UIAtlas>(list.Template, "Atlas", 2);
+		}, typeof(cAttendanceBoard));
+
+		// Mailbox: one list per tab, a row's reward icon atlas by kind (item, equip); the reward popup its rewards open.
+		Popup("UI/Popup_Message", go =>
+		{
+			foreach (UIDraggablePanel2 list in go.GetComponent<cUIMessage>().mScrollViews)
+			{
+				Row(list, typeof(cUIMessageListItem));
+				list.Template.GetComponent<cUIMessageListItem>().mAtlas = Items<UIAtlas>(list.Template, "Atlas", 2);
+			}
+		}, typeof(cUIMessage));
+		Popup("UI/Popup_Reward_Get", typeof(cUIPopupRewardItem), typeof(Animation));
+		// Friends: four tab panels with their buttons; the friends list (with its sort menu), the invitations, recommendations and
+		// search results lists; the search box's label.
+		Popup("UI/Popup_LobbyFriends", go =>
+		{
+			cUILobbyFriends friends = go.GetComponent<cUILobbyFriends>();
+			friends.mTabs = Items<cUIFriendTabButton>(go, "Tab", cUILobbyFriends._dMAX);
+			friends.mUIs = new[] { friends.mFriends01.gameObject, friends.mFriends02.gameObject, friends.mFriends03.gameObject, friends.mFriends04.gameObject };
+			Row(friends.mFriends01.mScrollView, typeof(cUILobbyFriendsListItem1));
+			cUISortMenu sort = friends.mFriends01.SortMenu;
+			SceneTable.FillPlaceholders(sort);
+			sort.MenuPrefab = Template(sort.transform, typeof(cUISortMenuItem));
+			sort.ActiveBackground.AddComponent<UIWidget>();
+			Row(friends.mFriends02.mScrollViewAccept, typeof(cUILobbyFriendsListItem2_1));
+			Row(friends.mFriends02.mScrollViewFriends, typeof(cUILobbyFriendsListItem2_2));
+			Row(friends.mFriends02.mScrollViewSearch, typeof(cUILobbyFriendsListItem2_2));
+			SceneTable.FillPlaceholders(friends.mFriends02.mInput);
+		}, typeof(cUILobbyFriends));
+		// A player's visit: the friend's profile and heroes (actors on the five positions), its hero view.
+		Popup("UI/Popup_VisitFriend", go =>
+		{
+			Deep(go, 2);
+			cUIVisitFriendHeroManage heroes = go.GetComponent<cLobbyVisitFriend>().mVisitFriendHeroManage;
+			Row(heroes.mScrollView, typeof(cHeroChoice));
+			// The shown hero's skills: the leader skill, two actives, two passives.
+			cUISkillToolTipInfo skills = heroes.mSetSkillInfo;
+			skills.SkillRoots = Children(skills.gameObject, "Skill", 5);
+			skills.TooltipParents = Children(skills.gameObject, "Tooltip", 5);
+			skills.TooltipTitle = Items<UILabel>(skills.gameObject, "TooltipTitle", 5);
+			skills.Tooltip = Items<UILabel>(skills.gameObject, "TooltipText", 5);
+		}, typeof(cLobbyVisitFriend));
+		// A reward's summary (achievements, the monster book's sets): one reward alone, or a list of them.
+		Popup("UI/Popup_Achieve_Reward", go =>
+		{
+			cUIPopupSimpleRewardAlram popup = go.GetComponent<cUIPopupSimpleRewardAlram>();
+			popup.mAtlas = Items<UIAtlas>(go, "Atlas", 2);
+			Row(popup.mScrollView, typeof(cUISimpleRewardInfo));
+		}, typeof(cUIPopupSimpleRewardAlram));
+	}
+
+	// The monster book scene (cMonBook): its three lists' rows; an equipment row's buttons, a set row's reward button (its collider
+	// is switched with the set's state).
+	public static void MonBook(GameObject root)
+	{
+		cMonBook book = root.GetComponent<cMonBook>();
+		Row(book.mHeroScrollView, typeof(cUIMonBookItem_All));
+		Row(book.mEquipScrollView, typeof(cUIMonBookEquipItem_All));
+		foreach (GameObject button in book.mEquipScrollView.Template.GetComponent<cUIMonBookEquipItem_All>().mImgBtnList)
+			SceneTable.FillPlaceholders(button.AddComponent<cUIMonBookEquipItemButton>());
+		Row(book.mSetScrollView, typeof(cUIMonBookSetItem));
+		book.mSetScrollView.Template.GetComponent<cUIMonBookSetItem>().mImgBtnReward.gameObject.AddComponent<BoxCollider>();
+	}
+}
