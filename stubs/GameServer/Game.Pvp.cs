@@ -183,8 +183,8 @@ namespace GameServer
 				"mercenary_list", Json.Arr(slots, p =>
 				{
 					Account.Hero h = e.Heroes.First(x => x.No == p.HeroNo);
-					return Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "level", HeroLevel(h), "strengthen", 0,
-						"slot_no", p.SlotNo, "is_leader", p.IsLeader);
+					return Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "level", HeroLevel(h), "strengthen", h.Strengthen,
+						"limit_break_cnt", h.LimitBreak, "slot_no", p.SlotNo, "is_leader", p.IsLeader);
 				}),
 				"talent_list", Json.Arr(e.Talents.Where(t => t.Section == section), t => Json.Obj("talent_info_no", t.InfoNo, "count", t.Count)));
 		}
@@ -197,26 +197,11 @@ namespace GameServer
 		}
 
 		// The battle simulation's version (constant simulate_battle_version, in tenths), as a replay checks it.
-		double ReplayVersion()
-		{
-			string[] row = Rows("constant").FirstOrDefault(f => f[0] == "simulate_battle_version");
-			return row == null ? 0 : int.Parse(row[1]) * 0.1;
-		}
+		double ReplayVersion() { return Constant("simulate_battle_version") * 0.1; }
 
 		static string Compress(string text)
 		{
 			return Convert.ToBase64String(NetUtil.CompressSharpZipLib(Encoding.UTF8.GetBytes(text)));
-		}
-
-		// A hero's level from its exp: exp_per_level_info scaled by the hero's exp rate (hero_info LV_UP_EXP, percent).
-		int HeroLevel(Account.Hero h)
-		{
-			string[] hero = Rows("hero_info").FirstOrDefault(f => f.Length > 34 && f[1] == h.InfoNo.ToString());
-			int rate = hero == null || hero[34] == "0" ? 100 : int.Parse(hero[34]);
-			Dictionary<int, int> table = Rows("exp_per_level_info").ToDictionary(f => int.Parse(f[0]), f => int.Parse(f[1]));
-			int level = 1, need;
-			while (table.TryGetValue(level, out need) && h.Exp >= (long)need * rate / 100) level++;
-			return level;
 		}
 
 		#endregion
@@ -283,11 +268,11 @@ namespace GameServer
 			if ((costType == 1 && a.Gold < cost) || (costType == 2 && a.Star < cost) || (costType == 3 && (item == null || item.Count < cost))) throw new Fail(403);
 			if (costType == 1) a.Gold -= cost;
 			if (costType == 2) a.Star -= cost;
-			if (costType == 3) item.Count -= cost;
+			if (costType == 3) a.TakeItem(item, cost);
 			a.EventParties[seq] = party;
 			a.EventRanks[seq] = EventRanked(seq).Select(x => x.EventRanks[seq]).DefaultIfEmpty(0).Max() + 1;
 			return Json.Obj("use_gold", costType == 1 ? cost : 0, "use_star", costType == 2 ? cost : 0, "item_no", costType == 3 ? item.No : 0,
-				"item_info_no", costItem, "current_item_cnt", costType == 3 ? item.Count : 0, "current_gold", a.Gold, "current_star", a.Star);
+				"item_info_no", costItem, "current_item_cnt", costType == 3 ? Math.Max(0, item.Count) : 0, "current_gold", a.Gold, "current_star", a.Star);
 		}
 
 		// An account's party of the event as a battle reads it.
@@ -298,8 +283,8 @@ namespace GameServer
 			return Json.Obj("mercenary_list", Json.Arr((party ?? new List<Account.PartySlot>()).Where(p => e.Heroes.Any(h => h.No == p.HeroNo)), p =>
 			{
 				Account.Hero h = e.Heroes.First(x => x.No == p.HeroNo);
-				return Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "level", HeroLevel(h), "strengthen", 0,
-					"slot_no", p.SlotNo, "is_leader", p.IsLeader);
+				return Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "level", HeroLevel(h), "strengthen", h.Strengthen,
+					"limit_break_cnt", h.LimitBreak, "slot_no", p.SlotNo, "is_leader", p.IsLeader);
 			}), "talent_list", Json.Empty());
 		}
 
@@ -531,17 +516,13 @@ namespace GameServer
 		JsonData GiveReward(Account a, int type, int infoNo, int count)
 		{
 			if (type == 0 || count <= 0) return null;
-			if (type == 2 || type == 3)
-			{
-				int no = type == 2 ? a.Equips.Select(x => x.No).DefaultIfEmpty(0).Max() + 1 : a.Heroes.Select(x => x.No).DefaultIfEmpty(0).Max() + 1;
-				if (type == 2) a.Equips.Add(new Account.Equip { No = no, InfoNo = infoNo });
-				else a.Heroes.Add(new Account.Hero { No = no, InfoNo = infoNo });
-				return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", 1);
-			}
-			Account.Item item = a.Items.FirstOrDefault(x => x.InfoNo == infoNo);
-			if (item == null) a.Items.Add(item = new Account.Item { No = a.Items.Select(x => x.No).DefaultIfEmpty(0).Max() + 1, InfoNo = infoNo });
-			item.Count += count;
-			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", item.No, "target_cnt", item.Count);
+			int no = 0;
+			if (type == 2) no = a.AddEquip(infoNo).No;
+			else if (type == 3) a.Heroes.Add(new Account.Hero { No = no = a.NextHeroNo(), InfoNo = infoNo });
+			else count = a.AddItem(infoNo, count).Count;
+			if (type != 1) count = 1;
+			else no = a.ItemOf(infoNo).No;
+			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", count);
 		}
 
 		string[] StageRow(int stageInfoNo)
@@ -549,12 +530,6 @@ namespace GameServer
 			string[] row = Rows("stage_info").FirstOrDefault(f => f.Length == 61 && f[0] == stageInfoNo.ToString());
 			if (row == null) throw new Fail(404);
 			return row;
-		}
-
-		int Constant(string name)
-		{
-			string[] row = Rows("constant").FirstOrDefault(f => f[0] == name);
-			return row == null ? 0 : int.Parse(row[1]);
 		}
 
 		// A stage's waves (stage_info columns 23 monster level, 25 wave count, 26.. wave numbers) with the monsters of each
