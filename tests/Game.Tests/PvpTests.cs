@@ -89,6 +89,19 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.ToLobby();
     }
 
+    // The row of a shown list that matches, the list scrolled as a player would drag it until the row shows.
+    static T Row<T>(Func<T, bool> match) where T : Component
+    {
+        foreach (UIDraggablePanel2 list in UnityEngine.Object.FindObjectsOfType(typeof(UIDraggablePanel2)).Cast<UIDraggablePanel2>().Where(l => l.gameObject.activeInHierarchy))
+            for (float ratio = 0f; ratio <= 1f; ratio += 0.05f)
+            {
+                list.ScrollRatio = ratio;
+                T row = list.GetComponentsInChildren<T>().FirstOrDefault(match);
+                if (row != null) return row;
+            }
+        throw new Exception("no such " + typeof(T).Name + ":\n" + Taps.Look());
+    }
+
     // From the Lobby to the colosseum's lobby.
     void ToColosseum()
     {
@@ -195,6 +208,22 @@ public class PvpTests : IClassFixture<PvpFixture>
         Assert.Equal(floor + 1, mGame.Account.ChallengeStage);
         Assert.Contains(" " + (floor + 1) + DataString.Get("UI_DOOR_GATEWAY"), list.MyBestFloor.text);
         Assert.Contains(mGame.Account.Items, i => i.InfoNo == 60003);
+    }
+
+    [Fact]
+    public void FriendlyMatchAgainstAVisitedPlayer()
+    {
+        mGame.Tap("doFriend");
+        mGame.WaitFor<cUILobbyFriends>();
+        mGame.Tap("doTabClickFindFriend");
+        Row<cUILobbyFriendsListItem2_2>(r => r.mLblName.text == "Lv12 Rival").SendMessage("doVisit");
+        mGame.WaitFor<cLobbyVisitFriend>();
+        mGame.Frames(30);
+        mGame.Tap("doMatch");
+        Assert.True(mGame.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(cUIFriendMatchPopupBase)) != null, 6000), Taps.Look());
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(cFriendMatchBCLoader)));
+        Assert.Equal(mGame.Rival.UserNo, GlobalData.Instance.FriendInfo.mUserNo);
+        Assert.Equal(mGame.Rival.Heroes.Select(h => h.InfoNo).OrderBy(n => n), GlobalData.Instance.FriendInfo.mMercenaries.Values.Select(h => h.hero_info_no).OrderBy(n => n));
     }
 
     [Fact]
