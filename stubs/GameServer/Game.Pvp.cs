@@ -373,7 +373,7 @@ namespace GameServer
 			string[] floor = OrdealRows().FirstOrDefault(f => int.Parse(f[0]) == a.OrdealStage);
 			if (floor == null) throw new Fail(404);
 			if (reward < 1 || reward > 2 || floor[6 + (reward - 1) * 3] == "0") throw new Fail(ParamErr);
-			string[] stage = StageRow(int.Parse(floor[5]));
+			string[] stage = TowerStageRow(int.Parse(floor[5]));
 			int ap = int.Parse(stage[15]);
 			int gold = buff == 0 || a.OrdealBuffs < OrdealFreeBuffs ? 0 : Constant(new[] { "", "infinite_buff_price_atk", "infinite_buff_price_def", "infinite_buff_price_hp" }[buff]);
 			a.ChargeAp();
@@ -525,7 +525,7 @@ namespace GameServer
 			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", count);
 		}
 
-		string[] StageRow(int stageInfoNo)
+		string[] TowerStageRow(int stageInfoNo)
 		{
 			string[] row = Rows("stage_info").FirstOrDefault(f => f.Length == 61 && f[0] == stageInfoNo.ToString());
 			if (row == null) throw new Fail(404);

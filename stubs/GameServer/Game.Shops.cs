@@ -96,7 +96,7 @@ namespace GameServer
 			else
 				Pay(a, s, (straight > 1 ? s.Sale - s.Straight : s.Sale) * count, order, auth);
 			a.ShopBuys[no] = a.Bought(no) + count;
-			Goods got = Give(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
+			Goods got = GiveGoods(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
 			return Json.Obj("result", got.Reply(), "current_gold", a.Gold, "current_star", a.Star, "current_ap", a.Ap, "current_yongok", a.DragonOrb,
 				"vip_level", a.VipLevel, "total_paid_star", a.TotalPaidStar);
 		}
@@ -123,7 +123,7 @@ namespace GameServer
 			string pw = Json.Str(r, "pw"), newPw = Json.Str(r, "new_pw"), mail = Json.Str(r, "mail");
 			if (pw != a.Pw) throw new Fail(403);
 			a.Pw = newPw;
-			a.Mail = mail;
+			a.MailAddress = mail;
 			return Json.Obj();
 		}
 
@@ -161,17 +161,17 @@ namespace GameServer
 		}
 
 		// An item_info row (36 columns) by its number.
-		string[] ItemRow(int infoNo)
+		string[] ShopItemRow(int infoNo)
 		{
 			return Rows("item_info").FirstOrDefault(f => f.Length == 36 && f[0] != "D" && f[1] == infoNo.ToString());
 		}
 
 		// count of an item: currencies go to the account's money (bonus percent above 100 adds to them), a box (its
 		// jangumai_info_no set) is opened and draws count times, anything else goes to the inventory.
-		Goods Give(Account a, int infoNo, int count, int bonusPercent, Goods got = null)
+		Goods GiveGoods(Account a, int infoNo, int count, int bonusPercent, Goods got = null)
 		{
 			got = got ?? new Goods();
-			string[] f = ItemRow(infoNo);
+			string[] f = ShopItemRow(infoNo);
 			if (f == null || count <= 0) return got;
 			int type = int.Parse(f[4]), box = int.Parse(f[33]);
 			int amount = int.Parse(f[34]) * count * Math.Max(100, bonusPercent) / 100;
@@ -211,7 +211,7 @@ namespace GameServer
 				got.Equips.Add(Json.Obj("equip_no", equip.No, "equip_info_no", no));
 			}
 			else if (kind == DrawItem)
-				Give(a, no, amount, 100, got);
+				GiveGoods(a, no, amount, 100, got);
 		}
 
 		Account.Item AddToInventory(Account a, int infoNo, int count)
