@@ -71,6 +71,16 @@ public static partial class Prefabs
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Challenge", typeof(cUIInfiniteLosePopup), typeof(Animation));
 	}
 
+	// The event PvP's team lobby (scene EventPVPLobby): its team and its list of every hero of the account.
+	public static void EventPvpLobby(GameObject root)
+	{
+		cUIHeroManagementController controller = root.GetComponent<cEventPVPLobby>().HeroManagementController;
+		Deep(controller.gameObject, 1);
+		HeroTeam(controller.TeamUI);
+		HeroRow(controller.HeroListUI.HeroListScrollView);
+		controller.HeroListUI.gameObject.AddComponent<Animation>();	// its multi-sale mode's animations
+	}
+
 	// The duel's loading screen (SceneLoaderColosseum, SceneLoaderEventPVP): each side's talent points (O, D, U).
 	public static void PvpLoader(GameObject root)
 	{

@@ -36,7 +36,7 @@ public static class Scenes
 		Scene(SceneLevel.FIELD, typeof(cBattleField));
 		Scene(SceneLevel.MISSION_LOBBY, Prefabs.MissionLobby, typeof(cMissionLobby));
 		Scene(SceneLevel.COLOSSEUM_LOBBY, Prefabs.TeamLobby, typeof(cColosseum_New));
-		Scene(SceneLevel.EVENT_PVP_LOBBY, typeof(cEventPVPLobby));
+		Scene(SceneLevel.EVENT_PVP_LOBBY, Prefabs.EventPvpLobby, typeof(cEventPVPLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL_LOBBY, Prefabs.TeamLobby, typeof(cInfiniteOrdealLobby));
 		Scene(SceneLevel.INFINITE_CHALLENGE_LOBBY, Prefabs.TeamLobby, typeof(cInfiniteChallengeLobby));
 		Scene(SceneLevel.DAILY_DUNGEON_LOBBY, Prefabs.TeamLobby, typeof(cDailyDungeonLobby));

@@ -227,28 +227,42 @@ public class PvpTests : IClassFixture<PvpFixture>
     }
 
     [Fact]
-    public void EventPvpBattleWhereTheEventRuns()
+    public void EventPvpIsJoinedAndFoughtWhereTheEventRuns()
     {
+        GameServer.Account me = mGame.Account;
+        int gold = me.Gold;
         mGame.Tap("OnPVPButton");
         mGame.Tap("DoEnterEventPVP");
         mGame.WaitFor<cUIEventPVPInfoList>();
         mGame.Frames(30);
-        mGame.Tap(mGame.Account.EventRanks.ContainsKey(1) ? "OnBattleEnter" : "OnJoinEvent");
-        mGame.WaitFor<cEventPVPLobby>();
+        mGame.Tap("OnJoinEvent");
+        var team = mGame.WaitFor<cEventPVPLobby>().HeroManagementController.TeamUI;
         mGame.Frames(30);
-        if (!mGame.Account.EventRanks.ContainsKey(1))
+        // The event's team: each hero picked from the list into its slot, kept as the player closes the team screen.
+        for (int slot = 0; slot < 5; slot++)
         {
-            int gold = mGame.Account.Gold;
-            mGame.Tap("OnEventPVPJoin");
-            Assert.True(mGame.RunUntil(() => mGame.Account.EventRanks.ContainsKey(1)));
-            Assert.Equal(gold - 1000, mGame.Account.Gold);
+            Row<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == 9101 + slot).SendMessage("OnHeroClickButton");
+            team.HeroItems[slot].SendMessage("OnItemClick");
+            mGame.Frames(5);
         }
-        int rank = mGame.Account.EventRanks[1];
+        mGame.Tap("OnTeamBatchButton");
+        mGame.Tap("ClosePopup");
+        mGame.Tap("OnEventPVPJoin");
+        Assert.True(mGame.RunUntil(() => me.EventRanks.ContainsKey(1)));
+        Assert.Equal(gold - 1000, me.Gold);
+        Assert.Equal(Enumerable.Range(9101, 5), me.EventParties[1].OrderBy(p => p.SlotNo).Select(p => p.HeroNo));
+
+        int rank = me.EventRanks[1];
         mGame.Tap("OnEventPVPReady");
         var list = mGame.WaitFor<cUIEventPVPGetEnemyList>();
         mGame.Frames(30);
+        string enemy = list.mEnemyNickname.text;
+        GameServer.Account beaten = enemy == mGame.Rival.Nick ? mGame.Rival : mGame.Rival2;
+        int beatenRank = beaten.EventRanks[1];
         mGame.Tap("doStartEventPVP");
-        mGame.WaitFor<cUIResultWinEventPVP>(6000);
-        Assert.True(mGame.Account.EventRanks[1] <= rank);
+        var win = mGame.WaitFor<cUIResultWinEventPVP>(6000);
+        Assert.Equal(enemy, win.ListItem[0].Name.text);
+        Assert.Equal(Math.Min(rank, beatenRank), me.EventRanks[1]);
+        Assert.Equal(Math.Max(rank, beatenRank), beaten.EventRanks[1]);
     }
 }
