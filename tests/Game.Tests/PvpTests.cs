@@ -102,6 +102,20 @@ public class PvpTests : IClassFixture<PvpFixture>
         throw new Exception("no such " + typeof(T).Name + ":\n" + Taps.Look());
     }
 
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+    }
+
+    // A battle until its end shows, at the double speed a player picks with the battle's speed button (the choice stays).
+    void Fight(Func<bool> end)
+    {
+        Assert.True(mGame.RunUntil(end, 6000, f =>
+        {
+            if (cBattleTimer.Speed == 0 && !cBattleTimer.LockSpeed && cBattleTimer.ElapseTime > 0 && Find<cUIBattleMain>() != null) Taps.Tap("OnSpeedButton");
+        }), Taps.Look());
+    }
+
     // From the Lobby to the colosseum's lobby.
     void ToColosseum()
     {
@@ -122,7 +136,7 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.Tap("OnSelectEnemy1");
         string enemy = list.mEnemyNickname.text;
         mGame.Tap("doStartPVP");
-        mGame.WaitFor<cUIColosseumWinPopup_New>(6000);
+        Fight(() => Find<cUIColosseumWinPopup_New>() != null);
         return enemy;
     }
 
@@ -162,7 +176,8 @@ public class PvpTests : IClassFixture<PvpFixture>
         var history = mGame.WaitFor<cPopupPVPHistory>();
         mGame.Frames(10);
         mGame.Tap("OnReplayView");
-        var win = mGame.WaitFor<cUIColosseumWinPopup_New>(6000);
+        Fight(() => Find<cUIColosseumWinPopup_New>() != null);
+        var win = Find<cUIColosseumWinPopup_New>();
         Assert.Equal(ECoreType.Replay, GlobalData.Instance.CoreType);
         Assert.Equal((string)mGame.History()[0]["defense_user_name"], win.ListItem[0].Name.text);
     }
@@ -183,7 +198,7 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.Tap("OnStartButton");
         mGame.WaitFor<cCommandFriendChoice>();
         mGame.Tap("doBattleStart");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.INFINITE_ORDEAL && UnityEngine.Object.FindObjectOfType(typeof(cPopupInfiniteTowerOrdealList)) != null, 6000));
+        Fight(() => LobbyFixture.Scene == SceneLevel.INFINITE_ORDEAL && Find<cPopupInfiniteTowerOrdealList>() != null);
         list = mGame.WaitFor<cPopupInfiniteTowerOrdealList>();
         mGame.Frames(30);
         Assert.Equal(floor + 1, mGame.Account.OrdealStage);
@@ -202,7 +217,7 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.WaitFor<cInfiniteChallengeLobby>();
         mGame.Frames(30);
         mGame.Tap("OnStartButton");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.INFINITE_CHALLENGE && UnityEngine.Object.FindObjectOfType(typeof(cPopupInfiniteTowerChallengeList)) != null, 6000));
+        Fight(() => LobbyFixture.Scene == SceneLevel.INFINITE_CHALLENGE && Find<cPopupInfiniteTowerChallengeList>() != null);
         var list = mGame.WaitFor<cPopupInfiniteTowerChallengeList>();
         mGame.Frames(30);
         Assert.Equal(floor + 1, mGame.Account.ChallengeStage);
@@ -220,7 +235,7 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.WaitFor<cLobbyVisitFriend>();
         mGame.Frames(30);
         mGame.Tap("doMatch");
-        Assert.True(mGame.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(cUIFriendMatchPopupBase)) != null, 6000), Taps.Look());
+        Fight(() => Find<cUIFriendMatchPopupBase>() != null);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(cFriendMatchBCLoader)));
         Assert.Equal(mGame.Rival.UserNo, GlobalData.Instance.FriendInfo.mUserNo);
         Assert.Equal(mGame.Rival.Heroes.Select(h => h.InfoNo).OrderBy(n => n), GlobalData.Instance.FriendInfo.mMercenaries.Values.Select(h => h.hero_info_no).OrderBy(n => n));
@@ -260,7 +275,8 @@ public class PvpTests : IClassFixture<PvpFixture>
         GameServer.Account beaten = enemy == mGame.Rival.Nick ? mGame.Rival : mGame.Rival2;
         int beatenRank = beaten.EventRanks[1];
         mGame.Tap("doStartEventPVP");
-        var win = mGame.WaitFor<cUIResultWinEventPVP>(6000);
+        Fight(() => Find<cUIResultWinEventPVP>() != null);
+        var win = Find<cUIResultWinEventPVP>();
         Assert.Equal(enemy, win.ListItem[0].Name.text);
         Assert.Equal(Math.Min(rank, beatenRank), me.EventRanks[1]);
         Assert.Equal(Math.Max(rank, beatenRank), beaten.EventRanks[1]);
