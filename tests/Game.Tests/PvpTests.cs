@@ -4,7 +4,8 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// The player: past the menu locks, the colosseum's tutorial done, five level-20 heroes in the first, colosseum and tower parties.
+// The player: past the menu locks, the colosseum's tutorial done, five level-20 heroes in the first, colosseum and tower parties,
+// ten stars.
 // The other players: two accounts the server registered first, each with five level-1 heroes, that entered the colosseum
 // (ranks 1 and 2) and joined the running event before the player.
 public class PvpFixture : LobbyFixture
@@ -16,6 +17,7 @@ public class PvpFixture : LobbyFixture
         Rival = Enemy("Rival");
         Rival2 = Enemy("Rival2");
         a.LordLevel = 30;
+        a.Star = 10;
         a.Tutorials.UnionWith(new[] { 11106, 11107 });
         Team(a, 19000, 1, 2, 6, 7);
     }
@@ -161,6 +163,30 @@ public class PvpTests : IClassFixture<PvpFixture>
         Assert.Equal(battles + 1, history.Count);
         Assert.Equal(enemy, (string)history[0]["defense_user_name"]);
         Assert.Equal(1, (int)history[0]["result"]);
+    }
+
+    [Fact]
+    public void ColosseumRankingShowsTheRankedAccountsAndTheRestartWaitIsBoughtWithStars()
+    {
+        // A match's restart wait of five minutes (a test's own call): two stars of 180 seconds each.
+        mGame.Change(a => a.PvpRestartAt = GameServer.Account.Now + 300);
+        ToColosseum();
+        mGame.Tap("doShowRankInfo");
+        mGame.WaitFor<cPopupPVPRankInfo>();
+        mGame.Frames(10);
+        var ranked = mGame.Server.Game.Accounts.Where(x => x.PvpRank > 0).OrderBy(x => x.PvpRank).Select(x => x.Nick);
+        Assert.Equal(ranked.OrderBy(n => n), UnityEngine.Object.FindObjectsOfType(typeof(cUIPVPRankInfoListItem)).Cast<cUIPVPRankInfoListItem>()
+            .Where(r => r.gameObject.activeInHierarchy).Select(r => r.Nickname.text).OrderBy(n => n));
+        mGame.Tap("doClose");
+
+        int stars = mGame.Account.Star;
+        mGame.Tap("OnColosseumStartButton");
+        mGame.WaitFor<cUIPVPRestartAsk>();
+        mGame.Tap("doRestartTime");
+        mGame.WaitFor<cPopupPVPGetEnemyList>();
+        Assert.Equal(stars - 2, mGame.Account.Star);
+        Assert.Equal(0, mGame.Account.PvpRestartAt);
+        Assert.Equal(stars - 2, GlobalData.Instance.UserInfo.mStar);
     }
 
     [Fact]
