@@ -166,7 +166,7 @@ public class PvpTests : IClassFixture<PvpFixture>
     }
 
     [Fact]
-    public void ColosseumRankingShowsTheRankedAccountsAndTheRestartWaitIsBoughtWithStars()
+    public void ColosseumRankingAndRewardsShowAndTheRestartWaitIsBoughtWithStars()
     {
         // A match's restart wait of five minutes (a test's own call): two stars of 180 seconds each.
         mGame.Change(a => a.PvpRestartAt = GameServer.Account.Now + 300);
@@ -177,6 +177,10 @@ public class PvpTests : IClassFixture<PvpFixture>
         var ranked = mGame.Server.Game.Accounts.Where(x => x.PvpRank > 0).OrderBy(x => x.PvpRank).Select(x => x.Nick);
         Assert.Equal(ranked.OrderBy(n => n), UnityEngine.Object.FindObjectsOfType(typeof(cUIPVPRankInfoListItem)).Cast<cUIPVPRankInfoListItem>()
             .Where(r => r.gameObject.activeInHierarchy).Select(r => r.Nickname.text).OrderBy(n => n));
+        mGame.Tap("doClose");
+        // The ranking's rewards: a row a band of ranks of ranking_reward_info (ranking type 1).
+        mGame.Tap("doShowRewardInfo");
+        Assert.Equal(3, mGame.WaitFor<cPVPRewardInfo>().InfoScrollView.GetComponentsInChildren<cRewardInfoListItem>().Length);
         mGame.Tap("doClose");
 
         int stars = mGame.Account.Star;
