@@ -31,12 +31,9 @@ namespace GameServer
 			On(ServerCmd.EVENT_PVP_GET_ALL_PARTY_LIST, (a, r) => Json.Obj("party_list", Json.Arr(a.EventParties.SelectMany(e => e.Value.Select(p => new { Seq = e.Key, Slot = p })),
 				x => Json.Obj("event_pvp_seq", x.Seq, "slot_no", x.Slot.SlotNo, "is_leader", x.Slot.IsLeader, "mercenary_no", x.Slot.HeroNo))));
 			On(ServerCmd.EVENT_PVP_JOIN, EventJoin);
-			On(ServerCmd.EVENT_PVP_SET_PARTY, (a, r) => { int seq = Json.Int(r, "event_pvp_seq"); if (!a.EventRanks.ContainsKey(seq)) throw new Fail(404); a.EventParties[seq] = EventParty(a, r); return Json.Obj(); });
-			On(ServerCmd.EVENT_PVP_GET_INFO, (a, r) => { int seq = Json.Int(r, "event_pvp_seq"); int rank;
-				a.EventRanks.TryGetValue(seq, out rank); return Json.Obj("my_rank", rank, "join_user_cnt", EventRanked(seq).Count()); });
-			On(ServerCmd.EVENT_PVP_GET_RANK, (a, r) => { int seq = Json.Int(r, "event_pvp_seq");
-				return Json.Obj("ranking", Json.Arr(EventRanked(seq).Take(PvpTopCount), x => Json.Obj("rank", x.EventRanks[seq], "user_no", x.UserNo, "nickname", x.Nick,
-					"level", x.LordLevel, "leader_mercenary_info_no", LeaderInfoNo(EventTeam(x, seq))))); });
+			On(ServerCmd.EVENT_PVP_SET_PARTY, EventSetParty);
+			On(ServerCmd.EVENT_PVP_GET_INFO, EventInfo);
+			On(ServerCmd.EVENT_PVP_GET_RANK, EventRanking);
 			On(ServerCmd.EVENT_PVP_ENEMY_LIST_WITH_REPLAY, EventEnemies);
 			On(ServerCmd.EVENT_PVP_BATTLE_START_WITH_REPLAY, EventStart);
 			On(ServerCmd.INFINITE_ORDEAL_INFO, (a, r) => OrdealInfo(a));
@@ -64,7 +61,7 @@ namespace GameServer
 			a.PvpPlays = 0;
 		}
 
-		// An account enters the colosseum's ranking at its bottom the first time it opens the colosseum.
+		// An account enters the colosseum's ranking at its bottom the first time it asks its record (the title's sync does).
 		JsonData ColosseumInfo(Account a, JsonData r)
 		{
 			if (a.PvpRank == 0) a.PvpRank = Ranked().Select(x => x.PvpRank).DefaultIfEmpty(0).Max() + 1;
@@ -176,17 +173,22 @@ namespace GameServer
 		// An account's colosseum party (the social group, sort_no 1) as a battle reads it, with the talents of its section.
 		JsonData PvpParty(Account e)
 		{
-			List<Account.PartySlot> slots = e.Parties.Where(p => p.SortNo == 1 && e.Heroes.Any(h => h.No == p.HeroNo)).ToList();
 			int section;
 			e.PartyTalents.TryGetValue(1, out section);
+			return BattleTeam(e, e.Parties.Where(p => p.SortNo == 1), e.Talents.Where(t => t.Section == section));
+		}
+
+		// The heroes of the slots (of the account's own) and the talents, as the battle's simulation reads a side.
+		JsonData BattleTeam(Account e, IEnumerable<Account.PartySlot> slots, IEnumerable<Account.Talent> talents)
+		{
 			return Json.Obj(
-				"mercenary_list", Json.Arr(slots, p =>
+				"mercenary_list", Json.Arr(slots.Where(p => e.Heroes.Any(h => h.No == p.HeroNo)), p =>
 				{
 					Account.Hero h = e.Heroes.First(x => x.No == p.HeroNo);
 					return Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "level", HeroLevel(h), "strengthen", h.Strengthen,
 						"limit_break_cnt", h.LimitBreak, "slot_no", p.SlotNo, "is_leader", p.IsLeader);
 				}),
-				"talent_list", Json.Arr(e.Talents.Where(t => t.Section == section), t => Json.Obj("talent_info_no", t.InfoNo, "count", t.Count)));
+				"talent_list", Json.Arr(talents, t => Json.Obj("talent_info_no", t.InfoNo, "count", t.Count)));
 		}
 
 		static int LeaderInfoNo(JsonData party)
@@ -275,17 +277,36 @@ namespace GameServer
 				"item_info_no", costItem, "current_item_cnt", costType == 3 ? Math.Max(0, item.Count) : 0, "current_gold", a.Gold, "current_star", a.Star);
 		}
 
+		// 404 not joined.
+		JsonData EventSetParty(Account a, JsonData r)
+		{
+			int seq = Json.Int(r, "event_pvp_seq");
+			if (!a.EventRanks.ContainsKey(seq)) throw new Fail(404);
+			a.EventParties[seq] = EventParty(a, r);
+			return Json.Obj();
+		}
+
+		// The player's rank in the event (0 not joined) and how many joined.
+		JsonData EventInfo(Account a, JsonData r)
+		{
+			int seq = Json.Int(r, "event_pvp_seq"), rank;
+			a.EventRanks.TryGetValue(seq, out rank);
+			return Json.Obj("my_rank", rank, "join_user_cnt", EventRanked(seq).Count());
+		}
+
+		JsonData EventRanking(Account a, JsonData r)
+		{
+			int seq = Json.Int(r, "event_pvp_seq");
+			return Json.Obj("ranking", Json.Arr(EventRanked(seq).Take(PvpTopCount), x => Json.Obj("rank", x.EventRanks[seq], "user_no", x.UserNo,
+				"nickname", x.Nick, "level", x.LordLevel, "leader_mercenary_info_no", LeaderInfoNo(EventTeam(x, seq)))));
+		}
+
 		// An account's party of the event as a battle reads it.
 		JsonData EventTeam(Account e, int seq)
 		{
 			List<Account.PartySlot> party;
 			e.EventParties.TryGetValue(seq, out party);
-			return Json.Obj("mercenary_list", Json.Arr((party ?? new List<Account.PartySlot>()).Where(p => e.Heroes.Any(h => h.No == p.HeroNo)), p =>
-			{
-				Account.Hero h = e.Heroes.First(x => x.No == p.HeroNo);
-				return Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "level", HeroLevel(h), "strengthen", h.Strengthen,
-					"limit_break_cnt", h.LimitBreak, "slot_no", p.SlotNo, "is_leader", p.IsLeader);
-			}), "talent_list", Json.Empty());
+			return BattleTeam(e, party ?? new List<Account.PartySlot>(), new Account.Talent[0]);
 		}
 
 		// The other joined accounts nearest above the player (then below) in the event's ranking; 404 not joined.
@@ -373,7 +394,8 @@ namespace GameServer
 			string[] floor = OrdealRows().FirstOrDefault(f => int.Parse(f[0]) == a.OrdealStage);
 			if (floor == null) throw new Fail(404);
 			if (reward < 1 || reward > 2 || floor[6 + (reward - 1) * 3] == "0") throw new Fail(ParamErr);
-			string[] stage = TowerStageRow(int.Parse(floor[5]));
+			string[] stage = StageRow(int.Parse(floor[5]));
+			if (stage == null) throw new Fail(404);
 			int ap = int.Parse(stage[15]);
 			int gold = buff == 0 || a.OrdealBuffs < OrdealFreeBuffs ? 0 : Constant(new[] { "", "infinite_buff_price_atk", "infinite_buff_price_def", "infinite_buff_price_hp" }[buff]);
 			a.ChargeAp();
@@ -525,13 +547,6 @@ namespace GameServer
 			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", count);
 		}
 
-		string[] TowerStageRow(int stageInfoNo)
-		{
-			string[] row = Rows("stage_info").FirstOrDefault(f => f.Length == 61 && f[0] == stageInfoNo.ToString());
-			if (row == null) throw new Fail(404);
-			return row;
-		}
-
 		// A stage's waves (stage_info columns 23 monster level, 25 wave count, 26.. wave numbers) with the monsters of each
 		// wave_info row (columns 3 most monsters, 5..12 the monsters), one a slot.
 		JsonData Waves(string[] stage)
@@ -543,7 +558,7 @@ namespace GameServer
 			{
 				string[] wave = waveRows.FirstOrDefault(f => f[0] == stage[26 + w]);
 				if (wave == null) continue;
-				int most = Math.Min(int.Parse(wave[3]), 5);
+				int most = Math.Min(int.Parse(wave[3]), LocalDefine.PositionLength);
 				List<int> monsters = wave.Skip(5).Take(8).Select(int.Parse).Where(m => m > 0).Take(most).ToList();
 				waves.Add(Json.Obj("wave_no", waves.Count, "monsters", Json.Arr(Enumerable.Range(0, monsters.Count), i => Json.Obj(
 					"monster_no", ++monsterNo, "mercenary_info_no", monsters[i], "slot", i, "strengthen", 0, "level", level))));

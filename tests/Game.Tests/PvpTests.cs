@@ -130,7 +130,7 @@ public class PvpTests : IClassFixture<PvpFixture>
     // A match from the Lobby against the first enemy offered (the weakest); the name of the enemy beaten.
     string FightColosseum()
     {
-        mGame.Change(a => a.PvpRestartAt = 0);
+        mGame.Change(a => a.PvpRestartAt = 0);    // the restart wait an earlier match may have left (a test's own call)
         ToColosseum();
         mGame.Tap("OnColosseumStartButton");
         var list = mGame.WaitFor<cPopupPVPGetEnemyList>();
