@@ -25,6 +25,15 @@ public static partial class Prefabs
 			item.RewardItem = Enumerable.Range(0, 3).Select(i => new cGuildAttendanceRewardInfoListItem.cRewardItem {
 				RewardIcon = Child(row, "RewardIcon" + i).AddComponent<UISprite>(), RewardCount = Child(row, "RewardCount" + i).AddComponent<UILabel>() }).ToArray();
 		}, typeof(cGuildAttendanceRewardInfo));
+		// This week's and last week's ranks of guilds and of members; a row of the rank rewards.
+		Popup("UI/Popup_Guild_Ranking", go =>
+		{
+			cUIGuildRanking ranking = go.GetComponent<cUIGuildRanking>();
+			Rows(new[] { ranking.mThisWeek_Guild_ScrollView, ranking.mLastWeek_Guild_ScrollView }, typeof(cUIGuildBattleGuildRankListItem));
+			Rows(new[] { ranking.mThisWeek_Member_ScrollView, ranking.mLastWeek_Member_ScrollView }, typeof(cUIGuildRaidUserRankListItem));
+			ranking.mRewardObj = Template(ranking.mRewardGrid.transform, typeof(cUIGuildRewardItemInfo));
+		}, typeof(cUIGuildRanking));
+		Popup("UI/Popup_Guild_Levelup", typeof(cUIGuildLevelUpPopup));
 	}
 
 	// The guild centre (cUIGuildLobby): four tabs (info, search, make, manage) over their panels, each tab's lists and inputs in
@@ -48,9 +57,13 @@ public static partial class Prefabs
 		lobby.JoinTypeSelection = Items<UIImageButton>(lobby.JoinTypeSelectionParent, "JoinType", 2);
 		for (int i = 0; i < 2; i++)
 		{
-			cUIGuildManageGuildJoinTypeItem type = lobby.JoinTypeSelection[i].gameObject.AddComponent<cUIGuildManageGuildJoinTypeItem>();
+			GameObject button = lobby.JoinTypeSelection[i].gameObject;
+			cUIGuildManageGuildJoinTypeItem type = button.AddComponent<cUIGuildManageGuildJoinTypeItem>();
 			SceneTable.FillPlaceholders(type);
 			type.Text.text = DataString.Get("UI_TEXT_GUILD_JOIN_TYPE_" + (i + 1));
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = root;
+			message.functionName = "OnGuildTypeSelectionChange";
 		}
 	}
 

@@ -215,7 +215,8 @@ public class cUIGuildLobby : SceneManager
         {
             this.mNextUpdateTime = Time.time + 0.5f;
 
-            if(GlobalData.Instance.UserInfo.mGuildNo != 0)
+            // A guild whose details have not come yet has no countdown: its query would take over the running chain's finish.
+            if(GlobalData.Instance.UserInfo.mGuildNo != 0 && GlobalData.Instance.GuildDataInfo.MyGuildDetailInfo != null)
             {
                 this.BuildAttendanceRemainTime();
             }

@@ -13,7 +13,7 @@ public class GuildFixture : LobbyFixture
     protected override void Give(GameServer.Account account)
     {
         account.LordLevel = 30;
-        account.Gold = 30000;
+        account.Gold = 100000;
     }
 
     // Another player: a new account of the server, through its own register and login.
@@ -40,27 +40,31 @@ public class GuildFixture : LobbyFixture
         return json["data"];
     }
 
-    // The player in no guild, as a guild's master leaves it: another player takes it over first.
+    // The player in no guild: it leaves from the guild centre (a master hands the guild to another member first; a master
+    // alone ends it).
     public void NoGuild()
     {
         GameServer.Guild g = Account.Guild;
         if (g == null) return;
-        if (Account.GuildGrade == "M")
-        {
-            GameServer.Account heir = g.Members.FirstOrDefault(m => m != Account);
-            if (heir == null)
-            {
-                heir = Player();
-                Change(a => { g.Members.Add(heir); heir.Guild = g; });
-            }
+        GameServer.Account heir = g.Members.FirstOrDefault(m => m != Account);
+        if (Account.GuildGrade == "M" && heir != null)
             Call(Account, ServerCmd.SET_GUILD_MASTER, "target_user_no", heir.UserNo);
-        }
-        Call(Account, ServerCmd.GUILD_UNREGISTER, "guild_no", g.No);
-        // The client learns it from the guild button's own query.
+        GuildCentre();
+        Tap("OnUnregisterButton");
+        Tap("OkClick", 60);
+        Assert.Null(Account.Guild);
+        ToLobby();
+    }
+
+    // Lobby → guild menu → guild centre (its loader asks the server for the lists).
+    public cUIGuildLobby GuildCentre()
+    {
         Tap("doGuild", 60);
         WaitFor<cGuildPopup>();
-        Assert.Equal(0, GlobalData.Instance.UserInfo.mGuildNo);
-        ToLobby();
+        Tap("OnButtonGuildCenter");
+        Assert.True(RunUntil(() => Scene == SceneLevel.GUILD_LOBBY), "the guild centre did not open:\n" + Taps.Look());
+        Frames(30);
+        return WaitFor<cUIGuildLobby>();
     }
 }
 
@@ -76,20 +80,19 @@ public class GuildTests : IClassFixture<GuildFixture>
         mGame.NoGuild();
     }
 
-    // Lobby → guild menu → guild centre (its loader asks the server for the lists).
-    cUIGuildLobby GuildCentre()
+    cUIGuildLobby GuildCentre() { return mGame.GuildCentre(); }
+
+    // The player's own guild, made by its own command (the client learns it at the guild button).
+    GameServer.Guild MyGuild(string name)
     {
-        mGame.Tap("doGuild", 60);
-        mGame.WaitFor<cGuildPopup>();
-        mGame.Tap("OnButtonGuildCenter");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_LOBBY), "the guild centre did not open:\n" + Taps.Look());
-        mGame.Frames(30);
-        return mGame.WaitFor<cUIGuildLobby>();
+        mGame.Call(mGame.Account, ServerCmd.GUILD_CREATE, "guild_name", name, "guild_icon", 2);
+        return mGame.Account.Guild;
     }
 
     [Fact]
     public void APlayerMakesAGuild()
     {
+        int gold = mGame.Account.Gold;
         cUIGuildLobby lobby = GuildCentre();
         mGame.Tap("OnMakeTab");
         Assert.True(Taps.Type("Knights"));
@@ -106,7 +109,7 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.Equal("Knights", guild.Name);
         Assert.Equal("We ride at dawn", guild.Description);
         Assert.Equal("M", mGame.Account.GuildGrade);
-        Assert.Equal(30000 - 10000, mGame.Account.Gold);
+        Assert.Equal(gold - 10000, mGame.Account.Gold);
         Assert.Equal(1, guild.AttendanceOn(GameServer.Account.Today));
     }
 
@@ -151,5 +154,99 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.Empty(mGame.Account.Guild.Requests);
         Assert.DoesNotContain(asking.Nick, Taps.Look());
         Assert.Equal("2/20", lobby.InfoGuildMemberCount.text);
+    }
+
+    [Fact]
+    public void TheMasterSetsTheNoticeDescriptionAndJoinType()
+    {
+        GameServer.Guild guild = MyGuild("Manor");
+        cUIGuildLobby lobby = GuildCentre();
+        mGame.Tap("OnManageTab");
+        lobby.ManageNotice.value = "Raid at nine";
+        mGame.Tap("OnGuildNotice");
+        lobby.ManageDescription.value = "Friendly folk";
+        mGame.Tap("OnGuildDescription");
+        mGame.Tap("OnGuildTypeSelectionParent");
+        lobby.JoinTypeSelection[1].SendMessage("OnClick");
+        mGame.Frames(30);
+
+        Assert.Equal("Raid at nine", lobby.InfoNotice.text);
+        Assert.Equal("Friendly folk", lobby.InfoDescription.text);
+        Assert.Equal("Joining on request", lobby.ManageJoinType.text);
+        Assert.Equal("Raid at nine", guild.Notice);
+        Assert.Equal("Friendly folk", guild.Description);
+        Assert.Equal(2, guild.JoinType);
+    }
+
+    [Fact]
+    public void AMemberLeavesTheGuild()
+    {
+        GameServer.Account master = mGame.Player();
+        mGame.Call(master, ServerCmd.GUILD_CREATE, "guild_name", "Inn", "guild_icon", 4);
+        mGame.Call(mGame.Account, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", master.Guild.No);
+        cUIGuildLobby lobby = GuildCentre();
+        mGame.Tap("OnUnregisterButton");
+        mGame.Tap("OkClick", 60);
+
+        Assert.True(lobby.Tabs[2].activeSelf, "the make tab of a player in no guild is not shown");
+        Assert.Null(mGame.Account.Guild);
+        Assert.DoesNotContain(mGame.Account, master.Guild.Members);
+    }
+
+    [Fact]
+    public void TheMasterAloneEndsTheGuild()
+    {
+        GameServer.Guild guild = MyGuild("Camp");
+        cUIGuildLobby lobby = GuildCentre();
+        mGame.Tap("OnUnregisterButton");
+        mGame.Tap("OkClick", 60);
+
+        Assert.True(lobby.Tabs[2].activeSelf, "the make tab of a player in no guild is not shown");
+        Assert.Null(mGame.Account.Guild);
+        Assert.DoesNotContain(guild, mGame.Server.Game.Guilds);
+    }
+
+    [Fact]
+    public void TheGuildRanksShowTheGuildBehindItsRival()
+    {
+        GameServer.Account rival = mGame.Player();
+        mGame.Call(rival, ServerCmd.GUILD_CREATE, "guild_name", "Rivals", "guild_icon", 5);
+        GameServer.Account member = mGame.Player();
+        mGame.Call(member, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", rival.Guild.No);
+        foreach (GameServer.Account one in new[] { rival, member }) mGame.Call(one, ServerCmd.GUILD_SET_ATTENDANCE);
+        GameServer.Guild guild = MyGuild("Behind");
+        mGame.Tap("doGuild", 60);
+        mGame.WaitFor<cGuildPopup>();
+        PopupBase.DestroyAllPopup();
+        mGame.Frames(5);
+        mGame.Tap("doGuild", 60);
+        mGame.Tap("OnButtonGuildRanking", 60);
+        cUIGuildRanking ranking = mGame.WaitFor<cUIGuildRanking>();
+
+        // By this week's guild points: the rival is the guild just above.
+        var ranked = mGame.Server.Game.Guilds.OrderByDescending(g => g.Gp).ThenBy(g => g.No).ToList();
+        Assert.Equal("Behind", ranking.RankingReward.MyName.text);
+        Assert.Equal(ranked[ranked.IndexOf(guild) - 1].Name, ranking.RankingReward.RivalName.text);
+        Assert.True(rival.Guild.Gp > guild.Gp);
+    }
+
+    [Fact]
+    public void TheGuildGoesUpALevelWhenAMemberAttends()
+    {
+        GameServer.Guild guild = MyGuild("Rising");
+        mGame.Call(mGame.Account, ServerCmd.GUILD_SET_ATTENDANCE);
+        mGame.Tap("doGuild", 60);
+        Assert.Equal("1", mGame.WaitFor<cGuildPopup>().mLabelLevel.text);
+        mGame.ToLobby();
+        // A second member's attendance brings the guild's fame to the next level's need (guild_info level 2).
+        mGame.Change(a => { guild.FameExp = 90; guild.PeaceExp = 50; guild.ResearchExp = 50; });
+        GameServer.Account member = mGame.Player();
+        mGame.Call(member, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", guild.No);
+        mGame.Call(member, ServerCmd.GUILD_SET_ATTENDANCE);
+        Assert.Equal(2, guild.Level);
+
+        mGame.Tap("doGuild", 60);
+        cUIGuildLevelUpPopup levelUp = mGame.WaitFor<cUIGuildLevelUpPopup>();
+        Assert.Equal("2", mGame.WaitFor<cGuildPopup>().mLabelLevel.text);
     }
 }
