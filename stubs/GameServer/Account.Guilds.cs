@@ -12,7 +12,6 @@ namespace GameServer
 		public string GuildGrade = "G";		// "M" master, "E" elder, "G" member
 		public int GuildAttendanceDay, GuildRewardDay, GuildJoinDay;
 		public int GuildDailyPoint, GuildWeeklyPoint, GuildPointDay, GuildPointWeek;
-		public int LastConnect = Now;
 
 		// The leader of the first party (the lord's own face when no party was saved).
 		public int LeaderInfoNo

@@ -30,7 +30,7 @@ namespace GameServer
 			On(ServerCmd.GUILD_JOIN_REQUEST, GuildJoinRequest);
 			On(ServerCmd.GUILD_JOIN_REQUEST_CANCEL, GuildJoinRequestCancel);
 			On(ServerCmd.GUILD_JOIN_REQUEST_USER_LIST, (a, r) => Json.Obj("list", Json.Arr(MyGuild(a, Json.Int(r, "guild_no"), "M", "E").Requests, m => Json.Obj(
-				"user_no", m.UserNo, "nick_name", m.Nick, "level", m.LordLevel, "leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastConnect))));
+				"user_no", m.UserNo, "nick_name", m.Nick, "level", m.LordLevel, "leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastLogin))));
 			On(ServerCmd.GUILD_JOIN_ACCEPT, GuildJoinAccept);
 			On(ServerCmd.GUILD_SET_ATTENDANCE, GuildSetAttendance);
 			On(ServerCmd.GUILD_RECEIVE_ATTENDANCE_REWARD, GuildAttendanceReward);
@@ -42,6 +42,7 @@ namespace GameServer
 				if (type != 1 && type != 2) throw new Fail(403);
 				g.JoinType = type;
 				return Json.Obj("join_type", g.JoinType); });
+			On(ServerCmd.GUILD_SEND_MESSAGE, GuildSendMessage);
 			On(ServerCmd.GUILD_UNREGISTER, (a, r) => { Guild g = MyGuild(a, Json.Int(r, "guild_no"), "E", "G"); Leave(a); return Json.Obj(); });
 			On(ServerCmd.GUILD_DESTROY, GuildDestroy);
 			On(ServerCmd.GUILD_BAN_USER, GuildBanUser);
@@ -103,7 +104,7 @@ namespace GameServer
 				"yesterday_attendance_cnt", g.AttendanceOn(Account.Today - 1), "is_received_today_attendance_reward", reward,
 				"fame_exp", g.FameExp, "peace_exp", g.PeaceExp, "research_exp", g.ResearchExp,
 				"guild_member_list", Json.Arr(g.Members, m => Json.Obj("user_no", m.UserNo, "nick_name", m.Nick, "level", m.LordLevel, "grade", m.GuildGrade,
-					"leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastConnect, "is_today_attendance", m.IsTodayGuildAttendance ? 1 : 0,
+					"leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastLogin, "is_today_attendance", m.IsTodayGuildAttendance ? 1 : 0,
 					"daily_point", m.GuildPointDay == Account.Today ? m.GuildDailyPoint : 0, "weekly_point", m.GuildPointWeek == Guild.Week ? m.GuildWeeklyPoint : 0)));
 		}
 
@@ -243,28 +244,20 @@ namespace GameServer
 			JsonData list = Json.Empty();
 			for (int i = 2; i + 2 < row.Length; i += 3)
 				if (int.Parse(row[i + 1]) > 0)
-					list.Add(GiveTarget(a, int.Parse(row[i]), int.Parse(row[i + 1]), int.Parse(row[i + 2])));
+					list.Add(Give(a, int.Parse(row[i]), int.Parse(row[i + 1]), int.Parse(row[i + 2])));
 			return Json.Obj("reward_list", list);
 		}
 
-		// A reward of a table (target type 1 item, 2 equipment, 3 hero) put into the account.
-		JsonData GiveTarget(Account a, int type, int info_no, int count)
+		// A message to every member's mailbox, for the guild's message cost in gold. 402 too little gold, 403 an empty message.
+		JsonData GuildSendMessage(Account a, JsonData r)
 		{
-			int no = 0;
-			if (type == 1)
-			{
-				Account.Item item = a.Items.FirstOrDefault(i => i.InfoNo == info_no);
-				if (item == null) a.Items.Add(item = new Account.Item { No = a.Items.Select(i => i.No).DefaultIfEmpty(0).Max() + 1, InfoNo = info_no });
-				item.Count += count;
-				no = item.No;
-			}
-			else if (type == 2)
-				for (int i = 0; i < count; i++)
-					a.Equips.Add(new Account.Equip { No = no = a.Equips.Select(e => e.No).DefaultIfEmpty(0).Max() + 1, InfoNo = info_no });
-			else if (type == 3)
-				for (int i = 0; i < count; i++)
-					a.Heroes.Add(new Account.Hero { No = no = a.Heroes.Select(h => h.No).DefaultIfEmpty(0).Max() + 1, InfoNo = info_no });
-			return Json.Obj("target_type", type, "target_info_no", info_no, "target_no", no, "target_cnt", count);
+			Guild g = MyGuild(a, Json.Int(r, "guild_no"), "M", "E");
+			string message = Json.Str(r, "message");
+			if (message.Length == 0) throw new Fail(403);
+			if (a.Gold < GuildMessageGold) throw new Fail(402);
+			a.Gold -= GuildMessageGold;
+			foreach (Account m in g.Members) m.SendMail(MailText, a, message, 0, 0, 0);
+			return Json.Obj("current_gold", a.Gold);
 		}
 
 		// The master alone may end the guild, once the others have left. 405 members remain.

@@ -207,7 +207,6 @@ namespace GameServer
 					Account account = FindSession(req);
 					if (account == null)
 						return SessionErr;
-					account.LastConnect = Account.Now;
 					data = command(account, req);
 				}
 				else
