@@ -249,4 +249,40 @@ public class GuildTests : IClassFixture<GuildFixture>
         cUIGuildLevelUpPopup levelUp = mGame.WaitFor<cUIGuildLevelUpPopup>();
         Assert.Equal("2", mGame.WaitFor<cGuildPopup>().mLabelLevel.text);
     }
+
+    [Fact]
+    public void TheMasterSendsAMessageToEveryMember()
+    {
+        GameServer.Guild guild = MyGuild("Post");
+        GameServer.Account member = mGame.Player();
+        mGame.Call(member, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", guild.No);
+        int gold = mGame.Account.Gold;
+        cUIGuildLobby lobby = GuildCentre();
+        mGame.Tap("OnManageTab");
+        lobby.ManageGuildMessage.value = "Meet at the gate";
+        mGame.Tap("OnGuildMessage");
+        mGame.Tap("OkClick", 60);
+
+        Assert.Equal("", lobby.ManageGuildMessage.value);
+        Assert.Equal(gold - int.Parse(lobby.SendMessageCost.text.Replace(",", "")), mGame.Account.Gold);
+        Assert.Contains(member.Mails, m => m.Msg == "Meet at the gate" && m.SendUserNo == mGame.Account.UserNo);
+        Assert.Contains(mGame.Account.Mails, m => m.Msg == "Meet at the gate");
+    }
+
+    [Fact]
+    public void AMemberTakesTheRewardOfYesterdaysAttendance()
+    {
+        GameServer.Guild guild = MyGuild("Watch");
+        // The player has been in the guild since yesterday, when one member came (guild_attendance_reward_info: level 1, one member).
+        mGame.Change(a => { a.GuildJoinDay = GameServer.Account.Today - 1; guild.Attendance[GameServer.Account.Today - 1] = 1; });
+        mGame.Tap("doGuild", 60);
+        cUIGuildAttendanceInfoNew attendance = mGame.WaitFor<cUIGuildAttendanceInfoNew>();
+        Assert.True(attendance.RewardButton.activeSelf, "the reward cannot be taken");
+        mGame.Tap("OnReceiveReward", 60);
+
+        mGame.WaitFor<cUIPopupSimpleRewardAlram>();
+        Assert.False(attendance.RewardButton.activeSelf, "the reward can be taken again");
+        Assert.Equal(1, mGame.Account.Items.First(i => i.InfoNo == 20001).Count);
+        Assert.Equal(GameServer.Account.Today, mGame.Account.GuildRewardDay);
+    }
 }
