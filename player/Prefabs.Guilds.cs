@@ -34,6 +34,21 @@ public static partial class Prefabs
 			ranking.mRewardObj = Template(ranking.mRewardGrid.transform, typeof(cUIGuildRewardItemInfo));
 		}, typeof(cUIGuildRanking));
 		Popup("UI/Popup_Guild_Levelup", typeof(cUIGuildLevelUpPopup));
+
+		// Raid weapons (catapults): a row a weapon of the table, each with its two stat lines; the question before making one; its receipt.
+		Popup("UI/Popup_WeaponMake", go =>
+		{
+			cUIWeaponMakePopup make = go.GetComponent<cUIWeaponMakePopup>();
+			make.Items = Items<cUIWeaponMakeListItem>(go, "Weapon", 3);
+			foreach (cUIWeaponMakeListItem item in make.Items)
+			{
+				item.DescParent = Children(item.gameObject, "Desc", 2);
+				item.DescStatTitle = Enumerable.Range(0, 2).Select(i => item.DescParent[i].AddComponent<UILabel>()).ToArray();
+				item.DescPercent = Enumerable.Range(0, 2).Select(i => Child(item.DescParent[i], "Percent").AddComponent<UILabel>()).ToArray();
+			}
+		}, typeof(cUIWeaponMakePopup));
+		Popup("UI/Popup_AskWeaponMake", typeof(cUIAskWeaponMake));
+		Popup("UI/Popup_Weapon_Receipt", typeof(cUIWeaponReceipt));
 	}
 
 	// The guild centre (cUIGuildLobby): four tabs (info, search, make, manage) over their panels, each tab's lists and inputs in

@@ -10,7 +10,7 @@ namespace GameServer
 	public partial class Game
 	{
 		// Server settings a real server would take from its own tables.
-		const int GuildCreateGold = 10000, GuildMessageGold = 1000, GuildNameMax = 8, AttendanceGp = 10, AttendanceFameExp = 10;
+		const int GuildCreateGold = 10000, GuildMessageGold = 1000, GuildNameMax = 8, AttendanceGp = 10, AttendanceFameExp = 10, WeaponResearchExp = 10;
 
 		readonly List<Guild> mGuilds = new List<Guild>();
 		int mNextGuildNo = 1;
@@ -51,6 +51,7 @@ namespace GameServer
 			On(ServerCmd.SET_GUILD_MASTER, SetGuildMaster);
 			On(ServerCmd.GET_GUILD_RANKING, GuildRanking);
 			On(ServerCmd.GET_GUILD_MEMBER_RANKING, GuildMemberRanking);
+			On(ServerCmd.GUILD_WEAPON_MAKE, GuildWeaponMake);
 		}
 
 		Guild FindGuild(int guild_no)
@@ -323,6 +324,26 @@ namespace GameServer
 				: new List<Account>();
 			return Json.Obj("guild_members_rank_list", Json.Arr(ranked, m => Json.Obj("rank", ranked.IndexOf(m) + 1, "user_no", m.UserNo, "nick_name", m.Nick,
 				"user_level", m.LordLevel, "rank_point", m.GuildPointWeek == Guild.Week ? m.GuildWeeklyPoint : 0, "leader_mercenary_info_no", m.LeaderInfoNo)));
+		}
+
+		// A raid weapon of the raid_weapon row (9 columns: weapon, its item, the material item and count, the gold) made at once
+		// from the material; the guild's research grows. 402 too little gold, 403 too little material, 404 no such weapon.
+		JsonData GuildWeaponMake(Account a, JsonData r)
+		{
+			Guild g = MyGuild(a, "M", "E", "G");
+			string[] row = Rows("raid_weapon").FirstOrDefault(f => f.Length == 9 && f[8] == "A" && f[0] == Json.Int(r, "weapon_no").ToString());
+			if (row == null) throw new Fail(404);
+			int weapon = int.Parse(row[1]), material = int.Parse(row[2]), need = int.Parse(row[3]), gold = int.Parse(row[4]);
+			Account.Item have = a.ItemOf(material);
+			if (a.Gold < gold) throw new Fail(402);
+			if (have == null || have.Count < need) throw new Fail(403);
+			a.Gold -= gold;
+			a.TakeItem(have, need);
+			Account.Item made = a.AddItem(weapon, 1);
+			AddGuildExp(g, 0, 0, WeaponResearchExp);
+			a.AddGuildPoint(WeaponResearchExp);
+			return Json.Obj("material_item_info_no", material, "material_item_no", have.No, "material_item_cnt", have.Count, "gold", a.Gold,
+				"item_info_no", weapon, "item_no", made.No, "item_cnt", made.Count);
 		}
 	}
 }

@@ -14,6 +14,7 @@ public class GuildFixture : LobbyFixture
     {
         account.LordLevel = 30;
         account.Gold = 100000;
+        account.AddItem(22001, 10);     // siege timber, a raid weapon's material
     }
 
     // Another player: a new account of the server, through its own register and login.
@@ -284,5 +285,26 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.False(attendance.RewardButton.activeSelf, "the reward can be taken again");
         Assert.Equal(1, mGame.Account.Items.First(i => i.InfoNo == 20001).Count);
         Assert.Equal(GameServer.Account.Today, mGame.Account.GuildRewardDay);
+    }
+
+    [Fact]
+    public void AMemberMakesACatapultFromTimber()
+    {
+        MyGuild("Forge");
+        int gold = mGame.Account.Gold, timber = mGame.Account.ItemOf(22001).Count;
+        mGame.Tap("doGuild", 60);
+        mGame.Tap("OnButtonWeaponMake");
+        cUIWeaponMakeListItem row = mGame.WaitFor<cUIWeaponMakePopup>().Items[0];
+        Assert.Equal(timber + " / 5", row.MaterialOwnCount.text);
+        mGame.Tap("OnMakeButton");
+        mGame.WaitFor<cUIAskWeaponMake>();
+        mGame.Tap("doMake", 60);
+
+        mGame.WaitFor<cUIWeaponReceipt>();
+        Assert.Equal((timber - 5) + " / 5", row.MaterialOwnCount.text);
+        Assert.Equal(1, mGame.Account.ItemOf(23001).Count);
+        Assert.Equal(timber - 5, mGame.Account.ItemOf(22001).Count);
+        Assert.Equal(gold - 2000, mGame.Account.Gold);
+        Assert.Equal(10, mGame.Account.Guild.ResearchExp);
     }
 }
