@@ -68,7 +68,6 @@ public static partial class Prefabs
 		Row(lobby.RecommendScrollView, typeof(cUIRecommendGuildListItem));
 		Row(lobby.GuildMemberScrollView, typeof(cUIGuildMemberListItem));
 		Row(lobby.JoinRequestUserScrollView, typeof(cUIGuildJoinRequestUserListItem));
-		lobby.MemberSortMenu.MenuPrefab = Template(lobby.MemberSortMenu.transform, typeof(cUISortMenuItem));
 		lobby.JoinTypeSelection = Items<UIImageButton>(lobby.JoinTypeSelectionParent, "JoinType", 2);
 		for (int i = 0; i < 2; i++)
 		{
