@@ -307,4 +307,23 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.Equal(gold - 2000, mGame.Account.Gold);
         Assert.Equal(10, mGame.Account.Guild.ResearchExp);
     }
+
+    [Fact]
+    public void TheMasterMakesAMemberAnElderOnTheirPage()
+    {
+        GameServer.Guild guild = MyGuild("Order");
+        GameServer.Account member = mGame.Player();
+        mGame.Call(member, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", guild.No);
+        cUIGuildLobby lobby = GuildCentre();
+        cUIGuildMemberListItem row = lobby.GuildMemberScrollView.GetComponentsInChildren<cUIGuildMemberListItem>().First(r => r.NickName.text == member.Nick);
+        row.SendMessage("OnVisitButton");
+        cLobbyVisitFriend page = mGame.WaitFor<cLobbyVisitFriend>();
+        Assert.True(page.mElderAppointObject.activeSelf, "the master cannot appoint the member");
+        mGame.Tap("doAppointElder");
+        mGame.Tap("OkClick", 60);
+
+        Assert.True(page.mElderDismissalObject.activeSelf, "the elder cannot be dismissed");
+        Assert.False(page.mElderAppointObject.activeSelf, "the elder can be appointed again");
+        Assert.Equal("E", member.GuildGrade);
+    }
 }
