@@ -31,8 +31,9 @@ public static partial class Prefabs
 			cUIGuildRanking ranking = go.GetComponent<cUIGuildRanking>();
 			Rows(new[] { ranking.mThisWeek_Guild_ScrollView, ranking.mLastWeek_Guild_ScrollView }, typeof(cUIGuildBattleGuildRankListItem));
 			Rows(new[] { ranking.mThisWeek_Member_ScrollView, ranking.mLastWeek_Member_ScrollView }, typeof(cUIGuildRaidUserRankListItem));
-			ranking.mRewardObj = Template(ranking.mRewardGrid.transform, typeof(cUIGuildRewardItemInfo));
+			ranking.mRewardObj = Resources.Load<GameObject>(RankRewardItem);
 		}, typeof(cUIGuildRanking));
+		Prefab(RankRewardItem, typeof(cUIGuildRewardItemInfo));
 		Popup("UI/Popup_Guild_Levelup", typeof(cUIGuildLevelUpPopup));
 
 		// Raid weapons (catapults): a row a weapon of the table, each with its two stat lines; the question before making one; its receipt.
@@ -49,6 +50,38 @@ public static partial class Prefabs
 		}, typeof(cUIWeaponMakePopup));
 		Popup("UI/Popup_AskWeaponMake", typeof(cUIAskWeaponMake));
 		Popup("UI/Popup_Weapon_Receipt", typeof(cUIWeaponReceipt));
+
+		// The guild battle's result: a box a reward (a prefab of its own), the two clips it plays.
+		Prefab(BattleRewardBox, typeof(cUIGuildBattleRewardBox));
+		Popup("UI/Popup_Result_GuildBattle", go =>
+		{
+			go.GetComponent<cUIGuildBattlePopup>().ItemPrefab = Resources.Load<GameObject>(BattleRewardBox);
+			foreach (string clip in new[] { "Popup_Result_GuildBattle_0", "Popup_Result_GuildBattle_1" })
+				go.GetComponent<Animation>().AddClip(new AnimationClip { length = 1f }, clip);
+		}, typeof(cUIGuildBattlePopup), typeof(Animation));
+	}
+
+	const string RankRewardItem = "cUIGuildRanking.mRewardObj", BattleRewardBox = "cUIGuildBattlePopup.ItemPrefab";
+
+	// The guild battle's team lobby: the team (the host's wiring), today's and yesterday's ranks of members and guilds, each
+	// day's two tabs, the reward icons of its info (each in a box of its own) and the clip that shows the ranks.
+	public static void GuildBattleTeamLobby(GameObject root)
+	{
+		TeamLobby(root);
+		cGuildBattleTeamLobby lobby = root.GetComponent<cGuildBattleTeamLobby>();
+		Rows(new[] { lobby.MemberRankScrollView, lobby.MemberRankScrollView_PrevDay }, typeof(cUIGuildBattleUserRankListItem));
+		Rows(new[] { lobby.GuildRankScrollView, lobby.GuildRankScrollView_PrevDay }, typeof(cUIGuildBattleGuildRankListItem));
+		lobby.RankListRoot = Children(lobby.RankParent, "RankList", 2);
+		lobby.Tabs = Items<UIImageButton>(lobby.RankParent, "Tab", 2).Select(t => t.gameObject).ToArray();
+		lobby.Parents = Children(lobby.RankListRoot[0], "Parent", 2);
+		lobby.Parents_PrevDay = Children(lobby.RankListRoot[1], "Parent", 2);
+		Under(lobby.Parents[0], lobby.MemberRankScrollView);
+		Under(lobby.Parents[1], lobby.GuildRankScrollView);
+		Under(lobby.Parents_PrevDay[0], lobby.MemberRankScrollView_PrevDay);
+		Under(lobby.Parents_PrevDay[1], lobby.GuildRankScrollView_PrevDay);
+		cGuildBattleLobbyInfo info = lobby.GuildBattleLobbyInfo;
+		info.RewardIcons = Children(info.gameObject, "Reward", 8).Select(box => Child(box, "Icon").AddComponent<UISprite>()).ToArray();
+		root.AddComponent<Animation>().AddClip(new AnimationClip { length = 1f }, "FriendRaidTeamLobby");
 	}
 
 	// The guild centre (cUIGuildLobby): four tabs (info, search, make, manage) over their panels, each tab's lists and inputs in

@@ -51,7 +51,7 @@ public static class Scenes
 		Scene(SceneLevel.GUILD_LOBBY, Prefabs.GuildLobby, typeof(cUIGuildLobby));
 		Scene(SceneLevel.GUILD_INFO, Prefabs.GuildInfo, typeof(cUIGuildInfo));
 		Scene(SceneLevel.GUILD_BATTLE_LOBBY, typeof(cUIGuildBattleLobby));
-		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGuildBattleTeamLobby));
+		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, Prefabs.GuildBattleTeamLobby, typeof(cGuildBattleTeamLobby));
 		Scene(SceneLevel.GUILD_RAID_SELECT, typeof(cUIGuildRaidList));
 		Scene(SceneLevel.GUILD_RAID_PREPARE, typeof(cUIGuildRaidPrepare));
 		Scene(SceneLevel.GUILD_RAID_LOBBY, typeof(cUIGuildRaidLobby));

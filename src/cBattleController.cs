@@ -90,6 +90,8 @@ public class cBattleController : MonoBehaviour
 	{
 		mIsSimulate = GlobalData.Instance.IsSimulateBattle;
 		ECoreType core_type = GlobalData.Instance.CoreType;
+		// A battle on the screen: hits count their damage (raids, guild battles) and tell the battle of the dead.
+		GameInfo.isBattleScene = !mIsSimulate;
 
 		cBattleTimer.Init();
 
@@ -154,6 +156,8 @@ public class cBattleController : MonoBehaviour
 
 		if (GlobalData.Instance.BattleController == this)
 			GlobalData.Instance.BattleController = null;
+		if (!mIsSimulate)
+			GameInfo.isBattleScene = false;
 	}
 
 	private cBattleCoreBase MakeCore(ECoreType core_type)

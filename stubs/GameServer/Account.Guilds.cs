@@ -12,6 +12,8 @@ namespace GameServer
 		public string GuildGrade = "G";		// "M" master, "E" elder, "G" member
 		public int GuildAttendanceDay, GuildRewardDay, GuildJoinDay;
 		public int GuildDailyPoint, GuildWeeklyPoint, GuildPointDay, GuildPointWeek;
+		public int GuildBattleDay, GuildBattlePlays, GuildBattleAdds;	// the day's guild battles played and bought
+		public Battle GuildBattle;										// the guild battle being fought
 
 		// The leader of the first party (the lord's own face when no party was saved).
 		public int LeaderInfoNo
@@ -45,6 +47,9 @@ namespace GameServer
 		public readonly List<Account> Members = new List<Account>();
 		public readonly List<Account> Requests = new List<Account>();
 		public readonly Dictionary<int, int> Attendance = new Dictionary<int, int>();	// day -> members who attended
+		public readonly List<BattleScore> BattleScores = new List<BattleScore>();			// each member's guild battle score a day
+
+		public class BattleScore { public int Day, Score; public Account Member; }
 
 		// Weeks start on day 0 of the unix clock (a Thursday) and last 7 days.
 		public static int Week { get { return Account.Today / 7; } }

@@ -10,7 +10,9 @@ namespace GameServer
 	public partial class Game
 	{
 		// Server settings a real server would take from its own tables.
-		const int GuildCreateGold = 10000, GuildMessageGold = 1000, GuildNameMax = 8, AttendanceGp = 10, AttendanceFameExp = 10, WeaponResearchExp = 10;
+		const int GuildCreateGold = 10000, GuildMessageGold = 1000, GuildNameMax = 8, AttendanceGp = 10, AttendanceFameExp = 10, WeaponResearchExp = 10,
+			GuildBattleStage = 90001, GuildBattlePlays = 3, GuildBattleKillTokens = 2, GuildShopToken = 60002,
+			GuildBattleAddStar1 = 10, GuildBattleAddStep1 = 5, GuildBattleAddStar2 = 20, GuildBattleAddStep2 = 10, GuildBattleAddStar3 = 10, GuildBattleAddStarMax = 100;
 
 		readonly List<Guild> mGuilds = new List<Guild>();
 		int mNextGuildNo = 1;
@@ -52,6 +54,9 @@ namespace GameServer
 			On(ServerCmd.GET_GUILD_RANKING, GuildRanking);
 			On(ServerCmd.GET_GUILD_MEMBER_RANKING, GuildMemberRanking);
 			On(ServerCmd.GUILD_WEAPON_MAKE, GuildWeaponMake);
+			On(ServerCmd.GUILD_BATTLE_INFO, (a, r) => GuildBattleInfo(a, MyGuild(a, Json.Int(r, "guild_no"), "M", "E", "G")));
+			On(ServerCmd.GUILD_BATTLE_START, GuildBattleStart);
+			On(ServerCmd.GUILD_BATTLE_COMPLETE, GuildBattleComplete);
 		}
 
 		Guild FindGuild(int guild_no)
@@ -345,5 +350,136 @@ namespace GameServer
 			return Json.Obj("material_item_info_no", material, "material_item_no", have.No, "material_item_cnt", have.Count, "gold", a.Gold,
 				"item_info_no", weapon, "item_no", made.No, "item_cnt", made.Count);
 		}
+
+		#region guild battle
+
+		// The day's plays of the account (a new day starts them again).
+		static void GuildBattleDay(Account a)
+		{
+			if (a.GuildBattleDay == Account.Today) return;
+			a.GuildBattleDay = Account.Today;
+			a.GuildBattlePlays = a.GuildBattleAdds = 0;
+		}
+
+		// The stars a play past the day's free ones costs (as the client shows it: by the plays used and bought so far).
+		static int GuildBattleAddStar(Account a)
+		{
+			int n = a.GuildBattlePlays + a.GuildBattleAdds;
+			int cost = n <= GuildBattleAddStep1 ? GuildBattleAddStar1 : n <= GuildBattleAddStep2 ? GuildBattleAddStar2 : (n - GuildBattleAddStep2) * GuildBattleAddStar3;
+			return Math.Min(cost, GuildBattleAddStarMax);
+		}
+
+		static string Day(int day) { return DateTimeOffset.FromUnixTimeSeconds(day * 86400L).ToString("yyyyMMdd"); }
+
+		// The guild's subjugation: open all day, its stage, the day's scores (today's and yesterday's) of the guilds and the members.
+		JsonData GuildBattleInfo(Account a, Guild g)
+		{
+			GuildBattleDay(a);
+			List<Guild.BattleScore> days = mGuilds.SelectMany(x => x.BattleScores).Where(x => x.Day >= Account.Today - 1).ToList();
+			return Json.Obj("is_open", 1, "stage_info_no", GuildBattleStage,
+				"guild_score", g.BattleScores.Where(x => x.Day == Account.Today).Sum(x => x.Score),
+				"my_score", g.BattleScores.Where(x => x.Day == Account.Today && x.Member == a).Sum(x => x.Score),
+				"max_play_cnt", GuildBattlePlays + a.GuildBattleAdds, "use_play_cnt", a.GuildBattlePlays, "add_play_cnt", a.GuildBattleAdds,
+				"add_play_cnt_cost_1_step", GuildBattleAddStar1, "add_play_cnt_1_step", GuildBattleAddStep1, "add_play_cnt_cost_2_step", GuildBattleAddStar2,
+				"add_play_cnt_2_step", GuildBattleAddStep2, "add_play_cnt_cost_3_step", GuildBattleAddStar3, "max_add_play_cnt_cost", GuildBattleAddStarMax,
+				"subjugation_today_left_second", 86400 - Account.Now % 86400,
+				"guild_rank_list", Json.Arr(mGuilds.SelectMany(x => new[] { Account.Today - 1, Account.Today }.Select(d => new { x, d }))
+					.Where(p => p.x.BattleScores.Any(s => s.Day == p.d)), p => Json.Obj("guild_no", p.x.No, "guild_name", p.x.Name, "guild_icon", p.x.Icon,
+					"guild_level", p.x.Level, "master_nick_name", p.x.Master.Nick, "score", p.x.BattleScores.Where(s => s.Day == p.d).Sum(s => s.Score),
+					"subjugation_day", int.Parse(Day(p.d)))),
+				"guild_members_rank_list", Json.Arr(g.BattleScores.Where(x => x.Day >= Account.Today - 1), x => Json.Obj("user_no", x.Member.UserNo,
+					"nick_name", x.Member.Nick, "leader_mercenary_info_no", x.Member.LeaderInfoNo, "score", x.Score, "subjugation_day", int.Parse(Day(x.Day)))));
+		}
+
+		// A play of the guild's stage: its waves (0-based, as the battle counts them) and the wave rewards drawn. 402 no plays left
+		// (use_star 1 buys one more for stars), 405 too few stars.
+		JsonData GuildBattleStart(Account a, JsonData r)
+		{
+			Guild g = MyGuild(a, Json.Int(r, "guild_no"), "M", "E", "G");
+			GuildBattleDay(a);
+			int star = 0;
+			if (a.GuildBattlePlays >= GuildBattlePlays + a.GuildBattleAdds)
+			{
+				if (Json.Int(r, "use_star") != 1) throw new Fail(402);
+				star = GuildBattleAddStar(a);
+				if (a.Star < star) throw new Fail(405);
+				a.Star -= star;
+				a.GuildBattleAdds++;
+			}
+			a.GuildBattlePlays++;
+			string[] stage = StageRow(GuildBattleStage);
+			Account.Battle b = new Account.Battle { No = a.UserNo + "-" + a.NextBattleNo++, StageInfoNo = GuildBattleStage };
+			b.Waves.AddRange(StageWaves(stage));
+			for (int i = 0; i < 3; i++)
+			{
+				int reward = N(stage, 37 + i * 2), rate = N(stage, 38 + i * 2);
+				if (reward == 0 || mRandom.Next(100) >= rate) continue;
+				string[] item = Pick(Rows("reward_item_info").Where(x => x.Length == 7 && x[6] != "D" && N(x, 1) == reward).ToList());
+				if (item != null)
+					b.Rewards.Add(new Account.Reward { Wave = mRandom.Next(b.Waves.Count), Type = N(item, 2), InfoNo = N(item, 3), Count = N(item, 5) });
+			}
+			a.GuildBattle = b;
+			int wave_no = 0;
+			return Json.Obj("battle_no", b.No, "add_play_cnt", a.GuildBattleAdds, "use_gold", 0, "use_star", star, "current_star", a.Star,
+				"reward_info", Json.Arr(b.Rewards, x => Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "cnt", x.Count)),
+				"wave_list", Json.Arr(b.Waves, w => Json.Obj("wave_no", wave_no++, "monsters", Json.Arr(w, m => Json.Obj("monster_no", m.No,
+					"mercenary_info_no", m.InfoNo, "slot", m.Slot, "strengthen", 0, "level", m.Level)))));
+		}
+
+		// The waves of a stage (stage_info columns 25-35, wave_info monster slots 5-12) at its monster level.
+		List<List<Account.Monster>> StageWaves(string[] stage)
+		{
+			List<List<Account.Monster>> waves = new List<List<Account.Monster>>();
+			int monster = 1;
+			for (int w = 0; w < N(stage, 25) && w < 10; w++)
+			{
+				string[] wave = Find("wave_info", N(stage, 26 + w), 13);
+				List<Account.Monster> monsters = new List<Account.Monster>();
+				if (wave != null)
+					for (int i = 5; i < 13 && monsters.Count < Math.Min(N(wave, 3), LocalDefine.PositionLength); i++)
+					{
+						string[] hero = N(wave, i) == 0 ? null : HeroRow(N(wave, i));
+						if (hero != null)
+							monsters.Add(new Account.Monster { No = monster++, InfoNo = N(hero, 1), Slot = monsters.Count, Level = N(stage, 23), Gold = N(hero, 38) });
+					}
+				waves.Add(monsters);
+			}
+			return waves;
+		}
+
+		// The battle's end: its score (the damage the party dealt, as the battle's gauge counts it) is the member's for the day and
+		// the guild's; the gold of the monsters of the waves cleared, guild tokens for each and those waves' rewards go to the
+		// account; the guild's fame grows by the score.
+		// 402 when it is not the account's guild battle.
+		JsonData GuildBattleComplete(Account a, JsonData r)
+		{
+			Guild g = MyGuild(a, Json.Int(r, "guild_no"), "M", "E", "G");
+			Account.Battle b = a.GuildBattle;
+			if (b == null || b.No != Json.Str(r, "battle_no")) throw new Fail(402);
+			a.GuildBattle = null;
+			bool win = Json.Int(r, "is_win") == 1;
+			int cleared = win ? b.Waves.Count : Math.Min(Math.Max(Json.Int(r, "wave_no"), 0), b.Waves.Count);
+			List<Account.Monster> killed = b.Waves.Take(cleared).SelectMany(w => w).ToList();
+			int score = Math.Max(0, Json.Int(r, "damage")), gold = killed.Sum(m => m.Gold);
+			Guild.BattleScore mine = g.BattleScores.FirstOrDefault(x => x.Day == Account.Today && x.Member == a);
+			if (mine == null) g.BattleScores.Add(mine = new Guild.BattleScore { Day = Account.Today, Member = a });
+			mine.Score += score;
+			a.Gold += gold;
+			g.Gp += score;
+			a.AddGuildPoint(score);
+			AddGuildExp(g, score, 0, 0);
+			JsonData items = Json.Empty();
+			List<Account.Reward> rewards = b.Rewards.Where(x => x.Wave < cleared && x.Type == 1).ToList();
+			if (killed.Count > 0) rewards.Add(new Account.Reward { Type = 1, InfoNo = GuildShopToken, Count = killed.Count * GuildBattleKillTokens });
+			foreach (Account.Reward x in rewards)
+			{
+				Account.Item item = a.AddItem(x.InfoNo, x.Count);
+				items.Add(Json.Obj("target_type", 1, "target_no", item.No, "target_info_no", x.InfoNo, "add_item_cnt", x.Count, "current_item_cnt", item.Count));
+			}
+			return Json.Obj("type", win ? 1 : 0, "score", (long)score, "total_score", (long)mine.Score, "reward_item", items,
+				"add_gold", gold, "current_gold", a.Gold);
+		}
+
+		#endregion
 	}
 }

@@ -13,8 +13,11 @@ public class GuildFixture : LobbyFixture
     protected override void Give(GameServer.Account account)
     {
         account.LordLevel = 30;
-        account.Gold = 100000;
+        account.Gold = 1000000;
         account.AddItem(22001, 10);     // siege timber, a raid weapon's material
+        // Five level-20 heroes (hero_info 1001..1005) for the guild's battles; the first teams are made of them.
+        for (int slot = 0; slot < 5; slot++)
+            account.Heroes.Add(new GameServer.Account.Hero { No = 9101 + slot, InfoNo = 1001 + slot, Exp = 19000 });
     }
 
     // Another player: a new account of the server, through its own register and login.
@@ -325,5 +328,31 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.True(page.mElderDismissalObject.activeSelf, "the elder cannot be dismissed");
         Assert.False(page.mElderAppointObject.activeSelf, "the elder can be appointed again");
         Assert.Equal("E", member.GuildGrade);
+    }
+
+    [Fact]
+    public void AMemberFightsTheGuildBattleForTheGuildsScore()
+    {
+        GameServer.Guild guild = MyGuild("Hunt");
+        int gold = mGame.Account.Gold;
+        mGame.Tap("doGuild", 60);
+        mGame.ToLobby();
+        mGame.Tap("OnSuppernssion");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_BATTLE_TEAM_LOBBY), "the guild battle's lobby did not open:\n" + Taps.Look());
+        mGame.WaitFor<cGuildBattleTeamLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Tap("doBattleStart");
+        cUIGuildBattlePopup result = mGame.WaitFor<cUIGuildBattlePopup>(6000);
+        mGame.Frames(30);
+
+        GameServer.Guild.BattleScore score = guild.BattleScores.Single(x => x.Member == mGame.Account);
+        Assert.True(score.Score > 0, "the battle gave no score");
+        Assert.Equal("+" + score.Score.ToString("#,##0"), result.CurrentScore.text);
+        Assert.Equal(score.Score, guild.Gp - 10);
+        Assert.Equal(1, mGame.Account.GuildBattlePlays);
+        Assert.True(mGame.Account.Gold > gold, "the monsters gave no gold");
+        Assert.Null(mGame.Account.GuildBattle);
     }
 }
