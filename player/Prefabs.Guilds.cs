@@ -51,14 +51,42 @@ public static partial class Prefabs
 		Popup("UI/Popup_AskWeaponMake", typeof(cUIAskWeaponMake));
 		Popup("UI/Popup_Weapon_Receipt", typeof(cUIWeaponReceipt));
 
-		// The guild battle's result: a box a reward (a prefab of its own), the two clips it plays.
+		// The guild battle's result: a box a reward (a prefab of its own) and the clips it plays.
 		Prefab(BattleRewardBox, typeof(cUIGuildBattleRewardBox));
-		Popup("UI/Popup_Result_GuildBattle", go =>
+		Popup("UI/Popup_Result_GuildBattle", go => go.GetComponent<cUIGuildBattlePopup>().ItemPrefab = Resources.Load<GameObject>(BattleRewardBox),
+			typeof(cUIGuildBattlePopup), typeof(Animation));
+
+		// Guild raids: the boss's call for guild points; the commands and the raid weapons before the battle (a row a weapon);
+		// the result with the three first ranks.
+		Popup("UI/Popup_Raid_Summons", typeof(cUIGlobalRaidSummon));
+		Popup("UI/Popup_CommandWeaponChoice", go =>
 		{
-			go.GetComponent<cUIGuildBattlePopup>().ItemPrefab = Resources.Load<GameObject>(BattleRewardBox);
-			foreach (string clip in new[] { "Popup_Result_GuildBattle_0", "Popup_Result_GuildBattle_1" })
-				go.GetComponent<Animation>().AddClip(new AnimationClip { length = 1f }, clip);
-		}, typeof(cUIGuildBattlePopup), typeof(Animation));
+			Deep(go, 2);
+			cCommandWeaponChoice choice = go.GetComponent<cCommandWeaponChoice>();
+			choice.mCommandUI.Name = Items<UILabel>(choice.mCommandUI.gameObject, "Name", (int)cUserInfo.COMMAND_TYPE.MAX);
+			choice.mCommandSelect.gameObject.AddComponent<Animation>();
+			Row(choice.mWeaponList.mScrollView, typeof(cWeaponListItem));
+		}, typeof(cCommandWeaponChoice), typeof(Animation));
+		Popup("UI/Popup_Result_GuildRaid_New", go =>
+		{
+			cUIGuildRaidWinPopup result = go.GetComponent<cUIGuildRaidWinPopup>();
+			result.ListItem = new cUIRankResultPopupBase.cListItem[3];
+			SceneTable.FillPlaceholders(result);
+		}, typeof(cUIGuildRaidWinPopup), typeof(Animation));
+	}
+
+	// The guild's raid bosses (GuildRaidSelect): a row a boss.
+	public static void GuildRaidSelect(GameObject root)
+	{
+		Row(root.GetComponent<cUIGuildRaidList>().RaidScrollView, typeof(cUIGuildRaidBossListItem));
+	}
+
+	// A guild raid's team lobby: the team (the host's wiring), the boss's ranks and the clip that shows them.
+	public static void GuildRaidTeamLobby(GameObject root)
+	{
+		TeamLobby(root);
+		Row(root.GetComponent<cGuildRaidTeamLobby>().RankScrollView, typeof(cUIGuildRaidUserRankListItem));
+		root.AddComponent<Animation>();
 	}
 
 	const string RankRewardItem = "cUIGuildRanking.mRewardObj", BattleRewardBox = "cUIGuildBattlePopup.ItemPrefab";
@@ -81,7 +109,7 @@ public static partial class Prefabs
 		Under(lobby.Parents_PrevDay[1], lobby.GuildRankScrollView_PrevDay);
 		cGuildBattleLobbyInfo info = lobby.GuildBattleLobbyInfo;
 		info.RewardIcons = Children(info.gameObject, "Reward", 8).Select(box => Child(box, "Icon").AddComponent<UISprite>()).ToArray();
-		root.AddComponent<Animation>().AddClip(new AnimationClip { length = 1f }, "FriendRaidTeamLobby");
+		root.AddComponent<Animation>();
 	}
 
 	// The guild centre (cUIGuildLobby): four tabs (info, search, make, manage) over their panels, each tab's lists and inputs in

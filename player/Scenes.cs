@@ -52,10 +52,10 @@ public static class Scenes
 		Scene(SceneLevel.GUILD_INFO, Prefabs.GuildInfo, typeof(cUIGuildInfo));
 		Scene(SceneLevel.GUILD_BATTLE_LOBBY, typeof(cUIGuildBattleLobby));
 		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, Prefabs.GuildBattleTeamLobby, typeof(cGuildBattleTeamLobby));
-		Scene(SceneLevel.GUILD_RAID_SELECT, typeof(cUIGuildRaidList));
+		Scene(SceneLevel.GUILD_RAID_SELECT, Prefabs.GuildRaidSelect, typeof(cUIGuildRaidList));
 		Scene(SceneLevel.GUILD_RAID_PREPARE, typeof(cUIGuildRaidPrepare));
 		Scene(SceneLevel.GUILD_RAID_LOBBY, typeof(cUIGuildRaidLobby));
-		Scene(SceneLevel.GUILD_RAID_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGuildRaidTeamLobby));
+		Scene(SceneLevel.GUILD_RAID_TEAM_LOBBY, Prefabs.GuildRaidTeamLobby, typeof(cGuildRaidTeamLobby));
 		Scene(SceneLevel.GUILD_WAR_SELECT, typeof(cUIGuildWarSelect));
 		Scene(SceneLevel.GUILD_WAR_LOBBY, typeof(cUIGuildWarLobby));
 		Scene(SceneLevel.GUILD_WAR_INFO, typeof(cUIGuildWarInfo));

@@ -61,4 +61,22 @@ namespace GameServer
 
 		public Account Member(int user_no) { return Members.FirstOrDefault(m => m.UserNo == user_no); }
 	}
+	// A raid boss: a guild's (summoned with guild points), fought by many, each member's damage kept as their score.
+	public class Raid
+	{
+		public const int Prepare = 0, Progress = 1, Killed = 7, Failed = 9;
+
+		public int Seq, BossBattleInfoNo, BossInfoNo, Level, Zone, NeedAp, Status, StartDt, EndDt;
+		public string Map;
+		public long MaxHp, Hp;
+		public Guild Guild;
+		public readonly Dictionary<Account, Score> Scores = new Dictionary<Account, Score>();
+
+		public class Score { public long Damage; public int Battles, Attacks; }
+
+		public Score Of(Account a) { Score s; if (!Scores.TryGetValue(a, out s)) Scores[a] = s = new Score(); return s; }
+
+		// Its status now: a boss left alive past its end has failed.
+		public int StatusNow { get { return Status == Progress && EndDt <= Account.Now ? Failed : Status; } }
+	}
 }

@@ -12,6 +12,7 @@ namespace GameServer
 		// Server settings a real server would take from its own tables.
 		const int GuildCreateGold = 10000, GuildMessageGold = 1000, GuildNameMax = 8, AttendanceGp = 10, AttendanceFameExp = 10, WeaponResearchExp = 10,
 			GuildBattleStage = 90001, GuildBattlePlays = 3, GuildBattleKillTokens = 2, GuildShopToken = 60002,
+			GuildRaidSummonGp = 100, RaidSeconds = 3600, RaidPeaceExp = 10,
 			GuildBattleAddStar1 = 10, GuildBattleAddStep1 = 5, GuildBattleAddStar2 = 20, GuildBattleAddStep2 = 10, GuildBattleAddStar3 = 10, GuildBattleAddStarMax = 100;
 
 		readonly List<Guild> mGuilds = new List<Guild>();
@@ -57,6 +58,12 @@ namespace GameServer
 			On(ServerCmd.GUILD_BATTLE_INFO, (a, r) => GuildBattleInfo(a, MyGuild(a, Json.Int(r, "guild_no"), "M", "E", "G")));
 			On(ServerCmd.GUILD_BATTLE_START, GuildBattleStart);
 			On(ServerCmd.GUILD_BATTLE_COMPLETE, GuildBattleComplete);
+			On(ServerCmd.GUILD_RAID_BOSS_LIST_ALL, RaidListAll);
+			On(ServerCmd.GUILD_RAID_BOSS_SUMMON_IMMEDIATELY, GuildRaidSummon);
+			On(ServerCmd.RAID_BOSS_INFO, (a, r) => RaidInfo(FindRaid(Json.Int(r, "raid_boss_seq"))));
+			On(ServerCmd.RAID_BOSS_MY_RANK, (a, r) => RaidMyRank(a, FindRaid(Json.Int(r, "raid_boss_seq"))));
+			On(ServerCmd.RAID_BOSS_JOIN, RaidJoin);
+			On(ServerCmd.RAID_BOSS_ADD_DAMAGE, RaidAddDamage);
 		}
 
 		Guild FindGuild(int guild_no)
@@ -478,6 +485,145 @@ namespace GameServer
 			}
 			return Json.Obj("type", win ? 1 : 0, "score", (long)score, "total_score", (long)mine.Score, "reward_item", items,
 				"add_gold", gold, "current_gold", a.Gold);
+		}
+
+		#endregion
+
+		#region raids
+
+		readonly List<Raid> mRaids = new List<Raid>();
+		int mNextRaidSeq = 1;
+
+		public IEnumerable<Raid> Raids { get { return mRaids; } }
+
+		Raid FindRaid(int seq)
+		{
+			Raid raid = mRaids.FirstOrDefault(x => x.Seq == seq);
+			if (raid == null) throw new Fail(404);
+			return raid;
+		}
+
+		// A boss of a boss_Battle_info row (31 columns: map, boss, level, zone, AP): its hit points those of boss_info (54 columns:
+		// hp 13, its growth 21, the level-up pattern 30) at its level, as a hero's grow (LevelUpPattern hp, column 1).
+		Raid NewRaid(int boss_battle_info_no)
+		{
+			string[] row = Find("boss_Battle_info", boss_battle_info_no, 31);
+			string[] boss = row == null ? null : Find("boss_info", N(row, 3), 54, 1);
+			if (boss == null) return null;
+			string[] pattern = Find("LevelUpPattern", N(boss, 30), 9);
+			long hp = (long)Math.Floor(N(boss, 13) + (pattern == null ? 0 : N(pattern, 1)) * 0.1 * (N(row, 4) - 1) * N(boss, 21) * 0.01);
+			Raid raid = new Raid { Seq = mNextRaidSeq++, BossBattleInfoNo = boss_battle_info_no, BossInfoNo = N(row, 3), Level = N(row, 4), Zone = N(row, 5),
+				Map = row[1], NeedAp = N(row, 11), MaxHp = hp, Hp = hp };
+			mRaids.Add(raid);
+			return raid;
+		}
+
+		// The guild's raid bosses: one a boss_Battle_info row that guild_info gives a level (column 7), to summon from that level;
+		// a boss killed or failed makes way for a new one.
+		List<Raid> GuildRaids(Guild g)
+		{
+			List<Raid> raids = new List<Raid>();
+			foreach (string[] level in Rows("guild_info").Where(f => f.Length == 9 && N(f, 7) > 0))
+			{
+				Raid raid = mRaids.LastOrDefault(x => x.Guild == g && x.BossBattleInfoNo == N(level, 7) && x.StatusNow <= Raid.Progress);
+				if (raid == null && (raid = NewRaid(N(level, 7))) != null) raid.Guild = g;
+				if (raid != null) raids.Add(raid);
+			}
+			return raids;
+		}
+
+		int RaidNeedLevel(Raid raid)
+		{
+			string[] level = Rows("guild_info").FirstOrDefault(f => f.Length == 9 && N(f, 7) == raid.BossBattleInfoNo);
+			return level == null ? 1 : N(level, 0);
+		}
+
+		// The raids the account may fight: its guild's bosses (other_boss_list: the bosses of no guild, none here; none reserved).
+		JsonData RaidListAll(Account a, JsonData r)
+		{
+			int guild_no = Json.Int(r, "guild_no");
+			List<Raid> guild = a.Guild != null && a.Guild.No == guild_no ? GuildRaids(a.Guild) : new List<Raid>();
+			return Json.Obj("other_boss_list", Json.Arr(mRaids.Where(x => x.Guild == null && x.StatusNow == Raid.Progress), x => Json.Obj(
+					"boss_battle_list_seq", x.Seq, "boss_info_no", x.BossInfoNo, "boss_level", x.Level, "boss_max_hp", x.MaxHp, "boss_hp", x.Hp,
+					"start_dt", x.StartDt, "end_dt", x.EndDt, "boss_appear_zone", x.Zone, "status", x.StatusNow)),
+				"guild_boss_list", Json.Arr(guild, x => Json.Obj("raid_boss_seq", x.Seq, "boss_info_no", x.BossInfoNo, "boss_level", x.Level,
+					"need_guild_level", RaidNeedLevel(x), "need_guild_point", GuildRaidSummonGp, "left_callable_sec", 0, "boss_max_hp", x.MaxHp,
+					"boss_current_hp", x.Hp, "status", x.StatusNow, "start_dt", x.StartDt, "end_dt", x.EndDt)),
+				"reserved_other_boss_list", Json.Empty());
+		}
+
+		// The master or an elder calls the guild's boss for the guild's points. 402 too few points, 403 the guild's level is too
+		// low, 405 called already.
+		JsonData GuildRaidSummon(Account a, JsonData r)
+		{
+			Guild g = MyGuild(a, "M", "E");
+			Raid raid = FindRaid(Json.Int(r, "guild_raid_boss_seq"));
+			if (raid.Guild != g) throw new Fail(404);
+			if (raid.Status != Raid.Prepare) throw new Fail(405);
+			if (g.Level < RaidNeedLevel(raid)) throw new Fail(403);
+			if (g.Gp < GuildRaidSummonGp) throw new Fail(402);
+			g.Gp -= GuildRaidSummonGp;
+			raid.Status = Raid.Progress;
+			raid.StartDt = Account.Now;
+			raid.EndDt = Account.Now + RaidSeconds;
+			return Json.Obj("gp", g.Gp);
+		}
+
+		// The fighters by their damage.
+		JsonData RaidRanks(Raid raid)
+		{
+			List<KeyValuePair<Account, Raid.Score>> ranked = raid.Scores.Where(x => x.Value.Battles > 0).OrderByDescending(x => x.Value.Damage).ToList();
+			return Json.Arr(ranked, x => Json.Obj("rank", ranked.IndexOf(x) + 1, "user_no", x.Key.UserNo, "leader_mercenary_info_no", x.Key.LeaderInfoNo,
+				"nickname", x.Key.Nick, "level", x.Key.LordLevel, "battle_count", x.Value.Battles, "score", x.Value.Damage));
+		}
+
+		JsonData RaidInfo(Raid raid)
+		{
+			return Json.Obj("raid_boss_seq", raid.Seq, "boss_info_no", raid.BossInfoNo, "owner_user_no", raid.Guild == null ? 0 : raid.Guild.Master.UserNo,
+				"boss_appear_zone", raid.Zone, "map_name", raid.Map, "boss_level", raid.Level, "boss_max_hp", raid.MaxHp, "boss_hp", raid.Hp,
+				"need_point", raid.NeedAp, "start_dt", raid.StartDt, "end_dt", raid.EndDt, "status", raid.StatusNow, "rank", RaidRanks(raid));
+		}
+
+		JsonData RaidMyRank(Account a, Raid raid)
+		{
+			JsonData ranks = RaidRanks(raid);
+			Raid.Score mine = raid.Of(a);
+			int rank = -1;
+			foreach (JsonData x in ranks) if ((int)x["user_no"] == a.UserNo) rank = (int)x["rank"];
+			return Json.Obj("rank", ranks, "my_score", mine.Damage, "my_battle_cnt", mine.Battles, "my_rank", rank);
+		}
+
+		// A battle against the boss, for its AP; a guild's boss only for its members. 402 the boss is not being fought (not called,
+		// killed or its time over), 403 not the account's guild, 405 too little AP.
+		JsonData RaidJoin(Account a, JsonData r)
+		{
+			Raid raid = FindRaid(Json.Int(r, "raid_boss_seq"));
+			if (raid.Guild != null && raid.Guild != a.Guild) throw new Fail(403);
+			if (raid.StatusNow != Raid.Progress) throw new Fail(402);
+			a.ChargeAp();
+			if (a.Ap < raid.NeedAp) throw new Fail(405);
+			a.Ap -= raid.NeedAp;
+			Raid.Score mine = raid.Of(a);
+			mine.Battles++;
+			if (raid.Guild != null) AddGuildExp(raid.Guild, 0, RaidPeaceExp, 0);
+			return Json.Obj("last_attack_cnt", mine.Attacks, "boss_hp", raid.Hp, "boss_max_hp", raid.MaxHp, "ap", a.Ap, "ap_charge_dt", a.ApChargeDt);
+		}
+
+		// The damage of a battle since its last report (query_cnt counts the account's reports). 402 a report out of turn (with the
+		// count the server has), 406 the boss was killed already.
+		JsonData RaidAddDamage(Account a, JsonData r)
+		{
+			Raid raid = FindRaid(Json.Int(r, "raid_boss_seq"));
+			Raid.Score mine = raid.Of(a);
+			if (Json.Int(r, "query_cnt") != mine.Attacks + 1) throw new Fail(402, Json.Obj("attack_cnt", mine.Attacks));
+			if (raid.Status == Raid.Killed) throw new Fail(406);
+			long damage = Math.Max(0, Json.Int(r, "damage"));
+			mine.Attacks++;
+			mine.Damage += damage;
+			raid.Hp = Math.Max(0, raid.Hp - damage);
+			bool final = raid.Hp == 0 && raid.Status == Raid.Progress;
+			if (final) raid.Status = Raid.Killed;
+			return Json.Obj("is_final_attack", final ? 1 : 0, "boss_hp", raid.Hp);
 		}
 
 		#endregion

@@ -355,4 +355,35 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.True(mGame.Account.Gold > gold, "the monsters gave no gold");
         Assert.Null(mGame.Account.GuildBattle);
     }
+
+    [Fact]
+    public void TheGuildCallsItsRaidBossAndAMemberFightsIt()
+    {
+        GameServer.Guild guild = MyGuild("Raiders");
+        mGame.Tap("doGuild", 60);
+        mGame.Change(a => guild.Gp = 100);     // the points the call costs
+        mGame.Tap("OnGuildRaid");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_RAID_SELECT), "the guild's raids did not open:\n" + Taps.Look());
+        mGame.WaitFor<cUIGuildRaidList>();
+        mGame.Frames(30);
+        mGame.Tap("doSummonGuildRaid");
+        mGame.WaitFor<cUIGlobalRaidSummon>();
+        mGame.Tap("DoSummonRaidBoss");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_RAID_TEAM_LOBBY), "the raid's lobby did not open:\n" + Taps.Look());
+        mGame.WaitFor<cGuildRaidTeamLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandWeaponChoice>();
+        mGame.Tap("doBattleStart");
+        cUIGuildRaidWinPopup result = mGame.WaitFor<cUIGuildRaidWinPopup>(9000);
+        mGame.Frames(30);
+
+        GameServer.Raid raid = mGame.Server.Game.Raids.Single(x => x.Guild == guild);
+        GameServer.Raid.Score mine = raid.Scores[mGame.Account];
+        Assert.True(mine.Damage > 0, "the battle dealt the boss no damage");
+        Assert.Equal(1, mine.Battles);
+        Assert.Equal(raid.MaxHp - mine.Damage, raid.Hp);
+        Assert.Equal(0, guild.Gp);
+        Assert.Equal(mine.Damage.ToString("#,##0"), result.TotalDamage.text);
+    }
 }
