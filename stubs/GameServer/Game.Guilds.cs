@@ -10,7 +10,10 @@ namespace GameServer
 	public partial class Game
 	{
 		// Server settings a real server would take from its own tables.
-		const int GuildCreateGold = 10000, GuildMessageGold = 1000, GuildNameMax = 8, AttendanceGp = 10, AttendanceFameExp = 10;
+		const int GuildCreateGold = 10000, GuildMessageGold = 1000, GuildNameMax = 8, AttendanceGp = 10, AttendanceFameExp = 10, WeaponResearchExp = 10,
+			GuildBattleStage = 90001, GuildBattlePlays = 3, GuildBattleKillTokens = 2, GuildShopToken = 60002,
+			GuildRaidSummonGp = 100, RaidSeconds = 3600, RaidPeaceExp = 10,
+			GuildBattleAddStar1 = 10, GuildBattleAddStep1 = 5, GuildBattleAddStar2 = 20, GuildBattleAddStep2 = 10, GuildBattleAddStar3 = 10, GuildBattleAddStarMax = 100;
 
 		readonly List<Guild> mGuilds = new List<Guild>();
 		int mNextGuildNo = 1;
@@ -30,7 +33,7 @@ namespace GameServer
 			On(ServerCmd.GUILD_JOIN_REQUEST, GuildJoinRequest);
 			On(ServerCmd.GUILD_JOIN_REQUEST_CANCEL, GuildJoinRequestCancel);
 			On(ServerCmd.GUILD_JOIN_REQUEST_USER_LIST, (a, r) => Json.Obj("list", Json.Arr(MyGuild(a, Json.Int(r, "guild_no"), "M", "E").Requests, m => Json.Obj(
-				"user_no", m.UserNo, "nick_name", m.Nick, "level", m.LordLevel, "leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastConnect))));
+				"user_no", m.UserNo, "nick_name", m.Nick, "level", m.LordLevel, "leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastLogin))));
 			On(ServerCmd.GUILD_JOIN_ACCEPT, GuildJoinAccept);
 			On(ServerCmd.GUILD_SET_ATTENDANCE, GuildSetAttendance);
 			On(ServerCmd.GUILD_RECEIVE_ATTENDANCE_REWARD, GuildAttendanceReward);
@@ -42,6 +45,7 @@ namespace GameServer
 				if (type != 1 && type != 2) throw new Fail(403);
 				g.JoinType = type;
 				return Json.Obj("join_type", g.JoinType); });
+			On(ServerCmd.GUILD_SEND_MESSAGE, GuildSendMessage);
 			On(ServerCmd.GUILD_UNREGISTER, (a, r) => { Guild g = MyGuild(a, Json.Int(r, "guild_no"), "E", "G"); Leave(a); return Json.Obj(); });
 			On(ServerCmd.GUILD_DESTROY, GuildDestroy);
 			On(ServerCmd.GUILD_BAN_USER, GuildBanUser);
@@ -50,6 +54,16 @@ namespace GameServer
 			On(ServerCmd.SET_GUILD_MASTER, SetGuildMaster);
 			On(ServerCmd.GET_GUILD_RANKING, GuildRanking);
 			On(ServerCmd.GET_GUILD_MEMBER_RANKING, GuildMemberRanking);
+			On(ServerCmd.GUILD_WEAPON_MAKE, GuildWeaponMake);
+			On(ServerCmd.GUILD_BATTLE_INFO, (a, r) => GuildBattleInfo(a, MyGuild(a, Json.Int(r, "guild_no"), "M", "E", "G")));
+			On(ServerCmd.GUILD_BATTLE_START, GuildBattleStart);
+			On(ServerCmd.GUILD_BATTLE_COMPLETE, GuildBattleComplete);
+			On(ServerCmd.GUILD_RAID_BOSS_LIST_ALL, RaidListAll);
+			On(ServerCmd.GUILD_RAID_BOSS_SUMMON_IMMEDIATELY, GuildRaidSummon);
+			On(ServerCmd.RAID_BOSS_INFO, (a, r) => RaidInfo(FindRaid(Json.Int(r, "raid_boss_seq"))));
+			On(ServerCmd.RAID_BOSS_MY_RANK, (a, r) => RaidMyRank(a, FindRaid(Json.Int(r, "raid_boss_seq"))));
+			On(ServerCmd.RAID_BOSS_JOIN, RaidJoin);
+			On(ServerCmd.RAID_BOSS_ADD_DAMAGE, RaidAddDamage);
 		}
 
 		Guild FindGuild(int guild_no)
@@ -103,7 +117,7 @@ namespace GameServer
 				"yesterday_attendance_cnt", g.AttendanceOn(Account.Today - 1), "is_received_today_attendance_reward", reward,
 				"fame_exp", g.FameExp, "peace_exp", g.PeaceExp, "research_exp", g.ResearchExp,
 				"guild_member_list", Json.Arr(g.Members, m => Json.Obj("user_no", m.UserNo, "nick_name", m.Nick, "level", m.LordLevel, "grade", m.GuildGrade,
-					"leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastConnect, "is_today_attendance", m.IsTodayGuildAttendance ? 1 : 0,
+					"leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastLogin, "is_today_attendance", m.IsTodayGuildAttendance ? 1 : 0,
 					"daily_point", m.GuildPointDay == Account.Today ? m.GuildDailyPoint : 0, "weekly_point", m.GuildPointWeek == Guild.Week ? m.GuildWeeklyPoint : 0)));
 		}
 
@@ -243,28 +257,20 @@ namespace GameServer
 			JsonData list = Json.Empty();
 			for (int i = 2; i + 2 < row.Length; i += 3)
 				if (int.Parse(row[i + 1]) > 0)
-					list.Add(GiveTarget(a, int.Parse(row[i]), int.Parse(row[i + 1]), int.Parse(row[i + 2])));
+					list.Add(Give(a, int.Parse(row[i]), int.Parse(row[i + 1]), int.Parse(row[i + 2])));
 			return Json.Obj("reward_list", list);
 		}
 
-		// A reward of a table (target type 1 item, 2 equipment, 3 hero) put into the account.
-		JsonData GiveTarget(Account a, int type, int info_no, int count)
+		// A message to every member's mailbox, for the guild's message cost in gold. 402 too little gold, 403 an empty message.
+		JsonData GuildSendMessage(Account a, JsonData r)
 		{
-			int no = 0;
-			if (type == 1)
-			{
-				Account.Item item = a.Items.FirstOrDefault(i => i.InfoNo == info_no);
-				if (item == null) a.Items.Add(item = new Account.Item { No = a.Items.Select(i => i.No).DefaultIfEmpty(0).Max() + 1, InfoNo = info_no });
-				item.Count += count;
-				no = item.No;
-			}
-			else if (type == 2)
-				for (int i = 0; i < count; i++)
-					a.Equips.Add(new Account.Equip { No = no = a.Equips.Select(e => e.No).DefaultIfEmpty(0).Max() + 1, InfoNo = info_no });
-			else if (type == 3)
-				for (int i = 0; i < count; i++)
-					a.Heroes.Add(new Account.Hero { No = no = a.Heroes.Select(h => h.No).DefaultIfEmpty(0).Max() + 1, InfoNo = info_no });
-			return Json.Obj("target_type", type, "target_info_no", info_no, "target_no", no, "target_cnt", count);
+			Guild g = MyGuild(a, Json.Int(r, "guild_no"), "M", "E");
+			string message = Json.Str(r, "message");
+			if (message.Length == 0) throw new Fail(403);
+			if (a.Gold < GuildMessageGold) throw new Fail(402);
+			a.Gold -= GuildMessageGold;
+			foreach (Account m in g.Members) m.SendMail(MailText, a, message, 0, 0, 0);
+			return Json.Obj("current_gold", a.Gold);
 		}
 
 		// The master alone may end the guild, once the others have left. 405 members remain.
@@ -331,5 +337,295 @@ namespace GameServer
 			return Json.Obj("guild_members_rank_list", Json.Arr(ranked, m => Json.Obj("rank", ranked.IndexOf(m) + 1, "user_no", m.UserNo, "nick_name", m.Nick,
 				"user_level", m.LordLevel, "rank_point", m.GuildPointWeek == Guild.Week ? m.GuildWeeklyPoint : 0, "leader_mercenary_info_no", m.LeaderInfoNo)));
 		}
+
+		// A raid weapon of the raid_weapon row (9 columns: weapon, its item, the material item and count, the gold) made at once
+		// from the material; the guild's research grows. 402 too little gold, 403 too little material, 404 no such weapon.
+		JsonData GuildWeaponMake(Account a, JsonData r)
+		{
+			Guild g = MyGuild(a, "M", "E", "G");
+			string[] row = Rows("raid_weapon").FirstOrDefault(f => f.Length == 9 && f[8] == "A" && f[0] == Json.Int(r, "weapon_no").ToString());
+			if (row == null) throw new Fail(404);
+			int weapon = int.Parse(row[1]), material = int.Parse(row[2]), need = int.Parse(row[3]), gold = int.Parse(row[4]);
+			Account.Item have = a.ItemOf(material);
+			if (a.Gold < gold) throw new Fail(402);
+			if (have == null || have.Count < need) throw new Fail(403);
+			a.Gold -= gold;
+			a.TakeItem(have, need);
+			Account.Item made = a.AddItem(weapon, 1);
+			AddGuildExp(g, 0, 0, WeaponResearchExp);
+			a.AddGuildPoint(WeaponResearchExp);
+			return Json.Obj("material_item_info_no", material, "material_item_no", have.No, "material_item_cnt", have.Count, "gold", a.Gold,
+				"item_info_no", weapon, "item_no", made.No, "item_cnt", made.Count);
+		}
+
+		#region guild battle
+
+		// The day's plays of the account (a new day starts them again).
+		static void GuildBattleDay(Account a)
+		{
+			if (a.GuildBattleDay == Account.Today) return;
+			a.GuildBattleDay = Account.Today;
+			a.GuildBattlePlays = a.GuildBattleAdds = 0;
+		}
+
+		// The stars a play past the day's free ones costs (as the client shows it: by the plays used and bought so far).
+		static int GuildBattleAddStar(Account a)
+		{
+			int n = a.GuildBattlePlays + a.GuildBattleAdds;
+			int cost = n <= GuildBattleAddStep1 ? GuildBattleAddStar1 : n <= GuildBattleAddStep2 ? GuildBattleAddStar2 : (n - GuildBattleAddStep2) * GuildBattleAddStar3;
+			return Math.Min(cost, GuildBattleAddStarMax);
+		}
+
+		static string Day(int day) { return DateTimeOffset.FromUnixTimeSeconds(day * 86400L).ToString("yyyyMMdd"); }
+
+		// The guild's subjugation: open all day, its stage, the day's scores (today's and yesterday's) of the guilds and the members.
+		JsonData GuildBattleInfo(Account a, Guild g)
+		{
+			GuildBattleDay(a);
+			List<Guild.BattleScore> days = mGuilds.SelectMany(x => x.BattleScores).Where(x => x.Day >= Account.Today - 1).ToList();
+			return Json.Obj("is_open", 1, "stage_info_no", GuildBattleStage,
+				"guild_score", g.BattleScores.Where(x => x.Day == Account.Today).Sum(x => x.Score),
+				"my_score", g.BattleScores.Where(x => x.Day == Account.Today && x.Member == a).Sum(x => x.Score),
+				"max_play_cnt", GuildBattlePlays + a.GuildBattleAdds, "use_play_cnt", a.GuildBattlePlays, "add_play_cnt", a.GuildBattleAdds,
+				"add_play_cnt_cost_1_step", GuildBattleAddStar1, "add_play_cnt_1_step", GuildBattleAddStep1, "add_play_cnt_cost_2_step", GuildBattleAddStar2,
+				"add_play_cnt_2_step", GuildBattleAddStep2, "add_play_cnt_cost_3_step", GuildBattleAddStar3, "max_add_play_cnt_cost", GuildBattleAddStarMax,
+				"subjugation_today_left_second", 86400 - Account.Now % 86400,
+				"guild_rank_list", Json.Arr(mGuilds.SelectMany(x => new[] { Account.Today - 1, Account.Today }.Select(d => new { x, d }))
+					.Where(p => p.x.BattleScores.Any(s => s.Day == p.d)), p => Json.Obj("guild_no", p.x.No, "guild_name", p.x.Name, "guild_icon", p.x.Icon,
+					"guild_level", p.x.Level, "master_nick_name", p.x.Master.Nick, "score", p.x.BattleScores.Where(s => s.Day == p.d).Sum(s => s.Score),
+					"subjugation_day", int.Parse(Day(p.d)))),
+				"guild_members_rank_list", Json.Arr(g.BattleScores.Where(x => x.Day >= Account.Today - 1), x => Json.Obj("user_no", x.Member.UserNo,
+					"nick_name", x.Member.Nick, "leader_mercenary_info_no", x.Member.LeaderInfoNo, "score", x.Score, "subjugation_day", int.Parse(Day(x.Day)))));
+		}
+
+		// A play of the guild's stage: its waves (0-based, as the battle counts them) and the wave rewards drawn. 402 no plays left
+		// (use_star 1 buys one more for stars), 405 too few stars.
+		JsonData GuildBattleStart(Account a, JsonData r)
+		{
+			Guild g = MyGuild(a, Json.Int(r, "guild_no"), "M", "E", "G");
+			GuildBattleDay(a);
+			int star = 0;
+			if (a.GuildBattlePlays >= GuildBattlePlays + a.GuildBattleAdds)
+			{
+				if (Json.Int(r, "use_star") != 1) throw new Fail(402);
+				star = GuildBattleAddStar(a);
+				if (a.Star < star) throw new Fail(405);
+				a.Star -= star;
+				a.GuildBattleAdds++;
+			}
+			a.GuildBattlePlays++;
+			string[] stage = StageRow(GuildBattleStage);
+			Account.Battle b = new Account.Battle { No = a.UserNo + "-" + a.NextBattleNo++, StageInfoNo = GuildBattleStage };
+			b.Waves.AddRange(StageWaves(stage));
+			for (int i = 0; i < 3; i++)
+			{
+				int reward = N(stage, 37 + i * 2), rate = N(stage, 38 + i * 2);
+				if (reward == 0 || mRandom.Next(100) >= rate) continue;
+				string[] item = Pick(Rows("reward_item_info").Where(x => x.Length == 7 && x[6] != "D" && N(x, 1) == reward).ToList());
+				if (item != null)
+					b.Rewards.Add(new Account.Reward { Wave = mRandom.Next(b.Waves.Count), Type = N(item, 2), InfoNo = N(item, 3), Count = N(item, 5) });
+			}
+			a.GuildBattle = b;
+			int wave_no = 0;
+			return Json.Obj("battle_no", b.No, "add_play_cnt", a.GuildBattleAdds, "use_gold", 0, "use_star", star, "current_star", a.Star,
+				"reward_info", Json.Arr(b.Rewards, x => Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "cnt", x.Count)),
+				"wave_list", Json.Arr(b.Waves, w => Json.Obj("wave_no", wave_no++, "monsters", Json.Arr(w, m => Json.Obj("monster_no", m.No,
+					"mercenary_info_no", m.InfoNo, "slot", m.Slot, "strengthen", 0, "level", m.Level)))));
+		}
+
+		// The waves of a stage (stage_info columns 25-35, wave_info monster slots 5-12) at its monster level.
+		List<List<Account.Monster>> StageWaves(string[] stage)
+		{
+			List<List<Account.Monster>> waves = new List<List<Account.Monster>>();
+			int monster = 1;
+			for (int w = 0; w < N(stage, 25) && w < 10; w++)
+			{
+				string[] wave = Find("wave_info", N(stage, 26 + w), 13);
+				List<Account.Monster> monsters = new List<Account.Monster>();
+				if (wave != null)
+					for (int i = 5; i < 13 && monsters.Count < Math.Min(N(wave, 3), LocalDefine.PositionLength); i++)
+					{
+						string[] hero = N(wave, i) == 0 ? null : HeroRow(N(wave, i));
+						if (hero != null)
+							monsters.Add(new Account.Monster { No = monster++, InfoNo = N(hero, 1), Slot = monsters.Count, Level = N(stage, 23), Gold = N(hero, 38) });
+					}
+				waves.Add(monsters);
+			}
+			return waves;
+		}
+
+		// The battle's end: its score (the damage the party dealt, as the battle's gauge counts it) is the member's for the day and
+		// the guild's; the gold of the monsters of the waves cleared, guild tokens for each and those waves' rewards go to the
+		// account; the guild's fame grows by the score.
+		// 402 when it is not the account's guild battle.
+		JsonData GuildBattleComplete(Account a, JsonData r)
+		{
+			Guild g = MyGuild(a, Json.Int(r, "guild_no"), "M", "E", "G");
+			Account.Battle b = a.GuildBattle;
+			if (b == null || b.No != Json.Str(r, "battle_no")) throw new Fail(402);
+			a.GuildBattle = null;
+			bool win = Json.Int(r, "is_win") == 1;
+			int cleared = win ? b.Waves.Count : Math.Min(Math.Max(Json.Int(r, "wave_no"), 0), b.Waves.Count);
+			List<Account.Monster> killed = b.Waves.Take(cleared).SelectMany(w => w).ToList();
+			int score = Math.Max(0, Json.Int(r, "damage")), gold = killed.Sum(m => m.Gold);
+			Guild.BattleScore mine = g.BattleScores.FirstOrDefault(x => x.Day == Account.Today && x.Member == a);
+			if (mine == null) g.BattleScores.Add(mine = new Guild.BattleScore { Day = Account.Today, Member = a });
+			mine.Score += score;
+			a.Gold += gold;
+			g.Gp += score;
+			a.AddGuildPoint(score);
+			AddGuildExp(g, score, 0, 0);
+			JsonData items = Json.Empty();
+			List<Account.Reward> rewards = b.Rewards.Where(x => x.Wave < cleared && x.Type == 1).ToList();
+			if (killed.Count > 0) rewards.Add(new Account.Reward { Type = 1, InfoNo = GuildShopToken, Count = killed.Count * GuildBattleKillTokens });
+			foreach (Account.Reward x in rewards)
+			{
+				Account.Item item = a.AddItem(x.InfoNo, x.Count);
+				items.Add(Json.Obj("target_type", 1, "target_no", item.No, "target_info_no", x.InfoNo, "add_item_cnt", x.Count, "current_item_cnt", item.Count));
+			}
+			return Json.Obj("type", win ? 1 : 0, "score", (long)score, "total_score", (long)mine.Score, "reward_item", items,
+				"add_gold", gold, "current_gold", a.Gold);
+		}
+
+		#endregion
+
+		#region raids
+
+		readonly List<Raid> mRaids = new List<Raid>();
+		int mNextRaidSeq = 1;
+
+		public IEnumerable<Raid> Raids { get { return mRaids; } }
+
+		Raid FindRaid(int seq)
+		{
+			Raid raid = mRaids.FirstOrDefault(x => x.Seq == seq);
+			if (raid == null) throw new Fail(404);
+			return raid;
+		}
+
+		// A boss of a boss_Battle_info row (31 columns: map, boss, level, zone, AP): its hit points those of boss_info (54 columns:
+		// hp 13, its growth 21, the level-up pattern 30) at its level, as a hero's grow (LevelUpPattern hp, column 1).
+		Raid NewRaid(int boss_battle_info_no)
+		{
+			string[] row = Find("boss_Battle_info", boss_battle_info_no, 31);
+			string[] boss = row == null ? null : Find("boss_info", N(row, 3), 54, 1);
+			if (boss == null) return null;
+			string[] pattern = Find("LevelUpPattern", N(boss, 30), 9);
+			long hp = (long)Math.Floor(N(boss, 13) + (pattern == null ? 0 : N(pattern, 1)) * 0.1 * (N(row, 4) - 1) * N(boss, 21) * 0.01);
+			Raid raid = new Raid { Seq = mNextRaidSeq++, BossBattleInfoNo = boss_battle_info_no, BossInfoNo = N(row, 3), Level = N(row, 4), Zone = N(row, 5),
+				Map = row[1], NeedAp = N(row, 11), MaxHp = hp, Hp = hp };
+			mRaids.Add(raid);
+			return raid;
+		}
+
+		// The guild's raid bosses: one a boss_Battle_info row that guild_info gives a level (column 7), to summon from that level;
+		// a boss killed or failed makes way for a new one.
+		List<Raid> GuildRaids(Guild g)
+		{
+			List<Raid> raids = new List<Raid>();
+			foreach (string[] level in Rows("guild_info").Where(f => f.Length == 9 && N(f, 7) > 0))
+			{
+				Raid raid = mRaids.LastOrDefault(x => x.Guild == g && x.BossBattleInfoNo == N(level, 7) && x.StatusNow <= Raid.Progress);
+				if (raid == null && (raid = NewRaid(N(level, 7))) != null) raid.Guild = g;
+				if (raid != null) raids.Add(raid);
+			}
+			return raids;
+		}
+
+		int RaidNeedLevel(Raid raid)
+		{
+			string[] level = Rows("guild_info").FirstOrDefault(f => f.Length == 9 && N(f, 7) == raid.BossBattleInfoNo);
+			return level == null ? 1 : N(level, 0);
+		}
+
+		// The raids the account may fight: its guild's bosses (other_boss_list: the bosses of no guild, none here; none reserved).
+		JsonData RaidListAll(Account a, JsonData r)
+		{
+			int guild_no = Json.Int(r, "guild_no");
+			List<Raid> guild = a.Guild != null && a.Guild.No == guild_no ? GuildRaids(a.Guild) : new List<Raid>();
+			return Json.Obj("other_boss_list", Json.Arr(mRaids.Where(x => x.Guild == null && x.StatusNow == Raid.Progress), x => Json.Obj(
+					"boss_battle_list_seq", x.Seq, "boss_info_no", x.BossInfoNo, "boss_level", x.Level, "boss_max_hp", x.MaxHp, "boss_hp", x.Hp,
+					"start_dt", x.StartDt, "end_dt", x.EndDt, "boss_appear_zone", x.Zone, "status", x.StatusNow)),
+				"guild_boss_list", Json.Arr(guild, x => Json.Obj("raid_boss_seq", x.Seq, "boss_info_no", x.BossInfoNo, "boss_level", x.Level,
+					"need_guild_level", RaidNeedLevel(x), "need_guild_point", GuildRaidSummonGp, "left_callable_sec", 0, "boss_max_hp", x.MaxHp,
+					"boss_current_hp", x.Hp, "status", x.StatusNow, "start_dt", x.StartDt, "end_dt", x.EndDt)),
+				"reserved_other_boss_list", Json.Empty());
+		}
+
+		// The master or an elder calls the guild's boss for the guild's points. 402 too few points, 403 the guild's level is too
+		// low, 405 called already.
+		JsonData GuildRaidSummon(Account a, JsonData r)
+		{
+			Guild g = MyGuild(a, "M", "E");
+			Raid raid = FindRaid(Json.Int(r, "guild_raid_boss_seq"));
+			if (raid.Guild != g) throw new Fail(404);
+			if (raid.Status != Raid.Prepare) throw new Fail(405);
+			if (g.Level < RaidNeedLevel(raid)) throw new Fail(403);
+			if (g.Gp < GuildRaidSummonGp) throw new Fail(402);
+			g.Gp -= GuildRaidSummonGp;
+			raid.Status = Raid.Progress;
+			raid.StartDt = Account.Now;
+			raid.EndDt = Account.Now + RaidSeconds;
+			return Json.Obj("gp", g.Gp);
+		}
+
+		// The fighters by their damage.
+		JsonData RaidRanks(Raid raid)
+		{
+			List<KeyValuePair<Account, Raid.Score>> ranked = raid.Scores.Where(x => x.Value.Battles > 0).OrderByDescending(x => x.Value.Damage).ToList();
+			return Json.Arr(ranked, x => Json.Obj("rank", ranked.IndexOf(x) + 1, "user_no", x.Key.UserNo, "leader_mercenary_info_no", x.Key.LeaderInfoNo,
+				"nickname", x.Key.Nick, "level", x.Key.LordLevel, "battle_count", x.Value.Battles, "score", x.Value.Damage));
+		}
+
+		JsonData RaidInfo(Raid raid)
+		{
+			return Json.Obj("raid_boss_seq", raid.Seq, "boss_info_no", raid.BossInfoNo, "owner_user_no", raid.Guild == null ? 0 : raid.Guild.Master.UserNo,
+				"boss_appear_zone", raid.Zone, "map_name", raid.Map, "boss_level", raid.Level, "boss_max_hp", raid.MaxHp, "boss_hp", raid.Hp,
+				"need_point", raid.NeedAp, "start_dt", raid.StartDt, "end_dt", raid.EndDt, "status", raid.StatusNow, "rank", RaidRanks(raid));
+		}
+
+		JsonData RaidMyRank(Account a, Raid raid)
+		{
+			JsonData ranks = RaidRanks(raid);
+			Raid.Score mine = raid.Of(a);
+			int rank = -1;
+			foreach (JsonData x in ranks) if ((int)x["user_no"] == a.UserNo) rank = (int)x["rank"];
+			return Json.Obj("rank", ranks, "my_score", mine.Damage, "my_battle_cnt", mine.Battles, "my_rank", rank);
+		}
+
+		// A battle against the boss, for its AP; a guild's boss only for its members. 402 the boss is not being fought (not called,
+		// killed or its time over), 403 not the account's guild, 405 too little AP.
+		JsonData RaidJoin(Account a, JsonData r)
+		{
+			Raid raid = FindRaid(Json.Int(r, "raid_boss_seq"));
+			if (raid.Guild != null && raid.Guild != a.Guild) throw new Fail(403);
+			if (raid.StatusNow != Raid.Progress) throw new Fail(402);
+			a.ChargeAp();
+			if (a.Ap < raid.NeedAp) throw new Fail(405);
+			a.Ap -= raid.NeedAp;
+			Raid.Score mine = raid.Of(a);
+			mine.Battles++;
+			if (raid.Guild != null) AddGuildExp(raid.Guild, 0, RaidPeaceExp, 0);
+			return Json.Obj("last_attack_cnt", mine.Attacks, "boss_hp", raid.Hp, "boss_max_hp", raid.MaxHp, "ap", a.Ap, "ap_charge_dt", a.ApChargeDt);
+		}
+
+		// The damage of a battle since its last report (query_cnt counts the account's reports). 402 a report out of turn (with the
+		// count the server has), 406 the boss was killed already.
+		JsonData RaidAddDamage(Account a, JsonData r)
+		{
+			Raid raid = FindRaid(Json.Int(r, "raid_boss_seq"));
+			Raid.Score mine = raid.Of(a);
+			if (Json.Int(r, "query_cnt") != mine.Attacks + 1) throw new Fail(402, Json.Obj("attack_cnt", mine.Attacks));
+			if (raid.Status == Raid.Killed) throw new Fail(406);
+			long damage = Math.Max(0, Json.Int(r, "damage"));
+			mine.Attacks++;
+			mine.Damage += damage;
+			raid.Hp = Math.Max(0, raid.Hp - damage);
+			bool final = raid.Hp == 0 && raid.Status == Raid.Progress;
+			if (final) raid.Status = Raid.Killed;
+			return Json.Obj("is_final_attack", final ? 1 : 0, "boss_hp", raid.Hp);
+		}
+
+		#endregion
 	}
 }
