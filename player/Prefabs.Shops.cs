@@ -25,6 +25,10 @@ public static partial class Prefabs
 		}, typeof(cUISpecialShop));
 		Popup("UI/Popup_Buy_Shop_Item", go => go.GetComponent<cUIPopupShopItem>().mPackageThumnailAtals = Items<UIAtlas>(go, "Atlas", 2), typeof(cUIPopupShopItem));
 		Popup("UI/Popup_Charge", typeof(cPopupCharge));
+		// The mileage shop: its rows are list rows of their own, bought after a question.
+		Popup("UI/Popup_Shop_Mileage_New", go => Row(go.GetComponent<cUIMileageShopNew>().MileageScrollView, typeof(cUIShopListItemBase)), typeof(cUIMileageShopNew));
+		Popup("UI/Popup_ShopBuyAsk", go => go.GetComponent<cUIShopBuyAsk>().ShopIconAtlas = Items<UIAtlas>(go, "Atlas", 2), typeof(cUIShopBuyAsk));
+		Popup("UI/Popup_Vip_Levelup", typeof(cUIPopupVIPLevelUp));
 		Popup("UI/Popup_Change_Name", typeof(cUIPopupBuyChangeNickName));
 		Popup("UI/popup_change_pw", typeof(PopupChangePw));
 

@@ -10,6 +10,7 @@ namespace GameServer
 		public HashSet<string> PaidOrders = new HashSet<string>();				// store orders already turned into goods
 		public int NickChangedAt;
 		public string Mail = "";	// where a forgotten password is sent
+		public int AccumMileage, MileageGiftsUsed, MileageGiftAt;	// mileage ever earned, the part spent on gifts, when the last gift was taken
 
 		public int Bought(int shopItemNo) { int n; return ShopBuys.TryGetValue(shopItemNo, out n) ? n : 0; }
 

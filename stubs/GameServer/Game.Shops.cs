@@ -17,6 +17,8 @@ namespace GameServer
 		// The shop group of the event shop (open while it has rows); client_buy_type of the row that sells a new nick.
 		const int EventShopGroup = 1000, NickChangeRow = 8;
 		const int NickChangeWait = 7 * 86400;
+		// The item whose count is the account's mileage; the unspent accumulated mileage that earns its gift.
+		const int MileageItem = 10352, MileageGiftAt = 65000;
 
 		partial void AddShops()
 		{
@@ -26,6 +28,7 @@ namespace GameServer
 			On(ServerCmd.GET_EVENT_SHOP_LIST, GetEventShopList);
 			On(ServerCmd.CHANGE_NICK_NAME, ChangeNickName);
 			On(ServerCmd.CHANGE_PASSWORD, ChangePassword);
+			On(ServerCmd.GET_ACCUM_MILEAGE, (a, r) => AccumMileage(a));
 		}
 
 		// A shop_item_info row (31 columns); columns 18 and 19, which the client skips, hold the item the row gives and how many.
@@ -44,6 +47,7 @@ namespace GameServer
 			public int Limit { get { return int.Parse(F[21]); } }
 			public int FreeTry { get { return int.Parse(F[24]); } }
 			public int BuyType { get { return int.Parse(F[25]); } }
+			public bool SaveMileage { get { return F[27] == "1"; } }
 		}
 
 		IEnumerable<ShopRow> ShopRows()
@@ -97,8 +101,34 @@ namespace GameServer
 				Pay(a, s, (straight > 1 ? s.Sale - s.Straight : s.Sale) * count, order, auth);
 			a.ShopBuys[no] = a.Bought(no) + count;
 			Goods got = Give(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
-			return Json.Obj("result", got.Reply(), "current_gold", a.Gold, "current_star", a.Star, "current_ap", a.Ap, "current_yongok", a.DragonOrb,
-				"vip_level", a.VipLevel, "total_paid_star", a.TotalPaidStar);
+			if (s.MoneyType == CostCash)
+				Paid(a, s, got);
+			// The money as it is now, beside the result and in it (the shop rows read it from one, the list rows from the other).
+			JsonData reply = Json.Obj("result", got.Reply(), "vip_level", a.VipLevel, "total_paid_star", a.TotalPaidStar);
+			foreach (JsonData to in new[] { reply, reply["result"] })
+			{
+				to["current_gold"] = a.Gold;
+				to["current_star"] = a.Star;
+				to["current_ap"] = a.Ap;
+				to["current_yongok"] = a.DragonOrb;
+			}
+			return reply;
+		}
+
+		// What a store payment adds besides the goods: the stars paid for count to the VIP level (vip_level_info: the highest level
+		// whose paid amount is reached), and a row that saves mileage gives its price in mileage.
+		void Paid(Account a, ShopRow s, Goods got)
+		{
+			a.TotalPaidStar += got.Star;
+			a.VipLevel = Rows("vip_level_info").Where(f => f.Length == 2 && int.Parse(f[1]) <= a.TotalPaidStar).Select(f => int.Parse(f[0])).DefaultIfEmpty(0).Max();
+			if (!s.SaveMileage) return;
+			Give(a, MileageItem, s.Sale, 100, got);
+			a.AccumMileage += s.Sale;
+		}
+
+		JsonData AccumMileage(Account a)
+		{
+			return Json.Obj("accum_mileage", a.AccumMileage, "usage_mileage", a.MileageGiftsUsed, "last_use_time_unix", a.MileageGiftAt);
 		}
 
 		// A new nick for the stars of the shop's nick row, once a week: 402 within the week, 403 shorter than 2, 405 another

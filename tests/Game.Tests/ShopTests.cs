@@ -6,12 +6,15 @@ using Xunit;
 // What the shop jobs need on the account: stars to spend.
 public class ShopFixture : LobbyFixture
 {
-    public const int Stars = 10000;
+    public const int Stars = 10000, Mileage = 1000;
 
     protected override void Give(GameServer.Account account)
     {
         account.Star = Stars;
+        account.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 10352, Count = Mileage });	// mileage, as earned in the store before
     }
+
+    public int MileageLeft { get { lock (Server.Game) return Account.Items.Where(i => i.InfoNo == 10352).Sum(i => i.Count); } }
 
     // Opens a shop screen from the front screen and waits for its rows (the server's list).
     public void OpenShop(string handler)
@@ -83,7 +86,7 @@ public class ShopTests : IClassFixture<ShopFixture>
     [Fact]
     public void AStarPackForMoneyAnswersUnpaidAndBuysNothing()
     {
-        int stars = Stars;
+        int stars = Stars, bought = mGame.Account.Bought(30201);
         mGame.OpenShop("doShop");
         mGame.Tap("doTabB");
         mGame.TapRow(30201, "doBuyShopItem");
@@ -92,7 +95,7 @@ public class ShopTests : IClassFixture<ShopFixture>
 
         Assert.Contains(DataString.Get("UI_TEXT_BILLING_ERR_TITLE"), Taps.Look());
         Assert.Equal(stars, Stars);
-        Assert.Equal(0, mGame.Account.Bought(30201));
+        Assert.Equal(bought, mGame.Account.Bought(30201));
     }
 
     // Bought out elsewhere since the list came: the server's 414, and the row then shows sold out.
@@ -215,5 +218,53 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Equal("lord@example.com", mGame.Account.Mail);
         Assert.Contains(DataString.Get("POPUP_PASSWORD_CHANGED"), Taps.Look());
         Assert.True(popup == null);
+    }
+
+    // Paid in the store by the test's own call: the stars come, their VIP level with them, and the row's mileage.
+    [Fact]
+    public void AStarPackPaidInTheStoreRaisesTheVipLevelAndGivesMileage()
+    {
+        InAppPurchase.TestStore = code => "{\"result_code\":1,\"order_id\":\"order-1\",\"product_id\":\"" + code + "\",\"purchase_state\":\"0\",\"auth_key\":\"receipt-1\"}";
+        try
+        {
+            int stars = Stars, mileage = mGame.MileageLeft;
+            mGame.OpenShop("doShop");
+            mGame.Tap("doTabB");
+            mGame.TapRow(30201, "doBuyShopItem");
+            mGame.WaitFor<cUIPopupShopItem>();
+            mGame.Tap("doBuy");
+            Assert.Contains(DataString.Get("POPUP_STAR_BUY_CMPT", "<>STAR<>", 120), Taps.Look());
+            mGame.Tap("OkClick");
+
+            Assert.Equal(stars + 120, Stars);
+            Assert.Equal(120, mGame.Account.TotalPaidStar);
+            Assert.Equal(1, mGame.Account.VipLevel);
+            Assert.Equal(mileage + 1200, mGame.MileageLeft);
+            Assert.Equal(1, cVIPManager.Instance.GetMyVipLevel());
+            Assert.Equal(mileage + 1200, GlobalData.Instance.UserInfo.Mileage);
+            mGame.WaitFor<cUIPopupVIPLevelUp>();
+            Assert.Contains("VIP 1", Taps.Look());
+        }
+        finally
+        {
+            InAppPurchase.TestStore = null;
+        }
+    }
+
+    [Fact]
+    public void TheMileageShopSellsScrollsForMileage()
+    {
+        int mileage = mGame.MileageLeft, stars = Stars;
+        mGame.OpenShop("doShop");
+        mGame.Tap("OnMileageShop");
+        cUIMileageShopNew shop = mGame.WaitFor<cUIMileageShopNew>();
+        mGame.Tap("doBuyShopItem");
+        mGame.Tap("doBuy");
+
+        Assert.Equal(mileage - 300, mGame.MileageLeft);
+        Assert.Equal(5, mGame.Account.Items.Single(i => i.InfoNo == 20002).Count);
+        Assert.Equal(5, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(20002).mCount);
+        Assert.Equal(stars, Stars);
+        Assert.Equal((mileage - 300).ToString("#,##0"), shop.MileagePoint.text);
     }
 }
