@@ -1,0 +1,33 @@
+// The game server's stand-in: what the heroes area keeps of an account (its heroes' growth, costumes, hero slots, talent
+// points and battle commands bought, the command sets saved).
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		public const int StartHeroSlots = 50, SkillSlots = 4;
+
+		public class Costume { public int No, InfoNo, EnchantCount, EnchantExp, HeroNo; public bool Visible = true; }
+
+		public int HeroSlots = StartHeroSlots;
+		public List<Costume> Costumes = new List<Costume>();
+		public Dictionary<int, int[]> CommandSets = new Dictionary<int, int[]>();	// set number -> the attack, defence and utility command
+		public HashSet<int> PaidCommands = new HashSet<int>();
+		public int TalentBonusPoint;	// talent points bought with stars, on top of TalentMaxPoint
+
+		public partial class Hero
+		{
+			public int LimitBreak, Strengthen, StrengthenExp;
+			public int[] SkillLevel = { 1, 1, 1, 1 }, SkillExp = new int[SkillSlots];
+		}
+
+		// The number a new hero of the account takes.
+		public int NextHeroNo()
+		{
+			int no = 0;
+			foreach (Hero h in Heroes) if (h.No > no) no = h.No;
+			return no + 1;
+		}
+	}
+}
