@@ -9,7 +9,7 @@ namespace GameServer
 		public Dictionary<int, int> FreeTries = new Dictionary<int, int>();		// shop_item_info_no -> when its last free try was taken
 		public HashSet<string> PaidOrders = new HashSet<string>();				// store orders already turned into goods
 		public int NickChangedAt;
-		public string Mail = "";	// where a forgotten password is sent
+		public string RecoveryMail = "";	// where a forgotten password is sent
 		public int AccumMileage, MileageGiftsUsed, MileageGiftAt;	// mileage ever earned, the part spent on gifts, when the last gift was taken
 
 		public int Bought(int shopItemNo) { int n; return ShopBuys.TryGetValue(shopItemNo, out n) ? n : 0; }

@@ -153,7 +153,7 @@ namespace GameServer
 			string pw = Json.Str(r, "pw"), newPw = Json.Str(r, "new_pw"), mail = Json.Str(r, "mail");
 			if (pw != a.Pw) throw new Fail(403);
 			a.Pw = newPw;
-			a.Mail = mail;
+			a.RecoveryMail = mail;
 			return Json.Obj();
 		}
 
@@ -165,9 +165,9 @@ namespace GameServer
 				case CostStar: if (a.Star < cost) throw new Fail(402); a.Star -= cost; break;
 				case CostDragonOrb: if (a.DragonOrb < cost) throw new Fail(402); a.DragonOrb -= cost; break;
 				case CostItem:
-					Account.Item pay = a.Items.FirstOrDefault(i => i.InfoNo == s.PayItem);
+					Account.Item pay = a.ItemOf(s.PayItem);
 					if (pay == null || pay.Count < cost) throw new Fail(402);
-					pay.Count -= cost;
+					a.TakeItem(pay, cost);
 					break;
 				case CostCash:
 					// Paid in the store: the order the store answered, once.
@@ -190,19 +190,13 @@ namespace GameServer
 			}
 		}
 
-		// An item_info row (36 columns) by its number.
-		string[] ItemRow(int infoNo)
-		{
-			return Rows("item_info").FirstOrDefault(f => f.Length == 36 && f[0] != "D" && f[1] == infoNo.ToString());
-		}
-
 		// count of an item: currencies go to the account's money (bonus percent above 100 adds to them), a box (its
 		// jangumai_info_no set) is opened and draws count times, anything else goes to the inventory.
 		Goods Give(Account a, int infoNo, int count, int bonusPercent, Goods got = null)
 		{
 			got = got ?? new Goods();
+			if (count <= 0) return got;
 			string[] f = ItemRow(infoNo);
-			if (f == null || count <= 0) return got;
 			int type = int.Parse(f[4]), box = int.Parse(f[33]);
 			int amount = int.Parse(f[34]) * count * Math.Max(100, bonusPercent) / 100;
 			if (box > 0)
@@ -212,7 +206,7 @@ namespace GameServer
 			else if (type == ItemAp) { a.Ap += amount; got.Ap += amount; }
 			else
 			{
-				Account.Item item = AddToInventory(a, infoNo, count);
+				Account.Item item = a.AddItem(infoNo, count);
 				if (type == ItemHonor) got.Honor += count;
 				got.Items.Add(Json.Obj("item_no", item.No, "item_info_no", infoNo, "count", item.Count, "add_count", count));
 			}
@@ -230,27 +224,17 @@ namespace GameServer
 			int kind = int.Parse(pick[3]), no = int.Parse(pick[4]), amount = int.Parse(pick[6]);
 			if (kind == DrawHero)
 			{
-				Account.Hero hero = new Account.Hero { No = a.Heroes.Select(h => h.No).Concat(new[] { a.LordNo }).Max() + 1, InfoNo = no };
+				Account.Hero hero = new Account.Hero { No = a.NextHeroNo(), InfoNo = no };
 				a.Heroes.Add(hero);
 				got.Heroes.Add(Json.Obj("mercenary_no", hero.No, "mercenary_info_no", no));
 			}
 			else if (kind == DrawEquip)
 			{
-				Account.Equip equip = new Account.Equip { No = a.Equips.Select(e => e.No).Concat(new[] { 0 }).Max() + 1, InfoNo = no };
-				a.Equips.Add(equip);
+				Account.Equip equip = a.AddEquip(no);
 				got.Equips.Add(Json.Obj("equip_no", equip.No, "equip_info_no", no));
 			}
 			else if (kind == DrawItem)
 				Give(a, no, amount, 100, got);
-		}
-
-		Account.Item AddToInventory(Account a, int infoNo, int count)
-		{
-			Account.Item item = a.Items.FirstOrDefault(i => i.InfoNo == infoNo);
-			if (item == null)
-				a.Items.Add(item = new Account.Item { No = a.Items.Select(i => i.No).Concat(new[] { 0 }).Max() + 1, InfoNo = infoNo });
-			item.Count += count;
-			return item;
 		}
 	}
 }

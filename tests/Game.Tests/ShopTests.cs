@@ -215,7 +215,7 @@ public class ShopTests : IClassFixture<ShopFixture>
         mGame.Tap("OkClick");
 
         Assert.Equal("new-pw-1", mGame.Account.Pw);
-        Assert.Equal("lord@example.com", mGame.Account.Mail);
+        Assert.Equal("lord@example.com", mGame.Account.RecoveryMail);
         Assert.Contains(DataString.Get("POPUP_PASSWORD_CHANGED"), Taps.Look());
         Assert.True(popup == null);
     }
