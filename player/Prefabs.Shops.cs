@@ -80,6 +80,8 @@ public static partial class Prefabs
 				if (i <= (int)cUINormalShop.ETabType.Gold) ShopRows(shop.ScrollView[i]);
 				else Row(shop.ScrollView[i], typeof(cTradeShopListItem));
 		}, typeof(cUINormalShop));
+		Popup("UI/Popup_TradeShopBuyAsk", typeof(cUITradeShopBuyAsk));
+		Popup("UI/Popup_TradeShopRefreshAsk", typeof(cUITradeShopRefreshAsk));
 	}
 
 	// Shop rows: their thumbnails come from two atlases (icons named cs2_* from the second).

@@ -12,6 +12,10 @@ namespace GameServer
 		public string RecoveryMail = "";	// where a forgotten password is sent
 		public int AccumMileage, MileageGiftsUsed, MileageGiftAt;	// mileage ever earned, the part spent on gifts, when the last gift was taken
 
+		// A trade shop's goods of the day: the row (slot_seq) shown in each slot, the slots bought, the changes bought.
+		public class TradeShop { public int Day, Changes; public Dictionary<int, int> Slots = new Dictionary<int, int>(); public HashSet<int> Bought = new HashSet<int>(); }
+		public Dictionary<int, TradeShop> TradeShops = new Dictionary<int, TradeShop>();	// by trade_shop_type
+
 		public int Bought(int shopItemNo) { int n; return ShopBuys.TryGetValue(shopItemNo, out n) ? n : 0; }
 
 		// Seconds until the row's next free try (0: free now); every freeTryTime seconds one.

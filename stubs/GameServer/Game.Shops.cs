@@ -29,6 +29,9 @@ namespace GameServer
 			On(ServerCmd.CHANGE_NICK_NAME, ChangeNickName);
 			On(ServerCmd.CHANGE_PASSWORD, ChangePassword);
 			On(ServerCmd.GET_ACCUM_MILEAGE, (a, r) => AccumMileage(a));
+			On(ServerCmd.GET_TRADE_SHOP_INFO, (a, r) => TradeShopInfo(a, Json.Int(r, "trade_shop_type")));
+			On(ServerCmd.CHANGE_TRADE_SHOP_INFO, ChangeTradeShop);
+			On(ServerCmd.BUY_TRADE_SHOP, BuyTradeShop);
 		}
 
 		// A shop_item_info row (31 columns); columns 18 and 19, which the client skips, hold the item the row gives and how many.
@@ -100,7 +103,7 @@ namespace GameServer
 			else
 				Pay(a, s, (straight > 1 ? s.Sale - s.Straight : s.Sale) * count, order, auth);
 			a.ShopBuys[no] = a.Bought(no) + count;
-			Goods got = Give(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
+			Goods got = Provide(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
 			if (s.MoneyType == CostCash)
 				Paid(a, s, got);
 			// The money as it is now, beside the result and in it (the shop rows read it from one, the list rows from the other).
@@ -122,7 +125,7 @@ namespace GameServer
 			a.TotalPaidStar += got.Star;
 			a.VipLevel = Rows("vip_level_info").Where(f => f.Length == 2 && int.Parse(f[1]) <= a.TotalPaidStar).Select(f => int.Parse(f[0])).DefaultIfEmpty(0).Max();
 			if (!s.SaveMileage) return;
-			Give(a, MileageItem, s.Sale, 100, got);
+			Provide(a, MileageItem, s.Sale, 100, got);
 			a.AccumMileage += s.Sale;
 		}
 
@@ -130,6 +133,75 @@ namespace GameServer
 		{
 			return Json.Obj("accum_mileage", a.AccumMileage, "usage_mileage", a.MileageGiftsUsed, "last_use_time_unix", a.MileageGiftAt);
 		}
+
+		#region trade shops
+
+		// trade_shop_info rows (12 columns) of a trade shop type: several goods (slot_seq) for each slot (slot_no).
+		List<string[]> TradeRows(int type)
+		{
+			return Rows("trade_shop_info").Where(f => f.Length == 12 && f[11] != "D" && f[2] == type.ToString()).ToList();
+		}
+
+		// The account's goods of a trade shop today: a new day (or a change bought) draws one row for each slot.
+		Account.TradeShop TradeShopOf(Account a, int type, bool change = false)
+		{
+			Account.TradeShop shop;
+			if (!a.TradeShops.TryGetValue(type, out shop) || shop.Day != Account.Today)
+				a.TradeShops[type] = shop = new Account.TradeShop { Day = Account.Today };
+			else if (!change)
+				return shop;
+			shop.Slots.Clear();
+			shop.Bought.Clear();
+			foreach (IGrouping<string, string[]> slot in TradeRows(type).GroupBy(f => f[3]))
+			{
+				string[][] goods = slot.ToArray();
+				shop.Slots[int.Parse(slot.Key)] = int.Parse(goods[mRandom.Next(goods.Length)][4]);
+			}
+			return shop;
+		}
+
+		JsonData TradeShopInfo(Account a, int type)
+		{
+			Account.TradeShop shop = TradeShopOf(a, type);
+			List<string[]> rows = TradeRows(type).Where(f => shop.Slots.Any(x => x.Key.ToString() == f[3] && x.Value.ToString() == f[4])).ToList();
+			return Json.Obj("next_change_left_sec", 86400 - Account.Now % 86400, "need_star_for_forced_change", TradeShopChangeStars,
+				"max_change_cnt", TradeShopChanges, "today_use_change_cnt", shop.Changes, "current_star", a.Star,
+				"trade_shop_slot_list", Json.Arr(rows, f => Json.Obj("slot_no", int.Parse(f[3]), "slot_seq", int.Parse(f[4]), "target_type", int.Parse(f[8]),
+					"target_info_no", int.Parse(f[9]), "target_cnt", int.Parse(f[10]), "trade_item_info_no", int.Parse(f[6]), "cost", int.Parse(f[7]),
+					"is_buy", shop.Bought.Contains(int.Parse(f[3])) ? 1 : 0)));
+		}
+
+		// New goods for stars before the day's change: 403 the day's changes used, 402 too few stars.
+		JsonData ChangeTradeShop(Account a, JsonData r)
+		{
+			int type = Json.Int(r, "trade_shop_type");
+			Account.TradeShop shop = TradeShopOf(a, type);
+			if (shop.Changes >= TradeShopChanges) throw new Fail(403);
+			if (a.Star < TradeShopChangeStars) throw new Fail(402);
+			a.Star -= TradeShopChangeStars;
+			TradeShopOf(a, type, true).Changes++;
+			return TradeShopInfo(a, type);
+		}
+
+		// A slot's goods for the shop's tokens, sent to the mailbox: 404 not today's goods, 409 bought already, 402 too few tokens.
+		JsonData BuyTradeShop(Account a, JsonData r)
+		{
+			int type = Json.Int(r, "trade_shop_type"), slot = Json.Int(r, "slot_no"), seq = Json.Int(r, "slot_seq");
+			Account.TradeShop shop = TradeShopOf(a, type);
+			int shown;
+			string[] f = TradeRows(type).FirstOrDefault(x => x[3] == slot.ToString() && x[4] == seq.ToString());
+			if (f == null || !shop.Slots.TryGetValue(slot, out shown) || shown != seq) throw new Fail(404);
+			if (shop.Bought.Contains(slot)) throw new Fail(409);
+			int payItem = int.Parse(f[6]), cost = int.Parse(f[7]);
+			Account.Item pay = a.ItemOf(payItem);
+			if (pay == null || pay.Count < cost) throw new Fail(402);
+			a.TakeItem(pay, cost);
+			shop.Bought.Add(slot);
+			a.SendMail(MailReward, null, "", int.Parse(f[8]), int.Parse(f[9]), int.Parse(f[10]));
+			return Json.Obj("trade_item_info_no", payItem, "trade_item_cnt", pay.Count);
+		}
+
+		#endregion
 
 		// A new nick for the stars of the shop's nick row, once a week: 402 within the week, 403 shorter than 2, 405 another
 		// player's, 404 too few stars.
@@ -190,9 +262,9 @@ namespace GameServer
 			}
 		}
 
-		// count of an item: currencies go to the account's money (bonus percent above 100 adds to them), a box (its
+		// count of an item the shop gives: currencies go to the account's money (bonus percent above 100 adds to them), a box (its
 		// jangumai_info_no set) is opened and draws count times, anything else goes to the inventory.
-		Goods Give(Account a, int infoNo, int count, int bonusPercent, Goods got = null)
+		Goods Provide(Account a, int infoNo, int count, int bonusPercent, Goods got = null)
 		{
 			got = got ?? new Goods();
 			if (count <= 0) return got;
@@ -234,7 +306,7 @@ namespace GameServer
 				got.Equips.Add(Json.Obj("equip_no", equip.No, "equip_info_no", no));
 			}
 			else if (kind == DrawItem)
-				Give(a, no, amount, 100, got);
+				Provide(a, no, amount, 100, got);
 		}
 	}
 }

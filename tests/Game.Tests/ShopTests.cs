@@ -12,9 +12,11 @@ public class ShopFixture : LobbyFixture
     {
         account.Star = Stars;
         account.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 10352, Count = Mileage });	// mileage, as earned in the store before
+        account.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 60001, Count = 1000 });		// arena tokens, as won in the arena
     }
 
-    public int MileageLeft { get { lock (Server.Game) return Account.Items.Where(i => i.InfoNo == 10352).Sum(i => i.Count); } }
+    public int Count(int itemInfoNo) { lock (Server.Game) return Account.Items.Where(i => i.InfoNo == itemInfoNo).Sum(i => i.Count); }
+    public int MileageLeft { get { return Count(10352); } }
 
     // Opens a shop screen from the front screen and waits for its rows (the server's list).
     public void OpenShop(string handler)
@@ -266,5 +268,34 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Equal(5, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(20002).mCount);
         Assert.Equal(stars, Stars);
         Assert.Equal((mileage - 300).ToString("#,##0"), shop.MileagePoint.text);
+    }
+
+    // The arena's trade shop: a slot's goods for arena tokens go to the mailbox; new goods for stars.
+    [Fact]
+    public void TheArenaTradeShopSellsASlotForTokensAndChangesItsGoodsForStars()
+    {
+        int tokens = mGame.Count(60001), mails = mGame.Account.Mails.Count, stars = Stars;
+        mGame.Tap("OnShopSelect");
+        mGame.Tap("OnNormalShop");
+        mGame.Tap("OnTabPvp");
+        cTradeShopListItem row = mGame.WaitFor<cTradeShopListItem>();
+        DataFormTradeShop goods = row.mForm;
+        mGame.Tap("doBuyShopItem");
+        mGame.Tap("doBuy");
+        Assert.Contains(DataString.Get("POPUP_ACHIEVE_REWARD_TO_MESSAGE"), Taps.Look());
+        mGame.Tap("OkClick");
+
+        Assert.Equal(tokens - goods.cost, mGame.Count(60001));
+        GameServer.Account.Mail mail = mGame.Account.Mails.Last();
+        Assert.Equal(mails + 1, mGame.Account.Mails.Count);
+        Assert.Equal(new[] { goods.target_type, goods.target_info_no, goods.target_cnt }, new[] { mail.TargetType, mail.InfoNo, mail.Count });
+        Assert.Equal(tokens - goods.cost, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(60001).mCount);
+        Assert.True(mGame.WaitFor<cTradeShopListItem>().mSprSellComplete.gameObject.activeSelf);
+
+        mGame.Tap("OnRefreshPVPShop");
+        mGame.Tap("doRefreshShop");
+        Assert.Equal(stars - 50, Stars);
+        Assert.Equal(1, GlobalData.Instance.ShopData.PVPShopInfo.today_use_change_cnt);
+        Assert.False(mGame.WaitFor<cTradeShopListItem>().mSprSellComplete.gameObject.activeSelf);
     }
 }
