@@ -9,7 +9,7 @@ namespace GameServer
 		public Dictionary<int, int> FreeTries = new Dictionary<int, int>();		// shop_item_info_no -> when its last free try was taken
 		public HashSet<string> PaidOrders = new HashSet<string>();				// store orders already turned into goods
 		public int NickChangedAt;
-		public string RecoveryMail = "";	// where a forgotten password is sent
+		public string MailAddress = "";	// where a forgotten password is sent
 		public int AccumMileage, MileageGiftsUsed, MileageGiftAt;	// mileage ever earned, the part spent on gifts, when the last gift was taken
 
 		// A trade shop's goods of the day: the row (slot_seq) shown in each slot, the slots bought, the changes bought.

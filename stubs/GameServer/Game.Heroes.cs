@@ -57,7 +57,7 @@ namespace GameServer
 		}
 
 		// The hero_info row of a hero kind (70 columns, eHeroInfoDBType).
-		string[] HeroRow(int info)
+		string[] HeroKind(int info)
 		{
 			string[] row = Rows("hero_info").FirstOrDefault(f => f.Length == 70 && f[(int)eHeroInfoDBType.HERO_INFO_NO] == info.ToString());
 			if (row == null) throw new Fail(404);
@@ -70,7 +70,7 @@ namespace GameServer
 		// of the level below, scaled by the kind's exp rate, capped at the kind's max level plus two a limit break.
 		int HeroLevel(Account.Hero h)
 		{
-			string[] row = HeroRow(h.InfoNo);
+			string[] row = HeroKind(h.InfoNo);
 			int rate = HeroValue(row, eHeroInfoDBType.LV_UP_EXP), level = 1, curr = 0;
 			Dictionary<int, int> exp = Rows("exp_per_level_info").Where(f => f.Length == 2).ToDictionary(f => Int(f[0]), f => Int(f[1]));
 			while (true)
@@ -113,7 +113,7 @@ namespace GameServer
 			int gold = 0;
 			foreach (Account.Hero h in sold)
 			{
-				int discharge = HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.DISCHARGE_GOLD);
+				int discharge = HeroValue(HeroKind(h.InfoNo), eHeroInfoDBType.DISCHARGE_GOLD);
 				gold += (int)Math.Floor(discharge + discharge * (HeroLevel(h) - 1) * 0.02f + discharge * h.Strengthen * 0.2f);
 				a.Heroes.Remove(h);
 				foreach (Account.Costume c in a.Costumes.Where(c => c.HeroNo == h.No)) c.HeroNo = 0;
@@ -228,7 +228,7 @@ namespace GameServer
 			Account.Hero h = FindHero(a, Json.Int(r, "mercenary_no"));
 			Account.Costume c = FindCostume(a, Json.Int(r, "costume_no"));
 			string[] row;
-			if (!CostumeRows().TryGetValue(c.InfoNo, out row) || Int(row[8]) != HeroValue(HeroRow(h.InfoNo), eHeroInfoDBType.CHARACTER_NO)) throw new Fail(403);
+			if (!CostumeRows().TryGetValue(c.InfoNo, out row) || Int(row[8]) != HeroValue(HeroKind(h.InfoNo), eHeroInfoDBType.CHARACTER_NO)) throw new Fail(403);
 			if (c.HeroNo != 0 || a.Costumes.Any(x => x.HeroNo == h.No)) throw new Fail(403);
 			c.HeroNo = h.No;
 			return Json.Obj();

@@ -103,7 +103,7 @@ namespace GameServer
 			else
 				Pay(a, s, (straight > 1 ? s.Sale - s.Straight : s.Sale) * count, order, auth);
 			a.ShopBuys[no] = a.Bought(no) + count;
-			Goods got = Provide(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
+			Goods got = GiveGoods(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
 			if (s.MoneyType == CostCash)
 				Paid(a, s, got);
 			// The money as it is now, beside the result and in it (the shop rows read it from one, the list rows from the other).
@@ -125,7 +125,7 @@ namespace GameServer
 			a.TotalPaidStar += got.Star;
 			a.VipLevel = Rows("vip_level_info").Where(f => f.Length == 2 && int.Parse(f[1]) <= a.TotalPaidStar).Select(f => int.Parse(f[0])).DefaultIfEmpty(0).Max();
 			if (!s.SaveMileage) return;
-			Provide(a, MileageItem, s.Sale, 100, got);
+			GiveGoods(a, MileageItem, s.Sale, 100, got);
 			a.AccumMileage += s.Sale;
 		}
 
@@ -225,7 +225,7 @@ namespace GameServer
 			string pw = Json.Str(r, "pw"), newPw = Json.Str(r, "new_pw"), mail = Json.Str(r, "mail");
 			if (pw != a.Pw) throw new Fail(403);
 			a.Pw = newPw;
-			a.RecoveryMail = mail;
+			a.MailAddress = mail;
 			return Json.Obj();
 		}
 
@@ -264,7 +264,7 @@ namespace GameServer
 
 		// count of an item the shop gives: currencies go to the account's money (bonus percent above 100 adds to them), a box (its
 		// jangumai_info_no set) is opened and draws count times, anything else goes to the inventory.
-		Goods Provide(Account a, int infoNo, int count, int bonusPercent, Goods got = null)
+		Goods GiveGoods(Account a, int infoNo, int count, int bonusPercent, Goods got = null)
 		{
 			got = got ?? new Goods();
 			if (count <= 0) return got;
@@ -306,7 +306,7 @@ namespace GameServer
 				got.Equips.Add(Json.Obj("equip_no", equip.No, "equip_info_no", no));
 			}
 			else if (kind == DrawItem)
-				Provide(a, no, amount, 100, got);
+				GiveGoods(a, no, amount, 100, got);
 		}
 	}
 }

@@ -217,7 +217,6 @@ namespace GameServer
 				"receive_target_info_list", got, "message_list", Json.Arr(mails, m => Json.Obj("message_no", m.No)));
 		}
 
-		const int HonorItem = 10601;
 
 		// The mailbox's tabs as the client sorts reward mail: 1 all, 2 honor, 3 gifts (items but honor and stamina, equipment,
 		// heroes), 4 stamina.
