@@ -11,6 +11,7 @@ public class ShopFixture : LobbyFixture
     protected override void Give(GameServer.Account account)
     {
         account.Star = Stars;
+        account.ClearedStages.Add(10101);	// the money bar's shop shortcuts open after the first stage
         account.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 10352, Count = Mileage });	// mileage, as earned in the store before
         account.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 60001, Count = 1000 });		// arena tokens, as won in the arena
     }
@@ -297,5 +298,41 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Equal(stars - 50, Stars);
         Assert.Equal(1, GlobalData.Instance.ShopData.PVPShopInfo.today_use_change_cnt);
         Assert.False(mGame.WaitFor<cTradeShopListItem>().mSprSellComplete.gameObject.activeSelf);
+    }
+
+    // The money bar's shortcut opens the top-up shop on its gold tab; a summon the stars don't cover offers the star tab.
+    [Fact]
+    public void TheMoneyBarsShortcutsOpenTheTopUpShop()
+    {
+        int stars = Stars, gold = mGame.Account.Gold;
+        mGame.Tap("doGlodAdd");
+        mGame.WaitFor<cUINormalShop>();
+        mGame.TapRow(30401, "doBuyShopItem");
+        mGame.Tap("OkClick");	// pay 50 stars
+        mGame.Tap("OkClick");
+        Assert.Equal(stars - 50, Stars);
+        Assert.Equal(gold + 10000, mGame.Account.Gold);
+
+        mGame.ToLobby();
+        mGame.Change(a => a.Star = 100);
+        mGame.OpenShop("doShop");
+        mGame.Tap("doTabC");
+        mGame.TapRow(30301, "doBuyShopItem");	// 30 stamina for 30 stars: the reply tells the client the 70 stars left
+        mGame.Tap("OkClick");
+        mGame.Tap("OkClick");
+        mGame.Tap("doTabA");
+        mGame.TapRow(10005, "doBuyShopItem");	// 2700 stars
+        mGame.WaitFor<cPopupCharge>();
+        mGame.Tap("OnChargeButton");
+        cUINormalShop shop = mGame.WaitFor<cUINormalShop>();
+        Assert.True(shop.ScrollView[(int)cUINormalShop.ETabType.Star].gameObject.activeSelf);
+        Assert.Contains("120 Stars", Taps.Look());
+
+        // The stars back as before; the trade shops' lists tell the client.
+        mGame.Change(a => a.Star = stars - 50);
+        mGame.ToLobby();
+        mGame.Tap("OnShopSelect");
+        mGame.Tap("OnNormalShop");
+        Assert.Equal(stars - 50, GlobalData.Instance.UserInfo.mStar);
     }
 }
