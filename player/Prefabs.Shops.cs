@@ -31,6 +31,7 @@ public static partial class Prefabs
 		Popup("UI/Popup_Vip_Levelup", typeof(cUIPopupVIPLevelUp));
 		Popup("UI/Popup_Change_Name", typeof(cUIPopupBuyChangeNickName));
 		Popup("UI/popup_change_pw", typeof(PopupChangePw));
+		Popup("UI/Popup_InputCoupon", typeof(cGameOptionCoupon));
 
 		// The summon machine: its lever pressed through the popup's camera, each effect in a gold and a silver kind; the ten-card
 		// popups are made from their own prefabs when a ten-summon first needs them.

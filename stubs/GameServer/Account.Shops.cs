@@ -9,6 +9,7 @@ namespace GameServer
 		public Dictionary<int, int> FreeTries = new Dictionary<int, int>();		// shop_item_info_no -> when its last free try was taken
 		public HashSet<string> PaidOrders = new HashSet<string>();				// store orders already turned into goods
 		public int NickChangedAt;
+		public HashSet<string> UsedCoupons = new HashSet<string>();
 		public string MailAddress = "";	// where a forgotten password is sent
 		public int AccumMileage, MileageGiftsUsed, MileageGiftAt;	// mileage ever earned, the part spent on gifts, when the last gift was taken
 

@@ -32,6 +32,9 @@ namespace GameServer
 			On(ServerCmd.GET_TRADE_SHOP_INFO, (a, r) => TradeShopInfo(a, Json.Int(r, "trade_shop_type")));
 			On(ServerCmd.CHANGE_TRADE_SHOP_INFO, ChangeTradeShop);
 			On(ServerCmd.BUY_TRADE_SHOP, BuyTradeShop);
+			On(ServerCmd.USE_COUPON_MESSAGE, (a, r) => UseCoupon(a, r, true));
+			On(ServerCmd.USE_COUPON_MESSAGE_HIDE_USER, (a, r) => UseCoupon(a, r, true));
+			On(ServerCmd.USE_COUPON_DIRECT, (a, r) => UseCoupon(a, r, false));
 		}
 
 		// A shop_item_info row (31 columns); columns 18 and 19, which the client skips, hold the item the row gives and how many.
@@ -202,6 +205,23 @@ namespace GameServer
 		}
 
 		#endregion
+
+		// A coupon of the server's coupon table (coupon_info: code, then a reward a row: target type Types.REWARD_TYPE_*, info
+		// number, count), once an account: its rewards to the mailbox, or straight into the account. 404 no such coupon, 409 used.
+		JsonData UseCoupon(Account a, JsonData r, bool toMailbox)
+		{
+			string code = Json.Str(r, "coupon");
+			List<string[]> rewards = Rows("coupon_info").Where(f => f.Length == 4 && f[0] == code).ToList();
+			if (rewards.Count == 0) throw new Fail(404);
+			if (!a.UsedCoupons.Add(code)) throw new Fail(409);
+			return Json.Obj("coupon_reward_list", Json.Arr(rewards, f =>
+			{
+				int type = int.Parse(f[1]), infoNo = int.Parse(f[2]), count = int.Parse(f[3]);
+				if (!toMailbox) return Give(a, type, infoNo, count);
+				a.SendMail(MailReward, null, "", type, infoNo, count);
+				return Json.Obj("target_type", type, "target_info_no", infoNo, "target_cnt", count);
+			}));
+		}
 
 		// A new nick for the stars of the shop's nick row, once a week: 402 within the week, 403 shorter than 2, 405 another
 		// player's, 404 too few stars.

@@ -335,4 +335,30 @@ public class ShopTests : IClassFixture<ShopFixture>
         mGame.Tap("OnNormalShop");
         Assert.Equal(stars - 50, GlobalData.Instance.UserInfo.mStar);
     }
+
+    // A coupon of the server's table sends its rewards to the mailbox, once; the second use is refused.
+    [Fact]
+    public void ACouponSendsItsRewardsToTheMailboxOnce()
+    {
+        int mails = mGame.Account.Mails.Count;
+        mGame.Tap("doOption");
+        mGame.Tap("doCoupon");
+        mGame.WaitFor<cGameOptionCoupon>();
+        Assert.True(Taps.Type("WELCOME2026"));
+        mGame.Tap("doCouponInput");
+
+        Assert.NotNull(mGame.WaitFor<cUIPopupSimpleRewardAlram>());
+        Assert.Contains(DataString.Get("UI_LABEL_COUPON_REWARD_TITLE"), Taps.Look());
+        Assert.Equal(mails + 2, mGame.Account.Mails.Count);
+        Assert.Equal(new[] { "1:20001x5", "1:70001x2" }, mGame.Account.Mails.Skip(mails).Select(m => m.TargetType + ":" + m.InfoNo + "x" + m.Count));
+
+        mGame.ToLobby();
+        mGame.Tap("doOption");
+        mGame.Tap("doCoupon");
+        Assert.True(Taps.Type("WELCOME2026"));
+        mGame.Tap("doCouponInput");
+        Assert.Contains(DataString.Get("NETWORK_ERROR_NOTICE"), Taps.Look());
+        mGame.Tap("OkClick");
+        Assert.Equal(mails + 2, mGame.Account.Mails.Count);
+    }
 }
