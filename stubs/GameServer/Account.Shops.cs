@@ -10,6 +10,8 @@ namespace GameServer
 		public HashSet<string> PaidOrders = new HashSet<string>();				// store orders already turned into goods
 		public int NickChangedAt;
 		public HashSet<string> UsedCoupons = new HashSet<string>();
+		public int MonthlyPass, MonthlyPassFrom;						// the monthly pass held (0: none) and the day it began
+		public HashSet<int> MonthlyPassDays = new HashSet<int>();		// its days whose item was sent
 		public string MailAddress = "";	// where a forgotten password is sent
 		public int AccumMileage, MileageGiftsUsed, MileageGiftAt;	// mileage ever earned, the part spent on gifts, when the last gift was taken
 

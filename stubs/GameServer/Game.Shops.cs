@@ -32,6 +32,10 @@ namespace GameServer
 			On(ServerCmd.GET_TRADE_SHOP_INFO, (a, r) => TradeShopInfo(a, Json.Int(r, "trade_shop_type")));
 			On(ServerCmd.CHANGE_TRADE_SHOP_INFO, ChangeTradeShop);
 			On(ServerCmd.BUY_TRADE_SHOP, BuyTradeShop);
+			On(ServerCmd.GET_MONTHLY_SHOP_ITEM_LIST, (a, r) => Json.Obj("list", Json.Arr(MonthlyRows(), MonthlyJson)));
+			On(ServerCmd.GET_MY_MONTHLY_SHOP_INFO, MyMonthlyPass);
+			On(ServerCmd.GET_MONTHLY_SHOP_ITEM_DAILY_REWARD, MonthlyDailyRewards);
+			On(ServerCmd.BUY_MONTHLY_SHOP_ITEM, BuyMonthlyPass);
 			On(ServerCmd.USE_COUPON_MESSAGE, (a, r) => UseCoupon(a, r, true));
 			On(ServerCmd.USE_COUPON_MESSAGE_HIDE_USER, (a, r) => UseCoupon(a, r, true));
 			On(ServerCmd.USE_COUPON_DIRECT, (a, r) => UseCoupon(a, r, false));
@@ -202,6 +206,67 @@ namespace GameServer
 			shop.Bought.Add(slot);
 			a.SendMail(MailReward, null, "", int.Parse(f[8]), int.Parse(f[9]), int.Parse(f[10]));
 			return Json.Obj("trade_item_info_no", payItem, "trade_item_cnt", pay.Count);
+		}
+
+		#endregion
+
+		#region monthly pass
+
+		// The server's monthly passes (monthly_shop_item_info, 12 columns): number, name, description, icon, prime and sale
+		// price, store product, days, the days left from which a renewal is offered, the item and count given each day, status.
+		IEnumerable<string[]> MonthlyRows()
+		{
+			return Rows("monthly_shop_item_info").Where(f => f.Length == 12 && f[11] == "A");
+		}
+
+		JsonData MonthlyJson(string[] f)
+		{
+			JsonData row = Json.Obj("monthly_cash_item_info_no", int.Parse(f[0]), "name", f[1], "description", f[2], "icon", f[3],
+				"prime_cost", int.Parse(f[4]), "sale_cost", int.Parse(f[5]), "product_code", f[6], "period", int.Parse(f[7]), "renewal_bonus_day", int.Parse(f[8]));
+			for (int i = 1; i <= 5; i++) { row["buy_bonus" + i] = 0; row["buy_bonus" + i + "_cnt"] = 0; }
+			for (int i = 1; i <= 3; i++) { row["renewal_bonus" + i] = 0; row["renewal_bonus" + i + "_cnt"] = 0; }
+			return row;
+		}
+
+		// The account's pass (is_finish 1: bought and running) and its days (S: the day's item sent, F: missed, A: to come); the
+		// first look of a day sends the day's item to the mailbox. 401 when the account holds no pass (or it ran out).
+		JsonData MyMonthlyPass(Account a, JsonData r)
+		{
+			string[] f = MonthlyRows().FirstOrDefault(x => x[0] == a.MonthlyPass.ToString());
+			int day = Account.Today - a.MonthlyPassFrom + 1;
+			if (f == null || day > int.Parse(f[7])) throw new Fail(401);
+			if (a.MonthlyPassDays.Add(day))
+				a.SendMail(MailReward, null, f[1], Types.REWARD_TYPE_ITEM, int.Parse(f[9]), int.Parse(f[10]));
+			return Json.Obj("monthly_cash_item_info_no", a.MonthlyPass, "current_sequence", day, "max_sequence", int.Parse(f[7]), "is_finish", 1,
+				"reward_sequence_list", Json.Arr(Enumerable.Range(1, int.Parse(f[7])), d => Json.Obj("sequence", d,
+					"status", a.MonthlyPassDays.Contains(d) ? "S" : d < day ? "F" : "A")));
+		}
+
+		// What a pass gives each of its days; 404 no such pass.
+		JsonData MonthlyDailyRewards(Account a, JsonData r)
+		{
+			int no = Json.Int(r, "monthly_cash_item_info_no");
+			string[] f = MonthlyRows().FirstOrDefault(x => x[0] == no.ToString());
+			if (f == null) throw new Fail(404);
+			return Json.Obj("list", Json.Arr(Enumerable.Range(1, int.Parse(f[7])), d =>
+			{
+				JsonData day = Json.Obj("sequence", d);
+				for (int i = 1; i <= 5; i++) { day["reward" + i] = i == 1 ? int.Parse(f[9]) : 0; day["reward" + i + "_cnt"] = i == 1 ? int.Parse(f[10]) : 0; }
+				return day;
+			}));
+		}
+
+		// Paid in the store (the order the store answered, once): the pass from today. 404 no such pass, 403 no order paid.
+		JsonData BuyMonthlyPass(Account a, JsonData r)
+		{
+			int no = Json.Int(r, "monthly_cash_item_info_no");
+			string order = Json.Str(r, "order_id"), auth = Json.Str(r, "auth_key");
+			if (!MonthlyRows().Any(x => x[0] == no.ToString())) throw new Fail(404);
+			if (order.Length == 0 || auth.Length == 0 || !a.PaidOrders.Add(order)) throw new Fail(403);
+			a.MonthlyPass = no;
+			a.MonthlyPassFrom = Account.Today;
+			a.MonthlyPassDays.Clear();
+			return Json.Obj("vip_level", a.VipLevel, "total_paid_star", a.TotalPaidStar);
 		}
 
 		#endregion

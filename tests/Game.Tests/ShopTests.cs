@@ -12,6 +12,8 @@ public class ShopFixture : LobbyFixture
     {
         account.Star = Stars;
         account.ClearedStages.Add(10101);	// the money bar's shop shortcuts open after the first stage
+        account.MonthlyPass = 33001;		// a monthly pass bought two days ago
+        account.MonthlyPassFrom = GameServer.Account.Today - 2;
         account.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 10352, Count = Mileage });	// mileage, as earned in the store before
         account.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 60001, Count = 1000 });		// arena tokens, as won in the arena
     }
@@ -360,5 +362,21 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Contains(DataString.Get("NETWORK_ERROR_NOTICE"), Taps.Look());
         mGame.Tap("OkClick");
         Assert.Equal(mails + 2, mGame.Account.Mails.Count);
+    }
+
+    // The monthly pass the account holds (the test's own call): the day's item came to the mailbox at login, and the board shows
+    // today taken and the two days before missed.
+    [Fact]
+    public void TheMonthlyPassSendsTodaysItemAndItsBoardShowsIt()
+    {
+        Assert.Contains(mGame.Account.Mails, m => m.TargetType == Types.REWARD_TYPE_ITEM && m.InfoNo == 20003 && m.Count == 1);
+        Assert.Equal(new[] { 3 }, mGame.Account.MonthlyPassDays);
+        mGame.Tap("OnMonthlyReward");
+        cMonthlyStar board = mGame.WaitFor<cMonthlyStar>();
+
+        cMonthlyStarItem[] days = board.mGrid.GetComponentsInChildren<cMonthlyStarItem>();
+        Assert.Equal("img_month_circle", days.Single(d => d.name == "DayObject_2").mCheck.spriteName);
+        Assert.Equal("img_month_X", days.Single(d => d.name == "DayObject_0").mCheck.spriteName);
+        Assert.Contains(DataString.Get("UI_TEXT_MONTHLY_REMAIN_REWARD", "<>DAY<>", 27), Taps.Look());
     }
 }
