@@ -12,6 +12,9 @@ namespace GameServer
 		public HashSet<string> UsedCoupons = new HashSet<string>();
 		public int MonthlyPass, MonthlyPassFrom;						// the monthly pass held (0: none) and the day it began
 		public HashSet<int> MonthlyPassDays = new HashSet<int>();		// its days whose item was sent
+		public HashSet<string> EventRewardsTaken = new HashSet<string>();	// "attendance_type:idx", ":day" added for daily ones
+		public HashSet<int> KeepAliveReached = new HashSet<int>();		// the keep-alive rewards (minutes) the account's stay reached
+		public int KeepAliveLogin, KeepAliveBase;						// the login the stay counts from, and the seconds it brought
 		public string MailAddress = "";	// where a forgotten password is sent
 		public int AccumMileage, MileageGiftsUsed, MileageGiftAt;	// mileage ever earned, the part spent on gifts, when the last gift was taken
 

@@ -36,6 +36,10 @@ namespace GameServer
 			On(ServerCmd.GET_MY_MONTHLY_SHOP_INFO, MyMonthlyPass);
 			On(ServerCmd.GET_MONTHLY_SHOP_ITEM_DAILY_REWARD, MonthlyDailyRewards);
 			On(ServerCmd.BUY_MONTHLY_SHOP_ITEM, BuyMonthlyPass);
+			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list", Json.Arr(EventRewardRows().Select(f => f[0]).Distinct(),
+				t => Json.Obj("attendance_type", int.Parse(t), "status", (int)cRewardInfo.EStatus.Active))));
+			On(ServerCmd.GET_EVENT_REWARD_DETAIL_INFO, (a, r) => EventRewardDetail(a, Json.Int(r, "attendance_type")));
+			On(ServerCmd.RECEIVE_EVENT_REARD, ReceiveEventReward);
 			On(ServerCmd.USE_COUPON_MESSAGE, (a, r) => UseCoupon(a, r, true));
 			On(ServerCmd.USE_COUPON_MESSAGE_HIDE_USER, (a, r) => UseCoupon(a, r, true));
 			On(ServerCmd.USE_COUPON_DIRECT, (a, r) => UseCoupon(a, r, false));
@@ -206,6 +210,74 @@ namespace GameServer
 			shop.Bought.Add(slot);
 			a.SendMail(MailReward, null, "", int.Parse(f[8]), int.Parse(f[9]), int.Parse(f[10]));
 			return Json.Obj("trade_item_info_no", payItem, "trade_item_cnt", pay.Count);
+		}
+
+		#endregion
+
+		#region event rewards
+
+		// The server's event rewards (event_reward_info, 7 columns): attendance_type, idx (what it takes: minutes stayed for keep-alive,
+		// the VIP level for VIP level and VIP daily rewards), reward_seq, target type Types.REWARD_TYPE_*, info number, count, icon.
+		IEnumerable<string[]> EventRewardRows()
+		{
+			return Rows("event_reward_info").Where(f => f.Length == 7);
+		}
+
+		// The account's stay for keep-alive rewards, as the client reckons it: the minutes of the highest reward reached before this
+		// login, and this login's time.
+		int KeepAliveSeconds(Account a)
+		{
+			if (a.KeepAliveLogin != a.LastLogin)
+			{
+				a.KeepAliveLogin = a.LastLogin;
+				a.KeepAliveBase = a.KeepAliveReached.DefaultIfEmpty(0).Max() * 60;
+			}
+			return a.KeepAliveBase + Account.Now - a.LastLogin;
+		}
+
+		// Whether the account has what a reward of the type at idx takes.
+		bool EventRewardReached(Account a, int type, int idx)
+		{
+			switch ((cRewardInfo.EType)type)
+			{
+				case cRewardInfo.EType.KeepAlive:
+					if (KeepAliveSeconds(a) >= idx * 60) a.KeepAliveReached.Add(idx);
+					return a.KeepAliveReached.Contains(idx);
+				case cRewardInfo.EType.VipLevel:
+				case cRewardInfo.EType.VipDaily:
+					return a.VipLevel >= idx;
+			}
+			return false;
+		}
+
+		// What marks a reward taken: once, or once a day for VIP daily rewards.
+		static string EventRewardKey(int type, int idx)
+		{
+			return type + ":" + idx + (type == (int)cRewardInfo.EType.VipDaily ? ":" + Account.Today : "");
+		}
+
+		// The type's rewards and their state: 0 not reached yet, 1 reached (to take), 11 taken.
+		JsonData EventRewardDetail(Account a, int type)
+		{
+			return Json.Obj("attendance_event_detail_list", Json.Arr(EventRewardRows().Where(f => f[0] == type.ToString()), f =>
+			{
+				int idx = int.Parse(f[1]);
+				int status = a.EventRewardsTaken.Contains(EventRewardKey(type, idx)) ? (int)tEventRewardDatailInfo.ERewardStatus.RewardComplete
+					: EventRewardReached(a, type, idx) ? (int)tEventRewardDatailInfo.ERewardStatus.RewardWait : (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve;
+				return Json.Obj("idx", idx, "reward_seq", int.Parse(f[2]), "target_type", int.Parse(f[3]), "target_info_no", int.Parse(f[4]),
+					"target_cnt", int.Parse(f[5]), "icon_sprite_name", f[6], "reward_status", status);
+			}));
+		}
+
+		// A reached reward of a type to the mailbox; 401 not reached, taken already or no such reward.
+		JsonData ReceiveEventReward(Account a, JsonData r)
+		{
+			int type = Json.Int(r, "attendance_type"), idx = Json.Int(r, "idx");
+			List<string[]> rows = EventRewardRows().Where(f => f[0] == type.ToString() && f[1] == idx.ToString()).ToList();
+			if (rows.Count == 0 || !EventRewardReached(a, type, idx) || !a.EventRewardsTaken.Add(EventRewardKey(type, idx))) throw new Fail(401);
+			foreach (string[] f in rows)
+				a.SendMail(MailReward, null, "", int.Parse(f[3]), int.Parse(f[4]), int.Parse(f[5]));
+			return Json.Obj();
 		}
 
 		#endregion

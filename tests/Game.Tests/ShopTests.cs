@@ -14,6 +14,7 @@ public class ShopFixture : LobbyFixture
         account.ClearedStages.Add(10101);	// the money bar's shop shortcuts open after the first stage
         account.MonthlyPass = 33001;		// a monthly pass bought two days ago
         account.MonthlyPassFrom = GameServer.Account.Today - 2;
+        account.KeepAliveReached.Add(5);	// a stay of five minutes in an earlier session
         account.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 10352, Count = Mileage });	// mileage, as earned in the store before
         account.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 60001, Count = 1000 });		// arena tokens, as won in the arena
     }
@@ -378,5 +379,25 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Equal("img_month_circle", days.Single(d => d.name == "DayObject_2").mCheck.spriteName);
         Assert.Equal("img_month_X", days.Single(d => d.name == "DayObject_0").mCheck.spriteName);
         Assert.Contains(DataString.Get("UI_TEXT_MONTHLY_REMAIN_REWARD", "<>DAY<>", 27), Taps.Look());
+    }
+
+    // The keep-alive reward the account's stay reached: the reward popup's keep-alive tab takes it into the mailbox.
+    [Fact]
+    public void AKeepAliveRewardReachedIsTakenIntoTheMailbox()
+    {
+        int mails = mGame.Account.Mails.Count;
+        mGame.Tap("doRewardPopup");
+        mGame.WaitFor<cPopupReward>();
+        mGame.Tap("OnKeepAliveRewardMenu");
+        cUIKeepAliveRewardListItem row = UnityEngine.Object.FindObjectsOfType(typeof(cUIKeepAliveRewardListItem)).Cast<cUIKeepAliveRewardListItem>()
+            .Single(r => r.gameObject.activeInHierarchy && r.Success.activeSelf);
+        row.SendMessage("doClick");
+        mGame.Frames(30);
+
+        Assert.Contains(DataString.Get("UI_LABEL_ACHIEVE_CONFIRM"), Taps.Look());
+        Assert.Equal(mails + 1, mGame.Account.Mails.Count);
+        Assert.Equal(new[] { 1, 20003, 1 }, new[] { mGame.Account.Mails.Last().TargetType, mGame.Account.Mails.Last().InfoNo, mGame.Account.Mails.Last().Count });
+        Assert.True(row.Complete.activeSelf);
+        Assert.Contains("4:5", mGame.Account.EventRewardsTaken);
     }
 }
