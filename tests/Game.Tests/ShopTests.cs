@@ -400,4 +400,18 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.True(row.Complete.activeSelf);
         Assert.Contains("4:5", mGame.Account.EventRewardsTaken);
     }
+
+    // The reward popup's VIP detail opens on the account's VIP level (from the stars it paid, GetVIPInfo at login) and pages on.
+    [Fact]
+    public void TheVipDetailPageShowsTheAccountsVipLevel()
+    {
+        int level = mGame.Account.VipLevel;
+        Assert.Equal(level, cVIPManager.Instance.GetMyVipLevel());
+        mGame.Tap("doRewardPopup");
+        mGame.Tap("OnVipDetail");
+        cUIPopupVIPDetailPage page = mGame.WaitFor<cUIPopupVIPDetailPage>();
+        Assert.Equal("VIP " + level, page.Level.text);
+        mGame.Tap("OnNext");
+        Assert.Equal("VIP " + (level + 1), page.Level.text);
+    }
 }
