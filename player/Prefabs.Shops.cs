@@ -30,6 +30,7 @@ public static partial class Prefabs
 		Popup("UI/Popup_ShopBuyAsk", go => go.GetComponent<cUIShopBuyAsk>().ShopIconAtlas = Items<UIAtlas>(go, "Atlas", 2), typeof(cUIShopBuyAsk));
 		Popup("UI/Popup_Vip_Levelup", typeof(cUIPopupVIPLevelUp));
 		Popup("UI/Popup_VipDetailPage", typeof(cUIPopupVIPDetailPage));
+		Popup("UI/Popup_Growup_Lord", typeof(cUIPopupVIPLevelUp));
 		// The monthly pass's board (the Lobby's monthly reward button): a day's slot, wired inside, that the board copies for each day.
 		foreach (string board in new[] { "UI/Popup_Month_Attendance", "UI/Popup_Month_Attendance_Trial" })
 			Popup(board, go =>

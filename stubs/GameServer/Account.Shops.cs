@@ -14,6 +14,7 @@ namespace GameServer
 		public HashSet<int> MonthlyPassDays = new HashSet<int>();		// its days whose item was sent
 		public HashSet<string> EventRewardsTaken = new HashSet<string>();	// "attendance_type:idx", ":day" added for daily ones
 		public HashSet<int> KeepAliveReached = new HashSet<int>();		// the keep-alive rewards (minutes) the account's stay reached
+		public HashSet<int> GrowthPackages = new HashSet<int>();			// the shop groups of the growth packages bought
 		public int KeepAliveLogin, KeepAliveBase;						// the login the stay counts from, and the seconds it brought
 		public string MailAddress = "";	// where a forgotten password is sent
 		public int AccumMileage, MileageGiftsUsed, MileageGiftAt;	// mileage ever earned, the part spent on gifts, when the last gift was taken

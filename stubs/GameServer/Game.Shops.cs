@@ -36,6 +36,8 @@ namespace GameServer
 			On(ServerCmd.GET_MY_MONTHLY_SHOP_INFO, MyMonthlyPass);
 			On(ServerCmd.GET_MONTHLY_SHOP_ITEM_DAILY_REWARD, MonthlyDailyRewards);
 			On(ServerCmd.BUY_MONTHLY_SHOP_ITEM, BuyMonthlyPass);
+			On(ServerCmd.CHECK_GROWTH_LORD_PACKAGE, (a, r) => { int g = Json.Int(r, "shop_group_no"); return Json.Obj("shop_group_no", g, "is_already_buy", a.GrowthPackages.Contains(g) ? 1 : 0); });
+			On(ServerCmd.BUY_GROWTH_LORD_PACKAGE, BuyGrowthPackage);
 			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list", Json.Arr(EventRewardRows().Select(f => f[0]).Distinct(),
 				t => Json.Obj("attendance_type", int.Parse(t), "status", (int)cRewardInfo.EStatus.Active))));
 			On(ServerCmd.GET_EVENT_REWARD_DETAIL_INFO, (a, r) => EventRewardDetail(a, Json.Int(r, "attendance_type")));
@@ -246,8 +248,33 @@ namespace GameServer
 				case cRewardInfo.EType.VipLevel:
 				case cRewardInfo.EType.VipDaily:
 					return a.VipLevel >= idx;
+				case cRewardInfo.EType.GrowthLordLevel:
+				case cRewardInfo.EType.GrowthLordLevel2:
+				case cRewardInfo.EType.GrowthLordLevel3:
+					return a.GrowthPackages.Contains(GrowthGroups[type - (int)cRewardInfo.EType.GrowthLordLevel]) && a.LordLevel >= idx;
 			}
 			return false;
+		}
+
+		// The shop group of each growth package, in the order of its reward types (GrowthLordLevel, 2, 3).
+		static readonly int[] GrowthGroups = { 101, 102, 103 };
+
+		// A growth package paid in the store (the order the store answered, once): its row's goods, and its lord level rewards open.
+		// 404 no such package, 401 bought already, 403 no order paid.
+		JsonData BuyGrowthPackage(Account a, JsonData r)
+		{
+			int group = Json.Int(r, "shop_group_no");
+			ShopRow s = ShopRows().FirstOrDefault(x => x.Group == group);
+			if (s == null) throw new Fail(404);
+			if (a.GrowthPackages.Contains(group)) throw new Fail(401);
+			Pay(a, s, s.Sale, Json.Str(r, "order_id"), Json.Str(r, "auth_key"));
+			a.GrowthPackages.Add(group);
+			Paid(a, s, GiveGoods(a, s.GiveItem, s.GiveCount, s.BonusPercent));
+			JsonData reply = EventRewardDetail(a, (int)cRewardInfo.EType.GrowthLordLevel + Array.IndexOf(GrowthGroups, group));
+			reply["vip_level"] = a.VipLevel;
+			reply["total_paid_star"] = a.TotalPaidStar;
+			reply["current_star"] = a.Star;
+			return reply;
 		}
 
 		// What marks a reward taken: once, or once a day for VIP daily rewards.

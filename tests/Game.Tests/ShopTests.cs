@@ -414,4 +414,33 @@ public class ShopTests : IClassFixture<ShopFixture>
         mGame.Tap("OnNext");
         Assert.Equal("VIP " + (level + 1), page.Level.text);
     }
+
+    // A growth package paid in the store (the test's own call): its stars, the package marked bought on the screen and its lord
+    // level rewards opened.
+    [Fact]
+    public void AGrowthPackagePaidInTheStoreOpensItsLordLevelRewards()
+    {
+        Assert.False(GameInfo.Instance.netShopManager.GetGrowthPackage(101).is_already_buy);	// CheckGrowthLordPackage at login
+        InAppPurchase.TestStore = code => "{\"result_code\":1,\"order_id\":\"order-growth\",\"product_id\":\"" + code + "\",\"purchase_state\":\"0\",\"auth_key\":\"receipt-2\"}";
+        try
+        {
+            int stars = Stars;
+            mGame.OpenShop("doShop");
+            mGame.TapRow(34001, "doBuyShopItem");
+            mGame.WaitFor<cUIPopupShopItem>();
+            mGame.Tap("doBuy");
+            Assert.Contains(DataString.Get("UI_TEXT_BUY_LORD_GROWTH_PACKAGE_DESC", "<>STAR<>", 300), Taps.Look());
+
+            Assert.Equal(stars + 300, Stars);
+            Assert.Contains(101, mGame.Account.GrowthPackages);
+            Assert.True(GameInfo.Instance.netShopManager.GetGrowthPackage(101).is_already_buy);
+            tEventRewardDatailInfo rewards = GlobalData.Instance.UserInfo.RewardInfo.GetDetailInfo(cRewardInfo.EType.GrowthLordLevel);
+            Assert.Equal(tEventRewardDatailInfo.ERewardStatus.RewardWait, rewards.GetReward(1).RewardStaus);
+            Assert.Equal(tEventRewardDatailInfo.ERewardStatus.DontAchieve, rewards.GetReward(10).RewardStaus);
+        }
+        finally
+        {
+            InAppPurchase.TestStore = null;
+        }
+    }
 }
