@@ -45,6 +45,7 @@ namespace GameServer
 			On(ServerCmd.USE_COUPON_MESSAGE, (a, r) => UseCoupon(a, r, true));
 			On(ServerCmd.USE_COUPON_MESSAGE_HIDE_USER, (a, r) => UseCoupon(a, r, true));
 			On(ServerCmd.USE_COUPON_DIRECT, (a, r) => UseCoupon(a, r, false));
+			On(ServerCmd.GET_TAPJOY_GIFT, (a, r) => UseCoupon(a, Json.Str(r, "coupon_code"), true));	// an offerwall's gift: its item id a coupon
 		}
 
 		// A shop_item_info row (31 columns); columns 18 and 19, which the client skips, hold the item the row gives and how many.
@@ -374,7 +375,11 @@ namespace GameServer
 		// number, count), once an account: its rewards to the mailbox, or straight into the account. 404 no such coupon, 409 used.
 		JsonData UseCoupon(Account a, JsonData r, bool toMailbox)
 		{
-			string code = Json.Str(r, "coupon");
+			return UseCoupon(a, Json.Str(r, "coupon"), toMailbox);
+		}
+
+		JsonData UseCoupon(Account a, string code, bool toMailbox)
+		{
 			List<string[]> rewards = Rows("coupon_info").Where(f => f.Length == 4 && f[0] == code).ToList();
 			if (rewards.Count == 0) throw new Fail(404);
 			if (!a.UsedCoupons.Add(code)) throw new Fail(409);

@@ -1,4 +1,5 @@
-// Stand-in for the Tapjoy ads SDK: keeps the user values; never connects, and a placement never has content, so no event is ever raised.
+// Stand-in for the Tapjoy ads SDK: keeps the user values; never connects, and a placement never has content, so no event is ever raised
+// but an offer's reward that a test itself raises.
 namespace TapjoyUnity
 {
 	public static class Tapjoy
@@ -93,6 +94,15 @@ namespace TapjoyUnity
 
 		public void ShowContent()
 		{
+		}
+
+		/// <summary>
+		/// For tests only (nothing in the game or the player calls it): the reward of an offer the player completed, as the SDK
+		/// raises it.
+		/// </summary>
+		public static void TestReward(string placementName, string itemId, int quantity)
+		{
+			if (OnRewardRequest != null) OnRewardRequest(CreatePlacement(placementName), new TJActionRequest(), itemId, quantity);
 		}
 	}
 

@@ -33,20 +33,26 @@ public class ShopFixture : LobbyFixture
     // A player scrolls the front screen's list to the shop row and taps its button (handler).
     public void TapRow(int shopItemNo, string handler)
     {
+        cShopListItem row = FindRow<cShopListItem>(r => r.GetShopData() != null && r.GetShopData().shop_item_info_no == shopItemNo);
+        if (row == null) throw new Exception("no list shows the shop row " + shopItemNo + ":\n" + Taps.Look());
+        row.SendMessage(handler);
+        Frames(30);
+    }
+
+    // The row of the front screen's lists (scrolled through) that matches; null when none does.
+    public T FindRow<T>(Func<T, bool> match) where T : Component
+    {
         foreach (UIDraggablePanel2 list in UnityEngine.Object.FindObjectsOfType(typeof(UIDraggablePanel2)))
         {
             if (!list.gameObject.activeInHierarchy) continue;
             for (int step = 0; step <= 20; step++)
             {
                 list.ScrollRatio = step / 20f;
-                cShopListItem row = list.GetComponentsInChildren<cShopListItem>().FirstOrDefault(r => r.GetShopData() != null && r.GetShopData().shop_item_info_no == shopItemNo);
-                if (row == null) continue;
-                row.SendMessage(handler);
-                Frames(30);
-                return;
+                T row = list.GetComponentsInChildren<T>().FirstOrDefault(match);
+                if (row != null) return row;
             }
         }
-        throw new Exception("no list shows the shop row " + shopItemNo + ":\n" + Taps.Look());
+        return null;
     }
 
     // Pulls the summon machine's lever down and lets it go (its press and drag, as the screen sends them), then waits the spin out.
@@ -442,5 +448,22 @@ public class ShopTests : IClassFixture<ShopFixture>
         {
             InAppPurchase.TestStore = null;
         }
+    }
+
+    // An offer completed in the offerwall (the test's own call raises its reward): its gift comes to the mailbox.
+    [Fact]
+    public void AnOfferwallRewardBringsItsGiftToTheMailbox()
+    {
+        int mails = mGame.Account.Mails.Count;
+        TapjoyUnity.TJPlacement.TestReward("offerwall", "TJ_OFFER_1", 1);
+        mGame.Frames(30);
+
+        Assert.Equal(mails + 1, mGame.Account.Mails.Count);
+        Assert.Equal(new[] { 1, 20001, 2 }, new[] { mGame.Account.Mails.Last().TargetType, mGame.Account.Mails.Last().InfoNo, mGame.Account.Mails.Last().Count });
+        Assert.Contains("TJ_OFFER_1", mGame.Account.UsedCoupons);
+        mGame.Tap("doMessage");
+        mGame.WaitFor<cUIMessage>();
+        mGame.Frames(30);
+        Assert.NotNull(mGame.FindRow<cUIMessageListItem>(r => r.mMessageItem != null && r.mMessageItem.message_no == mGame.Account.Mails.Last().No));
     }
 }
