@@ -117,7 +117,11 @@ namespace GameServer
 			else
 				Pay(a, s, (straight > 1 ? s.Sale - s.Straight : s.Sale) * count, order, auth);
 			a.ShopBuys[no] = a.Bought(no) + count;
-			Goods got = GiveGoods(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
+			Goods got = new Goods();
+			if (s.MoneyType == CostDragonOrb)
+				a.SendMail(MailReward, null, "", Types.REWARD_TYPE_ITEM, s.GiveItem, s.GiveCount * count);	// dragon orb goods come by mail
+			else
+				got = GiveGoods(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
 			if (s.MoneyType == CostCash)
 				Paid(a, s, got);
 			// The money as it is now, beside the result and in it (the shop rows read it from one, the list rows from the other).

@@ -15,6 +15,7 @@ public class ShopFixture : LobbyFixture
         account.MonthlyPass = 33001;		// a monthly pass bought two days ago
         account.MonthlyPassFrom = GameServer.Account.Today - 2;
         account.KeepAliveReached.Add(5);	// a stay of five minutes in an earlier session
+        account.DragonOrb = 50;
         account.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 10352, Count = Mileage });	// mileage, as earned in the store before
         account.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 60001, Count = 1000 });		// arena tokens, as won in the arena
     }
@@ -465,5 +466,24 @@ public class ShopTests : IClassFixture<ShopFixture>
         mGame.WaitFor<cUIMessage>();
         mGame.Frames(30);
         Assert.NotNull(mGame.FindRow<cUIMessageListItem>(r => r.mMessageItem != null && r.mMessageItem.message_no == mGame.Account.Mails.Last().No));
+    }
+
+    // The special shop's dragon orb tab: a row for dragon orbs, its goods sent to the mailbox.
+    [Fact]
+    public void TheDragonOrbShopSendsItsGoodsToTheMailbox()
+    {
+        int orbs = mGame.Account.DragonOrb, mails = mGame.Account.Mails.Count;
+        mGame.Tap("OnShopSelect");
+        mGame.OpenShop("OnSpecialShop");
+        mGame.Tap("OnTabDragonShop");
+        mGame.TapRow(35001, "doBuyShopItem");
+        mGame.WaitFor<cUITradeShopBuyAsk>();
+        mGame.Tap("doBuy");
+        Assert.Contains(DataString.Get("POPUP_ACHIEVE_REWARD_TO_MESSAGE"), Taps.Look());
+
+        Assert.Equal(orbs - 20, mGame.Account.DragonOrb);
+        Assert.Equal(orbs - 20, GlobalData.Instance.UserInfo.mDragonOrb);
+        Assert.Equal(mails + 1, mGame.Account.Mails.Count);
+        Assert.Equal(new[] { 1, 70002, 2 }, new[] { mGame.Account.Mails.Last().TargetType, mGame.Account.Mails.Last().InfoNo, mGame.Account.Mails.Last().Count });
     }
 }
