@@ -19,6 +19,8 @@ namespace GameServer
 		const int NickChangeWait = 7 * 86400;
 		// The item whose count is the account's mileage; the unspent accumulated mileage that earns its gift.
 		const int MileageItem = 10352, MileageGiftAt = 65000;
+		// What that gift is (an item and how many, by mail).
+		const int MileageGiftItem = 70003, MileageGiftCount = 5;
 
 		partial void AddShops()
 		{
@@ -29,6 +31,7 @@ namespace GameServer
 			On(ServerCmd.CHANGE_NICK_NAME, ChangeNickName);
 			On(ServerCmd.CHANGE_PASSWORD, ChangePassword);
 			On(ServerCmd.GET_ACCUM_MILEAGE, (a, r) => AccumMileage(a));
+			On(ServerCmd.BUY_ACCUM_MILEAGE_REWARD, MileageGift);
 			On(ServerCmd.GET_TRADE_SHOP_INFO, (a, r) => TradeShopInfo(a, Json.Int(r, "trade_shop_type")));
 			On(ServerCmd.CHANGE_TRADE_SHOP_INFO, ChangeTradeShop);
 			On(ServerCmd.BUY_TRADE_SHOP, BuyTradeShop);
@@ -394,6 +397,16 @@ namespace GameServer
 				a.SendMail(MailReward, null, "", type, infoNo, count);
 				return Json.Obj("target_type", type, "target_info_no", infoNo, "target_cnt", count);
 			}));
+		}
+
+		// Every MileageGiftAt of mileage earned brings a gift by mail; 402 while less is left unspent on gifts.
+		JsonData MileageGift(Account a, JsonData r)
+		{
+			if (a.AccumMileage - a.MileageGiftsUsed < MileageGiftAt) throw new Fail(402);
+			a.MileageGiftsUsed += MileageGiftAt;
+			a.MileageGiftAt = Account.Now;
+			a.SendMail(MailReward, null, "", Types.REWARD_TYPE_ITEM, MileageGiftItem, MileageGiftCount);
+			return AccumMileage(a);
 		}
 
 		// A new nick for the stars of the shop's nick row, once a week: 402 within the week, 403 shorter than 2, 405 another

@@ -16,6 +16,7 @@ public class ShopFixture : LobbyFixture
         account.MonthlyPassFrom = GameServer.Account.Today - 2;
         account.KeepAliveReached.Add(5);	// a stay of five minutes in an earlier session
         account.DragonOrb = 50;
+        account.AccumMileage = 65000;		// mileage earned before, enough for the mileage gift
         account.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 10352, Count = Mileage });	// mileage, as earned in the store before
         account.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 60001, Count = 1000 });		// arena tokens, as won in the arena
     }
@@ -279,6 +280,16 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Equal(5, GlobalData.Instance.UserInfo.GetItemByItemInfoNo(20002).mCount);
         Assert.Equal(stars, Stars);
         Assert.Equal((mileage - 300).ToString("#,##0"), shop.MileagePoint.text);
+
+        // The mileage earned reached the gift: it comes by mail, and the gauge starts again.
+        int mails = mGame.Account.Mails.Count;
+        Assert.True(shop.ReceiveAccumGift.activeSelf);
+        mGame.Tap("OnReceiveAccumMileageGift");
+        Assert.Contains(DataString.Get("UI_TEXT_ACCUM_MILEAGE_RECEIVE_REWARD"), Taps.Look());
+        Assert.Equal(65000, mGame.Account.MileageGiftsUsed);
+        Assert.Equal(new[] { 1, 70003, 5 }, new[] { mGame.Account.Mails.Last().TargetType, mGame.Account.Mails.Last().InfoNo, mGame.Account.Mails.Last().Count });
+        Assert.Equal(mails + 1, mGame.Account.Mails.Count);
+        Assert.False(shop.ReceiveAccumGift.activeSelf);
     }
 
     // The arena's trade shop: a slot's goods for arena tokens go to the mailbox; new goods for stars.
