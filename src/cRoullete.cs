@@ -458,12 +458,12 @@ public class cRoullete : PopupRootType {
 			case 0:
 			break;
 			
-			case (int)MoneyCostType.STAR:
+			case Types._dCOST_TYPE_STAR:
 			mSprMoneyType.spriteName = "cs_plunde_map_bg_jewely_icon";
 			mSprMoneyType.MakePixelPerfect();
 			break;
 			
-			case (int)MoneyCostType.GOLD:
+			case Types._dCOST_TYPE_GOLD:
 			mSprMoneyType.spriteName = "cs_shop_money";
 			mSprMoneyType.MakePixelPerfect();
 			break;
@@ -1850,9 +1850,9 @@ public class cRoullete : PopupRootType {
 		{
 			case 0 :
 				return 0;
-			case (int)MoneyCostType.STAR :
+			case Types._dCOST_TYPE_STAR :
 				return GlobalData.Instance.UserInfo.mStar;
-			case (int)MoneyCostType.GOLD :
+			case Types._dCOST_TYPE_GOLD :
 				return GlobalData.Instance.UserInfo.mGold;
 			case (int)MoneyCostType.HONOR :
 				return GlobalData.Instance.UserInfo.mHonor;
@@ -3594,10 +3594,10 @@ public class cRoullete : PopupRootType {
 		{
 		case 0:
 			break;
-		case (int)MoneyCostType.STAR:
+		case Types._dCOST_TYPE_STAR:
 			LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.STAR);
 			break;	
-		case (int)MoneyCostType.GOLD:
+		case Types._dCOST_TYPE_GOLD:
 			LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.GOLD);
 			break;
 		case (int)MoneyCostType.HONOR:

@@ -154,6 +154,7 @@ public class ShopTests : IClassFixture<ShopFixture>
         mGame.OpenShop("doShop");
         mGame.Tap("doTabA");
         mGame.TapRow(10005, "doBuyShopItem");
+        Assert.Equal("cs_plunde_map_bg_jewely_icon", mGame.WaitFor<cRoullete>().mSprMoneyType.spriteName);	// priced in stars
         mGame.PullLever();
 
         Assert.Equal(stars - 2700, Stars);
