@@ -25,8 +25,23 @@ public static partial class Prefabs
 		}, typeof(cUISpecialShop));
 		Popup("UI/Popup_Buy_Shop_Item", go => go.GetComponent<cUIPopupShopItem>().mPackageThumnailAtals = Items<UIAtlas>(go, "Atlas", 2), typeof(cUIPopupShopItem));
 		Popup("UI/Popup_Charge", typeof(cPopupCharge));
+		// The mileage shop: its rows are list rows of their own, bought after a question.
+		Popup("UI/Popup_Shop_Mileage_New", go => Row(go.GetComponent<cUIMileageShopNew>().MileageScrollView, typeof(cUIShopListItemBase)), typeof(cUIMileageShopNew));
+		Popup("UI/Popup_ShopBuyAsk", go => go.GetComponent<cUIShopBuyAsk>().ShopIconAtlas = Items<UIAtlas>(go, "Atlas", 2), typeof(cUIShopBuyAsk));
+		Popup("UI/Popup_Vip_Levelup", typeof(cUIPopupVIPLevelUp));
+		Popup("UI/Popup_VipDetailPage", typeof(cUIPopupVIPDetailPage));
+		Popup("UI/Popup_Growup_Lord", typeof(cUIPopupVIPLevelUp));
+		// The monthly pass's board (the Lobby's monthly reward button): a day's slot, wired inside, that the board copies for each day.
+		foreach (string board in new[] { "UI/Popup_Month_Attendance", "UI/Popup_Month_Attendance_Trial" })
+			Popup(board, go =>
+			{
+				cMonthlyStar star = go.GetComponent<cMonthlyStar>();
+				UnityEngine.Object.DestroyImmediate(star.mDayObject.gameObject);
+				star.mDayObject = Template(go.transform, typeof(cMonthlyStarItem)).GetComponent<cMonthlyStarItem>();
+			}, typeof(cMonthlyStar));
 		Popup("UI/Popup_Change_Name", typeof(cUIPopupBuyChangeNickName));
 		Popup("UI/popup_change_pw", typeof(PopupChangePw));
+		Popup("UI/Popup_InputCoupon", typeof(cGameOptionCoupon));
 
 		// The summon machine: its lever pressed through the popup's camera, each effect in a gold and a silver kind; the ten-card
 		// popups are made from their own prefabs when a ten-summon first needs them.
@@ -76,6 +91,8 @@ public static partial class Prefabs
 				if (i <= (int)cUINormalShop.ETabType.Gold) ShopRows(shop.ScrollView[i]);
 				else Row(shop.ScrollView[i], typeof(cTradeShopListItem));
 		}, typeof(cUINormalShop));
+		Popup("UI/Popup_TradeShopBuyAsk", typeof(cUITradeShopBuyAsk));
+		Popup("UI/Popup_TradeShopRefreshAsk", typeof(cUITradeShopRefreshAsk));
 	}
 
 	// Shop rows: their thumbnails come from two atlases (icons named cs2_* from the second).
