@@ -15,15 +15,18 @@ namespace GameServer
 		int mPort;
 		PatchFiles mPatch;
 		Game mGame;
+		Chat mChat;
 
 		// The game's state, for a test's own calls (lock it while changing an account).
 		public Game Game { get { return mGame; } }
+		public Chat Chat { get { return mChat; } }
 
 		public void Start(int port, string dataDir)
 		{
 			mPort = port;
 			mPatch = new PatchFiles(dataDir);
 			mGame = new Game(dataDir);
+			mChat = new Chat(mGame, dataDir);
 			mListener = new HttpListener();
 			mListener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			mListener.Start();
@@ -54,6 +57,11 @@ namespace GameServer
 		void Handle(object state)
 		{
 			HttpListenerContext context = (HttpListenerContext)state;
+			if (context.Request.IsWebSocketRequest && context.Request.Url.AbsolutePath == "/socket.io/")
+			{
+				mChat.Accept(context);
+				return;
+			}
 			int status = 200;
 			byte[] body;
 			try

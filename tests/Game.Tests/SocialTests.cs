@@ -189,6 +189,61 @@ public class SocialTests : IClassFixture<SocialFixture>
         Assert.Equal(new[] { mGame.Account.UserNo }, host.Account.Invites);
     }
 
+    [Fact]
+    public void AChatLineIsHandedToTheChannelsClients()
+    {
+        OtherPlayer pen = Register("Pen");
+        cChatManager chat = cChatManager.Instance;
+        Assert.True(mGame.RunUntil(() => chat.IsConnected() && chat.GetChatInfo(cChatManager.EChatType.NORMAL).IsConnected));
+        string channel = chat.GetChatInfo(cChatManager.EChatType.NORMAL).Channel;
+        Assert.Contains(mGame.Account.UserNo, mGame.Server.Chat.UsersIn(channel));
+        using (ChatClient penChat = new ChatClient(pen, channel))
+        {
+            Assert.True(mGame.RunUntil(() => mGame.Server.Chat.UsersIn(channel).Contains(pen.UserNo)));
+            cUINormalChat window = chat.chat.NormalChat;
+            chat.ShowChat(true);
+            window.Message.value = "Hello there";
+            window.SendMessage("OnSendMessage");
+            // The chat's word filter lowercases what is sent.
+            Assert.True(mGame.RunUntil(() => penChat.Lines.Contains("Tester: hello there")));
+            penChat.Say(channel, "Hi Tester");
+            Assert.True(mGame.RunUntil(() => window.ChatView.GetComponentsInChildren<cChattingLine_New>().Any(l => l.mNormalMsg.text.Contains("Hi Tester"))));
+        }
+    }
+
+    // A chat client of another player, as the game's client talks to the chat end (the socket.io stand-in, the chat key).
+    class ChatClient : System.IDisposable
+    {
+        readonly SocketIOClient.Client mSocket = new SocketIOClient.Client(System.Environment.GetEnvironmentVariable("GAME_HOST_MAP"));
+        readonly string mKey = cNetworkManager.Instance.GetChatEncryptKey();
+        public readonly System.Collections.Concurrent.ConcurrentBag<string> Lines = new System.Collections.Concurrent.ConcurrentBag<string>();
+
+        public ChatClient(OtherPlayer player, string channel)
+        {
+            mSocket.On("packet", m =>
+            {
+                LitJson.JsonData p = LitJson.JsonMapper.ToObject(Crypto.AES_decrypt((string)LitJson.JsonMapper.ToObject((string)m.Json.args[0])["data"], mKey));
+                int cmd = (int)p["cmd"];
+                if (cmd == 1) Emit(GameServer.Json.Obj("cmd", 2, "data", GameServer.Json.Obj("user_no", player.UserNo)));
+                else if (cmd == 2) Emit(GameServer.Json.Obj("cmd", 3, "data", GameServer.Json.Obj("chat_type", 1, "user_no", player.UserNo, "channel", channel)));
+                else if (cmd == 3 && (int)p["data"]["chat_type"] == 3) Lines.Add((string)p["data"]["nick_name"] + ": " + (string)p["data"]["message"]);
+            });
+            mSocket.Connect();
+        }
+
+        public void Say(string channel, string message)
+        {
+            Emit(GameServer.Json.Obj("cmd", 3, "data", GameServer.Json.Obj("chat_type", 3, "channel", channel, "message", message)));
+        }
+
+        void Emit(LitJson.JsonData packet)
+        {
+            mSocket.Emit("packet", GameServer.Json.Obj("data", Crypto.AES_encrypt(packet.ToJson(), mKey)).ToJson());
+        }
+
+        public void Dispose() { mSocket.Dispose(); }
+    }
+
     // Another player: an account registered and logged in through the server's own commands (a test's own call).
     class OtherPlayer
     {
