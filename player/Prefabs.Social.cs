@@ -56,6 +56,18 @@ public static partial class Prefabs
 			skills.TooltipTitle = Items<UILabel>(skills.gameObject, "TooltipTitle", 5);
 			skills.Tooltip = Items<UILabel>(skills.gameObject, "TooltipText", 5);
 		}, typeof(cLobbyVisitFriend));
+		// Achievements: one list per tab with its "new" mark; only the first four tabs have an icon.
+		Popup("UI/Popup_Achieve", go =>
+		{
+			cUIAchieve achieve = go.GetComponent<cUIAchieve>();
+			Rows(achieve.mScrollViews, typeof(cUIAchieveListItem));
+			achieve.mTabNewObject = Children(go, "TabNew", cUIAchieve._dMAX);
+			for (int i = 4; i < cUIAchieve._dMAX; i++)
+			{
+				UnityEngine.Object.DestroyImmediate(achieve.mImgBtnIcons[i].gameObject);
+				achieve.mImgBtnIcons[i] = null;
+			}
+		}, typeof(cUIAchieve));
 		// A reward's summary (achievements, the monster book's sets): one reward alone, or a list of them.
 		Popup("UI/Popup_Achieve_Reward", go =>
 		{

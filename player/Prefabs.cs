@@ -143,7 +143,6 @@ public static partial class Prefabs
 		Prefab("Actor/shadow");
 		Prefab("Lobby_flag_01", go => go.GetComponent<cLobbyFlag>().mSymbolRenderer.sharedMaterial = new Material(Shader.Find("Diffuse")), typeof(cLobbyFlag));
 		Popup("UI/Popup_01ChoiceType", typeof(cUIBattleTypeChoice));
-		Popup("UI/Popup_Achieve", go => Rows(go.GetComponent<cUIAchieve>().mScrollViews, typeof(cUIAchieveListItem)), typeof(cUIAchieve));
 		Popup("UI/Popup_ChoiceMission", typeof(cChoiceMissionPopup));
 		// Only the first button's "new" mark is used.
 		Popup("UI/Popup_ChoicePVP", go => go.GetComponent<cUIChoicePVP>().NewIcon = Children(go, "NewIcon", 1), typeof(cUIChoicePVP));

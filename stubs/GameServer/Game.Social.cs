@@ -70,6 +70,9 @@ namespace GameServer
 				return Json.Obj();
 			});
 			On(ServerCmd.MESSAGE_SEND_HONOR, SendHonor);
+			On(ServerCmd.ACHIEVE_LIST, (a, r) => Json.Obj("list", Json.Arr(Achieves(a), x => Json.Obj("achieve_group_no", x.Group, "achieve_level", x.Level,
+				"achieve_cnt", x.Count, "status", x.Status))));
+			On(ServerCmd.RECIEVE_ACHIEVE_REWARD, AchieveReward);
 			On(ServerCmd.VISIT_FRIEND, (a, r) =>
 			{
 				Account f;
@@ -88,6 +91,73 @@ namespace GameServer
 			Account.Hero leader = f.Leader;
 			if (leader != null && !team.Contains(leader)) team.Insert(0, leader);
 			return team.Take(5);
+		}
+
+		// An achievement's state: its group's current level (the last one once all are taken), the count toward it, and
+		// "C" complete (its reward waits), "I" in progress or "E" every level's reward taken.
+		class Achieve { public int Group, Level, Count; public string Status; public string[] Row; }
+
+		// The achieve_info rows of the groups whose count this server keeps (eAchieve columns: 0 info, 1 group, 2 level, 3 need,
+		// 4 type, 11-13 reward), the account's state in each.
+		List<Achieve> Achieves(Account a)
+		{
+			List<Achieve> list = new List<Achieve>();
+			foreach (IGrouping<string, string[]> group in Rows("achieve_info").Where(f => f.Length == 15).GroupBy(f => f[1]))
+			{
+				int no = int.Parse(group.Key), level;
+				int? count = AchieveCount(a, no);
+				if (count == null) continue;
+				if (!a.AchieveLevels.TryGetValue(no, out level)) level = 1;
+				string[] row = group.FirstOrDefault(f => f[2] == level.ToString());
+				bool done = row == null;
+				if (done) row = group.OrderBy(f => int.Parse(f[2])).Last();
+				list.Add(new Achieve { Group = no, Level = int.Parse(row[2]), Count = count.Value, Row = row,
+					Status = done ? "E" : count.Value >= int.Parse(row[3]) ? "C" : "I" });
+			}
+			return list;
+		}
+
+		// What the account has done toward an achievement group (cAchieveItem.EGroup); null for a group this server keeps no count of.
+		static int? AchieveCount(Account a, int group)
+		{
+			switch ((cAchieveItem.EGroup)group)
+			{
+				case cAchieveItem.EGroup.LordLevelUp: return a.LordLevel;
+				case cAchieveItem.EGroup.GiftCount: return a.HonorGifts;
+				case cAchieveItem.EGroup.AchieveCount: return a.AchieveRewards;
+				case cAchieveItem.EGroup.FriendAdd: return a.Friends.Count;
+				case cAchieveItem.EGroup.HeroGain: return a.Heroes.Count;
+			}
+			return null;
+		}
+
+		// receive_type 1: the group achieve_group_no's reward (401 no such achievement, 403 all taken, 408 not complete);
+		// 2: every complete one of the achievement type achieve_group_no (an empty list when none is).
+		JsonData AchieveReward(Account a, JsonData r)
+		{
+			int type = Json.Int(r, "receive_type"), no = Json.Int(r, "achieve_group_no");
+			List<Achieve> list = Achieves(a);
+			List<Achieve> taken;
+			if (type == 1)
+			{
+				Achieve one = list.FirstOrDefault(x => x.Group == no);
+				if (one == null) throw new Fail(401);
+				if (one.Status == "E") throw new Fail(403);
+				if (one.Status != "C") throw new Fail(408);
+				taken = new List<Achieve> { one };
+			}
+			else if (type == 2)
+				taken = list.Where(x => x.Status == "C" && x.Row[4] == no.ToString()).ToList();
+			else
+				throw new Fail(ParamErr);
+			JsonData rewards = Json.Empty();
+			foreach (Achieve x in taken)
+			{
+				a.AchieveLevels[x.Group] = x.Level + 1;
+				a.AchieveRewards++;
+				rewards.Add(Give(a, int.Parse(x.Row[11]), int.Parse(x.Row[12]), int.Parse(x.Row[13])));
+			}
+			return Json.Obj("reward_list", rewards);
 		}
 
 		// Honor a friend's gift gives, once a day a friend: the giver earns it, the friend gets it by mail.
@@ -148,6 +218,7 @@ namespace GameServer
 			int sent;
 			if (a.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today) throw new Fail(403);
 			a.HonorSent[f.UserNo] = Account.Today;
+			a.HonorGifts++;
 			Account.Item honor = a.GainItem(HonorItem, FriendHonor);
 			f.SendMail(MailReward, a, "", Types.REWARD_TYPE_ITEM, HonorItem, FriendHonor);
 			return Json.Obj("honor", honor.Count, "honor_item_no", honor.No);

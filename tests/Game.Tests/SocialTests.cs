@@ -244,6 +244,30 @@ public class SocialTests : IClassFixture<SocialFixture>
         public void Dispose() { mSocket.Dispose(); }
     }
 
+    [Fact]
+    public void ACompleteAchievementsRewardIsTakenAndAnIncompleteOneRefused()
+    {
+        mGame.Tap("doAchievement");
+        mGame.WaitFor<cUIAchieve>();
+        mGame.Tap("doBattle");
+        cUIAchieveListItem lord = Row<cUIAchieveListItem>(r => r.mAchieveItem.Name == "Young Lord");
+        Assert.True(lord.mRewardButtonObject.activeSelf);
+        int bread = Count(20003);
+        lord.SendMessage("doClick");
+        mGame.WaitFor<cUIPopupSimpleRewardAlram>().ClosePopup();
+        mGame.Frames(30);
+        Assert.Equal(bread + 1, Count(20003));
+        Assert.Equal(2, mGame.Account.AchieveLevels[2]);
+        Assert.True(Row<cUIAchieveListItem>(r => r.mAchieveItem.Name == "Young Lord").mGOComplete.activeSelf);
+
+        // Two heroes of three: the server's 408, which the client tells.
+        mGame.Tap("doHero");
+        Row<cUIAchieveListItem>(r => r.mAchieveItem.Name == "A Small Company").SendMessage("doClick");
+        mGame.Frames(30);
+        Assert.Contains("UI_TEXT_NO_COMPLETE_ACHIEVE", Taps.Look());
+        Assert.False(mGame.Account.AchieveLevels.ContainsKey(20));
+    }
+
     // Another player: an account registered and logged in through the server's own commands (a test's own call).
     class OtherPlayer
     {
