@@ -322,9 +322,9 @@ namespace GameServer
 		}
 
 		// An item's item_info row (eItemType columns), or null.
-		string[] ItemRow(int infoNo) { return Rows("item_info").FirstOrDefault(f => f.Length > (int)eItemType.ITEM_AMOUNT && f[1] == infoNo.ToString()); }
-		string ItemIcon(int infoNo) { string[] f = ItemRow(infoNo); return f == null ? "" : f[(int)eItemType.ICON]; }
-		int ItemType(int infoNo) { string[] f = ItemRow(infoNo); return f == null ? -1 : int.Parse(f[(int)eItemType.ITEM_TYPE]); }
-		int ItemAmount(int infoNo) { string[] f = ItemRow(infoNo); return f == null ? 0 : int.Parse(f[(int)eItemType.ITEM_AMOUNT]); }
+		string[] ItemInfoRow(int infoNo) { return Rows("item_info").FirstOrDefault(f => f.Length > (int)eItemType.ITEM_AMOUNT && f[1] == infoNo.ToString()); }
+		string ItemIcon(int infoNo) { string[] f = ItemInfoRow(infoNo); return f == null ? "" : f[(int)eItemType.ICON]; }
+		int ItemType(int infoNo) { string[] f = ItemInfoRow(infoNo); return f == null ? -1 : int.Parse(f[(int)eItemType.ITEM_TYPE]); }
+		int ItemAmount(int infoNo) { string[] f = ItemInfoRow(infoNo); return f == null ? 0 : int.Parse(f[(int)eItemType.ITEM_AMOUNT]); }
 	}
 }
