@@ -90,11 +90,11 @@ public class NetworkTests : IDisposable
     public void UnservedCommandAsksTheUserAndCancelHandsTheErrorToTheCaller()
     {
         tResult got = null;
-        Protocol.AchieveList(new tNetworkReceiver(this, (r, next) => { got = r; next(0); }));
+        Protocol.CheckReelindex(new tNetworkReceiver(this, (r, next) => { got = r; next(0); }));
 
         NetworkPopup popup = WaitForPopup();
         Assert.Null(got);
-        Assert.Equal((ServerCmd.ACHIEVE_LIST + 1) + ".300", popup.ErrorCode.text);
+        Assert.Equal((ServerCmd.MER_CHECK_GOTCHA_PAN + 1) + ".300", popup.ErrorCode.text);
         popup.CancelClick();
         Assert.Equal(cNetworkManager.ERROR_NO_HANDLER, got.Status);
     }

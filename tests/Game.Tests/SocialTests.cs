@@ -79,10 +79,14 @@ public class SocialTests : IClassFixture<SocialFixture>
         mGame.Tap("doMonBook");
         mGame.WaitFor<cMonBook>();
         mGame.Frames(30);
-        Assert.Equal("  <9ce123>1 <ffffff>/ 5", Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue).mLblInfo.text);
-        Assert.True(Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue + 1).mMonBookItemBtn.Count(b => b.gameObject.activeSelf) == 5);
+        // The water heroes (one of them the account's), nine a row; the weapons (the count of those owned is kept by the
+        // rows for the whole run).
+        int water = GameData.Instance.mHeros.list.Values.Count(h => h.battleType == 1 && h.heroInfoNo < 10000 && h.monbook_sort_no != 0);
+        int weapons = GameData.Instance.mEquip.list.Values.Count(e => e.mType == 0 || e.mType == 3);
+        Assert.Equal("  <9ce123>1 <ffffff>/ " + water, Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue).mLblInfo.text);
+        Assert.Equal(System.Math.Min(9, water), Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue + 1).mMonBookItemBtn.Count(b => b.gameObject.activeSelf));
         mGame.Tap("doEquip");
-        Assert.Equal("  <9ce123>0 <ffffff>/ 2", Row<cUIMonBookEquipItem_All>(r => r.mIndex == 0).mLblInfo.text);
+        Assert.EndsWith(" <ffffff>/ " + weapons, Row<cUIMonBookEquipItem_All>(r => r.mIndex == 0).mLblInfo.text);
 
         mGame.Tap("doSet");
         int scrolls = Count(20002);
