@@ -15,7 +15,6 @@ namespace GameServer
 		public List<int> Friends = new List<int>();			// user numbers of the account's friends (a friendship is on both accounts)
 		public List<int> Invites = new List<int>();			// user numbers that invited this account, oldest first
 		public Dictionary<int, int> HonorSent = new Dictionary<int, int>();	// friend's user number -> the day honor was last sent to them
-		public int LastLogin = Now;
 		public const int InviteNotify = 21, FriendNotify = 22;	// the friends popup's red dots: an invitation came, a friend was added
 
 		// The hero the account shows to others: its party leader, else its first hero; null with no hero.
@@ -45,15 +44,5 @@ namespace GameServer
 		}
 
 		public const int MailNotify = 10;	// the mailbox's red dot (noti_type)
-
-		// Adds count of an item (a new item number for a kind the account has none of).
-		public Item GainItem(int infoNo, int count)
-		{
-			Item item = Items.FirstOrDefault(i => i.InfoNo == infoNo);
-			if (item == null)
-				Items.Add(item = new Item { No = Items.Select(i => i.No).DefaultIfEmpty(0).Max() + 1, InfoNo = infoNo });
-			item.Count += count;
-			return item;
-		}
 	}
 }

@@ -155,7 +155,7 @@ namespace GameServer
 			{
 				a.AchieveLevels[x.Group] = x.Level + 1;
 				a.AchieveRewards++;
-				rewards.Add(Give(a, int.Parse(x.Row[11]), int.Parse(x.Row[12]), int.Parse(x.Row[13])));
+				rewards.Add(GiveTarget(a, int.Parse(x.Row[11]), int.Parse(x.Row[12]), int.Parse(x.Row[13])));
 			}
 			return Json.Obj("reward_list", rewards);
 		}
@@ -169,7 +169,7 @@ namespace GameServer
 		IEnumerable<Account> Strangers(Account a)
 		{
 			return mByUser.Values.Where(x => x != a && !x.Withdrawn && !a.Friends.Contains(x.UserNo) && !a.Invites.Contains(x.UserNo) && !x.Invites.Contains(a.UserNo))
-				.OrderByDescending(x => x.LastLogin);
+				.OrderByDescending(x => x.LastConnect);
 		}
 
 		// Another player as the friends screens read one: the lord, its level, the leader hero, how long ago it was seen.
@@ -178,7 +178,7 @@ namespace GameServer
 			Account.Hero leader = f.Leader;
 			int sent;
 			return Json.Obj("user_no", f.UserNo, "nick_name", f.Nick, "thumbnail", "", "hero_no", f.LordNo, "hero_info_no", f.LordInfoNo, "level", f.LordLevel,
-				"last_connect", Account.Now - f.LastLogin, "leader_mercenary_no", leader == null ? 0 : leader.No,
+				"last_connect", Account.Now - f.LastConnect, "leader_mercenary_no", leader == null ? 0 : leader.No,
 				"leader_mercenary_info_no", leader == null ? 0 : leader.InfoNo, "leader_mercenary_exp", leader == null ? 0 : leader.Exp,
 				"is_send_honor", me.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today ? 1 : 0, "use_friend_left_sec", 0, "is_real", 1);
 		}
@@ -219,7 +219,7 @@ namespace GameServer
 			if (a.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today) throw new Fail(403);
 			a.HonorSent[f.UserNo] = Account.Today;
 			a.HonorGifts++;
-			Account.Item honor = a.GainItem(HonorItem, FriendHonor);
+			Account.Item honor = a.AddItem(HonorItem, FriendHonor);
 			f.SendMail(MailReward, a, "", Types.REWARD_TYPE_ITEM, HonorItem, FriendHonor);
 			return Json.Obj("honor", honor.Count, "honor_item_no", honor.No);
 		}
@@ -236,26 +236,7 @@ namespace GameServer
 			if (a.BookRewards.Contains(group)) throw new Fail(402);
 			a.BookRewards.Add(group);
 			int type = int.Parse(f[7]), infoNo = int.Parse(f[8]), count = int.Parse(f[9]);
-			return Json.Obj("reward_list", Json.Arr(new[] { Give(a, type, infoNo, count) }, x => x));
-		}
-
-		// A reward of the tables (target type Types.REWARD_TYPE_*) into the account: {target_type, target_info_no, target_no, target_cnt}.
-		JsonData Give(Account a, int type, int infoNo, int count)
-		{
-			int no;
-			if (type == Types.REWARD_TYPE_EQUIP)
-			{
-				a.Equips.Add(new Account.Equip { No = no = a.Equips.Select(x => x.No).DefaultIfEmpty(0).Max() + 1, InfoNo = infoNo });
-				count = 1;
-			}
-			else if (type == Types.REWARD_TYPE_HERO)
-			{
-				a.Heroes.Add(new Account.Hero { No = no = a.Heroes.Select(x => x.No).DefaultIfEmpty(a.LordNo).Max() + 1, InfoNo = infoNo });
-				count = 1;
-			}
-			else
-				no = a.GainItem(infoNo, count).No;
-			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", count);
+			return Json.Obj("reward_list", Json.Arr(new[] { GiveTarget(a, type, infoNo, count) }, x => x));
 		}
 
 		const int MailText = 10;
@@ -278,9 +259,9 @@ namespace GameServer
 				else if (m.TargetType == Types.REWARD_TYPE_ITEM && IsApItem(m.InfoNo))
 					addAp += ItemAmount(m.InfoNo) * m.Count;
 				else
-					got.Add(Give(a, m.TargetType, m.InfoNo, m.Count));
+					got.Add(GiveTarget(a, m.TargetType, m.InfoNo, m.Count));
 			}
-			Account.Item honor = addHonor > 0 ? a.GainItem(HonorItem, addHonor) : a.Items.FirstOrDefault(i => i.InfoNo == HonorItem);
+			Account.Item honor = addHonor > 0 ? a.AddItem(HonorItem, addHonor) : a.Items.FirstOrDefault(i => i.InfoNo == HonorItem);
 			a.Ap += addAp;
 			if (a.Mails.Count == 0) a.Notify.Remove(Account.MailNotify);
 			return Json.Obj("gold", a.Gold, "star", a.Star, "ap", a.Ap, "honor", honor == null ? 0 : honor.Count, "honor_item_no", honor == null ? 0 : honor.No,

@@ -244,7 +244,6 @@ namespace GameServer
 			if (a.Withdrawn) { mLastWithdrawn = a; throw new Fail(406); }
 			if (a.DevicePw != Json.Int(r, "pw")) throw new Fail(405);
 			a.Session = Guid.NewGuid().ToString("N");
-			a.LastLogin = Account.Now;
 			a.ChargeAp();
 			// point: points this login earns (none here).
 			return Json.Obj("time", Account.Now, "user_no", a.UserNo, "session", a.Session, "point", 0,
