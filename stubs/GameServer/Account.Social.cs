@@ -14,6 +14,7 @@ namespace GameServer
 		public int NextMailNo = 1;
 		public List<int> Friends = new List<int>();			// user numbers of the account's friends (a friendship is on both accounts)
 		public List<int> Invites = new List<int>();			// user numbers that invited this account, oldest first
+		public Dictionary<int, int> HelperUsed = new Dictionary<int, int>();	// helper's user number -> when a battle last started with them
 		public Dictionary<int, int> HonorSent = new Dictionary<int, int>();	// friend's user number -> the day honor was last sent to them
 		public const int InviteNotify = 21, FriendNotify = 22;	// the friends popup's red dots: an invitation came, a friend was added
 

@@ -41,6 +41,30 @@ namespace GameServer
 				if (Json.Int(r, "list_type") != 1) throw new Fail(ParamErr);	// 1: the invitations the account received
 				return Json.Obj("invitations", Json.Arr(a.Invites.Select(n => mByUser[n]), f => Player(f, a)));
 			});
+			// The battle helpers of a stage: the players the account may meet, but those it used within the reuse time.
+			On(ServerCmd.FRIEND_RECOMMEND_LIST, (a, r) =>
+			{
+				Json.Int(r, "field_info_no");
+				return Json.Obj("list", Json.Arr(Strangers(a).Where(f => HelperLeft(a, f.UserNo) == 0).Take(Json.Int(r, "cnt")), f =>
+				{
+					JsonData helper = Player(f, a);
+					helper["leader_mercenary_level"] = f.Leader == null ? 0 : HeroLevel(f.Leader);
+					return helper;
+				}));
+			});
+			// A stage battle's helper (friend_user_no, 0 for none): 411 while it is within its reuse time (or no player);
+			// the start marks its time.
+			Func<Account, JsonData, JsonData> start;
+			if (mCommands.TryGetValue(ServerCmd.BATTLE_START, out start))
+				On(ServerCmd.BATTLE_START, (a, r) =>
+				{
+					int helper = Json.Has(r, "friend_user_no") ? Json.Int(r, "friend_user_no") : 0;
+					if (helper > 0 && (!mByUser.ContainsKey(helper) || HelperLeft(a, helper) > 0)) throw new Fail(411);
+					JsonData reply = start(a, r);
+					if (helper > 0) a.HelperUsed[helper] = Account.Now;
+					reply["left_friend_reuse_sec"] = HelperLeft(a, helper);
+					return reply;
+				});
 			On(ServerCmd.FRIEND_RECOMMEND_LIST_NONE_FIELD, (a, r) => Json.Obj("list", Json.Arr(Strangers(a).Take(Json.Int(r, "cnt")), f => Player(f, a))));
 			On(ServerCmd.FRIEND_SERCH, (a, r) =>
 			{
@@ -160,6 +184,16 @@ namespace GameServer
 			return Json.Obj("reward_list", rewards);
 		}
 
+		// How long a helper rests between two battles of the same account (a setting of the server).
+		const int HelperReuseSeconds = 3600;
+
+		// The seconds until the account may take the player as a helper again; 0 now.
+		static int HelperLeft(Account a, int userNo)
+		{
+			int used;
+			return a.HelperUsed.TryGetValue(userNo, out used) ? Math.Max(0, used + HelperReuseSeconds - Account.Now) : 0;
+		}
+
 		// Honor a friend's gift gives, once a day a friend: the giver earns it, the friend gets it by mail.
 		const int FriendHonor = 10;
 
@@ -180,7 +214,7 @@ namespace GameServer
 			return Json.Obj("user_no", f.UserNo, "nick_name", f.Nick, "thumbnail", "", "hero_no", f.LordNo, "hero_info_no", f.LordInfoNo, "level", f.LordLevel,
 				"last_connect", Account.Now - f.LastConnect, "leader_mercenary_no", leader == null ? 0 : leader.No,
 				"leader_mercenary_info_no", leader == null ? 0 : leader.InfoNo, "leader_mercenary_exp", leader == null ? 0 : leader.Exp,
-				"is_send_honor", me.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today ? 1 : 0, "use_friend_left_sec", 0, "is_real", 1);
+				"is_send_honor", me.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today ? 1 : 0, "use_friend_left_sec", HelperLeft(me, f.UserNo), "is_real", 1);
 		}
 
 		// 404 no such player, 405 a friend already, 403 invited already (either way), 406 either friend list is full.

@@ -114,8 +114,8 @@ namespace GameServer
 			AddGuilds();
 			AddNewLand();
 			AddShops();
-			AddSocial();
 			AddBattles();
+			AddSocial();	// last: it keeps the helper a battle starts with
 		}
 
 		partial void AddHost();

@@ -10,12 +10,16 @@ public class SocialFixture : LobbyFixture
     public readonly bool EntryBoardDay1Stamped;
     public readonly int[] EntryMailItems;
 
-    // Two heroes of the monster book's first set and a lord past the friends' menu lock (a test's own call, at register).
+    // Two heroes of the monster book's first set (the mission party), a lord past the friends' menu lock (a test's own call, at register).
     protected override void Give(GameServer.Account account)
     {
         account.LordLevel = 3;
         account.Heroes.Add(new GameServer.Account.Hero { No = 2, InfoNo = 1001 });
         account.Heroes.Add(new GameServer.Account.Hero { No = 3, InfoNo = 1002 });
+        // Both in the mission party; past the tutorial's own battle helpers.
+        account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = 0, HeroNo = 2, IsLeader = 1 });
+        account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = 1, HeroNo = 3 });
+        account.Tutorials.Add(10227);
     }
 
     public SocialFixture()
@@ -270,6 +274,42 @@ public class SocialTests : IClassFixture<SocialFixture>
         mGame.Frames(30);
         Assert.Contains("UI_TEXT_NO_COMPLETE_ACHIEVE", Taps.Look());
         Assert.False(mGame.Account.AchieveLevels.ContainsKey(20));
+    }
+
+    [Fact]
+    public void AStageBattleStartsWithAPickedHelper()
+    {
+        OtherPlayer aide = Register("Aide");
+        mGame.Tap("doGoBattleField");
+        mGame.Tap("OnMission");
+        c3DMapStageInfoItem stage = null;
+        Assert.True(mGame.RunUntil(() => (stage = Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .FirstOrDefault(i => i.mForm != null && i.mForm.stage_info_no == 10101)) != null, 600), Taps.Look());
+        mGame.Frames(60);
+        stage.SendMessage("doSelectItem");
+        mGame.WaitFor<cUIStageInfo>();
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), Taps.Look());
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Frames(30);
+        Row<cFriendListItem>(r => r.mFriend != null && r.mFriend.mUserNo == aide.UserNo).SendMessage("selectHeroItem");
+        Assert.Equal(aide.UserNo, GlobalData.Instance.mHelperInfo.mUserNo);
+        mGame.Tap("doBattleStart");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 900), Taps.Look());
+        Assert.True(mGame.Account.HelperUsed.ContainsKey(aide.UserNo));
+        Assert.Equal(3600, GlobalData.Instance.mHelperInfo.use_friend_left_sec);
+
+        // Resting after the battle: no helper again within the reuse time.
+        Assert.Equal(411, OtherStart(aide.UserNo));
+    }
+
+    // A stage start with the helper, as the client sends it (the account's own session).
+    int OtherStart(int helper)
+    {
+        OtherPlayer me = new OtherPlayer { Game = mGame.Server.Game, Nick = LobbyFixture.Nick, UserNo = mGame.Account.UserNo, Session = mGame.Account.Session };
+        return me.Send(ServerCmd.BATTLE_START, "stage_info_no", 10101, "party", GameServer.Json.Empty(), "friend_user_no", helper).Status;
     }
 
     // Another player: an account registered and logged in through the server's own commands (a test's own call).
