@@ -308,8 +308,30 @@ public class SocialTests : IClassFixture<SocialFixture>
     // A stage start with the helper, as the client sends it (the account's own session).
     int OtherStart(int helper)
     {
-        OtherPlayer me = new OtherPlayer { Game = mGame.Server.Game, Nick = LobbyFixture.Nick, UserNo = mGame.Account.UserNo, Session = mGame.Account.Session };
-        return me.Send(ServerCmd.BATTLE_START, "stage_info_no", 10101, "party", GameServer.Json.Empty(), "friend_user_no", helper).Status;
+        return Me().Send(ServerCmd.BATTLE_START, "stage_info_no", 10101, "party", GameServer.Json.Empty(), "friend_user_no", helper).Status;
+    }
+
+    // The test account's own client, for a command the screen sends otherwise.
+    OtherPlayer Me()
+    {
+        return new OtherPlayer { Game = mGame.Server.Game, Nick = LobbyFixture.Nick, UserNo = mGame.Account.UserNo, Session = mGame.Account.Session };
+    }
+
+    [Fact]
+    public void TheLordLevelEventsRewardsReachedAreMailed()
+    {
+        mGame.Tap("doRewardPopup");
+        mGame.WaitFor<cPopupReward>();
+        mGame.Tap("OnLordLevelRewardMenu");
+        Assert.NotEmpty(Rows<cUILordLevelRewardListItem>());
+        mGame.Tap("OnReceiveAllButton");
+        Assert.Equal(new[] { 2, 3 }, mGame.Account.EventRewards.OrderBy(x => x).ToArray());
+        Assert.Contains(mGame.Account.Mails, m => m.InfoNo == 20001 && m.Count == 2);
+        Assert.Contains(mGame.Account.Mails, m => m.InfoNo == 20002 && m.Count == 2);
+        Assert.Contains("UI_LABEL_ACHIEVE_CONFIRM", Taps.Look());
+        // Level 5 is not reached, and level 3's is taken: the client's 401.
+        Assert.Equal(401, Me().Send(ServerCmd.RECEIVE_EVENT_REARD, "attendance_type", 5, "idx", 5).Status);
+        Assert.Equal(401, Me().Send(ServerCmd.RECEIVE_EVENT_REARD, "attendance_type", 5, "idx", 3).Status);
     }
 
     // Another player: an account registered and logged in through the server's own commands (a test's own call).
@@ -374,5 +396,50 @@ public class SocialTests : IClassFixture<SocialFixture>
     static T[] Rows<T>() where T : Component
     {
         return Object.FindObjectsOfType(typeof(T)).Cast<T>().Where(r => r.gameObject.activeInHierarchy).ToArray();
+    }
+}
+
+// The Lobby's start chain on an account past the tutorial that opens the starter sets: the attendance board, then the sets.
+public class EntryChainFixture : LobbyFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        account.Tutorials.Add(11604);
+    }
+}
+
+public class EntryChainTests : IClassFixture<EntryChainFixture>
+{
+    readonly EntryChainFixture mGame;
+
+    public EntryChainTests(EntryChainFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheAttendanceBoardClosedTheStarterSetsFollowAndOneIsTaken()
+    {
+        mGame.WaitFor<cAttendanceBoard>();
+        mGame.Tap("doClose");
+        mGame.WaitFor<cUIJumpingReward>();
+        mGame.Frames(30);
+        cUIJumpingRewardListItem hunter = Object.FindObjectsOfType(typeof(cUIJumpingRewardListItem)).Cast<cUIJumpingRewardListItem>()
+            .First(r => r.lblTitle.text == "Hunter's Set");
+        hunter.SendMessage("OnTouch");
+        mGame.Tap("OkClick");
+        // Each item of the set is shown in turn; the sets close after the last.
+        for (int i = 0; i < 2; i++)
+        {
+            cUIPopupRewardItem got = mGame.WaitFor<cUIPopupRewardItem>();
+            mGame.Frames(30);
+            got.ClosePopup();
+            mGame.Frames(30);
+        }
+        Assert.True(mGame.RunUntil(() => Object.FindObjectOfType(typeof(cUIJumpingReward)) == null));
+        Assert.True(mGame.Account.JumpingRewardTaken);
+        Assert.Equal(5, mGame.Account.Items.First(x => x.InfoNo == 20001).Count);
+        Assert.Equal(3, mGame.Account.Items.First(x => x.InfoNo == 20003).Count);
+        Assert.Equal(cTutorialManager.EReceiveReward.Received, cTutorialManager.Instance.JumpingRewardFlag);
     }
 }
