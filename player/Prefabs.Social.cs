@@ -68,6 +68,8 @@ public static partial class Prefabs
 				achieve.mImgBtnIcons[i] = null;
 			}
 		}, typeof(cUIAchieve));
+		// Options' recommender page.
+		Popup("UI/Popup_Recommender_New", typeof(cGameOptionRecommenderNew));
 		// A reward's summary (achievements, the monster book's sets): one reward alone, or a list of them.
 		Popup("UI/Popup_Achieve_Reward", go =>
 		{

@@ -13,7 +13,7 @@ public static class Scenes
 	// Fills the scene table (scenes, then the prefabs opened by path) and returns the first scene.
 	public static string Fill()
 	{
-		Scene(PRE_LOGO, ChatSocket, typeof(cPreLogo));
+		Scene(PRE_LOGO, KeptObjects, typeof(cPreLogo));
 		Scene(SceneLevel.LOGO, PopupRoot, typeof(cCallevoLogo));
 		Scene(SceneLevel.TITLE, TitleText, typeof(cCallevoTitle), typeof(cTitleNetwork));
 		Scene("Patch", typeof(PatchManager));
@@ -85,11 +85,14 @@ public static class Scenes
 		}, controllers);
 	}
 
-	// The chat socket's object (SocketIOController + SocketIOManager, which only a scene can make), kept for the whole run.
-	static void ChatSocket(GameObject root)
+	// The objects kept for the whole run that only a scene can make, found by their names: the chat socket's (SocketIOController +
+	// SocketIOManager) and the day-change check's (cNewDateCheckManager: the login's connection time and the keep-alive time it holds
+	// last the session).
+	static void KeptObjects(GameObject root)
 	{
 		GameObject socket = new GameObject("SocketIOController", typeof(SocketIOController), typeof(SocketIOManager));
 		UnityEngine.Object.DontDestroyOnLoad(socket);
+		UnityEngine.Object.DontDestroyOnLoad(new GameObject("NewDateCheckManager", typeof(cNewDateCheckManager)));
 	}
 
 	// The logo scene (the first that calls cUIRootPopup.Init) holds the popup root that stays for the whole run (cUIRootPopup

@@ -305,6 +305,44 @@ public class SocialTests : IClassFixture<SocialFixture>
         Assert.Equal(411, OtherStart(aide.UserNo));
     }
 
+    [Fact]
+    public void TheOptionsAlarmSwitchReachesTheServerAndTheRecommenderOpens()
+    {
+        mGame.Tap("doOption");
+        cGameOption option = mGame.WaitFor<cGameOption>();
+        mGame.Tap("doTabAlarm");
+        Assert.True(option.mAlarm.activeSelf);
+        mGame.Tap("doCheckToggleAllAlarmOff");
+        Assert.False(mGame.Account.PushOn);
+        Assert.True(option.mTogAllAlarm[1].value);
+        mGame.Tap("doCheckToggleAllAlarmOn");
+        Assert.True(mGame.Account.PushOn);
+        mGame.Tap("doTabGameInfo");
+        mGame.Tap("doRecommender");
+        mGame.WaitFor<cGameOptionRecommenderNew>();
+        mGame.Tap("OnCancel");
+        Assert.Null(Object.FindObjectOfType(typeof(cGameOptionRecommenderNew)));
+    }
+
+    [Fact]
+    public void TheDayChangeCheckLastsTheSessionAndAnotherLobbyEntryIsNoNewDay()
+    {
+        cNewDateCheckManager check = cNewDateCheckManager.Instance;
+        int connected = check.GetLastConnectionTime();
+        Assert.NotEqual(0, connected);
+        int days = 0;
+        cNewDateCheckManager.NewDateEventDelegate count = () => days++;
+        check.NewDateEvent += count;
+        mGame.Tap("doMonBook");
+        mGame.WaitFor<cMonBook>();
+        mGame.ToLobby();
+        mGame.Frames(60);
+        check.NewDateEvent -= count;
+        Assert.Same(check, cNewDateCheckManager.Instance);
+        Assert.Equal(connected, check.GetLastConnectionTime());
+        Assert.Equal(0, days);
+    }
+
     // A stage start with the helper, as the client sends it (the account's own session).
     int OtherStart(int helper)
     {
