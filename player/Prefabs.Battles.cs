@@ -125,6 +125,8 @@ public static partial class Prefabs
 		cBattleField field = root.GetComponent<cBattleField>();
 		Row(field.mScrollView, typeof(c3DMapWorldItem));
 		field.mUIs = Children(root, "UI", 5);
+		// The item and equipment icons' atlases that the stage popup's rewards use.
+		field.mAtlas = Items<UIAtlas>(root, "Atlas", 2);
 		field.mStageInfoPrefab = (GameObject)Resources.Load(StageItem);
 		field.mStageInfoPopupPrefab = (GameObject)Resources.Load(StagePopup);
 		c3DMapWorldItem[] special = Items<c3DMapWorldItem>(root, "SpecialField", 7);

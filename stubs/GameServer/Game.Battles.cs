@@ -14,7 +14,9 @@ namespace GameServer
 		partial void AddBattles()
 		{
 			On(ServerCmd.FIELD_CLEAR_INFO, FieldClearInfo);
+			On(ServerCmd.GET_FIELD_CLEAR_REWARD, FieldClearReward);
 			On(ServerCmd.BATTLE_START, BattleStart);
+			On(ServerCmd.BATTLE_CONTINUE, BattleContinue);
 			On(ServerCmd.BATTLE_COMPLETE, BattleComplete);
 		}
 
@@ -40,15 +42,51 @@ namespace GameServer
 
 		#endregion
 
-		// A field's stages as the account has played them, and its clear count.
+		// A field's stages as the account has played them, its clear count and its next clear-count reward.
 		JsonData FieldClearInfo(Account a, JsonData r)
 		{
 			int field = Json.Int(r, "field_info_no");
 			if (FieldRow(field) == null) throw new Fail(404);
 			List<int> stages = FieldStages(field).Select(s => N(s, 0)).Where(n => a.Stages.ContainsKey(n)).ToList();
-			return Json.Obj("field_info_no", field, "field_clear_cnt", stages.Sum(n => a.Stages[n].ClearCount), "field_clear_reward_cnt", 0,
-				"field_clear_reward", Json.Obj(),
-				"stages", Json.Arr(stages, n => Json.Obj("stage_info_no", n, "best_star_cnt", a.Stages[n].BestStar, "clear_cnt", a.Stages[n].ClearCount)));
+			JsonData info = FieldCounts(a, field);
+			info["field_info_no"] = field;
+			info["field_clear_reward"] = FieldReward(field);
+			info["stages"] = Json.Arr(stages, n => Json.Obj("stage_info_no", n, "best_star_cnt", a.Stages[n].BestStar, "clear_cnt", a.Stages[n].ClearCount));
+			return info;
+		}
+
+		// How many times the field's stages were won, and the count its next reward asks: the field's step (field_info column 4)
+		// for each reward taken and the next.
+		JsonData FieldCounts(Account a, int field)
+		{
+			string[] row = FieldRow(field);
+			int taken;
+			a.FieldRewardsTaken.TryGetValue(field, out taken);
+			return Json.Obj("field_clear_cnt", FieldStages(field).Sum(s => a.Stages.ContainsKey(N(s, 0)) ? a.Stages[N(s, 0)].ClearCount : 0),
+				"field_clear_reward_cnt", row == null ? 0 : N(row, 4) * (taken + 1));
+		}
+
+		// A field's clear-count reward (field_info columns 5 and 7: an item and its count); empty when the field gives none.
+		JsonData FieldReward(int field)
+		{
+			string[] row = FieldRow(field);
+			if (row == null || N(row, 4) == 0 || N(row, 5) == 0) return Json.Obj();
+			return Json.Obj("target_type", 1, "target_info_no", N(row, 5), "target_cnt", N(row, 7));
+		}
+
+		// The field's clear-count reward once its clears reach the count. 404 no such field or it gives none, 403 too few clears.
+		JsonData FieldClearReward(Account a, JsonData r)
+		{
+			int field = Json.Int(r, "field_info_no");
+			JsonData reward = FieldReward(field);
+			if (!Json.Has(reward, "target_type")) throw new Fail(404);
+			JsonData counts = FieldCounts(a, field);
+			if ((int)counts["field_clear_cnt"] < (int)counts["field_clear_reward_cnt"]) throw new Fail(403);
+			int taken;
+			a.FieldRewardsTaken.TryGetValue(field, out taken);
+			a.FieldRewardsTaken[field] = taken + 1;
+			reward["target_no"] = a.AddItemCount((int)reward["target_info_no"], (int)reward["target_cnt"]).No;
+			return Json.Obj("field_clear_reward", reward, "next_field_clear_reward", FieldReward(field));
 		}
 
 		// Whether the account may play the stage: its open conditions (stage_info columns 6-11: 1 a stage cleared, 4 stars in the field).
@@ -123,6 +161,21 @@ namespace GameServer
 			return rows.FirstOrDefault();
 		}
 
+		// Revives the party of the account's current battle for jewels (by the stage's field type, at the client's prices:
+		// Util.GetRevivalCost).
+		// 402 when the battle is not the account's current one, 403 too few jewels.
+		JsonData BattleContinue(Account a, JsonData r)
+		{
+			Account.Battle b = a.CurrentBattle;
+			if (b == null || b.No != Json.Str(r, "battle_no")) throw new Fail(402);
+			int type = b.FieldType, cost = type == 1 || type == 16 ? 50 : type == 3 || type == 14 || type == 15 ? 150
+				: type == 8 || type == 17 || type == 9 || type == 10 || type == 11 ? 200 : 0;
+			if (a.Star < cost) throw new Fail(403);
+			a.Star -= cost;
+			b.Continues++;
+			return Json.Obj("star", a.Star);
+		}
+
 		// The exp a wave's monsters give (hero_info hunt exp 36 and its rate 37, times the monster's level and the stage's rate 45).
 		int WaveExp(List<Account.Monster> wave, string[] stage)
 		{
@@ -155,8 +208,13 @@ namespace GameServer
 			if (b == null || b.No != Json.Str(r, "battle_no")) throw new Fail(402);
 			a.CurrentBattle = null;
 			string[] stage = StageRow(b.StageInfoNo);
+			int field = N(stage, 1);
+			JsonData counts = FieldCounts(a, field);
 			if (Json.Int(r, "is_win") != 1)
-				return Json.Obj("type", 0);
+			{
+				counts["type"] = 0;
+				return counts;
+			}
 
 			int rank = Math.Max(1, Math.Min(3, Json.Int(r, "clear_rank")));
 			// The heroes alive in each cleared wave (wave_party_list, by the client's count) share that wave's exp.
@@ -197,13 +255,13 @@ namespace GameServer
 			record.BestStar = Math.Max(record.BestStar, rank);
 			Account.Item honor = a.AddItemCount(HonorItem, 0);
 
-			int field = N(stage, 1);
+			counts = FieldCounts(a, field);
 			return Json.Obj("type", 1, "reward_info", rewards, "clear_rank", rank, "first_perfect_clear", 0,
 				"hero_level", a.LordLevel, "hero_exp", a.LordExp, "hunt_gold", hunt_gold,
 				"first_clear_reward", Json.Obj("receive_item_info_list", items, "current_gold", a.Gold, "add_gold", 0, "current_star", a.Star, "add_star", 0,
 					"current_ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "add_ap", 0, "max_ap", Account.ApMax, "current_honor", honor.Count, "add_honor", 0,
 					"honor_item_no", honor.No, "search_bonus_item_info_no", 0, "search_bonus_item_cnt", 0),
-				"field_clear_cnt", FieldStages(field).Sum(s => a.Stages.ContainsKey(N(s, 0)) ? a.Stages[N(s, 0)].ClearCount : 0), "field_clear_reward_cnt", 0);
+				"field_clear_cnt", counts["field_clear_cnt"], "field_clear_reward_cnt", counts["field_clear_reward_cnt"]);
 		}
 	}
 }

@@ -1,0 +1,125 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The account of the PvE battle jobs: five heroes in the mission party, Riverlands played up to its seventh stage but for the
+// first, a lord a little short of level 2.
+public class BattleJobFixture : LobbyFixture
+{
+    protected override void Give(GameServer.Account a)
+    {
+        a.LordExp = 90;
+        a.Star = 120;
+        for (int i = 0; i < 5; i++)
+        {
+            a.Heroes.Add(new GameServer.Account.Hero { No = 9001 + i, InfoNo = 1001 + i });
+            a.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = i, HeroNo = 9001 + i, IsLeader = i == 0 ? 1 : 0 });
+        }
+        for (int stage = 10102; stage <= 10107; stage++)
+        {
+            a.ClearedStages.Add(stage);
+            a.Stage(stage).BestStar = 3;
+            a.Stage(stage).ClearCount = 1;
+        }
+    }
+}
+
+public class BattleJobTests : IClassFixture<BattleJobFixture>
+{
+    readonly BattleJobFixture mGame;
+
+    public BattleJobTests(BattleJobFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+    }
+
+    // From the Lobby to the world map (the battle menu's missions), then a tap on the stage: its popup.
+    cUIStageInfo PickStage(int stage_info_no)
+    {
+        mGame.Tap("doGoBattleField");
+        mGame.Tap("OnMission");
+        c3DMapStageInfoItem item = null;
+        Assert.True(mGame.RunUntil(() => (item = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .FirstOrDefault(i => i.mForm != null && i.mForm.stage_info_no == stage_info_no)) != null && Find<cBattleField>() != null, 600), "no stage " + stage_info_no + " on the map:\n" + Taps.Look());
+        mGame.Frames(60);
+        item.SendMessage("doSelectItem");
+        return mGame.WaitFor<cUIStageInfo>();
+    }
+
+    // The stage popup's start, the mission lobby's start, then the battle until its result popup T.
+    T Fight<T>() where T : UnityEngine.Object
+    {
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), "no mission lobby:\n" + Taps.Look());
+        mGame.Frames(30);
+        mGame.Tap("LoadStartMenu");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 900), "no battle:\n" + Taps.Look());
+        return mGame.WaitFor<T>(9000);
+    }
+
+    [Fact]
+    public void AStageIsPickedOnTheWorldMapAndWonForItsRewards()
+    {
+        var a = mGame.Account;
+        int gold = a.Gold, ap = a.Ap;
+        var stage = PickStage(10101);
+        Assert.Contains("Riverlands 1", stage.StageName.text);
+        var win = Fight<cUIMissionSuccessPopupNew>();
+
+        // The lord passed level 2: its popup first, then the result with the stars won and the monsters' gold.
+        var levelUp = mGame.WaitFor<cUILordLevelUp>();
+        Assert.Equal(13, int.Parse(levelUp.mLblMaxAP.text));
+        mGame.Tap("doClose");
+        int stars = win.Stars.Count(s => s.activeSelf);
+        Assert.InRange(stars, 1, 3);
+        Assert.Equal("700", win.Gold.text);
+
+        // The account: the stage cleared with those stars, the gold, the AP spent, the lord's and heroes' exp, the first-clear
+        // item (2 of 20001) and the wave's drop (20002).
+        Assert.Contains(10101, a.ClearedStages);
+        Assert.Equal(stars, a.Stage(10101).BestStar);
+        Assert.Equal(1, a.Stage(10101).ClearCount);
+        Assert.Equal(gold + 700, a.Gold);
+        Assert.Equal(ap - 5, a.Ap);
+        Assert.Equal(2, a.LordLevel);
+        Assert.Equal(160, a.LordExp);
+        Assert.All(a.Heroes, h => Assert.True(h.Exp > 0));
+        Assert.Equal(2, a.Items.Single(i => i.InfoNo == 20001).Count);
+        Assert.Equal(1, a.Items.Single(i => i.InfoNo == 20002).Count);
+
+        // Back on the map, the stage shows its stars.
+        mGame.Tap("OnGotoFieldButton");
+        Assert.True(mGame.RunUntil(() => Find<cBattleField>() != null && UnityEngine.Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .Any(i => i.mForm != null && i.mForm.stage_info_no == 10101 && i.mSprStar.Count(x => x.gameObject.activeSelf) == stars), 900), Taps.Look());
+    }
+
+    [Fact]
+    public void ALostBattleContinuesForJewelsThenGoesBackToTown()
+    {
+        var a = mGame.Account;
+        int ap = a.Ap;
+        PickStage(10108);
+        Fight<cUIMissionFailPopup>();
+        Assert.Equal(ap - 5, a.Ap);
+
+        // The continue costs 50 jewels and revives the party; the troll wins again.
+        mGame.Tap("OnContinueButton");
+        Assert.Equal(70, a.Star);
+        var core = Find<cBattleController>().Core;
+        Assert.True(mGame.RunUntil(() => Find<cUIMissionFailPopup>() == null && core.UserTeam.GetHeroList().All(h => h.status.HP > 0), 300));
+        mGame.WaitFor<cUIMissionFailPopup>(9000);
+
+        // Back to town reports the loss: the battle ends, the stage stays uncleared.
+        mGame.Tap("OnGotoTownButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.LOBBY, 900), Taps.Look());
+        Assert.Null(a.CurrentBattle);
+        Assert.DoesNotContain(10108, a.ClearedStages);
+    }
+}
