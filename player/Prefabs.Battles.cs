@@ -102,6 +102,8 @@ public static partial class Prefabs
 			lose.SwitchButtons = Children(go, "SwitchButton", 2);
 		}, typeof(cUIMissionFailPopup), typeof(Animation));
 		Popup("UI/Popup_King_Levelup", typeof(cUILordLevelUp), typeof(Animation));
+		// A sweep's result: a row for each reward of the stages swept.
+		Popup("UI/Popup_Result_Sweep", go => RewardRows(go.GetComponent<cUIPopupForceClearResult>().RewardScrollView), typeof(cUIPopupForceClearResult), typeof(Animation));
 
 		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
 		// The prefabs the world map copies (its scene's prefab references, loaded as assets).
@@ -165,6 +167,13 @@ public static partial class Prefabs
 		map.mCircles.mCircles = Children(map.mCircles.gameObject, "Circle", stages);
 		for (int i = 0; i < map.mCircles.mCircles.Length; i++)
 			map.mCircles.mCircles[i].transform.localPosition = new Vector3(i - 5, 0f, -8f);
+	}
+
+	// A reward list's row: a reward box, with a mark for each kind of reward it can show (card, first clear, mission, daily).
+	static void RewardRows(UIDraggablePanel2 list)
+	{
+		Row(list, typeof(cUIMissionRewardBoxNew));
+		list.Template.GetComponent<cUIMissionRewardBoxNew>().RewardTypeBoxs = Children(list.Template, "RewardType", 4);
 	}
 
 	// The rows of a db table (data/bundles/db/<name>.txt), each split into its columns.

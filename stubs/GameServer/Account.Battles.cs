@@ -24,6 +24,7 @@ namespace GameServer
 		public Dictionary<int, StageRecord> Stages = new Dictionary<int, StageRecord>();
 		public Dictionary<int, int> FieldRewardsTaken = new Dictionary<int, int>();	// field_info_no -> clear rewards taken
 		public Battle CurrentBattle;
+		public int ForceClearDay, ForceClearUsed;	// the day of the last sweeps, and how many that day
 		public int NextBattleNo = 1;
 
 		public StageRecord Stage(int stage_info_no)
@@ -32,6 +33,9 @@ namespace GameServer
 			if (!Stages.TryGetValue(stage_info_no, out r)) Stages[stage_info_no] = r = new StageRecord();
 			return r;
 		}
+
+		// The sweeps used today (none since the day changed).
+		public int ForceClearsToday { get { return ForceClearDay == Today ? ForceClearUsed : 0; } }
 
 		public bool IsCleared(int stage_info_no) { return ClearedStages.Contains(stage_info_no); }
 

@@ -9,7 +9,7 @@ namespace GameServer
 {
 	public partial class Game
 	{
-		const int HonorItem = 10601, BoostNone = 10;
+		const int HonorItem = 10601, BoostNone = 10, ForceClearStage = 10111;
 
 		partial void AddBattles()
 		{
@@ -18,6 +18,8 @@ namespace GameServer
 			On(ServerCmd.BATTLE_START, BattleStart);
 			On(ServerCmd.BATTLE_CONTINUE, BattleContinue);
 			On(ServerCmd.BATTLE_COMPLETE, BattleComplete);
+			On(ServerCmd.FIELD_FORCE_CLEAR_INFO, (a, r) => Json.Obj("forced_clear_stage_use_cnt", a.ForceClearsToday, "forced_clear_stage_max_cnt", ForceClearMax));
+			On(ServerCmd.FIELD_FORCE_CLEAR_USE, ForceClear);
 		}
 
 		#region tables
@@ -113,10 +115,24 @@ namespace GameServer
 			if (a.Ap < ap) throw new Fail(405);
 			a.Ap -= ap;
 
-			string[] field = FieldRow(N(stage, 1));
-			Account.Battle b = new Account.Battle { No = a.UserNo + "-" + a.NextBattleNo++, StageInfoNo = stage_no, FieldType = field == null ? 1 : N(field, 3) };
+			Account.Battle b = Draw(a, stage);
 			if (Json.Has(r, "party") && r["party"].IsArray)
 				foreach (JsonData no in r["party"]) if ((int)no > 0) b.Party.Add((int)no);
+			a.CurrentBattle = b;
+
+			int wave_no = 0;
+			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", BoostNone),
+				"reward_info", Json.Arr(b.Rewards, x => Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "cnt", x.Count)),
+				"wave", Json.Arr(b.Waves, w => Json.Obj("wave_no", ++wave_no, "monsters", Json.Arr(w, m => Json.Obj("monster_no", m.No,
+					"mercenary_info_no", m.InfoNo, "slot", m.Slot, "level", m.Level, "gold", m.Gold)))));
+		}
+
+		// A battle of the stage: each wave's monsters (wave_info, at the stage's monster or boss level, with their gold at the field's
+		// rate) and the stage's wave rewards drawn for it.
+		Account.Battle Draw(Account a, string[] stage)
+		{
+			string[] field = FieldRow(N(stage, 1));
+			Account.Battle b = new Account.Battle { No = a.UserNo + "-" + a.NextBattleNo++, StageInfoNo = N(stage, 0), FieldType = field == null ? 1 : N(field, 3) };
 			int type = N(stage, 17), gold_rate = field == null ? 100 : N(field, 21), monster = 1;
 			for (int w = 0; w < N(stage, 25) && w < 10; w++)
 			{
@@ -143,13 +159,26 @@ namespace GameServer
 				if (item != null)
 					b.Rewards.Add(new Account.Reward { Wave = mRandom.Next(b.Waves.Count), Type = N(item, 2), InfoNo = N(item, 3), Count = N(item, 5) });
 			}
-			a.CurrentBattle = b;
+			return b;
+		}
 
-			int wave_no = 0;
-			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", BoostNone),
-				"reward_info", Json.Arr(b.Rewards, x => Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "cnt", x.Count)),
-				"wave", Json.Arr(b.Waves, w => Json.Obj("wave_no", ++wave_no, "monsters", Json.Arr(w, m => Json.Obj("monster_no", m.No,
-					"mercenary_info_no", m.InfoNo, "slot", m.Slot, "level", m.Level, "gold", m.Gold)))));
+		// A won battle's rewards on the account: its drops (items, equipment), the monsters' gold, their exp to the lord, a clear
+		// of the stage. Returns the drops with what each became on the account.
+		List<KeyValuePair<Account.Reward, int>> Win(Account a, Account.Battle b, string[] stage)
+		{
+			List<KeyValuePair<Account.Reward, int>> drops = new List<KeyValuePair<Account.Reward, int>>();
+			foreach (Account.Reward x in b.Rewards)
+			{
+				int target = 0;
+				if (x.Type == 1) target = a.AddItemCount(x.InfoNo, x.Count).No;
+				else if (x.Type == 2) { target = a.Equips.Count == 0 ? 1 : a.Equips.Max(e => e.No) + 1; a.Equips.Add(new Account.Equip { No = target, InfoNo = x.InfoNo }); }
+				drops.Add(new KeyValuePair<Account.Reward, int>(x, target));
+			}
+			a.Gold += b.Waves.Sum(w => w.Sum(m => m.Gold));
+			a.LordExp += b.Waves.Sum(w => WaveExp(w, stage));
+			a.LordLevel = Math.Max(a.LordLevel, LordLevelFor(a, a.LordExp));
+			a.Stage(b.StageInfoNo).ClearCount++;
+			return drops;
 		}
 
 		// One of the rows by their choice rates (column 4); null when there are none.
@@ -228,18 +257,9 @@ namespace GameServer
 						if (hero != null) hero.Exp += exp;
 					}
 				}
-			int hunt_exp = b.Waves.Sum(w => WaveExp(w, stage)), hunt_gold = b.Waves.Sum(w => w.Sum(m => m.Gold));
-			a.LordExp += hunt_exp;
-			a.LordLevel = Math.Max(a.LordLevel, LordLevelFor(a, a.LordExp));
-			a.Gold += hunt_gold;
-
-			JsonData rewards = Json.Arr(b.Rewards, x =>
-			{
-				int target = 0;
-				if (x.Type == 1) target = a.AddItemCount(x.InfoNo, x.Count).No;
-				else if (x.Type == 2) { target = a.Equips.Count == 0 ? 1 : a.Equips.Max(e => e.No) + 1; a.Equips.Add(new Account.Equip { No = target, InfoNo = x.InfoNo }); }
-				return Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "target_no", target, "cnt", x.Count);
-			});
+			int hunt_gold = b.Waves.Sum(w => w.Sum(m => m.Gold));
+			JsonData rewards = Json.Arr(Win(a, b, stage), x => Json.Obj("wave_no", x.Key.Wave, "type", x.Key.Type, "info_no", x.Key.InfoNo,
+				"target_no", x.Value, "cnt", x.Key.Count));
 
 			// The first clear gives the stage's first-clear item (columns 19 and 20).
 			Account.StageRecord record = a.Stage(b.StageInfoNo);
@@ -251,7 +271,6 @@ namespace GameServer
 				items.Add(Json.Obj("item_no", item.No, "item_info_no", item.InfoNo, "item_cnt", N(stage, 20)));
 			}
 			if (first) a.ClearedStages.Add(b.StageInfoNo);
-			record.ClearCount++;
 			record.BestStar = Math.Max(record.BestStar, rank);
 			Account.Item honor = a.AddItemCount(HonorItem, 0);
 
@@ -261,6 +280,41 @@ namespace GameServer
 				"first_clear_reward", Json.Obj("receive_item_info_list", items, "current_gold", a.Gold, "add_gold", 0, "current_star", a.Star, "add_star", 0,
 					"current_ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "add_ap", 0, "max_ap", Account.ApMax, "current_honor", honor.Count, "add_honor", 0,
 					"honor_item_no", honor.No, "search_bonus_item_info_no", 0, "search_bonus_item_cnt", 0),
+				"field_clear_cnt", counts["field_clear_cnt"], "field_clear_reward_cnt", counts["field_clear_reward_cnt"]);
+		}
+
+		// Sweeps a stage use_cnt times, each a won battle without the fight (Win), for the stage's AP each. Only a stage won at
+		// three stars, once the Riverlands secret stage is cleared (as Util.IsForceClearEnable asks), and not a daily stage.
+		// 404 no such stage, 403 not allowed, 405 too few sweeps left today, 406 too little AP.
+		JsonData ForceClear(Account a, JsonData r)
+		{
+			string[] stage = StageRow(Json.Int(r, "stage_info_no"));
+			int count = Json.Int(r, "use_cnt");
+			if (stage == null) throw new Fail(404);
+			if (count < 1 || !a.IsCleared(ForceClearStage) || a.Stage(N(stage, 0)).BestStar < 3 || N(stage, 17) == 91 || N(stage, 17) == 11) throw new Fail(403);
+			if (a.ForceClearsToday + count > ForceClearMax) throw new Fail(405);
+			a.ChargeAp();
+			if (a.Ap < N(stage, 15) * count) throw new Fail(406);
+			a.ForceClearUsed = a.ForceClearsToday + count;
+			a.ForceClearDay = Account.Today;
+			a.Ap -= N(stage, 15) * count;
+
+			JsonData runs = Json.Empty();
+			for (int i = 0; i < count; i++)
+			{
+				Account.Battle b = Draw(a, stage);
+				List<KeyValuePair<Account.Reward, int>> drops = Win(a, b, stage);
+				runs.Add(Json.Obj("reward_info", Json.Arr(drops, x => Json.Obj("wave_no", x.Key.Wave, "target_type", x.Key.Type, "target_info_no", x.Key.InfoNo,
+						"target_no", x.Value, "target_cnt", x.Key.Count)),
+					"first_card_info", Json.Obj("mercenary_info_no", 0, "gold", 0), "reward_mercenary_info", Json.Obj("mercenary_info_no", 0),
+					"hero_level", a.LordLevel, "hero_exp", a.LordExp, "hunt_gold", b.Waves.Sum(w => w.Sum(m => m.Gold)),
+					"hunt_exp", b.Waves.Sum(w => WaveExp(w, stage)), "add_red_ball", 0));
+			}
+			Account.Item honor = a.AddItemCount(HonorItem, 0);
+			JsonData counts = FieldCounts(a, N(stage, 1));
+			return Json.Obj("forced_clear_stage_use_cnt", a.ForceClearsToday, "forced_clear_stage_max_cnt", ForceClearMax, "stage_reward_list", runs,
+				"current_gold", a.Gold, "current_ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "max_ap", Account.ApMax, "current_honor", honor.Count,
+				"honor_item_no", honor.No, "current_red_ball_no", 0, "current_red_ball", 0, "hero_level", a.LordLevel, "hero_exp", a.LordExp,
 				"field_clear_cnt", counts["field_clear_cnt"], "field_clear_reward_cnt", counts["field_clear_reward_cnt"]);
 		}
 	}

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The account of the PvE battle jobs: five heroes in the mission party, Riverlands played up to its seventh stage but for the
-// first, a lord a little short of level 2.
+// The account of the PvE battle jobs: five heroes in the mission party, Riverlands played to its seventh stage at three stars
+// but for the first, and its secret stage (which opens sweeps), a lord a little short of level 2, 120 jewels.
 public class BattleJobFixture : LobbyFixture
 {
     protected override void Give(GameServer.Account a)
@@ -16,7 +16,7 @@ public class BattleJobFixture : LobbyFixture
             a.Heroes.Add(new GameServer.Account.Hero { No = 9001 + i, InfoNo = 1001 + i });
             a.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = i, HeroNo = 9001 + i, IsLeader = i == 0 ? 1 : 0 });
         }
-        for (int stage = 10102; stage <= 10107; stage++)
+        foreach (int stage in new[] { 10102, 10103, 10104, 10105, 10106, 10107, 10111 })
         {
             a.ClearedStages.Add(stage);
             a.Stage(stage).BestStar = 3;
@@ -121,5 +121,25 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.LOBBY, 900), Taps.Look());
         Assert.Null(a.CurrentBattle);
         Assert.DoesNotContain(10108, a.ClearedStages);
+    }
+
+    [Fact]
+    public void AStageWonAtThreeStarsIsSweptForItsRewards()
+    {
+        var a = mGame.Account;
+        int gold = a.Gold, ap = a.Ap, exp = a.LordExp, clears = a.Stage(10105).ClearCount;
+        PickStage(10105);
+        mGame.Tap("OnForceClearSmallButton");
+        var result = mGame.WaitFor<cUIPopupForceClearResult>();
+        Console.WriteLine("SWEEP " + Taps.Look());
+
+        // One sweep: the stage's AP, its monsters' gold (700) and exp (seven level-5 goblins: 350), one more clear, one sweep used.
+        Assert.Equal(ap - 5, a.Ap);
+        Assert.Equal(gold + 700, a.Gold);
+        Assert.Equal(exp + 350, a.LordExp);
+        Assert.Equal(clears + 1, a.Stage(10105).ClearCount);
+        Assert.Equal(1, a.ForceClearsToday);
+        Assert.Equal("700", result.Gold.text);
+        Assert.Equal(1, GlobalData.Instance.UserInfo.ForceClearInfo.forced_clear_stage_use_cnt);
     }
 }
