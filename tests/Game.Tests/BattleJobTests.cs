@@ -35,13 +35,15 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         mGame.ToLobby();
     }
 
-    static T Find<T>() where T : UnityEngine.Object
+    public static T Find<T>() where T : UnityEngine.Object
     {
         return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
     }
 
     // From the Lobby to the world map (the battle menu's missions), then a tap on the stage: its popup.
-    cUIStageInfo PickStage(int stage_info_no)
+    cUIStageInfo PickStage(int stage_info_no) { return PickStage(mGame, stage_info_no); }
+
+    public static cUIStageInfo PickStage(LobbyFixture mGame, int stage_info_no)
     {
         mGame.Tap("doGoBattleField");
         mGame.Tap("OnMission");
@@ -122,22 +124,45 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         Assert.Null(a.CurrentBattle);
         Assert.DoesNotContain(10108, a.ClearedStages);
     }
+}
+
+// Sweeps, on an account of their own (a sweep's exp brings the lord to the level where battles ask for a helper), which has
+// also won Riverlands' first stage.
+public class BattleSweepFixture : BattleJobFixture
+{
+    protected override void Give(GameServer.Account a)
+    {
+        base.Give(a);
+        a.ClearedStages.Add(10101);
+        a.Stage(10101).BestStar = 3;
+        a.Stage(10101).ClearCount = 1;
+    }
+}
+
+public class BattleSweepTests : IClassFixture<BattleSweepFixture>
+{
+    readonly BattleSweepFixture mGame;
+
+    public BattleSweepTests(BattleSweepFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
 
     [Fact]
     public void AStageWonAtThreeStarsIsSweptForItsRewards()
     {
         var a = mGame.Account;
-        int gold = a.Gold, ap = a.Ap, exp = a.LordExp, clears = a.Stage(10105).ClearCount;
-        PickStage(10105);
+        int gold = a.Gold, ap = a.Ap, exp = a.LordExp, clears = a.Stage(10102).ClearCount;
+        BattleJobTests.PickStage(mGame, 10102);
         mGame.Tap("OnForceClearSmallButton");
         var result = mGame.WaitFor<cUIPopupForceClearResult>();
-        Console.WriteLine("SWEEP " + Taps.Look());
 
-        // One sweep: the stage's AP, its monsters' gold (700) and exp (seven level-5 goblins: 350), one more clear, one sweep used.
+        // One sweep: the stage's AP, its monsters' gold (700) and exp (seven level-2 goblins: 140), one more clear, one sweep used.
         Assert.Equal(ap - 5, a.Ap);
         Assert.Equal(gold + 700, a.Gold);
-        Assert.Equal(exp + 350, a.LordExp);
-        Assert.Equal(clears + 1, a.Stage(10105).ClearCount);
+        Assert.Equal(exp + 140, a.LordExp);
+        Assert.Equal(clears + 1, a.Stage(10102).ClearCount);
         Assert.Equal(1, a.ForceClearsToday);
         Assert.Equal("700", result.Gold.text);
         Assert.Equal(1, GlobalData.Instance.UserInfo.ForceClearInfo.forced_clear_stage_use_cnt);
