@@ -425,12 +425,12 @@ public static class Protocol
 
 	public static void FriendList(tNetworkReceiver r) { Send(ServerCmd.FRIEND_LIST, r); }
 	public static void FriendInvitationList(int list_type, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITATIONS, r, "list_type", list_type); }
-	public static void FriendInvite(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE, r, "user_no", user_no); }
-	public static void FriendDelete(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_DELETE, r, "user_no", user_no); }
-	public static void FriendInviteAccept(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE_ACCEPT, r, "user_no", user_no); }
-	public static void FriendInviteReject(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE_REJECT, r, "user_no", user_no); }
+	public static void FriendInvite(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE, r, "friend_user_no", user_no); }
+	public static void FriendDelete(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_DELETE, r, "friend_user_no", user_no); }
+	public static void FriendInviteAccept(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE_ACCEPT, r, "friend_user_no", user_no); }
+	public static void FriendInviteReject(int user_no, tNetworkReceiver r) { Send(ServerCmd.FRIEND_INVITE_REJECT, r, "friend_user_no", user_no); }
 	public static void FriendSearch(string nick, tNetworkReceiver r) { Send(ServerCmd.FRIEND_SERCH, r, "nick", nick); }
-	public static void VisitFriend(int user_no, tNetworkReceiver r) { Send(ServerCmd.VISIT_FRIEND, r, "user_no", user_no); }
+	public static void VisitFriend(int user_no, tNetworkReceiver r) { Send(ServerCmd.VISIT_FRIEND, r, "friend_user_no", user_no); }
 	public static void RecommendFriendList(int field_info_no, int cnt, tNetworkReceiver r) { Send(ServerCmd.FRIEND_RECOMMEND_LIST, r, "field_info_no", field_info_no, "cnt", cnt); }
 	public static void RecommendFriendListNoneField(int cnt, tNetworkReceiver r) { Send(ServerCmd.FRIEND_RECOMMEND_LIST_NONE_FIELD, r, "cnt", cnt); }
 	public static void SendHonor(int recv_user_no, tNetworkReceiver r) { Send(ServerCmd.MESSAGE_SEND_HONOR, r, "recv_user_no", recv_user_no); }
@@ -453,15 +453,15 @@ public static class Protocol
 	public static void GuildJoinRequest(int guild_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_JOIN_REQUEST, r, "guild_no", guild_no); }
 	public static void GuildJoinRequestCancel(int guild_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_JOIN_REQUEST_CANCEL, r, "guild_no", guild_no); }
 	public static void GuildUnregister(int guild_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_UNREGISTER, r, "guild_no", guild_no); }
-	public static void GuildJoinAccept(int guild_no, int user_no, int request_type, tNetworkReceiver r) { Send(ServerCmd.GUILD_JOIN_ACCEPT, r, "guild_no", guild_no, "user_no", user_no, "request_type", request_type); }
-	public static void GuildBanUser(int guild_no, int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_BAN_USER, r, "guild_no", guild_no, "user_no", user_no); }
+	public static void GuildJoinAccept(int guild_no, int user_no, int request_type, tNetworkReceiver r) { Send(ServerCmd.GUILD_JOIN_ACCEPT, r, "guild_no", guild_no, "target_user_no", user_no, "request_type", request_type); }
+	public static void GuildBanUser(int guild_no, int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_BAN_USER, r, "guild_no", guild_no, "target_user_no", user_no); }
 	public static void SendGuildMessage(int guild_no, string message, tNetworkReceiver r) { Send(ServerCmd.GUILD_SEND_MESSAGE, r, "guild_no", guild_no, "message", message); }
 	public static void GuildJoinTypeSet(int guild_no, int join_type, tNetworkReceiver r) { Send(ServerCmd.GUILD_TYPE_SET, r, "guild_no", guild_no, "join_type", join_type); }
 	public static void GuildJoinRequestUserList(int guild_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_JOIN_REQUEST_USER_LIST, r, "guild_no", guild_no); }
 	public static void GuildDestroy(int guild_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_DESTROY, r, "guild_no", guild_no); }
-	public static void GuildAppointElder(int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_APPOINT_ELDER, r, "user_no", user_no); }
-	public static void GuildDismissElder(int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_DISMISS_ELDER, r, "user_no", user_no); }
-	public static void SetGuildMaster(int user_no, tNetworkReceiver r) { Send(ServerCmd.SET_GUILD_MASTER, r, "user_no", user_no); }
+	public static void GuildAppointElder(int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_APPOINT_ELDER, r, "target_user_no", user_no); }
+	public static void GuildDismissElder(int user_no, tNetworkReceiver r) { Send(ServerCmd.GUILD_DISMISS_ELDER, r, "target_user_no", user_no); }
+	public static void SetGuildMaster(int user_no, tNetworkReceiver r) { Send(ServerCmd.SET_GUILD_MASTER, r, "target_user_no", user_no); }
 	public static void GetGuildRanking(int rank_type, tNetworkReceiver r) { Send(ServerCmd.GET_GUILD_RANKING, r, "rank_type", rank_type); }
 	public static void GetGuildMemberRanking(int rank_type, tNetworkReceiver r) { Send(ServerCmd.GET_GUILD_MEMBER_RANKING, r, "rank_type", rank_type); }
 
