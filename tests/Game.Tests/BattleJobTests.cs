@@ -61,8 +61,11 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         mGame.Tap("OnStartButton");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), "no mission lobby:\n" + Taps.Look());
         mGame.Frames(30);
-        mGame.Tap("LoadStartMenu");
+        mGame.Tap("OnStartButton");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 900), "no battle:\n" + Taps.Look());
+        // The battle at double speed (the player's choice, kept for later battles).
+        mGame.WaitFor<cUIBattleMain>();
+        if (cBattleTimer.Speed == 0) mGame.Tap("OnSpeedButton");
         return mGame.WaitFor<T>(9000);
     }
 
