@@ -127,6 +127,26 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         Assert.Null(a.CurrentBattle);
         Assert.DoesNotContain(10108, a.ClearedStages);
     }
+
+    [Fact]
+    public void AFieldsClearCountEarnsItsReward()
+    {
+        // Riverlands' stages were won six times and more: its reward (a Stamina Bread) asks five.
+        var a = mGame.Account;
+        PickStage(10101);
+        mGame.Tap("OnStartButton");
+        var info = mGame.WaitFor<cMissionLobby>().MissionInfo;
+        mGame.Frames(30);
+        Assert.EndsWith("/5", info.ClearCount.text);
+        int breads = a.Items.Where(i => i.InfoNo == 20003).Sum(i => i.Count);
+
+        mGame.Tap("DoGetFieldClearCountReward");
+        mGame.WaitFor<cUIPopupSimpleRewardAlram>();
+        Assert.Equal(breads + 1, a.Items.Single(i => i.InfoNo == 20003).Count);
+        Assert.Equal(1, a.FieldRewardsTaken[101]);
+        // The next reward asks ten.
+        Assert.True(mGame.RunUntil(() => info.ClearCount.text.EndsWith("/10"), 300), info.ClearCount.text);
+    }
 }
 
 // Sweeps, on an account of their own (a sweep's exp brings the lord to the level where battles ask for a helper), which has
