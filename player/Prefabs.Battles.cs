@@ -103,8 +103,9 @@ public static partial class Prefabs
 			lose.SwitchButtons = Children(go, "SwitchButton", 2);
 		}, typeof(cUIMissionFailPopup), typeof(Animation));
 		Popup("UI/Popup_King_Levelup", typeof(cUILordLevelUp), typeof(Animation));
-		// A sweep's result: a row for each reward of the stages swept.
+		// A sweep's and a clear ticket's result: a row for each reward of the stages swept.
 		Popup("UI/Popup_Result_Sweep", go => RewardRows(go.GetComponent<cUIPopupForceClearResult>().RewardScrollView), typeof(cUIPopupForceClearResult), typeof(Animation));
+		Popup("UI/Popup_Result_Clear_Ticket", go => RewardRows(go.GetComponent<cUIPopupClearTicketResult>().RewardScrollView), typeof(cUIPopupClearTicketResult), typeof(Animation));
 
 		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
 		// The prefabs the world map copies (its scene's prefab references, loaded as assets).

@@ -1,6 +1,5 @@
 // The game server's stand-in: what an account keeps of its PvE battles (stage clears and stars, the battle being fought).
 using System.Collections.Generic;
-using System.Linq;
 
 namespace GameServer
 {
@@ -25,6 +24,16 @@ namespace GameServer
 		public Dictionary<int, int> FieldRewardsTaken = new Dictionary<int, int>();	// field_info_no -> clear rewards taken
 		public Battle CurrentBattle;
 		public int ForceClearDay, ForceClearUsed;	// the day of the last sweeps, and how many that day
+
+		// Today's plays of the special fields (they start again each day): the daily dungeon's plays and those bought, each elite
+		// stage's tries and those bought, the clear tickets used and bought.
+		public class DayPlays
+		{
+			public int Day, DailyPlays, DailyBought, TicketsUsed, TicketsBought;
+			public Dictionary<int, int> EliteTries = new Dictionary<int, int>(), EliteBought = new Dictionary<int, int>();
+		}
+		DayPlays mPlays = new DayPlays();
+		public DayPlays Plays { get { if (mPlays.Day != Today) mPlays = new DayPlays { Day = Today }; return mPlays; } }
 		public int NextBattleNo = 1;
 
 		public StageRecord Stage(int stage_info_no)
@@ -38,18 +47,5 @@ namespace GameServer
 		public int ForceClearsToday { get { return ForceClearDay == Today ? ForceClearUsed : 0; } }
 
 		public bool IsCleared(int stage_info_no) { return ClearedStages.Contains(stage_info_no); }
-
-		// Adds count of an item kind to the account (one stack a kind) and returns the stack.
-		public Item AddItemCount(int item_info_no, int count)
-		{
-			Item item = Items.FirstOrDefault(i => i.InfoNo == item_info_no);
-			if (item == null)
-			{
-				item = new Item { No = Items.Count == 0 ? 1 : Items.Max(i => i.No) + 1, InfoNo = item_info_no };
-				Items.Add(item);
-			}
-			item.Count += count;
-			return item;
-		}
 	}
 }

@@ -9,7 +9,9 @@ namespace GameServer
 {
 	public partial class Game
 	{
-		const int HonorItem = 10601, BoostNone = 10, ForceClearStage = 10111;
+		const int HonorItem = 10601, BoostNone = 10, ForceClearStage = 10111, EliteBuysMax = 5;
+		// The stars an elite stage's extra try costs, by the tries bought before (as tEliteDungeonData.buy_play_cnt_cost shows).
+		static readonly int[] EliteTryPrices = { 10, 30, 80, 150, 300 };
 
 		partial void AddBattles()
 		{
@@ -20,6 +22,12 @@ namespace GameServer
 			On(ServerCmd.BATTLE_COMPLETE, BattleComplete);
 			On(ServerCmd.FIELD_FORCE_CLEAR_INFO, (a, r) => Json.Obj("forced_clear_stage_use_cnt", a.ForceClearsToday, "forced_clear_stage_max_cnt", ForceClearMax));
 			On(ServerCmd.FIELD_FORCE_CLEAR_USE, ForceClear);
+			On(ServerCmd.FIELD_SPECIAL_DATA, SpecialFields);
+			On(ServerCmd.FIELD_SPECIAL_VIP_BUY_PLAY_CNT, BuyElitePlay);
+			On(ServerCmd.NETHER_WORLD_STATE, (a, r) => Json.Obj("boss_open", 0, "dungeon_open", a.NetherPoint >= NetherLimit ? 1 : 0));
+			On(ServerCmd.CLEAR_TICKET_INFO, (a, r) => Tickets(a));
+			On(ServerCmd.CLEAR_TICKET_BUY, BuyTicket);
+			On(ServerCmd.CLEAR_TICKET_USE, UseTicket);
 		}
 
 		#region tables
@@ -87,7 +95,7 @@ namespace GameServer
 			int taken;
 			a.FieldRewardsTaken.TryGetValue(field, out taken);
 			a.FieldRewardsTaken[field] = taken + 1;
-			reward["target_no"] = a.AddItemCount((int)reward["target_info_no"], (int)reward["target_cnt"]).No;
+			reward["target_no"] = a.AddItem((int)reward["target_info_no"], (int)reward["target_cnt"]).No;
 			return Json.Obj("field_clear_reward", reward, "next_field_clear_reward", FieldReward(field));
 		}
 
@@ -103,17 +111,31 @@ namespace GameServer
 			return true;
 		}
 
-		// 404 no such stage, 403 not open yet or the lord's level too low, 405 too little AP.
+		// 404 no such stage, 403 not open yet (the lord's level too low, no plays left today in a daily dungeon or on an elite
+		// stage, the nether closed), 405 too little AP. The daily dungeon's free plays are for today's field.
 		JsonData BattleStart(Account a, JsonData r)
 		{
 			int stage_no = Json.Int(r, "stage_info_no");
 			string[] stage = StageRow(stage_no);
 			if (stage == null) throw new Fail(404);
 			if (!IsOpen(a, stage) || a.LordLevel < N(stage, 14)) throw new Fail(403);
+			string[] field = FieldRow(N(stage, 1));
+			int field_type = field == null ? 1 : N(field, 3);
+			Account.DayPlays plays = a.Plays;
+			if (field_type == 3 && (plays.DailyPlays >= DailyFieldPlays + plays.DailyBought || plays.DailyPlays < DailyFieldPlays && N(field, 6) != Weekday))
+				throw new Fail(403);
+			if (IsElite(stage) && EliteLeft(a, stage_no) <= 0) throw new Fail(403);
+			if ((field_type == 10 || field_type == 11) && a.NetherPoint < NetherLimit) throw new Fail(403);
 			a.ChargeAp();
 			int ap = N(stage, 15);
 			if (a.Ap < ap) throw new Fail(405);
 			a.Ap -= ap;
+			if (IsElite(stage))
+			{
+				int tries;
+				plays.EliteTries.TryGetValue(stage_no, out tries);
+				plays.EliteTries[stage_no] = tries + 1;
+			}
 
 			Account.Battle b = Draw(a, stage);
 			if (Json.Has(r, "party") && r["party"].IsArray)
@@ -170,8 +192,8 @@ namespace GameServer
 			foreach (Account.Reward x in b.Rewards)
 			{
 				int target = 0;
-				if (x.Type == 1) target = a.AddItemCount(x.InfoNo, x.Count).No;
-				else if (x.Type == 2) { target = a.Equips.Count == 0 ? 1 : a.Equips.Max(e => e.No) + 1; a.Equips.Add(new Account.Equip { No = target, InfoNo = x.InfoNo }); }
+				if (x.Type == 1) target = a.AddItem(x.InfoNo, x.Count).No;
+				else if (x.Type == 2) target = a.AddEquip(x.InfoNo).No;
 				drops.Add(new KeyValuePair<Account.Reward, int>(x, target));
 			}
 			a.Gold += b.Waves.Sum(w => w.Sum(m => m.Gold));
@@ -179,6 +201,16 @@ namespace GameServer
 			a.LordLevel = Math.Max(a.LordLevel, LordLevelFor(a, a.LordExp));
 			a.Stage(b.StageInfoNo).ClearCount++;
 			return drops;
+		}
+
+		// A sweep takes one of the stage's monsters into the account, a new hero of its kind (the client shows one for every
+		// sweep: cForceClearResult.cRewardMercenaryInfo).
+		Account.Hero Catch(Account a, Account.Battle b)
+		{
+			List<Account.Monster> monsters = b.Waves.SelectMany(w => w).ToList();
+			Account.Hero hero = new Account.Hero { No = a.NextHeroNo(), InfoNo = monsters[mRandom.Next(monsters.Count)].InfoNo };
+			a.Heroes.Add(hero);
+			return hero;
 		}
 
 		// One of the rows by their choice rates (column 4); null when there are none.
@@ -246,6 +278,7 @@ namespace GameServer
 			}
 
 			int rank = Math.Max(1, Math.Min(3, Json.Int(r, "clear_rank")));
+			if (b.FieldType == 3) a.Plays.DailyPlays++;
 			// The heroes alive in each cleared wave (wave_party_list, by the client's count) share that wave's exp.
 			if (Json.Has(r, "wave_party_list") && r["wave_party_list"].IsArray)
 				for (int w = 0; w < r["wave_party_list"].Count && w < b.Waves.Count; w++)
@@ -267,12 +300,12 @@ namespace GameServer
 			JsonData items = Json.Empty();
 			if (first && N(stage, 19) > 0 && N(stage, 20) > 0)
 			{
-				Account.Item item = a.AddItemCount(N(stage, 19), N(stage, 20));
+				Account.Item item = a.AddItem(N(stage, 19), N(stage, 20));
 				items.Add(Json.Obj("item_no", item.No, "item_info_no", item.InfoNo, "item_cnt", N(stage, 20)));
 			}
 			if (first) a.ClearedStages.Add(b.StageInfoNo);
 			record.BestStar = Math.Max(record.BestStar, rank);
-			Account.Item honor = a.AddItemCount(HonorItem, 0);
+			Account.Item honor = a.AddItem(HonorItem, 0);
 
 			counts = FieldCounts(a, field);
 			return Json.Obj("type", 1, "reward_info", rewards, "clear_rank", rank, "first_perfect_clear", 0,
@@ -304,18 +337,116 @@ namespace GameServer
 			{
 				Account.Battle b = Draw(a, stage);
 				List<KeyValuePair<Account.Reward, int>> drops = Win(a, b, stage);
+				Account.Hero caught = Catch(a, b);
 				runs.Add(Json.Obj("reward_info", Json.Arr(drops, x => Json.Obj("wave_no", x.Key.Wave, "target_type", x.Key.Type, "target_info_no", x.Key.InfoNo,
 						"target_no", x.Value, "target_cnt", x.Key.Count)),
-					"first_card_info", Json.Obj("mercenary_info_no", 0, "gold", 0), "reward_mercenary_info", Json.Obj("mercenary_info_no", 0),
+					"first_card_info", Json.Obj("mercenary_info_no", 0, "gold", 0),
+					"reward_mercenary_info", Json.Obj("mercenary_info_no", caught.InfoNo, "mercenary_no", caught.No),
 					"hero_level", a.LordLevel, "hero_exp", a.LordExp, "hunt_gold", b.Waves.Sum(w => w.Sum(m => m.Gold)),
 					"hunt_exp", b.Waves.Sum(w => WaveExp(w, stage)), "add_red_ball", 0));
 			}
-			Account.Item honor = a.AddItemCount(HonorItem, 0);
+			Account.Item honor = a.AddItem(HonorItem, 0);
 			JsonData counts = FieldCounts(a, N(stage, 1));
 			return Json.Obj("forced_clear_stage_use_cnt", a.ForceClearsToday, "forced_clear_stage_max_cnt", ForceClearMax, "stage_reward_list", runs,
 				"current_gold", a.Gold, "current_ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "max_ap", Account.ApMax, "current_honor", honor.Count,
 				"honor_item_no", honor.No, "current_red_ball_no", 0, "current_red_ball", 0, "hero_level", a.LordLevel, "hero_exp", a.LordExp,
 				"field_clear_cnt", counts["field_clear_cnt"], "field_clear_reward_cnt", counts["field_clear_reward_cnt"]);
 		}
+
+		#region special fields
+
+		// Today's weekday as the daily fields number it (field_info column 6): Monday 1 ... Sunday 7.
+		static int Weekday { get { int d = (int)DateTimeOffset.FromUnixTimeSeconds(Account.Now).DayOfWeek; return d == 0 ? 7 : d; } }
+
+		static bool IsElite(string[] stage) { return LocalDefine.IsEliteStage(N(stage, 17)); }
+
+		// The special fields open today (the day's daily dungeon, every elite, event and hero field), today's daily plays, and each
+		// elite stage's tries.
+		JsonData SpecialFields(Account a, JsonData r)
+		{
+			Account.DayPlays p = a.Plays;
+			IEnumerable<string[]> fields = Rows("field_info").Where(f => f.Length == 29 && f[22] != "D"
+				&& (N(f, 3) == 3 ? N(f, 6) == Weekday : N(f, 3) == 2 || N(f, 3) == 8 || N(f, 3) == 9 || N(f, 3) == 17));
+			return Json.Obj("fields", Json.Arr(fields, f => Json.Obj("field_info_no", N(f, 0), "field_type", N(f, 3), "name", f[2], "field_icon", f[17],
+					"capture_rate", 0, "hunt_exp_rate", 0, "gold_rate", 0)),
+				"max_day_field_play_cnt", DailyFieldPlays, "use_day_field_play_cnt", p.DailyPlays, "max_day_field_vip_play_cnt", 0,
+				"add_day_field_vip_play_cnt", p.DailyBought,
+				"elite_dungeon", Json.Arr(Rows("stage_info").Where(x => x.Length == 61 && IsElite(x)), x => EliteTries(a, N(x, 0))),
+				"gold_dungeon", Json.Obj("max_try_cnt", DungeonPlays, "try_cnt", 0, "vip_add_cnt", 0),
+				"exp_dungeon", Json.Obj("max_try_cnt", DungeonPlays, "try_cnt", 0, "vip_add_cnt", 0));
+		}
+
+		JsonData EliteTries(Account a, int stage_info_no)
+		{
+			int tries, bought;
+			a.Plays.EliteTries.TryGetValue(stage_info_no, out tries);
+			a.Plays.EliteBought.TryGetValue(stage_info_no, out bought);
+			return Json.Obj("stage_info_no", stage_info_no, "max_try_cnt", DungeonPlays, "try_cnt", tries, "vip_add_cnt", bought);
+		}
+
+		int EliteLeft(Account a, int stage_info_no)
+		{
+			JsonData t = EliteTries(a, stage_info_no);
+			return (int)t["max_try_cnt"] + (int)t["vip_add_cnt"] - (int)t["try_cnt"];
+		}
+
+		// Buys an elite stage one more try today, for stars (EliteTryPrices), at most EliteBuysMax over all elite stages; the daily
+		// dungeon sells none (no VIP plays). 404 no such elite stage, 403 none to buy (tries left or all bought), 405 too few stars.
+		JsonData BuyElitePlay(Account a, JsonData r)
+		{
+			string[] stage = StageRow(Json.Int(r, "stage_info_no"));
+			if (stage == null || !IsElite(stage)) throw new Fail(404);
+			int no = N(stage, 0), bought;
+			a.Plays.EliteBought.TryGetValue(no, out bought);
+			if (EliteLeft(a, no) > 0 || a.Plays.EliteBought.Values.Sum() >= EliteBuysMax) throw new Fail(403);
+			if (a.Star < EliteTryPrices[bought]) throw new Fail(405);
+			a.Star -= EliteTryPrices[bought];
+			a.Plays.EliteBought[no] = bought + 1;
+			JsonData t = EliteTries(a, no);
+			// field_type names the elite stage (cSpecialFieldInfo.BuildWithType).
+			return Json.Obj("current_star", a.Star, "field_type", no, "max_play_cnt", t["max_try_cnt"], "use_play_cnt", t["try_cnt"], "add_vip_play_cnt", t["vip_add_cnt"]);
+		}
+
+		// Today's clear tickets: the free ones used and those bought.
+		JsonData Tickets(Account a)
+		{
+			return Json.Obj("today_use_cnt", a.Plays.TicketsUsed, "add_cnt", a.Plays.TicketsBought, "max_free_use_cnt", ClearTicketsFree, "max_add_cnt", ClearTicketsBuy);
+		}
+
+		// One more clear ticket today for stars (constant clear_ticket_buy_real_cost). 403 all bought, 405 too few stars.
+		JsonData BuyTicket(Account a, JsonData r)
+		{
+			int cost = Constant("clear_ticket_buy_real_cost");
+			if (a.Plays.TicketsBought >= ClearTicketsBuy) throw new Fail(403);
+			if (a.Star < cost) throw new Fail(405);
+			a.Star -= cost;
+			a.Plays.TicketsBought++;
+			JsonData reply = Tickets(a);
+			reply["current_star"] = a.Star;
+			return reply;
+		}
+
+		// Clears an elite stage won at three stars with a ticket, for one of its tries: a won battle without the fight (Win). The
+		// client names the tries and tickets it counted: 420 when the tries, 421 when the tickets differ from the account's.
+		// 404 no such elite stage, 403 fewer than three stars, no try or no ticket left.
+		JsonData UseTicket(Account a, JsonData r)
+		{
+			string[] stage = StageRow(Json.Int(r, "stage_info_no"));
+			if (stage == null || !IsElite(stage)) throw new Fail(404);
+			int no = N(stage, 0), tries;
+			a.Plays.EliteTries.TryGetValue(no, out tries);
+			if (Json.Int(r, "try_cnt") != tries) throw new Fail(420);
+			if (Json.Int(r, "use_cnt") != a.Plays.TicketsUsed) throw new Fail(421);
+			if (a.Stage(no).BestStar < 3 || EliteLeft(a, no) <= 0 || a.Plays.TicketsUsed >= ClearTicketsFree + a.Plays.TicketsBought) throw new Fail(403);
+			a.Plays.TicketsUsed++;
+			a.Plays.EliteTries[no] = tries + 1;
+			Account.Battle b = Draw(a, stage);
+			List<KeyValuePair<Account.Reward, int>> drops = Win(a, b, stage);
+			return Json.Obj("current_gold", a.Gold, "hero_exp", a.LordExp, "hero_level", a.LordLevel, "hunt_gold", b.Waves.Sum(w => w.Sum(m => m.Gold)),
+				"reward_info", Json.Arr(drops, x => Json.Obj("type", x.Key.Type, "target_no", x.Value, "info_no", x.Key.InfoNo, "cnt", x.Key.Count)),
+				"first_clear_reward_info", Json.Obj("target_type", 0, "target_no", 0, "target_info_no", 0, "target_cnt", 0));
+		}
+
+		#endregion
 	}
 }

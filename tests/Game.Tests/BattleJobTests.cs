@@ -16,7 +16,7 @@ public class BattleJobFixture : LobbyFixture
             a.Heroes.Add(new GameServer.Account.Hero { No = 9001 + i, InfoNo = 1001 + i });
             a.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = i, HeroNo = 9001 + i, IsLeader = i == 0 ? 1 : 0 });
         }
-        foreach (int stage in new[] { 10102, 10103, 10104, 10105, 10106, 10107, 10111 })
+        foreach (int stage in new[] { 10102, 10103, 10104, 10105, 10106, 10107, 10111, 80101 })
         {
             a.ClearedStages.Add(stage);
             a.Stage(stage).BestStar = 3;
@@ -43,10 +43,11 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
     // From the Lobby to the world map (the battle menu's missions), then a tap on the stage: its popup.
     cUIStageInfo PickStage(int stage_info_no) { return PickStage(mGame, stage_info_no); }
 
-    public static cUIStageInfo PickStage(LobbyFixture mGame, int stage_info_no)
+    // The battle menu's button: the missions (OnMission), the elite dungeon (OnElite).
+    public static cUIStageInfo PickStage(LobbyFixture mGame, int stage_info_no, string menu = "OnMission")
     {
         mGame.Tap("doGoBattleField");
-        mGame.Tap("OnMission");
+        mGame.Tap(menu);
         c3DMapStageInfoItem item = null;
         Assert.True(mGame.RunUntil(() => (item = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
             .FirstOrDefault(i => i.mForm != null && i.mForm.stage_info_no == stage_info_no)) != null && Find<cBattleField>() != null, 600), "no stage " + stage_info_no + " on the map:\n" + Taps.Look());
@@ -176,18 +177,39 @@ public class BattleSweepTests : IClassFixture<BattleSweepFixture>
     public void AStageWonAtThreeStarsIsSweptForItsRewards()
     {
         var a = mGame.Account;
-        int gold = a.Gold, ap = a.Ap, exp = a.LordExp, clears = a.Stage(10102).ClearCount;
+        int gold = a.Gold, ap = a.Ap, exp = a.LordExp, clears = a.Stage(10102).ClearCount, heroes = a.Heroes.Count;
         BattleJobTests.PickStage(mGame, 10102);
         mGame.Tap("OnForceClearSmallButton");
         var result = mGame.WaitFor<cUIPopupForceClearResult>();
 
-        // One sweep: the stage's AP, its monsters' gold (700) and exp (seven level-2 goblins: 140), one more clear, one sweep used.
+        // One sweep: the stage's AP, its monsters' gold (700) and exp (seven level-2 goblins: 140), one more clear, one sweep used,
+        // a goblin caught.
         Assert.Equal(ap - 5, a.Ap);
         Assert.Equal(gold + 700, a.Gold);
         Assert.Equal(exp + 140, a.LordExp);
         Assert.Equal(clears + 1, a.Stage(10102).ClearCount);
         Assert.Equal(1, a.ForceClearsToday);
+        Assert.Equal(2002, a.Heroes.Skip(heroes).Single().InfoNo);
         Assert.Equal("700", result.Gold.text);
         Assert.Equal(1, GlobalData.Instance.UserInfo.ForceClearInfo.forced_clear_stage_use_cnt);
+    }
+
+    [Fact]
+    public void AnEliteStageWonAtThreeStarsIsClearedWithATicket()
+    {
+        var a = mGame.Account;
+        int gold = a.Gold, clears = a.Stage(80101).ClearCount;
+        BattleJobTests.PickStage(mGame, 80101, "OnElite");
+        mGame.Tap("OnClickUseClearTicket");
+        mGame.Tap("OkClick");
+        mGame.WaitFor<cUIPopupClearTicketResult>();
+
+        // A ticket and a try of today's three: the stage's gold (700), one more clear.
+        Assert.Equal(1, a.Plays.TicketsUsed);
+        Assert.Equal(1, a.Plays.EliteTries[80101]);
+        Assert.Equal(gold + 700, a.Gold);
+        Assert.Equal(clears + 1, a.Stage(80101).ClearCount);
+        Assert.Equal(1, GlobalData.Instance.mClearTicket.mUseCount);
+        Assert.Equal(2, GlobalData.Instance.SpecialField.GetEliteDungeonData(80101).remain_cnt);
     }
 }
