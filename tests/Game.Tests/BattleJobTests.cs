@@ -57,7 +57,9 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
     }
 
     // The stage popup's start, the mission lobby's start, then the battle until its result popup T.
-    T Fight<T>() where T : UnityEngine.Object
+    T Fight<T>() where T : UnityEngine.Object { return Fight<T>(mGame); }
+
+    public static T Fight<T>(LobbyFixture mGame) where T : UnityEngine.Object
     {
         mGame.Tap("OnStartButton");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), "no mission lobby:\n" + Taps.Look());
@@ -150,24 +152,26 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
     }
 }
 
-// Sweeps, on an account of their own (a sweep's exp brings the lord to the level where battles ask for a helper), which has
-// also won Riverlands' first stage.
-public class BattleSweepFixture : BattleJobFixture
+// Sweeps, clear tickets and the nether, on an account of their own (their exp would bring the lord of the stage battles to the
+// level where battles ask for a helper): a new lord, Riverlands' first stage won too, the nether gauge full.
+public class SpecialFieldFixture : BattleJobFixture
 {
     protected override void Give(GameServer.Account a)
     {
         base.Give(a);
+        a.LordExp = 0;
+        a.NetherPoint = 100;
         a.ClearedStages.Add(10101);
         a.Stage(10101).BestStar = 3;
         a.Stage(10101).ClearCount = 1;
     }
 }
 
-public class BattleSweepTests : IClassFixture<BattleSweepFixture>
+public class SpecialFieldTests : IClassFixture<SpecialFieldFixture>
 {
-    readonly BattleSweepFixture mGame;
+    readonly SpecialFieldFixture mGame;
 
-    public BattleSweepTests(BattleSweepFixture game)
+    public SpecialFieldTests(SpecialFieldFixture game)
     {
         mGame = game;
         mGame.ToLobby();
@@ -198,18 +202,38 @@ public class BattleSweepTests : IClassFixture<BattleSweepFixture>
     public void AnEliteStageWonAtThreeStarsIsClearedWithATicket()
     {
         var a = mGame.Account;
-        int gold = a.Gold, clears = a.Stage(80101).ClearCount;
+        int gold = a.Gold, clears = a.Stage(80101).ClearCount, exp = a.LordExp;
         BattleJobTests.PickStage(mGame, 80101, "OnElite");
         mGame.Tap("OnClickUseClearTicket");
         mGame.Tap("OkClick");
         mGame.WaitFor<cUIPopupClearTicketResult>();
 
-        // A ticket and a try of today's three: the stage's gold (700), one more clear.
+        // A ticket and a try of today's three: the stage's gold (700) and exp (seven level-1 goblins: 70), one more clear.
         Assert.Equal(1, a.Plays.TicketsUsed);
         Assert.Equal(1, a.Plays.EliteTries[80101]);
         Assert.Equal(gold + 700, a.Gold);
+        Assert.Equal(exp + 70, a.LordExp);
         Assert.Equal(clears + 1, a.Stage(80101).ClearCount);
         Assert.Equal(1, GlobalData.Instance.mClearTicket.mUseCount);
         Assert.Equal(2, GlobalData.Instance.SpecialField.GetEliteDungeonData(80101).remain_cnt);
+    }
+
+    [Fact]
+    public void TheOpenNetherGateIsFoughtFromTheLobby()
+    {
+        var a = mGame.Account;
+        int gold = a.Gold;
+        mGame.Tap("DoNetherDungeon");
+        c3DMapStageInfoItem item = null;
+        Assert.True(mGame.RunUntil(() => (item = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .FirstOrDefault(i => i.mForm != null && i.mForm.stage_info_no == 40101)) != null, 600), Taps.Look());
+        mGame.Frames(60);
+        item.SendMessage("doSelectItem");
+        mGame.WaitFor<cUIStageInfo>();
+        BattleJobTests.Fight<cUIMissionSuccessPopupNew>(mGame);
+
+        // The nether stage won: cleared, its gold.
+        Assert.Contains(40101, a.ClearedStages);
+        Assert.Equal(gold + 700, a.Gold);
     }
 }
