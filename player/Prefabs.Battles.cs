@@ -113,6 +113,9 @@ public static partial class Prefabs
 			lose.SwitchButtons = Children(go, "SwitchButton", 2);
 		}, typeof(cUIMissionFailPopup), typeof(Animation));
 		Popup("UI/Popup_King_Levelup", typeof(cUILordLevelUp), typeof(Animation));
+		// A sweep's and a clear ticket's result: a row for each reward of the stages swept.
+		Popup("UI/Popup_Result_Sweep", go => RewardRows(go.GetComponent<cUIPopupForceClearResult>().RewardScrollView), typeof(cUIPopupForceClearResult), typeof(Animation));
+		Popup("UI/Popup_Result_Clear_Ticket", go => RewardRows(go.GetComponent<cUIPopupClearTicketResult>().RewardScrollView), typeof(cUIPopupClearTicketResult), typeof(Animation));
 
 		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
 		// The prefabs the world map copies (its scene's prefab references, loaded as assets).
@@ -136,6 +139,8 @@ public static partial class Prefabs
 		cBattleField field = root.GetComponent<cBattleField>();
 		Row(field.mScrollView, typeof(c3DMapWorldItem));
 		field.mUIs = Children(root, "UI", 5);
+		// The item and equipment icons' atlases that the stage popup's rewards use.
+		field.mAtlas = Items<UIAtlas>(root, "Atlas", 2);
 		field.mStageInfoPrefab = (GameObject)Resources.Load(StageItem);
 		field.mStageInfoPopupPrefab = (GameObject)Resources.Load(StagePopup);
 		c3DMapWorldItem[] special = Items<c3DMapWorldItem>(root, "SpecialField", 7);
@@ -174,6 +179,13 @@ public static partial class Prefabs
 		map.mCircles.mCircles = Children(map.mCircles.gameObject, "Circle", stages);
 		for (int i = 0; i < map.mCircles.mCircles.Length; i++)
 			map.mCircles.mCircles[i].transform.localPosition = new Vector3(i - 5, 0f, -8f);
+	}
+
+	// A reward list's row: a reward box, with a mark for each kind of reward it can show (card, first clear, mission, daily).
+	static void RewardRows(UIDraggablePanel2 list)
+	{
+		Row(list, typeof(cUIMissionRewardBoxNew));
+		list.Template.GetComponent<cUIMissionRewardBoxNew>().RewardTypeBoxs = Children(list.Template, "RewardType", 4);
 	}
 
 	// The rows of a db table (data/bundles/db/<name>.txt), each split into its columns.
