@@ -11,6 +11,7 @@ namespace GameServer
 		public class Mail { public int No, Type, SendUserNo, LeaderInfoNo, TargetType, InfoNo, Count, Expire; public string Nick, Msg; public bool New = true; }
 
 		public List<Mail> Mails = new List<Mail>();
+		public int LastLogin = Now, LastConnect = Now;		// when the account last logged in; when it last sent a command
 		public int NextMailNo = 1;
 		public List<int> Friends = new List<int>();			// user numbers of the account's friends (a friendship is on both accounts)
 		public List<int> Invites = new List<int>();			// user numbers that invited this account, oldest first

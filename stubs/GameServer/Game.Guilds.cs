@@ -33,7 +33,7 @@ namespace GameServer
 			On(ServerCmd.GUILD_JOIN_REQUEST, GuildJoinRequest);
 			On(ServerCmd.GUILD_JOIN_REQUEST_CANCEL, GuildJoinRequestCancel);
 			On(ServerCmd.GUILD_JOIN_REQUEST_USER_LIST, (a, r) => Json.Obj("list", Json.Arr(MyGuild(a, Json.Int(r, "guild_no"), "M", "E").Requests, m => Json.Obj(
-				"user_no", m.UserNo, "nick_name", m.Nick, "level", m.LordLevel, "leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastLogin))));
+				"user_no", m.UserNo, "nick_name", m.Nick, "level", m.LordLevel, "leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastConnect))));
 			On(ServerCmd.GUILD_JOIN_ACCEPT, GuildJoinAccept);
 			On(ServerCmd.GUILD_SET_ATTENDANCE, GuildSetAttendance);
 			On(ServerCmd.GUILD_RECEIVE_ATTENDANCE_REWARD, GuildAttendanceReward);
@@ -117,7 +117,7 @@ namespace GameServer
 				"yesterday_attendance_cnt", g.AttendanceOn(Account.Today - 1), "is_received_today_attendance_reward", reward,
 				"fame_exp", g.FameExp, "peace_exp", g.PeaceExp, "research_exp", g.ResearchExp,
 				"guild_member_list", Json.Arr(g.Members, m => Json.Obj("user_no", m.UserNo, "nick_name", m.Nick, "level", m.LordLevel, "grade", m.GuildGrade,
-					"leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastLogin, "is_today_attendance", m.IsTodayGuildAttendance ? 1 : 0,
+					"leader_mercenary_info_no", m.LeaderInfoNo, "last_connect_time", m.LastConnect, "is_today_attendance", m.IsTodayGuildAttendance ? 1 : 0,
 					"daily_point", m.GuildPointDay == Account.Today ? m.GuildDailyPoint : 0, "weekly_point", m.GuildPointWeek == Guild.Week ? m.GuildWeeklyPoint : 0)));
 		}
 
@@ -257,7 +257,7 @@ namespace GameServer
 			JsonData list = Json.Empty();
 			for (int i = 2; i + 2 < row.Length; i += 3)
 				if (int.Parse(row[i + 1]) > 0)
-					list.Add(Give(a, int.Parse(row[i]), int.Parse(row[i + 1]), int.Parse(row[i + 2])));
+					list.Add(GiveReward(a, int.Parse(row[i]), int.Parse(row[i + 1]), int.Parse(row[i + 2])));
 			return Json.Obj("reward_list", list);
 		}
 

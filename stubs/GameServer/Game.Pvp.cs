@@ -534,19 +534,6 @@ namespace GameServer
 			return Json.Obj("today_reset_cnt", a.ChallengeResets);
 		}
 
-		// A reward of a tower table (type 1 item, 2 equipment, 3 hero) given to the account, as the battle result lists it.
-		JsonData GiveReward(Account a, int type, int infoNo, int count)
-		{
-			if (type == 0 || count <= 0) return null;
-			int no = 0;
-			if (type == 2) no = a.AddEquip(infoNo).No;
-			else if (type == 3) a.Heroes.Add(new Account.Hero { No = no = a.NextHeroNo(), InfoNo = infoNo });
-			else count = a.AddItem(infoNo, count).Count;
-			if (type != 1) count = 1;
-			else no = a.ItemOf(infoNo).No;
-			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", count);
-		}
-
 		// A stage's waves (stage_info columns 23 monster level, 25 wave count, 26.. wave numbers) with the monsters of each
 		// wave_info row (columns 3 most monsters, 5..12 the monsters), one a slot.
 		JsonData Waves(string[] stage)

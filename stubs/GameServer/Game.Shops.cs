@@ -393,7 +393,7 @@ namespace GameServer
 			return Json.Obj("coupon_reward_list", Json.Arr(rewards, f =>
 			{
 				int type = int.Parse(f[1]), infoNo = int.Parse(f[2]), count = int.Parse(f[3]);
-				if (!toMailbox) return Give(a, type, infoNo, count);
+				if (!toMailbox) return GiveReward(a, type, infoNo, count);
 				a.SendMail(MailReward, null, "", type, infoNo, count);
 				return Json.Obj("target_type", type, "target_info_no", infoNo, "target_cnt", count);
 			}));

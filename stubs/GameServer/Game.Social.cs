@@ -102,7 +102,7 @@ namespace GameServer
 				if (rows.Count == 0) throw new Fail(404);
 				if (JumpingReward(a) != (int)cTutorialManager.EReceiveReward.ReceivePossible) throw new Fail(403);
 				a.JumpingRewardTaken = true;
-				return Json.Obj("jumping_reward", JumpingReward(a), "reward_list", Json.Arr(rows, f => GiveTarget(a, int.Parse(f[2]), int.Parse(f[3]), int.Parse(f[4]))));
+				return Json.Obj("jumping_reward", JumpingReward(a), "reward_list", Json.Arr(rows, f => GiveReward(a, int.Parse(f[2]), int.Parse(f[3]), int.Parse(f[4]))));
 			});
 			On(ServerCmd.FRIEND_RECOMMEND_LIST_NONE_FIELD, (a, r) => Json.Obj("list", Json.Arr(Strangers(a).Take(Json.Int(r, "cnt")), f => Player(f, a))));
 			On(ServerCmd.FRIEND_SERCH, (a, r) =>
@@ -218,7 +218,7 @@ namespace GameServer
 			{
 				a.AchieveLevels[x.Group] = x.Level + 1;
 				a.AchieveRewards++;
-				rewards.Add(GiveTarget(a, int.Parse(x.Row[11]), int.Parse(x.Row[12]), int.Parse(x.Row[13])));
+				rewards.Add(GiveReward(a, int.Parse(x.Row[11]), int.Parse(x.Row[12]), int.Parse(x.Row[13])));
 			}
 			return Json.Obj("reward_list", rewards);
 		}
@@ -327,7 +327,7 @@ namespace GameServer
 			if (a.BookRewards.Contains(group)) throw new Fail(402);
 			a.BookRewards.Add(group);
 			int type = int.Parse(f[7]), infoNo = int.Parse(f[8]), count = int.Parse(f[9]);
-			return Json.Obj("reward_list", Json.Arr(new[] { GiveTarget(a, type, infoNo, count) }, x => x));
+			return Json.Obj("reward_list", Json.Arr(new[] { GiveReward(a, type, infoNo, count) }, x => x));
 		}
 
 		const int MailText = 10;
@@ -350,7 +350,7 @@ namespace GameServer
 				else if (m.TargetType == Types.REWARD_TYPE_ITEM && IsApItem(m.InfoNo))
 					addAp += ItemAmount(m.InfoNo) * m.Count;
 				else
-					got.Add(GiveTarget(a, m.TargetType, m.InfoNo, m.Count));
+					got.Add(GiveReward(a, m.TargetType, m.InfoNo, m.Count));
 			}
 			Account.Item honor = addHonor > 0 ? a.AddItem(HonorItem, addHonor) : a.Items.FirstOrDefault(i => i.InfoNo == HonorItem);
 			a.Ap += addAp;

@@ -136,6 +136,19 @@ namespace GameServer
 		public IEnumerable<Account> Accounts { get { return mByUser.Values; } }
 		public Action<Account> OnRegister;
 
+		// A reward of a table (target type 1 item, 2 equipment, 3 hero) given to the account, as the client's reward lists read it.
+		JsonData GiveReward(Account a, int type, int infoNo, int count)
+		{
+			if (type == 0 || count <= 0) return null;
+			int no = 0;
+			if (type == 2) no = a.AddEquip(infoNo).No;
+			else if (type == 3) a.Heroes.Add(new Account.Hero { No = no = a.NextHeroNo(), InfoNo = infoNo });
+			else count = a.AddItem(infoNo, count).Count;
+			if (type != 1) count = 1;
+			else no = a.ItemOf(infoNo).No;
+			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", count);
+		}
+
 		// A value of the constant table (name|value); 0 when it has none.
 		int Constant(string name)
 		{
@@ -205,6 +218,7 @@ namespace GameServer
 					Account account = FindSession(req);
 					if (account == null)
 						return SessionErr;
+					account.LastConnect = Account.Now;
 					data = command(account, req);
 				}
 				else
@@ -243,6 +257,7 @@ namespace GameServer
 			if (a.Withdrawn) { mLastWithdrawn = a; throw new Fail(406); }
 			if (a.DevicePw != Json.Int(r, "pw")) throw new Fail(405);
 			a.Session = Guid.NewGuid().ToString("N");
+			a.LastLogin = Account.Now;
 			a.ChargeAp();
 			// point: points this login earns (none here).
 			return Json.Obj("time", Account.Now, "user_no", a.UserNo, "session", a.Session, "point", 0,
