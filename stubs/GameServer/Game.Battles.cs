@@ -9,13 +9,25 @@ namespace GameServer
 {
 	public partial class Game
 	{
-		const int HonorItem = 10601, BoostNone = 10;
+		const int HonorItem = 10601, BoostNone = 10, ForceClearStage = 10111, EliteBuysMax = 5;
+		// The stars an elite stage's extra try costs, by the tries bought before (as tEliteDungeonData.buy_play_cnt_cost shows).
+		static readonly int[] EliteTryPrices = { 10, 30, 80, 150, 300 };
 
 		partial void AddBattles()
 		{
 			On(ServerCmd.FIELD_CLEAR_INFO, FieldClearInfo);
+			On(ServerCmd.GET_FIELD_CLEAR_REWARD, FieldClearReward);
 			On(ServerCmd.BATTLE_START, BattleStart);
+			On(ServerCmd.BATTLE_CONTINUE, BattleContinue);
 			On(ServerCmd.BATTLE_COMPLETE, BattleComplete);
+			On(ServerCmd.FIELD_FORCE_CLEAR_INFO, (a, r) => Json.Obj("forced_clear_stage_use_cnt", a.ForceClearsToday, "forced_clear_stage_max_cnt", ForceClearMax));
+			On(ServerCmd.FIELD_FORCE_CLEAR_USE, ForceClear);
+			On(ServerCmd.FIELD_SPECIAL_DATA, SpecialFields);
+			On(ServerCmd.FIELD_SPECIAL_VIP_BUY_PLAY_CNT, BuyElitePlay);
+			On(ServerCmd.NETHER_WORLD_STATE, (a, r) => Json.Obj("boss_open", 0, "dungeon_open", a.NetherPoint >= NetherLimit ? 1 : 0));
+			On(ServerCmd.CLEAR_TICKET_INFO, (a, r) => Tickets(a));
+			On(ServerCmd.CLEAR_TICKET_BUY, BuyTicket);
+			On(ServerCmd.CLEAR_TICKET_USE, UseTicket);
 		}
 
 		#region tables
@@ -40,15 +52,51 @@ namespace GameServer
 
 		#endregion
 
-		// A field's stages as the account has played them, and its clear count.
+		// A field's stages as the account has played them, its clear count and its next clear-count reward.
 		JsonData FieldClearInfo(Account a, JsonData r)
 		{
 			int field = Json.Int(r, "field_info_no");
 			if (FieldRow(field) == null) throw new Fail(404);
 			List<int> stages = FieldStages(field).Select(s => N(s, 0)).Where(n => a.Stages.ContainsKey(n)).ToList();
-			return Json.Obj("field_info_no", field, "field_clear_cnt", stages.Sum(n => a.Stages[n].ClearCount), "field_clear_reward_cnt", 0,
-				"field_clear_reward", Json.Obj(),
-				"stages", Json.Arr(stages, n => Json.Obj("stage_info_no", n, "best_star_cnt", a.Stages[n].BestStar, "clear_cnt", a.Stages[n].ClearCount)));
+			JsonData info = FieldCounts(a, field);
+			info["field_info_no"] = field;
+			info["field_clear_reward"] = FieldReward(field);
+			info["stages"] = Json.Arr(stages, n => Json.Obj("stage_info_no", n, "best_star_cnt", a.Stages[n].BestStar, "clear_cnt", a.Stages[n].ClearCount));
+			return info;
+		}
+
+		// How many times the field's stages were won, and the count its next reward asks: the field's step (field_info column 4)
+		// for each reward taken and the next.
+		JsonData FieldCounts(Account a, int field)
+		{
+			string[] row = FieldRow(field);
+			int taken;
+			a.FieldRewardsTaken.TryGetValue(field, out taken);
+			return Json.Obj("field_clear_cnt", FieldStages(field).Sum(s => a.Stages.ContainsKey(N(s, 0)) ? a.Stages[N(s, 0)].ClearCount : 0),
+				"field_clear_reward_cnt", row == null ? 0 : N(row, 4) * (taken + 1));
+		}
+
+		// A field's clear-count reward (field_info columns 5 and 7: an item and its count); empty when the field gives none.
+		JsonData FieldReward(int field)
+		{
+			string[] row = FieldRow(field);
+			if (row == null || N(row, 4) == 0 || N(row, 5) == 0) return Json.Obj();
+			return Json.Obj("target_type", 1, "target_info_no", N(row, 5), "target_cnt", N(row, 7));
+		}
+
+		// The field's clear-count reward once its clears reach the count. 404 no such field or it gives none, 403 too few clears.
+		JsonData FieldClearReward(Account a, JsonData r)
+		{
+			int field = Json.Int(r, "field_info_no");
+			JsonData reward = FieldReward(field);
+			if (!Json.Has(reward, "target_type")) throw new Fail(404);
+			JsonData counts = FieldCounts(a, field);
+			if ((int)counts["field_clear_cnt"] < (int)counts["field_clear_reward_cnt"]) throw new Fail(403);
+			int taken;
+			a.FieldRewardsTaken.TryGetValue(field, out taken);
+			a.FieldRewardsTaken[field] = taken + 1;
+			reward["target_no"] = a.AddItem((int)reward["target_info_no"], (int)reward["target_cnt"]).No;
+			return Json.Obj("field_clear_reward", reward, "next_field_clear_reward", FieldReward(field));
 		}
 
 		// Whether the account may play the stage: its open conditions (stage_info columns 6-11: 1 a stage cleared, 4 stars in the field).
@@ -63,22 +111,50 @@ namespace GameServer
 			return true;
 		}
 
-		// 404 no such stage, 403 not open yet or the lord's level too low, 405 too little AP.
+		// 404 no such stage, 403 not open yet (the lord's level too low, no plays left today in a daily dungeon or on an elite
+		// stage, the nether closed), 405 too little AP. The daily dungeon's free plays are for today's field.
 		JsonData BattleStart(Account a, JsonData r)
 		{
 			int stage_no = Json.Int(r, "stage_info_no");
 			string[] stage = StageRow(stage_no);
 			if (stage == null) throw new Fail(404);
 			if (!IsOpen(a, stage) || a.LordLevel < N(stage, 14)) throw new Fail(403);
+			string[] field = FieldRow(N(stage, 1));
+			int field_type = field == null ? 1 : N(field, 3);
+			Account.DayPlays plays = a.Plays;
+			if (field_type == 3 && (plays.DailyPlays >= DailyFieldPlays + plays.DailyBought || plays.DailyPlays < DailyFieldPlays && N(field, 6) != Weekday))
+				throw new Fail(403);
+			if (IsElite(stage) && EliteLeft(a, stage_no) <= 0) throw new Fail(403);
+			if ((field_type == 10 || field_type == 11) && a.NetherPoint < NetherLimit) throw new Fail(403);
 			a.ChargeAp();
 			int ap = N(stage, 15);
 			if (a.Ap < ap) throw new Fail(405);
 			a.Ap -= ap;
+			if (IsElite(stage))
+			{
+				int tries;
+				plays.EliteTries.TryGetValue(stage_no, out tries);
+				plays.EliteTries[stage_no] = tries + 1;
+			}
 
-			string[] field = FieldRow(N(stage, 1));
-			Account.Battle b = new Account.Battle { No = a.UserNo + "-" + a.NextBattleNo++, StageInfoNo = stage_no, FieldType = field == null ? 1 : N(field, 3) };
+			Account.Battle b = Draw(a, stage);
 			if (Json.Has(r, "party") && r["party"].IsArray)
 				foreach (JsonData no in r["party"]) if ((int)no > 0) b.Party.Add((int)no);
+			a.CurrentBattle = b;
+
+			int wave_no = 0;
+			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", BoostNone),
+				"reward_info", Json.Arr(b.Rewards, x => Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "cnt", x.Count)),
+				"wave", Json.Arr(b.Waves, w => Json.Obj("wave_no", ++wave_no, "monsters", Json.Arr(w, m => Json.Obj("monster_no", m.No,
+					"mercenary_info_no", m.InfoNo, "slot", m.Slot, "level", m.Level, "gold", m.Gold)))));
+		}
+
+		// A battle of the stage: each wave's monsters (wave_info, at the stage's monster or boss level, with their gold at the field's
+		// rate) and the stage's wave rewards drawn for it.
+		Account.Battle Draw(Account a, string[] stage)
+		{
+			string[] field = FieldRow(N(stage, 1));
+			Account.Battle b = new Account.Battle { No = a.UserNo + "-" + a.NextBattleNo++, StageInfoNo = N(stage, 0), FieldType = field == null ? 1 : N(field, 3) };
 			int type = N(stage, 17), gold_rate = field == null ? 100 : N(field, 21), monster = 1;
 			for (int w = 0; w < N(stage, 25) && w < 10; w++)
 			{
@@ -105,13 +181,36 @@ namespace GameServer
 				if (item != null)
 					b.Rewards.Add(new Account.Reward { Wave = mRandom.Next(b.Waves.Count), Type = N(item, 2), InfoNo = N(item, 3), Count = N(item, 5) });
 			}
-			a.CurrentBattle = b;
+			return b;
+		}
 
-			int wave_no = 0;
-			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", BoostNone),
-				"reward_info", Json.Arr(b.Rewards, x => Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "cnt", x.Count)),
-				"wave", Json.Arr(b.Waves, w => Json.Obj("wave_no", ++wave_no, "monsters", Json.Arr(w, m => Json.Obj("monster_no", m.No,
-					"mercenary_info_no", m.InfoNo, "slot", m.Slot, "level", m.Level, "gold", m.Gold)))));
+		// A won battle's rewards on the account: its drops (items, equipment), the monsters' gold, their exp to the lord, a clear
+		// of the stage. Returns the drops with what each became on the account.
+		List<KeyValuePair<Account.Reward, int>> Win(Account a, Account.Battle b, string[] stage)
+		{
+			List<KeyValuePair<Account.Reward, int>> drops = new List<KeyValuePair<Account.Reward, int>>();
+			foreach (Account.Reward x in b.Rewards)
+			{
+				int target = 0;
+				if (x.Type == 1) target = a.AddItem(x.InfoNo, x.Count).No;
+				else if (x.Type == 2) target = a.AddEquip(x.InfoNo).No;
+				drops.Add(new KeyValuePair<Account.Reward, int>(x, target));
+			}
+			a.Gold += b.Waves.Sum(w => w.Sum(m => m.Gold));
+			a.LordExp += b.Waves.Sum(w => WaveExp(w, stage));
+			a.LordLevel = Math.Max(a.LordLevel, LordLevelFor(a, a.LordExp));
+			a.Stage(b.StageInfoNo).ClearCount++;
+			return drops;
+		}
+
+		// A sweep takes one of the stage's monsters into the account, a new hero of its kind (the client shows one for every
+		// sweep: cForceClearResult.cRewardMercenaryInfo).
+		Account.Hero Catch(Account a, Account.Battle b)
+		{
+			List<Account.Monster> monsters = b.Waves.SelectMany(w => w).ToList();
+			Account.Hero hero = new Account.Hero { No = a.NextHeroNo(), InfoNo = monsters[mRandom.Next(monsters.Count)].InfoNo };
+			a.Heroes.Add(hero);
+			return hero;
 		}
 
 		// One of the rows by their choice rates (column 4); null when there are none.
@@ -121,6 +220,21 @@ namespace GameServer
 			foreach (string[] x in rows)
 				if ((roll -= N(x, 4)) < 0) return x;
 			return rows.FirstOrDefault();
+		}
+
+		// Revives the party of the account's current battle for jewels (by the stage's field type, at the client's prices:
+		// Util.GetRevivalCost).
+		// 402 when the battle is not the account's current one, 403 too few jewels.
+		JsonData BattleContinue(Account a, JsonData r)
+		{
+			Account.Battle b = a.CurrentBattle;
+			if (b == null || b.No != Json.Str(r, "battle_no")) throw new Fail(402);
+			int type = b.FieldType, cost = type == 1 || type == 16 ? 50 : type == 3 || type == 14 || type == 15 ? 150
+				: type == 8 || type == 17 || type == 9 || type == 10 || type == 11 ? 200 : 0;
+			if (a.Star < cost) throw new Fail(403);
+			a.Star -= cost;
+			b.Continues++;
+			return Json.Obj("star", a.Star);
 		}
 
 		// The exp a wave's monsters give (hero_info hunt exp 36 and its rate 37, times the monster's level and the stage's rate 45).
@@ -155,10 +269,16 @@ namespace GameServer
 			if (b == null || b.No != Json.Str(r, "battle_no")) throw new Fail(402);
 			a.CurrentBattle = null;
 			string[] stage = StageRow(b.StageInfoNo);
+			int field = N(stage, 1);
+			JsonData counts = FieldCounts(a, field);
 			if (Json.Int(r, "is_win") != 1)
-				return Json.Obj("type", 0);
+			{
+				counts["type"] = 0;
+				return counts;
+			}
 
 			int rank = Math.Max(1, Math.Min(3, Json.Int(r, "clear_rank")));
+			if (b.FieldType == 3) a.Plays.DailyPlays++;
 			// The heroes alive in each cleared wave (wave_party_list, by the client's count) share that wave's exp.
 			if (Json.Has(r, "wave_party_list") && r["wave_party_list"].IsArray)
 				for (int w = 0; w < r["wave_party_list"].Count && w < b.Waves.Count; w++)
@@ -170,18 +290,9 @@ namespace GameServer
 						if (hero != null) hero.Exp += exp;
 					}
 				}
-			int hunt_exp = b.Waves.Sum(w => WaveExp(w, stage)), hunt_gold = b.Waves.Sum(w => w.Sum(m => m.Gold));
-			a.LordExp += hunt_exp;
-			a.LordLevel = Math.Max(a.LordLevel, LordLevelFor(a, a.LordExp));
-			a.Gold += hunt_gold;
-
-			JsonData rewards = Json.Arr(b.Rewards, x =>
-			{
-				int target = 0;
-				if (x.Type == 1) target = a.AddItemCount(x.InfoNo, x.Count).No;
-				else if (x.Type == 2) { target = a.Equips.Count == 0 ? 1 : a.Equips.Max(e => e.No) + 1; a.Equips.Add(new Account.Equip { No = target, InfoNo = x.InfoNo }); }
-				return Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "target_no", target, "cnt", x.Count);
-			});
+			int hunt_gold = b.Waves.Sum(w => w.Sum(m => m.Gold));
+			JsonData rewards = Json.Arr(Win(a, b, stage), x => Json.Obj("wave_no", x.Key.Wave, "type", x.Key.Type, "info_no", x.Key.InfoNo,
+				"target_no", x.Value, "cnt", x.Key.Count));
 
 			// The first clear gives the stage's first-clear item (columns 19 and 20).
 			Account.StageRecord record = a.Stage(b.StageInfoNo);
@@ -189,21 +300,153 @@ namespace GameServer
 			JsonData items = Json.Empty();
 			if (first && N(stage, 19) > 0 && N(stage, 20) > 0)
 			{
-				Account.Item item = a.AddItemCount(N(stage, 19), N(stage, 20));
+				Account.Item item = a.AddItem(N(stage, 19), N(stage, 20));
 				items.Add(Json.Obj("item_no", item.No, "item_info_no", item.InfoNo, "item_cnt", N(stage, 20)));
 			}
 			if (first) a.ClearedStages.Add(b.StageInfoNo);
-			record.ClearCount++;
 			record.BestStar = Math.Max(record.BestStar, rank);
-			Account.Item honor = a.AddItemCount(HonorItem, 0);
+			Account.Item honor = a.AddItem(HonorItem, 0);
 
-			int field = N(stage, 1);
+			counts = FieldCounts(a, field);
 			return Json.Obj("type", 1, "reward_info", rewards, "clear_rank", rank, "first_perfect_clear", 0,
 				"hero_level", a.LordLevel, "hero_exp", a.LordExp, "hunt_gold", hunt_gold,
 				"first_clear_reward", Json.Obj("receive_item_info_list", items, "current_gold", a.Gold, "add_gold", 0, "current_star", a.Star, "add_star", 0,
 					"current_ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "add_ap", 0, "max_ap", Account.ApMax, "current_honor", honor.Count, "add_honor", 0,
 					"honor_item_no", honor.No, "search_bonus_item_info_no", 0, "search_bonus_item_cnt", 0),
-				"field_clear_cnt", FieldStages(field).Sum(s => a.Stages.ContainsKey(N(s, 0)) ? a.Stages[N(s, 0)].ClearCount : 0), "field_clear_reward_cnt", 0);
+				"field_clear_cnt", counts["field_clear_cnt"], "field_clear_reward_cnt", counts["field_clear_reward_cnt"]);
 		}
+
+		// Sweeps a stage use_cnt times, each a won battle without the fight (Win), for the stage's AP each. Only a stage won at
+		// three stars, once the Riverlands secret stage is cleared (as Util.IsForceClearEnable asks), and not a daily stage.
+		// 404 no such stage, 403 not allowed, 405 too few sweeps left today, 406 too little AP.
+		JsonData ForceClear(Account a, JsonData r)
+		{
+			string[] stage = StageRow(Json.Int(r, "stage_info_no"));
+			int count = Json.Int(r, "use_cnt");
+			if (stage == null) throw new Fail(404);
+			if (count < 1 || !a.IsCleared(ForceClearStage) || a.Stage(N(stage, 0)).BestStar < 3 || N(stage, 17) == 91 || N(stage, 17) == 11) throw new Fail(403);
+			if (a.ForceClearsToday + count > ForceClearMax) throw new Fail(405);
+			a.ChargeAp();
+			if (a.Ap < N(stage, 15) * count) throw new Fail(406);
+			a.ForceClearUsed = a.ForceClearsToday + count;
+			a.ForceClearDay = Account.Today;
+			a.Ap -= N(stage, 15) * count;
+
+			JsonData runs = Json.Empty();
+			for (int i = 0; i < count; i++)
+			{
+				Account.Battle b = Draw(a, stage);
+				List<KeyValuePair<Account.Reward, int>> drops = Win(a, b, stage);
+				Account.Hero caught = Catch(a, b);
+				runs.Add(Json.Obj("reward_info", Json.Arr(drops, x => Json.Obj("wave_no", x.Key.Wave, "target_type", x.Key.Type, "target_info_no", x.Key.InfoNo,
+						"target_no", x.Value, "target_cnt", x.Key.Count)),
+					"first_card_info", Json.Obj("mercenary_info_no", 0, "gold", 0),
+					"reward_mercenary_info", Json.Obj("mercenary_info_no", caught.InfoNo, "mercenary_no", caught.No),
+					"hero_level", a.LordLevel, "hero_exp", a.LordExp, "hunt_gold", b.Waves.Sum(w => w.Sum(m => m.Gold)),
+					"hunt_exp", b.Waves.Sum(w => WaveExp(w, stage)), "add_red_ball", 0));
+			}
+			Account.Item honor = a.AddItem(HonorItem, 0);
+			JsonData counts = FieldCounts(a, N(stage, 1));
+			return Json.Obj("forced_clear_stage_use_cnt", a.ForceClearsToday, "forced_clear_stage_max_cnt", ForceClearMax, "stage_reward_list", runs,
+				"current_gold", a.Gold, "current_ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "max_ap", Account.ApMax, "current_honor", honor.Count,
+				"honor_item_no", honor.No, "current_red_ball_no", 0, "current_red_ball", 0, "hero_level", a.LordLevel, "hero_exp", a.LordExp,
+				"field_clear_cnt", counts["field_clear_cnt"], "field_clear_reward_cnt", counts["field_clear_reward_cnt"]);
+		}
+
+		#region special fields
+
+		// Today's weekday as the daily fields number it (field_info column 6): Monday 1 ... Sunday 7.
+		static int Weekday { get { int d = (int)DateTimeOffset.FromUnixTimeSeconds(Account.Now).DayOfWeek; return d == 0 ? 7 : d; } }
+
+		static bool IsElite(string[] stage) { return LocalDefine.IsEliteStage(N(stage, 17)); }
+
+		// The special fields open today (the day's daily dungeon, every elite, event and hero field), today's daily plays, and each
+		// elite stage's tries.
+		JsonData SpecialFields(Account a, JsonData r)
+		{
+			Account.DayPlays p = a.Plays;
+			IEnumerable<string[]> fields = Rows("field_info").Where(f => f.Length == 29 && f[22] != "D"
+				&& (N(f, 3) == 3 ? N(f, 6) == Weekday : N(f, 3) == 2 || N(f, 3) == 8 || N(f, 3) == 9 || N(f, 3) == 17));
+			return Json.Obj("fields", Json.Arr(fields, f => Json.Obj("field_info_no", N(f, 0), "field_type", N(f, 3), "name", f[2], "field_icon", f[17],
+					"capture_rate", 0, "hunt_exp_rate", 0, "gold_rate", 0)),
+				"max_day_field_play_cnt", DailyFieldPlays, "use_day_field_play_cnt", p.DailyPlays, "max_day_field_vip_play_cnt", 0,
+				"add_day_field_vip_play_cnt", p.DailyBought,
+				"elite_dungeon", Json.Arr(Rows("stage_info").Where(x => x.Length == 61 && IsElite(x)), x => EliteTries(a, N(x, 0))),
+				"gold_dungeon", Json.Obj("max_try_cnt", DungeonPlays, "try_cnt", 0, "vip_add_cnt", 0),
+				"exp_dungeon", Json.Obj("max_try_cnt", DungeonPlays, "try_cnt", 0, "vip_add_cnt", 0));
+		}
+
+		JsonData EliteTries(Account a, int stage_info_no)
+		{
+			int tries, bought;
+			a.Plays.EliteTries.TryGetValue(stage_info_no, out tries);
+			a.Plays.EliteBought.TryGetValue(stage_info_no, out bought);
+			return Json.Obj("stage_info_no", stage_info_no, "max_try_cnt", DungeonPlays, "try_cnt", tries, "vip_add_cnt", bought);
+		}
+
+		int EliteLeft(Account a, int stage_info_no)
+		{
+			JsonData t = EliteTries(a, stage_info_no);
+			return (int)t["max_try_cnt"] + (int)t["vip_add_cnt"] - (int)t["try_cnt"];
+		}
+
+		// Buys an elite stage one more try today, for stars (EliteTryPrices), at most EliteBuysMax over all elite stages; the daily
+		// dungeon sells none (no VIP plays). 404 no such elite stage, 403 none to buy (tries left or all bought), 405 too few stars.
+		JsonData BuyElitePlay(Account a, JsonData r)
+		{
+			string[] stage = StageRow(Json.Int(r, "stage_info_no"));
+			if (stage == null || !IsElite(stage)) throw new Fail(404);
+			int no = N(stage, 0), bought;
+			a.Plays.EliteBought.TryGetValue(no, out bought);
+			if (EliteLeft(a, no) > 0 || a.Plays.EliteBought.Values.Sum() >= EliteBuysMax) throw new Fail(403);
+			if (a.Star < EliteTryPrices[bought]) throw new Fail(405);
+			a.Star -= EliteTryPrices[bought];
+			a.Plays.EliteBought[no] = bought + 1;
+			JsonData t = EliteTries(a, no);
+			// field_type names the elite stage (cSpecialFieldInfo.BuildWithType).
+			return Json.Obj("current_star", a.Star, "field_type", no, "max_play_cnt", t["max_try_cnt"], "use_play_cnt", t["try_cnt"], "add_vip_play_cnt", t["vip_add_cnt"]);
+		}
+
+		// Today's clear tickets: the free ones used and those bought.
+		JsonData Tickets(Account a)
+		{
+			return Json.Obj("today_use_cnt", a.Plays.TicketsUsed, "add_cnt", a.Plays.TicketsBought, "max_free_use_cnt", ClearTicketsFree, "max_add_cnt", ClearTicketsBuy);
+		}
+
+		// One more clear ticket today for stars (constant clear_ticket_buy_real_cost). 403 all bought, 405 too few stars.
+		JsonData BuyTicket(Account a, JsonData r)
+		{
+			int cost = Constant("clear_ticket_buy_real_cost");
+			if (a.Plays.TicketsBought >= ClearTicketsBuy) throw new Fail(403);
+			if (a.Star < cost) throw new Fail(405);
+			a.Star -= cost;
+			a.Plays.TicketsBought++;
+			JsonData reply = Tickets(a);
+			reply["current_star"] = a.Star;
+			return reply;
+		}
+
+		// Clears an elite stage won at three stars with a ticket, for one of its tries: a won battle without the fight (Win). The
+		// client names the tries and tickets it counted: 420 when the tries, 421 when the tickets differ from the account's.
+		// 404 no such elite stage, 403 fewer than three stars, no try or no ticket left.
+		JsonData UseTicket(Account a, JsonData r)
+		{
+			string[] stage = StageRow(Json.Int(r, "stage_info_no"));
+			if (stage == null || !IsElite(stage)) throw new Fail(404);
+			int no = N(stage, 0), tries;
+			a.Plays.EliteTries.TryGetValue(no, out tries);
+			if (Json.Int(r, "try_cnt") != tries) throw new Fail(420);
+			if (Json.Int(r, "use_cnt") != a.Plays.TicketsUsed) throw new Fail(421);
+			if (a.Stage(no).BestStar < 3 || EliteLeft(a, no) <= 0 || a.Plays.TicketsUsed >= ClearTicketsFree + a.Plays.TicketsBought) throw new Fail(403);
+			a.Plays.TicketsUsed++;
+			a.Plays.EliteTries[no] = tries + 1;
+			Account.Battle b = Draw(a, stage);
+			List<KeyValuePair<Account.Reward, int>> drops = Win(a, b, stage);
+			return Json.Obj("current_gold", a.Gold, "hero_exp", a.LordExp, "hero_level", a.LordLevel, "hunt_gold", b.Waves.Sum(w => w.Sum(m => m.Gold)),
+				"reward_info", Json.Arr(drops, x => Json.Obj("type", x.Key.Type, "target_no", x.Value, "info_no", x.Key.InfoNo, "cnt", x.Key.Count)),
+				"first_clear_reward_info", Json.Obj("target_type", 0, "target_no", 0, "target_info_no", 0, "target_cnt", 0));
+		}
+
+		#endregion
 	}
 }
