@@ -49,6 +49,7 @@ public static partial class Prefabs
 			HeroRow(controller.HeroListUI.HeroListScrollView);
 			controller.HeroListUI.gameObject.AddComponent<Animation>();	// its multi-sale mode's animations
 		}, typeof(cUIHeroManagement));
+		Popup("UI/Popup_ChangeLeader", typeof(cUIChangeLeaderPopup));
 		Popup("UI/Popup_Buy_Slot", typeof(cUIBuySomething));
 		Popup("UI/Popup_Multiple_Sales_Hero", typeof(cUIAutoSellHero));
 		Popup("UI/Popup_HeroFire", typeof(cUIHeroFirePopup));

@@ -33,6 +33,7 @@ public class HeroesFixture : LobbyFixture
         Hero(a, 114, 1001, Level30).Strengthen = 5;     // a Baran ready to evolve
         Hero(a, 115, 2001, 0);              // two trolls to fuse
         Hero(a, 116, 2001, 0);
+        Hero(a, 117, 1249, 0);              // the Pinewood Lady, to join the first team
         a.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 20011, Count = 10 });   // hero exp potions
         a.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 20002, Count = 150 });  // skill scrolls
         a.Items.Add(new GameServer.Account.Item { No = 3, InfoNo = 70101, Count = 20 });   // whetstones
@@ -339,5 +340,25 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(6, ClientHero(fused.No).hero_data.grade);
         Assert.Equal(gold - 5000, mGame.Account.Gold);      // hero_fusion_normal_gold_cost
         mGame.WaitFor<cUIHeroDetailHeroFusionNormalPlay>();
+    }
+
+    [Fact]
+    public void AHeroJoinsTheTeamAndLeadsIt()
+    {
+        mGame.Tap("doHero");
+        mGame.WaitFor<cUIHeroManagementHeroList>();
+        TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == 117, "OnHeroClickButton");   // the Pinewood Lady
+        TapRow<cUIHeroManagementTeamHero>(r => r.Hero != null && r.Hero.hero_no == 102, "OnItemClick");            // in Selin's place
+        mGame.Tap("OnLeaderChangeButton");
+        TapRow<cUIHeroManagementTeamHero>(r => r.Hero != null && r.Hero.hero_no == 117, "OnItemClick");
+        mGame.WaitFor<cUIChangeLeaderPopup>();
+        mGame.Tap("doChangeLeader");
+        mGame.Tap("ClosePopup");            // the teams are saved on the way out
+        var team = mGame.Account.Parties.Where(p => p.SortNo == cPlacementGroupManager.GROUP_1).ToList();
+        Assert.Contains(team, p => p.HeroNo == 117 && p.SlotNo == 1 && p.IsLeader == 1);
+        Assert.DoesNotContain(team, p => p.HeroNo == 102);
+        var group = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.GROUP_1);
+        Assert.Equal(117, group.mHeroNos[1]);
+        Assert.Equal(117, group.mLeaderHeroNo);
     }
 }
