@@ -361,4 +361,28 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(117, group.mHeroNos[1]);
         Assert.Equal(117, group.mLeaderHeroNo);
     }
+
+    [Fact]
+    public void ALordCommandIsBoughtAndSetBeforeABattle()
+    {
+        int gold = mGame.Account.Gold;
+        // The world map's stage button opens the stage's team lobby; its start asks for the helper and the commands.
+        cBattleField.stGotoBattleWithData(GameData.Instance.mStages.GetStage(10101), false);
+        mGame.WaitFor<cMissionLobby>();
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Tap("doSetCommand1");         // the set's attack slot: the twelve attack commands
+        var select = mGame.WaitFor<cCommandSelect>();
+        select.SendMessage("doSetCommand5");    // Charge II, not had yet: 30000 gold
+        mGame.Frames(30);
+        mGame.WaitFor<cPopupCommandLimitMoney>();
+        mGame.Tap("doBuyCommand", 60);
+        select.SendMessage("doSetCommand5");
+        mGame.Frames(30);
+        Assert.Contains(105, mGame.Account.PaidCommands);
+        Assert.Equal(gold - 30000, mGame.Account.Gold);
+        Assert.Equal(105, GlobalData.Instance.UserInfo.mCommandSkill[0][0]);
+        mGame.Tap("doBattleStart", 60);     // the changed set is saved before the battle
+        Assert.Equal(new[] { 105, 201, 301 }, mGame.Account.CommandSets[0]);
+    }
 }
