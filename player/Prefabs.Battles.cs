@@ -33,6 +33,16 @@ public static partial class Prefabs
 				SceneTable.FillPlaceholders(ui.BattleInfo.MissionDefenceGauge);
 				// A marker for each wave (a stage has up to ten).
 				ui.BattleInfo.WaveIcon = Items<cUIWaveIcon>(ui.BattleInfo.gameObject, "WaveIcon", 10);
+				// Raids: the boss's gauge, wired inside. The guild battle: its members' boxes on the score gauge (a template), a
+				// slot (in a box of its own) for each kind of reward the waves drop.
+				if (mode.Contains("Raid")) Deep(ui.RaidBossInfo.gameObject, 1);
+				if (mode == "BattleUIGuildBattle")
+				{
+					ui.GuildBattleGaugeInfo.FriendPrefab = Template(ui.GuildBattleGaugeInfo.FriendListParent.transform, typeof(cUIGuildBattleGaugeInfoFriendBox));
+					GameObject[] rewards = Children(go, "Reward", 4);
+					ui.RewardIcons = System.Array.ConvertAll(rewards, r => Child(r, "Icon").AddComponent<UISprite>());
+					ui.RewardCount = System.Array.ConvertAll(rewards, r => Child(r, "Count").AddComponent<UILabel>());
+				}
 				// The UI finds the scene's view by its tag when it wakes.
 				UnityEngine.Object.DestroyImmediate(ui.View.gameObject);
 				ui.View = null;
@@ -103,6 +113,9 @@ public static partial class Prefabs
 			lose.SwitchButtons = Children(go, "SwitchButton", 2);
 		}, typeof(cUIMissionFailPopup), typeof(Animation));
 		Popup("UI/Popup_King_Levelup", typeof(cUILordLevelUp), typeof(Animation));
+		// A sweep's and a clear ticket's result: a row for each reward of the stages swept.
+		Popup("UI/Popup_Result_Sweep", go => RewardRows(go.GetComponent<cUIPopupForceClearResult>().RewardScrollView), typeof(cUIPopupForceClearResult), typeof(Animation));
+		Popup("UI/Popup_Result_Clear_Ticket", go => RewardRows(go.GetComponent<cUIPopupClearTicketResult>().RewardScrollView), typeof(cUIPopupClearTicketResult), typeof(Animation));
 
 		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
 		// The prefabs the world map copies (its scene's prefab references, loaded as assets).
@@ -126,6 +139,8 @@ public static partial class Prefabs
 		cBattleField field = root.GetComponent<cBattleField>();
 		Row(field.mScrollView, typeof(c3DMapWorldItem));
 		field.mUIs = Children(root, "UI", 5);
+		// The item and equipment icons' atlases that the stage popup's rewards use.
+		field.mAtlas = Items<UIAtlas>(root, "Atlas", 2);
 		field.mStageInfoPrefab = (GameObject)Resources.Load(StageItem);
 		field.mStageInfoPopupPrefab = (GameObject)Resources.Load(StagePopup);
 		c3DMapWorldItem[] special = Items<c3DMapWorldItem>(root, "SpecialField", 7);
@@ -164,6 +179,13 @@ public static partial class Prefabs
 		map.mCircles.mCircles = Children(map.mCircles.gameObject, "Circle", stages);
 		for (int i = 0; i < map.mCircles.mCircles.Length; i++)
 			map.mCircles.mCircles[i].transform.localPosition = new Vector3(i - 5, 0f, -8f);
+	}
+
+	// A reward list's row: a reward box, with a mark for each kind of reward it can show (card, first clear, mission, daily).
+	static void RewardRows(UIDraggablePanel2 list)
+	{
+		Row(list, typeof(cUIMissionRewardBoxNew));
+		list.Template.GetComponent<cUIMissionRewardBoxNew>().RewardTypeBoxs = Children(list.Template, "RewardType", 4);
 	}
 
 	// The rows of a db table (data/bundles/db/<name>.txt), each split into its columns.

@@ -13,7 +13,7 @@ public static class Scenes
 	// Fills the scene table (scenes, then the prefabs opened by path) and returns the first scene.
 	public static string Fill()
 	{
-		Scene(PRE_LOGO, ChatSocket, typeof(cPreLogo));
+		Scene(PRE_LOGO, KeptObjects, typeof(cPreLogo));
 		Scene(SceneLevel.LOGO, PopupRoot, typeof(cCallevoLogo));
 		Scene(SceneLevel.TITLE, TitleText, typeof(cCallevoTitle), typeof(cTitleNetwork));
 		Scene("Patch", typeof(PatchManager));
@@ -32,18 +32,18 @@ public static class Scenes
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
 		Scene(SceneLevel.HERO_PREVIEW, typeof(cHeroPreviewController));
 		Scene(SceneLevel.MON_BOOK, Prefabs.MonBook, typeof(cMonBook));
-		Scene(SceneLevel.HERO_MANAGEMENT, typeof(cHeroManagement2D));
+		Scene(SceneLevel.HERO_MANAGEMENT, Prefabs.HeroManagement, typeof(cHeroManagement2D));
 		Scene(SceneLevel.FIELD, typeof(cBattleField));
 		Scene(SceneLevel.MISSION_LOBBY, Prefabs.MissionLobby, typeof(cMissionLobby));
 		Scene(SceneLevel.COLOSSEUM_LOBBY, Prefabs.TeamLobby, typeof(cColosseum_New));
-		Scene(SceneLevel.EVENT_PVP_LOBBY, typeof(cEventPVPLobby));
+		Scene(SceneLevel.EVENT_PVP_LOBBY, Prefabs.EventPvpLobby, typeof(cEventPVPLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL_LOBBY, Prefabs.TeamLobby, typeof(cInfiniteOrdealLobby));
 		Scene(SceneLevel.INFINITE_CHALLENGE_LOBBY, Prefabs.TeamLobby, typeof(cInfiniteChallengeLobby));
 		Scene(SceneLevel.DAILY_DUNGEON_LOBBY, Prefabs.TeamLobby, typeof(cDailyDungeonLobby));
 		Scene(SceneLevel.ELITE_DUNGEON_LOBBY, Prefabs.TeamLobby, typeof(cEliteDungeonLobby));
 		Scene(SceneLevel.BATTLE_MAIN, Battle, typeof(cBattleView), typeof(cBattleController), typeof(cObjectPoolManager));
 		Scene(SceneLevel.FRIEND_BOSS_FOUND, typeof(cFriendBossFound));
-		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
+		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, Prefabs.HeroManagement, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGlobalRaidTeamLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL, Prefabs.OrdealList, typeof(cPopupInfiniteTowerOrdealList), typeof(Animation));
@@ -51,11 +51,11 @@ public static class Scenes
 		Scene(SceneLevel.GUILD_LOBBY, Prefabs.GuildLobby, typeof(cUIGuildLobby));
 		Scene(SceneLevel.GUILD_INFO, Prefabs.GuildInfo, typeof(cUIGuildInfo));
 		Scene(SceneLevel.GUILD_BATTLE_LOBBY, typeof(cUIGuildBattleLobby));
-		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGuildBattleTeamLobby));
-		Scene(SceneLevel.GUILD_RAID_SELECT, typeof(cUIGuildRaidList));
+		Scene(SceneLevel.GUILD_BATTLE_TEAM_LOBBY, Prefabs.GuildBattleTeamLobby, typeof(cGuildBattleTeamLobby));
+		Scene(SceneLevel.GUILD_RAID_SELECT, Prefabs.GuildRaidSelect, typeof(cUIGuildRaidList));
 		Scene(SceneLevel.GUILD_RAID_PREPARE, typeof(cUIGuildRaidPrepare));
 		Scene(SceneLevel.GUILD_RAID_LOBBY, typeof(cUIGuildRaidLobby));
-		Scene(SceneLevel.GUILD_RAID_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGuildRaidTeamLobby));
+		Scene(SceneLevel.GUILD_RAID_TEAM_LOBBY, Prefabs.GuildRaidTeamLobby, typeof(cGuildRaidTeamLobby));
 		Scene(SceneLevel.GUILD_WAR_SELECT, typeof(cUIGuildWarSelect));
 		Scene(SceneLevel.GUILD_WAR_LOBBY, typeof(cUIGuildWarLobby));
 		Scene(SceneLevel.GUILD_WAR_INFO, typeof(cUIGuildWarInfo));
@@ -85,11 +85,14 @@ public static class Scenes
 		}, controllers);
 	}
 
-	// The chat socket's object (SocketIOController + SocketIOManager, which only a scene can make), kept for the whole run.
-	static void ChatSocket(GameObject root)
+	// The objects kept for the whole run that only a scene can make, found by their names: the chat socket's (SocketIOController +
+	// SocketIOManager) and the day-change check's (cNewDateCheckManager: the login's connection time and the keep-alive time it holds
+	// last the session).
+	static void KeptObjects(GameObject root)
 	{
 		GameObject socket = new GameObject("SocketIOController", typeof(SocketIOController), typeof(SocketIOManager));
 		UnityEngine.Object.DontDestroyOnLoad(socket);
+		UnityEngine.Object.DontDestroyOnLoad(new GameObject("NewDateCheckManager", typeof(cNewDateCheckManager)));
 	}
 
 	// The logo scene (the first that calls cUIRootPopup.Init) holds the popup root that stays for the whole run (cUIRootPopup

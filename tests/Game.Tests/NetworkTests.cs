@@ -24,6 +24,7 @@ public class NetworkTests : IDisposable
         mPort = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         FrameLoop.Reset();
+        PopupBase.PopupStack.Clear();    // the game's popup stack starts empty, as in a new process
         Program.Prepare();
         new GameObject("Camera");    // the scene's UI camera, which the chat UI (closing a popup sets its icon) is built under
         mServer.Start(mPort, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));
@@ -90,11 +91,11 @@ public class NetworkTests : IDisposable
     public void UnservedCommandAsksTheUserAndCancelHandsTheErrorToTheCaller()
     {
         tResult got = null;
-        Protocol.AchieveList(new tNetworkReceiver(this, (r, next) => { got = r; next(0); }));
+        Protocol.CheckReelindex(new tNetworkReceiver(this, (r, next) => { got = r; next(0); }));
 
         NetworkPopup popup = WaitForPopup();
         Assert.Null(got);
-        Assert.Equal((ServerCmd.ACHIEVE_LIST + 1) + ".300", popup.ErrorCode.text);
+        Assert.Equal((ServerCmd.MER_CHECK_GOTCHA_PAN + 1) + ".300", popup.ErrorCode.text);
         popup.CancelClick();
         Assert.Equal(cNetworkManager.ERROR_NO_HANDLER, got.Status);
     }

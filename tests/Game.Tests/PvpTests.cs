@@ -4,7 +4,8 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// The player: past the menu locks, the colosseum's tutorial done, five level-20 heroes in the colosseum and tower parties.
+// The player: past the menu locks, the colosseum's tutorial done, five level-20 heroes in the first, colosseum and tower parties,
+// ten stars.
 // The other players: two accounts the server registered first, each with five level-1 heroes, that entered the colosseum
 // (ranks 1 and 2) and joined the running event before the player.
 public class PvpFixture : LobbyFixture
@@ -16,8 +17,9 @@ public class PvpFixture : LobbyFixture
         Rival = Enemy("Rival");
         Rival2 = Enemy("Rival2");
         a.LordLevel = 30;
+        a.Star = 10;
         a.Tutorials.UnionWith(new[] { 11106, 11107 });
-        Team(a, 19000, 1, 6, 7);
+        Team(a, 19000, 1, 2, 6, 7);
     }
 
     GameServer.Account Enemy(string nick)
@@ -89,6 +91,33 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.ToLobby();
     }
 
+    // The row of a shown list that matches, the list scrolled as a player would drag it until the row shows.
+    static T Row<T>(Func<T, bool> match) where T : Component
+    {
+        foreach (UIDraggablePanel2 list in UnityEngine.Object.FindObjectsOfType(typeof(UIDraggablePanel2)).Cast<UIDraggablePanel2>().Where(l => l.gameObject.activeInHierarchy))
+            for (float ratio = 0f; ratio <= 1f; ratio += 0.05f)
+            {
+                list.ScrollRatio = ratio;
+                T row = list.GetComponentsInChildren<T>().FirstOrDefault(match);
+                if (row != null) return row;
+            }
+        throw new Exception("no such " + typeof(T).Name + ":\n" + Taps.Look());
+    }
+
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+    }
+
+    // A battle until its end shows, at the double speed a player picks with the battle's speed button (the choice stays).
+    void Fight(Func<bool> end)
+    {
+        Assert.True(mGame.RunUntil(end, 6000, f =>
+        {
+            if (cBattleTimer.Speed == 0 && !cBattleTimer.LockSpeed && cBattleTimer.ElapseTime > 0 && Find<cUIBattleMain>() != null) Taps.Tap("OnSpeedButton");
+        }), Taps.Look());
+    }
+
     // From the Lobby to the colosseum's lobby.
     void ToColosseum()
     {
@@ -101,7 +130,7 @@ public class PvpTests : IClassFixture<PvpFixture>
     // A match from the Lobby against the first enemy offered (the weakest); the name of the enemy beaten.
     string FightColosseum()
     {
-        mGame.Change(a => a.PvpRestartAt = 0);
+        mGame.Change(a => a.PvpRestartAt = 0);    // the restart wait an earlier match may have left (a test's own call)
         ToColosseum();
         mGame.Tap("OnColosseumStartButton");
         var list = mGame.WaitFor<cPopupPVPGetEnemyList>();
@@ -109,7 +138,7 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.Tap("OnSelectEnemy1");
         string enemy = list.mEnemyNickname.text;
         mGame.Tap("doStartPVP");
-        mGame.WaitFor<cUIColosseumWinPopup_New>(6000);
+        Fight(() => Find<cUIColosseumWinPopup_New>() != null);
         return enemy;
     }
 
@@ -137,6 +166,34 @@ public class PvpTests : IClassFixture<PvpFixture>
     }
 
     [Fact]
+    public void ColosseumRankingAndRewardsShowAndTheRestartWaitIsBoughtWithStars()
+    {
+        // A match's restart wait of five minutes (a test's own call): two stars of 180 seconds each.
+        mGame.Change(a => a.PvpRestartAt = GameServer.Account.Now + 300);
+        ToColosseum();
+        mGame.Tap("doShowRankInfo");
+        mGame.WaitFor<cPopupPVPRankInfo>();
+        mGame.Frames(10);
+        var ranked = mGame.Server.Game.Accounts.Where(x => x.PvpRank > 0).OrderBy(x => x.PvpRank).Select(x => x.Nick);
+        Assert.Equal(ranked.OrderBy(n => n), UnityEngine.Object.FindObjectsOfType(typeof(cUIPVPRankInfoListItem)).Cast<cUIPVPRankInfoListItem>()
+            .Where(r => r.gameObject.activeInHierarchy).Select(r => r.Nickname.text).OrderBy(n => n));
+        mGame.Tap("doClose");
+        // The ranking's rewards: a row a band of ranks of ranking_reward_info (ranking type 1).
+        mGame.Tap("doShowRewardInfo");
+        Assert.Equal(3, mGame.WaitFor<cPVPRewardInfo>().InfoScrollView.GetComponentsInChildren<cRewardInfoListItem>().Length);
+        mGame.Tap("doClose");
+
+        int stars = mGame.Account.Star;
+        mGame.Tap("OnColosseumStartButton");
+        mGame.WaitFor<cUIPVPRestartAsk>();
+        mGame.Tap("doRestartTime");
+        mGame.WaitFor<cPopupPVPGetEnemyList>();
+        Assert.Equal(stars - 2, mGame.Account.Star);
+        Assert.Equal(0, mGame.Account.PvpRestartAt);
+        Assert.Equal(stars - 2, GlobalData.Instance.UserInfo.mStar);
+    }
+
+    [Fact]
     public void ColosseumReplayPlaysAKeptBattle()
     {
         if (mGame.History().Count == 0)
@@ -149,7 +206,8 @@ public class PvpTests : IClassFixture<PvpFixture>
         var history = mGame.WaitFor<cPopupPVPHistory>();
         mGame.Frames(10);
         mGame.Tap("OnReplayView");
-        var win = mGame.WaitFor<cUIColosseumWinPopup_New>(6000);
+        Fight(() => Find<cUIColosseumWinPopup_New>() != null);
+        var win = Find<cUIColosseumWinPopup_New>();
         Assert.Equal(ECoreType.Replay, GlobalData.Instance.CoreType);
         Assert.Equal((string)mGame.History()[0]["defense_user_name"], win.ListItem[0].Name.text);
     }
@@ -170,7 +228,7 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.Tap("OnStartButton");
         mGame.WaitFor<cCommandFriendChoice>();
         mGame.Tap("doBattleStart");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.INFINITE_ORDEAL && UnityEngine.Object.FindObjectOfType(typeof(cPopupInfiniteTowerOrdealList)) != null, 6000));
+        Fight(() => LobbyFixture.Scene == SceneLevel.INFINITE_ORDEAL && Find<cPopupInfiniteTowerOrdealList>() != null);
         list = mGame.WaitFor<cPopupInfiniteTowerOrdealList>();
         mGame.Frames(30);
         Assert.Equal(floor + 1, mGame.Account.OrdealStage);
@@ -189,7 +247,7 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.WaitFor<cInfiniteChallengeLobby>();
         mGame.Frames(30);
         mGame.Tap("OnStartButton");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.INFINITE_CHALLENGE && UnityEngine.Object.FindObjectOfType(typeof(cPopupInfiniteTowerChallengeList)) != null, 6000));
+        Fight(() => LobbyFixture.Scene == SceneLevel.INFINITE_CHALLENGE && Find<cPopupInfiniteTowerChallengeList>() != null);
         var list = mGame.WaitFor<cPopupInfiniteTowerChallengeList>();
         mGame.Frames(30);
         Assert.Equal(floor + 1, mGame.Account.ChallengeStage);
@@ -198,28 +256,59 @@ public class PvpTests : IClassFixture<PvpFixture>
     }
 
     [Fact]
-    public void EventPvpBattleWhereTheEventRuns()
+    public void FriendlyMatchAgainstAVisitedPlayer()
     {
+        mGame.Tap("doFriend");
+        mGame.WaitFor<cUILobbyFriends>();
+        mGame.Tap("doTabClickFindFriend");
+        Row<cUILobbyFriendsListItem2_2>(r => r.mLblName.text == "Lv12 Rival").SendMessage("doVisit");
+        mGame.WaitFor<cLobbyVisitFriend>();
+        mGame.Frames(30);
+        mGame.Tap("doMatch");
+        Fight(() => Find<cUIFriendMatchPopupBase>() != null);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(cFriendMatchBCLoader)));
+        Assert.Equal(mGame.Rival.UserNo, GlobalData.Instance.FriendInfo.mUserNo);
+        Assert.Equal(mGame.Rival.Heroes.Select(h => h.InfoNo).OrderBy(n => n), GlobalData.Instance.FriendInfo.mMercenaries.Values.Select(h => h.hero_info_no).OrderBy(n => n));
+    }
+
+    [Fact]
+    public void EventPvpIsJoinedAndFoughtWhereTheEventRuns()
+    {
+        GameServer.Account me = mGame.Account;
+        int gold = me.Gold;
         mGame.Tap("OnPVPButton");
         mGame.Tap("DoEnterEventPVP");
         mGame.WaitFor<cUIEventPVPInfoList>();
         mGame.Frames(30);
-        mGame.Tap(mGame.Account.EventRanks.ContainsKey(1) ? "OnBattleEnter" : "OnJoinEvent");
-        mGame.WaitFor<cEventPVPLobby>();
+        mGame.Tap("OnJoinEvent");
+        var team = mGame.WaitFor<cEventPVPLobby>().HeroManagementController.TeamUI;
         mGame.Frames(30);
-        if (!mGame.Account.EventRanks.ContainsKey(1))
+        // The event's team: each hero picked from the list into its slot, kept as the player closes the team screen.
+        for (int slot = 0; slot < 5; slot++)
         {
-            int gold = mGame.Account.Gold;
-            mGame.Tap("OnEventPVPJoin");
-            Assert.True(mGame.RunUntil(() => mGame.Account.EventRanks.ContainsKey(1)));
-            Assert.Equal(gold - 1000, mGame.Account.Gold);
+            Row<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == 9101 + slot).SendMessage("OnHeroClickButton");
+            team.HeroItems[slot].SendMessage("OnItemClick");
+            mGame.Frames(5);
         }
-        int rank = mGame.Account.EventRanks[1];
+        mGame.Tap("OnTeamBatchButton");
+        mGame.Tap("ClosePopup");
+        mGame.Tap("OnEventPVPJoin");
+        Assert.True(mGame.RunUntil(() => me.EventRanks.ContainsKey(1)));
+        Assert.Equal(gold - 1000, me.Gold);
+        Assert.Equal(Enumerable.Range(9101, 5), me.EventParties[1].OrderBy(p => p.SlotNo).Select(p => p.HeroNo));
+
+        int rank = me.EventRanks[1];
         mGame.Tap("OnEventPVPReady");
         var list = mGame.WaitFor<cUIEventPVPGetEnemyList>();
         mGame.Frames(30);
+        string enemy = list.mEnemyNickname.text;
+        GameServer.Account beaten = enemy == mGame.Rival.Nick ? mGame.Rival : mGame.Rival2;
+        int beatenRank = beaten.EventRanks[1];
         mGame.Tap("doStartEventPVP");
-        mGame.WaitFor<cUIResultWinEventPVP>(6000);
-        Assert.True(mGame.Account.EventRanks[1] <= rank);
+        Fight(() => Find<cUIResultWinEventPVP>() != null);
+        var win = Find<cUIResultWinEventPVP>();
+        Assert.Equal(enemy, win.ListItem[0].Name.text);
+        Assert.Equal(Math.Min(rank, beatenRank), me.EventRanks[1]);
+        Assert.Equal(Math.Max(rank, beatenRank), beaten.EventRanks[1]);
     }
 }
