@@ -143,9 +143,9 @@ public static partial class Prefabs
 			SceneTable.FillPlaceholders(row);
 		}, typeof(cUIEquipEvolution));
 
-		// The hero detail (its equipment part, HeroDetailEquipment) and what its equipment opens: a piece's choices, putting it on
-		// an empty slot or in place of another (each piece's ten stat lines and sockets), taking it off, selling it.
-		Popup("UI/Popup_HeroDetailRenewal_New", HeroDetailEquipment, typeof(cHeroDetail));
+		// What the hero detail's equipment part (HeroDetailEquipment, which the detail's entry in Prefabs.Heroes.cs calls) opens: a
+		// piece's choices, putting it on an empty slot or in place of another (each piece's ten stat lines and sockets), taking it
+		// off, selling it.
 		Popup("UI/Popup_UpgradeEquipItem", go => SlotInfo(go.GetComponent<cUIUpgradeEquipItemPopup>().mSlotInfo), typeof(cUIUpgradeEquipItemPopup));
 		Popup("UI/Popup_EmptyChangeEquipItem", go => SlotInfo(go.GetComponent<cUIEmptyChangeEquipItemPopup>().mSlotInfo), typeof(cUIEmptyChangeEquipItemPopup));
 		Popup("UI/Popup_ChangeEquipItem", go => go.GetComponent<cUIChangeEquipItemPopup>().SpecialType = Items<UILabel>(go, "SpecialType", 2), typeof(cUIChangeEquipItemPopup));

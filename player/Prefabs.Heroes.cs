@@ -54,20 +54,15 @@ public static partial class Prefabs
 		Popup("UI/Popup_Multiple_Sales_Hero", typeof(cUIAutoSellHero));
 		Popup("UI/Popup_HeroFire", typeof(cUIHeroFirePopup));
 
-		// The hero detail (the lobby actor's long touch, the hero lists): its screens wired inside; the hero's model is made at run
-		// time (makeActor); the status graph's five axes and the point and line widgets it copies for each hero it draws.
+		// The hero detail (the lobby actor's long touch, the hero lists): its screens wired inside, its equipment part, status graph
+		// and compare list as the equipment area wires them (HeroDetailEquipment); the hero's model is made at run time (makeActor).
 		Popup("UI/Popup_HeroDetailRenewal_New", go =>
 		{
 			Deep(go, 2);
+			HeroDetailEquipment(go);
 			cHeroDetail detail = go.GetComponent<cHeroDetail>();
 			UnityEngine.Object.DestroyImmediate(detail.mActor.gameObject);
 			detail.mActor = null;
-			cUIStatusGraph graph = detail.mStatusGraph;
-			graph.MaxPositions = Array.ConvertAll(Children(graph.gameObject, "Max", cUIStatusGraph.STATUS_COUNT), c => c.transform);
-			graph.TargetPrefab = Template(graph.transform, typeof(cUIStatusGraphTargetWidgets));
-			cUIStatusGraphTargetWidgets widgets = graph.TargetPrefab.GetComponent<cUIStatusGraphTargetWidgets>();
-			widgets.Points = Items<UISprite>(graph.TargetPrefab, "Point", cUIStatusGraph.STATUS_COUNT);
-			widgets.Lines = Items<UISprite>(graph.TargetPrefab, "Line", cUIStatusGraph.STATUS_COUNT);
 			// The skill tab: a button, a full level-up button, its effects and a reach label a skill slot.
 			cUIHeroDetailSkill skill = detail.mHeroDetailInfo.mHeroDetailSkill;
 			GameObject skills = skill.gameObject;
@@ -75,7 +70,6 @@ public static partial class Prefabs
 			skill.FullTouchEffect = Children(skills, "FullTouchEffect", LocalDefine.HERO_SKILL_SLOT_MAX);
 			skill.LevelUpGageEffect = Children(skills, "LevelUpGageEffect", LocalDefine.HERO_SKILL_SLOT_MAX);
 			skill.lbl_SkillDistance = Items<UILabel>(skills, "SkillDistance", LocalDefine.HERO_SKILL_SLOT_MAX);
-			Row(detail.mHeroDetailLayout.mScrollView, typeof(cHeroCompareList));
 			foreach (cUIHeroDetailHeroList list in new[] { detail.mHeroDetailHeroList, detail.mHeroDetailHeroListEvolution, detail.mHeroDetailHeroListLimitBreak, detail.mHeroDetailHeroListMerge })
 				Row(list.mScrollView, typeof(cHeroChoiceBig));
 			foreach (UIDraggablePanel2 list in new[] { detail.mHeroDetailHeroUpgrade_New.mBaseScrollView, detail.mHeroDetailHeroEvolution.mBaseScrollView, detail.mHeroDetailHeroMerge.mBaseScrollView })

@@ -100,7 +100,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     }
 
     [Fact]
-    public void TalentPointsAreSavedToTheLordsSection()
+    public void TalentPointsAreSavedToTheLordsSectionAndATeamTakesAnother()
     {
         mGame.Tap("doLord");
         var talent = mGame.WaitFor<cCallevoLordTalent>();
@@ -114,6 +114,14 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(new[] { 2, 1, 2 }, new[] { saved.Section, saved.InfoNo, saved.Count });
         Assert.Contains("2/5", Texts(talent));
         Assert.Equal("8", talent.mLblRemainPoint.text);
+
+        // Another of the three sections for the first team: saved for it on the way out.
+        mGame.Tap("OkClick");
+        mGame.Tap("OnTalentSection1");
+        mGame.Tap("doBack");
+        int sort = cPlacementGroupManager.Instance.getCurrentGroupInfo().mSortNo;
+        Assert.Equal(0, mGame.Account.PartyTalents[sort]);
+        Assert.Equal(0, cPlacementGroupManager.Instance.getCurrentGroupInfo().mTalentSection);
     }
 
     [Fact]
