@@ -33,6 +33,7 @@ public class HeroesFixture : LobbyFixture
         Hero(a, 114, 1001, Level30).Strengthen = 5;     // a Baran ready to evolve
         Hero(a, 115, 2001, 0);              // two trolls to fuse
         Hero(a, 116, 2001, 0);
+        Hero(a, 117, 1249, 0);              // the Pinewood Lady, to join the first team
         a.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 20011, Count = 10 });   // hero exp potions
         a.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 20002, Count = 150 });  // skill scrolls
         a.Items.Add(new GameServer.Account.Item { No = 3, InfoNo = 70101, Count = 20 });   // whetstones
@@ -99,7 +100,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     }
 
     [Fact]
-    public void TalentPointsAreSavedToTheLordsSection()
+    public void TalentPointsAreSavedToTheLordsSectionAndATeamTakesAnother()
     {
         mGame.Tap("doLord");
         var talent = mGame.WaitFor<cCallevoLordTalent>();
@@ -113,6 +114,14 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(new[] { 2, 1, 2 }, new[] { saved.Section, saved.InfoNo, saved.Count });
         Assert.Contains("2/5", Texts(talent));
         Assert.Equal("8", talent.mLblRemainPoint.text);
+
+        // Another of the three sections for the first team: saved for it on the way out.
+        mGame.Tap("OkClick");
+        mGame.Tap("OnTalentSection1");
+        mGame.Tap("doBack");
+        int sort = cPlacementGroupManager.Instance.getCurrentGroupInfo().mSortNo;
+        Assert.Equal(0, mGame.Account.PartyTalents[sort]);
+        Assert.Equal(0, cPlacementGroupManager.Instance.getCurrentGroupInfo().mTalentSection);
     }
 
     [Fact]
@@ -339,5 +348,49 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(6, ClientHero(fused.No).hero_data.grade);
         Assert.Equal(gold - 5000, mGame.Account.Gold);      // hero_fusion_normal_gold_cost
         mGame.WaitFor<cUIHeroDetailHeroFusionNormalPlay>();
+    }
+
+    [Fact]
+    public void AHeroJoinsTheTeamAndLeadsIt()
+    {
+        mGame.Tap("doHero");
+        mGame.WaitFor<cUIHeroManagementHeroList>();
+        TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == 117, "OnHeroClickButton");   // the Pinewood Lady
+        TapRow<cUIHeroManagementTeamHero>(r => r.Hero != null && r.Hero.hero_no == 102, "OnItemClick");            // in Selin's place
+        mGame.Tap("OnLeaderChangeButton");
+        TapRow<cUIHeroManagementTeamHero>(r => r.Hero != null && r.Hero.hero_no == 117, "OnItemClick");
+        mGame.WaitFor<cUIChangeLeaderPopup>();
+        mGame.Tap("doChangeLeader");
+        mGame.Tap("ClosePopup");            // the teams are saved on the way out
+        var team = mGame.Account.Parties.Where(p => p.SortNo == cPlacementGroupManager.GROUP_1).ToList();
+        Assert.Contains(team, p => p.HeroNo == 117 && p.SlotNo == 1 && p.IsLeader == 1);
+        Assert.DoesNotContain(team, p => p.HeroNo == 102);
+        var group = cPlacementGroupManager.Instance.getGroupInfo(cPlacementGroupManager.GROUP_1);
+        Assert.Equal(117, group.mHeroNos[1]);
+        Assert.Equal(117, group.mLeaderHeroNo);
+    }
+
+    [Fact]
+    public void ALordCommandIsBoughtAndSetBeforeABattle()
+    {
+        int gold = mGame.Account.Gold;
+        // The world map's stage button opens the stage's team lobby; its start asks for the helper and the commands.
+        cBattleField.stGotoBattleWithData(GameData.Instance.mStages.GetStage(10101), false);
+        mGame.WaitFor<cMissionLobby>();
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Tap("doSetCommand1");         // the set's attack slot: the twelve attack commands
+        var select = mGame.WaitFor<cCommandSelect>();
+        select.SendMessage("doSetCommand5");    // Charge II, not had yet: 30000 gold
+        mGame.Frames(30);
+        mGame.WaitFor<cPopupCommandLimitMoney>();
+        mGame.Tap("doBuyCommand", 60);
+        select.SendMessage("doSetCommand5");
+        mGame.Frames(30);
+        Assert.Contains(105, mGame.Account.PaidCommands);
+        Assert.Equal(gold - 30000, mGame.Account.Gold);
+        Assert.Equal(105, GlobalData.Instance.UserInfo.mCommandSkill[0][0]);
+        mGame.Tap("doBattleStart", 60);     // the changed set is saved before the battle
+        Assert.Equal(new[] { 105, 201, 301 }, mGame.Account.CommandSets[0]);
     }
 }
