@@ -147,10 +147,15 @@ namespace GameServer
 
 		JsonData RankRow(Account x)
 		{
+			return Json.Obj("rank", x.PvpRank, "user_no", x.UserNo, "nickname", x.Nick, "hero_level", x.LordLevel, "leader_mercenary_info_no", PvpLeader(x));
+		}
+
+		// The hero kind leading an account's colosseum party; 0 without one.
+		static int PvpLeader(Account x)
+		{
 			Account.PartySlot leader = x.Parties.FirstOrDefault(p => p.SortNo == 1 && p.IsLeader == 1);
 			Account.Hero hero = leader == null ? null : x.Heroes.FirstOrDefault(h => h.No == leader.HeroNo);
-			return Json.Obj("rank", x.PvpRank, "user_no", x.UserNo, "nickname", x.Nick, "hero_level", x.LordLevel,
-				"leader_mercenary_info_no", hero == null ? 0 : hero.InfoNo);
+			return hero == null ? 0 : hero.InfoNo;
 		}
 
 		// The colosseum's battles: battle_type 1 those the user attacked, 2 those it defended, 3 both; newest first, by page.
@@ -376,13 +381,18 @@ namespace GameServer
 		// infinite_challenge rows (15 columns): stage_id, name, no, start_rank, end_rank, need_ap, three rewards.
 		List<string[]> ChallengeRows() { return Rows("infinite_challenge").Where(f => f.Length == 15).OrderBy(f => int.Parse(f[0])).ToList(); }
 
+		// The floor reached, and those of the friends and the guild's members (each on the floor it has reached).
 		JsonData OrdealInfo(Account a)
 		{
 			TowerToday(a);
 			List<string[]> rows = OrdealRows();
+			IEnumerable<Account> friends = a.Friends.Select(n => { Account f; mByUser.TryGetValue(n, out f); return f; }).Where(f => f != null && !f.Withdrawn);
+			IEnumerable<Account> members = a.Guild == null ? new Account[0] : a.Guild.Members.Where(m => m != a);
+			Func<Account, JsonData> floor = x => Json.Obj("stage_id", x.OrdealStage, "user_no", x.UserNo, "level", x.LordLevel, "nickname", x.Nick,
+				"leader_mercenary_info_no", PvpLeader(x));
 			return Json.Obj("current_stage_id", a.OrdealStage, "max_stage_id", rows.Count == 0 ? 0 : int.Parse(rows.Last()[0]),
-				"friend_list", Json.Empty(), "guild_member_list", Json.Empty(), "today_free_use_buff_cnt", a.OrdealBuffs, "max_free_use_buff_cnt", OrdealFreeBuffs,
-				"reset_cnt", a.OrdealResets);
+				"friend_list", Json.Arr(friends, floor), "guild_member_list", Json.Arr(members, floor),
+				"today_free_use_buff_cnt", a.OrdealBuffs, "max_free_use_buff_cnt", OrdealFreeBuffs, "reset_cnt", a.OrdealResets);
 		}
 
 		// The floor's battle: its stage's AP, a buff (free OrdealFreeBuffs times a day, then gold), the reward chosen (1-based).
@@ -464,8 +474,9 @@ namespace GameServer
 			}
 			target["leader_mercenary_info_no"] = leader;
 			target["leader_mercenary_no"] = leaderNo;
+			Guild g = e == null ? null : e.Guild;
 			target["target_info"] = Json.Obj("user_no", e == null ? 0 : e.UserNo, "level", e == null ? 0 : e.LordLevel, "nick_name", e == null ? "" : e.Nick,
-				"guild_name", "", "guild_icon", 0);
+				"guild_name", g == null ? "" : g.Name, "guild_icon", g == null ? 0 : g.Icon);
 			return target;
 		}
 
