@@ -65,8 +65,8 @@ public static partial class Prefabs
 		foreach (string map in new[] { "War_InfinitTower_03", "War_InfinitTower_04" }) SceneTable.Add(map, root => root.tag = "BattleMap");
 
 		// Infinite tower: the battle's end banner with the floor's name; a lost floor.
-		Prefab("UI/centertext/BattleEndInfinityOrdeal", typeof(cUICenterTextBattleEndInfinite), typeof(Animation));
-		Prefab("UI/centertext/BattleEndInfinityChallenge", typeof(cUICenterTextBattleEndInfinite), typeof(Animation));
+		foreach (string name in new[] { "BattleEndInfinityOrdeal", "BattleEndInfinityChallenge" })
+			Prefab("UI/centertext/" + name, go => go.GetComponent<cUICenterTextBattleEndInfinite>().AnimName = "BattleEnd", typeof(cUICenterTextBattleEndInfinite), typeof(Animation));
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Ordeal", typeof(cUIInfiniteLosePopup), typeof(Animation));
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Challenge", typeof(cUIInfiniteLosePopup), typeof(Animation));
 	}
