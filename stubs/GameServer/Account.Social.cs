@@ -14,8 +14,8 @@ namespace GameServer
 		public int NextMailNo = 1;
 		public List<int> Friends = new List<int>();			// user numbers of the account's friends (a friendship is on both accounts)
 		public List<int> Invites = new List<int>();			// user numbers that invited this account, oldest first
+		public Dictionary<int, int> HelperUsed = new Dictionary<int, int>();	// helper's user number -> when a battle last started with them
 		public Dictionary<int, int> HonorSent = new Dictionary<int, int>();	// friend's user number -> the day honor was last sent to them
-		public int LastLogin = Now;
 		public const int InviteNotify = 21, FriendNotify = 22;	// the friends popup's red dots: an invitation came, a friend was added
 
 		// The hero the account shows to others: its party leader, else its first hero; null with no hero.
@@ -28,6 +28,12 @@ namespace GameServer
 				return leader ?? Heroes.FirstOrDefault();
 			}
 		}
+
+		public Dictionary<int, int> AchieveLevels = new Dictionary<int, int>();	// achievement group -> the level whose reward is next (from 1)
+		public int HonorGifts, AchieveRewards;	// honor gifts sent, achievement rewards taken
+
+		public List<int> EventRewards = new List<int>();	// the lord level event's rewards taken (their levels)
+		public bool JumpingRewardTaken;
 
 		public List<int> BookRewards = new List<int>();	// the monster book sets whose reward was taken
 		public int AttendanceNewCount = -1, AttendanceReturnCount = -1;	// -1: in no new-player or returning-player attendance
@@ -42,15 +48,5 @@ namespace GameServer
 		}
 
 		public const int MailNotify = 10;	// the mailbox's red dot (noti_type)
-
-		// Adds count of an item (a new item number for a kind the account has none of).
-		public Item GainItem(int infoNo, int count)
-		{
-			Item item = Items.FirstOrDefault(i => i.InfoNo == infoNo);
-			if (item == null)
-				Items.Add(item = new Item { No = Items.Select(i => i.No).DefaultIfEmpty(0).Max() + 1, InfoNo = infoNo });
-			item.Count += count;
-			return item;
-		}
 	}
 }

@@ -17,6 +17,10 @@ namespace GameServer
 		// The shop group of the event shop (open while it has rows); client_buy_type of the row that sells a new nick.
 		const int EventShopGroup = 1000, NickChangeRow = 8;
 		const int NickChangeWait = 7 * 86400;
+		// The item whose count is the account's mileage; the unspent accumulated mileage that earns its gift.
+		const int MileageItem = 10352, MileageGiftAt = 65000;
+		// What that gift is (an item and how many, by mail).
+		const int MileageGiftItem = 70003, MileageGiftCount = 5;
 
 		partial void AddShops()
 		{
@@ -26,6 +30,25 @@ namespace GameServer
 			On(ServerCmd.GET_EVENT_SHOP_LIST, GetEventShopList);
 			On(ServerCmd.CHANGE_NICK_NAME, ChangeNickName);
 			On(ServerCmd.CHANGE_PASSWORD, ChangePassword);
+			On(ServerCmd.GET_ACCUM_MILEAGE, (a, r) => AccumMileage(a));
+			On(ServerCmd.BUY_ACCUM_MILEAGE_REWARD, MileageGift);
+			On(ServerCmd.GET_TRADE_SHOP_INFO, (a, r) => TradeShopInfo(a, Json.Int(r, "trade_shop_type")));
+			On(ServerCmd.CHANGE_TRADE_SHOP_INFO, ChangeTradeShop);
+			On(ServerCmd.BUY_TRADE_SHOP, BuyTradeShop);
+			On(ServerCmd.GET_MONTHLY_SHOP_ITEM_LIST, (a, r) => Json.Obj("list", Json.Arr(MonthlyRows(), MonthlyJson)));
+			On(ServerCmd.GET_MY_MONTHLY_SHOP_INFO, MyMonthlyPass);
+			On(ServerCmd.GET_MONTHLY_SHOP_ITEM_DAILY_REWARD, MonthlyDailyRewards);
+			On(ServerCmd.BUY_MONTHLY_SHOP_ITEM, BuyMonthlyPass);
+			On(ServerCmd.CHECK_GROWTH_LORD_PACKAGE, (a, r) => { int g = Json.Int(r, "shop_group_no"); return Json.Obj("shop_group_no", g, "is_already_buy", a.GrowthPackages.Contains(g) ? 1 : 0); });
+			On(ServerCmd.BUY_GROWTH_LORD_PACKAGE, BuyGrowthPackage);
+			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list", Json.Arr(EventRewardRows().Select(f => f[0]).Distinct(),
+				t => Json.Obj("attendance_type", int.Parse(t), "status", (int)cRewardInfo.EStatus.Active))));
+			On(ServerCmd.GET_EVENT_REWARD_DETAIL_INFO, (a, r) => EventRewardDetail(a, Json.Int(r, "attendance_type")));
+			On(ServerCmd.RECEIVE_EVENT_REARD, ReceiveEventReward);
+			On(ServerCmd.USE_COUPON_MESSAGE, (a, r) => UseCoupon(a, r, true));
+			On(ServerCmd.USE_COUPON_MESSAGE_HIDE_USER, (a, r) => UseCoupon(a, r, true));
+			On(ServerCmd.USE_COUPON_DIRECT, (a, r) => UseCoupon(a, r, false));
+			On(ServerCmd.GET_TAPJOY_GIFT, (a, r) => UseCoupon(a, Json.Str(r, "coupon_code"), true));	// an offerwall's gift: its item id a coupon
 		}
 
 		// A shop_item_info row (31 columns); columns 18 and 19, which the client skips, hold the item the row gives and how many.
@@ -44,6 +67,7 @@ namespace GameServer
 			public int Limit { get { return int.Parse(F[21]); } }
 			public int FreeTry { get { return int.Parse(F[24]); } }
 			public int BuyType { get { return int.Parse(F[25]); } }
+			public bool SaveMileage { get { return F[27] == "1"; } }
 		}
 
 		IEnumerable<ShopRow> ShopRows()
@@ -96,9 +120,293 @@ namespace GameServer
 			else
 				Pay(a, s, (straight > 1 ? s.Sale - s.Straight : s.Sale) * count, order, auth);
 			a.ShopBuys[no] = a.Bought(no) + count;
-			Goods got = GiveGoods(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
-			return Json.Obj("result", got.Reply(), "current_gold", a.Gold, "current_star", a.Star, "current_ap", a.Ap, "current_yongok", a.DragonOrb,
-				"vip_level", a.VipLevel, "total_paid_star", a.TotalPaidStar);
+			Goods got = new Goods();
+			if (s.MoneyType == CostDragonOrb)
+				a.SendMail(MailReward, null, "", Types.REWARD_TYPE_ITEM, s.GiveItem, s.GiveCount * count);	// dragon orb goods come by mail
+			else
+				got = GiveGoods(a, s.GiveItem, s.GiveCount * count, s.BonusPercent);
+			if (s.MoneyType == CostCash)
+				Paid(a, s, got);
+			// The money as it is now, beside the result and in it (the shop rows read it from one, the list rows from the other).
+			JsonData reply = Json.Obj("result", got.Reply(), "vip_level", a.VipLevel, "total_paid_star", a.TotalPaidStar);
+			foreach (JsonData to in new[] { reply, reply["result"] })
+			{
+				to["current_gold"] = a.Gold;
+				to["current_star"] = a.Star;
+				to["current_ap"] = a.Ap;
+				to["current_yongok"] = a.DragonOrb;
+			}
+			return reply;
+		}
+
+		// What a store payment adds besides the goods: the stars paid for count to the VIP level (vip_level_info: the highest level
+		// whose paid amount is reached), and a row that saves mileage gives its price in mileage.
+		void Paid(Account a, ShopRow s, Goods got)
+		{
+			a.TotalPaidStar += got.Star;
+			a.VipLevel = Rows("vip_level_info").Where(f => f.Length == 2 && int.Parse(f[1]) <= a.TotalPaidStar).Select(f => int.Parse(f[0])).DefaultIfEmpty(0).Max();
+			if (!s.SaveMileage) return;
+			GiveGoods(a, MileageItem, s.Sale, 100, got);
+			a.AccumMileage += s.Sale;
+		}
+
+		JsonData AccumMileage(Account a)
+		{
+			return Json.Obj("accum_mileage", a.AccumMileage, "usage_mileage", a.MileageGiftsUsed, "last_use_time_unix", a.MileageGiftAt);
+		}
+
+		#region trade shops
+
+		// trade_shop_info rows (12 columns) of a trade shop type: several goods (slot_seq) for each slot (slot_no).
+		List<string[]> TradeRows(int type)
+		{
+			return Rows("trade_shop_info").Where(f => f.Length == 12 && f[11] != "D" && f[2] == type.ToString()).ToList();
+		}
+
+		// The account's goods of a trade shop today: a new day (or a change bought) draws one row for each slot.
+		Account.TradeShop TradeShopOf(Account a, int type, bool change = false)
+		{
+			Account.TradeShop shop;
+			if (!a.TradeShops.TryGetValue(type, out shop) || shop.Day != Account.Today)
+				a.TradeShops[type] = shop = new Account.TradeShop { Day = Account.Today };
+			else if (!change)
+				return shop;
+			shop.Slots.Clear();
+			shop.Bought.Clear();
+			foreach (IGrouping<string, string[]> slot in TradeRows(type).GroupBy(f => f[3]))
+			{
+				string[][] goods = slot.ToArray();
+				shop.Slots[int.Parse(slot.Key)] = int.Parse(goods[mRandom.Next(goods.Length)][4]);
+			}
+			return shop;
+		}
+
+		JsonData TradeShopInfo(Account a, int type)
+		{
+			Account.TradeShop shop = TradeShopOf(a, type);
+			List<string[]> rows = TradeRows(type).Where(f => shop.Slots.Any(x => x.Key.ToString() == f[3] && x.Value.ToString() == f[4])).ToList();
+			return Json.Obj("next_change_left_sec", 86400 - Account.Now % 86400, "need_star_for_forced_change", TradeShopChangeStars,
+				"max_change_cnt", TradeShopChanges, "today_use_change_cnt", shop.Changes, "current_star", a.Star,
+				"trade_shop_slot_list", Json.Arr(rows, f => Json.Obj("slot_no", int.Parse(f[3]), "slot_seq", int.Parse(f[4]), "target_type", int.Parse(f[8]),
+					"target_info_no", int.Parse(f[9]), "target_cnt", int.Parse(f[10]), "trade_item_info_no", int.Parse(f[6]), "cost", int.Parse(f[7]),
+					"is_buy", shop.Bought.Contains(int.Parse(f[3])) ? 1 : 0)));
+		}
+
+		// New goods for stars before the day's change: 403 the day's changes used, 402 too few stars.
+		JsonData ChangeTradeShop(Account a, JsonData r)
+		{
+			int type = Json.Int(r, "trade_shop_type");
+			Account.TradeShop shop = TradeShopOf(a, type);
+			if (shop.Changes >= TradeShopChanges) throw new Fail(403);
+			if (a.Star < TradeShopChangeStars) throw new Fail(402);
+			a.Star -= TradeShopChangeStars;
+			TradeShopOf(a, type, true).Changes++;
+			return TradeShopInfo(a, type);
+		}
+
+		// A slot's goods for the shop's tokens, sent to the mailbox: 404 not today's goods, 409 bought already, 402 too few tokens.
+		JsonData BuyTradeShop(Account a, JsonData r)
+		{
+			int type = Json.Int(r, "trade_shop_type"), slot = Json.Int(r, "slot_no"), seq = Json.Int(r, "slot_seq");
+			Account.TradeShop shop = TradeShopOf(a, type);
+			int shown;
+			string[] f = TradeRows(type).FirstOrDefault(x => x[3] == slot.ToString() && x[4] == seq.ToString());
+			if (f == null || !shop.Slots.TryGetValue(slot, out shown) || shown != seq) throw new Fail(404);
+			if (shop.Bought.Contains(slot)) throw new Fail(409);
+			int payItem = int.Parse(f[6]), cost = int.Parse(f[7]);
+			Account.Item pay = a.ItemOf(payItem);
+			if (pay == null || pay.Count < cost) throw new Fail(402);
+			a.TakeItem(pay, cost);
+			shop.Bought.Add(slot);
+			a.SendMail(MailReward, null, "", int.Parse(f[8]), int.Parse(f[9]), int.Parse(f[10]));
+			return Json.Obj("trade_item_info_no", payItem, "trade_item_cnt", pay.Count);
+		}
+
+		#endregion
+
+		#region event rewards
+
+		// The server's event rewards (event_reward_info, 7 columns): attendance_type, idx (what it takes: minutes stayed for keep-alive,
+		// the VIP level for VIP level and VIP daily rewards), reward_seq, target type Types.REWARD_TYPE_*, info number, count, icon.
+		IEnumerable<string[]> EventRewardRows()
+		{
+			return Rows("event_reward_info").Where(f => f.Length == 7);
+		}
+
+		// The account's stay for keep-alive rewards, as the client reckons it: the minutes of the highest reward reached before this
+		// login, and this login's time.
+		int KeepAliveSeconds(Account a)
+		{
+			if (a.KeepAliveLogin != a.LastLogin)
+			{
+				a.KeepAliveLogin = a.LastLogin;
+				a.KeepAliveBase = a.KeepAliveReached.DefaultIfEmpty(0).Max() * 60;
+			}
+			return a.KeepAliveBase + Account.Now - a.LastLogin;
+		}
+
+		// Whether the account has what a reward of the type at idx takes.
+		bool EventRewardReached(Account a, int type, int idx)
+		{
+			switch ((cRewardInfo.EType)type)
+			{
+				case cRewardInfo.EType.KeepAlive:
+					if (KeepAliveSeconds(a) >= idx * 60) a.KeepAliveReached.Add(idx);
+					return a.KeepAliveReached.Contains(idx);
+				case cRewardInfo.EType.VipLevel:
+				case cRewardInfo.EType.VipDaily:
+					return a.VipLevel >= idx;
+				case cRewardInfo.EType.GrowthLordLevel:
+				case cRewardInfo.EType.GrowthLordLevel2:
+				case cRewardInfo.EType.GrowthLordLevel3:
+					return a.GrowthPackages.Contains(GrowthGroups[type - (int)cRewardInfo.EType.GrowthLordLevel]) && a.LordLevel >= idx;
+			}
+			return false;
+		}
+
+		// The shop group of each growth package, in the order of its reward types (GrowthLordLevel, 2, 3).
+		static readonly int[] GrowthGroups = { 101, 102, 103 };
+
+		// A growth package paid in the store (the order the store answered, once): its row's goods, and its lord level rewards open.
+		// 404 no such package, 401 bought already, 403 no order paid.
+		JsonData BuyGrowthPackage(Account a, JsonData r)
+		{
+			int group = Json.Int(r, "shop_group_no");
+			ShopRow s = ShopRows().FirstOrDefault(x => x.Group == group);
+			if (s == null) throw new Fail(404);
+			if (a.GrowthPackages.Contains(group)) throw new Fail(401);
+			Pay(a, s, s.Sale, Json.Str(r, "order_id"), Json.Str(r, "auth_key"));
+			a.GrowthPackages.Add(group);
+			Paid(a, s, GiveGoods(a, s.GiveItem, s.GiveCount, s.BonusPercent));
+			JsonData reply = EventRewardDetail(a, (int)cRewardInfo.EType.GrowthLordLevel + Array.IndexOf(GrowthGroups, group));
+			reply["vip_level"] = a.VipLevel;
+			reply["total_paid_star"] = a.TotalPaidStar;
+			reply["current_star"] = a.Star;
+			return reply;
+		}
+
+		// What marks a reward taken: once, or once a day for VIP daily rewards.
+		static string EventRewardKey(int type, int idx)
+		{
+			return type + ":" + idx + (type == (int)cRewardInfo.EType.VipDaily ? ":" + Account.Today : "");
+		}
+
+		// The type's rewards and their state: 0 not reached yet, 1 reached (to take), 11 taken.
+		JsonData EventRewardDetail(Account a, int type)
+		{
+			return Json.Obj("attendance_event_detail_list", Json.Arr(EventRewardRows().Where(f => f[0] == type.ToString()), f =>
+			{
+				int idx = int.Parse(f[1]);
+				int status = a.EventRewardsTaken.Contains(EventRewardKey(type, idx)) ? (int)tEventRewardDatailInfo.ERewardStatus.RewardComplete
+					: EventRewardReached(a, type, idx) ? (int)tEventRewardDatailInfo.ERewardStatus.RewardWait : (int)tEventRewardDatailInfo.ERewardStatus.DontAchieve;
+				return Json.Obj("idx", idx, "reward_seq", int.Parse(f[2]), "target_type", int.Parse(f[3]), "target_info_no", int.Parse(f[4]),
+					"target_cnt", int.Parse(f[5]), "icon_sprite_name", f[6], "reward_status", status);
+			}));
+		}
+
+		// A reached reward of a type to the mailbox; 401 not reached, taken already or no such reward.
+		JsonData ReceiveEventReward(Account a, JsonData r)
+		{
+			int type = Json.Int(r, "attendance_type"), idx = Json.Int(r, "idx");
+			List<string[]> rows = EventRewardRows().Where(f => f[0] == type.ToString() && f[1] == idx.ToString()).ToList();
+			if (rows.Count == 0 || !EventRewardReached(a, type, idx) || !a.EventRewardsTaken.Add(EventRewardKey(type, idx))) throw new Fail(401);
+			foreach (string[] f in rows)
+				a.SendMail(MailReward, null, "", int.Parse(f[3]), int.Parse(f[4]), int.Parse(f[5]));
+			return Json.Obj();
+		}
+
+		#endregion
+
+		#region monthly pass
+
+		// The server's monthly passes (monthly_shop_item_info, 12 columns): number, name, description, icon, prime and sale
+		// price, store product, days, the days left from which a renewal is offered, the item and count given each day, status.
+		IEnumerable<string[]> MonthlyRows()
+		{
+			return Rows("monthly_shop_item_info").Where(f => f.Length == 12 && f[11] == "A");
+		}
+
+		JsonData MonthlyJson(string[] f)
+		{
+			JsonData row = Json.Obj("monthly_cash_item_info_no", int.Parse(f[0]), "name", f[1], "description", f[2], "icon", f[3],
+				"prime_cost", int.Parse(f[4]), "sale_cost", int.Parse(f[5]), "product_code", f[6], "period", int.Parse(f[7]), "renewal_bonus_day", int.Parse(f[8]));
+			for (int i = 1; i <= 5; i++) { row["buy_bonus" + i] = 0; row["buy_bonus" + i + "_cnt"] = 0; }
+			for (int i = 1; i <= 3; i++) { row["renewal_bonus" + i] = 0; row["renewal_bonus" + i + "_cnt"] = 0; }
+			return row;
+		}
+
+		// The account's pass (is_finish 1: bought and running) and its days (S: the day's item sent, F: missed, A: to come); the
+		// first look of a day sends the day's item to the mailbox. 401 when the account holds no pass (or it ran out).
+		JsonData MyMonthlyPass(Account a, JsonData r)
+		{
+			string[] f = MonthlyRows().FirstOrDefault(x => x[0] == a.MonthlyPass.ToString());
+			int day = Account.Today - a.MonthlyPassFrom + 1;
+			if (f == null || day > int.Parse(f[7])) throw new Fail(401);
+			if (a.MonthlyPassDays.Add(day))
+				a.SendMail(MailReward, null, f[1], Types.REWARD_TYPE_ITEM, int.Parse(f[9]), int.Parse(f[10]));
+			return Json.Obj("monthly_cash_item_info_no", a.MonthlyPass, "current_sequence", day, "max_sequence", int.Parse(f[7]), "is_finish", 1,
+				"reward_sequence_list", Json.Arr(Enumerable.Range(1, int.Parse(f[7])), d => Json.Obj("sequence", d,
+					"status", a.MonthlyPassDays.Contains(d) ? "S" : d < day ? "F" : "A")));
+		}
+
+		// What a pass gives each of its days; 404 no such pass.
+		JsonData MonthlyDailyRewards(Account a, JsonData r)
+		{
+			int no = Json.Int(r, "monthly_cash_item_info_no");
+			string[] f = MonthlyRows().FirstOrDefault(x => x[0] == no.ToString());
+			if (f == null) throw new Fail(404);
+			return Json.Obj("list", Json.Arr(Enumerable.Range(1, int.Parse(f[7])), d =>
+			{
+				JsonData day = Json.Obj("sequence", d);
+				for (int i = 1; i <= 5; i++) { day["reward" + i] = i == 1 ? int.Parse(f[9]) : 0; day["reward" + i + "_cnt"] = i == 1 ? int.Parse(f[10]) : 0; }
+				return day;
+			}));
+		}
+
+		// Paid in the store (the order the store answered, once): the pass from today. 404 no such pass, 403 no order paid.
+		JsonData BuyMonthlyPass(Account a, JsonData r)
+		{
+			int no = Json.Int(r, "monthly_cash_item_info_no");
+			string order = Json.Str(r, "order_id"), auth = Json.Str(r, "auth_key");
+			if (!MonthlyRows().Any(x => x[0] == no.ToString())) throw new Fail(404);
+			if (order.Length == 0 || auth.Length == 0 || !a.PaidOrders.Add(order)) throw new Fail(403);
+			a.MonthlyPass = no;
+			a.MonthlyPassFrom = Account.Today;
+			a.MonthlyPassDays.Clear();
+			return Json.Obj("vip_level", a.VipLevel, "total_paid_star", a.TotalPaidStar);
+		}
+
+		#endregion
+
+		// A coupon of the server's coupon table (coupon_info: code, then a reward a row: target type Types.REWARD_TYPE_*, info
+		// number, count), once an account: its rewards to the mailbox, or straight into the account. 404 no such coupon, 409 used.
+		JsonData UseCoupon(Account a, JsonData r, bool toMailbox)
+		{
+			return UseCoupon(a, Json.Str(r, "coupon"), toMailbox);
+		}
+
+		JsonData UseCoupon(Account a, string code, bool toMailbox)
+		{
+			List<string[]> rewards = Rows("coupon_info").Where(f => f.Length == 4 && f[0] == code).ToList();
+			if (rewards.Count == 0) throw new Fail(404);
+			if (!a.UsedCoupons.Add(code)) throw new Fail(409);
+			return Json.Obj("coupon_reward_list", Json.Arr(rewards, f =>
+			{
+				int type = int.Parse(f[1]), infoNo = int.Parse(f[2]), count = int.Parse(f[3]);
+				if (!toMailbox) return Give(a, type, infoNo, count);
+				a.SendMail(MailReward, null, "", type, infoNo, count);
+				return Json.Obj("target_type", type, "target_info_no", infoNo, "target_cnt", count);
+			}));
+		}
+
+		// Every MileageGiftAt of mileage earned brings a gift by mail; 402 while less is left unspent on gifts.
+		JsonData MileageGift(Account a, JsonData r)
+		{
+			if (a.AccumMileage - a.MileageGiftsUsed < MileageGiftAt) throw new Fail(402);
+			a.MileageGiftsUsed += MileageGiftAt;
+			a.MileageGiftAt = Account.Now;
+			a.SendMail(MailReward, null, "", Types.REWARD_TYPE_ITEM, MileageGiftItem, MileageGiftCount);
+			return AccumMileage(a);
 		}
 
 		// A new nick for the stars of the shop's nick row, once a week: 402 within the week, 403 shorter than 2, 405 another
@@ -135,9 +443,9 @@ namespace GameServer
 				case CostStar: if (a.Star < cost) throw new Fail(402); a.Star -= cost; break;
 				case CostDragonOrb: if (a.DragonOrb < cost) throw new Fail(402); a.DragonOrb -= cost; break;
 				case CostItem:
-					Account.Item pay = a.Items.FirstOrDefault(i => i.InfoNo == s.PayItem);
+					Account.Item pay = a.ItemOf(s.PayItem);
 					if (pay == null || pay.Count < cost) throw new Fail(402);
-					pay.Count -= cost;
+					a.TakeItem(pay, cost);
 					break;
 				case CostCash:
 					// Paid in the store: the order the store answered, once.
@@ -160,19 +468,13 @@ namespace GameServer
 			}
 		}
 
-		// An item_info row (36 columns) by its number.
-		string[] ShopItemRow(int infoNo)
-		{
-			return Rows("item_info").FirstOrDefault(f => f.Length == 36 && f[0] != "D" && f[1] == infoNo.ToString());
-		}
-
-		// count of an item: currencies go to the account's money (bonus percent above 100 adds to them), a box (its
+		// count of an item the shop gives: currencies go to the account's money (bonus percent above 100 adds to them), a box (its
 		// jangumai_info_no set) is opened and draws count times, anything else goes to the inventory.
 		Goods GiveGoods(Account a, int infoNo, int count, int bonusPercent, Goods got = null)
 		{
 			got = got ?? new Goods();
-			string[] f = ShopItemRow(infoNo);
-			if (f == null || count <= 0) return got;
+			if (count <= 0) return got;
+			string[] f = ItemRow(infoNo);
 			int type = int.Parse(f[4]), box = int.Parse(f[33]);
 			int amount = int.Parse(f[34]) * count * Math.Max(100, bonusPercent) / 100;
 			if (box > 0)
@@ -182,7 +484,7 @@ namespace GameServer
 			else if (type == ItemAp) { a.Ap += amount; got.Ap += amount; }
 			else
 			{
-				Account.Item item = AddToInventory(a, infoNo, count);
+				Account.Item item = a.AddItem(infoNo, count);
 				if (type == ItemHonor) got.Honor += count;
 				got.Items.Add(Json.Obj("item_no", item.No, "item_info_no", infoNo, "count", item.Count, "add_count", count));
 			}
@@ -200,27 +502,17 @@ namespace GameServer
 			int kind = int.Parse(pick[3]), no = int.Parse(pick[4]), amount = int.Parse(pick[6]);
 			if (kind == DrawHero)
 			{
-				Account.Hero hero = new Account.Hero { No = a.Heroes.Select(h => h.No).Concat(new[] { a.LordNo }).Max() + 1, InfoNo = no };
+				Account.Hero hero = new Account.Hero { No = a.NextHeroNo(), InfoNo = no };
 				a.Heroes.Add(hero);
 				got.Heroes.Add(Json.Obj("mercenary_no", hero.No, "mercenary_info_no", no));
 			}
 			else if (kind == DrawEquip)
 			{
-				Account.Equip equip = new Account.Equip { No = a.Equips.Select(e => e.No).Concat(new[] { 0 }).Max() + 1, InfoNo = no };
-				a.Equips.Add(equip);
+				Account.Equip equip = a.AddEquip(no);
 				got.Equips.Add(Json.Obj("equip_no", equip.No, "equip_info_no", no));
 			}
 			else if (kind == DrawItem)
 				GiveGoods(a, no, amount, 100, got);
-		}
-
-		Account.Item AddToInventory(Account a, int infoNo, int count)
-		{
-			Account.Item item = a.Items.FirstOrDefault(i => i.InfoNo == infoNo);
-			if (item == null)
-				a.Items.Add(item = new Account.Item { No = a.Items.Select(i => i.No).Concat(new[] { 0 }).Max() + 1, InfoNo = infoNo });
-			item.Count += count;
-			return item;
 		}
 	}
 }

@@ -114,8 +114,8 @@ namespace GameServer
 			AddGuilds();
 			AddNewLand();
 			AddShops();
-			AddSocial();
 			AddBattles();
+			AddSocial();	// last: it keeps the helper a battle starts with
 		}
 
 		partial void AddHost();
@@ -205,7 +205,6 @@ namespace GameServer
 					Account account = FindSession(req);
 					if (account == null)
 						return SessionErr;
-					account.LastConnect = Account.Now;
 					data = command(account, req);
 				}
 				else
@@ -244,7 +243,6 @@ namespace GameServer
 			if (a.Withdrawn) { mLastWithdrawn = a; throw new Fail(406); }
 			if (a.DevicePw != Json.Int(r, "pw")) throw new Fail(405);
 			a.Session = Guid.NewGuid().ToString("N");
-			a.LastLogin = Account.Now;
 			a.ChargeAp();
 			// point: points this login earns (none here).
 			return Json.Obj("time", Account.Now, "user_no", a.UserNo, "session", a.Session, "point", 0,

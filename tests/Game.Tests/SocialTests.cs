@@ -10,12 +10,16 @@ public class SocialFixture : LobbyFixture
     public readonly bool EntryBoardDay1Stamped;
     public readonly int[] EntryMailItems;
 
-    // Two heroes of the monster book's first set and a lord past the friends' menu lock (a test's own call, at register).
+    // Two heroes of the monster book's first set (the mission party), a lord past the friends' menu lock (a test's own call, at register).
     protected override void Give(GameServer.Account account)
     {
         account.LordLevel = 3;
         account.Heroes.Add(new GameServer.Account.Hero { No = 2, InfoNo = 1001 });
         account.Heroes.Add(new GameServer.Account.Hero { No = 3, InfoNo = 1002 });
+        // Both in the mission party; past the tutorial's own battle helpers.
+        account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = 0, HeroNo = 2, IsLeader = 1 });
+        account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = 1, HeroNo = 3 });
+        account.Tutorials.Add(10227);
     }
 
     public SocialFixture()
@@ -79,10 +83,14 @@ public class SocialTests : IClassFixture<SocialFixture>
         mGame.Tap("doMonBook");
         mGame.WaitFor<cMonBook>();
         mGame.Frames(30);
-        Assert.Equal("  <9ce123>1 <ffffff>/ 5", Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue).mLblInfo.text);
-        Assert.True(Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue + 1).mMonBookItemBtn.Count(b => b.gameObject.activeSelf) == 5);
+        // The water heroes (one of them the account's), nine a row; the weapons (the count of those owned is kept by the
+        // rows for the whole run).
+        int water = GameData.Instance.mHeros.list.Values.Count(h => h.battleType == 1 && h.heroInfoNo < 10000 && h.monbook_sort_no != 0);
+        int weapons = GameData.Instance.mEquip.list.Values.Count(e => e.mType == 0 || e.mType == 3);
+        Assert.Equal("  <9ce123>1 <ffffff>/ " + water, Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue).mLblInfo.text);
+        Assert.Equal(System.Math.Min(9, water), Row<cUIMonBookItem_All>(r => r.mIndex == cMonBook.mDividValue + 1).mMonBookItemBtn.Count(b => b.gameObject.activeSelf));
         mGame.Tap("doEquip");
-        Assert.Equal("  <9ce123>0 <ffffff>/ 2", Row<cUIMonBookEquipItem_All>(r => r.mIndex == 0).mLblInfo.text);
+        Assert.EndsWith(" <ffffff>/ " + weapons, Row<cUIMonBookEquipItem_All>(r => r.mIndex == 0).mLblInfo.text);
 
         mGame.Tap("doSet");
         int scrolls = Count(20002);
@@ -189,6 +197,181 @@ public class SocialTests : IClassFixture<SocialFixture>
         Assert.Equal(new[] { mGame.Account.UserNo }, host.Account.Invites);
     }
 
+    [Fact]
+    public void AChatLineIsHandedToTheChannelsClients()
+    {
+        OtherPlayer pen = Register("Pen");
+        cChatManager chat = cChatManager.Instance;
+        Assert.True(mGame.RunUntil(() => chat.IsConnected() && chat.GetChatInfo(cChatManager.EChatType.NORMAL).IsConnected));
+        string channel = chat.GetChatInfo(cChatManager.EChatType.NORMAL).Channel;
+        Assert.Contains(mGame.Account.UserNo, mGame.Server.Chat.UsersIn(channel));
+        using (ChatClient penChat = new ChatClient(pen, channel))
+        {
+            Assert.True(mGame.RunUntil(() => mGame.Server.Chat.UsersIn(channel).Contains(pen.UserNo)));
+            cUINormalChat window = chat.chat.NormalChat;
+            chat.ShowChat(true);
+            window.Message.value = "Hello there";
+            window.SendMessage("OnSendMessage");
+            // The chat's word filter lowercases what is sent.
+            Assert.True(mGame.RunUntil(() => penChat.Lines.Contains("Tester: hello there")));
+            penChat.Say(channel, "Hi Tester");
+            Assert.True(mGame.RunUntil(() => window.ChatView.GetComponentsInChildren<cChattingLine_New>().Any(l => l.mNormalMsg.text.Contains("Hi Tester"))));
+        }
+    }
+
+    // A chat client of another player, as the game's client talks to the chat end (the socket.io stand-in, the chat key).
+    class ChatClient : System.IDisposable
+    {
+        readonly SocketIOClient.Client mSocket = new SocketIOClient.Client(System.Environment.GetEnvironmentVariable("GAME_HOST_MAP"));
+        readonly string mKey = cNetworkManager.Instance.GetChatEncryptKey();
+        public readonly System.Collections.Concurrent.ConcurrentBag<string> Lines = new System.Collections.Concurrent.ConcurrentBag<string>();
+
+        public ChatClient(OtherPlayer player, string channel)
+        {
+            mSocket.On("packet", m =>
+            {
+                LitJson.JsonData p = LitJson.JsonMapper.ToObject(Crypto.AES_decrypt((string)LitJson.JsonMapper.ToObject((string)m.Json.args[0])["data"], mKey));
+                int cmd = (int)p["cmd"];
+                if (cmd == 1) Emit(GameServer.Json.Obj("cmd", 2, "data", GameServer.Json.Obj("user_no", player.UserNo)));
+                else if (cmd == 2) Emit(GameServer.Json.Obj("cmd", 3, "data", GameServer.Json.Obj("chat_type", 1, "user_no", player.UserNo, "channel", channel)));
+                else if (cmd == 3 && (int)p["data"]["chat_type"] == 3) Lines.Add((string)p["data"]["nick_name"] + ": " + (string)p["data"]["message"]);
+            });
+            mSocket.Connect();
+        }
+
+        public void Say(string channel, string message)
+        {
+            Emit(GameServer.Json.Obj("cmd", 3, "data", GameServer.Json.Obj("chat_type", 3, "channel", channel, "message", message)));
+        }
+
+        void Emit(LitJson.JsonData packet)
+        {
+            mSocket.Emit("packet", GameServer.Json.Obj("data", Crypto.AES_encrypt(packet.ToJson(), mKey)).ToJson());
+        }
+
+        public void Dispose() { mSocket.Dispose(); }
+    }
+
+    [Fact]
+    public void ACompleteAchievementsRewardIsTakenAndAnIncompleteOneRefused()
+    {
+        mGame.Tap("doAchievement");
+        mGame.WaitFor<cUIAchieve>();
+        mGame.Tap("doBattle");
+        cUIAchieveListItem lord = Row<cUIAchieveListItem>(r => r.mAchieveItem.Name == "Young Lord");
+        Assert.True(lord.mRewardButtonObject.activeSelf);
+        int bread = Count(20003);
+        lord.SendMessage("doClick");
+        mGame.WaitFor<cUIPopupSimpleRewardAlram>().ClosePopup();
+        mGame.Frames(30);
+        Assert.Equal(bread + 1, Count(20003));
+        Assert.Equal(2, mGame.Account.AchieveLevels[2]);
+        Assert.True(Row<cUIAchieveListItem>(r => r.mAchieveItem.Name == "Young Lord").mGOComplete.activeSelf);
+
+        // Two heroes of three: the server's 408, which the client tells.
+        mGame.Tap("doHero");
+        Row<cUIAchieveListItem>(r => r.mAchieveItem.Name == "A Small Company").SendMessage("doClick");
+        mGame.Frames(30);
+        Assert.Contains("UI_TEXT_NO_COMPLETE_ACHIEVE", Taps.Look());
+        Assert.False(mGame.Account.AchieveLevels.ContainsKey(20));
+    }
+
+    [Fact]
+    public void AStageBattleStartsWithAPickedHelper()
+    {
+        OtherPlayer aide = Register("Aide");
+        mGame.Tap("doGoBattleField");
+        mGame.Tap("OnMission");
+        c3DMapStageInfoItem stage = null;
+        Assert.True(mGame.RunUntil(() => (stage = Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .FirstOrDefault(i => i.mForm != null && i.mForm.stage_info_no == 10101)) != null, 600), Taps.Look());
+        mGame.Frames(60);
+        stage.SendMessage("doSelectItem");
+        mGame.WaitFor<cUIStageInfo>();
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), Taps.Look());
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Frames(30);
+        Row<cFriendListItem>(r => r.mFriend != null && r.mFriend.mUserNo == aide.UserNo).SendMessage("selectHeroItem");
+        Assert.Equal(aide.UserNo, GlobalData.Instance.mHelperInfo.mUserNo);
+        mGame.Tap("doBattleStart");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 900), Taps.Look());
+        Assert.True(mGame.Account.HelperUsed.ContainsKey(aide.UserNo));
+        Assert.Equal(3600, GlobalData.Instance.mHelperInfo.use_friend_left_sec);
+
+        // Resting after the battle: no helper again within the reuse time.
+        Assert.Equal(411, OtherStart(aide.UserNo));
+    }
+
+    [Fact]
+    public void TheOptionsAlarmSwitchReachesTheServerAndTheRecommenderOpens()
+    {
+        mGame.Tap("doOption");
+        cGameOption option = mGame.WaitFor<cGameOption>();
+        mGame.Tap("doTabAlarm");
+        Assert.True(option.mAlarm.activeSelf);
+        mGame.Tap("doCheckToggleAllAlarmOff");
+        Assert.False(mGame.Account.PushOn);
+        Assert.True(option.mTogAllAlarm[1].value);
+        mGame.Tap("doCheckToggleAllAlarmOn");
+        Assert.True(mGame.Account.PushOn);
+        mGame.Tap("doTabGameInfo");
+        mGame.Tap("doRecommender");
+        mGame.WaitFor<cGameOptionRecommenderNew>();
+        mGame.Tap("OnCancel");
+        Assert.Null(Object.FindObjectOfType(typeof(cGameOptionRecommenderNew)));
+    }
+
+    [Fact]
+    public void TheDayChangeCheckLastsTheSessionAndAnotherLobbyEntryIsNoNewDay()
+    {
+        cNewDateCheckManager check = cNewDateCheckManager.Instance;
+        int connected = check.GetLastConnectionTime();
+        Assert.NotEqual(0, connected);
+        int days = 0;
+        cNewDateCheckManager.NewDateEventDelegate count = () => days++;
+        check.NewDateEvent += count;
+        mGame.Tap("doMonBook");
+        mGame.WaitFor<cMonBook>();
+        mGame.ToLobby();
+        mGame.Frames(60);
+        check.NewDateEvent -= count;
+        Assert.Same(check, cNewDateCheckManager.Instance);
+        Assert.Equal(connected, check.GetLastConnectionTime());
+        Assert.Equal(0, days);
+    }
+
+    // A stage start with the helper, as the client sends it (the account's own session).
+    int OtherStart(int helper)
+    {
+        return Me().Send(ServerCmd.BATTLE_START, "stage_info_no", 10101, "party", GameServer.Json.Empty(), "friend_user_no", helper).Status;
+    }
+
+    // The test account's own client, for a command the screen sends otherwise.
+    OtherPlayer Me()
+    {
+        return new OtherPlayer { Game = mGame.Server.Game, Nick = LobbyFixture.Nick, UserNo = mGame.Account.UserNo, Session = mGame.Account.Session };
+    }
+
+    [Fact]
+    public void TheLordLevelEventsRewardsReachedAreMailed()
+    {
+        mGame.Tap("doRewardPopup");
+        mGame.WaitFor<cPopupReward>();
+        mGame.Tap("OnLordLevelRewardMenu");
+        Assert.NotEmpty(Rows<cUILordLevelRewardListItem>());
+        mGame.Tap("OnReceiveAllButton");
+        Assert.Equal(new[] { 2, 3 }, mGame.Account.EventRewards.OrderBy(x => x).ToArray());
+        Assert.Contains(mGame.Account.Mails, m => m.InfoNo == 20001 && m.Count == 2);
+        Assert.Contains(mGame.Account.Mails, m => m.InfoNo == 20002 && m.Count == 2);
+        Assert.Contains("UI_LABEL_ACHIEVE_CONFIRM", Taps.Look());
+        // Level 5 is not reached, and level 3's is taken: the client's 401.
+        Assert.Equal(401, Me().Send(ServerCmd.RECEIVE_EVENT_REARD, "attendance_type", 5, "idx", 5).Status);
+        Assert.Equal(401, Me().Send(ServerCmd.RECEIVE_EVENT_REARD, "attendance_type", 5, "idx", 3).Status);
+    }
+
     // Another player: an account registered and logged in through the server's own commands (a test's own call).
     class OtherPlayer
     {
@@ -251,5 +434,50 @@ public class SocialTests : IClassFixture<SocialFixture>
     static T[] Rows<T>() where T : Component
     {
         return Object.FindObjectsOfType(typeof(T)).Cast<T>().Where(r => r.gameObject.activeInHierarchy).ToArray();
+    }
+}
+
+// The Lobby's start chain on an account past the tutorial that opens the starter sets: the attendance board, then the sets.
+public class EntryChainFixture : LobbyFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        account.Tutorials.Add(11604);
+    }
+}
+
+public class EntryChainTests : IClassFixture<EntryChainFixture>
+{
+    readonly EntryChainFixture mGame;
+
+    public EntryChainTests(EntryChainFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheAttendanceBoardClosedTheStarterSetsFollowAndOneIsTaken()
+    {
+        mGame.WaitFor<cAttendanceBoard>();
+        mGame.Tap("doClose");
+        mGame.WaitFor<cUIJumpingReward>();
+        mGame.Frames(30);
+        cUIJumpingRewardListItem hunter = Object.FindObjectsOfType(typeof(cUIJumpingRewardListItem)).Cast<cUIJumpingRewardListItem>()
+            .First(r => r.lblTitle.text == "Hunter's Set");
+        hunter.SendMessage("OnTouch");
+        mGame.Tap("OkClick");
+        // Each item of the set is shown in turn; the sets close after the last.
+        for (int i = 0; i < 2; i++)
+        {
+            cUIPopupRewardItem got = mGame.WaitFor<cUIPopupRewardItem>();
+            mGame.Frames(30);
+            got.ClosePopup();
+            mGame.Frames(30);
+        }
+        Assert.True(mGame.RunUntil(() => Object.FindObjectOfType(typeof(cUIJumpingReward)) == null));
+        Assert.True(mGame.Account.JumpingRewardTaken);
+        Assert.Equal(5, mGame.Account.Items.First(x => x.InfoNo == 20001).Count);
+        Assert.Equal(3, mGame.Account.Items.First(x => x.InfoNo == 20003).Count);
+        Assert.Equal(cTutorialManager.EReceiveReward.Received, cTutorialManager.Instance.JumpingRewardFlag);
     }
 }
