@@ -33,11 +33,12 @@ public static partial class Prefabs
 				SceneTable.FillPlaceholders(ui.BattleInfo.MissionDefenceGauge);
 				// A marker for each wave (a stage has up to ten).
 				ui.BattleInfo.WaveIcon = Items<cUIWaveIcon>(ui.BattleInfo.gameObject, "WaveIcon", 10);
-				// Raids: the boss's gauge, wired inside. The guild battle: its members' boxes on the score gauge (a template), a
-				// slot (in a box of its own) for each kind of reward the waves drop.
+				// Raids: the boss's gauge, wired inside. The guild battle: its score gauge wired inside, with its members' boxes (a
+				// template), a slot (in a box of its own) for each kind of reward the waves drop.
 				if (mode.Contains("Raid")) Deep(ui.RaidBossInfo.gameObject, 1);
 				if (mode == "BattleUIGuildBattle")
 				{
+					Deep(ui.GuildBattleGaugeInfo.gameObject, 1);
 					ui.GuildBattleGaugeInfo.FriendPrefab = Template(ui.GuildBattleGaugeInfo.FriendListParent.transform, typeof(cUIGuildBattleGaugeInfoFriendBox));
 					GameObject[] rewards = Children(go, "Reward", 4);
 					ui.RewardIcons = System.Array.ConvertAll(rewards, r => Child(r, "Icon").AddComponent<UISprite>());

@@ -56,8 +56,8 @@ public static partial class Prefabs
 		Popup("UI/Popup_Result_GuildBattle", go => go.GetComponent<cUIGuildBattlePopup>().ItemPrefab = Resources.Load<GameObject>(BattleRewardBox),
 			typeof(cUIGuildBattlePopup), typeof(Animation));
 
-		// Guild raids: the boss's call for guild points; the commands and the raid weapons before the battle (a row a weapon);
-		// the result with the three first ranks.
+		// Raids: a guild boss's call for guild points; the commands and the raid weapons before the battle (a row a weapon); the
+		// results of guild and nether raids with the three first ranks.
 		Popup("UI/Popup_Raid_Summons", typeof(cUIGlobalRaidSummon));
 		Popup("UI/Popup_CommandWeaponChoice", go =>
 		{
@@ -67,12 +67,29 @@ public static partial class Prefabs
 			choice.mCommandSelect.gameObject.AddComponent<Animation>();
 			Row(choice.mWeaponList.mScrollView, typeof(cWeaponListItem));
 		}, typeof(cCommandWeaponChoice), typeof(Animation));
-		Popup("UI/Popup_Result_GuildRaid_New", go =>
-		{
-			cUIGuildRaidWinPopup result = go.GetComponent<cUIGuildRaidWinPopup>();
-			result.ListItem = new cUIRankResultPopupBase.cListItem[3];
-			SceneTable.FillPlaceholders(result);
-		}, typeof(cUIGuildRaidWinPopup), typeof(Animation));
+		Popup("UI/Popup_Result_GuildRaid_New", go => RankCards(go.GetComponent<cUIGuildRaidWinPopup>()), typeof(cUIGuildRaidWinPopup), typeof(Animation));
+		Popup("UI/Popup_Result_GlobalRaid_New", go => RankCards(go.GetComponent<cUIGlobalRaidWinPopup>()), typeof(cUIGlobalRaidWinPopup), typeof(Animation));
+	}
+
+	// A raid result's cards of the three first ranks.
+	static void RankCards(cUIRankResultPopupBase result)
+	{
+		result.ListItem = new cUIRankResultPopupBase.cListItem[3];
+		SceneTable.FillPlaceholders(result);
+	}
+
+	// The raids open to the player (RaidSelect): a row a boss.
+	public static void RaidSelect(GameObject root)
+	{
+		Row(root.GetComponent<cUIRaidList>().RaidScrollView, typeof(cUIRaidBossListItem));
+	}
+
+	// A nether raid's team lobby: the team (the host's wiring), the boss's ranks and the clip that shows them.
+	public static void GlobalRaidTeamLobby(GameObject root)
+	{
+		TeamLobby(root);
+		Row(root.GetComponent<cGlobalRaidTeamLobby>().RankScrollView, typeof(cUIGuildRaidUserRankListItem));
+		root.AddComponent<Animation>();
 	}
 
 	// The guild's raid bosses (GuildRaidSelect): a row a boss.

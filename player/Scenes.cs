@@ -45,7 +45,7 @@ public static class Scenes
 		Scene(SceneLevel.FRIEND_BOSS_FOUND, typeof(cFriendBossFound));
 		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, Prefabs.HeroManagement, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
-		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGlobalRaidTeamLobby));
+		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, Prefabs.GlobalRaidTeamLobby, typeof(cGlobalRaidTeamLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL, Prefabs.OrdealList, typeof(cPopupInfiniteTowerOrdealList), typeof(Animation));
 		Scene(SceneLevel.INFINITE_CHALLENGE, Prefabs.ChallengeList, typeof(cPopupInfiniteTowerChallengeList), typeof(Animation));
 		Scene(SceneLevel.GUILD_LOBBY, Prefabs.GuildLobby, typeof(cUIGuildLobby));
@@ -59,7 +59,7 @@ public static class Scenes
 		Scene(SceneLevel.GUILD_WAR_SELECT, typeof(cUIGuildWarSelect));
 		Scene(SceneLevel.GUILD_WAR_LOBBY, typeof(cUIGuildWarLobby));
 		Scene(SceneLevel.GUILD_WAR_INFO, typeof(cUIGuildWarInfo));
-		Scene(SceneLevel.RAID_SELECT, typeof(cUIRaidList));
+		Scene(SceneLevel.RAID_SELECT, Prefabs.RaidSelect, typeof(cUIRaidList));
 		Scene(SceneLevel.GUILD_STRUGGLE_LOBBY, typeof(cUIGuildStruggleLobby));
 		Scene(SceneLevel.CHEAT_SHOP, typeof(cCallevoCheatShop));
 		Scene(SceneLevel.TEST_EQUIP, typeof(cCallevoEquipment));

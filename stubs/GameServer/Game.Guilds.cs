@@ -538,12 +538,31 @@ namespace GameServer
 			return level == null ? 1 : N(level, 0);
 		}
 
-		// The raids the account may fight: its guild's bosses (other_boss_list: the bosses of no guild, none here; none reserved).
+		// The nether gate's bosses (boss_Battle_info rows of zone 3), open to all: one of each row is always being fought, a new
+		// one after it is killed or its time is over.
+		List<Raid> NetherRaids()
+		{
+			List<Raid> raids = new List<Raid>();
+			foreach (string[] row in Rows("boss_Battle_info").Where(f => f.Length == 31 && N(f, 5) == (int)EBossAppearZone.Hellgate))
+			{
+				Raid raid = mRaids.LastOrDefault(x => x.Guild == null && x.BossBattleInfoNo == N(row, 0) && x.StatusNow == Raid.Progress);
+				if (raid == null && (raid = NewRaid(N(row, 0))) != null)
+				{
+					raid.Status = Raid.Progress;
+					raid.StartDt = Account.Now;
+					raid.EndDt = Account.Now + RaidSeconds;
+				}
+				if (raid != null) raids.Add(raid);
+			}
+			return raids;
+		}
+
+		// The raids the account may fight: the nether gate's bosses and its guild's (none reserved).
 		JsonData RaidListAll(Account a, JsonData r)
 		{
 			int guild_no = Json.Int(r, "guild_no");
 			List<Raid> guild = a.Guild != null && a.Guild.No == guild_no ? GuildRaids(a.Guild) : new List<Raid>();
-			return Json.Obj("other_boss_list", Json.Arr(mRaids.Where(x => x.Guild == null && x.StatusNow == Raid.Progress), x => Json.Obj(
+			return Json.Obj("other_boss_list", Json.Arr(NetherRaids(), x => Json.Obj(
 					"boss_battle_list_seq", x.Seq, "boss_info_no", x.BossInfoNo, "boss_level", x.Level, "boss_max_hp", x.MaxHp, "boss_hp", x.Hp,
 					"start_dt", x.StartDt, "end_dt", x.EndDt, "boss_appear_zone", x.Zone, "status", x.StatusNow)),
 				"guild_boss_list", Json.Arr(guild, x => Json.Obj("raid_boss_seq", x.Seq, "boss_info_no", x.BossInfoNo, "boss_level", x.Level,

@@ -60,6 +60,13 @@ public class GuildFixture : LobbyFixture
         ToLobby();
     }
 
+    // The player's own guild, made by its own command (the client learns it at the guild button).
+    public GameServer.Guild MyGuild(string name)
+    {
+        Call(Account, ServerCmd.GUILD_CREATE, "guild_name", name, "guild_icon", 2);
+        return Account.Guild;
+    }
+
     // Lobby → guild menu → guild centre (its loader asks the server for the lists).
     public cUIGuildLobby GuildCentre()
     {
@@ -86,12 +93,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 
     cUIGuildLobby GuildCentre() { return mGame.GuildCentre(); }
 
-    // The player's own guild, made by its own command (the client learns it at the guild button).
-    GameServer.Guild MyGuild(string name)
-    {
-        mGame.Call(mGame.Account, ServerCmd.GUILD_CREATE, "guild_name", name, "guild_icon", 2);
-        return mGame.Account.Guild;
-    }
+    GameServer.Guild MyGuild(string name) { return mGame.MyGuild(name); }
 
     [Fact]
     public void APlayerMakesAGuild()
@@ -329,6 +331,21 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.False(page.mElderAppointObject.activeSelf, "the elder can be appointed again");
         Assert.Equal("E", member.GuildGrade);
     }
+}
+
+// The guild's battles and the raids, from the Lobby: the guild battle, the guild's raid boss, the nether gate's boss.
+public class GuildBattleTests : IClassFixture<GuildFixture>
+{
+    readonly GuildFixture mGame;
+
+    public GuildBattleTests(GuildFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+        mGame.NoGuild();
+    }
+
+    GameServer.Guild MyGuild(string name) { return mGame.MyGuild(name); }
 
     [Fact]
     public void AMemberFightsTheGuildBattleForTheGuildsScore()
@@ -384,6 +401,33 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.Equal(1, mine.Battles);
         Assert.Equal(raid.MaxHp - mine.Damage, raid.Hp);
         Assert.Equal(0, guild.Gp);
+        Assert.Equal(mine.Damage.ToString("#,##0"), result.TotalDamage.text);
+    }
+
+    [Fact]
+    public void APlayerFightsTheNetherGatesBoss()
+    {
+        int ap = mGame.Account.Ap;
+        mGame.Tap("OnRaidButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.RAID_SELECT), "the raids did not open:\n" + Taps.Look());
+        cUIRaidList list = mGame.WaitFor<cUIRaidList>();
+        mGame.Frames(30);
+        // The nether gate's boss: level 25 (boss_Battle_info 902).
+        list.RaidScrollView.GetComponentsInChildren<cUIRaidBossListItem>().First(r => r.Name.text.StartsWith("Lv25")).SendMessage("doJoinRaid");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GLOBAL_BOSS_TEAM_LOBBY), "the raid's lobby did not open:\n" + Taps.Look());
+        mGame.WaitFor<cGlobalRaidTeamLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandWeaponChoice>();
+        mGame.Tap("doBattleStart");
+        cUIGlobalRaidWinPopup result = mGame.WaitFor<cUIGlobalRaidWinPopup>(9000);
+        mGame.Frames(30);
+
+        GameServer.Raid raid = mGame.Server.Game.Raids.Single(x => x.Guild == null && x.Scores.ContainsKey(mGame.Account));
+        GameServer.Raid.Score mine = raid.Scores[mGame.Account];
+        Assert.True(mine.Damage > 0, "the battle dealt the boss no damage");
+        Assert.Equal(raid.MaxHp - mine.Damage, raid.Hp);
+        Assert.Equal(ap - raid.NeedAp, mGame.Account.Ap);
         Assert.Equal(mine.Damage.ToString("#,##0"), result.TotalDamage.text);
     }
 }
