@@ -14,6 +14,9 @@ namespace GameServer
 		public int GuildDailyPoint, GuildWeeklyPoint, GuildPointDay, GuildPointWeek;
 		public int GuildBattleDay, GuildBattlePlays, GuildBattleAdds;	// the day's guild battles played and bought
 		public Battle GuildBattle;										// the guild battle being fought
+		public int StruggleAp = StruggleApMax;							// the guild struggle's battle points (guild battles give more)
+
+		public const int StruggleApMax = 5;
 
 		// The leader of the first party (the lord's own face when no party was saved).
 		public int LeaderInfoNo

@@ -12,7 +12,7 @@ namespace GameServer
 		// Server settings a real server would take from its own tables.
 		const int GuildCreateGold = 10000, GuildMessageGold = 1000, GuildNameMax = 8, AttendanceGp = 10, AttendanceFameExp = 10, WeaponResearchExp = 10,
 			GuildBattleStage = 90001, GuildBattlePlays = 3, GuildBattleKillTokens = 2, GuildShopToken = 60002,
-			GuildRaidSummonGp = 100, RaidSeconds = 3600, RaidPeaceExp = 10,
+			GuildRaidSummonGp = 100, RaidSeconds = 3600, RaidPeaceExp = 10, StruggleApSeconds = 1800,
 			GuildBattleAddStar1 = 10, GuildBattleAddStep1 = 5, GuildBattleAddStar2 = 20, GuildBattleAddStep2 = 10, GuildBattleAddStar3 = 10, GuildBattleAddStarMax = 100;
 
 		readonly List<Guild> mGuilds = new List<Guild>();
@@ -64,6 +64,11 @@ namespace GameServer
 			On(ServerCmd.RAID_BOSS_MY_RANK, (a, r) => RaidMyRank(a, FindRaid(Json.Int(r, "raid_boss_seq"))));
 			On(ServerCmd.RAID_BOSS_JOIN, RaidJoin);
 			On(ServerCmd.RAID_BOSS_ADD_DAMAGE, RaidAddDamage);
+			// The guild struggle as far as a member's start needs it: the member's battle points, the spaces it holds (none) and
+			// the rewards of a finished season (none are held here).
+			On(ServerCmd.GUILD_STRUGGLE_MY_INFO, (a, r) => { MyGuild(a, "M", "E", "G"); return Json.Obj("battle_ap", a.StruggleAp, "battle_ap_charge_past_sec", 0,
+				"battle_ap_charge_sec", StruggleApSeconds, "hire_soldier_cost_by_grade", Json.Empty(), "space_party_list", Json.Empty()); });
+			On(ServerCmd.GUILD_STRUGGLE_CHECK_REWARD, (a, r) => { MyGuild(a, "M", "E", "G"); return Json.Obj("is_reward_flag", 0); });
 		}
 
 		Guild FindGuild(int guild_no)
@@ -139,10 +144,17 @@ namespace GameServer
 			if (name.Length == 0 || name.Length > GuildNameMax || mGuilds.Any(g => g.Name == name)) throw new Fail(403);
 			if (icon <= 0) throw new Fail(405);
 			a.Gold -= GuildCreateGold;
-			Guild guild = new Guild { No = mNextGuildNo++, Name = name, Icon = icon, Master = a };
-			mGuilds.Add(guild);
-			Join(a, guild, "M");
+			Guild guild = NewGuild(a, name, icon);
 			return Json.Obj("guild_no", guild.No, "guild_name", guild.Name, "gold", a.Gold);
+		}
+
+		// A new guild with the account its master (a test's own call may make one too).
+		public Guild NewGuild(Account master, string name, int icon)
+		{
+			Guild guild = new Guild { No = mNextGuildNo++, Name = name, Icon = icon, Master = master };
+			mGuilds.Add(guild);
+			Join(master, guild, "M");
+			return guild;
 		}
 
 		void Join(Account a, Guild g, string grade)
@@ -398,7 +410,8 @@ namespace GameServer
 					"nick_name", x.Member.Nick, "leader_mercenary_info_no", x.Member.LeaderInfoNo, "score", x.Score, "subjugation_day", int.Parse(Day(x.Day)))));
 		}
 
-		// A play of the guild's stage: its waves (0-based, as the battle counts them) and the wave rewards drawn. 402 no plays left
+		// A play of the guild's stage: its waves (0-based, as the battle counts them) and the wave rewards drawn; the member's
+		// struggle gains a battle point. 402 no plays left
 		// (use_star 1 buys one more for stars), 405 too few stars.
 		JsonData GuildBattleStart(Account a, JsonData r)
 		{
@@ -414,6 +427,7 @@ namespace GameServer
 				a.GuildBattleAdds++;
 			}
 			a.GuildBattlePlays++;
+			a.StruggleAp++;		// a guild battle gives the struggle a battle point (the client counts it too)
 			string[] stage = StageRow(GuildBattleStage);
 			Account.Battle b = new Account.Battle { No = a.UserNo + "-" + a.NextBattleNo++, StageInfoNo = GuildBattleStage };
 			b.Waves.AddRange(StageWaves(stage));

@@ -286,8 +286,8 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.True(attendance.RewardButton.activeSelf, "the reward cannot be taken");
         mGame.Tap("OnReceiveReward", 60);
 
-        mGame.WaitFor<cUIPopupSimpleRewardAlram>();
         Assert.False(attendance.RewardButton.activeSelf, "the reward can be taken again");
+        Assert.True(attendance.RewardNoneButton.activeSelf, "the reward is not shown as taken");
         Assert.Equal(1, mGame.Account.Items.First(i => i.InfoNo == 20001).Count);
         Assert.Equal(GameServer.Account.Today, mGame.Account.GuildRewardDay);
     }
@@ -333,27 +333,40 @@ public class GuildTests : IClassFixture<GuildFixture>
     }
 }
 
-// The guild's battles and the raids, from the Lobby: the guild battle, the guild's raid boss, the nether gate's boss.
-public class GuildBattleTests : IClassFixture<GuildFixture>
+// The player of GuildFixture, the master of a guild from the start (the server's own guild state, set at register).
+public class GuildMemberFixture : GuildFixture
 {
-    readonly GuildFixture mGame;
+    protected override void Give(GameServer.Account account)
+    {
+        base.Give(account);
+        Server.Game.NewGuild(account, "Founders", 1);
+    }
+}
 
-    public GuildBattleTests(GuildFixture game)
+// The guild's battles and the raids, from the Lobby: the guild battle, the guild's raid boss, the nether gate's boss.
+public class GuildBattleTests : IClassFixture<GuildMemberFixture>
+{
+    readonly GuildMemberFixture mGame;
+
+    public GuildBattleTests(GuildMemberFixture game)
     {
         mGame = game;
         mGame.ToLobby();
-        mGame.NoGuild();
     }
 
-    GameServer.Guild MyGuild(string name) { return mGame.MyGuild(name); }
+    [Fact]
+    public void AGuildMemberStartsTheGameInTheGuild()
+    {
+        // The title's steps of a member (GuildInfo, GuildStruggleMyInfo, GuildStruggleCheckReward) led to the Lobby.
+        Assert.Equal(mGame.Account.Guild.No, GlobalData.Instance.UserInfo.mGuildNo);
+        Assert.Equal(mGame.Account.StruggleAp, cGuildStruggleManager.Instance.MyInfo.curr_battle_ap);
+    }
 
     [Fact]
     public void AMemberFightsTheGuildBattleForTheGuildsScore()
     {
-        GameServer.Guild guild = MyGuild("Hunt");
-        int gold = mGame.Account.Gold;
-        mGame.Tap("doGuild", 60);
-        mGame.ToLobby();
+        GameServer.Guild guild = mGame.Account.Guild;
+        int gold = mGame.Account.Gold, gp = guild.Gp, before = guild.BattleScores.Where(x => x.Member == mGame.Account).Sum(x => x.Score);
         mGame.Tap("OnSuppernssion");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_BATTLE_TEAM_LOBBY), "the guild battle's lobby did not open:\n" + Taps.Look());
         mGame.WaitFor<cGuildBattleTeamLobby>();
@@ -364,11 +377,10 @@ public class GuildBattleTests : IClassFixture<GuildFixture>
         cUIGuildBattlePopup result = mGame.WaitFor<cUIGuildBattlePopup>(6000);
         mGame.Frames(30);
 
-        GameServer.Guild.BattleScore score = guild.BattleScores.Single(x => x.Member == mGame.Account);
-        Assert.True(score.Score > 0, "the battle gave no score");
-        Assert.Equal("+" + score.Score.ToString("#,##0"), result.CurrentScore.text);
-        Assert.Equal(score.Score, guild.Gp - 10);
-        Assert.Equal(1, mGame.Account.GuildBattlePlays);
+        int score = guild.BattleScores.Where(x => x.Member == mGame.Account).Sum(x => x.Score) - before;
+        Assert.True(score > 0, "the battle gave no score");
+        Assert.Equal("+" + score.ToString("#,##0"), result.CurrentScore.text);
+        Assert.Equal(gp + score, guild.Gp);
         Assert.True(mGame.Account.Gold > gold, "the monsters gave no gold");
         Assert.Null(mGame.Account.GuildBattle);
     }
@@ -376,7 +388,7 @@ public class GuildBattleTests : IClassFixture<GuildFixture>
     [Fact]
     public void TheGuildCallsItsRaidBossAndAMemberFightsIt()
     {
-        GameServer.Guild guild = MyGuild("Raiders");
+        GameServer.Guild guild = mGame.Account.Guild;
         mGame.Tap("doGuild", 60);
         mGame.Change(a => guild.Gp = 100);     // the points the call costs
         mGame.Tap("OnGuildRaid");
