@@ -38,7 +38,6 @@ namespace GameServer
 			On(ServerCmd.GET_MONTHLY_SHOP_ITEM_LIST, (a, r) => Json.Obj("list", Json.Arr(MonthlyRows(), MonthlyJson)));
 			On(ServerCmd.GET_MY_MONTHLY_SHOP_INFO, MyMonthlyPass);
 			On(ServerCmd.GET_MONTHLY_SHOP_ITEM_DAILY_REWARD, MonthlyDailyRewards);
-			On(ServerCmd.BUY_MONTHLY_SHOP_ITEM, BuyMonthlyPass);
 			On(ServerCmd.CHECK_GROWTH_LORD_PACKAGE, (a, r) => { int g = Json.Int(r, "shop_group_no"); return Json.Obj("shop_group_no", g, "is_already_buy", a.GrowthPackages.Contains(g) ? 1 : 0); });
 			On(ServerCmd.BUY_GROWTH_LORD_PACKAGE, BuyGrowthPackage);
 			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list", Json.Arr(EventRewardRows().Select(f => f[0]).Distinct(),
@@ -319,8 +318,9 @@ namespace GameServer
 
 		#region monthly pass
 
-		// The server's monthly passes (monthly_shop_item_info, 12 columns): number, name, description, icon, prime and sale
-		// price, store product, days, the days left from which a renewal is offered, the item and count given each day, status.
+		// The server's monthly passes (monthly_shop_item_info, 12 columns): number, name, description, icon, prime and sale price,
+		// store product, days, the days left from which a renewal is offered, the item and count given each day, status. A pass
+		// is sold for money only (the store answers unpaid), so only a test's own call gives one.
 		IEnumerable<string[]> MonthlyRows()
 		{
 			return Rows("monthly_shop_item_info").Where(f => f.Length == 12 && f[11] == "A");
@@ -361,19 +361,6 @@ namespace GameServer
 				for (int i = 1; i <= 5; i++) { day["reward" + i] = i == 1 ? int.Parse(f[9]) : 0; day["reward" + i + "_cnt"] = i == 1 ? int.Parse(f[10]) : 0; }
 				return day;
 			}));
-		}
-
-		// Paid in the store (the order the store answered, once): the pass from today. 404 no such pass, 403 no order paid.
-		JsonData BuyMonthlyPass(Account a, JsonData r)
-		{
-			int no = Json.Int(r, "monthly_cash_item_info_no");
-			string order = Json.Str(r, "order_id"), auth = Json.Str(r, "auth_key");
-			if (!MonthlyRows().Any(x => x[0] == no.ToString())) throw new Fail(404);
-			if (order.Length == 0 || auth.Length == 0 || !a.PaidOrders.Add(order)) throw new Fail(403);
-			a.MonthlyPass = no;
-			a.MonthlyPassFrom = Account.Today;
-			a.MonthlyPassDays.Clear();
-			return Json.Obj("vip_level", a.VipLevel, "total_paid_star", a.TotalPaidStar);
 		}
 
 		#endregion
