@@ -38,7 +38,11 @@ namespace GameServer
 			On(ServerCmd.GET_MONTHLY_SHOP_ITEM_LIST, (a, r) => Json.Obj("list", Json.Arr(MonthlyRows(), MonthlyJson)));
 			On(ServerCmd.GET_MY_MONTHLY_SHOP_INFO, MyMonthlyPass);
 			On(ServerCmd.GET_MONTHLY_SHOP_ITEM_DAILY_REWARD, MonthlyDailyRewards);
-			On(ServerCmd.CHECK_GROWTH_LORD_PACKAGE, (a, r) => { int g = Json.Int(r, "shop_group_no"); return Json.Obj("shop_group_no", g, "is_already_buy", a.GrowthPackages.Contains(g) ? 1 : 0); });
+			On(ServerCmd.CHECK_GROWTH_LORD_PACKAGE, (a, r) =>
+			{
+				int group = Json.Int(r, "shop_group_no");
+				return Json.Obj("shop_group_no", group, "is_already_buy", a.GrowthPackages.Contains(group) ? 1 : 0);
+			});
 			On(ServerCmd.BUY_GROWTH_LORD_PACKAGE, BuyGrowthPackage);
 			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list", Json.Arr(EventRewardRows().Select(f => f[0]).Distinct(),
 				t => Json.Obj("attendance_type", int.Parse(t), "status", (int)cRewardInfo.EStatus.Active))));
@@ -82,7 +86,7 @@ namespace GameServer
 				"straight_discount", s.Straight, "product_code", f[14], "adjust_code", f[15], "is_promotion", f[16], "is_sale_date", f[17],
 				"sale_start_time_unix", 0, "sale_end_time_unix", 0, "provide_bonus_percent", s.BonusPercent, "provide_item_info_no", s.GiveItem,
 				"provide_item_cnt", s.GiveCount, "provide_item_insert_type", 0, "vip_bonus_percent", 0, "buy_count_limit", s.Limit,
-				"buy_count", a.Bought(s.No), "next_limit_reset_unix", 0, "client_buy_type", int.Parse(f[25]),
+				"buy_count", a.Bought(s.No), "next_limit_reset_unix", 0, "client_buy_type", s.BuyType,
 				"buy_count_limit_reset_type", int.Parse(f[22]), "buy_count_limit_reset_value", int.Parse(f[23]),
 				"step_no", int.Parse(f[28]), "step_time_limit", int.Parse(f[29]));
 		}
