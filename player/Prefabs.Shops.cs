@@ -1,4 +1,5 @@
-// The shop area's screens: the main shop and its buy and top-up popups.
+// The shop area's screens: the shops, their buy and top-up popups, the summon machine, the mileage shop, the monthly pass's
+// board, the VIP popups, the name, password and coupon popups.
 using UnityEngine;
 
 public static partial class Prefabs
@@ -44,7 +45,8 @@ public static partial class Prefabs
 		Popup("UI/Popup_InputCoupon", typeof(cGameOptionCoupon));
 
 		// The summon machine: its lever pressed through the popup's camera, each effect in a gold and a silver kind; the ten-card
-		// popups are made from their own prefabs when a ten-summon first needs them.
+		// popups are made from their own prefabs when a ten-summon first needs them (the drawn hero's and piece's popups are the
+		// equipment area's).
 		Prefab("UI/Popup_Roullete1", go =>
 		{
 			cRoullete r = go.GetComponent<cRoullete>();
@@ -61,8 +63,6 @@ public static partial class Prefabs
 			r.mEquipCardTen = null;
 		}, typeof(cRoullete), typeof(UIPanel));
 		Popup("UI/Popup_Each_TopAdd", typeof(cEachTopAddInfo));
-		Popup("UI/Popup_RoulleteCharacter", typeof(cRoulleteCharacter));
-		Popup("UI/Popup_RoulleteEquip", typeof(cRoulleteEquip));
 		// Eleven cards: ten summons and one more.
 		Popup("UI/Popup_HeroCardTen", go =>
 		{
