@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// What the shop jobs need on the account: stars to spend.
+// What the shop jobs need on the account, set by the test's own call at register: money, a pass, mileage, tokens, a past stay.
 public class ShopFixture : LobbyFixture
 {
     public const int Stars = 10000, Mileage = 1000;
