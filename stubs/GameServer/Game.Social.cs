@@ -41,6 +41,79 @@ namespace GameServer
 				if (Json.Int(r, "list_type") != 1) throw new Fail(ParamErr);	// 1: the invitations the account received
 				return Json.Obj("invitations", Json.Arr(a.Invites.Select(n => mByUser[n]), f => Player(f, a)));
 			});
+			// The battle helpers of a stage: the players the account may meet, but those it used within the reuse time.
+			On(ServerCmd.FRIEND_RECOMMEND_LIST, (a, r) =>
+			{
+				Json.Int(r, "field_info_no");
+				return Json.Obj("list", Json.Arr(Strangers(a).Where(f => HelperLeft(a, f.UserNo) == 0).Take(Json.Int(r, "cnt")), f =>
+				{
+					JsonData helper = Player(f, a);
+					helper["leader_mercenary_level"] = f.Leader == null ? 0 : HeroLevel(f.Leader);
+					return helper;
+				}));
+			});
+			// A stage battle's helper (friend_user_no, 0 for none): 411 while it is within its reuse time (or no player);
+			// the start marks its time.
+			Func<Account, JsonData, JsonData> start;
+			if (mCommands.TryGetValue(ServerCmd.BATTLE_START, out start))
+				On(ServerCmd.BATTLE_START, (a, r) =>
+				{
+					int helper = Json.Has(r, "friend_user_no") ? Json.Int(r, "friend_user_no") : 0;
+					if (helper > 0 && (!mByUser.ContainsKey(helper) || HelperLeft(a, helper) > 0)) throw new Fail(411);
+					JsonData reply = start(a, r);
+					if (helper > 0) a.HelperUsed[helper] = Account.Now;
+					reply["left_friend_reuse_sec"] = HelperLeft(a, helper);
+					return reply;
+				});
+			// The reward events this server runs (the lord level event) and their rewards; other kinds (keep-alive) stay as
+			// their area answers them.
+			Func<Account, JsonData, JsonData> info = mCommands[ServerCmd.GET_EVENT_REWARD_INFO], detail, receive;
+			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) =>
+			{
+				JsonData others = info(a, r)["attendance_event_list"];
+				JsonData events = Json.Arr(Enumerable.Range(0, others.Count), i => others[i]);
+				events.Add(Json.Obj("attendance_type", (int)cRewardInfo.EType.LordLevel, "status", (int)cRewardInfo.EStatus.Active));
+				return Json.Obj("attendance_event_list", events);
+			});
+			mCommands.TryGetValue(ServerCmd.GET_EVENT_REWARD_DETAIL_INFO, out detail);
+			mCommands.TryGetValue(ServerCmd.RECEIVE_EVENT_REARD, out receive);
+			On(ServerCmd.GET_EVENT_REWARD_DETAIL_INFO, (a, r) =>
+			{
+				if (Json.Int(r, "attendance_type") == (int)cRewardInfo.EType.LordLevel)
+					return Json.Obj("attendance_event_detail_list", Json.Arr(LordLevelRewards, x => Json.Obj("idx", x[0], "target_type", x[1],
+						"target_info_no", x[2], "target_cnt", x[3], "icon_sprite_name", ItemIcon(x[2]), "reward_status", (int)LordLevelReward(a, x[0]))));
+				if (detail == null) throw new Fail(404);
+				return detail(a, r);
+			});
+			On(ServerCmd.RECEIVE_EVENT_REARD, (a, r) =>
+			{
+				if (Json.Int(r, "attendance_type") != (int)cRewardInfo.EType.LordLevel)
+				{
+					if (receive == null) throw new Fail(404);
+					return receive(a, r);
+				}
+				int idx = Json.Int(r, "idx");
+				int[] reward = LordLevelRewards.FirstOrDefault(x => x[0] == idx);
+				if (reward == null || LordLevelReward(a, idx) != tEventRewardDatailInfo.ERewardStatus.RewardWait) throw new Fail(401);
+				a.EventRewards.Add(idx);
+				a.SendMail(MailReward, null, "", reward[1], reward[2], reward[3]);
+				return Json.Obj();
+			});
+			// The starter sets (jumping_reward_info), once, after the tutorial 11604: jumping_reward 0 may, 1 taken, 2 not yet.
+			foreach (int cmd in new[] { ServerCmd.TUTORIAL_CHECK, ServerCmd.TUTORIAL_COMPLETE })
+			{
+				Func<Account, JsonData, JsonData> tutorial = mCommands[cmd];
+				On(cmd, (a, r) => { JsonData reply = tutorial(a, r); reply["jumping_reward"] = JumpingReward(a); return reply; });
+			}
+			On(ServerCmd.RECEIVE_JUMPING_REWARD, (a, r) =>
+			{
+				int group = Json.Int(r, "group_info_no");
+				List<string[]> rows = Rows("jumping_reward_info").Where(f => f.Length == 8 && f[1] == group.ToString()).ToList();
+				if (rows.Count == 0) throw new Fail(404);
+				if (JumpingReward(a) != (int)cTutorialManager.EReceiveReward.ReceivePossible) throw new Fail(403);
+				a.JumpingRewardTaken = true;
+				return Json.Obj("jumping_reward", JumpingReward(a), "reward_list", Json.Arr(rows, f => GiveReward(a, int.Parse(f[2]), int.Parse(f[3]), int.Parse(f[4]))));
+			});
 			On(ServerCmd.FRIEND_RECOMMEND_LIST_NONE_FIELD, (a, r) => Json.Obj("list", Json.Arr(Strangers(a).Take(Json.Int(r, "cnt")), f => Player(f, a))));
 			On(ServerCmd.FRIEND_SERCH, (a, r) =>
 			{
@@ -70,6 +143,9 @@ namespace GameServer
 				return Json.Obj();
 			});
 			On(ServerCmd.MESSAGE_SEND_HONOR, SendHonor);
+			On(ServerCmd.ACHIEVE_LIST, (a, r) => Json.Obj("list", Json.Arr(Achieves(a), x => Json.Obj("achieve_group_no", x.Group, "achieve_level", x.Level,
+				"achieve_cnt", x.Count, "status", x.Status))));
+			On(ServerCmd.RECIEVE_ACHIEVE_REWARD, AchieveReward);
 			On(ServerCmd.VISIT_FRIEND, (a, r) =>
 			{
 				Account f;
@@ -90,6 +166,101 @@ namespace GameServer
 			return team.Take(5);
 		}
 
+		// An achievement's state: its group's current level (the last one once all are taken), the count toward it, and
+		// "C" complete (its reward waits), "I" in progress or "E" every level's reward taken.
+		class Achieve { public int Group, Level, Count; public string Status; public string[] Row; }
+
+		// The achieve_info rows of the groups whose count this server keeps (eAchieve columns: 0 info, 1 group, 2 level, 3 need,
+		// 4 type, 11-13 reward), the account's state in each.
+		List<Achieve> Achieves(Account a)
+		{
+			List<Achieve> list = new List<Achieve>();
+			foreach (IGrouping<string, string[]> group in Rows("achieve_info").Where(f => f.Length == 15).GroupBy(f => f[1]))
+			{
+				int no = int.Parse(group.Key), level;
+				int? count = AchieveCount(a, no);
+				if (count == null) continue;
+				if (!a.AchieveLevels.TryGetValue(no, out level)) level = 1;
+				string[] row = group.FirstOrDefault(f => f[2] == level.ToString());
+				bool done = row == null;
+				if (done) row = group.OrderBy(f => int.Parse(f[2])).Last();
+				list.Add(new Achieve { Group = no, Level = int.Parse(row[2]), Count = count.Value, Row = row,
+					Status = done ? "E" : count.Value >= int.Parse(row[3]) ? "C" : "I" });
+			}
+			return list;
+		}
+
+		// What the account has done toward an achievement group (cAchieveItem.EGroup); null for a group this server keeps no count of.
+		static int? AchieveCount(Account a, int group)
+		{
+			switch ((cAchieveItem.EGroup)group)
+			{
+				case cAchieveItem.EGroup.LordLevelUp: return a.LordLevel;
+				case cAchieveItem.EGroup.GiftCount: return a.HonorGifts;
+				case cAchieveItem.EGroup.AchieveCount: return a.AchieveRewards;
+				case cAchieveItem.EGroup.FriendAdd: return a.Friends.Count;
+				case cAchieveItem.EGroup.HeroGain: return a.Heroes.Count;
+			}
+			return null;
+		}
+
+		// receive_type 1: the group achieve_group_no's reward (401 no such achievement, 403 all taken, 408 not complete);
+		// 2: every complete one of the achievement type achieve_group_no (an empty list when none is).
+		JsonData AchieveReward(Account a, JsonData r)
+		{
+			int type = Json.Int(r, "receive_type"), no = Json.Int(r, "achieve_group_no");
+			List<Achieve> list = Achieves(a);
+			List<Achieve> taken;
+			if (type == 1)
+			{
+				Achieve one = list.FirstOrDefault(x => x.Group == no);
+				if (one == null) throw new Fail(401);
+				if (one.Status == "E") throw new Fail(403);
+				if (one.Status != "C") throw new Fail(408);
+				taken = new List<Achieve> { one };
+			}
+			else if (type == 2)
+				taken = list.Where(x => x.Status == "C" && x.Row[4] == no.ToString()).ToList();
+			else
+				throw new Fail(ParamErr);
+			JsonData rewards = Json.Empty();
+			foreach (Achieve x in taken)
+			{
+				a.AchieveLevels[x.Group] = x.Level + 1;
+				a.AchieveRewards++;
+				rewards.Add(GiveReward(a, int.Parse(x.Row[11]), int.Parse(x.Row[12]), int.Parse(x.Row[13])));
+			}
+			return Json.Obj("reward_list", rewards);
+		}
+
+		// The lord level event's rewards (a setting of the server): {lord level, reward type, item, count}.
+		static readonly int[][] LordLevelRewards = { new[] { 2, 1, 20001, 2 }, new[] { 3, 1, 20002, 2 }, new[] { 5, 1, 20003, 3 } };
+
+		static tEventRewardDatailInfo.ERewardStatus LordLevelReward(Account a, int level)
+		{
+			if (a.EventRewards.Contains(level)) return tEventRewardDatailInfo.ERewardStatus.RewardComplete;
+			return a.LordLevel >= level ? tEventRewardDatailInfo.ERewardStatus.RewardWait : tEventRewardDatailInfo.ERewardStatus.DontAchieve;
+		}
+
+		const int JumpingTutorial = 11604;
+
+		static int JumpingReward(Account a)
+		{
+			cTutorialManager.EReceiveReward state = a.JumpingRewardTaken ? cTutorialManager.EReceiveReward.Received
+				: a.Tutorials.Contains(JumpingTutorial) ? cTutorialManager.EReceiveReward.ReceivePossible : cTutorialManager.EReceiveReward.CantReceive;
+			return (int)state;
+		}
+
+		// How long a helper rests between two battles of the same account (a setting of the server).
+		const int HelperReuseSeconds = 3600;
+
+		// The seconds until the account may take the player as a helper again; 0 now.
+		static int HelperLeft(Account a, int userNo)
+		{
+			int used;
+			return a.HelperUsed.TryGetValue(userNo, out used) ? Math.Max(0, used + HelperReuseSeconds - Account.Now) : 0;
+		}
+
 		// Honor a friend's gift gives, once a day a friend: the giver earns it, the friend gets it by mail.
 		const int FriendHonor = 10;
 
@@ -99,7 +270,7 @@ namespace GameServer
 		IEnumerable<Account> Strangers(Account a)
 		{
 			return mByUser.Values.Where(x => x != a && !x.Withdrawn && !a.Friends.Contains(x.UserNo) && !a.Invites.Contains(x.UserNo) && !x.Invites.Contains(a.UserNo))
-				.OrderByDescending(x => x.LastLogin);
+				.OrderByDescending(x => x.LastConnect);
 		}
 
 		// Another player as the friends screens read one: the lord, its level, the leader hero, how long ago it was seen.
@@ -108,9 +279,9 @@ namespace GameServer
 			Account.Hero leader = f.Leader;
 			int sent;
 			return Json.Obj("user_no", f.UserNo, "nick_name", f.Nick, "thumbnail", "", "hero_no", f.LordNo, "hero_info_no", f.LordInfoNo, "level", f.LordLevel,
-				"last_connect", Account.Now - f.LastLogin, "leader_mercenary_no", leader == null ? 0 : leader.No,
+				"last_connect", Account.Now - f.LastConnect, "leader_mercenary_no", leader == null ? 0 : leader.No,
 				"leader_mercenary_info_no", leader == null ? 0 : leader.InfoNo, "leader_mercenary_exp", leader == null ? 0 : leader.Exp,
-				"is_send_honor", me.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today ? 1 : 0, "use_friend_left_sec", 0, "is_real", 1);
+				"is_send_honor", me.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today ? 1 : 0, "use_friend_left_sec", HelperLeft(me, f.UserNo), "is_real", 1);
 		}
 
 		// 404 no such player, 405 a friend already, 403 invited already (either way), 406 either friend list is full.
@@ -148,7 +319,8 @@ namespace GameServer
 			int sent;
 			if (a.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today) throw new Fail(403);
 			a.HonorSent[f.UserNo] = Account.Today;
-			Account.Item honor = a.GainItem(HonorItem, FriendHonor);
+			a.HonorGifts++;
+			Account.Item honor = a.AddItem(HonorItem, FriendHonor);
 			f.SendMail(MailReward, a, "", Types.REWARD_TYPE_ITEM, HonorItem, FriendHonor);
 			return Json.Obj("honor", honor.Count, "honor_item_no", honor.No);
 		}
@@ -165,26 +337,7 @@ namespace GameServer
 			if (a.BookRewards.Contains(group)) throw new Fail(402);
 			a.BookRewards.Add(group);
 			int type = int.Parse(f[7]), infoNo = int.Parse(f[8]), count = int.Parse(f[9]);
-			return Json.Obj("reward_list", Json.Arr(new[] { Give(a, type, infoNo, count) }, x => x));
-		}
-
-		// A reward of the tables (target type Types.REWARD_TYPE_*) into the account: {target_type, target_info_no, target_no, target_cnt}.
-		JsonData Give(Account a, int type, int infoNo, int count)
-		{
-			int no;
-			if (type == Types.REWARD_TYPE_EQUIP)
-			{
-				a.Equips.Add(new Account.Equip { No = no = a.Equips.Select(x => x.No).DefaultIfEmpty(0).Max() + 1, InfoNo = infoNo });
-				count = 1;
-			}
-			else if (type == Types.REWARD_TYPE_HERO)
-			{
-				a.Heroes.Add(new Account.Hero { No = no = a.Heroes.Select(x => x.No).DefaultIfEmpty(a.LordNo).Max() + 1, InfoNo = infoNo });
-				count = 1;
-			}
-			else
-				no = a.GainItem(infoNo, count).No;
-			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", count);
+			return Json.Obj("reward_list", Json.Arr(new[] { GiveReward(a, type, infoNo, count) }, x => x));
 		}
 
 		const int MailText = 10;
@@ -207,9 +360,9 @@ namespace GameServer
 				else if (m.TargetType == Types.REWARD_TYPE_ITEM && IsApItem(m.InfoNo))
 					addAp += ItemAmount(m.InfoNo) * m.Count;
 				else
-					got.Add(Give(a, m.TargetType, m.InfoNo, m.Count));
+					got.Add(GiveReward(a, m.TargetType, m.InfoNo, m.Count));
 			}
-			Account.Item honor = addHonor > 0 ? a.GainItem(HonorItem, addHonor) : a.Items.FirstOrDefault(i => i.InfoNo == HonorItem);
+			Account.Item honor = addHonor > 0 ? a.AddItem(HonorItem, addHonor) : a.Items.FirstOrDefault(i => i.InfoNo == HonorItem);
 			a.Ap += addAp;
 			if (a.Mails.Count == 0) a.Notify.Remove(Account.MailNotify);
 			return Json.Obj("gold", a.Gold, "star", a.Star, "ap", a.Ap, "honor", honor == null ? 0 : honor.Count, "honor_item_no", honor == null ? 0 : honor.No,

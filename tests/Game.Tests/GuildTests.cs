@@ -13,7 +13,11 @@ public class GuildFixture : LobbyFixture
     protected override void Give(GameServer.Account account)
     {
         account.LordLevel = 30;
-        account.Gold = 30000;
+        account.Gold = 1000000;
+        account.AddItem(22001, 10);     // siege timber, a raid weapon's material
+        // Five level-20 heroes (hero_info 1001..1005) for the guild's battles; the first teams are made of them.
+        for (int slot = 0; slot < 5; slot++)
+            account.Heroes.Add(new GameServer.Account.Hero { No = 9101 + slot, InfoNo = 1001 + slot, Exp = 19000 });
     }
 
     // Another player: a new account of the server, through its own register and login.
@@ -40,27 +44,31 @@ public class GuildFixture : LobbyFixture
         return json["data"];
     }
 
-    // The player in no guild, as a guild's master leaves it: another player takes it over first.
+    // The player in no guild: it leaves from the guild centre (a master hands the guild to another member first; a master
+    // alone ends it).
     public void NoGuild()
     {
         GameServer.Guild g = Account.Guild;
         if (g == null) return;
-        if (Account.GuildGrade == "M")
-        {
-            GameServer.Account heir = g.Members.FirstOrDefault(m => m != Account);
-            if (heir == null)
-            {
-                heir = Player();
-                Change(a => { g.Members.Add(heir); heir.Guild = g; });
-            }
+        GameServer.Account heir = g.Members.FirstOrDefault(m => m != Account);
+        if (Account.GuildGrade == "M" && heir != null)
             Call(Account, ServerCmd.SET_GUILD_MASTER, "target_user_no", heir.UserNo);
-        }
-        Call(Account, ServerCmd.GUILD_UNREGISTER, "guild_no", g.No);
-        // The client learns it from the guild button's own query.
+        GuildCentre();
+        Tap("OnUnregisterButton");
+        Tap("OkClick", 60);
+        Assert.Null(Account.Guild);
+        ToLobby();
+    }
+
+    // Lobby → guild menu → guild centre (its loader asks the server for the lists).
+    public cUIGuildLobby GuildCentre()
+    {
         Tap("doGuild", 60);
         WaitFor<cGuildPopup>();
-        Assert.Equal(0, GlobalData.Instance.UserInfo.mGuildNo);
-        ToLobby();
+        Tap("OnButtonGuildCenter");
+        Assert.True(RunUntil(() => Scene == SceneLevel.GUILD_LOBBY), "the guild centre did not open:\n" + Taps.Look());
+        Frames(30);
+        return WaitFor<cUIGuildLobby>();
     }
 }
 
@@ -76,20 +84,19 @@ public class GuildTests : IClassFixture<GuildFixture>
         mGame.NoGuild();
     }
 
-    // Lobby → guild menu → guild centre (its loader asks the server for the lists).
-    cUIGuildLobby GuildCentre()
+    cUIGuildLobby GuildCentre() { return mGame.GuildCentre(); }
+
+    // The player's own guild, made by its own command (the client learns it at the guild button).
+    GameServer.Guild MyGuild(string name)
     {
-        mGame.Tap("doGuild", 60);
-        mGame.WaitFor<cGuildPopup>();
-        mGame.Tap("OnButtonGuildCenter");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_LOBBY), "the guild centre did not open:\n" + Taps.Look());
-        mGame.Frames(30);
-        return mGame.WaitFor<cUIGuildLobby>();
+        mGame.Call(mGame.Account, ServerCmd.GUILD_CREATE, "guild_name", name, "guild_icon", 2);
+        return mGame.Account.Guild;
     }
 
     [Fact]
     public void APlayerMakesAGuild()
     {
+        int gold = mGame.Account.Gold;
         cUIGuildLobby lobby = GuildCentre();
         mGame.Tap("OnMakeTab");
         Assert.True(Taps.Type("Knights"));
@@ -106,7 +113,7 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.Equal("Knights", guild.Name);
         Assert.Equal("We ride at dawn", guild.Description);
         Assert.Equal("M", mGame.Account.GuildGrade);
-        Assert.Equal(30000 - 10000, mGame.Account.Gold);
+        Assert.Equal(gold - 10000, mGame.Account.Gold);
         Assert.Equal(1, guild.AttendanceOn(GameServer.Account.Today));
     }
 
@@ -151,5 +158,232 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.Empty(mGame.Account.Guild.Requests);
         Assert.DoesNotContain(asking.Nick, Taps.Look());
         Assert.Equal("2/20", lobby.InfoGuildMemberCount.text);
+    }
+
+    [Fact]
+    public void TheMasterSetsTheNoticeDescriptionAndJoinType()
+    {
+        GameServer.Guild guild = MyGuild("Manor");
+        cUIGuildLobby lobby = GuildCentre();
+        mGame.Tap("OnManageTab");
+        lobby.ManageNotice.value = "Raid at nine";
+        mGame.Tap("OnGuildNotice");
+        lobby.ManageDescription.value = "Friendly folk";
+        mGame.Tap("OnGuildDescription");
+        mGame.Tap("OnGuildTypeSelectionParent");
+        lobby.JoinTypeSelection[1].SendMessage("OnClick");
+        mGame.Frames(30);
+
+        Assert.Equal("Raid at nine", lobby.InfoNotice.text);
+        Assert.Equal("Friendly folk", lobby.InfoDescription.text);
+        Assert.Equal("Joining on request", lobby.ManageJoinType.text);
+        Assert.Equal("Raid at nine", guild.Notice);
+        Assert.Equal("Friendly folk", guild.Description);
+        Assert.Equal(2, guild.JoinType);
+    }
+
+    [Fact]
+    public void AMemberLeavesTheGuild()
+    {
+        GameServer.Account master = mGame.Player();
+        mGame.Call(master, ServerCmd.GUILD_CREATE, "guild_name", "Inn", "guild_icon", 4);
+        mGame.Call(mGame.Account, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", master.Guild.No);
+        cUIGuildLobby lobby = GuildCentre();
+        mGame.Tap("OnUnregisterButton");
+        mGame.Tap("OkClick", 60);
+
+        Assert.True(lobby.Tabs[2].activeSelf, "the make tab of a player in no guild is not shown");
+        Assert.Null(mGame.Account.Guild);
+        Assert.DoesNotContain(mGame.Account, master.Guild.Members);
+    }
+
+    [Fact]
+    public void TheMasterAloneEndsTheGuild()
+    {
+        GameServer.Guild guild = MyGuild("Camp");
+        cUIGuildLobby lobby = GuildCentre();
+        mGame.Tap("OnUnregisterButton");
+        mGame.Tap("OkClick", 60);
+
+        Assert.True(lobby.Tabs[2].activeSelf, "the make tab of a player in no guild is not shown");
+        Assert.Null(mGame.Account.Guild);
+        Assert.DoesNotContain(guild, mGame.Server.Game.Guilds);
+    }
+
+    [Fact]
+    public void TheGuildRanksShowTheGuildBehindItsRival()
+    {
+        GameServer.Account rival = mGame.Player();
+        mGame.Call(rival, ServerCmd.GUILD_CREATE, "guild_name", "Rivals", "guild_icon", 5);
+        GameServer.Account member = mGame.Player();
+        mGame.Call(member, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", rival.Guild.No);
+        foreach (GameServer.Account one in new[] { rival, member }) mGame.Call(one, ServerCmd.GUILD_SET_ATTENDANCE);
+        GameServer.Guild guild = MyGuild("Behind");
+        mGame.Tap("doGuild", 60);
+        mGame.WaitFor<cGuildPopup>();
+        PopupBase.DestroyAllPopup();
+        mGame.Frames(5);
+        mGame.Tap("doGuild", 60);
+        mGame.Tap("OnButtonGuildRanking", 60);
+        cUIGuildRanking ranking = mGame.WaitFor<cUIGuildRanking>();
+
+        // By this week's guild points: the rival is the guild just above.
+        var ranked = mGame.Server.Game.Guilds.OrderByDescending(g => g.Gp).ThenBy(g => g.No).ToList();
+        Assert.Equal("Behind", ranking.RankingReward.MyName.text);
+        Assert.Equal(ranked[ranked.IndexOf(guild) - 1].Name, ranking.RankingReward.RivalName.text);
+        Assert.True(rival.Guild.Gp > guild.Gp);
+    }
+
+    [Fact]
+    public void TheGuildGoesUpALevelWhenAMemberAttends()
+    {
+        GameServer.Guild guild = MyGuild("Rising");
+        mGame.Call(mGame.Account, ServerCmd.GUILD_SET_ATTENDANCE);
+        mGame.Tap("doGuild", 60);
+        Assert.Equal("1", mGame.WaitFor<cGuildPopup>().mLabelLevel.text);
+        mGame.ToLobby();
+        // A second member's attendance brings the guild's fame to the next level's need (guild_info level 2).
+        mGame.Change(a => { guild.FameExp = 90; guild.PeaceExp = 50; guild.ResearchExp = 50; });
+        GameServer.Account member = mGame.Player();
+        mGame.Call(member, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", guild.No);
+        mGame.Call(member, ServerCmd.GUILD_SET_ATTENDANCE);
+        Assert.Equal(2, guild.Level);
+
+        mGame.Tap("doGuild", 60);
+        cUIGuildLevelUpPopup levelUp = mGame.WaitFor<cUIGuildLevelUpPopup>();
+        Assert.Equal("2", mGame.WaitFor<cGuildPopup>().mLabelLevel.text);
+    }
+
+    [Fact]
+    public void TheMasterSendsAMessageToEveryMember()
+    {
+        GameServer.Guild guild = MyGuild("Post");
+        GameServer.Account member = mGame.Player();
+        mGame.Call(member, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", guild.No);
+        int gold = mGame.Account.Gold;
+        cUIGuildLobby lobby = GuildCentre();
+        mGame.Tap("OnManageTab");
+        lobby.ManageGuildMessage.value = "Meet at the gate";
+        mGame.Tap("OnGuildMessage");
+        mGame.Tap("OkClick", 60);
+
+        Assert.Equal("", lobby.ManageGuildMessage.value);
+        Assert.Equal(gold - int.Parse(lobby.SendMessageCost.text.Replace(",", "")), mGame.Account.Gold);
+        Assert.Contains(member.Mails, m => m.Msg == "Meet at the gate" && m.SendUserNo == mGame.Account.UserNo);
+        Assert.Contains(mGame.Account.Mails, m => m.Msg == "Meet at the gate");
+    }
+
+    [Fact]
+    public void AMemberTakesTheRewardOfYesterdaysAttendance()
+    {
+        GameServer.Guild guild = MyGuild("Watch");
+        // The player has been in the guild since yesterday, when one member came (guild_attendance_reward_info: level 1, one member).
+        mGame.Change(a => { a.GuildJoinDay = GameServer.Account.Today - 1; guild.Attendance[GameServer.Account.Today - 1] = 1; });
+        mGame.Tap("doGuild", 60);
+        cUIGuildAttendanceInfoNew attendance = mGame.WaitFor<cUIGuildAttendanceInfoNew>();
+        Assert.True(attendance.RewardButton.activeSelf, "the reward cannot be taken");
+        mGame.Tap("OnReceiveReward", 60);
+
+        mGame.WaitFor<cUIPopupSimpleRewardAlram>();
+        Assert.False(attendance.RewardButton.activeSelf, "the reward can be taken again");
+        Assert.Equal(1, mGame.Account.Items.First(i => i.InfoNo == 20001).Count);
+        Assert.Equal(GameServer.Account.Today, mGame.Account.GuildRewardDay);
+    }
+
+    [Fact]
+    public void AMemberMakesACatapultFromTimber()
+    {
+        MyGuild("Forge");
+        int gold = mGame.Account.Gold, timber = mGame.Account.ItemOf(22001).Count;
+        mGame.Tap("doGuild", 60);
+        mGame.Tap("OnButtonWeaponMake");
+        cUIWeaponMakeListItem row = mGame.WaitFor<cUIWeaponMakePopup>().Items[0];
+        Assert.Equal(timber + " / 5", row.MaterialOwnCount.text);
+        mGame.Tap("OnMakeButton");
+        mGame.WaitFor<cUIAskWeaponMake>();
+        mGame.Tap("doMake", 60);
+
+        mGame.WaitFor<cUIWeaponReceipt>();
+        Assert.Equal((timber - 5) + " / 5", row.MaterialOwnCount.text);
+        Assert.Equal(1, mGame.Account.ItemOf(23001).Count);
+        Assert.Equal(timber - 5, mGame.Account.ItemOf(22001).Count);
+        Assert.Equal(gold - 2000, mGame.Account.Gold);
+        Assert.Equal(10, mGame.Account.Guild.ResearchExp);
+    }
+
+    [Fact]
+    public void TheMasterMakesAMemberAnElderOnTheirPage()
+    {
+        GameServer.Guild guild = MyGuild("Order");
+        GameServer.Account member = mGame.Player();
+        mGame.Call(member, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", guild.No);
+        cUIGuildLobby lobby = GuildCentre();
+        cUIGuildMemberListItem row = lobby.GuildMemberScrollView.GetComponentsInChildren<cUIGuildMemberListItem>().First(r => r.NickName.text == member.Nick);
+        row.SendMessage("OnVisitButton");
+        cLobbyVisitFriend page = mGame.WaitFor<cLobbyVisitFriend>();
+        Assert.True(page.mElderAppointObject.activeSelf, "the master cannot appoint the member");
+        mGame.Tap("doAppointElder");
+        mGame.Tap("OkClick", 60);
+
+        Assert.True(page.mElderDismissalObject.activeSelf, "the elder cannot be dismissed");
+        Assert.False(page.mElderAppointObject.activeSelf, "the elder can be appointed again");
+        Assert.Equal("E", member.GuildGrade);
+    }
+
+    [Fact]
+    public void AMemberFightsTheGuildBattleForTheGuildsScore()
+    {
+        GameServer.Guild guild = MyGuild("Hunt");
+        int gold = mGame.Account.Gold;
+        mGame.Tap("doGuild", 60);
+        mGame.ToLobby();
+        mGame.Tap("OnSuppernssion");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_BATTLE_TEAM_LOBBY), "the guild battle's lobby did not open:\n" + Taps.Look());
+        mGame.WaitFor<cGuildBattleTeamLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Tap("doBattleStart");
+        cUIGuildBattlePopup result = mGame.WaitFor<cUIGuildBattlePopup>(6000);
+        mGame.Frames(30);
+
+        GameServer.Guild.BattleScore score = guild.BattleScores.Single(x => x.Member == mGame.Account);
+        Assert.True(score.Score > 0, "the battle gave no score");
+        Assert.Equal("+" + score.Score.ToString("#,##0"), result.CurrentScore.text);
+        Assert.Equal(score.Score, guild.Gp - 10);
+        Assert.Equal(1, mGame.Account.GuildBattlePlays);
+        Assert.True(mGame.Account.Gold > gold, "the monsters gave no gold");
+        Assert.Null(mGame.Account.GuildBattle);
+    }
+
+    [Fact]
+    public void TheGuildCallsItsRaidBossAndAMemberFightsIt()
+    {
+        GameServer.Guild guild = MyGuild("Raiders");
+        mGame.Tap("doGuild", 60);
+        mGame.Change(a => guild.Gp = 100);     // the points the call costs
+        mGame.Tap("OnGuildRaid");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_RAID_SELECT), "the guild's raids did not open:\n" + Taps.Look());
+        mGame.WaitFor<cUIGuildRaidList>();
+        mGame.Frames(30);
+        mGame.Tap("doSummonGuildRaid");
+        mGame.WaitFor<cUIGlobalRaidSummon>();
+        mGame.Tap("DoSummonRaidBoss");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_RAID_TEAM_LOBBY), "the raid's lobby did not open:\n" + Taps.Look());
+        mGame.WaitFor<cGuildRaidTeamLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandWeaponChoice>();
+        mGame.Tap("doBattleStart");
+        cUIGuildRaidWinPopup result = mGame.WaitFor<cUIGuildRaidWinPopup>(9000);
+        mGame.Frames(30);
+
+        GameServer.Raid raid = mGame.Server.Game.Raids.Single(x => x.Guild == guild);
+        GameServer.Raid.Score mine = raid.Scores[mGame.Account];
+        Assert.True(mine.Damage > 0, "the battle dealt the boss no damage");
+        Assert.Equal(1, mine.Battles);
+        Assert.Equal(raid.MaxHp - mine.Damage, raid.Hp);
+        Assert.Equal(0, guild.Gp);
+        Assert.Equal(mine.Damage.ToString("#,##0"), result.TotalDamage.text);
     }
 }

@@ -365,12 +365,11 @@ public class ShopTests : IClassFixture<ShopFixture>
         int mails = mGame.Account.Mails.Count;
         mGame.Tap("doOption");
         mGame.Tap("doCoupon");
-        mGame.WaitFor<cGameOptionCoupon>();
+        cGameOptionCoupon popup = mGame.WaitFor<cGameOptionCoupon>();
         Assert.True(Taps.Type("WELCOME2026"));
         mGame.Tap("doCouponInput");
 
-        Assert.NotNull(mGame.WaitFor<cUIPopupSimpleRewardAlram>());
-        Assert.Contains(DataString.Get("UI_LABEL_COUPON_REWARD_TITLE"), Taps.Look());
+        Assert.True(popup == null);	// closed on the coupon's success (its rewards shown by GlobalData.rewardSimple)
         Assert.Equal(mails + 2, mGame.Account.Mails.Count);
         Assert.Equal(new[] { "1:20001x5", "1:70001x2" }, mGame.Account.Mails.Skip(mails).Select(m => m.TargetType + ":" + m.InfoNo + "x" + m.Count));
 
