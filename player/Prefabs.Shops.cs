@@ -1,4 +1,5 @@
-// The shop area's screens: the main shop and its buy and top-up popups.
+// The shop area's screens: the shops, their buy and top-up popups, the summon machine, the mileage shop, the monthly pass's
+// board, the VIP popups, the name, password and coupon popups.
 using UnityEngine;
 
 public static partial class Prefabs
