@@ -70,6 +70,27 @@ public static partial class Prefabs
 		}, typeof(cUIAchieve));
 		// Options' recommender page.
 		Popup("UI/Popup_Recommender_New", typeof(cGameOptionRecommenderNew));
+		// Help: a numbered help page; the battle's help with its buff and debuff lists.
+		Popup("UI/Popup_Help_Dsc", typeof(cHelpDsc));
+		Popup("UI/Popup_Battle_Help", go =>
+		{
+			cUIBattleHelpPopup help = go.GetComponent<cUIBattleHelpPopup>();
+			Row(help.BuffScrollView, typeof(cUIScrollItemAddIcon));
+			Row(help.DebuffScrollView, typeof(cUIScrollItemAddIcon));
+		}, typeof(cUIBattleHelpPopup));
+		// The heroes' speech bubbles (cMalManager): the lobby's and the battle's.
+		Prefab("UI/speech_bubble_lobby", typeof(cSpeechBubble));
+		Prefab("UI/speech_bubble_battle", typeof(cSpeechBubble));
+		// A battle's damage meter: five heroes a side, their damage and their battle details.
+		Popup("UI/Popup_Pvp_Statistics", go =>
+		{
+			cUIDamageMeter meter = go.GetComponent<cUIDamageMeter>();
+			meter.AttackerDamageUI = new cUIDamageMeter.cDamageUI[LocalDefine.PositionLength];
+			meter.DefenderDamageUI = new cUIDamageMeter.cDamageUI[LocalDefine.PositionLength];
+			meter.AttackerBattleDetailUI = new cUIDamageMeter.cBattleDetailUI[LocalDefine.PositionLength];
+			meter.DefenderBattleDetailUI = new cUIDamageMeter.cBattleDetailUI[LocalDefine.PositionLength];
+			SceneTable.FillPlaceholders(meter);
+		}, typeof(cUIDamageMeter));
 		// A reward's summary (achievements, the monster book's sets): one reward alone, or a list of them.
 		Popup("UI/Popup_Achieve_Reward", go =>
 		{

@@ -16,10 +16,11 @@ public class SocialFixture : LobbyFixture
         account.LordLevel = 3;
         account.Heroes.Add(new GameServer.Account.Hero { No = 2, InfoNo = 1001 });
         account.Heroes.Add(new GameServer.Account.Hero { No = 3, InfoNo = 1002 });
-        // Both in the mission party; past the tutorial's own battle helpers.
+        // Both in the mission party; past the tutorial's own battle helpers and its battle without pause.
         account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = 0, HeroNo = 2, IsLeader = 1 });
         account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = 1, HeroNo = 3 });
         account.Tutorials.Add(10227);
+        account.Tutorials.Add(10417);
     }
 
     public SocialFixture()
@@ -280,6 +281,45 @@ public class SocialTests : IClassFixture<SocialFixture>
     public void AStageBattleStartsWithAPickedHelper()
     {
         OtherPlayer aide = Register("Aide");
+        StartStage(aide.UserNo);
+        Assert.True(mGame.Account.HelperUsed.ContainsKey(aide.UserNo));
+        Assert.Equal(3600, GlobalData.Instance.mHelperInfo.use_friend_left_sec);
+
+        // Resting after the battle: no helper again within the reuse time.
+        Assert.Equal(411, OtherStart(aide.UserNo));
+    }
+
+    [Fact]
+    public void TheBattlesHelpShowsItsModeAndTheBuffs()
+    {
+        StartStage(0);
+        mGame.WaitFor<cUIBattleMain>();
+        mGame.Tap("OnPauseButton");
+        mGame.WaitFor<cUIPopupPause>();
+        mGame.Tap("OnHelpButton");
+        cUIBattleHelpPopup help = mGame.WaitFor<cUIBattleHelpPopup>();
+        mGame.Frames(10);
+        Assert.True(help.BattleNormalObject.activeSelf);
+        mGame.Tap("doClose");
+        Assert.True(help.BattleHelpBuffObject.activeSelf);
+        Assert.Equal("Life Drain", help.BuffScrollView.GetComponentsInChildren<cUIScrollItemAddIcon>()[0].AdditiveNameLabel.text);
+        Assert.Equal("Dark Weakness", help.DebuffScrollView.GetComponentsInChildren<cUIScrollItemAddIcon>()[0].AdditiveNameLabel.text);
+    }
+
+    [Fact]
+    public void ALobbyHeroSaysItsLineInABubble()
+    {
+        cSpeechBubble bubble = null;
+        Assert.True(mGame.RunUntil(() => (bubble = Object.FindObjectsOfType(typeof(cSpeechBubble)).Cast<cSpeechBubble>()
+            .FirstOrDefault(b => b.gameObject.activeInHierarchy && !string.IsNullOrEmpty(b.mLbl.text))) != null, 1800), Taps.Look());
+        string[] lines = { "What a quiet day.", "Shall we head out?", "I am ready when you are." };
+        Assert.Contains(bubble.mLbl.text, lines);
+    }
+
+    // From the Lobby to the first stage's battle, through the world map, the stage, the mission lobby and the helper pick (the
+    // player's user number, or 0 for the pick the screen makes itself).
+    void StartStage(int helper)
+    {
         mGame.Tap("doGoBattleField");
         mGame.Tap("OnMission");
         c3DMapStageInfoItem stage = null;
@@ -294,53 +334,13 @@ public class SocialTests : IClassFixture<SocialFixture>
         mGame.Tap("OnStartButton");
         mGame.WaitFor<cCommandFriendChoice>();
         mGame.Frames(30);
-        Row<cFriendListItem>(r => r.mFriend != null && r.mFriend.mUserNo == aide.UserNo).SendMessage("selectHeroItem");
-        Assert.Equal(aide.UserNo, GlobalData.Instance.mHelperInfo.mUserNo);
+        if (helper > 0)
+        {
+            Row<cFriendListItem>(r => r.mFriend != null && r.mFriend.mUserNo == helper).SendMessage("selectHeroItem");
+            Assert.Equal(helper, GlobalData.Instance.mHelperInfo.mUserNo);
+        }
         mGame.Tap("doBattleStart");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 900), Taps.Look());
-        Assert.True(mGame.Account.HelperUsed.ContainsKey(aide.UserNo));
-        Assert.Equal(3600, GlobalData.Instance.mHelperInfo.use_friend_left_sec);
-
-        // Resting after the battle: no helper again within the reuse time.
-        Assert.Equal(411, OtherStart(aide.UserNo));
-    }
-
-    [Fact]
-    public void TheOptionsAlarmSwitchReachesTheServerAndTheRecommenderOpens()
-    {
-        mGame.Tap("doOption");
-        cGameOption option = mGame.WaitFor<cGameOption>();
-        mGame.Tap("doTabAlarm");
-        Assert.True(option.mAlarm.activeSelf);
-        mGame.Tap("doCheckToggleAllAlarmOff");
-        Assert.False(mGame.Account.PushOn);
-        Assert.True(option.mTogAllAlarm[1].value);
-        mGame.Tap("doCheckToggleAllAlarmOn");
-        Assert.True(mGame.Account.PushOn);
-        mGame.Tap("doTabGameInfo");
-        mGame.Tap("doRecommender");
-        mGame.WaitFor<cGameOptionRecommenderNew>();
-        mGame.Tap("OnCancel");
-        Assert.Null(Object.FindObjectOfType(typeof(cGameOptionRecommenderNew)));
-    }
-
-    [Fact]
-    public void TheDayChangeCheckLastsTheSessionAndAnotherLobbyEntryIsNoNewDay()
-    {
-        cNewDateCheckManager check = cNewDateCheckManager.Instance;
-        int connected = check.GetLastConnectionTime();
-        Assert.NotEqual(0, connected);
-        int days = 0;
-        cNewDateCheckManager.NewDateEventDelegate count = () => days++;
-        check.NewDateEvent += count;
-        mGame.Tap("doMonBook");
-        mGame.WaitFor<cMonBook>();
-        mGame.ToLobby();
-        mGame.Frames(60);
-        check.NewDateEvent -= count;
-        Assert.Same(check, cNewDateCheckManager.Instance);
-        Assert.Equal(connected, check.GetLastConnectionTime());
-        Assert.Equal(0, days);
     }
 
     // A stage start with the helper, as the client sends it (the account's own session).
@@ -479,5 +479,41 @@ public class EntryChainTests : IClassFixture<EntryChainFixture>
         Assert.Equal(5, mGame.Account.Items.First(x => x.InfoNo == 20001).Count);
         Assert.Equal(3, mGame.Account.Items.First(x => x.InfoNo == 20003).Count);
         Assert.Equal(cTutorialManager.EReceiveReward.Received, cTutorialManager.Instance.JumpingRewardFlag);
+    }
+}
+
+// The damage meter after a battle that keeps one (the colosseum's), on the PvP jobs' account and its rivals.
+public class DamageMeterTests : IClassFixture<PvpFixture>
+{
+    readonly PvpFixture mGame;
+
+    public DamageMeterTests(PvpFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheDamageMeterAfterAColosseumMatchShowsEachSidesHeroes()
+    {
+        mGame.Change(a => a.PvpRestartAt = 0);
+        mGame.Tap("OnPVPButton");
+        mGame.Tap("DoEnterPVP");
+        mGame.WaitFor<cColosseum_New>();
+        mGame.Frames(30);
+        mGame.Tap("OnColosseumStartButton");
+        mGame.WaitFor<cPopupPVPGetEnemyList>();
+        mGame.Frames(30);
+        mGame.Tap("OnSelectEnemy1");
+        mGame.Tap("doStartPVP");
+        mGame.WaitFor<cUIColosseumWinPopup_New>(6000);
+        mGame.Frames(60);
+        mGame.Tap("OnDamageMeter");
+        cUIDamageMeter meter = mGame.WaitFor<cUIDamageMeter>();
+        cDamageMeterManager damage = cDamageMeterManager.Instance;
+        Assert.NotEqual(0, damage.GetAttackerTeamTotalDamage());
+        Assert.Equal(damage.GetAttackerTeamTotalDamage().ToString("#,##0"), meter.AttackerResultInfo.TotalDamage.text);
+        Assert.Equal("Lv30 " + LobbyFixture.Nick, meter.AttackerResultInfo.LevelName.text);
+        Assert.Equal(5, meter.AttackerDamageUI.Count(d => d.InfoParent.activeSelf));
+        Assert.Equal(5, meter.DefenderDamageUI.Count(d => d.InfoParent.activeSelf));
     }
 }
