@@ -53,6 +53,104 @@ public static partial class Prefabs
 		Popup("UI/Popup_Multiple_Sales_Hero", typeof(cUIAutoSellHero));
 		Popup("UI/Popup_HeroFire", typeof(cUIHeroFirePopup));
 
+		// The hero detail (the lobby actor's long touch, the hero lists): its screens wired inside; the hero's model is made at run
+		// time (makeActor); the status graph's five axes and the point and line widgets it copies for each hero it draws.
+		Popup("UI/Popup_HeroDetailRenewal_New", go =>
+		{
+			Deep(go, 2);
+			cHeroDetail detail = go.GetComponent<cHeroDetail>();
+			UnityEngine.Object.DestroyImmediate(detail.mActor.gameObject);
+			detail.mActor = null;
+			cUIStatusGraph graph = detail.mStatusGraph;
+			graph.MaxPositions = Array.ConvertAll(Children(graph.gameObject, "Max", cUIStatusGraph.STATUS_COUNT), c => c.transform);
+			graph.TargetPrefab = Template(graph.transform, typeof(cUIStatusGraphTargetWidgets));
+			cUIStatusGraphTargetWidgets widgets = graph.TargetPrefab.GetComponent<cUIStatusGraphTargetWidgets>();
+			widgets.Points = Items<UISprite>(graph.TargetPrefab, "Point", cUIStatusGraph.STATUS_COUNT);
+			widgets.Lines = Items<UISprite>(graph.TargetPrefab, "Line", cUIStatusGraph.STATUS_COUNT);
+			// The skill tab: a button, a full level-up button, its effects and a reach label a skill slot.
+			cUIHeroDetailSkill skill = detail.mHeroDetailInfo.mHeroDetailSkill;
+			GameObject skills = skill.gameObject;
+			skill.FullLevelUpButton = Children(skills, "FullLevelUpButton", LocalDefine.HERO_SKILL_SLOT_MAX);
+			skill.FullTouchEffect = Children(skills, "FullTouchEffect", LocalDefine.HERO_SKILL_SLOT_MAX);
+			skill.LevelUpGageEffect = Children(skills, "LevelUpGageEffect", LocalDefine.HERO_SKILL_SLOT_MAX);
+			skill.lbl_SkillDistance = Items<UILabel>(skills, "SkillDistance", LocalDefine.HERO_SKILL_SLOT_MAX);
+			Row(detail.mHeroDetailLayout.mScrollView, typeof(cHeroCompareList));
+			foreach (cUIHeroDetailHeroList list in new[] { detail.mHeroDetailHeroList, detail.mHeroDetailHeroListEvolution, detail.mHeroDetailHeroListLimitBreak, detail.mHeroDetailHeroListMerge })
+				Row(list.mScrollView, typeof(cHeroChoiceBig));
+			foreach (UIDraggablePanel2 list in new[] { detail.mHeroDetailHeroUpgrade_New.mBaseScrollView, detail.mHeroDetailHeroEvolution.mBaseScrollView, detail.mHeroDetailHeroMerge.mBaseScrollView })
+				Row(list, typeof(cHeroUpgradeBaseList));
+			Row(detail.mHeroDetailMaterialListUpgrade.mScrollView, typeof(cUIScrollItemHeroUpgrade));
+			Row(detail.mHeroLevelUpMaterialList.mScrollView, typeof(cUIScrollHeroHeroLevelUp));
+		}, typeof(cHeroDetail));
+		Prefab("UI/Skill_LevelUpEffect");
+
+		// The hero detail's growth screens (cHeroDetail): each with its list of material heroes or items and its rows.
+		Popup("UI/Popup_HeroDetailHeroLevelUp", go =>
+		{
+			Deep(go, 2);
+			Row(go.GetComponent<cPopupHeroDetailHeroLevelUp>().mHeroLevelUpMaterialList.mScrollView, typeof(cUIScrollHeroHeroLevelUp));
+		}, typeof(cPopupHeroDetailHeroLevelUp));
+		Popup("UI/Popup_HeroDetailHeroUpgrade_New", go =>
+		{
+			Deep(go, 2);
+			cPopupHeroDetailHeroUpgrade_New popup = go.GetComponent<cPopupHeroDetailHeroUpgrade_New>();
+			cUIHeroDetailHeroUpgrade_New upgrade = popup.mHeroDetailHeroUpgrade;
+			// One effect a material slot.
+			upgrade.MaterialEffect = Children(upgrade.gameObject, "MaterialEffect", upgrade.mItemMaterials.Length);
+			upgrade.mButtonBack.AddComponent<BoxCollider>();	// off while the stones are used up
+			upgrade.mSuccessParent.AddComponent<Animation>();
+			Row(upgrade.mBaseScrollView, typeof(cHeroUpgradeBaseList));
+			Row(popup.mHeroDetailMaterialListUpgrade.mScrollView, typeof(cUIScrollItemHeroUpgrade));
+		}, typeof(cPopupHeroDetailHeroUpgrade_New));
+		Popup("UI/Popup_HeroUpgrade_Warning", typeof(cUIAskHeroUpgradeWarning));
+		Popup("UI/Popup_HeroDetailEvolution", go =>
+		{
+			Deep(go, 2);
+			cPopupHeroDetailEvolution popup = go.GetComponent<cPopupHeroDetailEvolution>();
+			Row(popup.mHeroDetailHeroEvolution.mBaseScrollView, typeof(cHeroUpgradeBaseList));
+			Row(popup.mHeroDetailHeroListEvolution.mScrollView, typeof(cHeroChoiceBig));
+		}, typeof(cPopupHeroDetailEvolution));
+		Popup("UI/Popup_HeroDetailHeroLimitBreak", go =>
+		{
+			Deep(go, 2);
+			Row(go.GetComponent<cPopupHeroDetailHeroLimitBreak>().mHeroDetailHeroListLimitBreak.mScrollView, typeof(cHeroChoiceBig));
+		}, typeof(cPopupHeroDetailHeroLimitBreak));
+		Popup("UI/Popup_HeroDetailHeroMerge", go =>
+		{
+			Deep(go, 2);
+			cPopupHeroDetailHeroMerge popup = go.GetComponent<cPopupHeroDetailHeroMerge>();
+			Row(popup.mHeroDetailHeroMerge.mBaseScrollView, typeof(cHeroUpgradeBaseList));
+			Row(popup.mHeroDetailHeroListMerge.mScrollView, typeof(cHeroChoiceBig));
+		}, typeof(cPopupHeroDetailHeroMerge));
+		// Their plays: the evolved, merged and limit-broken hero shown; the merge asked first and offered again for stars.
+		foreach (string play in new[] { "Popup_HeroDetailEvolutionPlay", "Popup_HeroDetailEvolutionPlay_B" })
+			Popup("UI/" + play, typeof(cPopupHeroDetailEvolutionPlay), typeof(Animation));
+		Popup("UI/Popup_HeroDetailtranscendencePlay", typeof(cPopupHeroDetailLimitBreakPlay), typeof(Animation));
+		Popup("UI/Popup_AskHeroMerge", typeof(cUIHeroMergePopup));
+		Popup("UI/Popup_HeroDetailHeroMergePlay", typeof(cPopupHeroDetailHeroMergePlay), typeof(Animation));
+		Popup("UI/Popup_Buy_Restart_Merge", typeof(cUIAgainMerge));
+		// Fusion of grade 6 heroes: normal (the hero and one more) or high (the hero and three more), asked, played and offered again.
+		Popup("UI/Popup_ChoiceFusion", typeof(cUIChoiceFusion));
+		Popup("UI/Popup_HeroDetailHeroFusion", go => Row(go.GetComponent<cUIHeroDetailHeroFusion>().MaterialScrollView, typeof(cUIScrollHeroHeroFusion)), typeof(cUIHeroDetailHeroFusion));
+		Popup("UI/Popup_HeroDetailHeroFusionHigh", go =>
+		{
+			cUIHeroDetailHeroFusionHigh high = go.GetComponent<cUIHeroDetailHeroFusionHigh>();
+			high.HeroMat = Items<cUIFusionHighHeroMat>(go, "HeroMat", 3);
+			Row(high.MaterialScrollView, typeof(cUIScrollHeroHeroFusion));
+		}, typeof(cUIHeroDetailHeroFusionHigh));
+		Popup("UI/Popup_AskHeroFusionHigh", go =>
+		{
+			cUIAskHeroFusionHigh ask = go.GetComponent<cUIAskHeroFusionHigh>();
+			ask.Face = Items<UITexture>(go, "Face", 4);
+			ask.Grade = Items<UISprite>(go, "Grade", 4);
+			ask.BattleType = Items<UISprite>(go, "BattleType", 4);
+			ask.Name = Items<UILabel>(go, "Name", 4);
+			ask.Level = Items<UILabel>(go, "Level", 4);
+		}, typeof(cUIAskHeroFusionHigh));
+		Popup("UI/Popup_HeroDetailHeroFusionNormalPlay", typeof(cUIHeroDetailHeroFusionNormalPlay), typeof(Animation));
+		Popup("UI/Popup_HeroDetailHeroFusionHighPlay", go => go.GetComponent<cUIHeroDetailHeroFusionHighPlay>().HeroMatPos = Children(go, "HeroMatPos", 3),
+			typeof(cUIHeroDetailHeroFusionHighPlay), typeof(Animation));
+
 		// Costumes (cLobby.OnCostume, Popup_Costume): a hero's costumes, their packages and the enchant; two money slots each.
 		Popup("UI/Popup_CostumeHero", go =>
 		{

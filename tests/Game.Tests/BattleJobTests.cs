@@ -1,0 +1,239 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The account of the PvE battle jobs: five heroes in the mission party, Riverlands played to its seventh stage at three stars
+// but for the first, and its secret stage (which opens sweeps), a lord a little short of level 2, 120 jewels.
+public class BattleJobFixture : LobbyFixture
+{
+    protected override void Give(GameServer.Account a)
+    {
+        a.LordExp = 90;
+        a.Star = 120;
+        for (int i = 0; i < 5; i++)
+        {
+            a.Heroes.Add(new GameServer.Account.Hero { No = 9001 + i, InfoNo = 1001 + i });
+            a.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = i, HeroNo = 9001 + i, IsLeader = i == 0 ? 1 : 0 });
+        }
+        foreach (int stage in new[] { 10102, 10103, 10104, 10105, 10106, 10107, 10111, 80101 })
+        {
+            a.ClearedStages.Add(stage);
+            a.Stage(stage).BestStar = 3;
+            a.Stage(stage).ClearCount = 1;
+        }
+    }
+}
+
+public class BattleJobTests : IClassFixture<BattleJobFixture>
+{
+    readonly BattleJobFixture mGame;
+
+    public BattleJobTests(BattleJobFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    public static T Find<T>() where T : UnityEngine.Object
+    {
+        return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+    }
+
+    // From the Lobby to the world map (the battle menu's missions), then a tap on the stage: its popup.
+    cUIStageInfo PickStage(int stage_info_no) { return PickStage(mGame, stage_info_no); }
+
+    // The battle menu's button: the missions (OnMission), the elite dungeon (OnElite).
+    public static cUIStageInfo PickStage(LobbyFixture mGame, int stage_info_no, string menu = "OnMission")
+    {
+        mGame.Tap("doGoBattleField");
+        mGame.Tap(menu);
+        c3DMapStageInfoItem item = null;
+        Assert.True(mGame.RunUntil(() => (item = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .FirstOrDefault(i => i.mForm != null && i.mForm.stage_info_no == stage_info_no)) != null && Find<cBattleField>() != null, 600), "no stage " + stage_info_no + " on the map:\n" + Taps.Look());
+        mGame.Frames(60);
+        item.SendMessage("doSelectItem");
+        return mGame.WaitFor<cUIStageInfo>();
+    }
+
+    // The stage popup's start, the mission lobby's start, then the battle until its result popup T.
+    T Fight<T>() where T : UnityEngine.Object { return Fight<T>(mGame); }
+
+    public static T Fight<T>(LobbyFixture mGame) where T : UnityEngine.Object
+    {
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), "no mission lobby:\n" + Taps.Look());
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 900), "no battle:\n" + Taps.Look());
+        // The battle at double speed (the player's choice, kept for later battles).
+        mGame.WaitFor<cUIBattleMain>();
+        if (cBattleTimer.Speed == 0) mGame.Tap("OnSpeedButton");
+        return mGame.WaitFor<T>(9000);
+    }
+
+    [Fact]
+    public void AStageIsPickedOnTheWorldMapAndWonForItsRewards()
+    {
+        var a = mGame.Account;
+        int gold = a.Gold, ap = a.Ap;
+        var stage = PickStage(10101);
+        Assert.Contains("Riverlands 1", stage.StageName.text);
+        var win = Fight<cUIMissionSuccessPopupNew>();
+
+        // The lord passed level 2: its popup first, then the result with the stars won and the monsters' gold.
+        var levelUp = mGame.WaitFor<cUILordLevelUp>();
+        Assert.Equal(13, int.Parse(levelUp.mLblMaxAP.text));
+        mGame.Tap("doClose");
+        int stars = win.Stars.Count(s => s.activeSelf);
+        Assert.InRange(stars, 1, 3);
+        Assert.Equal("700", win.Gold.text);
+
+        // The account: the stage cleared with those stars, the gold, the AP spent, the lord's and heroes' exp, the first-clear
+        // item (2 of 20001) and the wave's drop (20002).
+        Assert.Contains(10101, a.ClearedStages);
+        Assert.Equal(stars, a.Stage(10101).BestStar);
+        Assert.Equal(1, a.Stage(10101).ClearCount);
+        Assert.Equal(gold + 700, a.Gold);
+        Assert.Equal(ap - 5, a.Ap);
+        Assert.Equal(2, a.LordLevel);
+        Assert.Equal(160, a.LordExp);
+        Assert.All(a.Heroes, h => Assert.True(h.Exp > 0));
+        Assert.Equal(2, a.Items.Single(i => i.InfoNo == 20001).Count);
+        Assert.Equal(1, a.Items.Single(i => i.InfoNo == 20002).Count);
+
+        // Back on the map, the stage shows its stars.
+        mGame.Tap("OnGotoFieldButton");
+        Assert.True(mGame.RunUntil(() => Find<cBattleField>() != null && UnityEngine.Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .Any(i => i.mForm != null && i.mForm.stage_info_no == 10101 && i.mSprStar.Count(x => x.gameObject.activeSelf) == stars), 900), Taps.Look());
+    }
+
+    [Fact]
+    public void ALostBattleContinuesForJewelsThenGoesBackToTown()
+    {
+        var a = mGame.Account;
+        int ap = a.Ap;
+        PickStage(10108);
+        Fight<cUIMissionFailPopup>();
+        Assert.Equal(ap - 5, a.Ap);
+
+        // The continue costs 50 jewels and revives the party; the troll wins again.
+        mGame.Tap("OnContinueButton");
+        Assert.Equal(70, a.Star);
+        var core = Find<cBattleController>().Core;
+        Assert.True(mGame.RunUntil(() => Find<cUIMissionFailPopup>() == null && core.UserTeam.GetHeroList().All(h => h.status.HP > 0), 300));
+        mGame.WaitFor<cUIMissionFailPopup>(9000);
+
+        // Back to town reports the loss: the battle ends, the stage stays uncleared.
+        mGame.Tap("OnGotoTownButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.LOBBY, 900), Taps.Look());
+        Assert.Null(a.CurrentBattle);
+        Assert.DoesNotContain(10108, a.ClearedStages);
+    }
+
+    [Fact]
+    public void AFieldsClearCountEarnsItsReward()
+    {
+        // Riverlands' stages were won six times and more: its reward (a Stamina Bread) asks five.
+        var a = mGame.Account;
+        PickStage(10101);
+        mGame.Tap("OnStartButton");
+        var info = mGame.WaitFor<cMissionLobby>().MissionInfo;
+        mGame.Frames(30);
+        Assert.EndsWith("/5", info.ClearCount.text);
+        int breads = a.Items.Where(i => i.InfoNo == 20003).Sum(i => i.Count);
+
+        mGame.Tap("DoGetFieldClearCountReward");
+        mGame.WaitFor<cUIPopupSimpleRewardAlram>();
+        Assert.Equal(breads + 1, a.Items.Single(i => i.InfoNo == 20003).Count);
+        Assert.Equal(1, a.FieldRewardsTaken[101]);
+        // The next reward asks ten.
+        Assert.True(mGame.RunUntil(() => info.ClearCount.text.EndsWith("/10"), 300), info.ClearCount.text);
+    }
+}
+
+// Sweeps, clear tickets and the nether, on an account of their own (their exp would bring the lord of the stage battles to the
+// level where battles ask for a helper): a new lord, Riverlands' first stage won too, the nether gauge full.
+public class SpecialFieldFixture : BattleJobFixture
+{
+    protected override void Give(GameServer.Account a)
+    {
+        base.Give(a);
+        a.LordExp = 0;
+        a.NetherPoint = 100;
+        a.ClearedStages.Add(10101);
+        a.Stage(10101).BestStar = 3;
+        a.Stage(10101).ClearCount = 1;
+    }
+}
+
+public class SpecialFieldTests : IClassFixture<SpecialFieldFixture>
+{
+    readonly SpecialFieldFixture mGame;
+
+    public SpecialFieldTests(SpecialFieldFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    [Fact]
+    public void AStageWonAtThreeStarsIsSweptForItsRewards()
+    {
+        var a = mGame.Account;
+        int gold = a.Gold, ap = a.Ap, exp = a.LordExp, clears = a.Stage(10102).ClearCount, heroes = a.Heroes.Count;
+        BattleJobTests.PickStage(mGame, 10102);
+        mGame.Tap("OnForceClearSmallButton");
+        var result = mGame.WaitFor<cUIPopupForceClearResult>();
+
+        // One sweep: the stage's AP, its monsters' gold (700) and exp (seven level-2 goblins: 140), one more clear, one sweep used,
+        // a goblin caught.
+        Assert.Equal(ap - 5, a.Ap);
+        Assert.Equal(gold + 700, a.Gold);
+        Assert.Equal(exp + 140, a.LordExp);
+        Assert.Equal(clears + 1, a.Stage(10102).ClearCount);
+        Assert.Equal(1, a.ForceClearsToday);
+        Assert.Equal(2002, a.Heroes.Skip(heroes).Single().InfoNo);
+        Assert.Equal("700", result.Gold.text);
+        Assert.Equal(1, GlobalData.Instance.UserInfo.ForceClearInfo.forced_clear_stage_use_cnt);
+    }
+
+    [Fact]
+    public void AnEliteStageWonAtThreeStarsIsClearedWithATicket()
+    {
+        var a = mGame.Account;
+        int gold = a.Gold, clears = a.Stage(80101).ClearCount, exp = a.LordExp;
+        BattleJobTests.PickStage(mGame, 80101, "OnElite");
+        mGame.Tap("OnClickUseClearTicket");
+        mGame.Tap("OkClick");
+        mGame.WaitFor<cUIPopupClearTicketResult>();
+
+        // A ticket and a try of today's three: the stage's gold (700) and exp (seven level-1 goblins: 70), one more clear.
+        Assert.Equal(1, a.Plays.TicketsUsed);
+        Assert.Equal(1, a.Plays.EliteTries[80101]);
+        Assert.Equal(gold + 700, a.Gold);
+        Assert.Equal(exp + 70, a.LordExp);
+        Assert.Equal(clears + 1, a.Stage(80101).ClearCount);
+        Assert.Equal(1, GlobalData.Instance.mClearTicket.mUseCount);
+        Assert.Equal(2, GlobalData.Instance.SpecialField.GetEliteDungeonData(80101).remain_cnt);
+    }
+
+    [Fact]
+    public void TheOpenNetherGateIsFoughtFromTheLobby()
+    {
+        var a = mGame.Account;
+        int gold = a.Gold;
+        mGame.Tap("DoNetherDungeon");
+        c3DMapStageInfoItem item = null;
+        Assert.True(mGame.RunUntil(() => (item = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .FirstOrDefault(i => i.mForm != null && i.mForm.stage_info_no == 40101)) != null, 600), Taps.Look());
+        mGame.Frames(60);
+        item.SendMessage("doSelectItem");
+        mGame.WaitFor<cUIStageInfo>();
+        BattleJobTests.Fight<cUIMissionSuccessPopupNew>(mGame);
+
+        // The nether stage won: cleared, its gold.
+        Assert.Contains(40101, a.ClearedStages);
+        Assert.Equal(gold + 700, a.Gold);
+    }
+}
