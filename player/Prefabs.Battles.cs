@@ -107,6 +107,33 @@ public static partial class Prefabs
 		Popup("UI/Popup_Result_Sweep", go => RewardRows(go.GetComponent<cUIPopupForceClearResult>().RewardScrollView), typeof(cUIPopupForceClearResult), typeof(Animation));
 		Popup("UI/Popup_Result_Clear_Ticket", go => RewardRows(go.GetComponent<cUIPopupClearTicketResult>().RewardScrollView), typeof(cUIPopupClearTicketResult), typeof(Animation));
 
+		// Expeditions (cGotoNavigationManager.GotoExplorer): the list of regions (the item, hero and equipment icons' atlases) and the
+		// hero pick with its reward; a region's three levels; an expedition under way; its reward (a box for each).
+		Popup("UI/Popup_Explore_New", go =>
+		{
+			cExplore explore = go.GetComponent<cExplore>();
+			// The steps' scripts are found on their objects when the list first comes (mStep1, mStep2 start empty).
+			UnityEngine.Object.DestroyImmediate(explore.mStep1.gameObject);
+			UnityEngine.Object.DestroyImmediate(explore.mStep2.gameObject);
+			explore.mStep1 = null;
+			explore.mStep2 = null;
+			cExploreStep1 regions = Script<cExploreStep1>(explore.mStep1Object);
+			regions.mAtlas = Items<UIAtlas>(explore.mStep1Object, "Atlas", 3);
+			// A region's hero figure is made when a hero is away there.
+			foreach (cExploreItem region in regions.mRegionItems)
+			{
+				UnityEngine.Object.DestroyImmediate(region.mActor[0].gameObject);
+				region.mActor[0] = null;
+			}
+			cExploreStep2 pick = Script<cExploreStep2>(explore.mStep2Object);
+			Row(pick.mScrollViewMyHeros, typeof(cExploreHeroItem));
+			pick.RewardItems = Items<cUIExploreRewardItem>(explore.mStep2Object, "Reward", 1);
+		}, typeof(cExplore));
+		Popup("UI/Popup_ExploreSelectArea", typeof(cExploreStep1SelectArea));
+		Popup("UI/Popup_Explore_Info", go => go.GetComponent<cExploreInfo>().mAtlas = Items<UIAtlas>(go, "Atlas", 3), typeof(cExploreInfo));
+		Popup("UI/Popup_Explore_Result_New3", go => go.GetComponent<cExploreResult_New>().mRewardBox = Items<cExploreRewardBox>(go, "RewardBox", 4),
+			typeof(cExploreResult_New), typeof(Animation));
+
 		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
 		// The prefabs the world map copies (its scene's prefab references, loaded as assets).
 		Prefab(StageItem, go => go.GetComponent<c3DMapStageInfoItem>().mTouchObject.AddComponent<UIForwardEvents>(), typeof(c3DMapStageInfoItem));
@@ -176,6 +203,14 @@ public static partial class Prefabs
 	{
 		Row(list, typeof(cUIMissionRewardBoxNew));
 		list.Template.GetComponent<cUIMissionRewardBoxNew>().RewardTypeBoxs = Children(list.Template, "RewardType", 4);
+	}
+
+	// A screen's part that carries its own script (a GameObject field of the screen), wired inside.
+	static T Script<T>(GameObject part) where T : Component
+	{
+		T script = part.AddComponent<T>();
+		Deep(part, Levels + 1);
+		return script;
 	}
 
 	// The rows of a db table (data/bundles/db/<name>.txt), each split into its columns.

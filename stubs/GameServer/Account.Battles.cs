@@ -20,6 +20,11 @@ namespace GameServer
 		public class Monster { public int No, InfoNo, Slot, Level, Gold; }
 		public class Reward { public int Wave, Type, InfoNo, Count; }
 
+		// An expedition under way: its explore_info row, the hero sent, when it set out.
+		public class Expedition { public int No, InfoNo, Region, HeroNo, Start; }
+		public List<Expedition> Expeditions = new List<Expedition>();
+		public int NextExpeditionNo = 1, QuickExploreDay, QuickExplores;
+
 		public Dictionary<int, StageRecord> Stages = new Dictionary<int, StageRecord>();
 		public Dictionary<int, int> FieldRewardsTaken = new Dictionary<int, int>();	// field_info_no -> clear rewards taken
 		public Battle CurrentBattle;

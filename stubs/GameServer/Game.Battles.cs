@@ -28,6 +28,11 @@ namespace GameServer
 			On(ServerCmd.CLEAR_TICKET_INFO, (a, r) => Tickets(a));
 			On(ServerCmd.CLEAR_TICKET_BUY, BuyTicket);
 			On(ServerCmd.CLEAR_TICKET_USE, UseTicket);
+			On(ServerCmd.GET_EXPLORE_LIST, ExploreList);
+			On(ServerCmd.GET_EXPLORE_START, ExploreStart);
+			On(ServerCmd.GET_EXPLORE_CLEAR, (a, r) => ExploreEnd(a, r, false));
+			On(ServerCmd.GET_EXPLORE_QUICK_CLEAR, (a, r) => ExploreEnd(a, r, true));
+			On(ServerCmd.GET_EXPLORE_CANCEL, ExploreCancel);
 		}
 
 		#region tables
@@ -253,7 +258,13 @@ namespace GameServer
 		int LordLevelFor(Account a, int exp)
 		{
 			string[] lord = Find("lord_info", a.LordInfoNo, 16);
-			int rate = lord == null ? 100 : N(lord, 9), level = 1;
+			return LevelFor(exp, lord == null ? 100 : N(lord, 9));
+		}
+
+		// The level an exp reaches at a rate (percent) of exp_per_level_info's steps.
+		int LevelFor(int exp, int rate)
+		{
+			int level = 1;
 			foreach (string[] row in Rows("exp_per_level_info").Where(x => x.Length == 2).OrderBy(x => N(x, 0)))
 				if (exp >= (int)Math.Floor(N(row, 1) * rate * 0.01)) level = N(row, 0) + 1;
 			return level;
@@ -445,6 +456,101 @@ namespace GameServer
 			return Json.Obj("current_gold", a.Gold, "hero_exp", a.LordExp, "hero_level", a.LordLevel, "hunt_gold", b.Waves.Sum(w => w.Sum(m => m.Gold)),
 				"reward_info", Json.Arr(drops, x => Json.Obj("type", x.Key.Type, "target_no", x.Value, "info_no", x.Key.InfoNo, "cnt", x.Key.Count)),
 				"first_clear_reward_info", Json.Obj("target_type", 0, "target_no", 0, "target_info_no", 0, "target_cnt", 0));
+		}
+
+		#endregion
+
+		#region explore
+
+		// The explore_info row of a number (19 columns, status "A" in column 15).
+		string[] ExploreRow(int no)
+		{
+			string[] row = Find("explore_info", no, 19);
+			return row != null && row[15] == "A" ? row : null;
+		}
+
+		int ExploreLeft(Account.Expedition e)
+		{
+			return Math.Max(0, e.Start + N(ExploreRow(e.InfoNo), 5) * 3600 - Account.Now);
+		}
+
+		// Today's immediate completions, and how many the account's VIP level gives (vip_bonus_info type 3).
+		int QuickExplores(Account a) { return a.QuickExploreDay == Account.Today ? a.QuickExplores : 0; }
+
+		int QuickExploreMax(Account a)
+		{
+			string[] bonus = Rows("vip_bonus_info").Where(x => x.Length == 4 && N(x, 0) == 3 && N(x, 1) <= a.VipLevel).OrderBy(x => N(x, 1)).LastOrDefault();
+			return bonus == null ? 0 : N(bonus, 3);
+		}
+
+		JsonData ExploreList(Account a, JsonData r)
+		{
+			return Json.Obj("local_search_list", Json.Arr(a.Expeditions, e => Json.Obj("local_search_info_no", e.InfoNo, "local_search_no", e.No,
+					"search_mercenary_no_1", e.HeroNo, "search_left_time", ExploreLeft(e))),
+				"max_immediately_complete_cnt", QuickExploreMax(a), "today_immediately_complete_cnt", QuickExplores(a));
+		}
+
+		// Sends a hero (the first of mercenary_no_list) on the row's expedition for its cost (column 6: 3 gold, else stars; column 7).
+		// 404 no such row or hero, 403 the region or the hero already away, 405 too little gold or stars.
+		JsonData ExploreStart(Account a, JsonData r)
+		{
+			string[] row = ExploreRow(Json.Int(r, "search_info_no"));
+			if (row == null || !Json.Has(r, "mercenary_no_list") || !r["mercenary_no_list"].IsArray || r["mercenary_no_list"].Count == 0) throw new Fail(404);
+			int hero_no = (int)r["mercenary_no_list"][0], cost = N(row, 7);
+			if (!a.Heroes.Any(h => h.No == hero_no)) throw new Fail(404);
+			if (a.Expeditions.Any(e => e.Region == N(row, 1) || e.HeroNo == hero_no)) throw new Fail(403);
+			bool gold = N(row, 6) == 3;
+			if ((gold ? a.Gold : a.Star) < cost) throw new Fail(405);
+			if (gold) a.Gold -= cost; else a.Star -= cost;
+			Account.Expedition x = new Account.Expedition { No = a.NextExpeditionNo++, InfoNo = N(row, 0), Region = N(row, 1), HeroNo = hero_no, Start = Account.Now };
+			a.Expeditions.Add(x);
+			return Json.Obj("gold", a.Gold, "star", gold ? -1 : a.Star, "local_search_no", x.No);
+		}
+
+		// Ends an expedition for its reward (columns 8-10: an item, equipment or hero, and a count) and the hero's exp (column 11 an
+		// hour); once its hours are over, or at once for stars (a tenth of its minutes left, as cExploreInfo shows) while today's
+		// immediate completions last. 404 no such expedition, 403 not over yet or none left today, 405 too few stars.
+		JsonData ExploreEnd(Account a, JsonData r, bool quick)
+		{
+			Account.Expedition x = a.Expeditions.FirstOrDefault(e => e.No == Json.Int(r, "local_search_no"));
+			if (x == null) throw new Fail(404);
+			int left = ExploreLeft(x), cost = (left / 60 + 9) / 10;
+			if (!quick && left > 0 || quick && QuickExplores(a) >= QuickExploreMax(a)) throw new Fail(403);
+			if (quick && a.Star < cost) throw new Fail(405);
+			if (quick)
+			{
+				a.Star -= cost;
+				a.QuickExplores = QuickExplores(a) + 1;
+				a.QuickExploreDay = Account.Today;
+			}
+			a.Expeditions.Remove(x);
+			string[] row = ExploreRow(x.InfoNo);
+			int type = N(row, 8), info = N(row, 9), count = N(row, 10), target = 0;
+			if (type == 1) target = a.AddItem(info, count).No;
+			else if (type == 2) target = a.AddEquip(info).No;
+			else if (type == 3) { Account.Hero caught = new Account.Hero { No = a.NextHeroNo(), InfoNo = info }; a.Heroes.Add(caught); target = caught.No; }
+			Account.Hero hero = a.Heroes.FirstOrDefault(h => h.No == x.HeroNo);
+			JsonData added = Json.Empty();
+			if (hero != null)
+			{
+				hero.Exp += N(row, 11) * N(row, 5);
+				string[] form = HeroRow(hero.InfoNo);
+				added.Add(Json.Obj("mercenary_no", hero.No, "mercenary_level", LevelFor(hero.Exp, form == null ? 100 : N(form, 34)), "mercenary_exp", hero.Exp));
+			}
+			Account.Item honor = a.AddItem(HonorItem, 0);
+			return Json.Obj("reward_data", Json.Arr(new[] { type }, t => Json.Obj("target_type", t, "target_no", target, "target_info_no", info, "target_cnt", count)),
+				"added_exp_mercenary_list", added, "search_mercenary_list", Json.Arr(new[] { x.HeroNo }, n => new JsonData(n)),
+				"add_gold", 0, "current_gold", a.Gold, "current_star", a.Star, "add_ap", 0, "current_ap", a.Ap, "add_honor", 0,
+				"current_honor", honor.Count, "honor_item_no", honor.No);
+		}
+
+		// Calls an expedition back with no reward (its cost is not given back). 404 no such expedition.
+		JsonData ExploreCancel(Account a, JsonData r)
+		{
+			Account.Expedition x = a.Expeditions.FirstOrDefault(e => e.No == Json.Int(r, "local_search_no"));
+			if (x == null) throw new Fail(404);
+			a.Expeditions.Remove(x);
+			return Json.Obj("search_mercenary_no_list", Json.Arr(new[] { x.HeroNo }, n => new JsonData(n)));
 		}
 
 		#endregion

@@ -152,8 +152,9 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
     }
 }
 
-// Sweeps, clear tickets and the nether, on an account of their own (their exp would bring the lord of the stage battles to the
-// level where battles ask for a helper): a new lord, Riverlands' first stage won too, the nether gauge full.
+// Sweeps, clear tickets, the nether and expeditions, on an account of their own (their exp would bring the lord of the stage
+// battles to the level where battles ask for a helper): a new lord, Riverlands' first stage won too, the nether gauge full, a
+// sixth hero in no team.
 public class SpecialFieldFixture : BattleJobFixture
 {
     protected override void Give(GameServer.Account a)
@@ -161,6 +162,7 @@ public class SpecialFieldFixture : BattleJobFixture
         base.Give(a);
         a.LordExp = 0;
         a.NetherPoint = 100;
+        a.Heroes.Add(new GameServer.Account.Hero { No = 9006, InfoNo = 1002 });
         a.ClearedStages.Add(10101);
         a.Stage(10101).BestStar = 3;
         a.Stage(10101).ClearCount = 1;
@@ -235,5 +237,46 @@ public class SpecialFieldTests : IClassFixture<SpecialFieldFixture>
         // The nether stage won: cleared, its gold.
         Assert.Contains(40101, a.ClearedStages);
         Assert.Equal(gold + 700, a.Gold);
+    }
+
+    // No button reaches the expeditions (cGotoNavigationManager.CheckGotoImpossibleExplorer always refuses): they open as
+    // GotoExplorer opens them.
+    static cExplore OpenExpeditions()
+    {
+        object go = typeof(cNavigationManager).GetField("mGoto", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cNavigationManager.Instance);
+        go.GetType().GetMethod("GotoExplorer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(go, new object[] { cGotoNavigationManager.ENavigationInfo.Explorer });
+        return BattleJobTests.Find<cExplore>();
+    }
+
+    [Fact]
+    public void AHeroOnAnExpeditionBringsItsReward()
+    {
+        var a = mGame.Account;
+        int gold = a.Gold, potions = a.Items.Where(i => i.InfoNo == 20001).Sum(i => i.Count);
+        OpenExpeditions();
+        mGame.Frames(30);
+        mGame.Tap("doArea1");
+        mGame.Tap("doLv1");
+        var pick = mGame.WaitFor<cExploreStep2>();
+        Assert.True(mGame.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(cExploreHeroItem)).Cast<cExploreHeroItem>().Any(h => h.mHeroInfo != null && h.mHeroInfo.hero_no == 9006), 60), Taps.Look());
+        UnityEngine.Object.FindObjectsOfType(typeof(cExploreHeroItem)).Cast<cExploreHeroItem>().First(h => h.mHeroInfo != null && h.mHeroInfo.hero_no == 9006).SendMessage("selectHeroItem");
+        mGame.Tap("exploreStart");
+
+        // The hero (grade 3) set out on the River Camp's row for its grade, for its 100 gold.
+        var x = a.Expeditions.Single();
+        Assert.Equal(1103, x.InfoNo);
+        Assert.Equal(9006, x.HeroNo);
+        Assert.Equal(gold - 100, a.Gold);
+
+        // An hour later (a test's own call) the region has its reward: three potions, the hero's 30 exp.
+        mGame.Change(acc => acc.Expeditions[0].Start -= 3600);
+        PopupBase.DestroyAllPopup();
+        OpenExpeditions();
+        mGame.Frames(30);
+        mGame.Tap("doArea1");
+        mGame.WaitFor<cExploreResult_New>();
+        Assert.Empty(a.Expeditions);
+        Assert.Equal(potions + 3, a.Items.Single(i => i.InfoNo == 20001).Count);
+        Assert.Equal(30, a.Heroes.Single(h => h.No == 9006).Exp);
     }
 }
