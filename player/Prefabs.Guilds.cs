@@ -25,6 +25,91 @@ public static partial class Prefabs
 			item.RewardItem = Enumerable.Range(0, 3).Select(i => new cGuildAttendanceRewardInfoListItem.cRewardItem {
 				RewardIcon = Child(row, "RewardIcon" + i).AddComponent<UISprite>(), RewardCount = Child(row, "RewardCount" + i).AddComponent<UILabel>() }).ToArray();
 		}, typeof(cGuildAttendanceRewardInfo));
+		// This week's and last week's ranks of guilds and of members; a row of the rank rewards.
+		Popup("UI/Popup_Guild_Ranking", go =>
+		{
+			cUIGuildRanking ranking = go.GetComponent<cUIGuildRanking>();
+			Rows(new[] { ranking.mThisWeek_Guild_ScrollView, ranking.mLastWeek_Guild_ScrollView }, typeof(cUIGuildBattleGuildRankListItem));
+			Rows(new[] { ranking.mThisWeek_Member_ScrollView, ranking.mLastWeek_Member_ScrollView }, typeof(cUIGuildRaidUserRankListItem));
+			ranking.mRewardObj = Resources.Load<GameObject>(RankRewardItem);
+		}, typeof(cUIGuildRanking));
+		Prefab(RankRewardItem, typeof(cUIGuildRewardItemInfo));
+		Popup("UI/Popup_Guild_Levelup", typeof(cUIGuildLevelUpPopup));
+
+		// Raid weapons (catapults): a row a weapon of the table, each with its two stat lines; the question before making one; its receipt.
+		Popup("UI/Popup_WeaponMake", go =>
+		{
+			cUIWeaponMakePopup make = go.GetComponent<cUIWeaponMakePopup>();
+			make.Items = Items<cUIWeaponMakeListItem>(go, "Weapon", 3);
+			foreach (cUIWeaponMakeListItem item in make.Items)
+			{
+				item.DescParent = Children(item.gameObject, "Desc", 2);
+				item.DescStatTitle = Enumerable.Range(0, 2).Select(i => item.DescParent[i].AddComponent<UILabel>()).ToArray();
+				item.DescPercent = Enumerable.Range(0, 2).Select(i => Child(item.DescParent[i], "Percent").AddComponent<UILabel>()).ToArray();
+			}
+		}, typeof(cUIWeaponMakePopup));
+		Popup("UI/Popup_AskWeaponMake", typeof(cUIAskWeaponMake));
+		Popup("UI/Popup_Weapon_Receipt", typeof(cUIWeaponReceipt));
+
+		// The guild battle's result: a box a reward (a prefab of its own) and the clips it plays.
+		Prefab(BattleRewardBox, typeof(cUIGuildBattleRewardBox));
+		Popup("UI/Popup_Result_GuildBattle", go => go.GetComponent<cUIGuildBattlePopup>().ItemPrefab = Resources.Load<GameObject>(BattleRewardBox),
+			typeof(cUIGuildBattlePopup), typeof(Animation));
+
+		// Guild raids: the boss's call for guild points; the commands and the raid weapons before the battle (a row a weapon);
+		// the result with the three first ranks.
+		Popup("UI/Popup_Raid_Summons", typeof(cUIGlobalRaidSummon));
+		Popup("UI/Popup_CommandWeaponChoice", go =>
+		{
+			Deep(go, 2);
+			cCommandWeaponChoice choice = go.GetComponent<cCommandWeaponChoice>();
+			choice.mCommandUI.Name = Items<UILabel>(choice.mCommandUI.gameObject, "Name", (int)cUserInfo.COMMAND_TYPE.MAX);
+			choice.mCommandSelect.gameObject.AddComponent<Animation>();
+			Row(choice.mWeaponList.mScrollView, typeof(cWeaponListItem));
+		}, typeof(cCommandWeaponChoice), typeof(Animation));
+		Popup("UI/Popup_Result_GuildRaid_New", go =>
+		{
+			cUIGuildRaidWinPopup result = go.GetComponent<cUIGuildRaidWinPopup>();
+			result.ListItem = new cUIRankResultPopupBase.cListItem[3];
+			SceneTable.FillPlaceholders(result);
+		}, typeof(cUIGuildRaidWinPopup), typeof(Animation));
+	}
+
+	// The guild's raid bosses (GuildRaidSelect): a row a boss.
+	public static void GuildRaidSelect(GameObject root)
+	{
+		Row(root.GetComponent<cUIGuildRaidList>().RaidScrollView, typeof(cUIGuildRaidBossListItem));
+	}
+
+	// A guild raid's team lobby: the team (the host's wiring), the boss's ranks and the clip that shows them.
+	public static void GuildRaidTeamLobby(GameObject root)
+	{
+		TeamLobby(root);
+		Row(root.GetComponent<cGuildRaidTeamLobby>().RankScrollView, typeof(cUIGuildRaidUserRankListItem));
+		root.AddComponent<Animation>();
+	}
+
+	const string RankRewardItem = "cUIGuildRanking.mRewardObj", BattleRewardBox = "cUIGuildBattlePopup.ItemPrefab";
+
+	// The guild battle's team lobby: the team (the host's wiring), today's and yesterday's ranks of members and guilds, each
+	// day's two tabs, the reward icons of its info (each in a box of its own) and the clip that shows the ranks.
+	public static void GuildBattleTeamLobby(GameObject root)
+	{
+		TeamLobby(root);
+		cGuildBattleTeamLobby lobby = root.GetComponent<cGuildBattleTeamLobby>();
+		Rows(new[] { lobby.MemberRankScrollView, lobby.MemberRankScrollView_PrevDay }, typeof(cUIGuildBattleUserRankListItem));
+		Rows(new[] { lobby.GuildRankScrollView, lobby.GuildRankScrollView_PrevDay }, typeof(cUIGuildBattleGuildRankListItem));
+		lobby.RankListRoot = Children(lobby.RankParent, "RankList", 2);
+		lobby.Tabs = Items<UIImageButton>(lobby.RankParent, "Tab", 2).Select(t => t.gameObject).ToArray();
+		lobby.Parents = Children(lobby.RankListRoot[0], "Parent", 2);
+		lobby.Parents_PrevDay = Children(lobby.RankListRoot[1], "Parent", 2);
+		Under(lobby.Parents[0], lobby.MemberRankScrollView);
+		Under(lobby.Parents[1], lobby.GuildRankScrollView);
+		Under(lobby.Parents_PrevDay[0], lobby.MemberRankScrollView_PrevDay);
+		Under(lobby.Parents_PrevDay[1], lobby.GuildRankScrollView_PrevDay);
+		cGuildBattleLobbyInfo info = lobby.GuildBattleLobbyInfo;
+		info.RewardIcons = Children(info.gameObject, "Reward", 8).Select(box => Child(box, "Icon").AddComponent<UISprite>()).ToArray();
+		root.AddComponent<Animation>();
 	}
 
 	// The guild centre (cUIGuildLobby): four tabs (info, search, make, manage) over their panels, each tab's lists and inputs in
@@ -44,13 +129,16 @@ public static partial class Prefabs
 		Row(lobby.RecommendScrollView, typeof(cUIRecommendGuildListItem));
 		Row(lobby.GuildMemberScrollView, typeof(cUIGuildMemberListItem));
 		Row(lobby.JoinRequestUserScrollView, typeof(cUIGuildJoinRequestUserListItem));
-		lobby.MemberSortMenu.MenuPrefab = Template(lobby.MemberSortMenu.transform, typeof(cUISortMenuItem));
 		lobby.JoinTypeSelection = Items<UIImageButton>(lobby.JoinTypeSelectionParent, "JoinType", 2);
 		for (int i = 0; i < 2; i++)
 		{
-			cUIGuildManageGuildJoinTypeItem type = lobby.JoinTypeSelection[i].gameObject.AddComponent<cUIGuildManageGuildJoinTypeItem>();
+			GameObject button = lobby.JoinTypeSelection[i].gameObject;
+			cUIGuildManageGuildJoinTypeItem type = button.AddComponent<cUIGuildManageGuildJoinTypeItem>();
 			SceneTable.FillPlaceholders(type);
 			type.Text.text = DataString.Get("UI_TEXT_GUILD_JOIN_TYPE_" + (i + 1));
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = root;
+			message.functionName = "OnGuildTypeSelectionChange";
 		}
 	}
 

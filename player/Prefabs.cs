@@ -108,7 +108,6 @@ public static partial class Prefabs
 		Prefab("Actor/shadow");
 		Prefab("Lobby_flag_01", go => go.GetComponent<cLobbyFlag>().mSymbolRenderer.sharedMaterial = new Material(Shader.Find("Diffuse")), typeof(cLobbyFlag));
 		Popup("UI/Popup_01ChoiceType", typeof(cUIBattleTypeChoice));
-		Popup("UI/Popup_Achieve", go => Rows(go.GetComponent<cUIAchieve>().mScrollViews, typeof(cUIAchieveListItem)), typeof(cUIAchieve));
 		Popup("UI/Popup_ChoiceMission", typeof(cChoiceMissionPopup));
 		// Only the first button's "new" mark is used.
 		Popup("UI/Popup_ChoicePVP", go => go.GetComponent<cUIChoicePVP>().NewIcon = Children(go, "NewIcon", 1), typeof(cUIChoicePVP));
@@ -122,7 +121,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_GameOption", typeof(cGameOption));
 		Popup("UI/Popup_Guild_Lobby", typeof(cGuildPopup));
 		Popup("UI/Popup_HeroBuff", go => Row(go.GetComponent<cUIHeroBuff>().mScrollView, typeof(cUIHeroBuffItem)), typeof(cUIHeroBuff));
-		Popup("UI/Popup_HeroDetailRenewal_New", typeof(cHeroDetail));
 		Popup("UI/Popup_HeroPiece", go => Row(go.GetComponent<cUIHeroPiece>().mScrollView, typeof(cUIHeroPieceListItem)), typeof(cUIHeroPiece));
 		Popup("UI/Popup_HotTime", go => Row(go.GetComponent<cUIPopupHotTime>().mScrollView, typeof(cUIHotTimeItem)), typeof(cUIPopupHotTime));
 		Popup("UI/Popup_Infinity_Select", typeof(cPopupInfiniteTowerChoice));

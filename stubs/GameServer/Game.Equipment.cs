@@ -43,7 +43,7 @@ namespace GameServer
 		}
 
 		// A piece as the client reads it (LocalDefine.GetEquipInfoWithJson).
-		JsonData EquipsJson(IEnumerable<Account.Equip> equips)
+		static JsonData EquipsJson(IEnumerable<Account.Equip> equips)
 		{
 			return Json.Arr(equips, e => Json.Obj("equip_no", e.No, "equip_info_no", e.InfoNo, "equip_enchant_cnt", e.Enchant,
 				"equip_bonus_point", e.BonusPoint, "socket_add_cnt", e.SocketAdd, "socket_cnt", e.Sockets,
@@ -75,10 +75,10 @@ namespace GameServer
 			Account.Item item = a.ItemOf(infoNo);
 			if (item == null) throw new Fail(404);
 			string[] row = ItemRow(infoNo);
-			if (row[14] != "1") throw new Fail(405);
+			if (row[(int)eItemType.SELL_YN] != "1") throw new Fail(405);
 			if (count <= 0 || count > item.Count) throw new Fail(406);
 			a.TakeItem(item, count);
-			a.Gold += count * int.Parse(row[11]);
+			a.Gold += count * int.Parse(row[(int)eItemType.SELL_GOLD]);
 			return Json.Obj("item_no", item.No, "item_cnt", Math.Max(0, item.Count), "gold", a.Gold);
 		}
 
@@ -265,7 +265,7 @@ namespace GameServer
 			Account.Equip equip = a.FindEquip(Json.Int(r, "equip_no"));
 			int slot = Json.Int(r, "slot_no"), type = Json.Int(r, "jewel_type");
 			Account.Item jewel = a.FindItem(Json.Int(r, "item_no"));
-			if (equip == null || jewel == null || ItemRow(jewel.InfoNo)[4] != (type == 0 ? "30" : "34")) throw new Fail(404);
+			if (equip == null || jewel == null || int.Parse(ItemRow(jewel.InfoNo)[(int)eItemType.ITEM_TYPE]) != (int)(type == 0 ? cItemInfo.EItemType.JEWEL : cItemInfo.EItemType.EMPEROR_JEWEL)) throw new Fail(404);
 			if (slot < 1 || slot > (type == 0 ? equip.Sockets : equip.EmperorSockets)) throw new Fail(403);
 			(type == 0 ? equip.Jewels : equip.EmperorJewels)[slot - 1] = jewel.InfoNo;
 			a.TakeItem(jewel, 1);
