@@ -144,6 +144,38 @@ public static partial class Prefabs
 		Popup("UI/Popup_Explore_Result_New3", go => go.GetComponent<cExploreResult_New>().mRewardBox = Items<cExploreRewardBox>(go, "RewardBox", 4),
 			typeof(cExploreResult_New), typeof(Animation));
 
+		// The daily dungeon (cGotoNavigationManager.GotoDailyDungeon): a tab for each day (Saturday and Sunday share one), its
+		// three difficulties, the rewards' and the monsters' rows. The auto-repeat's setup (cCommandFriendChoice.doMacroAutoPlay).
+		Popup("UI/Popup_TodayDungeon", go =>
+		{
+			cUIDailyDungeon daily = go.GetComponent<cUIDailyDungeon>();
+			daily.mDailyTap = Items<cUIDailyTap>(go, "Day", 6);
+			daily.mDifficultyTap = Items<cUIDailyDifficultyTap>(go, "Difficulty", 3);
+			daily.mAtlas = Items<UIAtlas>(go, "Atlas", 2);
+			Row(daily.mRewardItemScrollView, typeof(cUIRewardInfo));
+			Row(daily.mAppearEnemyScrollView, typeof(cUIStageInfoRewardHero));
+		}, typeof(cUIDailyDungeon), typeof(Animation));
+		Popup("UI/Popup_Auto_Misson_Setup", typeof(cMacroSetting));
+		// The daily dungeon's team lobby: its info panel's five difficulty marks (the daily fields show the fourth, the others
+		// the fifth).
+		Scenes.Scene(SceneLevel.DAILY_DUNGEON_LOBBY, root =>
+		{
+			TeamLobby(root);
+			cDailyDungeonLobbyInfo info = root.GetComponent<cDailyDungeonLobby>().DailyDungeonLobbyInfo;
+			info.mDifficulty = new cDailyDungeonLobbyInfo.cDifficulty[5];
+			for (int i = 0; i < info.mDifficulty.Length; i++)
+				info.mDifficulty[i] = new cDailyDungeonLobbyInfo.cDifficulty { DifficultyParent = Child(info.gameObject, "Difficulty" + i),
+					None = Child(info.gameObject, "None" + i), Inselect = Child(info.gameObject, "Inselect" + i) };
+		}, typeof(cDailyDungeonLobby));
+		// The elite dungeon's team lobby: its info panel's monster and reward rows.
+		Scenes.Scene(SceneLevel.ELITE_DUNGEON_LOBBY, root =>
+		{
+			TeamLobby(root);
+			cEliteDungeonLobbyInfo info = root.GetComponent<cEliteDungeonLobby>().EliteDungeonLobbyInfo;
+			Row(info.RewardHeroScrollView, typeof(cUIRewardHero));
+			Row(info.RewardItemScrollView, typeof(cUIRewardItem));
+		}, typeof(cEliteDungeonLobby));
+
 		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
 		// The prefabs the world map copies (its scene's prefab references, loaded as assets).
 		Prefab(StageItem, go => go.GetComponent<c3DMapStageInfoItem>().mTouchObject.AddComponent<UIForwardEvents>(), typeof(c3DMapStageInfoItem));

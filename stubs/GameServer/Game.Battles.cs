@@ -366,8 +366,9 @@ namespace GameServer
 
 		#region special fields
 
-		// Today's weekday as the daily fields number it (field_info column 6): Monday 1 ... Sunday 7.
-		static int Weekday { get { int d = (int)DateTimeOffset.FromUnixTimeSeconds(Account.Now).DayOfWeek; return d == 0 ? 7 : d; } }
+		// Today's weekday as the daily fields number it (field_info column 6): Monday 1 ... Sunday 7, in the game's time zone
+		// (UTC+9, as cTime.ToDateTime reads the clock).
+		static int Weekday { get { int d = (int)DateTimeOffset.FromUnixTimeSeconds(Account.Now + 9 * 3600).DayOfWeek; return d == 0 ? 7 : d; } }
 
 		static bool IsElite(string[] stage) { return LocalDefine.IsEliteStage(N(stage, 17)); }
 

@@ -280,3 +280,97 @@ public class SpecialFieldTests : IClassFixture<SpecialFieldFixture>
         Assert.Equal(30, a.Heroes.Single(h => h.No == 9006).Exp);
     }
 }
+
+// Battles that start through the helper pick (the daily and elite dungeons always, the missions from lord level 3, the
+// auto-repeat): a level 10 lord (the daily dungeon's level), the elite ruins' first stage won.
+public class HelperBattleFixture : BattleJobFixture
+{
+    protected override void Give(GameServer.Account a)
+    {
+        base.Give(a);
+        a.LordLevel = 10;
+        a.LordExp = 4500;
+        a.ClearedStages.Add(10101);
+        a.ClearedStages.Add(80101);
+    }
+}
+
+public class HelperBattleTests : IClassFixture<HelperBattleFixture>
+{
+    readonly HelperBattleFixture mGame;
+
+    public HelperBattleTests(HelperBattleFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    // A team lobby's start, the helper pick's start, then the battle until its result popup T.
+    T FightWithHelper<T>(string lobby) where T : UnityEngine.Object
+    {
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == lobby, 600), "no " + lobby + ":\n" + Taps.Look());
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Frames(30);
+        mGame.Tap("doBattleStart");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 900), "no battle:\n" + Taps.Look());
+        mGame.WaitFor<cUIBattleMain>();
+        if (cBattleTimer.Speed == 0) mGame.Tap("OnSpeedButton");
+        return mGame.WaitFor<T>(9000);
+    }
+
+    [Fact]
+    public void TodaysDailyDungeonIsWonForOneOfItsPlays()
+    {
+        var a = mGame.Account;
+        mGame.Tap("DoDailyDungeon");
+        var daily = mGame.WaitFor<cUIDailyDungeon>();
+        mGame.Frames(30);
+        Assert.EndsWith("3/3", daily.mLblBattleStart.text);
+        mGame.Tap("OnStartButton");
+        FightWithHelper<cUIMissionSuccessPopupNew>(SceneLevel.DAILY_DUNGEON_LOBBY);
+        Assert.Equal(1, a.Plays.DailyPlays);
+        Assert.Equal(2, GlobalData.Instance.SpecialField.remain_day_field_play_cnt);
+    }
+
+    [Fact]
+    public void AnEliteStageIsWonForOneOfTodaysTries()
+    {
+        var a = mGame.Account;
+        BattleJobTests.PickStage(mGame, 80102, "OnElite");
+        mGame.Tap("OnStartButton");
+        FightWithHelper<cUIMissionSuccessPopupNew>(SceneLevel.ELITE_DUNGEON_LOBBY);
+        Assert.Equal(1, a.Plays.EliteTries[80102]);
+        Assert.Contains(80102, a.ClearedStages);
+        Assert.Equal(2, GlobalData.Instance.SpecialField.GetEliteDungeonData(80102).remain_cnt);
+    }
+
+    [Fact]
+    public void TheAutoRepeatPlaysAStageAgainUntilStopped()
+    {
+        var a = mGame.Account;
+        int clears = a.Stage(10101).ClearCount;
+        BattleJobTests.PickStage(mGame, 10101);
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), Taps.Look());
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Frames(30);
+
+        // The helper pick's auto-repeat, its setup's OK: the battles follow one another with no tap.
+        mGame.Tap("doMacroAutoPlay");
+        mGame.WaitFor<cMacroSetting>();
+        mGame.Tap("doOK");
+        Assert.True(mGame.RunUntil(() => a.Stage(10101).ClearCount == clears + 2 && BattleJobTests.Find<cUIMissionSuccessPopupNew>() != null, 24000), Taps.Look());
+
+        // Closing the macro's overlay stops it: the second result stays, no third battle starts.
+        BattleJobTests.Find<cMacroLoading>().doClose();
+        Assert.False(cMacroAutoPlay.Instance.mbEnabled);
+        mGame.Frames(300);
+        Assert.NotNull(BattleJobTests.Find<cUIMissionSuccessPopupNew>());
+        Assert.Equal(clears + 2, a.Stage(10101).ClearCount);
+        Assert.Null(a.CurrentBattle);
+    }
+}
