@@ -1,0 +1,30 @@
+// The game server's stand-in: an account's new land (its home land, the lands it explored and holds, the heroes posted on
+// them, its counters of the day and what its battles left).
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		// A land: explored (status 1, temporary) until registered on a slot of its owner (status 0).
+		public class Land
+		{
+			public int Seq, OwnerNo, Position = -1, Type, Status, MiningItem, MiningItemByMin, MiningGoldByMin, MinedFrom, RewardFrom, ProtectUntil;
+			public int AttackLevel, DefenseLevel, HpLevel;
+			public string Name;
+			public List<PartySlot> Posted = new List<PartySlot>();
+		}
+
+		public bool GpsAgree;
+		public List<Land> Lands = new List<Land>();
+
+		// The home land: its level and level-up points, its five upgrade tracks (1: none yet), what it stores, its reward time.
+		public int HomeLandLevel = 1, LevelUpPoint, MiningPlus = 1, StoragePlus = 1, DefensePlus = 1, HpPlus = 1, AttackPlus = 1;
+		public int GoldStorage, HomeRewardFrom = Now;
+		public Dictionary<int, int> StoneStorage = new Dictionary<int, int>();	// item_info_no -> count
+		public string ProvocationMessage = "";
+
+		// The day's counters (LandDay), the plunders left and when the next comes, the axes gathered.
+		public int LandDay, LandSearches, LandOccupies, Reclaims, PlunderLeft = -1, PlunderFrom, AxCount;
+	}
+}
