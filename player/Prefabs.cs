@@ -66,22 +66,6 @@ public static partial class Prefabs
 		Prefab("UI/Popup_GuideFocus", typeof(cUIGuideFocus));
 		Popup("UI/Popup_Tutorial_Reward_Get", typeof(cUIPopupTutorialReward));
 
-		// New-land lobby (cUIPlunderLobby)
-		Popup("UI/Popup_LandDetailInfo_New", typeof(cUIPopupLandDetailInfo));
-		Popup("UI/Popup_Message_Taunt", typeof(cUIReclaimMessageInfo));
-		Popup("UI/Popup_Plunder_Area_Register", typeof(cUIPopupNewLandRegister));
-		Popup("UI/Popup_Plunder_Ax", typeof(cUINewlandAxReward));
-		Popup("UI/Popup_Plunder_DamgeHistory", go => Row(go.GetComponent<cUIPopupNewLandDamageHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandDamageHistory));
-		Popup("UI/Popup_Plunder_History", go => Row(go.GetComponent<cUIPopupNewLandHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandHistory));
-		Popup("UI/Popup_Plunder_Hot_Land", go => Row(go.GetComponent<cUIPopupNewLandHotList>().HotScrollView, typeof(cUINewLandHotListItem)), typeof(cUIPopupNewLandHotList));
-		Popup("UI/Popup_Plunder_Lobby_Match", typeof(cUIPlunderTargetInfo));
-		Popup("UI/Popup_Plunder_Main_Lv_Up", typeof(cUIHomeLandLevelUP));
-		Popup("UI/Popup_Plunder_Main_New", typeof(cUIHomeLandDetailInfo));
-		Popup("UI/Popup_Plunder_Search_New", typeof(cUIPopupNewLandExplorerEffect));
-		Popup("UI/Popup_Plunder_Search_Select", typeof(cUIPlunderSearchSelect));
-		Popup("UI/Popup_Terms_GPS", typeof(cTermsGPS));
-		Popup("UI/Popup_ChoiceEvent", typeof(cUIChoiceEventPlunder));
-
 		// An actor's HUD: its actor is set at run time.
 		Prefab("UI/ActorUI_New", go =>
 		{

@@ -28,8 +28,8 @@ public static class Scenes
 		Scene(SceneChanger.LOADER_RAID_BOSS, typeof(SceneLoaderRaidBoss));
 		SceneTable.Add("EmptyScene");
 		Scene(SceneLevel.OPENING_CUTSCENE, typeof(cCutSceneManager));
-		Scene(SceneLevel.NEWLAND_LOBBY_NEW, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
-		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
+		Scene(SceneLevel.NEWLAND_LOBBY_NEW, Prefabs.PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
+		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, Prefabs.PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
 		Scene(SceneLevel.HERO_PREVIEW, typeof(cHeroPreviewController));
 		Scene(SceneLevel.MON_BOOK, Prefabs.MonBook, typeof(cMonBook));
 		Scene(SceneLevel.HERO_MANAGEMENT, Prefabs.HeroManagement, typeof(cHeroManagement2D));
@@ -144,14 +144,6 @@ public static class Scenes
 			string[] columns = row.Split('|');
 			if (columns.Length > column && !values.Contains(columns[column])) values.Add(columns[column]);
 		}
-	}
-
-	// The new-land lobby: one land slot per land tab, one "new" mark per kind.
-	static void PlunderLobby(GameObject root)
-	{
-		cUIPlunderLobby lobby = root.GetComponent<cUIPlunderLobby>();
-		lobby.MyLand = Prefabs.Items<cUIMyLandInfo>(root, "MyLand", cUIHeroManagementController.New_Land_Tab_Max);
-		lobby.NewIcon = Prefabs.Children(root, "NewIcon", 2);
 	}
 
 	// The title scene's built-in strings (its Text field): the strings table of the data.

@@ -9,7 +9,7 @@ namespace GameServer
 		// A land: explored (status 1, temporary) until registered on a slot of its owner (status 0).
 		public class Land
 		{
-			public int Seq, OwnerNo, Position = -1, Type, Status, MiningItem, MiningItemByMin, MiningGoldByMin, MinedFrom, RewardFrom, ProtectUntil;
+			public int Seq, OwnerNo, Position = -1, Type, Status, MiningItem, MiningItemByMin, MiningGoldByMin, MinedFrom, RewardFrom, ProtectUntil, Lat, Lon;
 			public int AttackLevel, DefenseLevel, HpLevel;
 			public string Name;
 			public List<PartySlot> Posted = new List<PartySlot>();

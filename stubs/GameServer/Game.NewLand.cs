@@ -11,7 +11,10 @@ namespace GameServer
 	{
 		// Server settings a real server would take from its own tables.
 		const int LandSearchMax = 3, LandSearchGold = 1000, LandOccupyMax = 3, PlunderMax = 5, PlunderAddMinutes = 60, PlunderSearchGold = 500,
-			OccupySearchGold = 500, ReclaimMax = 3, ReclaimCostStep = 10, ReclaimCostMax = 50, ReclaimAp = 5, AxMax = 10, HomeRewardMinutes = 60;
+			OccupySearchGold = 500, LandNearRange = 10000, ReclaimMax = 3, ReclaimCostStep = 10, ReclaimCostMax = 50, ReclaimAp = 5, AxMax = 10, HomeRewardMinutes = 60;
+
+		// A land's status: held by its owner on a slot, or explored and not yet registered.
+		const int LandHeld = 0, LandTemporary = 1;
 
 		int mNextLandSeq = 1;
 
@@ -28,6 +31,63 @@ namespace GameServer
 			On(ServerCmd.NEWLAND_MY_INFO, (a, r) => LandMyInfo(a));
 			On(ServerCmd.NEWLAND_MY_INFO_SIMPLE, (a, r) => Json.Obj("land_list", Json.Arr(a.Lands, l => LandJson(a, l)),
 				"posting_mercenary_list", PostedJson(a), "hire_soldier_list", Json.Empty()));
+			On(ServerCmd.NEWLAND_EXPLORER_LAND, LandExplore);
+			On(ServerCmd.NEWLAND_REGISTER, LandRegister);
+		}
+
+		// A new land found around the position searched, held by the account as its temporary land (the one found before is
+		// let go): it mines one of the three stones (by where it lies) and is named by its place. A search past the day's free
+		// ones costs added_land_search_cost in gold: 403 when not asked for (is_use_gold) or not enough gold.
+		JsonData LandExplore(Account a, JsonData r)
+		{
+			LandToday(a);
+			int lon = Json.Int(r, "gps_longitude"), lat = Json.Int(r, "gps_latitude");
+			bool gold = Json.Int(r, "is_use_gold") == 1;
+			if (a.LandSearches >= LandSearchMax && (!gold || a.Gold < LandSearchGold)) throw new Fail(403);
+			if (a.LandSearches >= LandSearchMax) a.Gold -= LandSearchGold;
+			a.LandSearches++;
+			a.Lands.RemoveAll(l => l.Status == LandTemporary);
+			Account.Land land = new Account.Land { Seq = mNextLandSeq++, OwnerNo = a.UserNo, Type = 1, Status = LandTemporary, Lon = lon, Lat = lat,
+				MiningItem = 70001 + Math.Abs(lon + lat) % 3, MiningItemByMin = 1, MinedFrom = Account.Now, RewardFrom = Account.Now,
+				Name = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}, {1:0.000}", lat / 1e6, lon / 1e6) };
+			a.Lands.Add(land);
+			JsonData data = WithMoney(a, Json.Obj("land_info", LandJson(a, land)));
+			data["land_info"]["near_land_list"] = Json.Arr(NearLands(land, LandNearRange).Take(3), n => Json.Obj("land_name", n.Value.Name,
+				"land_type", n.Value.Type, "is_owned", 1, "owner_name", n.Key.Nick));
+			return data;
+		}
+
+		// The account's temporary land onto one of the home land's open slots, under the name given; a land held on that slot
+		// is let go. 404 no such temporary land, 403 a slot the home land's level doesn't open.
+		JsonData LandRegister(Account a, JsonData r)
+		{
+			int seq = Json.Int(r, "land_seq"), position = Json.Int(r, "land_position");
+			string name = Json.Str(r, "land_name");
+			Account.Land land = a.Lands.FirstOrDefault(l => l.Seq == seq && l.Status == LandTemporary);
+			if (land == null) throw new Fail(404);
+			if (position < 0 || position >= LandSlots(a)) throw new Fail(403);
+			a.Lands.RemoveAll(l => l.Position == position && l.Status != LandTemporary);
+			land.Status = LandHeld;
+			land.Position = position;
+			land.Name = name;
+			land.MinedFrom = land.RewardFrom = Account.Now;
+			return WithMoney(a, Json.Obj());
+		}
+
+		// The slots the home land's level opens (home_land_info's land_cnt; 1 without a row, as the client reads it).
+		int LandSlots(Account a)
+		{
+			string[] row = Rows("home_land_info").FirstOrDefault(f => f.Length == 11 && f[0] == a.HomeLandLevel.ToString());
+			return row == null ? 1 : int.Parse(row[10]);
+		}
+
+		// The lands other accounts hold within range (in the units of the position) of a land, nearest first.
+		IEnumerable<KeyValuePair<Account, Account.Land>> NearLands(Account.Land from, int range)
+		{
+			return mByUser.Values.Where(x => x.UserNo != from.OwnerNo && !x.Withdrawn)
+				.SelectMany(x => x.Lands.Where(l => l.Status == LandHeld).Select(l => new KeyValuePair<Account, Account.Land>(x, l)))
+				.Where(p => Math.Abs(p.Value.Lat - from.Lat) <= range && Math.Abs(p.Value.Lon - from.Lon) <= range)
+				.OrderBy(p => Math.Abs(p.Value.Lat - from.Lat) + Math.Abs(p.Value.Lon - from.Lon));
 		}
 
 		// The day's counters start again each day; the plunders come back one each PlunderAddMinutes up to PlunderMax.

@@ -25,14 +25,14 @@ namespace UnityEngine
         public float longitude;
     }
 
-    // There is no location device: the user has not enabled the service, and starting it fails.
+    // The device's location: off (starting it fails) unless it is given a position, as a device whose user turned it on.
     public class LocationService
     {
-        public bool isEnabledByUser { get { return false; } }
+        public bool isEnabledByUser { get; set; }
         public LocationServiceStatus status { get; private set; }
-        public LocationInfo lastData { get { return new LocationInfo(); } }
+        public LocationInfo lastData { get; set; }
 
-        public void Start() { status = LocationServiceStatus.Failed; }
+        public void Start() { status = isEnabledByUser ? LocationServiceStatus.Running : LocationServiceStatus.Failed; }
         public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 }

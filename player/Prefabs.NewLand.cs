@@ -1,0 +1,53 @@
+// The new land's screens (NewLandLobby_New's cUIPlunderLobby and the popups it opens).
+using UnityEngine;
+
+public static partial class Prefabs
+{
+	static partial void FillNewLand()
+	{
+		Popup("UI/Popup_LandDetailInfo_New", typeof(cUIPopupLandDetailInfo));
+		Popup("UI/Popup_Message_Taunt", typeof(cUIReclaimMessageInfo));
+		Popup("UI/Popup_Plunder_Ax", typeof(cUINewlandAxReward));
+		Popup("UI/Popup_Plunder_DamgeHistory", go => Row(go.GetComponent<cUIPopupNewLandDamageHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandDamageHistory));
+		Popup("UI/Popup_Plunder_History", go => Row(go.GetComponent<cUIPopupNewLandHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandHistory));
+		Popup("UI/Popup_Plunder_Hot_Land", go => Row(go.GetComponent<cUIPopupNewLandHotList>().HotScrollView, typeof(cUINewLandHotListItem)), typeof(cUIPopupNewLandHotList));
+		Popup("UI/Popup_Plunder_Lobby_Match", typeof(cUIPlunderTargetInfo));
+		Popup("UI/Popup_Plunder_Main_Lv_Up", typeof(cUIHomeLandLevelUP));
+		Popup("UI/Popup_Plunder_Main_New", typeof(cUIHomeLandDetailInfo));
+		Popup("UI/Popup_Plunder_Search_Select", typeof(cUIPlunderSearchSelect));
+		Popup("UI/Popup_Terms_GPS", typeof(cTermsGPS));
+		Popup("UI/Popup_ChoiceEvent", typeof(cUIChoiceEventPlunder));
+
+		// Explore: the search's effect over three map images (their default sprites: no map is downloaded), then the land found
+		// with its five defenders and up to three lands near it, and the slot to register it on.
+		Popup("UI/Popup_Plunder_Search_New", go =>
+		{
+			cUIPopupNewLandExplorerEffect effect = go.GetComponent<cUIPopupNewLandExplorerEffect>();
+			effect.MapTexture = Items<UITexture>(go, "MapTexture", 3);
+			effect.DefaultMapTexture = Items<UISprite>(go, "DefaultMapTexture", 3);
+		}, typeof(cUIPopupNewLandExplorerEffect), typeof(Animation));
+		Popup("UI/Popup_Plunder_Area_Register", go =>
+		{
+			cUIPopupNewLandRegister register = go.GetComponent<cUIPopupNewLandRegister>();
+			register.Heros = Items<cUILandHeroInfo>(go, "Hero", 5);
+			register.LandIconMark = Items<cUILandIconMark>(go, "LandIconMark", 3);
+		}, typeof(cUIPopupNewLandRegister));
+		Popup("UI/Popup_Plunder_Occupy_Select", go => go.GetComponent<cUISelectMyLand>().MyLandInfo =
+			Items<cUISearchNewLandPosition>(go, "MyLand", cUIHeroManagementController.New_Land_Tab_Max), typeof(cUISelectMyLand));
+	}
+
+	// The new-land lobby: one land slot per land tab (its stone's mark moves with a tween; one mark per kind of stone), the
+	// five marks a plunder of the player's lands lights, one "new" mark per kind of battle.
+	public static void PlunderLobby(GameObject root)
+	{
+		cUIPlunderLobby lobby = root.GetComponent<cUIPlunderLobby>();
+		lobby.MyLand = Items<cUIMyLandInfo>(root, "MyLand", cUIHeroManagementController.New_Land_Tab_Max);
+		foreach (cUIMyLandInfo land in lobby.MyLand)
+		{
+			land.ResourceType.gameObject.AddComponent<TweenPosition>();
+			land.ResourceObject = Children(land.gameObject, "ResourceObject", 4);
+		}
+		lobby.PlunderEffect = Children(root, "PlunderEffect", 5);
+		lobby.NewIcon = Children(root, "NewIcon", 2);
+	}
+}
