@@ -1,5 +1,6 @@
 // The new land's screens (NewLandLobby_New's cUIPlunderLobby and the popups it opens).
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static partial class Prefabs
 {
@@ -11,12 +12,13 @@ public static partial class Prefabs
 		Popup("UI/Popup_Plunder_DamgeHistory", go => Row(go.GetComponent<cUIPopupNewLandDamageHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandDamageHistory));
 		Popup("UI/Popup_Plunder_History", go => Row(go.GetComponent<cUIPopupNewLandHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandHistory));
 		Popup("UI/Popup_Plunder_Hot_Land", go => Row(go.GetComponent<cUIPopupNewLandHotList>().HotScrollView, typeof(cUINewLandHotListItem)), typeof(cUIPopupNewLandHotList));
-		Popup("UI/Popup_Plunder_Lobby_Match", typeof(cUIPlunderTargetInfo));
 		Popup("UI/Popup_Plunder_Main_Lv_Up", typeof(cUIHomeLandLevelUP));
 		Popup("UI/Popup_Plunder_Main_New", typeof(cUIHomeLandDetailInfo));
 		Popup("UI/Popup_Plunder_Search_Select", typeof(cUIPlunderSearchSelect));
 		Popup("UI/Popup_Terms_GPS", typeof(cTermsGPS));
 		Popup("UI/Popup_ChoiceEvent", typeof(cUIChoiceEventPlunder));
+
+		Popup("UI/Popup_Plunder_Lobby_Match", PlunderTarget, typeof(cUIPlunderTargetInfo));
 
 		// Explore: the search's effect over three map images (their default sprites: no map is downloaded), then the land found
 		// with its five defenders and up to three lands near it, and the slot to register it on.
@@ -34,6 +36,26 @@ public static partial class Prefabs
 		}, typeof(cUIPopupNewLandRegister));
 		Popup("UI/Popup_Plunder_Occupy_Select", go => go.GetComponent<cUISelectMyLand>().MyLandInfo =
 			Items<cUISearchNewLandPosition>(go, "MyLand", cUIHeroManagementController.New_Land_Tab_Max), typeof(cUISelectMyLand));
+	}
+
+	// Plunder's target (cUIPlunderTargetInfo): three of its lands, five defenders' kinds, its talents (attack, defence, utility),
+	// the defenders' averages (attack, defence), its three buffs, four kinds of stones, three buffs to buy; an event's five
+	// defenders and five level marks. The stars a plunder costs stand in a tag of their own, which the popup hides.
+	static void PlunderTarget(GameObject go)
+	{
+		cUIPlunderTargetInfo target = go.GetComponent<cUIPlunderTargetInfo>();
+		target.StartCostLabel.transform.parent = Child(go, "StartCost").transform;
+		target.LandInfo = new cUIPlunderLandInfo[3];
+		target.HeroAttributes = new UISprite[5];
+		target.TargetTalents = new UILabel[3];
+		target.AverageInfo = new UILabel[2];
+		target.Buff = new cUILandBuffInfo[3];
+		target.GetResourceCount = new cUIPlunderResourceInfo[4];
+		target.ItemSelect = new GameObject[3];
+		target.UIEventPlunderInfo.HeroInfo = new cUILandHeroInfo[5];
+		target.UIEventPlunderInfo.LevelObject = new GameObject[5];
+		SceneTable.FillPlaceholders(target);
+		Deep(go, Levels + 1);
 	}
 
 	// The new-land lobby: one land slot per land tab (its stone's mark moves with a tween; one mark per kind of stone), the

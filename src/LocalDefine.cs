@@ -802,11 +802,13 @@ public static class LocalDefine
 	}
 
 	/// <summary>
-	/// 영웅 상세 json 으로 영웅을 만든다. 모르는 영웅 번호면 null.
+	/// 영웅 상세 json 으로 영웅을 만든다. 영웅이 없거나 모르는 영웅 번호면 null.
 	/// is_user_side 가 false 면 적 영웅.
 	/// </summary>
 	public static cHeroInfo AddDetailHero(JsonData data, bool is_user_side = true)
 	{
+		if (!data.ContainKey("mercenary_info_no"))
+			return null;
 		DataFormHero form = cDataUtil.GetDataFormHero((int)data["mercenary_info_no"]);
 		if (form == null)
 			return null;

@@ -156,11 +156,16 @@ public class cNewLandManager
 		mNewLandMyInfo = my_info;
 	}
 
+	/// <summary>
+	/// The target is held for the player priority_left_sec seconds (the target popup closes after).
+	/// </summary>
 	public void BuildPlunderTargetInfo(JsonData json_data)
 	{
 		cNewLandPlunderInfo info = new cNewLandPlunderInfo();
 		info.Build(json_data);
 		mPlunderTargetInfo = info;
+		if (json_data.ContainKey("priority_left_sec"))
+			DataInfo.SetPriorityLeftSeconds((int)json_data["priority_left_sec"]);
 	}
 
 	/// <summary>

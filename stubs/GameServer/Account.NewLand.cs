@@ -26,5 +26,6 @@ namespace GameServer
 
 		// The day's counters (LandDay), the plunders left and when the next comes, the axes gathered.
 		public int LandDay, LandSearches, LandOccupies, Reclaims, PlunderLeft = -1, PlunderFrom, AxCount;
+		public int PlunderTarget;	// the user number of the home land offered to plunder
 	}
 }

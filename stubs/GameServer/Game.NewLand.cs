@@ -11,7 +11,8 @@ namespace GameServer
 	{
 		// Server settings a real server would take from its own tables.
 		const int LandSearchMax = 3, LandSearchGold = 1000, LandOccupyMax = 3, PlunderMax = 5, PlunderAddMinutes = 60, PlunderSearchGold = 500,
-			OccupySearchGold = 500, LandNearRange = 10000, ReclaimMax = 3, ReclaimCostStep = 10, ReclaimCostMax = 50, ReclaimAp = 5, AxMax = 10, HomeRewardMinutes = 60;
+			OccupySearchGold = 500, LandNearRange = 10000, ReclaimMax = 3, ReclaimCostStep = 10, ReclaimCostMax = 50, ReclaimAp = 5, AxMax = 10, HomeRewardMinutes = 60,
+			PlunderPickSeconds = 120, PlunderStars = 50, PlunderWinPoints = 100, PlunderLosePoints = 20;
 
 		// A land's status: held by its owner on a slot, or explored and not yet registered.
 		const int LandHeld = 0, LandTemporary = 1;
@@ -33,7 +34,193 @@ namespace GameServer
 				"posting_mercenary_list", PostedJson(a), "hire_soldier_list", Json.Empty()));
 			On(ServerCmd.NEWLAND_EXPLORER_LAND, LandExplore);
 			On(ServerCmd.NEWLAND_REGISTER, LandRegister);
+			On(ServerCmd.NEWLAND_SEARCH_FOR_PLUNDER, PlunderSearch);
+			On(ServerCmd.NEWLAND_PLUNDER_START, PlunderStart);
+			On(ServerCmd.NEWLAND_GET_HISTORY, (a, r) => { int type = Json.Int(r, "history_type");
+				return Json.Obj("land_plunder_history_list", Json.Arr(mLandBattles.Where(b => (b.Attacker == a.UserNo || b.Defender == a.UserNo) && (b.HomeLand == (type == 1))), b => b.Row(a))); });
 		}
+
+		#region home land
+
+		string[] HomeLandRow(int level)
+		{
+			string[] row = Rows("home_land_info").FirstOrDefault(f => f.Length == 11 && f[0] == level.ToString());
+			if (row == null) throw new Fail(404);
+			return row;
+		}
+
+		// An upgrade's value a level (home_land_upgrade_info: 101 mining %, 102 storage, 301-303 the defenders' attack,
+		// defence and hp %); 0 without a row.
+		int UpgradeValue(int no)
+		{
+			string[] row = Rows("home_land_upgrade_info").FirstOrDefault(f => f.Length == 8 && f[0] == no.ToString());
+			return row == null ? 0 : int.Parse(row[2]);
+		}
+
+		// What the home land stores at most (its level's capacity, more a storage upgrade), as cHomeLandBaseInfo reckons it.
+		int StoneMax(Account a) { return int.Parse(HomeLandRow(a.HomeLandLevel)[8]) + UpgradeValue(102) * (a.StoragePlus - 1); }
+		int GoldMax(Account a) { return int.Parse(HomeLandRow(a.HomeLandLevel)[9]) + UpgradeValue(102) * (a.StoragePlus - 1); }
+
+		// The stones of a kind the account holds: those stored and those its lands of that kind mined since (more by the mining
+		// upgrade), up to what the home land stores (cNewLandMyInfo.GetAllStorageAmount).
+		int Stones(Account a, int item)
+		{
+			int stored;
+			a.StoneStorage.TryGetValue(item, out stored);
+			float rise = 1 + UpgradeValue(101) * (a.MiningPlus - 1) * 0.01f;
+			foreach (Account.Land l in a.Lands.Where(l => l.Status == LandHeld && l.MiningItem == item))
+				stored += (int)Math.Floor(l.MiningItemByMin * ((Account.Now - l.MinedFrom) / 60) * rise);
+			return Math.Min(StoneMax(a), Math.Max(0, stored));
+		}
+
+		// Stones of a kind taken from (negative) or added to the home land's storage; the lands' mining so far goes into it first.
+		void AddStones(Account a, int item, int count)
+		{
+			int stones = Stones(a, item);
+			foreach (Account.Land l in a.Lands.Where(l => l.Status == LandHeld && l.MiningItem == item)) l.MinedFrom = Account.Now;
+			a.StoneStorage[item] = Math.Max(0, Math.Min(StoneMax(a), stones + count));
+		}
+
+		// Level-up points from a battle: the home land's level is the highest whose need_level_up_point they reach.
+		void AddLevelUpPoints(Account a, int points)
+		{
+			a.LevelUpPoint += points;
+			foreach (string[] f in Rows("home_land_info").Where(f => f.Length == 11))
+				if (int.Parse(f[7]) <= a.LevelUpPoint && int.Parse(f[0]) > a.HomeLandLevel) a.HomeLandLevel = int.Parse(f[0]);
+		}
+
+		#endregion
+
+		#region plunder
+
+		// Another account's home land to plunder (the next after the one offered last): its defenders are its social team.
+		// 403 not enough gold for the search, 404 no other account to plunder.
+		JsonData PlunderSearch(Account a, JsonData r)
+		{
+			if (a.Gold < PlunderSearchGold) throw new Fail(403);
+			List<Account> targets = mByUser.Values.Where(x => x != a && !x.Withdrawn && x.Parties.Any(p => p.SortNo == 1)).OrderBy(x => x.UserNo).ToList();
+			if (targets.Count == 0) throw new Fail(404);
+			Account t = targets.FirstOrDefault(x => x.UserNo > a.PlunderTarget) ?? targets[0];
+			a.Gold -= PlunderSearchGold;
+			a.PlunderTarget = t.UserNo;
+			JsonData data = WithMoney(a, HomeLandJson(t));
+			JsonData team = PvpParty(t);
+			data["priority_left_sec"] = PlunderPickSeconds;
+			data["target_user_nickname"] = t.Nick;
+			data["target_user_no"] = t.UserNo;
+			data["target_user_level"] = t.LordLevel;
+			data["target_guild_icon"] = 0;
+			data["last_connect"] = t.LastConnect;
+			data["land_list"] = Json.Arr(t.Lands.Where(l => l.Status == LandHeld), l => LandJson(t, l));
+			data["posting_mercenary_list"] = team["mercenary_list"];
+			data["talent_list"] = team["talent_list"];
+			return data;
+		}
+
+		// The plunder of the target offered, as the client's simulation ended it (battle_result): a win takes the plunder rate
+		// (constant newland_plunder_rate, %) of each of the target's stones and its gold, and an axe; either way the home land
+		// gains level-up points and the battle is kept for both histories. A plunder past those left costs stars
+		// (is_use_star); a buff bought (buy_buff_type 1-3) its gold. 404 no target offered, 403 none left and no stars
+		// asked for, or not enough stars or gold.
+		JsonData PlunderStart(Account a, JsonData r)
+		{
+			LandToday(a);
+			Account t;
+			if (!mByUser.TryGetValue(a.PlunderTarget, out t)) throw new Fail(404);
+			bool star = Json.Int(r, "is_use_star") == 1, win = Json.Int(r, "battle_result") == 1;
+			int buff = BuffPrice(Json.Int(r, "buy_buff_type"));
+			if (a.PlunderLeft <= 0 && (!star || a.Star < PlunderStars) || a.Gold < buff) throw new Fail(403);
+			if (a.PlunderLeft > 0) { if (a.PlunderLeft == PlunderMax) a.PlunderFrom = Account.Now; a.PlunderLeft--; }
+			else a.Star -= PlunderStars;
+			a.Gold -= buff;
+			a.PlunderTarget = 0;
+
+			LandBattle b = NewLandBattle(a, t, r, win ? 1 : 0);
+			b.HomeLand = true;
+			b.LandName = t.Nick;
+			if (win)
+			{
+				int rate = Constant("newland_plunder_rate");
+				for (int i = 0; i < 4; i++)
+				{
+					b.Stones[i] = Stones(t, 70001 + i) * rate / 100;
+					AddStones(t, 70001 + i, -b.Stones[i]);
+					AddStones(a, 70001 + i, b.Stones[i]);
+				}
+				b.Gold = Math.Min(t.GoldStorage, t.GoldStorage * rate / 100);
+				t.GoldStorage -= b.Gold;
+				a.GoldStorage = Math.Min(GoldMax(a), a.GoldStorage + b.Gold);
+				a.AxCount = Math.Min(AxMax, a.AxCount + 1);
+			}
+			else
+				b.RewardGold = Math.Min(a.Gold, buff + PlunderSearchGold);	// the defender's reward: what the attack cost
+			AddLevelUpPoints(a, win ? PlunderWinPoints : PlunderLosePoints);
+			return WithMoney(a, Json.Obj("result_type", win ? 1 : 0, "plunder_gold_amount", b.Gold, "plunder_fire_item_amount", b.Stones[0],
+				"plunder_water_item_amount", b.Stones[1], "plunder_wood_item_amount", b.Stones[2], "plunder_none_item_amount", b.Stones[3],
+				"ax_reward_cnt", a.AxCount, "level_up_point", a.LevelUpPoint, "home_land_level", a.HomeLandLevel));
+		}
+
+		// A buff's gold (tNewLandShopInfo: 1 attack, 2 defence, 3 hp; 0 none).
+		int BuffPrice(int type)
+		{
+			string[] names = { "", "newland_buff_price_atk", "newland_buff_price_def", "newland_buff_price_hp" };
+			if (type < 0 || type >= names.Length) throw new ParamError("buy_buff_type");
+			return type == 0 ? 0 : Constant(names[type]);
+		}
+
+		#endregion
+
+		#region history
+
+		// A plunder, occupation or reclaim fought: as the histories of both accounts show it and its replay plays it.
+		class LandBattle
+		{
+			public int Seq, Attacker, Defender, AttackerLevel, DefenderLevel, AttackerLeader, DefenderLeader, Result, PlayDt, LandType, LandPosition = -1,
+				Gold, RewardGold, RandomSeed;
+			public int[] Stones = new int[4];	// fire, water, wood, none
+			public bool HomeLand, RewardTaken;
+			public string AttackerNick, DefenderNick, LandName, AttackerInfo, DefenderInfo;
+
+			// The row of cNewLandHistoryData; the reward (status 0 until taken) is the defender's of a plunder it beat.
+			public JsonData Row(Account viewer)
+			{
+				bool reward = viewer.UserNo == Defender && HomeLand && Result == 0;
+				return Json.Obj("land_plunder_history_seq", Seq, "is_home_land", HomeLand ? 1 : 0, "land_name", LandName, "land_type", LandType,
+					"land_position", LandPosition, "attacker_user_no", Attacker, "attacker_user_level", AttackerLevel, "attacker_nickname", AttackerNick,
+					"attacker_leader_mercenary_info_no", AttackerLeader, "defender_user_no", Defender, "defender_user_level", DefenderLevel,
+					"defender_nickname", DefenderNick, "defender_leader_mercenary_info_no", DefenderLeader, "result", Result, "play_dt", PlayDt,
+					"reward_honor", 0, "reward_gold", reward ? RewardGold : 0, "status", reward && !RewardTaken ? 0 : 1,
+					"plundered_gold_pieces", Gold, "plundered_fire_item_pieces", Stones[0], "plundered_water_item_pieces", Stones[1],
+					"plundered_wood_item_pieces", Stones[2], "plundered_none_item_pieces", Stones[3]);
+			}
+		}
+
+		readonly List<LandBattle> mLandBattles = new List<LandBattle>();
+
+		// A battle of the attacker against the defender's team as the client simulated it (its request's infos and seed).
+		LandBattle NewLandBattle(Account a, Account d, JsonData r, int result)
+		{
+			LandBattle b = new LandBattle { Seq = mLandBattles.Count + 1, Attacker = a.UserNo, AttackerNick = a.Nick, AttackerLevel = a.LordLevel,
+				Defender = d.UserNo, DefenderNick = d.Nick, DefenderLevel = d.LordLevel, Result = result, PlayDt = Account.Now,
+				AttackerInfo = Json.Str(r, "attacker_info"), DefenderInfo = Json.Str(r, "defender_info"), RandomSeed = Json.Int(r, "random_seed") };
+			b.AttackerLeader = LandLeader(b.AttackerInfo);
+			b.DefenderLeader = LandLeader(b.DefenderInfo);
+			mLandBattles.Add(b);
+			return b;
+		}
+
+		// The leader's kind of a team as the client sends it (mercenary_list or posting_mercenary_list); 0 without one.
+		static int LandLeader(string info)
+		{
+			JsonData team = JsonMapper.ToObject(info);
+			string key = Json.Has(team, "mercenary_list") ? "mercenary_list" : "posting_mercenary_list";
+			if (!Json.Has(team, key)) return 0;
+			foreach (JsonData h in team[key])
+				if (Json.Has(h, "is_leader") && h["is_leader"].IsInt && (int)h["is_leader"] == 1) return (int)h["mercenary_info_no"];
+			return 0;
+		}
+
+		#endregion
 
 		// A new land found around the position searched, held by the account as its temporary land (the one found before is
 		// let go): it mines one of the three stones (by where it lies) and is named by its place. A search past the day's free
@@ -123,6 +310,7 @@ namespace GameServer
 			data["land_plunder_base_dt"] = a.PlunderFrom;
 			data["land_plunder_cnt_add_minutes"] = PlunderAddMinutes;
 			data["search_cost_for_plunder_by_gold"] = PlunderSearchGold;
+			data["plunder_cost_charge"] = PlunderStars;
 			data["land_occupy_max_cnt"] = LandOccupyMax;
 			data["today_land_occupy_cnt"] = a.LandOccupies;
 			data["search_cost_for_occupy_by_gold"] = OccupySearchGold;

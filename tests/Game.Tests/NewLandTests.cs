@@ -5,10 +5,12 @@ using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
 
-// The player: lord level 30, five heroes. The device's location service is on, at a place of its own.
+// The player: lord level 30, five strong heroes in its social team, the new land's tutorials done. The device's location
+// service is on, at a place of its own. The other player: an account the server registered, with five weak heroes.
 public class NewLandFixture : LobbyFixture
 {
     public const float Latitude = 37.5f, Longitude = 127.25f;
+    public GameServer.Account Rival;
 
     public NewLandFixture()
     {
@@ -18,7 +20,39 @@ public class NewLandFixture : LobbyFixture
 
     protected override void Give(GameServer.Account a)
     {
+        Rival = Register("Rival");
+        Team(Rival, 0);
         a.LordLevel = 30;
+        a.Tutorials.Add(10607);
+        Team(a, 19000);
+    }
+
+    // Five heroes (hero_info 1001..1005) of the exp in the social team, the first the leader.
+    static void Team(GameServer.Account a, int exp)
+    {
+        a.Parties.RemoveAll(p => p.SortNo == 1);
+        for (int slot = 0; slot < 5; slot++)
+        {
+            int no = 9101 + slot;
+            a.Heroes.RemoveAll(h => h.No == no);
+            a.Heroes.Add(new GameServer.Account.Hero { No = no, InfoNo = 1001 + slot, Exp = exp });
+            a.Parties.Add(new GameServer.Account.PartySlot { SortNo = 1, SlotNo = slot, HeroNo = no, IsLeader = slot == 0 ? 1 : 0 });
+        }
+    }
+
+    // Another player: an account made through the server's own register and login.
+    GameServer.Account Register(string nick)
+    {
+        JsonData reg = Answer(GameServer.Json.Obj("cmd", ServerCmd.REGISTER_SNS, "sns_uid", "uid-" + nick, "nick", nick, "pw", "pw", "device_id", "device-" + nick, "adid", ""));
+        Answer(GameServer.Json.Obj("cmd", ServerCmd.LOGIN_SNS, "sns_uid", "uid-" + nick, "pw", (int)reg["device_pw"]));
+        return Server.Game.FindAccount(nick);
+    }
+
+    JsonData Answer(JsonData request)
+    {
+        JsonData reply = JsonMapper.ToObject(Server.Game.Answer(request.ToJson()));
+        if ((int)reply["status"] != 200) throw new Exception("cmd " + request["cmd"] + " -> " + reply["status"]);
+        return reply["data"];
     }
 }
 
@@ -78,5 +112,23 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         Assert.Equal("37.500, 127.250", name);
         var land = mGame.Account.Lands.Single();
         Assert.Equal(new object[] { name, 0, 0, 2 }, new object[] { land.Name, land.Position, land.Status, mGame.Account.LandSearches });
+    }
+
+    [Fact]
+    public void PlunderProbe()
+    {
+        mGame.Change(a => { mGame.Rival.StoneStorage[70002] = 80; mGame.Rival.GoldStorage = 5000; });
+        ToLand();
+        mGame.Tap("OnPlunder", 1);
+        for (int i = 0; i < 20; i++) { mGame.Frames(5); mOut.WriteLine(i + ": " + string.Join(",", PopupBase.PopupStack.Select(p => p == null ? "null" : p.name + p.gameObject.activeInHierarchy)) + " " + cNewLandManager.Instance.DataInfo.priority_remain_time_sec); }
+        var target = mGame.WaitFor<cUIPlunderTargetInfo>();
+        mGame.Frames(30);
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnPlunder");
+        mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000);
+        mGame.Frames(300);
+        mOut.WriteLine(LobbyFixture.Scene);
+        mOut.WriteLine(Taps.Look());
+        mOut.WriteLine(mGame.Account.LevelUpPoint + " " + string.Join(",", mGame.Account.StoneStorage.Select(k => k.Key + ":" + k.Value)) + " rival " + string.Join(",", mGame.Rival.StoneStorage.Select(k => k.Key + ":" + k.Value)));
     }
 }
