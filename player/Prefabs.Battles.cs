@@ -11,7 +11,7 @@ public static partial class Prefabs
 		// Battle UIs (cBattleControllerLoader.LoadBattleUI, by each loader's GetUIScene); the info panels of the other modes are off.
 		foreach (string name in new[] { "BattleUINormal", "BattleUITutorialRaid", "BattleUIFriendRaid", "BattleUIGlobalRaid", "BattleUIGuildRaid",
 			"BattleUIInfiniteTowerChallenge", "BattleUIInfiniteTowerOrdeal", "BattleUIColosseum", "BattleUIGuildStruggle", "BattleUIEventPVP",
-			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar" })
+			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar", "BattleUINewLand" })
 		{
 			string mode = name;
 			Prefab("UI/BattleUI/" + name, go =>

@@ -20,6 +20,13 @@ public static partial class Prefabs
 
 		Popup("UI/Popup_Plunder_Lobby_Match", PlunderTarget, typeof(cUIPlunderTargetInfo));
 
+		// The new land's battles (cNewLandBCLoader, and their replays): the territory maps, each a root tagged "BattleMap"; the
+		// result of a plunder (its axes, a box for each reward), of a land taken, and of a land not taken.
+		foreach (string map in new[] { "war_territory_01", "war_territory_02", "park_01" }) SceneTable.Add(map, root => root.tag = "BattleMap");
+		foreach (string name in new[] { "Popup_ResultWin_Plunder_New", "Popup_ResultWin_Plunder_Occupat", "Popup_Result_Reclaim" })
+			Popup("UI/" + name, LandResult, typeof(cUINewLandResultPopup), typeof(Animation));
+		Popup("UI/Popup_ResultLose_Occupation", typeof(cGameResultPopupBase), typeof(Animation));
+
 		// Explore: the search's effect over three map images (their default sprites: no map is downloaded), then the land found
 		// with its five defenders and up to three lands near it, and the slot to register it on.
 		Popup("UI/Popup_Plunder_Search_New", go =>
@@ -56,6 +63,20 @@ public static partial class Prefabs
 		target.UIEventPlunderInfo.LevelObject = new GameObject[5];
 		SceneTable.FillPlaceholders(target);
 		Deep(go, Levels + 1);
+	}
+
+	static void LandResult(GameObject go)
+	{
+		cUINewLandResultPopup result = go.GetComponent<cUINewLandResultPopup>();
+		result.Axe = Children(go, "Axe", 3);
+		result.AxeEffect = Children(go, "AxeEffect", 3);
+		result.RewardBoxParent = Children(go, "RewardBox", 6);
+		result.RewardBox = new cUIMissionRewardBoxNew[6];
+		for (int i = 0; i < result.RewardBox.Length; i++)
+		{
+			result.RewardBox[i] = Items<cUIMissionRewardBoxNew>(result.RewardBoxParent[i], "Box", 1)[0];
+			result.RewardBox[i].RewardTypeBoxs = Children(result.RewardBox[i].gameObject, "RewardType", 4);
+		}
 	}
 
 	// The new-land lobby: one land slot per land tab (its stone's mark moves with a tween; one mark per kind of stone), the

@@ -195,10 +195,10 @@ public class cBattleController : MonoBehaviour
 		case ECoreType.GuildStruggle:			return gameObject.AddComponent<cGuildStruggleBCLoader>();
 		case ECoreType.GuildStruggleReplay:		return gameObject.AddComponent<cGuildStruggleReplayBCLoader>();
 		case ECoreType.NewLand:
-			// src has no new-land loader; the hidden run only needs the team wipe-out checks.
+			// The hidden run only needs the team wipe-out checks.
 			if (mIsSimulate)
 				return gameObject.AddComponent<cColosseumBCLoader>();
-			break;
+			return gameObject.AddComponent<cNewLandBCLoader>();
 		}
 		return null;
 	}

@@ -119,14 +119,14 @@ public class NewLandTests : IClassFixture<NewLandFixture>
     {
         mGame.Change(a => { mGame.Rival.StoneStorage[70002] = 80; mGame.Rival.GoldStorage = 5000; });
         ToLand();
-        mGame.Tap("OnPlunder", 1);
-        for (int i = 0; i < 20; i++) { mGame.Frames(5); mOut.WriteLine(i + ": " + string.Join(",", PopupBase.PopupStack.Select(p => p == null ? "null" : p.name + p.gameObject.activeInHierarchy)) + " " + cNewLandManager.Instance.DataInfo.priority_remain_time_sec); }
+        mGame.Tap("OnPlunder");
         var target = mGame.WaitFor<cUIPlunderTargetInfo>();
         mGame.Frames(30);
         mOut.WriteLine(Taps.Look());
         mGame.Tap("OnPlunder");
         mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000);
-        mGame.Frames(300);
+        mGame.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(cUINewLandResultPopup)) != null, 9000);
+        mGame.Frames(100);
         mOut.WriteLine(LobbyFixture.Scene);
         mOut.WriteLine(Taps.Look());
         mOut.WriteLine(mGame.Account.LevelUpPoint + " " + string.Join(",", mGame.Account.StoneStorage.Select(k => k.Key + ":" + k.Value)) + " rival " + string.Join(",", mGame.Rival.StoneStorage.Select(k => k.Key + ":" + k.Value)));
