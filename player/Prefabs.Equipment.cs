@@ -1,6 +1,8 @@
 // The equipment area's screens: the inventory, its item and equipment popups, the hero detail's equipment popups.
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static partial class Prefabs
 {
@@ -21,9 +23,7 @@ public static partial class Prefabs
 			inventory.NonePiece = Children(go, "NonePiece", tabs);
 			inventory.NewIcon = Children(go, "NewIcon", tabs);
 			inventory.TapActive = new cUIInventory.cTapActive[tabs];
-			for (int i = 0; i < tabs; i++)
-				inventory.TapActive[i] = new cUIInventory.cTapActive { ActiveImg = Child(go, "Active" + i), InActiveImg = Child(go, "InActive" + i) };
-			SortMenu(inventory.SortMenu);
+			SceneTable.FillPlaceholders(inventory);
 		}, typeof(cUIInventory));
 		Popup("UI/Popup_SellItem", typeof(cUIInventorySellItem));
 		Popup("UI/Popup_Multiple_Sales_Eq", go =>
@@ -90,13 +90,70 @@ public static partial class Prefabs
 			piece.mSprSlot1_Buttons = Children(piece.gameObject, "Slot1Button", 3);
 			piece.mSprSlot2_Buttons = Children(piece.gameObject, "Slot2Button", 3);
 			piece.mSprEmperorSlot_Buttons = Children(piece.gameObject, "EmperorSlotButton", 3);
-			piece.mJewelButtonGrids = Inline<cUIEquipJewelBase.ButtonsRoot>(piece.gameObject, "Buttons", 3);
 			Row(jewel.mScrollView, typeof(cUIJewelListItem));
 			Row(jewel.mSellCheckItemBase.mScrollView, typeof(cUISellCheckJewelListItem));
 		}, typeof(cPopupEquipInsertJewel));
 		Popup("UI/Popup_equipJewel", typeof(cPopupAskInsertJewel));
 		Popup("UI/Popup_ChangeJewel", typeof(cPopupAskInsertJewel));
 		Popup("UI/Popup_EquipDischargeJewel", typeof(cPopupAskDischargeJewel));
+
+		// Making: the choice of what to make; the recipes of each group (weapon, armour, accessory) with its tabs and a tab
+		// of each kind, the recipe's piece and three items; the making's play before the new piece shows.
+		Popup("UI/Popup_ChoiceMakeRecipe", typeof(cUIChoiceMakeRecipe));
+		Popup("UI/Popup_ProductEquip", go =>
+		{
+			Deep(go, 1);
+			cPopupProductEquip make = go.GetComponent<cPopupProductEquip>();
+			make.mScrollView = Items<UIDraggablePanel2>(go, "List", 3);
+			Rows(make.mScrollView, typeof(cUIEquipRecipeListItem));
+			make.mTabsObject = Children(go, "Tab", 6);
+			make.mRecipeBase.mLblStatus = Items<UILabel>(make.mRecipeBase.gameObject, "Status", 10);
+			make.TapItemParent = Children(go, "Kinds", 3);
+			int[] kinds = { 0, 1, 2, 3, 4, 5, 6, 10, 11, 12, 13, 14, 15, 16, 20, 21, 22, 23 };
+			make.TapItem = new cUIEquipProductTapItem[kinds.Length];
+			for (int i = 0; i < kinds.Length; i++)
+			{
+				make.TapItem[i] = Items<cUIEquipProductTapItem>(make.TapItemParent[kinds[i] / 10], "Kind", 1)[0];
+				make.TapItem[i].KindType = (DataFormEquip.EKindType)kinds[i];
+			}
+		}, typeof(cPopupProductEquip));
+		Prefab("UI/Popup_Equiment_Making", typeof(cPopupEquipMakingPlay), typeof(UIPanel));
+		// Making jewels and stones: the two tabs (jewels, upgrade stones) with their lists, the four indexes of the stones (all,
+		// weapon, armour, accessory), the recipe's piece and three items.
+		Popup("UI/Popup_ProductJewelStone", go =>
+		{
+			Deep(go, 1);
+			cUIProductJewelStone make = go.GetComponent<cUIProductJewelStone>();
+			Row(make.JewelStoneScrollView, typeof(cUIRecipeListItem));
+			Row(make.UpgradeStoneScrollView, typeof(cUIRecipeListItem));
+			make.RecipeMatItem = Items<cUIEquipRecipeMaterialItem>(go, "MatItem", 3);
+			make.TabActiveList = Children(go, "TabActive", 2);
+			make.TabDeactiveList = Children(go, "TabDeactive", 2);
+			make.IndexActiveList = Children(go, "IndexActive", 4);
+			make.IndexDeactiveList = Children(go, "IndexDeactive", 4);
+		}, typeof(cUIProductJewelStone));
+
+		// A line of evolution: a row a recipe (its piece and two items), then the piece it ends in.
+		Popup("UI/Popup_EquipEvolution", go =>
+		{
+			UIDraggablePanel2 list = go.GetComponent<cUIEquipEvolution>().ScrollView;
+			Row(list, typeof(cUIEquipEvolutionListItem));
+			cUIEquipEvolutionListItem row = list.Template.GetComponent<cUIEquipEvolutionListItem>();
+			row.MatItem = new cUIEquipEvolutionListItem.cUIMatItem[2];
+			SceneTable.FillPlaceholders(row);
+		}, typeof(cUIEquipEvolution));
+
+		// The hero detail (its equipment part, HeroDetailEquipment) and what its equipment opens: a piece's choices, putting it on
+		// an empty slot or in place of another (each piece's ten stat lines and sockets), taking it off, selling it.
+		Popup("UI/Popup_HeroDetailRenewal_New", HeroDetailEquipment, typeof(cHeroDetail));
+		Popup("UI/Popup_UpgradeEquipItem", go => SlotInfo(go.GetComponent<cUIUpgradeEquipItemPopup>().mSlotInfo), typeof(cUIUpgradeEquipItemPopup));
+		Popup("UI/Popup_EmptyChangeEquipItem", go => SlotInfo(go.GetComponent<cUIEmptyChangeEquipItemPopup>().mSlotInfo), typeof(cUIEmptyChangeEquipItemPopup));
+		Popup("UI/Popup_ChangeEquipItem", go => go.GetComponent<cUIChangeEquipItemPopup>().SpecialType = Items<UILabel>(go, "SpecialType", 2), typeof(cUIChangeEquipItemPopup));
+		Popup("UI/Popup_EquipItem_Release", typeof(cUIAskEquipItemRelease));
+		Popup("UI/Popup_AskSellEquipItem", typeof(cUIAskUpgradeEquipItemPopup));
+
+		// The emperor socket of a legend piece: the drills to choose from.
+		Popup("UI/Popup_AddEmperorSocket", go => Row(go.GetComponent<cUIAddEmperorSocket>().ScrollView, typeof(cEquipChoice_New)), typeof(cUIAddEmperorSocket));
 
 		// A piece of the bag tapped: its sockets, then enchant, build-up, jewels, sockets, sale.
 		Popup("UI/Popup_InventoryItemTouchByEquip", go => SlotInfo(go.GetComponent<cUIInventoryItemTouchByEquip>().SlotInfo), typeof(cUIInventoryItemTouchByEquip));
@@ -109,10 +166,6 @@ public static partial class Prefabs
 			equip.mHeroDetailEquip.mHeroDetailEquipEnchant = equip.mHeroDetailEquipEnchant;
 			Row(equip.mHeroDetailEquip.mScrollView, typeof(cEquipChoice_New));
 			Row(equip.mHeroDetailEquipEnchant.mBaseScrollView, typeof(cEquipBaseList));
-			SortMenu(equip.mHeroDetailEquip.SortMenu);
-			equip.mHeroDetailEquipEnchant.mMaterialEquip = Inline<cUIEquipIcon>(equip.mHeroDetailEquipEnchant.gameObject, "Material", 5);
-			equip.mHeroDetailEquipSocket._targetUI = Inline<cUIEquipIcon>(equip.mHeroDetailEquipSocket.gameObject, "Target", 1)[0];
-			equip.mHeroDetailEquipSocket._mtrlUI = Inline<cUIEquipIcon>(equip.mHeroDetailEquipSocket.gameObject, "Drill", 1)[0];
 		}, typeof(cPopupHeroDetailEquip));
 		Popup("UI/Popup_HeroDetailEquip_Upgrade", go =>
 		{
@@ -120,37 +173,37 @@ public static partial class Prefabs
 			// piece's lines of stats (five stats, three options, two extra options).
 			cPopupEquipEnchantResult result = go.GetComponent<cPopupEquipEnchantResult>();
 			result.mStateList = Items<UILabel>(go, "State", 10);
-			result.mMaterialIcon = Inline<cUIResultEquip>(go, "Material", 5);
 			result.mMaterialEffect_pos = Children(go, "EffectPos", 5);
 			result.mMat_success = Template(go.transform, typeof(cEquipEffectState));
 			result.mMat_fail = Template(go.transform, typeof(cEquipEffectState));
 		}, typeof(cPopupEquipEnchantResult));
 	}
 
-	// A sort menu's item template and its background widget.
-	static void SortMenu(cUISortMenu menu)
+	// The hero detail's equipment, its panels wired a level further: the list of the bag's pieces; what a change of
+	// equipment redraws (the heroes to compare, the stat graph's five corners and its line and point at each).
+	public static void HeroDetailEquipment(GameObject go)
 	{
-		menu.MenuPrefab = Template(menu.transform, typeof(cUISortMenuItem));
-		if (menu.ActiveBackground.GetComponent<UIWidget>() == null) menu.ActiveBackground.AddComponent<UIWidget>();
+		cHeroDetail detail = go.GetComponent<cHeroDetail>();
+		foreach (MonoBehaviour panel in new MonoBehaviour[] { detail.mHeroDetailInfo, detail.mHeroDetailLayout, detail.mHeroDetailEquip, detail.mHeroDetailEquipEnchant,
+			detail.mHeroDetailEquipLayout, detail.mHeroDetailEquipMerge, detail.mHeroDetailEquipSocket })
+			Deep(panel.gameObject, 1);
+		Row(detail.mHeroDetailInfo.EquipScrollView, typeof(cUIEquipChoiceRenewal));
+		Row(detail.mHeroDetailEquip.mScrollView, typeof(cEquipChoice_New));
+		UnityEngine.Object.DestroyImmediate(detail.mHeroDetailEquip.mHeroDetailEquipEnchant.gameObject);
+		detail.mHeroDetailEquip.mHeroDetailEquipEnchant = detail.mHeroDetailEquipEnchant;
+		Row(detail.mHeroDetailLayout.mScrollView, typeof(cHeroCompareList));
+		cUIStatusGraph graph = detail.mStatusGraph;
+		graph.MaxPositions = Children(graph.gameObject, "Max", cUIStatusGraph.STATUS_COUNT).Select(c => c.transform).ToArray();
+		graph.TargetPrefab = Template(graph.transform, typeof(cUIStatusGraphTargetWidgets));
+		cUIStatusGraphTargetWidgets target = graph.TargetPrefab.GetComponent<cUIStatusGraphTargetWidgets>();
+		target.Lines = Items<UISprite>(graph.TargetPrefab, "Line", cUIStatusGraph.STATUS_COUNT);
+		target.Points = Items<UISprite>(graph.TargetPrefab, "Point", cUIStatusGraph.STATUS_COUNT);
 	}
 
 	// A piece's two sockets and its emperor socket, each shown empty, filled or closed.
 	static void SlotInfo(cUIUpgradeEquipItemSlotInfo info)
 	{
-		info.Slots = Inline<cUIUpgradeEquipItemSlotInfo.SlotCollection>(info.gameObject, "Slot", 2);
-	}
-
-	// count instances of a [Serializable] group of widgets, each widget a blank child of the prefab.
-	static T[] Inline<T>(GameObject go, string name, int count) where T : new()
-	{
-		T[] items = new T[count];
-		for (int i = 0; i < count; i++)
-		{
-			items[i] = new T();
-			foreach (System.Reflection.FieldInfo f in typeof(T).GetFields())
-				if (f.FieldType == typeof(GameObject)) f.SetValue(items[i], Child(go, name + i + f.Name));
-				else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(items[i], Child(go, name + i + f.Name).AddComponent(f.FieldType));
-		}
-		return items;
+		info.Slots = new cUIUpgradeEquipItemSlotInfo.SlotCollection[2];
+		SceneTable.FillPlaceholders(info);
 	}
 }

@@ -12,7 +12,8 @@ namespace GameServer
 		public string GuildGrade = "G";		// "M" master, "E" elder, "G" member
 		public int GuildAttendanceDay, GuildRewardDay, GuildJoinDay;
 		public int GuildDailyPoint, GuildWeeklyPoint, GuildPointDay, GuildPointWeek;
-		public int LastConnect = Now;
+		public int GuildBattleDay, GuildBattlePlays, GuildBattleAdds;	// the day's guild battles played and bought
+		public Battle GuildBattle;										// the guild battle being fought
 
 		// The leader of the first party (the lord's own face when no party was saved).
 		public int LeaderInfoNo
@@ -46,6 +47,9 @@ namespace GameServer
 		public readonly List<Account> Members = new List<Account>();
 		public readonly List<Account> Requests = new List<Account>();
 		public readonly Dictionary<int, int> Attendance = new Dictionary<int, int>();	// day -> members who attended
+		public readonly List<BattleScore> BattleScores = new List<BattleScore>();			// each member's guild battle score a day
+
+		public class BattleScore { public int Day, Score; public Account Member; }
 
 		// Weeks start on day 0 of the unix clock (a Thursday) and last 7 days.
 		public static int Week { get { return Account.Today / 7; } }
@@ -56,5 +60,23 @@ namespace GameServer
 		public int WeekAttendance { get { return Enumerable.Range(Week * 7, 7).Count(d => AttendanceOn(d) > 0); } }
 
 		public Account Member(int user_no) { return Members.FirstOrDefault(m => m.UserNo == user_no); }
+	}
+	// A raid boss: a guild's (summoned with guild points), fought by many, each member's damage kept as their score.
+	public class Raid
+	{
+		public const int Prepare = 0, Progress = 1, Killed = 7, Failed = 9;
+
+		public int Seq, BossBattleInfoNo, BossInfoNo, Level, Zone, NeedAp, Status, StartDt, EndDt;
+		public string Map;
+		public long MaxHp, Hp;
+		public Guild Guild;
+		public readonly Dictionary<Account, Score> Scores = new Dictionary<Account, Score>();
+
+		public class Score { public long Damage; public int Battles, Attacks; }
+
+		public Score Of(Account a) { Score s; if (!Scores.TryGetValue(a, out s)) Scores[a] = s = new Score(); return s; }
+
+		// Its status now: a boss left alive past its end has failed.
+		public int StatusNow { get { return Status == Progress && EndDt <= Account.Now ? Failed : Status; } }
 	}
 }
