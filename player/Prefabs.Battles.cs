@@ -17,7 +17,7 @@ public static partial class Prefabs
 			Prefab("UI/BattleUI/" + name, go =>
 			{
 				cUIBattleMain ui = go.GetComponent<cUIBattleMain>();
-				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
+				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUINewLand" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
 				ui.ColosseumInfo.gameObject.SetActive(colosseum);
 				if (colosseum) Deep(ui.ColosseumInfo.gameObject, 1);	// its gauges' bars, wired inside
 				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");

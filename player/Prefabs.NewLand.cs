@@ -27,6 +27,20 @@ public static partial class Prefabs
 			Popup("UI/" + name, LandResult, typeof(cUINewLandResultPopup), typeof(Animation));
 		Popup("UI/Popup_ResultLose_Occupation", typeof(cGameResultPopupBase), typeof(Animation));
 
+		// Occupy: the search's range, then a land to occupy (its three buffs, five defenders, up to three lands near it, three
+		// buffs to buy); its stars and its gold cost each stand in a tag of their own, which the popup switches.
+		Popup("UI/Popup_Plunder_GpsSetup", typeof(cUIGPSSearchRange));
+		Popup("UI/Popup_Plunder_Land_Search_By_LocalOccupy_New", go =>
+		{
+			cUIOccupyTargetInfo target = go.GetComponent<cUIOccupyTargetInfo>();
+			target.Buff = Items<cUILandBuffInfo>(go, "Buff", 3);
+			target.Heros = Items<cUILandHeroInfo>(go, "Hero", 5);
+			target.LandIconMark = Items<cUILandIconMark>(go, "LandIconMark", 3);
+			target.ItemSelect = Children(go, "ItemSelect", 3);
+			target.StartCostLabel.transform.parent = Child(go, "StartCost").transform;
+			target.StartCostGoldLabel.transform.parent = Child(go, "StartCostGold").transform;
+		}, typeof(cUIOccupyTargetInfo));
+
 		// Explore: the search's effect over three map images (their default sprites: no map is downloaded), then the land found
 		// with its five defenders and up to three lands near it, and the slot to register it on.
 		Popup("UI/Popup_Plunder_Search_New", go =>

@@ -551,6 +551,7 @@ public static class Protocol
 	public static void GpsSwitch(int is_on, tNetworkReceiver r) { Send(ServerCmd.GPS_SWITCH, r, "is_on", is_on); }
 	public static void NewLandMyInfo(tNetworkReceiver r) { Send(ServerCmd.NEWLAND_MY_INFO, r); }
 	public static void NewLandMyInfoSimple(tNetworkReceiver r) { Send(ServerCmd.NEWLAND_MY_INFO_SIMPLE, r); }
+	public static void NewLandHotLandListInfo(tNetworkReceiver r) { Send(ServerCmd.NEWLAND_HOT_LAND_LIST_INFO, r); }
 	public static void NewLandExplorer(int gps_longitude, int gps_latitude, bool is_use_gold, bool is_tutorial, tNetworkReceiver r) { Send(ServerCmd.NEWLAND_EXPLORER_LAND, r, "gps_longitude", gps_longitude, "gps_latitude", gps_latitude, "is_use_gold", is_use_gold, "is_tutorial", is_tutorial); }
 	public static void NewLandRegister(string land_name, int land_seq, int land_type, int land_position, tNetworkReceiver r) { Send(ServerCmd.NEWLAND_REGISTER, r, "land_name", land_name, "land_seq", land_seq, "land_type", land_type, "land_position", land_position); }
 	public static void NewLandChangeName(int land_seq, string land_name, tNetworkReceiver r) { Send(ServerCmd.NEWLAND_CHANGE_NAME, r, "land_seq", land_seq, "land_name", land_name); }

@@ -590,6 +590,7 @@ public class SceneLoaderBase : MonoBehaviour
                 case "NewLandLobby_New":
                     int guild_no = GlobalData.Instance.UserInfo.mGuildNo;
                     Protocol.NewLandMyInfo(new tNetworkReceiver(this, ResultNewLandGetMyLandList, cNetworkManager.ERetryType.ForceRetry));
+                    Protocol.NewLandHotLandListInfo(new tNetworkReceiver(this, ResultHotLandListInfo, cNetworkManager.ERetryType.ForceRetry));
                     
                     // The registered hire-soldier list is cleared only for players in a guild.
                     if (guild_no > 0)

@@ -37,9 +37,19 @@ public class cNewLandBCLoader : cBattleControllerLoader
         additionalData = -1;
     }
 
+    /// <summary>
+    /// Both teams' gauges under the two players' names (the damage meter's) and leaders.
+    /// </summary>
     protected override void InitBattle()
     {
         Core.SetEnemyData();
+        View.BattleUI.ColosseumInfo.InitWithReplayData(cDamageMeterManager.Instance.AttackerInfo.nickname, cDamageMeterManager.Instance.DefenderInfo.nickname,
+            GetLeaderInfoNo(Core.UserTeam), GetLeaderInfoNo(Core.EnemyTeam), false);
+    }
+
+    private int GetLeaderInfoNo(cTeamInfo team)
+    {
+        return team.LeaderHero != null ? team.LeaderHero.hero_info_no : team.GetHeroList()[0].hero_info_no;
     }
 
     protected override void MakeEnemyActorComplete()

@@ -27,5 +27,10 @@ namespace GameServer
 		// The day's counters (LandDay), the plunders left and when the next comes, the axes gathered.
 		public int LandDay, LandSearches, LandOccupies, Reclaims, PlunderLeft = -1, PlunderFrom, AxCount;
 		public int PlunderTarget;	// the user number of the home land offered to plunder
+		public int OccupyTarget;	// the seq of the land offered (or held) to occupy
+
+		// A land another account took from a slot of this one: it may be taken back until Until.
+		public class LostLand { public int LandSeq, Position, TakerNo, Until, Battle; }
+		public List<LostLand> LostLands = new List<LostLand>();
 	}
 }

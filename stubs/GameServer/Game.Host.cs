@@ -40,7 +40,7 @@ namespace GameServer
 					if (!a.Heroes.Any(h => h.No == hero)) throw new Fail(401);
 					parties.Add(new Account.PartySlot { SortNo = t + 1, SlotNo = slot, HeroNo = hero, IsLeader = (int)leaders[t] == slot ? 1 : 0 });
 				}
-			if (List(r, "land_seq").Count > 0) throw new Fail(401);	// the account holds no land
+			PostLandTeams(a, r);
 			a.Parties = parties;
 			for (int t = 0; t < talents.Count; t++) a.PartyTalents[t + 1] = (int)talents[t];
 			return Json.Obj();

@@ -12,7 +12,9 @@ namespace GameServer
 		// Server settings a real server would take from its own tables.
 		const int LandSearchMax = 3, LandSearchGold = 1000, LandOccupyMax = 3, PlunderMax = 5, PlunderAddMinutes = 60, PlunderSearchGold = 500,
 			OccupySearchGold = 500, LandNearRange = 10000, ReclaimMax = 3, ReclaimCostStep = 10, ReclaimCostMax = 50, ReclaimAp = 5, AxMax = 10, HomeRewardMinutes = 60,
-			PlunderPickSeconds = 120, PlunderStars = 50, PlunderWinPoints = 100, PlunderLosePoints = 20;
+			PlunderPickSeconds = 120, PlunderStars = 50, PlunderWinPoints = 100, PlunderLosePoints = 20,
+			OccupyWinPoints = 200, OccupyLosePoints = 40, ReclaimSeconds = 86400, MicroDegreesBy10m = 90, HotLandFrom = 0, HotLandTo = 24, HotLandRank = 1;
+		static readonly int[] HotLandStars = { 0, 30, 60, 90 };	// a hot land's stars by its rank
 
 		// A land's status: held by its owner on a slot, or explored and not yet registered.
 		const int LandHeld = 0, LandTemporary = 1;
@@ -36,6 +38,22 @@ namespace GameServer
 			On(ServerCmd.NEWLAND_REGISTER, LandRegister);
 			On(ServerCmd.NEWLAND_SEARCH_FOR_PLUNDER, PlunderSearch);
 			On(ServerCmd.NEWLAND_PLUNDER_START, PlunderStart);
+			On(ServerCmd.NEWLAND_SEARCH_FOR_NEAR_OCCUPY, OccupyNearSearch);
+			On(ServerCmd.NEWLAND_RESERVE_FOR_NEAR_OCCUPY, (a, r) => { Json.Int(r, "land_type"); return OccupyOffer(a, Json.Int(r, "land_seq")); });
+			On(ServerCmd.NEWLAND_SEARCH_ALL_AREA_OCCUPY, OccupyAllSearch);
+			On(ServerCmd.NEWLAND_OCCUPY_START, (a, r) => OccupyStart(a, r, Json.Int(r, "land_seq"), Json.Int(r, "is_use_star") == 1 ? -1 : 0));
+			On(ServerCmd.NEWLAND_HOT_LAND_LIST_INFO, (a, r) => Json.Obj("start_time_for_hot_land", HotLandFrom, "end_time_for_hot_land", HotLandTo,
+				"today_hot_land_list", Json.Arr(HotLands(), p => HotLandJson(p.Key, p.Value)), "tomorrow_hot_land_list", Json.Empty(),
+				"hot_land_occupy_for_rare_cost_by_star_array", Json.Arr(HotLandStars, n => new JsonData(n)),
+				"hot_land_occupy_for_special_cost_by_star_array", Json.Arr(HotLandStars, n => new JsonData(n))));
+			On(ServerCmd.NEWLAND_DETAIL_INFO_HOT_LAND, (a, r) => OccupyOffer(a, HotLand(Json.Int(r, "land_hot_stage_seq")).Seq));
+			On(ServerCmd.NEWLAND_RESERVE_FOR_HOT_LAND_OCCUPY, (a, r) => OccupyOffer(a, HotLand(Json.Int(r, "land_hot_stage_seq")).Seq));
+			On(ServerCmd.NEWLAND_START_HOT_LAND_OCCUPY, (a, r) => { Account.Land l = HotLand(Json.Int(r, "land_hot_stage_seq"));
+				return OccupyStart(a, r, l.Seq, HotLandStars[HotLandRank]); });
+			On(ServerCmd.NEWLAND_RECLAIM_ENEMY_INFO, ReclaimEnemyInfo);
+			On(ServerCmd.NEWLAND_RECLAIM_START, ReclaimStart);
+			On(ServerCmd.NEWLAND_RECLAIM_GIVE_UP, (a, r) => { int position = Json.Int(r, "land_position");
+				if (a.LostLands.RemoveAll(x => x.Position == position) == 0) throw new Fail(404); return Json.Obj(); });
 			On(ServerCmd.NEWLAND_GET_HISTORY, (a, r) => { int type = Json.Int(r, "history_type");
 				return Json.Obj("land_plunder_history_list", Json.Arr(mLandBattles.Where(b => (b.Attacker == a.UserNo || b.Defender == a.UserNo) && (b.HomeLand == (type == 1))), b => b.Row(a))); });
 		}
@@ -166,6 +184,213 @@ namespace GameServer
 			string[] names = { "", "newland_buff_price_atk", "newland_buff_price_def", "newland_buff_price_hp" };
 			if (type < 0 || type >= names.Length) throw new ParamError("buy_buff_type");
 			return type == 0 ? 0 : Constant(names[type]);
+		}
+
+		#endregion
+
+		#region occupy
+
+		// The lands other accounts hold, with their owners.
+		IEnumerable<KeyValuePair<Account, Account.Land>> OthersLands(Account a)
+		{
+			return mByUser.Values.Where(x => x != a && !x.Withdrawn)
+				.SelectMany(x => x.Lands.Where(l => l.Status == LandHeld).Select(l => new KeyValuePair<Account, Account.Land>(x, l)));
+		}
+
+		JsonData PostedOn(Account owner, IEnumerable<Account.Land> lands)
+		{
+			JsonData list = Json.Empty();
+			foreach (JsonData h in PostedJson(owner))
+				if (lands.Any(l => l.Seq == (int)h["land_seq"])) list.Add(h);
+			return list;
+		}
+
+		// The lands other accounts hold within the range searched (10 m a step) of the device's position; each with its owner.
+		JsonData OccupyNearSearch(Account a, JsonData r)
+		{
+			int lon = Json.Int(r, "gps_longitude"), lat = Json.Int(r, "gps_latitude"), range = Json.Int(r, "search_range") * MicroDegreesBy10m;
+			List<KeyValuePair<Account, Account.Land>> near = OthersLands(a).Where(p => Math.Abs(p.Value.Lat - lat) <= range && Math.Abs(p.Value.Lon - lon) <= range).ToList();
+			JsonData posted = Json.Empty();
+			foreach (Account owner in near.Select(p => p.Key).Distinct())
+				foreach (JsonData h in PostedOn(owner, near.Where(p => p.Key == owner).Select(p => p.Value))) posted.Add(h);
+			return WithMoney(a, Json.Obj("land_list", Json.Arr(near, p => LandJson(p.Key, p.Value)), "posting_mercenary_list", posted, "hire_soldier_list", Json.Empty()));
+		}
+
+		// Another account's land offered to the account to occupy (held for it): the land, its owner and the heroes posted on
+		// it, as the battle reads them. 404 no such land, 403 the account's own or one under protection.
+		JsonData OccupyOffer(Account a, int seq)
+		{
+			KeyValuePair<Account, Account.Land> p = OthersLands(a).FirstOrDefault(x => x.Value.Seq == seq);
+			if (p.Value == null) throw new Fail(a.Lands.Any(l => l.Seq == seq) ? 403 : 404);
+			if (p.Value.ProtectUntil > Account.Now) throw new Fail(403);
+			a.OccupyTarget = seq;
+			JsonData data = WithMoney(a, LandJson(p.Key, p.Value));
+			data["land_info"] = LandJson(p.Key, p.Value);
+			data["last_connect"] = p.Key.LastConnect;
+			data["posting_mercenary_list"] = PostedOn(p.Key, new[] { p.Value });
+			data["talent_list"] = Json.Empty();
+			return data;
+		}
+
+		// A land of another account anywhere, for its gold (search_cost_for_occupy_by_gold): one mining the kind of stone searched
+		// (search_type: 1 water, 2 fire, 3 wood, 4 dark; else any), the next after the one offered last. 403 not enough gold,
+		// 404 no land to offer.
+		JsonData OccupyAllSearch(Account a, JsonData r)
+		{
+			int[] stones = { 0, 70002, 70001, 70003, 70004 };
+			int type = Json.Int(r, "search_type");
+			if (a.Gold < OccupySearchGold) throw new Fail(403);
+			List<Account.Land> lands = OthersLands(a).Select(p => p.Value).Where(l => l.ProtectUntil <= Account.Now).OrderBy(l => l.Seq).ToList();
+			if (type > 0 && type < stones.Length && lands.Any(l => l.MiningItem == stones[type])) lands.RemoveAll(l => l.MiningItem != stones[type]);
+			if (lands.Count == 0) throw new Fail(404);
+			a.Gold -= OccupySearchGold;
+			return OccupyOffer(a, (lands.FirstOrDefault(l => l.Seq > a.OccupyTarget) ?? lands[0]).Seq);
+		}
+
+		// The occupation of the land offered onto a slot of the account's (land_position), as the client's simulation ended it: a
+		// win takes the land from its owner, who may take it back for a day; either way the battle is kept for both histories.
+		// It costs the land type's gold (land_occupy_cost_list) while the day's occupations last, then stars (is_use_star); a
+		// hot land always costs its stars. 404 not the land offered, 403 a slot the home land doesn't open, or not enough gold
+		// or stars.
+		JsonData OccupyStart(Account a, JsonData r, int seq, int stars)
+		{
+			LandToday(a);
+			KeyValuePair<Account, Account.Land> p = OthersLands(a).FirstOrDefault(x => x.Value.Seq == seq);
+			int position = Json.Int(r, "land_position"), buff = BuffPrice(Json.Int(r, "buy_buff_type"));
+			bool win = Json.Int(r, "battle_result") == 1;
+			if (a.OccupyTarget != seq || p.Value == null) throw new Fail(404);
+			if (stars < 0) stars = Constant("newland_occupy_star_cost");
+			int gold = buff + (stars == 0 ? LandOccupyGold(p.Value.Type) : 0);
+			if (stars == 0 && a.LandOccupies >= LandOccupyMax) throw new Fail(403);
+			if (position < 0 || position >= LandSlots(a) || a.Gold < gold || a.Star < stars) throw new Fail(403);
+			a.Gold -= gold;
+			a.Star -= stars;
+			a.LandOccupies++;
+			a.OccupyTarget = 0;
+
+			LandBattle b = NewLandBattle(a, p.Key, r, win ? -1 : -2);
+			b.LandName = p.Value.Name;
+			b.LandType = p.Value.Type;
+			b.LandPosition = p.Value.Position;
+			if (win)
+			{
+				p.Key.LostLands.Add(new Account.LostLand { LandSeq = p.Value.Seq, Position = p.Value.Position, TakerNo = a.UserNo, Until = Account.Now + ReclaimSeconds, Battle = b.Seq });
+				MoveLand(p.Key, a, p.Value, position);
+			}
+			AddLevelUpPoints(a, win ? OccupyWinPoints : OccupyLosePoints);
+			return WithMoney(a, Json.Obj("result_type", win ? 1 : 0, "level_up_point", a.LevelUpPoint, "home_land_level", a.HomeLandLevel));
+		}
+
+		// A land onto a slot of its new owner (what stood there is let go), without the heroes posted on it.
+		static void MoveLand(Account from, Account to, Account.Land land, int position)
+		{
+			from.Lands.Remove(land);
+			to.Lands.RemoveAll(l => l.Position == position && l.Status == LandHeld);
+			land.OwnerNo = to.UserNo;
+			land.Position = position;
+			land.Posted.Clear();
+			land.MinedFrom = land.RewardFrom = Account.Now;
+			to.Lands.Add(land);
+		}
+
+		// A land type's gold to occupy it (land_occupy_cost_list): 1000 a grade.
+		static int LandOccupyGold(int type) { return 1000 * type; }
+
+		// The hot lands: the landmark and rare lands (types 2 and 3) that accounts hold, each a stage of its own seq.
+		IEnumerable<KeyValuePair<Account, Account.Land>> HotLands()
+		{
+			return mByUser.Values.Where(x => !x.Withdrawn)
+				.SelectMany(x => x.Lands.Where(l => l.Status == LandHeld && (l.Type == 2 || l.Type == 3)).Select(l => new KeyValuePair<Account, Account.Land>(x, l)));
+		}
+
+		Account.Land HotLand(int stage)
+		{
+			Account.Land l = HotLands().Select(p => p.Value).FirstOrDefault(x => x.Seq == stage);
+			if (l == null) throw new Fail(404);
+			return l;
+		}
+
+		static JsonData HotLandJson(Account owner, Account.Land l)
+		{
+			JsonData data = LandJson(owner, l);
+			data["land_hot_stage_seq"] = l.Seq;
+			data["rank"] = HotLandRank;
+			data["accum_star_cnt"] = HotLandStars[HotLandRank];
+			data["hp_plus_left_sec"] = data["attack_plus_left_sec"] = data["defense_plus_left_sec"] = 0;
+			return data;
+		}
+
+		#endregion
+
+		#region reclaim
+
+		// The lands taken from the account that it may still take back (those their takers still hold), as tNewLandReclaimLandInfo.
+		JsonData ReclaimLands(Account a)
+		{
+			a.LostLands.RemoveAll(x => x.Until <= Account.Now || LostLandTaker(x) == null);
+			return Json.Arr(a.LostLands, x =>
+			{
+				Account taker = LostLandTaker(x);
+				Account.Land l = taker.Lands.First(y => y.Seq == x.LandSeq);
+				return Json.Obj("land_seq", l.Seq, "land_position", x.Position, "land_type", l.Type, "land_name", l.Name, "nick_name", taker.Nick,
+					"provocation_message", taker.ProvocationMessage, "mining_gold_cnt_by_min", l.MiningGoldByMin, "mining_item_info_no", l.MiningItem,
+					"mining_item_cnt_by_min", l.MiningItemByMin, "reclaim_remain_sec", x.Until - Account.Now);
+			});
+		}
+
+		Account LostLandTaker(Account.LostLand x)
+		{
+			Account taker;
+			return mByUser.TryGetValue(x.TakerNo, out taker) && taker.Lands.Any(l => l.Seq == x.LandSeq && l.Status == LandHeld) ? taker : null;
+		}
+
+		Account.LostLand LostLand(Account a, int seq)
+		{
+			ReclaimLands(a);
+			Account.LostLand x = a.LostLands.FirstOrDefault(y => y.LandSeq == seq);
+			if (x == null) throw new Fail(404);
+			return x;
+		}
+
+		// Who took the land and the team that took it (deflated, base64), as the reclaim's battle reads it.
+		JsonData ReclaimEnemyInfo(Account a, JsonData r)
+		{
+			Account.LostLand x = LostLand(a, Json.Int(r, "land_seq"));
+			Account taker = LostLandTaker(x);
+			string team = mLandBattles.First(b => b.Seq == x.Battle).AttackerInfo;
+			return Json.Obj("attacker_user_nickname", taker.Nick, "attacker_level", taker.LordLevel, "attacker_guild_icon", 0,
+				"attacker_info", Convert.ToBase64String(NetUtil.CompressSharpZipLib(System.Text.Encoding.UTF8.GetBytes(team))));
+		}
+
+		// Taking a lost land back onto its slot, as the client's simulation ended it: the day's reclaims are free, then each costs
+		// ReclaimCostStep stars more (up to ReclaimCostMax, is_use_star). 404 no such lost land, 403 none free left and no stars
+		// asked for, or not enough stars or gold.
+		JsonData ReclaimStart(Account a, JsonData r)
+		{
+			LandToday(a);
+			Account.LostLand x = LostLand(a, Json.Int(r, "land_seq"));
+			Account taker = LostLandTaker(x);
+			bool win = Json.Int(r, "battle_result") == 1, star = Json.Int(r, "is_use_star") == 1;
+			int buff = BuffPrice(Json.Int(r, "buy_buff_type"));
+			int stars = a.Reclaims < ReclaimMax ? 0 : Math.Min(ReclaimCostMax, (a.Reclaims - ReclaimMax + 1) * ReclaimCostStep);
+			if (stars > 0 && (!star || a.Star < stars) || a.Gold < buff) throw new Fail(403);
+			a.Star -= stars;
+			a.Gold -= buff;
+			a.Reclaims++;
+
+			Account.Land land = taker.Lands.First(l => l.Seq == x.LandSeq);
+			LandBattle b = NewLandBattle(a, taker, r, win ? -3 : -4);
+			b.LandName = land.Name;
+			b.LandType = land.Type;
+			b.LandPosition = x.Position;
+			if (win)
+			{
+				a.LostLands.Remove(x);
+				MoveLand(taker, a, land, x.Position);
+			}
+			return WithMoney(a, Json.Obj("result_type", win ? 1 : 0, "level_up_point", a.LevelUpPoint, "home_land_level", a.HomeLandLevel,
+				"today_reclaim_cnt", a.Reclaims, "max_reclaim_cnt", ReclaimMax, "paid_reclaim_cnt", Math.Max(0, a.Reclaims - ReclaimMax),
+				"added_land_reclaim_cost", ReclaimCostStep, "max_land_reclaim_cost", ReclaimCostMax));
 		}
 
 		#endregion
@@ -304,7 +529,8 @@ namespace GameServer
 			data["land_list"] = Json.Arr(a.Lands, l => LandJson(a, l));
 			data["posting_mercenary_list"] = PostedJson(a);
 			data["hire_soldier_list"] = Json.Empty();
-			data["reclaim_land_list"] = Json.Empty();
+			data["reclaim_land_list"] = ReclaimLands(a);
+			data["land_occupy_cost_list"] = Json.Arr(new[] { 1, 2, 3, 4 }, t => Json.Obj("land_type", t, "cost", LandOccupyGold(t)));
 			data["land_plunder_max_cnt"] = PlunderMax;
 			data["land_plunder_left_cnt"] = a.PlunderLeft;
 			data["land_plunder_base_dt"] = a.PlunderFrom;
@@ -346,6 +572,29 @@ namespace GameServer
 				"past_reward_seconds", Account.Now - l.RewardFrom, "remain_sec_protection", l.ProtectUntil - Account.Now,
 				"attack_plus_level", l.AttackLevel, "defense_plus_level", l.DefenseLevel, "hp_plus_level", l.HpLevel,
 				"target_user_nickname", owner.Nick, "target_user_no", owner.UserNo, "target_user_level", owner.LordLevel);
+		}
+
+		// The heroes posted on the account's lands, as the team screens save them (land_party_list: five slots a land,
+		// land_leader_index, land_seq). 401 a land not the account's.
+		void PostLandTeams(Account a, JsonData r)
+		{
+			JsonData teams = List(r, "land_party_list"), leaders = List(r, "land_leader_index"), seqs = List(r, "land_seq");
+			if (leaders.Count != teams.Count || seqs.Count != teams.Count) throw new ParamError("land_seq");
+			Dictionary<Account.Land, List<Account.PartySlot>> posted = new Dictionary<Account.Land, List<Account.PartySlot>>();
+			for (int t = 0; t < teams.Count; t++)
+			{
+				Account.Land l = a.Lands.FirstOrDefault(x => x.Seq == (int)seqs[t]);
+				if (l == null) throw new Fail(401);
+				posted[l] = new List<Account.PartySlot>();
+				for (int slot = 0; slot < teams[t].Count; slot++)
+				{
+					int hero = (int)teams[t][slot];
+					if (hero <= 0) continue;
+					if (!a.Heroes.Any(h => h.No == hero)) throw new Fail(401);
+					posted[l].Add(new Account.PartySlot { SlotNo = slot, HeroNo = hero, IsLeader = (int)leaders[t] == slot ? 1 : 0 });
+				}
+			}
+			foreach (Account.Land l in a.Lands) l.Posted = posted.ContainsKey(l) ? posted[l] : new List<Account.PartySlot>();
 		}
 
 		// The heroes posted on the account's lands.

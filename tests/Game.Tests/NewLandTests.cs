@@ -48,6 +48,25 @@ public class NewLandFixture : LobbyFixture
         return Server.Game.FindAccount(nick);
     }
 
+    // A command of the account, as its own client would send it.
+    public JsonData Call(GameServer.Account a, int cmd, params object[] parameters)
+    {
+        JsonData request = GameServer.Json.Obj(parameters);
+        request["cmd"] = cmd;
+        request["user_no"] = a.UserNo;
+        request["session"] = a.Session;
+        lock (Server.Game) return Answer(request);
+    }
+
+    // A land the other player explores at the place and registers on its first slot (what stood there is let go); its seq.
+    public int RivalLand(int latitude, int longitude, string name)
+    {
+        lock (Server.Game) Rival.LandSearches = 0;
+        int seq = (int)Call(Rival, ServerCmd.NEWLAND_EXPLORER_LAND, "gps_longitude", longitude, "gps_latitude", latitude, "is_use_gold", 0, "is_tutorial", 0)["land_info"]["land_seq"];
+        Call(Rival, ServerCmd.NEWLAND_REGISTER, "land_name", name, "land_seq", seq, "land_type", 1, "land_position", 0);
+        return seq;
+    }
+
     JsonData Answer(JsonData request)
     {
         JsonData reply = JsonMapper.ToObject(Server.Game.Answer(request.ToJson()));
@@ -130,5 +149,31 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mOut.WriteLine(LobbyFixture.Scene);
         mOut.WriteLine(Taps.Look());
         mOut.WriteLine(mGame.Account.LevelUpPoint + " " + string.Join(",", mGame.Account.StoneStorage.Select(k => k.Key + ":" + k.Value)) + " rival " + string.Join(",", mGame.Rival.StoneStorage.Select(k => k.Key + ":" + k.Value)));
+    }
+
+    [Fact]
+    public void OccupyProbe()
+    {
+        int seq = mGame.RivalLand(37501000, 127250000, "Rival Hill");
+        mGame.Change(a => { a.Lands.Clear(); a.LandOccupies = 0; mGame.Rival.Lands[0].Posted = mGame.Rival.Parties.Where(p => p.SortNo == 1).ToList(); });
+        ToLand();
+        mGame.Tap("OnLandSearchByNoneSelectLandPosition");
+        mGame.WaitFor<cUIPlunderSearchSelect>();
+        mGame.Tap("OnClickLocalSearch");
+        mGame.WaitFor<cUIGPSSearchRange>();
+        mGame.Tap("OnSearchButton");
+        mGame.Frames(10);
+        if (UnityEngine.Object.FindObjectOfType(typeof(cTermsGPS)) != null) mGame.Tap("OnAgree");
+        var target = mGame.WaitFor<cUIOccupyTargetInfo>(900);
+        mGame.Frames(30);
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnOccupy");
+        mGame.WaitFor<cUISelectMyLand>();
+        mGame.Tap("OnOccupy");
+        mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000);
+        mGame.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(cGameResultPopupBase)) != null, 9000);
+        mGame.Frames(100);
+        mOut.WriteLine(Taps.Look());
+        mOut.WriteLine(string.Join(";", mGame.Account.Lands.Select(l => l.Seq + " " + l.Name + " " + l.Position)) + " rival " + string.Join(";", mGame.Rival.Lands.Select(l => l.Seq + " " + l.Name)) + " lost " + mGame.Rival.LostLands.Count);
     }
 }
