@@ -18,6 +18,12 @@ public class cBattleCoreNewLandReclaim : cBattleCoreBase {
 		return null;
 	}
 
+	// The team that took the land defends it; the player's team takes the buff it bought.
+	public override void SetEnemyData() {
+		SetSimulateDefenderInfo( GlobalData.Instance.BattleSimulateDataManager.DefenderInfo, false );
+		SetBuff();
+	}
+
 	public override void SetUserHeroData() {
 		// The user team comes from placement group 1 after switching to the social group.
 		cPlacementGroupManager.Instance.SetCurrentGroupForSocialGroup();

@@ -156,14 +156,19 @@ public class cNewLandManager
 		mNewLandMyInfo = my_info;
 	}
 
-	/// <summary>
-	/// The target is held for the player priority_left_sec seconds (the target popup closes after).
-	/// </summary>
 	public void BuildPlunderTargetInfo(JsonData json_data)
 	{
 		cNewLandPlunderInfo info = new cNewLandPlunderInfo();
 		info.Build(json_data);
 		mPlunderTargetInfo = info;
+		SetPriorityLeftSeconds(json_data);
+	}
+
+	/// <summary>
+	/// A target offered is held for the player priority_left_sec seconds (its popup closes after).
+	/// </summary>
+	private void SetPriorityLeftSeconds(JsonData json_data)
+	{
 		if (json_data.ContainKey("priority_left_sec"))
 			DataInfo.SetPriorityLeftSeconds((int)json_data["priority_left_sec"]);
 	}
@@ -856,6 +861,7 @@ public class cNewLandManager
 			info.Build(res.ResultJson, false);
 			mSearchInfo = info;
 			DataInfo.previous_search_type = search_type;
+			SetPriorityLeftSeconds(res.ResultJson);
 			next(1);
 		}));
 	}
@@ -930,6 +936,7 @@ public class cNewLandManager
 			tNewLandReClaimDetailInfo info = new tNewLandReClaimDetailInfo();
 			info.Build(res.ResultJson);
 			mReClaimDetailInfo = info;
+			SetPriorityLeftSeconds(res.ResultJson);
 			next(1);
 		}));
 	}

@@ -244,7 +244,9 @@ namespace GameServer
 			if (type > 0 && type < stones.Length && lands.Any(l => l.MiningItem == stones[type])) lands.RemoveAll(l => l.MiningItem != stones[type]);
 			if (lands.Count == 0) throw new Fail(404);
 			a.Gold -= OccupySearchGold;
-			return OccupyOffer(a, (lands.FirstOrDefault(l => l.Seq > a.OccupyTarget) ?? lands[0]).Seq);
+			JsonData data = OccupyOffer(a, (lands.FirstOrDefault(l => l.Seq > a.OccupyTarget) ?? lands[0]).Seq);
+			data["priority_left_sec"] = PlunderPickSeconds;
+			return data;
 		}
 
 		// The occupation of the land offered onto a slot of the account's (land_position), as the client's simulation ended it: a
@@ -358,7 +360,7 @@ namespace GameServer
 			Account.LostLand x = LostLand(a, Json.Int(r, "land_seq"));
 			Account taker = LostLandTaker(x);
 			string team = mLandBattles.First(b => b.Seq == x.Battle).AttackerInfo;
-			return Json.Obj("attacker_user_nickname", taker.Nick, "attacker_level", taker.LordLevel, "attacker_guild_icon", 0,
+			return Json.Obj("priority_left_sec", PlunderPickSeconds, "attacker_user_nickname", taker.Nick, "attacker_level", taker.LordLevel, "attacker_guild_icon", 0,
 				"attacker_info", Convert.ToBase64String(NetUtil.CompressSharpZipLib(System.Text.Encoding.UTF8.GetBytes(team))));
 		}
 

@@ -67,6 +67,17 @@ public class NewLandFixture : LobbyFixture
         return seq;
     }
 
+    // The other player occupies the player's land on its first slot, winning with its social team.
+    public void RivalTakesLand(int seq)
+    {
+        JsonData team = GameServer.Json.Obj("mercenary_list", GameServer.Json.Arr(Rival.Parties.Where(p => p.SortNo == 1), p => GameServer.Json.Obj(
+            "mercenary_no", p.HeroNo, "mercenary_info_no", Rival.Heroes.First(h => h.No == p.HeroNo).InfoNo, "level", 1, "slot_no", p.SlotNo, "is_leader", p.IsLeader)),
+            "talent_list", GameServer.Json.Empty());
+        Call(Rival, ServerCmd.NEWLAND_SEARCH_ALL_AREA_OCCUPY, "search_type", 0);
+        Call(Rival, ServerCmd.NEWLAND_OCCUPY_START, "land_seq", seq, "land_position", 0, "buy_buff_type", 0, "is_use_star", 0, "battle_result", 1,
+            "random_seed", 1, "attacker_level", Rival.LordLevel, "defender_level", Account.LordLevel, "attacker_info", team.ToJson(), "defender_info", "{}");
+    }
+
     JsonData Answer(JsonData request)
     {
         JsonData reply = JsonMapper.ToObject(Server.Game.Answer(request.ToJson()));
@@ -175,5 +186,35 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mGame.Frames(100);
         mOut.WriteLine(Taps.Look());
         mOut.WriteLine(string.Join(";", mGame.Account.Lands.Select(l => l.Seq + " " + l.Name + " " + l.Position)) + " rival " + string.Join(";", mGame.Rival.Lands.Select(l => l.Seq + " " + l.Name)) + " lost " + mGame.Rival.LostLands.Count);
+    }
+
+    [Fact]
+    public void ReclaimProbe()
+    {
+        mGame.Change(a => { a.Lands.Clear(); a.LostLands.Clear(); a.Reclaims = 0; mGame.Rival.Lands.Clear(); mGame.Rival.Gold = 100000; mGame.Rival.LandOccupies = 0;
+            mGame.Rival.ProvocationMessage = "Come and take it"; a.LandSearches = 0; });
+        int seq;
+        lock (mGame.Server.Game)
+        {
+            seq = (int)mGame.Call(mGame.Account, ServerCmd.NEWLAND_EXPLORER_LAND, "gps_longitude", 1, "gps_latitude", 1, "is_use_gold", 0, "is_tutorial", 0)["land_info"]["land_seq"];
+            mGame.Call(mGame.Account, ServerCmd.NEWLAND_REGISTER, "land_name", "Home Field", "land_seq", seq, "land_type", 1, "land_position", 0);
+        }
+        mGame.RivalTakesLand(seq);
+        ToLand();
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnReclaimLand");
+        mGame.WaitFor<cUIReclaimMessageInfo>();
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnReclaimButton");
+        for (int i = 0; i < 10; i++) { mGame.Frames(10); mOut.WriteLine(i + ": " + string.Join(",", PopupBase.PopupStack.Select(p => p == null ? "null" : p.name + p.gameObject.activeInHierarchy)) + " " + (cNewLandManager.Instance.ReClaimDetailInfo == null)); }
+        var target = mGame.WaitFor<cUIOccupyTargetInfo>(900);
+        mGame.Frames(30);
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnOccupy");
+        mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000);
+        mGame.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(cGameResultPopupBase)) != null, 9000);
+        mGame.Frames(100);
+        mOut.WriteLine(Taps.Look());
+        mOut.WriteLine(string.Join(";", mGame.Account.Lands.Select(l => l.Seq + " " + l.Name + " " + l.Position)) + " rival " + string.Join(";", mGame.Rival.Lands.Select(l => l.Seq + " " + l.Name)) + " lost " + mGame.Account.LostLands.Count);
     }
 }
