@@ -6,14 +6,12 @@ public static partial class Prefabs
 {
 	static partial void FillNewLand()
 	{
-		Popup("UI/Popup_LandDetailInfo_New", typeof(cUIPopupLandDetailInfo));
 		Popup("UI/Popup_Message_Taunt", typeof(cUIReclaimMessageInfo));
 		Popup("UI/Popup_Plunder_Ax", typeof(cUINewlandAxReward));
 		Popup("UI/Popup_Plunder_DamgeHistory", go => Row(go.GetComponent<cUIPopupNewLandDamageHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandDamageHistory));
 		Popup("UI/Popup_Plunder_History", go => Row(go.GetComponent<cUIPopupNewLandHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandHistory));
 		Popup("UI/Popup_Plunder_Hot_Land", go => Row(go.GetComponent<cUIPopupNewLandHotList>().HotScrollView, typeof(cUINewLandHotListItem)), typeof(cUIPopupNewLandHotList));
 		Popup("UI/Popup_Plunder_Main_Lv_Up", typeof(cUIHomeLandLevelUP));
-		Popup("UI/Popup_Plunder_Main_New", typeof(cUIHomeLandDetailInfo));
 		Popup("UI/Popup_Plunder_Search_Select", typeof(cUIPlunderSearchSelect));
 		Popup("UI/Popup_Terms_GPS", typeof(cTermsGPS));
 		Popup("UI/Popup_ChoiceEvent", typeof(cUIChoiceEventPlunder));
@@ -40,6 +38,53 @@ public static partial class Prefabs
 			target.StartCostLabel.transform.parent = Child(go, "StartCost").transform;
 			target.StartCostGoldLabel.transform.parent = Child(go, "StartCostGold").transform;
 		}, typeof(cUIOccupyTargetInfo));
+
+		// A land's detail (its three buffs, five defenders) and its upgrades: three towers and three protections, each asked.
+		Popup("UI/Popup_LandDetailInfo_New", go =>
+		{
+			cUILandDetailInfo detail = go.GetComponent<cUIPopupLandDetailInfo>().DetailInfo;
+			detail.BuffInfo = Items<cUILandBuffInfo>(detail.gameObject, "Buff", 3);
+			detail.Heros = Items<cUILandHeroInfo>(detail.gameObject, "Hero", 5);
+			Deep(go, Levels + 1);
+		}, typeof(cUIPopupLandDetailInfo));
+		Popup("UI/Popup_Plunder_BuyStrengthen", go =>
+		{
+			cUIPopupNewLandUpgrade upgrade = go.GetComponent<cUIPopupNewLandUpgrade>();
+			upgrade.UpgradeItems = new cUIPopupNewLandUpgrade.UpgradeItem[3];
+			upgrade.ProtectItems = new cUIPopupNewLandUpgrade.ProtectItem[3];
+			SceneTable.FillPlaceholders(upgrade);
+		}, typeof(cUIPopupNewLandUpgrade));
+		Popup("UI/Popup_Plunder_StranghLand", typeof(cUIPopupNewLandUpgradeAsk));
+
+		// The home land's detail: three buffs, its social team on the 3x3 grid, four kinds of stones gained and five held (the
+		// gauges' sprites change with the amount); its five upgrades, each asked.
+		Popup("UI/Popup_Plunder_Main_New", go =>
+		{
+			cUIHomeLandDetailInfo home = go.GetComponent<cUIHomeLandDetailInfo>();
+			home.Buff = Items<cUILandBuffInfo>(go, "Buff", 3);
+			home.Heros = Items<cUILandHeroInfo>(go, "Hero", 9);
+			home.ResourceGain = Items<UILabel>(go, "ResourceGain", 4);
+			home.HaveResourceInfo = new cUIHomeLandDetailInfo.cUIHomeLandResourceInfo[5];
+			SceneTable.FillPlaceholders(home);
+			foreach (cUIHomeLandDetailInfo.cUIHomeLandResourceInfo held in home.HaveResourceInfo)
+				held.AmountSlider.foregroundWidget = Child(held.AmountSlider.gameObject, "Foreground").AddComponent<UISprite>();
+		}, typeof(cUIHomeLandDetailInfo));
+		Popup("UI/Popup_Plunder_Main_Upgrade", go =>
+		{
+			cUIPopupMainUpgrade upgrade = go.GetComponent<cUIPopupMainUpgrade>();
+			upgrade.UpgardeInfo = new cUIPopupMainUpgrade.cUIPopupMainUpgradeInfo[HomeUpgrades];
+			for (int i = 0; i < HomeUpgrades; i++)
+				upgrade.UpgardeInfo[i] = new cUIPopupMainUpgrade.cUIPopupMainUpgradeInfo { CurrentValue = new UILabel[2], NextValue = new UILabel[2] };
+			SceneTable.FillPlaceholders(upgrade);
+		}, typeof(cUIPopupMainUpgrade));
+		Popup("UI/popup_plunder_upgrade_ask", go =>
+		{
+			cUIPopupMainUpgradeAsk ask = go.GetComponent<cUIPopupMainUpgradeAsk>();
+			ask.UpgardeInfo = new cUIPopupMainUpgradeAsk.cUIUpgradeInfo[HomeUpgrades];
+			for (int i = 0; i < HomeUpgrades; i++)
+				ask.UpgardeInfo[i] = new cUIPopupMainUpgradeAsk.cUIUpgradeInfo { CurrentValue = new UILabel[2], NextValue = new UILabel[2] };
+			SceneTable.FillPlaceholders(ask);
+		}, typeof(cUIPopupMainUpgradeAsk));
 
 		// Explore: the search's effect over three map images (their default sprites: no map is downloaded), then the land found
 		// with its five defenders and up to three lands near it, and the slot to register it on.
@@ -78,6 +123,8 @@ public static partial class Prefabs
 		SceneTable.FillPlaceholders(target);
 		Deep(go, Levels + 1);
 	}
+
+	const int HomeUpgrades = 5;	// mining, storage, attack, defence, hp
 
 	static void LandResult(GameObject go)
 	{

@@ -13,7 +13,8 @@ namespace GameServer
 		const int LandSearchMax = 3, LandSearchGold = 1000, LandOccupyMax = 3, PlunderMax = 5, PlunderAddMinutes = 60, PlunderSearchGold = 500,
 			OccupySearchGold = 500, LandNearRange = 10000, ReclaimMax = 3, ReclaimCostStep = 10, ReclaimCostMax = 50, ReclaimAp = 5, AxMax = 10, HomeRewardMinutes = 60,
 			PlunderPickSeconds = 120, PlunderStars = 50, PlunderWinPoints = 100, PlunderLosePoints = 20,
-			OccupyWinPoints = 200, OccupyLosePoints = 40, ReclaimSeconds = 86400, MicroDegreesBy10m = 90, HotLandFrom = 0, HotLandTo = 24, HotLandRank = 1;
+			OccupyWinPoints = 200, OccupyLosePoints = 40, ReclaimSeconds = 86400, MicroDegreesBy10m = 90, HotLandFrom = 0, HotLandTo = 24, HotLandRank = 1,
+			LandTowerSeconds = 86400, HomeUpgradeResetStars = 200, LandRewardMinutes = 60, LandRewardInfo = 8801, HomeRewardGold = 1000;
 		static readonly int[] HotLandStars = { 0, 30, 60, 90 };	// a hot land's stars by its rank
 
 		// A land's status: held by its owner on a slot, or explored and not yet registered.
@@ -54,6 +55,20 @@ namespace GameServer
 			On(ServerCmd.NEWLAND_RECLAIM_START, ReclaimStart);
 			On(ServerCmd.NEWLAND_RECLAIM_GIVE_UP, (a, r) => { int position = Json.Int(r, "land_position");
 				if (a.LostLands.RemoveAll(x => x.Position == position) == 0) throw new Fail(404); return Json.Obj(); });
+			On(ServerCmd.NEWLAND_UPGRADE, LandUpgrade);
+			On(ServerCmd.NEWLAND_PROTECT_LAND, LandProtect);
+			On(ServerCmd.NEWLAND_HOME_LAND_UPGARDE, HomeLandUpgrade);
+			On(ServerCmd.NEWLAND_HOME_LAND_UPGARDE_RESET, (a, r) =>
+			{
+				if (a.Star < HomeUpgradeResetStars) throw new Fail(403);
+				a.Star -= HomeUpgradeResetStars;
+				a.MiningPlus = a.StoragePlus = a.AttackPlus = a.DefensePlus = a.HpPlus = 1;
+				return WithMoney(a, HomeLandJson(a));
+			});
+			On(ServerCmd.NEWLAND_RECEIVE_LAND_REWARD, LandReward);
+			On(ServerCmd.NEWLAND_RECEIVE_HOME_LAND_REWARD, HomeLandReward);
+			On(ServerCmd.NEWLAND_RECEIVE_AX_REARD, AxReward);
+			On(ServerCmd.NEWLAND_SET_PROVOCATION_MESSAGE, (a, r) => { a.ProvocationMessage = Json.Str(r, "provocation_message"); return Json.Obj(); });
 			On(ServerCmd.NEWLAND_GET_HISTORY, (a, r) => { int type = Json.Int(r, "history_type");
 				return Json.Obj("land_plunder_history_list", Json.Arr(mLandBattles.Where(b => (b.Attacker == a.UserNo || b.Defender == a.UserNo) && (b.HomeLand == (type == 1))), b => b.Row(a))); });
 		}
@@ -105,6 +120,125 @@ namespace GameServer
 			a.LevelUpPoint += points;
 			foreach (string[] f in Rows("home_land_info").Where(f => f.Length == 11))
 				if (int.Parse(f[7]) <= a.LevelUpPoint && int.Parse(f[0]) > a.HomeLandLevel) a.HomeLandLevel = int.Parse(f[0]);
+		}
+
+		#endregion
+
+		#region upgrade and rewards
+
+		// A tower of one of the account's lands one level up (land_tower_info: its gold) for LandTowerSeconds; a tower whose time
+		// ran out starts again from level 1. 404 no such land, 403 at the last level or not enough gold.
+		JsonData LandUpgrade(Account a, JsonData r)
+		{
+			Account.Land l = HeldLand(a, Json.Int(r, "land_seq"));
+			int type = Json.Int(r, "upgrade_type");
+			if (type < 1 || type > 3) throw new ParamError("upgrade_type");
+			int level = l.TowerUntil[type - 1] > Account.Now ? l.Tower[type - 1] + 1 : 1;
+			string[] row = Rows("land_tower_info").FirstOrDefault(f => f.Length == 4 && f[0] == type.ToString() && f[1] == level.ToString());
+			if (row == null || a.Gold < int.Parse(row[2])) throw new Fail(403);
+			a.Gold -= int.Parse(row[2]);
+			l.Tower[type - 1] = level;
+			l.TowerUntil[type - 1] = Account.Now + LandTowerSeconds;
+			return WithMoney(a, Json.Obj("land_info", LandJson(a, l)));
+		}
+
+		// One of the account's lands under protection (protect_type 1-3: newland_protect_time_N seconds for newland_protect_cost_N
+		// stars). 404 no such land, 403 not enough stars.
+		JsonData LandProtect(Account a, JsonData r)
+		{
+			Account.Land l = HeldLand(a, Json.Int(r, "land_seq"));
+			int type = Json.Int(r, "protect_type");
+			if (type < 1 || type > 3) throw new ParamError("protect_type");
+			int stars = Constant("newland_protect_cost_" + type);
+			if (a.Star < stars) throw new Fail(403);
+			a.Star -= stars;
+			l.ProtectUntil = Math.Max(l.ProtectUntil, Account.Now) + Constant("newland_protect_time_" + type);
+			return WithMoney(a, Json.Obj("land_info", LandJson(a, l)));
+		}
+
+		Account.Land HeldLand(Account a, int seq)
+		{
+			Account.Land l = a.Lands.FirstOrDefault(x => x.Seq == seq && x.Status == LandHeld);
+			if (l == null) throw new Fail(404);
+			return l;
+		}
+
+		// One of the home land's upgrades a level up for one of its points (a level past the first gives one): up to the
+		// upgrade's max_level, once its condition upgrade reaches condition_level. 404 no such upgrade, 403 no point left, at
+		// the last level or the condition not met.
+		JsonData HomeLandUpgrade(Account a, JsonData r)
+		{
+			int no = Json.Int(r, "home_land_upgrade_info_no");
+			string[] row = Rows("home_land_upgrade_info").FirstOrDefault(f => f.Length == 8 && f[0] == no.ToString());
+			if (row == null) throw new Fail(404);
+			int points = a.HomeLandLevel - 1 - (a.MiningPlus + a.StoragePlus + a.AttackPlus + a.DefensePlus + a.HpPlus - 5);
+			int condition = int.Parse(row[5]);
+			if (points <= 0 || HomeUpgradeLevel(a, no) >= int.Parse(row[4]) || condition > 0 && HomeUpgradeLevel(a, condition) < int.Parse(row[6]))
+				throw new Fail(403);
+			switch (no)
+			{
+				case 101: a.MiningPlus++; break;
+				case 102: a.StoragePlus++; break;
+				case 301: a.AttackPlus++; break;
+				case 302: a.DefensePlus++; break;
+				default: a.HpPlus++; break;
+			}
+			return HomeLandJson(a);
+		}
+
+		static int HomeUpgradeLevel(Account a, int no)
+		{
+			switch (no)
+			{
+				case 101: return a.MiningPlus;
+				case 102: return a.StoragePlus;
+				case 301: return a.AttackPlus;
+				case 302: return a.DefensePlus;
+				case 303: return a.HpPlus;
+			}
+			throw new Fail(404);
+		}
+
+		// A land's reward, each LandRewardMinutes: its bonus (LandRewardInfo: land_bonus_reward_info shows it, reward_item_info gives it) and what
+		// it mined into the home land's storage. 404 no such land, 403 before its time.
+		JsonData LandReward(Account a, JsonData r)
+		{
+			Account.Land l = HeldLand(a, Json.Int(r, "land_seq"));
+			Json.Int(r, "land_type");
+			if (Account.Now - l.RewardFrom < LandRewardMinutes * 60) throw new Fail(403);
+			l.RewardFrom = Account.Now;
+			AddStones(a, l.MiningItem, 0);
+			GiveRewardItems(a, LandRewardInfo);
+			return WithMoney(a, HomeLandJson(a));
+		}
+
+		// The home land's reward, each HomeRewardMinutes: HomeRewardGold into its storage, and what its lands mined.
+		// 403 before its time.
+		JsonData HomeLandReward(Account a, JsonData r)
+		{
+			if (Account.Now - a.HomeRewardFrom < HomeRewardMinutes * 60) throw new Fail(403);
+			a.HomeRewardFrom = Account.Now;
+			a.GoldStorage = Math.Min(GoldMax(a), a.GoldStorage + HomeRewardGold);
+			foreach (int item in a.Lands.Where(l => l.Status == LandHeld).Select(l => l.MiningItem).Distinct().ToList()) AddStones(a, item, 0);
+			return WithMoney(a, HomeLandJson(a));
+		}
+
+		// The axes gathered to the full (ax_reward_max_cnt) for the home land level's axe rewards (home_land_info's
+		// ax_reward_info_no_1-3, each given from reward_item_info). 403 not full.
+		JsonData AxReward(Account a, JsonData r)
+		{
+			if (a.AxCount < AxMax) throw new Fail(403);
+			a.AxCount = 0;
+			string[] row = HomeLandRow(a.HomeLandLevel);
+			for (int i = 4; i <= 6; i++) GiveRewardItems(a, int.Parse(row[i]));
+			return WithMoney(a, Json.Obj("ax_reward_cnt", a.AxCount));
+		}
+
+		// The items of a reward_item_info's reward (its rows of that reward_info_no), onto the account.
+		void GiveRewardItems(Account a, int reward)
+		{
+			foreach (string[] f in Rows("reward_item_info").Where(f => f.Length == 7 && f[6] != "D" && f[1] == reward.ToString()).ToList())
+				GiveReward(a, int.Parse(f[2]), int.Parse(f[3]), int.Parse(f[5]));
 		}
 
 		#endregion
@@ -572,7 +706,9 @@ namespace GameServer
 				"owner_no", owner.UserNo, "mining_item_info_no", l.MiningItem, "mining_item_cnt_by_min", l.MiningItemByMin,
 				"mining_gold_cnt_by_min", l.MiningGoldByMin, "past_mining_minutes", (Account.Now - l.MinedFrom) / 60,
 				"past_reward_seconds", Account.Now - l.RewardFrom, "remain_sec_protection", l.ProtectUntil - Account.Now,
-				"attack_plus_level", l.AttackLevel, "defense_plus_level", l.DefenseLevel, "hp_plus_level", l.HpLevel,
+				"attack_plus_level", l.Tower[0], "defense_plus_level", l.Tower[1], "hp_plus_level", l.Tower[2],
+				"attack_plus_left_sec", l.TowerUntil[0] - Account.Now, "defense_plus_left_sec", l.TowerUntil[1] - Account.Now, "hp_plus_left_sec", l.TowerUntil[2] - Account.Now,
+				"reward_minutes", LandRewardMinutes, "reward_info_no", LandRewardInfo,
 				"target_user_nickname", owner.Nick, "target_user_no", owner.UserNo, "target_user_level", owner.LordLevel);
 		}
 

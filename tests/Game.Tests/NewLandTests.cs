@@ -217,4 +217,42 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mOut.WriteLine(Taps.Look());
         mOut.WriteLine(string.Join(";", mGame.Account.Lands.Select(l => l.Seq + " " + l.Name + " " + l.Position)) + " rival " + string.Join(";", mGame.Rival.Lands.Select(l => l.Seq + " " + l.Name)) + " lost " + mGame.Account.LostLands.Count);
     }
+
+    [Fact]
+    public void UpgradeProbe()
+    {
+        mGame.Change(a => { a.Lands.Clear(); a.LostLands.Clear(); a.HomeLandLevel = 2; a.LevelUpPoint = 500; a.MiningPlus = a.StoragePlus = a.AttackPlus = a.DefensePlus = a.HpPlus = 1; a.LandSearches = 0; a.Gold = 10000; });
+        lock (mGame.Server.Game)
+        {
+            int seq = (int)mGame.Call(mGame.Account, ServerCmd.NEWLAND_EXPLORER_LAND, "gps_longitude", 1, "gps_latitude", 1, "is_use_gold", 0, "is_tutorial", 0)["land_info"]["land_seq"];
+            mGame.Call(mGame.Account, ServerCmd.NEWLAND_REGISTER, "land_name", "Home Field", "land_seq", seq, "land_type", 1, "land_position", 0);
+        }
+        ToLand();
+        mGame.Tap("OnShowHomeLandDetailInfo");
+        mGame.WaitFor<cUIHomeLandDetailInfo>();
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnMainUpgrade");
+        mGame.WaitFor<cUIPopupMainUpgrade>();
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnSelectUpgrade1");
+        mGame.WaitFor<cUIPopupMainUpgradeAsk>();
+        mGame.Tap("OnUpgrade");
+        mGame.Frames(60);
+        mOut.WriteLine(Taps.Look());
+        mOut.WriteLine("mining " + mGame.Account.MiningPlus);
+        mGame.ToLobby();
+        ToLand();
+        mGame.Tap("OnShowLandInfo");
+        mGame.WaitFor<cUIPopupLandDetailInfo>();
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnLandUpgradeButton");
+        mGame.WaitFor<cUIPopupNewLandUpgrade>();
+        mGame.Tap("OnBuyAttackButton");
+        mGame.WaitFor<cUIPopupNewLandUpgradeAsk>();
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnUpgradeButton");
+        mGame.Frames(60);
+        mOut.WriteLine(Taps.Look());
+        mOut.WriteLine("tower " + mGame.Account.Lands[0].Tower[0] + " gold " + mGame.Account.Gold);
+    }
 }
