@@ -11,13 +11,13 @@ public static partial class Prefabs
 		// Battle UIs (cBattleControllerLoader.LoadBattleUI, by each loader's GetUIScene); the info panels of the other modes are off.
 		foreach (string name in new[] { "BattleUINormal", "BattleUITutorialRaid", "BattleUIFriendRaid", "BattleUIGlobalRaid", "BattleUIGuildRaid",
 			"BattleUIInfiniteTowerChallenge", "BattleUIInfiniteTowerOrdeal", "BattleUIColosseum", "BattleUIGuildStruggle", "BattleUIEventPVP",
-			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar" })
+			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar", "BattleUINewLand" })
 		{
 			string mode = name;
 			Prefab("UI/BattleUI/" + name, go =>
 			{
 				cUIBattleMain ui = go.GetComponent<cUIBattleMain>();
-				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
+				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUINewLand" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
 				ui.ColosseumInfo.gameObject.SetActive(colosseum);
 				if (colosseum) Deep(ui.ColosseumInfo.gameObject, 1);	// its gauges' bars, wired inside
 				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");
