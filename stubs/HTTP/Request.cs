@@ -45,7 +45,8 @@ namespace HTTP
 		public void Send(string key, Action<Request> onComplete)
 		{
 			state = RequestState.Reading;
-			Task task = Run(key);
+			UnityEngine.Networking.HostMap.Begin();
+			Task task = Run(key).ContinueWith(t => UnityEngine.Networking.HostMap.End());
 			if (synchronous)
 			{
 				task.Wait();

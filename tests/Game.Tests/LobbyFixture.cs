@@ -22,8 +22,11 @@ public class LobbyFixture : IDisposable
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        if (Directory.Exists(Application.persistentDataPath))
-            Directory.Delete(Application.persistentDataPath, true);
+        // The prefs of the class before (its exporter's thread may still be writing them).
+        string prefs = Application.persistentDataPath;
+        for (int i = 0; Directory.Exists(prefs); i++)
+            try { Directory.Delete(prefs, true); }
+            catch (IOException) { if (i == 20) throw; Thread.Sleep(50); }
         FrameLoop.Reset();
         PopupBase.PopupStack.Clear();    // the game's popup stack starts empty, as in a new process
         GameInfo.Instance.Init();
@@ -54,14 +57,14 @@ public class LobbyFixture : IDisposable
 
     public static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
 
-    // Runs frames (about real time, for the HTTP replies) until done() or the frames run out.
+    // Runs frames until done() or the frames run out; while a request is on its way, about real time (for the replies).
     public bool RunUntil(Func<bool> done, int frames = 900, Action<int> each = null)
     {
         for (int f = 0; f < frames; f++)
         {
             if (done()) return true;
             FrameLoop.Run(1, 1f / 30f);
-            Thread.Sleep(3);
+            if (UnityEngine.Networking.HostMap.Pending > 0) Thread.Sleep(3);
             if (each != null) each(f);
         }
         return done();
@@ -91,6 +94,8 @@ public class LobbyFixture : IDisposable
     // Back to the Lobby with no popup open, as the back key would take the player.
     public void ToLobby()
     {
+        PopupBase.ClearAllPopup();      // each popup closed as its close button would (its close callbacks run)
+        Frames(30);
         PopupBase.DestroyAllPopup();
         if (Scene != SceneLevel.LOBBY)
             SceneChanger.LoadLevel(SceneLevel.LOBBY);

@@ -34,7 +34,8 @@ namespace UnityEngine
                 else Finish(null, "Couldn't open file " + path);
                 return;
             }
-            Task.Run(() => Send(postData, headers, cacheFile));
+            HostMap.Begin();
+            Task.Run(() => { try { Send(postData, headers, cacheFile); } finally { HostMap.End(); } });
         }
 
         void Send(byte[] postData, Dictionary<string, string> headers, string cacheFile)

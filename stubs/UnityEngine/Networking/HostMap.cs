@@ -5,6 +5,13 @@ namespace UnityEngine.Networking
 {
     public static class HostMap
     {
+        static int sPending;
+
+        // How many requests are on their way now (a test's frame loop waits for them in real time).
+        public static int Pending { get { return sPending; } }
+        public static void Begin() { System.Threading.Interlocked.Increment(ref sPending); }
+        public static void End() { System.Threading.Interlocked.Decrement(ref sPending); }
+
         // Replaces the scheme://host:port of an http(s) URL; other URLs are returned as they are.
         public static string Apply(string url)
         {
