@@ -171,7 +171,14 @@ public static partial class Prefabs
 			buy.TotalBuyCostIcon = Items<UISprite>(go, "TotalBuyCostIcon", 2);
 			buy.TotalBuyCost = Items<UILabel>(go, "TotalBuyCost", 2);
 		}, typeof(cUIBuyCostumePackage));
-		Popup("UI/Popup_CostumeEnchant_New", go => Row(go.GetComponent<cUICostumeEnchantNew>().MaterialScrollView, typeof(cUICostumeEnchantMaterialListItem)), typeof(cUICostumeEnchantNew));
+		// The enchant: its material list, the chosen piece's two sockets and whether each holds a jewel.
+		Popup("UI/Popup_CostumeEnchant_New", go =>
+		{
+			cUICostumeEnchantNew enchant = go.GetComponent<cUICostumeEnchantNew>();
+			enchant.SlotObject = Children(go, "Slot", cEquipInfo.INIT_SOCKET_ITEMS.Length);
+			enchant.IsJewelObject = Children(go, "IsJewel", cEquipInfo.INIT_SOCKET_ITEMS.Length);
+			Row(enchant.MaterialScrollView, typeof(cUICostumeEnchantMaterialListItem));
+		}, typeof(cUICostumeEnchantNew));
 		// Its stats: hp, str, def, dex, int.
 		Popup("UI/Popup_Costume_Levelup", go =>
 		{

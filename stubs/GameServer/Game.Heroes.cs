@@ -15,8 +15,9 @@ namespace GameServer
 		// A hero's strengthen levels before a limit break, and with all of them (cHeroUpgradeLevel, cHeroLevel); the exp of a
 		// hero exp potion (cUIHeroDetailInfo_New); the plain success of a strengthening (no table gives the greater ones' odds).
 		const int MaxStrengthen = 5, MaxStrengthenAll = 9, HeroPotionExp = 300, UpgradeNormal = 0;
-		// The grade fusion takes and gives (cUIHeroDetailHeroFusion).
-		const int FusionGrade = 6;
+		// The grade fusion takes and gives (cUIHeroDetailHeroFusion); a costume's most enchants and the costume enchant's kind of
+		// socket_info row (cUICostumeEnchantNew, DataSocketInfo.EEnchantType.Costume_Enchant).
+		const int FusionGrade = 6, MaxCostumeEnchant = 5, CostumeEnchantType = 2;
 
 		partial void AddHeroes()
 		{
@@ -40,6 +41,7 @@ namespace GameServer
 			On(ServerCmd.SET_COSTUME, SetCostume);
 			On(ServerCmd.UNSET_COSTUME, UnsetCostume);
 			On(ServerCmd.SET_COSTUME_VISIBLE, SetCostumeVisible);
+			On(ServerCmd.ENCHANT_COSTUME, EnchantCostume);
 			On(ServerCmd.GET_COMMAND_LIST, (a, r) => Json.Obj(
 				"command_list", Json.Arr(a.CommandSets.OrderBy(s => s.Key), s => Json.Obj("sort_no", s.Key, "command_slot1", s.Value[0], "command_slot2", s.Value[1], "command_slot3", s.Value[2])),
 				"paid_command_list", Json.Arr(a.PaidCommands.OrderBy(n => n), n => Json.Obj("command_info_no", n))));
@@ -557,6 +559,25 @@ namespace GameServer
 			if (c == null) throw new Fail(404);
 			c.HeroNo = 0;
 			return Json.Obj("mercenary_no", h.No, "costume_no", c.No);
+		}
+
+		// A costume enchanted with a strengthen stone piece (equip_info type 65, used up either way) at its socket_rate (in
+		// hundredths of a percent), for the costume enchant's gold (socket_info: enchant type 2, sort 1); up to MaxCostumeEnchant.
+		// 404 no such costume or piece, 403 a piece of another kind or worn, a costume at its most, or gold short.
+		JsonData EnchantCostume(Account a, JsonData r)
+		{
+			Account.Costume c = FindCostume(a, Json.Int(r, "costume_no"));
+			Account.Equip stone = a.FindEquip(Json.Int(r, "material_equip_no"));
+			if (stone == null) throw new Fail(404);
+			string[] row = EquipRow(stone.InfoNo);
+			string[] cost = Rows("socket_info").FirstOrDefault(f => f.Length == 11 && f[10] == "A" && Int(f[1]) == CostumeEnchantType && Int(f[2]) == 1);
+			int gold = cost == null ? 0 : Int(cost[8]);
+			if (Int(row[2]) != (int)cItemInfo.EItemType.STRENGTHEN_STONE || stone.HeroNo != 0 || c.EnchantCount >= MaxCostumeEnchant || a.Gold < gold) throw new Fail(403);
+			a.Gold -= gold;
+			a.Equips.Remove(stone);
+			bool success = mRandom.Next(10000) < Int(row[15]);
+			if (success) c.EnchantCount++;
+			return WithMoney(a, Json.Obj("result", success ? 1 : 0, "costume_info", CostumeJson(c)));
 		}
 
 		JsonData SetCostumeVisible(Account a, JsonData r)

@@ -38,6 +38,7 @@ public class HeroesFixture : LobbyFixture
         a.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 20002, Count = 150 });  // skill scrolls
         a.Items.Add(new GameServer.Account.Item { No = 3, InfoNo = 70101, Count = 20 });   // whetstones
         a.Items.Add(new GameServer.Account.Item { No = 4, InfoNo = 60101, Count = 10 });   // Hana's pieces
+        a.Equips.Add(new GameServer.Account.Equip { No = 1, InfoNo = 5901 });               // a costume thread
     }
 
     static GameServer.Account.Hero Hero(GameServer.Account a, int no, int info, int exp)
@@ -156,7 +157,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     }
 
     [Fact]
-    public void ACostumeIsBoughtAndWornAndThePackageLeavesOutItsPrice()
+    public void ACostumeIsBoughtWornAndEnchantedAndThePackageLeavesOutItsPrice()
     {
         int orbs = mGame.Account.DragonOrb;
         mGame.Tap("OnCostume");
@@ -175,6 +176,18 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(9101, baran.CostumeInfo.costume_info_no);
         Assert.True(screen.WearingButton.activeSelf);
         Assert.False(screen.BuyCostumeButton.activeSelf);
+
+        // Enchanted with the costume thread (sure to take), for the costume enchant's 1000 gold.
+        int gold = mGame.Account.Gold;
+        mGame.Tap("OnEnchantCostume");
+        mGame.WaitFor<cUICostumeEnchantNew>();
+        TapRow<cUICostumeEnchantMaterialListItem>(r => r.Equip != null && r.Equip.form.mEquipInfoNo == 5901, "OnClick");
+        mGame.Tap("OnEnchant");
+        mGame.WaitFor<cUICostumeEnchantPlay>();
+        Assert.Equal(1, coat.EnchantCount);
+        Assert.Equal(gold - 1000, mGame.Account.Gold);
+        Assert.DoesNotContain(mGame.Account.Equips, e => e.InfoNo == 5901);
+        Assert.Equal(1, cCostumeManager.Instance.GetMyCostumeByInfoNo(9101).enchant_cnt);
 
         // The coat and cloak package, 60 orbs, less the coat's 50 now that it is owned.
         mGame.ToLobby();
