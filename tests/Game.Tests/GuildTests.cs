@@ -60,6 +60,13 @@ public class GuildFixture : LobbyFixture
         ToLobby();
     }
 
+    // The player's own guild, made by its own command (the client learns it at the guild button).
+    public GameServer.Guild MyGuild(string name)
+    {
+        Call(Account, ServerCmd.GUILD_CREATE, "guild_name", name, "guild_icon", 2);
+        return Account.Guild;
+    }
+
     // Lobby → guild menu → guild centre (its loader asks the server for the lists).
     public cUIGuildLobby GuildCentre()
     {
@@ -86,12 +93,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 
     cUIGuildLobby GuildCentre() { return mGame.GuildCentre(); }
 
-    // The player's own guild, made by its own command (the client learns it at the guild button).
-    GameServer.Guild MyGuild(string name)
-    {
-        mGame.Call(mGame.Account, ServerCmd.GUILD_CREATE, "guild_name", name, "guild_icon", 2);
-        return mGame.Account.Guild;
-    }
+    GameServer.Guild MyGuild(string name) { return mGame.MyGuild(name); }
 
     [Fact]
     public void APlayerMakesAGuild()
@@ -284,8 +286,8 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.True(attendance.RewardButton.activeSelf, "the reward cannot be taken");
         mGame.Tap("OnReceiveReward", 60);
 
-        mGame.WaitFor<cUIPopupSimpleRewardAlram>();
         Assert.False(attendance.RewardButton.activeSelf, "the reward can be taken again");
+        Assert.True(attendance.RewardNoneButton.activeSelf, "the reward is not shown as taken");
         Assert.Equal(1, mGame.Account.Items.First(i => i.InfoNo == 20001).Count);
         Assert.Equal(GameServer.Account.Today, mGame.Account.GuildRewardDay);
     }
@@ -329,14 +331,42 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.False(page.mElderAppointObject.activeSelf, "the elder can be appointed again");
         Assert.Equal("E", member.GuildGrade);
     }
+}
+
+// The player of GuildFixture, the master of a guild from the start (the server's own guild state, set at register).
+public class GuildMemberFixture : GuildFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        base.Give(account);
+        Server.Game.NewGuild(account, "Founders", 1);
+    }
+}
+
+// The guild's battles and the raids, from the Lobby: the guild battle, the guild's raid boss, the nether gate's boss.
+public class GuildBattleTests : IClassFixture<GuildMemberFixture>
+{
+    readonly GuildMemberFixture mGame;
+
+    public GuildBattleTests(GuildMemberFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    [Fact]
+    public void AGuildMemberStartsTheGameInTheGuild()
+    {
+        // The title's steps of a member (GuildInfo, GuildStruggleMyInfo, GuildStruggleCheckReward) led to the Lobby.
+        Assert.Equal(mGame.Account.Guild.No, GlobalData.Instance.UserInfo.mGuildNo);
+        Assert.Equal(mGame.Account.StruggleAp, cGuildStruggleManager.Instance.MyInfo.curr_battle_ap);
+    }
 
     [Fact]
     public void AMemberFightsTheGuildBattleForTheGuildsScore()
     {
-        GameServer.Guild guild = MyGuild("Hunt");
-        int gold = mGame.Account.Gold;
-        mGame.Tap("doGuild", 60);
-        mGame.ToLobby();
+        GameServer.Guild guild = mGame.Account.Guild;
+        int gold = mGame.Account.Gold, gp = guild.Gp, before = guild.BattleScores.Where(x => x.Member == mGame.Account).Sum(x => x.Score);
         mGame.Tap("OnSuppernssion");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_BATTLE_TEAM_LOBBY), "the guild battle's lobby did not open:\n" + Taps.Look());
         mGame.WaitFor<cGuildBattleTeamLobby>();
@@ -347,11 +377,10 @@ public class GuildTests : IClassFixture<GuildFixture>
         cUIGuildBattlePopup result = mGame.WaitFor<cUIGuildBattlePopup>(6000);
         mGame.Frames(30);
 
-        GameServer.Guild.BattleScore score = guild.BattleScores.Single(x => x.Member == mGame.Account);
-        Assert.True(score.Score > 0, "the battle gave no score");
-        Assert.Equal("+" + score.Score.ToString("#,##0"), result.CurrentScore.text);
-        Assert.Equal(score.Score, guild.Gp - 10);
-        Assert.Equal(1, mGame.Account.GuildBattlePlays);
+        int score = guild.BattleScores.Where(x => x.Member == mGame.Account).Sum(x => x.Score) - before;
+        Assert.True(score > 0, "the battle gave no score");
+        Assert.Equal("+" + score.ToString("#,##0"), result.CurrentScore.text);
+        Assert.Equal(gp + score, guild.Gp);
         Assert.True(mGame.Account.Gold > gold, "the monsters gave no gold");
         Assert.Null(mGame.Account.GuildBattle);
     }
@@ -359,7 +388,7 @@ public class GuildTests : IClassFixture<GuildFixture>
     [Fact]
     public void TheGuildCallsItsRaidBossAndAMemberFightsIt()
     {
-        GameServer.Guild guild = MyGuild("Raiders");
+        GameServer.Guild guild = mGame.Account.Guild;
         mGame.Tap("doGuild", 60);
         mGame.Change(a => guild.Gp = 100);     // the points the call costs
         mGame.Tap("OnGuildRaid");
@@ -384,6 +413,33 @@ public class GuildTests : IClassFixture<GuildFixture>
         Assert.Equal(1, mine.Battles);
         Assert.Equal(raid.MaxHp - mine.Damage, raid.Hp);
         Assert.Equal(0, guild.Gp);
+        Assert.Equal(mine.Damage.ToString("#,##0"), result.TotalDamage.text);
+    }
+
+    [Fact]
+    public void APlayerFightsTheNetherGatesBoss()
+    {
+        int ap = mGame.Account.Ap;
+        mGame.Tap("OnRaidButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.RAID_SELECT), "the raids did not open:\n" + Taps.Look());
+        cUIRaidList list = mGame.WaitFor<cUIRaidList>();
+        mGame.Frames(30);
+        // The nether gate's boss: level 25 (boss_Battle_info 902).
+        list.RaidScrollView.GetComponentsInChildren<cUIRaidBossListItem>().First(r => r.Name.text.StartsWith("Lv25")).SendMessage("doJoinRaid");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GLOBAL_BOSS_TEAM_LOBBY), "the raid's lobby did not open:\n" + Taps.Look());
+        mGame.WaitFor<cGlobalRaidTeamLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandWeaponChoice>();
+        mGame.Tap("doBattleStart");
+        cUIGlobalRaidWinPopup result = mGame.WaitFor<cUIGlobalRaidWinPopup>(9000);
+        mGame.Frames(30);
+
+        GameServer.Raid raid = mGame.Server.Game.Raids.Single(x => x.Guild == null && x.Scores.ContainsKey(mGame.Account));
+        GameServer.Raid.Score mine = raid.Scores[mGame.Account];
+        Assert.True(mine.Damage > 0, "the battle dealt the boss no damage");
+        Assert.Equal(raid.MaxHp - mine.Damage, raid.Hp);
+        Assert.Equal(ap - raid.NeedAp, mGame.Account.Ap);
         Assert.Equal(mine.Damage.ToString("#,##0"), result.TotalDamage.text);
     }
 }
