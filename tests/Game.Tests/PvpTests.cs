@@ -4,8 +4,8 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// The player: past the menu locks, the colosseum's tutorial done, five level-20 heroes in the first, colosseum and tower parties,
-// ten stars.
+// The player: past the menu locks and the colosseum's stage, the colosseum's tutorial done, five level-20 heroes in the first,
+// colosseum and tower parties, ten stars.
 // The other players: two accounts the server registered first, each with five level-1 heroes, that entered the colosseum
 // (ranks 1 and 2) and joined the running event before the player.
 public class PvpFixture : LobbyFixture
@@ -18,6 +18,13 @@ public class PvpFixture : LobbyFixture
         Rival2 = Enemy("Rival2");
         a.LordLevel = 30;
         a.Star = 10;
+        // Riverlands cleared with three stars a stage: the 24 stars that open its secret stage, which the colosseum asks for.
+        for (int stage = 10101; stage <= 10108; stage++)
+        {
+            a.ClearedStages.Add(stage);
+            a.Stage(stage).ClearCount = 1;
+            a.Stage(stage).BestStar = 3;
+        }
         a.Tutorials.UnionWith(new[] { 11106, 11107 });
         Team(a, 19000, 1, 2, 6, 7);
     }
@@ -118,9 +125,23 @@ public class PvpTests : IClassFixture<PvpFixture>
         }), Taps.Look());
     }
 
-    // From the Lobby to the colosseum's lobby.
+    // From the Lobby to the colosseum's lobby. The colosseum asks for Riverlands' secret stage open, which the client knows once
+    // the world map has shown it the field's stars: the player opens the map on Riverlands first.
     void ToColosseum()
     {
+        Func<bool> open = () => GlobalData.Instance.UserInfo.mField.IsOpenStage(GameData.Instance.mStages.GetStage(10111));
+        if (!open())
+        {
+            mGame.Tap("doGoBattleField");
+            mGame.Tap("OnMission");
+            c3DMapWorldItem riverlands = null;
+            Assert.True(mGame.RunUntil(() => (riverlands = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapWorldItem)).Cast<c3DMapWorldItem>()
+                .FirstOrDefault(w => w.mFieldInfoNo == 101)) != null && Find<cBattleField>() != null));
+            mGame.Frames(30);
+            riverlands.SendMessage("doSelectItem");
+            Assert.True(mGame.RunUntil(open));
+            mGame.ToLobby();
+        }
         mGame.Tap("OnPVPButton");
         mGame.Tap("DoEnterPVP");
         mGame.WaitFor<cColosseum_New>();
