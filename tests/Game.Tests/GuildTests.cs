@@ -288,6 +288,8 @@ public class GuildTests : IClassFixture<GuildFixture>
 
         Assert.False(attendance.RewardButton.activeSelf, "the reward can be taken again");
         Assert.True(attendance.RewardNoneButton.activeSelf, "the reward is not shown as taken");
+        // The reward's popup (one at a time for the whole game: a popup destroyed unclosed holds the next back) is closed.
+        if (UnityEngine.Object.FindObjectOfType(typeof(cUIPopupSimpleRewardAlram)) != null) mGame.Tap("doClose");
         Assert.Equal(1, mGame.Account.Items.First(i => i.InfoNo == 20001).Count);
         Assert.Equal(GameServer.Account.Today, mGame.Account.GuildRewardDay);
     }
