@@ -369,7 +369,9 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.True(Taps.Type("WELCOME2026"));
         mGame.Tap("doCouponInput");
 
-        Assert.True(popup == null);	// closed on the coupon's success (its rewards shown by GlobalData.rewardSimple)
+        Assert.True(popup == null);	// closed on the coupon's success, its rewards shown by GlobalData.rewardSimple
+        if (UnityEngine.Object.FindObjectOfType(typeof(cUIPopupSimpleRewardAlram)) != null)
+            mGame.Tap("doClose");	// the player closes the rewards (GlobalData shows one such popup at a time, until it is closed)
         Assert.Equal(mails + 2, mGame.Account.Mails.Count);
         Assert.Equal(new[] { "1:20001x5", "1:70001x2" }, mGame.Account.Mails.Skip(mails).Select(m => m.TargetType + ":" + m.InfoNo + "x" + m.Count));
 
