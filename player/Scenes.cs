@@ -28,8 +28,8 @@ public static class Scenes
 		Scene(SceneChanger.LOADER_RAID_BOSS, typeof(SceneLoaderRaidBoss));
 		SceneTable.Add("EmptyScene");
 		Scene(SceneLevel.OPENING_CUTSCENE, typeof(cCutSceneManager));
-		Scene(SceneLevel.NEWLAND_LOBBY_NEW, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
-		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
+		Scene(SceneLevel.NEWLAND_LOBBY_NEW, Prefabs.PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
+		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, Prefabs.PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
 		Scene(SceneLevel.HERO_PREVIEW, typeof(cHeroPreviewController));
 		Scene(SceneLevel.MON_BOOK, Prefabs.MonBook, typeof(cMonBook));
 		Scene(SceneLevel.HERO_MANAGEMENT, Prefabs.HeroManagement, typeof(cHeroManagement2D));
@@ -45,7 +45,7 @@ public static class Scenes
 		Scene(SceneLevel.FRIEND_BOSS_FOUND, typeof(cFriendBossFound));
 		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, Prefabs.HeroManagement, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
-		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, Prefabs.TeamLobby, typeof(cGlobalRaidTeamLobby));
+		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, Prefabs.GlobalRaidTeamLobby, typeof(cGlobalRaidTeamLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL, Prefabs.OrdealList, typeof(cPopupInfiniteTowerOrdealList), typeof(Animation));
 		Scene(SceneLevel.INFINITE_CHALLENGE, Prefabs.ChallengeList, typeof(cPopupInfiniteTowerChallengeList), typeof(Animation));
 		Scene(SceneLevel.GUILD_LOBBY, Prefabs.GuildLobby, typeof(cUIGuildLobby));
@@ -59,7 +59,7 @@ public static class Scenes
 		Scene(SceneLevel.GUILD_WAR_SELECT, typeof(cUIGuildWarSelect));
 		Scene(SceneLevel.GUILD_WAR_LOBBY, typeof(cUIGuildWarLobby));
 		Scene(SceneLevel.GUILD_WAR_INFO, typeof(cUIGuildWarInfo));
-		Scene(SceneLevel.RAID_SELECT, typeof(cUIRaidList));
+		Scene(SceneLevel.RAID_SELECT, Prefabs.RaidSelect, typeof(cUIRaidList));
 		Scene(SceneLevel.GUILD_STRUGGLE_LOBBY, typeof(cUIGuildStruggleLobby));
 		Scene(SceneLevel.CHEAT_SHOP, typeof(cCallevoCheatShop));
 		Scene(SceneLevel.TEST_EQUIP, typeof(cCallevoEquipment));
@@ -147,14 +147,6 @@ public static class Scenes
 			string[] columns = row.Split('|');
 			if (columns.Length > column && !values.Contains(columns[column])) values.Add(columns[column]);
 		}
-	}
-
-	// The new-land lobby: one land slot per land tab, one "new" mark per kind.
-	static void PlunderLobby(GameObject root)
-	{
-		cUIPlunderLobby lobby = root.GetComponent<cUIPlunderLobby>();
-		lobby.MyLand = Prefabs.Items<cUIMyLandInfo>(root, "MyLand", cUIHeroManagementController.New_Land_Tab_Max);
-		lobby.NewIcon = Prefabs.Children(root, "NewIcon", 2);
 	}
 
 	// The title scene's built-in strings (its Text field): the strings table of the data.
