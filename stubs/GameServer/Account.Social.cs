@@ -33,7 +33,6 @@ namespace GameServer
 		public Dictionary<int, int> AchieveLevels = new Dictionary<int, int>();	// achievement group -> the level whose reward is next (from 1)
 		public int HonorGifts, AchieveRewards;	// honor gifts sent, achievement rewards taken
 
-		public List<int> EventRewards = new List<int>();	// the lord level event's rewards taken (their levels)
 		public bool JumpingRewardTaken;
 
 		public List<int> BookRewards = new List<int>();	// the monster book sets whose reward was taken

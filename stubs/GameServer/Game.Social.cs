@@ -65,30 +65,6 @@ namespace GameServer
 					reply["left_friend_reuse_sec"] = HelperLeft(a, helper);
 					return reply;
 				});
-			// The reward events this server runs (the lord level event) and their rewards; other kinds (keep-alive) stay as
-			// their area answers them.
-			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list",
-				Json.Arr(new[] { cRewardInfo.EType.LordLevel }, t => Json.Obj("attendance_type", (int)t, "status", (int)cRewardInfo.EStatus.Active))));
-			Func<Account, JsonData, JsonData> detail;
-			mCommands.TryGetValue(ServerCmd.GET_EVENT_REWARD_DETAIL_INFO, out detail);
-			On(ServerCmd.GET_EVENT_REWARD_DETAIL_INFO, (a, r) =>
-			{
-				if (Json.Int(r, "attendance_type") == (int)cRewardInfo.EType.LordLevel)
-					return Json.Obj("attendance_event_detail_list", Json.Arr(LordLevelRewards, x => Json.Obj("idx", x[0], "target_type", x[1],
-						"target_info_no", x[2], "target_cnt", x[3], "icon_sprite_name", ItemIcon(x[2]), "reward_status", (int)LordLevelReward(a, x[0]))));
-				if (detail == null) throw new Fail(404);
-				return detail(a, r);
-			});
-			On(ServerCmd.RECEIVE_EVENT_REARD, (a, r) =>
-			{
-				if (Json.Int(r, "attendance_type") != (int)cRewardInfo.EType.LordLevel) throw new Fail(404);
-				int idx = Json.Int(r, "idx");
-				int[] reward = LordLevelRewards.FirstOrDefault(x => x[0] == idx);
-				if (reward == null || LordLevelReward(a, idx) != tEventRewardDatailInfo.ERewardStatus.RewardWait) throw new Fail(401);
-				a.EventRewards.Add(idx);
-				a.SendMail(MailReward, null, "", reward[1], reward[2], reward[3]);
-				return Json.Obj();
-			});
 			// The starter sets (jumping_reward_info), once, after the tutorial 11604: jumping_reward 0 may, 1 taken, 2 not yet.
 			foreach (int cmd in new[] { ServerCmd.TUTORIAL_CHECK, ServerCmd.TUTORIAL_COMPLETE })
 			{
@@ -221,15 +197,6 @@ namespace GameServer
 				rewards.Add(GiveReward(a, int.Parse(x.Row[11]), int.Parse(x.Row[12]), int.Parse(x.Row[13])));
 			}
 			return Json.Obj("reward_list", rewards);
-		}
-
-		// The lord level event's rewards (a setting of the server): {lord level, reward type, item, count}.
-		static readonly int[][] LordLevelRewards = { new[] { 2, 1, 20001, 2 }, new[] { 3, 1, 20002, 2 }, new[] { 5, 1, 20003, 3 } };
-
-		static tEventRewardDatailInfo.ERewardStatus LordLevelReward(Account a, int level)
-		{
-			if (a.EventRewards.Contains(level)) return tEventRewardDatailInfo.ERewardStatus.RewardComplete;
-			return a.LordLevel >= level ? tEventRewardDatailInfo.ERewardStatus.RewardWait : tEventRewardDatailInfo.ERewardStatus.DontAchieve;
 		}
 
 		const int JumpingTutorial = 11604;

@@ -355,23 +355,6 @@ public class SocialTests : IClassFixture<SocialFixture>
         return new OtherPlayer { Game = mGame.Server.Game, Nick = LobbyFixture.Nick, UserNo = mGame.Account.UserNo, Session = mGame.Account.Session };
     }
 
-    [Fact]
-    public void TheLordLevelEventsRewardsReachedAreMailed()
-    {
-        mGame.Tap("doRewardPopup");
-        mGame.WaitFor<cPopupReward>();
-        mGame.Tap("OnLordLevelRewardMenu");
-        Assert.NotEmpty(Rows<cUILordLevelRewardListItem>());
-        mGame.Tap("OnReceiveAllButton");
-        Assert.Equal(new[] { 2, 3 }, mGame.Account.EventRewards.OrderBy(x => x).ToArray());
-        Assert.Contains(mGame.Account.Mails, m => m.InfoNo == 20001 && m.Count == 2);
-        Assert.Contains(mGame.Account.Mails, m => m.InfoNo == 20002 && m.Count == 2);
-        Assert.Contains("UI_LABEL_ACHIEVE_CONFIRM", Taps.Look());
-        // Level 5 is not reached, and level 3's is taken: the client's 401.
-        Assert.Equal(401, Me().Send(ServerCmd.RECEIVE_EVENT_REARD, "attendance_type", 5, "idx", 5).Status);
-        Assert.Equal(401, Me().Send(ServerCmd.RECEIVE_EVENT_REARD, "attendance_type", 5, "idx", 3).Status);
-    }
-
     // Another player: an account registered and logged in through the server's own commands (a test's own call).
     class OtherPlayer
     {
