@@ -11,13 +11,13 @@ public static partial class Prefabs
 		// Battle UIs (cBattleControllerLoader.LoadBattleUI, by each loader's GetUIScene); the info panels of the other modes are off.
 		foreach (string name in new[] { "BattleUINormal", "BattleUITutorialRaid", "BattleUIFriendRaid", "BattleUIGlobalRaid", "BattleUIGuildRaid",
 			"BattleUIInfiniteTowerChallenge", "BattleUIInfiniteTowerOrdeal", "BattleUIColosseum", "BattleUIGuildStruggle", "BattleUIEventPVP",
-			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar" })
+			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar", "BattleUINewLand" })
 		{
 			string mode = name;
 			Prefab("UI/BattleUI/" + name, go =>
 			{
 				cUIBattleMain ui = go.GetComponent<cUIBattleMain>();
-				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
+				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUINewLand" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
 				ui.ColosseumInfo.gameObject.SetActive(colosseum);
 				if (colosseum) Deep(ui.ColosseumInfo.gameObject, 1);	// its gauges' bars, wired inside
 				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");
@@ -33,11 +33,12 @@ public static partial class Prefabs
 				SceneTable.FillPlaceholders(ui.BattleInfo.MissionDefenceGauge);
 				// A marker for each wave (a stage has up to ten).
 				ui.BattleInfo.WaveIcon = Items<cUIWaveIcon>(ui.BattleInfo.gameObject, "WaveIcon", 10);
-				// Raids: the boss's gauge, wired inside. The guild battle: its members' boxes on the score gauge (a template), a
-				// slot (in a box of its own) for each kind of reward the waves drop.
+				// Raids: the boss's gauge, wired inside. The guild battle: its score gauge wired inside, with its members' boxes (a
+				// template), a slot (in a box of its own) for each kind of reward the waves drop.
 				if (mode.Contains("Raid")) Deep(ui.RaidBossInfo.gameObject, 1);
 				if (mode == "BattleUIGuildBattle")
 				{
+					Deep(ui.GuildBattleGaugeInfo.gameObject, 1);
 					ui.GuildBattleGaugeInfo.FriendPrefab = Template(ui.GuildBattleGaugeInfo.FriendListParent.transform, typeof(cUIGuildBattleGaugeInfoFriendBox));
 					GameObject[] rewards = Children(go, "Reward", 4);
 					ui.RewardIcons = System.Array.ConvertAll(rewards, r => Child(r, "Icon").AddComponent<UISprite>());
@@ -117,6 +118,65 @@ public static partial class Prefabs
 		Popup("UI/Popup_Result_Sweep", go => RewardRows(go.GetComponent<cUIPopupForceClearResult>().RewardScrollView), typeof(cUIPopupForceClearResult), typeof(Animation));
 		Popup("UI/Popup_Result_Clear_Ticket", go => RewardRows(go.GetComponent<cUIPopupClearTicketResult>().RewardScrollView), typeof(cUIPopupClearTicketResult), typeof(Animation));
 
+		// Expeditions (cGotoNavigationManager.GotoExplorer): the list of regions (the item, hero and equipment icons' atlases) and the
+		// hero pick with its reward; a region's three levels; an expedition under way; its reward (a box for each).
+		Popup("UI/Popup_Explore_New", go =>
+		{
+			cExplore explore = go.GetComponent<cExplore>();
+			// The steps' scripts are found on their objects when the list first comes (mStep1, mStep2 start empty).
+			UnityEngine.Object.DestroyImmediate(explore.mStep1.gameObject);
+			UnityEngine.Object.DestroyImmediate(explore.mStep2.gameObject);
+			explore.mStep1 = null;
+			explore.mStep2 = null;
+			cExploreStep1 regions = Script<cExploreStep1>(explore.mStep1Object);
+			regions.mAtlas = Items<UIAtlas>(explore.mStep1Object, "Atlas", 3);
+			// A region's hero figure is made when a hero is away there.
+			foreach (cExploreItem region in regions.mRegionItems)
+			{
+				UnityEngine.Object.DestroyImmediate(region.mActor[0].gameObject);
+				region.mActor[0] = null;
+			}
+			cExploreStep2 pick = Script<cExploreStep2>(explore.mStep2Object);
+			Row(pick.mScrollViewMyHeros, typeof(cExploreHeroItem));
+			pick.RewardItems = Items<cUIExploreRewardItem>(explore.mStep2Object, "Reward", 1);
+		}, typeof(cExplore));
+		Popup("UI/Popup_ExploreSelectArea", typeof(cExploreStep1SelectArea));
+		Popup("UI/Popup_Explore_Info", go => go.GetComponent<cExploreInfo>().mAtlas = Items<UIAtlas>(go, "Atlas", 3), typeof(cExploreInfo));
+		Popup("UI/Popup_Explore_Result_New3", go => go.GetComponent<cExploreResult_New>().mRewardBox = Items<cExploreRewardBox>(go, "RewardBox", 4),
+			typeof(cExploreResult_New), typeof(Animation));
+
+		// The daily dungeon (cGotoNavigationManager.GotoDailyDungeon): a tab for each day (Saturday and Sunday share one), its
+		// three difficulties, the rewards' and the monsters' rows. The auto-repeat's setup (cCommandFriendChoice.doMacroAutoPlay).
+		Popup("UI/Popup_TodayDungeon", go =>
+		{
+			cUIDailyDungeon daily = go.GetComponent<cUIDailyDungeon>();
+			daily.mDailyTap = Items<cUIDailyTap>(go, "Day", 6);
+			daily.mDifficultyTap = Items<cUIDailyDifficultyTap>(go, "Difficulty", 3);
+			daily.mAtlas = Items<UIAtlas>(go, "Atlas", 2);
+			Row(daily.mRewardItemScrollView, typeof(cUIRewardInfo));
+			Row(daily.mAppearEnemyScrollView, typeof(cUIStageInfoRewardHero));
+		}, typeof(cUIDailyDungeon), typeof(Animation));
+		Popup("UI/Popup_Auto_Misson_Setup", typeof(cMacroSetting));
+		// The daily dungeon's team lobby: its info panel's five difficulty marks (the daily fields show the fourth, the others
+		// the fifth).
+		Scenes.Scene(SceneLevel.DAILY_DUNGEON_LOBBY, root =>
+		{
+			TeamLobby(root);
+			cDailyDungeonLobbyInfo info = root.GetComponent<cDailyDungeonLobby>().DailyDungeonLobbyInfo;
+			info.mDifficulty = new cDailyDungeonLobbyInfo.cDifficulty[5];
+			for (int i = 0; i < info.mDifficulty.Length; i++)
+				info.mDifficulty[i] = new cDailyDungeonLobbyInfo.cDifficulty { DifficultyParent = Child(info.gameObject, "Difficulty" + i),
+					None = Child(info.gameObject, "None" + i), Inselect = Child(info.gameObject, "Inselect" + i) };
+		}, typeof(cDailyDungeonLobby));
+		// The elite dungeon's team lobby: its info panel's monster and reward rows.
+		Scenes.Scene(SceneLevel.ELITE_DUNGEON_LOBBY, root =>
+		{
+			TeamLobby(root);
+			cEliteDungeonLobbyInfo info = root.GetComponent<cEliteDungeonLobby>().EliteDungeonLobbyInfo;
+			Row(info.RewardHeroScrollView, typeof(cUIRewardHero));
+			Row(info.RewardItemScrollView, typeof(cUIRewardItem));
+		}, typeof(cEliteDungeonLobby));
+
 		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
 		// The prefabs the world map copies (its scene's prefab references, loaded as assets).
 		Prefab(StageItem, go => go.GetComponent<c3DMapStageInfoItem>().mTouchObject.AddComponent<UIForwardEvents>(), typeof(c3DMapStageInfoItem));
@@ -186,6 +246,14 @@ public static partial class Prefabs
 	{
 		Row(list, typeof(cUIMissionRewardBoxNew));
 		list.Template.GetComponent<cUIMissionRewardBoxNew>().RewardTypeBoxs = Children(list.Template, "RewardType", 4);
+	}
+
+	// A screen's part that carries its own script (a GameObject field of the screen), wired inside.
+	static T Script<T>(GameObject part) where T : Component
+	{
+		T script = part.AddComponent<T>();
+		Deep(part, Levels + 1);
+		return script;
 	}
 
 	// The rows of a db table (data/bundles/db/<name>.txt), each split into its columns.

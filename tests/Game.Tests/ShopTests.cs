@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// What the shop jobs need on the account: stars to spend.
+// What the shop jobs need on the account, set by the test's own call at register: money, a pass, mileage, tokens, a past stay.
 public class ShopFixture : LobbyFixture
 {
     public const int Stars = 10000, Mileage = 1000;
@@ -365,12 +365,11 @@ public class ShopTests : IClassFixture<ShopFixture>
         int mails = mGame.Account.Mails.Count;
         mGame.Tap("doOption");
         mGame.Tap("doCoupon");
-        mGame.WaitFor<cGameOptionCoupon>();
+        cGameOptionCoupon popup = mGame.WaitFor<cGameOptionCoupon>();
         Assert.True(Taps.Type("WELCOME2026"));
         mGame.Tap("doCouponInput");
 
-        Assert.NotNull(mGame.WaitFor<cUIPopupSimpleRewardAlram>());
-        Assert.Contains(DataString.Get("UI_LABEL_COUPON_REWARD_TITLE"), Taps.Look());
+        Assert.True(popup == null);	// closed on the coupon's success (its rewards shown by GlobalData.rewardSimple)
         Assert.Equal(mails + 2, mGame.Account.Mails.Count);
         Assert.Equal(new[] { "1:20001x5", "1:70001x2" }, mGame.Account.Mails.Skip(mails).Select(m => m.TargetType + ":" + m.InfoNo + "x" + m.Count));
 
