@@ -1,4 +1,5 @@
 // The PvE battles' screens: the world map and its stage popup, the field maps of the "fieldmap" bundle.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -33,6 +34,20 @@ public static partial class Prefabs
 				SceneTable.FillPlaceholders(ui.BattleInfo.MissionDefenceGauge);
 				// A marker for each wave (a stage has up to ten).
 				ui.BattleInfo.WaveIcon = Items<cUIWaveIcon>(ui.BattleInfo.gameObject, "WaveIcon", 10);
+				// A panel for each mission type past the plain one, in the types' order (cUIMissionManager.Init).
+				Type[] missions = { typeof(cUIMissionTimeAttack), typeof(cUIMissionDefence), typeof(cUIMissionProtectHero), typeof(cUIMissionTargetKill),
+					typeof(cUIMissionCommandBlock), typeof(cUIMissionSkillBlock), typeof(cUIMissionObjectKill), typeof(cUIMissionPenalty),
+					typeof(cUIMissionDeathCounter), typeof(cUIMissionHideAndSeek), typeof(cUIMissionOverkill) };
+				ui.MissionManager.Missions = new cUIMissionBase[missions.Length];
+				for (int i = 0; i < missions.Length; i++)
+				{
+					GameObject panel = Child(ui.MissionManager.gameObject, missions[i].Name);
+					ui.MissionManager.Missions[i] = (cUIMissionBase)panel.AddComponent(missions[i]);
+					Deep(panel, Levels + 1);
+				}
+				// The defence mission's gauge finds its icon in the icon's atlas.
+				cUIMissionDefence defence = (cUIMissionDefence)ui.MissionManager.Missions[1];
+				defence.DefenceGauge.MyBoxIcon.atlas = defence.DefenceGauge.MyBoxIcon.gameObject.AddComponent<UIAtlas>();
 				// Raids: the boss's gauge, wired inside. The guild battle: its members' boxes on the score gauge (a template), a
 				// slot (in a box of its own) for each kind of reward the waves drop.
 				if (mode.Contains("Raid")) Deep(ui.RaidBossInfo.gameObject, 1);
@@ -175,6 +190,13 @@ public static partial class Prefabs
 			Row(info.RewardHeroScrollView, typeof(cUIRewardHero));
 			Row(info.RewardItemScrollView, typeof(cUIRewardItem));
 		}, typeof(cEliteDungeonLobby));
+
+		// The penalty mission's arrows and fire (cBattleCommandAtk3): effects timed by their particles (effect bundle).
+		foreach (string arrow in new[] { "mission_arrow_area", "mission_arrow_area_fire", "mission_firestone" })
+			foreach (string side in new[] { "_L", "_R" })
+				Prefab(arrow + side, typeof(ParticleSystem));
+		// The ballista mission's turn counter over its ballista.
+		Prefab("ballista_count", typeof(cUIBallistaCount));
 
 		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
 		// The prefabs the world map copies (its scene's prefab references, loaded as assets).
