@@ -12,13 +12,13 @@ public static partial class Prefabs
 		// Battle UIs (cBattleControllerLoader.LoadBattleUI, by each loader's GetUIScene); the info panels of the other modes are off.
 		foreach (string name in new[] { "BattleUINormal", "BattleUITutorialRaid", "BattleUIFriendRaid", "BattleUIGlobalRaid", "BattleUIGuildRaid",
 			"BattleUIInfiniteTowerChallenge", "BattleUIInfiniteTowerOrdeal", "BattleUIColosseum", "BattleUIGuildStruggle", "BattleUIEventPVP",
-			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar" })
+			"BattleUIFriendMatch", "BattleUIGuildBattle", "BattleUIGuildWar", "BattleUINewLand" })
 		{
 			string mode = name;
 			Prefab("UI/BattleUI/" + name, go =>
 			{
 				cUIBattleMain ui = go.GetComponent<cUIBattleMain>();
-				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
+				bool colosseum = mode == "BattleUIColosseum" || mode == "BattleUINewLand" || mode == "BattleUIGuildStruggle" || mode.StartsWith("BattleUIInfiniteTower");
 				ui.ColosseumInfo.gameObject.SetActive(colosseum);
 				if (colosseum) Deep(ui.ColosseumInfo.gameObject, 1);	// its gauges' bars, wired inside
 				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");
@@ -48,11 +48,12 @@ public static partial class Prefabs
 				// The defence mission's gauge finds its icon in the icon's atlas.
 				cUIMissionDefence defence = (cUIMissionDefence)ui.MissionManager.Missions[1];
 				defence.DefenceGauge.MyBoxIcon.atlas = defence.DefenceGauge.MyBoxIcon.gameObject.AddComponent<UIAtlas>();
-				// Raids: the boss's gauge, wired inside. The guild battle: its members' boxes on the score gauge (a template), a
-				// slot (in a box of its own) for each kind of reward the waves drop.
+				// Raids: the boss's gauge, wired inside. The guild battle: its score gauge wired inside, with its members' boxes (a
+				// template), a slot (in a box of its own) for each kind of reward the waves drop.
 				if (mode.Contains("Raid")) Deep(ui.RaidBossInfo.gameObject, 1);
 				if (mode == "BattleUIGuildBattle")
 				{
+					Deep(ui.GuildBattleGaugeInfo.gameObject, 1);
 					ui.GuildBattleGaugeInfo.FriendPrefab = Template(ui.GuildBattleGaugeInfo.FriendListParent.transform, typeof(cUIGuildBattleGaugeInfoFriendBox));
 					GameObject[] rewards = Children(go, "Reward", 4);
 					ui.RewardIcons = System.Array.ConvertAll(rewards, r => Child(r, "Icon").AddComponent<UISprite>());

@@ -67,10 +67,16 @@ namespace GameServer
 				});
 			// The reward events this server runs (the lord level event) and their rewards; other kinds (keep-alive) stay as
 			// their area answers them.
-			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list",
-				Json.Arr(new[] { cRewardInfo.EType.LordLevel }, t => Json.Obj("attendance_type", (int)t, "status", (int)cRewardInfo.EStatus.Active))));
-			Func<Account, JsonData, JsonData> detail;
+			Func<Account, JsonData, JsonData> info = mCommands[ServerCmd.GET_EVENT_REWARD_INFO], detail, receive;
+			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) =>
+			{
+				JsonData others = info(a, r)["attendance_event_list"];
+				JsonData events = Json.Arr(Enumerable.Range(0, others.Count), i => others[i]);
+				events.Add(Json.Obj("attendance_type", (int)cRewardInfo.EType.LordLevel, "status", (int)cRewardInfo.EStatus.Active));
+				return Json.Obj("attendance_event_list", events);
+			});
 			mCommands.TryGetValue(ServerCmd.GET_EVENT_REWARD_DETAIL_INFO, out detail);
+			mCommands.TryGetValue(ServerCmd.RECEIVE_EVENT_REARD, out receive);
 			On(ServerCmd.GET_EVENT_REWARD_DETAIL_INFO, (a, r) =>
 			{
 				if (Json.Int(r, "attendance_type") == (int)cRewardInfo.EType.LordLevel)
@@ -81,7 +87,11 @@ namespace GameServer
 			});
 			On(ServerCmd.RECEIVE_EVENT_REARD, (a, r) =>
 			{
-				if (Json.Int(r, "attendance_type") != (int)cRewardInfo.EType.LordLevel) throw new Fail(404);
+				if (Json.Int(r, "attendance_type") != (int)cRewardInfo.EType.LordLevel)
+				{
+					if (receive == null) throw new Fail(404);
+					return receive(a, r);
+				}
 				int idx = Json.Int(r, "idx");
 				int[] reward = LordLevelRewards.FirstOrDefault(x => x[0] == idx);
 				if (reward == null || LordLevelReward(a, idx) != tEventRewardDatailInfo.ERewardStatus.RewardWait) throw new Fail(401);
