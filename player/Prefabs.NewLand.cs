@@ -46,6 +46,7 @@ public static partial class Prefabs
 			detail.BuffInfo = Items<cUILandBuffInfo>(detail.gameObject, "Buff", 3);
 			detail.Heros = Items<cUILandHeroInfo>(detail.gameObject, "Hero", 5);
 			Deep(go, Levels + 1);
+			Row(go.GetComponent<cUIPopupLandDetailInfo>().HireSoldierInfo.ScrollView, typeof(cUILandHireSoldierListItem));
 		}, typeof(cUIPopupLandDetailInfo));
 		Popup("UI/Popup_Plunder_BuyStrengthen", go =>
 		{
@@ -68,6 +69,8 @@ public static partial class Prefabs
 			SceneTable.FillPlaceholders(home);
 			foreach (cUIHomeLandDetailInfo.cUIHomeLandResourceInfo held in home.HaveResourceInfo)
 				held.AmountSlider.foregroundWidget = Child(held.AmountSlider.gameObject, "Foreground").AddComponent<UISprite>();
+			Deep(home.HireSoldierInfo.gameObject, 1);
+			Row(home.HireSoldierInfo.ScrollView, typeof(cUILandHireSoldierListItem));
 		}, typeof(cUIHomeLandDetailInfo));
 		Popup("UI/Popup_Plunder_Main_Upgrade", go =>
 		{
@@ -85,6 +88,17 @@ public static partial class Prefabs
 				ask.UpgardeInfo[i] = new cUIPopupMainUpgradeAsk.cUIUpgradeInfo { CurrentValue = new UILabel[2], NextValue = new UILabel[2] };
 			SceneTable.FillPlaceholders(ask);
 		}, typeof(cUIPopupMainUpgradeAsk));
+
+		// Mercenaries: a guild member's soldier asked to hire; the player's heroes to register for its guild (two at most), each
+		// asked.
+		Popup("UI/Popup_Plunder_Buy_Mercenary", typeof(cUIPopupNewLandHireSoldierAsk));
+		Popup("UI/Popup_Mercenary", go =>
+		{
+			cUIPopupNewLandRegisterHireSoldier register = go.GetComponent<cUIPopupNewLandRegisterHireSoldier>();
+			Row(register.ScrollView, typeof(cUILandRegisterHireSoldierListItem));
+			register.RegisteredHeroInfo = Items<cUILandRegisterHireSoldierInfo>(go, "Registered", 2);
+		}, typeof(cUIPopupNewLandRegisterHireSoldier));
+		Popup("UI/Popup_Mercenary_Apply", typeof(cUIPopupNewLandRegisterHireSoldierAsk));
 
 		// Explore: the search's effect over three map images (their default sprites: no map is downloaded), then the land found
 		// with its five defenders and up to three lands near it, and the slot to register it on.

@@ -32,5 +32,12 @@ namespace GameServer
 		// A land another account took from a slot of this one: it may be taken back until Until.
 		public class LostLand { public int LandSeq, Position, TakerNo, Until, Battle; }
 		public List<LostLand> LostLands = new List<LostLand>();
+
+		// A hero the account registered for its guild to hire (and what it earned), and one it hired from a guild member onto a
+		// land of its own (LandSeq 0: the home land).
+		public class Soldier { public int Seq, HeroNo, Registered, EarnedGold, UseCount; }
+		public class HiredSoldier { public int Seq, LandSeq, OwnerNo, HeroNo, LeftUse; }
+		public List<Soldier> Soldiers = new List<Soldier>();
+		public List<HiredSoldier> Hired = new List<HiredSoldier>();
 	}
 }

@@ -14,8 +14,10 @@ namespace GameServer
 			OccupySearchGold = 500, LandNearRange = 10000, ReclaimMax = 3, ReclaimCostStep = 10, ReclaimCostMax = 50, ReclaimAp = 5, AxMax = 10, HomeRewardMinutes = 60,
 			PlunderPickSeconds = 120, PlunderStars = 50, PlunderWinPoints = 100, PlunderLosePoints = 20,
 			OccupyWinPoints = 200, OccupyLosePoints = 40, ReclaimSeconds = 86400, MicroDegreesBy10m = 90, HotLandFrom = 0, HotLandTo = 24, HotLandRank = 1,
-			LandTowerSeconds = 86400, HomeUpgradeResetStars = 200, LandRewardMinutes = 60, LandRewardInfo = 8801, HomeRewardGold = 1000;
+			LandTowerSeconds = 86400, HomeUpgradeResetStars = 200, LandRewardMinutes = 60, LandRewardInfo = 8801, HomeRewardGold = 1000,
+			SoldiersMax = 2, SoldierUses = 5;
 		static readonly int[] HotLandStars = { 0, 30, 60, 90 };	// a hot land's stars by its rank
+		static readonly int[] SoldierGold = { 100, 200, 400, 800, 1600, 3200 };	// a soldier's gold to hire by its grade
 
 		// A land's status: held by its owner on a slot, or explored and not yet registered.
 		const int LandHeld = 0, LandTemporary = 1;
@@ -34,7 +36,7 @@ namespace GameServer
 			On(ServerCmd.GPS_SWITCH, (a, r) => { a.GpsAgree = Json.Int(r, "is_on") == 1; return Json.Obj(); });
 			On(ServerCmd.NEWLAND_MY_INFO, (a, r) => LandMyInfo(a));
 			On(ServerCmd.NEWLAND_MY_INFO_SIMPLE, (a, r) => Json.Obj("land_list", Json.Arr(a.Lands, l => LandJson(a, l)),
-				"posting_mercenary_list", PostedJson(a), "hire_soldier_list", Json.Empty()));
+				"posting_mercenary_list", PostedJson(a), "hire_soldier_list", HiredJson(a)));
 			On(ServerCmd.NEWLAND_EXPLORER_LAND, LandExplore);
 			On(ServerCmd.NEWLAND_REGISTER, LandRegister);
 			On(ServerCmd.NEWLAND_SEARCH_FOR_PLUNDER, PlunderSearch);
@@ -69,6 +71,15 @@ namespace GameServer
 			On(ServerCmd.NEWLAND_RECEIVE_HOME_LAND_REWARD, HomeLandReward);
 			On(ServerCmd.NEWLAND_RECEIVE_AX_REARD, AxReward);
 			On(ServerCmd.NEWLAND_SET_PROVOCATION_MESSAGE, (a, r) => { a.ProvocationMessage = Json.Str(r, "provocation_message"); return Json.Obj(); });
+			On(ServerCmd.NEWLAND_REGISTER_HIRE_SOLDIER, RegisterSoldier);
+			On(ServerCmd.NEWLAND_UNREGISTER_HIRE_SOLDIER, (a, r) => { int hero = Json.Int(r, "mercenary_no");
+				if (a.Soldiers.RemoveAll(x => x.HeroNo == hero) == 0) throw new Fail(404); return Json.Obj(); });
+			On(ServerCmd.NEWLAND_GET_MY_HIRE_SOLDIER_LIST, (a, r) => Json.Obj("hire_soldier_list", Json.Arr(a.Soldiers, x => Json.Obj("hire_soldier_seq", x.Seq,
+				"mercenary_no", x.HeroNo, "earned_gold", x.EarnedGold, "use_cnt", x.UseCount, "registered_time", Account.Now - x.Registered))));
+			On(ServerCmd.NEWLAND_GET_HIRE_SOLDIER_LIST, (a, r) => { Json.Int(r, "content_type");
+				return Json.Obj("hire_soldier_list", Json.Arr(GuildSoldiers(a), p => Json.Obj("hire_soldier_seq", p.Value.Seq,
+					"mercenary_info", HeroJson(p.Key, p.Key.Heroes.First(h => h.No == p.Value.HeroNo)).ToJson()))); });
+			On(ServerCmd.NEWLAND_SET_HIRE_SOLDIER, HireSoldier);
 			On(ServerCmd.NEWLAND_GET_HISTORY, (a, r) => { int type = Json.Int(r, "history_type");
 				return Json.Obj("land_plunder_history_list", Json.Arr(mLandBattles.Where(b => (b.Attacker == a.UserNo || b.Defender == a.UserNo) && (b.HomeLand == (type == 1))), b => b.Row(a))); });
 		}
@@ -243,6 +254,73 @@ namespace GameServer
 
 		#endregion
 
+		#region hired soldiers
+
+		int mNextSoldierSeq = 1;
+
+		// One of the account's heroes for its guild to hire: up to SoldiersMax, one a hero. 404 no such hero, 403 at the most or
+		// the hero registered already.
+		JsonData RegisterSoldier(Account a, JsonData r)
+		{
+			int hero = Json.Int(r, "mercenary_no");
+			if (!a.Heroes.Any(h => h.No == hero)) throw new Fail(404);
+			if (a.Soldiers.Count >= SoldiersMax || a.Soldiers.Any(x => x.HeroNo == hero)) throw new Fail(403);
+			a.Soldiers.Add(new Account.Soldier { Seq = mNextSoldierSeq++, HeroNo = hero, Registered = Account.Now });
+			return Json.Obj();
+		}
+
+		// The soldiers the other members of the account's guild registered (none out of a guild), with their owners.
+		IEnumerable<KeyValuePair<Account, Account.Soldier>> GuildSoldiers(Account a)
+		{
+			if (a.Guild == null) return new KeyValuePair<Account, Account.Soldier>[0];
+			return a.Guild.Members.Where(m => m != a && !m.Withdrawn).SelectMany(m => m.Soldiers.Where(x => m.Heroes.Any(h => h.No == x.HeroNo))
+				.Select(x => new KeyValuePair<Account, Account.Soldier>(m, x)));
+		}
+
+		// A guild member's soldier onto one of the account's lands, or onto its home land (land_seq: the account's user number),
+		// for SoldierUses defences, in place of the one hired there before; its owner earns the gold it cost (its grade's).
+		// 404 no such soldier or land, 403 not enough gold.
+		JsonData HireSoldier(Account a, JsonData r)
+		{
+			int seq = Json.Int(r, "hire_soldier_seq"), land = Json.Int(r, "land_seq");
+			Json.Int(r, "slot_no");
+			if (Json.Int(r, "castle_info_no") != 0 || Json.Int(r, "space_num") != 0) throw new Fail(404);	// a guild castle's space: not the new land's
+			KeyValuePair<Account, Account.Soldier> p = GuildSoldiers(a).FirstOrDefault(x => x.Value.Seq == seq);
+			if (p.Value == null || land != a.UserNo && !a.Lands.Any(l => l.Seq == land && l.Status == LandHeld)) throw new Fail(404);
+			Account.Hero hero = p.Key.Heroes.First(h => h.No == p.Value.HeroNo);
+			int gold = SoldierGold[Math.Max(1, Math.Min(SoldierGold.Length, Int(HeroKind(hero.InfoNo)[(int)eHeroInfoDBType.GRADE]))) - 1];
+			if (a.Gold < gold) throw new Fail(403);
+			a.Gold -= gold;
+			p.Key.Gold += gold;
+			p.Value.EarnedGold += gold;
+			p.Value.UseCount++;
+			int landSeq = land == a.UserNo ? 0 : land;
+			a.Hired.RemoveAll(x => x.LandSeq == landSeq);
+			Account.HiredSoldier hired = new Account.HiredSoldier { Seq = seq, LandSeq = landSeq, OwnerNo = p.Key.UserNo, HeroNo = hero.No, LeftUse = SoldierUses };
+			a.Hired.Add(hired);
+			return WithMoney(a, Json.Obj("hire_soldier_info", HiredSoldierJson(a, hired)));
+		}
+
+		// The soldiers the account hired, as tNewLandHireSoldierInfo reads them (their owners' heroes).
+		JsonData HiredJson(Account a)
+		{
+			a.Hired.RemoveAll(x => x.LeftUse <= 0 || !mByUser.ContainsKey(x.OwnerNo) || !mByUser[x.OwnerNo].Heroes.Any(h => h.No == x.HeroNo));
+			return Json.Arr(a.Hired, x => HiredSoldierJson(a, x));
+		}
+
+		JsonData HiredSoldierJson(Account a, Account.HiredSoldier x)
+		{
+			Account owner = mByUser[x.OwnerNo];
+			JsonData data = HeroJson(owner, owner.Heroes.First(h => h.No == x.HeroNo));
+			data["land_seq"] = x.LandSeq == 0 ? a.UserNo : x.LandSeq;
+			data["hire_soldier_seq"] = x.Seq;
+			data["is_home_land"] = x.LandSeq == 0 ? 1 : 0;
+			data["left_use_cnt"] = x.LeftUse;
+			return data;
+		}
+
+		#endregion
+
 		#region plunder
 
 		// Another account's home land to plunder (the next after the one offered last): its defenders are its social team.
@@ -266,6 +344,8 @@ namespace GameServer
 			data["land_list"] = Json.Arr(t.Lands.Where(l => l.Status == LandHeld), l => LandJson(t, l));
 			data["posting_mercenary_list"] = team["mercenary_list"];
 			data["talent_list"] = team["talent_list"];
+			foreach (Account.HiredSoldier x in t.Hired.Where(x => x.LandSeq == 0))	// the soldier hired onto the home land
+				foreach (KeyValuePair<string, JsonData> f in HiredSoldierJson(t, x)) data[f.Key] = f.Value;
 			return data;
 		}
 
@@ -286,6 +366,7 @@ namespace GameServer
 			else a.Star -= PlunderStars;
 			a.Gold -= buff;
 			a.PlunderTarget = 0;
+			foreach (Account.HiredSoldier x in t.Hired.Where(x => x.LandSeq == 0)) x.LeftUse--;
 
 			LandBattle b = NewLandBattle(a, t, r, win ? 1 : 0);
 			b.HomeLand = true;
@@ -664,7 +745,7 @@ namespace GameServer
 			data["max_land_reclaim_cost"] = ReclaimCostMax;
 			data["land_list"] = Json.Arr(a.Lands, l => LandJson(a, l));
 			data["posting_mercenary_list"] = PostedJson(a);
-			data["hire_soldier_list"] = Json.Empty();
+			data["hire_soldier_list"] = HiredJson(a);
 			data["reclaim_land_list"] = ReclaimLands(a);
 			data["land_occupy_cost_list"] = Json.Arr(new[] { 1, 2, 3, 4 }, t => Json.Obj("land_type", t, "cost", LandOccupyGold(t)));
 			data["land_plunder_max_cnt"] = PlunderMax;
@@ -684,6 +765,7 @@ namespace GameServer
 			data["ax_reward_max_cnt"] = AxMax;
 			data["ax_reward_left_sec"] = 0;
 			data["provocation_message"] = a.ProvocationMessage;
+			data["hire_soldier_cost_by_grade"] = Json.Arr(SoldierGold, n => new JsonData(n));
 			return data;
 		}
 

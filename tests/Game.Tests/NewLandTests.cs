@@ -22,9 +22,11 @@ public class NewLandFixture : LobbyFixture
     {
         Rival = Register("Rival");
         Team(Rival, 0);
+        Call(Rival, ServerCmd.GUILD_CREATE, "guild_name", "Rivals", "guild_icon", 1);
         a.LordLevel = 30;
         a.Tutorials.Add(10607);
         Team(a, 19000);
+        a.Heroes.Add(new GameServer.Account.Hero { No = 9201, InfoNo = 1003, Exp = 19000 });	// in no team: one to register as a mercenary
     }
 
     // Five heroes (hero_info 1001..1005) of the exp in the social team, the first the leader.
@@ -254,5 +256,42 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mGame.Frames(60);
         mOut.WriteLine(Taps.Look());
         mOut.WriteLine("tower " + mGame.Account.Lands[0].Tower[0] + " gold " + mGame.Account.Gold);
+    }
+
+    [Fact]
+    public void MercenaryProbe()
+    {
+        mGame.Change(a => { a.Hired.Clear(); a.Soldiers.Clear(); mGame.Rival.Soldiers.Clear(); a.Gold = 10000;
+            if (a.Guild == null) { mGame.Rival.Guild.Members.Add(a); a.Guild = mGame.Rival.Guild; } });
+        mGame.Call(mGame.Rival, ServerCmd.NEWLAND_REGISTER_HIRE_SOLDIER, "mercenary_no", 9101);
+        mGame.Tap("doGuild", 60);
+        mGame.WaitFor<cGuildPopup>();
+        mGame.Tap("OnButtonGuildCenter");
+        mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_LOBBY);
+        mGame.WaitFor<cUIGuildLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnRegisterHireSoldierButton");
+        mGame.WaitFor<cUIPopupNewLandRegisterHireSoldier>();
+        mGame.Frames(30);
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnSelectHeroButton");
+        mGame.WaitFor<cUIPopupNewLandRegisterHireSoldierAsk>();
+        mGame.Tap("OnRegisterButton");
+        mGame.Frames(30);
+        mOut.WriteLine(Taps.Look());
+        mOut.WriteLine("registered " + string.Join(",", mGame.Account.Soldiers.Select(x => x.HeroNo)));
+        mGame.ToLobby();
+        ToLand();
+        mGame.Tap("OnShowHomeLandDetailInfo");
+        mGame.WaitFor<cUIHomeLandDetailInfo>();
+        mGame.Tap("OnHireSoldierButton");
+        mGame.Frames(30);
+        mOut.WriteLine(Taps.Look());
+        mGame.Tap("OnMercenaryBuyButton");
+        mGame.WaitFor<cUIPopupNewLandHireSoldierAsk>();
+        mGame.Tap("OnBuyButton");
+        mGame.Frames(30);
+        mOut.WriteLine(Taps.Look());
+        mOut.WriteLine("hired " + string.Join(",", mGame.Account.Hired.Select(h => h.HeroNo + "@" + h.LandSeq)) + " rival earned " + mGame.Rival.Soldiers[0].EarnedGold + " gold " + mGame.Account.Gold);
     }
 }
