@@ -8,13 +8,19 @@ public static partial class Prefabs
 	{
 		Popup("UI/Popup_Message_Taunt", typeof(cUIReclaimMessageInfo));
 		Popup("UI/Popup_Plunder_Ax", typeof(cUINewlandAxReward));
-		Popup("UI/Popup_Plunder_DamgeHistory", go => Row(go.GetComponent<cUIPopupNewLandDamageHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandDamageHistory));
-		Popup("UI/Popup_Plunder_History", go => Row(go.GetComponent<cUIPopupNewLandHistory>().HistoryScrollView, typeof(cUINewLandHistoryListItem)), typeof(cUIPopupNewLandHistory));
-		Popup("UI/Popup_Plunder_Hot_Land", go => Row(go.GetComponent<cUIPopupNewLandHotList>().HotScrollView, typeof(cUINewLandHotListItem)), typeof(cUIPopupNewLandHotList));
+		// The battles' history, and the damage report of those lost: each row a battle (a plunder's five kinds of pieces).
+		Popup("UI/Popup_Plunder_DamgeHistory", go => HistoryRow(go.GetComponent<cUIPopupNewLandDamageHistory>().HistoryScrollView), typeof(cUIPopupNewLandDamageHistory));
+		Popup("UI/Popup_Plunder_History", go => HistoryRow(go.GetComponent<cUIPopupNewLandHistory>().HistoryScrollView), typeof(cUIPopupNewLandHistory));
+		// The hot lands: each row a land with its three buffs.
+		Popup("UI/Popup_Plunder_Hot_Land", go =>
+		{
+			UIDraggablePanel2 list = go.GetComponent<cUIPopupNewLandHotList>().HotScrollView;
+			Row(list, typeof(cUINewLandHotListItem));
+			list.Template.GetComponent<cUINewLandHotListItem>().BuffInfo = Items<cUILandBuffInfo>(list.Template, "Buff", 3);
+		}, typeof(cUIPopupNewLandHotList));
 		Popup("UI/Popup_Plunder_Main_Lv_Up", typeof(cUIHomeLandLevelUP));
 		Popup("UI/Popup_Plunder_Search_Select", typeof(cUIPlunderSearchSelect));
 		Popup("UI/Popup_Terms_GPS", typeof(cTermsGPS));
-		Popup("UI/Popup_ChoiceEvent", typeof(cUIChoiceEventPlunder));
 
 		Popup("UI/Popup_Plunder_Lobby_Match", PlunderTarget, typeof(cUIPlunderTargetInfo));
 
@@ -100,6 +106,13 @@ public static partial class Prefabs
 		}, typeof(cUIPopupNewLandRegisterHireSoldier));
 		Popup("UI/Popup_Mercenary_Apply", typeof(cUIPopupNewLandRegisterHireSoldierAsk));
 
+		// The event lands to plunder: the event area's and the society's, three each.
+		foreach (string name in new[] { "Popup_ChoiceEvent", "Popup_ChoiceEvent_Society" })
+			Popup("UI/" + name, go => go.GetComponent<cUIChoiceEventPlunder>().TitleText = Items<UILabel>(go, "Title", 3), typeof(cUIChoiceEventPlunder));
+
+		// The home land's provocation message, typed in.
+		Popup("UI/Popup_Message_Input", typeof(cUIPopupNewLandNameChange));
+
 		// Explore: the search's effect over three map images (their default sprites: no map is downloaded), then the land found
 		// with its five defenders and up to three lands near it, and the slot to register it on.
 		Popup("UI/Popup_Plunder_Search_New", go =>
@@ -136,6 +149,15 @@ public static partial class Prefabs
 		target.UIEventPlunderInfo.LevelObject = new GameObject[5];
 		SceneTable.FillPlaceholders(target);
 		Deep(go, Levels + 1);
+	}
+
+	static void HistoryRow(UIDraggablePanel2 list)
+	{
+		Row(list, typeof(cUINewLandHistoryListItem));
+		cUINewLandHistoryListItem row = list.Template.GetComponent<cUINewLandHistoryListItem>();
+		row.PlunderAttackInfo.PlunderItems = new UILabel[5];
+		row.PlunderDefenceInfo.PlunderItems = new UILabel[5];
+		SceneTable.FillPlaceholders(row);
 	}
 
 	const int HomeUpgrades = 5;	// mining, storage, attack, defence, hp

@@ -25,7 +25,7 @@ namespace GameServer
 		public string ProvocationMessage = "";
 
 		// The day's counters (LandDay), the plunders left and when the next comes, the axes gathered.
-		public int LandDay, LandSearches, LandOccupies, Reclaims, PlunderLeft = -1, PlunderFrom, AxCount;
+		public int LandDay, LandSearches, LandOccupies, Reclaims, EventPlunders, PlunderLeft = -1, PlunderFrom, AxCount;
 		public int PlunderTarget;	// the user number of the home land offered to plunder
 		public int OccupyTarget;	// the seq of the land offered (or held) to occupy
 

@@ -70,7 +70,16 @@ namespace GameServer
 			On(ServerCmd.NEWLAND_RECEIVE_LAND_REWARD, LandReward);
 			On(ServerCmd.NEWLAND_RECEIVE_HOME_LAND_REWARD, HomeLandReward);
 			On(ServerCmd.NEWLAND_RECEIVE_AX_REARD, AxReward);
-			On(ServerCmd.NEWLAND_SET_PROVOCATION_MESSAGE, (a, r) => { a.ProvocationMessage = Json.Str(r, "provocation_message"); return Json.Obj(); });
+			On(ServerCmd.NEWLAND_SET_PROVOCATION_MESSAGE, (a, r) =>	// 403 shorter than 2 or longer than 20
+			{
+				string message = Json.Str(r, "provocation_message");
+				if (message.Length < 2 || message.Length > 20) throw new Fail(403);
+				a.ProvocationMessage = message;
+				return Json.Obj();
+			});
+			On(ServerCmd.NEWLAND_GET_EVENT_PLUNDER_INFO, (a, r) => { LandToday(a); int type = Json.Int(r, "event_type");
+				return Json.Obj("list", Json.Arr(EventLands(type), EventLandJson), "try_cnt", a.EventPlunders, "max_cnt", Constant("newland_max_event_plunder_count"), "add_max_cnt", 0); });
+			On(ServerCmd.NEWLAND_START_EVENT_PLUNDER, EventPlunderStart);
 			On(ServerCmd.NEWLAND_REGISTER_HIRE_SOLDIER, RegisterSoldier);
 			On(ServerCmd.NEWLAND_UNREGISTER_HIRE_SOLDIER, (a, r) => { int hero = Json.Int(r, "mercenary_no");
 				if (a.Soldiers.RemoveAll(x => x.HeroNo == hero) == 0) throw new Fail(404); return Json.Obj(); });
@@ -80,6 +89,20 @@ namespace GameServer
 				return Json.Obj("hire_soldier_list", Json.Arr(GuildSoldiers(a), p => Json.Obj("hire_soldier_seq", p.Value.Seq,
 					"mercenary_info", HeroJson(p.Key, p.Key.Heroes.First(h => h.No == p.Value.HeroNo)).ToJson()))); });
 			On(ServerCmd.NEWLAND_SET_HIRE_SOLDIER, HireSoldier);
+			On(ServerCmd.NEWLAND_GET_HISTORY_DATA, (a, r) =>
+			{
+				LandBattle b = LandBattleOf(a, Json.Int(r, "land_plunder_history_seq"));
+				return Json.Obj("random_seed", b.RandomSeed, "attacker_replay_info", Compress(b.AttackerInfo), "defender_replay_info", Compress(b.DefenderInfo),
+					"sequence", Compress(Json.Obj("version", new JsonData(ReplayVersion()), "NewLandBuffInfo", Json.Obj("attacker_buy_buff_type", b.Buff,
+						"defender_attack_plus_level", b.DefenderTowers[0], "defender_defense_plus_level", b.DefenderTowers[1], "defender_hp_plus_level", b.DefenderTowers[2])).ToJson()));
+			});
+			On(ServerCmd.NEWLAND_RECEIVE_HISTORY_REWARD, (a, r) =>
+			{
+				List<LandBattle> battles = IntList(r, "land_plunder_history_seq_list").Select(n => LandBattleOf(a, n)).ToList();
+				if (battles.Any(b => !b.RewardOpen(a))) throw new Fail(403);
+				foreach (LandBattle b in battles) { b.RewardTaken = true; a.Gold += b.RewardGold; }
+				return WithMoney(a, Json.Obj());
+			});
 			On(ServerCmd.NEWLAND_GET_HISTORY, (a, r) => { int type = Json.Int(r, "history_type");
 				return Json.Obj("land_plunder_history_list", Json.Arr(mLandBattles.Where(b => (b.Attacker == a.UserNo || b.Defender == a.UserNo) && (b.HomeLand == (type == 1))), b => b.Row(a))); });
 		}
@@ -370,6 +393,7 @@ namespace GameServer
 
 			LandBattle b = NewLandBattle(a, t, r, win ? 1 : 0);
 			b.HomeLand = true;
+			b.DefenderTowers = new[] { t.AttackPlus, t.DefensePlus, t.HpPlus };
 			b.LandName = t.Nick;
 			if (win)
 			{
@@ -386,7 +410,7 @@ namespace GameServer
 				a.AxCount = Math.Min(AxMax, a.AxCount + 1);
 			}
 			else
-				b.RewardGold = Math.Min(a.Gold, buff + PlunderSearchGold);	// the defender's reward: what the attack cost
+				b.RewardGold = buff + PlunderSearchGold;	// the defender's reward: what the attack cost
 			AddLevelUpPoints(a, win ? PlunderWinPoints : PlunderLosePoints);
 			return WithMoney(a, Json.Obj("result_type", win ? 1 : 0, "plunder_gold_amount", b.Gold, "plunder_fire_item_amount", b.Stones[0],
 				"plunder_water_item_amount", b.Stones[1], "plunder_wood_item_amount", b.Stones[2], "plunder_none_item_amount", b.Stones[3],
@@ -486,6 +510,7 @@ namespace GameServer
 			a.OccupyTarget = 0;
 
 			LandBattle b = NewLandBattle(a, p.Key, r, win ? -1 : -2);
+			b.DefenderTowers = Enumerable.Range(0, 3).Select(i => p.Value.TowerUntil[i] > Account.Now ? p.Value.Tower[i] : 0).ToArray();
 			b.LandName = p.Value.Name;
 			b.LandType = p.Value.Type;
 			b.LandPosition = p.Value.Position;
@@ -576,7 +601,7 @@ namespace GameServer
 			Account taker = LostLandTaker(x);
 			string team = mLandBattles.First(b => b.Seq == x.Battle).AttackerInfo;
 			return Json.Obj("priority_left_sec", PlunderPickSeconds, "attacker_user_nickname", taker.Nick, "attacker_level", taker.LordLevel, "attacker_guild_icon", 0,
-				"attacker_info", Convert.ToBase64String(NetUtil.CompressSharpZipLib(System.Text.Encoding.UTF8.GetBytes(team))));
+				"attacker_info", Compress(team));
 		}
 
 		// Taking a lost land back onto its slot, as the client's simulation ended it: the day's reclaims are free, then each costs
@@ -612,18 +637,69 @@ namespace GameServer
 
 		#endregion
 
+		#region event lands
+
+		// The event lands of a kind (event_home_land_info, 16 columns: 1 the event area, 2 the society).
+		IEnumerable<string[]> EventLands(int type)
+		{
+			return Rows("event_home_land_info").Where(f => f.Length == 16 && f[15] != "D" && f[1] == type.ToString());
+		}
+
+		// An event land and its defenders: its wave's heroes (wave_info columns 5-12, up to five), the first the leader at the
+		// boss's level and strengthen, the others at the normal's.
+		JsonData EventLandJson(string[] f)
+		{
+			string[] wave = Rows("wave_info").FirstOrDefault(w => w.Length == 13 && w[0] == f[10]);
+			List<int> heroes = wave == null ? new List<int>() : wave.Skip(5).Select(int.Parse).Where(n => n > 0 && HeroRow(n) != null).Take(LocalDefine.PositionLength).ToList();
+			int slot = 0;
+			return Json.Obj("event_home_land_info_no", int.Parse(f[0]), "event_type", int.Parse(f[1]), "land_type", int.Parse(f[2]),
+				"mat_water_value", int.Parse(f[6]), "mat_fire_value", int.Parse(f[7]), "mat_wood_value", int.Parse(f[8]), "mat_dark_value", int.Parse(f[9]),
+				"enemy", Json.Arr(heroes, n => { bool boss = slot == 0; return Json.Obj("mercenary_no", -1 - slot, "mercenary_info_no", n, "slot_no", slot++,
+					"is_leader", boss ? 1 : 0, "level", int.Parse(f[boss ? 12 : 11]), "strengthen", int.Parse(f[boss ? 14 : 13])); }));
+		}
+
+		// An event land's plunder, as the client's simulation ended it: a win takes its stones (mat_*_value) into the home
+		// land's storage. The day's plunders (newland_max_event_plunder_count) are free; 404 no such land, 403 none left.
+		JsonData EventPlunderStart(Account a, JsonData r)
+		{
+			LandToday(a);
+			int no = Json.Int(r, "event_home_land_info_no"), buff = BuffPrice(Json.Int(r, "buy_buff_type"));
+			string[] f = Rows("event_home_land_info").FirstOrDefault(x => x.Length == 16 && x[15] != "D" && x[0] == no.ToString());
+			bool win = Json.Int(r, "battle_result") == 1;
+			if (f == null) throw new Fail(404);
+			if (a.EventPlunders >= Constant("newland_max_event_plunder_count") || a.Gold < buff) throw new Fail(403);
+			a.EventPlunders++;
+			a.Gold -= buff;
+			int[] stones = new int[4];	// fire, water, wood, none: of the land's water, fire, wood, dark
+			if (win)
+			{
+				stones = new[] { int.Parse(f[7]), int.Parse(f[6]), int.Parse(f[8]), int.Parse(f[9]) };
+				for (int i = 0; i < 4; i++) AddStones(a, 70001 + i, stones[i]);
+			}
+			AddLevelUpPoints(a, win ? PlunderWinPoints : PlunderLosePoints);
+			return WithMoney(a, Json.Obj("result_type", win ? 1 : 0, "plunder_gold_amount", 0, "plunder_fire_item_amount", stones[0],
+				"plunder_water_item_amount", stones[1], "plunder_wood_item_amount", stones[2], "plunder_none_item_amount", stones[3],
+				"ax_reward_cnt", a.AxCount, "level_up_point", a.LevelUpPoint, "home_land_level", a.HomeLandLevel));
+		}
+
+		#endregion
+
 		#region history
 
 		// A plunder, occupation or reclaim fought: as the histories of both accounts show it and its replay plays it.
 		class LandBattle
 		{
 			public int Seq, Attacker, Defender, AttackerLevel, DefenderLevel, AttackerLeader, DefenderLeader, Result, PlayDt, LandType, LandPosition = -1,
-				Gold, RewardGold, RandomSeed;
+				Gold, RewardGold, RandomSeed, Buff;
 			public int[] Stones = new int[4];	// fire, water, wood, none
+			public int[] DefenderTowers = new int[3];	// the defence's attack, defence and hp levels
 			public bool HomeLand, RewardTaken;
 			public string AttackerNick, DefenderNick, LandName, AttackerInfo, DefenderInfo;
 
-			// The row of cNewLandHistoryData; the reward (status 0 until taken) is the defender's of a plunder it beat.
+			// The defender's reward of a plunder it beat, until taken (status 0).
+			public bool RewardOpen(Account viewer) { return viewer.UserNo == Defender && HomeLand && Result == 0 && !RewardTaken; }
+
+			// The row of cNewLandHistoryData.
 			public JsonData Row(Account viewer)
 			{
 				bool reward = viewer.UserNo == Defender && HomeLand && Result == 0;
@@ -631,7 +707,7 @@ namespace GameServer
 					"land_position", LandPosition, "attacker_user_no", Attacker, "attacker_user_level", AttackerLevel, "attacker_nickname", AttackerNick,
 					"attacker_leader_mercenary_info_no", AttackerLeader, "defender_user_no", Defender, "defender_user_level", DefenderLevel,
 					"defender_nickname", DefenderNick, "defender_leader_mercenary_info_no", DefenderLeader, "result", Result, "play_dt", PlayDt,
-					"reward_honor", 0, "reward_gold", reward ? RewardGold : 0, "status", reward && !RewardTaken ? 0 : 1,
+					"reward_honor", 0, "reward_gold", reward ? RewardGold : 0, "status", RewardOpen(viewer) ? 0 : 1,
 					"plundered_gold_pieces", Gold, "plundered_fire_item_pieces", Stones[0], "plundered_water_item_pieces", Stones[1],
 					"plundered_wood_item_pieces", Stones[2], "plundered_none_item_pieces", Stones[3]);
 			}
@@ -639,12 +715,21 @@ namespace GameServer
 
 		readonly List<LandBattle> mLandBattles = new List<LandBattle>();
 
+		// A battle of the account's histories; 404 none of that seq.
+		LandBattle LandBattleOf(Account a, int seq)
+		{
+			LandBattle b = mLandBattles.FirstOrDefault(x => x.Seq == seq && (x.Attacker == a.UserNo || x.Defender == a.UserNo));
+			if (b == null) throw new Fail(404);
+			return b;
+		}
+
 		// A battle of the attacker against the defender's team as the client simulated it (its request's infos and seed).
 		LandBattle NewLandBattle(Account a, Account d, JsonData r, int result)
 		{
 			LandBattle b = new LandBattle { Seq = mLandBattles.Count + 1, Attacker = a.UserNo, AttackerNick = a.Nick, AttackerLevel = a.LordLevel,
 				Defender = d.UserNo, DefenderNick = d.Nick, DefenderLevel = d.LordLevel, Result = result, PlayDt = Account.Now,
-				AttackerInfo = Json.Str(r, "attacker_info"), DefenderInfo = Json.Str(r, "defender_info"), RandomSeed = Json.Int(r, "random_seed") };
+				AttackerInfo = Json.Str(r, "attacker_info"), DefenderInfo = Json.Str(r, "defender_info"), RandomSeed = Json.Int(r, "random_seed"),
+				Buff = Json.Int(r, "buy_buff_type") };
 			b.AttackerLeader = LandLeader(b.AttackerInfo);
 			b.DefenderLeader = LandLeader(b.DefenderInfo);
 			mLandBattles.Add(b);
@@ -723,7 +808,7 @@ namespace GameServer
 		static void LandToday(Account a)
 		{
 			if (a.PlunderLeft < 0) { a.PlunderLeft = PlunderMax; a.PlunderFrom = Account.Now; }
-			if (a.LandDay != Account.Today) { a.LandDay = Account.Today; a.LandSearches = a.LandOccupies = a.Reclaims = 0; }
+			if (a.LandDay != Account.Today) { a.LandDay = Account.Today; a.LandSearches = a.LandOccupies = a.Reclaims = a.EventPlunders = 0; }
 			if (a.PlunderLeft >= PlunderMax) { a.PlunderFrom = Account.Now; return; }
 			int back = (Account.Now - a.PlunderFrom) / (PlunderAddMinutes * 60);
 			a.PlunderLeft = Math.Min(PlunderMax, a.PlunderLeft + back);

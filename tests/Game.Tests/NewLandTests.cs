@@ -3,9 +3,9 @@ using System.Linq;
 using LitJson;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
-// The player: lord level 30, five strong heroes in its social team, the new land's tutorials done. The device's location
+// The player: lord level 30, 200 stars, five strong heroes in its social team and one in no team, the new land's plunder
+// tutorial done. The device's location
 // service is on, at a place of its own. The other player: an account the server registered, with five weak heroes.
 public class NewLandFixture : LobbyFixture
 {
@@ -24,6 +24,7 @@ public class NewLandFixture : LobbyFixture
         Team(Rival, 0);
         Call(Rival, ServerCmd.GUILD_CREATE, "guild_name", "Rivals", "guild_icon", 1);
         a.LordLevel = 30;
+        a.Star = 200;
         a.Tutorials.Add(10607);
         Team(a, 19000);
         a.Heroes.Add(new GameServer.Account.Hero { No = 9201, InfoNo = 1003, Exp = 19000 });	// in no team: one to register as a mercenary
@@ -80,6 +81,15 @@ public class NewLandFixture : LobbyFixture
             "random_seed", 1, "attacker_level", Rival.LordLevel, "defender_level", Account.LordLevel, "attacker_info", team.ToJson(), "defender_info", "{}");
     }
 
+    // A command's status, as the account's own client would get it.
+    public int Status(GameServer.Account a, int cmd, JsonData request)
+    {
+        request["cmd"] = cmd;
+        request["user_no"] = a.UserNo;
+        request["session"] = a.Session;
+        lock (Server.Game) return (int)JsonMapper.ToObject(Server.Game.Answer(request.ToJson()))["status"];
+    }
+
     JsonData Answer(JsonData request)
     {
         JsonData reply = JsonMapper.ToObject(Server.Game.Answer(request.ToJson()));
@@ -91,21 +101,33 @@ public class NewLandFixture : LobbyFixture
 public class NewLandTests : IClassFixture<NewLandFixture>
 {
     readonly NewLandFixture mGame;
-    readonly ITestOutputHelper mOut;
 
-    public NewLandTests(NewLandFixture game, ITestOutputHelper output)
+    public NewLandTests(NewLandFixture game)
     {
         mGame = game;
-        mOut = output;
         mGame.ToLobby();
     }
 
+    GameServer.Account Me { get { return mGame.Account; } }
+    GameServer.Account Rival { get { return mGame.Rival; } }
+
     // From the Lobby to the new land's lobby.
-    void ToLand()
+    cUIPlunderLobby ToLand()
     {
         mGame.Tap("OnNewLandButton");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.NEWLAND_LOBBY_NEW && UnityEngine.Object.FindObjectOfType(typeof(cUIPlunderLobby)) != null, 3000));
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.NEWLAND_LOBBY_NEW && UnityEngine.Object.FindObjectOfType(typeof(cUIPlunderLobby)) != null, 3000),
+            "no new land:\n" + Taps.Look());
         mGame.Frames(200);
+        return mGame.WaitFor<cUIPlunderLobby>();
+    }
+
+    // The battle the start loaded, at double speed (the player's choice), until its result popup T.
+    T Battle<T>() where T : UnityEngine.Object
+    {
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000), "no battle:\n" + Taps.Look());
+        mGame.WaitFor<cUIBattleMain>();
+        if (cBattleTimer.Speed == 0) mGame.Tap("OnSpeedButton");
+        return mGame.WaitFor<T>(9000);
     }
 
     // The land found onto the first open slot; the name its slot in the new land's lobby shows.
@@ -118,6 +140,29 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         var lobby = mGame.WaitFor<cUIPlunderLobby>();
         mGame.Frames(60);
         return lobby.MyLand[0].LandName.text;
+    }
+
+    // A land of the player's own on its first slot, explored and registered through the server's commands; its seq.
+    int MyLand(string name)
+    {
+        lock (mGame.Server.Game)
+        {
+            Me.LandSearches = 0;
+            int seq = (int)mGame.Call(Me, ServerCmd.NEWLAND_EXPLORER_LAND, "gps_longitude", 1, "gps_latitude", 1, "is_use_gold", 0, "is_tutorial", 0)["land_info"]["land_seq"];
+            mGame.Call(Me, ServerCmd.NEWLAND_REGISTER, "land_name", name, "land_seq", seq, "land_type", 1, "land_position", 0);
+            return seq;
+        }
+    }
+
+    // The other player's history of a kind (1 plunders, 2 occupations and reclaims), newest last.
+    JsonData RivalHistory(int type)
+    {
+        return mGame.Call(Rival, ServerCmd.NEWLAND_GET_HISTORY, "history_type", type)["land_plunder_history_list"];
+    }
+
+    void NoLands()
+    {
+        mGame.Change(a => { a.Lands.Clear(); a.LostLands.Clear(); Rival.Lands.Clear(); Rival.LostLands.Clear(); a.LandOccupies = a.Reclaims = 0; });
     }
 
     [Fact]
@@ -138,38 +183,48 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mGame.Tap("OnNewSearchByNoneSelectLandPosition");
         mGame.WaitFor<cTermsGPS>();
         mGame.Tap("OnAgree");
-        Assert.True(mGame.Account.GpsAgree);
+        Assert.True(Me.GpsAgree);
         string name = Register();
 
         Assert.Equal("37.500, 127.250", name);
-        var land = mGame.Account.Lands.Single();
-        Assert.Equal(new object[] { name, 0, 0, 2 }, new object[] { land.Name, land.Position, land.Status, mGame.Account.LandSearches });
+        var land = Me.Lands.Single();
+        Assert.Equal(new object[] { name, 0, 0, 2 }, new object[] { land.Name, land.Position, land.Status, Me.LandSearches });
     }
 
     [Fact]
-    public void PlunderProbe()
+    public void PlunderTakesStonesAndGoldFromAnotherAccountsHomeLand()
     {
-        mGame.Change(a => { mGame.Rival.StoneStorage[70002] = 80; mGame.Rival.GoldStorage = 5000; });
+        mGame.Change(a => { a.StoneStorage.Clear(); a.GoldStorage = 0; a.PlunderLeft = 5; a.Gold = 10000; a.LevelUpPoint = 0; a.HomeLandLevel = 1;
+            Rival.StoneStorage.Clear(); Rival.StoneStorage[70002] = 80; Rival.GoldStorage = 5000; });
+        int rivalPlunders = RivalHistory(1).Count;
         ToLand();
+
+        // The target: the other player's home land, a tenth of its stones and gold to take.
         mGame.Tap("OnPlunder");
         var target = mGame.WaitFor<cUIPlunderTargetInfo>();
         mGame.Frames(30);
-        mOut.WriteLine(Taps.Look());
+        Assert.Equal("Rival", target.UserName.text);
+        Assert.Equal("+8", target.GetResourceCount[0].PlunderResource.text);
+        Assert.Equal(9500, Me.Gold);
+
         mGame.Tap("OnPlunder");
-        mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000);
-        mGame.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(cUINewLandResultPopup)) != null, 9000);
-        mGame.Frames(100);
-        mOut.WriteLine(LobbyFixture.Scene);
-        mOut.WriteLine(Taps.Look());
-        mOut.WriteLine(mGame.Account.LevelUpPoint + " " + string.Join(",", mGame.Account.StoneStorage.Select(k => k.Key + ":" + k.Value)) + " rival " + string.Join(",", mGame.Rival.StoneStorage.Select(k => k.Key + ":" + k.Value)));
+        var result = Battle<cUINewLandResultPopup>();
+        Assert.Equal("Rival", result.LaneName.text);
+        Assert.Equal(new[] { 8, 72, 500, 4500 }, new[] { Me.StoneStorage[70002], Rival.StoneStorage[70002], Me.GoldStorage, Rival.GoldStorage });
+        Assert.Equal(new[] { 100, 4 }, new[] { Me.LevelUpPoint, Me.PlunderLeft });
+        JsonData defence = RivalHistory(1)[rivalPlunders];
+        Assert.Equal(new object[] { Me.UserNo, 1, 8 }, new object[] { (int)defence["attacker_user_no"], (int)defence["result"], (int)defence["plundered_water_item_pieces"] });
     }
 
     [Fact]
-    public void OccupyProbe()
+    public void OccupyTakesALandAnotherAccountHoldsNearTheDevice()
     {
+        NoLands();
         int seq = mGame.RivalLand(37501000, 127250000, "Rival Hill");
-        mGame.Change(a => { a.Lands.Clear(); a.LandOccupies = 0; mGame.Rival.Lands[0].Posted = mGame.Rival.Parties.Where(p => p.SortNo == 1).ToList(); });
+        mGame.Change(a => Rival.Lands[0].Posted = Rival.Parties.Where(p => p.SortNo == 1).ToList());
         ToLand();
+
+        // The search around the device (its range asked first) finds the other player's land and its defenders.
         mGame.Tap("OnLandSearchByNoneSelectLandPosition");
         mGame.WaitFor<cUIPlunderSearchSelect>();
         mGame.Tap("OnClickLocalSearch");
@@ -179,119 +234,245 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         if (UnityEngine.Object.FindObjectOfType(typeof(cTermsGPS)) != null) mGame.Tap("OnAgree");
         var target = mGame.WaitFor<cUIOccupyTargetInfo>(900);
         mGame.Frames(30);
-        mOut.WriteLine(Taps.Look());
+        Assert.Equal(new[] { "Rival", "Rival Hill" }, new[] { target.UserName.text, target.LandName.text });
+
+        // Occupied onto the player's first slot: the land is the player's, its owner may take it back.
         mGame.Tap("OnOccupy");
         mGame.WaitFor<cUISelectMyLand>();
         mGame.Tap("OnOccupy");
-        mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000);
-        mGame.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(cGameResultPopupBase)) != null, 9000);
-        mGame.Frames(100);
-        mOut.WriteLine(Taps.Look());
-        mOut.WriteLine(string.Join(";", mGame.Account.Lands.Select(l => l.Seq + " " + l.Name + " " + l.Position)) + " rival " + string.Join(";", mGame.Rival.Lands.Select(l => l.Seq + " " + l.Name)) + " lost " + mGame.Rival.LostLands.Count);
+        var result = Battle<cUINewLandResultPopup>();
+        Assert.Equal("Rival Hill", result.LaneName.text);
+        var land = Me.Lands.Single();
+        Assert.Equal(new object[] { seq, 0, 1 }, new object[] { land.Seq, land.Position, Me.LandOccupies });
+        JsonData lost = mGame.Call(Rival, ServerCmd.NEWLAND_MY_INFO)["reclaim_land_list"];
+        Assert.Equal(new object[] { 1, seq, "Tester" }, new object[] { lost.Count, (int)lost[0]["land_seq"], (string)lost[0]["nick_name"] });
     }
 
     [Fact]
-    public void ReclaimProbe()
+    public void AHotLandIsOccupiedForItsStars()
     {
-        mGame.Change(a => { a.Lands.Clear(); a.LostLands.Clear(); a.Reclaims = 0; mGame.Rival.Lands.Clear(); mGame.Rival.Gold = 100000; mGame.Rival.LandOccupies = 0;
-            mGame.Rival.ProvocationMessage = "Come and take it"; a.LandSearches = 0; });
-        int seq;
-        lock (mGame.Server.Game)
-        {
-            seq = (int)mGame.Call(mGame.Account, ServerCmd.NEWLAND_EXPLORER_LAND, "gps_longitude", 1, "gps_latitude", 1, "is_use_gold", 0, "is_tutorial", 0)["land_info"]["land_seq"];
-            mGame.Call(mGame.Account, ServerCmd.NEWLAND_REGISTER, "land_name", "Home Field", "land_seq", seq, "land_type", 1, "land_position", 0);
-        }
-        mGame.RivalTakesLand(seq);
+        NoLands();
+        int seq = mGame.RivalLand(1000, 1000, "Landmark");
+        mGame.Change(a => { Rival.Lands[0].Type = 2; Rival.Lands[0].Posted = Rival.Parties.Where(p => p.SortNo == 1).ToList(); });
+        int stars = Me.Star;
         ToLand();
-        mOut.WriteLine(Taps.Look());
-        mGame.Tap("OnReclaimLand");
-        mGame.WaitFor<cUIReclaimMessageInfo>();
-        mOut.WriteLine(Taps.Look());
-        mGame.Tap("OnReclaimButton");
-        for (int i = 0; i < 10; i++) { mGame.Frames(10); mOut.WriteLine(i + ": " + string.Join(",", PopupBase.PopupStack.Select(p => p == null ? "null" : p.name + p.gameObject.activeInHierarchy)) + " " + (cNewLandManager.Instance.ReClaimDetailInfo == null)); }
-        var target = mGame.WaitFor<cUIOccupyTargetInfo>(900);
-        mGame.Frames(30);
-        mOut.WriteLine(Taps.Look());
+
+        mGame.Tap("OnHotLandList");
+        var list = mGame.WaitFor<cUIPopupNewLandHotList>();
+        mGame.Frames(10);
+        Assert.Contains("Landmark", Taps.Look());
+        mGame.Tap("OnStartOccupy");
+        var target = mGame.WaitFor<cUIOccupyTargetInfo>();
+        Assert.Equal("30", target.StartCostLabel.text);
+
+        // A hot land costs its stars, asked first.
         mGame.Tap("OnOccupy");
-        mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000);
-        mGame.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(cGameResultPopupBase)) != null, 9000);
-        mGame.Frames(100);
-        mOut.WriteLine(Taps.Look());
-        mOut.WriteLine(string.Join(";", mGame.Account.Lands.Select(l => l.Seq + " " + l.Name + " " + l.Position)) + " rival " + string.Join(";", mGame.Rival.Lands.Select(l => l.Seq + " " + l.Name)) + " lost " + mGame.Account.LostLands.Count);
+        mGame.WaitFor<Popup>().OkClick();
+        mGame.WaitFor<cUISelectMyLand>();
+        mGame.Tap("OnOccupy");
+        Battle<cUINewLandResultPopup>();
+        Assert.Equal(new[] { seq, stars - 30 }, new[] { Me.Lands.Single().Seq, Me.Star });
     }
 
     [Fact]
-    public void UpgradeProbe()
+    public void ALandTakenIsReclaimedFromItsTaker()
     {
-        mGame.Change(a => { a.Lands.Clear(); a.LostLands.Clear(); a.HomeLandLevel = 2; a.LevelUpPoint = 500; a.MiningPlus = a.StoragePlus = a.AttackPlus = a.DefensePlus = a.HpPlus = 1; a.LandSearches = 0; a.Gold = 10000; });
-        lock (mGame.Server.Game)
-        {
-            int seq = (int)mGame.Call(mGame.Account, ServerCmd.NEWLAND_EXPLORER_LAND, "gps_longitude", 1, "gps_latitude", 1, "is_use_gold", 0, "is_tutorial", 0)["land_info"]["land_seq"];
-            mGame.Call(mGame.Account, ServerCmd.NEWLAND_REGISTER, "land_name", "Home Field", "land_seq", seq, "land_type", 1, "land_position", 0);
-        }
+        NoLands();
+        mGame.Change(a => { Rival.Gold = 100000; Rival.ProvocationMessage = "Come and take it"; });
+        int seq = MyLand("Home Field");
+        mGame.RivalTakesLand(seq);
+        var lobby = ToLand();
+
+        // The damage report tells of the land lost; its slot shows the taker's message, and the reclaim is asked there.
+        var report = mGame.WaitFor<cUIPopupNewLandDamageHistory>();
+        mGame.Tap("OnCancelButton");
+        Assert.Equal("Come and take it", lobby.MyLand[0].ProvocationMessage.text);
+        lobby.MyLand[0].SendMessage("OnReclaimLand");
+        var taunt = mGame.WaitFor<cUIReclaimMessageInfo>();
+        Assert.Equal("3/3", taunt.RemainReclaimCnt.text);
+        mGame.Tap("OnReclaimButton");
+        var target = mGame.WaitFor<cUIOccupyTargetInfo>(900);
+        Assert.Equal("Rival", target.UserName.text);
+
+        mGame.Tap("OnOccupy");
+        var result = Battle<cUINewLandResultPopup>();
+        Assert.Equal("Home Field", result.LaneName.text);
+        Assert.Equal(new[] { seq, 1 }, new[] { Me.Lands.Single().Seq, Me.Reclaims });
+        Assert.Empty(Rival.Lands);
+        Assert.Equal(-3, (int)RivalHistory(2)[RivalHistory(2).Count - 1]["result"]);
+    }
+
+    [Fact]
+    public void TheHomeLandAndALandAreUpgraded()
+    {
+        NoLands();
+        mGame.Change(a => { a.HomeLandLevel = 2; a.MiningPlus = a.StoragePlus = a.AttackPlus = a.DefensePlus = a.HpPlus = 1; a.Gold = 10000; });
+        MyLand("Home Field");
         ToLand();
+
+        // The home land's level 2 gives a point, spent on mining.
         mGame.Tap("OnShowHomeLandDetailInfo");
         mGame.WaitFor<cUIHomeLandDetailInfo>();
-        mOut.WriteLine(Taps.Look());
         mGame.Tap("OnMainUpgrade");
-        mGame.WaitFor<cUIPopupMainUpgrade>();
-        mOut.WriteLine(Taps.Look());
+        var upgrade = mGame.WaitFor<cUIPopupMainUpgrade>();
+        Assert.Equal("1", upgrade.CurrentPoint.text);
         mGame.Tap("OnSelectUpgrade1");
         mGame.WaitFor<cUIPopupMainUpgradeAsk>();
         mGame.Tap("OnUpgrade");
-        mGame.Frames(60);
-        mOut.WriteLine(Taps.Look());
-        mOut.WriteLine("mining " + mGame.Account.MiningPlus);
+        Assert.Equal("0", upgrade.CurrentPoint.text);
+        Assert.Equal(2, Me.MiningPlus);
+
+        // The land's attack tower for its gold.
         mGame.ToLobby();
-        ToLand();
-        mGame.Tap("OnShowLandInfo");
+        var lobby = ToLand();
+        lobby.MyLand[0].SendMessage("OnShowLandInfo");
         mGame.WaitFor<cUIPopupLandDetailInfo>();
-        mOut.WriteLine(Taps.Look());
         mGame.Tap("OnLandUpgradeButton");
-        mGame.WaitFor<cUIPopupNewLandUpgrade>();
+        var towers = mGame.WaitFor<cUIPopupNewLandUpgrade>();
         mGame.Tap("OnBuyAttackButton");
         mGame.WaitFor<cUIPopupNewLandUpgradeAsk>();
-        mOut.WriteLine(Taps.Look());
         mGame.Tap("OnUpgradeButton");
-        mGame.Frames(60);
-        mOut.WriteLine(Taps.Look());
-        mOut.WriteLine("tower " + mGame.Account.Lands[0].Tower[0] + " gold " + mGame.Account.Gold);
+        Assert.Equal("2000", towers.UpgradeItems[0].Cost.text);
+        Assert.Equal(new[] { 1, 9000 }, new[] { Me.Lands[0].Tower[0], Me.Gold });
     }
 
     [Fact]
-    public void MercenaryProbe()
+    public void MercenariesAreRegisteredForTheGuildAndHired()
     {
-        mGame.Change(a => { a.Hired.Clear(); a.Soldiers.Clear(); mGame.Rival.Soldiers.Clear(); a.Gold = 10000;
-            if (a.Guild == null) { mGame.Rival.Guild.Members.Add(a); a.Guild = mGame.Rival.Guild; } });
-        mGame.Call(mGame.Rival, ServerCmd.NEWLAND_REGISTER_HIRE_SOLDIER, "mercenary_no", 9101);
+        mGame.Change(a => { a.Hired.Clear(); a.Soldiers.Clear(); Rival.Soldiers.Clear(); a.Gold = 10000; Rival.Gold = 0;
+            if (a.Guild == null) { Rival.Guild.Members.Add(a); a.Guild = Rival.Guild; } });
+        mGame.Call(Rival, ServerCmd.NEWLAND_REGISTER_HIRE_SOLDIER, "mercenary_no", 9101);
+
+        // The guild centre: the hero in no team registered for the guild to hire.
         mGame.Tap("doGuild", 60);
         mGame.WaitFor<cGuildPopup>();
         mGame.Tap("OnButtonGuildCenter");
-        mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_LOBBY);
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_LOBBY), "no guild centre:\n" + Taps.Look());
         mGame.WaitFor<cUIGuildLobby>();
         mGame.Frames(30);
         mGame.Tap("OnRegisterHireSoldierButton");
         mGame.WaitFor<cUIPopupNewLandRegisterHireSoldier>();
-        mGame.Frames(30);
-        mOut.WriteLine(Taps.Look());
         mGame.Tap("OnSelectHeroButton");
         mGame.WaitFor<cUIPopupNewLandRegisterHireSoldierAsk>();
         mGame.Tap("OnRegisterButton");
-        mGame.Frames(30);
-        mOut.WriteLine(Taps.Look());
-        mOut.WriteLine("registered " + string.Join(",", mGame.Account.Soldiers.Select(x => x.HeroNo)));
+        Assert.Equal(9201, Me.Soldiers.Single().HeroNo);
+
+        // The home land: the guild member's soldier hired for its grade's gold, which its owner earns.
         mGame.ToLobby();
         ToLand();
         mGame.Tap("OnShowHomeLandDetailInfo");
-        mGame.WaitFor<cUIHomeLandDetailInfo>();
+        var home = mGame.WaitFor<cUIHomeLandDetailInfo>();
         mGame.Tap("OnHireSoldierButton");
-        mGame.Frames(30);
-        mOut.WriteLine(Taps.Look());
         mGame.Tap("OnMercenaryBuyButton");
         mGame.WaitFor<cUIPopupNewLandHireSoldierAsk>();
         mGame.Tap("OnBuyButton");
+        Assert.True(home.Mercenary.gameObject.activeSelf);
+        var hired = Me.Hired.Single();
+        Assert.Equal(new[] { 9101, 0, 9600, 400 }, new[] { hired.HeroNo, hired.LandSeq, Me.Gold, Rival.Gold });
+    }
+
+    [Fact]
+    public void RewardsOfALandTheHomeLandAndTheAxesAreTaken()
+    {
+        NoLands();
+        int seq = MyLand("Home Field");
+        mGame.Change(a => { a.StoneStorage.Clear(); a.GoldStorage = 0; a.Lands[0].MiningItem = 70002; a.Lands[0].MinedFrom -= 600; a.Lands[0].RewardFrom -= 3600;
+            a.HomeRewardFrom -= 3600; a.AxCount = 10; a.MiningPlus = a.StoragePlus = 1; a.HomeLandLevel = 1; a.Items.RemoveAll(i => i.InfoNo == 70001 || i.InfoNo == 70002); });
+        var lobby = ToLand();
+
+        // A land's: its bonus (ten stones to the inventory) and what it mined (one a minute) into the storage.
+        lobby.MyLand[0].SendMessage("OnReceiveMining");
         mGame.Frames(30);
-        mOut.WriteLine(Taps.Look());
-        mOut.WriteLine("hired " + string.Join(",", mGame.Account.Hired.Select(h => h.HeroNo + "@" + h.LandSeq)) + " rival earned " + mGame.Rival.Soldiers[0].EarnedGold + " gold " + mGame.Account.Gold);
+        Assert.Equal(new[] { 10, 10 }, new[] { Me.StoneStorage[70002], Me.Items.Single(i => i.InfoNo == 70002).Count });
+        // The home land's: gold into its storage.
+        mGame.Tap("ReceiveHomeLandMiningCallback");
+        Assert.Equal(1000, Me.GoldStorage);
+        // The axes gathered to the full: their reward (twenty stones) and a new count.
+        mGame.Tap("OnReceiveAxReward");
+        Assert.Equal(new[] { 0, 20 }, new[] { Me.AxCount, Me.Items.Single(i => i.InfoNo == 70001).Count });
+    }
+
+    [Fact]
+    public void APlunderBeatenIsInTheHistoryWithItsRewardAndItsReplay()
+    {
+        mGame.Change(a => { a.Gold = 10000; Rival.Gold = 10000; Rival.PlunderLeft = 5; });
+        JsonData team = GameServer.Json.Obj("mercenary_list", GameServer.Json.Arr(Rival.Parties.Where(p => p.SortNo == 1), p => GameServer.Json.Obj(
+            "mercenary_no", p.HeroNo, "mercenary_info_no", 1001 + p.SlotNo, "level", 1, "slot_no", p.SlotNo, "is_leader", p.IsLeader)), "talent_list", GameServer.Json.Empty());
+        lock (mGame.Server.Game)
+        {
+            JsonData target = mGame.Call(Rival, ServerCmd.NEWLAND_SEARCH_FOR_PLUNDER);
+            while ((int)target["target_user_no"] != Me.UserNo) target = mGame.Call(Rival, ServerCmd.NEWLAND_SEARCH_FOR_PLUNDER);
+            mGame.Call(Rival, ServerCmd.NEWLAND_PLUNDER_START, "buy_buff_type", 0, "is_use_star", 0, "battle_result", 0, "random_seed", 7,
+                "attacker_level", 1, "defender_level", 30, "attacker_info", team.ToJson(), "defender_info", target.ToJson());
+        }
+        ToLand();
+
+        // The plunder the player's home land beat: its reward (what the attack cost) taken from the history.
+        mGame.Tap("OnHistory");
+        var history = mGame.WaitFor<cUIPopupNewLandHistory>();
+        mGame.Frames(10);
+        var row = history.GetComponentsInChildren<cUINewLandHistoryListItem>().First();
+        Assert.Equal("Rival", row.m_historyData.attacker_nickname);
+        Assert.True(row.RewardInfo.RewardParent.activeSelf);
+        row.SendMessage("OnReceiveRewardItem");
+        mGame.Frames(30);
+        Assert.Equal(10500, Me.Gold);
+        Assert.False(row.RewardInfo.RewardParent.activeSelf);
+
+        // Its replay plays the battle again to the plunder's screen.
+        row.SendMessage("OnShowReplay");
+        Battle<cUINewLandResultPopup>();
+        Assert.Equal(ECoreType.Replay, GlobalData.Instance.CoreType);
+    }
+
+    [Fact]
+    public void TheProvocationMessageIsTypedOnTheHomeLand()
+    {
+        ToLand();
+        mGame.Tap("OnShowHomeLandDetailInfo");
+        mGame.WaitFor<cUIHomeLandDetailInfo>();
+        mGame.Tap("OnProvokeMessage");
+        mGame.WaitFor<cUIPopupNewLandNameChange>();
+        Taps.Type("You shall not pass");
+        mGame.Tap("OnLandChangeButton");
+        mGame.WaitFor<Popup>().OkClick();
+        Assert.Equal("You shall not pass", Me.ProvocationMessage);
+        Assert.Equal("You shall not pass", cNewLandManager.Instance.DataInfo.provocation_message);
+    }
+
+    [Fact]
+    public void TheSocietysLandIsPlunderedForItsStones()
+    {
+        mGame.Change(a => { a.StoneStorage.Clear(); a.EventPlunders = 0; });
+        ToLand();
+        mGame.Tap("OnTvnEventArea");
+        var choice = mGame.WaitFor<cUIChoiceEventPlunder>();
+        Assert.Equal("Trion Society", choice.TitleText[0].text);
+        mGame.Tap("OnSelect1");
+        mGame.WaitFor<cUIPlunderTargetInfo>();
+        mGame.Tap("OnPlunder");
+        var result = Battle<cUINewLandResultPopup>();
+        Assert.Equal("Trion Society", result.LaneName.text);
+        Assert.Equal(new[] { 10, 1 }, new[] { Me.StoneStorage[70001], Me.EventPlunders });
+    }
+
+    // The teams posted on lands (SET_PARTY_ALL_NEW2's land teams): on the player's own land, kept and shown as its defenders;
+    // on a land not the player's, refused (401) and nothing kept.
+    [Fact]
+    public void LandTeamsAreKeptOnlyOnThePlayersOwnLands()
+    {
+        NoLands();
+        int mine = MyLand("Home Field"), theirs = mGame.RivalLand(1, 1, "Far Field");
+        Func<int, JsonData> save = land => GameServer.Json.Obj("leader_hero_no", 9101, "leader_hero_info_no", 1001,
+            "mission_party_list", GameServer.Json.Arr(new[] { 0 }, t => GameServer.Json.Arr(Enumerable.Range(0, 5), slot => new JsonData(9101 + slot))),
+            "mission_leader_index", GameServer.Json.Arr(new[] { 0 }, t => new JsonData(0)), "mission_talent_section", GameServer.Json.Arr(new[] { 0 }, t => new JsonData(1)),
+            "land_party_list", GameServer.Json.Arr(new[] { land }, t => GameServer.Json.Arr(new[] { 9201, -1, -1, -1, -1 }, n => new JsonData(n))),
+            "land_leader_index", GameServer.Json.Arr(new[] { land }, t => new JsonData(0)), "land_seq", GameServer.Json.Arr(new[] { land }, n => new JsonData(n)),
+            "land_talent_section", GameServer.Json.Arr(new[] { land }, t => new JsonData(1)));
+        Assert.Equal(401, mGame.Status(Me, ServerCmd.SET_PARTY_ALL_NEW2, save(theirs)));
+        Assert.Empty(Me.Lands[0].Posted);
+        Assert.Equal(200, mGame.Status(Me, ServerCmd.SET_PARTY_ALL_NEW2, save(mine)));
+        JsonData posted = mGame.Call(Me, ServerCmd.NEWLAND_MY_INFO)["posting_mercenary_list"];
+        Assert.Equal(new[] { 9201, mine }, new[] { (int)posted[0]["mercenary_no"], (int)posted[0]["land_seq"] });
     }
 }
