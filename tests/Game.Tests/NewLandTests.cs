@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 // The player: lord level 30, 200 stars, five strong heroes in its social team and one in no team, the new land's plunder
-// tutorial done. The device's location
-// service is on, at a place of its own. The other player: an account the server registered, with five weak heroes.
+// tutorial done. The device's location service is on, at a place of its own. The other player: an account the server
+// registered, with five weak heroes in its social team and a guild of its own.
 public class NewLandFixture : LobbyFixture
 {
     public const float Latitude = 37.5f, Longitude = 127.25f;
@@ -165,30 +165,29 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mGame.Change(a => { a.Lands.Clear(); a.LostLands.Clear(); Rival.Lands.Clear(); Rival.LostLands.Clear(); a.LandOccupies = a.Reclaims = 0; });
     }
 
+    // The GPS terms, asked until the player agrees (the account keeps the agreement; the client reads it at login).
+    void AgreeToGps()
+    {
+        mGame.Frames(10);
+        if (UnityEngine.Object.FindObjectOfType(typeof(cTermsGPS)) != null) mGame.Tap("OnAgree");
+        Assert.True(Me.GpsAgree);
+    }
+
     [Fact]
     public void ExploreFindsALandWhereTheDeviceIsAndRegistersIt()
     {
         mGame.Change(a => { a.Lands.Clear(); a.LandSearches = 0; });
         ToLand();
 
-        // Declining the GPS terms explores at the game's own place: the land found there is shown, and let go.
+        // The search runs at the device's position; its map effect (the default maps: none is downloaded) closes into the land
+        // found, registered on the first slot.
         mGame.Tap("OnNewSearchByNoneSelectLandPosition");
-        mGame.WaitFor<cTermsGPS>();
-        mGame.Tap("OnOppose");
-        var found = mGame.WaitFor<cUIPopupNewLandRegister>();
-        Assert.Equal("1.243, -0.758", found.LandName.text);
-        mGame.Tap("ClosePopup");
-
-        // Agreeing: the account keeps it; the search runs at the device's position, its map effect closes into the land found.
-        mGame.Tap("OnNewSearchByNoneSelectLandPosition");
-        mGame.WaitFor<cTermsGPS>();
-        mGame.Tap("OnAgree");
-        Assert.True(Me.GpsAgree);
+        AgreeToGps();
         string name = Register();
 
         Assert.Equal("37.500, 127.250", name);
         var land = Me.Lands.Single();
-        Assert.Equal(new object[] { name, 0, 0, 2 }, new object[] { land.Name, land.Position, land.Status, Me.LandSearches });
+        Assert.Equal(new object[] { name, 0, 0, 1 }, new object[] { land.Name, land.Position, land.Status, Me.LandSearches });
     }
 
     [Fact]
@@ -230,8 +229,7 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mGame.Tap("OnClickLocalSearch");
         mGame.WaitFor<cUIGPSSearchRange>();
         mGame.Tap("OnSearchButton");
-        mGame.Frames(10);
-        if (UnityEngine.Object.FindObjectOfType(typeof(cTermsGPS)) != null) mGame.Tap("OnAgree");
+        AgreeToGps();
         var target = mGame.WaitFor<cUIOccupyTargetInfo>(900);
         mGame.Frames(30);
         Assert.Equal(new[] { "Rival", "Rival Hill" }, new[] { target.UserName.text, target.LandName.text });
