@@ -25,12 +25,19 @@ namespace GameServer
 		public string ProvocationMessage = "";
 
 		// The day's counters (LandDay), the plunders left and when the next comes, the axes gathered.
-		public int LandDay, LandSearches, LandOccupies, Reclaims, PlunderLeft = -1, PlunderFrom, AxCount;
+		public int LandDay, LandSearches, LandOccupies, Reclaims, EventPlunders, PlunderLeft = -1, PlunderFrom, AxCount;
 		public int PlunderTarget;	// the user number of the home land offered to plunder
 		public int OccupyTarget;	// the seq of the land offered (or held) to occupy
 
 		// A land another account took from a slot of this one: it may be taken back until Until.
 		public class LostLand { public int LandSeq, Position, TakerNo, Until, Battle; }
 		public List<LostLand> LostLands = new List<LostLand>();
+
+		// A hero the account registered for its guild to hire (and what it earned), and one it hired from a guild member onto a
+		// land of its own (LandSeq 0: the home land).
+		public class Soldier { public int Seq, HeroNo, Registered, EarnedGold, UseCount; }
+		public class HiredSoldier { public int Seq, LandSeq, OwnerNo, HeroNo, LeftUse; }
+		public List<Soldier> Soldiers = new List<Soldier>();
+		public List<HiredSoldier> Hired = new List<HiredSoldier>();
 	}
 }

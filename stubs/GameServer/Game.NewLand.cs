@@ -14,8 +14,10 @@ namespace GameServer
 			OccupySearchGold = 500, LandNearRange = 10000, ReclaimMax = 3, ReclaimCostStep = 10, ReclaimCostMax = 50, ReclaimAp = 5, AxMax = 10, HomeRewardMinutes = 60,
 			PlunderPickSeconds = 120, PlunderStars = 50, PlunderWinPoints = 100, PlunderLosePoints = 20,
 			OccupyWinPoints = 200, OccupyLosePoints = 40, ReclaimSeconds = 86400, MicroDegreesBy10m = 90, HotLandFrom = 0, HotLandTo = 24, HotLandRank = 1,
-			LandTowerSeconds = 86400, HomeUpgradeResetStars = 200, LandRewardMinutes = 60, LandRewardInfo = 8801, HomeRewardGold = 1000;
+			LandTowerSeconds = 86400, HomeUpgradeResetStars = 200, LandRewardMinutes = 60, LandRewardInfo = 8801, HomeRewardGold = 1000,
+			SoldiersMax = 2, SoldierUses = 5;
 		static readonly int[] HotLandStars = { 0, 30, 60, 90 };	// a hot land's stars by its rank
+		static readonly int[] SoldierGold = { 100, 200, 400, 800, 1600, 3200 };	// a soldier's gold to hire by its grade
 
 		// A land's status: held by its owner on a slot, or explored and not yet registered.
 		const int LandHeld = 0, LandTemporary = 1;
@@ -34,7 +36,7 @@ namespace GameServer
 			On(ServerCmd.GPS_SWITCH, (a, r) => { a.GpsAgree = Json.Int(r, "is_on") == 1; return Json.Obj(); });
 			On(ServerCmd.NEWLAND_MY_INFO, (a, r) => LandMyInfo(a));
 			On(ServerCmd.NEWLAND_MY_INFO_SIMPLE, (a, r) => Json.Obj("land_list", Json.Arr(a.Lands, l => LandJson(a, l)),
-				"posting_mercenary_list", PostedJson(a), "hire_soldier_list", Json.Empty()));
+				"posting_mercenary_list", PostedJson(a), "hire_soldier_list", HiredJson(a)));
 			On(ServerCmd.NEWLAND_EXPLORER_LAND, LandExplore);
 			On(ServerCmd.NEWLAND_REGISTER, LandRegister);
 			On(ServerCmd.NEWLAND_SEARCH_FOR_PLUNDER, PlunderSearch);
@@ -68,7 +70,39 @@ namespace GameServer
 			On(ServerCmd.NEWLAND_RECEIVE_LAND_REWARD, LandReward);
 			On(ServerCmd.NEWLAND_RECEIVE_HOME_LAND_REWARD, HomeLandReward);
 			On(ServerCmd.NEWLAND_RECEIVE_AX_REARD, AxReward);
-			On(ServerCmd.NEWLAND_SET_PROVOCATION_MESSAGE, (a, r) => { a.ProvocationMessage = Json.Str(r, "provocation_message"); return Json.Obj(); });
+			On(ServerCmd.NEWLAND_SET_PROVOCATION_MESSAGE, (a, r) =>	// 403 shorter than 2 or longer than 20
+			{
+				string message = Json.Str(r, "provocation_message");
+				if (message.Length < 2 || message.Length > 20) throw new Fail(403);
+				a.ProvocationMessage = message;
+				return Json.Obj();
+			});
+			On(ServerCmd.NEWLAND_GET_EVENT_PLUNDER_INFO, (a, r) => { LandToday(a); int type = Json.Int(r, "event_type");
+				return Json.Obj("list", Json.Arr(EventLands(type), EventLandJson), "try_cnt", a.EventPlunders, "max_cnt", Constant("newland_max_event_plunder_count"), "add_max_cnt", 0); });
+			On(ServerCmd.NEWLAND_START_EVENT_PLUNDER, EventPlunderStart);
+			On(ServerCmd.NEWLAND_REGISTER_HIRE_SOLDIER, RegisterSoldier);
+			On(ServerCmd.NEWLAND_UNREGISTER_HIRE_SOLDIER, (a, r) => { int hero = Json.Int(r, "mercenary_no");
+				if (a.Soldiers.RemoveAll(x => x.HeroNo == hero) == 0) throw new Fail(404); return Json.Obj(); });
+			On(ServerCmd.NEWLAND_GET_MY_HIRE_SOLDIER_LIST, (a, r) => Json.Obj("hire_soldier_list", Json.Arr(a.Soldiers, x => Json.Obj("hire_soldier_seq", x.Seq,
+				"mercenary_no", x.HeroNo, "earned_gold", x.EarnedGold, "use_cnt", x.UseCount, "registered_time", Account.Now - x.Registered))));
+			On(ServerCmd.NEWLAND_GET_HIRE_SOLDIER_LIST, (a, r) => { Json.Int(r, "content_type");
+				return Json.Obj("hire_soldier_list", Json.Arr(GuildSoldiers(a), p => Json.Obj("hire_soldier_seq", p.Value.Seq,
+					"mercenary_info", HeroJson(p.Key, p.Key.Heroes.First(h => h.No == p.Value.HeroNo)).ToJson()))); });
+			On(ServerCmd.NEWLAND_SET_HIRE_SOLDIER, HireSoldier);
+			On(ServerCmd.NEWLAND_GET_HISTORY_DATA, (a, r) =>
+			{
+				LandBattle b = LandBattleOf(a, Json.Int(r, "land_plunder_history_seq"));
+				return Json.Obj("random_seed", b.RandomSeed, "attacker_replay_info", Compress(b.AttackerInfo), "defender_replay_info", Compress(b.DefenderInfo),
+					"sequence", Compress(Json.Obj("version", new JsonData(ReplayVersion()), "NewLandBuffInfo", Json.Obj("attacker_buy_buff_type", b.Buff,
+						"defender_attack_plus_level", b.DefenderTowers[0], "defender_defense_plus_level", b.DefenderTowers[1], "defender_hp_plus_level", b.DefenderTowers[2])).ToJson()));
+			});
+			On(ServerCmd.NEWLAND_RECEIVE_HISTORY_REWARD, (a, r) =>
+			{
+				List<LandBattle> battles = IntList(r, "land_plunder_history_seq_list").Select(n => LandBattleOf(a, n)).ToList();
+				if (battles.Any(b => !b.RewardOpen(a))) throw new Fail(403);
+				foreach (LandBattle b in battles) { b.RewardTaken = true; a.Gold += b.RewardGold; }
+				return WithMoney(a, Json.Obj());
+			});
 			On(ServerCmd.NEWLAND_GET_HISTORY, (a, r) => { int type = Json.Int(r, "history_type");
 				return Json.Obj("land_plunder_history_list", Json.Arr(mLandBattles.Where(b => (b.Attacker == a.UserNo || b.Defender == a.UserNo) && (b.HomeLand == (type == 1))), b => b.Row(a))); });
 		}
@@ -243,6 +277,73 @@ namespace GameServer
 
 		#endregion
 
+		#region hired soldiers
+
+		int mNextSoldierSeq = 1;
+
+		// One of the account's heroes for its guild to hire: up to SoldiersMax, one a hero. 404 no such hero, 403 at the most or
+		// the hero registered already.
+		JsonData RegisterSoldier(Account a, JsonData r)
+		{
+			int hero = Json.Int(r, "mercenary_no");
+			if (!a.Heroes.Any(h => h.No == hero)) throw new Fail(404);
+			if (a.Soldiers.Count >= SoldiersMax || a.Soldiers.Any(x => x.HeroNo == hero)) throw new Fail(403);
+			a.Soldiers.Add(new Account.Soldier { Seq = mNextSoldierSeq++, HeroNo = hero, Registered = Account.Now });
+			return Json.Obj();
+		}
+
+		// The soldiers the other members of the account's guild registered (none out of a guild), with their owners.
+		IEnumerable<KeyValuePair<Account, Account.Soldier>> GuildSoldiers(Account a)
+		{
+			if (a.Guild == null) return new KeyValuePair<Account, Account.Soldier>[0];
+			return a.Guild.Members.Where(m => m != a && !m.Withdrawn).SelectMany(m => m.Soldiers.Where(x => m.Heroes.Any(h => h.No == x.HeroNo))
+				.Select(x => new KeyValuePair<Account, Account.Soldier>(m, x)));
+		}
+
+		// A guild member's soldier onto one of the account's lands, or onto its home land (land_seq: the account's user number),
+		// for SoldierUses defences, in place of the one hired there before; its owner earns the gold it cost (its grade's).
+		// 404 no such soldier or land, 403 not enough gold.
+		JsonData HireSoldier(Account a, JsonData r)
+		{
+			int seq = Json.Int(r, "hire_soldier_seq"), land = Json.Int(r, "land_seq");
+			Json.Int(r, "slot_no");
+			if (Json.Int(r, "castle_info_no") != 0 || Json.Int(r, "space_num") != 0) throw new Fail(404);	// a guild castle's space: not the new land's
+			KeyValuePair<Account, Account.Soldier> p = GuildSoldiers(a).FirstOrDefault(x => x.Value.Seq == seq);
+			if (p.Value == null || land != a.UserNo && !a.Lands.Any(l => l.Seq == land && l.Status == LandHeld)) throw new Fail(404);
+			Account.Hero hero = p.Key.Heroes.First(h => h.No == p.Value.HeroNo);
+			int gold = SoldierGold[Math.Max(1, Math.Min(SoldierGold.Length, Int(HeroKind(hero.InfoNo)[(int)eHeroInfoDBType.GRADE]))) - 1];
+			if (a.Gold < gold) throw new Fail(403);
+			a.Gold -= gold;
+			p.Key.Gold += gold;
+			p.Value.EarnedGold += gold;
+			p.Value.UseCount++;
+			int landSeq = land == a.UserNo ? 0 : land;
+			a.Hired.RemoveAll(x => x.LandSeq == landSeq);
+			Account.HiredSoldier hired = new Account.HiredSoldier { Seq = seq, LandSeq = landSeq, OwnerNo = p.Key.UserNo, HeroNo = hero.No, LeftUse = SoldierUses };
+			a.Hired.Add(hired);
+			return WithMoney(a, Json.Obj("hire_soldier_info", HiredSoldierJson(a, hired)));
+		}
+
+		// The soldiers the account hired, as tNewLandHireSoldierInfo reads them (their owners' heroes).
+		JsonData HiredJson(Account a)
+		{
+			a.Hired.RemoveAll(x => x.LeftUse <= 0 || !mByUser.ContainsKey(x.OwnerNo) || !mByUser[x.OwnerNo].Heroes.Any(h => h.No == x.HeroNo));
+			return Json.Arr(a.Hired, x => HiredSoldierJson(a, x));
+		}
+
+		JsonData HiredSoldierJson(Account a, Account.HiredSoldier x)
+		{
+			Account owner = mByUser[x.OwnerNo];
+			JsonData data = HeroJson(owner, owner.Heroes.First(h => h.No == x.HeroNo));
+			data["land_seq"] = x.LandSeq == 0 ? a.UserNo : x.LandSeq;
+			data["hire_soldier_seq"] = x.Seq;
+			data["is_home_land"] = x.LandSeq == 0 ? 1 : 0;
+			data["left_use_cnt"] = x.LeftUse;
+			return data;
+		}
+
+		#endregion
+
 		#region plunder
 
 		// Another account's home land to plunder (the next after the one offered last): its defenders are its social team.
@@ -266,6 +367,8 @@ namespace GameServer
 			data["land_list"] = Json.Arr(t.Lands.Where(l => l.Status == LandHeld), l => LandJson(t, l));
 			data["posting_mercenary_list"] = team["mercenary_list"];
 			data["talent_list"] = team["talent_list"];
+			foreach (Account.HiredSoldier x in t.Hired.Where(x => x.LandSeq == 0))	// the soldier hired onto the home land
+				foreach (KeyValuePair<string, JsonData> f in HiredSoldierJson(t, x)) data[f.Key] = f.Value;
 			return data;
 		}
 
@@ -286,9 +389,11 @@ namespace GameServer
 			else a.Star -= PlunderStars;
 			a.Gold -= buff;
 			a.PlunderTarget = 0;
+			foreach (Account.HiredSoldier x in t.Hired.Where(x => x.LandSeq == 0)) x.LeftUse--;
 
 			LandBattle b = NewLandBattle(a, t, r, win ? 1 : 0);
 			b.HomeLand = true;
+			b.DefenderTowers = new[] { t.AttackPlus, t.DefensePlus, t.HpPlus };
 			b.LandName = t.Nick;
 			if (win)
 			{
@@ -305,7 +410,7 @@ namespace GameServer
 				a.AxCount = Math.Min(AxMax, a.AxCount + 1);
 			}
 			else
-				b.RewardGold = Math.Min(a.Gold, buff + PlunderSearchGold);	// the defender's reward: what the attack cost
+				b.RewardGold = buff + PlunderSearchGold;	// the defender's reward: what the attack cost
 			AddLevelUpPoints(a, win ? PlunderWinPoints : PlunderLosePoints);
 			return WithMoney(a, Json.Obj("result_type", win ? 1 : 0, "plunder_gold_amount", b.Gold, "plunder_fire_item_amount", b.Stones[0],
 				"plunder_water_item_amount", b.Stones[1], "plunder_wood_item_amount", b.Stones[2], "plunder_none_item_amount", b.Stones[3],
@@ -405,6 +510,7 @@ namespace GameServer
 			a.OccupyTarget = 0;
 
 			LandBattle b = NewLandBattle(a, p.Key, r, win ? -1 : -2);
+			b.DefenderTowers = Enumerable.Range(0, 3).Select(i => p.Value.TowerUntil[i] > Account.Now ? p.Value.Tower[i] : 0).ToArray();
 			b.LandName = p.Value.Name;
 			b.LandType = p.Value.Type;
 			b.LandPosition = p.Value.Position;
@@ -495,7 +601,7 @@ namespace GameServer
 			Account taker = LostLandTaker(x);
 			string team = mLandBattles.First(b => b.Seq == x.Battle).AttackerInfo;
 			return Json.Obj("priority_left_sec", PlunderPickSeconds, "attacker_user_nickname", taker.Nick, "attacker_level", taker.LordLevel, "attacker_guild_icon", 0,
-				"attacker_info", Convert.ToBase64String(NetUtil.CompressSharpZipLib(System.Text.Encoding.UTF8.GetBytes(team))));
+				"attacker_info", Compress(team));
 		}
 
 		// Taking a lost land back onto its slot, as the client's simulation ended it: the day's reclaims are free, then each costs
@@ -531,18 +637,69 @@ namespace GameServer
 
 		#endregion
 
+		#region event lands
+
+		// The event lands of a kind (event_home_land_info, 16 columns: 1 the event area, 2 the society).
+		IEnumerable<string[]> EventLands(int type)
+		{
+			return Rows("event_home_land_info").Where(f => f.Length == 16 && f[15] != "D" && f[1] == type.ToString());
+		}
+
+		// An event land and its defenders: its wave's heroes (wave_info columns 5-12, up to five), the first the leader at the
+		// boss's level and strengthen, the others at the normal's.
+		JsonData EventLandJson(string[] f)
+		{
+			string[] wave = Rows("wave_info").FirstOrDefault(w => w.Length == 13 && w[0] == f[10]);
+			List<int> heroes = wave == null ? new List<int>() : wave.Skip(5).Select(int.Parse).Where(n => n > 0 && HeroRow(n) != null).Take(LocalDefine.PositionLength).ToList();
+			int slot = 0;
+			return Json.Obj("event_home_land_info_no", int.Parse(f[0]), "event_type", int.Parse(f[1]), "land_type", int.Parse(f[2]),
+				"mat_water_value", int.Parse(f[6]), "mat_fire_value", int.Parse(f[7]), "mat_wood_value", int.Parse(f[8]), "mat_dark_value", int.Parse(f[9]),
+				"enemy", Json.Arr(heroes, n => { bool boss = slot == 0; return Json.Obj("mercenary_no", -1 - slot, "mercenary_info_no", n, "slot_no", slot++,
+					"is_leader", boss ? 1 : 0, "level", int.Parse(f[boss ? 12 : 11]), "strengthen", int.Parse(f[boss ? 14 : 13])); }));
+		}
+
+		// An event land's plunder, as the client's simulation ended it: a win takes its stones (mat_*_value) into the home
+		// land's storage. The day's plunders (newland_max_event_plunder_count) are free; 404 no such land, 403 none left.
+		JsonData EventPlunderStart(Account a, JsonData r)
+		{
+			LandToday(a);
+			int no = Json.Int(r, "event_home_land_info_no"), buff = BuffPrice(Json.Int(r, "buy_buff_type"));
+			string[] f = Rows("event_home_land_info").FirstOrDefault(x => x.Length == 16 && x[15] != "D" && x[0] == no.ToString());
+			bool win = Json.Int(r, "battle_result") == 1;
+			if (f == null) throw new Fail(404);
+			if (a.EventPlunders >= Constant("newland_max_event_plunder_count") || a.Gold < buff) throw new Fail(403);
+			a.EventPlunders++;
+			a.Gold -= buff;
+			int[] stones = new int[4];	// fire, water, wood, none: of the land's water, fire, wood, dark
+			if (win)
+			{
+				stones = new[] { int.Parse(f[7]), int.Parse(f[6]), int.Parse(f[8]), int.Parse(f[9]) };
+				for (int i = 0; i < 4; i++) AddStones(a, 70001 + i, stones[i]);
+			}
+			AddLevelUpPoints(a, win ? PlunderWinPoints : PlunderLosePoints);
+			return WithMoney(a, Json.Obj("result_type", win ? 1 : 0, "plunder_gold_amount", 0, "plunder_fire_item_amount", stones[0],
+				"plunder_water_item_amount", stones[1], "plunder_wood_item_amount", stones[2], "plunder_none_item_amount", stones[3],
+				"ax_reward_cnt", a.AxCount, "level_up_point", a.LevelUpPoint, "home_land_level", a.HomeLandLevel));
+		}
+
+		#endregion
+
 		#region history
 
 		// A plunder, occupation or reclaim fought: as the histories of both accounts show it and its replay plays it.
 		class LandBattle
 		{
 			public int Seq, Attacker, Defender, AttackerLevel, DefenderLevel, AttackerLeader, DefenderLeader, Result, PlayDt, LandType, LandPosition = -1,
-				Gold, RewardGold, RandomSeed;
+				Gold, RewardGold, RandomSeed, Buff;
 			public int[] Stones = new int[4];	// fire, water, wood, none
+			public int[] DefenderTowers = new int[3];	// the defence's attack, defence and hp levels
 			public bool HomeLand, RewardTaken;
 			public string AttackerNick, DefenderNick, LandName, AttackerInfo, DefenderInfo;
 
-			// The row of cNewLandHistoryData; the reward (status 0 until taken) is the defender's of a plunder it beat.
+			// The defender's reward of a plunder it beat, until taken (status 0).
+			public bool RewardOpen(Account viewer) { return viewer.UserNo == Defender && HomeLand && Result == 0 && !RewardTaken; }
+
+			// The row of cNewLandHistoryData.
 			public JsonData Row(Account viewer)
 			{
 				bool reward = viewer.UserNo == Defender && HomeLand && Result == 0;
@@ -550,7 +707,7 @@ namespace GameServer
 					"land_position", LandPosition, "attacker_user_no", Attacker, "attacker_user_level", AttackerLevel, "attacker_nickname", AttackerNick,
 					"attacker_leader_mercenary_info_no", AttackerLeader, "defender_user_no", Defender, "defender_user_level", DefenderLevel,
 					"defender_nickname", DefenderNick, "defender_leader_mercenary_info_no", DefenderLeader, "result", Result, "play_dt", PlayDt,
-					"reward_honor", 0, "reward_gold", reward ? RewardGold : 0, "status", reward && !RewardTaken ? 0 : 1,
+					"reward_honor", 0, "reward_gold", reward ? RewardGold : 0, "status", RewardOpen(viewer) ? 0 : 1,
 					"plundered_gold_pieces", Gold, "plundered_fire_item_pieces", Stones[0], "plundered_water_item_pieces", Stones[1],
 					"plundered_wood_item_pieces", Stones[2], "plundered_none_item_pieces", Stones[3]);
 			}
@@ -558,12 +715,21 @@ namespace GameServer
 
 		readonly List<LandBattle> mLandBattles = new List<LandBattle>();
 
+		// A battle of the account's histories; 404 none of that seq.
+		LandBattle LandBattleOf(Account a, int seq)
+		{
+			LandBattle b = mLandBattles.FirstOrDefault(x => x.Seq == seq && (x.Attacker == a.UserNo || x.Defender == a.UserNo));
+			if (b == null) throw new Fail(404);
+			return b;
+		}
+
 		// A battle of the attacker against the defender's team as the client simulated it (its request's infos and seed).
 		LandBattle NewLandBattle(Account a, Account d, JsonData r, int result)
 		{
 			LandBattle b = new LandBattle { Seq = mLandBattles.Count + 1, Attacker = a.UserNo, AttackerNick = a.Nick, AttackerLevel = a.LordLevel,
 				Defender = d.UserNo, DefenderNick = d.Nick, DefenderLevel = d.LordLevel, Result = result, PlayDt = Account.Now,
-				AttackerInfo = Json.Str(r, "attacker_info"), DefenderInfo = Json.Str(r, "defender_info"), RandomSeed = Json.Int(r, "random_seed") };
+				AttackerInfo = Json.Str(r, "attacker_info"), DefenderInfo = Json.Str(r, "defender_info"), RandomSeed = Json.Int(r, "random_seed"),
+				Buff = Json.Int(r, "buy_buff_type") };
 			b.AttackerLeader = LandLeader(b.AttackerInfo);
 			b.DefenderLeader = LandLeader(b.DefenderInfo);
 			mLandBattles.Add(b);
@@ -642,7 +808,7 @@ namespace GameServer
 		static void LandToday(Account a)
 		{
 			if (a.PlunderLeft < 0) { a.PlunderLeft = PlunderMax; a.PlunderFrom = Account.Now; }
-			if (a.LandDay != Account.Today) { a.LandDay = Account.Today; a.LandSearches = a.LandOccupies = a.Reclaims = 0; }
+			if (a.LandDay != Account.Today) { a.LandDay = Account.Today; a.LandSearches = a.LandOccupies = a.Reclaims = a.EventPlunders = 0; }
 			if (a.PlunderLeft >= PlunderMax) { a.PlunderFrom = Account.Now; return; }
 			int back = (Account.Now - a.PlunderFrom) / (PlunderAddMinutes * 60);
 			a.PlunderLeft = Math.Min(PlunderMax, a.PlunderLeft + back);
@@ -664,7 +830,7 @@ namespace GameServer
 			data["max_land_reclaim_cost"] = ReclaimCostMax;
 			data["land_list"] = Json.Arr(a.Lands, l => LandJson(a, l));
 			data["posting_mercenary_list"] = PostedJson(a);
-			data["hire_soldier_list"] = Json.Empty();
+			data["hire_soldier_list"] = HiredJson(a);
 			data["reclaim_land_list"] = ReclaimLands(a);
 			data["land_occupy_cost_list"] = Json.Arr(new[] { 1, 2, 3, 4 }, t => Json.Obj("land_type", t, "cost", LandOccupyGold(t)));
 			data["land_plunder_max_cnt"] = PlunderMax;
@@ -684,6 +850,7 @@ namespace GameServer
 			data["ax_reward_max_cnt"] = AxMax;
 			data["ax_reward_left_sec"] = 0;
 			data["provocation_message"] = a.ProvocationMessage;
+			data["hire_soldier_cost_by_grade"] = Json.Arr(SoldierGold, n => new JsonData(n));
 			return data;
 		}
 
