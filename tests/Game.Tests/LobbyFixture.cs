@@ -57,14 +57,16 @@ public class LobbyFixture : IDisposable
 
     public static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
 
-    // Runs frames until done() or the frames run out; while a request is on its way, about real time (for the replies).
+    // Runs frames until done(), or until the frames have run out and as much real time has passed as the frames would take
+    // at about 3 ms each (for replies and sockets); at full speed but while a request is on its way or the frames are out.
     public bool RunUntil(Func<bool> done, int frames = 900, Action<int> each = null)
     {
-        for (int f = 0; f < frames; f++)
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int f = 0; f < frames || clock.ElapsedMilliseconds < frames * 3L; f++)
         {
             if (done()) return true;
             FrameLoop.Run(1, 1f / 30f);
-            if (UnityEngine.Networking.HostMap.Pending > 0) Thread.Sleep(3);
+            if (UnityEngine.Networking.HostMap.Pending > 0 || f >= frames) Thread.Sleep(3);
             if (each != null) each(f);
         }
         return done();

@@ -29,6 +29,29 @@ public class PvpFixture : LobbyFixture
         Team(a, 19000, 1, 2, 6, 7);
     }
 
+    // From the Lobby to the colosseum's lobby. The colosseum asks for Riverlands' secret stage open, which the client knows once
+    // the world map has shown it the field's stars: the player opens the map on Riverlands first.
+    public void ToColosseum()
+    {
+        Func<bool> open = () => GlobalData.Instance.UserInfo.mField.IsOpenStage(GameData.Instance.mStages.GetStage(10111));
+        if (!open())
+        {
+            Tap("doGoBattleField");
+            Tap("OnMission");
+            c3DMapWorldItem riverlands = null;
+            Assert.True(RunUntil(() => (riverlands = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapWorldItem)).Cast<c3DMapWorldItem>()
+                .FirstOrDefault(w => w.mFieldInfoNo == 101)) != null && UnityEngine.Object.FindObjectOfType(typeof(cBattleField)) != null));
+            Frames(30);
+            riverlands.SendMessage("doSelectItem");
+            Assert.True(RunUntil(open));
+            ToLobby();
+        }
+        Tap("OnPVPButton");
+        Tap("DoEnterPVP");
+        WaitFor<cColosseum_New>();
+        Frames(30);
+    }
+
     GameServer.Account Enemy(string nick)
     {
         GameServer.Account e = Register(nick);
@@ -125,34 +148,12 @@ public class PvpTests : IClassFixture<PvpFixture>
         }), Taps.Look());
     }
 
-    // From the Lobby to the colosseum's lobby. The colosseum asks for Riverlands' secret stage open, which the client knows once
-    // the world map has shown it the field's stars: the player opens the map on Riverlands first.
-    void ToColosseum()
-    {
-        Func<bool> open = () => GlobalData.Instance.UserInfo.mField.IsOpenStage(GameData.Instance.mStages.GetStage(10111));
-        if (!open())
-        {
-            mGame.Tap("doGoBattleField");
-            mGame.Tap("OnMission");
-            c3DMapWorldItem riverlands = null;
-            Assert.True(mGame.RunUntil(() => (riverlands = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapWorldItem)).Cast<c3DMapWorldItem>()
-                .FirstOrDefault(w => w.mFieldInfoNo == 101)) != null && Find<cBattleField>() != null));
-            mGame.Frames(30);
-            riverlands.SendMessage("doSelectItem");
-            Assert.True(mGame.RunUntil(open));
-            mGame.ToLobby();
-        }
-        mGame.Tap("OnPVPButton");
-        mGame.Tap("DoEnterPVP");
-        mGame.WaitFor<cColosseum_New>();
-        mGame.Frames(30);
-    }
 
     // A match from the Lobby against the first enemy offered (the weakest); the name of the enemy beaten.
     string FightColosseum()
     {
         mGame.Change(a => a.PvpRestartAt = 0);    // the restart wait an earlier match may have left (a test's own call)
-        ToColosseum();
+        mGame.ToColosseum();
         mGame.Tap("OnColosseumStartButton");
         var list = mGame.WaitFor<cPopupPVPGetEnemyList>();
         mGame.Frames(30);
@@ -191,7 +192,7 @@ public class PvpTests : IClassFixture<PvpFixture>
     {
         // A match's restart wait of five minutes (a test's own call): two stars of 180 seconds each.
         mGame.Change(a => a.PvpRestartAt = GameServer.Account.Now + 300);
-        ToColosseum();
+        mGame.ToColosseum();
         mGame.Tap("doShowRankInfo");
         mGame.WaitFor<cPopupPVPRankInfo>();
         mGame.Frames(10);
@@ -222,7 +223,7 @@ public class PvpTests : IClassFixture<PvpFixture>
             FightColosseum();
             mGame.ToLobby();
         }
-        ToColosseum();
+        mGame.ToColosseum();
         mGame.Tap("doShowHistory");
         var history = mGame.WaitFor<cPopupPVPHistory>();
         mGame.Frames(10);

@@ -496,10 +496,7 @@ public class DamageMeterTests : IClassFixture<PvpFixture>
     public void TheDamageMeterAfterAColosseumMatchShowsEachSidesHeroes()
     {
         mGame.Change(a => a.PvpRestartAt = 0);
-        mGame.Tap("OnPVPButton");
-        mGame.Tap("DoEnterPVP");
-        mGame.WaitFor<cColosseum_New>();
-        mGame.Frames(30);
+        mGame.ToColosseum();
         mGame.Tap("OnColosseumStartButton");
         mGame.WaitFor<cPopupPVPGetEnemyList>();
         mGame.Frames(30);
