@@ -28,7 +28,8 @@ public class LobbyFixture : IDisposable
             try { Directory.Delete(prefs, true); }
             catch (IOException) { if (i == 20) throw; Thread.Sleep(50); }
         FrameLoop.Reset();
-        PopupBase.PopupStack.Clear();    // the game's popup stack starts empty, as in a new process
+        PopupBase.PopupStack.Clear();    // the game's popup stack and its global data start new, as in a new process
+        typeof(GlobalData).GetField("gInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         GameInfo.Instance.Init();
         string first = Program.Prepare();
         Server.Start(port, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));
