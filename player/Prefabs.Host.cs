@@ -28,6 +28,8 @@ public static partial class Prefabs
 			RewardRows(reward, typeof(cUIOpenRewardListItem), cPopupReward.EReward.OpenReward);
 			RewardRows(reward, typeof(cUIKeepAliveRewardListItem), cPopupReward.EReward.KeepAlive);
 			RewardRows(reward, typeof(cUILordLevelRewardListItem), cPopupReward.EReward.LordLevel);
+			RewardRows(reward, typeof(cUIVipLevelRewardListItem), cPopupReward.EReward.VIPLevel);
+			RewardRows(reward, typeof(cUIVipDailyRewardListItem), cPopupReward.EReward.VIPDaily);
 			RewardRows(reward, typeof(cUIGrowthLordLevelRewardListItem), cPopupReward.EReward.GrowthLordLevel,
 				cPopupReward.EReward.GrowthLordLevel2, cPopupReward.EReward.GrowthLordLevel3);
 			RewardRows(reward, typeof(cUIRewardSeasonLimitListItem), cPopupReward.EReward.MayReward, cPopupReward.EReward.YeopoReward,

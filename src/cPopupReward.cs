@@ -192,6 +192,8 @@ public class cPopupReward : cPopupBaseListener {
         BuildUIScrollViewOpenReward();
         BuildUIScrollViewKeepAlive();
         BuildUIScrollViewLordLevel();
+        BuildUIScrollViewVipLevel();
+        BuildUIScrollViewVipDaily();
         BuildUIScrollViewGrowthLordLevel();
         BuildUIScrollViewGrowthLordLevel2();
         BuildUIScrollViewGrowthLordLevel3();

@@ -500,3 +500,53 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Equal(new[] { 1, 70002, 2 }, new[] { mGame.Account.Mails.Last().TargetType, mGame.Account.Mails.Last().InfoNo, mGame.Account.Mails.Last().Count });
     }
 }
+
+// An account that paid stars in the store before: VIP 1 (vip_level_info), set by the test's own call at register.
+public class VipRewardFixture : LobbyFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        account.TotalPaidStar = 100;
+        account.VipLevel = 1;
+    }
+}
+
+public class VipRewardTests : IClassFixture<VipRewardFixture>
+{
+    readonly VipRewardFixture mGame;
+
+    public VipRewardTests(VipRewardFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    // The reward popup's VIP tabs: the level reward VIP 1 reached (not VIP 2's) and today's VIP reward, each taken into the mailbox.
+    [Fact]
+    public void TheVipTabsGiveTheRewardsOfTheAccountsVipLevel()
+    {
+        mGame.Tap("doRewardPopup");
+        mGame.WaitFor<cPopupReward>();
+        foreach (Type rowType in new[] { typeof(cUIVipLevelRewardListItem), typeof(cUIVipDailyRewardListItem) })
+        {
+            bool daily = rowType == typeof(cUIVipDailyRewardListItem);
+            int mails = mGame.Account.Mails.Count;
+            mGame.Tap(daily ? "OnVIPDailyMenu" : "OnVIPLevelRewardMenu");
+            cUIRewardListItemBase[] rows = UnityEngine.Object.FindObjectsOfType(rowType).Cast<cUIRewardListItemBase>()
+                .Where(r => r.gameObject.activeInHierarchy).ToArray();
+            Assert.Equal(daily ? 1 : 2, rows.Length);
+            cUIRewardListItemBase row = rows.Single(r => r.Success.activeSelf);
+            row.SendMessage("doClick");
+            mGame.Frames(30);
+
+            Assert.Contains(DataString.Get("UI_LABEL_ACHIEVE_CONFIRM"), Taps.Look());
+            mGame.Tap("OkClick");
+            Assert.True(row.Complete.activeSelf);
+            Assert.Equal(mails + 1, mGame.Account.Mails.Count);
+            GameServer.Account.Mail mail = mGame.Account.Mails.Last();
+            Assert.Equal(daily ? new[] { 1, 20003, 1 } : new[] { 1, 20002, 5 }, new[] { mail.TargetType, mail.InfoNo, mail.Count });
+        }
+        Assert.Contains("6:1", mGame.Account.EventRewardsTaken);
+        Assert.Contains("7:1:" + GameServer.Account.Today, mGame.Account.EventRewardsTaken);
+    }
+}
