@@ -1,5 +1,5 @@
 // The shop area's screens: the shops, their buy and top-up popups, the summon machine, the mileage shop, the monthly pass's
-// board, the VIP popups, the name, password and coupon popups.
+// board, the VIP popups, the name, password and coupon popups, the choice coupons' pickers.
 using UnityEngine;
 
 public static partial class Prefabs
@@ -43,6 +43,26 @@ public static partial class Prefabs
 		Popup("UI/Popup_Change_Name", typeof(cUIPopupBuyChangeNickName));
 		Popup("UI/popup_change_pw", typeof(PopupChangePw));
 		Popup("UI/Popup_InputCoupon", typeof(cGameOptionCoupon));
+		// A choice coupon of the mailbox: its heroes or pieces to pick from (a piece's ten lines of stats), then the pick confirmed.
+		Popup("UI/Popup_Reward_Character_Select", go =>
+		{
+			cUIChoiceCouponCharacter coupon = go.GetComponent<cUIChoiceCouponCharacter>();
+			Row(coupon.ScrollView, typeof(cUIChoiceCouponCharacterListItem));
+			// The picked hero's skills: the leader skill, two actives, two passives.
+			cUISkillToolTipInfo skills = coupon.SetSkillInfo;
+			skills.SkillRoots = Children(skills.gameObject, "Skill", 5);
+			skills.TooltipParents = Children(skills.gameObject, "Tooltip", 5);
+			skills.TooltipTitle = Items<UILabel>(skills.gameObject, "TooltipTitle", 5);
+			skills.Tooltip = Items<UILabel>(skills.gameObject, "TooltipText", 5);
+		}, typeof(cUIChoiceCouponCharacter));
+		Popup("UI/Popup_Reward_Weapon_Select", go =>
+		{
+			cUIChoiceCouponEquip coupon = go.GetComponent<cUIChoiceCouponEquip>();
+			coupon.Status = Items<UILabel>(go, "Status", 10);
+			Row(coupon.ScrollView, typeof(cUIChoiceCouponEquipListItem));
+		}, typeof(cUIChoiceCouponEquip));
+		Popup("UI/Popup_AskCharacter_Select", typeof(cUIAskChoiceCouponHero));
+		Popup("UI/Popup_AskWeapon_Select", typeof(cUIAskChoiceCouponEquip));
 
 		// The summon machine: its lever pressed through the popup's camera, each effect in a gold and a silver kind; the ten-card
 		// popups are made from their own prefabs when a ten-summon first needs them.

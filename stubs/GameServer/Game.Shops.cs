@@ -390,6 +390,17 @@ namespace GameServer
 			}));
 		}
 
+		// A choice coupon's pick (gacha_select_info: status, the coupon's item, target type Types.REWARD_TYPE_*, info number,
+		// count), given in place of the coupon the mail holds; 401 no such coupon in the mail, 600 the coupon offers no such pick.
+		JsonData ChoiceCoupon(Account a, Account.Mail m, int choice)
+		{
+			List<string[]> picks = Rows("gacha_select_info").Where(f => f.Length == 5 && f[0] == "A" && m.TargetType == Types.REWARD_TYPE_ITEM && f[1] == m.InfoNo.ToString()).ToList();
+			if (picks.Count == 0) throw new Fail(401);
+			string[] pick = picks.FirstOrDefault(f => f[3] == choice.ToString());
+			if (pick == null) throw new Fail(ParamErr);
+			return GiveReward(a, int.Parse(pick[2]), choice, int.Parse(pick[4]));
+		}
+
 		// Every MileageGiftAt of mileage earned brings a gift by mail; 402 while less is left unspent on gifts.
 		JsonData MileageGift(Account a, JsonData r)
 		{

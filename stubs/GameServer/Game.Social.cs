@@ -342,20 +342,24 @@ namespace GameServer
 
 		const int MailText = 10;
 
-		// receive_type 1-4: every reward mail of the mailbox's tab (all, honor, gifts, stamina); 9: the one mail message_no.
+		// receive_type 1-4: every reward mail of the mailbox's tab (all, honor, gifts, stamina); 9: the one mail message_no; 5: that
+		// mail's choice coupon, for the hero or piece choice_info_no.
 		// The rewards go to the account: honor and stamina as they are, items, equipment and heroes into the inventory. 401: none.
 		JsonData ReceiveMail(Account a, JsonData r)
 		{
 			int type = Json.Int(r, "receive_type"), no = Json.Int(r, "message_no");
-			if (type != 9 && (type < 1 || type > 4)) throw new Fail(ParamErr);
-			List<Account.Mail> mails = a.Mails.Where(m => m.Type > MailText && (type == 9 ? m.No == no : InMailTab(m, type))).ToList();
+			if (type != 9 && (type < 1 || type > 5)) throw new Fail(ParamErr);
+			List<Account.Mail> mails = a.Mails.Where(m => m.Type > MailText && (type >= 5 ? m.No == no : InMailTab(m, type))).ToList();
 			if (mails.Count == 0) throw new Fail(401);
 			int addHonor = 0, addAp = 0;
 			JsonData got = Json.Empty();
 			foreach (Account.Mail m in mails)
 			{
+				JsonData pick = type == 5 ? ChoiceCoupon(a, m, Json.Int(r, "choice_info_no")) : null;
 				a.Mails.Remove(m);
-				if (m.TargetType == Types.REWARD_TYPE_ITEM && ItemType(m.InfoNo) == (int)cItemInfo.EItemType.HONOR)
+				if (pick != null)
+					got.Add(pick);
+				else if (m.TargetType == Types.REWARD_TYPE_ITEM && ItemType(m.InfoNo) == (int)cItemInfo.EItemType.HONOR)
 					addHonor += m.Count;
 				else if (m.TargetType == Types.REWARD_TYPE_ITEM && IsApItem(m.InfoNo))
 					addAp += ItemAmount(m.InfoNo) * m.Count;

@@ -385,6 +385,36 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Equal(mails + 2, mGame.Account.Mails.Count);
     }
 
+    // A choice coupon in the mailbox: its claim opens its heroes, the one picked and confirmed comes in place of the coupon.
+    [Fact]
+    public void AChoiceCouponFromTheMailboxGivesTheHeroPicked()
+    {
+        GameServer.Account.Mail coupon = null;
+        mGame.Change(a => coupon = a.SendMail(11, null, "Pick a hero", 1, 95021, 1));
+        int heroes = mGame.Account.Heroes.Count;
+        mGame.Tap("doMessage");
+        mGame.WaitFor<cUIMessage>();
+        mGame.Frames(30);
+        mGame.FindRow<cUIMessageListItem>(r => r.mMessageItem != null && r.mMessageItem.message_no == coupon.No).SendMessage("doClick");
+        mGame.WaitFor<cUIChoiceCouponCharacter>();
+        mGame.Frames(30);
+        mGame.FindRow<cUIChoiceCouponCharacterListItem>(r => r.HeroInfo.hero_data.heroInfoNo == 1005).OnTouchItem();
+        mGame.Tap("OnSelectHero");
+        mGame.WaitFor<cUIAskChoiceCouponHero>();
+        mGame.Tap("OnConfirm", 1);
+        mGame.WaitFor<cRoulleteCharacter>();	// the hero shown (it closes by itself)
+        string screen = Taps.Look();
+
+        Assert.Equal(heroes + 1, mGame.Account.Heroes.Count);
+        GameServer.Account.Hero hero = mGame.Account.Heroes.Last();
+        Assert.Equal(1005, hero.InfoNo);
+        Assert.DoesNotContain(coupon, mGame.Account.Mails);
+        Assert.DoesNotContain(mGame.Account.Items, i => i.InfoNo == 95021);
+        Assert.Equal(1005, GlobalData.Instance.UserInfo.GetHero(hero.No).hero_info_no);
+        Assert.Null(mGame.FindRow<cUIMessageListItem>(r => r.mMessageItem != null && r.mMessageItem.message_no == coupon.No));
+        Assert.Contains(GlobalData.Instance.UserInfo.GetHero(hero.No).hero_data.mRealName, screen);
+    }
+
     // The monthly pass the account holds (the test's own call): the day's item came to the mailbox at login, and the board shows
     // today taken and the two days before missed.
     [Fact]
