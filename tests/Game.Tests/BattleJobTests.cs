@@ -145,6 +145,7 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
 
         mGame.Tap("DoGetFieldClearCountReward");
         mGame.WaitFor<cUIPopupSimpleRewardAlram>();
+        mGame.Tap("doClose");
         Assert.Equal(breads + 1, a.Items.Single(i => i.InfoNo == 20003).Count);
         Assert.Equal(1, a.FieldRewardsTaken[101]);
         // The next reward asks ten.
