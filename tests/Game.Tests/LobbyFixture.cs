@@ -22,10 +22,14 @@ public class LobbyFixture : IDisposable
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        if (Directory.Exists(Application.persistentDataPath))
-            Directory.Delete(Application.persistentDataPath, true);
+        // The prefs of the class before (its exporter's thread may still be writing them).
+        string prefs = Application.persistentDataPath;
+        for (int i = 0; Directory.Exists(prefs); i++)
+            try { Directory.Delete(prefs, true); }
+            catch (IOException) { if (i == 20) throw; Thread.Sleep(50); }
         FrameLoop.Reset();
-        PopupBase.PopupStack.Clear();    // the game's popup stack starts empty, as in a new process
+        PopupBase.PopupStack.Clear();    // the game's popup stack and its global data start new, as in a new process
+        typeof(GlobalData).GetField("gInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         GameInfo.Instance.Init();
         string first = Program.Prepare();
         Server.Start(port, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));
@@ -54,14 +58,16 @@ public class LobbyFixture : IDisposable
 
     public static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
 
-    // Runs frames (about real time, for the HTTP replies) until done() or the frames run out.
+    // Runs frames until done(), or until the frames have run out and as much real time has passed as the frames would take
+    // at about 3 ms each (for replies and sockets); at full speed but while a request is on its way or the frames are out.
     public bool RunUntil(Func<bool> done, int frames = 900, Action<int> each = null)
     {
-        for (int f = 0; f < frames; f++)
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int f = 0; f < frames || clock.ElapsedMilliseconds < frames * 3L; f++)
         {
             if (done()) return true;
             FrameLoop.Run(1, 1f / 30f);
-            Thread.Sleep(3);
+            if (UnityEngine.Networking.HostMap.Pending > 0 || f >= frames) Thread.Sleep(3);
             if (each != null) each(f);
         }
         return done();
@@ -91,6 +97,8 @@ public class LobbyFixture : IDisposable
     // Back to the Lobby with no popup open, as the back key would take the player.
     public void ToLobby()
     {
+        PopupBase.ClearAllPopup();      // each popup closed as its close button would (its close callbacks run)
+        Frames(30);
         PopupBase.DestroyAllPopup();
         if (Scene != SceneLevel.LOBBY)
             SceneChanger.LoadLevel(SceneLevel.LOBBY);
