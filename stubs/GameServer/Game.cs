@@ -136,16 +136,16 @@ namespace GameServer
 		public IEnumerable<Account> Accounts { get { return mByUser.Values; } }
 		public Action<Account> OnRegister;
 
-		// A reward of a table (target type 1 item, 2 equipment, 3 hero) given to the account, as the client's reward lists read it.
+		// A reward of a table (target type 1 item, 2 equipment, 3 hero) given to the account, as the client's reward lists read it
+		// (target_cnt: how many were given, which the client adds to its stack).
 		JsonData GiveReward(Account a, int type, int infoNo, int count)
 		{
 			if (type == 0 || count <= 0) return null;
 			int no = 0;
 			if (type == 2) no = a.AddEquip(infoNo).No;
 			else if (type == 3) a.Heroes.Add(new Account.Hero { No = no = a.NextHeroNo(), InfoNo = infoNo });
-			else count = a.AddItem(infoNo, count).Count;
+			else no = a.AddItem(infoNo, count).No;
 			if (type != 1) count = 1;
-			else no = a.ItemOf(infoNo).No;
 			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", count);
 		}
 
