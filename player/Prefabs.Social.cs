@@ -15,6 +15,14 @@ public static partial class Prefabs
 			Row(list, typeof(cAttendanceListItem));
 			list.Template.GetComponent<cAttendanceListItem>().mAtlas = Items<UIAtlas>(list.Template, "Atlas", 2);
 		}, typeof(cAttendanceBoard));
+		// The returning attendance: a day's slot, a prefab of its own (its reward frames wired inside), copied for each day.
+		Prefab(ReturnDay, go => Deep(go, Levels + 1), typeof(cUIAttendanceReturnItem));
+		Popup("UI/Popup_Attendance_Return", go =>
+		{
+			cUIAttendanceReturn back = go.GetComponent<cUIAttendanceReturn>();
+			UnityEngine.Object.DestroyImmediate(back.mPrefab);
+			back.mPrefab = Resources.Load<GameObject>(ReturnDay);
+		}, typeof(cUIAttendanceReturn));
 
 		// Mailbox: one list per tab, a row's reward icon atlas by kind (item, equip); the reward popup its rewards open.
 		Popup("UI/Popup_Message", go =>
@@ -99,6 +107,8 @@ public static partial class Prefabs
 			Row(popup.mScrollView, typeof(cUISimpleRewardInfo));
 		}, typeof(cUIPopupSimpleRewardAlram));
 	}
+
+	const string ReturnDay = "cUIAttendanceReturn.mPrefab";
 
 	// The monster book scene (cMonBook): its three lists' rows; an equipment row's buttons, a set row's reward button (its collider
 	// is switched with the set's state).

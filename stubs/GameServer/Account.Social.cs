@@ -37,7 +37,8 @@ namespace GameServer
 		public bool JumpingRewardTaken;
 
 		public List<int> BookRewards = new List<int>();	// the monster book sets whose reward was taken
-		public int AttendanceNewCount = -1, AttendanceReturnCount = -1;	// -1: in no new-player or returning-player attendance
+		public int AttendanceNewCount = -1;		// -1: in no new-player attendance
+		public int AttendanceReturnCount = -1;	// the returning attendance's days stamped; -1: in none
 
 		public Mail SendMail(int type, Account from, string msg, int targetType, int infoNo, int count)
 		{

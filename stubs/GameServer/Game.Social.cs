@@ -11,6 +11,7 @@ namespace GameServer
 		// The attendance board (a setting of the server): each day's reward as {reward type (Types.REWARD_TYPE_*), item, count}.
 		static readonly int[][] AttendanceBoard = { new[] { 1, 20001, 1 }, new[] { 1, 20003, 1 }, new[] { 1, 20002, 1 }, new[] { 1, 20001, 2 },
 			new[] { 1, 20003, 2 }, new[] { 1, 20002, 2 }, new[] { 1, 20001, 3 } };
+		const int ReturnAfterDays = 7;	// days without a login after which a player is a returning one
 		const int MailReward = 11;	// a mail's type: 10 or below is text, above carries its reward
 
 		partial void AddSocial()
@@ -19,6 +20,20 @@ namespace GameServer
 				"attendance_reward", Json.Arr(Enumerable.Range(0, AttendanceBoard.Length), i => Json.Obj("day_n", i + 1, "target_type", AttendanceBoard[i][0],
 					"target_info_no", AttendanceBoard[i][1], "target_cnt", AttendanceBoard[i][2], "icon_sprite_name", ItemIcon(AttendanceBoard[i][1])))));
 			On(ServerCmd.SET_ATTENDANCE, SetAttendanceSocial);
+			// A player back after ReturnAfterDays days without a login: its returning attendance starts.
+			Func<JsonData, JsonData> login = mOpen[ServerCmd.LOGIN_SNS];
+			mOpen[ServerCmd.LOGIN_SNS] = r =>
+			{
+				Account a;
+				int last = mBySns.TryGetValue(Json.Str(r, "sns_uid"), out a) ? a.LastLogin : Account.Now;
+				JsonData reply = login(r);
+				if (Account.Now - last >= ReturnAfterDays * 86400)
+				{
+					a.AttendanceReturnCount = 0;
+					a.EventRewardsTaken.RemoveWhere(k => k.StartsWith((int)cRewardInfo.EType.ReturnAttendance + ":"));
+				}
+				return reply;
+			};
 			On(ServerCmd.MESSAGE_LIST, (a, r) => Json.Obj("message_list", Json.Arr(a.Mails, m => Json.Obj("message_no", m.No, "message_type", m.Type,
 				"send_user_no", m.SendUserNo, "nickname", m.Nick, "leader_mercenary_info_no", m.LeaderInfoNo, "msg", m.Msg, "target_type", m.TargetType,
 				"target_info_no", m.InfoNo, "target_cnt", m.Count, "is_new", m.New ? 1 : 0, "expire_date", m.Expire))));
@@ -71,7 +86,8 @@ namespace GameServer
 			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) =>
 			{
 				JsonData others = info(a, r)["attendance_event_list"];
-				JsonData events = Json.Arr(Enumerable.Range(0, others.Count), i => others[i]);
+				JsonData events = Json.Arr(Enumerable.Range(0, others.Count).Where(i => a.AttendanceReturnCount >= 0
+					|| (int)others[i]["attendance_type"] != (int)cRewardInfo.EType.ReturnAttendance), i => others[i]);
 				events.Add(Json.Obj("attendance_type", (int)cRewardInfo.EType.LordLevel, "status", (int)cRewardInfo.EStatus.Active));
 				return Json.Obj("attendance_event_list", events);
 			});
@@ -403,7 +419,19 @@ namespace GameServer
 				int[] reward = AttendanceBoard[a.AttendanceCount - 1];
 				a.SendMail(MailReward, null, "", reward[0], reward[1], reward[2]);
 			}
-			return Json.Obj("attendance_cnt", a.AttendanceCount, "attendance_new_cnt", a.AttendanceNewCount, "attendance_return_cnt", a.AttendanceReturnCount);
+			// The returning attendance's day (event_reward_info's type 3, idx the day): its rewards mailed, marked taken; it ends
+			// at the attendance after its last day.
+			int type = (int)cRewardInfo.EType.ReturnAttendance, returnDay = -1;
+			List<string[]> back = EventRewardRows().Where(f => f[0] == type.ToString()).ToList();
+			if (a.AttendanceReturnCount >= back.Select(f => int.Parse(f[1])).DefaultIfEmpty(0).Max()) a.AttendanceReturnCount = -1;
+			if (a.AttendanceReturnCount >= 0)
+			{
+				returnDay = ++a.AttendanceReturnCount;
+				a.EventRewardsTaken.Add(EventRewardKey(type, returnDay));
+				foreach (string[] f in back.Where(f => f[1] == returnDay.ToString()))
+					a.SendMail(MailReward, null, "", int.Parse(f[3]), int.Parse(f[4]), int.Parse(f[5]));
+			}
+			return Json.Obj("attendance_cnt", a.AttendanceCount, "attendance_new_cnt", a.AttendanceNewCount, "attendance_return_cnt", returnDay);
 		}
 
 		// An item's item_info row (eItemType columns), or null.

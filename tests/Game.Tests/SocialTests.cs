@@ -514,3 +514,41 @@ public class DamageMeterTests : IClassFixture<PvpFixture>
         Assert.Equal(5, meter.DefenderDamageUI.Count(d => d.InfoParent.activeSelf));
     }
 }
+
+// A player back after weeks away (its last login set long ago by the test's own call, at register).
+public class ReturnFixture : LobbyFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        account.LastLogin = GameServer.Account.Now - 30 * 86400;
+    }
+}
+
+public class ReturnAttendanceTests : IClassFixture<ReturnFixture>
+{
+    readonly ReturnFixture mGame;
+
+    public ReturnAttendanceTests(ReturnFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void AReturningPlayersFirstDayIsStampedAndMailedBeforeTheBoard()
+    {
+        cUIAttendanceReturn back = mGame.WaitFor<cUIAttendanceReturn>();
+        mGame.Frames(10);
+        cUIAttendanceReturnItem[] days = back.mGrid.GetComponentsInChildren<cUIAttendanceReturnItem>();
+        Assert.Equal(3, days.Length);
+        Assert.True(days[0].AttendanceStampAni.activeSelf);
+        Assert.True(days[0].CurrentDayFrame.activeSelf);
+        Assert.Equal("Skill Scroll", days[0].TargetReward.RewardName.text);
+        Assert.False(days[1].AttendanceStampAni.activeSelf || days[1].AttendanceStamp.activeSelf);
+        Assert.Equal("Attendance: day 1", back.mLblMessage.text);
+        Assert.Equal(1, mGame.Account.AttendanceReturnCount);
+        Assert.Contains(mGame.Account.Mails, m => m.InfoNo == 20002 && m.Count == 1);
+
+        mGame.Tap("doClose");
+        Assert.True(mGame.WaitFor<cAttendanceBoard>().ReturnAttendanceButton.activeSelf);
+    }
+}
