@@ -316,6 +316,30 @@ public class SocialTests : IClassFixture<SocialFixture>
         Assert.Contains(bubble.mLbl.text, lines);
     }
 
+    [Fact]
+    public void TheEventDungeonsHelpPageOpensOnItsMapAndTheLoaderShowsATip()
+    {
+        mGame.Tap("doGoBattleField");
+        mGame.Tap("OnEvent", 0);
+        string tip = null;
+        Assert.True(mGame.RunUntil(() => Object.FindObjectOfType(typeof(cBattleField)) != null, 900, f =>
+        {
+            cLoadingPPL loader = (cLoadingPPL)Object.FindObjectOfType(typeof(cLoadingPPL));
+            if (loader != null && loader.mLblTip != null) tip = loader.mLblTip.text;
+        }), Taps.Look());
+        mGame.Frames(60);
+        Assert.Contains(tip, new[] { "1", "2", "3" }.Select(n => "Tip: " + TipRow(n)));
+        mGame.Tap("doHelpCall");
+        cHelpDsc help = mGame.WaitFor<cHelpDsc>();
+        Assert.Equal("The Harvest Festival", help.mLblTitle.text);
+        Assert.Equal("Festival monsters grow stronger each wave.", help.mLblDesc.text);
+    }
+
+    static string TipRow(string no)
+    {
+        return System.IO.File.ReadAllLines(System.IO.Path.Combine(Application.dataPath, "bundles", "db", "tip.txt")).First(l => l.StartsWith(no + "|")).Substring(no.Length + 1);
+    }
+
     // From the Lobby to the first stage's battle, through the world map, the stage, the mission lobby and the helper pick (the
     // player's user number, or 0 for the pick the screen makes itself).
     void StartStage(int helper)
