@@ -317,6 +317,18 @@ public class SocialTests : IClassFixture<SocialFixture>
     }
 
     [Fact]
+    public void AHeroInBattleCallsOutInTheBattlesBubble()
+    {
+        StartStage(0);
+        string[] lines = { "Take this!", "For the lord!", "Ouch!", "Is that all?" };
+        cSpeechBubble bubble = null;
+        Assert.True(mGame.RunUntil(() => (bubble = Object.FindObjectsOfType(typeof(cSpeechBubble)).Cast<cSpeechBubble>()
+            .FirstOrDefault(b => b.gameObject.activeInHierarchy && lines.Contains(b.mLbl.text))) != null, 3000), Taps.Look());
+        // The battle's own bubble, sized for the battle's HUD camera.
+        Assert.True(bubble.transform.localScale.x < 0.01f);
+    }
+
+    [Fact]
     public void TheEventDungeonsHelpPageOpensOnItsMapAndTheLoaderShowsATip()
     {
         mGame.Tap("doGoBattleField");
