@@ -110,6 +110,22 @@ public static partial class Prefabs
 
 	const string ReturnDay = "cUIAttendanceReturn.mPrefab";
 
+	// The lobby's locked menus (cLobby.LockMenu): a lock component, with its mark, on each menu whose handler checks a lock
+	// (the lock_menu_info numbers cLobby's handlers ask of cLockMenuManager).
+	public static void LobbyLocks(GameObject root)
+	{
+		int[] locks = { 1, 2, 5, cLobby._dNOTIFY_OBJ_INFINITE_TOWER, cLobby._dNOTIFY_OBJ_PVP, cLobby._dNOTIFY_OBJ_INVENTORY, 22, 25, 57, 68, 69 };
+		cLobby lobby = root.GetComponent<cLobby>();
+		lobby.LockMenu = new cLockMenuComponent[locks.Length];
+		for (int i = 0; i < locks.Length; i++)
+		{
+			GameObject menu = Child(root, "LockMenu" + locks[i]);
+			lobby.LockMenu[i] = menu.AddComponent<cLockMenuComponent>();
+			lobby.LockMenu[i].info_no = locks[i];
+			lobby.LockMenu[i].LockObject = Child(menu, "Lock");
+		}
+	}
+
 	// The monster book scene (cMonBook): its three lists' rows; an equipment row's buttons, a set row's reward button (its collider
 	// is switched with the set's state).
 	public static void MonBook(GameObject root)

@@ -115,6 +115,7 @@ public static class Scenes
 				UnityEngine.Object.DestroyImmediate(hud.mActor.gameObject);
 				hud.mActor = null;
 			}
+		Prefabs.LobbyLocks(root);
 	}
 
 	// The battle scene: its UI is the loader's "UI/BattleUI/..." prefab (cBattleView.SetBattleUI), not part of the scene;

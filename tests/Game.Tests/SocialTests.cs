@@ -352,6 +352,16 @@ public class SocialTests : IClassFixture<SocialFixture>
         return System.IO.File.ReadAllLines(System.IO.Path.Combine(Application.dataPath, "bundles", "db", "tip.txt")).First(l => l.StartsWith(no + "|")).Substring(no.Length + 1);
     }
 
+    [Fact]
+    public void TheLobbysMenusShowTheirLocksForTheLordsLevel()
+    {
+        cLobby lobby = (cLobby)Object.FindObjectOfType(typeof(cLobby));
+        // A lord of level 3: the friends (level 3) open, the daily dungeon (level 10) locked.
+        Assert.Equal(3, mGame.Account.LordLevel);
+        Assert.False(lobby.LockMenu.First(m => m.info_no == 22).LockObject.activeSelf);
+        Assert.True(lobby.LockMenu.First(m => m.info_no == 2).LockObject.activeSelf);
+    }
+
     // From the Lobby to the first stage's battle, through the world map, the stage, the mission lobby and the helper pick (the
     // player's user number, or 0 for the pick the screen makes itself).
     void StartStage(int helper)
