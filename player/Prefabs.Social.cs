@@ -76,6 +76,8 @@ public static partial class Prefabs
 				achieve.mImgBtnIcons[i] = null;
 			}
 		}, typeof(cUIAchieve));
+		// The lord's notice (notice_navi_info) with its shortcut.
+		Popup("UI/Popup_PlunderNotice", typeof(cUIPlunderNotice));
 		// Options' recommender page.
 		Popup("UI/Popup_Recommender_New", typeof(cGameOptionRecommenderNew));
 		// Help: a numbered help page; the battle's help with its buff and debuff lists.

@@ -353,6 +353,27 @@ public class SocialTests : IClassFixture<SocialFixture>
     }
 
     [Fact]
+    public void TheLordsNoticeOfAnInvitationLeadsToTheInvitations()
+    {
+        OtherPlayer caller = Register("Caller");
+        caller.Send(ServerCmd.FRIEND_INVITE, "friend_user_no", mGame.Account.UserNo);
+        // Back in the Lobby from the world map: its start chain tells of the invitation.
+        mGame.Tap("doGoBattleField");
+        mGame.Tap("OnMission");
+        Assert.True(mGame.RunUntil(() => Object.FindObjectOfType(typeof(cBattleField)) != null), Taps.Look());
+        mGame.Frames(60);
+        mGame.Tap("doBack");
+        cUIPlunderNotice notice = mGame.WaitFor<cUIPlunderNotice>(900);
+        Assert.Equal("Someone asked to be your friend.", notice.Desc.text);
+        mGame.Tap("OnNavigation");
+        mGame.WaitFor<cUILobbyFriends>();
+        mGame.Frames(30);
+        Row<cUILobbyFriendsListItem2_1>(r => r.mLblName.text == "Lv1 Caller").SendMessage("doRefuse");
+        mGame.Frames(30);
+        Assert.DoesNotContain(caller.UserNo, mGame.Account.Invites);
+    }
+
+    [Fact]
     public void TheLobbysMenusShowTheirLocksForTheLordsLevel()
     {
         cLobby lobby = (cLobby)Object.FindObjectOfType(typeof(cLobby));
