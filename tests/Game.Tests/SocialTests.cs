@@ -374,6 +374,18 @@ public class SocialTests : IClassFixture<SocialFixture>
     }
 
     [Fact]
+    public void TheOptionsRecommenderPageOpensAndCloses()
+    {
+        mGame.Tap("doOption");
+        mGame.WaitFor<cGameOption>();
+        mGame.Tap("doRecommender");
+        mGame.WaitFor<cGameOptionRecommenderNew>();
+        mGame.Tap("OnCancel");
+        Assert.True(mGame.RunUntil(() => Object.FindObjectOfType(typeof(cGameOptionRecommenderNew)) == null));
+        Assert.NotNull(Object.FindObjectOfType(typeof(cGameOption)));
+    }
+
+    [Fact]
     public void TheLobbysMenusShowTheirLocksForTheLordsLevel()
     {
         cLobby lobby = (cLobby)Object.FindObjectOfType(typeof(cLobby));
