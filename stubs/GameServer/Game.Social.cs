@@ -168,6 +168,7 @@ namespace GameServer
 				if (!mByUser.TryGetValue(Json.Int(r, "friend_user_no"), out f) || f.Withdrawn) throw new Fail(404);
 				JsonData visit = Player(f, a);
 				visit["mercenary_list"] = Json.Arr(Team(f), h => Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "status", "A"));
+				visit["guild_name"] = f.Guild == null ? "" : f.Guild.Name;
 				return visit;
 			});
 		}

@@ -182,6 +182,7 @@ public class SocialTests : IClassFixture<SocialFixture>
     public void AVisitShowsThePlayersHeroes()
     {
         OtherPlayer host = Register("Host");
+        lock (mGame.Server.Game) mGame.Server.Game.NewGuild(host.Account, "Wayfarers", 1);
         mGame.Tap("doFriend");
         mGame.WaitFor<cUILobbyFriends>();
         mGame.Tap("doTabClickFindFriend");
@@ -189,6 +190,10 @@ public class SocialTests : IClassFixture<SocialFixture>
         cLobbyVisitFriend visit = mGame.WaitFor<cLobbyVisitFriend>();
         mGame.Frames(30);
         Assert.Equal(host.UserNo, cLobbyVisitFriend.mFriendInfo.mUserNo);
+        // The player's card: its nick, its lord's level, its guild.
+        Assert.Equal("Host", visit.mUIFriendUserInfo.mUserName.text);
+        Assert.Equal("Lv1", visit.mUIFriendUserInfo.mUserLevel.text);
+        Assert.Equal("Wayfarers", visit.mUIFriendUserInfo.mGuildName.text);
         Assert.Equal(new[] { 1003 }, visit.GetComponentsInChildren<cActor>().Select(x => x.HeroInfo.hero_info_no).ToArray());
         Assert.True(visit.mInviteObject.activeSelf);
         mGame.Tap("doHero");
