@@ -68,6 +68,7 @@ public static partial class Prefabs
 			Row(choice.mWeaponList.mScrollView, typeof(cWeaponListItem));
 		}, typeof(cCommandWeaponChoice), typeof(Animation));
 		Popup("UI/Popup_Result_GuildRaid_New", go => RankCards(go.GetComponent<cUIGuildRaidWinPopup>()), typeof(cUIGuildRaidWinPopup), typeof(Animation));
+		Popup("UI/Popup_Result_FriendRaid_New", go => RankCards(go.GetComponent<cUIFriendRaidWinPopup>()), typeof(cUIFriendRaidWinPopup), typeof(Animation));
 		Popup("UI/Popup_Result_GlobalRaid_New", go => RankCards(go.GetComponent<cUIGlobalRaidWinPopup>()), typeof(cUIGlobalRaidWinPopup), typeof(Animation));
 	}
 
@@ -76,6 +77,12 @@ public static partial class Prefabs
 	{
 		result.ListItem = new cUIRankResultPopupBase.cListItem[3];
 		SceneTable.FillPlaceholders(result);
+	}
+
+	// The hidden bosses (FriendRaidList): a row a boss.
+	public static void FriendRaidList(GameObject root)
+	{
+		Row(root.GetComponent<cUIFriendRaidList>().RaidScrollView, typeof(cUIFriendRaidBossListItem));
 	}
 
 	// The raids open to the player (RaidSelect): a row a boss.

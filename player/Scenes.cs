@@ -43,6 +43,7 @@ public static class Scenes
 		Scene(SceneLevel.ELITE_DUNGEON_LOBBY, Prefabs.TeamLobby, typeof(cEliteDungeonLobby));
 		Scene(SceneLevel.BATTLE_MAIN, Battle, typeof(cBattleView), typeof(cBattleController), typeof(cObjectPoolManager));
 		Scene(SceneLevel.FRIEND_BOSS_FOUND, typeof(cFriendBossFound));
+		Scene(SceneLevel.FRIEND_RAID_BOSS_LIST, Prefabs.FriendRaidList, typeof(cUIFriendRaidList));
 		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, Prefabs.HeroManagement, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, Prefabs.GlobalRaidTeamLobby, typeof(cGlobalRaidTeamLobby));

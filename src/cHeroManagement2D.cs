@@ -3309,15 +3309,15 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
     }
 
     /// <summary>
-    /// This overload copies the first six entries of the group's hero numbers as they stand,
-    /// including any -1 placeholders. Unlike GetPartyInfo(bool), it does not filter out friend or
-    /// dead heroes. It requires mHeroNos to have at least six entries.
+    /// This overload copies the group's five hero numbers as they stand, including any -1
+    /// placeholders, before the trailing 0. Unlike GetPartyInfo(bool), it does not filter out
+    /// friend or dead heroes.
     /// </summary>
     private int[] GetPartyInfo()
     {
         int[] pos_hero_no = new int[6] { -1, -1, -1, -1, -1, 0 };
         var gi = cPlacementGroupManager.Instance.AccessGroupInfo();
-        for (int i = 0; i < 6; ++i)
+        for (int i = 0; i < gi.mHeroNos.Length; ++i)
         {
             pos_hero_no[i] = gi.mHeroNos[i];
         }

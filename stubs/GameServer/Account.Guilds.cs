@@ -64,7 +64,8 @@ namespace GameServer
 
 		public Account Member(int user_no) { return Members.FirstOrDefault(m => m.UserNo == user_no); }
 	}
-	// A raid boss: a guild's (summoned with guild points), fought by many, each member's damage kept as their score.
+	// A raid boss: a guild's (summoned with guild points), the nether gate's, or a hidden boss a player found (its Owner); fought by
+	// many, each fighter's damage kept as their score.
 	public class Raid
 	{
 		public const int Prepare = 0, Progress = 1, Killed = 7, Failed = 9;
@@ -73,9 +74,10 @@ namespace GameServer
 		public string Map;
 		public long MaxHp, Hp;
 		public Guild Guild;
+		public Account Owner;
 		public readonly Dictionary<Account, Score> Scores = new Dictionary<Account, Score>();
 
-		public class Score { public long Damage; public int Battles, Attacks; }
+		public class Score { public long Damage; public int Battles, Attacks, LastAp; }
 
 		public Score Of(Account a) { Score s; if (!Scores.TryGetValue(a, out s)) Scores[a] = s = new Score(); return s; }
 

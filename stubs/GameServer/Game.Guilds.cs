@@ -64,6 +64,11 @@ namespace GameServer
 			On(ServerCmd.RAID_BOSS_MY_RANK, (a, r) => RaidMyRank(a, FindRaid(Json.Int(r, "raid_boss_seq"))));
 			On(ServerCmd.RAID_BOSS_JOIN, RaidJoin);
 			On(ServerCmd.RAID_BOSS_ADD_DAMAGE, RaidAddDamage);
+			On(ServerCmd.RAID_BOSS_COMPLETE, RaidComplete);
+			On(ServerCmd.FRIEND_BOSS_CREATE, FriendBossCreate);
+			On(ServerCmd.RAID_BOSS_LIST, FriendRaidList);
+			// The rewards with a limited count: the bosses' rows name none (their limit numbers are 0).
+			On(ServerCmd.RAID_ITEM_LIMIT, (a, r) => Json.Obj("list", Json.Empty()));
 			// The guild struggle as far as a member's start needs it: the member's battle points, the spaces it holds (none) and
 			// the rewards of a finished season (none are held here).
 			On(ServerCmd.GUILD_STRUGGLE_MY_INFO, (a, r) => { MyGuild(a, "M", "E", "G"); return Json.Obj("battle_ap", a.StruggleAp, "battle_ap_charge_past_sec", 0,
@@ -612,7 +617,7 @@ namespace GameServer
 
 		JsonData RaidInfo(Raid raid)
 		{
-			return Json.Obj("raid_boss_seq", raid.Seq, "boss_info_no", raid.BossInfoNo, "owner_user_no", raid.Guild == null ? 0 : raid.Guild.Master.UserNo,
+			return Json.Obj("raid_boss_seq", raid.Seq, "boss_info_no", raid.BossInfoNo, "owner_user_no", raid.Owner != null ? raid.Owner.UserNo : raid.Guild == null ? 0 : raid.Guild.Master.UserNo,
 				"boss_appear_zone", raid.Zone, "map_name", raid.Map, "boss_level", raid.Level, "boss_max_hp", raid.MaxHp, "boss_hp", raid.Hp,
 				"need_point", raid.NeedAp, "start_dt", raid.StartDt, "end_dt", raid.EndDt, "status", raid.StatusNow, "rank", RaidRanks(raid));
 		}
@@ -626,20 +631,30 @@ namespace GameServer
 			return Json.Obj("rank", ranks, "my_score", mine.Damage, "my_battle_cnt", mine.Battles, "my_rank", rank);
 		}
 
-		// A battle against the boss, for its AP; a guild's boss only for its members. 402 the boss is not being fought (not called,
-		// killed or its time over), 403 not the account's guild, 405 too little AP.
+		// A battle against the boss, for its AP; a guild's boss only for its members, a hidden boss for its finder, their friends and
+		// guild. A hidden boss's fight costs half its AP with the weak item (item_type 1), double with the strong (4). 402 the boss is
+		// not being fought (not called, killed or its time over), 403 not the account's, 405 too little AP.
 		JsonData RaidJoin(Account a, JsonData r)
 		{
 			Raid raid = FindRaid(Json.Int(r, "raid_boss_seq"));
-			if (raid.Guild != null && raid.Guild != a.Guild) throw new Fail(403);
+			if (raid.Guild != null && raid.Guild != a.Guild || raid.Owner != null && !MayFight(a, raid.Owner)) throw new Fail(403);
 			if (raid.StatusNow != Raid.Progress) throw new Fail(402);
+			int item = Json.Int(r, "item_type"), ap = raid.Owner == null ? raid.NeedAp : item == 1 ? raid.NeedAp / 2 : item == 4 ? raid.NeedAp * 2 : raid.NeedAp;
 			a.ChargeAp();
-			if (a.Ap < raid.NeedAp) throw new Fail(405);
-			a.Ap -= raid.NeedAp;
+			if (a.Ap < ap) throw new Fail(405);
+			a.Ap -= ap;
 			Raid.Score mine = raid.Of(a);
 			mine.Battles++;
+			mine.LastAp = ap;
 			if (raid.Guild != null) AddGuildExp(raid.Guild, 0, RaidPeaceExp, 0);
-			return Json.Obj("last_attack_cnt", mine.Attacks, "boss_hp", raid.Hp, "boss_max_hp", raid.MaxHp, "ap", a.Ap, "ap_charge_dt", a.ApChargeDt);
+			return Json.Obj("last_attack_cnt", mine.Attacks, "boss_hp", raid.Hp, "boss_max_hp", raid.MaxHp, "ap", a.Ap, "ap_charge_dt", a.ApChargeDt,
+				"is_first_field_boss_join", raid.Owner != null && mine.Battles == 1 ? 1 : 0);
+		}
+
+		// A hidden boss is the finder's, their friends' and their guild's.
+		static bool MayFight(Account a, Account owner)
+		{
+			return a == owner || a.Friends.Contains(owner.UserNo) || a.Guild != null && a.Guild == owner.Guild;
 		}
 
 		// The damage of a battle since its last report (query_cnt counts the account's reports). 402 a report out of turn (with the
@@ -657,6 +672,45 @@ namespace GameServer
 			bool final = raid.Hp == 0 && raid.Status == Raid.Progress;
 			if (final) raid.Status = Raid.Killed;
 			return Json.Obj("is_final_attack", final ? 1 : 0, "boss_hp", raid.Hp);
+		}
+
+		// The end of a first battle against a hidden boss, lost: it gives its AP back. 402 no such battle of the account.
+		JsonData RaidComplete(Account a, JsonData r)
+		{
+			Raid raid = FindRaid(Json.Int(r, "raid_boss_seq"));
+			Raid.Score mine = raid.Owner == null ? null : raid.Of(a);
+			if (mine == null || mine.Battles != 1 || mine.LastAp == 0 || Json.Int(r, "is_first_join") != 1) throw new Fail(402);
+			if (Json.Int(r, "is_win") == 0) a.Ap += mine.LastAp;
+			mine.LastAp = 0;
+			return Json.Obj("ap", a.Ap);
+		}
+
+		// A hidden boss found after a stage won: the boss_Battle_info row of the friend zone (column 5) that appears in the stage's world
+		// (column 9), fought on the stage's map. 403 none appears in that world, 405 the account's last one is still being fought.
+		JsonData FriendBossCreate(Account a, JsonData r)
+		{
+			int world = Json.Int(r, "world_no");
+			string map = Json.Str(r, "map_name");
+			Json.Int(r, "stage_info_no");
+			string[] row = Rows("boss_Battle_info").FirstOrDefault(f => f.Length == 31 && N(f, 5) == (int)EBossAppearZone.Friend && N(f, 9) == world);
+			if (row == null) throw new Fail(403);
+			if (mRaids.Any(x => x.Owner == a && x.StatusNow == Raid.Progress)) throw new Fail(405);
+			Raid raid = NewRaid(N(row, 0));
+			raid.Owner = a;
+			raid.Map = map;
+			raid.Status = Raid.Progress;
+			raid.StartDt = Account.Now;
+			raid.EndDt = Account.Now + RaidSeconds;
+			return Json.Obj("raid_boss_seq", raid.Seq, "owner_user_no", a.UserNo);
+		}
+
+		// The hidden bosses the account may fight: its own, its friends' and its guild's.
+		JsonData FriendRaidList(Account a, JsonData r)
+		{
+			Json.Int(r, "guild_no");
+			return Json.Obj("list", Json.Arr(mRaids.Where(x => x.Owner != null && MayFight(a, x.Owner)), x => Json.Obj("raid_boss_seq", x.Seq,
+				"boss_info_no", x.BossInfoNo, "boss_level", x.Level, "boss_max_hp", (int)x.MaxHp, "boss_hp", (int)x.Hp, "owner_nickname", x.Owner.Nick,
+				"start_dt", x.StartDt, "end_dt", x.EndDt, "boss_appear_zone", x.Zone, "status", x.StatusNow)));
 		}
 
 		#endregion

@@ -445,3 +445,106 @@ public class GuildBattleTests : IClassFixture<GuildMemberFixture>
         Assert.Equal(mine.Damage.ToString("#,##0"), result.TotalDamage.text);
     }
 }
+
+// A lord past the menu locks with five level-20 heroes in the mission party, Riverlands cleared (Pinewood, where the hidden boss
+// of boss_Battle_info 101 appears, is open).
+public class FriendRaidFixture : GuildFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        base.Give(account);
+        for (int slot = 0; slot < 5; slot++)
+            account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = slot, HeroNo = 9101 + slot, IsLeader = slot == 0 ? 1 : 0 });
+        for (int stage = 10101; stage <= 10108; stage++)
+        {
+            account.ClearedStages.Add(stage);
+            account.Stage(stage).BestStar = 3;
+            account.Stage(stage).ClearCount = 1;
+        }
+    }
+}
+
+// The hidden boss (the friend raid): found after a stage won, fought from the Lobby.
+public class FriendRaidTests : IClassFixture<FriendRaidFixture>
+{
+    readonly FriendRaidFixture mGame;
+
+    public FriendRaidTests(FriendRaidFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    [Fact]
+    public void AHiddenBossIsFoundAfterAStageWon()
+    {
+        // The world map, Pinewood's tile (world 2), its first stage.
+        mGame.Tap("doGoBattleField");
+        mGame.Tap("OnMission");
+        c3DMapWorldItem world = null;
+        Assert.True(mGame.RunUntil(() => (world = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapWorldItem)).Cast<c3DMapWorldItem>()
+            .FirstOrDefault(w => w.mWorldNo == 2)) != null, 600), "no Pinewood on the map:\n" + Taps.Look());
+        mGame.Frames(60);
+        world.SendMessage("doSelectItem");
+        c3DMapStageInfoItem stage = null;
+        Assert.True(mGame.RunUntil(() => (stage = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .FirstOrDefault(i => i.mForm != null && i.mForm.stage_info_no == 10201)) != null, 600), "no stage 10201 on the map:\n" + Taps.Look());
+        mGame.Frames(30);
+        stage.SendMessage("doSelectItem");
+        mGame.WaitFor<cUIStageInfo>();
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), "no mission lobby:\n" + Taps.Look());
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Tap("doBattleStart");
+        mGame.WaitFor<cUIMissionSuccessPopupNew>(9000);
+        mGame.Frames(60);
+        mGame.Tap("OnGotoFieldButton");
+        cFriendBossFound found = mGame.WaitFor<cFriendBossFound>();
+        mGame.Frames(30);
+
+        // Pinewood's hidden boss (boss_Battle_info 101), the player's, fought on the stage's map.
+        GameServer.Raid raid = mGame.Server.Game.Raids.Single(x => x.Owner == mGame.Account);
+        Assert.Equal(101, raid.BossBattleInfoNo);
+        Assert.Equal("map_field_102", raid.Map);
+        Assert.Equal("LV.10", found.BossLevel.text);
+        mGame.Tap("OnFight");
+        cUIFriendRaidBossListItem row = mGame.WaitFor<cUIFriendRaidBossListItem>();
+        mGame.Frames(30);
+        Assert.Equal(mGame.Account.Nick, row.Detect_Player.text);
+        Assert.Equal(raid.Hp + "/" + raid.MaxHp, row.HP_Text.text);
+    }
+
+    [Fact]
+    public void AFriendsHiddenBossIsFoughtFromTheLobby()
+    {
+        GameServer.Account friend = mGame.Player();
+        mGame.Change(a => { a.Friends.Add(friend.UserNo); friend.Friends.Add(a.UserNo); });
+        int seq = (int)mGame.Call(friend, ServerCmd.FRIEND_BOSS_CREATE, "map_name", "map_field_102", "world_no", 2, "stage_info_no", 10201)["raid_boss_seq"];
+        mGame.Change(a => a.Ap = GameServer.Account.ApMax);     // full: none comes back during the test
+        mGame.Tap("OnFriendBossButton");
+        mGame.WaitFor<cUIFriendRaidBossListItem>();
+        mGame.Frames(30);
+        cUIFriendRaidBossListItem row = mGame.WaitFor<cUIFriendRaidList>().RaidScrollView.GetComponentsInChildren<cUIFriendRaidBossListItem>().Single(r => r.Detect_Player.text == friend.Nick);
+        row.SendMessage("OnSelectButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.FRIEND_BOSS_TEAM_LOBBY), "the raid's lobby did not open:\n" + Taps.Look());
+        mGame.Frames(30);
+        mGame.Tap("OnBattleStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Tap("doBattleStart");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 900), "no battle:\n" + Taps.Look());
+        mGame.WaitFor<cUIBattleMain>();
+        if (cBattleTimer.Speed == 0) mGame.Tap("OnSpeedButton");
+        cUIFriendRaidWinPopup result = mGame.WaitFor<cUIFriendRaidWinPopup>(9000);
+        mGame.Frames(30);
+
+        // The boss hurt by the player's damage; the party fell in the player's first battle against it, which gave its AP back.
+        GameServer.Raid raid = mGame.Server.Game.Raids.Single(x => x.Seq == seq);
+        GameServer.Raid.Score mine = raid.Scores[mGame.Account];
+        Assert.True(mine.Damage > 0, "the battle dealt the boss no damage");
+        Assert.Equal(raid.MaxHp - mine.Damage, raid.Hp);
+        Assert.Equal(mine.Damage.ToString("#,##0"), result.TotalDamage.text);
+        Assert.Equal(GameServer.Account.ApMax, mGame.Account.Ap);
+    }
+}
