@@ -70,6 +70,83 @@ public static partial class Prefabs
 		Popup("UI/Popup_Result_GuildRaid_New", go => RankCards(go.GetComponent<cUIGuildRaidWinPopup>()), typeof(cUIGuildRaidWinPopup), typeof(Animation));
 		Popup("UI/Popup_Result_FriendRaid_New", go => RankCards(go.GetComponent<cUIFriendRaidWinPopup>()), typeof(cUIFriendRaidWinPopup), typeof(Animation));
 		Popup("UI/Popup_Result_GlobalRaid_New", go => RankCards(go.GetComponent<cUIGlobalRaidWinPopup>()), typeof(cUIGlobalRaidWinPopup), typeof(Animation));
+
+		// The guild struggle: the map of the castles (a city a main castle, the player's two spaces), a castle's page (its guilds, a
+		// mark a grade), a castle's field (its map, a marker a space and the castle's own), a space's page, the attack's team lobby
+		// (the team, the defenders' five heroes), the results and the battles' history (defences and attacks).
+		Popup("UI/Popup_GuildStruggle_Map", go =>
+		{
+			cUIGuildStruggleMap map = go.GetComponent<cUIGuildStruggleMap>();
+			map.CityItem = Items<cUIGuildStruggleCityItem>(go, "City", Table("guild_castle_info").Count);
+			map.MyOccupySpace = new cUIGuildStruggleMap.cMyOccupySpace[2];
+			SceneTable.FillPlaceholders(map);
+		}, typeof(cUIGuildStruggleMap));
+		Popup("UI/Popup_GuildStruggle_City_Info", go =>
+		{
+			cUIGuildStruggleCityInfo info = go.GetComponent<cUIGuildStruggleCityInfo>();
+			Row(info.RepresentGuildMulti, typeof(cUIGuildStruggleCityInfoListItem));
+			info.CityGradeText = Children(go, "Grade", 3);
+		}, typeof(cUIGuildStruggleCityInfo));
+		Prefab(StruggleSpaceItem, typeof(cUI3DMapStruggleSpaceItem));
+		Prefab(StruggleCastleItem, typeof(cUI3DMapStruggleCastleItem));
+		Popup("UI/Popup_GuildStruggleSpaceField", go =>
+		{
+			cUIGuildStruggleSpaceField field = go.GetComponent<cUIGuildStruggleSpaceField>();
+			field.SpacePrefab = Resources.Load<GameObject>(StruggleSpaceItem);
+			field.CastlePrefab = Resources.Load<GameObject>(StruggleCastleItem);
+			field.MyOccupySpace = new cUIGuildStruggleMap.cMyOccupySpace[2];
+			SceneTable.FillPlaceholders(field);
+			field.FlagGrade = Children(go, "Grade", 3);
+		}, typeof(cUIGuildStruggleSpaceField));
+		foreach (string[] castle in Table("guild_castle_info"))
+			if (castle.Length == 15) Prefab(AssetBundleDefine.ASSET_FILE_DIR + "fieldmap/" + castle[12] + ".prefab", StruggleMap, typeof(cStruggleFieldScrollMap3D));
+		Popup("UI/Popup_GuildStruggle_City_attack", typeof(cUIGuildStruggleSpaceInfo));
+		Popup("UI/Popup_GuildStruggleTeamLobby", go =>
+		{
+			cUIGuildStruggleTeamLobby lobby = go.GetComponent<cUIGuildStruggleTeamLobby>();
+			cUIHeroManagementController controller = lobby.HeroManagementController;
+			Deep(controller.gameObject, 1);
+			HeroTeam(controller.TeamUI);
+			HeroRow(controller.HeroListUI.HeroListScrollView);
+			controller.HeroListUI.gameObject.AddComponent<Animation>();	// its multi-sale mode's animations
+			lobby.GuildStruggleTeamLobbyInfo.Heros = Items<cUIStruggleSpaceHeroInfo>(lobby.GuildStruggleTeamLobbyInfo.gameObject, "Hero", 5);
+		}, typeof(cUIGuildStruggleTeamLobby));
+		Popup("UI/Popup_ResultWin_Struggle", typeof(cUIResultWinGuildStruggle), typeof(Animation));
+		Popup("UI/Popup_ResultLose_Struggle", typeof(cUIResultLoseGuildStruggle), typeof(Animation));
+		Popup("UI/Popup_Guild_Struggle_History", go =>
+		{
+			cUIGuildStruggleHistory history = go.GetComponent<cUIGuildStruggleHistory>();
+			Rows(new[] { history.DefenceScrollView, history.OffenceScrollView }, typeof(cUIGuildStruggleHistoryListItem));
+		}, typeof(cUIGuildStruggleHistory));
+	}
+
+	const string StruggleSpaceItem = "cUIGuildStruggleSpaceField.SpacePrefab", StruggleCastleItem = "cUIGuildStruggleSpaceField.CastlePrefab";
+
+	// A castle's field map (the "fieldmap" bundle's file, by its path: the world maps are the same bundle's by name): a circle a
+	// space of the castles drawn on it, and one for the castle.
+	static void StruggleMap(GameObject go)
+	{
+		cStruggleFieldScrollMap3D map = go.GetComponent<cStruggleFieldScrollMap3D>();
+		int spaces = 0;
+		foreach (string[] castle in Table("guild_castle_info"))
+			if (castle.Length == 15 && castle[12] == go.name)
+				spaces += Table("guild_castle_space_info").Count(f => f.Length == 11 && f[2] == castle[1]);
+		map.mCircles.mCircles = Children(map.mCircles.gameObject, "Circle", spaces);
+		map.Castles.mCircles = Children(map.Castles.gameObject, "Castle", 1);
+	}
+
+	// The guild struggle (GuildStruggleLobby): the members and castles of the guild, the castles' guild ranks and the members' points.
+	public static void GuildStruggleLobby(GameObject root)
+	{
+		cUIGuildStruggleLobby lobby = root.GetComponent<cUIGuildStruggleLobby>();
+		Row(lobby.MemberOccupyScrollView, typeof(cUIGuildStruggleMemberListItem));
+		cUIGuildStruggleMemberListItem member = lobby.MemberOccupyScrollView.Template.GetComponent<cUIGuildStruggleMemberListItem>();
+		member.CityParent = Children(member.gameObject, "City", 2);
+		member.CityName = member.CityParent.Select(c => Child(c, "Name").AddComponent<UILabel>()).ToArray();
+		member.CityOccupyTime = member.CityParent.Select(c => Child(c, "Time").AddComponent<UILabel>()).ToArray();
+		Row(lobby.CityOccupyScrollView, typeof(cUICityOccupyListItem));
+		Row(lobby.CityGuildRankScrollView, typeof(cUICityGuildRankListItem));
+		Row(lobby.OccupyPointRankScrollView, typeof(cUIStruggleOccupyPointRankListItem));
 	}
 
 	// A raid result's cards of the three first ranks.

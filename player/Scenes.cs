@@ -61,7 +61,7 @@ public static class Scenes
 		Scene(SceneLevel.GUILD_WAR_LOBBY, typeof(cUIGuildWarLobby));
 		Scene(SceneLevel.GUILD_WAR_INFO, typeof(cUIGuildWarInfo));
 		Scene(SceneLevel.RAID_SELECT, Prefabs.RaidSelect, typeof(cUIRaidList));
-		Scene(SceneLevel.GUILD_STRUGGLE_LOBBY, typeof(cUIGuildStruggleLobby));
+		Scene(SceneLevel.GUILD_STRUGGLE_LOBBY, Prefabs.GuildStruggleLobby, typeof(cUIGuildStruggleLobby));
 		Scene(SceneLevel.CHEAT_SHOP, typeof(cCallevoCheatShop));
 		Scene(SceneLevel.TEST_EQUIP, typeof(cCallevoEquipment));
 		Scene(SceneLevel.EFFECT_PERFORMANCE_TEST, typeof(cEffectPerformanceController));

@@ -51,6 +51,7 @@ namespace GameServer
 		public readonly List<Account> Requests = new List<Account>();
 		public readonly Dictionary<int, int> Attendance = new Dictionary<int, int>();	// day -> members who attended
 		public readonly List<BattleScore> BattleScores = new List<BattleScore>();			// each member's guild battle score a day
+		public readonly Dictionary<int, int> OccupyPoints = new Dictionary<int, int>();	// castle -> the struggle's points of the spaces it lost
 
 		public class BattleScore { public int Day, Score; public Account Member; }
 
@@ -83,5 +84,33 @@ namespace GameServer
 
 		// Its status now: a boss left alive past its end has failed.
 		public int StatusNow { get { return Status == Progress && EndDt <= Account.Now ? Failed : Status; } }
+	}
+
+	// A space of a castle held by a member in the guild struggle: the party that defends it, since when, the defences it fought.
+	public class StruggleSpace
+	{
+		public int CastleNo, SpaceNum, StartDt, DefenceCount, TalentSection;
+		public Account Holder;
+		public readonly List<Account.PartySlot> Party = new List<Account.PartySlot>();
+
+		public int LeaderInfoNo
+		{
+			get
+			{
+				Account.PartySlot leader = Party.FirstOrDefault(p => p.IsLeader == 1);
+				Account.Hero hero = leader == null ? null : Holder.Heroes.FirstOrDefault(h => h.No == leader.HeroNo);
+				return hero == null ? 0 : hero.InfoNo;
+			}
+		}
+	}
+
+	// A battle of the struggle, with what the client sent to play it again.
+	public class StruggleBattle
+	{
+		public int Seq, CastleNo, SpaceNum, PlayDt, RandomSeed, AttackerLeader;
+		public bool Win;
+		public Account Attacker, Defender;		// Defender null: the castle's stand-ins
+		public Guild AttackerGuild, DefenderGuild;
+		public string Sequence, AttackerInfo, DefenderInfo;
 	}
 }

@@ -69,10 +69,21 @@ namespace GameServer
 			On(ServerCmd.RAID_BOSS_LIST, FriendRaidList);
 			// The rewards with a limited count: the bosses' rows name none (their limit numbers are 0).
 			On(ServerCmd.RAID_ITEM_LIMIT, (a, r) => Json.Obj("list", Json.Empty()));
-			// The guild struggle as far as a member's start needs it: the member's battle points, the spaces it holds (none) and
-			// the rewards of a finished season (none are held here).
+			// The guild struggle: the castles' spaces held by members, fought over with battle points; the rewards of a finished
+			// season (none: seasons are not closed here).
 			On(ServerCmd.GUILD_STRUGGLE_MY_INFO, (a, r) => { MyGuild(a, "M", "E", "G"); return Json.Obj("battle_ap", a.StruggleAp, "battle_ap_charge_past_sec", 0,
-				"battle_ap_charge_sec", StruggleApSeconds, "hire_soldier_cost_by_grade", Json.Empty(), "space_party_list", Json.Empty()); });
+				"battle_ap_charge_sec", StruggleApSeconds, "hire_soldier_cost_by_grade", Json.Empty(), "space_party_list", SpaceParties(a)); });
+			On(ServerCmd.GUILD_STRUGGLE_INFO, StruggleInfo);
+			On(ServerCmd.GUILD_STRUGGLE_SEARCH, StruggleSearch);
+			On(ServerCmd.GUILD_STRUGGLE_RANK, StruggleRank);
+			On(ServerCmd.GUILD_STRUGGLE_SPACE_SEARCH, StruggleSpaceSearch);
+			On(ServerCmd.GET_GUILD_STRUGGLE_ENEMY_INFO, StruggleEnemyInfo);
+			// No space is given up here (the space management's give up is not joined), so no attacker waits to fight again.
+			On(ServerCmd.GUILD_STRUGGLE_GIVE_UP_LIST, (a, r) => { MyGuild(a, "M", "E", "G"); StruggleSpaceRow(Json.Int(r, "castle_info_no"), Json.Int(r, "space_num"));
+				return Json.Obj(); });
+			On(ServerCmd.START_GUILD_STRUGGLE, StartStruggle);
+			On(ServerCmd.GUILD_STRUGGLE_HISTORY, StruggleHistory);
+			On(ServerCmd.GUILD_STRUGGLE_REPLAY_DATA, StruggleReplay);
 			On(ServerCmd.GUILD_STRUGGLE_CHECK_REWARD, (a, r) => { MyGuild(a, "M", "E", "G"); return Json.Obj("is_reward_flag", 0); });
 		}
 
@@ -174,6 +185,7 @@ namespace GameServer
 
 		void Leave(Account a)
 		{
+			mStruggleSpaces.RemoveAll(x => x.Holder == a);	// a guild's spaces are its members'
 			a.Guild.Members.Remove(a);
 			a.Guild = null;
 			a.GuildGrade = "G";
@@ -711,6 +723,194 @@ namespace GameServer
 			return Json.Obj("list", Json.Arr(mRaids.Where(x => x.Owner != null && MayFight(a, x.Owner)), x => Json.Obj("raid_boss_seq", x.Seq,
 				"boss_info_no", x.BossInfoNo, "boss_level", x.Level, "boss_max_hp", (int)x.MaxHp, "boss_hp", (int)x.Hp, "owner_nickname", x.Owner.Nick,
 				"start_dt", x.StartDt, "end_dt", x.EndDt, "boss_appear_zone", x.Zone, "status", x.StatusNow)));
+		}
+
+		#endregion
+
+		#region guild struggle
+
+		readonly List<StruggleSpace> mStruggleSpaces = new List<StruggleSpace>();
+		readonly List<StruggleBattle> mStruggleBattles = new List<StruggleBattle>();
+
+		public IEnumerable<StruggleSpace> StruggleSpaces { get { return mStruggleSpaces; } }
+
+		// The castles of the struggle (guild_castle_info, 15 columns: no 1, guild levels 3-4, type 5) and their spaces
+		// (guild_castle_space_info, 11 columns: castle 2, space 3, occupy points a minute 5, tokens a minute 7). 404 no such one.
+		string[] CastleRow(int castle_info_no)
+		{
+			string[] row = Rows("guild_castle_info").FirstOrDefault(f => f.Length == 15 && f[0] == "A" && N(f, 1) == castle_info_no);
+			if (row == null) throw new Fail(404);
+			return row;
+		}
+
+		string[] StruggleSpaceRow(int castle_info_no, int space_num)
+		{
+			string[] row = Rows("guild_castle_space_info").FirstOrDefault(f => f.Length == 11 && f[0] == "A" && N(f, 2) == castle_info_no && N(f, 3) == space_num);
+			if (row == null) throw new Fail(404);
+			return row;
+		}
+
+		IEnumerable<string[]> MainCastles() { return Rows("guild_castle_info").Where(f => f.Length == 15 && f[0] == "A" && N(f, 5) == 1); }
+
+		// The season is the week (Guild.Week): its spaces are fought over all week.
+		static int SeasonStart { get { return Guild.Week * 7 * 86400; } }
+
+		// A guild's occupy points at a castle: those banked from spaces it lost, and its members' spaces held now (a space's points
+		// a minute).
+		int OccupyPoints(Guild g, int castle_info_no)
+		{
+			int banked;
+			g.OccupyPoints.TryGetValue(castle_info_no, out banked);
+			return banked + mStruggleSpaces.Where(x => x.CastleNo == castle_info_no && x.Holder.Guild == g).Sum(x => SpacePoints(x, 5));
+		}
+
+		int SpacePoints(StruggleSpace x, int column) { return (Account.Now - x.StartDt) / 60 * N(StruggleSpaceRow(x.CastleNo, x.SpaceNum), column); }
+
+		JsonData SpaceParties(Account a)
+		{
+			return Json.Arr(mStruggleSpaces.Where(x => x.Holder == a), x => Json.Obj("castle_info_no", x.CastleNo, "space_num", x.SpaceNum,
+				"talent_section", x.TalentSection, "token_cnt", SpacePoints(x, 7), "defence_count", x.DefenceCount, "start_dt", x.StartDt, "last_token_dt", x.StartDt,
+				"mercenary_list", Json.Arr(x.Party, p => Json.Obj("mercenary_no", p.HeroNo, "slot_no", p.SlotNo, "is_leader", p.IsLeader))));
+		}
+
+		// The guild's castles (those it has points at), members and spaces held.
+		JsonData StruggleInfo(Account a, JsonData r)
+		{
+			Guild g = MyGuild(a, Json.Int(r, "guild_no"), "M", "E", "G");
+			return Json.Obj("occupy_castle_list", Json.Arr(MainCastles().Select(c => N(c, 1)).Where(c => OccupyPoints(g, c) > 0 || mStruggleSpaces.Any(x => x.CastleNo == c && x.Holder.Guild == g)),
+					c => Json.Obj("castle_info_no", c, "occupy_point", OccupyPoints(g, c))),
+				"guild_member_list", Json.Arr(g.Members, m => Json.Obj("user_no", m.UserNo, "nick_name", m.Nick, "level", m.LordLevel, "grade", m.GuildGrade,
+					"leader_mercenary_info_no", m.LeaderInfoNo, "last_access_dt", m.LastConnect)),
+				"occupy_space_list", Json.Arr(mStruggleSpaces.Where(x => x.Holder.Guild == g), x => Json.Obj("castle_info_no", x.CastleNo, "occupy_time", x.StartDt,
+					"user_no", x.Holder.UserNo, "space_num", x.SpaceNum)));
+		}
+
+		// The guilds at a castle by their occupy points.
+		List<Guild> CastleRanks(int castle_info_no)
+		{
+			return mGuilds.Where(g => OccupyPoints(g, castle_info_no) > 0 || mStruggleSpaces.Any(x => x.CastleNo == castle_info_no && x.Holder.Guild == g))
+				.OrderByDescending(g => OccupyPoints(g, castle_info_no)).ThenBy(g => g.No).ToList();
+		}
+
+		// The castles of the season (none occupied: no season has ended here), each with the guild leading it and the player's guild's
+		// rank there; the castles where the player's guild holds spaces.
+		JsonData StruggleSearch(Account a, JsonData r)
+		{
+			Guild mine = MyGuild(a, "M", "E", "G");
+			return Json.Obj("my_occupy_castle_list", Json.Arr(MainCastles().Select(c => N(c, 1)).Where(c => mStruggleSpaces.Any(x => x.CastleNo == c && x.Holder.Guild == mine)),
+					c => Json.Obj("castle_info_no", c, "token_cnt", mStruggleSpaces.Where(x => x.CastleNo == c && x.Holder == a).Sum(x => SpacePoints(x, 7)))),
+				"castle_list", Json.Arr(MainCastles(), c =>
+				{
+					List<Guild> ranks = CastleRanks(N(c, 1));
+					Guild first = ranks.FirstOrDefault();
+					return Json.Obj("castle_info_no", N(c, 1), "guild_no", 0, "guild_name", "", "guild_level", 0, "guild_icon", 0, "guild_master_nick_name", "",
+						"guild_member_cnt", 0, "start_event_dt", SeasonStart, "end_event_dt", SeasonStart + 7 * 86400, "rank", ranks.IndexOf(mine) + 1,
+						"rank_first_guild_no", first == null ? 0 : first.No, "rank_first_guild_name", first == null ? "" : first.Name, "rank_first_guild_icon", first == null ? 0 : first.Icon);
+				}));
+		}
+
+		// Today's ranks of a castle's guilds (the days before are not kept).
+		JsonData StruggleRank(Account a, JsonData r)
+		{
+			int castle = N(CastleRow(Json.Int(r, "castle_info_no")), 1);
+			List<Guild> ranks = CastleRanks(castle);
+			return Json.Obj("today_guild_list", Json.Arr(ranks, g => Json.Obj("guild_no", g.No, "guild_level", g.Level, "guild_name", g.Name, "guild_icon", g.Icon,
+				"struggle_rank", ranks.IndexOf(g) + 1, "guild_master_nick_name", g.Master.Nick, "occupy_point", OccupyPoints(g, castle))), "yesterday_guild_list", Json.Empty());
+		}
+
+		// A castle's spaces held, with who holds them.
+		JsonData StruggleSpaceSearch(Account a, JsonData r)
+		{
+			int castle = N(CastleRow(Json.Int(r, "castle_info_no")), 1);
+			return Json.Obj("space_list", Json.Arr(mStruggleSpaces.Where(x => x.CastleNo == castle), x => Json.Obj("space_num", x.SpaceNum, "user_no", x.Holder.UserNo,
+				"nick_name", x.Holder.Nick, "leader_mercenary_info_no", x.LeaderInfoNo, "user_level", x.Holder.LordLevel, "guild_no", x.Holder.Guild.No,
+				"guild_name", x.Holder.Guild.Name, "guild_icon", x.Holder.Guild.Icon, "defence_count", x.DefenceCount)));
+		}
+
+		// The defenders of a space: its holder's party and talents (none: the castle's stand-ins defend it); castle 0 asks for the
+		// player's own spaces.
+		JsonData StruggleEnemyInfo(Account a, JsonData r)
+		{
+			MyGuild(a, "M", "E", "G");
+			int castle = Json.Int(r, "castle_info_no"), space = Json.Int(r, "space_num");
+			if (castle == 0) return Json.Obj("space_party_list", SpaceParties(a), "talent_list", Json.Empty());
+			StruggleSpaceRow(castle, space);
+			StruggleSpace held = mStruggleSpaces.FirstOrDefault(x => x.CastleNo == castle && x.SpaceNum == space);
+			if (held == null) return Json.Obj("user_no", 0, "enemy_info", Json.Arr(new[] { Json.Obj() }, x => x), "talent_list", Json.Empty());
+			List<Account.Talent> talents = held.Holder.Talents.Where(t => t.Section == held.TalentSection).ToList();
+			return Json.Obj("user_no", held.Holder.UserNo, "user_level", held.Holder.LordLevel, "nick_name", held.Holder.Nick,
+				"enemy_info", Json.Arr(new[] { BattleTeam(held.Holder, held.Party, talents) }, x => x),
+				"talent_list", Json.Arr(talents, t => Json.Obj("talent_info_no", t.InfoNo, "count", t.Count)));
+		}
+
+		// A battle for a space, for a battle point, fought by the client (its simulation's result, kept for the replay): won, the
+		// attacker's party holds the space (its old holder's guild keeps the points it made); lost, the holder's defence counts.
+		// 402 no battle points, 403 the guild's level is outside the castle's, 405 the space is the guild's own, 406 the space changed
+		// hands since the defenders were asked for, 412 in no guild.
+		JsonData StartStruggle(Account a, JsonData r)
+		{
+			if (a.Guild == null) throw new Fail(412);
+			string[] castle = CastleRow(Json.Int(r, "castle_info_no"));
+			int space = N(StruggleSpaceRow(N(castle, 1), Json.Int(r, "space_num")), 3);
+			if (!Json.Has(r, "is_win") || !r["is_win"].IsBoolean || !Json.Has(r, "mercenary_list")) throw new ParamError("is_win");
+			StruggleSpace held = mStruggleSpaces.FirstOrDefault(x => x.CastleNo == N(castle, 1) && x.SpaceNum == space);
+			if (a.Guild.Level < N(castle, 3) || a.Guild.Level > N(castle, 4)) throw new Fail(403);
+			if (held != null && held.Holder.Guild == a.Guild) throw new Fail(405);
+			if ((held == null ? 0 : held.Holder.UserNo) != Json.Int(r, "enemy_user_no")) throw new Fail(406);
+			if (a.StruggleAp < 1) throw new Fail(402);
+			a.StruggleAp--;
+			bool win = (bool)r["is_win"];
+			List<Account.PartySlot> party = new List<Account.PartySlot>();
+			foreach (JsonData m in r["mercenary_list"])
+				party.Add(new Account.PartySlot { HeroNo = (int)m["mercenary_no"], SlotNo = (int)m["slot_no"], IsLeader = (int)m["is_leader"] });
+			Account.PartySlot lead = party.FirstOrDefault(p => p.IsLeader == 1);
+			Account.Hero leader = lead == null ? null : a.Heroes.FirstOrDefault(h => h.No == lead.HeroNo);
+			mStruggleBattles.Add(new StruggleBattle { Seq = mStruggleBattles.Count + 1, CastleNo = N(castle, 1), SpaceNum = space, PlayDt = Account.Now, Win = win,
+				Attacker = a, AttackerGuild = a.Guild, AttackerLeader = leader == null ? 0 : leader.InfoNo, Defender = held == null ? null : held.Holder,
+				DefenderGuild = held == null ? null : held.Holder.Guild, RandomSeed = Json.Int(r, "random_seed"), Sequence = Json.Str(r, "sequence_data"),
+				AttackerInfo = Json.Str(r, "attacker_info"), DefenderInfo = Json.Str(r, "defender_info") });
+			if (win)
+			{
+				if (held != null)
+				{
+					int banked;
+					held.Holder.Guild.OccupyPoints.TryGetValue(held.CastleNo, out banked);
+					held.Holder.Guild.OccupyPoints[held.CastleNo] = banked + SpacePoints(held, 5);
+					mStruggleSpaces.Remove(held);
+				}
+				StruggleSpace taken = new StruggleSpace { CastleNo = N(castle, 1), SpaceNum = space, Holder = a, StartDt = Account.Now,
+					TalentSection = Json.Int(r, "talent_section") };
+				taken.Party.AddRange(party);
+				mStruggleSpaces.Add(taken);
+			}
+			else if (held != null)
+				held.DefenceCount++;
+			return Json.Obj("curBattleAp", a.StruggleAp);
+		}
+
+		// The battles of the player (history_type 1) or its guild (0), as the attacker (action_type 1) or the defender (2).
+		JsonData StruggleHistory(Account a, JsonData r)
+		{
+			Guild g = MyGuild(a, Json.Int(r, "guild_no"), "M", "E", "G");
+			int action = Json.Int(r, "action_type"), type = Json.Int(r, "history_type");
+			Func<StruggleBattle, bool> side = b => action == 1 ? (type == 1 ? b.Attacker == a : b.AttackerGuild == g) : (type == 1 ? b.Defender == a : b.DefenderGuild == g);
+			return Json.Obj("history_list", Json.Arr(mStruggleBattles.Where(side), b => Json.Obj("history_seq", b.Seq, "castle_info_no", b.CastleNo, "space_num", b.SpaceNum,
+				"attacker_user_no", b.Attacker.UserNo, "attacker_user_level", b.Attacker.LordLevel, "attacker_nick_name", b.Attacker.Nick,
+				"attacker_leader_mercenary_info_no", b.AttackerLeader, "attacker_guild_name", b.AttackerGuild.Name, "attacker_guild_no", b.AttackerGuild.No,
+				"attacker_guild_icon", b.AttackerGuild.Icon, "defender_user_no", b.Defender == null ? 0 : b.Defender.UserNo,
+				"defender_user_level", b.Defender == null ? 0 : b.Defender.LordLevel, "defender_nick_name", b.Defender == null ? "" : b.Defender.Nick,
+				"defender_leader_mercenary_info_no", b.Defender == null ? 0 : b.Defender.LeaderInfoNo, "defender_guild_name", b.DefenderGuild == null ? "" : b.DefenderGuild.Name,
+				"defender_guild_no", b.DefenderGuild == null ? 0 : b.DefenderGuild.No, "defender_guild_icon", b.DefenderGuild == null ? 0 : b.DefenderGuild.Icon,
+				"result", b.Win ? 1 : 0, "play_dt", b.PlayDt)));
+		}
+
+		// What the client sent of a battle, to play it again. 404 no such battle.
+		JsonData StruggleReplay(Account a, JsonData r)
+		{
+			StruggleBattle b = mStruggleBattles.FirstOrDefault(x => x.Seq == Json.Int(r, "history_seq"));
+			if (b == null) throw new Fail(404);
+			return Json.Obj("replay_data", Json.Arr(new[] { b }, x => Json.Obj("random_seed", x.RandomSeed, "sequence", x.Sequence,
+				"attacker_replay_info", x.AttackerInfo, "defender_replay_info", x.DefenderInfo)));
 		}
 
 		#endregion
