@@ -385,6 +385,36 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Equal(mails + 2, mGame.Account.Mails.Count);
     }
 
+    // A choice coupon in the mailbox: its claim opens its heroes, the one picked and confirmed comes in place of the coupon.
+    [Fact]
+    public void AChoiceCouponFromTheMailboxGivesTheHeroPicked()
+    {
+        GameServer.Account.Mail coupon = null;
+        mGame.Change(a => coupon = a.SendMail(11, null, "Pick a hero", 1, 95021, 1));
+        int heroes = mGame.Account.Heroes.Count;
+        mGame.Tap("doMessage");
+        mGame.WaitFor<cUIMessage>();
+        mGame.Frames(30);
+        mGame.FindRow<cUIMessageListItem>(r => r.mMessageItem != null && r.mMessageItem.message_no == coupon.No).SendMessage("doClick");
+        mGame.WaitFor<cUIChoiceCouponCharacter>();
+        mGame.Frames(30);
+        mGame.FindRow<cUIChoiceCouponCharacterListItem>(r => r.HeroInfo.hero_data.heroInfoNo == 1005).OnTouchItem();
+        mGame.Tap("OnSelectHero");
+        mGame.WaitFor<cUIAskChoiceCouponHero>();
+        mGame.Tap("OnConfirm", 1);
+        mGame.WaitFor<cRoulleteCharacter>();	// the hero shown (it closes by itself)
+        string screen = Taps.Look();
+
+        Assert.Equal(heroes + 1, mGame.Account.Heroes.Count);
+        GameServer.Account.Hero hero = mGame.Account.Heroes.Last();
+        Assert.Equal(1005, hero.InfoNo);
+        Assert.DoesNotContain(coupon, mGame.Account.Mails);
+        Assert.DoesNotContain(mGame.Account.Items, i => i.InfoNo == 95021);
+        Assert.Equal(1005, GlobalData.Instance.UserInfo.GetHero(hero.No).hero_info_no);
+        Assert.Null(mGame.FindRow<cUIMessageListItem>(r => r.mMessageItem != null && r.mMessageItem.message_no == coupon.No));
+        Assert.Contains(GlobalData.Instance.UserInfo.GetHero(hero.No).hero_data.mRealName, screen);
+    }
+
     // The monthly pass the account holds (the test's own call): the day's item came to the mailbox at login, and the board shows
     // today taken and the two days before missed.
     [Fact]
@@ -498,5 +528,55 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.Equal(orbs - 20, GlobalData.Instance.UserInfo.mDragonOrb);
         Assert.Equal(mails + 1, mGame.Account.Mails.Count);
         Assert.Equal(new[] { 1, 70002, 2 }, new[] { mGame.Account.Mails.Last().TargetType, mGame.Account.Mails.Last().InfoNo, mGame.Account.Mails.Last().Count });
+    }
+}
+
+// An account that paid stars in the store before: VIP 1 (vip_level_info), set by the test's own call at register.
+public class VipRewardFixture : LobbyFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        account.TotalPaidStar = 100;
+        account.VipLevel = 1;
+    }
+}
+
+public class VipRewardTests : IClassFixture<VipRewardFixture>
+{
+    readonly VipRewardFixture mGame;
+
+    public VipRewardTests(VipRewardFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    // The reward popup's VIP tabs: the level reward VIP 1 reached (not VIP 2's) and today's VIP reward, each taken into the mailbox.
+    [Fact]
+    public void TheVipTabsGiveTheRewardsOfTheAccountsVipLevel()
+    {
+        mGame.Tap("doRewardPopup");
+        mGame.WaitFor<cPopupReward>();
+        foreach (Type rowType in new[] { typeof(cUIVipLevelRewardListItem), typeof(cUIVipDailyRewardListItem) })
+        {
+            bool daily = rowType == typeof(cUIVipDailyRewardListItem);
+            int mails = mGame.Account.Mails.Count;
+            mGame.Tap(daily ? "OnVIPDailyMenu" : "OnVIPLevelRewardMenu");
+            cUIRewardListItemBase[] rows = UnityEngine.Object.FindObjectsOfType(rowType).Cast<cUIRewardListItemBase>()
+                .Where(r => r.gameObject.activeInHierarchy).ToArray();
+            Assert.Equal(daily ? 1 : 2, rows.Length);
+            cUIRewardListItemBase row = rows.Single(r => r.Success.activeSelf);
+            row.SendMessage("doClick");
+            mGame.Frames(30);
+
+            Assert.Contains(DataString.Get("UI_LABEL_ACHIEVE_CONFIRM"), Taps.Look());
+            mGame.Tap("OkClick");
+            Assert.True(row.Complete.activeSelf);
+            Assert.Equal(mails + 1, mGame.Account.Mails.Count);
+            GameServer.Account.Mail mail = mGame.Account.Mails.Last();
+            Assert.Equal(daily ? new[] { 1, 20003, 1 } : new[] { 1, 20002, 5 }, new[] { mail.TargetType, mail.InfoNo, mail.Count });
+        }
+        Assert.Contains("6:1", mGame.Account.EventRewardsTaken);
+        Assert.Contains("7:1:" + GameServer.Account.Today, mGame.Account.EventRewardsTaken);
     }
 }
