@@ -852,23 +852,28 @@ namespace GameServer
 			if (a.Guild == null) throw new Fail(412);
 			string[] castle = CastleRow(Json.Int(r, "castle_info_no"));
 			int space = N(StruggleSpaceRow(N(castle, 1), Json.Int(r, "space_num")), 3);
-			if (!Json.Has(r, "is_win") || !r["is_win"].IsBoolean || !Json.Has(r, "mercenary_list")) throw new ParamError("is_win");
+			if (!Json.Has(r, "mercenary_list") || !r["mercenary_list"].IsArray) throw new ParamError("mercenary_list");
+			bool win = Json.Int(r, "is_win") == 1;
+			int talents = Json.Int(r, "talent_section");
+			StruggleBattle battle = new StruggleBattle { CastleNo = N(castle, 1), SpaceNum = space, PlayDt = Account.Now, Win = win, Attacker = a, AttackerGuild = a.Guild,
+				RandomSeed = Json.Int(r, "random_seed"), Sequence = Json.Str(r, "sequence_data"), AttackerInfo = Json.Str(r, "attacker_info"),
+				DefenderInfo = Json.Str(r, "defender_info") };
 			StruggleSpace held = mStruggleSpaces.FirstOrDefault(x => x.CastleNo == N(castle, 1) && x.SpaceNum == space);
 			if (a.Guild.Level < N(castle, 3) || a.Guild.Level > N(castle, 4)) throw new Fail(403);
 			if (held != null && held.Holder.Guild == a.Guild) throw new Fail(405);
 			if ((held == null ? 0 : held.Holder.UserNo) != Json.Int(r, "enemy_user_no")) throw new Fail(406);
 			if (a.StruggleAp < 1) throw new Fail(402);
 			a.StruggleAp--;
-			bool win = (bool)r["is_win"];
 			List<Account.PartySlot> party = new List<Account.PartySlot>();
 			foreach (JsonData m in r["mercenary_list"])
 				party.Add(new Account.PartySlot { HeroNo = (int)m["mercenary_no"], SlotNo = (int)m["slot_no"], IsLeader = (int)m["is_leader"] });
 			Account.PartySlot lead = party.FirstOrDefault(p => p.IsLeader == 1);
 			Account.Hero leader = lead == null ? null : a.Heroes.FirstOrDefault(h => h.No == lead.HeroNo);
-			mStruggleBattles.Add(new StruggleBattle { Seq = mStruggleBattles.Count + 1, CastleNo = N(castle, 1), SpaceNum = space, PlayDt = Account.Now, Win = win,
-				Attacker = a, AttackerGuild = a.Guild, AttackerLeader = leader == null ? 0 : leader.InfoNo, Defender = held == null ? null : held.Holder,
-				DefenderGuild = held == null ? null : held.Holder.Guild, RandomSeed = Json.Int(r, "random_seed"), Sequence = Json.Str(r, "sequence_data"),
-				AttackerInfo = Json.Str(r, "attacker_info"), DefenderInfo = Json.Str(r, "defender_info") });
+			battle.Seq = mStruggleBattles.Count + 1;
+			battle.AttackerLeader = leader == null ? 0 : leader.InfoNo;
+			battle.Defender = held == null ? null : held.Holder;
+			battle.DefenderGuild = held == null ? null : held.Holder.Guild;
+			mStruggleBattles.Add(battle);
 			if (win)
 			{
 				if (held != null)
@@ -878,8 +883,7 @@ namespace GameServer
 					held.Holder.Guild.OccupyPoints[held.CastleNo] = banked + SpacePoints(held, 5);
 					mStruggleSpaces.Remove(held);
 				}
-				StruggleSpace taken = new StruggleSpace { CastleNo = N(castle, 1), SpaceNum = space, Holder = a, StartDt = Account.Now,
-					TalentSection = Json.Int(r, "talent_section") };
+				StruggleSpace taken = new StruggleSpace { CastleNo = N(castle, 1), SpaceNum = space, Holder = a, StartDt = Account.Now, TalentSection = talents };
 				taken.Party.AddRange(party);
 				mStruggleSpaces.Add(taken);
 			}

@@ -548,3 +548,79 @@ public class FriendRaidTests : IClassFixture<FriendRaidFixture>
         Assert.Equal(GameServer.Account.ApMax, mGame.Account.Ap);
     }
 }
+
+// The guild struggle, from the Lobby's siege button: the castles' spaces fought over by the guilds' members.
+public class GuildStruggleFixture : GuildMemberFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        base.Give(account);
+        // The guild's heroes at their kinds' most and strengthened: the castle's stand-ins are the same kinds at their most.
+        foreach (GameServer.Account.Hero hero in account.Heroes) { hero.Exp = 78000; hero.Strengthen = 5; }
+    }
+}
+
+public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
+{
+    readonly GuildStruggleFixture mGame;
+
+    public GuildStruggleTests(GuildStruggleFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    [Fact]
+    public void AMemberTakesASpaceOfACastle()
+    {
+        int ap = mGame.Account.StruggleAp;
+        mGame.Tap("OnSiegeButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_STRUGGLE_LOBBY), "the struggle did not open:\n" + Taps.Look());
+        mGame.WaitFor<cUIGuildStruggleLobby>();
+        mGame.Tap("OnEnterGuildStruggle");
+        mGame.WaitFor<cUIGuildStruggleMap>();
+        mGame.Tap("OnCityInfo");
+        mGame.WaitFor<cUIGuildStruggleCityInfo>();
+        mGame.Tap("OnGotoSpaceStage");
+        mGame.WaitFor<cUIGuildStruggleSpaceField>();
+        mGame.Frames(30);
+        // The field's first space (space 1 of Stonekeep, held by no one: the castle's stand-ins defend it).
+        UnityEngine.Object.FindObjectsOfType(typeof(cUI3DMapStruggleSpaceItem)).Cast<cUI3DMapStruggleSpaceItem>().First().SendMessage("OnSelectItem");
+        mGame.WaitFor<cUIGuildStruggleSpaceInfo>();
+        mGame.Tap("OnOccupySpace");
+        var team = mGame.WaitFor<cUIGuildStruggleTeamLobby>().HeroManagementController.TeamUI;
+        mGame.Frames(30);
+        for (int slot = 0; slot < 5; slot++)
+        {
+            UnityEngine.Object.FindObjectsOfType(typeof(cUIHeroManagementHeroListItem)).Cast<cUIHeroManagementHeroListItem>()
+                .First(r => r.Hero != null && r.Hero.hero_no == 9101 + slot).SendMessage("OnHeroClickButton");
+            team.HeroItems[slot].SendMessage("OnItemClick");
+            mGame.Frames(5);
+        }
+        mGame.Tap("OnTeamBatchButton");     // the attack team kept (the team management it opens is closed again)
+        mGame.Tap("ClosePopup");
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Tap("doBattleStart");
+        // The battle simulated, sent, then shown (cGuildStruggleBCLoader) to its result.
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 3000), "no battle:\n" + Taps.Look());
+        var win = mGame.WaitFor<cUIResultWinGuildStruggle>(6000);
+        Assert.Equal("Stonekeep UI_TEXT_GUILD_STRUGGLE_SPACE 1", win.CastleSpaceName.text);
+        GameServer.StruggleSpace held = mGame.Server.Game.StruggleSpaces.Single();
+        Assert.Same(mGame.Account, held.Holder);
+        Assert.Equal(new[] { 1001, 1 }, new[] { held.CastleNo, held.SpaceNum });
+        Assert.Equal(5, held.Party.Count);
+        Assert.Equal(ap - 1, mGame.Account.StruggleAp);
+
+        // Ten minutes later the space has made its tokens (1 a minute) and the guild's points at the castle (2 a minute).
+        mGame.Change(a => held.StartDt -= 600);
+        mGame.Tap("OnGuildStruggleMap");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_STRUGGLE_LOBBY, 3000), "not back to the struggle:\n" + Taps.Look());
+        cUIGuildStruggleMap map = mGame.WaitFor<cUIGuildStruggleMap>();
+        mGame.Frames(30);
+        Assert.Equal("Stonekeep", map.MyOccupySpace[0].mCastleName.text);
+        Assert.Equal("10", map.MyOccupySpace[0].mOksaePoint.text);
+        var castle = UnityEngine.Object.FindObjectsOfType(typeof(cUICityOccupyListItem)).Cast<cUICityOccupyListItem>().Single();     // the lobby's castles of the guild
+        Assert.Equal("20", castle.OccupyPoint.text);
+    }
+}
