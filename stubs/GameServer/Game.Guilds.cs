@@ -908,13 +908,13 @@ namespace GameServer
 				"result", b.Win ? 1 : 0, "play_dt", b.PlayDt)));
 		}
 
-		// What the client sent of a battle, to play it again. 404 no such battle.
+		// What the client sent of a battle, to play it again (the parties kept deflated, as its sequence came). 404 no such battle.
 		JsonData StruggleReplay(Account a, JsonData r)
 		{
 			StruggleBattle b = mStruggleBattles.FirstOrDefault(x => x.Seq == Json.Int(r, "history_seq"));
 			if (b == null) throw new Fail(404);
 			return Json.Obj("replay_data", Json.Arr(new[] { b }, x => Json.Obj("random_seed", x.RandomSeed, "sequence", x.Sequence,
-				"attacker_replay_info", x.AttackerInfo, "defender_replay_info", x.DefenderInfo)));
+				"attacker_replay_info", Compress(x.AttackerInfo), "defender_replay_info", Compress(x.DefenderInfo))));
 		}
 
 		#endregion

@@ -622,5 +622,17 @@ public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
         Assert.Equal("10", map.MyOccupySpace[0].mOksaePoint.text);
         var castle = UnityEngine.Object.FindObjectsOfType(typeof(cUICityOccupyListItem)).Cast<cUICityOccupyListItem>().Single();     // the lobby's castles of the guild
         Assert.Equal("20", castle.OccupyPoint.text);
+
+        // The player's battles (the map's history), the attack played again from what was sent.
+        mGame.Tap("OnHistory");
+        mGame.WaitFor<cUIGuildStruggleHistory>();
+        mGame.Tap("OnTabOffence");
+        var battle = UnityEngine.Object.FindObjectsOfType(typeof(cUIGuildStruggleHistoryListItem)).Cast<cUIGuildStruggleHistoryListItem>().Single();
+        battle.SendMessage("OnShowReplay");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 3000), "no replay:\n" + Taps.Look());
+        Assert.Equal(ECoreType.GuildStruggleReplay, GlobalData.Instance.CoreType);
+        win = mGame.WaitFor<cUIResultWinGuildStruggle>(6000);
+        Assert.True(win.obj_NoRewardInReplayRoot.activeSelf);
+        Assert.Equal(ap - 1, mGame.Account.StruggleAp);
     }
 }
