@@ -96,8 +96,8 @@ public class cUIGuildStruggleHistory : PopupBase
 	private void OnTabDefence()
 	{
 		int guild_no = GlobalData.Instance.UserInfo.mGuildNo;
-		// The server expects 0 for guild history and 1 for personal history; the type sent is
-		// always the Guild value in both modes.
+		// The server expects 0 for guild history and 1 for personal history, and the action 2 for
+		// defence (1 for attack).
 		int query_user_type = (mSetType == ESetType.Guild) ? 0 : 1;
 
 		bool query_possible = true;
@@ -114,7 +114,7 @@ public class cUIGuildStruggleHistory : PopupBase
 		// previously visible tab showing.
 		if (query_possible)
 		{
-			cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleHistory(guild_no, (int)tGuildStruggleHistory.EHistoryType.GuildDefence, query_user_type
+			cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleHistory(guild_no, 2, query_user_type
 			, delegate (cGuildStruggleQuery.EResult result)
 			{
 				if (cGuildStruggleQuery.EResult.Success == result)
@@ -158,7 +158,7 @@ public class cUIGuildStruggleHistory : PopupBase
 
 		if (query_possible)
 		{
-			cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleHistory(guild_no, (int)tGuildStruggleHistory.EHistoryType.GuildAttack, query_user_type
+			cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleHistory(guild_no, 1, query_user_type
 			, delegate (cGuildStruggleQuery.EResult result)
 			{
 				if (cGuildStruggleQuery.EResult.Success == result)

@@ -623,8 +623,9 @@ public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
         var castle = UnityEngine.Object.FindObjectsOfType(typeof(cUICityOccupyListItem)).Cast<cUICityOccupyListItem>().Single();     // the lobby's castles of the guild
         Assert.Equal("20", castle.OccupyPoint.text);
 
-        // The player's battles (the map's history), the attack played again from what was sent.
-        mGame.Tap("OnHistory");
+        // The guild's battles (the lobby's history), the attack played again from what was sent.
+        mGame.Tap("ClosePopup");
+        mGame.Tap("OnBattleHistory");
         mGame.WaitFor<cUIGuildStruggleHistory>();
         mGame.Tap("OnTabOffence");
         var battle = UnityEngine.Object.FindObjectsOfType(typeof(cUIGuildStruggleHistoryListItem)).Cast<cUIGuildStruggleHistoryListItem>().Single();
