@@ -1,6 +1,7 @@
 // The heroes area's screens (heroes, the lord's talents and commands, costumes), opened by path as in Prefabs.cs.
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static partial class Prefabs
 {
@@ -146,6 +147,12 @@ public static partial class Prefabs
 		Popup("UI/Popup_HeroDetailHeroFusionHighPlay", go => go.GetComponent<cUIHeroDetailHeroFusionHighPlay>().HeroMatPos = Children(go, "HeroMatPos", 3),
 			typeof(cUIHeroDetailHeroFusionHighPlay), typeof(Animation));
 
+		// The hero preview battle (HeroPreview below).
+		Scenes.Scene(SceneLevel.HERO_PREVIEW, HeroPreview, typeof(cHeroPreviewController), typeof(cBattleView), typeof(cObjectPoolManager));
+		// The maps the preview picks from (cHeroPreviewController.Start): art scenes as the battle maps.
+		foreach (int map in new[] { 10, 15, 18, 20, 25, 30, 32 })
+			SceneTable.Add("Stage" + map, root => root.tag = "BattleMap");
+
 		// Costumes (cLobby.OnCostume, Popup_Costume): a hero's costumes, their packages and the enchant; two money slots each.
 		Popup("UI/Popup_CostumeHero", go =>
 		{
@@ -186,6 +193,35 @@ public static partial class Prefabs
 			play.lbl_PreStatus = Items<UILabel>(go, "PreStatus", 5);
 			play.lbl_CurrStatus = Items<UILabel>(go, "CurrStatus", 5);
 		}, typeof(cUICostumeEnchantPlay));
+	}
+
+	// The hero preview (cUIHeroDetailLayout.doHeroPreview): the battle scene's view (Scenes.Battle) beside the preview's controller,
+	// with no battle controller; the preview's UI is in the scene (the battle's mode parts off): a box for the normal and critical
+	// attack and each of two active skills, a tooltip for each skill. The hero and its copy are made at run time (MakeHeros).
+	static void HeroPreview(GameObject root)
+	{
+		Scenes.Battle(root);
+		cHeroPreviewController preview = root.GetComponent<cHeroPreviewController>();
+		UnityEngine.Object.DestroyImmediate(preview.View.BattleController.gameObject);
+		preview.View.BattleController = null;
+		UnityEngine.Object.DestroyImmediate(preview.UserActor.gameObject);
+		preview.UserActor = null;
+		// The UI's own Awake hides the battle UI's (which would register it with the view): the scene hands it to the view.
+		cUIHeroPreviewUI ui = preview.UI;
+		preview.View.BattleUI = ui;
+		foreach (Component part in new Component[] { ui.ColosseumInfo, ui.UICommand, ui.EventPVPGaugeInfo, ui.FriendMatchGaugeInfo, ui.GuildBattleGaugeInfo,
+			ui.GuildWarGaugeInfo, ui.MissionManager, ui.PlunderInfo, ui.RaidBossInfo, ui.HeroBoxManager, ui.FriendBox, ui.BattleInfo, ui.ComboSkill })
+			part.gameObject.SetActive(false);
+		ui.SkillInfoName = Items<cUISkillName>(ui.gameObject, "SkillInfoName", 2);
+		ui.SkillBox = Items<cUIHeroPreviewSkillBox>(ui.SkillBoxGrid.gameObject, "SkillBox", 4);
+		for (int i = 0; i < ui.SkillBox.Length; i++)
+		{
+			ui.SkillBox[i].Index = i;
+			ui.SkillBox[i].gameObject.AddComponent<BoxCollider>();
+		}
+		ui.ToolTipParents = Children(ui.gameObject, "ToolTip", 2);
+		ui.ToolTipTitle = Items<UILabel>(ui.gameObject, "ToolTipTitle", 2);
+		ui.ToolTips = Items<UILabel>(ui.gameObject, "ToolTipText", 2);
 	}
 
 	// A hero list's row: one tie mark per group kind (GroupTieType), each with a mark per other kind it is also in.

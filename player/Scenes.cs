@@ -30,7 +30,6 @@ public static class Scenes
 		Scene(SceneLevel.OPENING_CUTSCENE, typeof(cCutSceneManager));
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW, Prefabs.PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, Prefabs.PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
-		Scene(SceneLevel.HERO_PREVIEW, typeof(cHeroPreviewController));
 		Scene(SceneLevel.MON_BOOK, Prefabs.MonBook, typeof(cMonBook));
 		Scene(SceneLevel.HERO_MANAGEMENT, Prefabs.HeroManagement, typeof(cHeroManagement2D));
 		Scene(SceneLevel.FIELD, typeof(cBattleField));
@@ -119,7 +118,7 @@ public static class Scenes
 
 	// The battle scene: its UI is the loader's "UI/BattleUI/..." prefab (cBattleView.SetBattleUI), not part of the scene;
 	// that UI finds the view by its tag. The camera script's custom target is set at run time.
-	static void Battle(GameObject root)
+	internal static void Battle(GameObject root)
 	{
 		root.tag = "BattleView";
 		cBattleView view = root.GetComponent<cBattleView>();

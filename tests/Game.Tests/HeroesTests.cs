@@ -34,6 +34,7 @@ public class HeroesFixture : LobbyFixture
         Hero(a, 115, 2001, 0);              // two trolls to fuse
         Hero(a, 116, 2001, 0);
         Hero(a, 117, 1249, 0);              // the Pinewood Lady, to join the first team
+        Hero(a, 118, 2001, 0);              // a troll (two active skills) to preview
         a.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 20011, Count = 10 });   // hero exp potions
         a.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 20002, Count = 150 });  // skill scrolls
         a.Items.Add(new GameServer.Account.Item { No = 3, InfoNo = 70101, Count = 20 });   // whetstones
@@ -405,5 +406,29 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(105, GlobalData.Instance.UserInfo.mCommandSkill[0][0]);
         mGame.Tap("doBattleStart", 60);     // the changed set is saved before the battle
         Assert.Equal(new[] { 105, 201, 301 }, mGame.Account.CommandSets[0]);
+    }
+
+    [Fact]
+    public void AHeroIsPreviewedInBattleAgainstItsCopy()
+    {
+        Detail(118);
+        mGame.Tap("doHeroPreview");
+        var preview = mGame.WaitFor<cHeroPreviewController>(3000);
+        Assert.True(mGame.RunUntil(() => preview.UserActor != null, 3000));
+        Assert.Equal(118, preview.UserActor.HeroInfo.hero_no);
+        var copy = preview.ListEnemyHeroInfo.Single();
+        Assert.Equal(2001, copy.hero_info_no);
+        Assert.Equal(4, preview.UI.SkillBox.Count(b => b.gameObject.activeSelf));     // attack, critical and its two skills
+
+        // The attack plays on the copy, the buttons locked until it is done.
+        long hp = copy.status.HP;
+        var button = preview.UI.SkillBox[0].GetComponent<BoxCollider>();
+        mGame.Tap("OnSkillButton", 1);
+        Assert.False(button.enabled);
+        Assert.True(mGame.RunUntil(() => button.enabled, 600));
+        Assert.True(copy.status.HP < hp);
+
+        mGame.Tap("OnExitButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.LOBBY, 3000));
     }
 }
