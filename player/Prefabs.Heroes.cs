@@ -51,6 +51,12 @@ public static partial class Prefabs
 			controller.HeroListUI.gameObject.AddComponent<Animation>();	// its multi-sale mode's animations
 		}, typeof(cUIHeroManagement));
 		Popup("UI/Popup_ChangeLeader", typeof(cUIChangeLeaderPopup));
+		// The combo sets of the heroes had: a row a set, its apply button (off while a hero of the set is missing).
+		Popup("UI/Popup_HeroComboSet", go =>
+		{
+			Row(go.GetComponent<cPopupHeroComboSet>().mSetScrollView, typeof(cUIComboSetItem));
+			go.GetComponent<cPopupHeroComboSet>().mSetScrollView.Template.GetComponent<cUIComboSetItem>().mApplyParent.AddComponent<BoxCollider>();
+		}, typeof(cPopupHeroComboSet));
 		Popup("UI/Popup_Buy_Slot", typeof(cUIBuySomething));
 		Popup("UI/Popup_Multiple_Sales_Hero", typeof(cUIAutoSellHero));
 		Popup("UI/Popup_HeroFire", typeof(cUIHeroFirePopup));

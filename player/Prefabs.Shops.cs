@@ -70,6 +70,7 @@ public static partial class Prefabs
 			hero.mHeroComboSet = Items<cHeroComboSet>(go, "ComboSet", 2);
 			hero.PreStatus = Items<UILabel>(go, "PreStatus", 5);
 			hero.CurrStatus = Items<UILabel>(go, "CurrStatus", 5);
+			hero.mHeroUpgradeAni.AddComponent<Animation>();	// the strengthen result's "upgrade"
 		}, typeof(cRoulleteCharacter));
 		Popup("UI/Popup_RoulleteEquip", go =>
 		{

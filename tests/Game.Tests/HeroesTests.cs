@@ -88,7 +88,9 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         mGame.WaitFor<cUIHeroManagementHeroList>();
         TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == heroNo, "OnDetailButton");
         TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == heroNo, "OnDetailButton");
-        return mGame.WaitFor<cHeroDetail>();
+        var detail = mGame.WaitFor<cHeroDetail>();
+        Assert.Equal(heroNo, detail.mActor.HeroInfo.hero_no);     // its model, made for it
+        return detail;
     }
 
     GameServer.Account.Hero Hero(int no)
@@ -246,7 +248,12 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         for (int i = 0; i < 4; i++)     // four whetstones of 100 exp: Hana's first strengthen level (400)
             TapRow<cUIScrollItemHeroUpgrade>(r => r.ItemInfo.mItemInfoNo == 70101, "OnClickItem");
         mGame.Tap("doHeroUpgrade");
-        mGame.Tap("DoUpgrade", 120);
+        mGame.Tap("DoUpgrade", 1);
+        // The new strengthen level shown on the hero, which closes by itself after its play and shows the upgrade again.
+        var shown = mGame.WaitFor<cRoulleteCharacter>();
+        Assert.True(mGame.RunUntil(() => shown.mStrengthLevel.text == "1", 60));
+        Assert.True(mGame.RunUntil(() => shown == null, 300));
+        Assert.True(mGame.WaitFor<cPopupHeroDetailHeroUpgrade_New>().gameObject.activeSelf);
         Assert.Equal(1, Hero(104).Strengthen);
         Assert.Equal(16, mGame.Account.Items.Single(i => i.InfoNo == 70101).Count);
         Assert.Equal(gold - 6000, mGame.Account.Gold);       // 4000 for grade 4, 2000 for the stones' slot
@@ -430,5 +437,29 @@ public class HeroesTests : IClassFixture<HeroesFixture>
 
         mGame.Tap("OnExitButton");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.LOBBY, 3000));
+    }
+
+    [Fact]
+    public void AComboSetTakesItsHeroesIntoTheSecondTeam()
+    {
+        mGame.Tap("doHero");
+        var team = mGame.WaitFor<cUIHeroManagement>().HeroManagementController.TeamUI;
+        team.GroupButtons[1].SendMessage("OnGroupButton");
+        mGame.Frames(30);
+        int sort = cPlacementGroupManager.Instance.getCurrentGroupInfo().mSortNo;
+        mGame.Tap("OnTakeSetPlacementButton");
+        var set = mGame.WaitFor<cUIComboSetItem>();
+        Assert.Equal("Frost and Pine", set.mLblGroupName.text);
+        mGame.Tap("doSetApply");            // the Pinewood Lady and a troll in, the combo's skill shown
+        Assert.Contains("Frost and Pine", team.SkillSetInfo.mLblTooltips[0].text);
+        team.GroupButtons[0].SendMessage("OnGroupButton");     // back on the first team
+        mGame.Frames(30);
+        mGame.Tap("ClosePopup");            // the teams are saved on the way out
+        var infos = mGame.Account.Parties.Where(p => p.SortNo == sort).Select(p => Hero(p.HeroNo)?.InfoNo ?? 0).ToList();
+        Assert.Contains(1249, infos);
+        Assert.Contains(2001, infos);
+        var group = cPlacementGroupManager.Instance.getGroupInfo(sort).mHeroNos.Select(ClientHero).Where(h => h != null).Select(h => h.hero_info_no).ToList();
+        Assert.Contains(1249, group);
+        Assert.Contains(2001, group);
     }
 }
