@@ -30,5 +30,12 @@ namespace GameServer
 			foreach (Hero h in Heroes) if (h.No > mLastHeroNo) mLastHeroNo = h.No;
 			return ++mLastHeroNo;
 		}
+
+		// A hero given up: its number is not given again.
+		public void RemoveHero(Hero h)
+		{
+			if (h.No > mLastHeroNo) mLastHeroNo = h.No;
+			Heroes.Remove(h);
+		}
 	}
 }

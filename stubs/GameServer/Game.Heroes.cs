@@ -157,7 +157,7 @@ namespace GameServer
 		{
 			foreach (Account.Hero h in heroes.ToList())
 			{
-				a.Heroes.Remove(h);
+				a.RemoveHero(h);
 				foreach (Account.Costume c in a.Costumes.Where(c => c.HeroNo == h.No)) c.HeroNo = 0;
 			}
 		}
@@ -432,9 +432,8 @@ namespace GameServer
 			{
 				int discharge = HeroValue(HeroKind(h.InfoNo), eHeroInfoDBType.DISCHARGE_GOLD);
 				gold += (int)Math.Floor(discharge + discharge * (HeroLevel(h) - 1) * 0.02f + discharge * h.Strengthen * 0.2f);
-				a.Heroes.Remove(h);
-				foreach (Account.Costume c in a.Costumes.Where(c => c.HeroNo == h.No)) c.HeroNo = 0;
 			}
+			RemoveHeroes(a, sold);
 			a.Gold += gold;
 			return Json.Obj("current_gold", a.Gold, "add_gold", gold);
 		}

@@ -34,7 +34,9 @@ public class HeroesFixture : LobbyFixture
         Hero(a, 115, 2001, 0);              // two trolls to fuse
         Hero(a, 116, 2001, 0);
         Hero(a, 117, 1249, 0);              // the Pinewood Lady, to join the first team
-        Hero(a, 118, 2001, 0);              // a troll (two active skills) to preview
+        Hero(a, 118, 2001, Level30);        // a troll (two active skills) to preview, the strongest (a combo set takes it)
+        foreach (int no in new[] { 119, 120, 121, 122 })
+            Hero(a, no, 2001, 0);           // four trolls to fuse high
         a.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 20011, Count = 10 });   // hero exp potions
         a.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 20002, Count = 150 });  // skill scrolls
         a.Items.Add(new GameServer.Account.Item { No = 3, InfoNo = 70101, Count = 20 });   // whetstones
@@ -369,6 +371,31 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(6, ClientHero(fused.No).hero_data.grade);
         Assert.Equal(gold - 5000, mGame.Account.Gold);      // hero_fusion_normal_gold_cost
         mGame.WaitFor<cUIHeroDetailHeroFusionNormalPlay>();
+    }
+
+    [Fact]
+    public void FourGradeSixHeroesFuseHighForStars()
+    {
+        int stars = mGame.Account.Star;
+        Detail(119);
+        mGame.Tap("doHeroMerge");
+        mGame.Tap("OnHighFusion");
+        mGame.WaitFor<cUIHeroDetailHeroFusionHigh>();
+        foreach (int no in new[] { 120, 121, 122 })
+            TapRow<cUIScrollHeroHeroFusion>(r => r.HeroInfo.hero_no == no, "OnClickHero");
+        mGame.Tap("OnHeroFusion");
+        mGame.WaitFor<cUIAskHeroFusionHigh>();
+        mGame.Tap("OnTouchConfirm");
+        foreach (int no in new[] { 119, 120, 121, 122 })
+        {
+            Assert.Null(Hero(no));
+            Assert.Null(ClientHero(no));
+        }
+        var fused = mGame.Account.Heroes.OrderBy(h => h.No).Last();
+        Assert.Equal(6, ClientHero(fused.No).hero_data.grade);
+        Assert.Equal(stars - 100, mGame.Account.Star);      // hero_fusion_high_star_cost
+        Assert.Equal(stars - 100, GlobalData.Instance.UserInfo.mStar);
+        mGame.WaitFor<cUIHeroDetailHeroFusionHighPlay>();
     }
 
     [Fact]
