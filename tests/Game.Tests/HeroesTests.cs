@@ -13,7 +13,7 @@ public class HeroesFixture : LobbyFixture
     protected override void Give(GameServer.Account a)
     {
         a.Gold = 100000;
-        a.Star = 1000;
+        a.Star = 60000;                     // a talent point's 50000 among them
         a.DragonOrb = 100;
         a.LordLevel = 20;
         a.TalentMaxPoint = 10;
@@ -110,6 +110,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     {
         mGame.Tap("doLord");
         var talent = mGame.WaitFor<cCallevoLordTalent>();
+        int remain = int.Parse(talent.mLblRemainPoint.text);
         // The popup opens with the first talent picked: each tap on it spends a point; then the save and its question.
         mGame.Tap("OnTalentItemClick");
         mGame.Tap("OnTalentItemClick");
@@ -119,7 +120,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         var saved = mGame.Account.Talents.Single();
         Assert.Equal(new[] { 2, 1, 2 }, new[] { saved.Section, saved.InfoNo, saved.Count });
         Assert.Contains("2/5", Texts(talent));
-        Assert.Equal("8", talent.mLblRemainPoint.text);
+        Assert.Equal((remain - 2).ToString(), talent.mLblRemainPoint.text);
 
         // Another of the three sections for the first team: saved for it on the way out.
         mGame.Tap("OkClick");
@@ -128,6 +129,36 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         int sort = cPlacementGroupManager.Instance.getCurrentGroupInfo().mSortNo;
         Assert.Equal(0, mGame.Account.PartyTalents[sort]);
         Assert.Equal(0, cPlacementGroupManager.Instance.getCurrentGroupInfo().mTalentSection);
+    }
+
+    [Fact]
+    public void ATalentPointIsBoughtAndASectionResetForStars()
+    {
+        int stars = mGame.Account.Star, bought = mGame.Account.TalentBonusPoint;
+        mGame.Tap("doLord");
+        var talent = mGame.WaitFor<cCallevoLordTalent>();
+        int remain = int.Parse(talent.mLblRemainPoint.text);
+        mGame.Tap("OnTalentBuy");
+        mGame.WaitFor<cPopupTalentBuy>();
+        mGame.Tap("OnBuyButton");
+        Assert.Equal(bought + 1, mGame.Account.TalentBonusPoint);
+        Assert.Equal(stars - 50000, mGame.Account.Star);        // talent_max_price while no shop lists the points
+        Assert.Equal((remain + 1).ToString(), talent.mLblRemainPoint.text);
+
+        // A point spent and saved in the lord's section, then the section reset for 100 stars.
+        int section = (int)GlobalData.Instance.UserInfo.TalentSectionManager.CurrentSection;
+        mGame.Tap("OnTalentItemClick");
+        mGame.Tap("OnUpgradeTalent");
+        mGame.Tap("OkClick");
+        mGame.Tap("OkClick");
+        Assert.Contains(mGame.Account.Talents, t => t.Section == section);
+        mGame.Tap("doInitTalentPoint");
+        mGame.WaitFor<cPopupTalentInit>();
+        mGame.Tap("OnInitButton");
+        Assert.DoesNotContain(mGame.Account.Talents, t => t.Section == section);
+        Assert.Equal(stars - 50100, mGame.Account.Star);
+        Assert.Equal(stars - 50100, GlobalData.Instance.UserInfo.mStar);
+        Assert.Equal(0, GlobalData.Instance.UserInfo.TalentSectionManager.CurrentTalentList.SubmitPoint);
     }
 
     [Fact]
