@@ -193,7 +193,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     }
 
     [Fact]
-    public void ACostumeIsBoughtWornAndEnchantedAndThePackageLeavesOutItsPrice()
+    public void ACostumeIsBoughtWornHiddenTakenOffAndEnchantedAndThePackageLeavesOutItsPrice()
     {
         int orbs = mGame.Account.DragonOrb;
         mGame.Tap("OnCostume");
@@ -212,6 +212,16 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(9101, baran.CostumeInfo.costume_info_no);
         Assert.True(screen.WearingButton.activeSelf);
         Assert.False(screen.BuyCostumeButton.activeSelf);
+
+        // Its look hidden, then taken off for the basic look and chosen again.
+        mGame.Tap("OnSetCostumeVisible");
+        Assert.False(coat.Visible);
+        Assert.False(cCostumeManager.Instance.GetMyCostumeByInfoNo(9101).is_visible);
+        mGame.Tap("OnLeftCostume");
+        mGame.Tap("OnWearCostume");
+        Assert.Equal(0, coat.HeroNo);
+        Assert.Equal(0, baran.CostumeInfo.costume_info_no);
+        mGame.Tap("OnRightCostume");
 
         // Enchanted with the costume thread (sure to take), for the costume enchant's 1000 gold.
         int gold = mGame.Account.Gold;
