@@ -13,7 +13,7 @@ public class HeroesFixture : LobbyFixture
     protected override void Give(GameServer.Account a)
     {
         a.Gold = 100000;
-        a.Star = 1000;
+        a.Star = 60000;                     // a talent point's 50000 among them
         a.DragonOrb = 100;
         a.LordLevel = 20;
         a.TalentMaxPoint = 10;
@@ -34,6 +34,9 @@ public class HeroesFixture : LobbyFixture
         Hero(a, 115, 2001, 0);              // two trolls to fuse
         Hero(a, 116, 2001, 0);
         Hero(a, 117, 1249, 0);              // the Pinewood Lady, to join the first team
+        Hero(a, 118, 2001, Level30);        // a troll (two active skills) to preview, the strongest (a combo set takes it)
+        foreach (int no in new[] { 119, 120, 121, 122 })
+            Hero(a, no, 2001, 0);           // four trolls to fuse high
         a.Items.Add(new GameServer.Account.Item { No = 1, InfoNo = 20011, Count = 10 });   // hero exp potions
         a.Items.Add(new GameServer.Account.Item { No = 2, InfoNo = 20002, Count = 150 });  // skill scrolls
         a.Items.Add(new GameServer.Account.Item { No = 3, InfoNo = 70101, Count = 20 });   // whetstones
@@ -87,7 +90,9 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         mGame.WaitFor<cUIHeroManagementHeroList>();
         TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == heroNo, "OnDetailButton");
         TapRow<cUIHeroManagementHeroListItem>(r => r.Hero != null && r.Hero.hero_no == heroNo, "OnDetailButton");
-        return mGame.WaitFor<cHeroDetail>();
+        var detail = mGame.WaitFor<cHeroDetail>();
+        Assert.Equal(heroNo, detail.mActor.HeroInfo.hero_no);     // its model, made for it
+        return detail;
     }
 
     GameServer.Account.Hero Hero(int no)
@@ -105,6 +110,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     {
         mGame.Tap("doLord");
         var talent = mGame.WaitFor<cCallevoLordTalent>();
+        int remain = int.Parse(talent.mLblRemainPoint.text);
         // The popup opens with the first talent picked: each tap on it spends a point; then the save and its question.
         mGame.Tap("OnTalentItemClick");
         mGame.Tap("OnTalentItemClick");
@@ -114,7 +120,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         var saved = mGame.Account.Talents.Single();
         Assert.Equal(new[] { 2, 1, 2 }, new[] { saved.Section, saved.InfoNo, saved.Count });
         Assert.Contains("2/5", Texts(talent));
-        Assert.Equal("8", talent.mLblRemainPoint.text);
+        Assert.Equal((remain - 2).ToString(), talent.mLblRemainPoint.text);
 
         // Another of the three sections for the first team: saved for it on the way out.
         mGame.Tap("OkClick");
@@ -123,6 +129,36 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         int sort = cPlacementGroupManager.Instance.getCurrentGroupInfo().mSortNo;
         Assert.Equal(0, mGame.Account.PartyTalents[sort]);
         Assert.Equal(0, cPlacementGroupManager.Instance.getCurrentGroupInfo().mTalentSection);
+    }
+
+    [Fact]
+    public void ATalentPointIsBoughtAndASectionResetForStars()
+    {
+        int stars = mGame.Account.Star, bought = mGame.Account.TalentBonusPoint;
+        mGame.Tap("doLord");
+        var talent = mGame.WaitFor<cCallevoLordTalent>();
+        int remain = int.Parse(talent.mLblRemainPoint.text);
+        mGame.Tap("OnTalentBuy");
+        mGame.WaitFor<cPopupTalentBuy>();
+        mGame.Tap("OnBuyButton");
+        Assert.Equal(bought + 1, mGame.Account.TalentBonusPoint);
+        Assert.Equal(stars - 50000, mGame.Account.Star);        // talent_max_price while no shop lists the points
+        Assert.Equal((remain + 1).ToString(), talent.mLblRemainPoint.text);
+
+        // A point spent and saved in the lord's section, then the section reset for 100 stars.
+        int section = (int)GlobalData.Instance.UserInfo.TalentSectionManager.CurrentSection;
+        mGame.Tap("OnTalentItemClick");
+        mGame.Tap("OnUpgradeTalent");
+        mGame.Tap("OkClick");
+        mGame.Tap("OkClick");
+        Assert.Contains(mGame.Account.Talents, t => t.Section == section);
+        mGame.Tap("doInitTalentPoint");
+        mGame.WaitFor<cPopupTalentInit>();
+        mGame.Tap("OnInitButton");
+        Assert.DoesNotContain(mGame.Account.Talents, t => t.Section == section);
+        Assert.Equal(stars - 50100, mGame.Account.Star);
+        Assert.Equal(stars - 50100, GlobalData.Instance.UserInfo.mStar);
+        Assert.Equal(0, GlobalData.Instance.UserInfo.TalentSectionManager.CurrentTalentList.SubmitPoint);
     }
 
     [Fact]
@@ -157,7 +193,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     }
 
     [Fact]
-    public void ACostumeIsBoughtWornAndEnchantedAndThePackageLeavesOutItsPrice()
+    public void ACostumeIsBoughtWornHiddenTakenOffAndEnchantedAndThePackageLeavesOutItsPrice()
     {
         int orbs = mGame.Account.DragonOrb;
         mGame.Tap("OnCostume");
@@ -176,6 +212,16 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(9101, baran.CostumeInfo.costume_info_no);
         Assert.True(screen.WearingButton.activeSelf);
         Assert.False(screen.BuyCostumeButton.activeSelf);
+
+        // Its look hidden, then taken off for the basic look and chosen again.
+        mGame.Tap("OnSetCostumeVisible");
+        Assert.False(coat.Visible);
+        Assert.False(cCostumeManager.Instance.GetMyCostumeByInfoNo(9101).is_visible);
+        mGame.Tap("OnLeftCostume");
+        mGame.Tap("OnWearCostume");
+        Assert.Equal(0, coat.HeroNo);
+        Assert.Equal(0, baran.CostumeInfo.costume_info_no);
+        mGame.Tap("OnRightCostume");
 
         // Enchanted with the costume thread (sure to take), for the costume enchant's 1000 gold.
         int gold = mGame.Account.Gold;
@@ -245,7 +291,12 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         for (int i = 0; i < 4; i++)     // four whetstones of 100 exp: Hana's first strengthen level (400)
             TapRow<cUIScrollItemHeroUpgrade>(r => r.ItemInfo.mItemInfoNo == 70101, "OnClickItem");
         mGame.Tap("doHeroUpgrade");
-        mGame.Tap("DoUpgrade", 120);
+        mGame.Tap("DoUpgrade", 1);
+        // The new strengthen level shown on the hero, which closes by itself after its play and shows the upgrade again.
+        var shown = mGame.WaitFor<cRoulleteCharacter>();
+        Assert.True(mGame.RunUntil(() => shown.mStrengthLevel.text == "1", 60));
+        Assert.True(mGame.RunUntil(() => shown == null, 300));
+        Assert.True(mGame.WaitFor<cPopupHeroDetailHeroUpgrade_New>().gameObject.activeSelf);
         Assert.Equal(1, Hero(104).Strengthen);
         Assert.Equal(16, mGame.Account.Items.Single(i => i.InfoNo == 70101).Count);
         Assert.Equal(gold - 6000, mGame.Account.Gold);       // 4000 for grade 4, 2000 for the stones' slot
@@ -364,6 +415,31 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     }
 
     [Fact]
+    public void FourGradeSixHeroesFuseHighForStars()
+    {
+        int stars = mGame.Account.Star;
+        Detail(119);
+        mGame.Tap("doHeroMerge");
+        mGame.Tap("OnHighFusion");
+        mGame.WaitFor<cUIHeroDetailHeroFusionHigh>();
+        foreach (int no in new[] { 120, 121, 122 })
+            TapRow<cUIScrollHeroHeroFusion>(r => r.HeroInfo.hero_no == no, "OnClickHero");
+        mGame.Tap("OnHeroFusion");
+        mGame.WaitFor<cUIAskHeroFusionHigh>();
+        mGame.Tap("OnTouchConfirm");
+        foreach (int no in new[] { 119, 120, 121, 122 })
+        {
+            Assert.Null(Hero(no));
+            Assert.Null(ClientHero(no));
+        }
+        var fused = mGame.Account.Heroes.OrderBy(h => h.No).Last();
+        Assert.Equal(6, ClientHero(fused.No).hero_data.grade);
+        Assert.Equal(stars - 100, mGame.Account.Star);      // hero_fusion_high_star_cost
+        Assert.Equal(stars - 100, GlobalData.Instance.UserInfo.mStar);
+        mGame.WaitFor<cUIHeroDetailHeroFusionHighPlay>();
+    }
+
+    [Fact]
     public void AHeroJoinsTheTeamAndLeadsIt()
     {
         mGame.Tap("doHero");
@@ -405,5 +481,53 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(105, GlobalData.Instance.UserInfo.mCommandSkill[0][0]);
         mGame.Tap("doBattleStart", 60);     // the changed set is saved before the battle
         Assert.Equal(new[] { 105, 201, 301 }, mGame.Account.CommandSets[0]);
+    }
+
+    [Fact]
+    public void AHeroIsPreviewedInBattleAgainstItsCopy()
+    {
+        Detail(118);
+        mGame.Tap("doHeroPreview");
+        var preview = mGame.WaitFor<cHeroPreviewController>(3000);
+        Assert.True(mGame.RunUntil(() => preview.UserActor != null, 3000));
+        Assert.Equal(118, preview.UserActor.HeroInfo.hero_no);
+        var copy = preview.ListEnemyHeroInfo.Single();
+        Assert.Equal(2001, copy.hero_info_no);
+        Assert.Equal(4, preview.UI.SkillBox.Count(b => b.gameObject.activeSelf));     // attack, critical and its two skills
+
+        // The attack plays on the copy, the buttons locked until it is done.
+        long hp = copy.status.HP;
+        var button = preview.UI.SkillBox[0].GetComponent<BoxCollider>();
+        mGame.Tap("OnSkillButton", 1);
+        Assert.False(button.enabled);
+        Assert.True(mGame.RunUntil(() => button.enabled, 600));
+        Assert.True(copy.status.HP < hp);
+
+        mGame.Tap("OnExitButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.LOBBY, 3000));
+    }
+
+    [Fact]
+    public void AComboSetTakesItsHeroesIntoTheSecondTeam()
+    {
+        mGame.Tap("doHero");
+        var team = mGame.WaitFor<cUIHeroManagement>().HeroManagementController.TeamUI;
+        team.GroupButtons[1].SendMessage("OnGroupButton");
+        mGame.Frames(30);
+        int sort = cPlacementGroupManager.Instance.getCurrentGroupInfo().mSortNo;
+        mGame.Tap("OnTakeSetPlacementButton");
+        var set = mGame.WaitFor<cUIComboSetItem>();
+        Assert.Equal("Frost and Pine", set.mLblGroupName.text);
+        mGame.Tap("doSetApply");            // the Pinewood Lady and a troll in, the combo's skill shown
+        Assert.Contains("Frost and Pine", team.SkillSetInfo.mLblTooltips[0].text);
+        team.GroupButtons[0].SendMessage("OnGroupButton");     // back on the first team
+        mGame.Frames(30);
+        mGame.Tap("ClosePopup");            // the teams are saved on the way out
+        var infos = mGame.Account.Parties.Where(p => p.SortNo == sort).Select(p => Hero(p.HeroNo)?.InfoNo ?? 0).ToList();
+        Assert.Contains(1249, infos);
+        Assert.Contains(2001, infos);
+        var group = cPlacementGroupManager.Instance.getGroupInfo(sort).mHeroNos.Select(ClientHero).Where(h => h != null).Select(h => h.hero_info_no).ToList();
+        Assert.Contains(1249, group);
+        Assert.Contains(2001, group);
     }
 }
