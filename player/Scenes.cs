@@ -30,7 +30,6 @@ public static class Scenes
 		Scene(SceneLevel.OPENING_CUTSCENE, typeof(cCutSceneManager));
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW, Prefabs.PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyRoot));
 		Scene(SceneLevel.NEWLAND_LOBBY_NEW_TUTO, Prefabs.PlunderLobby, typeof(cUIPlunderLobby), typeof(cNewLandLobbyTutoCheck));
-		Scene(SceneLevel.HERO_PREVIEW, typeof(cHeroPreviewController));
 		Scene(SceneLevel.MON_BOOK, Prefabs.MonBook, typeof(cMonBook));
 		Scene(SceneLevel.HERO_MANAGEMENT, Prefabs.HeroManagement, typeof(cHeroManagement2D));
 		Scene(SceneLevel.FIELD, typeof(cBattleField));
@@ -43,6 +42,7 @@ public static class Scenes
 		Scene(SceneLevel.ELITE_DUNGEON_LOBBY, Prefabs.TeamLobby, typeof(cEliteDungeonLobby));
 		Scene(SceneLevel.BATTLE_MAIN, Battle, typeof(cBattleView), typeof(cBattleController), typeof(cObjectPoolManager));
 		Scene(SceneLevel.FRIEND_BOSS_FOUND, typeof(cFriendBossFound));
+		Scene(SceneLevel.FRIEND_RAID_BOSS_LIST, Prefabs.FriendRaidList, typeof(cUIFriendRaidList));
 		Scene(SceneLevel.FRIEND_BOSS_TEAM_LOBBY, Prefabs.HeroManagement, typeof(cHeroManagement2D), typeof(cUIFriendRaidLobbyInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_LOBBY, typeof(cUIGlobalRaidInfo));
 		Scene(SceneLevel.GLOBAL_BOSS_TEAM_LOBBY, Prefabs.GlobalRaidTeamLobby, typeof(cGlobalRaidTeamLobby));
@@ -60,7 +60,7 @@ public static class Scenes
 		Scene(SceneLevel.GUILD_WAR_LOBBY, typeof(cUIGuildWarLobby));
 		Scene(SceneLevel.GUILD_WAR_INFO, typeof(cUIGuildWarInfo));
 		Scene(SceneLevel.RAID_SELECT, Prefabs.RaidSelect, typeof(cUIRaidList));
-		Scene(SceneLevel.GUILD_STRUGGLE_LOBBY, typeof(cUIGuildStruggleLobby));
+		Scene(SceneLevel.GUILD_STRUGGLE_LOBBY, Prefabs.GuildStruggleLobby, typeof(cUIGuildStruggleLobby));
 		Scene(SceneLevel.CHEAT_SHOP, typeof(cCallevoCheatShop));
 		Scene(SceneLevel.TEST_EQUIP, typeof(cCallevoEquipment));
 		Scene(SceneLevel.EFFECT_PERFORMANCE_TEST, typeof(cEffectPerformanceController));
@@ -120,7 +120,7 @@ public static class Scenes
 
 	// The battle scene: its UI is the loader's "UI/BattleUI/..." prefab (cBattleView.SetBattleUI), not part of the scene;
 	// that UI finds the view by its tag. The camera script's custom target is set at run time.
-	static void Battle(GameObject root)
+	internal static void Battle(GameObject root)
 	{
 		root.tag = "BattleView";
 		cBattleView view = root.GetComponent<cBattleView>();

@@ -51,6 +51,7 @@ namespace GameServer
 		public readonly List<Account> Requests = new List<Account>();
 		public readonly Dictionary<int, int> Attendance = new Dictionary<int, int>();	// day -> members who attended
 		public readonly List<BattleScore> BattleScores = new List<BattleScore>();			// each member's guild battle score a day
+		public readonly Dictionary<int, int> OccupyPoints = new Dictionary<int, int>();	// castle -> the struggle's points of the spaces it lost
 
 		public class BattleScore { public int Day, Score; public Account Member; }
 
@@ -64,7 +65,8 @@ namespace GameServer
 
 		public Account Member(int user_no) { return Members.FirstOrDefault(m => m.UserNo == user_no); }
 	}
-	// A raid boss: a guild's (summoned with guild points), fought by many, each member's damage kept as their score.
+	// A raid boss: a guild's (summoned with guild points), the nether gate's, or a hidden boss a player found (its Owner); fought by
+	// many, each fighter's damage kept as their score.
 	public class Raid
 	{
 		public const int Prepare = 0, Progress = 1, Killed = 7, Failed = 9;
@@ -73,13 +75,42 @@ namespace GameServer
 		public string Map;
 		public long MaxHp, Hp;
 		public Guild Guild;
+		public Account Owner;
 		public readonly Dictionary<Account, Score> Scores = new Dictionary<Account, Score>();
 
-		public class Score { public long Damage; public int Battles, Attacks; }
+		public class Score { public long Damage; public int Battles, Attacks, LastAp; }
 
 		public Score Of(Account a) { Score s; if (!Scores.TryGetValue(a, out s)) Scores[a] = s = new Score(); return s; }
 
 		// Its status now: a boss left alive past its end has failed.
 		public int StatusNow { get { return Status == Progress && EndDt <= Account.Now ? Failed : Status; } }
+	}
+
+	// A space of a castle held by a member in the guild struggle: the party that defends it, since when, the defences it fought.
+	public class StruggleSpace
+	{
+		public int CastleNo, SpaceNum, StartDt, DefenceCount, TalentSection;
+		public Account Holder;
+		public readonly List<Account.PartySlot> Party = new List<Account.PartySlot>();
+
+		public int LeaderInfoNo
+		{
+			get
+			{
+				Account.PartySlot leader = Party.FirstOrDefault(p => p.IsLeader == 1);
+				Account.Hero hero = leader == null ? null : Holder.Heroes.FirstOrDefault(h => h.No == leader.HeroNo);
+				return hero == null ? 0 : hero.InfoNo;
+			}
+		}
+	}
+
+	// A battle of the struggle, with what the client sent to play it again.
+	public class StruggleBattle
+	{
+		public int Seq, CastleNo, SpaceNum, PlayDt, RandomSeed, AttackerLeader;
+		public bool Win;
+		public Account Attacker, Defender;		// Defender null: the castle's stand-ins
+		public Guild AttackerGuild, DefenderGuild;
+		public string Sequence, AttackerInfo, DefenderInfo;
 	}
 }
