@@ -30,6 +30,11 @@ public class LobbyFixture : IDisposable
         FrameLoop.Reset();
         PopupBase.PopupStack.Clear();    // the game's popup stack and its global data start new, as in a new process
         typeof(GlobalData).GetField("gInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        cFieldData.mSelectStageNo = 0;  // the map's statics too (the world and the stage the class before left it at)
+        cFieldData.mCurrentStageInfoNo = cFieldData.mHighestStageNo = 10101;
+        cBattleField.mBattleWorldNo = 0;
+        cBattleField.EnterType = default(cBattleField.eEnterType);
+        cNoticeNavigationManager.Instance.DestroyManager();     // the notices shown once a session
         GameInfo.Instance.Init();
         string first = Program.Prepare();
         Server.Start(port, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));
