@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using LitJson;
@@ -14,6 +15,10 @@ public class BattleTests
     public void ColosseumSimulationFollowsItsSeedAndTheStrongerPartyWins()
     {
         FrameLoop.Reset();
+        // The player's data and teams start new, as in a new process (a test class before may have left its account's).
+        foreach (var single in new[] { typeof(GlobalData).GetField("gInstance", BindingFlags.NonPublic | BindingFlags.Static),
+                                       typeof(cPlacementGroupManager).GetField("mManager", BindingFlags.NonPublic | BindingFlags.Static) })
+            single.SetValue(null, null);
         if (Program.Prepare() == null)
         {
             // Built outside the repo (artifacts folder): the repo's data/ is beside this file's folder.
