@@ -48,12 +48,7 @@ public static partial class Prefabs
 		{
 			cUIChoiceCouponCharacter coupon = go.GetComponent<cUIChoiceCouponCharacter>();
 			Row(coupon.ScrollView, typeof(cUIChoiceCouponCharacterListItem));
-			// The picked hero's skills: the leader skill, two actives, two passives.
-			cUISkillToolTipInfo skills = coupon.SetSkillInfo;
-			skills.SkillRoots = Children(skills.gameObject, "Skill", 5);
-			skills.TooltipParents = Children(skills.gameObject, "Tooltip", 5);
-			skills.TooltipTitle = Items<UILabel>(skills.gameObject, "TooltipTitle", 5);
-			skills.Tooltip = Items<UILabel>(skills.gameObject, "TooltipText", 5);
+			SkillTips(coupon.SetSkillInfo);
 		}, typeof(cUIChoiceCouponCharacter));
 		Popup("UI/Popup_Reward_Weapon_Select", go =>
 		{

@@ -57,12 +57,7 @@ public static partial class Prefabs
 			Deep(go, 2);
 			cUIVisitFriendHeroManage heroes = go.GetComponent<cLobbyVisitFriend>().mVisitFriendHeroManage;
 			Row(heroes.mScrollView, typeof(cHeroChoice));
-			// The shown hero's skills: the leader skill, two actives, two passives.
-			cUISkillToolTipInfo skills = heroes.mSetSkillInfo;
-			skills.SkillRoots = Children(skills.gameObject, "Skill", 5);
-			skills.TooltipParents = Children(skills.gameObject, "Tooltip", 5);
-			skills.TooltipTitle = Items<UILabel>(skills.gameObject, "TooltipTitle", 5);
-			skills.Tooltip = Items<UILabel>(skills.gameObject, "TooltipText", 5);
+			SkillTips(heroes.mSetSkillInfo);
 		}, typeof(cLobbyVisitFriend));
 		// Achievements: one list per tab with its "new" mark; only the first four tabs have an icon.
 		Popup("UI/Popup_Achieve", go =>

@@ -235,6 +235,15 @@ public static partial class Prefabs
 		return items;
 	}
 
+	// A hero's skills with their tooltips (cUISkillToolTipInfo): the leader skill, two actives, two passives.
+	static void SkillTips(cUISkillToolTipInfo skills)
+	{
+		skills.SkillRoots = Children(skills.gameObject, "Skill", 5);
+		skills.TooltipParents = Children(skills.gameObject, "Tooltip", 5);
+		skills.TooltipTitle = Items<UILabel>(skills.gameObject, "TooltipTitle", 5);
+		skills.Tooltip = Items<UILabel>(skills.gameObject, "TooltipText", 5);
+	}
+
 	// A prefab opened by path, with its scripts on the root.
 	static void Prefab(string path, params Type[] scripts) { Prefab(path, null, scripts); }
 
