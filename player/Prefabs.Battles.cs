@@ -201,7 +201,15 @@ public static partial class Prefabs
 
 		Scenes.Scene(SceneLevel.FIELD, Field, typeof(cBattleField));
 		// The prefabs the world map copies (its scene's prefab references, loaded as assets).
-		Prefab(StageItem, go => go.GetComponent<c3DMapStageInfoItem>().mTouchObject.AddComponent<UIForwardEvents>(), typeof(c3DMapStageInfoItem));
+		Prefab(StageItem, go =>
+		{
+			c3DMapStageInfoItem item = go.GetComponent<c3DMapStageInfoItem>();
+			item.mTouchObject.AddComponent<UIForwardEvents>();
+			// A tutorial's step on the stage: its focus mark, under the item's own collider and message.
+			item.gameObject.AddComponent<BoxCollider>();
+			UIButtonMessage message = item.gameObject.AddComponent<UIButtonMessage>();
+			message.functionName = "doSelectItem";
+		}, typeof(c3DMapStageInfoItem));
 		Popup(StagePopup, StageInfo, typeof(cUIStageInfo));
 		Popup("UI/Popup_Map_Open", typeof(cUIFirstFieldPopup));
 
@@ -242,6 +250,7 @@ public static partial class Prefabs
 	static void StageInfo(GameObject go)
 	{
 		cUIStageInfo info = go.GetComponent<cUIStageInfo>();
+		Target(info.OKButton, "TUTORIAL03", info, "OnStartButton");
 		Row(info.mScrollViewRewardHeros, typeof(cUIStageInfoRewardHero));
 		Row(info.mScrollViewRewardItems, typeof(cUIStageInfoRewardItem));
 		info.ClearGradeObjects = Children(go, "ClearGrade", 4);

@@ -17,6 +17,7 @@ public static partial class Prefabs
 	static partial void FillShops();
 	static partial void FillSocial();
 	static partial void FillBattles();
+	static partial void FillTutorials();
 
 	public static void Fill()
 	{
@@ -61,9 +62,7 @@ public static partial class Prefabs
 		}, typeof(cChat_New));
 
 		// Tutorial
-		Prefab("UI/Popup_Tutorial", typeof(cUITutorial));
 		Prefab("UI/UISkipEvent", typeof(cUISkipEvent));
-		Prefab("UI/Popup_GuideFocus", typeof(cUIGuideFocus));
 		Popup("UI/Popup_Tutorial_Reward_Get", typeof(cUIPopupTutorialReward));
 
 		// An actor's HUD: its actor is set at run time.
@@ -128,6 +127,7 @@ public static partial class Prefabs
 		FillShops();
 		FillSocial();
 		FillBattles();
+		FillTutorials();
 	}
 
 	// A 3x3 grid a side, laid out by the prefab's own Set; the formations stand on the plain grid.

@@ -116,6 +116,7 @@ public static class Scenes
 				hud.mActor = null;
 			}
 		Prefabs.LobbyLocks(root);
+		Prefabs.LobbyTargets(root.GetComponent<cLobby>());
 	}
 
 	// The battle scene: its UI is the loader's "UI/BattleUI/..." prefab (cBattleView.SetBattleUI), not part of the scene;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -38,7 +39,7 @@ public class LobbyFixture : IDisposable
         GameInfo.Instance.Init();
         string first = Program.Prepare();
         Server.Start(port, Environment.GetEnvironmentVariable("UNITY_DATA_PATH"));
-        Server.Game.OnRegister = a => { if (a.Nick == Nick) Give(a); };
+        Server.Game.OnRegister = a => { if (a.Nick == Nick) { a.Tutorials.UnionWith(Done); Give(a); } };
         Environment.SetEnvironmentVariable("GAME_HOST_MAP", "http://127.0.0.1:" + port);
         UnityEngine.SceneManagement.SceneManager.LoadScene(first);
         if (!RunUntil(() => Scene == SceneLevel.LOBBY && UnityEngine.Object.FindObjectOfType(typeof(cLobby)) != null, 9000, StartTaps))
@@ -54,6 +55,18 @@ public class LobbyFixture : IDisposable
 
     // What the test class's account starts with (a test's own call on the server's account state).
     protected virtual void Give(GameServer.Account account) { }
+
+    // The tutorials done on the account of a class that tests something else (a test's own call at register), as they would
+    // start on its screens: every tutorial of the data but the start path's own (the opening 101, the new land's 1031) and
+    // those whose completion opens a job of its own (11604, the starter sets at the Lobby's entry).
+    protected virtual IEnumerable<int> Done
+    {
+        get
+        {
+            return File.ReadAllLines(Path.Combine(Environment.GetEnvironmentVariable("UNITY_DATA_PATH"), "bundles", "db", "tutorial_group.txt"))
+                .Select(row => int.Parse(row.Split('|')[3])).Where(n => n != 101 && n != 1031 && n != 11604);
+        }
+    }
 
     // Changes the account on the server, as a test's own call (the client learns it from the next reply that carries it).
     public void Change(Action<GameServer.Account> change)

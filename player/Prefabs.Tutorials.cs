@@ -1,0 +1,33 @@
+// The tutorials' screens: the step overlay (cUITutorial) and the guide focus (cUIGuideFocus), each a UI root of its own, and the dialog box a dialog step opens (cStoryDialogBox). The buttons the steps
+// point at carry the tag the step names on their image, and a collider and message under it as the screen's button has, so that
+// a tap on the step's target (cUITutorialClickEvent) goes on to the button's own handler.
+using UnityEngine;
+
+public static partial class Prefabs
+{
+	static partial void FillTutorials()
+	{
+		Prefab("UI/Popup_Tutorial", typeof(cUITutorial), typeof(UIRoot));
+		Prefab("UI/Popup_GuideFocus", typeof(cUIGuideFocus), typeof(UIRoot));
+		Prefab("UI/Popup_StoryDialogBox", typeof(cStoryDialogBox));
+	}
+
+	// A button a step points at: its image (a new one where the screen keeps none) tagged for the step, its collider and its
+	// message to the screen's handler.
+	public static void Target(GameObject button, string tag, Component screen, string handler, UIWidget image = null)
+	{
+		if (image == null) image = Child(button, "Image").AddComponent<UISprite>();
+		image.transform.parent = button.transform;
+		image.tag = tag;
+		button.AddComponent<BoxCollider>();
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = screen.gameObject;
+		message.functionName = handler;
+	}
+
+	// The Lobby's buttons the tutorials point at: the world map's.
+	public static void LobbyTargets(cLobby lobby)
+	{
+		Target(lobby.mBottom_RightButtonUI[cLobby.BOTTOM_RIGHT_UI_PLAY], "TUTORIAL01", lobby, "doGoBattleField", lobby.mBottom_RightSpr[cLobby.BOTTOM_RIGHT_UI_PLAY]);
+	}
+}
