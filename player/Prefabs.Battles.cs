@@ -31,6 +31,8 @@ public static partial class Prefabs
 				box.GetComponent<cUIHeroBox>().BurstAni = Children(box, "BurstAni", 4);
 				box.GetComponent<cUIHeroBox>().BurstUpObjects = Children(box, "BurstUp", 2);
 				ui.SkillInfoName = Items<cUISkillName>(go, "SkillInfoName", 2);
+				ui.UICommand.Commands = Items<cUIBattleCommandItem>(ui.UICommand.gameObject, "Command", 3);
+				Target(ui.UICommand.Commands[0].gameObject, "TUTORIAL09", ui.UICommand.Commands[0], "OnCommandClick", ui.UICommand.Commands[0].Icon);
 				SceneTable.FillPlaceholders(ui.BattleInfo.MissionDefenceGauge);
 				// A marker for each wave (a stage has up to ten).
 				ui.BattleInfo.WaveIcon = Items<cUIWaveIcon>(ui.BattleInfo.gameObject, "WaveIcon", 10);
@@ -81,6 +83,13 @@ public static partial class Prefabs
 		}
 		Prefab("UI/centertext/BattleEnd", go => go.GetComponent<cUICenterTextBattleEnd>().AnimName = "BattleEnd", typeof(cUICenterTextBattleEnd), typeof(Animation));
 		Prefab("UI/centertext/Tag", go => go.GetComponent<cUICenterTextTag>().AnimName = "Tag", typeof(cUICenterTextTag), typeof(Animation));
+		// The banner of each kind of lord command (command_info's parent_info_no) that the battle's command buttons load.
+		foreach (int command in new[] { 101, 102, 103, 104, 201, 202, 203, 204, 301, 302, 303, 304 })
+		{
+			string name = "Command" + command;
+			Type banner = Type.GetType("cUICenterText" + name + ", Game");
+			Prefab("UI/centertext/" + name, go => ((cUICenterTextAnimationClipBase)go.GetComponent(banner)).AnimName = name, banner, typeof(Animation));
+		}
 		Prefab("FocusLayerParent", typeof(cBattleFocusLayerManager));
 		Prefab("BattleEffectCameraFront", typeof(Camera));
 		Prefab("BattleEffectCameraBack", typeof(Camera));

@@ -33,6 +33,7 @@ public static partial class Prefabs
 			choice.mCommandSelect.gameObject.AddComponent<Animation>();
 			Row(choice.mFriend.mScrollView, typeof(cFriendListItem));
 			Row(choice.ChooseWeapon.mScrollView, typeof(cWeaponListItem));
+			Target(choice.StartButtonCollider.gameObject, "TUTORIAL14", choice, "doBattleStart");
 		}, typeof(cCommandFriendChoice), typeof(Animation));
 		Popup("UI/Popup_Command_Limlt_Lv", typeof(cPopupCommandLimitLevel));
 		Popup("UI/Popup_Command_Limlt_Money", typeof(cPopupCommandLimitMoney), typeof(Animation));

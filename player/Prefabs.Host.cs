@@ -61,6 +61,7 @@ public static partial class Prefabs
 		cMissionLobby lobby = root.GetComponent<cMissionLobby>();
 		UnityEngine.Object.DestroyImmediate(lobby.mTeamUI.gameObject);
 		lobby.mTeamUI = lobby.HeroManagementController.TeamUI;
+		Target(lobby.SwordSpend_Obj, "TUTORIAL13", lobby, "OnStartButton");
 	}
 
 	// The scene form of hero management (guild war, friend raid): its list of the player's heroes.

@@ -19,7 +19,7 @@ public static partial class Prefabs
 		if (image == null) image = Child(button, "Image").AddComponent<UISprite>();
 		image.transform.parent = button.transform;
 		image.tag = tag;
-		button.AddComponent<BoxCollider>();
+		if (button.GetComponent<Collider>() == null) button.AddComponent<BoxCollider>();
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 		message.target = screen.gameObject;
 		message.functionName = handler;

@@ -91,7 +91,12 @@ public static partial class Prefabs
 		Prefab("Actor/shadow");
 		Prefab("Lobby_flag_01", go => go.GetComponent<cLobbyFlag>().mSymbolRenderer.sharedMaterial = new Material(Shader.Find("Diffuse")), typeof(cLobbyFlag));
 		Popup("UI/Popup_01ChoiceType", typeof(cUIBattleTypeChoice));
-		Popup("UI/Popup_ChoiceMission", typeof(cChoiceMissionPopup));
+		Popup("UI/Popup_ChoiceMission", go =>
+		{
+			cChoiceMissionPopup choice = go.GetComponent<cChoiceMissionPopup>();
+			choice.UnlockButtons = Children(go, "Unlock", 4);
+			Target(choice.UnlockButtons[0], "TUTORIAL12", choice, "OnMission");
+		}, typeof(cChoiceMissionPopup));
 		// Only the first button's "new" mark is used.
 		Popup("UI/Popup_ChoicePVP", go => go.GetComponent<cUIChoicePVP>().NewIcon = Children(go, "NewIcon", 1), typeof(cUIChoicePVP));
 		Popup("UI/Popup_Costume", go =>

@@ -289,6 +289,8 @@ public class cBattleController : MonoBehaviour
 
 		Core.SetState(cBattleCoreBase.EState.Normal);
 		cBattleTimer.Start();
+		// A tutorial whose condition is this wave's start (the wave, the battle's kind) starts now.
+		cTutorialManager.Instance.LoadTutorial();
 	}
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,7 +7,10 @@ using Xunit;
 // would: a dialog step's own next, a focus step's target (the button the step points at, through cUITutorialClickEvent).
 public class TutorialFixture : LobbyFixture
 {
-    protected override System.Collections.Generic.IEnumerable<int> Done { get { return new int[0]; } }
+    // The class's first tutorial: those before it are done (a test's own call at register), as the player would have done them.
+    protected virtual int First { get { return 0; } }
+
+    protected override IEnumerable<int> Done { get { return base.Done.Where(n => n < First); } }
 
     // The running tutorial's overlay, once its step has started.
     public cUITutorial Overlay()
@@ -69,5 +73,59 @@ public class FirstStageTutorialTests : IClassFixture<TutorialFixture>
         Assert.Equal("Tap Start to lead your team into the stage.", mGame.Focus());
         mGame.Completed(10105);
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 900), Taps.Look());
+    }
+}
+
+// Battle commands (104xx), from the Lobby once commands open (lord level 4) to a command used in a stage battle; then the
+// battle's pause. A lord with a mission party.
+public class CommandTutorialFixture : TutorialFixture
+{
+    protected override int First { get { return 10401; } }
+
+    protected override void Give(GameServer.Account account)
+    {
+        account.LordLevel = 4;
+        account.Heroes.Add(new GameServer.Account.Hero { No = 2, InfoNo = 1001 });
+        account.Heroes.Add(new GameServer.Account.Hero { No = 3, InfoNo = 1002 });
+        account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = 0, HeroNo = 2, IsLeader = 1 });
+        account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = 1, HeroNo = 3 });
+    }
+}
+
+public class CommandTutorialTests : IClassFixture<CommandTutorialFixture>
+{
+    readonly CommandTutorialFixture mGame;
+
+    public CommandTutorialTests(CommandTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheCommandTutorialUsesACommandInAStageBattleAndOpensThePause()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Your lord can now call commands in battle. Let me show you in the first stage.", mGame.Dialog());
+        Assert.Equal("Tap here to open the world map.", mGame.Focus());
+        Assert.Equal("Tap Mission.", mGame.Focus());
+        Assert.Equal("Tap Riverlands 1 to fight it once more.", mGame.Dialog());
+        mGame.Completed(10411);
+        c3DMapStageInfoItem stage = null;
+        Assert.True(mGame.RunUntil(() => (stage = Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .FirstOrDefault(i => i.mForm != null && i.mForm.stage_info_no == 10101)) != null, 600), Taps.Look());
+        mGame.Frames(60);
+        stage.SendMessage("doSelectItem");
+        Assert.Equal("Tap Start.", mGame.Focus());
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 900), Taps.Look());
+        Assert.Equal("Tap Start.", mGame.Focus());
+        Assert.Equal("Tap Battle Start.", mGame.Focus());
+        mGame.Completed(10416);
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 900), Taps.Look());
+        Assert.Equal("Your fury gauge is full. Now a command can turn the battle.", mGame.Dialog());
+        Assert.Equal("Tap the command.", mGame.Focus());
+        Assert.Equal("Well done! From now on you may also pause a battle whenever you need.", mGame.Dialog());
+        mGame.Completed(10417);
+        mGame.Tap("OnPauseButton");
+        mGame.WaitFor<cUIPopupPause>();
     }
 }
