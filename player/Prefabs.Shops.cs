@@ -75,6 +75,7 @@ public static partial class Prefabs
 			UnityEngine.Object.DestroyImmediate(r.mEquipCardTen.gameObject);
 			r.mHeroCardTen = null;
 			r.mEquipCardTen = null;
+			Target(r.mPlayObject, "TUTORIAL06", r, "doPlay");
 		}, typeof(cRoullete), typeof(UIPanel));
 		Popup("UI/Popup_Each_TopAdd", typeof(cEachTopAddInfo));
 		// A new hero shown with its combo sets and its five stats before and after; a new piece with its ten lines of stats and

@@ -12,22 +12,23 @@ public static partial class Prefabs
 		Prefab("UI/Popup_StoryDialogBox", typeof(cStoryDialogBox));
 	}
 
-	// A button a step points at: its image (a new one where the screen keeps none) tagged for the step, its collider and its
-	// message to the screen's handler.
+	// A button a step points at: its image (a new one where the screen keeps none) tagged for the step (or as the screen's code
+	// tags it), its collider and its message to the screen's handler.
 	public static void Target(GameObject button, string tag, Component screen, string handler, UIWidget image = null)
 	{
 		if (image == null) image = Child(button, "Image").AddComponent<UISprite>();
 		image.transform.parent = button.transform;
-		image.tag = tag;
+		if (tag != null) image.tag = tag;
 		if (button.GetComponent<Collider>() == null) button.AddComponent<BoxCollider>();
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 		message.target = screen.gameObject;
 		message.functionName = handler;
 	}
 
-	// The Lobby's buttons the tutorials point at: the world map's.
+	// The Lobby's buttons the tutorials point at: the world map's, the summon shop's.
 	public static void LobbyTargets(cLobby lobby)
 	{
+		Target(lobby.mBottom_LeftButtonUI[cLobby.BOTTOM_LEFT_UI_SHOP], "TUTORIAL05", lobby, "OnSummonShop", lobby.mBottom_LeftSpr[cLobby.BOTTOM_LEFT_UI_SHOP]);
 		Target(lobby.mBottom_RightButtonUI[cLobby.BOTTOM_RIGHT_UI_PLAY], "TUTORIAL01", lobby, "doGoBattleField", lobby.mBottom_RightSpr[cLobby.BOTTOM_RIGHT_UI_PLAY]);
 	}
 }

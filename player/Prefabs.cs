@@ -118,6 +118,8 @@ public static partial class Prefabs
 			cUISummonShop shop = go.GetComponent<cUISummonShop>();
 			Row(shop.BannerScrollView, typeof(cUISummonShopBannerListItem));
 			Row(shop.ShopScrollView, typeof(cUISummonShopListItem));
+			cUISummonShopListItem row = shop.ShopScrollView.Template.GetComponent<cUISummonShopListItem>();
+			Target(row.NormalGachaButton1, null, row, "OnNormalGacha1", row.NormalBG1);
 		}, typeof(cUISummonShop));
 		Popup("UI/Popup_Shop_Select", typeof(cUIShopSelect));
 		Popup("UI/Popup_UnderWorld_End", typeof(cUINetherWorldEnd));

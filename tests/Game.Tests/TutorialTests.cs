@@ -129,3 +129,46 @@ public class CommandTutorialTests : IClassFixture<CommandTutorialFixture>
         mGame.WaitFor<cUIPopupPause>();
     }
 }
+
+// The first summon (10201-10205): from the Lobby after the first stage's win, the summon shop's rare summon drawn for free on
+// the machine, to the world map at the next stage.
+public class SummonTutorialFixture : TutorialFixture
+{
+    protected override int First { get { return 10201; } }
+
+    protected override void Give(GameServer.Account account)
+    {
+        account.ClearedStages.Add(10101);
+        account.Stage(10101).ClearCount = 1;
+    }
+}
+
+public class SummonTutorialTests : IClassFixture<SummonTutorialFixture>
+{
+    readonly SummonTutorialFixture mGame;
+
+    public SummonTutorialTests(SummonTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheSummonTutorialDrawsTheFirstHeroAndGoesToTheNextStage()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Your first victory! Now let us call a new hero to your side.", mGame.Dialog());
+        Assert.Equal("Tap here to open the summon shop.", mGame.Focus());
+        Assert.Equal("Tap the rare summon.", mGame.Focus());
+        Assert.Equal("Pull the lever: this first summon is on me.", mGame.Dialog());
+        int heroes = mGame.Account.Heroes.Count;
+        Assert.Equal("Pull the lever.", mGame.Focus());
+        mGame.Completed(10204);
+        Assert.True(mGame.RunUntil(() => mGame.Account.Heroes.Count == heroes + 1), "no hero drawn");
+        Assert.Equal(1005, mGame.Account.Heroes.Last().InfoNo);
+        mGame.WaitFor<cRoulleteCharacter>();
+        mGame.Tap("OnClick");
+        Assert.Equal("Kestrel joins your lands! Let us take her to the next stage.", mGame.Dialog());
+        mGame.Completed(10205);
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.FIELD, 900), Taps.Look());
+    }
+}
