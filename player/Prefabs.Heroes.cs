@@ -32,6 +32,8 @@ public static partial class Prefabs
 			choice.mCommandUI.Name = Items<UILabel>(choice.mCommandUI.gameObject, "Name", (int)cUserInfo.COMMAND_TYPE.MAX);
 			choice.mCommandSelect.gameObject.AddComponent<Animation>();
 			Row(choice.mFriend.mScrollView, typeof(cFriendListItem));
+			cFriendListItem friend = choice.mFriend.mScrollView.Template.GetComponent<cFriendListItem>();
+			Target(friend.gameObject, null, friend, "selectHeroItem", friend.Tutorial);
 			Row(choice.ChooseWeapon.mScrollView, typeof(cWeaponListItem));
 			Target(choice.StartButtonCollider.gameObject, "TUTORIAL14", choice, "doBattleStart");
 		}, typeof(cCommandFriendChoice), typeof(Animation));
@@ -50,6 +52,9 @@ public static partial class Prefabs
 			team.TalentSectionMenu.SectionToggle = Items<UIToggle>(team.TalentSectionMenu.gameObject, "Section", 3);
 			HeroRow(controller.HeroListUI.HeroListScrollView);
 			controller.HeroListUI.gameObject.AddComponent<Animation>();	// its multi-sale mode's animations
+			cUIHeroManagementHeroListItem row = controller.HeroListUI.HeroListScrollView.Template.GetComponent<cUIHeroManagementHeroListItem>();
+			Target(row.gameObject, null, row, "OnHeroClickButton", row.BoxBG);
+			Target(team.HeroItems[1].gameObject, "TUTORIAL16", team.HeroItems[1], "OnItemClick");
 		}, typeof(cUIHeroManagement));
 		Popup("UI/Popup_ChangeLeader", typeof(cUIChangeLeaderPopup));
 		// The combo sets of the heroes had: a row a set, its apply button (off while a hero of the set is missing).

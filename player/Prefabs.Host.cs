@@ -62,6 +62,7 @@ public static partial class Prefabs
 		UnityEngine.Object.DestroyImmediate(lobby.mTeamUI.gameObject);
 		lobby.mTeamUI = lobby.HeroManagementController.TeamUI;
 		Target(lobby.SwordSpend_Obj, "TUTORIAL13", lobby, "OnStartButton");
+		Target(lobby.mTeamUI.gameObject, "TUTORIAL15", lobby, "OnTeamBatchButton");
 	}
 
 	// The scene form of hero management (guild war, friend raid): its list of the player's heroes.

@@ -42,6 +42,41 @@ public class TutorialFixture : LobbyFixture
         return text;
     }
 
+    // Another player: an account made through the server's own register and login.
+    public GameServer.Account Register(string nick)
+    {
+        LitJson.JsonData reg = Answer(GameServer.Json.Obj("cmd", ServerCmd.REGISTER_SNS, "sns_uid", "uid-" + nick, "nick", nick, "pw", "pw", "device_id", "device-" + nick, "adid", ""));
+        Answer(GameServer.Json.Obj("cmd", ServerCmd.LOGIN_SNS, "sns_uid", "uid-" + nick, "pw", (int)reg["device_pw"]));
+        return Server.Game.FindAccount(nick);
+    }
+
+    LitJson.JsonData Answer(LitJson.JsonData request)
+    {
+        LitJson.JsonData reply;
+        lock (Server.Game) reply = LitJson.JsonMapper.ToObject(Server.Game.Answer(request.ToJson()));
+        Assert.Equal(200, (int)reply["status"]);
+        return reply["data"];
+    }
+
+    // The player's heroes of the hero_info numbers (in the social party and the four mission ones, the first the leader), from 2 on.
+    public static void Heroes(GameServer.Account account, params int[] infos)
+    {
+        for (int i = 0; i < infos.Length; i++)
+        {
+            account.Heroes.Add(new GameServer.Account.Hero { No = 2 + i, InfoNo = infos[i] });
+            for (int party = 1; party <= 5; party++)
+                account.Parties.Add(new GameServer.Account.PartySlot { SortNo = party, SlotNo = i, HeroNo = 2 + i, IsLeader = i == 0 ? 1 : 0 });
+        }
+    }
+
+    // From the Lobby to the world map.
+    public void ToMap()
+    {
+        Tap("doGoBattleField");
+        Tap("OnMission");
+        Assert.True(RunUntil(() => Object.FindObjectOfType(typeof(cBattleField)) != null), Taps.Look());
+    }
+
     // Waits for the server to record the tutorial.
     public void Completed(int tutorial)
     {
@@ -85,10 +120,7 @@ public class CommandTutorialFixture : TutorialFixture
     protected override void Give(GameServer.Account account)
     {
         account.LordLevel = 4;
-        account.Heroes.Add(new GameServer.Account.Hero { No = 2, InfoNo = 1001 });
-        account.Heroes.Add(new GameServer.Account.Hero { No = 3, InfoNo = 1002 });
-        account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = 0, HeroNo = 2, IsLeader = 1 });
-        account.Parties.Add(new GameServer.Account.PartySlot { SortNo = 2, SlotNo = 1, HeroNo = 3 });
+        Heroes(account, 1001, 1002);
     }
 }
 
@@ -164,11 +196,107 @@ public class SummonTutorialTests : IClassFixture<SummonTutorialFixture>
         Assert.Equal("Pull the lever.", mGame.Focus());
         mGame.Completed(10204);
         Assert.True(mGame.RunUntil(() => mGame.Account.Heroes.Count == heroes + 1), "no hero drawn");
-        Assert.Equal(1005, mGame.Account.Heroes.Last().InfoNo);
+        Assert.Equal(1105, mGame.Account.Heroes.Last().InfoNo);
         mGame.WaitFor<cRoulleteCharacter>();
         mGame.Tap("OnClick");
         Assert.Equal("Kestrel joins your lands! Let us take her to the next stage.", mGame.Dialog());
         mGame.Completed(10205);
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.FIELD, 900), Taps.Look());
+    }
+}
+
+// The team (10213-10216): from the world map at the next stage to the summoned hero put in the mission party.
+public class TeamTutorialFixture : TutorialFixture
+{
+    protected override int First { get { return 10213; } }
+
+    protected override void Give(GameServer.Account account)
+    {
+        account.ClearedStages.Add(10101);
+        account.Stage(10101).ClearCount = 1;
+        Heroes(account, 1001, 1002);
+        account.Heroes.Add(new GameServer.Account.Hero { No = 9, InfoNo = 1105 });     // the summon's
+    }
+}
+
+public class TeamTutorialTests : IClassFixture<TeamTutorialFixture>
+{
+    readonly TeamTutorialFixture mGame;
+
+    public TeamTutorialTests(TeamTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheTeamTutorialPutsTheSummonedHeroInTheMissionParty()
+    {
+        mGame.ToLobby();
+        mGame.ToMap();
+        Assert.Equal("Tap the next stage.", mGame.Focus());
+        mGame.Completed(10213);
+        mGame.WaitFor<cUIStageInfo>();
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 900), Taps.Look());
+        Assert.Equal("Kestrel is not in your team yet. Let us add her.", mGame.Dialog());
+        Assert.Equal("Tap your team.", mGame.Focus());
+        Assert.Equal("Tap Kestrel.", mGame.Focus());
+        Assert.Equal("Tap here to put her in the team.", mGame.Focus());
+        mGame.Completed(10216);
+        mGame.Tap("ClosePopup");
+        mGame.Tap("doBack");                // the team lobby saves its parties on the way out
+        Assert.True(mGame.RunUntil(() => { lock (mGame.Server.Game) return mGame.Account.Parties.Any(p => p.SortNo == 2 && p.SlotNo == 1 && p.HeroNo == 9); }), "Kestrel is not in the party");
+        Assert.DoesNotContain(mGame.Account.Parties, p => p.SortNo == 2 && p.HeroNo == 3);   // in Selin's place
+    }
+}
+
+// The helpers (10223-10227): from the world map after the second stage's win to the helper picked before a battle; the next
+// start asks the server for the recommended helpers (another player).
+public class HelperTutorialFixture : TutorialFixture
+{
+    protected override int First { get { return 10223; } }
+
+    protected override void Give(GameServer.Account account)
+    {
+        Register("Aide").Heroes.Add(new GameServer.Account.Hero { No = 2, InfoNo = 1003 });
+        account.LordLevel = 3;
+        foreach (int stage in new[] { 10101, 10102 })
+        {
+            account.ClearedStages.Add(stage);
+            account.Stage(stage).ClearCount = 1;
+        }
+        Heroes(account, 1001, 1002, 1105);
+    }
+}
+
+public class HelperTutorialTests : IClassFixture<HelperTutorialFixture>
+{
+    readonly HelperTutorialFixture mGame;
+
+    public HelperTutorialTests(HelperTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheHelperTutorialPicksAHelperAndTheNextStartAsksForTheRecommendedOnes()
+    {
+        mGame.ToLobby();
+        mGame.ToMap();
+        Assert.Equal("Tap the next stage.", mGame.Focus());
+        mGame.WaitFor<cUIStageInfo>();
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 900), Taps.Look());
+        Assert.Equal("Before a battle a friend can lend you a hero. Tap Start when you are ready.", mGame.Dialog());
+        mGame.Tap("OnStartButton");
+        Assert.Equal("Pick a helper to fight beside you.", mGame.Focus());
+        mGame.Completed(10227);
+        Assert.Equal(cFriendInfo.EFriendType.Tutorial, GlobalData.Instance.mHelperInfo.mFriendType);
+        mGame.Tap("ClosePopup");
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Frames(30);
+        Assert.Contains("Aide", Taps.Look());
     }
 }
