@@ -189,5 +189,7 @@ public static partial class Prefabs
 		}
 		lobby.PlunderEffect = Children(root, "PlunderEffect", 5);
 		lobby.NewIcon = Children(root, "NewIcon", 2);
+		// The explore button, its label the searches left.
+		Target(lobby.SearchLabel.gameObject, "TUTORIAL17", lobby, "OnNewSearchByNoneSelectLandPosition");
 	}
 }

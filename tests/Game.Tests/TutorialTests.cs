@@ -300,3 +300,62 @@ public class HelperTutorialTests : IClassFixture<HelperTutorialFixture>
         Assert.Contains("Aide", Taps.Look());
     }
 }
+
+// The first new land (10301-10309): from the Lobby after the helpers to a land explored around the device (no location terms
+// asked inside the tutorial) and registered, then the world map at the next stage.
+public class LandTutorialFixture : TutorialFixture
+{
+    protected override int First { get { return 10301; } }
+
+    public LandTutorialFixture()
+    {
+        Input.location.isEnabledByUser = true;
+        Input.location.lastData = new LocationInfo { latitude = 37.5f, longitude = 127.25f };
+    }
+
+    protected override void Give(GameServer.Account account)
+    {
+        account.LordLevel = 3;
+        foreach (int stage in new[] { 10101, 10102, 10103 })
+        {
+            account.ClearedStages.Add(stage);
+            account.Stage(stage).ClearCount = 1;
+        }
+        Heroes(account, 1001, 1002, 1105);
+    }
+}
+
+public class LandTutorialTests : IClassFixture<LandTutorialFixture>
+{
+    readonly LandTutorialFixture mGame;
+
+    public LandTutorialTests(LandTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheLandTutorialExploresARegistersALandAndGoesToTheNextStage()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Free lands lie all around your home. Let us explore one and make it yours.", mGame.Dialog());
+        Assert.Equal("Tap here to go to your new lands.", mGame.Focus());
+        Assert.Equal("Tap here to explore the land around you.", mGame.Focus());
+        Assert.Equal("Your scouts are on their way.", mGame.Dialog());
+        mGame.WaitFor<cUIPopupNewLandRegister>(900);
+        Assert.Null(Object.FindObjectOfType(typeof(cTermsGPS)));
+        mGame.Tap("OnRegisterButton");
+        mGame.WaitFor<cUISelectMyLand>();
+        mGame.Tap("OnOccupy");
+        Assert.Equal("Your land will bring you gold and stones. Now head back to the world map: the next stage waits.", mGame.Dialog());
+        mGame.Completed(10307);
+        Assert.Single(mGame.Account.Lands);
+        mGame.Tap("doBack");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.LOBBY && Object.FindObjectOfType(typeof(cLobby)) != null, 900), Taps.Look());
+        mGame.Frames(30);
+        mGame.ToMap();
+        Assert.Equal("Tap the next stage.", mGame.Focus());
+        mGame.Completed(10309);
+        Assert.Equal("Riverlands 4", mGame.WaitFor<cUIStageInfo>().StageName.text.Split(new[] { " - " }, System.StringSplitOptions.None)[0]);
+    }
+}
