@@ -30,6 +30,7 @@ public static partial class Prefabs
 		foreach (string name in new[] { "Popup_ResultWin_Plunder_New", "Popup_ResultWin_Plunder_Occupat", "Popup_Result_Reclaim" })
 			Popup("UI/" + name, LandResult, typeof(cUINewLandResultPopup), typeof(Animation));
 		Popup("UI/Popup_ResultLose_Occupation", typeof(cGameResultPopupBase), typeof(Animation));
+		Popup("UI/Popup_Pause_NewLand", typeof(cUIPopupPause));
 
 		// Occupy: the search's range, then a land to occupy (its three buffs, five defenders, up to three lands near it, three
 		// buffs to buy); its stars and its gold cost each stand in a tag of their own, which the popup switches.
@@ -138,6 +139,8 @@ public static partial class Prefabs
 	{
 		cUIPlunderTargetInfo target = go.GetComponent<cUIPlunderTargetInfo>();
 		target.StartCostLabel.transform.parent = Child(go, "StartCost").transform;
+		// The plunder's start, its label the plunders left.
+		Target(target.StartRemainLabel.gameObject, "TUTORIAL19", target, "OnPlunder");
 		target.LandInfo = new cUIPlunderLandInfo[3];
 		target.HeroAttributes = new UISprite[5];
 		target.TargetTalents = new UILabel[3];

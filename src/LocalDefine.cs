@@ -803,7 +803,7 @@ public static class LocalDefine
 
 	/// <summary>
 	/// 영웅 상세 json 으로 영웅을 만든다. 영웅이 없거나 모르는 영웅 번호면 null.
-	/// is_user_side 가 false 면 적 영웅.
+	/// is_user_side 가 false 면 적 영웅. A hero with no number (one the client made, as a tutorial's defenders) is -1.
 	/// </summary>
 	public static cHeroInfo AddDetailHero(JsonData data, bool is_user_side = true)
 	{
@@ -813,7 +813,7 @@ public static class LocalDefine
 		if (form == null)
 			return null;
 
-		cHeroInfo hero = new cHeroInfo((int)data["mercenary_no"], form);
+		cHeroInfo hero = new cHeroInfo(data.ContainKey("mercenary_no") ? (int)data["mercenary_no"] : -1, form);
 		SyncHero(hero, data, is_user_side);
 		return hero;
 	}

@@ -30,7 +30,7 @@ public class tNewLandPostingHeroInfo
 		if (data.ContainKey("slot_no"))				slot_no = (int)data["slot_no"];
 		if (data.ContainKey("is_home_land"))		is_home_land = (int)data["is_home_land"] == 1;
 
-		if (data.ContainKey("mercenary_info_no") && data.ContainKey("mercenary_no"))
+		if (data.ContainKey("mercenary_info_no"))
 			heroInfoData = LocalDefine.AddDetailHero(data, false);
 	}
 

@@ -359,3 +359,76 @@ public class LandTutorialTests : IClassFixture<LandTutorialFixture>
         Assert.Equal("Riverlands 4", mGame.WaitFor<cUIStageInfo>().StageName.text.Split(new[] { " - " }, System.StringSplitOptions.None)[0]);
     }
 }
+
+// The plunder (10601-10607): from the Lobby once the sixth stage is won to the tutorial's plunder played to its result, which
+// opens the plunder and the pause in the new land's battles; then a plunder of another player's home land.
+public class PlunderTutorialFixture : TutorialFixture
+{
+    protected override int First { get { return 10601; } }
+
+    public PlunderTutorialFixture()
+    {
+        Input.location.isEnabledByUser = true;
+        Input.location.lastData = new LocationInfo { latitude = 37.5f, longitude = 127.25f };
+    }
+
+    protected override void Give(GameServer.Account account)
+    {
+        GameServer.Account rival = Register("Rival");
+        Heroes(rival, 1001, 1002);
+        rival.StoneStorage[70002] = 80;
+        rival.GoldStorage = 5000;
+        account.LordLevel = 5;
+        account.Gold = 10000;
+        for (int stage = 10101; stage <= 10106; stage++)
+        {
+            account.ClearedStages.Add(stage);
+            account.Stage(stage).ClearCount = 1;
+        }
+        Heroes(account, 1001, 1002, 1105);
+    }
+}
+
+public class PlunderTutorialTests : IClassFixture<PlunderTutorialFixture>
+{
+    readonly PlunderTutorialFixture mGame;
+
+    public PlunderTutorialTests(PlunderTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void ThePlunderTutorialPlaysItsPlunderAndOpensThePlunder()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Other lords keep stones in their lands. Let us go and take some.", mGame.Dialog());
+        Assert.Equal("Tap here to go to your new lands.", mGame.Focus());
+        Assert.Equal("My scouts found a land to plunder. Tap Plunder to see it.", mGame.Dialog());
+        mGame.Tap("OnPlunder");
+        Assert.Equal("Tap Plunder to attack.", mGame.Focus());
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000), Taps.Look());
+        Assert.Equal("Defeat the defenders to carry off their stones.", mGame.Dialog());
+        mGame.WaitFor<cUINewLandResultPopup>(9000);
+        Assert.Equal("Well plundered! From now on you may plunder the lands you find whenever you like.", mGame.Dialog());
+        mGame.Completed(10607);
+
+        // The plunder now searches the other players' home lands.
+        mGame.ToLobby();
+        mGame.Tap("OnNewLandButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.NEWLAND_LOBBY_NEW && Object.FindObjectOfType(typeof(cUIPlunderLobby)) != null, 3000), Taps.Look());
+        mGame.Frames(200);
+        mGame.Tap("OnPlunder");
+        var target = mGame.WaitFor<cUIPlunderTargetInfo>();
+        mGame.Frames(30);
+        Assert.Equal("Rival", target.UserName.text);
+        mGame.Tap("OnPlunder");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000), Taps.Look());
+        mGame.WaitFor<cUIBattleMain>();
+        mGame.Frames(60);
+        mGame.Tap("OnPauseButton");
+        mGame.WaitFor<cUIPopupPause>();
+        mGame.Tap("OnContinueButton");
+        Assert.Equal("Rival", mGame.WaitFor<cUINewLandResultPopup>(9000).LaneName.text);
+    }
+}
