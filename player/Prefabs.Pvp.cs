@@ -12,6 +12,7 @@ public static partial class Prefabs
 			cPopupPVPGetEnemyList list = go.GetComponent<cPopupPVPGetEnemyList>();
 			list.mEnemyLeader = Items<cPVPEnemyLeader>(go, "EnemyLeader", 3);
 			list.mEnemyPartyHero = Items<cPVPEnemyHero>(list.mEHeroGrid.gameObject, "EnemyHero", LocalDefine.PositionLength);
+			Target(list.mBattleStart.gameObject, "TUTORIAL23", list, "doStartPVP");
 		}, typeof(cPopupPVPGetEnemyList));
 		Popup("UI/Popup_PVPRankInfo", go => Row(go.GetComponent<cPopupPVPRankInfo>().RankInfoScrollView, typeof(cUIPVPRankInfoListItem)), typeof(cPopupPVPRankInfo));
 		Popup("UI/Popup_PVPHistory", go => Row(go.GetComponent<cPopupPVPHistory>().HistoryScrollView, typeof(cUIPVPHistoryListItem)), typeof(cPopupPVPHistory));
@@ -79,6 +80,14 @@ public static partial class Prefabs
 		HeroTeam(controller.TeamUI);
 		HeroRow(controller.HeroListUI.HeroListScrollView);
 		controller.HeroListUI.gameObject.AddComponent<Animation>();	// its multi-sale mode's animations
+	}
+
+	// The colosseum's team lobby: its start, its label the matches left today.
+	public static void ColosseumLobby(GameObject root)
+	{
+		TeamLobby(root);
+		cColosseum_New colosseum = root.GetComponent<cColosseum_New>();
+		Target(colosseum.MyRemainPVPCnt.gameObject, "TUTORIAL22", colosseum, "OnColosseumStartButton");
 	}
 
 	// The duel's loading screen (SceneLoaderColosseum, SceneLoaderEventPVP): each side's talent points (O, D, U).

@@ -25,9 +25,10 @@ public static partial class Prefabs
 		message.functionName = handler;
 	}
 
-	// The Lobby's buttons the tutorials point at: the world map's, the summon shop's, the new land's.
+	// The Lobby's buttons the tutorials point at: the world map's, the summon shop's, the new land's, the battles' (PvP).
 	public static void LobbyTargets(cLobby lobby)
 	{
+		Target(lobby.mBottom_RightButtonUI[cLobby.BOTTOM_RIGHT_UI_BATTLE], "TUTORIAL20", lobby, "OnPVPButton", lobby.mBottom_RightSpr[cLobby.BOTTOM_RIGHT_UI_BATTLE]);
 		Target(lobby.mBottom_LeftButtonUI[cLobby.BOTTOM_LEFT_UI_PLUNDER], "TUTORIAL07", lobby, "OnNewLandButton", lobby.mBottom_LeftSpr[cLobby.BOTTOM_LEFT_UI_PLUNDER]);
 		Target(lobby.mBottom_LeftButtonUI[cLobby.BOTTOM_LEFT_UI_SHOP], "TUTORIAL05", lobby, "OnSummonShop", lobby.mBottom_LeftSpr[cLobby.BOTTOM_LEFT_UI_SHOP]);
 		Target(lobby.mBottom_RightButtonUI[cLobby.BOTTOM_RIGHT_UI_PLAY], "TUTORIAL01", lobby, "doGoBattleField", lobby.mBottom_RightSpr[cLobby.BOTTOM_RIGHT_UI_PLAY]);

@@ -34,7 +34,7 @@ public static class Scenes
 		Scene(SceneLevel.HERO_MANAGEMENT, Prefabs.HeroManagement, typeof(cHeroManagement2D));
 		Scene(SceneLevel.FIELD, typeof(cBattleField));
 		Scene(SceneLevel.MISSION_LOBBY, Prefabs.MissionLobby, typeof(cMissionLobby));
-		Scene(SceneLevel.COLOSSEUM_LOBBY, Prefabs.TeamLobby, typeof(cColosseum_New));
+		Scene(SceneLevel.COLOSSEUM_LOBBY, Prefabs.ColosseumLobby, typeof(cColosseum_New));
 		Scene(SceneLevel.EVENT_PVP_LOBBY, Prefabs.EventPvpLobby, typeof(cEventPVPLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL_LOBBY, Prefabs.TeamLobby, typeof(cInfiniteOrdealLobby));
 		Scene(SceneLevel.INFINITE_CHALLENGE_LOBBY, Prefabs.TeamLobby, typeof(cInfiniteChallengeLobby));

@@ -50,6 +50,25 @@ public class TutorialFixture : LobbyFixture
         return Server.Game.FindAccount(nick);
     }
 
+    // A command of the account, as its own client would send it.
+    public LitJson.JsonData Call(GameServer.Account a, int cmd, params object[] parameters)
+    {
+        LitJson.JsonData request = GameServer.Json.Obj(parameters);
+        request["cmd"] = cmd;
+        request["user_no"] = a.UserNo;
+        request["session"] = a.Session;
+        return Answer(request);
+    }
+
+    // A battle until end(), at double speed (the player's choice).
+    public void Fight(System.Func<bool> end)
+    {
+        Assert.True(RunUntil(end, 6000, f =>
+        {
+            if (cBattleTimer.Speed == 0 && !cBattleTimer.LockSpeed && cBattleTimer.ElapseTime > 0 && Object.FindObjectOfType(typeof(cUIBattleMain)) != null) Taps.Tap("OnSpeedButton");
+        }), Taps.Look());
+    }
+
     LitJson.JsonData Answer(LitJson.JsonData request)
     {
         LitJson.JsonData reply;
@@ -430,5 +449,63 @@ public class PlunderTutorialTests : IClassFixture<PlunderTutorialFixture>
         mGame.WaitFor<cUIPopupPause>();
         mGame.Tap("OnContinueButton");
         Assert.Equal("Rival", mGame.WaitFor<cUINewLandResultPopup>(9000).LaneName.text);
+    }
+}
+
+// The colosseum (11101-11111): from the Lobby once the arena opens (lord level 8), through the colosseum (open to the tutorial
+// before its stage is), to the tutorial's match against its own rivals played to its end; then a match of the player who has
+// just finished it against another player, to its result.
+public class ColosseumTutorialFixture : TutorialFixture
+{
+    protected override int First { get { return 11101; } }
+
+    protected override void Give(GameServer.Account account)
+    {
+        GameServer.Account rival = Register("Rival");
+        rival.LordLevel = 8;
+        Heroes(rival, 1001, 1002);
+        Call(rival, ServerCmd.CLS_INFO);
+        account.LordLevel = 8;
+        Heroes(account, 1001, 1002, 1003, 1004, 1105);
+        foreach (GameServer.Account.Hero hero in account.Heroes) hero.Exp = 19000;
+    }
+}
+
+public class ColosseumTutorialTests : IClassFixture<ColosseumTutorialFixture>
+{
+    readonly ColosseumTutorialFixture mGame;
+
+    public ColosseumTutorialTests(ColosseumTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheColosseumTutorialPlaysItsMatchAndThenAMatchAgainstAnotherPlayerReachesItsResult()
+    {
+        mGame.ToLobby();
+        Assert.Equal("The arena is open: other lords wait to test your team. Open the battles against them and pick the colosseum.", mGame.Dialog());
+        Assert.Equal("Tap here for the battles against other lords.", mGame.Focus());
+        mGame.WaitFor<cUIChoicePVP>();
+        mGame.Tap("DoEnterPVP");
+        Assert.Equal("Your first team fights here. Win matches to climb the ranks.", mGame.Dialog());
+        Assert.Equal("Tap Start.", mGame.Focus());
+        Assert.Equal("Here are your rivals. Let us try the first one.", mGame.Dialog());
+        Assert.Equal("Tap Battle Start.", mGame.Focus());
+        Assert.Equal("Defeat their team! Your heroes fight on their own here.", mGame.Dialog());
+        mGame.Completed(11107);
+        mGame.Fight(() => Object.FindObjectOfType(typeof(cStoryDialogBox)) != null);
+        Assert.Equal("Well fought! From now on the rivals are real lords.", mGame.Dialog());
+        mGame.Completed(11111);
+        Assert.True(mGame.RunUntil(() => Object.FindObjectOfType(typeof(cColosseum_New)) != null, 3000), Taps.Look());
+        mGame.Frames(30);
+
+        mGame.Tap("OnColosseumStartButton");
+        var list = mGame.WaitFor<cPopupPVPGetEnemyList>();
+        mGame.Frames(30);
+        Assert.Equal("Rival", list.mEnemyNickname.text);
+        mGame.Tap("doStartPVP");
+        mGame.Fight(() => Object.FindObjectOfType(typeof(cUIColosseumWinPopup_New)) != null || Object.FindObjectOfType(typeof(cUIColosseumLosePopup_New)) != null);
+        Assert.True(mGame.Account.PvpWin + mGame.Account.PvpLose > 0);
     }
 }
