@@ -35,6 +35,7 @@ public class LobbyFixture : IDisposable
         cFieldData.mCurrentStageInfoNo = cFieldData.mHighestStageNo = 10101;
         cBattleField.mBattleWorldNo = 0;
         cBattleField.EnterType = default(cBattleField.eEnterType);
+        cColosseum_New.IsHaveEnemyList = false;     // the colosseum's opponents kept (a class before could leave its own)
         cNoticeNavigationManager.Instance.DestroyManager();     // the notices shown once a session
         GameInfo.Instance.Init();
         string first = Program.Prepare();
