@@ -23,6 +23,7 @@ public static partial class Prefabs
 				if (colosseum) Deep(ui.ColosseumInfo.gameObject, 1);	// its gauges' bars, wired inside
 				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");
 				ui.FriendMatchGaugeInfo.gameObject.SetActive(mode == "BattleUIFriendMatch");
+				if (mode == "BattleUIFriendMatch") Deep(ui.FriendMatchGaugeInfo.gameObject, 1);	// its HP bars, wired inside
 				ui.GuildBattleGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildBattle");
 				ui.GuildWarGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildWar");
 				ui.PlunderInfo.gameObject.SetActive(false);
@@ -104,7 +105,13 @@ public static partial class Prefabs
 			title.Missions = new cUIMissionTitle.ColorSet[(int)DataFormMission.EMissionType.Overkill - 1];
 			for (int i = 0; i < title.Missions.Length; i++) title.Missions[i] = new cUIMissionTitle.ColorSet { ColorSets = new cUIMissionTitle.WidgetColor[0] };
 		}, typeof(cUIMissionTitle), typeof(Animation));
-		Popup("UI/Popup_Pause_Mission", typeof(cUIPopupPause));
+		// The other modes' pauses (cUIBattleMain.GetPopupPrefab by core type): the same script, each with the exits of its mode.
+		foreach (string mode in new[] { "Mission", "Vs", "Friendvs", "Siege", "Raid", "Suppression", "Event_Myungkea", "FriendMatch", "InfiniteOrdeal",
+			"InfiniteChallenge", "NewLand", "EventPVP", "Guild_Struggle" })
+			Popup("UI/Popup_Pause_" + mode, typeof(cUIPopupPause));
+		// A mission's info (cUIMissionManager); the stage popup's chart of the attributes.
+		Popup("UI/Popup_Mission_info", typeof(cUIMissionInfoPopup));
+		Popup("UI/Popup_Attribute", typeof(cUIPopupAttribute));
 
 		// A stage battle's result: won (its three stars, a box for each reward), lost (a box for each reward already dropped); the
 		// lord's level-up.
@@ -129,6 +136,13 @@ public static partial class Prefabs
 			lose.SwitchButtons = Children(go, "SwitchButton", 2);
 		}, typeof(cUIMissionFailPopup), typeof(Animation));
 		Popup("UI/Popup_King_Levelup", typeof(cUILordLevelUp), typeof(Animation));
+		// What a won stage shows after its result: the first perfect clear's stars, a hero's max level reward, a field's last
+		// stage's reward (a daily field's, the world's), the helper offered as a friend.
+		Popup("UI/Popup_Perfect_Clear", typeof(cUIPerfectClearRewardNew), typeof(Animation));
+		Popup("UI/Popup_Max_Level_Reward", typeof(cUIMaxLevelReward), typeof(Animation));
+		Popup("UI/Popup_Day_Dungeon_Reward", typeof(cUIPopupRewardItem), typeof(Animation));
+		Popup("UI/Popup_Worldmap_Reward", typeof(cUIPopupWorldmapReward));
+		Popup("UI/Popup_Friend_Register", typeof(cPopupRecommendFriendAddAsk));
 		// A sweep's and a clear ticket's result: a row for each reward of the stages swept.
 		Popup("UI/Popup_Result_Sweep", go => RewardRows(go.GetComponent<cUIPopupForceClearResult>().RewardScrollView), typeof(cUIPopupForceClearResult), typeof(Animation));
 		Popup("UI/Popup_Result_Clear_Ticket", go => RewardRows(go.GetComponent<cUIPopupClearTicketResult>().RewardScrollView), typeof(cUIPopupClearTicketResult), typeof(Animation));
@@ -172,6 +186,8 @@ public static partial class Prefabs
 			Row(daily.mAppearEnemyScrollView, typeof(cUIStageInfoRewardHero));
 		}, typeof(cUIDailyDungeon), typeof(Animation));
 		Popup("UI/Popup_Auto_Misson_Setup", typeof(cMacroSetting));
+		// The daily field's play bought with stars once the free ones are used (cCommandFriendChoice.BattleStartNormal).
+		Popup("UI/Popup_Vip_Wastage", typeof(cUIPopupVIPWastage));
 		// The daily dungeon's team lobby: its info panel's five difficulty marks (the daily fields show the fourth, the others
 		// the fifth).
 		Scenes.Scene(SceneLevel.DAILY_DUNGEON_LOBBY, root =>

@@ -45,6 +45,13 @@ public static partial class Prefabs
 			touch.ItemCount = Items<UILabel>(go, "ItemCount", 1);
 		}, typeof(cUIInventoryItemTouchByHeroPiece));
 		Popup("UI/Popup_InventoryItemTouchByMaterialStrengthenStone", typeof(cUIInventoryItemTouchByMaterialStrengthenStone));
+		// A material: a row for each stage that drops it. A jewel.
+		Popup("UI/Popup_InventoryItemTouchByMaterialEquip", go => Row(go.GetComponent<cUIInventoryItemTouchByMaterialEquip>().mScrollView, typeof(cMonBookGetInfoBtn),
+			typeof(UIButton)), typeof(cUIInventoryItemTouchByMaterialEquip));
+		Popup("UI/Popup_InventoryItemTouchByJewel", typeof(cUIInventoryItemTouchByJewel));
+		// A piece's info (a long touch on a piece, a reward), its sockets shown for a friend's piece; a piece of the monster book.
+		Popup("UI/Popup_CommonEquipItemInfo", go => SlotInfo(go.GetComponent<cUICommonEquipItemInfo>().SlotInfo), typeof(cUICommonEquipItemInfo));
+		Popup("UI/Popup_MonBookEquipItemInfo", go => Deep(go, 1), typeof(cUIMonBookEquipItemPopup));
 
 		Prefab("UI/Popup_Equiment_Buildup", typeof(cPopupEquipBuildupPlay), typeof(UIPanel));
 
@@ -148,6 +155,7 @@ public static partial class Prefabs
 			equip.mHeroDetailEquip.mHeroDetailEquipEnchant = equip.mHeroDetailEquipEnchant;
 			Row(equip.mHeroDetailEquip.mScrollView, typeof(cEquipChoice_New));
 			Row(equip.mHeroDetailEquipEnchant.mBaseScrollView, typeof(cEquipBaseList));
+			MenuLock(equip.mProductEquipBtn, MakeEquipLock);
 		}, typeof(cPopupHeroDetailEquip));
 		Popup("UI/Popup_HeroDetailEquip_Upgrade", go =>
 		{
@@ -174,7 +182,12 @@ public static partial class Prefabs
 		UnityEngine.Object.DestroyImmediate(detail.mHeroDetailEquip.mHeroDetailEquipEnchant.gameObject);
 		detail.mHeroDetailEquip.mHeroDetailEquipEnchant = detail.mHeroDetailEquipEnchant;
 		Row(detail.mHeroDetailLayout.mScrollView, typeof(cHeroCompareList));
-		cUIStatusGraph graph = detail.mStatusGraph;
+		StatusGraph(detail.mStatusGraph);
+	}
+
+	// A stat graph: its five corners, and the line and point it draws at each.
+	static void StatusGraph(cUIStatusGraph graph)
+	{
 		graph.MaxPositions = Children(graph.gameObject, "Max", cUIStatusGraph.STATUS_COUNT).Select(c => c.transform).ToArray();
 		graph.TargetPrefab = Template(graph.transform, typeof(cUIStatusGraphTargetWidgets));
 		cUIStatusGraphTargetWidgets target = graph.TargetPrefab.GetComponent<cUIStatusGraphTargetWidgets>();

@@ -35,6 +35,17 @@ public static partial class Prefabs
 		}, typeof(cUIGuildRanking));
 		Prefab(RankRewardItem, typeof(cUIGuildRewardItemInfo));
 		Popup("UI/Popup_Guild_Levelup", typeof(cUIGuildLevelUpPopup));
+		// Today's attendance of the members: a row a member.
+		Popup("UI/Popup_Guild_Member_Board", go => Row(go.GetComponent<cUIGuildAttendanceMemberBoard>().ScrollView, typeof(cUIGuildAttendanceMemberListItem)),
+			typeof(cUIGuildAttendanceMemberBoard));
+		// A rank's rewards (the guild ranking's reward rows; the struggle's): a row a reward, its icon's atlas by kind.
+		foreach (string name in new[] { "Popup_GuildRewardDetail", "Popup_Guild_Struggle_Reward" })
+			Popup("UI/" + name, go =>
+			{
+				UIDraggablePanel2 list = go.GetComponent<cGuildRankingRewardPopup>().InfoScrollView;
+				Row(list, typeof(cGuildRewardDetailItem));
+				list.Template.GetComponent<cGuildRewardDetailItem>().Atlas = Items<UIAtlas>(list.Template, "Atlas", 3);
+			}, typeof(cGuildRankingRewardPopup));
 
 		// Raid weapons (catapults): a row a weapon of the table, each with its two stat lines; the question before making one; its receipt.
 		Popup("UI/Popup_WeaponMake", go =>
@@ -50,11 +61,34 @@ public static partial class Prefabs
 		}, typeof(cUIWeaponMakePopup));
 		Popup("UI/Popup_AskWeaponMake", typeof(cUIAskWeaponMake));
 		Popup("UI/Popup_Weapon_Receipt", typeof(cUIWeaponReceipt));
+		// A weapon made: its making's play, the weapon shown, the one received. The choice of a weapon before a raid (a row a weapon
+		// of the table, each with its two stat lines).
+		Popup("UI/Popup_Equiment_catapult", typeof(cPopupEquipCatapultMakingPlay));
+		Prefab("UI/Popup_GetCatapult", typeof(cGetCatapult));
+		Popup("UI/Popup_Weapon_Complete", typeof(cUIWeaponComplete));
+		Popup("UI/Popup_WeaponSelect", go =>
+		{
+			cUIWeaponSelectPopup select = go.GetComponent<cUIWeaponSelectPopup>();
+			select.Items = Items<cUIWeaponSelectListItem>(go, "Weapon", 3);
+			foreach (cUIWeaponSelectListItem item in select.Items)
+			{
+				item.DescParent = Children(item.gameObject, "Desc", 2);
+				item.DescPercent = Array.ConvertAll(item.DescParent, d => Child(d, "Percent").AddComponent<UILabel>());
+			}
+		}, typeof(cUIWeaponSelectPopup));
 
 		// The guild battle's result: a box a reward (a prefab of its own) and the clips it plays.
 		Prefab(BattleRewardBox, typeof(cUIGuildBattleRewardBox));
 		Popup("UI/Popup_Result_GuildBattle", go => go.GetComponent<cUIGuildBattlePopup>().ItemPrefab = Resources.Load<GameObject>(BattleRewardBox),
 			typeof(cUIGuildBattlePopup), typeof(Animation));
+		// The guild battle's rewards by the guild's score (a step each of its six); the guild war's result.
+		Popup("UI/Popup_guildbattle_Reward", go =>
+		{
+			cUIGuildBattleReward reward = go.GetComponent<cUIGuildBattleReward>();
+			reward.GuildBattleRewardInfo = new cUIGuildBattleRewardInfo[6];
+			SceneTable.FillPlaceholders(reward);
+		}, typeof(cUIGuildBattleReward));
+		Popup("UI/Popup_Result_GuildWar", typeof(cUIGuildWarPopup), typeof(Animation));
 
 		// Raids: a guild boss's call for guild points; the commands and the raid weapons before the battle (a row a weapon); the
 		// results of guild and nether raids with the three first ranks.
@@ -113,6 +147,35 @@ public static partial class Prefabs
 		}, typeof(cUIGuildStruggleTeamLobby));
 		Popup("UI/Popup_ResultWin_Struggle", typeof(cUIResultWinGuildStruggle), typeof(Animation));
 		Popup("UI/Popup_ResultLose_Struggle", typeof(cUIResultLoseGuildStruggle), typeof(Animation));
+		// A space of the guild's (its page's management, the map's and the field's own spaces): the castle's grade marks, the five
+		// defenders, the hired soldier, wired inside; the soldiers to hire (a row each). The castles' ranks (today's, yesterday's)
+		// and their rewards; the season's rewards received.
+		Popup("UI/Popup_GuildStruggle_City_Manager", go =>
+		{
+			cUIGuildStruggleSpaceManagement space = go.GetComponent<cUIGuildStruggleSpaceManagement>();
+			space.CastleGradeText = Children(go, "Grade", 3);
+			space.Heros = Items<cUIStruggleSpaceHeroInfo>(go, "Hero", 5);
+			Deep(space.Mercenary.gameObject, 1);
+		}, typeof(cUIGuildStruggleSpaceManagement));
+		Popup("UI/Popup_BuyMercenary_GuildStruggle", go => Row(go.GetComponent<cUIBuyMercenaryGuildStruggle>().ScrollView, typeof(cUIGuildStruggleMercenaryListItem)),
+			typeof(cUIBuyMercenaryGuildStruggle));
+		Popup("UI/Popup_Guild_Struggle_Ranking", go =>
+		{
+			cUIGuildStruggleRanking ranking = go.GetComponent<cUIGuildStruggleRanking>();
+			ranking.CityRankName = Items<UILabel>(go, "CityRankName", 2);
+			Rows(new[] { ranking.CityRankScrollView, ranking.YesterdayRankScrollView }, typeof(cUICityGuildRankListItem));
+		}, typeof(cUIGuildStruggleRanking));
+		Popup("UI/Popup_Guild_Struggle_Ranking_Reward", go => Row(go.GetComponent<cUIGuildStruggleRankingReward>().ScrollView, typeof(cUIGuildStruggleRankingRewardListItem)),
+			typeof(cUIGuildStruggleRankingReward));
+		Popup("UI/Popup_Guild_Struggle_Reward_Acquisition", go =>
+		{
+			cUIGuildStruggleRewardAcquistion rewards = go.GetComponent<cUIGuildStruggleRewardAcquistion>();
+			foreach (UIDraggablePanel2 list in new[] { rewards.IndividualRewardScrollView, rewards.GuildRewardScrollView })
+			{
+				Row(list, typeof(cUIRewardSystemDetailItem));
+				list.Template.GetComponent<cUIRewardSystemDetailItem>().Atlas = Items<UIAtlas>(list.Template, "Atlas", 3);
+			}
+		}, typeof(cUIGuildStruggleRewardAcquistion));
 		Popup("UI/Popup_Guild_Struggle_History", go =>
 		{
 			cUIGuildStruggleHistory history = go.GetComponent<cUIGuildStruggleHistory>();

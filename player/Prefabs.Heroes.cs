@@ -83,6 +83,7 @@ public static partial class Prefabs
 				Row(list, typeof(cHeroUpgradeBaseList));
 			Row(detail.mHeroDetailMaterialListUpgrade.mScrollView, typeof(cUIScrollItemHeroUpgrade));
 			Row(detail.mHeroLevelUpMaterialList.mScrollView, typeof(cUIScrollHeroHeroLevelUp));
+			MenuLock(detail.mProductEquipBtn, MakeEquipLock);
 		}, typeof(cHeroDetail));
 		Prefab("UI/Skill_LevelUpEffect");
 
@@ -103,8 +104,23 @@ public static partial class Prefabs
 			upgrade.mSuccessParent.AddComponent<Animation>();
 			Row(upgrade.mBaseScrollView, typeof(cHeroUpgradeBaseList));
 			Row(popup.mHeroDetailMaterialListUpgrade.mScrollView, typeof(cUIScrollItemHeroUpgrade));
+			// The hero detail it came from is set when the detail opens it (SetData); from the inventory there is none.
+			UnityEngine.Object.DestroyImmediate(popup.mMain.gameObject);
+			popup.mMain = null;
 		}, typeof(cPopupHeroDetailHeroUpgrade_New));
 		Popup("UI/Popup_HeroUpgrade_Warning", typeof(cUIAskHeroUpgradeWarning));
+		// The level-up's choice of the material heroes it fills in by itself: a check a grade.
+		Popup("UI/Popup_Multiple_Lv_Hero", go => go.GetComponent<cUIAutoRegisterLeveUpHero>().CheckGrade = Items<UIToggle>(go, "Grade", 6), typeof(cUIAutoRegisterLeveUpHero));
+		// A hero's info (a reward, an enemy, a defender): its stats and a tooltip a skill (the leader's, two actives, two passives).
+		Popup("UI/Popup_CommonHeroInfo", go =>
+		{
+			cUICommonHeroInfo info = go.GetComponent<cUICommonHeroInfo>();
+			info.ToolTipParents = Children(go, "ToolTip", 5);
+			info.ToolTipTitle = Items<UILabel>(go, "ToolTipTitle", 5);
+			info.ToolTips = Items<UILabel>(go, "ToolTipText", 5);
+		}, typeof(cUICommonHeroInfo));
+		// A story's dialogue (a temporary hero made leader, a stage's event, a tutorial).
+		Prefab("UI/Popup_StoryDialogBox", typeof(cStoryDialogBox));
 		Popup("UI/Popup_HeroDetailEvolution", go =>
 		{
 			Deep(go, 2);
@@ -228,6 +244,17 @@ public static partial class Prefabs
 		ui.ToolTipParents = Children(ui.gameObject, "ToolTip", 2);
 		ui.ToolTipTitle = Items<UILabel>(ui.gameObject, "ToolTipTitle", 2);
 		ui.ToolTips = Items<UILabel>(ui.gameObject, "ToolTipText", 2);
+	}
+
+	// The lock of equipment making (lock_menu_info 10, as the inventory's material asks it).
+	const int MakeEquipLock = 10;
+
+	// A menu button that its screen asks cLockMenuManager.IsLock(button) of: the lock's number and its mark.
+	static void MenuLock(GameObject button, int info_no)
+	{
+		cLockMenuComponent menu = button.AddComponent<cLockMenuComponent>();
+		menu.info_no = info_no;
+		menu.LockObject = Child(button, "Lock");
 	}
 
 	// A hero list's row: one tie mark per group kind (GroupTieType), each with a mark per other kind it is also in.

@@ -18,6 +18,28 @@ public static partial class Prefabs
 		Prefab(SortMenuItem, typeof(cUISortMenuItem));
 		Prefab(GroupTypeMenuItem, typeof(cUIGroupTypeMenuItem));
 
+		// A term's text (the terms' detail buttons).
+		Popup("UI/Popup_Terms_Text", typeof(cTermsDetail));
+		// The top bar's favourites: for each place the navigation goes (a favourite's number is its ENavigationInfo), a toggle that
+		// adds it to my favourites and a shortcut shown while it is one.
+		Popup("UI/Popup_Favorites", go =>
+		{
+			cUIFavoritePopup favorites = go.GetComponent<cUIFavoritePopup>();
+			cGotoNavigationManager.ENavigationInfo[] places = Array.FindAll((cGotoNavigationManager.ENavigationInfo[])Enum.GetValues(typeof(cGotoNavigationManager.ENavigationInfo)),
+				p => p != cGotoNavigationManager.ENavigationInfo.None);
+			cFavoriteListItem[] toggles = Items<cFavoriteListItem>(go, "Favorite", places.Length);
+			favorites.MyFavoriteItems = Items<cMyFavoriteListItem>(favorites.MyFavoriteGrid.gameObject, "MyFavorite", places.Length);
+			for (int i = 0; i < places.Length; i++)
+				toggles[i].mType = favorites.MyFavoriteItems[i].mType = (cFavoriteStorage.FavorateType)(int)places[i];
+		}, typeof(cUIFavoritePopup));
+		// A reward row's bundle: a row an item, its icon's atlas by kind (item, equipment, hero).
+		Popup("UI/Popup_RewardSystemDetail", go =>
+		{
+			UIDraggablePanel2 list = go.GetComponent<cUIRewardSystemDetail>().ScrollView;
+			Row(list, typeof(cUIRewardSystemDetailItem));
+			list.Template.GetComponent<cUIRewardSystemDetailItem>().Atlas = Items<UIAtlas>(list.Template, "Atlas", 3);
+		}, typeof(cUIRewardSystemDetail));
+
 		// The reward screen: a tab a reward kind (indexed by cPopupReward.EReward), each list with the row its build method reads.
 		Popup("UI/Popup_RewardSystem", go =>
 		{

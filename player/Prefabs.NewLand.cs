@@ -21,6 +21,16 @@ public static partial class Prefabs
 		Popup("UI/Popup_Plunder_Main_Lv_Up", typeof(cUIHomeLandLevelUP));
 		Popup("UI/Popup_Plunder_Search_Select", typeof(cUIPlunderSearchSelect));
 		Popup("UI/Popup_Terms_GPS", typeof(cTermsGPS));
+		// A land's new name; the home land's pieces for a resource (its three exchanges, each with its target and its lock).
+		Popup("UI/Popup_Plunder_LandName", typeof(cUIPopupNewLandNameChange));
+		Popup("UI/Popup_Inventory_Exchange_New", go =>
+		{
+			cUIPopupNewLandItemExchange exchange = go.GetComponent<cUIPopupNewLandItemExchange>();
+			exchange.ItemInfo = new cUIPopupNewLandItemExchange.cUINewlandItemExchageInfo[3];
+			exchange.ItemExchangeLock = new cUIPopupNewLandItemExchange.cItemLock[3];
+			exchange.ItemTargetInfo = new cUIPopupNewLandItemExchange.cUIExchangeTargetInfo[3];
+			SceneTable.FillPlaceholders(exchange);
+		}, typeof(cUIPopupNewLandItemExchange));
 
 		Popup("UI/Popup_Plunder_Lobby_Match", PlunderTarget, typeof(cUIPlunderTargetInfo));
 

@@ -23,6 +23,32 @@ public static partial class Prefabs
 			info.ItemPrefab = Template(info.Grid.transform, typeof(cUIFriendRaidRewardItem));
 		}, typeof(cUIFriendRaidRewardInfo));
 		Popup("UI/Popup_PVPRestartTime", typeof(cUIPVPRestartAsk));
+		// A raid's rewards in detail: a reward list (a guild battle's ranks, a land's rewards, a rank of a raid's rewards); the
+		// friend raid's three boss levels, a list each; a nether or guild raid's ranks with a tab of rewards for each of its four
+		// groups.
+		Popup("UI/Popup_FriendRaidRewardDetail", go => Row(go.GetComponent<cUIFriendRaidRewardDetail>().ScrollView, typeof(cUIFriendRaidRewardDetailItem)),
+			typeof(cUIFriendRaidRewardDetail));
+		Popup("UI/Popup_FriendRaidRewardDetail_New", go =>
+		{
+			cUIFriendRaidRewardDetailNew detail = go.GetComponent<cUIFriendRaidRewardDetailNew>();
+			int levels = cUIFriendRaidRewardDetailNew.MAX_REWARD_GROUP_COUNT;
+			detail.BossLevelCheck = Items<UIToggle>(go, "BossLevelCheck", levels);
+			detail.BossLevel = Items<UILabel>(go, "BossLevel", levels);
+			detail.Select = Children(go, "Select", levels);
+			detail.RewardScrollView = Items<UIDraggablePanel2>(go, "Rewards", levels);
+			Rows(detail.RewardScrollView, typeof(cUIFriendRaidRewardDetailItemNew));
+		}, typeof(cUIFriendRaidRewardDetailNew));
+		Popup("UI/Popup_FriendRaidRewardDetail_Boss", go =>
+		{
+			cUINetherRaidRewardDetail detail = go.GetComponent<cUINetherRaidRewardDetail>();
+			Row(detail.RankScrollView, typeof(cUINetherRaidRankingItem));
+			detail.TapParent = Children(go, "Tap", 4);
+			detail.TapName = Items<UILabel>(go, "TapName", 4);
+			detail.CheckTapName = Items<UILabel>(go, "CheckTapName", 4);
+			detail.RewardScrollView = new UIDraggablePanel2[4];
+			for (int i = 0; i < 4; i++) detail.RewardScrollView[i] = Items<UIDraggablePanel2>(detail.TapParent[i], "Rewards", 1)[0];
+			Rows(detail.RewardScrollView, typeof(cUINetherRaidRewardDetailItem));
+		}, typeof(cUINetherRaidRewardDetail));
 		// The result: the enemy's card and the player's (a loss shows the player's only).
 		Popup("UI/Popup_ResultWin_PVP_New", go => ResultCards(go.GetComponent<cUIColosseumWinPopup_New>(), 2), typeof(cUIColosseumWinPopup_New), typeof(Animation));
 		Popup("UI/Popup_ResultLose_PVP_New", go => ResultCards(go.GetComponent<cUIColosseumLosePopup_New>(), 1), typeof(cUIColosseumLosePopup_New), typeof(Animation));
@@ -69,6 +95,18 @@ public static partial class Prefabs
 			Prefab("UI/centertext/" + name, go => go.GetComponent<cUICenterTextBattleEndInfinite>().AnimName = "BattleEnd", typeof(cUICenterTextBattleEndInfinite), typeof(Animation));
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Ordeal", typeof(cUIInfiniteLosePopup), typeof(Animation));
 		Popup("UI/Popup_Infinity_Dungeon_ResultLose_Challenge", typeof(cUIInfiniteLosePopup), typeof(Animation));
+		// The challenge's floor rewards (its lobby's reward info) and a challenger's lord (the challenge's list).
+		Popup("UI/Popup_Reward_Info_Infinity", go => Row(go.GetComponent<cUIInfiniteTowerRewardInfo>().RewardScrollView, typeof(cInfiniteChallengeRewardListItem)),
+			typeof(cUIInfiniteTowerRewardInfo));
+		Popup("UI/Popup_CommonLordInfo", typeof(cUICommonLordInfo));
+		// The challenge's team lobby: the team (the host's wiring), its info panel's three rewards of the floor and the enemy's heroes.
+		Scenes.Scene(SceneLevel.INFINITE_CHALLENGE_LOBBY, root =>
+		{
+			TeamLobby(root);
+			cInfiniteChallengeLobbyInfo info = root.GetComponent<cInfiniteChallengeLobby>().InfiniteChallengeLobbyInfo;
+			info.Rewards = Items<cUIInfiniteTowerRewardItem>(info.gameObject, "Reward", 3);
+			Row(info.EnemyHeroListView, typeof(cUIInfiniteTowerChallengeEnemyInfo));
+		}, typeof(cInfiniteChallengeLobby));
 	}
 
 	// The event PvP's team lobby (scene EventPVPLobby): its team and its list of every hero of the account.

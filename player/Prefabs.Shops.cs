@@ -87,12 +87,14 @@ public static partial class Prefabs
 			hero.CurrStatus = Items<UILabel>(go, "CurrStatus", 5);
 			hero.mHeroUpgradeAni.AddComponent<Animation>();	// the strengthen result's "upgrade"
 		}, typeof(cRoulleteCharacter));
-		Popup("UI/Popup_RoulleteEquip", go =>
-		{
-			cRoulleteEquip equip = go.GetComponent<cRoulleteEquip>();
-			equip.mStates = Items<UILabel>(go, "State", 10);
-			equip.mSlots = Children(go, "Slot", 2);
-		}, typeof(cRoulleteEquip));
+		// A piece summoned (the summon's play; a card of the ten opened again, with no effect).
+		foreach (string name in new[] { "Popup_RoulleteEquip", "Popup_RoulleteEquip_NoneEffect" })
+			Popup("UI/" + name, go =>
+			{
+				cRoulleteEquip equip = go.GetComponent<cRoulleteEquip>();
+				equip.mStates = Items<UILabel>(go, "State", 10);
+				equip.mSlots = Children(go, "Slot", 2);
+			}, typeof(cRoulleteEquip));
 		// Eleven cards: ten summons and one more.
 		Popup("UI/Popup_HeroCardTen", go =>
 		{

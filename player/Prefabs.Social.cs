@@ -23,6 +23,24 @@ public static partial class Prefabs
 			UnityEngine.Object.DestroyImmediate(back.mPrefab);
 			back.mPrefab = Resources.Load<GameObject>(ReturnDay);
 		}, typeof(cUIAttendanceReturn));
+		// The new player's attendance: a day's slot (a prefab of its own) copied for each day.
+		Prefab(NewDay, go => Deep(go, Levels + 1), typeof(cAttendanceDailyItem));
+		Popup("UI/Popup_Attendance_Daily", go =>
+		{
+			cAttendanceDaily daily = go.GetComponent<cAttendanceDaily>();
+			UnityEngine.Object.DestroyImmediate(daily.mPrefab);
+			daily.mPrefab = Resources.Load<GameObject>(NewDay);
+		}, typeof(cAttendanceDaily));
+		// What a chat line opens: the piece or the hero another player obtained, the lord who wrote it (chat popups of their own).
+		Popup("UI/Popup_EquipItemInfo", go => Deep(go, 1), typeof(cUISimpleEquipInfo));
+		Popup("UI/Popup_Hero_Info", go =>
+		{
+			cUISimpleHeroInfo info = go.GetComponent<cUISimpleHeroInfo>();
+			info.ToolTipParents = Children(go, "ToolTip", 5);
+			info.ToolTipTitle = Items<UILabel>(go, "ToolTipTitle", 5);
+			info.ToolTips = Items<UILabel>(go, "ToolTipText", 5);
+		}, typeof(cUISimpleHeroInfo));
+		Popup("UI/Popup_Infinity_Friend_Info", typeof(cUISimpleLordInfo));
 
 		// Mailbox: one list per tab, a row's reward icon atlas by kind (item, equip); the reward popup its rewards open.
 		Popup("UI/Popup_Message", go =>
@@ -34,6 +52,14 @@ public static partial class Prefabs
 			}
 		}, typeof(cUIMessage));
 		Popup("UI/Popup_Reward_Get", typeof(cUIPopupRewardItem), typeof(Animation));
+		// Several rewards at once: four on a page.
+		Popup("UI/Popup_Reward_Get_2", go =>
+		{
+			cUIRewardGetMulti multi = go.GetComponent<cUIRewardGetMulti>();
+			multi.RewardItemParents = Children(go, "Reward", 4);
+			multi.RewardItems = new cUIRewardGetMulti.RewardItem[4];
+			SceneTable.FillPlaceholders(multi);
+		}, typeof(cUIRewardGetMulti));
 		// Friends: four tab panels with their buttons; the friends list (with its sort menu), the invitations, recommendations and
 		// search results lists; the search box's label.
 		Popup("UI/Popup_LobbyFriends", go =>
@@ -103,9 +129,10 @@ public static partial class Prefabs
 			popup.mAtlas = Items<UIAtlas>(go, "Atlas", 2);
 			Row(popup.mScrollView, typeof(cUISimpleRewardInfo));
 		}, typeof(cUIPopupSimpleRewardAlram));
+		MonBookPopups();
 	}
 
-	const string ReturnDay = "cUIAttendanceReturn.mPrefab";
+	const string ReturnDay = "cUIAttendanceReturn.mPrefab", NewDay = "cAttendanceDaily.mPrefab";
 
 	// The lobby's locked menus (cLobby.LockMenu): a lock component, with its mark, on each menu whose handler checks a lock
 	// (the lock_menu_info numbers cLobby's handlers ask of cLockMenuManager).
@@ -134,5 +161,22 @@ public static partial class Prefabs
 			SceneTable.FillPlaceholders(button.AddComponent<cUIMonBookEquipItemButton>());
 		Row(book.mSetScrollView, typeof(cUIMonBookSetItem));
 		book.mSetScrollView.Template.GetComponent<cUIMonBookSetItem>().mImgBtnReward.gameObject.AddComponent<BoxCollider>();
+	}
+
+	// The monster book's popups (a hero of the book, the hero lists, the combo sets, the evolution's materials): a hero's detail
+	// (its info, its stat graph; its model is made at run time), the stages that give it, its line of evolution (a box of
+	// materials between two heroes, a name under each: prefabs of their own).
+	static void MonBookPopups()
+	{
+		Popup("UI/Popup_MonBookDetail", go =>
+		{
+			Deep(go, 1);
+			StatusGraph(go.GetComponent<cUIMonBookDetail>().mStatusGraph);
+		}, typeof(cUIMonBookDetail));
+		Popup("UI/Popup_MonBookHeroGetInfo", go => Row(go.GetComponent<cMonBookHeroGetInfoPopup>().mScrView, typeof(cMonBookGetInfoBtn), typeof(UIButton)),
+			typeof(cMonBookHeroGetInfoPopup));
+		Popup("UI/Popup_MonBookHeroEvolution", go => Deep(go, 1), typeof(cUIMonBookHeroEvolution));
+		Prefab("UI/EvoInfoBoxs", go => Deep(go, Levels + 1), typeof(cEvoInfoBox));
+		Prefab("UI/EvoNameGrade", typeof(cEvoNameGrade));
 	}
 }
