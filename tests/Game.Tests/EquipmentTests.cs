@@ -163,6 +163,19 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
     }
 
     [Fact]
+    public void InventoryJewelIsShownAndTakenToTheHeroesToSetIt()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowJewel");
+        TapRow<cUIInventoryListItem>(r => r.ItemInfo.mItemInfoNo == EquipmentFixture.Ruby, "OnClickItem");
+        cUIInventoryItemTouchByJewel touch = mGame.WaitFor<cUIInventoryItemTouchByJewel>();
+        Assert.Equal("Ruby", touch.Name.text);
+        Assert.Equal(mGame.Account.ItemOf(EquipmentFixture.Ruby).Count.ToString(), touch.Count.text);
+        mGame.Tap("DoInstallJewel");
+        mGame.WaitFor<cUIHeroManagement>();
+    }
+
+    [Fact]
     public void InventoryExchangesShardsForAStone()
     {
         OpenInventory();

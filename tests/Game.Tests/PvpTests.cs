@@ -258,6 +258,30 @@ public class PvpTests : IClassFixture<PvpFixture>
     }
 
     [Fact]
+    public void OrdealBattleIsLeftFromItsPause()
+    {
+        int floor = mGame.Account.OrdealStage;
+        mGame.Tap("OnTowerButton");
+        mGame.Tap("OnOrdealButton");
+        mGame.WaitFor<cPopupInfiniteTowerOrdealList>();
+        mGame.Frames(30);
+        mGame.Tap("OnSelectRewardOrdeal");
+        mGame.Tap("OnReadyButton");
+        mGame.WaitFor<cInfiniteOrdealLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.Tap("doBattleStart");
+        Assert.True(mGame.RunUntil(() => Find<cUIBattleMain>() != null && cBattleTimer.ElapseTime > 0, 3000), Taps.Look());
+        mGame.Tap("OnPauseButton");
+        mGame.WaitFor<cUIPopupPause>();
+        mGame.Tap("OnInfiniteOrdealButton");
+        var list = mGame.WaitFor<cPopupInfiniteTowerOrdealList>(3000);
+        mGame.Frames(30);
+        Assert.Equal(floor + DataString.Get("UI_DOOR_GATEWAY"), list.MyBestDoor.text);
+    }
+
+    [Fact]
     public void ChallengeFloorIsClearedAndTheNextFloorShown()
     {
         int floor = mGame.Account.ChallengeStage;
@@ -266,8 +290,9 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.WaitFor<cPopupInfiniteTowerChallengeList>();
         mGame.Frames(30);
         mGame.Tap("OnReadyButton");
-        mGame.WaitFor<cInfiniteChallengeLobby>();
+        var lobby = mGame.WaitFor<cInfiniteChallengeLobby>();
         mGame.Frames(30);
+        Assert.Equal("-" + GlobalData.Instance.NeedAP, lobby.NeedAP.text);    // the lobby's start ran past the floor's rewards
         mGame.Tap("OnStartButton");
         Fight(() => LobbyFixture.Scene == SceneLevel.INFINITE_CHALLENGE && Find<cPopupInfiniteTowerChallengeList>() != null);
         var list = mGame.WaitFor<cPopupInfiniteTowerChallengeList>();
