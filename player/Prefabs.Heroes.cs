@@ -70,13 +70,7 @@ public static partial class Prefabs
 			cHeroDetail detail = go.GetComponent<cHeroDetail>();
 			UnityEngine.Object.DestroyImmediate(detail.mActor.gameObject);
 			detail.mActor = null;
-			// The skill tab: a button, a full level-up button, its effects and a reach label a skill slot.
-			cUIHeroDetailSkill skill = detail.mHeroDetailInfo.mHeroDetailSkill;
-			GameObject skills = skill.gameObject;
-			skill.FullLevelUpButton = Children(skills, "FullLevelUpButton", LocalDefine.HERO_SKILL_SLOT_MAX);
-			skill.FullTouchEffect = Children(skills, "FullTouchEffect", LocalDefine.HERO_SKILL_SLOT_MAX);
-			skill.LevelUpGageEffect = Children(skills, "LevelUpGageEffect", LocalDefine.HERO_SKILL_SLOT_MAX);
-			skill.lbl_SkillDistance = Items<UILabel>(skills, "SkillDistance", LocalDefine.HERO_SKILL_SLOT_MAX);
+			SkillTab(detail.mHeroDetailInfo.mHeroDetailSkill);
 			foreach (cUIHeroDetailHeroList list in new[] { detail.mHeroDetailHeroList, detail.mHeroDetailHeroListEvolution, detail.mHeroDetailHeroListLimitBreak, detail.mHeroDetailHeroListMerge })
 				Row(list.mScrollView, typeof(cHeroChoiceBig));
 			foreach (UIDraggablePanel2 list in new[] { detail.mHeroDetailHeroUpgrade_New.mBaseScrollView, detail.mHeroDetailHeroEvolution.mBaseScrollView, detail.mHeroDetailHeroMerge.mBaseScrollView })
@@ -244,6 +238,17 @@ public static partial class Prefabs
 		ui.ToolTipParents = Children(ui.gameObject, "ToolTip", 2);
 		ui.ToolTipTitle = Items<UILabel>(ui.gameObject, "ToolTipTitle", 2);
 		ui.ToolTips = Items<UILabel>(ui.gameObject, "ToolTipText", 2);
+	}
+
+	// A hero's skill tab (the hero detail's, the monster book's): a button, a full level-up button, its effects and a reach label a
+	// skill slot.
+	static void SkillTab(cUIHeroDetailSkill skill)
+	{
+		GameObject skills = skill.gameObject;
+		skill.FullLevelUpButton = Children(skills, "FullLevelUpButton", LocalDefine.HERO_SKILL_SLOT_MAX);
+		skill.FullTouchEffect = Children(skills, "FullTouchEffect", LocalDefine.HERO_SKILL_SLOT_MAX);
+		skill.LevelUpGageEffect = Children(skills, "LevelUpGageEffect", LocalDefine.HERO_SKILL_SLOT_MAX);
+		skill.lbl_SkillDistance = Items<UILabel>(skills, "SkillDistance", LocalDefine.HERO_SKILL_SLOT_MAX);
 	}
 
 	// The lock of equipment making (lock_menu_info 10, as the inventory's material asks it).

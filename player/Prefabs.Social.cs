@@ -164,14 +164,16 @@ public static partial class Prefabs
 	}
 
 	// The monster book's popups (a hero of the book, the hero lists, the combo sets, the evolution's materials): a hero's detail
-	// (its info, its stat graph; its model is made at run time), the stages that give it, its line of evolution (a box of
+	// (its info with its skill tab, its stat graph; its model is made at run time), the stages that give it, its line of evolution (a box of
 	// materials between two heroes, a name under each: prefabs of their own).
 	static void MonBookPopups()
 	{
 		Popup("UI/Popup_MonBookDetail", go =>
 		{
-			Deep(go, 1);
-			StatusGraph(go.GetComponent<cUIMonBookDetail>().mStatusGraph);
+			Deep(go, 2);
+			cUIMonBookDetail detail = go.GetComponent<cUIMonBookDetail>();
+			StatusGraph(detail.mStatusGraph);
+			SkillTab(detail.mMonBookHeroDetail.mHeroSkill);
 		}, typeof(cUIMonBookDetail));
 		Popup("UI/Popup_MonBookHeroGetInfo", go => Row(go.GetComponent<cMonBookHeroGetInfoPopup>().mScrView, typeof(cMonBookGetInfoBtn), typeof(UIButton)),
 			typeof(cMonBookHeroGetInfoPopup));
