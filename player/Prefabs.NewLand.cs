@@ -10,11 +10,18 @@ public static partial class Prefabs
 		Popup("UI/Popup_Plunder_Ax", typeof(cUINewlandAxReward));
 		// The battles' history, and the damage report of those lost: each row a battle (a plunder's five kinds of pieces).
 		Popup("UI/Popup_Plunder_DamgeHistory", go => HistoryRow(go.GetComponent<cUIPopupNewLandDamageHistory>().HistoryScrollView), typeof(cUIPopupNewLandDamageHistory));
-		Popup("UI/Popup_Plunder_History", go => HistoryRow(go.GetComponent<cUIPopupNewLandHistory>().HistoryScrollView), typeof(cUIPopupNewLandHistory));
-		// The hot lands: each row a land with its three buffs.
+		Popup("UI/Popup_Plunder_History", go =>
+		{
+			cUIPopupNewLandHistory history = go.GetComponent<cUIPopupNewLandHistory>();
+			HistoryRow(history.HistoryScrollView);
+			Tabs(history, 2, history.PlunderButton, history.OccupyButton);
+		}, typeof(cUIPopupNewLandHistory));
+		// The hot lands: each row a land with its three buffs; the landmark and rare tabs.
 		Popup("UI/Popup_Plunder_Hot_Land", go =>
 		{
-			UIDraggablePanel2 list = go.GetComponent<cUIPopupNewLandHotList>().HotScrollView;
+			cUIPopupNewLandHotList hot = go.GetComponent<cUIPopupNewLandHotList>();
+			Tabs(hot, 1, hot.LandMarkButton, hot.RareButton);
+			UIDraggablePanel2 list = hot.HotScrollView;
 			Row(list, typeof(cUINewLandHotListItem));
 			list.Template.GetComponent<cUINewLandHotListItem>().BuffInfo = Items<cUILandBuffInfo>(list.Template, "Buff", 3);
 		}, typeof(cUIPopupNewLandHotList));
@@ -149,6 +156,17 @@ public static partial class Prefabs
 		target.UIEventPlunderInfo.LevelObject = new GameObject[5];
 		SceneTable.FillPlaceholders(target);
 		Deep(go, Levels + 1);
+	}
+
+	// A popup's tabs: toggles of one group, the first on, each change calling the popup's OnChangeTab.
+	static void Tabs(MonoBehaviour popup, int group, params UIToggle[] tabs)
+	{
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			tabs[i].group = group;
+			tabs[i].startsActive = i == 0;
+			tabs[i].onChange.Add(new EventDelegate(popup, "OnChangeTab"));
+		}
 	}
 
 	static void HistoryRow(UIDraggablePanel2 list)

@@ -58,6 +58,8 @@ public static partial class Prefabs
 			cUINormalChat chat = go.GetComponent<cChat_New>().NormalChat;
 			Row(chat.ChatView, typeof(cChattingLine_New));
 			Row(chat.NoticeView, typeof(cChattingLine_New));
+			// The full view's channel field: the number submitted is the channel joined.
+			Child(chat.gameObject, "ChannelInput").AddComponent<UIInput>().onSubmit.Add(new EventDelegate(chat, "OnChannelChange"));
 		}, typeof(cChat_New));
 
 		// Tutorial

@@ -1,7 +1,11 @@
-// A player's taps, as the screen would give them: "tap NAME" calls the handler NAME on the front screen, "type TEXT" fills its
-// input field, "look" prints it. The front screen is the popup opened last that is still active, else the scene's controllers.
+// A player's taps, as the screen would give them: "tap NAME [N]" touches the N-th object of the front screen holding NAME (a
+// button, toggle or field whose NGUI event is wired to NAME, else a script with the handler NAME), "type [#N] TEXT" fills its
+// N-th input field, "look [NAME]" prints it (or the objects holding NAME, numbered, with their texts). The front screen is
+// the popup opened last that is still active, else the scene's controllers; the screens outside both (the chat the game keeps
+// over every scene) stand behind them.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -19,11 +23,14 @@ public static class Taps
 		return PopupBase.PopupStack.Where(p => p != null && p.gameObject.activeInHierarchy).ToList();
 	}
 
-	// The front screen: the popup opened last, else the scene's root objects (those carrying a scene controller).
+	// The front screen: the popup opened last, else the scene's root objects (those carrying a scene controller); then the
+	// screens outside both.
 	public static List<GameObject> Front()
 	{
 		List<PopupBase> popups = Popups();
-		return popups.Count > 0 ? new List<GameObject> { popups[0].gameObject } : SceneRoots();
+		List<GameObject> front = popups.Count > 0 ? new List<GameObject> { popups[0].gameObject } : SceneRoots();
+		front.AddRange(Others());
+		return front;
 	}
 
 	static List<GameObject> SceneRoots()
@@ -33,39 +40,88 @@ public static class Taps
 		return scenes.Count > 0 ? scenes : roots;
 	}
 
-	// Calls the handler on the front screen (its scripts, then those of its children), else on the screens behind it, as a
-	// button of that screen would; false when no screen has it.
-	public static bool Tap(string name)
+	// The screens that are neither a popup of the stack nor a scene's: the outermost panels outside them (the chat's window).
+	static List<GameObject> Others()
+	{
+		List<Transform> known = Popups().Select(p => p.transform).Concat(SceneRoots().Select(go => go.transform)).ToList();
+		return UnityEngine.Object.FindObjectsOfType(typeof(UIPanel)).Cast<UIPanel>().Select(p => p.gameObject)
+			.Where(go => Above(go.transform.parent).All(t => t.GetComponent<UIPanel>() == null) && !Above(go.transform).Any(known.Contains)).ToList();
+	}
+
+	static IEnumerable<Transform> Above(Transform t)
+	{
+		for (; t != null; t = t.parent) yield return t;
+	}
+
+	// Every screen a tap can reach: the active popups, the one opened last first, then the scene's, then the others.
+	static List<GameObject> Screens()
 	{
 		List<GameObject> screens = Popups().Select(p => p.gameObject).ToList();
 		screens.AddRange(SceneRoots());
-		foreach (GameObject screen in screens)
-			foreach (MonoBehaviour mb in screen.GetComponentsInChildren<MonoBehaviour>())
-			{
-				MethodInfo m = Handler(mb.GetType(), name);
-				if (m == null) continue;
-				object[] args = m.GetParameters().Length == 0 ? null : new object[] { mb.gameObject };
-				try { m.Invoke(mb, args); }
-				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-				return true;
-			}
-		return false;
+		screens.AddRange(Others());
+		return screens;
 	}
 
-	// Puts the text into the front screen's first active input field; false when it has none.
-	public static bool Type(string text)
+	// The objects of a screen that hold NAME, in the screen's order: those whose NGUI event is wired to NAME (a button's message
+	// or onClick, a toggle's onChange, a field's onSubmit), else those whose scripts have the handler NAME.
+	static List<GameObject> Holders(GameObject screen, string name)
 	{
-		foreach (GameObject screen in Front())
+		List<GameObject> all = screen.GetComponentsInChildren<Transform>().Select(t => t.gameObject).ToList();
+		List<GameObject> wired = all.Where(go => Wired(go).Contains(name)).ToList();
+		return wired.Count > 0 ? wired : all.Where(go => go.GetComponents<MonoBehaviour>().Any(mb => Handler(mb.GetType(), name) != null)).ToList();
+	}
+
+	// The handlers an object's NGUI events name.
+	static IEnumerable<string> Wired(GameObject go)
+	{
+		return go.GetComponents<UIButtonMessage>().Select(m => m.functionName)
+			.Concat(go.GetComponents<UIButton>().SelectMany(b => b.onClick.Select(d => d.methodName)))
+			.Concat(go.GetComponents<UIToggle>().SelectMany(t => t.onChange.Select(d => d.methodName)))
+			.Concat(go.GetComponents<UIInput>().SelectMany(i => i.onSubmit.Select(d => d.methodName)));
+	}
+
+	// Touches the N-th object holding the handler on the front screen, else on the screens behind it, as a finger would: a field
+	// wired to it is submitted (UIInput's own submit), another wired object gets NGUI's click (OnClick), else its script's
+	// handler is called (with the object, where it takes one); false when no screen has N of them.
+	public static bool Tap(string name, int n = 1)
+	{
+		foreach (GameObject screen in Screens())
 		{
-			UIInput input = screen.GetComponentsInChildren<UIInput>().FirstOrDefault();
-			if (input == null) continue;
-			input.value = text;
+			List<GameObject> holders = Holders(screen, name);
+			if (holders.Count == 0) continue;
+			if (n < 1 || n > holders.Count) return false;
+			GameObject go = holders[n - 1];
+			UIInput input = go.GetComponents<UIInput>().FirstOrDefault(i => i.onSubmit.Any(d => d.methodName == name));
+			if (input != null) input.Submit();
+			else if (Wired(go).Contains(name)) go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			else
+			{
+				MonoBehaviour mb = go.GetComponents<MonoBehaviour>().First(s => Handler(s.GetType(), name) != null);
+				MethodInfo m = Handler(mb.GetType(), name);
+				try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[] { go }); }
+				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+			}
 			return true;
 		}
 		return false;
 	}
 
-	// What the front screen shows: its scripts, the texts of its labels and the handlers a tap can name.
+	// The front screen's active input fields, in its order.
+	static List<UIInput> Fields()
+	{
+		return Front().SelectMany(screen => screen.GetComponentsInChildren<UIInput>()).ToList();
+	}
+
+	// Puts the text into the front screen's N-th input field (as look numbers them); false when it has none such.
+	public static bool Type(string text, int n = 1)
+	{
+		List<UIInput> fields = Fields();
+		if (n < 1 || n > fields.Count) return false;
+		fields[n - 1].value = text;
+		return true;
+	}
+
+	// What the front screen shows: its scripts, the texts of its labels, its input fields and the handlers a tap can name.
 	public static string Look()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -73,12 +129,31 @@ public static class Taps
 		{
 			MonoBehaviour[] scripts = screen.GetComponentsInChildren<MonoBehaviour>();
 			sb.AppendLine("screen: " + screen.name + " [" + string.Join(", ", screen.GetComponents<MonoBehaviour>().Select(s => s.GetType().Name)) + "]");
-			List<string> texts = screen.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)).Distinct().ToList();
+			List<string> texts = Texts(screen);
 			if (texts.Count > 0) sb.AppendLine("  texts: " + string.Join(" | ", texts));
-			List<string> handlers = scripts.SelectMany(s => Handlers(s.GetType())).Distinct().ToList();
+			List<string> handlers = scripts.SelectMany(s => Handlers(s.GetType())).Concat(scripts.SelectMany(s => Wired(s.gameObject))).Distinct().ToList();
 			if (handlers.Count > 0) sb.AppendLine("  taps: " + string.Join(" ", handlers));
 		}
+		List<UIInput> fields = Fields();
+		if (fields.Count > 0) sb.AppendLine("  fields: " + string.Join(" | ", fields.Select((f, i) => "#" + (i + 1) + " " + f.name + " \"" + f.value + "\"")));
 		return sb.ToString();
+	}
+
+	// The objects holding NAME on the first screen that has any, numbered as "tap NAME N" takes them, with their own texts.
+	public static string Look(string name)
+	{
+		foreach (GameObject screen in Screens())
+		{
+			List<GameObject> holders = Holders(screen, name);
+			if (holders.Count > 0)
+				return string.Join("\n", holders.Select((go, i) => (i + 1) + ". " + go.name + ": " + string.Join(" | ", Texts(go))));
+		}
+		return "no screen has the handler " + name;
+	}
+
+	static List<string> Texts(GameObject go)
+	{
+		return go.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)).Distinct().ToList();
 	}
 
 	// A handler: a method of the game's own classes with no parameter or one GameObject (the tapped button), not a Unity message.
@@ -106,13 +181,28 @@ public static class Taps
 	// One line of the player's input; returns what to print.
 	public static string Line(string line)
 	{
-		line = line.Trim();
-		if (line.StartsWith("tap "))
-			return Tap(line.Substring(4).Trim()) ? null : "no screen has the handler " + line.Substring(4).Trim();
-		if (line.StartsWith("type "))
-			return Type(line.Substring(5)) ? null : "the screen has no input field";
-		if (line == "look")
-			return null;
-		return "commands: tap NAME, type TEXT, look";
+		string[] words = line.Trim().Split(new[] { ' ' }, 2);
+		string rest = words.Length > 1 ? words[1].Trim() : "";
+		int n = 1;
+		if (words[0] == "tap" && rest.Length > 0)
+		{
+			string[] parts = rest.Split(' ');
+			if (parts.Length == 2 && !int.TryParse(parts[1], NumberStyles.None, CultureInfo.InvariantCulture, out n)) n = 0;
+			return Tap(parts[0], n) ? null : "no screen has " + (parts.Length == 2 ? parts[1] + " objects holding " : "the handler ") + parts[0];
+		}
+		if (words[0] == "type" && words.Length > 1)
+		{
+			string text = words[1];
+			if (text.StartsWith("#"))
+			{
+				string[] parts = text.Substring(1).Split(new[] { ' ' }, 2);
+				if (!int.TryParse(parts[0], NumberStyles.None, CultureInfo.InvariantCulture, out n)) n = 0;
+				text = parts.Length > 1 ? parts[1] : "";
+			}
+			return Type(text, n) ? null : "the screen has no input field #" + n;
+		}
+		if (words[0] == "look")
+			return rest.Length == 0 ? null : Look(rest);
+		return "commands: tap NAME [N], type [#N] TEXT, look [NAME]";
 	}
 }

@@ -4,13 +4,15 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+// A copied object keeps the handlers named by target and method (its copy's own target), as Unity's serializer keeps them.
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	Callback mCallback;
-	MonoBehaviour mTarget;
-	string mMethodName;
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
 
 	public EventDelegate(Callback call) { mCallback = call; }
 
@@ -19,6 +21,9 @@ public class EventDelegate
 		mTarget = target;
 		mMethodName = methodName;
 	}
+
+	// The name of the method it calls.
+	public string methodName { get { return mCallback != null ? mCallback.Method.Name : mMethodName; } }
 
 	public void Execute()
 	{

@@ -1,4 +1,5 @@
-// Replacement of NGUI's UIToggle, UIInput, UIProgressBar and UISlider: they keep their value and call onChange when it changes.
+// Replacement of NGUI's UIToggle, UIInput, UIProgressBar and UISlider: they keep their value and call onChange when it changes
+// (toggles of a group turn each other off).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,6 +8,8 @@ public class UIToggle : MonoBehaviour
 	public static UIToggle current;
 
 	public bool startsActive;
+	// Toggles of one group (not 0) are tabs: the one turned on turns the others off, and a click can't turn it off.
+	public int group;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mValue;
@@ -15,7 +18,7 @@ public class UIToggle : MonoBehaviour
 	public bool value
 	{
 		get { return mStarted ? mValue : startsActive; }
-		set { if (mStarted) Set(value, true); else startsActive = value; }
+		set { if (!mStarted) startsActive = value; else if (group == 0 || value) Set(value, true); }
 	}
 
 	// The game's own: sets the value without calling onChange.
@@ -40,6 +43,9 @@ public class UIToggle : MonoBehaviour
 	void Set(bool state, bool notify)
 	{
 		if (mValue == state) return;
+		if (state && group != 0)
+			foreach (UIToggle other in FindObjectsOfType(typeof(UIToggle)))
+				if (other != this && other.group == group) other.Set(false, notify);
 		mValue = state;
 		if (!notify) return;
 		UIToggle before = current;

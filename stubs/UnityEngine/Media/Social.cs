@@ -1,4 +1,4 @@
-// Stand-in for Unity's Social API: the default platform signs in at once with a stable local id.
+// Stand-in for Unity's Social API: the default platform signs in at once with the install's local id (made once, kept in its prefs).
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -22,7 +22,16 @@ namespace UnityEngine.SocialPlatforms
     {
         class LocalUser : ILocalUser
         {
-            public string id { get { return "local_" + Environment.UserName; } }
+            // Each install (its persistent/ folder) is its own player: its id is made at the first sign-in and kept in its prefs.
+            public string id
+            {
+                get
+                {
+                    string id = PlayerPrefs.GetString("local_user_id");
+                    if (id.Length == 0) PlayerPrefs.SetString("local_user_id", id = "local_" + Guid.NewGuid().ToString("N"));
+                    return id;
+                }
+            }
             public bool authenticated { get; private set; }
             public void Authenticate(Action<bool> callback)
             {
