@@ -146,7 +146,7 @@ public static class Taps
 		{
 			List<GameObject> holders = Holders(screen, name);
 			if (holders.Count > 0)
-				return string.Join("\n", holders.Select((go, i) => (i + 1) + ". " + go.name + ": " + string.Join(" | ", Texts(go))));
+				return string.Join("\n", holders.Select((go, i) => (i + 1) + ". " + go.name + (go.GetComponents<UIToggle>().Any(t => t.value) ? " (on)" : "") + ": " + string.Join(" | ", Texts(go))));
 		}
 		return "no screen has the handler " + name;
 	}

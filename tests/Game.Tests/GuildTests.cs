@@ -102,7 +102,7 @@ public class GuildTests : IClassFixture<GuildFixture>
         cUIGuildLobby lobby = GuildCentre();
         mGame.Tap("OnMakeTab");
         Assert.True(Taps.Type("Knights"));
-        lobby.MakeGuildDescription.value = "We ride at dawn";
+        Assert.True(Taps.Type("We ride at dawn", 2));
         mGame.Tap("OnSelectGuildMark");
         mGame.Tap("OnItemSelect");
         mGame.Tap("OnGuildCreate");
@@ -127,8 +127,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 
         GuildCentre();
         Assert.True(Taps.Type("Wol"));
-        UnityEngine.Object.FindObjectsOfType(typeof(UIInput)).Cast<UIInput>().First(i => i.value == "Wol").Submit();
-        mGame.Frames(30);
+        mGame.Tap("OnGuildSearchSubmit");
         Assert.Contains("Wolves", Taps.Look());
         mGame.Tap("OnInfoButton");
         cUIGuildInfo info = mGame.WaitFor<cUIGuildInfo>();
@@ -173,7 +172,7 @@ public class GuildTests : IClassFixture<GuildFixture>
         lobby.ManageDescription.value = "Friendly folk";
         mGame.Tap("OnGuildDescription");
         mGame.Tap("OnGuildTypeSelectionParent");
-        lobby.JoinTypeSelection[1].SendMessage("OnClick");
+        Assert.True(Taps.Tap("OnGuildTypeSelectionChange", 2));
         mGame.Frames(30);
 
         Assert.Equal("Raid at nine", lobby.InfoNotice.text);
