@@ -30,7 +30,10 @@ public static partial class Prefabs
 			cFavoriteListItem[] toggles = Items<cFavoriteListItem>(go, "Favorite", places.Length);
 			favorites.MyFavoriteItems = Items<cMyFavoriteListItem>(favorites.MyFavoriteGrid.gameObject, "MyFavorite", places.Length);
 			for (int i = 0; i < places.Length; i++)
+			{
 				toggles[i].mType = favorites.MyFavoriteItems[i].mType = (cFavoriteStorage.FavorateType)(int)places[i];
+				toggles[i].name = favorites.MyFavoriteItems[i].name = places[i].ToString();
+			}
 		}, typeof(cUIFavoritePopup));
 		// A reward row's bundle: a row an item, its icon's atlas by kind (item, equipment, hero).
 		Popup("UI/Popup_RewardSystemDetail", go =>
