@@ -345,6 +345,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         TapRow<cUIRecipeListItem>(r => r.RecipeData != null && r.RecipeData.equip_make_info_no == 8104, "OnSetRecipe");
         mGame.Tap("OnProductJewelStone", 60);
         cUIPopupRewardItem made = mGame.WaitFor<cUIPopupRewardItem>(300);
+        Assert.Equal("Ruby x1", made.mLblDesc.text);	// one jewel, its item_amount 1
         Assert.Equal(rubies + 1, mGame.Account.ItemOf(EquipmentFixture.Ruby).Count);
         Assert.Equal(ore - 2, mGame.Account.ItemOf(EquipmentFixture.Ore).Count);
         Assert.Equal(gold - 300, mGame.Account.Gold);

@@ -605,7 +605,7 @@ public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
         // The battle simulated, sent, then shown (cGuildStruggleBCLoader) to its result.
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 3000), "no battle:\n" + Taps.Look());
         var win = mGame.WaitFor<cUIResultWinGuildStruggle>(6000);
-        Assert.Equal("Stonekeep UI_TEXT_GUILD_STRUGGLE_SPACE 1", win.CastleSpaceName.text);
+        Assert.Equal("Stonekeep space 1", win.CastleSpaceName.text);
         GameServer.StruggleSpace held = mGame.Server.Game.StruggleSpaces.Single();
         Assert.Same(mGame.Account, held.Holder);
         Assert.Equal(new[] { 1001, 1 }, new[] { held.CastleNo, held.SpaceNum });

@@ -116,7 +116,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         mGame.Tap("OnTalentItemClick");
         mGame.Tap("OnUpgradeTalent");
         mGame.Tap("OkClick");
-        Assert.Contains("UI_TALENT_POPUP_SAVE_DESC", Taps.Look());
+        Assert.Contains("The talents were saved.", Taps.Look());
         var saved = mGame.Account.Talents.Single();
         Assert.Equal(new[] { 2, 1, 2 }, new[] { saved.Section, saved.InfoNo, saved.Count });
         Assert.Contains("2/5", Texts(talent));

@@ -122,7 +122,7 @@ public class ShopTests : IClassFixture<ShopFixture>
         mGame.Change(a => a.ShopBuys[30402] = 1);
         mGame.TapRow(30402, "doBuyShopItem");
         mGame.Tap("OkClick");
-        Assert.Contains(DataString.Get("NETWORK_ERROR_NOTICE"), Taps.Look());
+        Assert.Contains("Network error | You have bought as many as you can.", Taps.Look());	// net_desc_info's text of the purchase's 414
         mGame.Tap("OkClick");	// the refusal goes on the network queue only when the player has read it
 
         Assert.Equal(stars, Stars);

@@ -62,9 +62,9 @@ public class SocialTests : IClassFixture<SocialFixture>
         mGame.WaitFor<cUIMessage>();
         mGame.Frames(30);
         cUIMessageListItem gift = Row<cUIMessageListItem>(r => r.mMessageItem.msg == "A gift");
-        Assert.Equal("x200", gift.mRewardCount.text);
+        Assert.Equal("x2", gift.mRewardCount.text);
         gift.SendMessage("doClick");
-        Assert.Contains("Skill Scroll x2", mGame.WaitFor<cUIPopupRewardItem>().mLblDesc.text);
+        Assert.Equal("Skill Scroll x2", mGame.WaitFor<cUIPopupRewardItem>().mLblDesc.text);	// two scrolls, not two times an amount
         Assert.Equal(scrolls + 2, Count(20002));
         Assert.DoesNotContain(mGame.Account.Mails, m => m.Msg == "A gift");
 
@@ -278,7 +278,7 @@ public class SocialTests : IClassFixture<SocialFixture>
         mGame.Tap("doHero");
         Row<cUIAchieveListItem>(r => r.mAchieveItem.Name == "A Small Company").SendMessage("doClick");
         mGame.Frames(30);
-        Assert.Contains("UI_TEXT_NO_COMPLETE_ACHIEVE", Taps.Look());
+        Assert.Contains("No achievement is complete yet.", Taps.Look());
         Assert.False(mGame.Account.AchieveLevels.ContainsKey(20));
     }
 
@@ -450,7 +450,7 @@ public class SocialTests : IClassFixture<SocialFixture>
         Assert.Equal(new[] { 2, 3 }, mGame.Account.EventRewards.OrderBy(x => x).ToArray());
         Assert.Contains(mGame.Account.Mails, m => m.InfoNo == 20001 && m.Count == 2);
         Assert.Contains(mGame.Account.Mails, m => m.InfoNo == 20002 && m.Count == 2);
-        Assert.Contains("UI_LABEL_ACHIEVE_CONFIRM", Taps.Look());
+        Assert.Contains("The reward was received.", Taps.Look());
         // Level 5 is not reached, and level 3's is taken: the client's 401.
         Assert.Equal(401, Me().Send(ServerCmd.RECEIVE_EVENT_REARD, "attendance_type", 5, "idx", 5).Status);
         Assert.Equal(401, Me().Send(ServerCmd.RECEIVE_EVENT_REARD, "attendance_type", 5, "idx", 3).Status);
