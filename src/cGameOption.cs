@@ -710,7 +710,7 @@ public class cGameOption : PopupBase
 
 	private void doHungryApp()
 	{
-		Popup.Show("UI_POPUP_COMING_SOON");
+		Popup.Show(DataString.Get("UI_POPUP_COMING_SOON"));
 	}
 
 	private void doFaceBook()

@@ -138,7 +138,7 @@ public class cInfiniteChallengeLobby : cUIHeroManagementBaseByScene
 		}
 		if (this.IsInfiniteChallengeRestriction())
 		{
-			Popup.Show("UI_TEXT_INFINITE_CHALLENGE_RESTRICTION_BATTLE_START");
+			Popup.Show(DataString.Get("UI_TEXT_INFINITE_CHALLENGE_RESTRICTION_BATTLE_START"));
 			return;
 		}
 		// Too little AP opens the AP charge shop instead of starting.

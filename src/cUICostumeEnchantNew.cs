@@ -297,7 +297,7 @@ public class cUICostumeEnchantNew : PopupBase {
         // sees the charge popup and not the limit notice.
         if (mMyCostume.enchant_cnt >= 5)
         {
-            Popup.Show("UI_TITLE_NOTICE", "UI_TEXT_ERROR_COSTUME_ENCHANT_MAX", Popup.Type.OK);
+            Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_ERROR_COSTUME_ENCHANT_MAX"), Popup.Type.OK);
             return;
         }
         

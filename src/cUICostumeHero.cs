@@ -279,7 +279,7 @@ public class cUICostumeHero : PopupRootType {
 		if (!IsPossibleBuyCostume())
 			return;
 
-		Popup.Show("UI_TEXT_COSTUME", DataString.Get("UI_TEXT_COSTUME_BUY_ASK", "<>NAME<>", mCostumeList[mSelectIndex].costume_name), Popup.Type.YESNO)
+		Popup.Show(DataString.Get("UI_TEXT_COSTUME"), DataString.Get("UI_TEXT_COSTUME_BUY_ASK", "<>NAME<>", mCostumeList[mSelectIndex].costume_name), Popup.Type.YESNO)
 			.clickOk = delegate {
 				// The index is read again when Yes is tapped, not when the popup opened.
 				cCostumeManager.Instance.QueryBuyCostume(mCostumeList[mSelectIndex].costume_info_no,
@@ -457,7 +457,7 @@ public class cUICostumeHero : PopupRootType {
 
 		// 강화 횟수 최대 ==> 경고 알림
 		if (costumeData.enchant_cnt >= 5) { 
-			Popup.Show("UI_TITLE_NOTICE", "UI_TEXT_ERROR_COSTUME_ENCHANT_MAX", Popup.Type.OK);
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_ERROR_COSTUME_ENCHANT_MAX"), Popup.Type.OK);
 			return;
 		}
 		

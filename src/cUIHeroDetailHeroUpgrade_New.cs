@@ -395,7 +395,7 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
         List<cItemInfo> stone_info_list = GlobalData.Instance.UserInfo.GetItemListByItemType(cItemInfo.EItemType.STRENGTHEN_STONE);
         if (stone_info_list.Count == 0)
         {
-            Popup.Show("UI_TITLE_NOTICE", "UI_TEXT_EQUIP_HEROUPGRADE_DSC", Popup.Type.OK);
+            Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_EQUIP_HEROUPGRADE_DSC"), Popup.Type.OK);
             return;
         }
 

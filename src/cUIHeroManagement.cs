@@ -326,7 +326,7 @@ public class cUIHeroManagement : PopupRootType
 		//제한
 		if (IsInfiniteChallengeRestriction() == true)
 		{
-			Popup.Show("UI_TEXT_INFINITE_CHALLENGE_RESTRICTION_BATTLE_START");
+			Popup.Show(DataString.Get("UI_TEXT_INFINITE_CHALLENGE_RESTRICTION_BATTLE_START"));
 			return;
 		}
 
