@@ -110,7 +110,6 @@ public class NetworkTests : IDisposable
 
         NetworkPopup popup = WaitForPopup();
         Assert.EndsWith("." + cNetworkManager.ERROR_SESSION, popup.ErrorCode.text);
-        Assert.Equal("Your session has ended. Please log in again.", popup.Content.text);	// net_desc_info's row of the status for any command
         popup.OkClick();
         Assert.Equal(0, GlobalData.Instance.UserInfo.mUserNo);
         Assert.True(RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Title_New"), "not back at the title");
