@@ -163,6 +163,19 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
     }
 
     [Fact]
+    public void InventoryJewelIsShownAndTakenToTheHeroesToSetIt()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowJewel");
+        TapRow<cUIInventoryListItem>(r => r.ItemInfo.mItemInfoNo == EquipmentFixture.Ruby, "OnClickItem");
+        cUIInventoryItemTouchByJewel touch = mGame.WaitFor<cUIInventoryItemTouchByJewel>();
+        Assert.Equal("Ruby", touch.Name.text);
+        Assert.Equal(mGame.Account.ItemOf(EquipmentFixture.Ruby).Count.ToString(), touch.Count.text);
+        mGame.Tap("DoInstallJewel");
+        mGame.WaitFor<cUIHeroManagement>();
+    }
+
+    [Fact]
     public void InventoryExchangesShardsForAStone()
     {
         OpenInventory();
@@ -345,6 +358,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         TapRow<cUIRecipeListItem>(r => r.RecipeData != null && r.RecipeData.equip_make_info_no == 8104, "OnSetRecipe");
         mGame.Tap("OnProductJewelStone", 60);
         cUIPopupRewardItem made = mGame.WaitFor<cUIPopupRewardItem>(300);
+        Assert.Equal("Ruby x1", made.mLblDesc.text);	// one jewel, its item_amount 1
         Assert.Equal(rubies + 1, mGame.Account.ItemOf(EquipmentFixture.Ruby).Count);
         Assert.Equal(ore - 2, mGame.Account.ItemOf(EquipmentFixture.Ore).Count);
         Assert.Equal(gold - 300, mGame.Account.Gold);
