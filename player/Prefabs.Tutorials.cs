@@ -1,15 +1,25 @@
-// The tutorials' screens: the step overlay (cUITutorial) and the guide focus (cUIGuideFocus), each a UI root of its own, and the dialog box a dialog step opens (cStoryDialogBox). The buttons the steps
-// point at carry the tag the step names on their image, and a collider and message under it as the screen's button has, so that
-// a tap on the step's target (cUITutorialClickEvent) goes on to the button's own handler.
+// The tutorials' screens: the step overlay (cUITutorial) and the guide focus (cUIGuideFocus), each a UI root of its own, and the
+// dialog box a dialog step opens (cStoryDialogBox), each a panel over the screens. The buttons the steps point at carry the tag
+// the step names on their image, and a collider and message under it as the screen's button has, so that a tap on the step's
+// target (cUITutorialClickEvent) goes on to the button's own handler.
 using UnityEngine;
 
 public static partial class Prefabs
 {
 	static partial void FillTutorials()
 	{
-		Prefab("UI/Popup_Tutorial", typeof(cUITutorial), typeof(UIRoot));
-		Prefab("UI/Popup_GuideFocus", typeof(cUIGuideFocus), typeof(UIRoot));
-		Prefab("UI/Popup_StoryDialogBox", typeof(cStoryDialogBox));
+		// The step's text by its target shows with the focus.
+		Prefab("UI/Popup_Tutorial", go =>
+		{
+			cUITutorial ui = go.GetComponent<cUITutorial>();
+			ui.FocusText.transform.parent = ui.FocusTextBG.transform.parent = ui.Panel_Focus.transform;
+		}, typeof(cUITutorial), typeof(UIRoot), typeof(UIPanel));
+		Prefab("UI/Popup_GuideFocus", go =>
+		{
+			cUIGuideFocus ui = go.GetComponent<cUIGuideFocus>();
+			ui.FocusText.transform.parent = ui.FocusTextBG.transform.parent = ui.Panel_Focus.transform;
+		}, typeof(cUIGuideFocus), typeof(UIRoot), typeof(UIPanel));
+		Prefab("UI/Popup_StoryDialogBox", typeof(cStoryDialogBox), typeof(UIPanel));
 	}
 
 	// A button a step points at: its image (a new one where the screen keeps none) tagged for the step (or as the screen's code
@@ -25,9 +35,15 @@ public static partial class Prefabs
 		message.functionName = handler;
 	}
 
-	// The Lobby's buttons the tutorials point at: the world map's, the summon shop's, the new land's, the battles' (PvP).
+	// The Lobby's buttons the tutorials point at: the world map's, the summon shop's, the new land's, the battles' (PvP), the zoom,
+	// the monster book's, the achievements', the guild's and the heroes'.
 	public static void LobbyTargets(cLobby lobby)
 	{
+		Target(lobby.mZoomInOutBoxCollider.gameObject, "TUTORIAL24", lobby, "doZoomInOrOut");
+		Target(lobby.mBottom_LeftButtonUI[cLobby.BOTTOM_LEFT_UI_MONBOOK], "TUTORIAL28", lobby, "doMonBook", lobby.mBottom_LeftSpr[cLobby.BOTTOM_LEFT_UI_MONBOOK]);
+		Target(lobby.mBottom_LeftButtonUI[cLobby.BOTTOM_LEFT_UI_ACHIEVE], "TUTORIAL29", lobby, "doAchievement", lobby.mBottom_LeftSpr[cLobby.BOTTOM_LEFT_UI_ACHIEVE]);
+		Target(lobby.mRightButtonUI[cLobby.RIGHT_UI_GUILD], "TUTORIAL30", lobby, "doGuild", lobby.mRightSpr[cLobby.RIGHT_UI_GUILD]);
+		Target(lobby.mBottom_LeftButtonUI[cLobby.BOTTOM_LEFT_UI_HERO], "TUTORIAL31", lobby, "doHero", lobby.mBottom_LeftSpr[cLobby.BOTTOM_LEFT_UI_HERO]);
 		Target(lobby.mBottom_RightButtonUI[cLobby.BOTTOM_RIGHT_UI_BATTLE], "TUTORIAL20", lobby, "OnPVPButton", lobby.mBottom_RightSpr[cLobby.BOTTOM_RIGHT_UI_BATTLE]);
 		Target(lobby.mBottom_LeftButtonUI[cLobby.BOTTOM_LEFT_UI_PLUNDER], "TUTORIAL07", lobby, "OnNewLandButton", lobby.mBottom_LeftSpr[cLobby.BOTTOM_LEFT_UI_PLUNDER]);
 		Target(lobby.mBottom_LeftButtonUI[cLobby.BOTTOM_LEFT_UI_SHOP], "TUTORIAL05", lobby, "OnSummonShop", lobby.mBottom_LeftSpr[cLobby.BOTTOM_LEFT_UI_SHOP]);

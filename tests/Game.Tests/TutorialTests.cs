@@ -7,10 +7,31 @@ using Xunit;
 // would: a dialog step's own next, a focus step's target (the button the step points at, through cUITutorialClickEvent).
 public class TutorialFixture : LobbyFixture
 {
-    // The class's first tutorial: those before it are done (a test's own call at register), as the player would have done them.
+    // The class's first tutorial: those before it are done (a test's own call at register), as the player would have done them;
+    // or the class's own tutorials (Open): all the others are done.
     protected virtual int First { get { return 0; } }
+    protected virtual int[] Open { get { return null; } }
 
-    protected override IEnumerable<int> Done { get { return base.Done.Where(n => n < First); } }
+    protected override IEnumerable<int> Done { get { return Open != null ? base.Done.Except(Open) : base.Done.Where(n => n < First); } }
+
+    // The stages won, from Riverlands 1 to the one given (Riverlands, then Pinewood).
+    public static void Cleared(GameServer.Account account, int last)
+    {
+        foreach (int stage in new[] { 10101, 10102, 10103, 10104, 10105, 10106, 10107, 10108, 10201, 10202 })
+        {
+            if (stage > last) break;
+            account.ClearedStages.Add(stage);
+            account.Stage(stage).ClearCount = 1;
+        }
+    }
+
+    // A guide step: the text it shows by the button it points at (the player taps on when ready).
+    public string Guide()
+    {
+        cUIGuideFocus guide = null;
+        Assert.True(RunUntil(() => (guide = (cUIGuideFocus)Object.FindObjectOfType(typeof(cUIGuideFocus))) != null && guide.FocusText.text != ""), Taps.Look());
+        return guide.FocusText.text;
+    }
 
     // The running tutorial's overlay, once its step has started.
     public cUITutorial Overlay()
@@ -507,5 +528,177 @@ public class ColosseumTutorialTests : IClassFixture<ColosseumTutorialFixture>
         mGame.Tap("doStartPVP");
         mGame.Fight(() => Object.FindObjectOfType(typeof(cUIColosseumWinPopup_New)) != null || Object.FindObjectOfType(typeof(cUIColosseumLosePopup_New)) != null);
         Assert.True(mGame.Account.PvpWin + mGame.Account.PvpLose > 0);
+    }
+}
+
+// The single tutorials: the Lobby's zoom (205); the strong hero lent, first in the hero list (708, 906, 1006) as the stages are
+// won.
+public class SingleTutorialFixture : TutorialFixture
+{
+    protected override int[] Open { get { return new[] { 205, 708, 906, 1006 }; } }
+
+    protected override void Give(GameServer.Account account)
+    {
+        Cleared(account, 10106);
+        Heroes(account, 1001, 1002, 1105);
+    }
+}
+
+public class SingleTutorialTests : IClassFixture<SingleTutorialFixture>
+{
+    readonly SingleTutorialFixture mGame;
+
+    public SingleTutorialTests(SingleTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheLobbysZoomAndTheLentHerosTutorialsEachShowOnce()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Your heroes wait in your lands. Zoom in to see them up close.", mGame.Dialog());
+        Assert.Equal("Tap here to zoom in or out.", mGame.Focus());
+        mGame.Completed(205);
+        foreach (var line in new[] { new { No = 708, Text = "Hana stands first in your list: a strong hero lent to you while your own heroes grow." },
+            new { No = 906, Text = "Keep Hana in your team for the hard stages; she leaves once your lands are safe." },
+            new { No = 1006, Text = "Your own heroes are catching up with Hana. Train them well." } })
+        {
+            mGame.Frames(60);
+            mGame.Tap("doHero");
+            Assert.Equal(line.Text, mGame.Dialog());
+            mGame.Completed(line.No);
+            Assert.Equal(-999, mGame.WaitFor<cUIHeroManagementHeroList>().HeroItemList[0].Target.GetComponent<cUIHeroManagementHeroListItem>().Hero.hero_no);
+            mGame.ToLobby();
+        }
+        mGame.Tap("doHero");
+        mGame.Frames(60);
+        Assert.Null(Object.FindObjectOfType(typeof(cStoryDialogBox)));
+    }
+}
+
+// The road's tutorials (105, 107, 109, 110): each from the Lobby (a dialog, or a guide to a menu) to the world map's next stage.
+public abstract class RoadTutorialFixture : TutorialFixture
+{
+    protected abstract int Won { get; }
+    protected virtual int Level { get { return 5; } }
+
+    protected override void Give(GameServer.Account account)
+    {
+        account.LordLevel = Level;
+        Cleared(account, Won);
+        Heroes(account, 1001, 1002, 1105);
+    }
+
+    // From the Lobby to the stage the map's step points at: the stage's name as its popup shows it.
+    public string ToStage(string focus)
+    {
+        ToMap();
+        Assert.Equal(focus, Focus());
+        return WaitFor<cUIStageInfo>().StageName.text.Split(new[] { " - " }, System.StringSplitOptions.None)[0];
+    }
+}
+
+public class Road105Fixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 10501, 10504 }; } }
+    protected override int Won { get { return 10104; } }
+}
+
+public class Road107Fixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 10701, 10704 }; } }
+    protected override int Won { get { return 10108; } }
+}
+
+public class Road109Fixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 10901, 10904 }; } }
+    protected override int Won { get { return 10201; } }
+}
+
+public class Road110Fixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 11001, 11004 }; } }
+    protected override int Won { get { return 10202; } }
+}
+
+public class RoadTutorialTests : IClassFixture<Road105Fixture>
+{
+    readonly Road105Fixture mGame;
+
+    public RoadTutorialTests(Road105Fixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheRoadTutorialLeadsToRiverlands5()
+    {
+        mGame.ToLobby();
+        Assert.Equal("The road goes on: Riverlands 5 waits for your team.", mGame.Dialog());
+        Assert.Equal("Tap here to open the world map.", mGame.Focus());
+        mGame.Tap("OnMission");
+        Assert.Equal("Tap the next stage.", mGame.Focus());
+        Assert.Equal("Riverlands 5", mGame.WaitFor<cUIStageInfo>().StageName.text.Split(new[] { " - " }, System.StringSplitOptions.None)[0]);
+        mGame.Completed(10504);
+    }
+}
+
+public class MonsterBookTutorialTests : IClassFixture<Road107Fixture>
+{
+    readonly Road107Fixture mGame;
+
+    public MonsterBookTutorialTests(Road107Fixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheMonsterBooksGuideThenPinewood1()
+    {
+        mGame.ToLobby();
+        Assert.Equal("The monster book keeps every hero and foe you have met, and rewards full sets.", mGame.Guide());
+        mGame.Completed(10701);
+        Assert.Equal("Pinewood 1", mGame.ToStage("Riverlands is free. Tap the first stage of Pinewood."));
+        mGame.Completed(10704);
+    }
+}
+
+public class AchievementTutorialTests : IClassFixture<Road109Fixture>
+{
+    readonly Road109Fixture mGame;
+
+    public AchievementTutorialTests(Road109Fixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheAchievementsGuideThenPinewood2()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Achievements reward what you have done. Claim them here.", mGame.Guide());
+        Assert.Equal("Pinewood 2", mGame.ToStage("Tap the next stage."));
+        mGame.Completed(10904);
+    }
+}
+
+public class HeroGuideTutorialTests : IClassFixture<Road110Fixture>
+{
+    readonly Road110Fixture mGame;
+
+    public HeroGuideTutorialTests(Road110Fixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheHeroesGuideThenPinewood1Again()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Your heroes grow with every battle. See them and their teams here.", mGame.Guide());
+        Assert.Equal("Pinewood 1", mGame.ToStage("Pinewood still has rewards for you. Tap a stage."));
+        mGame.Completed(11004);
     }
 }
