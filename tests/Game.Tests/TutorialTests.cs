@@ -528,6 +528,12 @@ public class ColosseumTutorialTests : IClassFixture<ColosseumTutorialFixture>
         mGame.Tap("doStartPVP");
         mGame.Fight(() => Object.FindObjectOfType(typeof(cUIColosseumWinPopup_New)) != null || Object.FindObjectOfType(typeof(cUIColosseumLosePopup_New)) != null);
         Assert.True(mGame.Account.PvpWin + mGame.Account.PvpLose > 0);
+
+        // Back on the road.
+        mGame.ToLobby();
+        mGame.ToMap();
+        Assert.Equal("The road waits too. Tap a stage.", mGame.Focus());
+        mGame.Completed(11123);
     }
 }
 
@@ -700,5 +706,162 @@ public class HeroGuideTutorialTests : IClassFixture<Road110Fixture>
         Assert.Equal("Your heroes grow with every battle. See them and their teams here.", mGame.Guide());
         Assert.Equal("Pinewood 1", mGame.ToStage("Pinewood still has rewards for you. Tap a stage."));
         mGame.Completed(11004);
+    }
+}
+
+// The guides of the menus a lord's level opens: the guilds (112, level 15), the trial tower (113, level 20), the challenge tower
+// (114, level 25); each then the world map's stage.
+public class GuildGuideFixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 11201, 11204 }; } }
+    protected override int Won { get { return 10202; } }
+    protected override int Level { get { return 15; } }
+}
+
+public class TrialGuideFixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 11300, 11303 }; } }
+    protected override int Won { get { return 10202; } }
+    protected override int Level { get { return 20; } }
+}
+
+public class ChallengeGuideFixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 11401, 11404 }; } }
+    protected override int Won { get { return 10202; } }
+    protected override int Level { get { return 25; } }
+}
+
+public class GuildGuideTutorialTests : IClassFixture<GuildGuideFixture>
+{
+    readonly GuildGuideFixture mGame;
+
+    public GuildGuideTutorialTests(GuildGuideFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheGuildsGuideThenAStage()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Guilds are open: join one to fight beside other lords.", mGame.Guide());
+        mGame.Completed(11201);
+        Assert.Equal("Pinewood 2", mGame.ToStage("Tap a stage."));
+        mGame.Completed(11204);
+    }
+}
+
+public class TrialGuideTutorialTests : IClassFixture<TrialGuideFixture>
+{
+    readonly TrialGuideFixture mGame;
+
+    public TrialGuideTutorialTests(TrialGuideFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheTrialTowersGuideThenAStage()
+    {
+        mGame.ToLobby();
+        Assert.Equal("The trial tower is open among the battles.", mGame.Guide());
+        Assert.Equal("Pinewood 1", mGame.ToStage("Tap a stage."));
+        mGame.Completed(11303);
+    }
+}
+
+public class ChallengeGuideTutorialTests : IClassFixture<ChallengeGuideFixture>
+{
+    readonly ChallengeGuideFixture mGame;
+
+    public ChallengeGuideTutorialTests(ChallengeGuideFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheChallengeTowersGuideThenAStage()
+    {
+        mGame.ToLobby();
+        Assert.Equal("The challenge tower is open among the battles. It asks for your strongest heroes.", mGame.Guide());
+        Assert.Equal("Pinewood 2", mGame.ToStage("Tap a stage."));
+        mGame.Completed(11404);
+    }
+}
+
+// Sieges (115, lord level 30): the guild's button, then the world map's stage.
+public class SiegeTutorialFixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 11501, 11513 }; } }
+    protected override int Won { get { return 10202; } }
+    protected override int Level { get { return 30; } }
+}
+
+public class SiegeTutorialTests : IClassFixture<SiegeTutorialFixture>
+{
+    readonly SiegeTutorialFixture mGame;
+
+    public SiegeTutorialTests(SiegeTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheSiegesTutorialOpensTheGuildThenAStage()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Sieges are open: your guild may now take castles.", mGame.Dialog());
+        Assert.Equal("Tap here for your guild.", mGame.Focus());
+        mGame.Completed(11501);
+        mGame.ToLobby();
+        Assert.Equal("Pinewood 1", mGame.ToStage("Tap a stage."));
+        mGame.Completed(11513);
+    }
+}
+
+// The starter sets (116, lord level 35): from the Lobby through the world map (the Lobby zoomed out behind) to a stage's start;
+// then the Lobby's entry offers the starter sets.
+public class StarterTutorialFixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 11601, 11602, 11604, 11613 }; } }
+    protected override int Won { get { return 10202; } }
+    protected override int Level { get { return 35; } }
+}
+
+public class StarterTutorialTests : IClassFixture<StarterTutorialFixture>
+{
+    readonly StarterTutorialFixture mGame;
+
+    public StarterTutorialTests(StarterTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheLastTutorialEndsAtAStagesStartAndOffersTheStarterSets()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Your lands have grown. A last word before you go on alone.", mGame.Dialog());
+        Assert.Equal("Tap here to open the world map.", mGame.Focus());
+        Assert.Equal("Tap Mission.", mGame.Focus());
+        Assert.Equal(cLobby.LobbyZoomState.ZOOM_OUT, cLobby.ZoomState);
+        Assert.Equal("The starter sets are yours now: look for them in the Lobby. Now tap any stage.", mGame.Dialog());
+        mGame.Completed(11604);
+        c3DMapStageInfoItem stage = null;
+        Assert.True(mGame.RunUntil(() => (stage = Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
+            .FirstOrDefault(i => i.mForm != null && i.mForm.stage_info_no == 10201)) != null, 600), Taps.Look());
+        mGame.Frames(60);
+        stage.SendMessage("doSelectItem");
+        Assert.Equal("Tap Start. Your lands are in your hands now.", mGame.Focus());
+        mGame.Completed(11613);
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 900), Taps.Look());
+        mGame.Tap("doBack");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.FIELD), Taps.Look());
+        mGame.Frames(30);
+        mGame.Tap("doBack");                // the Lobby's entry: the attendance board, then the starter sets
+        mGame.WaitFor<cAttendanceBoard>(900);
+        mGame.Tap("doClose");
+        mGame.WaitFor<cUIJumpingReward>();
     }
 }
