@@ -119,8 +119,8 @@ public static partial class Prefabs
 			info.ToolTipTitle = Items<UILabel>(go, "ToolTipTitle", 5);
 			info.ToolTips = Items<UILabel>(go, "ToolTipText", 5);
 		}, typeof(cUICommonHeroInfo));
-		// A story's dialogue (a temporary hero made leader, a stage's event, a tutorial).
-		Prefab("UI/Popup_StoryDialogBox", typeof(cStoryDialogBox));
+		// A story's dialogue (a temporary hero made leader, a stage's event, a tutorial): a panel over the screens.
+		Prefab("UI/Popup_StoryDialogBox", typeof(cStoryDialogBox), typeof(UIPanel));
 		Popup("UI/Popup_HeroDetailEvolution", go =>
 		{
 			Deep(go, 2);

@@ -1,7 +1,7 @@
-// The tutorials' screens: the step overlay (cUITutorial) and the guide focus (cUIGuideFocus), each a UI root of its own, and the
-// dialog box a dialog step opens (cStoryDialogBox), each a panel over the screens. The buttons the steps point at carry the tag
-// the step names on their image, and a collider and message under it as the screen's button has, so that a tap on the step's
-// target (cUITutorialClickEvent) goes on to the button's own handler.
+// The tutorials' screens: the step overlay (cUITutorial) and the guide focus (cUIGuideFocus), each a UI root of its own and a
+// panel over the screens (a dialog step opens the story's dialog box, UI/Popup_StoryDialogBox). The buttons the steps point at
+// carry the tag the step names on their image, and a collider and message under it as the screen's button has, so that a tap
+// on the step's target (cUITutorialClickEvent) goes on to the button's own handler.
 using UnityEngine;
 
 public static partial class Prefabs
@@ -19,7 +19,6 @@ public static partial class Prefabs
 			cUIGuideFocus ui = go.GetComponent<cUIGuideFocus>();
 			ui.FocusText.transform.parent = ui.FocusTextBG.transform.parent = ui.Panel_Focus.transform;
 		}, typeof(cUIGuideFocus), typeof(UIRoot), typeof(UIPanel));
-		Prefab("UI/Popup_StoryDialogBox", typeof(cStoryDialogBox), typeof(UIPanel));
 	}
 
 	// A button a step points at: its image (a new one where the screen keeps none) tagged for the step (or as the screen's code

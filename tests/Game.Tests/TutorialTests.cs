@@ -124,25 +124,37 @@ public class TutorialFixture : LobbyFixture
     }
 }
 
-public class FirstStageTutorialTests : IClassFixture<TutorialFixture>
+// The next stage (10101-10105): after the summon, the team and the first stage's win.
+public class NextStageTutorialFixture : TutorialFixture
 {
-    readonly TutorialFixture mGame;
+    protected override int[] Open { get { return new[] { 10101, 10103, 10105 }; } }
 
-    public FirstStageTutorialTests(TutorialFixture game)
+    protected override void Give(GameServer.Account account)
+    {
+        Cleared(account, 10101);
+        Heroes(account, 1105);
+    }
+}
+
+public class NextStageTutorialTests : IClassFixture<NextStageTutorialFixture>
+{
+    readonly NextStageTutorialFixture mGame;
+
+    public NextStageTutorialTests(NextStageTutorialFixture game)
     {
         mGame = game;
     }
 
-    // After the new land's tutorial: from the Lobby to the world map, its first stage and the stage's start.
+    // After the first stage's win: from the Lobby to the world map, its next stage and the stage's start.
     [Fact]
-    public void TheFirstStageTutorialLeadsFromTheLobbyToTheStagesTeam()
+    public void TheNextStageTutorialLeadsFromTheLobbyToTheStagesTeam()
     {
         mGame.ToLobby();
-        Assert.Equal("The first battle waits beyond the river. Let us march to the world map.", mGame.Dialog());
+        Assert.Equal("Your first victory! The next stage waits beyond the river. Let us march to the world map.", mGame.Dialog());
         Assert.Equal("Tap here to open the world map.", mGame.Focus());
         mGame.Completed(10101);
         mGame.Tap("OnMission");
-        Assert.Equal("Tap the first stage.", mGame.Focus());
+        Assert.Equal("Tap the next stage.", mGame.Focus());
         mGame.Completed(10103);
         mGame.WaitFor<cUIStageInfo>();
         Assert.Equal("Tap Start to lead your team into the stage.", mGame.Focus());
@@ -202,17 +214,11 @@ public class CommandTutorialTests : IClassFixture<CommandTutorialFixture>
     }
 }
 
-// The first summon (10201-10205): from the Lobby after the first stage's win, the summon shop's rare summon drawn for free on
-// the machine, to the world map at the next stage.
+// The first summon (10201-10205): from the Lobby after the new land's tutorial, the summon shop's rare summon drawn for free on
+// the machine, to the world map at the first stage.
 public class SummonTutorialFixture : TutorialFixture
 {
-    protected override int First { get { return 10201; } }
-
-    protected override void Give(GameServer.Account account)
-    {
-        account.ClearedStages.Add(10101);
-        account.Stage(10101).ClearCount = 1;
-    }
+    protected override int[] Open { get { return new[] { 10201, 10202, 10204, 10205 }; } }
 }
 
 public class SummonTutorialTests : IClassFixture<SummonTutorialFixture>
@@ -225,10 +231,10 @@ public class SummonTutorialTests : IClassFixture<SummonTutorialFixture>
     }
 
     [Fact]
-    public void TheSummonTutorialDrawsTheFirstHeroAndGoesToTheNextStage()
+    public void TheSummonTutorialDrawsTheFirstHeroAndGoesToTheFirstStage()
     {
         mGame.ToLobby();
-        Assert.Equal("Your first victory! Now let us call a new hero to your side.", mGame.Dialog());
+        Assert.Equal("Welcome to your lands! First, let us call a hero to your side.", mGame.Dialog());
         Assert.Equal("Tap here to open the summon shop.", mGame.Focus());
         Assert.Equal("Tap the rare summon.", mGame.Focus());
         Assert.Equal("Pull the lever: this first summon is on me.", mGame.Dialog());
@@ -239,21 +245,19 @@ public class SummonTutorialTests : IClassFixture<SummonTutorialFixture>
         Assert.Equal(1105, mGame.Account.Heroes.Last().InfoNo);
         mGame.WaitFor<cRoulleteCharacter>();
         mGame.Tap("OnClick");
-        Assert.Equal("Kestrel joins your lands! Let us take her to the next stage.", mGame.Dialog());
+        Assert.Equal("Kestrel joins your lands! Let us take her to the first stage.", mGame.Dialog());
         mGame.Completed(10205);
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.FIELD, 900), Taps.Look());
     }
 }
 
-// The team (10213-10216): from the world map at the next stage to the summoned hero put in the mission party.
+// The team (10213-10216): from the world map at the first stage to the summoned hero put in the mission party.
 public class TeamTutorialFixture : TutorialFixture
 {
-    protected override int First { get { return 10213; } }
+    protected override int[] Open { get { return new[] { 10213, 10215, 10216 }; } }
 
     protected override void Give(GameServer.Account account)
     {
-        account.ClearedStages.Add(10101);
-        account.Stage(10101).ClearCount = 1;
         Heroes(account, 1001, 1002);
         account.Heroes.Add(new GameServer.Account.Hero { No = 9, InfoNo = 1105 });     // the summon's
     }
@@ -273,7 +277,7 @@ public class TeamTutorialTests : IClassFixture<TeamTutorialFixture>
     {
         mGame.ToLobby();
         mGame.ToMap();
-        Assert.Equal("Tap the next stage.", mGame.Focus());
+        Assert.Equal("Tap the first stage.", mGame.Focus());
         mGame.Completed(10213);
         mGame.WaitFor<cUIStageInfo>();
         mGame.Tap("OnStartButton");
@@ -404,7 +408,7 @@ public class LandTutorialTests : IClassFixture<LandTutorialFixture>
 // opens the plunder and the pause in the new land's battles; then a plunder of another player's home land.
 public class PlunderTutorialFixture : TutorialFixture
 {
-    protected override int First { get { return 10601; } }
+    protected override int[] Open { get { return new[] { 10601, 10603, 10605, 10606, 10607 }; } }
 
     public PlunderTutorialFixture()
     {
@@ -863,5 +867,64 @@ public class StarterTutorialTests : IClassFixture<StarterTutorialFixture>
         mGame.WaitFor<cAttendanceBoard>(900);
         mGame.Tap("doClose");
         mGame.WaitFor<cUIJumpingReward>();
+    }
+}
+
+// The stones on loan (10612, 10615): the new land's lobby after the plunder's tutorial shows a full storage, the Lobby takes it
+// back; then the world map's next stage (10623), and after its win the last (10633).
+public class StoneTutorialFixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 10612, 10615, 10623, 10633 }; } }
+    protected override int Won { get { return 10106; } }
+}
+
+public class StoneTutorialTests : IClassFixture<StoneTutorialFixture>
+{
+    readonly StoneTutorialFixture mGame;
+
+    public StoneTutorialTests(StoneTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheStonesOnLoanShowAFullStorageAndAreTakenBack()
+    {
+        mGame.ToLobby();
+        mGame.Tap("OnNewLandButton");
+        var lobby = mGame.WaitFor<cUIPlunderLobby>(3000);
+        Assert.Equal("Stones upgrade your heroes. Here are fifty of each on loan, to see what a full storage looks like. Go back when you have seen them.", mGame.Dialog());
+        Assert.Equal(50, cNewLandManager.Instance.MyHomeLandInfo.waterStorage);
+        mGame.Completed(10612);
+        mGame.Tap("doBack");
+        Assert.Equal("The loan is back in my pockets. Plunder and your own lands will fill your storage.", mGame.Dialog());
+        mGame.Completed(10615);
+        Assert.Equal(0, cNewLandManager.Instance.MyHomeLandInfo.waterStorage);
+        Assert.Equal("Riverlands 7", mGame.ToStage("Tap the next stage."));
+        mGame.Completed(10623);
+    }
+}
+
+public class LastRiverlandsTutorialFixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 10633 }; } }
+    protected override int Won { get { return 10107; } }
+}
+
+public class LastRiverlandsTutorialTests : IClassFixture<LastRiverlandsTutorialFixture>
+{
+    readonly LastRiverlandsTutorialFixture mGame;
+
+    public LastRiverlandsTutorialTests(LastRiverlandsTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheLastStageOfRiverlandsIsPointedAt()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Riverlands 8", mGame.ToStage("The lord of Riverlands waits in the last stage. Tap it."));
+        mGame.Completed(10633);
     }
 }
