@@ -110,8 +110,20 @@ public static partial class Prefabs
 		foreach (string name in new[] { "Popup_ChoiceEvent", "Popup_ChoiceEvent_Society" })
 			Popup("UI/" + name, go => go.GetComponent<cUIChoiceEventPlunder>().TitleText = Items<UILabel>(go, "Title", 3), typeof(cUIChoiceEventPlunder));
 
-		// The home land's provocation message, typed in.
+		// The home land's provocation message and a land's new name, typed in.
 		Popup("UI/Popup_Message_Input", typeof(cUIPopupNewLandNameChange));
+		Popup("UI/Popup_Plunder_LandName", typeof(cUIPopupNewLandNameChange));
+		// The home land's pieces of a kind exchanged: three rows of the pieces' exchanges (and of gold's), each with its lock.
+		Popup("UI/Popup_Inventory_Exchange_New", go =>
+		{
+			cUIPopupNewLandItemExchange exchange = go.GetComponent<cUIPopupNewLandItemExchange>();
+			exchange.ItemInfo = new cUIPopupNewLandItemExchange.cUINewlandItemExchageInfo[3];
+			exchange.ItemExchangeLock = new cUIPopupNewLandItemExchange.cItemLock[3];
+			exchange.ItemTargetInfo = new cUIPopupNewLandItemExchange.cUIExchangeTargetInfo[3];
+			exchange.GoldTargetInfo = new cUIPopupNewLandItemExchange.cUIExchangeTargetInfo[3];
+			exchange.GoldExchangeLock = new cUIPopupNewLandItemExchange.cItemLock[3];
+			SceneTable.FillPlaceholders(exchange);
+		}, typeof(cUIPopupNewLandItemExchange));
 
 		// Explore: the search's effect over three map images (their default sprites: no map is downloaded), then the land found
 		// with its five defenders and up to three lands near it, and the slot to register it on.

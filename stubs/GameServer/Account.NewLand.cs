@@ -12,6 +12,7 @@ namespace GameServer
 			public int Seq, OwnerNo, Position = -1, Type, Status, MiningItem, MiningItemByMin, MiningGoldByMin, MinedFrom, RewardFrom, ProtectUntil, Lat, Lon;
 			public int[] Tower = new int[3], TowerUntil = new int[3];	// the attack, defence and hp towers' levels, until when they last
 			public string Name;
+			public bool Renamed;
 			public List<PartySlot> Posted = new List<PartySlot>();
 		}
 

@@ -6,8 +6,9 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		// Colosseum: rank 0 until the account first opens the colosseum; plays counted per day; the next match waits for RestartAt.
-		public int PvpRank, PvpWin, PvpLose, PvpStreak, PvpPlays, PvpPlayDay, PvpRestartAt;
+		// Colosseum: rank 0 until the account first opens the colosseum; plays (free and paid) counted per day; the next match
+		// waits for RestartAt.
+		public int PvpRank, PvpWin, PvpLose, PvpStreak, PvpPlays, PvpPaidPlays, PvpPlayDay, PvpRestartAt;
 		public List<int> PvpEnemies = new List<int>();	// the user numbers of the last enemy list handed out
 
 		// Event PvP: the party and the rank (0 not joined) of each event joined, by event_pvp_seq; the last enemy list.

@@ -15,7 +15,10 @@ namespace GameServer
 			PlunderPickSeconds = 120, PlunderStars = 50, PlunderWinPoints = 100, PlunderLosePoints = 20,
 			OccupyWinPoints = 200, OccupyLosePoints = 40, ReclaimSeconds = 86400, MicroDegreesBy10m = 90, HotLandFrom = 0, HotLandTo = 24, HotLandRank = 1,
 			LandTowerSeconds = 86400, HomeUpgradeResetStars = 200, LandRewardMinutes = 60, LandRewardInfo = 8801, HomeRewardGold = 1000,
-			SoldiersMax = 2, SoldierUses = 5;
+			SoldiersMax = 2, SoldierUses = 5, LandRenameStars = 100, LandNameMax = 7;
+		// The land types an explored land is drawn as, by their rates (%): 1 normal, 2 landmark, 3 rare (the three grades of land whose
+		// rewards home_land_info gives, reward_type1-3).
+		static readonly int[] LandTypeRates = { 0, 80, 15, 5 };
 		static readonly int[] HotLandStars = { 0, 30, 60, 90 };	// a hot land's stars by its rank
 		static readonly int[] SoldierGold = { 100, 200, 400, 800, 1600, 3200 };	// a soldier's gold to hire by its grade
 
@@ -39,6 +42,15 @@ namespace GameServer
 				"posting_mercenary_list", PostedJson(a), "hire_soldier_list", HiredJson(a)));
 			On(ServerCmd.NEWLAND_EXPLORER_LAND, LandExplore);
 			On(ServerCmd.NEWLAND_REGISTER, LandRegister);
+			On(ServerCmd.NEWLAND_CHANGE_NAME, LandRename);
+			On(ServerCmd.NEWLAND_DISCARD, (a, r) =>	// the land let go, with the heroes posted and the soldier hired on it; 404 no such land
+			{
+				Account.Land l = HeldLand(a, Json.Int(r, "land_seq"));
+				a.Lands.Remove(l);
+				a.Hired.RemoveAll(x => x.LandSeq == l.Seq);
+				return Json.Obj();
+			});
+			On(ServerCmd.NEWLAND_EXCHANGE_LAND_PIECE, ExchangeLandPieces);
 			On(ServerCmd.NEWLAND_SEARCH_FOR_PLUNDER, PlunderSearch);
 			On(ServerCmd.NEWLAND_PLUNDER_START, PlunderStart);
 			On(ServerCmd.NEWLAND_SEARCH_FOR_NEAR_OCCUPY, OccupyNearSearch);
@@ -274,6 +286,58 @@ namespace GameServer
 			foreach (string[] f in Rows("reward_item_info").Where(f => f.Length == 7 && f[6] != "D" && f[1] == reward.ToString()).ToList())
 				GiveReward(a, int.Parse(f[2]), int.Parse(f[3]), int.Parse(f[5]));
 		}
+
+		#endregion
+
+		#region name and pieces
+
+		// One of the account's lands renamed: the first time free, then for LandRenameStars (the land detail asks them first). 404 no
+		// such land, 403 a name empty or longer than LandNameMax, a landmark's or rare land's fixed name, or not enough stars.
+		JsonData LandRename(Account a, JsonData r)
+		{
+			Account.Land l = HeldLand(a, Json.Int(r, "land_seq"));
+			string name = Json.Str(r, "land_name");
+			int stars = l.Renamed ? LandRenameStars : 0;
+			if (name.Length == 0 || name.Length > LandNameMax || l.Type != 1 || a.Star < stars) throw new Fail(403);
+			a.Star -= stars;
+			l.Name = name;
+			l.Renamed = true;
+			return WithMoney(a, Json.Obj("land_info", LandJson(a, l)));
+		}
+
+		// The home land's pieces exchanged (exchange_list: [item_exchange_info_no, times] each, rows of the new land's kind, 2): each
+		// row's material_item_cnt a time from the storage of its material's kind (a piece that is none of the three stones: the dark
+		// storage) for its target item. 404 no such row, 403 too few pieces stored.
+		JsonData ExchangeLandPieces(Account a, JsonData r)
+		{
+			JsonData list = List(r, "exchange_list");
+			Dictionary<int, int> need = new Dictionary<int, int>();
+			List<KeyValuePair<string[], int>> trades = new List<KeyValuePair<string[], int>>();
+			foreach (JsonData pair in list)
+			{
+				string[] row = ExchangeRows((int)ItemExchangeType.NEW_LAND).FirstOrDefault(f => f[0] == ((int)pair[0]).ToString() && f[4] == "1");
+				int times = (int)pair[1];
+				if (row == null || times <= 0) throw new Fail(404);
+				int stone = PieceStorage(int.Parse(row[2])), had;
+				need.TryGetValue(stone, out had);
+				need[stone] = had + int.Parse(row[3]) * times;
+				trades.Add(new KeyValuePair<string[], int>(row, times));
+			}
+			if (need.Any(n => Stones(a, n.Key) < n.Value)) throw new Fail(403);
+			foreach (KeyValuePair<int, int> n in need) AddStones(a, n.Key, -n.Value);
+			JsonData got = Json.Empty();
+			foreach (KeyValuePair<string[], int> t in trades)
+			{
+				int count = int.Parse(t.Key[6]) * t.Value;
+				Account.Item item = a.AddItem(int.Parse(t.Key[5]), count);
+				got.Add(Json.Obj("add_item_no", item.No, "add_item_info_no", item.InfoNo, "add_item_cnt", count, "current_item_cnt", item.Count));
+			}
+			return WithMoney(a, Json.Obj("received_item_list", got, "add_gold", 0));
+		}
+
+		// The storage a piece is kept in (NewLandDefine.GetLandResourceType): the fire, water and wood stones their own, any other
+		// the dark one.
+		static int PieceStorage(int item) { return item >= 70001 && item <= 70003 ? item : 70004; }
 
 		#endregion
 
@@ -761,7 +825,7 @@ namespace GameServer
 			if (a.LandSearches >= LandSearchMax) a.Gold -= LandSearchGold;
 			a.LandSearches++;
 			a.Lands.RemoveAll(l => l.Status == LandTemporary);
-			Account.Land land = new Account.Land { Seq = mNextLandSeq++, OwnerNo = a.UserNo, Type = 1, Status = LandTemporary, Lon = lon, Lat = lat,
+			Account.Land land = new Account.Land { Seq = mNextLandSeq++, OwnerNo = a.UserNo, Type = LandType(), Status = LandTemporary, Lon = lon, Lat = lat,
 				MiningItem = 70001 + Math.Abs(lon + lat) % 3, MiningItemByMin = 1, MinedFrom = Account.Now, RewardFrom = Account.Now,
 				Name = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}, {1:0.000}", lat / 1e6, lon / 1e6) };
 			a.Lands.Add(land);
@@ -769,6 +833,15 @@ namespace GameServer
 			data["land_info"]["near_land_list"] = Json.Arr(NearLands(land, LandNearRange).Take(3), n => Json.Obj("land_name", n.Value.Name,
 				"land_type", n.Value.Type, "is_owned", 1, "owner_name", n.Key.Nick));
 			return data;
+		}
+
+		// A land type drawn by LandTypeRates.
+		int LandType()
+		{
+			int roll = mRandom.Next(LandTypeRates.Sum());
+			for (int type = 1; type < LandTypeRates.Length; type++)
+				if ((roll -= LandTypeRates[type]) < 0) return type;
+			return 1;
 		}
 
 		// The account's temporary land onto one of the home land's open slots, under the name given; a land held on that slot
@@ -875,7 +948,7 @@ namespace GameServer
 				"past_reward_seconds", Account.Now - l.RewardFrom, "remain_sec_protection", l.ProtectUntil - Account.Now,
 				"attack_plus_level", l.Tower[0], "defense_plus_level", l.Tower[1], "hp_plus_level", l.Tower[2],
 				"attack_plus_left_sec", l.TowerUntil[0] - Account.Now, "defense_plus_left_sec", l.TowerUntil[1] - Account.Now, "hp_plus_left_sec", l.TowerUntil[2] - Account.Now,
-				"reward_minutes", LandRewardMinutes, "reward_info_no", LandRewardInfo,
+				"reward_minutes", LandRewardMinutes, "reward_info_no", LandRewardInfo, "is_rename", l.Renamed ? 1 : 0,
 				"target_user_nickname", owner.Nick, "target_user_no", owner.UserNo, "target_user_level", owner.LordLevel);
 		}
 

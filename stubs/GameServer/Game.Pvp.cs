@@ -12,7 +12,8 @@ namespace GameServer
 	{
 		// Server settings a real server would take from its own tables.
 		const int PvpEnemyCount = 3, PvpRestartSeconds = 600, PvpRestartSecondsByStar = 180, PvpPaidCost = 50, PvpTopCount = 100,
-			OrdealResetStars = 5000, OrdealMaxResets = 1, ChallengeFloors = 5;
+			OrdealResetStars = 5000, OrdealMaxResets = 1, ChallengeFloors = 5, ChallengeMaxResets = 1,
+			VipColosseumPlays = 7;	// vip_bonus_info's vip_type of the colosseum plays a VIP level adds for stars
 
 		// The colosseum battles fought (newest last), as the history and the replays read them.
 		readonly List<JsonData> mPvpHistory = new List<JsonData>();
@@ -58,7 +59,15 @@ namespace GameServer
 		{
 			if (a.PvpPlayDay == Account.Today) return;
 			a.PvpPlayDay = Account.Today;
-			a.PvpPlays = 0;
+			a.PvpPlays = a.PvpPaidPlays = 0;
+		}
+
+		// The colosseum plays a day the account's VIP level adds, each for PvpPaidCost stars once the free ones are used
+		// (vip_bonus_info: the row of the highest level not above the account's).
+		int VipPlays(Account a)
+		{
+			string[] bonus = Rows("vip_bonus_info").Where(x => x.Length == 4 && N(x, 0) == VipColosseumPlays && N(x, 1) <= a.VipLevel).OrderBy(x => N(x, 1)).LastOrDefault();
+			return bonus == null ? 0 : N(bonus, 3);
 		}
 
 		// An account enters the colosseum's ranking at its bottom the first time it asks its record (the title's sync does).
@@ -68,7 +77,8 @@ namespace GameServer
 			PvpToday(a);
 			return Json.Obj("rank", a.PvpRank, "win", a.PvpWin, "lose", a.PvpLose, "winning_streak", a.PvpStreak,
 				"pvp_today_left_second", 86400 - Account.Now % 86400, "pvp_restart_left_second", Math.Max(0, a.PvpRestartAt - Account.Now),
-				"max_play_cnt", ColosseumPlays, "use_play_cnt", a.PvpPlays, "max_vip_play_cnt", 0, "add_vip_play_cnt", 0, "paid_play_cost", PvpPaidCost);
+				"max_play_cnt", ColosseumPlays, "use_play_cnt", a.PvpPlays, "max_vip_play_cnt", VipPlays(a), "add_vip_play_cnt", a.PvpPaidPlays,
+				"paid_play_cost", PvpPaidCost);
 		}
 
 		// The ranked accounts with a colosseum party nearest above the player (then below), weakest first as region 0, 1, 2.
@@ -93,17 +103,22 @@ namespace GameServer
 		}
 
 		// The match the client's hidden simulation decided: the winner against a better rank takes it, the loser gets the other's.
-		// 403 no play left today, 405 the restart time has not passed, 404 the defender is not of the last enemy list.
+		// Past the free plays, a play the VIP level adds for PvpPaidCost stars (is_paid_star).
+		// 403 no play left today (or not enough stars), 405 the restart time has not passed, 404 the defender is not of the last
+		// enemy list.
 		JsonData ColosseumStart(Account a, JsonData r)
 		{
 			PvpToday(a);
 			int defenderRank = Json.Int(r, "defender_rank"), result = Json.Int(r, "battle_result"), seed = Json.Int(r, "random_seed");
 			string attackerInfo = Json.Str(r, "attacker_info"), defenderInfo = Json.Str(r, "defender_info");
-			if (a.PvpPlays >= ColosseumPlays) throw new Fail(403);
+			bool paid = Json.Int(r, "is_paid_star") == 1;
+			if (a.PvpPlays >= ColosseumPlays && (!paid || a.PvpPaidPlays >= VipPlays(a) || a.Star < PvpPaidCost)) throw new Fail(403);
 			if (a.PvpRestartAt > Account.Now) throw new Fail(405);
 			Account d = mByUser.Values.FirstOrDefault(x => a.PvpEnemies.Contains(x.UserNo) && x.PvpRank == defenderRank);
 			if (d == null) throw new Fail(404);
-			a.PvpPlays++;
+			int stars = a.PvpPlays >= ColosseumPlays ? PvpPaidCost : 0;
+			if (stars > 0) { a.PvpPaidPlays++; a.Star -= stars; }
+			else a.PvpPlays++;
 			a.PvpRestartAt = Account.Now + PvpRestartSeconds;
 			int oldRank = a.PvpRank;
 			if (result == 1)
@@ -119,7 +134,7 @@ namespace GameServer
 			}
 			mPvpHistory.Add(History(a, d, seed, attackerInfo, defenderInfo, result));
 			return Json.Obj("type", result == 1 ? 1 : 0, "old_rank", oldRank, "new_rank", a.PvpRank, "winning_streak", a.PvpStreak,
-				"used_star", 0, "current_star", a.Star);
+				"used_star", stars, "current_star", a.Star);
 		}
 
 		// A battle fought (result 1 the attacker won, 2 the defender), as the history and its replay read it: both parties
@@ -447,12 +462,13 @@ namespace GameServer
 			return Json.Obj("stage_id", a.OrdealStage, "reset_cnt", a.OrdealResets, "current_star", a.Star);
 		}
 
+		// today_reset_cnt: the resets left today (the reset button reads it so).
 		JsonData ChallengeInfo(Account a)
 		{
 			TowerToday(a);
 			if (a.ChallengeTarget == null && a.ChallengeStatus != 9) a.ChallengeTarget = ChallengeOpponent(a);
 			return Json.Obj("current_stage_id", a.ChallengeStage, "max_stage_id", Math.Min(ChallengeFloors, ChallengeRows().Count), "status", a.ChallengeStatus,
-				"today_buy_stage_cnt", a.ChallengeBought, "today_reset_cnt", a.ChallengeResets,
+				"today_buy_stage_cnt", a.ChallengeBought, "today_reset_cnt", ChallengeMaxResets - a.ChallengeResets,
 				"clear_list", Json.Arr(a.ChallengeCleared, c => c), "target", a.ChallengeTarget ?? Json.Obj(),
 				"party", Json.Arr(a.ChallengeParty, p => Json.Obj("mercenary_no", p.Key, "hp", p.Value[0], "ap", p.Value[1], "sp", p.Value[2], "bp", p.Value[3])));
 		}
@@ -531,18 +547,18 @@ namespace GameServer
 			return Json.Obj("type", win == 1 ? 1 : 0, "reward_list", rewards);
 		}
 
-		// Today's run starts again from the first floor (once a day); 403 when today's reset is used.
+		// Today's run starts again from the first floor (ChallengeMaxResets a day); 403 when today's resets are used.
 		JsonData ChallengeReset(Account a, JsonData r)
 		{
 			TowerToday(a);
-			if (a.ChallengeResets >= 1) throw new Fail(403);
+			if (a.ChallengeResets >= ChallengeMaxResets) throw new Fail(403);
 			a.ChallengeResets++;
 			a.ChallengeStage = 1;
 			a.ChallengeStatus = 0;
 			a.ChallengeTarget = null;
 			a.ChallengeCleared.Clear();
 			a.ChallengeParty.Clear();
-			return Json.Obj("today_reset_cnt", a.ChallengeResets);
+			return Json.Obj("today_reset_cnt", ChallengeMaxResets - a.ChallengeResets);
 		}
 
 		// A stage's waves (stage_info columns 23 monster level, 25 wave count, 26.. wave numbers) with the monsters of each

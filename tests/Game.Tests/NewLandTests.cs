@@ -473,4 +473,91 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         JsonData posted = mGame.Call(Me, ServerCmd.NEWLAND_MY_INFO)["posting_mercenary_list"];
         Assert.Equal(new[] { 9201, mine }, new[] { (int)posted[0]["mercenary_no"], (int)posted[0]["land_seq"] });
     }
+
+    // A land's detail: renamed (the first time free, then for 100 stars, asked first), then discarded (asked first): the slot
+    // shows the name, then no land.
+    [Fact]
+    public void ALandIsRenamedAndDiscardedFromItsDetail()
+    {
+        NoLands();
+        int seq = MyLand("Field");
+        mGame.Change(a => { a.Lands[0].Type = 1; a.Star = 200; });
+        var lobby = ToLand();
+        lobby.MyLand[0].SendMessage("OnShowLandInfo");
+        var detail = mGame.WaitFor<cUIPopupLandDetailInfo>();
+        mGame.Tap("OnLandNameChangeButton");
+        mGame.WaitFor<cUIPopupNewLandNameChange>();
+        Taps.Type("Meadow");
+        mGame.Tap("OnLandChangeButton");
+        Assert.Equal("Meadow", detail.DetailInfo.Name.text);
+        Assert.Equal(new object[] { "Meadow", 200 }, new object[] { Me.Lands.Single().Name, Me.Star });
+
+        mGame.ToLobby();
+        lobby = ToLand();
+        lobby.MyLand[0].SendMessage("OnShowLandInfo");
+        mGame.WaitFor<cUIPopupLandDetailInfo>();
+        mGame.Tap("OnLandNameChangeButton");
+        mGame.WaitFor<cUIPopupNewLandNameChange>();
+        Taps.Type("Orchard");
+        mGame.Tap("OnLandChangeButton");
+        mGame.WaitFor<Popup>().OkClick();
+        mGame.Frames(30);
+        Assert.Equal(new object[] { "Orchard", 100, 100 }, new object[] { Me.Lands.Single().Name, Me.Star, GlobalData.Instance.UserInfo.mStar });
+
+        mGame.Tap("OnDiscardLandButton");
+        mGame.WaitFor<Popup>().OkClick();
+        mGame.Frames(30);
+        Assert.Empty(Me.Lands);
+        Assert.Null(cNewLandManager.Instance.MyInfo.GetLand(seq));
+    }
+
+    // The home land's water pieces exchanged: ten from its storage for a whetstone.
+    [Fact]
+    public void TheHomeLandsPiecesAreExchangedForAnItem()
+    {
+        NoLands();
+        mGame.Change(a => { a.StoneStorage.Clear(); a.StoneStorage[70002] = 25; a.HomeLandLevel = 1; a.StoragePlus = 1; a.Items.RemoveAll(i => i.InfoNo == 70101); });
+        ToLand();
+        mGame.Tap("OnShowHomeLandDetailInfo");
+        mGame.WaitFor<cUIHomeLandDetailInfo>();
+        mGame.Tap("OnResourceExchangeByWater");
+        var exchange = mGame.WaitFor<cUIPopupNewLandItemExchange>();
+        mGame.Frames(10);
+        Assert.Equal("25/100", exchange.StorageItemAmount.text);
+        mGame.Tap("OnItemExchange1");
+        mGame.Frames(30);
+        Assert.Equal(new[] { 15, 1 }, new[] { Me.StoneStorage[70002], Me.Items.Single(i => i.InfoNo == 70101).Count });
+        Assert.Equal("15/100", exchange.StorageItemAmount.text);
+    }
+
+    // Explored lands are drawn as the land types' rates give them: some a landmark or a rare land, which the hot land list shows.
+    [Fact]
+    public void ExploredLandsAreOfEachTypeAndTheHotOnesListed()
+    {
+        NoLands();
+        var types = Enumerable.Range(0, 60).Select(i => { mGame.RivalLand(i, i, "Land " + i); return Rival.Lands.Single().Type; }).ToList();
+        Assert.Contains(1, types);
+        Assert.Contains(types, t => t == 2 || t == 3);
+        mGame.Change(a => { if (Rival.Lands.Single().Type == 1) Rival.Lands.Single().Type = 2; });
+        ToLand();
+        mGame.Tap("OnHotLandList");
+        mGame.WaitFor<cUIPopupNewLandHotList>();
+        mGame.Frames(10);
+        Assert.Contains("Land 59", Taps.Look());
+    }
+
+    // The society offers its three lands: the third picked shows its name and its stones.
+    [Fact]
+    public void TheSocietysThirdLandIsPicked()
+    {
+        mGame.Change(a => a.EventPlunders = 0);
+        ToLand();
+        mGame.Tap("OnTvnEventArea");
+        var choice = mGame.WaitFor<cUIChoiceEventPlunder>();
+        Assert.Equal(new[] { "Trion Society", "Trion Archive", "Trion Vault" }, choice.TitleText.Select(t => t.text));
+        mGame.Tap("OnSelect3");
+        var target = mGame.WaitFor<cUIPlunderTargetInfo>();
+        mGame.Frames(10);
+        Assert.Equal(new[] { "Trion Vault", "+30" }, new[] { target.UIEventPlunderInfo.Title2.text, target.GetResourceCount[1].PlunderResource.text });
+    }
 }
