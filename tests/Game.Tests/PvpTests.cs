@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The player: past the menu locks and the colosseum's stage, the colosseum's tutorial done, five level-20 heroes in the first,
-// colosseum and tower parties, ten stars.
+// colosseum and tower parties, sixty stars.
 // The other players: two accounts the server registered first, each with five level-1 heroes, that entered the colosseum
 // (ranks 1 and 2) and joined the running event before the player.
 public class PvpFixture : LobbyFixture
@@ -17,7 +17,7 @@ public class PvpFixture : LobbyFixture
         Rival = Enemy("Rival");
         Rival2 = Enemy("Rival2");
         a.LordLevel = 30;
-        a.Star = 10;
+        a.Star = 60;
         // Riverlands cleared with three stars a stage: the 24 stars that open its secret stage, which the colosseum asks for.
         for (int stage = 10101; stage <= 10108; stage++)
         {
@@ -332,5 +332,51 @@ public class PvpTests : IClassFixture<PvpFixture>
         Assert.Equal(enemy, win.ListItem[0].Name.text);
         Assert.Equal(Math.Min(rank, beatenRank), me.EventRanks[1]);
         Assert.Equal(Math.Max(rank, beatenRank), beaten.EventRanks[1]);
+    }
+
+    // A VIP player past the day's free plays: the list offers a play for stars, asked first, and the match takes them.
+    [Fact]
+    public void AVipPlayerPlaysPastTheFreePlaysForStars()
+    {
+        mGame.Change(a =>
+        {
+            a.VipLevel = 1;
+            a.PvpPlays = 5;
+            a.PvpPaidPlays = 0;
+            a.PvpPlayDay = GameServer.Account.Today;
+            a.PvpRestartAt = 0;
+            if (a.PvpRank == 1) { a.PvpRank = mGame.Rival.PvpRank; mGame.Rival.PvpRank = 1; }
+        });
+        int stars = mGame.Account.Star;
+        mGame.ToColosseum();
+        mGame.Tap("OnColosseumStartButton");
+        var list = mGame.WaitFor<cPopupPVPGetEnemyList>();
+        mGame.Frames(30);
+        Assert.True(list.SpendJewelParent.activeSelf);
+        Assert.Equal("50", list.JewelCost.text);
+        mGame.Tap("OnSelectEnemy1");
+        mGame.Tap("doStartPVP");
+        mGame.WaitFor<Popup>().OkClick();
+        Fight(() => Find<cUIColosseumWinPopup_New>() != null);
+        Assert.Equal(new[] { stars - 50, 1, 5 }, new[] { mGame.Account.Star, mGame.Account.PvpPaidPlays, mGame.Account.PvpPlays });
+        Assert.Equal(stars - 50, GlobalData.Instance.UserInfo.mStar);
+        mGame.Change(a => { a.VipLevel = 0; a.PvpPlays = a.PvpPaidPlays = 0; });     // the day's plays back for the other matches
+    }
+
+    // The challenge's run started again from its first floor, once a day: the second reset is refused on the screen.
+    [Fact]
+    public void ChallengeIsResetOnceADay()
+    {
+        mGame.Change(a => { a.ChallengeDay = GameServer.Account.Today; a.ChallengeStage = 2; a.ChallengeStatus = 0; a.ChallengeResets = 0; a.ChallengeTarget = null; });
+        mGame.Tap("OnTowerButton");
+        mGame.Tap("OnChallengeButton");
+        var list = mGame.WaitFor<cPopupInfiniteTowerChallengeList>();
+        mGame.Frames(30);
+        list.DetailItems[1].SendMessage("OnResetButton");
+        mGame.WaitFor<Popup>().OkClick();
+        mGame.Frames(60);
+        Assert.Equal(new[] { 1, 1 }, new[] { mGame.Account.ChallengeStage, mGame.Account.ChallengeResets });
+        list.DetailItems[1].SendMessage("OnResetButton");
+        Assert.Contains(DataString.Get("UI_TEXT_INFINITE_CHALLENGE_RESET_IMPOSSIBLE"), Taps.Look());
     }
 }
