@@ -118,6 +118,24 @@ public static partial class Prefabs
 			cUIGuildStruggleHistory history = go.GetComponent<cUIGuildStruggleHistory>();
 			Rows(new[] { history.DefenceScrollView, history.OffenceScrollView }, typeof(cUIGuildStruggleHistoryListItem));
 		}, typeof(cUIGuildStruggleHistory));
+		// The player's spaces (a castle's grade mark, the five defenders), each given up there, asked first; a closed season's
+		// rewards, the player's and the guild's, a row each.
+		Popup("UI/Popup_GuildStruggle_City_Manager", go =>
+		{
+			cUIGuildStruggleSpaceManagement spaces = go.GetComponent<cUIGuildStruggleSpaceManagement>();
+			spaces.CastleGradeText = Children(go, "Grade", 3);
+			spaces.Heros = Items<cUIStruggleSpaceHeroInfo>(go, "Hero", 5);
+		}, typeof(cUIGuildStruggleSpaceManagement));
+		Popup("UI/Popup_Guild_Struggle_Reward_Acquisition", go =>
+		{
+			cUIGuildStruggleRewardAcquistion rewards = go.GetComponent<cUIGuildStruggleRewardAcquistion>();
+			foreach (UIDraggablePanel2 list in new[] { rewards.IndividualRewardScrollView, rewards.GuildRewardScrollView })
+			{
+				Row(list, typeof(cUIRewardSystemDetailItem));
+				list.Template.GetComponent<cUIRewardSystemDetailItem>().Atlas = new UIAtlas[3];
+				SceneTable.FillPlaceholders(list.Template.GetComponent<cUIRewardSystemDetailItem>());
+			}
+		}, typeof(cUIGuildStruggleRewardAcquistion));
 	}
 
 	const string StruggleSpaceItem = "cUIGuildStruggleSpaceField.SpacePrefab", StruggleCastleItem = "cUIGuildStruggleSpaceField.CastlePrefab";

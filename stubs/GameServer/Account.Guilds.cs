@@ -15,6 +15,10 @@ namespace GameServer
 		public int GuildBattleDay, GuildBattlePlays, GuildBattleAdds;	// the day's guild battles played and bought
 		public Battle GuildBattle;										// the guild battle being fought
 		public int StruggleAp = StruggleApMax;							// the guild struggle's battle points (guild battles give more)
+		public List<StruggleReward> StruggleRewards = new List<StruggleReward>();	// the closed seasons' rewards waiting
+
+		// A reward of a closed season: the player's own or its guild's; its item type, kind and count.
+		public class StruggleReward { public bool Guild; public int[] Reward; }
 
 		public const int StruggleApMax = 5;
 

@@ -12,7 +12,7 @@ namespace GameServer
 		// Server settings a real server would take from its own tables.
 		const int GuildCreateGold = 10000, GuildMessageGold = 1000, GuildNameMax = 8, AttendanceGp = 10, AttendanceFameExp = 10, WeaponResearchExp = 10,
 			GuildBattleStage = 90001, GuildBattlePlays = 3, GuildBattleKillTokens = 2, GuildShopToken = 60002,
-			GuildRaidSummonGp = 100, RaidSeconds = 3600, RaidPeaceExp = 10, StruggleApSeconds = 1800,
+			GuildRaidSummonGp = 100, RaidSeconds = 3600, RaidPeaceExp = 10, StruggleApSeconds = 1800, StruggleGiveUpSeconds = 600,
 			GuildBattleAddStar1 = 10, GuildBattleAddStep1 = 5, GuildBattleAddStar2 = 20, GuildBattleAddStep2 = 10, GuildBattleAddStar3 = 10, GuildBattleAddStarMax = 100;
 
 		readonly List<Guild> mGuilds = new List<Guild>();
@@ -70,7 +70,7 @@ namespace GameServer
 			// The rewards with a limited count: the bosses' rows name none (their limit numbers are 0).
 			On(ServerCmd.RAID_ITEM_LIMIT, (a, r) => Json.Obj("list", Json.Empty()));
 			// The guild struggle: the castles' spaces held by members, fought over with battle points; the rewards of a finished
-			// season (none: seasons are not closed here).
+			// season.
 			On(ServerCmd.GUILD_STRUGGLE_MY_INFO, (a, r) => { MyGuild(a, "M", "E", "G"); return Json.Obj("battle_ap", a.StruggleAp, "battle_ap_charge_past_sec", 0,
 				"battle_ap_charge_sec", StruggleApSeconds, "hire_soldier_cost_by_grade", Json.Empty(), "space_party_list", SpaceParties(a)); });
 			On(ServerCmd.GUILD_STRUGGLE_INFO, StruggleInfo);
@@ -78,13 +78,28 @@ namespace GameServer
 			On(ServerCmd.GUILD_STRUGGLE_RANK, StruggleRank);
 			On(ServerCmd.GUILD_STRUGGLE_SPACE_SEARCH, StruggleSpaceSearch);
 			On(ServerCmd.GET_GUILD_STRUGGLE_ENEMY_INFO, StruggleEnemyInfo);
-			// No space is given up here (the space management's give up is not joined), so no attacker waits to fight again.
-			On(ServerCmd.GUILD_STRUGGLE_GIVE_UP_LIST, (a, r) => { MyGuild(a, "M", "E", "G"); StruggleSpaceRow(Json.Int(r, "castle_info_no"), Json.Int(r, "space_num"));
-				return Json.Obj(); });
+			// A space given up stays empty until its re_battle_dt (StruggleGiveUpSeconds after).
+			On(ServerCmd.GUILD_STRUGGLE_GIVE_UP_LIST, (a, r) =>
+			{
+				MyGuild(a, "M", "E", "G");
+				int castle = Json.Int(r, "castle_info_no"), space = Json.Int(r, "space_num"), until;
+				StruggleSpaceRow(castle, space);
+				return mGivenUp.TryGetValue(castle * 1000 + space, out until) && until > Account.Now ? Json.Obj("re_battle_dt", until) : Json.Obj();
+			});
+			On(ServerCmd.GIVE_UP_GUILD_STRUGGLE, GiveUpStruggle);
 			On(ServerCmd.START_GUILD_STRUGGLE, StartStruggle);
 			On(ServerCmd.GUILD_STRUGGLE_HISTORY, StruggleHistory);
 			On(ServerCmd.GUILD_STRUGGLE_REPLAY_DATA, StruggleReplay);
-			On(ServerCmd.GUILD_STRUGGLE_CHECK_REWARD, (a, r) => { MyGuild(a, "M", "E", "G"); return Json.Obj("is_reward_flag", 0); });
+			On(ServerCmd.GUILD_STRUGGLE_CHECK_REWARD, (a, r) => { MyGuild(a, "M", "E", "G"); return Json.Obj("is_reward_flag", a.StruggleRewards.Count > 0 ? 1 : 0); });
+			On(ServerCmd.GUILD_STRUGGLE_GET_REWARD, StruggleReward);
+			// Each of the struggle's commands closes the seasons that ended first.
+			foreach (int cmd in new[] { ServerCmd.GUILD_STRUGGLE_MY_INFO, ServerCmd.GUILD_STRUGGLE_INFO, ServerCmd.GUILD_STRUGGLE_SEARCH, ServerCmd.GUILD_STRUGGLE_RANK,
+				ServerCmd.GUILD_STRUGGLE_SPACE_SEARCH, ServerCmd.GET_GUILD_STRUGGLE_ENEMY_INFO, ServerCmd.GUILD_STRUGGLE_GIVE_UP_LIST, ServerCmd.GIVE_UP_GUILD_STRUGGLE,
+				ServerCmd.START_GUILD_STRUGGLE, ServerCmd.GUILD_STRUGGLE_CHECK_REWARD, ServerCmd.GUILD_STRUGGLE_GET_REWARD })
+			{
+				Func<Account, JsonData, JsonData> command = mCommands[cmd];
+				On(cmd, (a, r) => { CloseStruggleSeason(); return command(a, r); });
+			}
 		}
 
 		Guild FindGuild(int guild_no)
@@ -755,6 +770,75 @@ namespace GameServer
 		// The season is the week (Guild.Week): its spaces are fought over all week.
 		static int SeasonStart { get { return Guild.Week * 7 * 86400; } }
 
+		// The season whose spaces and points are kept (a test's own call may set it back, as the week's turn would).
+		public int StruggleSeason = Guild.Week;
+
+		// The spaces given up (castle * 1000 + space), empty until when.
+		readonly Dictionary<int, int> mGivenUp = new Dictionary<int, int>();
+
+		// A season past (the castles' end_event_dt): each castle's guilds, by their points, have the castle's ranking reward
+		// (ranking_reward_info rows of its ranking_reward_group_no, by rank, each a reward_item_info reward) for each member, each space's
+		// holder its space's reward (guild_castle_space_info's reward_info_no); then the spaces and the points start again. The rewards
+		// wait for GUILD_STRUGGLE_GET_REWARD.
+		void CloseStruggleSeason()
+		{
+			if (StruggleSeason >= Guild.Week) return;
+			StruggleSeason = Guild.Week;
+			foreach (string[] castle in MainCastles())
+			{
+				List<Guild> ranks = CastleRanks(N(castle, 1));
+				for (int i = 0; i < ranks.Count; i++)
+				{
+					string[] band = Rows("ranking_reward_info").FirstOrDefault(f => f.Length == 13 && f[10] != "D" && N(f, 2) == N(castle, 10) && N(f, 5) <= i + 1 && i + 1 <= N(f, 6));
+					if (band != null)
+						foreach (Account m in ranks[i].Members) m.StruggleRewards.AddRange(RewardRows(N(band, 7)).Select(x => new Account.StruggleReward { Guild = true, Reward = x }));
+				}
+			}
+			foreach (StruggleSpace x in mStruggleSpaces)
+				x.Holder.StruggleRewards.AddRange(RewardRows(N(StruggleSpaceRow(x.CastleNo, x.SpaceNum), 8)).Select(y => new Account.StruggleReward { Reward = y }));
+			mStruggleSpaces.Clear();
+			mGivenUp.Clear();
+			foreach (Guild g in mGuilds) g.OccupyPoints.Clear();
+		}
+
+		// A reward_item_info reward's rows: its items' type, kind and count.
+		List<int[]> RewardRows(int reward)
+		{
+			return Rows("reward_item_info").Where(f => f.Length == 7 && f[6] != "D" && N(f, 1) == reward).Where(f => N(f, 5) > 0).Select(f => new[] { N(f, 2), N(f, 3), N(f, 5) }).ToList();
+		}
+
+		// The rewards of the seasons closed, onto the account: its own (user_reward_list) and its guild's (guild_reward_list). 404 none
+		// waiting.
+		JsonData StruggleReward(Account a, JsonData r)
+		{
+			if (a.StruggleRewards.Count == 0) throw new Fail(404);
+			List<Account.StruggleReward> rewards = a.StruggleRewards.ToList();
+			a.StruggleRewards.Clear();
+			Func<bool, JsonData> list = guild => Json.Arr(rewards.Where(x => x.Guild == guild), x => GiveReward(a, x.Reward[0], x.Reward[1], x.Reward[2]));
+			return Json.Obj("user_reward_list", list(false), "guild_reward_list", list(true));
+		}
+
+		// The player's space given up: it stays empty (the castle's stand-ins defend it) for StruggleGiveUpSeconds; the guild keeps
+		// the points it made. 404 not a space the player holds.
+		JsonData GiveUpStruggle(Account a, JsonData r)
+		{
+			int castle = Json.Int(r, "castle_info_no"), space = Json.Int(r, "space_num");
+			StruggleSpace held = mStruggleSpaces.FirstOrDefault(x => x.CastleNo == castle && x.SpaceNum == space && x.Holder == a);
+			if (held == null) throw new Fail(404);
+			BankPoints(held);
+			mStruggleSpaces.Remove(held);
+			mGivenUp[castle * 1000 + space] = Account.Now + StruggleGiveUpSeconds;
+			return Json.Obj();
+		}
+
+		// The points a space made, to its holder's guild, as it leaves the space.
+		void BankPoints(StruggleSpace held)
+		{
+			int banked;
+			held.Holder.Guild.OccupyPoints.TryGetValue(held.CastleNo, out banked);
+			held.Holder.Guild.OccupyPoints[held.CastleNo] = banked + SpacePoints(held, 5);
+		}
+
 		// A guild's occupy points at a castle: those banked from spaces it lost, and its members' spaces held now (a space's points
 		// a minute).
 		int OccupyPoints(Guild g, int castle_info_no)
@@ -878,9 +962,7 @@ namespace GameServer
 			{
 				if (held != null)
 				{
-					int banked;
-					held.Holder.Guild.OccupyPoints.TryGetValue(held.CastleNo, out banked);
-					held.Holder.Guild.OccupyPoints[held.CastleNo] = banked + SpacePoints(held, 5);
+					BankPoints(held);
 					mStruggleSpaces.Remove(held);
 				}
 				StruggleSpace taken = new StruggleSpace { CastleNo = N(castle, 1), SpaceNum = space, Holder = a, StartDt = Account.Now, TalentSection = talents };

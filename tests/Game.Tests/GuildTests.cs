@@ -637,3 +637,83 @@ public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
         Assert.Equal(ap - 1, mGame.Account.StruggleAp);
     }
 }
+
+// The guild struggle's spaces given up and its seasons closed, on a server of their own (the spaces they take would stand in the
+// history of the struggle's battles above).
+public class GuildStruggleSeasonTests : IClassFixture<GuildStruggleFixture>
+{
+    readonly GuildStruggleFixture mGame;
+
+    public GuildStruggleSeasonTests(GuildStruggleFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    // A space of Stonekeep held by the player, taken by the server's own command as its client sends it (a test's own call).
+    int Hold()
+    {
+        lock (mGame.Server.Game)
+        {
+            mGame.Account.StruggleAp = Math.Max(1, mGame.Account.StruggleAp);
+            int space = new[] { 1, 2, 3 }.First(n => !mGame.Server.Game.StruggleSpaces.Any(x => x.SpaceNum == n));
+            JsonData req = GameServer.Json.Obj("cmd", ServerCmd.START_GUILD_STRUGGLE, "user_no", mGame.Account.UserNo, "session", mGame.Account.Session,
+                "castle_info_no", 1001, "space_num", space, "is_win", 1, "talent_section", 1, "random_seed", 1, "sequence_data", "", "attacker_info", "{}",
+                "defender_info", "{}", "enemy_user_no", 0, "mercenary_list", GameServer.Json.Arr(Enumerable.Range(0, 5), n => GameServer.Json.Obj("mercenary_no", 9101 + n,
+                "slot_no", n, "is_leader", n == 0 ? 1 : 0)));
+            Assert.Contains("\"status\":200", mGame.Server.Game.Answer(req.ToJson()));
+            return space;
+        }
+    }
+
+    void ToStruggle()
+    {
+        mGame.Tap("OnSiegeButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_STRUGGLE_LOBBY), "the struggle did not open:\n" + Taps.Look());
+        mGame.WaitFor<cUIGuildStruggleLobby>();
+        mGame.Frames(30);
+    }
+
+    // The space management's give up, asked first: the space is left empty, guarded for a while against a new attack.
+    [Fact]
+    public void AMemberGivesUpASpace()
+    {
+        int space = Hold(), spaces = mGame.Server.Game.StruggleSpaces.Count(x => x.Holder == mGame.Account);
+        ToStruggle();
+        mGame.Tap("OnEnterGuildStruggle");
+        mGame.WaitFor<cUIGuildStruggleMap>();
+        mGame.Tap("OnSpaceManagement");
+        var management = mGame.WaitFor<cUIGuildStruggleSpaceManagement>();
+        mGame.Frames(10);
+        string name = management.SpaceName.text;
+        mGame.Tap("OnGiveUpSpace");
+        mGame.WaitFor<Popup>().OkClick();
+        mGame.Frames(60);
+        Assert.Equal(spaces - 1, mGame.Server.Game.StruggleSpaces.Count(x => x.Holder == mGame.Account));
+        Assert.Equal(spaces - 1, cGuildStruggleManager.Instance.MyInfo.space_party_list.Count);
+        Assert.True(spaces > 1 || Find<cUIGuildStruggleSpaceManagement>() == null, name);
+    }
+
+    // A season closed (its week over, as a test's own call sets it): the guild's rank at the castle and the space held give their
+    // rewards, taken at the struggle's lobby.
+    [Fact]
+    public void ASeasonClosedGivesItsRewards()
+    {
+        Hold();
+        int spaces = mGame.Server.Game.StruggleSpaces.Count(x => x.Holder == mGame.Account);
+        int tokens = mGame.Account.Items.Where(x => x.InfoNo == 60002).Sum(x => x.Count);
+        mGame.Change(a => mGame.Server.Game.StruggleSeason--);
+        ToStruggle();
+        Assert.Empty(mGame.Server.Game.StruggleSpaces);
+        mGame.Tap("OnGetReward");
+        var rewards = mGame.WaitFor<cUIGuildStruggleRewardAcquistion>();
+        mGame.Frames(10);
+        Assert.Equal(new[] { spaces, 1 }, new[] { rewards.IndividualRewardScrollView.GetComponentsInChildren<cUIRewardSystemDetailItem>().Length,
+            rewards.GuildRewardScrollView.GetComponentsInChildren<cUIRewardSystemDetailItem>().Length });
+        Assert.StartsWith("Guild Token", rewards.GuildRewardScrollView.GetComponentsInChildren<cUIRewardSystemDetailItem>()[0].Name.text);
+        Assert.Equal(tokens + 30 + 5 * spaces, mGame.Account.Items.Where(x => x.InfoNo == 60002).Sum(x => x.Count));
+        Assert.Empty(mGame.Account.StruggleRewards);
+    }
+
+    static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+}
