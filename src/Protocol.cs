@@ -336,10 +336,11 @@ public static class Protocol
 	public static void NetherWorldState(tNetworkReceiver r) { Send(ServerCmd.NETHER_WORLD_STATE, r); }
 	public static void NetherWorldValue(tNetworkReceiver r) { Send(ServerCmd.NETHER_WORLD_VALUE, r); }
 
+	// is_macro: the start is one of the auto-repeat's (the client reads the gold it costs back from the reply while it runs).
 	public static void BattleStartNormal(int stage_info_no, int[] party, int[] items, int friend_user_no, bool is_recommend, bool is_friend, int[] party_info_no, tNetworkReceiver r)
 	{
 		Send(ServerCmd.BATTLE_START, r, "stage_info_no", stage_info_no, "party", party, "items", items, "friend_user_no", friend_user_no,
-			"is_recommend", is_recommend, "is_friend", is_friend, "party_info_no", party_info_no);
+			"is_recommend", is_recommend, "is_friend", is_friend, "party_info_no", party_info_no, "is_macro", cMacroAutoPlay.Instance.mbEnabled);
 	}
 
 	public static void BattleContinueNormal(string battle_no, int field_type, tNetworkReceiver r) { Send(ServerCmd.BATTLE_CONTINUE, r, "battle_no", battle_no, "field_type", field_type); }

@@ -117,7 +117,8 @@ namespace GameServer
 		}
 
 		// 404 no such stage, 403 not open yet (the lord's level too low, no plays left today in a daily dungeon or on an elite
-		// stage, the nether closed), 405 too little AP. The daily dungeon's free plays are for today's field.
+		// stage, the nether closed), 405 too little AP, 406 too little gold for the auto-repeat. The daily dungeon's free plays are
+		// for today's field. A start of the auto-repeat (is_macro) costs the constant macro_cost in gold.
 		JsonData BattleStart(Account a, JsonData r)
 		{
 			int stage_no = Json.Int(r, "stage_info_no");
@@ -132,9 +133,11 @@ namespace GameServer
 			if (IsElite(stage) && EliteLeft(a, stage_no) <= 0) throw new Fail(403);
 			if ((field_type == 10 || field_type == 11) && a.NetherPoint < NetherLimit) throw new Fail(403);
 			a.ChargeAp();
-			int ap = N(stage, 15);
+			int ap = N(stage, 15), gold = Json.Has(r, "is_macro") && Json.Int(r, "is_macro") == 1 ? Constant("macro_cost") : 0;
 			if (a.Ap < ap) throw new Fail(405);
+			if (a.Gold < gold) throw new Fail(406);
 			a.Ap -= ap;
+			a.Gold -= gold;
 			if (IsElite(stage))
 			{
 				int tries;
@@ -148,7 +151,7 @@ namespace GameServer
 			a.CurrentBattle = b;
 
 			int wave_no = 0;
-			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", BoostNone),
+			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "current_gold", a.Gold, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", BoostNone),
 				"reward_info", Json.Arr(b.Rewards, x => Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "cnt", x.Count)),
 				"wave", Json.Arr(b.Waves, w => Json.Obj("wave_no", ++wave_no, "monsters", Json.Arr(w, m => Json.Obj("monster_no", m.No,
 					"mercenary_info_no", m.InfoNo, "slot", m.Slot, "level", m.Level, "gold", m.Gold)))));

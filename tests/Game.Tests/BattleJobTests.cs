@@ -351,16 +351,17 @@ public class HelperBattleTests : IClassFixture<HelperBattleFixture>
     public void TheAutoRepeatPlaysAStageAgainUntilStopped()
     {
         var a = mGame.Account;
-        int clears = a.Stage(10101).ClearCount;
+        int clears = a.Stage(10101).ClearCount, gold = a.Gold;
         BattleJobTests.PickStage(mGame, 10101);
         mGame.Tap("OnStartButton");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), Taps.Look());
         mGame.Frames(30);
         mGame.Tap("OnStartButton");
-        mGame.WaitFor<cCommandFriendChoice>();
+        var choice = mGame.WaitFor<cCommandFriendChoice>();
         mGame.Frames(30);
+        Assert.Equal("10", choice.LblMacroCost.text);
 
-        // The helper pick's auto-repeat, its setup's OK: the battles follow one another with no tap.
+        // The helper pick's auto-repeat, its setup's OK: the battles follow one another with no tap, each for the repeat's gold.
         mGame.Tap("doMacroAutoPlay");
         mGame.WaitFor<cMacroSetting>();
         mGame.Tap("doOK");
@@ -373,5 +374,6 @@ public class HelperBattleTests : IClassFixture<HelperBattleFixture>
         Assert.NotNull(BattleJobTests.Find<cUIMissionSuccessPopupNew>());
         Assert.Equal(clears + 2, a.Stage(10101).ClearCount);
         Assert.Null(a.CurrentBattle);
+        Assert.Equal(gold + 2 * 700 - 2 * 10, a.Gold);
     }
 }
