@@ -275,8 +275,9 @@ namespace GameServer
 
 		// A won battle gives the account its wave rewards, the monsters' gold, the exp (heroes alive in each wave, the lord), the
 		// stage's stars (clear_rank: 3, 2 or 1 by the heroes lost) and, the first time, the stage's first-clear reward (no table
-		// gives jewels for a first perfect clear: first_perfect_clear 0); a lost one ends the battle. 402 when the battle is not
-		// the account's current one.
+		// gives jewels for a first perfect clear: first_perfect_clear 0); a won battle outside the nether raises the nether gauge
+		// by the stage's AP, up to NetherLimit, where the gate opens (NETHER_WORLD_STATE). A lost one ends the battle. 402 when
+		// the battle is not the account's current one.
 		JsonData BattleComplete(Account a, JsonData r)
 		{
 			Account.Battle b = a.CurrentBattle;
@@ -293,6 +294,7 @@ namespace GameServer
 
 			int rank = Math.Max(1, Math.Min(3, Json.Int(r, "clear_rank")));
 			if (b.FieldType == 3) a.Plays.DailyPlays++;
+			if (b.FieldType != 10 && b.FieldType != 11) a.NetherPoint = Math.Min(NetherLimit, a.NetherPoint + N(stage, 15));
 			// The heroes alive in each cleared wave (wave_party_list, by the client's count) share that wave's exp.
 			if (Json.Has(r, "wave_party_list") && r["wave_party_list"].IsArray)
 				for (int w = 0; w < r["wave_party_list"].Count && w < b.Waves.Count; w++)

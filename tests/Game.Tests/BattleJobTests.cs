@@ -347,6 +347,22 @@ public class HelperBattleTests : IClassFixture<HelperBattleFixture>
         Assert.Equal(2, GlobalData.Instance.SpecialField.GetEliteDungeonData(80102).remain_cnt);
     }
 
+    // A battle won fills the nether gauge by its AP: the one that fills it opens the nether gate, whose button the Lobby shows.
+    [Fact]
+    public void ABattleWonFillsTheNetherGaugeAndOpensTheGate()
+    {
+        var a = mGame.Account;
+        mGame.Change(x => x.NetherPoint = 95);     // nineteen battles' worth (a test's own call)
+        BattleJobTests.PickStage(mGame, 10102);
+        mGame.Tap("OnStartButton");
+        FightWithHelper<cUIMissionSuccessPopupNew>(SceneLevel.MISSION_LOBBY);
+        Assert.Equal(100, a.NetherPoint);
+        mGame.ToLobby();
+        Assert.True(BattleJobTests.Find<cLobby>().NetherLandButton.activeSelf);
+        Assert.Equal(100, GlobalData.Instance.GuildDataInfo.NetherWorldValue.now_point);
+        mGame.Change(x => x.NetherPoint = 0);
+    }
+
     [Fact]
     public void TheAutoRepeatPlaysAStageAgainUntilStopped()
     {
