@@ -22,7 +22,9 @@ public static partial class Prefabs
 				ui.ColosseumInfo.gameObject.SetActive(colosseum);
 				if (colosseum) Deep(ui.ColosseumInfo.gameObject, 1);	// its gauges' bars, wired inside
 				ui.EventPVPGaugeInfo.gameObject.SetActive(mode == "BattleUIEventPVP");
+				if (mode == "BattleUIEventPVP") Deep(ui.EventPVPGaugeInfo.gameObject, 1);	// the teams' gauges, wired inside as the colosseum's
 				ui.FriendMatchGaugeInfo.gameObject.SetActive(mode == "BattleUIFriendMatch");
+				if (mode == "BattleUIFriendMatch") Deep(ui.FriendMatchGaugeInfo.gameObject, 1);
 				ui.GuildBattleGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildBattle");
 				ui.GuildWarGaugeInfo.gameObject.SetActive(mode == "BattleUIGuildWar");
 				ui.PlunderInfo.gameObject.SetActive(false);

@@ -182,12 +182,15 @@ namespace GameServer
 			return Json.Obj("history_list", Json.Arr(list.Reverse().Skip(Math.Max(0, page - 1) * size).Take(size), h => h));
 		}
 
-		// A friendly match against another account's colosseum party; 404 no such account.
+		// A friendly match against another account's colosseum party; 404 no such account, 403 it has no party to fight (its handler
+		// shows the error and starts no battle).
 		JsonData FriendlyMatch(Account a, JsonData r)
 		{
 			Account e;
 			if (!mByUser.TryGetValue(Json.Int(r, "target_user_no"), out e) || e == a || e.Withdrawn) throw new Fail(404);
-			return Json.Obj("target", PvpParty(e));
+			JsonData target = PvpParty(e);
+			if (target["mercenary_list"].Count == 0) throw new Fail(403);
+			return Json.Obj("target", target);
 		}
 
 		// An account's colosseum party (the social group, sort_no 1) as a battle reads it, with the talents of its section.

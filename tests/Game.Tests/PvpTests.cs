@@ -7,7 +7,7 @@ using Xunit;
 // The player: past the menu locks and the colosseum's stage, the colosseum's tutorial done, five level-20 heroes in the first,
 // colosseum and tower parties, sixty stars.
 // The other players: two accounts the server registered first, each with five level-1 heroes, that entered the colosseum
-// (ranks 1 and 2) and joined the running event before the player.
+// (ranks 1 and 2) and joined the running event before the player; a third with a hero in no party.
 public class PvpFixture : LobbyFixture
 {
     public GameServer.Account Rival, Rival2;
@@ -16,6 +16,7 @@ public class PvpFixture : LobbyFixture
     {
         Rival = Enemy("Rival");
         Rival2 = Enemy("Rival2");
+        Register("Loner").Heroes.Add(new GameServer.Account.Hero { No = 9301, InfoNo = 1002 });     // a player with a hero in no party
         a.LordLevel = 30;
         a.Star = 60;
         // Riverlands cleared with three stars a stage: the 24 stars that open its secret stage, which the colosseum asks for.
@@ -277,20 +278,44 @@ public class PvpTests : IClassFixture<PvpFixture>
         Assert.Contains(mGame.Account.Items, i => i.InfoNo == 60003);
     }
 
+    // The visited player's team beaten on the screen (each of its heroes down, inside the play time).
     [Fact]
     public void FriendlyMatchAgainstAVisitedPlayer()
+    {
+        Visit("Lv12 Rival");
+        mGame.Tap("doMatch");
+        Fight(() => Find<cUIFriendMatchPopupBase>() != null);
+        Assert.NotNull(Find<cUIFriendMatchWinPopup>());
+        Assert.True(Find<cBattleController>().Core.EnemyTeam.IsAllDead);
+        Assert.InRange(cBattleTimer.ElapseTime, 1f, cDataUtil.GetConstant("colosseum_play_time"));
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(cFriendMatchBCLoader)));
+        Assert.Equal(mGame.Rival.UserNo, GlobalData.Instance.FriendInfo.mUserNo);
+        Assert.Equal(mGame.Rival.Heroes.Select(h => h.InfoNo).OrderBy(n => n), GlobalData.Instance.FriendInfo.mMercenaries.Values.Select(h => h.hero_info_no).OrderBy(n => n));
+    }
+
+    // A player with no party can't be fought: the match is refused, no battle starts.
+    [Fact]
+    public void FriendlyMatchAgainstAPlayerWithNoPartyIsRefused()
+    {
+        Visit("Lv1 Loner");
+        mGame.Tap("doMatch");
+        var refused = mGame.WaitFor<Popup>();
+        Assert.Contains("(403)", refused.Content.text);
+        refused.OkClick();
+        mGame.Frames(60);
+        Assert.Equal(SceneLevel.LOBBY, LobbyFixture.Scene);
+        Assert.NotNull(Find<cLobbyVisitFriend>());
+    }
+
+    // From the Lobby's friends, a found player's visit.
+    void Visit(string row)
     {
         mGame.Tap("doFriend");
         mGame.WaitFor<cUILobbyFriends>();
         mGame.Tap("doTabClickFindFriend");
-        Row<cUILobbyFriendsListItem2_2>(r => r.mLblName.text == "Lv12 Rival").SendMessage("doVisit");
+        Row<cUILobbyFriendsListItem2_2>(r => r.mLblName.text == row).SendMessage("doVisit");
         mGame.WaitFor<cLobbyVisitFriend>();
         mGame.Frames(30);
-        mGame.Tap("doMatch");
-        Fight(() => Find<cUIFriendMatchPopupBase>() != null);
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(cFriendMatchBCLoader)));
-        Assert.Equal(mGame.Rival.UserNo, GlobalData.Instance.FriendInfo.mUserNo);
-        Assert.Equal(mGame.Rival.Heroes.Select(h => h.InfoNo).OrderBy(n => n), GlobalData.Instance.FriendInfo.mMercenaries.Values.Select(h => h.hero_info_no).OrderBy(n => n));
     }
 
     [Fact]
@@ -329,6 +354,9 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.Tap("doStartEventPVP");
         Fight(() => Find<cUIResultWinEventPVP>() != null);
         var win = Find<cUIResultWinEventPVP>();
+        // The win the hidden simulation reported is the battle the screen played: the enemy down inside the play time.
+        Assert.True(Find<cBattleController>().Core.EnemyTeam.IsAllDead);
+        Assert.InRange(cBattleTimer.ElapseTime, 1f, cDataUtil.GetConstant("colosseum_play_time"));
         Assert.Equal(enemy, win.ListItem[0].Name.text);
         Assert.Equal(Math.Min(rank, beatenRank), me.EventRanks[1]);
         Assert.Equal(Math.Max(rank, beatenRank), beaten.EventRanks[1]);
