@@ -300,7 +300,7 @@ public class PvpTests : IClassFixture<PvpFixture>
         Visit("Lv1 Loner");
         mGame.Tap("doMatch");
         var refused = mGame.WaitFor<Popup>();
-        Assert.Contains("(403)", refused.Content.text);
+        Assert.Equal("That player has no team to fight.", refused.Content.text);
         refused.OkClick();
         mGame.Frames(60);
         Assert.Equal(SceneLevel.LOBBY, LobbyFixture.Scene);
