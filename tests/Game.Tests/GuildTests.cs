@@ -704,6 +704,8 @@ public class GuildStruggleSeasonTests : IClassFixture<GuildStruggleFixture>
         mGame.Change(a => mGame.Server.Game.StruggleSeason--);
         ToStruggle();
         Assert.Empty(mGame.Server.Game.StruggleSpaces);
+        // The title's check (GUILD_STRUGGLE_CHECK_REWARD) finds them waiting, until they are taken.
+        Assert.Equal(1, (int)mGame.Call(mGame.Account, ServerCmd.GUILD_STRUGGLE_CHECK_REWARD)["is_reward_flag"]);
         mGame.Tap("OnGetReward");
         var rewards = mGame.WaitFor<cUIGuildStruggleRewardAcquistion>();
         mGame.Frames(10);
@@ -711,7 +713,7 @@ public class GuildStruggleSeasonTests : IClassFixture<GuildStruggleFixture>
             rewards.GuildRewardScrollView.GetComponentsInChildren<cUIRewardSystemDetailItem>().Length });
         Assert.StartsWith("Guild Token", rewards.GuildRewardScrollView.GetComponentsInChildren<cUIRewardSystemDetailItem>()[0].Name.text);
         Assert.Equal(tokens + 30 + 5 * spaces, mGame.Account.Items.Where(x => x.InfoNo == 60002).Sum(x => x.Count));
-        Assert.Empty(mGame.Account.StruggleRewards);
+        Assert.Equal(0, (int)mGame.Call(mGame.Account, ServerCmd.GUILD_STRUGGLE_CHECK_REWARD)["is_reward_flag"]);
     }
 
     static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
