@@ -165,7 +165,7 @@ public static class Protocol
 	public static void CancelUnregister(tNetworkReceiver r) { Send(ServerCmd.CANCEL_UNREGISTER, r); }
 	public static void Ping(tNetworkReceiver r) { Send(ServerCmd.PING, r); }
 	public static void PushkeyRegister(string push_key, tNetworkReceiver r) { Send(ServerCmd.PUSH_KEY_REGIST, r, "push_key", push_key); }
-	public static void PushRecvSwitch(bool is_on, tNetworkReceiver r) { Send(ServerCmd.GCM_SWITCH, r, "is_on", is_on); }
+	public static void PushRecvSwitch(bool is_on, tNetworkReceiver r) { Send(ServerCmd.GCM_SWITCH, r, "is_on", is_on, "each_push_recv_yn_bit_flag", cGameOption.mEachPushBitFlag); }
 	public static void RestoreAP(tNetworkReceiver r) { Send(ServerCmd.AP_RESTORE, r); }
 	public static void GetUserInfo(tNetworkReceiver r) { Send(ServerCmd.GET_USERINFO, r); }
 	public static void GetLordList(tNetworkReceiver r) { Send(ServerCmd.GET_LORD_LIST, r); }

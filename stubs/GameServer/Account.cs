@@ -19,6 +19,7 @@ namespace GameServer
 		public string SnsUid, Pw, Nick, DeviceId, Adid, Session, PushKey;
 		public int DevicePw;
 		public bool Withdrawn, PushOn = true;
+		public int PushKinds = -1;		// the alarm kinds switched on (a bit each, as the client sends them); -1 until it sends them
 
 		public int LordNo = 1, LordInfoNo, LordLevel = 1, LordExp;
 		public int Gold = StartGold, Star, DragonOrb, Point, Ap = StartAp, ApChargeDt;

@@ -9,12 +9,12 @@ namespace GameServer
 	{
 		partial void AddHost()
 		{
-			// The client registers its push key as soon as it has a user number, right after register and before it logs in:
-			// the account is the user number with its sns id.
+			// The client registers its push key as soon as it has a user number: right after register, before it logs in (the
+			// account is the user number with its sns id), and after each login (its session; kakao_id is set only at register).
 			mOpen[ServerCmd.PUSH_KEY_REGIST] = r =>
 			{
-				Account a;
-				if (!mByUser.TryGetValue(Json.Int(r, "user_no"), out a) || a.SnsUid != Json.Str(r, "kakao_id")) throw new Fail(404);
+				Account a = FindSession(r);
+				if (a == null && (!mByUser.TryGetValue(Json.Int(r, "user_no"), out a) || a.SnsUid != Json.Str(r, "kakao_id"))) throw new Fail(404);
 				a.PushKey = Json.Str(r, "push_key");
 				return Json.Obj();
 			};

@@ -1,6 +1,8 @@
 // The game server's stand-in: the shops (rows of shop_item_info), what a row costs and gives, and the summons it draws.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using LitJson;
 
@@ -44,15 +46,59 @@ namespace GameServer
 				return Json.Obj("shop_group_no", group, "is_already_buy", a.GrowthPackages.Contains(group) ? 1 : 0);
 			});
 			On(ServerCmd.BUY_GROWTH_LORD_PACKAGE, BuyGrowthPackage);
-			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list", Json.Arr(EventRewardRows().Select(f => f[0]).Distinct(),
-				t => Json.Obj("attendance_type", int.Parse(t), "status", (int)cRewardInfo.EStatus.Active))));
+			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list", Json.Arr(EventRewardRows().Select(f => int.Parse(f[0])).Distinct()
+				.Where(t => EventRewardOpen(a, t)), t => Json.Obj("attendance_type", t, "status", (int)cRewardInfo.EStatus.Active))));
 			On(ServerCmd.GET_EVENT_REWARD_DETAIL_INFO, (a, r) => EventRewardDetail(a, Json.Int(r, "attendance_type")));
 			On(ServerCmd.RECEIVE_EVENT_REARD, ReceiveEventReward);
 			On(ServerCmd.USE_COUPON_MESSAGE, (a, r) => UseCoupon(a, r, true));
 			On(ServerCmd.USE_COUPON_MESSAGE_HIDE_USER, (a, r) => UseCoupon(a, r, true));
 			On(ServerCmd.USE_COUPON_DIRECT, (a, r) => UseCoupon(a, r, false));
 			On(ServerCmd.GET_TAPJOY_GIFT, (a, r) => UseCoupon(a, Json.Str(r, "coupon_code"), true));	// an offerwall's gift: its item id a coupon
+			ReadSchedule();
+			// The scheduled events, and the shop groups sold step by step (shop_item_info rows with a step_no).
+			On(ServerCmd.HOT_TIME_EVENT, (a, r) => Json.Obj("all_events", Json.Arr(mHotTimes, e => e),
+				"step_shop_group_no_list", Json.Arr(ShopRows().Where(s => int.Parse(s.F[28]) > 0).Select(s => s.Group).Distinct(), g => Json.Obj("shop_group_no", g))));
+			On(ServerCmd.HERO_BUFF_EVENT, (a, r) => Json.Obj("recommended_hero_list", Json.Arr(mHeroBuffs, e => e)));
 		}
+
+		#region events
+
+		// The operator's schedule (data/schedule.txt, read at start; '#' begins a note): a "hot" row a hot-time event, a "buff"
+		// row a hero's buff, with the fields below in their order; a date (yyyy-MM-dd, UTC) is sent as its unix time.
+		static readonly string[] HotTimeFields = { "event_seq", "event_name", "event_type", "event_value", "stage_type", "stage_value",
+			"start_date_unix", "end_date_unix", "start_time", "end_time", "day_of_week" };
+		static readonly string[] HeroBuffFields = { "mercenary_info_no", "hp_buff", "str_buff", "def_buff", "int_buff", "dex_buff", "spd_buff",
+			"buff_type", "map_type", "map_info_no", "boost_info_no" };
+		readonly List<JsonData> mHotTimes = new List<JsonData>(), mHeroBuffs = new List<JsonData>();
+
+		void ReadSchedule()
+		{
+			string file = Path.Combine(mDataDir, "schedule.txt");
+			if (!File.Exists(file)) return;
+			foreach (string line in File.ReadAllLines(file))
+			{
+				string[] f = line.Split('#')[0].Trim().Split('|');
+				if (f[0] == "hot" && f.Length == HotTimeFields.Length + 1) mHotTimes.Add(ScheduleRow(f, HotTimeFields));
+				else if (f[0] == "buff" && f.Length == HeroBuffFields.Length + 1) mHeroBuffs.Add(ScheduleRow(f, HeroBuffFields));
+			}
+		}
+
+		static JsonData ScheduleRow(string[] f, string[] fields)
+		{
+			JsonData row = Json.Obj();
+			for (int i = 0; i < fields.Length; i++)
+			{
+				int n;
+				DateTime day;
+				if (int.TryParse(f[i + 1], out n)) row[fields[i]] = n;
+				else if (DateTime.TryParseExact(f[i + 1], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out day))
+					row[fields[i]] = (int)new DateTimeOffset(day, TimeSpan.Zero).ToUnixTimeSeconds();
+				else row[fields[i]] = f[i + 1];
+			}
+			return row;
+		}
+
+		#endregion
 
 		// A shop_item_info row (31 columns); columns 18 and 19, which the client skips, hold the item the row gives and how many.
 		class ShopRow
@@ -269,6 +315,13 @@ namespace GameServer
 
 		// The shop group of each growth package, in the order of its reward types (GrowthLordLevel, 2, 3).
 		static readonly int[] GrowthGroups = { 101, 102, 103 };
+
+		// The event reward types the account has: a growth package's lord level rewards are its buyers' only.
+		static bool EventRewardOpen(Account a, int type)
+		{
+			int growth = type - (int)cRewardInfo.EType.GrowthLordLevel;
+			return growth < 0 || growth >= GrowthGroups.Length || a.GrowthPackages.Contains(GrowthGroups[growth]);
+		}
 
 		// A growth package paid in the store (the order the store answered, once): its row's goods, and its lord level rewards open.
 		// 404 no such package, 401 bought already, 403 no order paid.

@@ -44,7 +44,7 @@ namespace GameServer
 			{
 				{ ServerCmd.UNREGISTER, (a, r) => { a.Withdrawn = true; a.Session = null; return Json.Obj(); } },
 				{ ServerCmd.PING, (a, r) => Json.Obj() },
-				{ ServerCmd.GCM_SWITCH, (a, r) => { a.PushOn = Json.Int(r, "is_on") == 1; return Json.Obj(); } },
+				{ ServerCmd.GCM_SWITCH, (a, r) => { a.PushOn = Json.Int(r, "is_on") == 1; a.PushKinds = Json.Int(r, "each_push_recv_yn_bit_flag"); return Json.Obj(); } },
 				{ ServerCmd.AP_RESTORE, (a, r) => { a.ChargeAp(); return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt); } },
 				{ ServerCmd.GET_USERINFO, UserInfo },
 				{ ServerCmd.GET_VIP_INFO, (a, r) => Json.Obj("vip_level", a.VipLevel, "total_paid_star", a.TotalPaidStar) },
@@ -73,8 +73,6 @@ namespace GameServer
 					"max_day_field_vip_play_cnt", 0, "add_day_field_vip_play_cnt", 0, "elite_dungeon", none,
 					"gold_dungeon", Json.Obj("max_try_cnt", DungeonPlays, "try_cnt", 0, "vip_add_cnt", 0),
 					"exp_dungeon", Json.Obj("max_try_cnt", DungeonPlays, "try_cnt", 0, "vip_add_cnt", 0)) },
-				{ ServerCmd.HOT_TIME_EVENT, (a, r) => Json.Obj("all_events", none, "step_shop_group_no_list", none) },
-				{ ServerCmd.HERO_BUFF_EVENT, (a, r) => Json.Obj("recommended_hero_list", none) },
 				{ ServerCmd.OPEN_CONTROL_LIST, (a, r) => Json.Obj("list", none) },
 				{ ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list", none) },
 				{ ServerCmd.GET_MONTHLY_SHOP_ITEM_LIST, (a, r) => Json.Obj("list", none) },
@@ -239,12 +237,15 @@ namespace GameServer
 
 		#region account
 
-		// A new device of the account: sns id and password checked, a new device password handed out.
+		// A new device of the account: sns id and password checked, a new device password handed out (once the new device logs
+		// in, the one before it gets the session error). A device signed in to the account's sns id
+		// sends that id as its password, its sign-in being the proof; a continue typed by hand sends the password the options set.
 		JsonData ContinueSNS(JsonData r)
 		{
 			Account a;
-			if (!mBySns.TryGetValue(Json.Str(r, "sns_uid"), out a)) throw new Fail(404);
-			if (a.Pw != Json.Str(r, "pw")) throw new Fail(403);
+			string uid = Json.Str(r, "sns_uid"), pw = Json.Str(r, "pw");
+			if (!mBySns.TryGetValue(uid, out a)) throw new Fail(404);
+			if (pw != a.Pw && pw != uid) throw new Fail(403);
 			a.DevicePw = mRandom.Next(1, int.MaxValue);
 			return Json.Obj("device_pw", a.DevicePw, "time", Account.Now, "pvp_user_min_level", PvpMinLevel);
 		}
@@ -259,9 +260,11 @@ namespace GameServer
 			a.Session = Guid.NewGuid().ToString("N");
 			a.LastLogin = Account.Now;
 			a.ChargeAp();
-			// point: points this login earns (none here).
-			return Json.Obj("time", Account.Now, "user_no", a.UserNo, "session", a.Session, "point", 0,
+			// point: points this login earns (none here). The alarm kinds only once the client has sent its own.
+			JsonData reply = Json.Obj("time", Account.Now, "user_no", a.UserNo, "session", a.Session, "point", 0,
 				"pvp_user_min_level", PvpMinLevel, "push_recv_yn", a.PushOn ? "Y" : "N");
+			if (a.PushKinds >= 0) reply["each_push_recv_yn_bit_flag"] = a.PushKinds;
+			return reply;
 		}
 
 		// 403 nick shorter than 2, 406 nick taken, 405 no such lord, 408 this sns id has an account already.
