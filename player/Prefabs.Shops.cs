@@ -42,6 +42,19 @@ public static partial class Prefabs
 			}, typeof(cMonthlyStar));
 		Popup("UI/Popup_Change_Name", typeof(cUIPopupBuyChangeNickName));
 		Popup("UI/popup_change_pw", typeof(PopupChangePw));
+		// The options: the alarm tab's night alarm switches (on, off) click their handlers, which set both.
+		Popup("UI/Popup_GameOption", go =>
+		{
+			cGameOption options = go.GetComponent<cGameOption>();
+			string[] handlers = { "doCheckToggleNightAlarmOn", "doCheckToggleNightAlarmOff" };
+			for (int i = 0; i < handlers.Length; i++)
+			{
+				options.mTogNightAlarm[i].name = handlers[i].Substring("doCheckToggle".Length);
+				UIButtonMessage click = options.mTogNightAlarm[i].gameObject.AddComponent<UIButtonMessage>();
+				click.target = go;
+				click.functionName = handlers[i];
+			}
+		}, typeof(cGameOption));
 		Popup("UI/Popup_InputCoupon", typeof(cGameOptionCoupon));
 		// A choice coupon of the mailbox: its heroes or pieces to pick from (a piece's ten lines of stats), then the pick confirmed.
 		Popup("UI/Popup_Reward_Character_Select", go =>

@@ -104,7 +104,6 @@ public static partial class Prefabs
 			Row(costume.PackageHeroScrollView, typeof(cUICostumePackageListItem));
 			Row(costume.BannerScrollView, typeof(cUICostumeBannerListItem));
 		}, typeof(cUICostume));
-		Popup("UI/Popup_GameOption", typeof(cGameOption));
 		Popup("UI/Popup_Guild_Lobby", typeof(cGuildPopup));
 		Popup("UI/Popup_HeroBuff", go => Row(go.GetComponent<cUIHeroBuff>().mScrollView, typeof(cUIHeroBuffItem)), typeof(cUIHeroBuff));
 		Popup("UI/Popup_HeroPiece", go => Row(go.GetComponent<cUIHeroPiece>().mScrollView, typeof(cUIHeroPieceListItem)), typeof(cUIHeroPiece));
