@@ -74,7 +74,6 @@ namespace GameServer
 					"gold_dungeon", Json.Obj("max_try_cnt", DungeonPlays, "try_cnt", 0, "vip_add_cnt", 0),
 					"exp_dungeon", Json.Obj("max_try_cnt", DungeonPlays, "try_cnt", 0, "vip_add_cnt", 0)) },
 				{ ServerCmd.OPEN_CONTROL_LIST, (a, r) => Json.Obj("list", none) },
-				{ ServerCmd.GET_EVENT_REWARD_INFO, (a, r) => Json.Obj("attendance_event_list", none) },
 				{ ServerCmd.GET_MONTHLY_SHOP_ITEM_LIST, (a, r) => Json.Obj("list", none) },
 				{ ServerCmd.GET_SHOP_LIST, (a, r) => { Json.Int(r, "shop_group_no"); return Json.Obj("list", none, "free_try_list", none); } },
 				{ ServerCmd.SHOP_LIST, (a, r) => { Json.Int(r, "shop_type"); return Json.Obj("products", none); } },
@@ -238,8 +237,8 @@ namespace GameServer
 		#region account
 
 		// A new device of the account: sns id and password checked, a new device password handed out (once the new device logs
-		// in, the one before it gets the session error). A device signed in to the account's sns id
-		// sends that id as its password, its sign-in being the proof; a continue typed by hand sends the password the options set.
+		// in, the one before it gets the session error). A device signed in to the account's sns id sends that id as its
+		// password, its sign-in being the proof; a continue typed by hand sends the password the options set.
 		JsonData ContinueSNS(JsonData r)
 		{
 			Account a;
