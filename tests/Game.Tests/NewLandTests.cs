@@ -538,7 +538,7 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         var types = Enumerable.Range(0, 60).Select(i => { mGame.RivalLand(i, i, "Land " + i); return Rival.Lands.Single().Type; }).ToList();
         Assert.Contains(1, types);
         Assert.Contains(types, t => t == 2 || t == 3);
-        mGame.Change(a => { if (Rival.Lands.Single().Type == 1) Rival.Lands.Single().Type = 2; });
+        mGame.Change(a => Rival.Lands.Single().Type = 2);    // a landmark: the list's first tab
         ToLand();
         mGame.Tap("OnHotLandList");
         mGame.WaitFor<cUIPopupNewLandHotList>();
