@@ -25,8 +25,9 @@ namespace GameServer
 		}
 
 		// The teams by sort number (1 social, 2-5 missions, 6 and 7 the infinite towers: mission_party_list[sort_no - 1], five
-		// slots each), their leaders' slots and talent sections. 401 when a team names a hero or a land that is not
-		// the account's (the client then reloads its lands and saves again without the lands it lost).
+		// slots each), their leaders' slots and talent sections; the practice hero stays where the client placed it. 401 when
+		// a team names a hero or a land that is not the account's (the client then reloads its lands and saves again without
+		// the lands it lost).
 		JsonData SetPartyAll(Account a, JsonData r)
 		{
 			JsonData teams = List(r, "mission_party_list"), leaders = List(r, "mission_leader_index"), talents = List(r, "mission_talent_section");
@@ -36,8 +37,8 @@ namespace GameServer
 				for (int slot = 0; slot < teams[t].Count; slot++)
 				{
 					int hero = (int)teams[t][slot];
-					if (hero <= 0) continue;	// an empty slot (-1), or a tutorial's stand-in hero that no account owns
-					if (!a.Heroes.Any(h => h.No == hero)) throw new Fail(401);
+					if (hero <= 0 && hero != Account.PracticeHero) continue;	// an empty slot (-1)
+					if (hero != Account.PracticeHero && !a.Heroes.Any(h => h.No == hero)) throw new Fail(401);
 					parties.Add(new Account.PartySlot { SortNo = t + 1, SlotNo = slot, HeroNo = hero, IsLeader = (int)leaders[t] == slot ? 1 : 0 });
 				}
 			PostLandTeams(a, r);
