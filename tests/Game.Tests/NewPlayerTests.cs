@@ -97,3 +97,37 @@ public class NewPlayerTests : IClassFixture<NewPlayerFixture>
         Assert.Equal(mine.Damage.ToString("#,##0"), result.TotalDamage.text);
     }
 }
+
+// A returning player past the tutorial that opens the starter sets (a test's own call at register): its Lobby entry shows the
+// returning attendance, then the board, then the starter sets.
+public class ReturningPlayerFixture : LobbyFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        account.Tutorials.Add(11604);
+        account.AttendanceReturnCount = 0;
+    }
+}
+
+public class ReturningPlayerTests : IClassFixture<ReturningPlayerFixture>
+{
+    readonly ReturningPlayerFixture mGame;
+
+    public ReturningPlayerTests(ReturningPlayerFixture game)
+    {
+        mGame = game;
+    }
+
+    // The entry chain offers the starter sets once: the scene resumes once, when the board closes.
+    [Fact]
+    public void TheEntryOffersTheStarterSetsOnce()
+    {
+        mGame.WaitFor<cUIAttendanceReturn>();
+        mGame.Tap("doClose");
+        mGame.WaitFor<cAttendanceBoard>();
+        mGame.Tap("doClose");
+        mGame.WaitFor<cUIJumpingReward>();
+        mGame.Frames(30);
+        Assert.Single(PopupBase.PopupStack.OfType<cUIJumpingReward>());
+    }
+}
