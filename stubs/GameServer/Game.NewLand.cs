@@ -351,7 +351,7 @@ namespace GameServer
 		JsonData PlunderSearch(Account a, JsonData r)
 		{
 			if (a.Gold < PlunderSearchGold) throw new Fail(403);
-			List<Account> targets = mByUser.Values.Where(x => x != a && !x.Withdrawn && x.Parties.Any(p => p.SortNo == 1)).OrderBy(x => x.UserNo).ToList();
+			List<Account> targets = mByUser.Values.Where(x => x != a && !x.Withdrawn && x.Parties.Any(p => p.SortNo == 1 && p.HeroNo > 0)).OrderBy(x => x.UserNo).ToList();
 			if (targets.Count == 0) throw new Fail(404);
 			Account t = targets.FirstOrDefault(x => x.UserNo > a.PlunderTarget) ?? targets[0];
 			a.Gold -= PlunderSearchGold;

@@ -75,7 +75,7 @@ namespace GameServer
 		JsonData ColosseumEnemies(Account a, JsonData r)
 		{
 			if (a.PvpRank == 0) throw new Fail(404);
-			List<Account> others = Ranked().Where(x => x != a && x.Parties.Any(p => p.SortNo == 1)).ToList();
+			List<Account> others = Ranked().Where(x => x != a && x.Parties.Any(p => p.SortNo == 1 && p.HeroNo > 0)).ToList();
 			List<Account> picked = others.Where(x => x.PvpRank < a.PvpRank).OrderByDescending(x => x.PvpRank).Take(PvpEnemyCount)
 				.Concat(others.Where(x => x.PvpRank > a.PvpRank).OrderBy(x => x.PvpRank)).Take(PvpEnemyCount)
 				.OrderByDescending(x => x.PvpRank).ToList();
@@ -463,7 +463,7 @@ namespace GameServer
 		{
 			string[] floor = ChallengeRows().FirstOrDefault(f => int.Parse(f[0]) == a.ChallengeStage);
 			int start = floor == null ? 1 : int.Parse(floor[3]), end = floor == null ? -1 : int.Parse(floor[4]);
-			Account e = mByUser.Values.Where(x => x != a && !x.Withdrawn && x.Parties.Any(p => p.SortNo == 1))
+			Account e = mByUser.Values.Where(x => x != a && !x.Withdrawn && x.Parties.Any(p => p.SortNo == 1 && p.HeroNo > 0))
 				.OrderBy(x => x.PvpRank >= start && (end < 0 || x.PvpRank <= end) ? 0 : 1).ThenBy(x => Math.Abs(x.PvpRank - start)).FirstOrDefault();
 			JsonData target = e == null ? Json.Obj("mercenary_list", Json.Empty(), "talent_list", Json.Empty()) : PvpParty(e);
 			int leader = 0, leaderNo = 0;
