@@ -28,17 +28,6 @@ public static partial class Prefabs
 		Popup("UI/Popup_Plunder_Main_Lv_Up", typeof(cUIHomeLandLevelUP));
 		Popup("UI/Popup_Plunder_Search_Select", typeof(cUIPlunderSearchSelect));
 		Popup("UI/Popup_Terms_GPS", typeof(cTermsGPS));
-		// A land's new name; the home land's pieces for a resource (its three exchanges, each with its target and its lock).
-		Popup("UI/Popup_Plunder_LandName", typeof(cUIPopupNewLandNameChange));
-		Popup("UI/Popup_Inventory_Exchange_New", go =>
-		{
-			cUIPopupNewLandItemExchange exchange = go.GetComponent<cUIPopupNewLandItemExchange>();
-			exchange.ItemInfo = new cUIPopupNewLandItemExchange.cUINewlandItemExchageInfo[3];
-			exchange.ItemExchangeLock = new cUIPopupNewLandItemExchange.cItemLock[3];
-			exchange.ItemTargetInfo = new cUIPopupNewLandItemExchange.cUIExchangeTargetInfo[3];
-			SceneTable.FillPlaceholders(exchange);
-		}, typeof(cUIPopupNewLandItemExchange));
-
 		Popup("UI/Popup_Plunder_Lobby_Match", PlunderTarget, typeof(cUIPlunderTargetInfo));
 
 		// The new land's battles (cNewLandBCLoader, and their replays): the territory maps, each a root tagged "BattleMap"; the
@@ -128,8 +117,20 @@ public static partial class Prefabs
 		foreach (string name in new[] { "Popup_ChoiceEvent", "Popup_ChoiceEvent_Society" })
 			Popup("UI/" + name, go => go.GetComponent<cUIChoiceEventPlunder>().TitleText = Items<UILabel>(go, "Title", 3), typeof(cUIChoiceEventPlunder));
 
-		// The home land's provocation message, typed in.
+		// The home land's provocation message and a land's new name, typed in.
 		Popup("UI/Popup_Message_Input", typeof(cUIPopupNewLandNameChange));
+		Popup("UI/Popup_Plunder_LandName", typeof(cUIPopupNewLandNameChange));
+		// The home land's pieces of a kind exchanged: three rows of the pieces' exchanges (and of gold's), each with its lock.
+		Popup("UI/Popup_Inventory_Exchange_New", go =>
+		{
+			cUIPopupNewLandItemExchange exchange = go.GetComponent<cUIPopupNewLandItemExchange>();
+			exchange.ItemInfo = new cUIPopupNewLandItemExchange.cUINewlandItemExchageInfo[3];
+			exchange.ItemExchangeLock = new cUIPopupNewLandItemExchange.cItemLock[3];
+			exchange.ItemTargetInfo = new cUIPopupNewLandItemExchange.cUIExchangeTargetInfo[3];
+			exchange.GoldTargetInfo = new cUIPopupNewLandItemExchange.cUIExchangeTargetInfo[3];
+			exchange.GoldExchangeLock = new cUIPopupNewLandItemExchange.cItemLock[3];
+			SceneTable.FillPlaceholders(exchange);
+		}, typeof(cUIPopupNewLandItemExchange));
 
 		// Explore: the search's effect over three map images (their default sprites: no map is downloaded), then the land found
 		// with its five defenders and up to three lands near it, and the slot to register it on.

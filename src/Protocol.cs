@@ -165,7 +165,7 @@ public static class Protocol
 	public static void CancelUnregister(tNetworkReceiver r) { Send(ServerCmd.CANCEL_UNREGISTER, r); }
 	public static void Ping(tNetworkReceiver r) { Send(ServerCmd.PING, r); }
 	public static void PushkeyRegister(string push_key, tNetworkReceiver r) { Send(ServerCmd.PUSH_KEY_REGIST, r, "push_key", push_key); }
-	public static void PushRecvSwitch(bool is_on, tNetworkReceiver r) { Send(ServerCmd.GCM_SWITCH, r, "is_on", is_on); }
+	public static void PushRecvSwitch(bool is_on, tNetworkReceiver r) { Send(ServerCmd.GCM_SWITCH, r, "is_on", is_on, "each_push_recv_yn_bit_flag", cGameOption.mEachPushBitFlag); }
 	public static void RestoreAP(tNetworkReceiver r) { Send(ServerCmd.AP_RESTORE, r); }
 	public static void GetUserInfo(tNetworkReceiver r) { Send(ServerCmd.GET_USERINFO, r); }
 	public static void GetLordList(tNetworkReceiver r) { Send(ServerCmd.GET_LORD_LIST, r); }
@@ -336,10 +336,11 @@ public static class Protocol
 	public static void NetherWorldState(tNetworkReceiver r) { Send(ServerCmd.NETHER_WORLD_STATE, r); }
 	public static void NetherWorldValue(tNetworkReceiver r) { Send(ServerCmd.NETHER_WORLD_VALUE, r); }
 
+	// is_macro: the start is one of the auto-repeat's (the client reads the gold it costs back from the reply while it runs).
 	public static void BattleStartNormal(int stage_info_no, int[] party, int[] items, int friend_user_no, bool is_recommend, bool is_friend, int[] party_info_no, tNetworkReceiver r)
 	{
 		Send(ServerCmd.BATTLE_START, r, "stage_info_no", stage_info_no, "party", party, "items", items, "friend_user_no", friend_user_no,
-			"is_recommend", is_recommend, "is_friend", is_friend, "party_info_no", party_info_no);
+			"is_recommend", is_recommend, "is_friend", is_friend, "party_info_no", party_info_no, "is_macro", cMacroAutoPlay.Instance.mbEnabled);
 	}
 
 	public static void BattleContinueNormal(string battle_no, int field_type, tNetworkReceiver r) { Send(ServerCmd.BATTLE_CONTINUE, r, "battle_no", battle_no, "field_type", field_type); }

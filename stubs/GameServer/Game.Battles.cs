@@ -117,7 +117,8 @@ namespace GameServer
 		}
 
 		// 404 no such stage, 403 not open yet (the lord's level too low, no plays left today in a daily dungeon or on an elite
-		// stage, the nether closed), 405 too little AP. The daily dungeon's free plays are for today's field.
+		// stage, the nether closed), 405 too little AP, 406 too little gold for the auto-repeat. The daily dungeon's free plays are
+		// for today's field. A start of the auto-repeat (is_macro) costs the constant macro_cost in gold.
 		JsonData BattleStart(Account a, JsonData r)
 		{
 			int stage_no = Json.Int(r, "stage_info_no");
@@ -132,9 +133,11 @@ namespace GameServer
 			if (IsElite(stage) && EliteLeft(a, stage_no) <= 0) throw new Fail(403);
 			if ((field_type == 10 || field_type == 11) && a.NetherPoint < NetherLimit) throw new Fail(403);
 			a.ChargeAp();
-			int ap = N(stage, 15);
+			int ap = N(stage, 15), gold = Json.Has(r, "is_macro") && Json.Int(r, "is_macro") == 1 ? Constant("macro_cost") : 0;
 			if (a.Ap < ap) throw new Fail(405);
+			if (a.Gold < gold) throw new Fail(406);
 			a.Ap -= ap;
+			a.Gold -= gold;
 			if (IsElite(stage))
 			{
 				int tries;
@@ -148,7 +151,7 @@ namespace GameServer
 			a.CurrentBattle = b;
 
 			int wave_no = 0;
-			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", BoostNone),
+			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "current_gold", a.Gold, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", BoostNone),
 				"reward_info", Json.Arr(b.Rewards, x => Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "cnt", x.Count)),
 				"wave", Json.Arr(b.Waves, w => Json.Obj("wave_no", ++wave_no, "monsters", Json.Arr(w, m => Json.Obj("monster_no", m.No,
 					"mercenary_info_no", m.InfoNo, "slot", m.Slot, "level", m.Level, "gold", m.Gold)))));
@@ -272,8 +275,9 @@ namespace GameServer
 
 		// A won battle gives the account its wave rewards, the monsters' gold, the exp (heroes alive in each wave, the lord), the
 		// stage's stars (clear_rank: 3, 2 or 1 by the heroes lost) and, the first time, the stage's first-clear reward (no table
-		// gives jewels for a first perfect clear: first_perfect_clear 0); a lost one ends the battle. 402 when the battle is not
-		// the account's current one.
+		// gives jewels for a first perfect clear: first_perfect_clear 0); a won battle outside the nether raises the nether gauge
+		// by the stage's AP, up to NetherLimit, where the gate opens (NETHER_WORLD_STATE). A lost one ends the battle. 402 when
+		// the battle is not the account's current one.
 		JsonData BattleComplete(Account a, JsonData r)
 		{
 			Account.Battle b = a.CurrentBattle;
@@ -290,6 +294,7 @@ namespace GameServer
 
 			int rank = Math.Max(1, Math.Min(3, Json.Int(r, "clear_rank")));
 			if (b.FieldType == 3) a.Plays.DailyPlays++;
+			if (b.FieldType != 10 && b.FieldType != 11) a.NetherPoint = Math.Min(NetherLimit, a.NetherPoint + N(stage, 15));
 			// The heroes alive in each cleared wave (wave_party_list, by the client's count) share that wave's exp.
 			if (Json.Has(r, "wave_party_list") && r["wave_party_list"].IsArray)
 				for (int w = 0; w < r["wave_party_list"].Count && w < b.Waves.Count; w++)

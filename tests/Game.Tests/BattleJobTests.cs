@@ -347,20 +347,37 @@ public class HelperBattleTests : IClassFixture<HelperBattleFixture>
         Assert.Equal(2, GlobalData.Instance.SpecialField.GetEliteDungeonData(80102).remain_cnt);
     }
 
+    // A battle won fills the nether gauge by its AP: the one that fills it opens the nether gate, whose button the Lobby shows.
+    [Fact]
+    public void ABattleWonFillsTheNetherGaugeAndOpensTheGate()
+    {
+        var a = mGame.Account;
+        mGame.Change(x => x.NetherPoint = 95);     // nineteen battles' worth (a test's own call)
+        BattleJobTests.PickStage(mGame, 10102);
+        mGame.Tap("OnStartButton");
+        FightWithHelper<cUIMissionSuccessPopupNew>(SceneLevel.MISSION_LOBBY);
+        Assert.Equal(100, a.NetherPoint);
+        mGame.ToLobby();
+        Assert.True(BattleJobTests.Find<cLobby>().NetherLandButton.activeSelf);
+        Assert.Equal(100, GlobalData.Instance.GuildDataInfo.NetherWorldValue.now_point);
+        mGame.Change(x => x.NetherPoint = 0);
+    }
+
     [Fact]
     public void TheAutoRepeatPlaysAStageAgainUntilStopped()
     {
         var a = mGame.Account;
-        int clears = a.Stage(10101).ClearCount;
+        int clears = a.Stage(10101).ClearCount, gold = a.Gold;
         BattleJobTests.PickStage(mGame, 10101);
         mGame.Tap("OnStartButton");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), Taps.Look());
         mGame.Frames(30);
         mGame.Tap("OnStartButton");
-        mGame.WaitFor<cCommandFriendChoice>();
+        var choice = mGame.WaitFor<cCommandFriendChoice>();
         mGame.Frames(30);
+        Assert.Equal("10", choice.LblMacroCost.text);
 
-        // The helper pick's auto-repeat, its setup's OK: the battles follow one another with no tap.
+        // The helper pick's auto-repeat, its setup's OK: the battles follow one another with no tap, each for the repeat's gold.
         mGame.Tap("doMacroAutoPlay");
         mGame.WaitFor<cMacroSetting>();
         mGame.Tap("doOK");
@@ -373,5 +390,6 @@ public class HelperBattleTests : IClassFixture<HelperBattleFixture>
         Assert.NotNull(BattleJobTests.Find<cUIMissionSuccessPopupNew>());
         Assert.Equal(clears + 2, a.Stage(10101).ClearCount);
         Assert.Null(a.CurrentBattle);
+        Assert.Equal(gold + 2 * 700 - 2 * 10, a.Gold);
     }
 }
