@@ -84,6 +84,8 @@ public static partial class Prefabs
 			Row(detail.mHeroDetailMaterialListUpgrade.mScrollView, typeof(cUIScrollItemHeroUpgrade));
 			Row(detail.mHeroLevelUpMaterialList.mScrollView, typeof(cUIScrollHeroHeroLevelUp));
 			MenuLock(detail.mProductEquipBtn, MakeEquipLock);
+			// The lent hero's upgrade tutorial (10627) points at the upgrade.
+			Target(detail.mHeroDetailInfo.StrengthenButton.gameObject, "TUTORIAL33", detail.mHeroDetailInfo, "doHeroUpgrade");
 		}, typeof(cHeroDetail));
 		Prefab("UI/Skill_LevelUpEffect");
 
@@ -104,6 +106,10 @@ public static partial class Prefabs
 			upgrade.mSuccessParent.AddComponent<Animation>();
 			Row(upgrade.mBaseScrollView, typeof(cHeroUpgradeBaseList));
 			Row(popup.mHeroDetailMaterialListUpgrade.mScrollView, typeof(cUIScrollItemHeroUpgrade));
+			// The lent hero's upgrade tutorial (10628) points at two stones' rows (the row's BG, tagged by the step) and the upgrade.
+			cUIScrollItemHeroUpgrade stone = popup.mHeroDetailMaterialListUpgrade.mScrollView.Template.GetComponent<cUIScrollItemHeroUpgrade>();
+			Target(stone.gameObject, null, stone, "OnClickItem", stone.BG);
+			Target(Child(upgrade.gameObject, "UpgradeButton"), "TUTORIAL36", upgrade, "doHeroUpgrade");
 			// The hero detail it came from is set when the detail opens it (SetData); from the inventory there is none.
 			UnityEngine.Object.DestroyImmediate(popup.mMain.gameObject);
 			popup.mMain = null;

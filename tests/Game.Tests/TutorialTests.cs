@@ -545,7 +545,8 @@ public class ColosseumTutorialTests : IClassFixture<ColosseumTutorialFixture>
 // won.
 public class SingleTutorialFixture : TutorialFixture
 {
-    protected override int[] Open { get { return new[] { 205, 708, 906, 1006 }; } }
+    // (Riverlands 6 won: the lent hero's upgrade, 10624 on, is still to come.)
+    protected override int[] Open { get { return new[] { 205, 708, 906, 1006, 10624, 10626, 10627, 10628, 10629 }; } }
 
     protected override void Give(GameServer.Account account)
     {
@@ -926,5 +927,45 @@ public class LastRiverlandsTutorialTests : IClassFixture<LastRiverlandsTutorialF
         mGame.ToLobby();
         Assert.Equal("Riverlands 8", mGame.ToStage("The lord of Riverlands waits in the last stage. Tap it."));
         mGame.Completed(10633);
+    }
+}
+
+// The lent hero's upgrade (10624-10629): at the Lobby while Riverlands' last stage is open (the lent hero still with the player),
+// whetstones on loan, the lent hero's detail, its upgrade with the two stones to strengthen level 5 (the client's own, as the
+// lent hero is no hero of the server's), the stones taken back. The lent hero's own dialogs (708, 906, 1006) step aside once it
+// has begun: 1006 is left open here.
+public class LentHeroUpgradeTutorialFixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 1006, 10624, 10626, 10627, 10628, 10629 }; } }
+    protected override int Won { get { return 10107; } }
+}
+
+public class LentHeroUpgradeTutorialTests : IClassFixture<LentHeroUpgradeTutorialFixture>
+{
+    readonly LentHeroUpgradeTutorialFixture mGame;
+
+    public LentHeroUpgradeTutorialTests(LentHeroUpgradeTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheLentHeroIsUpgradedWithWhetstonesOnLoan()
+    {
+        mGame.ToLobby();
+        Assert.Equal("Your lent hero can grow stronger still. I lend you two kinds of whetstones: let us upgrade it.", mGame.Dialog());
+        Assert.Equal("Tap Heroes.", mGame.Focus());
+        Assert.Equal("Tap your lent hero.", mGame.Focus());
+        Assert.Equal("Tap it again to see it up close.", mGame.Focus());
+        Assert.Equal(8, GlobalData.Instance.UserInfo.GetItem(9000).mCount);
+        Assert.Equal("Tap Upgrade.", mGame.Focus());
+        mGame.WaitFor<cPopupHeroDetailHeroUpgrade_New>();
+        Assert.Equal("Tap the fire whetstones.", mGame.Focus());
+        Assert.Equal("Tap the great whetstones.", mGame.Focus());
+        Assert.Equal("Tap Upgrade.", mGame.Focus());
+        Assert.Equal("Your lent hero reached strengthen level 5. The whetstones go back to my pockets.", mGame.Dialog());
+        mGame.Completed(10629);
+        Assert.Equal(5, GlobalData.Instance.UserInfo.GetHero(cTutorialManager.TUTORIAL_HERO_NO).UpgradeLevelInfo.mCurrStrengthenLevel);
+        Assert.Null(GlobalData.Instance.UserInfo.GetItem(9000));
     }
 }
