@@ -294,8 +294,8 @@ public class TeamTutorialTests : IClassFixture<TeamTutorialFixture>
     }
 }
 
-// The helpers (10223-10227): from the world map after the second stage's win to the helper picked before a battle; the next
-// start asks the server for the recommended helpers (another player).
+// The helpers (10223-10227): from the world map once the friends open (lord level 3, Riverlands 3 won) to the helper picked before a
+// battle; the next start asks the server for the recommended helpers (another player).
 public class HelperTutorialFixture : TutorialFixture
 {
     protected override int First { get { return 10223; } }
@@ -303,12 +303,8 @@ public class HelperTutorialFixture : TutorialFixture
     protected override void Give(GameServer.Account account)
     {
         Register("Aide").Heroes.Add(new GameServer.Account.Hero { No = 2, InfoNo = 1003 });
-        account.LordLevel = 3;
-        foreach (int stage in new[] { 10101, 10102 })
-        {
-            account.ClearedStages.Add(stage);
-            account.Stage(stage).ClearCount = 1;
-        }
+        account.LordLevel = 3;      // the friends open (Riverlands 3's win brings a new player there)
+        Cleared(account, 10103);
         Heroes(account, 1001, 1002, 1105);
     }
 }
@@ -328,7 +324,7 @@ public class HelperTutorialTests : IClassFixture<HelperTutorialFixture>
         mGame.ToLobby();
         mGame.ToMap();
         Assert.Equal("Tap the next stage.", mGame.Focus());
-        mGame.WaitFor<cUIStageInfo>();
+        Assert.StartsWith("Riverlands 4 - ", mGame.WaitFor<cUIStageInfo>().StageName.text);
         mGame.Tap("OnStartButton");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 900), Taps.Look());
         Assert.Equal("Before a battle a friend can lend you a hero. Tap Start when you are ready.", mGame.Dialog());
