@@ -37,7 +37,7 @@ namespace GameServer
 		public bool JumpingRewardTaken;
 
 		public List<int> BookRewards = new List<int>();	// the monster book sets whose reward was taken
-		public int AttendanceNewCount = -1;		// -1: in no new-player attendance
+		public int AttendanceNewCount;			// the new-player attendance's days stamped (a new account starts in it); -1: over
 		public int AttendanceReturnCount = -1;	// the returning attendance's days stamped; -1: in none
 
 		public Mail SendMail(int type, Account from, string msg, int targetType, int infoNo, int count)

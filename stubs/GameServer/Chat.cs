@@ -1,6 +1,7 @@
 // The game server's stand-in: the chat end. It takes the socket.io connection the client opens (SocketIOController, Engine.IO 4
 // over a WebSocket), greets it, learns its account from the handshake and hands each message sent to a channel to the
-// clients connected to that channel. Its packets are the client's: event "packet", {"data": AES(JSON, the chat key)}.
+// clients connected to that channel, and the game's obtain lines to those on the obtain channel. Its packets are the
+// client's: event "packet", {"data": AES(JSON, the chat key)}.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,7 @@ namespace GameServer
 		// The socket's commands (SocketIOController.ESocketCmd) and the chat's (cChatManager.ChatCmd).
 		const int Connect = 1, Handshake = 2, ChatPacket = 3;
 		const int Join = 1, Leave = 2, Message = 3, NoticeList = 6;
+		const string ObtainChannel = "o1";	// cChatManager's obtain channel
 
 		class Client
 		{
@@ -38,6 +40,17 @@ namespace GameServer
 		{
 			mGame = game;
 			mKey = (string)JsonMapper.ToObject(File.ReadAllText(Path.Combine(dataDir, "Resources", "key.json")))["data"]["etmServerKey"];
+			game.Obtained = Obtain;
+		}
+
+		// A line of the game's own (a player obtained a rare hero or piece) to the clients on the obtain channel.
+		void Obtain(string message)
+		{
+			List<Client> listeners;
+			lock (mClients) listeners = mClients.Where(c => c.Channels.Contains(ObtainChannel)).ToList();
+			JsonData line = Json.Obj("cmd", ChatPacket, "data", Json.Obj("chat_type", Message, "channel", ObtainChannel, "message", message,
+				"response_time", Account.Now));
+			foreach (Client c in listeners) Emit(c, line);
 		}
 
 		// The users connected to a channel (for a test's own look).

@@ -10,6 +10,7 @@ namespace GameServer
 	public partial class Game
 	{
 		const int HonorItem = 10601, BoostNone = 10, ForceClearStage = 10111, EliteBuysMax = 5;
+		const int PerfectClearStars = 10;	// the jewels of a stage's first perfect clear (a setting of the server)
 		// The stars an elite stage's extra try costs, by the tries bought before (as tEliteDungeonData.buy_play_cnt_cost shows).
 		static readonly int[] EliteTryPrices = { 10, 30, 80, 150, 300 };
 
@@ -274,10 +275,10 @@ namespace GameServer
 		}
 
 		// A won battle gives the account its wave rewards, the monsters' gold, the exp (heroes alive in each wave, the lord), the
-		// stage's stars (clear_rank: 3, 2 or 1 by the heroes lost) and, the first time, the stage's first-clear reward (no table
-		// gives jewels for a first perfect clear: first_perfect_clear 0); a won battle outside the nether raises the nether gauge
-		// by the stage's AP, up to NetherLimit, where the gate opens (NETHER_WORLD_STATE). A lost one ends the battle. 402 when
-		// the battle is not the account's current one.
+		// stage's stars (clear_rank: 3, 2 or 1 by the heroes lost), the first time, the stage's first-clear reward and, the first
+		// time at three stars (no hero lost), PerfectClearStars jewels (first_perfect_clear); a won battle outside the nether
+		// raises the nether gauge by the stage's AP, up to NetherLimit, where the gate opens (NETHER_WORLD_STATE). A lost one ends
+		// the battle. 402 when the battle is not the account's current one.
 		JsonData BattleComplete(Account a, JsonData r)
 		{
 			Account.Battle b = a.CurrentBattle;
@@ -320,11 +321,13 @@ namespace GameServer
 				items.Add(Json.Obj("item_no", item.No, "item_info_no", item.InfoNo, "item_cnt", N(stage, 20)));
 			}
 			if (first) a.ClearedStages.Add(b.StageInfoNo);
+			int perfect = rank == 3 && record.BestStar < 3 ? PerfectClearStars : 0;
+			a.Star += perfect;
 			record.BestStar = Math.Max(record.BestStar, rank);
 			Account.Item honor = a.AddItem(HonorItem, 0);
 
 			counts = FieldCounts(a, field);
-			return Json.Obj("type", 1, "reward_info", rewards, "clear_rank", rank, "first_perfect_clear", 0,
+			return Json.Obj("type", 1, "reward_info", rewards, "clear_rank", rank, "first_perfect_clear", perfect,
 				"hero_level", a.LordLevel, "hero_exp", a.LordExp, "hunt_gold", hunt_gold,
 				"first_clear_reward", Json.Obj("receive_item_info_list", items, "current_gold", a.Gold, "add_gold", 0, "current_star", a.Star, "add_star", 0,
 					"current_ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "add_ap", 0, "max_ap", Account.ApMax, "current_honor", honor.Count, "add_honor", 0,

@@ -86,8 +86,9 @@ namespace GameServer
 			On(ServerCmd.GET_EVENT_REWARD_INFO, (a, r) =>
 			{
 				JsonData others = info(a, r)["attendance_event_list"];
-				JsonData events = Json.Arr(Enumerable.Range(0, others.Count).Where(i => a.AttendanceReturnCount >= 0
-					|| (int)others[i]["attendance_type"] != (int)cRewardInfo.EType.ReturnAttendance), i => others[i]);
+				JsonData events = Json.Arr(Enumerable.Range(0, others.Count).Where(i => (a.AttendanceReturnCount >= 0
+					|| (int)others[i]["attendance_type"] != (int)cRewardInfo.EType.ReturnAttendance) && (a.AttendanceNewCount >= 0
+					|| (int)others[i]["attendance_type"] != (int)cRewardInfo.EType.NewAttendance)), i => others[i]);
 				events.Add(Json.Obj("attendance_type", (int)cRewardInfo.EType.LordLevel, "status", (int)cRewardInfo.EStatus.Active));
 				return Json.Obj("attendance_event_list", events);
 			});
@@ -129,6 +130,22 @@ namespace GameServer
 				if (JumpingReward(a) != (int)cTutorialManager.EReceiveReward.ReceivePossible) throw new Fail(403);
 				a.JumpingRewardTaken = true;
 				return Json.Obj("jumping_reward", JumpingReward(a), "reward_list", Json.Arr(rows, f => GiveReward(a, int.Parse(f[2]), int.Parse(f[3]), int.Parse(f[4]))));
+			});
+			// A hero summoned or a piece (or hero) made of grade ObtainGrade and above: a line for every player on the chat's
+			// obtain channel, which names the player, where it was had and what.
+			Func<Account, JsonData, JsonData> buy = mCommands[ServerCmd.BUY_SHOP_ITEM], make = mCommands[ServerCmd.PRODUCT_EQUIP];
+			On(ServerCmd.BUY_SHOP_ITEM, (a, r) =>
+			{
+				JsonData reply = buy(a, r), heroes = reply["result"]["mercenaries"];
+				string place = ShopRows().First(s => s.No == Json.Int(r, "shop_item_info_no")).F[4];
+				for (int i = 0; i < heroes.Count; i++) Obtain(a, place, Types.REWARD_TYPE_HERO, (int)heroes[i]["mercenary_info_no"]);
+				return reply;
+			});
+			On(ServerCmd.PRODUCT_EQUIP, (a, r) =>
+			{
+				JsonData reply = make(a, r);
+				Obtain(a, MakePlace, (int)reply["target_type"], (int)reply["target_info_no"]);
+				return reply;
 			});
 			On(ServerCmd.FRIEND_RECOMMEND_LIST_NONE_FIELD, (a, r) => Json.Obj("list", Json.Arr(Strangers(a).Take(Json.Int(r, "cnt")), f => Player(f, a))));
 			On(ServerCmd.FRIEND_SERCH, (a, r) =>
@@ -420,19 +437,39 @@ namespace GameServer
 				int[] reward = AttendanceBoard[a.AttendanceCount - 1];
 				a.SendMail(MailReward, null, "", reward[0], reward[1], reward[2]);
 			}
-			// The returning attendance's day (event_reward_info's type 3, idx the day): its rewards mailed, marked taken; it ends
-			// at the attendance after its last day.
-			int type = (int)cRewardInfo.EType.ReturnAttendance, returnDay = -1;
-			List<string[]> back = EventRewardRows().Where(f => f[0] == type.ToString()).ToList();
-			if (a.AttendanceReturnCount >= back.Select(f => int.Parse(f[1])).DefaultIfEmpty(0).Max()) a.AttendanceReturnCount = -1;
-			if (a.AttendanceReturnCount >= 0)
-			{
-				returnDay = ++a.AttendanceReturnCount;
-				a.EventRewardsTaken.Add(EventRewardKey(type, returnDay));
-				foreach (string[] f in back.Where(f => f[1] == returnDay.ToString()))
-					a.SendMail(MailReward, null, "", int.Parse(f[3]), int.Parse(f[4]), int.Parse(f[5]));
-			}
-			return Json.Obj("attendance_cnt", a.AttendanceCount, "attendance_new_cnt", a.AttendanceNewCount, "attendance_return_cnt", returnDay);
+			// The new player's and the returning player's attendance days (event_reward_info's types 2 and 3).
+			int newDay = StampEventDay(a, (int)cRewardInfo.EType.NewAttendance, ref a.AttendanceNewCount);
+			int returnDay = StampEventDay(a, (int)cRewardInfo.EType.ReturnAttendance, ref a.AttendanceReturnCount);
+			return Json.Obj("attendance_cnt", a.AttendanceCount, "attendance_new_cnt", newDay, "attendance_return_cnt", returnDay);
+		}
+
+		// An attendance event's next day (idx the day): its rewards mailed, marked taken; the day, or -1 when the account is in none.
+		// It ends at the attendance after its last day.
+		int StampEventDay(Account a, int type, ref int count)
+		{
+			List<string[]> days = EventRewardRows().Where(f => f[0] == type.ToString()).ToList();
+			if (count >= days.Select(f => int.Parse(f[1])).DefaultIfEmpty(0).Max()) count = -1;
+			if (count < 0) return -1;
+			int day = ++count;
+			a.EventRewardsTaken.Add(EventRewardKey(type, day));
+			foreach (string[] f in days.Where(f => f[1] == day.ToString()))
+				a.SendMail(MailReward, null, "", int.Parse(f[3]), int.Parse(f[4]), int.Parse(f[5]));
+			return day;
+		}
+
+		const int ObtainGrade = 4;
+		const string MakePlace = "the Workshop";
+
+		// The obtain line (as cChattingLineInfoObtain parses it) of a hero or piece of grade ObtainGrade and above.
+		void Obtain(Account a, string place, int type, int infoNo)
+		{
+			string[] row = type == Types.REWARD_TYPE_HERO ? HeroKind(infoNo) : type == Types.REWARD_TYPE_EQUIP ? EquipRow(infoNo) : null;
+			if (row == null || Obtained == null) return;
+			bool hero = type == Types.REWARD_TYPE_HERO;
+			if (Int(row[hero ? (int)eHeroInfoDBType.GRADE : 4]) < ObtainGrade) return;
+			string tag = hero ? "MN" : "EN";
+			Obtained("<UN:" + a.UserNo + ">" + a.Nick + "</UN> at <PN>" + place + "</PN> got <" + tag + ":" + infoNo + ">"
+				+ row[hero ? (int)eHeroInfoDBType.REAL_NAME : 1] + "</" + tag + ">!");
 		}
 
 		// An item's item_info row (eItemType columns), or null.

@@ -132,6 +132,7 @@ namespace GameServer
 		public Account FindAccount(string nick) { return mByUser.Values.FirstOrDefault(x => x.Nick == nick); }
 		public IEnumerable<Account> Accounts { get { return mByUser.Values; } }
 		public Action<Account> OnRegister;
+		public Action<string> Obtained;		// a line of the game for every player (the chat's obtain channel)
 
 		// A reward of a table (target type 1 item, 2 equipment, 3 hero) given to the account, as the client's reward lists read it
 		// (target_cnt: how many were given, which the client adds to its stack).
