@@ -393,3 +393,39 @@ public class HelperBattleTests : IClassFixture<HelperBattleFixture>
         Assert.Equal(gold + 2 * 700 - 2 * 10, a.Gold);
     }
 }
+
+// The PvE battle jobs' account with its five heroes at their highest level (a test's own call at register): no goblin fells one.
+public class PerfectClearFixture : BattleJobFixture
+{
+    protected override void Give(GameServer.Account a)
+    {
+        base.Give(a);
+        foreach (GameServer.Account.Hero h in a.Heroes) h.Exp = 10000000;
+    }
+}
+
+public class PerfectClearTests : IClassFixture<PerfectClearFixture>
+{
+    readonly PerfectClearFixture mGame;
+
+    public PerfectClearTests(PerfectClearFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    [Fact]
+    public void AStagesFirstWinWithNoHeroLostGivesItsJewels()
+    {
+        var a = mGame.Account;
+        int stars = a.Star;
+        BattleJobTests.PickStage(mGame, 10101);
+        var win = BattleJobTests.Fight<cUIMissionSuccessPopupNew>(mGame);
+        mGame.WaitFor<cUILordLevelUp>();
+        mGame.Tap("doClose");
+        Assert.Equal("Perfect clear reward: 10 stars", mGame.WaitFor<cUIPerfectClearRewardNew>().mLblReward.text);
+        Assert.Equal(3, win.Stars.Count(s => s.activeSelf));
+        Assert.Equal(stars + 10, a.Star);
+        Assert.Equal(stars + 10, GlobalData.Instance.UserInfo.mStar);
+    }
+}

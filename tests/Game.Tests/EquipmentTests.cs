@@ -329,6 +329,33 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
     }
 
+    // A piece of grade 4 made: the game tells every player on the chat's obtain channel, the maker too; a tap on the line shows
+    // the piece.
+    [Fact]
+    public void ARarePieceMadeShowsInTheChatAndATapShowsIt()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        mGame.Tap("OnMakeEquip");
+        mGame.WaitFor<cUIChoiceMakeRecipe>();
+        mGame.Tap("OnMakeEquip");
+        cPopupProductEquip make = mGame.WaitFor<cPopupProductEquip>();
+        mGame.Tap("doTabArmor");
+        make.TapItem.First(t => t.KindType == DataFormEquip.EKindType.Mail).SendMessage("OnTouchItem");
+        mGame.Frames(30);
+        TapRow<cUIEquipRecipeListItem>(r => r.Form != null && r.Form.equip_make_info_no == 8106, "doSetEquipMake");
+        mGame.Tap("doProductEquip", 60);
+        mGame.WaitFor<cRoulleteEquip>(300);
+        mGame.Tap("doClose");
+        mGame.Tap("OnShowChattButton");
+        cChattingLine_New line = null;
+        Assert.True(mGame.RunUntil(() => (line = cChatManager.Instance.chat.NormalChat.ChatView.GetComponentsInChildren<cChattingLine_New>()
+            .FirstOrDefault(l => l.mObtainChat.activeSelf)) != null), Taps.Look());
+        Assert.Equal("<92d050>Dragon Mail<->", line.mObtainItem.text);
+        line.SendMessage("DoSelectItem");
+        Assert.Equal("Dragon Mail", mGame.WaitFor<cUISimpleEquipInfo>().mEquipItemInfo.mLblName.text);
+    }
+
     [Fact]
     public void InventoryShowsAPiecesLineOfEvolution()
     {

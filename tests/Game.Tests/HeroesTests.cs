@@ -530,4 +530,22 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Contains(1249, group);
         Assert.Contains(2001, group);
     }
+
+    // The monster book's hero detail: an evolving hero's evolution, as hero_info's CAN_EVO marks it.
+    [Fact]
+    public void TheMonsterBookShowsAnEvolvingHerosLine()
+    {
+        mGame.Tap("doMonBook");
+        mGame.WaitFor<cMonBook>();
+        mGame.Frames(30);
+        TapRow<cUIMonBookItemButton>(b => b.gameObject.activeInHierarchy && b.mLblName.text == "Shield Baran", "doSelectItem");
+        mGame.WaitFor<cUIMonBookDetail>();
+        mGame.Tap("doEvolutionInfo");
+        var evolution = mGame.WaitFor<cUIMonBookHeroEvolution>();
+        mGame.Frames(30);
+        // Baran and his evolved form (hero_info_evo), each with its grade's stars, and the step's materials.
+        Assert.Equal(new[] { "Shield Baran hero_star_3", "Shield Baran hero_star_4" },
+            evolution.GetComponentsInChildren<cEvoNameGrade>().Select(g => g.mName.text + " " + g.mGrade.spriteName));
+        Assert.Equal("2 step material", evolution.GetComponentInChildren<cEvoInfoBox>().mLblStep.text);
+    }
 }

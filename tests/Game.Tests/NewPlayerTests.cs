@@ -98,14 +98,15 @@ public class NewPlayerTests : IClassFixture<NewPlayerFixture>
     }
 }
 
-// A returning player past the tutorial that opens the starter sets (a test's own call at register): its Lobby entry shows the
-// returning attendance, then the board, then the starter sets.
+// A returning player past the tutorial that opens the starter sets and past its first days (a test's own call at register):
+// its Lobby entry shows the returning attendance, then the board, then the starter sets.
 public class ReturningPlayerFixture : LobbyFixture
 {
     protected override void Give(GameServer.Account account)
     {
         account.Tutorials.Add(11604);
         account.AttendanceReturnCount = 0;
+        account.AttendanceNewCount = -1;
     }
 }
 

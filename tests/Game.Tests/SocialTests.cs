@@ -5,9 +5,11 @@ using Xunit;
 // The social area's jobs, from the Lobby.
 public class SocialFixture : LobbyFixture
 {
-    // What the attendance board the Lobby opened at its entry showed (its start chain), before the tests close it.
-    public readonly string EntryBoardDesc;
-    public readonly bool EntryBoardDay1Stamped;
+    // What the new player's attendance and the attendance board the Lobby opened at its entry showed (its start chain), before
+    // the tests close it.
+    public readonly string EntryBoardDesc, EntryNewDesc;
+    public readonly string[] EntryNewDays;
+    public readonly bool EntryBoardDay1Stamped, EntryBoardNewButton;
     public readonly int[] EntryMailItems;
 
     // Two heroes of the monster book's first set (the mission party), a lord past the friends' menu lock (a test's own call, at register).
@@ -26,9 +28,16 @@ public class SocialFixture : LobbyFixture
     public SocialFixture()
     {
         EntryMailItems = Account.Mails.Select(m => m.InfoNo).ToArray();
-        cAttendanceBoard board = (cAttendanceBoard)Object.FindObjectOfType(typeof(cAttendanceBoard));
-        if (board == null) return;
+        cAttendanceDaily daily = WaitFor<cAttendanceDaily>();
+        Frames(10);
+        EntryNewDesc = daily.mLblMessage.text;
+        EntryNewDays = daily.mGrid.GetComponentsInChildren<cAttendanceDailyItem>().Select(d => d.RewardDay.text + " "
+            + d.TargetReward.RewardName.text + (d.AttendanceStampAni.activeSelf ? " stamped" : "")).ToArray();
+        Tap("doClose");
+        cAttendanceBoard board = WaitFor<cAttendanceBoard>();
+        Frames(10);
         EntryBoardDesc = board.mLblDesc.text;
+        EntryBoardNewButton = board.NewAttendanceButton.activeSelf;
         cAttendanceListItem day1 = board.GetComponentsInChildren<cAttendanceListItem>().First(r => r.mLblDayN.text == "1");
         EntryBoardDay1Stamped = day1.mClearObject.activeSelf;
     }
@@ -50,7 +59,16 @@ public class SocialTests : IClassFixture<SocialFixture>
         Assert.Equal("Attendance: day 1", mGame.EntryBoardDesc);
         Assert.True(mGame.EntryBoardDay1Stamped);
         Assert.Equal(1, mGame.Account.AttendanceCount);
-        Assert.Equal(new[] { 20001 }, mGame.EntryMailItems);
+        Assert.Equal(new[] { 20001, 20003 }, mGame.EntryMailItems);
+    }
+
+    [Fact]
+    public void ANewPlayersFirstDayIsStampedBeforeTheBoard()
+    {
+        Assert.Equal(new[] { "1 day Stamina Bread stamped", "2 day Small Exp Potion", "3 day River Upgrade Stone" }, mGame.EntryNewDays);
+        Assert.Equal("Attendance: day 1", mGame.EntryNewDesc);
+        Assert.True(mGame.EntryBoardNewButton);
+        Assert.Equal(1, mGame.Account.AttendanceNewCount);
     }
 
     [Fact]
@@ -223,6 +241,26 @@ public class SocialTests : IClassFixture<SocialFixture>
             penChat.Say(channel, "Hi Tester");
             Assert.True(mGame.RunUntil(() => window.ChatView.GetComponentsInChildren<cChattingLine_New>().Any(l => l.mNormalMsg.text.Contains("Hi Tester"))));
         }
+    }
+
+    // Another player's rare summon (its free try) draws a hero of grade 4: the game's line on the obtain channel shows in the
+    // chat, and a tap on it shows the hero.
+    [Fact]
+    public void AnotherPlayersRareHeroShowsInTheChatAndATapShowsIt()
+    {
+        OtherPlayer lucky = Register("Lucky");
+        cChatManager chat = cChatManager.Instance;
+        Assert.True(mGame.RunUntil(() => chat.GetChatInfo(cChatManager.EChatType.OBTAIN).IsConnected));
+        Assert.Equal(200, lucky.Send(ServerCmd.BUY_SHOP_ITEM, "shop_item_info_no", 10003, "buy_cnt", 1, "buy_straight", 0, "order_id", "", "auth_key", "").Status);
+        string hero = lucky.Account.Heroes.Last().InfoNo == 1004 ? "Hana" : "Kestrel";
+        chat.ShowChat(true);
+        cChattingLine_New line = null;
+        Assert.True(mGame.RunUntil(() => (line = chat.chat.NormalChat.ChatView.GetComponentsInChildren<cChattingLine_New>()
+            .FirstOrDefault(l => l.mObtainChat.activeSelf)) != null), Taps.Look());
+        Assert.Equal("<ff5050>Lucky<->", line.mObtainID.text);
+        Assert.Equal("<92d050>" + hero + "<->", line.mObtainItem.text);
+        line.SendMessage("DoSelectItem");
+        Assert.Equal(hero, mGame.WaitFor<cUISimpleHeroInfo>().Name.text);
     }
 
     // A chat client of another player, as the game's client talks to the chat end (the socket.io stand-in, the chat key).
@@ -521,7 +559,8 @@ public class SocialTests : IClassFixture<SocialFixture>
     }
 }
 
-// The Lobby's start chain on an account past the tutorial that opens the starter sets: the attendance board, then the sets.
+// The Lobby's start chain on an account past the tutorial that opens the starter sets: the new player's attendance, the
+// attendance board, then the sets.
 public class EntryChainFixture : LobbyFixture
 {
     protected override void Give(GameServer.Account account)
@@ -542,6 +581,8 @@ public class EntryChainTests : IClassFixture<EntryChainFixture>
     [Fact]
     public void TheAttendanceBoardClosedTheStarterSetsFollowAndOneIsTaken()
     {
+        mGame.WaitFor<cAttendanceDaily>();
+        mGame.Tap("doClose");
         mGame.WaitFor<cAttendanceBoard>();
         mGame.Tap("doClose");
         mGame.WaitFor<cUIJumpingReward>();
@@ -599,12 +640,13 @@ public class DamageMeterTests : IClassFixture<PvpFixture>
     }
 }
 
-// A player back after weeks away (its last login set long ago by the test's own call, at register).
+// A player back after weeks away, past its first days (its last login set long ago by the test's own call, at register).
 public class ReturnFixture : LobbyFixture
 {
     protected override void Give(GameServer.Account account)
     {
         account.LastLogin = GameServer.Account.Now - 30 * 86400;
+        account.AttendanceNewCount = -1;
     }
 }
 
