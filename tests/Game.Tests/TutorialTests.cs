@@ -860,7 +860,9 @@ public class StarterTutorialTests : IClassFixture<StarterTutorialFixture>
         mGame.Tap("doBack");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.FIELD), Taps.Look());
         mGame.Frames(30);
-        mGame.Tap("doBack");                // the Lobby's entry: the attendance board, then the starter sets
+        mGame.Tap("doBack");                // the Lobby's entry: the new player's attendance, the board, then the starter sets
+        mGame.WaitFor<cAttendanceDaily>(900);
+        mGame.Tap("doClose");
         mGame.WaitFor<cAttendanceBoard>(900);
         mGame.Tap("doClose");
         mGame.WaitFor<cUIJumpingReward>();
