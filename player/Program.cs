@@ -21,8 +21,13 @@ public static class Program
 				case "--frames": frames = int.Parse(value, CultureInfo.InvariantCulture); i++; break;
 				case "--server": Environment.SetEnvironmentVariable("GAME_HOST_MAP", value); i++; break;
 				case "--step": step = float.Parse(value, CultureInfo.InvariantCulture); i++; break;
+				case "--location":	// the device's location turned on by its user, at LAT,LON (else it is off)
+					string[] at = value.Split(',');
+					Input.location.isEnabledByUser = true;
+					Input.location.lastData = new LocationInfo { latitude = float.Parse(at[0], CultureInfo.InvariantCulture), longitude = float.Parse(at[1], CultureInfo.InvariantCulture) };
+					i++; break;
 				default:
-					Console.Error.WriteLine("usage: Player [--frames N] [--server URL] [--step SECONDS]");
+					Console.Error.WriteLine("usage: Player [--frames N] [--server URL] [--step SECONDS] [--location LAT,LON]");
 					return 2;
 			}
 		}

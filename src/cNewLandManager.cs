@@ -660,7 +660,14 @@ public class cNewLandManager
 	public void QueryChangeLandName(int land_seq, string land_name, EResultDelegate callback)
 	{
 		BeginQuery(callback);
-		Protocol.NewLandChangeName(land_seq, land_name, Receiver(ResultSimple));
+		Protocol.NewLandChangeName(land_seq, land_name, Receiver(delegate(tResult res, cNetworkManager.NextQueueDelegate next)
+		{
+			if (!CheckResult(res, next))
+				return;
+			Util.ApplyCurrency(res.ResultJson);
+			UpdateMyLand(res.ResultJson);	// is_rename: the next rename costs, asked first
+			next(1);
+		}));
 	}
 
 	public void QueryDiscardLand(int land_seq, EResultDelegate callback)

@@ -474,8 +474,8 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         Assert.Equal(new[] { 9201, mine }, new[] { (int)posted[0]["mercenary_no"], (int)posted[0]["land_seq"] });
     }
 
-    // A land's detail: renamed (the first time free, then for 100 stars, asked first), then discarded (asked first): the slot
-    // shows the name, then no land.
+    // A land's detail: renamed (the first time free, then for 100 stars, asked first, from the same detail), then discarded
+    // (asked first): the slot shows the name, then no land.
     [Fact]
     public void ALandIsRenamedAndDiscardedFromItsDetail()
     {
@@ -492,11 +492,7 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         Assert.Equal("Meadow", detail.DetailInfo.Name.text);
         Assert.Equal(new object[] { "Meadow", 200 }, new object[] { Me.Lands.Single().Name, Me.Star });
 
-        mGame.ToLobby();
-        lobby = ToLand();
-        lobby.MyLand[0].SendMessage("OnShowLandInfo");
-        mGame.WaitFor<cUIPopupLandDetailInfo>();
-        mGame.Tap("OnLandNameChangeButton");
+        mGame.Tap("OnLandNameChangeButton");     // again from the same detail: now for stars, asked first
         mGame.WaitFor<cUIPopupNewLandNameChange>();
         Taps.Type("Orchard");
         mGame.Tap("OnLandChangeButton");
