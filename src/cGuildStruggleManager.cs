@@ -56,8 +56,11 @@ public class cGuildStruggleManager
 			for (int i = 0; i < hero_list.Count; ++i)
 			{
 				cHeroInfo hero = GlobalData.Instance.UserInfo.GetHero(hero_list[i].mercenary_no);
-				if (hero != null)
-					list.Add(hero);
+				if (hero == null)
+					continue;
+				int place = LocalDefine.PositionIndex[hero_list[i].slot_no];	// the party's slot, as the battle reads it back (slot_no)
+				hero.position = new Point2D(place % 3, place / 3);
+				list.Add(hero);
 			}
 			return list;
 		}

@@ -556,6 +556,7 @@ public class GuildStruggleFixture : GuildMemberFixture
         base.Give(account);
         // The guild's heroes at their kinds' most and strengthened: the castle's stand-ins are the same kinds at their most.
         foreach (GameServer.Account.Hero hero in account.Heroes) { hero.Exp = 78000; hero.Strengthen = 5; }
+        account.Heroes.Add(new GameServer.Account.Hero { No = 9106, InfoNo = 1001, Exp = 78000, Strengthen = 5 });    // in no team
     }
 }
 
@@ -589,10 +590,10 @@ public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
         mGame.Tap("OnOccupySpace");
         var team = mGame.WaitFor<cUIGuildStruggleTeamLobby>().HeroManagementController.TeamUI;
         mGame.Frames(30);
-        for (int slot = 0; slot < 5; slot++)
+        for (int slot = 0; slot < 5; slot++)     // the first a hero of no other team: its place is the attack's slot
         {
             UnityEngine.Object.FindObjectsOfType(typeof(cUIHeroManagementHeroListItem)).Cast<cUIHeroManagementHeroListItem>()
-                .First(r => r.Hero != null && r.Hero.hero_no == 9101 + slot).SendMessage("OnHeroClickButton");
+                .First(r => r.Hero != null && r.Hero.hero_no == (slot == 0 ? 9106 : 9101 + slot)).SendMessage("OnHeroClickButton");
             team.HeroItems[slot].SendMessage("OnItemClick");
             mGame.Frames(5);
         }
