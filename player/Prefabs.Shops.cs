@@ -54,6 +54,13 @@ public static partial class Prefabs
 				click.target = go;
 				click.functionName = handlers[i];
 			}
+			// Each kind's row: its switches (on, off) call the row's handler, which reads the one changed (UIToggle.current).
+			for (int row = 0; row < options.mEachAlarms.Length; row++)
+				for (int i = 0; i < options.mEachAlarms[row].mToggle.Length; i++)
+				{
+					options.mEachAlarms[row].mToggle[i].name = "Alarm" + (row + 1) + (i == 0 ? "On" : "Off");
+					options.mEachAlarms[row].mToggle[i].onChange.Add(new EventDelegate(options.mEachAlarms[row], "doCheckToggleOn"));
+				}
 		}, typeof(cGameOption));
 		Popup("UI/Popup_InputCoupon", typeof(cGameOptionCoupon));
 		// A choice coupon of the mailbox: its heroes or pieces to pick from (a piece's ten lines of stats), then the pick confirmed.

@@ -14,6 +14,7 @@ public class UIToggle : MonoBehaviour
 
 	bool mValue;
 	bool mStarted;
+	bool mQuietStart;	// the starting value came from value_nocallback
 
 	public bool value
 	{
@@ -24,15 +25,15 @@ public class UIToggle : MonoBehaviour
 	// The game's own: sets the value without calling onChange.
 	public bool value_nocallback
 	{
-		set { if (mStarted) Set(value, false); else startsActive = value; }
+		set { if (mStarted) Set(value, false); else { startsActive = value; mQuietStart = true; } }
 	}
 
-	// The starting value is applied as a change, so onChange hears it.
+	// The starting value is applied as a change, so onChange hears it (but one set by value_nocallback).
 	void Start()
 	{
 		mValue = !startsActive;
 		mStarted = true;
-		Set(startsActive, true);
+		Set(startsActive, !mQuietStart);
 	}
 
 	void OnClick()

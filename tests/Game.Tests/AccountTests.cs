@@ -54,23 +54,29 @@ public class AccountTests : IClassFixture<ShopFixture>
         lock (mGame.Server.Game) Assert.Equal("push-" + Environment.MachineName, mGame.Account.PushKey);
     }
 
-    // The night alarm (off by default) switched on in the options: the game's next sign-in starts the switches from their
-    // defaults, as a new start does, and the login hands back what was sent.
+    // The night alarm (off by default) switched on and the second kind's alarm off in the options: the game's next sign-in
+    // starts the switches from their defaults, as a new start does, and the login hands back what was sent.
     [Fact]
     public void TheNightAlarmSwitchedInTheOptionsIsKeptForTheNextStart()
     {
         mGame.Tap("doOption");
         mGame.Tap("doTabAlarm");
         mGame.Tap("doCheckToggleNightAlarmOn");
+        Assert.True(Taps.Tap("doCheckToggleOn", 4));	// the second kind's off switch
+        mGame.Frames(30);
         cGameOption.DoLogOut(null, false);
         SignInAgain();
 
         mGame.Tap("doOption");
         mGame.Tap("doTabAlarm");
-        cGameOption options = mGame.WaitFor<cGameOption>();
-        Assert.True(options.mTogNightAlarm[0].value);
-        Assert.False(options.mTogNightAlarm[1].value);
+        Assert.Contains("NightAlarmOn (on)", Taps.Look("doCheckToggleNightAlarmOn"));
+        string kinds = Taps.Look("doCheckToggleOn");
+        Assert.Contains("Alarm2Off (on)", kinds);
+        Assert.DoesNotContain("Alarm2On (on)", kinds);
+        Assert.Contains("Alarm1On (on)", kinds);
         mGame.Tap("doCheckToggleNightAlarmOff");
+        Assert.True(Taps.Tap("doCheckToggleOn", 3));
+        mGame.Frames(30);
     }
 
     // Install 2 signs in to the account after install 1 changed the password in its options: its continue (the sign-in id as
