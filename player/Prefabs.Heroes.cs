@@ -86,6 +86,8 @@ public static partial class Prefabs
 			MenuLock(detail.mProductEquipBtn, MakeEquipLock);
 			// The lent hero's upgrade tutorial (10627) points at the upgrade.
 			Target(detail.mHeroDetailInfo.StrengthenButton.gameObject, "TUTORIAL33", detail.mHeroDetailInfo, "doHeroUpgrade");
+			// The lent hero's merge tutorial (10808) points at the merge (its collider the detail turns on and off).
+			Target(detail.mHeroDetailInfo.MergeBoxCollider.gameObject, "TUTORIAL37", detail.mHeroDetailInfo, "doHeroMerge");
 		}, typeof(cHeroDetail));
 		Prefab("UI/Skill_LevelUpEffect");
 
@@ -145,12 +147,17 @@ public static partial class Prefabs
 			cPopupHeroDetailHeroMerge popup = go.GetComponent<cPopupHeroDetailHeroMerge>();
 			Row(popup.mHeroDetailHeroMerge.mBaseScrollView, typeof(cHeroUpgradeBaseList));
 			Row(popup.mHeroDetailHeroListMerge.mScrollView, typeof(cHeroChoiceBig));
+			// The lent hero's merge tutorial (10809) points at the material's row (its BG, tagged by the step) and the merge.
+			cHeroChoiceBig row = popup.mHeroDetailHeroListMerge.mScrollView.Template.GetComponent<cHeroChoiceBig>();
+			Target(row.gameObject, null, row, "selectHeroItem", row.BG);
+			Target(Child(popup.mHeroDetailHeroMerge.gameObject, "MergeButton"), "TUTORIAL39", popup.mHeroDetailHeroMerge, "doHeroMerge");
 		}, typeof(cPopupHeroDetailHeroMerge));
 		// Their plays: the evolved, merged and limit-broken hero shown; the merge asked first and offered again for stars.
 		foreach (string play in new[] { "Popup_HeroDetailEvolutionPlay", "Popup_HeroDetailEvolutionPlay_B" })
 			Popup("UI/" + play, typeof(cPopupHeroDetailEvolutionPlay), typeof(Animation));
 		Popup("UI/Popup_HeroDetailtranscendencePlay", typeof(cPopupHeroDetailLimitBreakPlay), typeof(Animation));
-		Popup("UI/Popup_AskHeroMerge", typeof(cUIHeroMergePopup));
+		// The merge asked (the lent hero's merge tutorial, 10810, points at its OK).
+		Popup("UI/Popup_AskHeroMerge", go => Target(Child(go, "ConfirmButton"), "TUTORIAL40", go.GetComponent<cUIHeroMergePopup>(), "OnTouchConfirm"), typeof(cUIHeroMergePopup));
 		Popup("UI/Popup_HeroDetailHeroMergePlay", typeof(cPopupHeroDetailHeroMergePlay), typeof(Animation));
 		Popup("UI/Popup_Buy_Restart_Merge", typeof(cUIAgainMerge));
 		// Fusion of grade 6 heroes: normal (the hero and one more) or high (the hero and three more), asked, played and offered again.

@@ -59,13 +59,14 @@ public class LobbyFixture : IDisposable
 
     // The tutorials done on the account of a class that tests something else (a test's own call at register), as they would
     // start on its screens: every tutorial of the data but the start path's own (the opening 101, the new land's 1031) and
-    // those whose completion opens a job of its own (11604, the starter sets at the Lobby's entry).
+    // those whose completion opens a job of its own (11604, the starter sets at the Lobby's entry) or ends one (10810 and 10811,
+    // the lent hero's merge: it is not lent again once either is done).
     protected virtual IEnumerable<int> Done
     {
         get
         {
             return File.ReadAllLines(Path.Combine(Environment.GetEnvironmentVariable("UNITY_DATA_PATH"), "bundles", "db", "tutorial_group.txt"))
-                .Select(row => int.Parse(row.Split('|')[3])).Where(n => n != 101 && n != 1031 && n != 11604);
+                .Select(row => int.Parse(row.Split('|')[3])).Where(n => n != 101 && n != 1031 && n != 11604 && n != 10810 && n != 10811);
         }
     }
 

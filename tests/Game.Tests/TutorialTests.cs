@@ -967,3 +967,57 @@ public class LentHeroUpgradeTutorialTests : IClassFixture<LentHeroUpgradeTutoria
         Assert.Null(GlobalData.Instance.UserInfo.GetItem(9000));
     }
 }
+
+// Chapter 108, the lent hero's training and merge (10801-10823): from the Lobby after its upgrade while Riverlands' last stage is
+// open, a look at that stage, the lent hero trained to its highest and out of the teams, a second hero lent (grade 4, at its
+// highest, strengthened to 5), the merge (the tutorial's coupon: a hero of the next grade, the server's), both heroes gone and
+// the last stage pointed at; the lent hero does not come back.
+public class LentHeroMergeTutorialFixture : RoadTutorialFixture
+{
+    protected override int[] Open { get { return new[] { 10801, 10804, 10806, 10807, 10808, 10809, 10810, 10811, 10812, 10823 }; } }
+    protected override int Won { get { return 10107; } }
+}
+
+public class LentHeroMergeTutorialTests : IClassFixture<LentHeroMergeTutorialFixture>
+{
+    readonly LentHeroMergeTutorialFixture mGame;
+
+    public LentHeroMergeTutorialTests(LentHeroMergeTutorialFixture game)
+    {
+        mGame = game;
+    }
+
+    [Fact]
+    public void TheLentHeroIsMergedIntoAHeroOfTheNextGrade()
+    {
+        mGame.ToLobby();
+        Assert.Equal("The lord of Riverlands waits in the last stage, and a lent hero goes back before that battle. Let us look at it first.", mGame.Dialog());
+        Assert.Equal("Tap here to open the world map.", mGame.Focus());
+        mGame.Tap("OnMission");
+        Assert.Equal("There he waits. Before your lent hero leaves, it can pass its strength on to a hero of your own. Go back to your lands.", mGame.Dialog());
+        mGame.Completed(10804);
+        mGame.Tap("doBack");
+        Assert.Equal("Your lent hero has trained to its highest level and strengthen, and left your teams. Now a merge can pass its strength on.", mGame.Dialog());
+        Assert.Equal("Tap Heroes.", mGame.Focus());
+        Assert.Equal("A merge takes two heroes of one grade, at their highest level and strengthened to 5. I lend you the second one.", mGame.Dialog());
+        Assert.Equal("Tap your lent hero.", mGame.Focus());
+        Assert.Equal("Tap it again to see it up close.", mGame.Focus());
+        Assert.Equal("Tap Merge.", mGame.Focus());
+        Assert.Equal("Tap the hero on loan for the merge.", mGame.Focus());
+        int heroes = mGame.Account.Heroes.Count;
+        Assert.Equal("Tap Merge.", mGame.Focus());
+        Assert.Equal("Tap OK to merge them.", mGame.Focus());
+        Assert.Equal("Kestrel", mGame.WaitFor<cPopupHeroDetailHeroMergePlay>().mHeroName.text);
+        Assert.Equal(heroes + 1, mGame.Account.Heroes.Count);
+        Assert.Equal("Your lent hero has gone back, and its strength lives on in a hero of the next grade, yours for good.", mGame.Dialog());
+        mGame.Completed(10811);
+        mGame.Tap("ClosePopup");
+        Assert.Equal("The hero on loan is back with me too. Your new hero waits in your list: take it to the lord of Riverlands.", mGame.Dialog());
+        Assert.Null(GlobalData.Instance.UserInfo.GetHero(cTutorialManager.TUTORIAL_HERO_NO));
+        Assert.Equal("Riverlands 8", mGame.ToStage("Now the lord of Riverlands. Tap his stage."));
+        mGame.Completed(10823);
+        mGame.ToLobby();
+        mGame.Frames(60);
+        Assert.Null(Object.FindObjectOfType(typeof(cStoryDialogBox)));
+    }
+}
