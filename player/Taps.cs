@@ -62,13 +62,15 @@ public static class Taps
 		return screens;
 	}
 
-	// The objects of a screen that hold NAME, in the screen's order: those whose NGUI event is wired to NAME (a button's message
-	// or onClick, a toggle's onChange, a field's onSubmit), else those whose scripts have the handler NAME.
+	// The objects of a screen that hold NAME, each part in the screen's order: those whose NGUI event is wired to NAME (a button's
+	// message or onClick, a toggle's onChange, a field's onSubmit), then those whose scripts have the handler NAME with no such
+	// wired object in them (a row whose button is wired to the row's handler counts once, by its button).
 	static List<GameObject> Holders(GameObject screen, string name)
 	{
 		List<GameObject> all = screen.GetComponentsInChildren<Transform>().Select(t => t.gameObject).ToList();
 		List<GameObject> wired = all.Where(go => Wired(go).Contains(name)).ToList();
-		return wired.Count > 0 ? wired : all.Where(go => go.GetComponents<MonoBehaviour>().Any(mb => Handler(mb.GetType(), name) != null)).ToList();
+		return wired.Concat(all.Where(go => go.GetComponents<MonoBehaviour>().Any(mb => Handler(mb.GetType(), name) != null)
+			&& !wired.Any(w => Above(w.transform).Contains(go.transform)))).ToList();
 	}
 
 	// The handlers an object's NGUI events name.
@@ -146,9 +148,20 @@ public static class Taps
 		{
 			List<GameObject> holders = Holders(screen, name);
 			if (holders.Count > 0)
-				return string.Join("\n", holders.Select((go, i) => (i + 1) + ". " + go.name + (go.GetComponents<UIToggle>().Any(t => t.value) ? " (on)" : "") + ": " + string.Join(" | ", Texts(go))));
+				return string.Join("\n", holders.Select((go, i) => (i + 1) + ". " + go.name + (go.GetComponents<UIToggle>().Any(t => t.value) ? " (on)" : "") + ": " + string.Join(" | ", RowTexts(go, screen))));
 		}
 		return "no screen has the handler " + name;
+	}
+
+	// An object's own texts, else those of the nearest object above it on the screen that has any (a button's row).
+	static List<string> RowTexts(GameObject go, GameObject screen)
+	{
+		foreach (Transform t in Above(go.transform))
+		{
+			List<string> texts = Texts(t.gameObject);
+			if (texts.Count > 0 || t == screen.transform) return texts;
+		}
+		return new List<string>();
 	}
 
 	static List<string> Texts(GameObject go)
