@@ -1,5 +1,5 @@
 // A player's taps, as the screen would give them: "tap NAME [N]" touches the N-th object of the front screen holding NAME (a
-// button, toggle or field whose NGUI event is wired to NAME, else a script with the handler NAME), "type [#N] TEXT" fills its
+// button, toggle or field whose NGUI event is wired to NAME, or a script with the handler NAME), "type [#N] TEXT" fills its
 // N-th input field, "look [NAME]" prints it (or the objects holding NAME, numbered, with their texts). The front screen is
 // the popup opened last that is still active, else the scene's controllers; the screens outside both (the chat the game keeps
 // over every scene) stand behind them.
@@ -62,14 +62,14 @@ public static class Taps
 		return screens;
 	}
 
-	// The objects of a screen that hold NAME, each part in the screen's order: those whose NGUI event is wired to NAME (a button's
-	// message or onClick, a toggle's onChange, a field's onSubmit), then those whose scripts have the handler NAME with no such
-	// wired object in them (a row whose button is wired to the row's handler counts once, by its button).
+	// The objects of a screen that hold NAME, in the screen's order: those whose NGUI event is wired to NAME (a button's message
+	// or onClick, a toggle's onChange, a field's onSubmit) and those whose scripts have the handler NAME with no such wired
+	// object in them (a row whose button is wired to the row's handler counts once, by its button).
 	static List<GameObject> Holders(GameObject screen, string name)
 	{
 		List<GameObject> all = screen.GetComponentsInChildren<Transform>().Select(t => t.gameObject).ToList();
 		List<GameObject> wired = all.Where(go => Wired(go).Contains(name)).ToList();
-		return wired.Concat(all.Where(go => go.GetComponents<MonoBehaviour>().Any(mb => Handler(mb.GetType(), name) != null)
+		return all.Where(go => wired.Contains(go) || (go.GetComponents<MonoBehaviour>().Any(mb => Handler(mb.GetType(), name) != null)
 			&& !wired.Any(w => Above(w.transform).Contains(go.transform)))).ToList();
 	}
 
@@ -82,17 +82,18 @@ public static class Taps
 			.Concat(go.GetComponents<UIInput>().SelectMany(i => i.onSubmit.Select(d => d.methodName)));
 	}
 
-	// Touches the N-th object holding the handler on the front screen, else on the screens behind it, as a finger would: a field
-	// wired to it is submitted (UIInput's own submit), another wired object gets NGUI's click (OnClick), else its script's
-	// handler is called (with the object, where it takes one); false when no screen has N of them.
-	public static bool Tap(string name, int n = 1)
+	// Touches the N-th object holding the handler on the front screen, else on the screens behind it, as a finger would (with
+	// no N, the first wired one, else the first): a field wired to it is submitted (UIInput's own submit), another wired object
+	// gets NGUI's click (OnClick), else its script's handler is called (with the object, where it takes one); false when no
+	// screen has N of them.
+	public static bool Tap(string name, int n = 0)
 	{
 		foreach (GameObject screen in Screens())
 		{
 			List<GameObject> holders = Holders(screen, name);
 			if (holders.Count == 0) continue;
-			if (n < 1 || n > holders.Count) return false;
-			GameObject go = holders[n - 1];
+			if (n < 0 || n > holders.Count) return false;
+			GameObject go = n > 0 ? holders[n - 1] : holders.FirstOrDefault(h => Wired(h).Contains(name)) ?? holders[0];
 			UIInput input = go.GetComponents<UIInput>().FirstOrDefault(i => i.onSubmit.Any(d => d.methodName == name));
 			if (input != null) input.Submit();
 			else if (Wired(go).Contains(name)) go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
@@ -148,18 +149,21 @@ public static class Taps
 		{
 			List<GameObject> holders = Holders(screen, name);
 			if (holders.Count > 0)
-				return string.Join("\n", holders.Select((go, i) => (i + 1) + ". " + go.name + (go.GetComponents<UIToggle>().Any(t => t.value) ? " (on)" : "") + ": " + string.Join(" | ", RowTexts(go, screen))));
+				return string.Join("\n", holders.Select((go, i) => (i + 1) + ". " + go.name + (go.GetComponents<UIToggle>().Any(t => t.value) ? " (on)" : "") + ": " + string.Join(" | ", RowTexts(go, name))));
 		}
 		return "no screen has the handler " + name;
 	}
 
-	// An object's own texts, else those of the nearest object above it on the screen that has any (a button's row).
-	static List<string> RowTexts(GameObject go, GameObject screen)
+	// An object's own texts, else, for a button whose message NAME goes to a row above it, those of the nearest object up to
+	// that row that has any.
+	static List<string> RowTexts(GameObject go, string name)
 	{
+		GameObject row = go.GetComponents<UIButtonMessage>().Where(m => m.functionName == name && m.target != null).Select(m => m.target)
+			.FirstOrDefault(t => Above(go.transform).Contains(t.transform));
 		foreach (Transform t in Above(go.transform))
 		{
 			List<string> texts = Texts(t.gameObject);
-			if (texts.Count > 0 || t == screen.transform) return texts;
+			if (texts.Count > 0 || row == null || t == row.transform) return texts;
 		}
 		return new List<string>();
 	}
@@ -196,16 +200,17 @@ public static class Taps
 	{
 		string[] words = line.Trim().Split(new[] { ' ' }, 2);
 		string rest = words.Length > 1 ? words[1].Trim() : "";
-		int n = 1;
+		int n = 0;
 		if (words[0] == "tap" && rest.Length > 0)
 		{
 			string[] parts = rest.Split(' ');
-			if (parts.Length == 2 && !int.TryParse(parts[1], NumberStyles.None, CultureInfo.InvariantCulture, out n)) n = 0;
+			if (parts.Length == 2 && (!int.TryParse(parts[1], NumberStyles.None, CultureInfo.InvariantCulture, out n) || n == 0)) n = -1;
 			return Tap(parts[0], n) ? null : "no screen has " + (parts.Length == 2 ? parts[1] + " objects holding " : "the handler ") + parts[0];
 		}
 		if (words[0] == "type" && words.Length > 1)
 		{
 			string text = words[1];
+			n = 1;
 			if (text.StartsWith("#"))
 			{
 				string[] parts = text.Substring(1).Split(new[] { ' ' }, 2);

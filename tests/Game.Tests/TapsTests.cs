@@ -62,4 +62,25 @@ public class TapsTests : IClassFixture<TapsFixture>
         Assert.Contains("Rare Rock", Taps.Look());
         Assert.Contains("2. RareButton (on)", Taps.Look("OnChangeTab"));
     }
+    [Fact]
+    public void EveryTeamSlotIsNumberedBesideTheOneATutorialWired()
+    {
+        mGame.Tap("doHero");
+        mGame.WaitFor<cUIHeroManagement>();
+        mGame.Frames(30);
+
+        string slots = Taps.Look("OnItemClick");
+        Assert.Equal(5, slots.Split('\n').Length);
+        Assert.StartsWith("1. Hero0: ", slots);
+    }
+
+    [Fact]
+    public void ASummonRowIsShownWithItsRowsTexts()
+    {
+        mGame.Tap("OnSummonShop");
+        mGame.WaitFor<cUISummonShop>();
+        mGame.Frames(30);
+
+        Assert.StartsWith("1. NormalGachaButton1: Rare Summon", Taps.Look("OnNormalGacha1"));
+    }
 }
