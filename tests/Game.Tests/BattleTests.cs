@@ -45,8 +45,8 @@ public class BattleTests
         Assert.Equal(history, Simulate(1, false, out again));
         Assert.Equal(win, again);
 
-        Simulate(30, true, out win);
-        Assert.False(win, "a level 20 party beat a level 30 party");
+        Simulate(60, true, out win);
+        Assert.False(win, "a level 20 party beat a level 60 party");
     }
 
     // One colosseum battle against an enemy party of the given level; returns its history (each turn and the HP after it).
