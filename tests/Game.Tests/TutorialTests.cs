@@ -356,7 +356,7 @@ public class LandTutorialFixture : TutorialFixture
     protected override void Give(GameServer.Account account)
     {
         account.LordLevel = 3;
-        foreach (int stage in new[] { 10101, 10102, 10103 })
+        foreach (int stage in new[] { 10101, 10102, 10103, 10104 })
         {
             account.ClearedStages.Add(stage);
             account.Stage(stage).ClearCount = 1;
@@ -396,7 +396,7 @@ public class LandTutorialTests : IClassFixture<LandTutorialFixture>
         mGame.ToMap();
         Assert.Equal("Tap the next stage.", mGame.Focus());
         mGame.Completed(10309);
-        Assert.Equal("Riverlands 4", mGame.WaitFor<cUIStageInfo>().StageName.text.Split(new[] { " - " }, System.StringSplitOptions.None)[0]);
+        Assert.Equal("Riverlands 5", mGame.WaitFor<cUIStageInfo>().StageName.text.Split(new[] { " - " }, System.StringSplitOptions.None)[0]);
     }
 }
 
@@ -609,7 +609,7 @@ public abstract class RoadTutorialFixture : TutorialFixture
 public class Road105Fixture : RoadTutorialFixture
 {
     protected override int[] Open { get { return new[] { 10501, 10504 }; } }
-    protected override int Won { get { return 10104; } }
+    protected override int Won { get { return 10105; } }
 }
 
 public class Road107Fixture : RoadTutorialFixture
@@ -640,14 +640,14 @@ public class RoadTutorialTests : IClassFixture<Road105Fixture>
     }
 
     [Fact]
-    public void TheRoadTutorialLeadsToRiverlands5()
+    public void TheRoadTutorialLeadsToRiverlands6()
     {
         mGame.ToLobby();
-        Assert.Equal("The road goes on: Riverlands 5 waits for your team.", mGame.Dialog());
+        Assert.Equal("The road goes on: Riverlands 6 waits for your team.", mGame.Dialog());
         Assert.Equal("Tap here to open the world map.", mGame.Focus());
         mGame.Tap("OnMission");
         Assert.Equal("Tap the next stage.", mGame.Focus());
-        Assert.Equal("Riverlands 5", mGame.WaitFor<cUIStageInfo>().StageName.text.Split(new[] { " - " }, System.StringSplitOptions.None)[0]);
+        Assert.Equal("Riverlands 6", mGame.WaitFor<cUIStageInfo>().StageName.text.Split(new[] { " - " }, System.StringSplitOptions.None)[0]);
         mGame.Completed(10504);
     }
 }
