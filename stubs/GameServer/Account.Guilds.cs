@@ -16,6 +16,7 @@ namespace GameServer
 		public Battle GuildBattle;										// the guild battle being fought
 		public int StruggleAp = StruggleApMax;							// the guild struggle's battle points (guild battles give more)
 		public List<StruggleReward> StruggleRewards = new List<StruggleReward>();	// the closed seasons' rewards waiting
+		public int StruggleOccupyPoints;							// the season's occupy points of the spaces this member left
 
 		// A reward of a closed season: the player's own or its guild's; its item type, kind and count.
 		public class StruggleReward { public bool Guild; public int[] Reward; }

@@ -92,10 +92,14 @@ namespace GameServer
 			On(ServerCmd.GUILD_STRUGGLE_REPLAY_DATA, StruggleReplay);
 			On(ServerCmd.GUILD_STRUGGLE_CHECK_REWARD, (a, r) => { MyGuild(a, "M", "E", "G"); return Json.Obj("is_reward_flag", a.StruggleRewards.Count > 0 ? 1 : 0); });
 			On(ServerCmd.GUILD_STRUGGLE_GET_REWARD, StruggleReward);
+			// The members by their occupy points this season: those banked from the spaces they left, and their spaces held now.
+			On(ServerCmd.GUILD_STRUGGLE_OCCUPY_RANK, (a, r) => Json.Obj("member_list", Json.Arr(MyGuild(a, Json.Int(r, "guild_no"), "M", "E", "G").Members,
+				m => Json.Obj("user_no", m.UserNo, "nick_name", m.Nick, "user_level", m.LordLevel, "leader_mercenary_info_no", m.LeaderInfoNo,
+					"occupy_point", m.StruggleOccupyPoints + mStruggleSpaces.Where(x => x.Holder == m).Sum(x => SpacePoints(x, 5))))));
 			// Each of the struggle's commands closes the seasons that ended first.
 			foreach (int cmd in new[] { ServerCmd.GUILD_STRUGGLE_MY_INFO, ServerCmd.GUILD_STRUGGLE_INFO, ServerCmd.GUILD_STRUGGLE_SEARCH, ServerCmd.GUILD_STRUGGLE_RANK,
 				ServerCmd.GUILD_STRUGGLE_SPACE_SEARCH, ServerCmd.GET_GUILD_STRUGGLE_ENEMY_INFO, ServerCmd.GUILD_STRUGGLE_GIVE_UP_LIST, ServerCmd.GIVE_UP_GUILD_STRUGGLE,
-				ServerCmd.START_GUILD_STRUGGLE, ServerCmd.GUILD_STRUGGLE_CHECK_REWARD, ServerCmd.GUILD_STRUGGLE_GET_REWARD })
+				ServerCmd.START_GUILD_STRUGGLE, ServerCmd.GUILD_STRUGGLE_CHECK_REWARD, ServerCmd.GUILD_STRUGGLE_GET_REWARD, ServerCmd.GUILD_STRUGGLE_OCCUPY_RANK })
 			{
 				Func<Account, JsonData, JsonData> command = mCommands[cmd];
 				On(cmd, (a, r) => { CloseStruggleSeason(); return command(a, r); });
@@ -798,7 +802,7 @@ namespace GameServer
 				x.Holder.StruggleRewards.AddRange(RewardRows(N(StruggleSpaceRow(x.CastleNo, x.SpaceNum), 8)).Select(y => new Account.StruggleReward { Reward = y }));
 			mStruggleSpaces.Clear();
 			mGivenUp.Clear();
-			foreach (Guild g in mGuilds) g.OccupyPoints.Clear();
+			foreach (Guild g in mGuilds) { g.OccupyPoints.Clear(); foreach (Account m in g.Members) m.StruggleOccupyPoints = 0; }
 		}
 
 		// A reward_item_info reward's rows: its items' type, kind and count.
@@ -837,6 +841,7 @@ namespace GameServer
 			int banked;
 			held.Holder.Guild.OccupyPoints.TryGetValue(held.CastleNo, out banked);
 			held.Holder.Guild.OccupyPoints[held.CastleNo] = banked + SpacePoints(held, 5);
+			held.Holder.StruggleOccupyPoints += SpacePoints(held, 5);
 		}
 
 		// A guild's occupy points at a castle: those banked from spaces it lost, and its members' spaces held now (a space's points

@@ -622,9 +622,15 @@ public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
         Assert.Equal("10", map.MyOccupySpace[0].mOksaePoint.text);
         var castle = UnityEngine.Object.FindObjectsOfType(typeof(cUICityOccupyListItem)).Cast<cUICityOccupyListItem>().Single();     // the lobby's castles of the guild
         Assert.Equal("20", castle.OccupyPoint.text);
+        mGame.Tap("ClosePopup");
+        mGame.Tap("OnOccupyPointRank");     // the members by their points: the space's holder first
+        mGame.Frames(30);
+        var member = UnityEngine.Object.FindObjectsOfType(typeof(cUIStruggleOccupyPointRankListItem)).Cast<cUIStruggleOccupyPointRankListItem>()
+            .Single(i => i.Score.text == "20");
+        Assert.EndsWith(mGame.Account.Nick, member.Nickname.text);
+        mGame.Tap("OnCloseOccupyPointRank");
 
         // The guild's battles (the lobby's history), the attack played again from what was sent.
-        mGame.Tap("ClosePopup");
         mGame.Tap("OnBattleHistory");
         mGame.WaitFor<cUIGuildStruggleHistory>();
         mGame.Tap("OnTabOffence");
