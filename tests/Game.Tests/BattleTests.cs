@@ -45,8 +45,14 @@ public class BattleTests
         Assert.Equal(history, Simulate(1, false, out again));
         Assert.Equal(win, again);
 
-        Simulate(60, true, out win);
-        Assert.False(win, "a level 20 party beat a level 60 party");
+        // The other way round: a level 1 party of the player's against a level 20 one.
+        for (int slot = 0; slot < 5; slot++)
+        {
+            GlobalData.Instance.UserInfo.AddOldHero(LocalDefine.AddDetailHero(JsonMapper.ToObject(Hero(9300 + slot, slot, 1))));
+            group.SetHero(slot, 9300 + slot, slot == 0);
+        }
+        Simulate(20, true, out win);
+        Assert.False(win, "a level 1 party beat a level 20 party");
     }
 
     // One colosseum battle against an enemy party of the given level; returns its history (each turn and the HP after it).
