@@ -306,15 +306,21 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal(mGame.Account.DragonOrb, GlobalData.Instance.UserInfo.mDragonOrb);
     }
 
-    [Fact]
-    public void InventoryMakesAPieceFromARecipe()
+    // The inventory's equipment tab, its make button, the recipe choice's own: the make screen.
+    cPopupProductEquip OpenMake()
     {
         OpenInventory();
         mGame.Tap("DoShowEquip");
         mGame.Tap("OnMakeEquip");
         mGame.WaitFor<cUIChoiceMakeRecipe>();
         mGame.Tap("OnMakeEquip");
-        cPopupProductEquip make = mGame.WaitFor<cPopupProductEquip>();
+        return mGame.WaitFor<cPopupProductEquip>();
+    }
+
+    [Fact]
+    public void InventoryMakesAPieceFromARecipe()
+    {
+        cPopupProductEquip make = OpenMake();
         int gold = mGame.Account.Gold, ore = mGame.Account.ItemOf(EquipmentFixture.Ore).Count, bows = mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Bow);
         TapRow<cUIEquipRecipeListItem>(r => r.Form != null && r.Form.equip_make_info_no == 8101, "doSetEquipMake");
         Assert.Equal("1,000", make.mLblCost.text);
@@ -334,12 +340,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
     [Fact]
     public void ARarePieceMadeShowsInTheChatAndATapShowsIt()
     {
-        OpenInventory();
-        mGame.Tap("DoShowEquip");
-        mGame.Tap("OnMakeEquip");
-        mGame.WaitFor<cUIChoiceMakeRecipe>();
-        mGame.Tap("OnMakeEquip");
-        cPopupProductEquip make = mGame.WaitFor<cPopupProductEquip>();
+        cPopupProductEquip make = OpenMake();
         mGame.Tap("doTabArmor");
         make.TapItem.First(t => t.KindType == DataFormEquip.EKindType.Mail).SendMessage("OnTouchItem");
         mGame.Frames(30);
