@@ -201,15 +201,18 @@ namespace GameServer
 			return BattleTeam(e, e.Parties.Where(p => p.SortNo == 1), e.Talents.Where(t => t.Section == section));
 		}
 
-		// The heroes of the slots (of the account's own) and the talents, as the battle's simulation reads a side.
+		// The heroes of the slots (of the account's own) and the talents, as the battle's simulation reads a side. Where the
+		// practice hero (no account's own) leads the team, the first hero listed leads it, as the enemy list shows a leader.
 		JsonData BattleTeam(Account e, IEnumerable<Account.PartySlot> slots, IEnumerable<Account.Talent> talents)
 		{
+			List<Account.PartySlot> own = slots.Where(p => e.Heroes.Any(h => h.No == p.HeroNo)).ToList();
+			bool led = own.Any(p => p.IsLeader == 1);
 			return Json.Obj(
-				"mercenary_list", Json.Arr(slots.Where(p => e.Heroes.Any(h => h.No == p.HeroNo)), p =>
+				"mercenary_list", Json.Arr(own, p =>
 				{
 					Account.Hero h = e.Heroes.First(x => x.No == p.HeroNo);
 					return Json.Obj("mercenary_no", h.No, "mercenary_info_no", h.InfoNo, "exp", h.Exp, "level", HeroLevel(h), "strengthen", h.Strengthen,
-						"limit_break_cnt", h.LimitBreak, "slot_no", p.SlotNo, "is_leader", p.IsLeader);
+						"limit_break_cnt", h.LimitBreak, "slot_no", p.SlotNo, "is_leader", led ? p.IsLeader : (p == own[0] ? 1 : 0));
 				}),
 				"talent_list", Json.Arr(talents, t => Json.Obj("talent_info_no", t.InfoNo, "count", t.Count)));
 		}

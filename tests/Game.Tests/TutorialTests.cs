@@ -485,6 +485,7 @@ public class ColosseumTutorialFixture : TutorialFixture
         GameServer.Account rival = Register("Rival");
         rival.LordLevel = 8;
         Heroes(rival, 1001, 1002);
+        rival.Parties.RemoveAll(p => p.SortNo == 1 && p.SlotNo == 0 && p.HeroNo > 0);     // its colosseum team led by the lent hero (since register)
         Call(rival, ServerCmd.CLS_INFO);
         account.LordLevel = 8;
         Heroes(account, 1001, 1002, 1003, 1004, 1105);
