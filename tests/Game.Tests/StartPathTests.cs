@@ -82,20 +82,16 @@ public class StartPathTests : IDisposable
 
         // Nothing is skipped: the opening's script plays its battle, then the opening cut scene, then
         // the lobby (by way of the new-land tutorial lobby while tutorial 1031 is not done). Its two
-        // heroes' skills take the giant boss's HP down (the steps' damage), and the server records both tutorials.
-        long bossHP = 0, bossMax = 0;
+        // heroes' skills take the giant boss's HP down (the steps' damage): its bar on the battle screen falls; and the server records both tutorials.
+        float bossBar = 1f;
         Assert.True(RunUntil(() =>
         {
             cBattleView view = cBattleView.ViewInstance;
-            if (view != null && view.BattleController != null && view.BattleController.Core != null)
-                foreach (cHeroInfo enemy in view.BattleController.Core.EnemyTeam.GetHeroList())
-                {
-                    bossHP = enemy.status.HP;
-                    bossMax = enemy.status.MAX_HP;
-                }
+            if (view != null && view.BattleUI != null && view.BattleUI.RaidBossInfo.gameObject.activeInHierarchy)
+                bossBar = Math.Min(bossBar, view.BattleUI.RaidBossInfo.HPBar.value);
             return Scene() == SceneLevel.LOBBY;
         }, 4500), "after the opening: " + Scene());
-        Assert.True(bossHP < bossMax, "the boss took no damage: " + bossHP + "/" + bossMax);
+        Assert.True(bossBar < 1f, "the boss's bar stayed full");
         Assert.Subset(new HashSet<int> { 101, 1031 }, mServer.Game.FindAccount("Tester").Tutorials);
     }
 }
