@@ -43,6 +43,14 @@ public class BattleTests
         cBattleRandom.SetRandomSeed(cBattleRandom.GetRandomSeed());
         Assert.Equal(history, Simulate(1, false, out again));
         Assert.Equal(win, again);
+
+        // The levels decide the fight on a held seed (a new seed may let a party win or lose a fight its levels would not).
+        cBattleRandom.SetRandomSeed(2);
+        Simulate(1, false, out win);
+        Assert.True(win, "level 20 lost to level 1");
+        cBattleRandom.SetRandomSeed(2);
+        Simulate(30, false, out win);
+        Assert.False(win, "level 20 beat level 30");
     }
 
     // One colosseum battle against an enemy party of the given level; returns its history (each turn and the HP after it).
