@@ -487,6 +487,7 @@ public class ColosseumTutorialFixture : TutorialFixture
         Heroes(rival, 1001, 1002);
         Call(rival, ServerCmd.CLS_INFO);
         account.LordLevel = 8;
+        Cleared(account, 10201);    // the road's lord reaches level 8 at Pinewood 1: the world map opens on Pinewood
         Heroes(account, 1001, 1002, 1003, 1004, 1105);
         foreach (GameServer.Account.Hero hero in account.Heroes) hero.Exp = 19000;
     }
