@@ -221,6 +221,9 @@ public static partial class Prefabs
 		}
 		lobby.PlunderEffect = Children(root, "PlunderEffect", 5);
 		lobby.NewIcon = Children(root, "NewIcon", 2);
+		// The stones stored, a count a kind (water, fire, wood, none).
+		lobby.StrengthenStoneCountInfo.StrengthenStone = new cUIStrengthenStoneCountInfo.cStrengthenStoneInfo[4];
+		SceneTable.FillPlaceholders(lobby.StrengthenStoneCountInfo);
 		// The explore button, its label the searches left.
 		Target(lobby.SearchLabel.gameObject, "TUTORIAL17", lobby, "OnNewSearchByNoneSelectLandPosition");
 	}

@@ -893,7 +893,7 @@ public class StoneTutorialTests : IClassFixture<StoneTutorialFixture>
         mGame.Tap("OnNewLandButton");
         var lobby = mGame.WaitFor<cUIPlunderLobby>(3000);
         Assert.Equal("Stones upgrade your heroes. Here are fifty of each on loan, to see what a full storage looks like. Go back when you have seen them.", mGame.Dialog());
-        Assert.Equal(50, cNewLandManager.Instance.MyHomeLandInfo.waterStorage);
+        Assert.Equal("50", lobby.StrengthenStoneCountInfo.StrengthenStone[0].Count.text);
         mGame.Completed(10612);
         mGame.Tap("doBack");
         Assert.Equal("The loan is back in my pockets. Plunder and your own lands will fill your storage.", mGame.Dialog());
