@@ -488,6 +488,7 @@ public class ColosseumTutorialFixture : TutorialFixture
         rival.Parties.RemoveAll(p => p.SortNo == 1 && p.SlotNo == 0 && p.HeroNo > 0);     // its colosseum team led by the lent hero (since register)
         Call(rival, ServerCmd.CLS_INFO);
         account.LordLevel = 8;
+        Cleared(account, 10201);    // the road's lord reaches level 8 at Pinewood 1: the world map opens on Pinewood
         Heroes(account, 1001, 1002, 1003, 1004, 1105);
         foreach (GameServer.Account.Hero hero in account.Heroes) hero.Exp = 19000;
     }
@@ -894,7 +895,7 @@ public class StoneTutorialTests : IClassFixture<StoneTutorialFixture>
         mGame.Tap("OnNewLandButton");
         var lobby = mGame.WaitFor<cUIPlunderLobby>(3000);
         Assert.Equal("Stones upgrade your heroes. Here are fifty of each on loan, to see what a full storage looks like. Go back when you have seen them.", mGame.Dialog());
-        Assert.Equal(50, cNewLandManager.Instance.MyHomeLandInfo.waterStorage);
+        Assert.Equal("50", lobby.StrengthenStoneCountInfo.StrengthenStone[0].Count.text);
         mGame.Completed(10612);
         mGame.Tap("doBack");
         Assert.Equal("The loan is back in my pockets. Plunder and your own lands will fill your storage.", mGame.Dialog());
