@@ -134,7 +134,7 @@ public static class Taps
 			sb.AppendLine("screen: " + screen.name + " [" + string.Join(", ", screen.GetComponents<MonoBehaviour>().Select(s => s.GetType().Name)) + "]");
 			List<string> texts = Texts(screen);
 			if (texts.Count > 0) sb.AppendLine("  texts: " + string.Join(" | ", texts));
-			List<string> bars = screen.GetComponentsInChildren<UIProgressBar>().Select(b => b.transform.parent.name + "/" + b.name + " " + Mathf.RoundToInt(b.value * 100) + "%").ToList();
+			List<string> bars = screen.GetComponentsInChildren<UIProgressBar>().Where(b => b.value < 1f).Select(b => b.transform.parent.name + "/" + b.name + " " + Mathf.RoundToInt(b.value * 100) + "%").ToList();
 			if (bars.Count > 0) sb.AppendLine("  bars: " + string.Join(" | ", bars));
 			List<string> handlers = scripts.SelectMany(s => Handlers(s.GetType())).Concat(scripts.SelectMany(s => Wired(s.gameObject))).Distinct().ToList();
 			if (handlers.Count > 0) sb.AppendLine("  taps: " + string.Join(" ", handlers));
