@@ -29,7 +29,7 @@ public static class Taps
 	{
 		List<PopupBase> popups = Popups();
 		List<GameObject> front = popups.Count > 0 ? new List<GameObject> { popups[0].gameObject } : SceneRoots();
-		front.AddRange(Others());
+		front.AddRange(Others().Where(go => !Above(go.transform).Any(t => front.Contains(t.gameObject))).ToList());
 		return front;
 	}
 
@@ -40,10 +40,11 @@ public static class Taps
 		return scenes.Count > 0 ? scenes : roots;
 	}
 
-	// The screens that are neither a popup of the stack nor a scene's: the outermost panels outside them (the chat's window).
+	// The screens that are neither a popup of the stack nor a scene's: the outermost panels outside them (the chat's window, a
+	// tutorial's dialog; in a scene with no scene script, every root's).
 	static List<GameObject> Others()
 	{
-		List<Transform> known = Popups().Select(p => p.transform).Concat(SceneRoots().Select(go => go.transform)).ToList();
+		List<Transform> known = Popups().Select(p => p.transform).Concat(SceneRoots().Where(go => go.GetComponent<SceneManager>() != null).Select(go => go.transform)).ToList();
 		return UnityEngine.Object.FindObjectsOfType(typeof(UIPanel)).Cast<UIPanel>().Select(p => p.gameObject)
 			.Where(go => Above(go.transform.parent).All(t => t.GetComponent<UIPanel>() == null) && !Above(go.transform).Any(known.Contains)).ToList();
 	}
