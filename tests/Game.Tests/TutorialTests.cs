@@ -450,6 +450,8 @@ public class PlunderTutorialTests : IClassFixture<PlunderTutorialFixture>
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN, 3000), Taps.Look());
         Assert.Equal("Defeat the defenders to carry off their stones.", mGame.Dialog());
         mGame.WaitFor<cUINewLandResultPopup>(9000);
+        // The last line shows behind the result (the battle's scene has no scene script).
+        Assert.True(mGame.RunUntil(() => Taps.Look().Contains("Well plundered!"), 300), Taps.Look());
         Assert.Equal("Well plundered! From now on you may plunder the lands you find whenever you like.", mGame.Dialog());
         mGame.Completed(10607);
 
