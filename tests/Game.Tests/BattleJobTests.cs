@@ -114,14 +114,22 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         var a = mGame.Account;
         int ap = a.Ap;
         PickStage(10108);
-        Fight<cUIMissionFailPopup>();
+        mGame.Tap("OnStartButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.MISSION_LOBBY, 600), "no mission lobby:\n" + Taps.Look());
+        mGame.Frames(30);
+        mGame.Tap("OnStartButton");
+        // The party goes in at 1 HP (the test's own hand), so the goblins win.
+        cBattleCoreBase core = null;
+        Assert.True(mGame.RunUntil(() => Find<cBattleController>() != null && (core = Find<cBattleController>().Core) != null && core.UserTeam.GetHeroList().Count > 0, 900), Taps.Look());
+        Weaken(core);
+        mGame.WaitFor<cUIMissionFailPopup>(9000);
         Assert.Equal(ap - 5, a.Ap);
 
-        // The continue costs 50 jewels and revives the party; the troll wins again.
+        // The continue costs 50 jewels and revives the party; the goblins win again.
         mGame.Tap("OnContinueButton");
         Assert.Equal(70, a.Star);
-        var core = Find<cBattleController>().Core;
         Assert.True(mGame.RunUntil(() => Find<cUIMissionFailPopup>() == null && core.UserTeam.GetHeroList().All(h => h.status.HP > 0), 300));
+        Weaken(core);
         mGame.WaitFor<cUIMissionFailPopup>(9000);
 
         // Back to town reports the loss: the battle ends, the stage stays uncleared.
@@ -129,6 +137,11 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.LOBBY, 900), Taps.Look());
         Assert.Null(a.CurrentBattle);
         Assert.DoesNotContain(10108, a.ClearedStages);
+    }
+
+    static void Weaken(cBattleCoreBase core)
+    {
+        foreach (cHeroInfo hero in core.UserTeam.GetHeroList()) hero.status.SetHP(1, false);
     }
 
     [Fact]
