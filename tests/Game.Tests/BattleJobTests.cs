@@ -121,16 +121,14 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         // The party goes in at 1 HP (the test's own hand), so the goblins win.
         cBattleCoreBase core = null;
         Assert.True(mGame.RunUntil(() => Find<cBattleController>() != null && (core = Find<cBattleController>().Core) != null && core.UserTeam.GetHeroList().Count > 0, 900), Taps.Look());
-        Weaken(core);
-        mGame.WaitFor<cUIMissionFailPopup>(9000);
+        Assert.True(mGame.RunUntil(() => Weaken(core), 9000), Taps.Look());
         Assert.Equal(ap - 5, a.Ap);
 
         // The continue costs 50 jewels and revives the party; the goblins win again.
         mGame.Tap("OnContinueButton");
         Assert.Equal(70, a.Star);
         Assert.True(mGame.RunUntil(() => Find<cUIMissionFailPopup>() == null && core.UserTeam.GetHeroList().All(h => h.status.HP > 0), 300));
-        Weaken(core);
-        mGame.WaitFor<cUIMissionFailPopup>(9000);
+        Assert.True(mGame.RunUntil(() => Weaken(core), 9000), Taps.Look());
 
         // Back to town reports the loss: the battle ends, the stage stays uncleared.
         mGame.Tap("OnGotoTownButton");
@@ -139,9 +137,11 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         Assert.DoesNotContain(10108, a.ClearedStages);
     }
 
-    static void Weaken(cBattleCoreBase core)
+    // Holds the living heroes at 1 HP until the battle is lost.
+    static bool Weaken(cBattleCoreBase core)
     {
-        foreach (cHeroInfo hero in core.UserTeam.GetHeroList()) hero.status.SetHP(1, false);
+        foreach (cHeroInfo hero in core.UserTeam.GetHeroList()) if (hero.status.HP > 1) hero.status.SetHP(1, false);
+        return Find<cUIMissionFailPopup>() != null;
     }
 
     [Fact]
