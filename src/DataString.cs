@@ -43,14 +43,14 @@ public class DataString
 		return GameData.Instance.mString.ContainString(key);
 	}
 
-	// 통신 에러 메시지: net_desc_info에서 응답 cmd와 상태의 행을 찾아 그 desc 번호의 문구를 준다.
+	// 통신 에러 메시지: net_desc_info에서 응답 cmd와 상태의 행을 찾아 그 desc 번호의 문구(net_desc)를 준다.
 	// 행이 없으면 알 수 없는 에러 문구에 상태 코드를 붙인다.
 	public static string GetNetErrMsg(tResult res)
 	{
 		DataFormProtocolDesc desc = GameData.Instance.mProtocolDesc.Get(res.Status, res.CMD);
-		if (desc != null && Contain(desc.desc.ToString()))
+		if (desc != null)
 		{
-			return Get(desc.desc.ToString());
+			return GameData.Instance.mNetDesc.getString(desc.desc);
 		}
 		return Get("NETWORK_TEXT_UNKNOWN_ERROR") + "\n(" + res.Status + ")";
 	}

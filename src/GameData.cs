@@ -21,6 +21,8 @@ public class GameData : DBData
 	public LoadCompleteDelegate OnLoadComplete;
 
 	public bool isLoaded;
+	// 통신 에러 문구 (net_desc, net_desc_debug): net_desc_info 행의 desc 번호로 찾는다.
+	public cNetDescStrings mNetDesc;
 
 	private DBReaderManager mReader;
 	private GameObject mLoaderObject;
@@ -61,6 +63,8 @@ public class GameData : DBData
 		}
 		mReader = null;
 		Object.Destroy(mLoaderObject);
+		mNetDesc = new cNetDescStrings();
+		mNetDesc.run();
 		isLoaded = true;
 
 		if (OnLoadComplete != null)
