@@ -236,8 +236,7 @@ public class cNetShopListManager : MonoBehaviour {
 		if(EventShopList.ContainsKey(_shop_item_info_no) == true) {
 			EventShopList[_shop_item_info_no].Build(data);
 		} else {
-			// The row the shop list holds too is the same record, so a buy counted on the event row is the count the buy checks read.
-			MetaData.tShopListData _data = GetShop(_shop_item_info_no) ?? new MetaData.tShopListData();
+			MetaData.tShopListData _data = new MetaData.tShopListData();
 			_data.Build(data);
 			EventShopList.Add(_shop_item_info_no, _data);
 		}

@@ -120,9 +120,10 @@ public class AccountTests : IClassFixture<ShopFixture>
         }
     }
 
-    // The Lobby's event shop: its chest (one a player) bought once shows sold out, and a second tap asks nothing of the server.
+    // The Lobby's event shop: its chest (one a player) bought once reads 1 / 1; a second buy is the server's refusal (its 414),
+    // in words, and the row stays sold out.
     [Fact]
-    public void TheEventShopsChestBoughtOnceShowsSoldOutWithNoSecondRequest()
+    public void TheEventShopsChestBoughtOnceIsRefusedTheSecondTime()
     {
         int stars;
         lock (mGame.Server.Game) stars = mGame.Account.Star;
@@ -133,7 +134,10 @@ public class AccountTests : IClassFixture<ShopFixture>
         Assert.Contains("1 / 1", Taps.Look());
 
         mGame.TapRow(31001, "doBuyShopItem");
-        Assert.Contains(DataString.Get("UI_TEXT_SHOP_BUY_LIMIT"), Taps.Look());
+        mGame.Tap("OkClick");
+        Assert.Contains("Network error | You have bought as many as you can.", Taps.Look());
+        mGame.Tap("OkClick");
+        Assert.Contains("1 / 1", Taps.Look());
         lock (mGame.Server.Game)
         {
             Assert.Equal(1, mGame.Account.Bought(31001));
