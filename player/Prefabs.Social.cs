@@ -20,6 +20,7 @@ public static partial class Prefabs
 		Popup("UI/Popup_Attendance_Return", go =>
 		{
 			cUIAttendanceReturn back = go.GetComponent<cUIAttendanceReturn>();
+			back.IsCallOnResume = false;	// the board opens after it: the scene resumes when the board closes
 			UnityEngine.Object.DestroyImmediate(back.mPrefab);
 			back.mPrefab = Resources.Load<GameObject>(ReturnDay);
 		}, typeof(cUIAttendanceReturn));
@@ -28,6 +29,7 @@ public static partial class Prefabs
 		Popup("UI/Popup_Attendance_Daily", go =>
 		{
 			cAttendanceDaily daily = go.GetComponent<cAttendanceDaily>();
+			daily.IsCallOnResume = false;
 			UnityEngine.Object.DestroyImmediate(daily.mPrefab);
 			daily.mPrefab = Resources.Load<GameObject>(NewDay);
 		}, typeof(cAttendanceDaily));

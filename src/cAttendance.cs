@@ -264,7 +264,6 @@ public class cAttendance
             GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Attendance_Daily");
             GameObject popup = NGUITools.AddChild(parent, prefab);
             cAttendanceDaily uidaily = popup.GetComponent<cAttendanceDaily>();
-            uidaily.IsCallOnResume = false;    // the board follows: the scene resumes once, when the board closes
             uidaily.SetData();
             uidaily.closedCallback = delegate()
             {
@@ -307,7 +306,6 @@ public class cAttendance
             GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Attendance_Return");
             GameObject popup = NGUITools.AddChild(parent, prefab);
             cUIAttendanceReturn uidaily = popup.GetComponent<cUIAttendanceReturn>();
-            uidaily.IsCallOnResume = false;    // the board follows: the scene resumes once, when the board closes
             uidaily.closedCallback = delegate()
             {
                 GameObject prefabBoard = LocalDefine.GetPopupPrefab("Popup_Attendance");
