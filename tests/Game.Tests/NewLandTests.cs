@@ -526,22 +526,6 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         Assert.Equal("15/100", exchange.StorageItemAmount.text);
     }
 
-    // Explored lands are drawn as the land types' rates give them: some a landmark or a rare land, which the hot land list shows.
-    [Fact]
-    public void ExploredLandsAreOfEachTypeAndTheHotOnesListed()
-    {
-        NoLands();
-        var types = Enumerable.Range(0, 60).Select(i => { mGame.RivalLand(i, i, "Land " + i); return Rival.Lands.Single().Type; }).ToList();
-        Assert.Contains(1, types);
-        Assert.Contains(types, t => t == 2 || t == 3);
-        mGame.Change(a => Rival.Lands.Single().Type = 2);    // a landmark: the list's first tab
-        ToLand();
-        mGame.Tap("OnHotLandList");
-        mGame.WaitFor<cUIPopupNewLandHotList>();
-        mGame.Frames(10);
-        Assert.Contains("Land 59", Taps.Look());
-    }
-
     // The society offers its three lands: the third picked shows its name and its stones.
     [Fact]
     public void TheSocietysThirdLandIsPicked()

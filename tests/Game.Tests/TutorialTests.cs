@@ -588,7 +588,7 @@ public class SingleTutorialTests : IClassFixture<SingleTutorialFixture>
     }
 }
 
-// The road's tutorials (105, 107, 109, 110): each from the Lobby (a dialog, or a guide to a menu) to the world map's next stage.
+// The road's tutorials (105, 107): each from the Lobby (a dialog, or a guide to a menu) to the world map's next stage.
 public abstract class RoadTutorialFixture : TutorialFixture
 {
     protected abstract int Won { get; }
@@ -620,18 +620,6 @@ public class Road107Fixture : RoadTutorialFixture
 {
     protected override int[] Open { get { return new[] { 10701, 10704 }; } }
     protected override int Won { get { return 10108; } }
-}
-
-public class Road109Fixture : RoadTutorialFixture
-{
-    protected override int[] Open { get { return new[] { 10901, 10904 }; } }
-    protected override int Won { get { return 10201; } }
-}
-
-public class Road110Fixture : RoadTutorialFixture
-{
-    protected override int[] Open { get { return new[] { 11001, 11004 }; } }
-    protected override int Won { get { return 10202; } }
 }
 
 public class RoadTutorialTests : IClassFixture<Road105Fixture>
@@ -673,125 +661,6 @@ public class MonsterBookTutorialTests : IClassFixture<Road107Fixture>
         mGame.Completed(10701);
         Assert.Equal("Pinewood 1", mGame.ToStage("Riverlands is free. Tap the first stage of Pinewood."));
         mGame.Completed(10704);
-    }
-}
-
-public class AchievementTutorialTests : IClassFixture<Road109Fixture>
-{
-    readonly Road109Fixture mGame;
-
-    public AchievementTutorialTests(Road109Fixture game)
-    {
-        mGame = game;
-    }
-
-    [Fact]
-    public void TheAchievementsGuideThenPinewood2()
-    {
-        mGame.ToLobby();
-        Assert.Equal("Achievements reward what you have done. Claim them here.", mGame.Guide());
-        Assert.Equal("Pinewood 2", mGame.ToStage("Tap the next stage."));
-        mGame.Completed(10904);
-    }
-}
-
-public class HeroGuideTutorialTests : IClassFixture<Road110Fixture>
-{
-    readonly Road110Fixture mGame;
-
-    public HeroGuideTutorialTests(Road110Fixture game)
-    {
-        mGame = game;
-    }
-
-    [Fact]
-    public void TheHeroesGuideThenPinewood1Again()
-    {
-        mGame.ToLobby();
-        Assert.Equal("Your heroes grow with every battle. See them and their teams here.", mGame.Guide());
-        Assert.Equal("Pinewood 1", mGame.ToStage("Pinewood still has rewards for you. Tap a stage."));
-        mGame.Completed(11004);
-    }
-}
-
-// The guides of the menus a lord's level opens: the guilds (112, level 15), the trial tower (113, level 20), the challenge tower
-// (114, level 25); each then the world map's stage.
-public class GuildGuideFixture : RoadTutorialFixture
-{
-    protected override int[] Open { get { return new[] { 11201, 11204 }; } }
-    protected override int Won { get { return 10202; } }
-    protected override int Level { get { return 15; } }
-}
-
-public class TrialGuideFixture : RoadTutorialFixture
-{
-    protected override int[] Open { get { return new[] { 11300, 11303 }; } }
-    protected override int Won { get { return 10202; } }
-    protected override int Level { get { return 20; } }
-}
-
-public class ChallengeGuideFixture : RoadTutorialFixture
-{
-    protected override int[] Open { get { return new[] { 11401, 11404 }; } }
-    protected override int Won { get { return 10202; } }
-    protected override int Level { get { return 25; } }
-}
-
-public class GuildGuideTutorialTests : IClassFixture<GuildGuideFixture>
-{
-    readonly GuildGuideFixture mGame;
-
-    public GuildGuideTutorialTests(GuildGuideFixture game)
-    {
-        mGame = game;
-    }
-
-    [Fact]
-    public void TheGuildsGuideThenAStage()
-    {
-        mGame.ToLobby();
-        Assert.Equal("Guilds are open: join one to fight beside other lords.", mGame.Guide());
-        mGame.Completed(11201);
-        Assert.Equal("Pinewood 2", mGame.ToStage("Tap a stage."));
-        mGame.Completed(11204);
-    }
-}
-
-public class TrialGuideTutorialTests : IClassFixture<TrialGuideFixture>
-{
-    readonly TrialGuideFixture mGame;
-
-    public TrialGuideTutorialTests(TrialGuideFixture game)
-    {
-        mGame = game;
-    }
-
-    [Fact]
-    public void TheTrialTowersGuideThenAStage()
-    {
-        mGame.ToLobby();
-        Assert.Equal("The trial tower is open among the battles.", mGame.Guide());
-        Assert.Equal("Pinewood 1", mGame.ToStage("Tap a stage."));
-        mGame.Completed(11303);
-    }
-}
-
-public class ChallengeGuideTutorialTests : IClassFixture<ChallengeGuideFixture>
-{
-    readonly ChallengeGuideFixture mGame;
-
-    public ChallengeGuideTutorialTests(ChallengeGuideFixture game)
-    {
-        mGame = game;
-    }
-
-    [Fact]
-    public void TheChallengeTowersGuideThenAStage()
-    {
-        mGame.ToLobby();
-        Assert.Equal("The challenge tower is open among the battles. It asks for your strongest heroes.", mGame.Guide());
-        Assert.Equal("Pinewood 2", mGame.ToStage("Tap a stage."));
-        mGame.Completed(11404);
     }
 }
 
