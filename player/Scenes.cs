@@ -37,7 +37,6 @@ public static class Scenes
 		Scene(SceneLevel.COLOSSEUM_LOBBY, Prefabs.ColosseumLobby, typeof(cColosseum_New));
 		Scene(SceneLevel.EVENT_PVP_LOBBY, Prefabs.EventPvpLobby, typeof(cEventPVPLobby));
 		Scene(SceneLevel.INFINITE_ORDEAL_LOBBY, Prefabs.TeamLobby, typeof(cInfiniteOrdealLobby));
-		Scene(SceneLevel.INFINITE_CHALLENGE_LOBBY, Prefabs.TeamLobby, typeof(cInfiniteChallengeLobby));
 		Scene(SceneLevel.DAILY_DUNGEON_LOBBY, Prefabs.TeamLobby, typeof(cDailyDungeonLobby));
 		Scene(SceneLevel.ELITE_DUNGEON_LOBBY, Prefabs.TeamLobby, typeof(cEliteDungeonLobby));
 		Scene(SceneLevel.BATTLE_MAIN, Battle, typeof(cBattleView), typeof(cBattleController), typeof(cObjectPoolManager));
