@@ -138,6 +138,8 @@ public static partial class Prefabs
 				win.RewardBox[i].RewardTypeBoxs = Children(win.RewardBox[i].gameObject, "RewardType", 4);
 			}
 			win.SwitchButtons = Children(go, "SwitchButton", 2);
+			// The second clip's events: the gold counts up to the total (OnAnimationPause), the rewards' effect or the empty text.
+			Clip(go, "mission_result_win_new_2", 0f, 0f, "OnAnimationPause", "ShowResultEffect");
 		}, typeof(cUIMissionSuccessPopupNew), typeof(Animation));
 		Popup("UI/Popup_ResultLose_New", go =>
 		{
@@ -153,9 +155,18 @@ public static partial class Prefabs
 		Popup("UI/Popup_Day_Dungeon_Reward", typeof(cUIPopupRewardItem), typeof(Animation));
 		Popup("UI/Popup_Worldmap_Reward", typeof(cUIPopupWorldmapReward));
 		Popup("UI/Popup_Friend_Register", typeof(cPopupRecommendFriendAddAsk));
-		// A sweep's and a clear ticket's result: a row for each reward of the stages swept.
-		Popup("UI/Popup_Result_Sweep", go => RewardRows(go.GetComponent<cUIPopupForceClearResult>().RewardScrollView), typeof(cUIPopupForceClearResult), typeof(Animation));
-		Popup("UI/Popup_Result_Clear_Ticket", go => RewardRows(go.GetComponent<cUIPopupClearTicketResult>().RewardScrollView), typeof(cUIPopupClearTicketResult), typeof(Animation));
+		// A sweep's and a clear ticket's result: a row for each reward of the stages swept; the sweep clip's event pauses it while
+		// the gold and the exp count up (PauseAnimation).
+		Popup("UI/Popup_Result_Sweep", go =>
+		{
+			RewardRows(go.GetComponent<cUIPopupForceClearResult>().RewardScrollView);
+			Clip(go, "Popup_Result_sweep", 0f, 0f, "PauseAnimation");
+		}, typeof(cUIPopupForceClearResult), typeof(Animation));
+		Popup("UI/Popup_Result_Clear_Ticket", go =>
+		{
+			RewardRows(go.GetComponent<cUIPopupClearTicketResult>().RewardScrollView);
+			Clip(go, "Popup_Result_sweep", 0f, 0f, "PauseAnimation");
+		}, typeof(cUIPopupClearTicketResult), typeof(Animation));
 
 		// Expeditions (cGotoNavigationManager.GotoExplorer): the list of regions (the item, hero and equipment icons' atlases) and the
 		// hero pick with its reward; a region's three levels; an expedition under way; its reward (a box for each).

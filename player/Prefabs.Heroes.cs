@@ -155,7 +155,12 @@ public static partial class Prefabs
 		// Their plays: the evolved, merged and limit-broken hero shown; the merge asked first and offered again for stars.
 		foreach (string play in new[] { "Popup_HeroDetailEvolutionPlay", "Popup_HeroDetailEvolutionPlay_B" })
 			Popup("UI/" + play, typeof(cPopupHeroDetailEvolutionPlay), typeof(Animation));
-		Popup("UI/Popup_HeroDetailtranscendencePlay", typeof(cPopupHeroDetailLimitBreakPlay), typeof(Animation));
+		// The limit break's clips show its description (a grade 6 hero's) with the result, 3 s in (ieNextActorPlay's time).
+		Popup("UI/Popup_HeroDetailtranscendencePlay", go =>
+		{
+			Clip(go, "transcendence", 3f, 3f, "OnActiveSuccessDesc");
+			Clip(go, "transcendence_failure", 3f, 3f, "OnActiveFailDesc");
+		}, typeof(cPopupHeroDetailLimitBreakPlay), typeof(Animation));
 		// The merge asked (the lent hero's merge tutorial, 10810, points at its OK).
 		Popup("UI/Popup_AskHeroMerge", go => Target(Child(go, "ConfirmButton"), "TUTORIAL40", go.GetComponent<cUIHeroMergePopup>(), "OnTouchConfirm"), typeof(cUIHeroMergePopup));
 		Popup("UI/Popup_HeroDetailHeroMergePlay", typeof(cPopupHeroDetailHeroMergePlay), typeof(Animation));

@@ -206,6 +206,8 @@ public static partial class Prefabs
 			result.RewardBox[i] = Items<cUIMissionRewardBoxNew>(result.RewardBoxParent[i], "Box", 1)[0];
 			result.RewardBox[i].RewardTypeBoxs = Children(result.RewardBox[i].gameObject, "RewardType", 4);
 		}
+		// The plunder's second clip's events: the animation done (OnAnimationPause), the rewards' effect or the empty text.
+		Clip(go, "mission_result_win_new_2", 0f, 0f, "OnAnimationPause", "ShowResultEffect");
 	}
 
 	// The new-land lobby: one land slot per land tab (its stone's mark moves with a tween; one mark per kind of stone), the

@@ -243,6 +243,15 @@ public static partial class Prefabs
 		return items;
 	}
 
+	// A clip of the prefab's Animation, its length and the methods its events call on the prefab's scripts at a time (the art's
+	// clip times are not known: 0 unless the screen's code gives one).
+	static void Clip(GameObject go, string name, float length, float time, params string[] methods)
+	{
+		AnimationClip clip = new AnimationClip { name = name, length = length };
+		foreach (string method in methods) clip.AddEvent(new AnimationEvent { time = time, functionName = method });
+		go.GetComponent<Animation>().AddClip(clip, name);
+	}
+
 	// A hero's skills with their tooltips (cUISkillToolTipInfo): the leader skill, two actives, two passives.
 	static void SkillTips(cUISkillToolTipInfo skills)
 	{

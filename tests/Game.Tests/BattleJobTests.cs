@@ -222,7 +222,7 @@ public class SpecialFieldTests : IClassFixture<SpecialFieldFixture>
         BattleJobTests.PickStage(mGame, 80101, "OnElite");
         mGame.Tap("OnClickUseClearTicket");
         mGame.Tap("OkClick");
-        mGame.WaitFor<cUIPopupClearTicketResult>();
+        var result = mGame.WaitFor<cUIPopupClearTicketResult>();
 
         // A ticket and a try of today's three: the stage's gold (700) and exp (seven level-1 goblins: 70), one more clear.
         Assert.Equal(1, a.Plays.TicketsUsed);
@@ -232,6 +232,8 @@ public class SpecialFieldTests : IClassFixture<SpecialFieldFixture>
         Assert.Equal(clears + 1, a.Stage(80101).ClearCount);
         Assert.Equal(1, GlobalData.Instance.mClearTicket.mUseCount);
         Assert.Equal(2, GlobalData.Instance.SpecialField.GetEliteDungeonData(80101).remain_cnt);
+        // The result counts its gold up from 0 (its clip's event) to what the account got.
+        Assert.True(mGame.RunUntil(() => result.Gold.text == "700", 300), result.Gold.text);
     }
 
     [Fact]

@@ -68,6 +68,7 @@ namespace UnityEngine
             sPhase = PhaseUpdate;
             Broadcast("Update");
             RunCoroutines(PhaseUpdate);
+            Animation.Sample();
             sPhase = PhaseLate;
             Broadcast("LateUpdate");
             RunInvokes();
@@ -96,6 +97,7 @@ namespace UnityEngine
             sPendingDestroy.Clear();
             sCoroutines.Clear();
             sInvokes.Clear();
+            Animation.sPlayed.Clear();
             sPhase = PhaseNone;
             sQuitRequested = sQuitSent = false;
             sFixedTime = 0f;

@@ -1,4 +1,5 @@
-// Stand-ins for Unity's legacy Animation (clips, states, play timing in Time), Animator and their clip types; nothing moves on screen.
+// Stand-ins for Unity's legacy Animation (clips, states, play timing in Time, the clips' events), Animator and their clip types; nothing
+// moves on screen.
 // A clip name that was never added gets a blank placeholder clip (length 0), as missing art does elsewhere.
 using System.Collections;
 using System.Collections.Generic;
@@ -9,10 +10,20 @@ namespace UnityEngine
 {
     public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
 
+    // What a clip sends its object (SendMessage) when it plays past the time.
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
+
     public class AnimationClip : Object
     {
         public float frameRate = 60f;
         public WrapMode wrapMode = WrapMode.Default;
+        internal readonly List<AnimationEvent> mEvents = new List<AnimationEvent>();
+
+        public void AddEvent(AnimationEvent evt) { mEvents.Add(evt); }
 
         // Unity reads the length from the clip's curves; there are none here, so it is what a loader sets (0 if none).
         public float length { get; set; }
@@ -49,7 +60,7 @@ namespace UnityEngine
         [SerializeField] string mName;
         [SerializeField] AnimationClip mClip;
         [SerializeField] float mSpeed = 1f;
-        float mBase, mStamp;
+        float mBase, mStamp, mSampled;
         internal bool mPlaying;
 
         public WrapMode wrapMode;
@@ -85,7 +96,17 @@ namespace UnityEngine
             set { time = value * length; }
         }
 
-        internal void Start() { time = 0f; mPlaying = true; }
+        internal void Start() { time = 0f; mPlaying = true; mSampled = -1f; }
+
+        // The clip's events that its time passed since the last frame (a paused state passes none).
+        internal void Sample()
+        {
+            if (!mPlaying) return;
+            float from = mSampled, to = mSampled = time;
+            foreach (AnimationEvent e in clip.mEvents.ToArray())
+                if (e.time > from && e.time <= to && mPlaying) mOwner.gameObject.SendMessage(e.functionName);
+        }
+
         internal void Stop() { mPlaying = false; time = 0f; }
 
         // A once-through clip plays until its time passes its length (or 0 when played backwards).
@@ -104,6 +125,7 @@ namespace UnityEngine
 
     public class Animation : Behaviour, IEnumerable
     {
+        internal static readonly List<Animation> sPlayed = new List<Animation>();
         [SerializeField] List<AnimationState> mStates = new List<AnimationState>();
 
         public AnimationClip clip;
@@ -150,7 +172,17 @@ namespace UnityEngine
             AnimationState s = State(animation);
             foreach (AnimationState o in mStates) o.mPlaying = false;
             s.Start();
+            if (s.clip.mEvents.Count > 0 && !sPlayed.Contains(this)) sPlayed.Add(this);
             return true;
+        }
+
+        // Each frame after Update (the frame loop): the clips playing on active objects send the events they passed.
+        internal static void Sample()
+        {
+            sPlayed.RemoveAll(a => a == null);
+            foreach (Animation a in sPlayed.ToArray())
+                if (a != null && a.enabled && a.gameObject.activeInHierarchy)
+                    foreach (AnimationState s in a.mStates.ToArray()) s.Sample();
         }
 
         public void CrossFade(string animation) { Play(animation); }
