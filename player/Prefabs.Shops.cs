@@ -54,11 +54,12 @@ public static partial class Prefabs
 				click.target = go;
 				click.functionName = handlers[i];
 			}
-			// Each kind's row: its switches (on, off) call the row's handler, which reads the one changed (UIToggle.current).
+			// Each kind's row: its switches (on, off), one group, call the row's handler, which reads the one changed (UIToggle.current).
 			for (int row = 0; row < options.mEachAlarms.Length; row++)
 				for (int i = 0; i < options.mEachAlarms[row].mToggle.Length; i++)
 				{
 					options.mEachAlarms[row].mToggle[i].name = "Alarm" + (row + 1) + (i == 0 ? "On" : "Off");
+					options.mEachAlarms[row].mToggle[i].group = 11 + row;
 					options.mEachAlarms[row].mToggle[i].onChange.Add(new EventDelegate(options.mEachAlarms[row], "doCheckToggleOn"));
 				}
 		}, typeof(cGameOption));

@@ -8,7 +8,8 @@ public class UIToggle : MonoBehaviour
 	public static UIToggle current;
 
 	public bool startsActive;
-	// Toggles of one group (not 0) are tabs: the one turned on turns the others off, and a click can't turn it off.
+	// Toggles of one group (not 0) are tabs: the one turned on turns the others off (their handlers are not called: the game's
+	// handlers, such as an alarm row's, read the one turned on), and a click can't turn it off.
 	public int group;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -46,7 +47,7 @@ public class UIToggle : MonoBehaviour
 		if (mValue == state) return;
 		if (state && group != 0)
 			foreach (UIToggle other in FindObjectsOfType(typeof(UIToggle)))
-				if (other != this && other.group == group) other.Set(false, notify);
+				if (other != this && other.group == group) other.Set(false, false);
 		mValue = state;
 		if (!notify) return;
 		UIToggle before = current;

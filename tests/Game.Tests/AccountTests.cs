@@ -64,6 +64,8 @@ public class AccountTests : IClassFixture<ShopFixture>
         mGame.Tap("doCheckToggleNightAlarmOn");
         Assert.True(Taps.Tap("doCheckToggleOn", 4));	// the second kind's off switch
         mGame.Frames(30);
+        Assert.Contains("Alarm2Off (on)", Taps.Look("doCheckToggleOn"));
+        Assert.DoesNotContain("Alarm2On (on)", Taps.Look("doCheckToggleOn"));
         cGameOption.DoLogOut(null, false);
         SignInAgain();
 
