@@ -3018,6 +3018,9 @@ public class cTitleNetwork : MonoBehaviour {
     void ConnectChat()
     {
         cChatManager.Instance.Init();
+        // As the other chat restarts do (the title after an error, the account's reset): the window is made at the first scene
+        // change, before the strings are read, so its chat type's name is set again now.
+        cChatManager.Instance.chat.NormalChat.SetCurrentChatType(cChatManager.EChatType.NORMAL);
 
         SocketIOController.Instance.Connect();
 

@@ -29,8 +29,9 @@ public class LobbyFixture : IDisposable
             try { Directory.Delete(prefs, true); }
             catch (IOException) { if (i == 20) throw; Thread.Sleep(50); }
         FrameLoop.Reset();
-        PopupBase.PopupStack.Clear();    // the game's popup stack and its global data start new, as in a new process
+        PopupBase.PopupStack.Clear();    // the game's popup stack, its global data and its tables start new, as in a new process
         typeof(GlobalData).GetField("gInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(GameData).GetField("gInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         cFieldData.mSelectStageNo = 0;  // the map's statics too (the world and the stage the class before left it at)
         cFieldData.mCurrentStageInfoNo = cFieldData.mHighestStageNo = 10101;
         cBattleField.mBattleWorldNo = 0;

@@ -234,6 +234,7 @@ public class SocialTests : IClassFixture<SocialFixture>
             Assert.True(mGame.RunUntil(() => mGame.Server.Chat.UsersIn(channel).Contains(pen.UserNo)));
             cUINormalChat window = chat.chat.NormalChat;
             chat.ShowChat(true);
+            Assert.Equal("Channel", window.ChatType.text);     // the chat type's name, though the window was made before the strings
             window.Message.value = "Hello there";
             window.SendMessage("OnSendMessage");
             // The chat's word filter lowercases what is sent.
