@@ -1,8 +1,9 @@
 // A player's taps, as the screen would give them: "tap NAME [N]" touches the N-th object of the front screen holding NAME (a
-// button, toggle or field whose NGUI event is wired to NAME, or a script with the handler NAME), "type [#N] TEXT" fills its
-// N-th input field, "look [NAME]" prints it (or the objects holding NAME, numbered, with their texts). The front screen is
-// the popup opened last that is still active, else the scene's controllers; the screens outside both (the chat the game keeps
-// over every scene) stand behind them.
+// button, toggle or field whose NGUI event is wired to NAME, or a script with the handler NAME), "drag LIST ROWS" moves its
+// recycling list LIST by ROWS rows, "type [#N] TEXT" fills its N-th input field, "look [NAME]" prints it (or the objects
+// holding NAME, numbered, with their texts). The front screen is what a touch reaches: a running tutorial's dialog or focus
+// step alone, as it lies over all else; else the popup opened last that is still active (else the scene's controllers), with
+// the tutorial's overlay and guide and the chat window the game keeps over every scene.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,14 +24,26 @@ public static class Taps
 		return PopupBase.PopupStack.Where(p => p != null && p.gameObject.activeInHierarchy).ToList();
 	}
 
-	// The front screen: the popup opened last, else the scene's root objects (those carrying a scene controller); then the
-	// screens outside both.
+	// The front screen: a running tutorial's dialog or focus step alone; else the popup opened last that takes a touch (with the
+	// toasts over it, which let a touch through), else the scene's root objects (those carrying a scene controller); then the
+	// tutorial's overlay and guide and the chat window, where they are not in it.
 	public static List<GameObject> Front()
 	{
+		List<GameObject> front = Shown(typeof(cStoryDialogBox)).Concat(Shown(typeof(cUITutorial)).Where(t => ((cUITutorial)t).Panel_Focus != null
+			&& ((cUITutorial)t).Panel_Focus.activeInHierarchy)).Select(c => c.gameObject).ToList();
+		if (front.Count > 0) return front;
 		List<PopupBase> popups = Popups();
-		List<GameObject> front = popups.Count > 0 ? new List<GameObject> { popups[0].gameObject } : SceneRoots();
-		front.AddRange(Others().Where(go => !Above(go.transform).Any(t => front.Contains(t.gameObject))).ToList());
+		PopupBase top = popups.FirstOrDefault(p => p.mbUseCollider);
+		front = popups.TakeWhile(p => !p.mbUseCollider).Select(p => p.gameObject).ToList();
+		front.AddRange(top != null ? new List<GameObject> { top.gameObject } : SceneRoots());
+		front.AddRange(Shown(typeof(cUITutorial)).Concat(Shown(typeof(cUIGuideFocus))).Concat(Shown(typeof(cChat_New))).Select(c => c.gameObject)
+			.Where(go => !Above(go.transform).Any(t => front.Contains(t.gameObject))).ToList());
 		return front;
+	}
+
+	static IEnumerable<Component> Shown(System.Type type)
+	{
+		return UnityEngine.Object.FindObjectsOfType(type).Cast<Component>();
 	}
 
 	static List<GameObject> SceneRoots()
@@ -40,27 +53,22 @@ public static class Taps
 		return scenes.Count > 0 ? scenes : roots;
 	}
 
-	// The screens that are neither a popup of the stack nor a scene's: the outermost panels outside them (the chat's window, a
-	// tutorial's dialog; in a scene with no scene script, every root's).
-	static List<GameObject> Others()
-	{
-		List<Transform> known = Popups().Select(p => p.transform).Concat(SceneRoots().Where(go => go.GetComponent<SceneManager>() != null).Select(go => go.transform)).ToList();
-		return UnityEngine.Object.FindObjectsOfType(typeof(UIPanel)).Cast<UIPanel>().Select(p => p.gameObject)
-			.Where(go => Above(go.transform.parent).All(t => t.GetComponent<UIPanel>() == null) && !Above(go.transform).Any(known.Contains)).ToList();
-	}
-
 	static IEnumerable<Transform> Above(Transform t)
 	{
 		for (; t != null; t = t.parent) yield return t;
 	}
 
-	// Every screen a tap can reach: the active popups, the one opened last first, then the scene's, then the others.
-	static List<GameObject> Screens()
+	// The active objects of a screen in its order, a recycling list's rows by the indexes they show (as they lie on the screen).
+	static IEnumerable<GameObject> InOrder(GameObject go)
 	{
-		List<GameObject> screens = Popups().Select(p => p.gameObject).ToList();
-		screens.AddRange(SceneRoots());
-		screens.AddRange(Others());
-		return screens;
+		if (!go.activeInHierarchy) yield break;
+		yield return go;
+		UIDraggablePanel2 list = go.GetComponent<UIDraggablePanel2>();
+		List<Transform> rows = new List<Transform>();
+		for (ListItemBase item = list != null ? list.Head : null; item != null; item = item.Next) rows.Add(((UIListItem)item).Target.transform);
+		foreach (Transform child in rows.Concat(go.transform.Cast<Transform>().Except(rows)).ToList())
+			if (child != null)
+				foreach (GameObject o in InOrder(child.gameObject)) yield return o;
 	}
 
 	// The objects of a screen that hold NAME, in the screen's order: those whose NGUI event is wired to NAME (a button's message
@@ -68,7 +76,7 @@ public static class Taps
 	// object in them (a row whose button is wired to the row's handler counts once, by its button).
 	static List<GameObject> Holders(GameObject screen, string name)
 	{
-		List<GameObject> all = screen.GetComponentsInChildren<Transform>().Select(t => t.gameObject).ToList();
+		List<GameObject> all = InOrder(screen).ToList();
 		List<GameObject> wired = all.Where(go => Wired(go).Contains(name)).ToList();
 		return all.Where(go => wired.Contains(go) || (go.GetComponents<MonoBehaviour>().Any(mb => Handler(mb.GetType(), name) != null)
 			&& !wired.Any(w => Above(w.transform).Contains(go.transform)))).ToList();
@@ -83,13 +91,13 @@ public static class Taps
 			.Concat(go.GetComponents<UIInput>().SelectMany(i => i.onSubmit.Select(d => d.methodName)));
 	}
 
-	// Touches the N-th object holding the handler on the front screen, else on the screens behind it, as a finger would (with
-	// no N, the first wired one, else the first): a field wired to it is submitted (UIInput's own submit), another wired object
+	// Touches the N-th object holding the handler on the first of the front screens that has any, as a finger would (with no
+	// N, the first wired one, else the first): a field wired to it is submitted (UIInput's own submit), another wired object
 	// gets NGUI's click (OnClick), else its script's handler is called (with the object, where it takes one); false when no
 	// screen has N of them.
 	public static bool Tap(string name, int n = 0)
 	{
-		foreach (GameObject screen in Screens())
+		foreach (GameObject screen in Front())
 		{
 			List<GameObject> holders = Holders(screen, name);
 			if (holders.Count == 0) continue;
@@ -108,6 +116,21 @@ public static class Taps
 			return true;
 		}
 		return false;
+	}
+
+	// Drags the front screen's recycling list LIST by ROWS rows (back where ROWS is negative), as a finger would: the list's own
+	// scroll moves, and the rows that come into view get their indexes from the game's callback; false when it has none such.
+	public static bool Drag(string name, int rows)
+	{
+		UIDraggablePanel2 list = Lists().FirstOrDefault(l => l.name == name);
+		if (list == null) return false;
+		list.MoveRelative(list is UIDraggablePanel3 ? new Vector3(-rows * list.ItemSize, 0f, 0f) : new Vector3(0f, rows * list.ItemSize, 0f));
+		return true;
+	}
+
+	static List<UIDraggablePanel2> Lists()
+	{
+		return Front().SelectMany(screen => screen.GetComponentsInChildren<UIDraggablePanel2>()).Where(l => l.Head != null).ToList();
 	}
 
 	// The front screen's active input fields, in its order.
@@ -140,15 +163,26 @@ public static class Taps
 			List<string> handlers = scripts.SelectMany(s => Handlers(s.GetType())).Concat(scripts.SelectMany(s => Wired(s.gameObject))).Distinct().ToList();
 			if (handlers.Count > 0) sb.AppendLine("  taps: " + string.Join(" ", handlers));
 		}
+		List<string> lists = Lists().Select(l => l.name + " " + Shows(l)).ToList();
+		if (lists.Count > 0) sb.AppendLine("  lists: " + string.Join(" | ", lists));
 		List<UIInput> fields = Fields();
 		if (fields.Count > 0) sb.AppendLine("  fields: " + string.Join(" | ", fields.Select((f, i) => "#" + (i + 1) + " " + f.name + " \"" + f.value + "\"")));
 		return sb.ToString();
 	}
 
+	// The rows a recycling list shows, of how many: "rows 1-9 of 60".
+	static string Shows(UIDraggablePanel2 list)
+	{
+		List<int> shown = new List<int>();
+		for (ListItemBase item = list.Head; item != null; item = item.Next) shown.Add(((UIListItem)item).Index + 1);
+		Vector3 size = list.bounds.size;
+		return "rows " + shown.First() + "-" + shown.Last() + " of " + Mathf.RoundToInt((list is UIDraggablePanel3 ? size.x : size.y) / list.ItemSize);
+	}
+
 	// The objects holding NAME on the first screen that has any, numbered as "tap NAME N" takes them, with their own texts.
 	public static string Look(string name)
 	{
-		foreach (GameObject screen in Screens())
+		foreach (GameObject screen in Front())
 		{
 			List<GameObject> holders = Holders(screen, name);
 			if (holders.Count > 0)
@@ -173,7 +207,7 @@ public static class Taps
 
 	static List<string> Texts(GameObject go)
 	{
-		return go.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)).Distinct().ToList();
+		return InOrder(go).SelectMany(o => o.GetComponents<UILabel>()).Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)).Distinct().ToList();
 	}
 
 	// A handler: a method of the game's own classes with no parameter or one GameObject (the tapped button), not a Unity message.
@@ -210,6 +244,8 @@ public static class Taps
 			if (parts.Length == 2 && (!int.TryParse(parts[1], NumberStyles.None, CultureInfo.InvariantCulture, out n) || n == 0)) n = -1;
 			return Tap(parts[0], n) ? null : "no screen has " + (parts.Length == 2 ? parts[1] + " objects holding " : "the handler ") + parts[0];
 		}
+		if (words[0] == "drag" && rest.Split(' ').Length == 2 && int.TryParse(rest.Split(' ')[1], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out n))
+			return Drag(rest.Split(' ')[0], n) ? null : "no screen has the list " + rest.Split(' ')[0];
 		if (words[0] == "type" && words.Length > 1)
 		{
 			string text = words[1];
@@ -224,6 +260,6 @@ public static class Taps
 		}
 		if (words[0] == "look")
 			return rest.Length == 0 ? null : Look(rest);
-		return "commands: tap NAME [N], type [#N] TEXT, look [NAME]";
+		return "commands: tap NAME [N], drag LIST ROWS, type [#N] TEXT, look [NAME]";
 	}
 }
