@@ -103,6 +103,7 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         Assert.Equal(1, a.Items.Single(i => i.InfoNo == 20002).Count);
 
         // Back on the map, the stage shows its stars.
+        mGame.CloseOverResult();
         mGame.Tap("OnGotoFieldButton");
         Assert.True(mGame.RunUntil(() => Find<cBattleField>() != null && UnityEngine.Object.FindObjectsOfType(typeof(c3DMapStageInfoItem)).Cast<c3DMapStageInfoItem>()
             .Any(i => i.mForm != null && i.mForm.stage_info_no == 10101 && i.mSprStar.Count(x => x.gameObject.activeSelf) == stars), 900), Taps.Look());

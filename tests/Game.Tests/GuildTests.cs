@@ -70,8 +70,7 @@ public class GuildFixture : LobbyFixture
     // Lobby → guild menu → guild centre (its loader asks the server for the lists).
     public cUIGuildLobby GuildCentre()
     {
-        Tap("doGuild", 60);
-        WaitFor<cGuildPopup>();
+        GuildMenu();
         Tap("OnButtonGuildCenter");
         Assert.True(RunUntil(() => Scene == SceneLevel.GUILD_LOBBY), "the guild centre did not open:\n" + Taps.Look());
         Frames(30);
@@ -224,7 +223,7 @@ public class GuildTests : IClassFixture<GuildFixture>
         mGame.WaitFor<cGuildPopup>();
         PopupBase.DestroyAllPopup();
         mGame.Frames(5);
-        mGame.Tap("doGuild", 60);
+        mGame.GuildMenu();
         mGame.Tap("OnButtonGuildRanking", 60);
         cUIGuildRanking ranking = mGame.WaitFor<cUIGuildRanking>();
 
@@ -298,7 +297,7 @@ public class GuildTests : IClassFixture<GuildFixture>
     {
         MyGuild("Forge");
         int gold = mGame.Account.Gold, timber = mGame.Account.ItemOf(22001).Count;
-        mGame.Tap("doGuild", 60);
+        mGame.GuildMenu();
         mGame.Tap("OnButtonWeaponMake");
         cUIWeaponMakeListItem row = mGame.WaitFor<cUIWeaponMakePopup>().Items[0];
         Assert.Equal(timber + " / 5", row.MaterialOwnCount.text);
@@ -390,7 +389,7 @@ public class GuildBattleTests : IClassFixture<GuildMemberFixture>
     public void TheGuildCallsItsRaidBossAndAMemberFightsIt()
     {
         GameServer.Guild guild = mGame.Account.Guild;
-        mGame.Tap("doGuild", 60);
+        mGame.GuildMenu();
         mGame.Change(a => guild.Gp = 100);     // the points the call costs
         mGame.Tap("OnGuildRaid");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_RAID_SELECT), "the guild's raids did not open:\n" + Taps.Look());
@@ -498,7 +497,8 @@ public class FriendRaidTests : IClassFixture<FriendRaidFixture>
         mGame.WaitFor<cCommandFriendChoice>();
         mGame.Tap("doBattleStart");
         mGame.WaitFor<cUIMissionSuccessPopupNew>(9000);
-        mGame.Frames(60);
+        mGame.WaitFor<cUILordLevelUp>();
+        mGame.CloseOverResult();
         mGame.Tap("OnGotoFieldButton");
         cFriendBossFound found = mGame.WaitFor<cFriendBossFound>();
         mGame.Frames(30);

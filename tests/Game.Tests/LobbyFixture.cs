@@ -127,6 +127,22 @@ public class LobbyFixture : IDisposable
         Frames(30);
     }
 
+    // The Lobby's guild menu, the guild's attendance closed where it opens over it (the visit that marks the day's attendance).
+    public void GuildMenu()
+    {
+        Tap("doGuild", 60);
+        WaitFor<cGuildPopup>();
+        if (Find<cUIGuildAttendanceInfoNew>() != null) Tap("OnCloseButton");
+    }
+
+    // What a battle's result opens over itself, closed as the player would before the result's own buttons: the lord's
+    // level-up (a tap a level gained), then the first perfect clear's reward.
+    public void CloseOverResult()
+    {
+        while (Find<cUILordLevelUp>() != null) Tap("doClose");
+        if (Find<cUIPerfectClearRewardNew>() != null) Tap("doClose");
+    }
+
     static T Find<T>() where T : UnityEngine.Object
     {
         return (T)UnityEngine.Object.FindObjectOfType(typeof(T));

@@ -307,6 +307,7 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mGame.Change(a => { a.HomeLandLevel = 2; a.MiningPlus = a.StoragePlus = a.AttackPlus = a.DefensePlus = a.HpPlus = 1; a.Gold = 10000; });
         MyLand("Home Field");
         ToLand();
+        if (UnityEngine.Object.FindObjectOfType(typeof(cUIHomeLandLevelUP)) != null) mGame.Tap("OnClose");     // its level-up, shown on the way in
 
         // The home land's level 2 gives a point, spent on mining.
         mGame.Tap("OnShowHomeLandDetailInfo");
@@ -342,8 +343,7 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mGame.Call(Rival, ServerCmd.NEWLAND_REGISTER_HIRE_SOLDIER, "mercenary_no", 9101);
 
         // The guild centre: the hero in no team registered for the guild to hire.
-        mGame.Tap("doGuild", 60);
-        mGame.WaitFor<cGuildPopup>();
+        mGame.GuildMenu();
         mGame.Tap("OnButtonGuildCenter");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_LOBBY), "no guild centre:\n" + Taps.Look());
         mGame.WaitFor<cUIGuildLobby>();

@@ -615,6 +615,7 @@ public class DamageMeterTests : IClassFixture<PvpFixture>
     public DamageMeterTests(PvpFixture game)
     {
         mGame = game;
+        mGame.ToLobby();
     }
 
     [Fact]

@@ -109,6 +109,15 @@ public class TutorialFixture : LobbyFixture
         }
     }
 
+    // The day's attendance, which the Lobby shows at its first entry with no tutorial running, and its board: closed.
+    public void CloseAttendance()
+    {
+        WaitFor<cAttendanceDaily>();
+        Tap("doClose");
+        WaitFor<cAttendanceBoard>();
+        Tap("doClose");
+    }
+
     // From the Lobby to the world map.
     public void ToMap()
     {
@@ -457,6 +466,7 @@ public class PlunderTutorialTests : IClassFixture<PlunderTutorialFixture>
 
         // The plunder now searches the other players' home lands.
         mGame.ToLobby();
+        mGame.CloseAttendance();
         mGame.Tap("OnNewLandButton");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.NEWLAND_LOBBY_NEW && Object.FindObjectOfType(typeof(cUIPlunderLobby)) != null, 3000), Taps.Look());
         mGame.Frames(200);
@@ -535,6 +545,7 @@ public class ColosseumTutorialTests : IClassFixture<ColosseumTutorialFixture>
 
         // Back on the road.
         mGame.ToLobby();
+        mGame.CloseAttendance();
         mGame.ToMap();
         Assert.Equal("The road waits too. Tap a stage.", mGame.Focus());
         mGame.Completed(11123);
@@ -1018,6 +1029,7 @@ public class LentHeroMergeTutorialTests : IClassFixture<LentHeroMergeTutorialFix
         mGame.Tap("ClosePopup");
         Assert.Equal("The hero on loan is back with me too. Your new hero waits in your list: take it to the lord of Riverlands.", mGame.Dialog());
         Assert.Null(GlobalData.Instance.UserInfo.GetHero(cTutorialManager.TUTORIAL_HERO_NO));
+        mGame.Tap("ClosePopup");            // the hero list, back to the Lobby
         Assert.Equal("Riverlands 8", mGame.ToStage("Now the lord of Riverlands. Tap his stage."));
         mGame.Completed(10823);
         mGame.ToLobby();
