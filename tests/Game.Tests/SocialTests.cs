@@ -616,6 +616,7 @@ public class DamageMeterTests : IClassFixture<PvpFixture>
     public DamageMeterTests(PvpFixture game)
     {
         mGame = game;
+        mGame.ToLobby();
     }
 
     [Fact]
