@@ -7,11 +7,11 @@ namespace GameServer
 	{
 		public class StageRecord { public int BestStar, ClearCount; }
 
-		// A started battle: its stage, the party, each wave's monsters and the wave rewards drawn for it.
+		// A started battle: its stage, the party, each wave's monsters and the wave rewards drawn for it, its exp boost (tenths).
 		public class Battle
 		{
 			public string No;
-			public int StageInfoNo, FieldType, Continues;
+			public int StageInfoNo, FieldType, Continues, Boost;
 			public List<int> Party = new List<int>();
 			public List<List<Monster>> Waves = new List<List<Monster>>();
 			public List<Reward> Rewards = new List<Reward>();

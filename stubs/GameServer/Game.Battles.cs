@@ -147,12 +147,13 @@ namespace GameServer
 			}
 
 			Account.Battle b = Draw(a, stage);
+			b.Boost = ExpBoost(stage);
 			if (Json.Has(r, "party") && r["party"].IsArray)
 				foreach (JsonData no in r["party"]) if ((int)no > 0) b.Party.Add((int)no);
 			a.CurrentBattle = b;
 
 			int wave_no = 0;
-			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "current_gold", a.Gold, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", BoostNone),
+			return Json.Obj("ap", a.Ap, "ap_charge_dt", a.ApChargeDt, "current_gold", a.Gold, "battle_no", b.No, "wave_cnt", b.Waves.Count, "boost", Json.Obj("exp", b.Boost),
 				"reward_info", Json.Arr(b.Rewards, x => Json.Obj("wave_no", x.Wave, "type", x.Type, "info_no", x.InfoNo, "cnt", x.Count)),
 				"wave", Json.Arr(b.Waves, w => Json.Obj("wave_no", ++wave_no, "monsters", Json.Arr(w, m => Json.Obj("monster_no", m.No,
 					"mercenary_info_no", m.InfoNo, "slot", m.Slot, "level", m.Level, "gold", m.Gold)))));
@@ -163,7 +164,7 @@ namespace GameServer
 		Account.Battle Draw(Account a, string[] stage)
 		{
 			string[] field = FieldRow(N(stage, 1));
-			Account.Battle b = new Account.Battle { No = a.UserNo + "-" + a.NextBattleNo++, StageInfoNo = N(stage, 0), FieldType = field == null ? 1 : N(field, 3) };
+			Account.Battle b = new Account.Battle { No = a.UserNo + "-" + a.NextBattleNo++, StageInfoNo = N(stage, 0), FieldType = field == null ? 1 : N(field, 3), Boost = BoostNone };
 			int type = N(stage, 17), gold_rate = field == null ? 100 : N(field, 21), monster = 1;
 			for (int w = 0; w < N(stage, 25) && w < 10; w++)
 			{
@@ -206,7 +207,7 @@ namespace GameServer
 				drops.Add(new KeyValuePair<Account.Reward, int>(x, target));
 			}
 			a.Gold += b.Waves.Sum(w => w.Sum(m => m.Gold));
-			a.LordExp += b.Waves.Sum(w => WaveExp(w, stage));
+			a.LordExp += b.Waves.Sum(w => WaveExp(w, stage, b.Boost));
 			a.LordLevel = Math.Max(a.LordLevel, LordLevelFor(a, a.LordExp));
 			a.Stage(b.StageInfoNo).ClearCount++;
 			return drops;
@@ -246,16 +247,37 @@ namespace GameServer
 			return Json.Obj("star", a.Star);
 		}
 
-		// The exp a wave's monsters give (hero_info hunt exp 36 and its rate 37, times the monster's level and the stage's rate 45).
-		int WaveExp(List<Account.Monster> wave, string[] stage)
+		// The exp a wave's monsters give (hero_info hunt exp 36 and its rate 37, times the monster's level, the stage's rate 45 and
+		// the battle's exp boost in tenths).
+		int WaveExp(List<Account.Monster> wave, string[] stage, int boost)
 		{
 			int exp = 0;
 			foreach (Account.Monster m in wave)
 			{
 				string[] hero = HeroRow(m.InfoNo);
-				exp += (int)Math.Floor(N(hero, 36) * m.Level * N(hero, 37) * 0.01 * N(stage, 45) * (BoostNone / 10.0) * 0.01);
+				exp += (int)Math.Floor(N(hero, 36) * m.Level * N(hero, 37) * 0.01 * N(stage, 45) * (boost / 10.0) * 0.01);
 			}
 			return exp;
+		}
+
+		// A stage battle's exp boost in tenths (BoostNone unchanged) while the schedule's exp hot times run (data/schedule.txt, event_type
+		// 1): each one's gap from 100 added, for every stage (stage_type 0), its field (1, stage_value) or the stage (2), running as the
+		// client's cEventManager reads them: from the start date to the end date's whole day, between the times (hhmmss) on its days
+		// (bit 1 << the weekday, Sunday 1), in the game's time zone (UTC+9).
+		int ExpBoost(string[] stage)
+		{
+			int now = Account.Now, percent = 100;
+			DateTime t = DateTimeOffset.FromUnixTimeSeconds(now + 9 * 3600).UtcDateTime;
+			int time = t.Hour * 10000 + t.Minute * 100 + t.Second;
+			foreach (JsonData e in mHotTimes)
+			{
+				int end = (int)e["end_date_unix"], type = (int)e["stage_type"], value = (int)e["stage_value"];
+				if ((int)e["event_type"] == 1 && now >= (int)e["start_date_unix"] && (now <= end || (now + 9 * 3600) / 86400 == (end + 1000 + 9 * 3600) / 86400)
+					&& time >= (int)e["start_time"] && time <= (int)e["end_time"] && ((int)e["day_of_week"] & 1 << (int)t.DayOfWeek) != 0
+					&& (type == 1 ? value == N(stage, 1) : type != 2 || value == N(stage, 0)))
+					percent += (int)e["event_value"] - 100;
+			}
+			return BoostNone * percent / 100;
 		}
 
 		// The lord's level for an exp (exp_per_level_info, at the lord's lord_info rate, column 9).
@@ -300,7 +322,7 @@ namespace GameServer
 			if (Json.Has(r, "wave_party_list") && r["wave_party_list"].IsArray)
 				for (int w = 0; w < r["wave_party_list"].Count && w < b.Waves.Count; w++)
 				{
-					int exp = WaveExp(b.Waves[w], stage);
+					int exp = WaveExp(b.Waves[w], stage, b.Boost);
 					foreach (JsonData no in r["wave_party_list"][w])
 					{
 						Account.Hero hero = a.Heroes.FirstOrDefault(h => h.No == (int)no && b.Party.Contains(h.No));
@@ -362,7 +384,7 @@ namespace GameServer
 					"first_card_info", Json.Obj("mercenary_info_no", 0, "gold", 0),
 					"reward_mercenary_info", Json.Obj("mercenary_info_no", caught.InfoNo, "mercenary_no", caught.No),
 					"hero_level", a.LordLevel, "hero_exp", a.LordExp, "hunt_gold", b.Waves.Sum(w => w.Sum(m => m.Gold)),
-					"hunt_exp", b.Waves.Sum(w => WaveExp(w, stage)), "add_red_ball", 0));
+					"hunt_exp", b.Waves.Sum(w => WaveExp(w, stage, b.Boost)), "add_red_ball", 0));
 			}
 			Account.Item honor = a.AddItem(HonorItem, 0);
 			JsonData counts = FieldCounts(a, N(stage, 1));

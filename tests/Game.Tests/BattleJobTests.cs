@@ -88,6 +88,7 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         int stars = win.Stars.Count(s => s.activeSelf);
         Assert.InRange(stars, 1, 3);
         Assert.Equal("700", win.Gold.text);
+        Assert.Equal("+105", win.Exp.text);     // seven level-1 goblins' 70 exp at the schedule's hot time (150%)
 
         // The account: the stage cleared with those stars, the gold, the AP spent, the lord's and heroes' exp, the first-clear
         // item (2 of 20001) and the wave's drop (20002).
@@ -97,7 +98,7 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         Assert.Equal(gold + 700, a.Gold);
         Assert.Equal(ap - 5, a.Ap);
         Assert.Equal(2, a.LordLevel);
-        Assert.Equal(160, a.LordExp);
+        Assert.Equal(195, a.LordExp);
         Assert.All(a.Heroes, h => Assert.True(h.Exp > 0));
         Assert.Equal(2, a.Items.Single(i => i.InfoNo == 20001).Count);
         Assert.Equal(1, a.Items.Single(i => i.InfoNo == 20002).Count);
