@@ -54,7 +54,7 @@ namespace GameServer
 			On(ServerCmd.FRIEND_INVITATIONS, (a, r) =>
 			{
 				if (Json.Int(r, "list_type") != 1) throw new Fail(ParamErr);	// 1: the invitations the account received
-				return Json.Obj("invitations", Json.Arr(a.Invites.Select(n => mByUser[n]), f => Player(f, a)));
+				return Json.Obj("invitations", Json.Arr(a.Invites.Select(n => mByUser[n]), f => Player(f, a, true)));
 			});
 			// The battle helpers of a stage: the players the account may meet, but those it used within the reuse time.
 			On(ServerCmd.FRIEND_RECOMMEND_LIST, (a, r) =>
@@ -147,13 +147,13 @@ namespace GameServer
 				Obtain(a, MakePlace, (int)reply["target_type"], (int)reply["target_info_no"]);
 				return reply;
 			});
-			On(ServerCmd.FRIEND_RECOMMEND_LIST_NONE_FIELD, (a, r) => Json.Obj("list", Json.Arr(Strangers(a).Take(Json.Int(r, "cnt")), f => Player(f, a))));
+			On(ServerCmd.FRIEND_RECOMMEND_LIST_NONE_FIELD, (a, r) => Json.Obj("list", Json.Arr(Strangers(a).Take(Json.Int(r, "cnt")), f => Player(f, a, true))));
 			On(ServerCmd.FRIEND_SERCH, (a, r) =>
 			{
 				string nick = Json.Str(r, "nick");
 				Account f = mByUser.Values.FirstOrDefault(x => x.Nick == nick && !x.Withdrawn);
 				if (f == null) throw new Fail(404);
-				return Player(f, a);
+				return Player(f, a, true);
 			});
 			On(ServerCmd.FRIEND_INVITE, Invite);
 			On(ServerCmd.FRIEND_INVITE_ACCEPT, (a, r) =>
@@ -307,13 +307,14 @@ namespace GameServer
 				.OrderByDescending(x => x.LastConnect);
 		}
 
-		// Another player as the friends screens read one: the lord, its level, the leader hero, how long ago it was seen.
-		JsonData Player(Account f, Account me)
+		// Another player as the friends screens read one: the lord, its level, the leader hero, how long ago it was seen (seconds, or
+		// whole days for the rows that print it as days: the invitations', the suggestions' and the search's).
+		JsonData Player(Account f, Account me, bool days = false)
 		{
 			Account.Hero leader = f.Leader;
 			int sent;
 			return Json.Obj("user_no", f.UserNo, "nick_name", f.Nick, "thumbnail", "", "hero_no", f.LordNo, "hero_info_no", f.LordInfoNo, "level", f.LordLevel,
-				"last_connect", Account.Now - f.LastConnect, "leader_mercenary_no", leader == null ? 0 : leader.No,
+				"last_connect", (Account.Now - f.LastConnect) / (days ? 86400 : 1), "leader_mercenary_no", leader == null ? 0 : leader.No,
 				"leader_mercenary_info_no", leader == null ? 0 : leader.InfoNo, "leader_mercenary_exp", leader == null ? 0 : leader.Exp,
 				"is_send_honor", me.HonorSent.TryGetValue(f.UserNo, out sent) && sent == Account.Today ? 1 : 0, "use_friend_left_sec", HelperLeft(me, f.UserNo), "is_real", 1);
 		}

@@ -172,6 +172,25 @@ public class SocialTests : IClassFixture<SocialFixture>
         Assert.Equal(new[] { mGame.Account.UserNo }, seeker.Account.Invites);
     }
 
+    // The invitations' and the search's rows tell the whole days since a player was last seen (the invitation then refused).
+    [Fact]
+    public void TheInvitationsAndTheSearchsRowsTellTheDaysSinceAPlayerWasSeen()
+    {
+        OtherPlayer elder = Register("Elder");
+        elder.Send(ServerCmd.FRIEND_INVITE, "friend_user_no", mGame.Account.UserNo);
+        mGame.Change(a => elder.Account.LastConnect = GameServer.Account.Now - 2 * 86400 - 3600);
+        mGame.Tap("doFriend");
+        mGame.WaitFor<cUILobbyFriends>();
+        mGame.Tap("doTabClickFindFriend");
+        Assert.Equal("2 day", Row<cUILobbyFriendsListItem2_1>(r => r.mLblName.text == "Lv1 Elder").mLblLastLoginTime.text);
+        Assert.True(Taps.Type("Elder"));
+        mGame.Tap("doSearch");
+        Assert.Equal("2 day", Row<cUILobbyFriendsListItem2_2>(r => r.mLblName.text == "Lv1 Elder").mLblLastLoginTime.text);
+        Row<cUILobbyFriendsListItem2_1>(r => r.mLblName.text == "Lv1 Elder").SendMessage("doRefuse");
+        mGame.Frames(30);
+        Assert.DoesNotContain(elder.UserNo, mGame.Account.Invites);
+    }
+
     [Fact]
     public void AnInvitationRefusedAndAFriendDeletedLeaveBothAccounts()
     {
