@@ -12,8 +12,8 @@ public class cBattleCoreNewLand : cBattleCoreBase {
 	}
 
 	public override void SetEnemyData() {
-		// Temporary heroes fill empty defender slots only in Occupy battles.
-		SetSimulateDefenderInfo( GlobalData.Instance.BattleSimulateDataManager.DefenderInfo, cNewLandManager.Instance.BattleType == cNewLandManager.EBattleType.Occupy, cNewLandManager.Instance.AttackLandType );
+		// Temporary heroes fill empty defender slots in an occupation, a hot land's too (simulated as an occupation).
+		SetSimulateDefenderInfo( GlobalData.Instance.BattleSimulateDataManager.DefenderInfo, cNewLandManager.Instance.BattleType == cNewLandManager.EBattleType.Occupy || cNewLandManager.Instance.BattleType == cNewLandManager.EBattleType.HotLand, cNewLandManager.Instance.AttackLandType );
 
 		int					attack_plus_level = 0;
 		int					defense_plus_level = 0;

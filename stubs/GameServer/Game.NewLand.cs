@@ -426,8 +426,7 @@ namespace GameServer
 			data["target_user_nickname"] = t.Nick;
 			data["target_user_no"] = t.UserNo;
 			data["target_user_level"] = t.LordLevel;
-			data["target_guild_icon"] = 0;
-			data["last_connect"] = t.LastConnect;
+			Owner(data, t);
 			data["land_list"] = Json.Arr(t.Lands.Where(l => l.Status == LandHeld), l => LandJson(t, l));
 			data["posting_mercenary_list"] = team["mercenary_list"];
 			data["talent_list"] = team["talent_list"];
@@ -529,7 +528,6 @@ namespace GameServer
 			a.OccupyTarget = seq;
 			JsonData data = WithMoney(a, LandJson(p.Key, p.Value));
 			data["land_info"] = LandJson(p.Key, p.Value);
-			data["last_connect"] = p.Key.LastConnect;
 			data["posting_mercenary_list"] = PostedOn(p.Key, new[] { p.Value });
 			data["talent_list"] = Json.Empty();
 			return data;
@@ -664,7 +662,8 @@ namespace GameServer
 			Account.LostLand x = LostLand(a, Json.Int(r, "land_seq"));
 			Account taker = LostLandTaker(x);
 			string team = mLandBattles.First(b => b.Seq == x.Battle).AttackerInfo;
-			return Json.Obj("priority_left_sec", PlunderPickSeconds, "attacker_user_nickname", taker.Nick, "attacker_level", taker.LordLevel, "attacker_guild_icon", 0,
+			return Json.Obj("priority_left_sec", PlunderPickSeconds, "attacker_user_nickname", taker.Nick, "attacker_level", taker.LordLevel,
+				"attacker_guild_icon", taker.Guild == null ? 0 : taker.Guild.Icon, "attacker_guild_name", taker.Guild == null ? "" : taker.Guild.Name,
 				"attacker_info", Compress(team));
 		}
 
@@ -939,17 +938,27 @@ namespace GameServer
 			return data;
 		}
 
-		// A land as tNewLandInfo reads it.
+		// A land as tNewLandInfo reads it, with its owner (userInfo).
 		static JsonData LandJson(Account owner, Account.Land l)
 		{
-			return Json.Obj("land_seq", l.Seq, "land_position", l.Position, "land_type", l.Type, "land_name", l.Name, "status", l.Status,
+			return Owner(Json.Obj("land_seq", l.Seq, "land_position", l.Position, "land_type", l.Type, "land_name", l.Name, "status", l.Status,
 				"owner_no", owner.UserNo, "mining_item_info_no", l.MiningItem, "mining_item_cnt_by_min", l.MiningItemByMin,
 				"mining_gold_cnt_by_min", l.MiningGoldByMin, "past_mining_minutes", (Account.Now - l.MinedFrom) / 60,
 				"past_reward_seconds", Account.Now - l.RewardFrom, "remain_sec_protection", l.ProtectUntil - Account.Now,
 				"attack_plus_level", l.Tower[0], "defense_plus_level", l.Tower[1], "hp_plus_level", l.Tower[2],
 				"attack_plus_left_sec", l.TowerUntil[0] - Account.Now, "defense_plus_left_sec", l.TowerUntil[1] - Account.Now, "hp_plus_left_sec", l.TowerUntil[2] - Account.Now,
 				"reward_minutes", LandRewardMinutes, "reward_info_no", LandRewardInfo, "is_rename", l.Renamed ? 1 : 0,
-				"target_user_nickname", owner.Nick, "target_user_no", owner.UserNo, "target_user_level", owner.LordLevel);
+				"target_user_nickname", owner.Nick, "target_user_no", owner.UserNo, "target_user_level", owner.LordLevel), owner);
+		}
+
+		// An owner's guild (its icon, none 0, and name) and the seconds since it was last seen, as a target's screen reads them
+		// (cNewLandTargetBaseInfo).
+		static JsonData Owner(JsonData data, Account owner)
+		{
+			data["target_guild_icon"] = owner.Guild == null ? 0 : owner.Guild.Icon;
+			data["target_guild_name"] = owner.Guild == null ? "" : owner.Guild.Name;
+			data["last_connect"] = Account.Now - owner.LastConnect;
+			return data;
 		}
 
 		// The heroes posted on the account's lands, as the team screens save them (land_party_list: five slots a land,

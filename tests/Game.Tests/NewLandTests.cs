@@ -173,6 +173,30 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         Assert.True(Me.GpsAgree);
     }
 
+    // From the new land's lobby, the search around the device (its range asked first): the target's screen of the land found.
+    cUIOccupyTargetInfo NearTarget()
+    {
+        mGame.Tap("OnLandSearchByNoneSelectLandPosition");
+        mGame.WaitFor<cUIPlunderSearchSelect>();
+        mGame.Tap("OnClickLocalSearch");
+        mGame.WaitFor<cUIGPSSearchRange>();
+        mGame.Tap("OnSearchButton");
+        AgreeToGps();
+        var target = mGame.WaitFor<cUIOccupyTargetInfo>(900);
+        mGame.Frames(30);
+        return target;
+    }
+
+    // The player in the other player's guild or out of it (a test's own call), as the Lobby's guild button then tells the client.
+    void InRivalsGuild(bool member)
+    {
+        mGame.Change(a => { Rival.Guild.Members.Remove(a); a.Guild = null; if (member) { Rival.Guild.Members.Add(a); a.Guild = Rival.Guild; } });
+        mGame.ToLobby();
+        mGame.Tap("doGuild", 60);
+        mGame.WaitFor<cGuildPopup>();
+        mGame.ToLobby();
+    }
+
     [Fact]
     public void ExploreFindsALandWhereTheDeviceIsAndRegistersIt()
     {
@@ -220,19 +244,13 @@ public class NewLandTests : IClassFixture<NewLandFixture>
     {
         NoLands();
         int seq = mGame.RivalLand(37501000, 127250000, "Rival Hill");
-        mGame.Change(a => Rival.Lands[0].Posted = Rival.Parties.Where(p => p.SortNo == 1).ToList());
+        mGame.Change(a => { Rival.Lands[0].Posted = Rival.Parties.Where(p => p.SortNo == 1).ToList(); Rival.LastConnect = GameServer.Account.Now - 90000; });
         ToLand();
 
-        // The search around the device (its range asked first) finds the other player's land and its defenders.
-        mGame.Tap("OnLandSearchByNoneSelectLandPosition");
-        mGame.WaitFor<cUIPlunderSearchSelect>();
-        mGame.Tap("OnClickLocalSearch");
-        mGame.WaitFor<cUIGPSSearchRange>();
-        mGame.Tap("OnSearchButton");
-        AgreeToGps();
-        var target = mGame.WaitFor<cUIOccupyTargetInfo>(900);
-        mGame.Frames(30);
-        Assert.Equal(new[] { "Rival", "Rival Hill" }, new[] { target.UserName.text, target.LandName.text });
+        // The search around the device (its range asked first) finds the other player's land and its defenders, its owner's
+        // guild and when it was last seen (25 hours ago).
+        var target = NearTarget();
+        Assert.Equal(new[] { "Rival", "Rival Hill", "Rivals", "1 d 1 h ago" }, new[] { target.UserName.text, target.LandName.text, target.UserGuildName.text, target.LastConnectTime.text });
 
         // Occupied onto the player's first slot: the land is the player's, its owner may take it back.
         mGame.Tap("OnOccupy");
@@ -270,6 +288,48 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mGame.Tap("OnOccupy");
         Battle<cUINewLandResultPopup>();
         Assert.Equal(new[] { seq, stars - 30 }, new[] { Me.Lands.Single().Seq, Me.Star });
+    }
+
+    // A hot land its owner posted no hero on: its screen shows the land type's stand-ins (temp_posting_hero_info), the fight
+    // is simulated and played again against them, and ends on its result.
+    [Fact]
+    public void AHotLandWithNoHeroPostedIsFoughtAgainstItsStandIns()
+    {
+        NoLands();
+        mGame.RivalLand(2000, 2000, "Bare Peak");
+        mGame.Change(a => Rival.Lands[0].Type = 2);
+        int stars = Me.Star;
+        ToLand();
+        mGame.Tap("OnHotLandList");
+        mGame.WaitFor<cUIPopupNewLandHotList>();
+        mGame.Frames(10);
+        mGame.Tap("OnStartOccupy");
+        mGame.WaitFor<cUIOccupyTargetInfo>();
+        mGame.Tap("OnOccupy");
+        mGame.WaitFor<Popup>().OkClick();
+        mGame.WaitFor<cUISelectMyLand>();
+        mGame.Tap("OnOccupy");
+        cBattleCoreBase core = null;
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.BATTLE_MAIN && UnityEngine.Object.FindObjectOfType(typeof(cBattleController)) is cBattleController battle && (core = battle.Core) != null
+            && core.EnemyTeam.GetHeroList().Count > 0, 3000), "no battle:\n" + Taps.Look());
+        Assert.Equal(5, core.EnemyTeam.GetHeroList().Count);
+        mGame.WaitFor<cGameResultPopupBase>(9000);
+        Assert.Equal(stars - 30, GlobalData.Instance.UserInfo.mStar);
+    }
+
+    // A target of the player's own guild is asked about before its land is attacked.
+    [Fact]
+    public void ATargetOfThePlayersOwnGuildIsAskedAboutFirst()
+    {
+        NoLands();
+        mGame.RivalLand(37501000, 127250000, "Guild Hill");
+        InRivalsGuild(true);
+        ToLand();
+        NearTarget();
+        mGame.Tap("OnOccupy");
+        Assert.Equal("This land belongs to a member of your guild. Attack anyway?", mGame.WaitFor<Popup>().Content.text);
+        mGame.Tap("CancelClick");
+        InRivalsGuild(false);
     }
 
     [Fact]
@@ -367,6 +427,7 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         Assert.True(home.Mercenary.gameObject.activeSelf);
         var hired = Me.Hired.Single();
         Assert.Equal(new[] { 9101, 0, 9600, 400 }, new[] { hired.HeroNo, hired.LandSeq, Me.Gold, Rival.Gold });
+        InRivalsGuild(false);   // the other tests attack the other player's lands unasked
     }
 
     [Fact]
