@@ -350,7 +350,7 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         Assert.Equal("3/3", taunt.RemainReclaimCnt.text);
         mGame.Tap("OnReclaimButton");
         var target = mGame.WaitFor<cUIOccupyTargetInfo>(900);
-        Assert.Equal("Rival", target.UserName.text);
+        Assert.Equal(new[] { "Rival", "Rivals" }, new[] { target.UserName.text, target.UserGuildName.text });
 
         mGame.Tap("OnOccupy");
         var result = Battle<cUINewLandResultPopup>();
