@@ -84,12 +84,12 @@ public class cUIEventPVPInfoListItem : cUIScrollListBase
         if ( cEventPVPManager.Instance.IsRemainTime(mData.event_pvp_seq, cEventPVPExceptionCheck.TimeExceptType.Wait))
         {
             RemainTime[0].text = LocalDefine.GetConcatString(Util.GetRemainTime(cEventPVPManager.Instance.GetRemainDate(mData.event_pvp_seq , true )), 
-                                                DataString.Get("UI_TEXT_REMAIN_WORD"));
+                                                " ", DataString.Get("UI_TEXT_REMAIN_WORD"));
         }
         else if (cEventPVPManager.Instance.IsRemainTime(mData.event_pvp_seq, cEventPVPExceptionCheck.TimeExceptType.Play))
         {
             RemainTime[1].text = LocalDefine.GetConcatString(Util.GetRemainTime(cEventPVPManager.Instance.GetRemainDate(mData.event_pvp_seq, false)),
-                                                DataString.Get("UI_TEXT_REMAIN_WORD"));
+                                                " ", DataString.Get("UI_TEXT_REMAIN_WORD"));
         }
     }
 

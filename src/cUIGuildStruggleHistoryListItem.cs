@@ -184,7 +184,7 @@ public class cUIGuildStruggleHistoryListItem : cUIScrollListBase
 
         RemainDay.text = LocalDefine.GetConcatString(
             DataString.Get("UI_TEXT_REMAIN_TIME_DAY", "<>TIME<>", RemainDayCount.ToString()),
-            DataString.Get("UI_TEXT_REMAIN_WORD"));
+            " ", DataString.Get("UI_TEXT_REMAIN_WORD"));
 
         PlayTime.text = cTime.ToDateTime(mHistoryData.play_dt).ToString();
     }

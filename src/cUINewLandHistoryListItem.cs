@@ -264,7 +264,7 @@ public class cUINewLandHistoryListItem : cUIScrollListBase {
         // remaining count falls from 5 toward 0 and never goes below 0.
         DateTime historyTime = cTime.ToDateTime(cTime.Now_Unix - m_historyData.play_dt);
         int remainTime = Mathf.Max(0, 5 - historyTime.Day);
-        string strRemainTime = DataString.Get("UI_TEXT_REMAIN_TIME_DAY", "<>TIME<>", remainTime.ToString()) + DataString.Get("UI_TEXT_REMAIN_WORD");
+        string strRemainTime = DataString.Get("UI_TEXT_REMAIN_TIME_DAY", "<>TIME<>", remainTime.ToString()) + " " + DataString.Get("UI_TEXT_REMAIN_WORD");
         RewardInfo.ReaminTime.text = strRemainTime;
         ReaminTime.text = strRemainTime;
     }
