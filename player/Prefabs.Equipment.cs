@@ -79,12 +79,21 @@ public static partial class Prefabs
 			piece.mSprSlot1_Buttons = Children(piece.gameObject, "Slot1Button", 3);
 			piece.mSprSlot2_Buttons = Children(piece.gameObject, "Slot2Button", 3);
 			piece.mSprEmperorSlot_Buttons = Children(piece.gameObject, "EmperorSlotButton", 3);
+			// Each socket's widgets in its group, the one the screen shows (the two sockets, else the emperor socket).
+			foreach (GameObject w in new[] { piece.mSprSlot1_Icon.gameObject, piece.ActiveJewelParent1, piece.JewelName1.gameObject, piece.mLblSlot1_Desc.gameObject,
+				piece.NoneActiveJewel1.gameObject, piece.mSprSlot2_Icon.gameObject, piece.ActiveJewelParent2, piece.JewelName2.gameObject,
+				piece.mLblSlot2_Desc.gameObject, piece.NoneActiveJewel2.gameObject }.Concat(piece.mSprSlot1_Buttons).Concat(piece.mSprSlot2_Buttons))
+				w.transform.parent = piece.NormalSocketParent.transform;
+			foreach (GameObject w in new[] { piece.mSprEmperorSlot_Icon.gameObject, piece.ActiveEmperorJewelParent, piece.EmperorJewelName.gameObject,
+				piece.mLblEmperorSlot_Desc.gameObject, piece.NoneActiveEmperorJewel.gameObject }.Concat(piece.mSprEmperorSlot_Buttons))
+				w.transform.parent = piece.EmperorSocketParent.transform;
 			Row(jewel.mScrollView, typeof(cUIJewelListItem));
 			Row(jewel.mSellCheckItemBase.mScrollView, typeof(cUISellCheckJewelListItem));
 		}, typeof(cPopupEquipInsertJewel));
 		Popup("UI/Popup_equipJewel", typeof(cPopupAskInsertJewel));
 		Popup("UI/Popup_ChangeJewel", typeof(cPopupAskInsertJewel));
-		Popup("UI/Popup_EquipDischargeJewel", typeof(cPopupAskDischargeJewel));
+		Popup("UI/Popup_EquipDischargeJewel", go => Caption(go.GetComponent<cPopupAskDischargeJewel>().lbl_PlayerDragonOrb, "UI_LABEL_DRAGON_ORB"),
+			typeof(cPopupAskDischargeJewel));
 
 		// Making: the choice of what to make; the recipes of each group (weapon, armour, accessory) with its tabs and a tab
 		// of each kind, the recipe's piece and three items; the making's play before the new piece shows.
@@ -138,7 +147,7 @@ public static partial class Prefabs
 		Popup("UI/Popup_UpgradeEquipItem", go => SlotInfo(go.GetComponent<cUIUpgradeEquipItemPopup>().mSlotInfo), typeof(cUIUpgradeEquipItemPopup));
 		Popup("UI/Popup_EmptyChangeEquipItem", go => SlotInfo(go.GetComponent<cUIEmptyChangeEquipItemPopup>().mSlotInfo), typeof(cUIEmptyChangeEquipItemPopup));
 		Popup("UI/Popup_ChangeEquipItem", go => go.GetComponent<cUIChangeEquipItemPopup>().SpecialType = Items<UILabel>(go, "SpecialType", 2), typeof(cUIChangeEquipItemPopup));
-		Popup("UI/Popup_EquipItem_Release", typeof(cUIAskEquipItemRelease));
+		Popup("UI/Popup_EquipItem_Release", go => Caption(go.GetComponent<cUIAskEquipItemRelease>().MyStar, "UI_LABEL_STAR"), typeof(cUIAskEquipItemRelease));
 		Popup("UI/Popup_AskSellEquipItem", typeof(cUIAskUpgradeEquipItemPopup));
 
 		// The emperor socket of a legend piece: the drills to choose from.
@@ -193,6 +202,15 @@ public static partial class Prefabs
 		cUIStatusGraphTargetWidgets target = graph.TargetPrefab.GetComponent<cUIStatusGraphTargetWidgets>();
 		target.Lines = Items<UISprite>(graph.TargetPrefab, "Line", cUIStatusGraph.STATUS_COUNT);
 		target.Points = Items<UISprite>(graph.TargetPrefab, "Point", cUIStatusGraph.STATUS_COUNT);
+	}
+
+	// The prefab's own text before a label that its script fills with ": " and a count (the dragon orbs, the stars held): the
+	// caption with the label under it.
+	static void Caption(UILabel count, string key)
+	{
+		UILabel caption = Child(count.transform.parent.gameObject, "Caption").AddComponent<UILabel>();
+		caption.text = DataString.Get(key);
+		count.transform.parent = caption.transform;
 	}
 
 	// A piece's two sockets and its emperor socket, each shown empty, filled or closed.
