@@ -103,6 +103,12 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         return row;
     }
 
+    // The texts a screen shows, in its order.
+    static string[] Texts(Component screen)
+    {
+        return screen.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
+    }
+
     static T Row<T>(System.Func<T, bool> which) where T : Component
     {
         return Taps.Front()[0].GetComponentsInChildren<T>().FirstOrDefault(which);
@@ -242,6 +248,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         mGame.WaitFor<cPopupHeroDetailEquip>();
         int gold = mGame.Account.Gold, drills = mGame.Account.Equips.Count(e => e.InfoNo == EquipmentFixture.Drill);
         TapRow<cEquipChoice_New>(r => r.mEquip != null && r.mEquip.form.mEquipInfoNo == EquipmentFixture.Drill, "doChoiceItem");
+        Assert.Contains("Success chance 100%", Texts(Taps.Front()[0].transform));      // the drill's socket_rate, 10000ths
         mGame.Tap("OnPressedTry");
         mGame.Tap("OkClick", 60);
         mGame.WaitFor<cPopupHeroDetailAddSocketResult>();
@@ -293,10 +300,12 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Equal(EquipmentFixture.Ruby, mGame.Account.FindEquip(no).Jewels[0]);
         Assert.Equal(rubies - 1, mGame.Account.ItemOf(EquipmentFixture.Ruby).Count);
         Assert.Equal(EquipmentFixture.Ruby, GlobalData.Instance.UserInfo.GetEquip(no).mSocketItemInfoNo[0]);
+        // The necklace's one socket holds the ruby; its second reads closed; the emperor socket is not on this tab.
+        Assert.Equal(new[] { "Ruby", "No sockets" }, Texts(jewels.mEquipBase).Where(t => t == "Ruby" || t.EndsWith(" socket") || t == "No sockets"));
 
         int orbs = mGame.Account.DragonOrb;
         mGame.Tap("doDischargeSlot1");
-        mGame.WaitFor<cPopupAskDischargeJewel>();
+        Assert.Contains("Dragon orb : " + orbs, string.Join(" ", Texts(mGame.WaitFor<cPopupAskDischargeJewel>())));
         mGame.Tap("doOK", 60);
         Assert.Equal(0, mGame.Account.FindEquip(no).Jewels[0]);
         Assert.Equal(rubies, mGame.Account.ItemOf(EquipmentFixture.Ruby).Count);
@@ -426,7 +435,7 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         mGame.Tap("doArmorUpgrade");
         mGame.WaitFor<cUIUpgradeEquipItemPopup>();
         mGame.Tap("DoReleaseEquip");
-        mGame.WaitFor<cUIAskEquipItemRelease>();
+        Assert.Equal("Take off this equipment for 100 stars?", mGame.WaitFor<cUIAskEquipItemRelease>().AskDesc.text);
         mGame.Tap("DoReleaseEquip", 60);
         Assert.Equal(0, mGame.Account.FindEquip(mail).HeroNo);
         Assert.Equal(stars - 100, mGame.Account.Star);

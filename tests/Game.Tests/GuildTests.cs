@@ -397,7 +397,7 @@ public class GuildBattleTests : IClassFixture<GuildMemberFixture>
         mGame.WaitFor<cUIGuildRaidList>();
         mGame.Frames(30);
         mGame.Tap("doSummonGuildRaid");
-        mGame.WaitFor<cUIGlobalRaidSummon>();
+        Assert.Contains("(Lv20 Easy)", mGame.WaitFor<cUIGlobalRaidSummon>().SummonDesc.text);
         mGame.Tap("DoSummonRaidBoss");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_RAID_TEAM_LOBBY), "the raid's lobby did not open:\n" + Taps.Look());
         mGame.WaitFor<cGuildRaidTeamLobby>();

@@ -114,7 +114,9 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         // The popup opens with the first talent picked: each tap on it spends a point; then the save and its question.
         mGame.Tap("OnTalentItemClick");
         mGame.Tap("OnTalentItemClick");
+        Assert.Contains("Points to apply: 2", Texts(talent));
         mGame.Tap("OnUpgradeTalent");
+        Assert.Contains("Apply the new talent points (2)?", Taps.Look());
         mGame.Tap("OkClick");
         Assert.Contains("The talents were saved.", Taps.Look());
         var saved = mGame.Account.Talents.Single();
@@ -308,6 +310,9 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     {
         int gold = mGame.Account.Gold;
         Detail(103);
+        mGame.Tap("doPressHeroExpUp");      // at his highest level, potions in the bag
+        Assert.Contains("This hero is at its highest level.", Taps.Look());
+        mGame.Tap("OkClick");
         mGame.Tap("doHeroUpgrade");         // strengthened to the most: the limit break
         mGame.WaitFor<cPopupHeroDetailHeroLimitBreak>();
         TapRow<cHeroChoiceBig>(r => r.mHeroInfo.hero_no == 109, "selectHeroItem");
@@ -375,6 +380,7 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         mGame.Tap("doHeroFire");
         mGame.WaitFor<cUIHeroFirePopup>();
         mGame.Tap("doHeroFire");
+        Assert.Contains("You sold Spring Hana for 400 gold.", Taps.Look());
         Assert.Null(Hero(113));
         Assert.Equal(gold + 400, mGame.Account.Gold);
         Assert.Null(ClientHero(113));

@@ -350,8 +350,10 @@ public class PvpTests : IClassFixture<PvpFixture>
         int gold = me.Gold;
         mGame.Tap("OnPVPButton");
         mGame.Tap("DoEnterEventPVP");
-        mGame.WaitFor<cUIEventPVPInfoList>();
+        var events = mGame.WaitFor<cUIEventPVPInfoList>();
         mGame.Frames(30);
+        Assert.Equal(" Lords from level 10 may take part.", events.Limit.text);
+        Assert.EndsWith(" h left", Find<cUIEventPVPInfoListItem>().RemainTime[1].text);
         mGame.Tap("OnJoinEvent");
         var team = mGame.WaitFor<cEventPVPLobby>().HeroManagementController.TeamUI;
         mGame.Frames(30);
