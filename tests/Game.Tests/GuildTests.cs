@@ -577,6 +577,7 @@ public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
         mGame.Tap("OnSiegeButton");
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_STRUGGLE_LOBBY), "the struggle did not open:\n" + Taps.Look());
         mGame.WaitFor<cUIGuildStruggleLobby>();
+        mGame.BeforeCountingHours();
         mGame.Tap("OnEnterGuildStruggle");
         mGame.WaitFor<cUIGuildStruggleMap>();
         mGame.Tap("OnCityInfo");
@@ -686,6 +687,7 @@ public class GuildStruggleSeasonTests : IClassFixture<GuildStruggleFixture>
     {
         int space = Hold(), spaces = mGame.Server.Game.StruggleSpaces.Count(x => x.Holder == mGame.Account);
         ToStruggle();
+        mGame.BeforeCountingHours();
         mGame.Tap("OnEnterGuildStruggle");
         mGame.WaitFor<cUIGuildStruggleMap>();
         mGame.Tap("OnSpaceManagement");

@@ -94,6 +94,15 @@ public class LobbyFixture : IDisposable
         return done();
     }
 
+    // The game's counting hours (23:30 to 00:30 by its clock) close the challenge tower and the guild struggle: a test that
+    // enters them in those hours plays on a client clock an hour and a half before.
+    public void BeforeCountingHours()
+    {
+        DateTime t = cTime.ToDateTime(cTime.Now_Unix);
+        if (t.Hour == 23 && t.Minute >= 30 || t.Hour == 0 && t.Minute <= 30)
+            GameInfo.Instance.serverTime = cTime.Now_Unix - 5400;
+    }
+
     public void Frames(int frames)
     {
         RunUntil(() => false, frames);

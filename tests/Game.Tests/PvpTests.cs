@@ -286,6 +286,7 @@ public class PvpTests : IClassFixture<PvpFixture>
     public void ChallengeFloorIsClearedAndTheNextFloorShown()
     {
         int floor = mGame.Account.ChallengeStage;
+        mGame.BeforeCountingHours();
         mGame.Tap("OnTowerButton");
         mGame.Tap("OnChallengeButton");
         mGame.WaitFor<cPopupInfiniteTowerChallengeList>();
