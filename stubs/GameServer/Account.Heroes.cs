@@ -22,9 +22,10 @@ namespace GameServer
 			public int[] SkillLevel = { 1, 1, 1, 1 }, SkillExp = new int[SkillSlots];
 		}
 
-		int mLastHeroNo;
+		static int mLastHeroNo;
 
-		// The number a new hero of the account takes: never one a hero had before.
+		// The number a new hero of the account takes: never one a hero of any account had before (the client keys its friends
+		// by their leaders' numbers).
 		public int NextHeroNo()
 		{
 			foreach (Hero h in Heroes) if (h.No > mLastHeroNo) mLastHeroNo = h.No;
