@@ -272,9 +272,10 @@ namespace GameServer
 			foreach (JsonData e in mHotTimes)
 			{
 				int end = (int)e["end_date_unix"], type = (int)e["stage_type"], value = (int)e["stage_value"];
-				if ((int)e["event_type"] == 1 && now >= (int)e["start_date_unix"] && (now <= end || (now + 9 * 3600) / 86400 == (end + 1000 + 9 * 3600) / 86400)
-					&& time >= (int)e["start_time"] && time <= (int)e["end_time"] && ((int)e["day_of_week"] & 1 << (int)t.DayOfWeek) != 0
-					&& (type == 1 ? value == N(stage, 1) : type != 2 || value == N(stage, 0)))
+				bool dates = now >= (int)e["start_date_unix"] && (now <= end || (now + 9 * 3600) / 86400 == (end + 1000 + 9 * 3600) / 86400);
+				bool hours = time >= (int)e["start_time"] && time <= (int)e["end_time"] && ((int)e["day_of_week"] & 1 << (int)t.DayOfWeek) != 0;
+				bool stages = type == 0 || (type == 1 && value == N(stage, 1)) || (type == 2 && value == N(stage, 0));
+				if ((int)e["event_type"] == 1 && dates && hours && stages)
 					percent += (int)e["event_value"] - 100;
 			}
 			return BoostNone * percent / 100;
