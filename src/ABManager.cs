@@ -1120,14 +1120,19 @@ public class ABManager : MonoBehaviour
             string prefix = "file://";
             string destPath = prefix + Application.persistentDataPath + "/download/" + m_assetName + ".unity3d";
 
-            // Coroutines for the same path wait here for the first one to finish, but they never
-            // read its bundle, so their own m_assetBundle stays as it was.
+            // Coroutines for the same path wait here for the first one to finish, then load the
+            // bundle themselves if they still have none.
             if (loadingTable.ContainsKey(destPath))
             {
                 while (loadingTable.ContainsKey(destPath))
                 {
                     yield return 0;
                 }
+
+                if (m_assetBundle == null)
+                    yield return LoadAssetFromWWW();
+                else
+                    m_bDone = true;
             }
             else
             {
@@ -1218,9 +1223,9 @@ public class ABManager : MonoBehaviour
 
         public void Unload(bool unloadAllLoadedObjects)
         {
-            // Returns early when nothing was extracted, except for background and sound bundles,
-            // which are always unloaded. Cached-bundle loaders are never released here.
-            if (!m_assetName.Contains(ABManager.FOLDER_MAP) && !m_assetName.Contains("sound") && mExtractDict.Count == 0)
+            // Returns early when nothing was extracted and no bundle is held, except for background
+            // and sound bundles, which are always unloaded. Cached-bundle loaders are never released here.
+            if (!m_assetName.Contains(ABManager.FOLDER_MAP) && !m_assetName.Contains("sound") && mExtractDict.Count == 0 && m_assetBundle == null)
                 return;
 
             if (m_bCacheAsset == true)
