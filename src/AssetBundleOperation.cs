@@ -151,7 +151,12 @@ public class AssetBundleOperation
 		/// 이미 로드되어있는 에셋을 요청한 경우...찾아버림..
 		if( m_dicUseAssetBundle.ContainsKey( strAssetName ) )
 		{
-			return GetAssetBundle<T>( strAssetName );
+			T cachedAsset = GetAssetBundle<T>( strAssetName );
+			if( unloadWhenLoaded )
+			{
+				UnloadAssetBundle( strAssetName );
+			}
+			return cachedAsset;
 		}
 
 		/// 정상적인 루트를 통해 로드..
