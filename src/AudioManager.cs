@@ -303,7 +303,7 @@ public class ESoundManager : MonoBehaviour
         // Unlike the other overload, CurrentClip is left unchanged.
         mCurrentPlaySoundInfoNo = info_no;
 
-        PlayClip(clip, type);
+        PlayClip(clip, type, is_push_stack);
     }
 
     /// <summary>
