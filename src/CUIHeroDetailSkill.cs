@@ -322,12 +322,14 @@ public class cUIHeroDetailSkill : MonoBehaviour
 			// This overwrites the slot's pending count rather than adding to it.
 			this.mSkill_PotionCnt[idx] = num;
 			this.mHero.mSkillExp[idx] += 1 * num;
+			this.mMain.mHeroDetailInfo.SkillLevel_Item.mCount -= num;
 			this.ShowSkillLevelUpPlay(idx);
 		}
 		else
 		{
 			this.mSkill_PotionCnt[idx] = this.mSkill_Item_Cnt;
 			this.mHero.mSkillExp[idx] += 1 * this.mSkill_Item_Cnt;
+			this.mMain.mHeroDetailInfo.SkillLevel_Item.mCount -= this.mSkill_Item_Cnt;
 		}
 		this.doReleaseLevelExp();
 	}
@@ -468,6 +470,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 		int num = this.mSkill_PotionCnt[0] + this.mSkill_PotionCnt[1] + this.mSkill_PotionCnt[2] + this.mSkill_PotionCnt[3];
 		if (num <= 0)
 		{
+			this.IsTouch = false;
 			return;
 		}
 		this.IsTouch = false;
