@@ -60,9 +60,13 @@ public abstract class DBReader<T> : IDBReader
         }
         else
         {
-            // This text path has no null check, so Load reads txt.text straight away.
+            // If this asset is missing, nothing is loaded, as on the binary path.
             txt = loader.LoadAssetBundle<TextAsset>(file_name, ".txt", true);
-            Load(txt);
+
+            if (null != txt)
+            {
+                Load(txt);
+            }
         }
 
         // Returns true on both paths, whether or not anything was loaded.
