@@ -1,3 +1,5 @@
+using System.Globalization;
+
 /// <summary>
 /// 어빌리티 디비
 /// </summary>
@@ -39,15 +41,15 @@ public class DBReaderAdditiveInfo : DBReader<DataAdditiveInfo>
         temp.add_effect_pos = new float[3];
         for (int i = 0; i < 3; i++)
         {
-            // float.Parse depends on the current culture. Under a comma-decimal culture, "1.5"
-            // does not parse as 1.5.
-            temp.add_effect_pos[i] = float.Parse(arr[12 + i]);
+            // float.Parse depends on the current culture, so the invariant culture is used
+            // to read "1.5" as 1.5 under any locale.
+            temp.add_effect_pos[i] = float.Parse(arr[12 + i], CultureInfo.InvariantCulture);
         }
         // rot
         temp.add_effect_rot = new float[3];
         for (int i = 0; i < 3; i++)
         {
-            temp.add_effect_rot[i] = float.Parse(arr[15 + i]);
+            temp.add_effect_rot[i] = float.Parse(arr[15 + i], CultureInfo.InvariantCulture);
         }
 
         temp.run_effect = arr[18];
@@ -56,13 +58,13 @@ public class DBReaderAdditiveInfo : DBReader<DataAdditiveInfo>
         temp.run_effect_pos = new float[3];
         for (int i = 0; i < 3; i++)
         {
-            temp.run_effect_pos[i] = float.Parse(arr[20 + i]);
+            temp.run_effect_pos[i] = float.Parse(arr[20 + i], CultureInfo.InvariantCulture);
         }
         // rot
         temp.run_effect_rot = new float[3];
         for (int i = 0; i < 3; i++)
         {
-            temp.run_effect_rot[i] = float.Parse(arr[23 + i]);
+            temp.run_effect_rot[i] = float.Parse(arr[23 + i], CultureInfo.InvariantCulture);
         }
 
         temp.shader_set_no = int.Parse(arr[26]);
