@@ -27,7 +27,7 @@ public class DBReaderAnimationEvent : DBReader<DataAnimationEvent>
         var format = new DataFormAnimationEvent();
         format.animation_info_no = int.Parse(arr[0]);
         format.animation_name = arr[1];
-        format.frame = float.Parse(arr[2]);
+        format.frame = float.Parse(arr[2], System.Globalization.CultureInfo.InvariantCulture);
         format.function = arr[3];
         
         // A row whose first event name is empty is rejected, so each stored record has at least
