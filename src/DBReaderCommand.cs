@@ -42,7 +42,7 @@ public class DBReaderCommand : DBReader<DataCommand>
         temp.command_cost = int.Parse(arr[17]);
         temp.money_type = int.Parse(arr[18]);
         temp.prime_cost = int.Parse(arr[19]);
-        temp.time = float.Parse(arr[20]);
+        temp.time = float.Parse(arr[20], System.Globalization.CultureInfo.InvariantCulture);
         temp.use_selector = int.Parse(arr[21]);
         temp.selector_icon_name = arr[22];
         temp.team_effect = arr[23];
