@@ -21,7 +21,7 @@ public class DBReaderSkill : DBReader<DataSkill>
 		}
 		
 		//사용 x인 것은 넘어감
-		if(arr[17] == "D")
+		if(arr[20] == "D")
 			return true;
 
 		const int MAX_ADDITIVE_COUNT = 3;
@@ -48,7 +48,7 @@ public class DBReaderSkill : DBReader<DataSkill>
 			data.my_additive_info_no[i] = int.Parse( arr[14 + i]);
 		}	
 		data.additive_info_no = new int[MAX_ADDITIVE_COUNT];
-		// Target additive effects come from columns 17 to 19; column 20 is not read.
+		// Target additive effects come from columns 17 to 19; column 20 is the status checked above.
 		for(int i=0; i<MAX_ADDITIVE_COUNT; ++i)
 		{
 			data.additive_info_no[i] = int.Parse( arr[17 + i]);
