@@ -18,7 +18,7 @@ public class DBReaderSkillUp : DBReader<DataSkillUp>
 		}
 		
 		//사용 x인 것은 넘어감
-		if(arr[14] == "D")
+		if(arr[17] == "D")
 			return true;
 
 		DataFormSkillUp data = new DataFormSkillUp ();
