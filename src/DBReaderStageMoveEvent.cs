@@ -1,3 +1,5 @@
+using System.Globalization;
+
 public class DBReaderStageMoveEvent : DBReader<DataStageMoveEvent>
 {
     public DBReaderStageMoveEvent(DataStageMoveEvent data) : base(data)
@@ -11,7 +13,7 @@ public class DBReaderStageMoveEvent : DBReader<DataStageMoveEvent>
     protected override bool MakeData(string[] arr)
     {
         // The row must hold exactly 14 columns. Position uses 4 to 6 and rotation 7 to 9, both as
-        // culture-dependent floats.
+        // invariant-culture floats.
         if (arr.Length != 14)
         {
             ShowLengthError(arr);
@@ -24,12 +26,12 @@ public class DBReaderStageMoveEvent : DBReader<DataStageMoveEvent>
         data.move_no = int.Parse(arr[1]);
         data.hero = int.Parse(arr[2]);
         data.move_type = int.Parse(arr[3]);
-        data.px = float.Parse(arr[4]);
-        data.py = float.Parse(arr[5]);
-        data.pz = float.Parse(arr[6]);
-        data.rx = float.Parse(arr[7]);
-        data.ry = float.Parse(arr[8]);
-        data.rz = float.Parse(arr[9]);
+        data.px = float.Parse(arr[4], CultureInfo.InvariantCulture);
+        data.py = float.Parse(arr[5], CultureInfo.InvariantCulture);
+        data.pz = float.Parse(arr[6], CultureInfo.InvariantCulture);
+        data.rx = float.Parse(arr[7], CultureInfo.InvariantCulture);
+        data.ry = float.Parse(arr[8], CultureInfo.InvariantCulture);
+        data.rz = float.Parse(arr[9], CultureInfo.InvariantCulture);
         data.rotate_time = int.Parse(arr[10]);
         data.start_delay = int.Parse(arr[11]);
         data.play_time = int.Parse(arr[12]);
