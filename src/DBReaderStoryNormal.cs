@@ -16,7 +16,7 @@ public class DBReaderStoryNormal : DBReader<DataStoryNormal>
     protected override bool MakeData(string[] arr)
     {
         // The row must hold exactly 26 columns. Column 15 is the colour-or-image cell, and 23 to
-        // 24 are culture-dependent shake floats.
+        // 24 are dot-decimal shake floats.
         if (arr.Length != 26)
         {
             ShowLengthError(arr);
@@ -67,8 +67,8 @@ public class DBReaderStoryNormal : DBReader<DataStoryNormal>
         data.sound_play[2] = int.Parse(arr[20]);
         data.sound_loop = int.Parse(arr[21]);
         data.start_delay = int.Parse(arr[22]);
-        data.shake_x = float.Parse(arr[23]);
-        data.shake_y = float.Parse(arr[24]);
+        data.shake_x = float.Parse(arr[23], System.Globalization.CultureInfo.InvariantCulture);
+        data.shake_y = float.Parse(arr[24], System.Globalization.CultureInfo.InvariantCulture);
         data.shake_time = int.Parse(arr[25]);
 
         return mData.Add(data);
