@@ -55,6 +55,8 @@ public class DataHeroEvo : IZenreroData
 
 		while (true)
 		{
+			int countBefore = restList.Count;
+
 			for (int i = 0; i < dataList1.Count; ++i)
 			{
 				DataFormHeroEvo hero_evo = dataList1[i];
@@ -80,7 +82,7 @@ public class DataHeroEvo : IZenreroData
 				}
 			}
 
-			if (restList.Count == dataList1.Count)
+			if (restList.Count == dataList1.Count || restList.Count == countBefore)
 			{
 				return restList;
 			}
