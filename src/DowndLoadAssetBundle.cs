@@ -148,6 +148,9 @@ public class DowndLoadAssetBundle : MonoBehaviour {
 
         yield return StartCoroutine(LoadAssetBundleManifest());
 
+        if (m_assetBundleManifest == null && !AssetBundleManager.Instance.IsManifestLoaded)
+            yield break;
+
         yield return StartCoroutine(DownloadUnBundledAssetList());
         
         // 콜백
@@ -224,7 +227,13 @@ public class DowndLoadAssetBundle : MonoBehaviour {
 			yield return www;
         
 		if(!string.IsNullOrEmpty(www.error))
+		{
+            PatchInfoBase _errored = new PatchInfoBase();
+            _errored.id = AssetBundleDefine.STR_PATCH_FILE_PATH;
+            mSubject.Notify(new cPatchDownloadErrorParam(_errored, www.error));
+            www.Dispose();
 			yield break;
+		}
 
         // 매니페스트 파일 불러오기
         m_assetBundleManifest						= www.assetBundle.LoadAsset( "AssetBundleManifest" ) as AssetBundleManifest;
@@ -388,6 +397,15 @@ public class DowndLoadAssetBundle : MonoBehaviour {
 
                 mSubject.Notify(_patchPrograssParam);
 	        }
+            else
+            {
+                if (false == m_listRetryAssetName.Contains(assetName))
+                    m_listRetryAssetName.Add(assetName);
+
+                PatchInfoBase _errored = new PatchInfoBase();
+                _errored.id = assetName;
+                mSubject.Notify(new cPatchDownloadErrorParam(_errored, www.error));
+            }
 		}
     }
 
