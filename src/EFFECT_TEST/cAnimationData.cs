@@ -107,7 +107,9 @@ namespace EFFECT_TEST
 				}
 			}else{
 				cAnimationInfoData data = GetInfoData( info_no );
-				txt = data.GetParam( separator );
+				if ( data != null ){
+					txt = data.GetParam( separator );
+				}
 			}
 			return	txt;
 		}
