@@ -31,7 +31,7 @@ namespace ETM_FIELD
                 return;
             }
 
-            _isOpend = true;
+            _isOpend = GlobalData.Instance.UserInfo.mField.IsOpenStage(_data);
         }
 
         public DataFormStage data
