@@ -73,6 +73,8 @@ public class NetUtil
             while (!inflater.IsFinished)
             {
                 outputByteCount = inflater.Inflate(outputBuffer);
+                if (outputByteCount == 0 && !inflater.IsFinished && (inflater.IsNeedingInput || inflater.IsNeedingDictionary))
+                    throw new EndOfStreamException("Compressed data ended before the end of stream");
                 oMS.Write(outputBuffer, 0, outputByteCount);
             }
             rHold = oMS.ToArray();
