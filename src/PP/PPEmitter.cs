@@ -398,6 +398,11 @@ namespace PP
 			{
 				_burstList[i].IsTriggered = false;
 			}
+			if (_emitterMesh != null && _data.Shape == PPEmitterData.EEmitShape.SkinnedMeshRenderer && _data.SkinnedMesh != null)
+				Object.DestroyImmediate (_emitterMesh);
+			NodeModifierData grvModifier = _layer.GetModifier (NodeModifierData.EType.Gravity);
+			if (_gravityMesh != null && grvModifier != null && grvModifier.GravityType == NodeModifierData.EGravityType.SkinnedMesh && grvModifier.GravitySkinnedMesh != null)
+				Object.DestroyImmediate (_gravityMesh);
 
 			if (_data.Shape == PPEmitterData.EEmitShape.SkinnedMeshRenderer && _data.SkinnedMesh != null) 
 			{
