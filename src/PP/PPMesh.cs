@@ -108,6 +108,7 @@ namespace PP
 			{
 				if (_meshFilter == null || _meshFilter.gameObject == null)
 					return;
+				GameObject.Destroy (_meshFilter.sharedMesh);
 				GameObject.Destroy (_meshFilter.gameObject);
 			}
 		}
