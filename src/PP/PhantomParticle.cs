@@ -323,6 +323,7 @@ namespace PP
                 }
             }
 
+            int meshIndex = 0;
             for (int i = 0; i < _layers.Count; i++)
             {
                 Material mat = _layers[i].Mat;
@@ -338,7 +339,7 @@ namespace PP
                 }
                 else
                 {
-                    _layers[i].Emitter.Initialize(_layers[i], _meshList[i]);
+                    _layers[i].Emitter.Initialize(_layers[i], _meshList[meshIndex++]);
                 }
             }
         }
@@ -364,6 +365,7 @@ namespace PP
                 }
             }
 
+            int meshIndex = 0;
             for (int i = 0; i < _layers.Count; i++)
             {
                 Material mat = _layers[i].Mat;
@@ -382,7 +384,7 @@ namespace PP
                 }
                 else
                 {
-                    _layers[i].Emitter.Initialize(_layers[i], _meshList[i]);
+                    _layers[i].Emitter.Initialize(_layers[i], _meshList[meshIndex++]);
                 }
             }
         }
