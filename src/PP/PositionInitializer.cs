@@ -17,8 +17,6 @@ namespace PP
 			node.Position.x = Random.Range(-5f, 5f);
 			node.Position.y = Random.Range(-5f, 5f);
 			node.Position.z = Random.Range(-5f, 5f);
-			// Position ends as the zero vector whatever the random values above were.
-			node.Position = Vector3.zero;
 		}
 	}
 }
