@@ -71,8 +71,6 @@ public class PopupBase : MonoBehaviour, ICreateListener
 			if (PopupCount == 1 && SceneManager.currentScene != null && SceneManager.currentScene.gameObject != null)
 			{
 				SceneManager.currentScene.gameObject.SetActive(true);
-				if (lastPopup.IsCallOnResume)
-					SceneManager.currentScene.gameObject.SendMessage("onResume", SendMessageOptions.DontRequireReceiver);
 			}
 
 			lastPopup.ClosePopup();
