@@ -51,7 +51,7 @@ public class SceneLoaderRaidBoss : SceneLoaderBase {
         }
 
         GameObject avatar = m_avatarABO.LoadAssetBundle<GameObject>(raid_boss_avatar, ".prefab", true);
-        AnimationClip clip = m_animationABO.LoadAssetBundle<AnimationClip>(animation_movie_name, 
+        AnimationClip clip = m_animationABO.LoadAssetBundle<AnimationClip>(LocalDefine.GetConcatString(raid_boss_animation_name, "/", animation_movie_name), 
             ".anim"
             ,true);
         
