@@ -206,8 +206,10 @@ public class TapjoyIntegration
     static void HandleOnPlacementContentReady(TapjoyUnity.TJPlacement placement)
     {
         ShowMessage("HandleOnPlacementContentReady({0})", placement.GetName());
-        // Any placement whose content becomes ready is shown immediately.
-        placement.ShowContent();
+        // Any placement whose content becomes ready is shown immediately, except the app-close
+        // one, which waits for Quit.
+        if (placement != placementAppClose)
+            placement.ShowContent();
     }
 
     static void HandleOnPlacementContentShow(TapjoyUnity.TJPlacement placement)
