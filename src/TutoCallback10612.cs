@@ -42,10 +42,11 @@ public class TutoCallback10612 : TutoCallbackBase
 
 		cUIPlunderLobby ui = SceneManager.currentScene as cUIPlunderLobby;
 		
-		// Outside the plunder lobby the undo is not registered, so the saved counts stay until
-		// TutoCallback10615 restores them.
+		// Outside the plunder lobby the undo is still registered, but there is no counter to
+		// rebuild.
 		if(ui == null)
 		{
+			cTutorialCallbackManager.RestoreCallbackList.Add(RemoveUpgradeStone);
 			next_tuto_callback.Invoke();
 			
 			return;
