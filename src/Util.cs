@@ -26,9 +26,9 @@ public class Util
     /// </summary>
     public static T GetComponentInChildByName<T>( GameObject gameObject, string name, bool includeInactive ) where T : Component
     {
-		// includeInactive is not passed on, so only active children are searched. Single throws
+		// includeInactive decides whether inactive children are searched. Single throws
 		// when no match or more than one match exists, so names must be unique in the subtree.
-		T[] aIElementTime = gameObject.GetComponentsInChildren<T>();
+		T[] aIElementTime = gameObject.GetComponentsInChildren<T>(includeInactive);
 		return aIElementTime
 		.Where(component => component.name == name)
 		.Single();
@@ -491,7 +491,7 @@ public class Util
 			{
 				try
 				{
-					return double.Parse( (string)data );
+					return double.Parse( (string)data, System.Globalization.CultureInfo.InvariantCulture );
 				}
 				catch (Exception) { }
 			}
