@@ -137,7 +137,7 @@ public class c3DMapWorldItem : cUIScrollListBase
 		bool allClear = GlobalData.Instance.UserInfo.mField.isStageClear(this.mStages[this.mStages.Count - 2].stage_info_no);
 		if (this.mSprAllClear != null)
 		{
-			this.mSprAllClear.gameObject.SetActive(true);
+			this.mSprAllClear.gameObject.SetActive(allClear);
 		}
 		this.UpdateNewIcon();
 	}
