@@ -190,7 +190,7 @@ public class cActionAttack : cActionBase {
 					clip_name = "skill1";
 				}
 				else {
-					clip_name = "skill1";
+					clip_name = "skill2";
 				}
 				break;
 			case cBattleSkill.EType.Passive:
