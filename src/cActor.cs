@@ -2492,13 +2492,10 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                         //eye등 material 이 여러개인 renderer 의 경우 미리 넣어준 shadernmae 을 바꾸지 않는 처리 추가.
                                                         if (renderer.sharedMaterials != null && renderer.sharedMaterials.Length > 1)
                                                         {
-                                                            // Every slot of a multi-material renderer gets the
-                                                            // shader. Slots already using it are left untouched.
-                                                            for (int j = 0; j < renderer.sharedMaterials.Length; j++)
-                                                            {
-                                                                if (renderer.sharedMaterials[j].shader != shader)
-                                                                    renderer.sharedMaterials[j].shader = shader;
-                                                            }
+                                                            // Only the main slot of a multi-material renderer gets the
+                                                            // shader. The other slots keep their pre-set shaders.
+                                                            if (renderer.sharedMaterials[0] != null && renderer.sharedMaterials[0].shader != shader)
+                                                                renderer.sharedMaterials[0].shader = shader;
                                                         }
                                                         else if (renderer.sharedMaterial.shader != shader)
                                                         {
