@@ -196,6 +196,7 @@ public class cActorManager : MonoBehaviour
 		cActor actor = actorLoader[key].InstantiateActor(boss_type, bMakeShadow);
 		if (actor == null)
 		{
+			actorLoader.Remove(key);
 			LoadActorImmediately(heroData, boss_type, costume_info_no);
 			actor = actorLoader[key].InstantiateActor(boss_type, bMakeShadow);
 		}
