@@ -35,7 +35,7 @@ public class cAdditive211 : cAdditiveNone
 		}
 		else {
 			// A living receiver is clamped to at least 1 HP, so removal alone cannot kill it.
-			AdditiveReceiver.status.HP = LocalDefine.LongMax(1 , AdditiveReceiver.status.HP - (long)(AdditiveReceiver.status.HP * percent));
+			AdditiveReceiver.status.HP = LocalDefine.LongMax(1 , (long)System.Math.Ceiling(AdditiveReceiver.status.HP / (1.0 + percent)));
 		}
 
 			AdditiveReceiver.status.AdditiveStatus.HEAL_POWER_RATE -= percent;
