@@ -5,6 +5,7 @@ public class cAdditive327 : cAdditiveNone {
 	}
 
 	public override void Add(params object[] param) {
+		base.Add(param);
 		// Counter gains raw Value while double attack gains Value percent; Remove takes back both
 		// amounts.
 		float fRate = this.Value * 0.01f;
