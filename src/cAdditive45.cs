@@ -35,10 +35,10 @@ public	class cAdditive45 : cAdditiveDamaged
 		if (GlobalData.Instance.IsSimulateBattle) {
 			return true;
 		}
-		// Checks whether the receiver is dead, not the attacker, and plays the death animation
+		// Checks whether the attacker is dead and plays the death animation
 		// only outside simulated battles.
-		if (AdditiveReceiver.IsDead) {
-			cActor	actor = AdditiveReceiver.ActorManager.GetActor(AdditiveReceiver);
+		if (attacker.IsDead) {
+			cActor	actor = attacker.ActorManager.GetActor(attacker);
 			if(actor != null) {
 				actor.Die(true, true, 0F);
 			}
