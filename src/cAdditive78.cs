@@ -20,7 +20,7 @@ public class cAdditive78 : cAdditiveActionBefore
 
         // 빈사는 스택으로 계산 안한다
         if (soonDieAlready)
-            Remove();
+            base.Remove();
     }
 
     /// <summary>
