@@ -88,7 +88,10 @@ public abstract class cAdditiveBase
             if (AddEffect != "0")
             {
                 actor = cActorManager.Instance.GetActor(AdditiveReceiver);
-                actor.AddEffect(this);                
+                if (actor != null)
+                {
+                    actor.AddEffect(this);
+                }
             }
 
             // 追加テキスト表示
@@ -157,7 +160,12 @@ public abstract class cAdditiveBase
     /// <param name="actor"></param>
     void RemoveAddtiveIcon(cActor actor)
     {
-        if (actor == null)
+        if (actor == null || actor.HeroInfo == null || actor.HeroInfo.Team == null)
+        {
+            return;
+        }
+
+        if (View == null || View.BattleUI == null)
         {
             return;
         }
@@ -251,7 +259,10 @@ public abstract class cAdditiveBase
                         if (RunEffect != "0")
                         {
                             cActor actor = cActorManager.Instance.GetActor(AdditiveReceiver);
-                            actor.RunEffect(this);
+                            if (actor != null)
+                            {
+                                actor.RunEffect(this);
+                            }
                         }
 
                         // 追加テキスト表示
