@@ -33,6 +33,8 @@ public class cAdditiveFactory
     public static cAdditiveBase GetAdditive(int additive_info_no, cHeroInfo attacker, cHeroInfo target, bool isActive, int level = 0)
     {
         DataFormAdditiveInfo info = GameData.Instance.mAdditiveInfo.Get(additive_info_no);
+        if (info == null)
+            return null;
         return GetAdditive(info.additive_info_no, info.chance, info.rate, info.value, info.turn, attacker, target, isActive, level);
     }
 
