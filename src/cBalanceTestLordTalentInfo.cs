@@ -30,9 +30,9 @@ public class cBalanceTestLordTalentInfo: MonoBehaviour
 	{
 		mTalentInfoNo = talent_info_no;
 		
-		// Texts come from the player's talent list in GlobalData. OnUpgradeButton adds points to
-		// mMain.TalentManager instead, and these are separate objects.
-		cTalentManager CurrentTalentList = GlobalData.Instance.UserInfo.TalentSectionManager.CurrentTalentList;
+		// Texts come from mMain.TalentManager, the same list the grid shows and OnUpgradeButton
+		// adds points to.
+		cTalentManager CurrentTalentList = mMain.TalentManager;
 		cTalent talent = CurrentTalentList.GetTalent(mTalentInfoNo);
 		mTalent = talent;
 
