@@ -302,6 +302,9 @@ public class cBattleCamera : MonoBehaviour
 	
 	private void MoveMap(Vector3 delta)
 	{
+		if (!mActive)
+			return;
+		
 		// Only horizontal drag moves the camera; at speed 0.001, a 100 px drag moves it 0.1 of the
 		// path. The result is clamped to 0..1.
 		mPercent += delta.x * mTouchMoveSpeed;
