@@ -219,7 +219,6 @@ public class cBattleCommandBallista : cBattleCommandNormal
         for (int i = 0; i < battleTarget.TargetCount; i++)
         {
             targetHero = battleTarget.GetTarget(i);
-            mCore.AdditiveManager.Run(cAdditiveManager.ECondition.AttackAfter, mCommander, targetHero, skill);
 
             if (false == bShowMal && cBattleRandom.Range(0, 100) < 20 && targetHero == battleTarget.MainTarget)
             {
