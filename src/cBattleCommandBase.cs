@@ -211,8 +211,10 @@ public abstract class cBattleCommandBase : cFakeMonoBehaviour {
                     }
                 }
             } else {
-                int random = cBattleRandom.Range(0, heroList.Count);
-                selectedHero = heroList[random];
+                if (heroList.Count > 0) {
+                    int random = cBattleRandom.Range(0, heroList.Count);
+                    selectedHero = heroList[random];
+                }
             }
         }
 
@@ -818,9 +820,9 @@ public abstract class cBattleCommandBase : cFakeMonoBehaviour {
             int count = 0;
             for ( int cnt = 0; cnt < animEvent.Length; cnt++ ) {
                 if( animEvent[cnt].param.Contains( "hit" ) ) { 
-                    // Events whose hit is zero are not counted. float.Parse uses the current
-                    // culture and throws on text it cannot read.
-                    if( float.Parse((string)animEvent[cnt].param["hit"]) != 0.0f ) {
+                    // Events whose hit is zero are not counted. The table's hit is dot-decimal
+                    // text, read the same under any locale.
+                    if( float.Parse((string)animEvent[cnt].param["hit"], System.Globalization.CultureInfo.InvariantCulture) != 0.0f ) {
                         count++;
                     }
                 }
@@ -873,7 +875,7 @@ public abstract class cBattleCommandBase : cFakeMonoBehaviour {
         // animation's hits.
         for (int cnt = 0; cnt < animEvent.Length; cnt++) {
             if (animEvent[cnt].param.Contains("hit")) {
-                float ratio = float.Parse((string)animEvent[cnt].param["hit"]);
+                float ratio = float.Parse((string)animEvent[cnt].param["hit"], System.Globalization.CultureInfo.InvariantCulture);
                 for (int dLoop = 0; dLoop < battleTarget.TargetCount; dLoop++) {
                     cHeroInfo target = battleTarget.GetTarget(dLoop);
                     // Damage goes to the defender only if the defender is not itself one of the
