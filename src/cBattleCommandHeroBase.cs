@@ -29,6 +29,7 @@ public abstract class cBattleCommandHeroBase : cBattleCommandUserCommandBase
 
 		cCommandDataLord data = Data as cCommandDataLord;
 		
+		bool remove_callback_set = false;
 		for (int i = 0; i < hero_list.Count; i++)
 		{
 			cHeroInfo hero = hero_list[i];
@@ -43,8 +44,9 @@ public abstract class cBattleCommandHeroBase : cBattleCommandUserCommandBase
 				cAdditiveBase additive = cAdditiveFactory.GetAdditive(additive_info_data.additive_info_no, null, hero, true);
 				
 				//除去されたタイミングでコマンドデータ削除
-				if (i == 0 && n == 0)
+				if (!remove_callback_set)
 				{
+					remove_callback_set = true;
 					additive.RemoveCallback = delegate()
 					{
 						if(Data != null) Data.state = cCommandDataBase.EState.None;
