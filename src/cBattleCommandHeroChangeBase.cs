@@ -37,7 +37,7 @@ public abstract class cBattleCommandHeroChangeBase : cBattleCommandUserCommandBa
                       
             // A non-friend hero never takes the free slot: it takes the cell of a friend hero on
             // its team instead, and if there are several, the last one in the list wins.
-            if (in_hero.IsFriend == false)
+            if (in_hero != null && in_hero.IsFriend == false)
             {
                 List<cHeroInfo> hero_list = in_hero.Team.GetHeroList();
                 for (int i = 0; i < hero_list.Count; i++)
