@@ -23,7 +23,7 @@ public class cBattleCommandItem : cBattleCommandBase
     {
         cActor commandActor = cActorManager.Instance.GetActor(mCommander);
         UnityEngine.Vector3 original_pos = View.BattlePosition.GetPosition(mCommander);
-        while (!commandActor.IsContainPosition(original_pos))
+        while (commandActor == null || !commandActor.IsContainPosition(original_pos))
         {
             if (commandActor == null)
             {
