@@ -82,10 +82,8 @@ public class cBattleCommandNormal : cBattleCommandBase
 				// Blocks the turn frame by frame until the actor is back on its battle slot, so a
 				// new attack never starts mid-return; skipped when the command asks for no
 				// original position or on a boss map.
-				while ( !commandActor.IsContainPosition(original_pos) )
+				while ( commandActor == null || !commandActor.IsContainPosition(original_pos) )
 				{
-					// This null check sits inside a loop whose condition already dereferences
-					// commandActor, so a null actor throws before reaching it.
 					if (commandActor == null)
 					{
 						if (OnFinished != null) OnFinished();
@@ -381,6 +379,9 @@ public class cBattleCommandNormal : cBattleCommandBase
 			{
 				targetHero = battleTarget.GetTarget(i);
 				
+				if (!battleTarget.IsContainHero(targetHero.DefencedHero))
+					targetHero = targetHero.DefencedHero!=null ? targetHero.DefencedHero : targetHero;
+				
 				if ( targetHero.status.TempStatus.IsEva(mCommander) )
 				{
 					mCore.AdditiveManager.Run(cAdditiveManager.ECondition.Evasion, mCommander, targetHero);
@@ -429,6 +430,7 @@ public class cBattleCommandNormal : cBattleCommandBase
 		for ( int i = 0; i < battleTarget.TargetCount; ++i )
 		{
 			targetHero = battleTarget.GetTarget(i);
+			bool wasCommanderDead = mCommander.IsDead;
 			// Counters use a throwaway normal skill built from the targetHero, so counter damage
 			// never uses the attacker's skill.
 			cBattleSkill counterSkill = new cBattleSkill(targetHero, new cHeroSkill(-1, 0, 0, 0, cHeroSkill.EType.Normal));
@@ -510,7 +512,7 @@ public class cBattleCommandNormal : cBattleCommandBase
 			targetHero = battleTarget.GetTarget(i);
 			// Checked after every target so each counter that kills the commander fires Kill for
 			// that counter's hero.
-			if (mCommander.IsDead)
+			if (mCommander.IsDead && !wasCommanderDead)
 			{
 				mCore.AdditiveManager.Run(cAdditiveManager.ECondition.Kill, targetHero, mCommander);
 			}
