@@ -77,7 +77,7 @@ public class cBattleCommandSummonSkill : cBattleCommandSkill
 			Vector3 original_pos = View.BattlePosition.GetPosition( mCommander );
 			
 			// 위치 복귀 대기.
-			while( commandActor.IsContainPosition( original_pos, 0.1f) == false )
+			while( commandActor == null || commandActor.IsContainPosition( original_pos, 0.1f) == false )
 			{
 				if( commandActor == null )
 				{
