@@ -814,9 +814,9 @@ public class cBattleField : FieldBase
 		{
 			bool flag3 = false;
 			int i = 0;
-			// The index goes over the circles but reads StageList, so StageList must have at least
-			// as many entries as there are circles.
-			while (i < mFieldCircles.mCircles.Length)
+			// The index goes over the circles but reads StageList, so it stops at whichever list
+			// ends first.
+			while (i < mFieldCircles.mCircles.Length && i < mCurrentWorldItem.StageList.Count)
 			{
 				bool flag4 = mCurrentWorldItem.StageList[i].stage_info_no == cFieldData.mSelectStageNo;
 				if (flag4)
@@ -1725,8 +1725,8 @@ public class cBattleField : FieldBase
 	}
 
 	/// <summary>
-	/// A missing field form counts as type 1. Without skipPlacement the switch then reads fieldType
-	/// from that null form.
+	/// A missing field form counts as type 1, both for FieldType and for the scene chosen without
+	/// skipPlacement.
 	/// </summary>
 	public static void stGotoBattleWithData(DataFormStage stageData, bool skipPlacement)
 	{
@@ -1751,7 +1751,7 @@ public class cBattleField : FieldBase
 		}
 		else
 		{
-			switch (dataFormField.fieldType)
+			switch ((dataFormField == null) ? 1 : dataFormField.fieldType)
 			{
 			case 1:
 			case 16:
