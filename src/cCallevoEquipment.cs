@@ -309,10 +309,11 @@ public class cCallevoEquipment : SceneManager
             }
         }
 
-        // Every array slot must have been filled by the walk above, or setData hits a null entry.
+        // Only slots filled by the walk above hold visible items; the others stay null and are skipped.
         for (int i = 0; i < mArEquipItems.Length; i++)
         {
-            mArEquipItems[i].setData(this, mList[i]);
+            if (mArEquipItems[i] != null)
+                mArEquipItems[i].setData(this, mList[i]);
         }
     }
 }
