@@ -210,6 +210,8 @@ public class cCallevoLordTalent : PopupBase
 					else
 					{
 						GlobalData.Instance.UserInfo.TalentSectionManager.SetTalentSection((cTalentSectionManager.ESectionType)m_nOriginalTalentSection);
+						m_nCurrTalentSection = m_nOriginalTalentSection;
+						setData();
 					}
 				});
 				
