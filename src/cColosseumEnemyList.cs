@@ -64,6 +64,10 @@ public class cColosseumEnemyList
             level = Util.ParseInt(data["level"]);
             nickname = (string)data["nickname"];
             rank = Util.ParseInt(data["rank"]);
+            if (data.ContainKey("is_protected"))
+            {
+                is_protected = Util.ParseInt(data["is_protected"]);
+            }
             JsonData jsonData = data["mercenary_list"];
 
             // When several entries are flagged as leader, the last one wins for
