@@ -737,6 +737,7 @@ public class cCommandFriendChoice : cCommandChoiceBase
 							if( GlobalData.Instance.UserInfo.mStar < spFieldInfo.add_day_field_vip_play_cnt_cost ) 
 							{
 								Popup.Show(DataString.Get("UI_LABEL_LACK_STAR"), DataString.Get("UI_LABEL_SHOP_GOTCHA_DONTBUY_PHRASE1"), Popup.Type.OK);
+								m_bSendGameStart = false;
 								return;
 							}
 
@@ -784,6 +785,7 @@ public class cCommandFriendChoice : cCommandChoiceBase
 								m_bSendGameStart = false;
 								SceneChanger.LoadLevel("Lobby");
 							};
+							return;
 						}
 					}
 				}
@@ -808,6 +810,7 @@ public class cCommandFriendChoice : cCommandChoiceBase
 								m_bSendGameStart = false;
 								SceneChanger.LoadLevel("Lobby");
 							};
+							return;
 						}
 					}
 				}
@@ -1224,6 +1227,7 @@ public class cCommandFriendChoice : cCommandChoiceBase
 				need_price = itemInfo.sale_cost;
 			}
 
+			m_bSendGameStart = false;
 			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_GUILD_STRUGGLE_LACK_BATTLE_AP_DESC", "<>NUM<>", need_price), Popup.Type.YESNO).clickOk = ()=> {
 				m_bSendGameStart = false;
 				long star = GlobalData.Instance.UserInfo.mStar;
