@@ -213,15 +213,19 @@ public class cCommandManager : cFakeMonoBehaviour
     public cCommandDataBase UseCommand()
     {
         if (mReserveCommandList.Count <= 0) return null;
-        cCommandDataBase data = mReserveCommandList[0];
+        cCommandDataBase data = null;
+        int index = 0;
+        for (; index < mReserveCommandList.Count; index++)
+        {
+            data = mReserveCommandList[index];
+            // A null entry reaches this dereference before the null check further down.
+            cTeamInfo team = (data.is_user_team) ? mCore.UserTeam : mCore.EnemyTeam;
+            // An entry whose side is on cooldown stays queued; the next ready entry is taken instead.
+            if (!team.IsCommandCooltime) break;
+        }
+        if (index >= mReserveCommandList.Count) return null;
 
-        // A null head reaches this dereference before the null check further down.
-        cTeamInfo team = (data.is_user_team) ? mCore.UserTeam : mCore.EnemyTeam;
-        // The head stays queued while its side is on cooldown, so the whole queue waits behind it,
-        // including commands of the other side.
-        if (team.IsCommandCooltime) return null;
-
-        mReserveCommandList.RemoveAt(0);
+        mReserveCommandList.RemoveAt(index);
         // 실행 시킨다.
         if (data != null) mNotifier.Notify(new cCommandUse(data));
         return data;
@@ -231,9 +235,9 @@ public class cCommandManager : cFakeMonoBehaviour
      */
     public void GetFuryPoint(float point)
     {
-        // Goes through the property, so the increment starts from the truncated value: 57.8 plus
-        // 0.5 stores 57.5, not 58.3.
-        FuryValue += point;
+        // The increment starts from the stored value, so 57.8 plus 0.5 stores 58.3; the property
+        // still clamps the result.
+        FuryValue = mFuryValue + point;
         mNotifier.Notify(new cCommandFuryPointChange(FuryValue));
     }
     /**
