@@ -543,7 +543,7 @@ public class cEventManager
         int evt_all_create_arena_gold_dc = GetAllStageValue(4);    
         int evt_all_gold_buff = GetAllStageValue(15);
 
-        if (dicValue == null && ((evt_all_exp_up + evt_all_get_item_dc + evt_all_gold_item_dc + evt_all_create_arena_gold_dc + evt_all_gold_buff) <= 0))
+        if (dicValue == null && ((evt_all_exp_up + evt_all_get_item_dc + evt_all_gold_item_dc + evt_all_create_arena_gold_dc + evt_all_gold_buff) == 0))
             return false;
 
         return true;
@@ -732,9 +732,9 @@ public class cEventManager
                 continue;
 
             mHotTimeEventList.Add(hot_data);
-            // DayOfWeek puts Sunday at bit 0 (1) up to Saturday at bit 6 (64). This order is not
-            // the Monday-first one in the field notes above.
-            int todayOfWeek = (1 << (int)dtCurrent.DayOfWeek);
+            // Maps DayOfWeek onto the Monday-first mask in the field notes above: Monday at bit 0
+            // (1) up to Sunday at bit 6 (64).
+            int todayOfWeek = (1 << (((int)dtCurrent.DayOfWeek + 6) % 7));
             if ((hot_data.day_of_week & todayOfWeek) != 0)
                 mTodayHotTimeEventList.Add( hot_data );
 
@@ -936,7 +936,7 @@ public class cEventManager
     bool IsProgressHotTimeByDay(cHotTimeEventData data)
     {
         DateTime dtCur = cTime.ToDateTime(cTime.Now_Unix);
-        int todayOfWeek = (1 << (int)dtCur.DayOfWeek);
+        int todayOfWeek = (1 << (((int)dtCur.DayOfWeek + 6) % 7));
         return (data.day_of_week & todayOfWeek) != 0;
     }
 

@@ -263,7 +263,7 @@ namespace GameServer
 		// A stage battle's exp boost in tenths (BoostNone unchanged) while the schedule's exp hot times run (data/schedule.txt, event_type
 		// 1): each one's gap from 100 added, for every stage (stage_type 0), its field (1, stage_value) or the stage (2), running as the
 		// client's cEventManager reads them: from the start date to the end date's whole day, between the times (hhmmss) on its days
-		// (bit 1 << the weekday, Sunday 1), in the game's time zone (UTC+9).
+		// (a bit each, Monday 1 ... Sunday 64), in the game's time zone (UTC+9).
 		int ExpBoost(string[] stage)
 		{
 			int now = Account.Now, percent = 100;
@@ -273,7 +273,7 @@ namespace GameServer
 			{
 				int end = (int)e["end_date_unix"], type = (int)e["stage_type"], value = (int)e["stage_value"];
 				bool dates = now >= (int)e["start_date_unix"] && (now <= end || (now + 9 * 3600) / 86400 == (end + 1000 + 9 * 3600) / 86400);
-				bool hours = time >= (int)e["start_time"] && time <= (int)e["end_time"] && ((int)e["day_of_week"] & 1 << (int)t.DayOfWeek) != 0;
+				bool hours = time >= (int)e["start_time"] && time <= (int)e["end_time"] && ((int)e["day_of_week"] & 1 << ((int)t.DayOfWeek + 6) % 7) != 0;
 				bool stages = type == 0 || (type == 1 && value == N(stage, 1)) || (type == 2 && value == N(stage, 0));
 				if ((int)e["event_type"] == 1 && dates && hours && stages)
 					percent += (int)e["event_value"] - 100;
