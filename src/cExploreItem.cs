@@ -145,8 +145,9 @@ public class cExploreItem : MonoBehaviour {
 		mSlider.value = mProgressPer;
 		
 		// The running figure moves from x = 0 to 350 as progress goes from 0 to 1; at 0.5 it
-		// stands at x = 175. This requires mActor[0] to be set.
-		mActor[0].transform.localPosition = new Vector3(mProgressPer * 350f, 0, 0);
+		// stands at x = 175. It is skipped while mActor[0] is not set.
+		if (null != mActor[0])
+			mActor[0].transform.localPosition = new Vector3(mProgressPer * 350f, 0, 0);
 		
 		int hour = remainTime / 3600;
 		int minute = (remainTime - hour * 3600) / 60;
