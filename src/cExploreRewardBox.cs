@@ -199,7 +199,9 @@ public class cExploreRewardBox : MonoBehaviour
 		{
 			MetaData.cBattleRewardItem item_reward = mReward as MetaData.cBattleRewardItem;
 			DataFormItem form = GameData.Instance.mItems.Get( item_reward.ItemInfoNo );
-			// form is not null-checked here, unlike in SetData.
+			// form is null-checked here, as in SetData.
+			if( form == null )
+				return;
 			if( form.itemType == (int)cItemInfo.EItemType.GOLD)
 			{
 				GoldAmount.gameObject.SetActive(true);	
