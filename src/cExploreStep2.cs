@@ -183,8 +183,8 @@ public class cExploreStep2 : cHeroListFeedback
 	
 	private void MakeScrollView()
     {		
-        // With no free heroes the old scroll contents and mHeroItemList stay as they were.
-        if (mScrollViewMyHeros == null || mHeroList == null || mHeroList.Count == 0)
+        // With no free heroes the panel is rebuilt empty and mHeroItemList is cleared.
+        if (mScrollViewMyHeros == null || mHeroList == null)
             return;
 		
 		mHeroItemList = new List<cExploreHeroItem>();
