@@ -81,6 +81,7 @@ public class cExtraTimeBehaviour900004_1 : cBattleCommandExtraBase {
         hero.skillManager.SetSkill(GameData.Instance.mHeroSkills.Gets(
             gSkillInfoNo[index]));
         AddPassiveAdditives(hero);
+        AddEffect(hero, index);
     }
 
     private static void AddEffect(cHeroInfo hero, int index) {
