@@ -544,10 +544,9 @@ public class cFreindRaidBCLoader : cBattleControllerLoader
 
                     }
                     
-                    // On failure the interval's damage is taken back out of TotalDamage. This
-                    // reads the counter as it is now, which QueryAddDamage already reset after
-                    // sending.
-                    GlobalData.Instance.DamageInfo.TotalDamage -= GlobalData.Instance.DamageInfo.Damage;
+                    // On failure the damage captured when the request was sent is put back into
+                    // the per-interval counter, so the next report carries it again.
+                    GlobalData.Instance.DamageInfo.Damage += (int)mSendDamage;
 
                     // The callback runs on failure as well, so a pending battle-complete query
                     // still goes out and the end-of-battle wait is not stuck until its timeout.
