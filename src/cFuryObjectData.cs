@@ -175,9 +175,9 @@ public class cFuryObjectData
             }
         }
 
-        // good_object_minus is zero or negative, so subtracting it raises rate; the result is
+        // good_object_minus is zero or negative, so adding it lowers rate; the result is
         // clamped at 0.
-        int rate = Mathf.Max(0, cDataUtil.GetConstant("fury_object_fever") - good_object_minus);
+        int rate = Mathf.Max(0, cDataUtil.GetConstant("fury_object_fever") + good_object_minus);
 
         // fever
         bool isFever = Random.Range(0, 100) < rate;
