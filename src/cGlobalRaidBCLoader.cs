@@ -515,15 +515,14 @@ public class cGlobalRaidBCLoader : cBattleControllerLoader
 			// next FriendDamage call drains the gauge.
 			if( statusCode == 406)
 			{
-				int remainDamage = (int)btt.status.HP;
+				long remainDamage = btt.status.HP;
 				mFriendDamage = remainDamage;
 				GlobalData.Instance.RaidInfo.CurrentRaid.is_final_attack = 0;
 			}
 			
-			// On failure the unsent amount is taken back out of TotalDamage. This reads
-			// DamageInfo.Damage after the reset at send time, so it is whatever has built up
-			// since, not the batch that failed.
-			GlobalData.Instance.DamageInfo.TotalDamage -= GlobalData.Instance.DamageInfo.Damage;
+			// On failure the unsent batch is put back into DamageInfo.Damage so it goes out with
+			// the next report. TotalDamage is left as it is, since the batch was never added to it.
+			GlobalData.Instance.DamageInfo.Damage += (int)mSendDamage;
 		}
 		
 		
