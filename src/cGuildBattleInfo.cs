@@ -171,9 +171,8 @@ public class cGuildBattleInfo
         cGuildBattleGuildRankList temp_guildbattle_guild_list = new cGuildBattleGuildRankList();
         temp_guildbattle_guild_list.Build(json_data, "guild_rank_list");
 
-        // Only the day of the month is compared. An entry from a higher day number in the previous
-        // month is counted as neither earlier nor today.
-        var list_PrevDayGuild = temp_guildbattle_guild_list.list.Where(a => GetDay(a.subjugationDay) < n_Today);
+        // The full date is compared, so an entry from the previous month is counted as earlier.
+        var list_PrevDayGuild = temp_guildbattle_guild_list.list.Where(a => a.subjugationDay < int.Parse(cTime.ToDateTime(cTime.Now_Unix).ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture)));
 
         // Ties are broken by higher guild level, then lower guild number, so that ranks are stable
         // across rebuilds.
@@ -210,7 +209,7 @@ public class cGuildBattleInfo
         int n_Today = dtToday.Day;
 
         // 2017.08.20 전체 중 전날 데이터
-        List<cGuildBattleUserRankList.GuildUserRankData> list_PrevDayMember = temp_list.list.Where(a => GetDay(a.subjugationDay) < n_Today).ToList();
+        List<cGuildBattleUserRankList.GuildUserRankData> list_PrevDayMember = temp_list.list.Where(a => a.subjugationDay < int.Parse(dtToday.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture))).ToList();
 
         // 2017.08.20 새롭게 리스트 생성
         List<cGuildBattleUserRankList.GuildUserRankData> newList = new List<cGuildBattleUserRankList.GuildUserRankData>();
