@@ -23,6 +23,7 @@ public class cGuildBattleTeamLobby : cUIHeroManagementBaseByScene
 	public UILabel JoinMemberCount;
 	public UILabel JoinMemberCount_PrevDay;
 	bool m_bUseStar = false;
+	bool m_bBackRequested = false;
 
 	/// <summary>
 	/// The rank panel is switched on here and off again in Start, after the team UI has been built.
@@ -63,10 +64,12 @@ public class cGuildBattleTeamLobby : cUIHeroManagementBaseByScene
 		if (info == null)
 			return;
 
-		// This runs every frame. Once end_dt has passed, doBack is called again each frame until
-		// the party save finishes and the scene changes.
-		if (info.end_dt < cTime.Now_Unix)
+		// This runs every frame. Once end_dt has passed, doBack is called a single time.
+		if (info.end_dt < cTime.Now_Unix && !m_bBackRequested)
+		{
+			m_bBackRequested = true;
 			doBack();
+		}
 	}
 
 	protected override void ManagementSetData()
