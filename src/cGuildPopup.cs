@@ -460,6 +460,11 @@ public class cGuildPopup : PopupBase
         ScreenLock.Instance.LockNetwork();
         Protocol.OnFinish = (is_success) =>
         {
+            if (!is_success)
+            {
+                ScreenLock.Instance.UnLock();
+            }
+
             if (is_success)
             {
                 int push_type = 13;
