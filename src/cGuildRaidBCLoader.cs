@@ -497,7 +497,7 @@ public class cGuildRaidBCLoader : cBattleControllerLoader
 
             if (code == 406)
             {
-                int boss_hp = (int)btt.status.HP;
+                long boss_hp = btt.status.HP;
                 mFriendDamage = boss_hp;
 
                 GlobalData.Instance.RaidInfo.CurrentRaid.is_final_attack = 0;
@@ -508,9 +508,9 @@ public class cGuildRaidBCLoader : cBattleControllerLoader
             if (code == 402)
                 GlobalData.Instance.DamageInfo.QueryCount = (int)res.ResultJson["attack_cnt"];
 
-            // The damage field has already been cleared by Init, so this subtracts whatever has
-            // built up since the report was sent.
-            GlobalData.Instance.DamageInfo.TotalDamage -= GlobalData.Instance.DamageInfo.Damage;
+            // On failure the unsent batch is put back into DamageInfo.Damage so it goes out with
+            // the next report. TotalDamage is left as it is, since the batch was never added to it.
+            GlobalData.Instance.DamageInfo.Damage += (int)mSendDamage;
 
             if (mQueryCallback != null)
                 mQueryCallback();
