@@ -137,17 +137,8 @@ public class cGuildRankingManager
                 return;
             }
 
-            // Last week's my-guild data is written into the current-week object as well, so it
-            // overwrites this week's row.
-            if (null == m_CurrentMyGuildRank)
-            {
-                m_CurrentMyGuildRank = new cGuildRankingData();
-            }
-
-            m_CurrentMyGuildRank.BuildGuildRankData(rankData);
-
-            // The rank and point are copied out separately for the history page; a rank of 0
-            // empties that slot.
+            // Only the rank and point are kept for the history page, so this week's row is left
+            // as it is; a rank of 0 empties that slot.
             if (rankData.ContainKey("rank"))
             {
                 m_PastMyGuildRank = (int)rankData["rank"];
