@@ -15,6 +15,8 @@ public class cGuildShop : cTradeShopBase
 
 	public UILabel mRemainTime;
 	private float mNextUpdateTime = 0.0f;
+	private List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> mSlotList = new List<cShopData.cTradeShopInfo.cTradeShopSlotInfo>();
+	private int mRequestedChangeSec = int.MinValue;
 	/// <summary>
 	/// Rebuilds the whole screen on each call, including after a buy or a refresh, then fires the
 	/// one-shot completion callback once and clears it.
@@ -79,7 +81,7 @@ public class cGuildShop : cTradeShopBase
 		List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> data = GlobalData.Instance.ShopData.GuildShopInfo.slot_list;
 
 		cTradeShopListBase sub = item.Target.GetComponent<cTradeShopListBase>();
-		sub.setData(index, mLists[type][index], data[index]);
+		sub.setData(index, mLists[type][index], mSlotList[index]);
 		// A finished purchase rebuilds the shop so the slot states reflect the server's new data.
 		sub.OnBuyComplete = () => {			
 			setData();
@@ -104,14 +106,16 @@ public class cGuildShop : cTradeShopBase
 
 		// 길드 상점은 서버에서 주는 리스트만 처리한다.
 		List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> data = GlobalData.Instance.ShopData.GuildShopInfo.slot_list;
-		// Entries with no matching table row are skipped, so mLists can be shorter than slot_list
-		// and the indexes in SetUIShopListItem can drift apart.
+		// Entries with no matching table row are skipped, and their slots are kept in mSlotList
+		// so the indexes in SetUIShopListItem stay paired.
+		mSlotList.Clear();
 		for(int i = 0; i < data.Count; i++)
 		{
 			DataFormTradeShop formData = GameData.Instance.mTradeShop.GetbyGuild(data[i].slot_no, data[i].slot_seq);
 			if(formData != null)
 			{
 				mLists[_dTAB_GUILDPAE].Add(formData);
+				mSlotList.Add(data[i]);
 			}
 		}
 	}
@@ -124,7 +128,11 @@ public class cGuildShop : cTradeShopBase
 		int remain_time = GlobalData.Instance.ShopData.GuildShopInfo.next_change_left_sec - cTime.ToTimestamp();
 		if (remain_time <= 0)
 		{
-			GetShopInfo();
+			if (mRequestedChangeSec != GlobalData.Instance.ShopData.GuildShopInfo.next_change_left_sec)
+			{
+				mRequestedChangeSec = GlobalData.Instance.ShopData.GuildShopInfo.next_change_left_sec;
+				GetShopInfo();
+			}
 			mRemainTime.text = Util.GetRemainTimeByColon(remain_time);
 		}
 		else
