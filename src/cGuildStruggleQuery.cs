@@ -1070,14 +1070,11 @@ public class cGuildStruggleQuery
             {
                 // After a hire succeeds, the hired-soldier list is fetched again so the manager
                 // matches the server. That nested query replaces Protocol.OnFinish and locks the
-                // screen again. If it fails, the caller's callback is never called at all.
+                // screen again. Its result, success or failure, is passed on to the caller's callback.
                 QueryGetRegisteredHireSoldierList((result) => 
                 {
-                    if (result == EResult.Success)
-                    {
-                        if (callback != null)
-                            callback(EResult.Success);
-                    }
+                    if (callback != null)
+                        callback(result);
                 });
             }
             else
