@@ -56,7 +56,9 @@ public class cGuildStruggleTeamLobbyInfo : MonoBehaviour
 		tGuildStruggleSpaceSearch.tCastleSpaceData spaceData = cGuildStruggleManager.Instance.SpaceSearch.GetCastleSpaceData(castle.space_num);
 		if (null == spaceData) {
 			List<cHeroInfo> heroList	 =	cGuildStruggleManager.Instance.GetTempHeroList( dataCastle.grade_type );
-			HeroIcon.mainTexture			=	Util.getFaceTex( heroList[0].hero_info_no, 0 );
+			if (heroList.Count > 0) {
+				HeroIcon.mainTexture			=	Util.getFaceTex( heroList[0].hero_info_no, 0 );
+			}
 			OccupyInfoParent.SetActive(false);
 			OccupyNPC.SetActive(true);
 			BuildHeroUI (dataCastle, true);
@@ -105,7 +107,7 @@ public class cGuildStruggleTeamLobbyInfo : MonoBehaviour
 	// 공격 방어력 표시
 	void BuildHeroUI( DataFormGuildCastleInfo castle_form, bool is_force_temp_hero = false)
 	{
-		LitJson.JsonData	json_data		=	cGuildStruggleManager.Instance.EnemyInfo.mercenary_list;
+		LitJson.JsonData	json_data		=	(cGuildStruggleManager.Instance.EnemyInfo != null) ? cGuildStruggleManager.Instance.EnemyInfo.mercenary_list : null;
 		// The temporary hero row is keyed by 4 plus the castle grade_type, e.g. grade 2 reads row
 		// 6.
 		DataFormTempPostingHero dataTempPostingHero	=	GameData.Instance.mTempPostingHero.Get( 4 + castle_form.grade_type );	// 임시 등용 장수
