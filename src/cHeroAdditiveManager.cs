@@ -167,6 +167,10 @@ public class cHeroAdditiveManager
     {
         for (int i = mAdditiveList.Count - 1; i >= 0; i--)
         {
+            if (i >= mAdditiveList.Count)
+            {
+                continue;
+            }
             if (mAdditiveList[i].AdditiveInfoForm.additive_info_no == additive_info_no)
             {
                 Remove(mAdditiveList[i], false);
@@ -182,6 +186,10 @@ public class cHeroAdditiveManager
     {
         for (int i = mAdditiveList.Count - 1; i >= 0; i--)
         {
+            if (i >= mAdditiveList.Count)
+            {
+                continue;
+            }
             if (mAdditiveList[i].AdditiveSender == hero)
             {
                 // With is_dead_contidion, additives whose condition is Dead stay on the hero even
@@ -231,7 +239,7 @@ public class cHeroAdditiveManager
                 // against the current count.
                 if (i < 0 || i >= mAdditiveList.Count)
                 {
-                    break;
+                    continue;
                 }
                 if (additive != null)
                 {
@@ -249,7 +257,7 @@ public class cHeroAdditiveManager
             {
                 if (i < 0 || i >= mAdditiveList.Count)
                 {
-                    break;
+                    continue;
                 }
                 Remove(mAdditiveList[i], false);
             }
@@ -471,6 +479,10 @@ public class cHeroAdditiveManager
         }
         for (int i = mAdditiveList.Count - 1; i >= 0; i--)
         {
+            if (i >= mAdditiveList.Count)
+            {
+                continue;
+            }
             if (mAdditiveList[i].AttackRemoveCheck(isEva, isCri))
             {
                 Remove(mAdditiveList[i], false);
