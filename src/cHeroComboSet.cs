@@ -66,6 +66,7 @@ public class cHeroComboSet : MonoBehaviour
                 break;
             case 3:
             {
+                mHeroBox[2].gameObject.SetActive( true );
                 mHeroBox[0].setData( mComboHeroInfo[0] );
                 mHeroBox[1].setData( mComboHeroInfo[1] );
                 mHeroBox[2].setData( mComboHeroInfo[2] );
@@ -76,6 +77,8 @@ public class cHeroComboSet : MonoBehaviour
             // layout needs at least five boxes.
             case 4:
             {
+                mHeroBox[3].gameObject.SetActive( true );
+                mHeroBox[4].gameObject.SetActive( true );
                 mHeroBox[0].setData( mComboHeroInfo[0] );
                 mHeroBox[1].setData( mComboHeroInfo[1] );
                 mHeroBox[3].setData( mComboHeroInfo[2] );
@@ -87,6 +90,7 @@ public class cHeroComboSet : MonoBehaviour
             // earlier state.
             case 5:
             {
+                for( int i = 2; i < 5; i++ )    mHeroBox[i].gameObject.SetActive( true );
                 mHeroBox[0].setData( mComboHeroInfo[0] );
                 mHeroBox[1].setData( mComboHeroInfo[1] );
                 mHeroBox[2].setData( mComboHeroInfo[2] );
