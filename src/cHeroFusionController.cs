@@ -381,6 +381,7 @@ public class cHeroFusionController
 		// Only the previous result is replaced. The material list is kept so further re-rolls can
 		// use it again.
 		GlobalData.Instance.UserInfo.RemoveHero(mResultHeroNo);
+		mResultHeroNo = mercenary_no;
 		cHeroInfo new_hero = GlobalData.Instance.UserInfo.AddNewHero( mercenary_no, mercenary_info_no );
 		new_hero.UpgradeLevelInfo.mNextStrengthenExp = GameData.Instance.mLevelUpExp.GetStrenthenExp( 0, new_hero.hero_data.strengthen_exp_rate, new_hero.hero_data.grade );	
 		mNewHero = new_hero;
@@ -559,8 +560,9 @@ public class cHeroFusionController
 		GlobalData.Instance.UserInfo.mStar = Util.ParseInt( result_data[ "current_star" ] );
 
 		// Removes the previous result before adding its replacement. Each re-roll then updates
-		// mResultHeroNo only through mNewHero, not mResultHeroNo.
+		// mResultHeroNo to the new result.
 		GlobalData.Instance.UserInfo.RemoveHero(mResultHeroNo);
+		mResultHeroNo = mercenary_no;
 		
 		cHeroInfo new_hero = GlobalData.Instance.UserInfo.AddNewHero( mercenary_no, mercenary_info_no );
 		new_hero.UpgradeLevelInfo.mNextStrengthenExp = GameData.Instance.mLevelUpExp.GetStrenthenExp( 0, new_hero.hero_data.strengthen_exp_rate, new_hero.hero_data.grade );
