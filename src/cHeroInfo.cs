@@ -2193,7 +2193,7 @@ public class cHeroInfo
 	{		
 		int val = string.Compare(s1.hero_data.name, s2.hero_data.name);
 
-		if (val == 0)
+		if (val == 0 && s1.status.Level != s2.status.Level)
 			val =  (s1.status.Level > s2.status.Level) ? -1 : 1;
 
 		return val;
