@@ -751,8 +751,8 @@ public class cHeroManagement2D : cHeroListFeedback, IObserver
 		else
 		{		
 			SendBattleStartNormal((is_success) =>{
-                // The scene is loaded whatever is_success reports, because the callback ignores
-                // it.
+                // The scene is loaded only when the start request succeeded.
+                if (!is_success) return;
                 base.StartCoroutine(ieSpendSwordAni(() => {
 				   SceneChanger.LoadLevelPPL("BattleNormal");   
                 }));            
