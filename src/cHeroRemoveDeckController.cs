@@ -59,7 +59,7 @@ public class cHeroRemoveDeckController
 			}
 			int clone_leader_hero_no = leader_hero_no;
 
-			return new tHeroGroupData(clone_type, clone_group_no, clone_hero_no_list, clone_leader_hero_no);
+			return new tHeroGroupData(clone_type, clone_group_no, clone_hero_no_list, clone_leader_hero_no, talent_section);
 		}
 
 		/// <summary>
@@ -300,10 +300,10 @@ public class cHeroRemoveDeckController
 		cPlacementGroupManager.cGroupInfo mission_data_4 = cPlacementGroupManager.Instance.getGroupInfo(4);
 		cPlacementGroupManager.cGroupInfo mission_data_5 = cPlacementGroupManager.Instance.getGroupInfo(5);
 
-		tHeroGroupData tmp_mission_data_2 = new tHeroGroupData(tHeroGroupData.EType.Mission, 2, mission_data_2.mHeroNos, mission_data_2.mLeaderHeroNo);
-		tHeroGroupData tmp_mission_data_3 = new tHeroGroupData(tHeroGroupData.EType.Mission, 3, mission_data_3.mHeroNos, mission_data_3.mLeaderHeroNo);
-		tHeroGroupData tmp_mission_data_4 = new tHeroGroupData(tHeroGroupData.EType.Mission, 4, mission_data_4.mHeroNos, mission_data_4.mLeaderHeroNo);
-		tHeroGroupData tmp_mission_data_5 = new tHeroGroupData(tHeroGroupData.EType.Mission, 5, mission_data_5.mHeroNos, mission_data_5.mLeaderHeroNo);
+		tHeroGroupData tmp_mission_data_2 = new tHeroGroupData(tHeroGroupData.EType.Mission, 2, mission_data_2.mHeroNos, mission_data_2.mLeaderHeroNo, mission_data_2.mTalentSection);
+		tHeroGroupData tmp_mission_data_3 = new tHeroGroupData(tHeroGroupData.EType.Mission, 3, mission_data_3.mHeroNos, mission_data_3.mLeaderHeroNo, mission_data_3.mTalentSection);
+		tHeroGroupData tmp_mission_data_4 = new tHeroGroupData(tHeroGroupData.EType.Mission, 4, mission_data_4.mHeroNos, mission_data_4.mLeaderHeroNo, mission_data_4.mTalentSection);
+		tHeroGroupData tmp_mission_data_5 = new tHeroGroupData(tHeroGroupData.EType.Mission, 5, mission_data_5.mHeroNos, mission_data_5.mLeaderHeroNo, mission_data_5.mTalentSection);
 
 		dict.Add(tHeroGroupData.EType.Mission, new tHeroGroupData[] { tmp_mission_data_2, tmp_mission_data_3, tmp_mission_data_4, tmp_mission_data_5 });
 	}
@@ -317,7 +317,7 @@ public class cHeroRemoveDeckController
 		// PVP 덱
 		cPlacementGroupManager.cGroupInfo pvp_data = cPlacementGroupManager.Instance.getGroupInfo(1);
 
-		tHeroGroupData tmp_pvp_data = new tHeroGroupData(tHeroGroupData.EType.Social, 1, pvp_data.mHeroNos, pvp_data.mLeaderHeroNo);
+		tHeroGroupData tmp_pvp_data = new tHeroGroupData(tHeroGroupData.EType.Social, 1, pvp_data.mHeroNos, pvp_data.mLeaderHeroNo, pvp_data.mTalentSection);
 
 		dict.Add(tHeroGroupData.EType.Social, new tHeroGroupData[] { tmp_pvp_data });
 	}
@@ -353,7 +353,7 @@ public class cHeroRemoveDeckController
 					leader_hero_no = hero_list[j].hero_no;
 				}
 			}
-			tHeroGroupData data = new tHeroGroupData(tHeroGroupData.EType.NewLand, group_no, hero_nos, leader_hero_no);
+			tHeroGroupData data = new tHeroGroupData(tHeroGroupData.EType.NewLand, group_no, hero_nos, leader_hero_no, nl_list[i].talent_section);
 			tmp_newland_data[nl_list[i].land_position] = data;
 		}
 
@@ -381,7 +381,7 @@ public class cHeroRemoveDeckController
 		// 끝나지않은 시련 부대
 		cPlacementGroupManager.cGroupInfo infinite_ordeal_data = cPlacementGroupManager.Instance.getGroupInfo(6);
 
-		tHeroGroupData tmp_infinite_ordeal_data = new tHeroGroupData(tHeroGroupData.EType.InfiniteOrdeal, 6, infinite_ordeal_data.mHeroNos, infinite_ordeal_data.mLeaderHeroNo);
+		tHeroGroupData tmp_infinite_ordeal_data = new tHeroGroupData(tHeroGroupData.EType.InfiniteOrdeal, 6, infinite_ordeal_data.mHeroNos, infinite_ordeal_data.mLeaderHeroNo, infinite_ordeal_data.mTalentSection);
 
 		dict.Add(tHeroGroupData.EType.InfiniteOrdeal, new tHeroGroupData[] { tmp_infinite_ordeal_data });
 	}
@@ -395,7 +395,7 @@ public class cHeroRemoveDeckController
 		// 끝나지않은 도전 부대
 		cPlacementGroupManager.cGroupInfo infinite_challenge_data = cPlacementGroupManager.Instance.getGroupInfo(7);
 
-		tHeroGroupData tmp_infinite_challenge_data = new tHeroGroupData(tHeroGroupData.EType.InfiniteChallenge, 7, infinite_challenge_data.mHeroNos, infinite_challenge_data.mLeaderHeroNo);
+		tHeroGroupData tmp_infinite_challenge_data = new tHeroGroupData(tHeroGroupData.EType.InfiniteChallenge, 7, infinite_challenge_data.mHeroNos, infinite_challenge_data.mLeaderHeroNo, infinite_challenge_data.mTalentSection);
 
 		dict.Add(tHeroGroupData.EType.InfiniteChallenge, new tHeroGroupData[] { tmp_infinite_challenge_data });
 	}
@@ -429,7 +429,7 @@ public class cHeroRemoveDeckController
 					leader_hero_no = m_hero_list[j].mercenary_no;
 				}
 			}
-			tHeroGroupData t_data = new tHeroGroupData(tHeroGroupData.EType.GuildStruggle_Space, external_space_no, hero_nos, leader_hero_no);
+			tHeroGroupData t_data = new tHeroGroupData(tHeroGroupData.EType.GuildStruggle_Space, external_space_no, hero_nos, leader_hero_no, party_data_list[i].talent_section);
 			tmp_guild_struggle_space_data[i] = t_data;
 		}
 
@@ -705,12 +705,14 @@ public class cHeroRemoveDeckController
 			return;
 		int tmp_leader_hero_info_no = leader.hero_info_no;
 
-		// Only the leader number is replaced by the new Social leader. The info number is still
-		// the one read above.
+		// The leader number and its info number are replaced by the new Social leader.
 		if (result.ContainsKey(cHeroRemoveDeckController.tHeroGroupData.EType.Social))
 		{
 			cHeroRemoveDeckController.tHeroResultData pvp_reuslt = result[cHeroRemoveDeckController.tHeroGroupData.EType.Social];
 			tmp_leader_hero_no = pvp_reuslt.group_data[0].leader_hero_no;
+			leader = GlobalData.Instance.UserInfo.GetHero(tmp_leader_hero_no);
+			if (leader != null)
+				tmp_leader_hero_info_no = leader.hero_info_no;
 		}
 
 		// Shows its own popup on failure. No request is sent and request_callback is not called.
