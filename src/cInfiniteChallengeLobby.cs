@@ -288,10 +288,11 @@ public class cInfiniteChallengeLobby : cUIHeroManagementBaseByScene
 		}
 		else
 		{
-			// A reply that is missing or not an array returns without calling next_step_callback.
+			// A reply that is missing or not an array passes on failure without syncing heroes.
 			JsonData simpleHeroListWithJsonData = LocalDefine.getSimpleHeroListWithJsonData(res.ResultJson);
 			if (simpleHeroListWithJsonData == null || !simpleHeroListWithJsonData.IsArray)
 			{
+				next_step_callback(0);
 				return;
 			}
 			cUserInfo userInfo = GlobalData.Instance.UserInfo;
