@@ -1094,7 +1094,7 @@ public class cLobby : SceneManager
 			}
 			NGUITools.SetLayer(actor.gameObject, mPositions[lobbyPos].layer);
 			cCallevoLobbyActor lobbyActor = actor.gameObject.AddComponent<cCallevoLobbyActor>();
-			lobbyActor.Init(this, i, i);
+			lobbyActor.Init(this, mListActorInfo.Count - 1, i);
 			BoxCollider boxCollider = actor.gameObject.AddComponent<BoxCollider>();
 			boxCollider.center = new Vector3(0f, 1f, 0f);
 			boxCollider.size = new Vector3(1f, 1.6f, 1f);
@@ -1102,7 +1102,7 @@ public class cLobby : SceneManager
 			// Index 2 faces its own front look-at point and is initialised again.
 			if (i == 2) {
 				actor.transform.LookAt(getFrontLookPosition(i));
-				lobbyActor.Init(this, i, i);
+				lobbyActor.Init(this, mListActorInfo.Count - 1, i);
 			}
 			// mHUD is indexed by list index, not by lobbyPos.
 			mHUD[i].setData(actor, mHeroCamera, mUICamera);
@@ -1174,14 +1174,14 @@ public class cLobby : SceneManager
 			actor.transform.localPosition = Vector3.zero;
 			actor.transform.LookAt(mFrontLookAt[lobbyPos].transform.position);
 			cCallevoLobbyActor lobbyActor = actor.gameObject.GetComponent<cCallevoLobbyActor>();
-			lobbyActor.Init(this, i, i);
+			lobbyActor.Init(this, mListActorInfo.Count - 1, i);
 			// A new BoxCollider is added on every call, alongside any the actor already has.
 			BoxCollider boxCollider = actor.gameObject.AddComponent<BoxCollider>();
 			boxCollider.center = new Vector3(0f, 1f, 0f);
 			boxCollider.size = new Vector3(1f, 1.6f, 1f);
 			GlobalData.TempSetScale(actor, 1f);
 			if (i == 2) {
-				lobbyActor.Init(this, i, i);
+				lobbyActor.Init(this, mListActorInfo.Count - 1, i);
 			}
 			mHUD[i].setData(actor, mHeroCamera, mUICamera);
 		}
@@ -1721,7 +1721,7 @@ public class cLobby : SceneManager
 			actor.SetActorInfo(heros[i]);
 			NGUITools.SetLayer(actor.gameObject, mPositions[lobbyPos].layer);
 			cCallevoLobbyActor lobbyActor = actor.gameObject.AddComponent<cCallevoLobbyActor>();
-			lobbyActor.Init(this, i, i);
+			lobbyActor.Init(this, mListActorInfo.Count - 1, i);
 			BoxCollider boxCollider = actor.gameObject.AddComponent<BoxCollider>();
 			boxCollider.center = new Vector3(0f, 1f, 0f);
 			boxCollider.size = new Vector3(1f, 1.6f, 1f);
@@ -1729,7 +1729,7 @@ public class cLobby : SceneManager
 			GlobalData.TempSetScale(actor, 1f);
 			if (i == 2) {
 				actor.transform.LookAt(getFrontLookPosition(i));
-				lobbyActor.Init(this, i, i);
+				lobbyActor.Init(this, mListActorInfo.Count - 1, i);
 			}
 			mHUD[i].setData(actor, mHeroCamera, mUICamera);
 		}
