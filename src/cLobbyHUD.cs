@@ -68,10 +68,11 @@ public class cLobbyHUD : MonoBehaviour
 
         cHeroInfo hero = mActor.HeroInfo;
 
-        // The plate follows this head bone, and UpdateData reads it without a null check.
+        // The plate follows this head bone, or the actor itself where it has none.
         mActorHeadTransform = LocalDefine.FindChildWithName(mActor.transform, "Bip01 HeadNub");
         if (mActorHeadTransform == null) 
         {            
+            mActorHeadTransform = mActor.transform;
         }
 
         UpdateData();
