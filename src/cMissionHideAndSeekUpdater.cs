@@ -73,7 +73,10 @@ public class cMissionHideAndSeekUpdater : cMissionUpdater
                 heroes[i].IsHideAndSeekTarget = false;
                 // The old target is taken out of the candidates, so a team with more than one hero
                 // never keeps the same target twice in a row.
-                heroes.Remove(heroes[i]);
+                if (heroes.Count > 1)
+                {
+                    heroes.Remove(heroes[i]);
+                }
                 break;
             }
         }
