@@ -211,9 +211,11 @@ public class cMissionLobby : cUIHeroManagementBaseByScene {
 			}
 		}
 		else {
-			// The callback runs even when is_success is false, so the stamina animation and scene
-			// load happen on a failed start too.
+			// The stamina animation and scene load happen only after the server accepts the start.
 			SendBattleStartNormal(delegate(bool is_success) {
+				if (!is_success) {
+					return;
+				}
 				StartCoroutine(ieSpendSwordAni(delegate() {
 					ScreenLock.Instance.LockWithoutImg();
 					SceneChanger.LoadLevelPPL("BattleNormal", delegate() {
