@@ -83,7 +83,7 @@ public class cMissionPenaltyUpdater : cMissionUpdater
 				if (turn == mPrevTurn) return false;
 				mPrevTurn = turn;
 				// Fires every mRepeatTurn turns, e.g. with 3 it fires on turns 0, 3, 6.
-				return turn % mRepeatTurn == 0;
+				return mRepeatTurn == 0 || turn % mRepeatTurn == 0;
 			}
 			case DataFormMissionType9.ETurnType.UserTeamTurn:
 			{
@@ -91,7 +91,7 @@ public class cMissionPenaltyUpdater : cMissionUpdater
 				int turn = GlobalData.Instance.BattleController.Core.nMissionUserTeamTurn;
 				if (turn == mPrevTurn) return false;
 				mPrevTurn = turn;
-				return turn % mRepeatTurn == 0;
+				return mRepeatTurn == 0 || turn % mRepeatTurn == 0;
 			}
 			case DataFormMissionType9.ETurnType.EnemyTeamTurn:
 			{
@@ -99,7 +99,7 @@ public class cMissionPenaltyUpdater : cMissionUpdater
 				int turn = GlobalData.Instance.BattleController.Core.nMissionEnemyTeamTurn;
 				if (turn == mPrevTurn) return false;
 				mPrevTurn = turn;
-				return turn % mRepeatTurn == 0;
+				return mRepeatTurn == 0 || turn % mRepeatTurn == 0;
 			}
 			default:
 				return false;
