@@ -429,9 +429,9 @@ public class cMonBookGetInfoBtn : cUIScrollListBase
             return;
         }
 
-        // The last digit of the stage number, minus 1, is stored as the difficulty index. For
-        // example, stage 30012 gives index 1.
-        cCustomPrefs.SetInt(PlayerPrefsString.GetDailyDungeonDifficultyIndex(), mFormStage.stage_info_no % 10 - 1);
+        // The stage's place in its field's stage list is stored as the difficulty index, the
+        // index the daily dungeon popup reads that list with.
+        cCustomPrefs.SetInt(PlayerPrefsString.GetDailyDungeonDifficultyIndex(), GameData.Instance.mStages.GetStages(mFormStage.field_info_no).FindIndex(s => s.stage_info_no == mFormStage.stage_info_no));
         cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.BattleField_Daily);
     }
 
