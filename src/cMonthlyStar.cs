@@ -21,8 +21,11 @@ public class cMonthlyStar : PopupBase
     {
         base.Awake();
        mItemList = new List<cMonthlyStarItem>();
-        int product_no = GlobalData.Instance.UserInfo.MyMonthlyShopInfoData.monthly_cash_item_info_no;
-        monthlyData = GameInfo.Instance.netShopManager.GetMonthlyShop(product_no);
+        if (GlobalData.Instance.UserInfo.MyMonthlyShopInfoData != null)
+        {
+            int product_no = GlobalData.Instance.UserInfo.MyMonthlyShopInfoData.monthly_cash_item_info_no;
+            monthlyData = GameInfo.Instance.netShopManager.GetMonthlyShop(product_no);
+        }
         // Builds at once if the data is cached. Otherwise it fetches the user info and then the
         // daily rewards, and each step calls BuildUI when it finishes.
         if (HaveMyMonthlyData())
@@ -50,6 +53,10 @@ public class cMonthlyStar : PopupBase
     {
         if (HaveMyMonthlyData())
         {
+            if (monthlyData == null)
+            {
+                monthlyData = GameInfo.Instance.netShopManager.GetMonthlyShop(GlobalData.Instance.UserInfo.MyMonthlyShopInfoData.monthly_cash_item_info_no);
+            }
             MakeItemList();
 
             mRemainCount.text = DataString.Get("UI_TEXT_MONTHLY_REMAIN_REWARD", "<>DAY<>", GlobalData.Instance.UserInfo.MyMonthlyShopInfoData.remain_day);
@@ -159,11 +166,11 @@ public class cMonthlyStar : PopupBase
             if (GlobalData.Instance.UserInfo.MyMonthlyShopInfoData.remain_day >= MAX_MONTHLY)
             {
                 // With a full period still left, the period on screen is the one before it. It
-                // never goes below 0.
+                // never goes below 1.
                 monthNum--;
-                if (monthNum < 0)
+                if (monthNum < 1)
                 {
-                    monthNum = 0;
+                    monthNum = 1;
                 }
             }
 
