@@ -1843,9 +1843,7 @@ public class cNavNewContentManager {
 	#endregion
 	#region common
 	/// <summary>
-	/// Shop has a save case but no load case here, so saved free gacha finish times are written to
-	/// prefs but never read back by LoadLocalContent. Equip and Item likewise have load methods
-	/// that this switch never reaches.
+	/// Equip and Item have load methods that this switch never reaches.
 	/// </summary>
 	private void LoadLocalNewContent(EContent content) {
 		switch (content) {
@@ -1861,6 +1859,9 @@ public class cNavNewContentManager {
 			break;
 		case EContent.Explorer:
 			LoadLocalNewContentWithExplorer();
+			break;
+		case EContent.Shop:
+			LoadLocalNewContentWithShop();
 			break;
 		case EContent.Message:
 			LoadLocalNewContentWithMessage();
