@@ -314,9 +314,9 @@ public class cNetShopListManager : MonoBehaviour {
 				if(current_data.step_no == 1 && current_data.buy_count < current_data.buy_count_limit) return EStepBuyType.Possible;
 				else if(current_data.buy_count >= current_data.buy_count_limit) return EStepBuyType.Complete;
 				else {
-					// last_data is not null-checked in this branch, so a missing
-					// last_shop_item_info_no entry in ShopList throws here.
-					if(current_data.step_no == last_data.step_no + 1) return EStepBuyType.TimeLimit;
+					// A missing last_shop_item_info_no entry in ShopList counts as
+					// Impossible here.
+					if(last_data != null && current_data.step_no == last_data.step_no + 1) return EStepBuyType.TimeLimit;
 					else return EStepBuyType.Impossible;
 				}
 			} else {
