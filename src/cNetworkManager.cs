@@ -474,7 +474,8 @@ public class cNetworkManager : MonoBehaviour
 				return;
             }
 
-            MakeResult(new tResult(status, cmd, input, json, response_time), receive_handler);
+            if (receive_handler.ResultCallback != null)
+                receive_handler.ResultCallback(new tResult(status, cmd, input, json, response_time), delegate (int next_step) { });
         });
 
     }
