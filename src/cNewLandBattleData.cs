@@ -646,9 +646,9 @@ public class cNewLandHistoryInfo {
 			// advance the saved sequence.
 			max_history_seq = Mathf.Max( historyData.land_plunder_history_seq, max_history_seq );
 
-			cTime.cInfo receivedDate = new cTime.cInfo( historyData.play_dt - cTime.Now_Unix );
+			cTime.cInfo receivedDate = new cTime.cInfo( cTime.Now_Unix - historyData.play_dt );
 
-			// The day count comes from play_dt minus now. Records whose count is above 5 are left
+			// The day count comes from now minus play_dt. Records whose count is above 5 are left
 			// out of the list.
 			if( receivedDate.day > 5) {	// 5일이 넘은 기록은 제외.
 				continue;
