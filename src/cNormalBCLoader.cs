@@ -1783,9 +1783,11 @@ public class cNormalBCLoader : cBattleControllerLoader
             {
                 cHeroInfo heroData = GlobalData.Instance.UserInfo.AddNewHero(target_no, target_info_no);
                 if (heroData != null)
+                {
                     heroData.LevelInfo.Exp = 0;
 
-                MetaData.mMissionFieldClearReward.setDataHero(target_no, target_info_no, heroData.LevelInfo.Level, heroData.LevelInfo.Exp);
+                    MetaData.mMissionFieldClearReward.setDataHero(target_no, target_info_no, heroData.LevelInfo.Level, heroData.LevelInfo.Exp);
+                }
             }
         }
 
