@@ -165,7 +165,7 @@ public class cObjectPoolManager : MonoBehaviour
     {
         Animator[] animator_list = obj.GetComponentsInChildren<Animator>();
         for (int i = 0; i < animator_list.Length; i++)
-            animator_list[i].StartPlayback();
+            animator_list[i].Rebind();
     }
 
     /// <summary>

@@ -215,12 +215,12 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         string mState;
-        bool mPlayback;
 
         public RuntimeAnimatorController runtimeAnimatorController;
 
         public void Play(string stateName) { mState = stateName; }
-        public void StartPlayback() { mPlayback = true; }
+        // Back to the default state, as a fresh animator starts.
+        public void Rebind() { mState = null; }
 
         // The clip of the state last played (by name), else the controller's first clip.
         AnimationClip Current()
