@@ -14,6 +14,8 @@ public class cPVPShop : cTradeShopBase
 
 	public UILabel mRemainTime;
 	private float mNextUpdateTime;
+	private int mRequestedChangeTime = -1;
+	private List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> mSlotInfos = new List<cShopData.cTradeShopInfo.cTradeShopSlotInfo>();
 
 	/// <summary>
 	/// The base builds the list, then Init redraws it; the completion callback runs once and is
@@ -64,9 +66,9 @@ public class cPVPShop : cTradeShopBase
 	
 	protected override void SetUIShopListItem( UIListItem item, int type, int index )
 	{
-		// Slot info is read by the same index as mLists, so this only lines up while MakeShopInfo
-		// keeps every slot; a slot with no table data shifts the indexes.
-		List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> lshopinfo = GlobalData.Instance.ShopData.PVPShopInfo.slot_list;
+		// Slot info is read by the same index as mLists; MakeShopInfo fills both lists together,
+		// so skipped slots keep them aligned.
+		List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> lshopinfo = mSlotInfos;
 		
 		cTradeShopListBase Comp = item.Target.GetComponent<cTradeShopListBase>();
 		Comp.setData( index, mLists[type][index], lshopinfo[index] );
@@ -93,6 +95,7 @@ public class cPVPShop : cTradeShopBase
 	protected override void MakeShopInfo( int max )
 	{
 		base.MakeShopInfo(max);
+		mSlotInfos.Clear();
 
 		List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> lshopinfo = GlobalData.Instance.ShopData.PVPShopInfo.slot_list;
 		for( int i = 0; i < lshopinfo.Count; ++i )
@@ -100,7 +103,10 @@ public class cPVPShop : cTradeShopBase
 			// Slots with no matching table entry are skipped rather than added as null rows.
 			DataFormTradeShop data = GameData.Instance.mTradeShop.GetbyPVP(lshopinfo[i].slot_no, lshopinfo[i].slot_seq);
 			if( data != null )
+			{
 				mLists[TAB_PVP].Add(data);
+				mSlotInfos.Add(lshopinfo[i]);
+			}
 		}
 	}
 
@@ -110,11 +116,15 @@ public class cPVPShop : cTradeShopBase
 		// change time, not a duration.
 		int remain_left_sec = GlobalData.Instance.ShopData.PVPShopInfo.next_change_left_sec - cTime.ToTimestamp();
 
-		// At or past the change time the shop list is fetched again; the label still shows the
-		// clamped time until the reply rebuilds the screen.
+		// At or past the change time the shop list is fetched again, once per change time; the
+		// label still shows the clamped time until the reply rebuilds the screen.
 		if( remain_left_sec <= 0 )
 		{
-			GetShopInfo();
+			if( mRequestedChangeTime != GlobalData.Instance.ShopData.PVPShopInfo.next_change_left_sec )
+			{
+				mRequestedChangeTime = GlobalData.Instance.ShopData.PVPShopInfo.next_change_left_sec;
+				GetShopInfo();
+			}
 			mRemainTime.text = Util.GetRemainTimeByColon( remain_left_sec );
 		}
 		else
