@@ -647,10 +647,12 @@ public class cPopupEquipInsertJewel : PopupBase
 			break;
 		default:
 			{
+				// IsSelling is cleared only once the queue has been told, so the next sale is not
+				// queued before the failed one ends the queue.
 				if (res.is_global_error)
-				{ next_step_callback.Invoke( 0 ); break; }
+				{ next_step_callback.Invoke( 0 ); IsSelling = false; break; }
 				
-				Popup.ShowUpFader( DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK ).clickOk	= ()=> { next_step_callback.Invoke( 0 ); };
+				Popup.ShowUpFader( DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK ).clickOk	= ()=> { next_step_callback.Invoke( 0 ); IsSelling = false; };
 			}
 			break;
 		}
