@@ -197,8 +197,9 @@ public class cPopupHeroDetailEquip : PopupBase
 			UnityEngine.GameObject prefab		= LocalDefine.GetPopupPrefab("Popup_ProductEquip");
 			UnityEngine.GameObject obj			= NGUITools.AddChild(((UnityEngine.Component)(UICamera.popupEventHandler)).gameObject, prefab);
 			cPopupProductEquip popup			= obj.GetComponent<cPopupProductEquip>();
-			// Uses mMain without a null check; after the no-base enchant setup it may be null.
-			popup.setData(mMain.showHeroDetailEquip);
+			// mMain may be null after the no-base enchant setup; then the callback does nothing.
+			cHeroDetail main					= mMain;
+			popup.setData(() => { if(main != null) main.showHeroDetailEquip(); });
 			TapjoyIntegration.TryShowPlacement(TapjoyPlacementID.EquipMentMakeClick);
 		}
 	}
