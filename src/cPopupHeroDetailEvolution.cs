@@ -109,8 +109,13 @@ public class cPopupHeroDetailEvolution : cPopupHeroDetailBase
 		if ((this == null) || (gameObject == null))
 			return;
 
-		// Rebuilds the panels from the stored arguments, so mMain must already have been set by an
-		// earlier setData.
+		// Rebuilds the panels from the stored arguments; without mMain the popup came from
+		// setData_NoneBase, so that path is replayed instead.
+		if (mMain == null)
+		{
+			setData_NoneBase(mType);
+			return;
+		}
 		setData(mMain, mHero, mType, mHeroEvo, mPlayCallback);
 	}
 }
