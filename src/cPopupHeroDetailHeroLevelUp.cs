@@ -75,7 +75,7 @@ public class cPopupHeroDetailHeroLevelUp : cPopupHeroDetailBase
 	public void SetData_NoneBase()
 	{
 		// Observer 추가.
-		cHeroDetailManager.Instance.HeroUpgrade.AddObserver(mHeroDetailHeroLevelUp);
+		cHeroDetailManager.Instance.HeroLevelUp.AddObserver(mHeroDetailHeroLevelUp);
 		mHeroDetailHeroLevelUp.setData_NoneBase(this);
 	}
 
