@@ -58,6 +58,11 @@ public class cPopupHeroDetailLimitBreakPlay : PopupRootType {
 		makeActor(HeroMat, mHeroMatPos);
 		// The result actor uses the main hero's data and stays hidden until the merge step.
 		makeActor(HeroMain, mHeroResultPos);
+		if(mActor[2] == null)
+		{
+			mActor[2] = mActor[1];
+			mActor[1] = null;
+		}
 		mHeroResultPos.SetActive(false);
 
 		mEffectSuccessLight.SetActive(true);
@@ -85,6 +90,11 @@ public class cPopupHeroDetailLimitBreakPlay : PopupRootType {
 		makeActor(HeroMain, mHeroMainPos);
 		makeActor(HeroMat, mHeroMatPos);
 		makeActor(HeroMain, mHeroResultPos);
+		if(mActor[2] == null)
+		{
+			mActor[2] = mActor[1];
+			mActor[1] = null;
+		}
 		mHeroResultPos.SetActive(false);
 
 		mEffectSuccessLight.SetActive(false);
