@@ -65,7 +65,7 @@ public class cPopupPVPGetEnemyList : PopupBase
 			SetSelectEnemy( 2 );
 		else if( mEnemyList.Count >= 2 )
 			SetSelectEnemy( 1 );
-		else
+		else if( mEnemyList.Count >= 1 )
 			SetSelectEnemy( 0 );
 	}
 
