@@ -109,26 +109,27 @@ public class cPopupProductEquip : PopupBase {
 	private void InitKindTypeSortInfo()
 	{
 		mKindTapSort.Clear();
-		// Every kind starts out marked as crafting-order ascending, which matches menu index 0
-		// chosen in BuildSortMenu.
+		// Only Sword, the list that BuildSortMenu sorted on the weapon tab, starts out marked as
+		// crafting-order ascending; the other kinds start with no sort name so their first tap
+		// sorts them.
 		mKindTapSort.Add(DataFormEquip.EKindType.Sword, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Sabre, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Axe, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Pendulum, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Spear, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Bow, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Fan, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Helmet, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Hat, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Mail, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Dress, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Glove, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Shield, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Shoes, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Ring, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Earring, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Necklace, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
-		mKindTapSort.Add(DataFormEquip.EKindType.Bracelet, new cSortNameAlign(DataString.Get("UI_LABEL_EQUIP_ALIGN_MAKING"), cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Sabre, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Axe, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Pendulum, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Spear, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Bow, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Fan, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Helmet, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Hat, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Mail, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Dress, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Glove, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Shield, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Shoes, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Ring, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Earring, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Necklace, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
+		mKindTapSort.Add(DataFormEquip.EKindType.Bracelet, new cSortNameAlign(string.Empty, cUISortMenu.EAlign.Ascending));
 	}
 
 	private void SetCallback()
@@ -624,10 +625,9 @@ public class cPopupProductEquip : PopupBase {
 				int nTargetNo = (int)json["target_no"];
 				int nTargetInfoNo = (int)json["target_info_no"];
 				int nItemSocketCnt = (int)json["item_socket_cnt"];
-				// extra_additive_nos is the shared INIT_EXTRA_ADDITIVE array itself, not a copy,
-				// so the two writes below change that static default for every later reader as
-				// well as this craft.
-				int[] extra_additive_nos = cEquipInfo.INIT_EXTRA_ADDITIVE;
+				// extra_additive_nos is a copy of the shared INIT_EXTRA_ADDITIVE array, so the two
+				// writes below change only this craft.
+				int[] extra_additive_nos = (int[])cEquipInfo.INIT_EXTRA_ADDITIVE.Clone();
 				if(json.ContainKey("extra_additive_info_no1"))
 					extra_additive_nos[0] = (int)json["extra_additive_info_no1"];
 				if(json.ContainKey("extra_additive_info_no2"))
@@ -657,10 +657,9 @@ public class cPopupProductEquip : PopupBase {
 					break;
 				case 2: // equip
 					DataFormEquip equipInfo = GameData.Instance.mEquip.Get(nTargetInfoNo);
-					// With an unknown equip info no this returns without calling
-					// next_step_callback, while the other paths all call it.
+					// With an unknown equip info no no equip is added, and the queue still advances.
 					if(equipInfo == null)
-						return;
+						break;
 					var equip = new cEquipInfo(nTargetNo, equipInfo, 0, 0, 0, nItemSocketCnt, cEquipInfo.INIT_SOCKET_ITEMS, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, extra_additive_nos);
 
 					userInfo.AddEquip(nTargetNo, nTargetInfoNo, 0, 0, 0, nItemSocketCnt, cEquipInfo.INIT_SOCKET_ITEMS, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, extra_additive_nos);
@@ -938,13 +937,11 @@ public class cPopupProductEquip : PopupBase {
 					return false;
 			}
 
-			// Unlike doProductEquip, materials 2 and 3 are checked even when their info no is 0,
-			// so such a recipe counts as craftable only if GetItemByItemInfoNo(0) returns a stack
-			// holding enough.
-			if(!HasMaterialItem(userInfo.GetItemByItemInfoNo(form.material_2_item_info_no), form.material_2_item_info_no_cnt))
+			// As in doProductEquip, materials 2 and 3 are checked only when their info no is above 0.
+			if(form.material_2_item_info_no > 0 && !HasMaterialItem(userInfo.GetItemByItemInfoNo(form.material_2_item_info_no), form.material_2_item_info_no_cnt))
 				return false;
 
-			if(!HasMaterialItem(userInfo.GetItemByItemInfoNo(form.material_3_item_info_no), form.material_3_item_info_no_cnt))
+			if(form.material_3_item_info_no > 0 && !HasMaterialItem(userInfo.GetItemByItemInfoNo(form.material_3_item_info_no), form.material_3_item_info_no_cnt))
 				return false;
 
 			return true;
