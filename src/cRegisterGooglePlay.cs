@@ -92,6 +92,7 @@ public class cRegisterGooglePlay : MonoBehaviour {
 			
 		if (string.IsNullOrEmpty(deviceId))
 		{
+			ScreenLock.Instance.UnLock();
 			Popup.Show(DataString.Get("CANT_USE_RCMD_CODE_DEVICE") + " CANT_USE_RCMD_CODE_DEVICE", Popup.Type.OK);
 			return;
 		}
@@ -151,7 +152,7 @@ public class cRegisterGooglePlay : MonoBehaviour {
 				{
 					next_step_callback(0);
 				};
-				break;
+				return;
 			}
 			
 			next_step_callback(0);
