@@ -138,7 +138,7 @@ public class cRegisterGooglePlay_New : MonoBehaviour {
 				{
 					next_step_callback(0);
 				};
-				break;
+				return;
 			}
 			
 			next_step_callback(0);
