@@ -18,6 +18,7 @@ public class cRimShaderCTRL : MonoBehaviour
 	public void stopAni()
 	{
 		iTween.Stop(this.gameObject);
+		mbStartAni = false;
 	}
 	
 	/// <summary>
