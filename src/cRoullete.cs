@@ -209,8 +209,8 @@ public class cRoullete : PopupRootType {
 
         mbSoundLoop = true;
         int is_sep_count = 1;
-        // The ten-card popups are created once, hidden, and reused. If either one is missing, the
-        // one for the current type is created, so a single-draw type never builds them.
+        // The ten-card popups are created once, hidden, and reused. Only the one for the current
+        // type is created when it is missing, so a single-draw type never builds them.
         if (mHeroCardTen == null || mEquipCardTen == null)
         {
             switch (mType)
@@ -218,6 +218,7 @@ public class cRoullete : PopupRootType {
                 case _dTYPE_HERO_NORMAL_TEN:
                 case _dTYPE_HERO_SP_TEN:
                     {
+                        if (mHeroCardTen != null) break;
                         GameObject HeroTenPrefab = LocalDefine.GetPopupPrefab("Popup_HeroCardTen");
                         GameObject HerLobjint1 = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, HeroTenPrefab);
                         mHeroCardTen = HerLobjint1.GetComponent<cHeroCardTen>();
@@ -231,6 +232,7 @@ public class cRoullete : PopupRootType {
                     } break;
                 case _dTYPE_EQUIP_RARE_TEN:
                     {
+                        if (mEquipCardTen != null) break;
                         GameObject EquipTenPrefab = LocalDefine.GetPopupPrefab("Popup_WeaponCardTen");
                         GameObject EquipTenLobjint2 = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, EquipTenPrefab);
                         mEquipCardTen = EquipTenLobjint2.GetComponent<cEquipCardTen>();
