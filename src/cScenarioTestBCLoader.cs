@@ -27,9 +27,8 @@ public class cScenarioTestBCLoader : cBattleControllerLoader
 
     public override void AllLoadGameResources()
     {
-        // LoadMap is an iterator, so calling it here without starting a coroutine runs none of its
-        // body.
-        LoadMap();
+        // LoadMap is an iterator, so it is started as a coroutine to run its body.
+        StartCoroutine(LoadMap());
     }
 
     public override IEnumerator LoadMap()
