@@ -12,10 +12,12 @@ public class cSessionManager : MonoBehaviour
 
     int mPingCheckCount = 0;
     float mLastCheckTime;
+    Coroutine mSessionCheckRoutine;
+    Coroutine mKeepAliveRoutine;
 
     void Start()
     {
-        StartCoroutine(_SessionCheck());
+        mSessionCheckRoutine = StartCoroutine(_SessionCheck());
     }
 
     void OnEnable()
@@ -30,12 +32,16 @@ public class cSessionManager : MonoBehaviour
 
     void OnApplicationPause(bool pause)
     {
-        // On resume a new session check starts and the reward poll restarts, so several loops can
-        // run at once.
+        // On resume the session check and the reward poll restart, replacing any loops already
+        // running.
         if (pause == false)
         {
-            StartCoroutine(_SessionCheck());
-            StartCoroutine(_KeepAliveRewardCheck());
+            if (mSessionCheckRoutine != null)
+                StopCoroutine(mSessionCheckRoutine);
+            if (mKeepAliveRoutine != null)
+                StopCoroutine(mKeepAliveRoutine);
+            mSessionCheckRoutine = StartCoroutine(_SessionCheck());
+            mKeepAliveRoutine = StartCoroutine(_KeepAliveRewardCheck());
         }
     }
 
@@ -87,7 +93,7 @@ public class cSessionManager : MonoBehaviour
         }
 
         // Starts the next wait after the answer, so there is always a gap between pings.
-        StartCoroutine(_SessionCheck());
+        mSessionCheckRoutine = StartCoroutine(_SessionCheck());
         next_step_callback(1);
     }
 
