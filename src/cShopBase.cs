@@ -183,6 +183,7 @@ public class cShopBase : PopupBase
 		// The lists are rebuilt from scratch on every call, so removed items disappear after a
 		// refresh.
 		mLists = new List<MetaData.tShopListData>[_dTAB_MAX];
+		mLists[_dTAB_GOTCHA] = new List<MetaData.tShopListData>();
 		List<int> gotcha_list = GetProgressHotTimeShopGroupNo ();
 		foreach (KeyValuePair<int, MetaData.tShopListData> item in GameInfo.Instance.netShopManager.ShopList) {
 			MetaData.tShopListData data = item.Value;
@@ -206,8 +207,8 @@ public class cShopBase : PopupBase
 
                 //가차쪽으로 들어가는것과 집합체 쪽으로 들어가는걸 구분해준다..
                 if (LocalDefine.IsGachaShop (data)) {
-                    // The gacha list is never created in this method, so this line and the Sort
-                    // below expect at least one group 1 item to exist.
+                    // The gacha list is created at the start of this method, so this line and the
+                    // Sort below do not need a group 1 item to exist.
                     mLists[_dTAB_GOTCHA].Insert (0, data);
                 } else {
                     if (mLists [_dTAB_HOTTIME] == null) {
@@ -296,12 +297,6 @@ public class cShopBase : PopupBase
                         totalCount += mLists[state].Count;
                     }
 
-                    // Returning early leaves the scroll view as it was, so rows from the previous
-                    // build stay visible.
-                    if (totalCount <= 0) {
-                        return;
-                    }
-
                     mScrollViews[state].Init(totalCount, (item, index) => {
                         SetUIShopListItemBySpecial(item, state, index);
                     });
@@ -310,9 +305,9 @@ public class cShopBase : PopupBase
 
             default:
                 {
-                    // A tab with no list keeps its previous rows.
+                    // A tab with no list is shown with no rows.
                     if (mLists[state] == null) {
-                        return;
+                        mLists[state] = new List<MetaData.tShopListData>();
                     }
 
                     this.mScrollViews[state].Init(mLists[state].Count, (item, index) => {
