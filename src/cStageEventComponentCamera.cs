@@ -144,6 +144,9 @@ public class cStageEventComponentCamera : cStageEventComponent
 
 	public override void UnLoad()
 	{
-		mList.Clear();
+		if( mList != null )
+		{
+			mList.Clear();
+		}
 	}
 }
