@@ -96,6 +96,8 @@ public class cStageEventManager : cSubject
 		mStageEventList = stage_event_data.ToList(stage_event_no);
 
 		LoadPlayer();
+
+		mCurrentStageEventNo = stage_event_no;
 	}
 
 	// 1ウェーブのみ読み込み
