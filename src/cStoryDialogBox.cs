@@ -270,14 +270,16 @@ public class cStoryDialogBox : MonoBehaviour {
         yield return StartCoroutine(LocalDefine.ieWaitFrameDrop());
         cFader.FadeInImmediate();
         cFader.restoreColor();
+        float interval = mAutoNextCheckInterval;
         initAutoNext(false);
+        mAutoNextCheckInterval = interval;
     }
 
     //대사 이펙트
     private IEnumerator NarrationEvent()
     {
         yield return StartCoroutine(LocalDefine.ieWaitFrameDrop());
-        yield return StartCoroutine(SetNarrationEvent());
+        yield return StartCoroutine("SetNarrationEvent");
     }
 
     //대사창 처리
@@ -459,6 +461,8 @@ public class cStoryDialogBox : MonoBehaviour {
         mSprEmoticon.gameObject.SetActive(true);
 
         mActorHeadTransform = LocalDefine.FindChildWithName(actor.transform, "Bip01 HeadNub");
+        if (mActorHeadTransform == null)
+            mActorHeadTransform = actor.transform;
         updateEmoticon();
         mSprEmoticon.spriteName = a.Form.emoticon_type;
 
@@ -495,6 +499,7 @@ public class cStoryDialogBox : MonoBehaviour {
                 cFader.FadeOut(narration_data.Form.event_value, false);
                 yield return new WaitForSeconds(narration_data.Form.event_value);
                 
+                FillText();
                 doNext();
                 break;
             case _dEVENT_WHITE_IN:
@@ -511,6 +516,7 @@ public class cStoryDialogBox : MonoBehaviour {
                 yield return new WaitForSeconds(narration_data.Form.event_value);
                 cFader.restoreColor();
                 
+                FillText();
                 doNext();
                 break;
             case _dEVENT_RED_ALERT:
@@ -539,6 +545,7 @@ public class cStoryDialogBox : MonoBehaviour {
                 yield return new WaitForSeconds(cFader.FadeOut(1f, false));
                 yield return new WaitForSeconds(narration_data.Form.event_wait_time);
 
+                FillText();
                 doNext();
                 break;
         }
@@ -817,6 +824,11 @@ public class cStoryDialogBox : MonoBehaviour {
     //강제로 창을 닫아버림
     private void forceClose()
     {
+        if (mIsStartDelayWait)
+        {
+            mIsStartDelayWait = false;
+            ScreenLock.Instance.UnLock();
+        }
         cBattleView battleview = cBattleView.ViewInstance;
         if (battleview != null)
         {
@@ -987,6 +999,7 @@ public class cStoryDialogBox : MonoBehaviour {
         //2. 대사 갱신
         //2.1. flag
         isEndLongTextParse = isEndShortTextParse = false;
+        mStartLongTextParse = mStartShortTextParse = false;
         mbAlert = false;
         mIsShake = false;
         SetDisplayData(CurrentStoryData);
@@ -1259,6 +1272,7 @@ public class cStoryDialogBox : MonoBehaviour {
         // The previous entry's narration event is stopped before the next entry starts, so an
         // endless red alert or a pending auto-advance cannot carry over.
         this.StopCoroutine("NarrationEvent");
+        this.StopCoroutine("SetNarrationEvent");
 
         // Taps are ignored and the screen is locked during the start delay. start_delay is in
         // milliseconds.
@@ -1484,6 +1498,7 @@ public class cStoryDialogBox : MonoBehaviour {
         if(data.Form.effect_name == "NULL" || data.Form.effect_name == null || data.Form.effect_name == string.Empty
         || data.Form.effect_name == "0")
         {
+            mEffectName = string.Empty;
             if (mEffectObj != null)
             {
                 Destroy(mEffectObj);
