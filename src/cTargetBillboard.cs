@@ -15,8 +15,9 @@ public class cTargetBillboard : MonoBehaviour
 			transform.localRotation = Quaternion.identity;
 			return;
 		}
-		// Any Target at all gives a fixed local 180° turn, and none gives the identity rotation;
-		// the Target's position is never used.
-		transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+		// Face the Target, then turn 180° about local Y so the front side shows toward it;
+		// no Target gives the identity rotation.
+		transform.LookAt(Target);
+		transform.Rotate(0f, 180f, 0f);
 	}
 }
