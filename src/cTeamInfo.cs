@@ -253,6 +253,9 @@ public class cTeamInfo {
 		mSPGlobalCooltimeParam = new cSPGlobalCooltime(this, 0.0f);	// SP 쿨타임 초기화
 		mCommandCooltimeParam = new cCommandCooltime(this, 0.0f);	// 명령 쿨타임 초기화
 
+		if(mTeamSkillManager != null)
+			RemoveObserver(mTeamSkillManager);		// 이전 팀 스킬 매니저 옵저버 해제
+
 		// The manager picks its opponent team from IsUserTeam at this moment. The core's UserTeam
 		// must therefore already refer to this team on the user side.
 		mTeamSkillManager = new cTeamSkillManager(this);		// 팀 스킬 매니저 초기화
