@@ -162,11 +162,15 @@ public class cTermsNew : PopupBase
 		// Briefly shows the agree-all visual, hidden again after 0.3 seconds.
 		mAgreeAllObject.SetActive (true);
 		Invoke ("releaseAgreeAll", 0.3f);
-		// Sets the toggles directly, so the per-toggle prefs writes in doAgree2/doAgree3 do not
-		// run here.
+		// Sets the toggles directly, so the push and SMS prefs written in doAgree2/doAgree3 are
+		// written here as well.
 		setToggle (0, true);
 		setToggle (1, true);
 		setToggle (2, true);
+
+		cGameOption.mbPushOn = true;
+		cCustomPrefs.SetInt(PlayerPrefsString.GetPushRecvYN(), 1, false);
+		cCustomPrefs.SetInt(PlayerPrefsString.GetSMSRecvYN(), 1, false);
 
 		SetAgreeDatePUSH (true);
 		SetAgreeDateSMS (true);
