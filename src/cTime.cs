@@ -78,7 +78,7 @@ public class cTime
         ret += new TimeSpan(0, 0, 0, timestamp);
         ret += new TimeSpan(0, 9, 0, 0);
         DateTime mid_night = new DateTime(ret.Year, ret.Month, ret.Day, 0, 0, 0, DateTimeKind.Utc);
-        return mid_night;
+        return ToDateTimeByRevertNationTime(mid_night);
     }
 
     /// <summary>
