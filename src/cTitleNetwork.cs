@@ -1427,7 +1427,7 @@ public class cTitleNetwork : MonoBehaviour {
         Protocol.GetCommandList(new tNetworkReceiver(this, this.ResultGetCommandList, cNetworkManager.ERetryType.ForceRetry));
     }
     /// <summary>
-    /// Unlocks the screen before the status is checked. A non-global error calls neither callback.
+    /// Unlocks the screen before the status is checked. A non-global error fails after a popup.
     /// </summary>
     private void ResultGetCommandList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
@@ -1482,6 +1482,15 @@ public class cTitleNetwork : MonoBehaviour {
                 if (res.is_global_error)
                 {
                     next_step_callback(0);
+                }
+                else
+                {
+                    Popup _popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"),
+                        DataString.GetNetErrMsg(res), Popup.Type.OK);
+                    _popup.clickOk = delegate
+                    {
+                        next_step_callback(0);
+                    };
                 }
                 break;
         }
