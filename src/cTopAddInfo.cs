@@ -540,6 +540,11 @@ public class cTopAddInfo : MonoBehaviour {
 
                                 // If the shop entry was missing, net_shop_info is null at this
                                 // point.
+                                if ( net_shop_info == null )
+                                {
+                                    return;
+                                }
+
                                 cGuildStruggleManager.Instance.FuncQuery.QueryGuildStruggleBuyBattlePoint( net_shop_info.product_code, 
                                     ( cGuildStruggleQuery.EResult result ) =>
                                     {
