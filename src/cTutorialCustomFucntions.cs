@@ -46,7 +46,7 @@ public class cTutorialCustomFucntions
 		if (cTutorialManager.Instance.IsCompleteTutorialSingle(708) == false || cTutorialManager.Instance.IsCompleteTutorialSingle(1006) == false || cTutorialManager.Instance.IsCompleteTutorialSingle(906) == false)
 		{
 			if (s1.hero_no == -999)
-				return -1;
+				return (s2.hero_no == -999) ? 0 : -1;
 
 			if (s2.hero_no == -999)
 				return 1;
@@ -62,7 +62,7 @@ public class cTutorialCustomFucntions
 	{
 		// 강력한 아이템 항상 제일 상단에 표시
 		if (e1.mEquipNo == -999)
-			return -1;
+			return (e2.mEquipNo == -999) ? 0 : -1;
 
 		if (e2.mEquipNo == -999)
 			return 1;
