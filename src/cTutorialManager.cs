@@ -696,7 +696,7 @@ public class cTutorialManager : MonoBehaviour
 
     private bool CheckGetStar(int star)
     {
-        return GlobalData.Instance.UserInfo.mStar > -star;
+        return GlobalData.Instance.UserInfo.mStar >= star;
     }
 
     private bool CheckTutorialClear(int tutorial_no)
