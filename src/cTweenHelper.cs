@@ -54,12 +54,12 @@ public class cTweenHelper : MonoBehaviour
 			mTweener[i].ResetToBeginning();
 			mTweener[i].PlayForward();
 			
-			// finish_time is not used afterwards, so the loop restarts after EndDelay no matter
-			// how long the tweens run.
+			// finish_time holds the longest tween, so the loop restarts only after the tweens
+			// have finished and EndDelay has passed.
 			finish_time = Mathf.Max(finish_time, mTweener[i].duration + mTweener[i].delay);
 		}
 		
-		yield return new WaitForSeconds(EndDelay);
+		yield return new WaitForSeconds(finish_time + EndDelay);
 		
 		// A new coroutine restarts the cycle, so the tweens repeat for as long as the object stays
 		// enabled.
