@@ -854,8 +854,8 @@ public class cUIBattleMain : MonoBehaviour, IObserver
                 View.BattleController.AddObserver(this);
             }
 
-			// View.BattleController is used here without the null check made just above.
-			if (View.BattleController.Core != null)
+			// View.BattleController is checked again here before its core is read.
+			if (View.BattleController != null && View.BattleController.Core != null)
 			{
 				View.BattleController.Core.AddObserver (this);
 			}
@@ -1393,13 +1393,13 @@ public class cUIBattleMain : MonoBehaviour, IObserver
 
     void InitTutorialBattleRaid()
     {
-        // The loop looks for any non-null enemy but then passes enemy_hero[0], not enemy_hero[i].
+        // The loop passes the first non-null enemy to the boss panel.
         List<cHeroInfo> enemy_hero = View.BattleController.Core.EnemyTeam.GetHeroList();
         for (int i = 0; i < enemy_hero.Count; i++)
         {
             if (enemy_hero[i] != null)
             {
-                RaidBossInfo.InitTutorialRaid(enemy_hero[0]);
+                RaidBossInfo.InitTutorialRaid(enemy_hero[i]);
                 break;
             }
         }
