@@ -130,7 +130,7 @@ public class cUIChoiceCouponCharacter : PopupRootType
 			if ( is_first && index == 0)
 				list_item.OnTouchItem();
 			
-			if (mSelectHero != null)
+			if (mSelectHero != null && list_item.HeroInfo != null)
 			{
 					// Compares by heroInfoNo because each list item makes its own cHeroInfo.
 					bool is_active = mSelectHero.hero_data.heroInfoNo == list_item.HeroInfo.hero_data.heroInfoNo;
