@@ -107,9 +107,8 @@ public class cUICommonEquipItemInfo : PopupBase
 		mGrade.MakePixelPerfect();
 
 		mName.text = mEquip.getUIName();
-		// Description is overwritten with the name here, replacing the simple description set by
-		// the caller.
-		mDesc.text = mEquip.getUIName();
+		// Description shows the simple description, matching what the caller set.
+		mDesc.text = mEquip.getSimpleDesc();
 		mEnchant.text = mEquip.getEnchantString();
 
 		string desc;
