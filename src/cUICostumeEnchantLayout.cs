@@ -863,7 +863,10 @@ public class cUICostumeEnchantLayout : MonoBehaviour, IObserver
 		// are played.
 		int pre_enchant_cnt = enchant_cnt;
 		if (costume_data != null)
+		{
 			pre_enchant_cnt = costume_data.enchant_cnt;
+			costume_data.enchant_cnt = enchant_cnt;
+		}
 		
 		if (use_gold > 0)
 		{
@@ -1105,10 +1108,10 @@ public class cUICostumeEnchantLayout : MonoBehaviour, IObserver
 			BoxCollider col = mActor.gameObject.AddComponent<BoxCollider>();
 			col.center = new Vector3(0f, 1.0f, 0f);
 			col.size = new Vector3(1f, 1.6f, 1f);
+			
+			// Victory is called only when MakeActor returns an actor.
+			mActor.Victory(false);
 		}
-		
-		// Victory is called even when MakeActor returns null.
-		mActor.Victory(false);
 	}
 
 	public void removeActor()
