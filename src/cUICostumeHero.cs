@@ -152,6 +152,10 @@ public class cUICostumeHero : PopupRootType {
 					CostumeVisible.value = !costumeDataByUser.is_visible;
 				}
 			}
+			else {
+				WearButton.SetActive(false);
+				WearingButton.SetActive(false);
+			}
 			
 			LeftSelect.SetActive(true);
 			// Left is always shown on an outfit because stepping left from index 0 reaches the
