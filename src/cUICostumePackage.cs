@@ -52,8 +52,8 @@ public class cUICostumePackage : PopupRootType
         mCostumePackageData = costume_package_data;
         mCostumePackageItemList = GameData.Instance.mCostumePackageItem.ToListByCostumePackageInfoNo(costume_package_data.costume_package_info_no);
 
-        // With an empty package the selection stays null, and BuildCostumeStatus and the list
-        // setup dereference it without a check.
+        // With an empty package the selection stays null, so BuildCostumeStatus and MakeActor
+        // check it before use.
         if (mCostumePackageItemList.Count > 0)
         {
             SetSelectPackageItemInfoNo(mCostumePackageItemList[0]);
@@ -114,6 +114,10 @@ public class cUICostumePackage : PopupRootType
     /// </summary>
     void BuildCostumeStatus()
     {
+        if (mSelectPackageItem == null)
+        {
+            return;
+        }
         DataFormCostume costume = GameData.Instance.mCostume.Get(mSelectPackageItem.costume_info_no);
         if (costume == null)
         {
