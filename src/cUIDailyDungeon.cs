@@ -227,8 +227,8 @@ public class cUIDailyDungeon : cUIStageInfoBase
 
 	/// <summary>
 	/// Two passes: first by item_type_no descending (heroes 3, then equipment 2, then items 1),
-	/// then items by itemType descending. List.Sort is not stable, so the second pass returning 0
-	/// can reorder what the first pass sorted.
+	/// then items by itemType descending. The second pass also compares item_type_no, so it keeps
+	/// the type order on its own.
 	/// </summary>
 	private void SortRewardItems()
 	{
@@ -243,6 +243,9 @@ public class cUIDailyDungeon : cUIStageInfoBase
 
 		mStageRewards.Sort((s1, s2) =>
 		{
+			if(s1.form.item_type_no != s2.form.item_type_no)
+				return s1.form.item_type_no > s2.form.item_type_no ? -1 : 1;
+
 			if(s1.form.item_type_no == 1)
 			{
 				DataFormItem item1 = GameData.Instance.mItems.Get(s1.form.item_info_no);
@@ -270,6 +273,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
 		{
 			DataFormItem item_form = GameData.Instance.mItems.Get(in_form.item_info_no);
 
+			if(item_form != null)
 			switch(item_form.itemType)
 			{
 			case 9:
@@ -819,10 +823,10 @@ public class cUIDailyDungeon : cUIStageInfoBase
 		mLblRewardItemTooltip.text = reward_item.getRewardNameAndDesc();
 		
 		mShowTime = 0f;
-		mShowToolTipState = 1;
+		mShowToolTipState = 0;
 		mScrollViewRewardItemsRatio = mRewardItemScrollView.ScrollRatio;
 
-		mRewardItemTooltipObject.SetActive(false);
+		mRewardItemTooltipObject.SetActive(true);
 	}
 
 	public override void HideTooltip()
