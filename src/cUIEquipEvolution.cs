@@ -23,8 +23,8 @@ public class cUIEquipEvolution : PopupBase
 	
 	private	void	MakeScrollView()
 	{
-		// One extra row past the recipes shows the last result; 3 recipes give 4 rows.
-		int	count	=	mEquipEvoList.Count	+	1;
+		// One extra row past the recipes shows the last result; 3 recipes give 4 rows, none give none.
+		int	count	=	mEquipEvoList.Count	>	0	?	mEquipEvoList.Count	+	1	:	0;
 		
 		ScrollView.Init( count, ( UIListItem item, int index )=>{
 			cUIEquipEvolutionListItem	itembox	=	item.Target.GetComponent<cUIEquipEvolutionListItem>();
@@ -36,7 +36,7 @@ public class cUIEquipEvolution : PopupBase
 			else
 			{
 				// The extra row reuses the last recipe and shows its reward; an empty recipe list
-				// would make this index -1.
+				// builds no rows, so it is never reached then.
 				itembox.SetDataByLastEquip(mEquipEvoList[mEquipEvoList.Count - 1]);
 			}
 		});		
