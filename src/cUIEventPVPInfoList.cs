@@ -88,6 +88,7 @@ public class cUIEventPVPInfoList : PopupBase
 
     void EmptyUI()
     {
+        SetCurrentData(null);
         // ShowRankButton is left as it is, so a rank button from an earlier selection can stay
         // visible.
         JoinButton.SetActive(false);
