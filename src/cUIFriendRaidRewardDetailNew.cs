@@ -189,8 +189,7 @@ public class cUIFriendRaidRewardDetailNew : PopupBase
 	}
 	
 	/// <summary>
-	/// Tab handlers pass the tier's own threshold, so that tier and every lower one become
-	/// selected.
+	/// Tab handlers pass the tier's own threshold, so only that tier becomes selected.
 	/// </summary>
 	private void OnBossLevel1()
 	{
@@ -211,15 +210,21 @@ public class cUIFriendRaidRewardDetailNew : PopupBase
 	}
 	
 	/// <summary>
-	/// Marks each tier whose threshold is at or below the level. Several Select objects can be
-	/// active at once.
+	/// Marks only the highest tier whose threshold the level reaches, falling back to tier 0 like
+	/// the tab check. One Select object is active at a time.
 	/// </summary>
 	private void SelectScrollObject(int boss_level) 
 	{
 		if(mBossBattleInfo == null) return;
 		
+		var select_id = 0;
 		for(int i = 0; i < 3; ++i) {
-			Select[i].SetActive(boss_level >= mBossBattleInfo.ranking_reward_boss_level[i]);
+			if(boss_level >= mBossBattleInfo.ranking_reward_boss_level[i]) {
+				select_id = i;
+			}
+		}
+		for(int i = 0; i < 3; ++i) {
+			Select[i].SetActive(i == select_id);
 		}
 	}
 }
