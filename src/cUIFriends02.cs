@@ -39,22 +39,21 @@ public class cUIFriends02 : MonoBehaviour {
 		int count = friends.Count;
 		cFriendInfo fi;
 		
-		// These are declared outside the loop and never reset, so an entry missing a key inherits
-		// the value from the previous entry rather than the default.
-		int user_no = 0;
-		string nick_name = string.Empty;
-		string thumbnail = string.Empty;
-		int hero_no = 0;
-		int hero_info_no = 0;
-		int level = 1;
-		int last_connect = 0;
-		int leader_mercenary_no = 0; // 용병 번호는 같은게 존재 할수 있으므로 적절하지 않다..
-		int leader_mercenary_info_no = 0;
-		int leader_mercenary_exp = 0;
-		int costume_info_no = 0;
-
 		for(int i=0;i<count;i++){
 			fi = new cFriendInfo();
+
+			// These are declared inside the loop, so an entry missing a key gets the default.
+			int user_no = 0;
+			string nick_name = string.Empty;
+			string thumbnail = string.Empty;
+			int hero_no = 0;
+			int hero_info_no = 0;
+			int level = 1;
+			int last_connect = 0;
+			int leader_mercenary_no = 0; // 용병 번호는 같은게 존재 할수 있으므로 적절하지 않다..
+			int leader_mercenary_info_no = 0;
+			int leader_mercenary_exp = 0;
+			int costume_info_no = 0;
 
 			if(friends[i].ContainKey("user_no")){
 				user_no = (int) friends[i]["user_no"];
@@ -98,8 +97,7 @@ public class cUIFriends02 : MonoBehaviour {
 				costume_info_no = (int) friends[i]["leader_costume_info_no"];
 			}
 			
-			// Entries without a user number or hero number are dropped; with the carried-over
-			// values this only triggers while no earlier entry supplied them.
+			// Entries without a user number or hero number are dropped.
 			if(user_no == 0 || hero_no == 0){
 				continue;
 			}
@@ -213,9 +211,12 @@ public class cUIFriends02 : MonoBehaviour {
 		}
 		else if (res.is_global_error)
 		{
-			// A non-200 status that is not a global error calls neither step, unlike the lobby
-			// version which continues with 1.
 			next_step_callback(0);
+		}
+		else
+		{
+			// A non-200 status that is not a global error continues with 1, like the lobby version.
+			next_step_callback(1);
 		}
 	}
 
@@ -458,8 +459,8 @@ public class cUIFriends02 : MonoBehaviour {
 	}
 	
 	void initScrollViewFriends(){
-		// An empty list skips Init, so the scroll view keeps its previous rows.
-		if(mListFriends.Count > 0){
+		// An empty or not yet loaded list skips Init, so the scroll view keeps its previous rows.
+		if(mListFriends != null && mListFriends.Count > 0){
 			mScrollViewFriends.Init(mListFriends.Count, (item,index)=>{
 				cUILobbyFriendsListItem2_2 script = item.Target.GetComponent<cUILobbyFriendsListItem2_2>();
 				if(script != null){
