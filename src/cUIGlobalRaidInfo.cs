@@ -294,6 +294,7 @@ public class cUIGlobalRaidInfo : MonoBehaviour
 		{
 			DataFormItem item = GameData.Instance.mItems.Get(form.item_info_no);
 			SelectedWeaponIcon.spriteName = item.icon;
+			SelectedWeaponIcon.gameObject.SetActive(true);
 		}
 	}
 
