@@ -127,8 +127,9 @@ public class cUIGuildInfo : MonoBehaviour
 		// full and nothing is sent.
 		cCustomPrefs.SetInt(PlayerPrefsString.GetGuildJoinActionTime(), cTime.Now_Unix);
 		GuildInfo guild_info = GlobalData.Instance.GuildDataInfo.CurrentGuildDetailInfo;
-		// A full guild, e.g. 30/30 members, is refused locally without contacting the server.
-		if (guild_info.member_cnt >= guild_info.max_member_cnt)
+		// A full guild, e.g. 30/30 members, is refused locally without contacting the server;
+		// a request already sent to it can still be cancelled below.
+		if (guild_info.member_cnt >= guild_info.max_member_cnt && Util.IsContainJoinRequestGuildList(guild_info.guild_no) == false)
 		{
 			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_GUILD_JOIN_IMPOSSIBLE_MAX_MEMBER"));
 			return;
