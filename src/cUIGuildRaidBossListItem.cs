@@ -443,7 +443,7 @@ public class cUIGuildRaidBossListItem : cUIScrollListBase {
             {
                 return true;
             }
-            else if (current_time.Minute > 5)
+            else if (current_time.Hour == 1 && current_time.Minute > 5)
             {
                 return true;
             }
