@@ -81,7 +81,7 @@ public class cUIGuildRaidLobby : MonoBehaviour
         HPBar.value = cRaidBossListBase.GetBossHpPer(info.boss_hp, info.boss_max_hp);
 
         // With no weapon chosen the icon is hidden; it is never shown again here, only
-        // SelectCallback sets its sprite.
+        // SelectCallback sets its sprite and shows it.
         if (GlobalData.Instance.GuildDataInfo.SelectedWeapon == null)
         {
             SelectedWeaponIcon.gameObject.SetActive(false);
@@ -273,6 +273,7 @@ public class cUIGuildRaidLobby : MonoBehaviour
         {
             DataFormItem data = GameData.Instance.mItems.Get(form.item_info_no);
             SelectedWeaponIcon.spriteName = data.icon;
+            SelectedWeaponIcon.gameObject.SetActive(true);
         }
     }
 
