@@ -222,6 +222,8 @@ public class cUIGuildRanking : PopupBase
 				this.mHourNoti.SetActive(false);
 				this.mThisWeek_Guild_ScrollView.gameObject.SetActive(false);
 				this.mThisWeek_Member_ScrollView.gameObject.SetActive(true);
+				this.LayerAni.enabled = false;
+				this.LayerAni.Stop();
 				ScreenLock.Instance.LockNetwork();
 				Protocol.OnFinish = delegate(bool is_success)
 				{
