@@ -366,7 +366,7 @@ public class cUIGuildStruggleCityInfo : PopupBase
 		{
 			DataFormItem item = GameData.Instance.mItems.Get(gachaList[i].target_no);
 			DataFormRewardItemInfo rewardInfo = new DataFormRewardItemInfo();
-			rewardInfo.item_info_no = item.itemInfoNo;
+			rewardInfo.item_info_no = item != null ? item.itemInfoNo : gachaList[i].target_no;
 			rewardInfo.item_type_no = gachaList[i].janggumai_target_type;
 			rewardInfo.item_cnt = gachaList[i].amount;
 			rewardList.Add(rewardInfo);
