@@ -26,6 +26,7 @@ public class cUIGuildStruggleRankingRewardListItem : cUIScrollListBase
 	public void SetRewardInfo(cUIGuildStruggleRankingReward.tTempRewardData reward_data)
 	{
 		Rank.text = reward_data.rank.ToString();
+		func_OnClick = null;
 
 		HeroParent.SetActive(false);
 		EquipParent.SetActive(false);
