@@ -95,7 +95,7 @@ public class cUIGuildStruggleTeamLobby : PopupBase
 
 	void OnStartButton()
 	{
-		if (cGuildStruggleManager.Instance.MyAttackParty.hero_list.Count <= 0)
+		if (cGuildStruggleManager.Instance.MyAttackParty.hero_list == null || cGuildStruggleManager.Instance.MyAttackParty.hero_list.Count <= 0)
 		{
 			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_NEED_TEAM"));
 			return;
