@@ -98,8 +98,8 @@ public class cUIGuildWarGuildUserRankListItem : cUIScrollListBase
 		JsonData json = res.ResultJson;
 		if (json == null)
 		{
-			// A null body returns without calling next_step_callback, so the queue is not advanced
-			// and OnFinish may not run.
+			// A null body advances the queue as a failure, so OnFinish runs without showing the visit.
+			next_step_callback(0);
 			return;
 		}
 
