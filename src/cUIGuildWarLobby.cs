@@ -260,6 +260,7 @@ public class cUIGuildWarLobby : MonoBehaviour {
                 SelectedWeaponIcon.gameObject.SetActive(false);
             } else {
                 var data = GameData.Instance.mItems.Get(form.item_info_no);
+                SelectedWeaponIcon.gameObject.SetActive(true);
                 SelectedWeaponIcon.spriteName = data.icon;
             }
         };
