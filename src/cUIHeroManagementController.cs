@@ -2540,6 +2540,9 @@ public class cUIHeroManagementController : MonoBehaviour
                 {
                     cUIHeroManagementController.tHeroManagementResultData _temp_result = result[cUIHeroManagementController.tHeroManagementGroupData.EType.Social];
                     leader_hero_no = _temp_result.group_data[0].leader_hero_no;
+                    leader_hero = GlobalData.Instance.UserInfo.GetHero(leader_hero_no);
+                    if(leader_hero != null)
+                        leader_hero_info_no = leader_hero.hero_info_no;
                 }
 
                 // 서버와 통신이 유발되야한다면 서버와 통신한다.
