@@ -15,6 +15,8 @@ public class cUIMileageShop : cTradeShopBase {
 	const int _dTAB_MAX = 1;
 
 	float mNextUpdateTime = 0;
+	int mRequestedChangeTime = -1;
+	List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> mSlotInfos = new List<cShopData.cTradeShopInfo.cTradeShopSlotInfo>();
 
 	/// <summary>
 	/// Called again with null after a purchase or restock to rebuild the whole screen; the load
@@ -70,10 +72,10 @@ public class cUIMileageShop : cTradeShopBase {
 	// Shop 관련
 	protected override void SetUIShopListItem(UIListItem item, int type, int index)
 	{
-		List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> tItemList = GlobalData.Instance.ShopData.MileageShopInfo.slot_list;
+		List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> tItemList = mSlotInfos;
 		cTradeShopListBase tList = item.Target.GetComponent<cTradeShopListBase>();
-		// Row index must match between mLists and slot_list; MakeShopInfo skips slots with no
-		// form, which can shift them apart.
+		// Row index must match between mLists and mSlotInfos; MakeShopInfo fills both together,
+		// so skipped slots keep them aligned.
 		tList.setData(index, mLists[type][index], tItemList[index]);
 		tList.OnBuyComplete = delegate() {
 			setData(null);
@@ -93,6 +95,7 @@ public class cUIMileageShop : cTradeShopBase {
 	protected override void MakeShopInfo(int max)
 	{
 		base.MakeShopInfo(max);
+		mSlotInfos.Clear();
 
 		List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> tItemList = GlobalData.Instance.ShopData.MileageShopInfo.slot_list;
 
@@ -102,6 +105,7 @@ public class cUIMileageShop : cTradeShopBase {
 			if(slot_form != null)
 			{
 				mLists[_dTAB_MILEAGE].Add(slot_form);
+				mSlotInfos.Add(tItemList[i]);
 			}
 		}
 	}
@@ -115,7 +119,12 @@ public class cUIMileageShop : cTradeShopBase {
 		if(remain_time <= 0)
 		{
 			// 시간리셋이 되면 호출해준다.
-			GetShopInfo();
+			// Only once per change time, so the rebuild after the reply does not ask again.
+			if(mRequestedChangeTime != GlobalData.Instance.ShopData.MileageShopInfo.next_change_left_sec)
+			{
+				mRequestedChangeTime = GlobalData.Instance.ShopData.MileageShopInfo.next_change_left_sec;
+				GetShopInfo();
+			}
 			mRemainTime.text = Util.GetRemainTimeByColon(remain_time);
 		}
 		else
