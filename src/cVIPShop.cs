@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -16,6 +17,8 @@ public class cVIPShop : cTradeShopBase
     public UILabel mRemainTime = null;
 
     float mNextUpdateTime = 0.0f;
+    int mRequestedChangeTime = -1;
+    List<cShopData.cTradeShopInfo.cTradeShopSlotInfo> mSlotInfos = new List<cShopData.cTradeShopInfo.cTradeShopSlotInfo>();
 
     cShopData.cTradeShopInfo mVIPShopData = null;
     /// <summary>
@@ -64,12 +67,12 @@ public class cVIPShop : cTradeShopBase
     }
 
     /// <summary>
-    /// Entries are matched to slots by index, so the form list and slot_list must stay in the same
-    /// order and length.
+    /// Entries are matched to slots by index; MakeShopInfo fills the form list and mSlotInfos
+    /// together, so skipped slots keep them aligned.
     /// </summary>
     protected override void SetUIShopListItem(UIListItem item, int type, int index)
     {
-        var slot_list = mVIPShopData.slot_list;
+        var slot_list = mSlotInfos;
 
         cTradeShopListBase list = item.Target.GetComponent<cTradeShopListBase>();
         list.setData(index, mLists[type][index], slot_list[index]);
@@ -96,17 +99,18 @@ public class cVIPShop : cTradeShopBase
     protected override void MakeShopInfo(int max)
     {
         base.MakeShopInfo(max);
+        mSlotInfos.Clear();
 
         var slot_list = mVIPShopData.slot_list;
 
         for (int i = 0; i < slot_list.Count; i++)
         {
-            // Slots with no matching form are skipped, which can leave the form list shorter than
-            // slot_list.
+            // Slots with no matching form are skipped in both lists.
             DataFormTradeShop form = GameData.Instance.mTradeShop.GetbyVIP(slot_list[i].slot_no, slot_list[i].slot_seq);
             if (null != form)
             {
                 mLists[_dTAB_VIP].Add(form);
+                mSlotInfos.Add(slot_list[i]);
             }
         }
     }
@@ -121,7 +125,12 @@ public class cVIPShop : cTradeShopBase
         // shows the zero or negative value until the reload rebuilds it.
         if (next_change_left_sec <= 0)
         {
-            GetShopInfo();
+            // Only once per change time, so the rebuild after the reply does not ask again.
+            if (mRequestedChangeTime != mVIPShopData.next_change_left_sec)
+            {
+                mRequestedChangeTime = mVIPShopData.next_change_left_sec;
+                GetShopInfo();
+            }
             mRemainTime.text = Util.GetRemainTimeByColon(next_change_left_sec);
         }
         else
