@@ -385,11 +385,10 @@ public class cUINormalShop : PopupBase
 		// Seconds left before restock: the stored value is compared against the current timestamp,
 		// so it works as an absolute restock time.
 		int refresh_time = GlobalData.Instance.ShopData.PVPShopInfo.next_change_left_sec - cTime.ToTimestamp();
-		// At or below zero the shop is reloaded. This check runs every half second from Update, so
-		// a new request goes out each tick until the response moves the restock time forward.
+		// At or below zero the shop is reloaded, once per restock time (see GetShopInfo).
 		if (refresh_time <= 0)
 		{
-			GetShopInfo(cShopData.ShopType.PVP_SHOP);
+			GetShopInfo(cShopData.ShopType.PVP_SHOP, GlobalData.Instance.ShopData.PVPShopInfo.next_change_left_sec);
 			PVPShopRefreshTime.text = Util.GetRemainTimeByColon(refresh_time);
 		}
 		else
@@ -403,7 +402,7 @@ public class cUINormalShop : PopupBase
 		int refresh_time = GlobalData.Instance.ShopData.GuildShopInfo.next_change_left_sec - cTime.ToTimestamp();
 		if (refresh_time <= 0)
 		{
-			GetShopInfo(cShopData.ShopType.GUILD_SHOP);
+			GetShopInfo(cShopData.ShopType.GUILD_SHOP, GlobalData.Instance.ShopData.GuildShopInfo.next_change_left_sec);
 			GuildShopRefreshTime.text = Util.GetRemainTimeByColon(refresh_time);
 		}
 		else
@@ -417,7 +416,7 @@ public class cUINormalShop : PopupBase
 		int refresh_time = GlobalData.Instance.ShopData.ChallengeShopInfo.next_change_left_sec - cTime.ToTimestamp();
 		if (refresh_time <= 0)
 		{
-			GetShopInfo(cShopData.ShopType.CHALLENGE_SHOP);
+			GetShopInfo(cShopData.ShopType.CHALLENGE_SHOP, GlobalData.Instance.ShopData.ChallengeShopInfo.next_change_left_sec);
 			ChallengeShopRefreshTime.text = Util.GetRemainTimeByColon(refresh_time);
 		}
 		else
@@ -431,7 +430,7 @@ public class cUINormalShop : PopupBase
 		int refresh_time = GlobalData.Instance.ShopData.OksaeShopInfo.next_change_left_sec - cTime.ToTimestamp();
 		if (refresh_time <= 0)
 		{
-			GetShopInfo(cShopData.ShopType.OKSAE_SHOP);
+			GetShopInfo(cShopData.ShopType.OKSAE_SHOP, GlobalData.Instance.ShopData.OksaeShopInfo.next_change_left_sec);
 			OksaeShopRefreshTime.text = Util.GetRemainTimeByColon(refresh_time);
 		}
 		else
@@ -440,11 +439,18 @@ public class cUINormalShop : PopupBase
 		}
 	}
 
+	private Dictionary<cShopData.ShopType, int> mRequestedChangeTime = new Dictionary<cShopData.ShopType, int>();
 	/// <summary>
 	/// Locks the screen for the request; only a successful reply rebuilds the lists.
 	/// </summary>
-	private void GetShopInfo(cShopData.ShopType shop_type)
+	private void GetShopInfo(cShopData.ShopType shop_type, int change_time)
 	{
+		// Asked once per restock time, so the ticks and rebuilds before the reply do not ask again.
+		int requested_time;
+		if (mRequestedChangeTime.TryGetValue(shop_type, out requested_time) && requested_time == change_time)
+			return;
+		mRequestedChangeTime[shop_type] = change_time;
+
 		ScreenLock.Instance.LockNetwork();
 		// Protocol.OnFinish is a single shared slot, so a later request replaces this handler.
 		Protocol.OnFinish = delegate(bool is_success) {
