@@ -42,6 +42,7 @@ public class HeroesFixture : LobbyFixture
         a.Items.Add(new GameServer.Account.Item { No = 3, InfoNo = 70101, Count = 20 });   // whetstones
         a.Items.Add(new GameServer.Account.Item { No = 4, InfoNo = 60101, Count = 10 });   // Hana's pieces
         a.Equips.Add(new GameServer.Account.Equip { No = 1, InfoNo = 5901 });               // a costume thread
+        a.PartyTalents[3] = 1;              // the second team's talent section
     }
 
     static GameServer.Account.Hero Hero(GameServer.Account a, int no, int info, int exp)
@@ -443,6 +444,16 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(stars - 100, mGame.Account.Star);      // hero_fusion_high_star_cost
         Assert.Equal(stars - 100, GlobalData.Instance.UserInfo.mStar);
         mGame.WaitFor<cUIHeroDetailHeroFusionHighPlay>();
+    }
+
+    [Fact]
+    public void AHeroTakenOutOfEveryTeamLeavesTheTeamsTheirTalentSections()
+    {
+        Detail(105);
+        mGame.Tap("OnRemoveAllDeck", 60);
+        Assert.DoesNotContain(mGame.Account.Parties, p => p.HeroNo == 105);
+        Assert.Equal(1, mGame.Account.PartyTalents[3]);
+        Assert.Equal(1, cPlacementGroupManager.Instance.getGroupInfo(3).mTalentSection);
     }
 
     [Fact]
