@@ -103,7 +103,7 @@ public class cUIGuildStruggleRankingRewardListItem : cUIScrollListBase
 			
 			var reward = new DataFormRewardItemInfo();
 
-			reward.item_info_no = item.itemInfoNo;
+			reward.item_info_no = item != null ? item.itemInfoNo : gachaList[i].target_no;
 			reward.item_type_no = gachaList[i].janggumai_target_type;
 			reward.item_cnt = gachaList[i].amount;
 
