@@ -109,7 +109,10 @@ public class cUIStruggleOccupyPointRankListItem : cUIScrollListBase
 
 		LitJson.JsonData resultJson = res.ResultJson;
 		if (resultJson == null)
+		{
+			next_step_callback(0);
 			return;
+		}
 
 		int			nickUserNo					=	(int)	resultJson["user_no"];
 		string		nickName					=	(string)resultJson["nick_name"];
