@@ -103,7 +103,10 @@ public class cUIInfiniteTowerChallenger : cUIScrollListBase
 		LitJson.JsonData friendData = res.ResultJson;
 
 		if (friendData == null)
+		{
+			next_step_callback(0);
 			return;
+		}
 
 		int user_no =  (int)friendData["user_no"];
 		string nickname = (string)friendData["nick_name"];
