@@ -124,8 +124,11 @@ public class cUIGuildRaidUserRankListItem : cUIScrollListBase
         
         JsonData result_json = res.ResultJson;
 
-        // A null body returns without calling next_step_callback, so the queue is not advanced.
-        if (result_json == null) return;
+        if (result_json == null)
+        {
+            next_step_callback(0);
+            return;
+        }
 
         int user_no = (int) result_json["user_no"];
         string nickName = (string)result_json["nick_name"];
