@@ -144,11 +144,13 @@ public class cUIStageInfo : cUIStageInfoBase
             return s1.form.item_type_no > s2.form.item_type_no ? -1 : 1;
         });
 
-        // Runs after the type sort; the comparer returns 0 for any pair whose first entry is not
-        // type 1, and List.Sort is not stable, so the type order from the previous sort is not
-        // kept here.
+        // Runs after the type sort; it compares item_type_no first as well, so the type order
+        // from the previous sort is kept.
         mStageRewards.Sort((s1, s2) =>
         {
+            if (s1.form.item_type_no != s2.form.item_type_no)
+                return s1.form.item_type_no > s2.form.item_type_no ? -1 : 1;
+
             if (s1.form.item_type_no == 1)
             {
                 DataFormItem item1 = GameData.Instance.mItems.Get(s1.form.item_info_no);
@@ -328,9 +330,9 @@ public class cUIStageInfo : cUIStageInfoBase
         switch (in_form.item_type_no)
         {
             case 1:
-                // Get may return null for an unknown item_info_no; item.itemType is then read
-                // without a check.
+                // Get may return null for an unknown item_info_no; such a reward is not hidden.
                 DataFormItem item = GameData.Instance.mItems.Get(in_form.item_info_no);
+                if (item != null)
                 switch (item.itemType)
                 {
                     case 9:
