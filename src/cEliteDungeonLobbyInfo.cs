@@ -96,12 +96,16 @@ public class cEliteDungeonLobbyInfo : MonoBehaviour
 			}
 		);
 
-		// Second pass reorders only when s1 is an Item, so it is not a consistent comparer;
-		// List.Sort is unstable, so this pass can also scramble the type-descending order set by
-		// the first pass.
+		// Second pass compares the type first as well, so it keeps the type-descending order set
+		// by the first pass and orders only Items among themselves.
 		mStageRewards.Sort(
 			(cUIStageInfoBase.cReward s1, cUIStageInfoBase.cReward s2) => 
 			{
+				if (s1.form.item_type_no != s2.form.item_type_no)
+				{
+					return s1.form.item_type_no > s2.form.item_type_no ? -1 : 1;
+				}
+
 				//NOTE: ItemType 내림 차순으로 정렬한다.
 				if (s1.form.item_type_no == Types.REWARD_TYPE_ITEM)
 				{
@@ -270,7 +274,8 @@ public class cEliteDungeonLobbyInfo : MonoBehaviour
 		{   
 			DataFormItem itemForm = GameData.Instance.mItems.Get(in_form.item_info_no);
 
-			// Assumes every Item reward resolves to an item form; a missing form throws here.
+			// An Item reward with no item form is not left out.
+			if (itemForm != null)
 			switch ((cItemInfo.EItemType)( itemForm.itemType ))
 			{
 			case cItemInfo.EItemType.STAR:	
