@@ -244,6 +244,7 @@ public class cDailyDungeonLobbyInfo : MonoBehaviour {
             case 1:
                 DataFormItem itemData = GameData.Instance.mItems.Get(in_form.item_info_no);
                 // Items of these types are never listed as first-clear rewards.
+                if (itemData != null)
                 switch (itemData.itemType)
                 {
                     case 9:
