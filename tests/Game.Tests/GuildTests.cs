@@ -141,6 +141,34 @@ public class GuildTests : IClassFixture<GuildFixture>
     }
 
     [Fact]
+    public void APlayerTakesBackItsRequestToAGuildThatFilledUp()
+    {
+        GameServer.Account master = mGame.Player();
+        int no = (int)mGame.Call(master, ServerCmd.GUILD_CREATE, "guild_name", "Lions", "guild_icon", 4)["guild_no"];
+        mGame.Call(master, ServerCmd.GUILD_TYPE_SET, "guild_no", no, "join_type", 2);
+        mGame.Call(mGame.Account, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", no);
+        while (master.Guild.Members.Count < 20)     // others are taken in until the guild is full
+        {
+            GameServer.Account other = mGame.Player();
+            mGame.Call(other, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", no);
+            mGame.Call(master, ServerCmd.GUILD_JOIN_ACCEPT, "guild_no", no, "request_type", 1, "target_user_no", other.UserNo);
+        }
+
+        GuildCentre();
+        Assert.True(Taps.Type("Lio"));
+        mGame.Tap("OnGuildSearchSubmit");
+        mGame.Tap("OnInfoButton");
+        cUIGuildInfo info = mGame.WaitFor<cUIGuildInfo>();
+        Assert.Equal("20/20", info.InfoGuildMemberCount.text);
+        Assert.Equal("Join request cancel", info.JoinRequestText.text);
+        mGame.Tap("OnJoinRequestButton");
+        mGame.Tap("OkClick", 90);
+
+        Assert.Equal("Join request", info.JoinRequestText.text);
+        Assert.DoesNotContain(mGame.Account, master.Guild.Requests);
+    }
+
+    [Fact]
     public void TheMasterTakesInAPlayerWhoAskedToJoin()
     {
         mGame.Call(mGame.Account, ServerCmd.GUILD_CREATE, "guild_name", "Hall", "guild_icon", 1);
