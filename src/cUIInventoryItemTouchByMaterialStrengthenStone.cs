@@ -126,7 +126,7 @@ public class cUIInventoryItemTouchByMaterialStrengthenStone : PopupBase
 		int cnt2 = Util.ParseInt(resultJson["target_cnt"]);
 		// Default extra additive values are overwritten only by the keys that are present in the
 		// response.
-		int[] extra_additive_info_no = cEquipInfo.INIT_EXTRA_ADDITIVE;
+		int[] extra_additive_info_no = (int[])cEquipInfo.INIT_EXTRA_ADDITIVE.Clone();
 		if (resultJson.ContainKey("extra_additive_info_no1"))
 		{
 			extra_additive_info_no[0] = Util.ParseInt(resultJson["extra_additive_info_no1"]);
