@@ -446,7 +446,7 @@ public class cCallevoTestScript : cTitleBase
             int target_no = (int)data["target_no"];
             int cnt = (int)data["cnt"];
             // Optional extra-additive keys fill slots 0 and 1 over the default array.
-            int[] extra_additive_info_no = cEquipInfo.INIT_EXTRA_ADDITIVE;
+            int[] extra_additive_info_no = (int[])cEquipInfo.INIT_EXTRA_ADDITIVE.Clone();
 
             if (data.ContainKey("extra_additive_info_no1"))
                 extra_additive_info_no[0] = Util.ParseInt(data["extra_additive_info_no1"]);
