@@ -320,7 +320,7 @@ public class cExploreResult_New : PopupRootType
 				int add_count = (int) Info["target_cnt"];
 				
 				// 여분의 효과
-				int[] extra_additive_info_no = cEquipInfo.INIT_EXTRA_ADDITIVE;
+				int[] extra_additive_info_no = (int[])cEquipInfo.INIT_EXTRA_ADDITIVE.Clone();
 				if (Info.ContainKey("extra_additive_info_no1"))
 				{
 					extra_additive_info_no[0] = Util.ParseInt(Info["extra_additive_info_no1"]);
