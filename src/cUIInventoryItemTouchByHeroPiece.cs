@@ -428,7 +428,7 @@ public class cUIInventoryItemTouchByHeroPiece : PopupBase
         int target_info_no = Util.ParseInt(json["target_info_no"]);
         int target_cnt = Util.ParseInt(json["target_cnt"]);
         // Missing extra additive keys leave the INIT_EXTRA_ADDITIVE defaults in place.
-        int[] extra_additive_info_no = cEquipInfo.INIT_EXTRA_ADDITIVE;
+        int[] extra_additive_info_no = (int[])cEquipInfo.INIT_EXTRA_ADDITIVE.Clone();
         if (json.ContainKey("extra_additive_info_no1")) {
             extra_additive_info_no[0] = Util.ParseInt(json["extra_additive_info_no1"]);
         }
