@@ -460,4 +460,16 @@ public class EquipmentTests : IClassFixture<EquipmentFixture>
         Assert.Null(GlobalData.Instance.UserInfo.GetEquip(shield));
         Assert.Equal(mGame.Account.Gold, GlobalData.Instance.UserInfo.mGold);
     }
+
+    // A long touch on a piece of the bag shows its card: its name, and under it its description.
+    [Fact]
+    public void InventoryLongTouchShowsAPiecesNameAndDescription()
+    {
+        OpenInventory();
+        mGame.Tap("DoShowEquip");
+        TapRow<cUIInventoryEquipListItem>(r => r.EquipInfo.form.mEquipInfoNo == EquipmentFixture.Sword, "OnLongTouch");
+        cUICommonEquipItemInfo card = mGame.WaitFor<cUICommonEquipItemInfo>();
+        Assert.Equal("Iron Sword", card.mName.text);
+        Assert.Equal("A plain iron sword.", card.mDesc.text);
+    }
 }
