@@ -319,7 +319,7 @@ namespace GameServer
 			if (counts.Length != Account.SkillSlots || counts.Any(c => c < 0) || counts.Sum() <= 0) throw new ParamError("skill_potion_cnt");
 			Account.Item potion = ItemOfType(a, cItemInfo.EItemType.SKILL_EXP_POINT);
 			if (potion == null || potion.Count < counts.Sum()) throw new Fail(403);
-			List<string[]> ups = Rows("skill_up").Where(f => f.Length == 18 && f[14] != "D").ToList();
+			List<string[]> ups = Rows("skill_up").Where(f => f.Length == 18 && f[17] != "D").ToList();
 			int used = 0;
 			for (int slot = 0; slot < Account.SkillSlots; slot++)
 			{
