@@ -11,8 +11,7 @@ public class DBReaderStageBattleEvent : DBReader<DataStageBattleEvent>
 
     protected override bool MakeData(string[] arr)
     {
-        // The row must hold exactly 14 columns. The last three are float coordinates that are
-        // parsed with the current culture.
+        // The row must hold exactly 14 columns. The last three are dot-decimal float coordinates.
         if (arr.Length != 14)
         {
             ShowLengthError(arr);
@@ -35,11 +34,9 @@ public class DBReaderStageBattleEvent : DBReader<DataStageBattleEvent>
         data.finish_delay = int.Parse(arr[9]);
 
         data.custom_return = int.Parse(arr[10]);
-        // float.Parse follows the current culture. In a comma-decimal locale, "1.5" can parse
-        // wrongly or throw.
-        data.return_x = float.Parse(arr[11]);
-        data.return_y = float.Parse(arr[12]);
-        data.return_z = float.Parse(arr[13]);
+        data.return_x = float.Parse(arr[11], System.Globalization.CultureInfo.InvariantCulture);
+        data.return_y = float.Parse(arr[12], System.Globalization.CultureInfo.InvariantCulture);
+        data.return_z = float.Parse(arr[13], System.Globalization.CultureInfo.InvariantCulture);
 
         return mData.Add(data);
     }
