@@ -28,10 +28,9 @@ public class DBReaderStageEffectEvent : DBReader<DataStageEffectEvent>
         data.life_time = int.Parse(arr[4]);
         data.action = int.Parse(arr[5]);
         data.position = int.Parse(arr[6]);
-        // The position floats are parsed with the current culture, like every float.Parse here.
-        data.x = float.Parse(arr[7]);
-        data.y = float.Parse(arr[8]);
-        data.z = float.Parse(arr[9]);
+        data.x = float.Parse(arr[7], System.Globalization.CultureInfo.InvariantCulture);
+        data.y = float.Parse(arr[8], System.Globalization.CultureInfo.InvariantCulture);
+        data.z = float.Parse(arr[9], System.Globalization.CultureInfo.InvariantCulture);
         data.start_delay = int.Parse(arr[10]);
         data.finish_delay = int.Parse(arr[11]);
 
