@@ -1,3 +1,5 @@
+using System.Globalization;
+
 public class DBReaderStageEffectInfo : DBReader<DataStageEffectInfo>
 {
     public DBReaderStageEffectInfo(DataStageEffectInfo data) : base(data)
@@ -24,15 +26,15 @@ public class DBReaderStageEffectInfo : DBReader<DataStageEffectInfo>
         data.stage_effect_info = int.Parse(arr[0]);
         data.stage_info_no = int.Parse(arr[1]);
         data.effect_name = arr[2];
-        data.pos_x = float.Parse(arr[3]);
-        data.pos_y = float.Parse(arr[4]);
-        data.pos_z = float.Parse(arr[5]);
-        data.rot_x = float.Parse(arr[6]);
-        data.rot_y = float.Parse(arr[7]);
-        data.rot_z = float.Parse(arr[8]);
-        data.scale_x = float.Parse(arr[9]);
-        data.scale_y = float.Parse(arr[10]);
-        data.scale_z = float.Parse(arr[11]);
+        data.pos_x = float.Parse(arr[3], CultureInfo.InvariantCulture);
+        data.pos_y = float.Parse(arr[4], CultureInfo.InvariantCulture);
+        data.pos_z = float.Parse(arr[5], CultureInfo.InvariantCulture);
+        data.rot_x = float.Parse(arr[6], CultureInfo.InvariantCulture);
+        data.rot_y = float.Parse(arr[7], CultureInfo.InvariantCulture);
+        data.rot_z = float.Parse(arr[8], CultureInfo.InvariantCulture);
+        data.scale_x = float.Parse(arr[9], CultureInfo.InvariantCulture);
+        data.scale_y = float.Parse(arr[10], CultureInfo.InvariantCulture);
+        data.scale_z = float.Parse(arr[11], CultureInfo.InvariantCulture);
 
         return mData.Add(data);
     }
