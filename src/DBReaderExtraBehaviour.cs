@@ -27,7 +27,7 @@ public class DBReaderExtraBehaviour : DBReader<DataExtraBehaviour>
         // present.
         for (int i = 0; i < 5; ++i)
         {
-            form.param[i] = float.Parse(arr[4 + i]);
+            form.param[i] = float.Parse(arr[4 + i], System.Globalization.CultureInfo.InvariantCulture);
         }
         
 		return mData.Add(form);
