@@ -18,7 +18,7 @@ public class DBReaderWave : DBReader<DataWave>
 		data.waveType = int.Parse(arr[1]);				// 웨이브 타입
 		data.enemyMinCnt = int.Parse(arr[2]);			// 최소 적 수
 		data.enemyMaxCnt = int.Parse(arr[3]);			// 최대 적 수
-		data.mCameraPosPercent = float.Parse(arr[4]);	// 카메라 경로 위치 (0~1)
+		data.mCameraPosPercent = float.Parse(arr[4], System.Globalization.CultureInfo.InvariantCulture);	// 카메라 경로 위치 (0~1)
 		for (int i = 0; i < data.mons.Length; i++)
 		{
 			data.mons[i] = int.Parse(arr[5 + i]);		// 몬스터 1~8 (0 = 빈 자리)
