@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Reads "hero_info" rows, which need exactly 70 columns, into DataFormHero. It derives display
@@ -83,13 +84,13 @@ public class DBReaderHero : DBReader<DataHero>
 
         // Base stats may be written as decimals. Mathf.Round turns a .5 value to the nearest even
         // integer, so "12.5" becomes 12 and "13.5" becomes 14.
-        form.baseHp				    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.HP)]));
-        form.baseSp				    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.SP)]));
-        form.baseStr			    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.STR)]));
-        form.baseDef			    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.DEF)]));
-        form.baseInt			    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.INTEL)]));
-        form.baseDex			    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.DEX)]));
-        form.baseSpd			    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.SPD)]));
+        form.baseHp				    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.HP)], CultureInfo.InvariantCulture));
+        form.baseSp				    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.SP)], CultureInfo.InvariantCulture));
+        form.baseStr			    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.STR)], CultureInfo.InvariantCulture));
+        form.baseDef			    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.DEF)], CultureInfo.InvariantCulture));
+        form.baseInt			    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.INTEL)], CultureInfo.InvariantCulture));
+        form.baseDex			    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.DEX)], CultureInfo.InvariantCulture));
+        form.baseSpd			    = (int)UnityEngine.Mathf.Round(float.Parse(arr[(int)(eHeroInfoDBType.SPD)], CultureInfo.InvariantCulture));
         form.baseCount			    = int.Parse(arr[(int)(eHeroInfoDBType.COUNT)]);
         form.baseHpW			    = int.Parse(arr[(int)(eHeroInfoDBType.HP_W)]);
         form.baseSpW			    = int.Parse(arr[(int)(eHeroInfoDBType.SP_W)]);
@@ -131,8 +132,8 @@ public class DBReaderHero : DBReader<DataHero>
             form.character_no = form.heroInfoNo;
 
         form.mercenary_exp          = int.Parse(arr[(int)eHeroInfoDBType.MERCENARY_EXP]);
-        form.attack_position_dt     = float.Parse(arr[(int)eHeroInfoDBType.ATTACK_POSITION_DT]);
-        form.defence_position_dt    = float.Parse(arr[(int)eHeroInfoDBType.DEFENCE_POSITION_DT]);
+        form.attack_position_dt     = float.Parse(arr[(int)eHeroInfoDBType.ATTACK_POSITION_DT], CultureInfo.InvariantCulture);
+        form.defence_position_dt    = float.Parse(arr[(int)eHeroInfoDBType.DEFENCE_POSITION_DT], CultureInfo.InvariantCulture);
         form.animation_name         = arr[(int)eHeroInfoDBType.ANIMATION_NAME];
         form.animation_info_no      = int.Parse(arr[(int)eHeroInfoDBType.ANIMATION_INFO_NO]);
 
