@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Reads "boss_info" into the same DataFormHero type used for heroes. Boss-only fields are filled
@@ -101,17 +102,17 @@ public class DBReaderHugeBoss : DBReader<DataHero>
         form.hit_critical_effect = arr[(int)(eXHeroInfoDBType.HIT_CRITICAL_EFFECT)];
         form.animation_name = arr[(int)eXHeroInfoDBType.ANIMATION_NAME];
         form.animation_info_no = int.Parse(arr[(int)eXHeroInfoDBType.ANIMATION_INFO_NO]);
-        form.attack_position_dt = float.Parse(arr[(int)eXHeroInfoDBType.ATTACK_POSITION_DT]);
-        form.defence_position_dt = float.Parse(arr[(int)eXHeroInfoDBType.DEFENCE_POSITION_DT]);
+        form.attack_position_dt = float.Parse(arr[(int)eXHeroInfoDBType.ATTACK_POSITION_DT], CultureInfo.InvariantCulture);
+        form.defence_position_dt = float.Parse(arr[(int)eXHeroInfoDBType.DEFENCE_POSITION_DT], CultureInfo.InvariantCulture);
 
         // Stun thresholds are ints, while the matching restore times are floats.
         form.boss_stun_start = int.Parse(arr[(int)eXHeroInfoDBType.BOSS_STUN_START]);
         form.boss_stun_end = int.Parse(arr[(int)eXHeroInfoDBType.BOSS_STUN_END]);
-        form.boss_stun_restore_time_start = float.Parse(arr[(int)eXHeroInfoDBType.BOSS_STUN_START_RESTORE_TIME]);
-        form.boss_stun_restore_time_end = float.Parse(arr[(int)eXHeroInfoDBType.BOSS_STUN_END_RESTORE_TIME]);
-        form.pivot_x = float.Parse(arr[(int)eXHeroInfoDBType.PIVOT_X]);
-        form.pivot_y = float.Parse(arr[(int)eXHeroInfoDBType.PIVOT_Y]);
-        form.pivot_z = float.Parse(arr[(int)eXHeroInfoDBType.PIVOT_Z]);
+        form.boss_stun_restore_time_start = float.Parse(arr[(int)eXHeroInfoDBType.BOSS_STUN_START_RESTORE_TIME], CultureInfo.InvariantCulture);
+        form.boss_stun_restore_time_end = float.Parse(arr[(int)eXHeroInfoDBType.BOSS_STUN_END_RESTORE_TIME], CultureInfo.InvariantCulture);
+        form.pivot_x = float.Parse(arr[(int)eXHeroInfoDBType.PIVOT_X], CultureInfo.InvariantCulture);
+        form.pivot_y = float.Parse(arr[(int)eXHeroInfoDBType.PIVOT_Y], CultureInfo.InvariantCulture);
+        form.pivot_z = float.Parse(arr[(int)eXHeroInfoDBType.PIVOT_Z], CultureInfo.InvariantCulture);
         form.cast_type = int.Parse(arr[(int)eXHeroInfoDBType.CAST_TYPE]);
         form.bp_ratio = int.Parse(arr[(int)eXHeroInfoDBType.BP_RATIO]);
         form.skill2_camera = int.Parse(arr[(int)eXHeroInfoDBType.SKILL2_CAMERA]);
@@ -126,7 +127,7 @@ public class DBReaderHugeBoss : DBReader<DataHero>
 
         // The reward use info is always 0 for bosses.
         form.reward_use_info = 0;
-        form.skill_pattern_distance = float.Parse(arr[(int)(eXHeroInfoDBType.SKILL_PATTERN_DISTANCE)]);
+        form.skill_pattern_distance = float.Parse(arr[(int)(eXHeroInfoDBType.SKILL_PATTERN_DISTANCE)], CultureInfo.InvariantCulture);
         return mData.Add(form);
     }
 }
