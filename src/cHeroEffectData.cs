@@ -1,6 +1,7 @@
 // Per-hero attached effects (hero_effect): rows of
 // hero_info_no|effect_name|bone_name|px|py|pz|rx|ry|rz|scale, several rows per hero.
 using System.Collections.Generic;
+using System.Globalization;
 
 public class cHeroEffectData
 {
@@ -30,13 +31,13 @@ public class cHeroEffectData
 			cHeroEffectDataInfo.Effect effect = new cHeroEffectDataInfo.Effect();
 			effect.effect_name = arr[1];
 			effect.bone_name = arr[2];
-			effect.px = double.Parse(arr[3]);
-			effect.py = double.Parse(arr[4]);
-			effect.pz = double.Parse(arr[5]);
-			effect.rx = double.Parse(arr[6]);
-			effect.ry = double.Parse(arr[7]);
-			effect.rz = double.Parse(arr[8]);
-			effect.scale = double.Parse(arr[9]);
+			effect.px = double.Parse(arr[3], CultureInfo.InvariantCulture);
+			effect.py = double.Parse(arr[4], CultureInfo.InvariantCulture);
+			effect.pz = double.Parse(arr[5], CultureInfo.InvariantCulture);
+			effect.rx = double.Parse(arr[6], CultureInfo.InvariantCulture);
+			effect.ry = double.Parse(arr[7], CultureInfo.InvariantCulture);
+			effect.rz = double.Parse(arr[8], CultureInfo.InvariantCulture);
+			effect.scale = double.Parse(arr[9], CultureInfo.InvariantCulture);
 			info.effects.Add(effect);
 		}
 	}
