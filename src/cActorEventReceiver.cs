@@ -1,6 +1,7 @@
 using seltanex.BattleAnimation;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class cActorEventReceiver : MonoBehaviour
@@ -24,7 +25,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
@@ -90,27 +91,27 @@ public class cActorEventReceiver : MonoBehaviour
 
         Vector3 create_pos = Vector3.zero;
         if (table.Contains("px"))
-            create_pos.x = float.Parse((string)table["px"]);
+            create_pos.x = float.Parse((string)table["px"], CultureInfo.InvariantCulture);
         if (table.Contains("py"))
-            create_pos.y = float.Parse((string)table["py"]);
+            create_pos.y = float.Parse((string)table["py"], CultureInfo.InvariantCulture);
         if (table.Contains("pz"))
-            create_pos.z = float.Parse((string)table["pz"]);
+            create_pos.z = float.Parse((string)table["pz"], CultureInfo.InvariantCulture);
 
         Vector3 create_rot = Vector3.zero;
         if (table.Contains("rx"))
-            create_rot.x = float.Parse((string)table["rx"]);
+            create_rot.x = float.Parse((string)table["rx"], CultureInfo.InvariantCulture);
         if (table.Contains("ry"))
-            create_rot.y = float.Parse((string)table["ry"]);
+            create_rot.y = float.Parse((string)table["ry"], CultureInfo.InvariantCulture);
         if (table.Contains("rz"))
-            create_rot.z = float.Parse((string)table["rz"]);
+            create_rot.z = float.Parse((string)table["rz"], CultureInfo.InvariantCulture);
 
         Vector3 create_scale = Vector3.one;
         if (table.Contains("sx"))
-            create_scale.x = float.Parse((string)table["sx"]);
+            create_scale.x = float.Parse((string)table["sx"], CultureInfo.InvariantCulture);
         if (table.Contains("sy"))
-            create_scale.y = float.Parse((string)table["sy"]);
+            create_scale.y = float.Parse((string)table["sy"], CultureInfo.InvariantCulture);
         if (table.Contains("sz"))
-            create_scale.z = float.Parse((string)table["sz"]);
+            create_scale.z = float.Parse((string)table["sz"], CultureInfo.InvariantCulture);
 
         bool is_rotate = false;
 
@@ -415,7 +416,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
@@ -423,7 +424,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("time"))
         {
             string v = (string)table["time"];
-            t = float.Parse(v);
+            t = float.Parse(v, CultureInfo.InvariantCulture);
         }
 
         iTween.CameraFadeAdd();
@@ -437,7 +438,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
@@ -445,7 +446,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("time"))
         {
             string v = (string)table["time"];
-            t = float.Parse(v);
+            t = float.Parse(v, CultureInfo.InvariantCulture);
         }
 
         iTween.CameraFadeAdd();
@@ -463,7 +464,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
@@ -498,7 +499,7 @@ public class cActorEventReceiver : MonoBehaviour
         // Ten frames is the default flight length.
         float range_frame = 10;
         if (table.Contains("frame"))
-            range_frame = float.Parse((string)table["frame"]);
+            range_frame = float.Parse((string)table["frame"], CultureInfo.InvariantCulture);
 
         int life_time = 0;
         if (table.Contains("lifetime"))
@@ -515,29 +516,29 @@ public class cActorEventReceiver : MonoBehaviour
             bone_name = (string)table["bone"];
         Vector3 pos = Vector3.zero;
         if (table.Contains("px"))
-            pos.x = float.Parse((string)table["px"]);
+            pos.x = float.Parse((string)table["px"], CultureInfo.InvariantCulture);
         if (table.Contains("py"))
-            pos.y = float.Parse((string)table["py"]);
+            pos.y = float.Parse((string)table["py"], CultureInfo.InvariantCulture);
         if (table.Contains("pz"))
-            pos.z = float.Parse((string)table["pz"]);
+            pos.z = float.Parse((string)table["pz"], CultureInfo.InvariantCulture);
         Vector3 rot = Vector3.zero;
         if (table.Contains("rx"))
-            rot.x = float.Parse((string)table["rx"]);
+            rot.x = float.Parse((string)table["rx"], CultureInfo.InvariantCulture);
         if (table.Contains("ry"))
-            rot.y = float.Parse((string)table["ry"]);
+            rot.y = float.Parse((string)table["ry"], CultureInfo.InvariantCulture);
         if (table.Contains("rz"))
-            rot.z = float.Parse((string)table["rz"]);
+            rot.z = float.Parse((string)table["rz"], CultureInfo.InvariantCulture);
         float scale = 1.0f;
         if (table.Contains("scale"))
-            scale = float.Parse((string)table["scale"]);
+            scale = float.Parse((string)table["scale"], CultureInfo.InvariantCulture);
 
         Vector3 curve = Vector3.zero;
         if (table.Contains("cx"))
-            curve.x = float.Parse((string)table["cx"]);
+            curve.x = float.Parse((string)table["cx"], CultureInfo.InvariantCulture);
         if (table.Contains("cy"))
-            curve.y = float.Parse((string)table["cy"]);
+            curve.y = float.Parse((string)table["cy"], CultureInfo.InvariantCulture);
         if (table.Contains("cz"))
-            curve.z = float.Parse((string)table["cz"]);
+            curve.z = float.Parse((string)table["cz"], CultureInfo.InvariantCulture);
         // The curve z is flipped for enemies, which face the opposite way along z.
         if (actor.HeroInfo != null && actor.HeroInfo.IsEnemy)
         {
@@ -571,11 +572,11 @@ public class cActorEventReceiver : MonoBehaviour
             bone_name = (string)table["dest_bone"];
         Vector3 dest_pos = Vector3.zero;
         if (table.Contains("dpx"))
-            dest_pos.x = float.Parse((string)table["dpx"]);
+            dest_pos.x = float.Parse((string)table["dpx"], CultureInfo.InvariantCulture);
         if (table.Contains("dpy"))
-            dest_pos.y = float.Parse((string)table["dpy"]);
+            dest_pos.y = float.Parse((string)table["dpy"], CultureInfo.InvariantCulture);
         if (table.Contains("dpz"))
-            dest_pos.z = float.Parse((string)table["dpz"]);
+            dest_pos.z = float.Parse((string)table["dpz"], CultureInfo.InvariantCulture);
 
         if (attack != null)
         {
@@ -860,7 +861,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
@@ -881,7 +882,7 @@ public class cActorEventReceiver : MonoBehaviour
             string v = (string)table["hit"];
 
             // hit ratio
-            float ratio = float.Parse(v);
+            float ratio = float.Parse(v, CultureInfo.InvariantCulture);
 
             // 효과 사용 여부 체크 1이면 없음
             bool is_no_effect = false;
@@ -901,7 +902,7 @@ public class cActorEventReceiver : MonoBehaviour
             if (table.Contains("hit_sound_delay"))
             {
                 v = (string)table["hit_sound_delay"];
-                sound_delay = float.Parse(v);
+                sound_delay = float.Parse(v, CultureInfo.InvariantCulture);
             }
             // The hit sound plays once for each event, not once for each target.
             DoSound(sound_name, sound_delay);
@@ -1187,7 +1188,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
@@ -1238,27 +1239,27 @@ public class cActorEventReceiver : MonoBehaviour
 
         Vector3 create_pos = Vector3.zero;
         if (table.Contains("px"))
-            create_pos.x = float.Parse((string)table["px"]);
+            create_pos.x = float.Parse((string)table["px"], CultureInfo.InvariantCulture);
         if (table.Contains("py"))
-            create_pos.y = float.Parse((string)table["py"]);
+            create_pos.y = float.Parse((string)table["py"], CultureInfo.InvariantCulture);
         if (table.Contains("pz"))
-            create_pos.z = float.Parse((string)table["pz"]);
+            create_pos.z = float.Parse((string)table["pz"], CultureInfo.InvariantCulture);
 
         Vector3 create_rot = Vector3.zero;
         if (table.Contains("rx"))
-            create_rot.x = float.Parse((string)table["rx"]);
+            create_rot.x = float.Parse((string)table["rx"], CultureInfo.InvariantCulture);
         if (table.Contains("ry"))
-            create_rot.y = float.Parse((string)table["ry"]);
+            create_rot.y = float.Parse((string)table["ry"], CultureInfo.InvariantCulture);
         if (table.Contains("rz"))
-            create_rot.z = float.Parse((string)table["rz"]);
+            create_rot.z = float.Parse((string)table["rz"], CultureInfo.InvariantCulture);
 
         Vector3 create_scale = Vector3.one;
         if (table.Contains("sx"))
-            create_scale.x = float.Parse((string)table["sx"]);
+            create_scale.x = float.Parse((string)table["sx"], CultureInfo.InvariantCulture);
         if (table.Contains("sy"))
-            create_scale.y = float.Parse((string)table["sy"]);
+            create_scale.y = float.Parse((string)table["sy"], CultureInfo.InvariantCulture);
         if (table.Contains("sz"))
-            create_scale.z = float.Parse((string)table["sz"]);
+            create_scale.z = float.Parse((string)table["sz"], CultureInfo.InvariantCulture);
 
         bool is_rotate = false;
 
@@ -1527,7 +1528,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
@@ -1647,7 +1648,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
@@ -1748,7 +1749,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
@@ -1915,18 +1916,18 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
         // "value" is required. A missing value makes float.Parse throw.
         string v1 = (string)table["value"];
-        float value = float.Parse(v1);
+        float value = float.Parse(v1, CultureInfo.InvariantCulture);
         float time = 0.15f;
         if (table.Contains("time"))
         {
             string v = (string)table["time"];
-            time = float.Parse(v);
+            time = float.Parse(v, CultureInfo.InvariantCulture);
         }
         cBattleCameraShake comp = camObj.GetComponent<cBattleCameraShake>();
         if (comp == null)
@@ -1989,7 +1990,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("delay"))
         {
             string v = (string)table["delay"];
-            float delay = float.Parse(v);
+            float delay = float.Parse(v, CultureInfo.InvariantCulture);
             yield return new WaitForSeconds(delay);
         }
 
@@ -2050,7 +2051,7 @@ public class cActorEventReceiver : MonoBehaviour
         if (table.Contains("timescale"))
         {
             string v = (string)table["timescale"];
-            float timescale = float.Parse(v);
+            float timescale = float.Parse(v, CultureInfo.InvariantCulture);
             cBattleTimer.SetTimeScale(speed_ratio * timescale);
         }
     }
