@@ -374,6 +374,28 @@ public class HeroesTests : IClassFixture<HeroesFixture>
     }
 
     [Fact]
+    public void ARefusedSkillLevelUpLeavesTheScrollCountAsItWas()
+    {
+        var scrolls = mGame.Account.Items.Single(i => i.InfoNo == 20002);
+        int kept = scrolls.Count;
+        UILabel count = Detail(101).mHeroDetailInfo.mSkillLevelItem_Cnt;
+        mGame.Tap("doShowTapSkill");
+        string shown = count.text;
+        mGame.Change(a => scrolls.Count = 1);     // spent elsewhere: the server refuses the 100 of Shield Bash's level 2
+        try
+        {
+            mGame.Tap("OnFullSkillLevelExp1");
+            mGame.Tap("OkClick");                  // the refusal
+            Assert.Equal(1, Hero(101).SkillLevel[0]);
+            Assert.Equal(shown, count.text);
+        }
+        finally
+        {
+            mGame.Change(a => scrolls.Count = kept);
+        }
+    }
+
+    [Fact]
     public void AHeroIsSoldFromItsDetail()
     {
         int gold = mGame.Account.Gold;
