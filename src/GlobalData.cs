@@ -692,9 +692,9 @@ public class GlobalData
 			int target_no = Util.ParseInt (receive_data ["target_no"]);
 			int target_cnt			= Util.ParseInt(receive_data["target_cnt"]);
 
-			// The extra additive values from the message are written into the array returned by
-			// this field.
-			int[] extra_additive = cEquipInfo.INIT_EXTRA_ADDITIVE;
+			// The extra additive values from the message are written into a copy of the default
+			// array.
+			int[] extra_additive = (int[])cEquipInfo.INIT_EXTRA_ADDITIVE.Clone();
 			if (receive_data.ContainKey("extra_additive_info_no1"))
 				extra_additive[0] = Util.ParseInt(receive_data["extra_additive_info_no1"]);
 			if (receive_data.ContainKey("extra_additive_info_no2"))
