@@ -17,10 +17,10 @@ public class cAdditive15 : cAdditiveNone
 		float percent = Value * 0.01f;
 		AdditiveReceiver.status.AdditiveStatus.HP_RATE -= percent;
 
-		// On removal, HP drops by the same percent of current HP, never below 1 for a living hero.
+		// On removal, HP takes back the raise Add gave, never below 1 for a living hero.
 		if (AdditiveReceiver.IsDead)
 			AdditiveReceiver.status.HP = 0;
 		else
-			AdditiveReceiver.status.HP = LocalDefine.LongMax(1, AdditiveReceiver.status.HP - (long)(AdditiveReceiver.status.HP * percent));
+			AdditiveReceiver.status.HP = LocalDefine.LongMax(1, (long)System.Math.Ceiling(AdditiveReceiver.status.HP / (1.0 + percent)));
 	}
 }
