@@ -29,9 +29,9 @@ public class cAdditive109 : cAdditiveActionBefore
             }
             else
             {
-                // Takes back the same fraction of current HP but never drops below 1. For example,
-                // with Value 10, 500 HP becomes 450.
-                AdditiveReceiver.status.HP = LocalDefine.LongMax(1, AdditiveReceiver.status.HP - (long)((long)AdditiveReceiver.status.HP * value));
+                // Takes back the raise Calc gave but never drops below 1. For example, with Value
+                // 10, 550 HP becomes 500.
+                AdditiveReceiver.status.HP = LocalDefine.LongMax(1, (long)System.Math.Ceiling(AdditiveReceiver.status.HP / (1.0 + value)));
             }
             mIsActive = false;
         }
@@ -63,7 +63,7 @@ public class cAdditive109 : cAdditiveActionBefore
             }
             else
             {
-                AdditiveReceiver.status.HP = LocalDefine.LongMax(1, AdditiveReceiver.status.HP - (long)((long)AdditiveReceiver.status.HP * value));
+                AdditiveReceiver.status.HP = LocalDefine.LongMax(1, (long)System.Math.Ceiling(AdditiveReceiver.status.HP / (1.0 + value)));
             }
             mIsActive = false;
         }
