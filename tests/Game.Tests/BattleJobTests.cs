@@ -147,6 +147,20 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
     }
 
     [Fact]
+    public void AWorldWithAStageStillToWinShowsNoAllClearMark()
+    {
+        // Riverlands 8, its last stage before the secret one, is not won: its row on the world list shows no all-clear mark.
+        mGame.Tap("doGoBattleField");
+        mGame.Tap("OnMission");
+        c3DMapWorldItem riverlands = null;
+        Assert.True(mGame.RunUntil(() => (riverlands = UnityEngine.Object.FindObjectsOfType(typeof(c3DMapWorldItem)).Cast<c3DMapWorldItem>()
+            .FirstOrDefault(w => w.mFieldInfoNo == 101)) != null && Find<cBattleField>() != null, 600), "no Riverlands on the map:\n" + Taps.Look());
+        mGame.Frames(30);
+        Assert.DoesNotContain(10108, mGame.Account.ClearedStages);
+        Assert.False(riverlands.mSprAllClear.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void AFieldsClearCountEarnsItsReward()
     {
         // Riverlands' stages were won six times and more: its reward (a Stamina Bread) asks five.
