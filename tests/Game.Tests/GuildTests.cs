@@ -673,6 +673,69 @@ public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
     }
 }
 
+// The guild struggle's start with no battle point left, on a server of its own (a space taken by the class above closes its
+// castle to a second attack).
+public class GuildStruggleNoPointFixture : GuildStruggleFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        base.Give(account);
+        account.StruggleAp = 0;
+    }
+}
+
+public class GuildStruggleNoPointTests : IClassFixture<GuildStruggleNoPointFixture>
+{
+    readonly GuildStruggleNoPointFixture mGame;
+
+    public GuildStruggleNoPointTests(GuildStruggleNoPointFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    // The start asks to buy a battle point for stars; the player says no, and the next tap on the start asks again.
+    [Fact]
+    public void TheStartAsksAgainForTheBattlePointRefused()
+    {
+        mGame.Tap("OnSiegeButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_STRUGGLE_LOBBY), "the struggle did not open:\n" + Taps.Look());
+        mGame.WaitFor<cUIGuildStruggleLobby>();
+        mGame.BeforeCountingHours();
+        mGame.Tap("OnEnterGuildStruggle");
+        mGame.WaitFor<cUIGuildStruggleMap>();
+        mGame.Tap("OnCityInfo");
+        mGame.WaitFor<cUIGuildStruggleCityInfo>();
+        mGame.Tap("OnGotoSpaceStage");
+        mGame.WaitFor<cUIGuildStruggleSpaceField>();
+        mGame.Frames(30);
+        UnityEngine.Object.FindObjectsOfType(typeof(cUI3DMapStruggleSpaceItem)).Cast<cUI3DMapStruggleSpaceItem>().First().SendMessage("OnSelectItem");
+        mGame.WaitFor<cUIGuildStruggleSpaceInfo>();
+        mGame.Tap("OnOccupySpace");
+        var team = mGame.WaitFor<cUIGuildStruggleTeamLobby>().HeroManagementController.TeamUI;
+        mGame.Frames(30);
+        for (int slot = 0; slot < 5; slot++)
+        {
+            UnityEngine.Object.FindObjectsOfType(typeof(cUIHeroManagementHeroListItem)).Cast<cUIHeroManagementHeroListItem>()
+                .First(r => r.Hero != null && r.Hero.hero_no == (slot == 0 ? 9106 : 9101 + slot)).SendMessage("OnHeroClickButton");
+            team.HeroItems[slot].SendMessage("OnItemClick");
+            mGame.Frames(5);
+        }
+        mGame.Tap("OnTeamBatchButton");
+        mGame.Tap("ClosePopup");
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        string ask = "Not enough battle stamina. Buy more for ";
+        mGame.Tap("doBattleStart");
+        Assert.Contains(ask, Taps.Look());
+        mGame.Tap("CancelClick");
+        Assert.DoesNotContain(ask, Taps.Look());
+        mGame.Tap("doBattleStart");
+        Assert.Contains(ask, Taps.Look());
+        Assert.Equal(0, mGame.Account.StruggleAp);
+    }
+}
+
 // The guild struggle's spaces given up and its seasons closed, on a server of their own (the spaces they take would stand in the
 // history of the struggle's battles above).
 public class GuildStruggleSeasonTests : IClassFixture<GuildStruggleFixture>
