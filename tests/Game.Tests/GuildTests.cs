@@ -141,6 +141,34 @@ public class GuildTests : IClassFixture<GuildFixture>
     }
 
     [Fact]
+    public void APlayerTakesBackItsRequestToAGuildThatFilledUp()
+    {
+        GameServer.Account master = mGame.Player();
+        int no = (int)mGame.Call(master, ServerCmd.GUILD_CREATE, "guild_name", "Lions", "guild_icon", 4)["guild_no"];
+        mGame.Call(master, ServerCmd.GUILD_TYPE_SET, "guild_no", no, "join_type", 2);
+        mGame.Call(mGame.Account, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", no);
+        while (master.Guild.Members.Count < 20)     // others are taken in until the guild is full
+        {
+            GameServer.Account other = mGame.Player();
+            mGame.Call(other, ServerCmd.GUILD_JOIN_REQUEST, "guild_no", no);
+            mGame.Call(master, ServerCmd.GUILD_JOIN_ACCEPT, "guild_no", no, "request_type", 1, "target_user_no", other.UserNo);
+        }
+
+        GuildCentre();
+        Assert.True(Taps.Type("Lio"));
+        mGame.Tap("OnGuildSearchSubmit");
+        mGame.Tap("OnInfoButton");
+        cUIGuildInfo info = mGame.WaitFor<cUIGuildInfo>();
+        Assert.Equal("20/20", info.InfoGuildMemberCount.text);
+        Assert.Equal("Join request cancel", info.JoinRequestText.text);
+        mGame.Tap("OnJoinRequestButton");
+        mGame.Tap("OkClick", 90);
+
+        Assert.Equal("Join request", info.JoinRequestText.text);
+        Assert.DoesNotContain(mGame.Account, master.Guild.Requests);
+    }
+
+    [Fact]
     public void TheMasterTakesInAPlayerWhoAskedToJoin()
     {
         mGame.Call(mGame.Account, ServerCmd.GUILD_CREATE, "guild_name", "Hall", "guild_icon", 1);
@@ -642,6 +670,69 @@ public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
         win = mGame.WaitFor<cUIResultWinGuildStruggle>(6000);
         Assert.True(win.obj_NoRewardInReplayRoot.activeSelf);
         Assert.Equal(ap - 1, mGame.Account.StruggleAp);
+    }
+}
+
+// The guild struggle's start with no battle point left, on a server of its own (a space taken by the class above closes its
+// castle to a second attack).
+public class GuildStruggleNoPointFixture : GuildStruggleFixture
+{
+    protected override void Give(GameServer.Account account)
+    {
+        base.Give(account);
+        account.StruggleAp = 0;
+    }
+}
+
+public class GuildStruggleNoPointTests : IClassFixture<GuildStruggleNoPointFixture>
+{
+    readonly GuildStruggleNoPointFixture mGame;
+
+    public GuildStruggleNoPointTests(GuildStruggleNoPointFixture game)
+    {
+        mGame = game;
+        mGame.ToLobby();
+    }
+
+    // The start asks to buy a battle point for stars; the player says no, and the next tap on the start asks again.
+    [Fact]
+    public void TheStartAsksAgainForTheBattlePointRefused()
+    {
+        mGame.Tap("OnSiegeButton");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_STRUGGLE_LOBBY), "the struggle did not open:\n" + Taps.Look());
+        mGame.WaitFor<cUIGuildStruggleLobby>();
+        mGame.BeforeCountingHours();
+        mGame.Tap("OnEnterGuildStruggle");
+        mGame.WaitFor<cUIGuildStruggleMap>();
+        mGame.Tap("OnCityInfo");
+        mGame.WaitFor<cUIGuildStruggleCityInfo>();
+        mGame.Tap("OnGotoSpaceStage");
+        mGame.WaitFor<cUIGuildStruggleSpaceField>();
+        mGame.Frames(30);
+        UnityEngine.Object.FindObjectsOfType(typeof(cUI3DMapStruggleSpaceItem)).Cast<cUI3DMapStruggleSpaceItem>().First().SendMessage("OnSelectItem");
+        mGame.WaitFor<cUIGuildStruggleSpaceInfo>();
+        mGame.Tap("OnOccupySpace");
+        var team = mGame.WaitFor<cUIGuildStruggleTeamLobby>().HeroManagementController.TeamUI;
+        mGame.Frames(30);
+        for (int slot = 0; slot < 5; slot++)
+        {
+            UnityEngine.Object.FindObjectsOfType(typeof(cUIHeroManagementHeroListItem)).Cast<cUIHeroManagementHeroListItem>()
+                .First(r => r.Hero != null && r.Hero.hero_no == (slot == 0 ? 9106 : 9101 + slot)).SendMessage("OnHeroClickButton");
+            team.HeroItems[slot].SendMessage("OnItemClick");
+            mGame.Frames(5);
+        }
+        mGame.Tap("OnTeamBatchButton");
+        mGame.Tap("ClosePopup");
+        mGame.Tap("OnStartButton");
+        mGame.WaitFor<cCommandFriendChoice>();
+        string ask = "Not enough battle stamina. Buy more for ";
+        mGame.Tap("doBattleStart");
+        Assert.Contains(ask, Taps.Look());
+        mGame.Tap("CancelClick");
+        Assert.DoesNotContain(ask, Taps.Look());
+        mGame.Tap("doBattleStart");
+        Assert.Contains(ask, Taps.Look());
+        Assert.Equal(0, mGame.Account.StruggleAp);
     }
 }
 
