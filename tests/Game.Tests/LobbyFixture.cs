@@ -23,11 +23,7 @@ public class LobbyFixture : IDisposable
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        // The prefs of the class before (its exporter's thread may still be writing them).
-        string prefs = Application.persistentDataPath;
-        for (int i = 0; Directory.Exists(prefs); i++)
-            try { Directory.Delete(prefs, true); }
-            catch (IOException) { if (i == 20) throw; Thread.Sleep(50); }
+        ClearPrefs();
         FrameLoop.Reset();
         PopupBase.PopupStack.Clear();    // the game's popup stack, its global data and its tables start new, as in a new process
         typeof(GlobalData).GetField("gInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
@@ -53,6 +49,23 @@ public class LobbyFixture : IDisposable
     public void Dispose()
     {
         Server.Stop();
+    }
+
+    // The prefs of the class before, as on a fresh install. Its exporter's worker threads may still be writing them, and one
+    // that finds its folder gone ends the process (cCustomPrefExporter.ExportThread): they finish first, under its own lock.
+    public static void ClearPrefs()
+    {
+        object exporting = typeof(cCustomPrefExporter).GetField("_lock_object", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        for (int i = 0; i < 100 && ThreadPool.PendingWorkItemCount > 0; i++) Thread.Sleep(20);
+        Thread.Sleep(100);
+        lock (exporting)
+        {
+            string prefs = Application.persistentDataPath;
+            for (int i = 0; Directory.Exists(prefs); i++)
+                try { Directory.Delete(prefs, true); }
+                catch (IOException) { if (i == 20) throw; Thread.Sleep(50); }
+            Directory.CreateDirectory(prefs);
+        }
     }
 
     // What the test class's account starts with (a test's own call on the server's account state).

@@ -19,8 +19,7 @@ public class StartPathTests : IDisposable
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        if (Directory.Exists(Application.persistentDataPath))
-            Directory.Delete(Application.persistentDataPath, true);
+        LobbyFixture.ClearPrefs();
         FrameLoop.Reset();
         PopupBase.PopupStack.Clear();    // the game's popup stack starts empty, as in a new process
         GameInfo.Instance.Init();       // as GlobalData's first use does (a test before may have used it; the reset took its GameInfo)
