@@ -52,7 +52,8 @@ public class LobbyFixture : IDisposable
     }
 
     // The prefs of the class before, as on a fresh install. Its exporter's worker threads may still be writing them, and one
-    // that finds its folder gone ends the process (cCustomPrefExporter.ExportThread): they finish first, under its own lock.
+    // that finds its folder gone ends the process (cCustomPrefExporter.ExportThread): they finish first, under its own lock,
+    // and the folder stands again, empty, before a thread still waiting on that lock writes.
     public static void ClearPrefs()
     {
         object exporting = typeof(cCustomPrefExporter).GetField("_lock_object", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
