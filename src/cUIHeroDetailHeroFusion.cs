@@ -267,8 +267,9 @@ public class cUIHeroDetailHeroFusion : PopupRootType {
 			box.center						= new Vector3(0f, 1f, 0f);		        
 			box.size						= new Vector3(1f, 1.6f, 1f);
 		}
-		// This call runs even when MakeActor returned null.
-		actor.Victory(false);
+		// This call runs only when MakeActor returned an actor.
+		if(actor != null)
+			actor.Victory(false);
 		
 		return actor;
 	}
