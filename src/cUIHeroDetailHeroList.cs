@@ -312,6 +312,7 @@ public class cUIHeroDetailHeroList : cHeroListFeedback
 
     // The array is sized to the current list, so it must be rebuilt after every sort or makeList.
     this.mHeroChoiceBig = new cHeroChoiceBig[this.mList.Count];
+    this.mChoiceBigCount = 0;
     this.mScrollView.Init(this.mList.Count, delegate(UIListItem item, int index)
     {
       cHeroChoiceBig scrollList = item.Target.GetComponent<cHeroChoiceBig>();
