@@ -201,10 +201,11 @@ public class cUIHeroDetailHeroMerge : cUIHeroDetailParent
 			return;
 		}
 		
-		// With an empty list the scroll view is not re-initialised and mHeroBaseList keeps its
-		// previous contents.
+		// With an empty list the scroll view is re-initialised empty and mHeroBaseList is cleared.
 		if (mList.Count <= 0)
 		{
+			mHeroBaseList = new cHeroUpgradeBaseList[0];
+			mBaseScrollView.Init(0, delegate(UIListItem item, int index) {});
 			return;
 		}
 		
@@ -425,11 +426,11 @@ public class cUIHeroDetailHeroMerge : cUIHeroDetailParent
 			BoxCollider box = actor.gameObject.AddComponent<BoxCollider>();
 			box.center = new Vector3(0.0f, 1.0f, 0.0f);					// 콜리더의 크기를 정해준다
 			box.size = new Vector3(1.0f, 1.6f, 1.0f);
+			
+			actor.Victory(false);
 		}
 		
-		// When the actor is null this call still runs outside the null check, so a failed
-		// MakeActor throws here instead of returning null.
-		actor.Victory(false);
+		// When MakeActor fails, null is returned.
 		return actor;
 	}
 	
