@@ -136,8 +136,8 @@ public class cUIHeroDetailHeroUpgrade : cUIHeroDetailParent
         mLblHeroBaseName.text = hero_base.hero_data.mRealName + " <01f97c>+" + hero_base.UpgradeLevelInfo.mCurrStrengthenLevel;
 
         int maxLev = hero_base.LevelInfo.MaxLevel;
-        // Shows whichever is larger, the max level or the current level, as the current value.
-        int lev = Mathf.Max(maxLev, hero_base.LevelInfo.Level);
+        // Shows whichever is smaller, the max level or the current level, as the current value.
+        int lev = Mathf.Min(maxLev, hero_base.LevelInfo.Level);
 
         mLblHeroBaseLevelInfo.text = "LV." + lev + " / " + maxLev;
 
