@@ -1268,7 +1268,7 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
             {
                 Callback();
                 if (mUpgradeMain != null)
-                    mUpgradeMain.IgnoreBackKey = true;
+                    mUpgradeMain.IgnoreBackKey = false;
             }
         };
     }
