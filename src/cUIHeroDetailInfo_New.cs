@@ -1295,10 +1295,7 @@ public class cUIHeroDetailInfo_New : MonoBehaviour, IObserver {
 		{
 			if( mFireEquipList[i].mEquipNo == equip_info.mEquipNo )
 			{
-				if( mFireEquipList.Contains( equip_info ) )
-				{
-					mFireEquipList.Remove( equip_info );
-				}
+				mFireEquipList.RemoveAt( i );
 
 				if( equip_item != null )
 				{
