@@ -1162,14 +1162,17 @@ public class cUIHeroManagement : PopupRootType
 		};
 	}
 
+    bool mLostLandCloseRequested = false;
+
     void FixedUpdate()
     {
         // Runs every physics step; if the land shown in the current group is gone (for example
-        // lost while the popup is open), the popup closes itself.
+        // lost while the popup is open), the popup closes itself once.
         if (HeroManagementController.CurrentGroupType == cUIHeroManagementController.tHeroManagementGroupData.EType.NewLand)
         {
-            if (cNewLandManager.Instance.IsNullLandPosition(HeroManagementController.CurrentGroupIndex))
+            if (mLostLandCloseRequested == false && cNewLandManager.Instance.IsNullLandPosition(HeroManagementController.CurrentGroupIndex))
             {
+                mLostLandCloseRequested = true;
                 ClosePopup();
             }
         }
