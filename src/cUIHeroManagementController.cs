@@ -2823,6 +2823,9 @@ public class cUIHeroManagementController : MonoBehaviour
                     convert_array2[idx2++] = _pair.Value;
                 }
                 SavePartyLocal(convert_array2);
+
+                if(request_callback != null)
+                    request_callback(true);
                 break;
         }
     }
