@@ -66,16 +66,16 @@ public class cUIHeroManagementPartyCheckerInfiniteOrdeal : cUIHeroManagementPart
 				if( data.restriction_count != 0 )
 					return string.Empty;
 				
-				return DataString.Get(LocalDefine.GetConcatString("UI_TEXT_INFINITE_RESTRICT_",data.restriction ) );
+				return LocalDefine.GetConcatString("UI_TEXT_INFINITE_RESTRICT_",data.restriction );
 			}
 		case 12: case 13: case 14: case 15: case 16: case 17:
 			{
 				if( data.restriction_count < 0 )
-					return DataString.Get(LocalDefine.GetConcatString("UI_TEXT_INFINITE_RESTRICT_",data.restriction,"_UNDER" ) );
+					return LocalDefine.GetConcatString("UI_TEXT_INFINITE_RESTRICT_",data.restriction,"_UNDER" );
 				else if( data.restriction_count > 0 )
-					return DataString.Get(LocalDefine.GetConcatString("UI_TEXT_INFINITE_RESTRICT_",data.restriction,"_OVER" ) );
+					return LocalDefine.GetConcatString("UI_TEXT_INFINITE_RESTRICT_",data.restriction,"_OVER" );
 				else 
-					return DataString.Get(LocalDefine.GetConcatString("UI_TEXT_INFINITE_RESTRICT_",data.restriction ) );
+					return LocalDefine.GetConcatString("UI_TEXT_INFINITE_RESTRICT_",data.restriction );
 			}
 		default:
 			return string.Empty;
