@@ -31,13 +31,25 @@ public class cUIHeroManagementStartGameButton : MonoBehaviour
 
     public void SetData(string button_text, string need_icon, int need_count)
     {
-        // With no cost the cost display is hidden; a positive count leaves it as it is and the
-        // icon and amount are not set here.
+        // With no cost the cost display is hidden; a positive count shows it and sets the
+        // icon and amount.
         if (need_count <= 0)
         {
             for (int i = 0; i < this.NeedParent.Length; i++)
             {
                 this.NeedParent[i].SetActive(false);
+            }
+        }
+        else
+        {
+            this.NeedParent[0].SetActive(true);
+            for (int i = 0; i < this.NeedIcon.Length; i++)
+            {
+                this.NeedIcon[i].spriteName = need_icon;
+            }
+            for (int i = 0; i < this.NeedAmount.Length; i++)
+            {
+                this.NeedAmount[i].text = need_count.ToString();
             }
         }
         this.Text.text = button_text;
