@@ -130,9 +130,8 @@ public class cUIHeroManagementTeam : MonoBehaviour
                 GroupTypeMenu.MakeMenu(newLandTemporaryDatas);
 
                 // In the NewLand_Temporary menu, the temporary land entry sits at index 5 and
-                // guild struggle at index 6. getTypeIdx still returns 5 for GuildStruggle_Space,
-                // which points at the temporary land entry in this menu.
-                int newLandTemporaryIdx = this.getTypeIdx(type);
+                // guild struggle at index 6.
+                int newLandTemporaryIdx = 5;
                 GroupTypeMenu.SetMainMenu(newLandTemporaryDatas[newLandTemporaryIdx]);
                 GroupTypeMenu.SetSelectMenuIndex(newLandTemporaryIdx);
                 break;
