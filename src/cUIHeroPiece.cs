@@ -207,8 +207,11 @@ public class cUIHeroPiece : PopupRootType
             bc.size = new Vector3( 1f, 1.6f, 1f );
         }
 
-        // This runs even when MakeActor returned null.
-        mActor.Victory( true );
+        // This runs only when MakeActor returned an actor.
+        if ( mActor != null )
+        {
+            mActor.Victory( true );
+        }
     }
 
     GameObject MakeEffect( string Eff_Name, GameObject _layerObj, GameObject _ParentObj, float _x, float _y, float _z )
