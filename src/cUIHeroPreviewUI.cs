@@ -63,7 +63,7 @@ public class cUIHeroPreviewUI : cUIBattleMain {
 			}
 		}
 
-		for (int i=0; i<result_skill.Count; i++) {
+		for (int i=0; i<Mathf.Min(result_skill.Count, IsToolTipEnable.Length); i++) {
 			// Skill level is looked up by the position among active skills, not by the position in
 			// the full skill list.
 			string skilldesc = result_skill[i].GetSkillDesc(hero_info.mSkillLevel[i]);
