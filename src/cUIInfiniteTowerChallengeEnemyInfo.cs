@@ -32,6 +32,7 @@ public class cUIInfiniteTowerChallengeEnemyInfo : cUIScrollListBase
             return;
         }
 
+        gameObject.SetActive(true);
         DataFormHero dataHero = GameData.Instance.mHeros.GetHero(hero_info_no);
         mHeroData = dataHero;
         mLevel = level;
