@@ -112,6 +112,8 @@ public class cUIInfiniteTowerChallengeInfoListItem : cUIScrollListBase , IObserv
 	{
 		int current_stage_id = GlobalData.Instance.UserInfo.InfiniteChallengeInfo.current_stage_id;
 		int max_stage_id = GlobalData.Instance.UserInfo.InfiniteChallengeInfo.max_stage_id;
+		Lock.SetActive( false );
+		CostLock.SetActive( false );
 		if( mForm.stage_id < current_stage_id )
 		{
 			DoorOpen.gameObject.SetActive( true );
