@@ -35,6 +35,7 @@ public class cUIInfiniteTowerOrdealInfoListItem : cUIScrollListBase, IObserver
 	private	EImageType						mImageType;
 
 	private	bool		mIsFriendFold = true;
+	private	int			mAppliedDepth = 0;
 
 	//--------------------------------------------------------------------
 
@@ -293,6 +294,9 @@ public class cUIInfiniteTowerOrdealInfoListItem : cUIScrollListBase, IObserver
 		int		depth = 1000-mForm.stage_id;
 		DoorOpen.depth = depth;
 		DoorClose.depth = depth;
+		// Only the change from the depth applied by the previous call is added below.
+		depth -= mAppliedDepth;
+		mAppliedDepth += depth;
 
 		for( int i=0; i<WidgetImage.Length; ++i ) {
 			if( WidgetImage[i] == null )		continue;
