@@ -176,7 +176,7 @@ public class cUIInventoryItemExchange : PopupBase
     private void AddTargetCount()
     {
         //필요한 재료아이템보다 가지고 있는게 작으면 추가 불가
-        if (mItemInfo.mCount < mMaterialRemoveCount + mExchangeData.material_item_cnt)
+        if (mExchangeData == null || mItemInfo.mCount < mMaterialRemoveCount + mExchangeData.material_item_cnt)
         {
             return;
         }
