@@ -185,6 +185,8 @@ public class cUIJumpingReward : PopupBase
 					is_close = true;
 				};
 			}
+			else
+				is_close = true;
 		}
 		else if (target_type == 3) // Hero
 		{
@@ -199,6 +201,8 @@ public class cUIJumpingReward : PopupBase
 				RoulletHero.closedCallback = delegate() { is_close = true; };
 				RoulletHero.setData(hero, true, 220f, 2);
 			}
+			else
+				is_close = true;
 		}
 		else
 		{
@@ -215,10 +219,12 @@ public class cUIJumpingReward : PopupBase
 				
 				LocalDefine.WaitFrameDropWithTweenAutoTouchLock (obj, ui);
 			}
+			else
+				is_close = true;
 		}
 
-		// Waits until the popup's close callback fires. If no popup was made, this loop never
-		// ends.
+		// Waits until the popup's close callback fires. If no popup was made, the flag is
+		// already set.
 		while (is_close == false)
 			yield return 0;
 	}
