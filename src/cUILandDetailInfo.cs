@@ -54,6 +54,8 @@ public class cUILandDetailInfo : MonoBehaviour
 			KeyRewardIcon.gameObject.SetActive (false);
 			KeyRewardDesc.gameObject.SetActive (false);
 		} else {
+			KeyRewardIcon.gameObject.SetActive (true);
+			KeyRewardDesc.gameObject.SetActive (true);
 			KeyRewardIcon.spriteName = reward_info.reward_icon;
 			KeyRewardDesc.text = reward_info.reward_desc;
 		}
