@@ -194,13 +194,15 @@ public class cUILobbyFriendsListItemBase : cUIScrollListBase
         }
         else
         {           
-            // OnFinish runs even when the request fails, so the visit screen opens either way and
-            // uses whatever cLobbyVisitFriend.mFriendInfo holds at that moment.
+            // OnFinish runs even when the request fails; the visit screen opens only when
+            // cLobbyVisitFriend.mFriendInfo holds this friend's profile.
             int user_no = mFriend.mUserNo;
             ScreenLock.Instance.LockNetwork();
             Protocol.OnFinish = (bool is_success) =>
             {
                 ScreenLock.Instance.UnLock();
+                if (is_success == false || cLobbyVisitFriend.mFriendInfo == null || cLobbyVisitFriend.mFriendInfo.mUserNo != user_no)
+                    return;
                 // mFriend is replaced by the visited profile, so later gift or match actions on
                 // this row use that object.
                 mFriend = cLobbyVisitFriend.mFriendInfo;
