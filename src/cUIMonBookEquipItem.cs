@@ -29,6 +29,7 @@ public class cUIMonBookEquipItem : cUIScrollListBase
     public void updateData(DataFormEquip form)
     {
         mForm = form;
+        mList = new List<DataFormEquip>() { form };
         cUIMonBookEquipItemButton button = mImgBtn.GetComponent<cUIMonBookEquipItemButton>();
         if (button != null)
         {
@@ -42,8 +43,7 @@ public class cUIMonBookEquipItem : cUIScrollListBase
     }
 
     /// <summary>
-    /// Ignores indexes outside mList. mList is never assigned in this class, so the caller must
-    /// fill it first.
+    /// Ignores indexes outside mList. mList holds the item given to updateData.
     /// </summary>
     void selectItem(int idx)
     {
