@@ -106,6 +106,25 @@ public class cUIMonBookHeroEvolution : PopupRootType
 		this.mActorManager = cActorManager.Instance;
 		this.mUserInfo = GlobalData.Instance.UserInfo;
 
+		if (this.mActorList != null)
+		{
+			foreach (cActor oldActor in this.mActorList)
+			{
+				if (oldActor != null)
+				{
+					Object.Destroy(oldActor.gameObject);
+				}
+			}
+		}
+		foreach (cEvoInfoBox oldBox in this.mEvoBoxPos.GetComponentsInChildren<cEvoInfoBox>(true))
+		{
+			Object.Destroy(oldBox.gameObject);
+		}
+		foreach (cEvoNameGrade oldName in this.mUIPos.GetComponentsInChildren<cEvoNameGrade>(true))
+		{
+			Object.Destroy(oldName.gameObject);
+		}
+
 		this.mActorList = new List<cActor>();
 
 		for (i = 0; i < this.mEvoList.Count; i++)
