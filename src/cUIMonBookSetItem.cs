@@ -79,6 +79,9 @@ public class cUIMonBookSetItem : cUIScrollListBase {
 		if (null != dfForm) {
 			this.mComboSkillName = dfForm.name;
 			this.mComboSkillDesc2 = dfForm.desc2;
+		} else {
+			this.mComboSkillName = string.Empty;
+			this.mComboSkillDesc2 = string.Empty;
 		}
 
 		this.updateData ();
