@@ -230,8 +230,12 @@ public class cUIMyLandInfo : MonoBehaviour, IObserver
 		var now_datetime      = cTime.ToDateTime( cTime.Now_Unix );
 		var newland_manager = cNewLandManager.Instance;
 
-		// m_emHotLandType is set only when the land is today's or tomorrow's hot land. It is never
-		// reset to None, so it stays set after the slot is rebuilt.
+		this.m_emHotLandType = HOT_LAND_TYPE.None;
+		this.HotLandSelection.SetActive( false );
+		this.HotLandReservTime.gameObject.SetActive( false );
+
+		// m_emHotLandType is set only when the land is today's or tomorrow's hot land. Otherwise
+		// it stays None and the hot land UI stays hidden.
 		if( newland_manager.HotLandListInfo.IsTodayHotLand( this.mLandInfoData.land_seq ) )
         {
 			this.m_emHotLandType = HOT_LAND_TYPE.Today;
@@ -832,9 +836,13 @@ public class cUIMyLandInfo : MonoBehaviour, IObserver
 			return;
 		}
 		var now_datetime = cTime.ToDateTime( cTime.Now_Unix );
-		// Always counts down to tomorrow's start hour. Example: at 22:30 with a start hour of 20,
-		// it shows 21:30:00.
-		var target_datetime = now_datetime.Date.AddDays( 1 ).AddHours( cNewLandManager.Instance.HotLandListInfo.start_time_for_hot_land );
+		// Counts down to today's start hour for today's hot land before it starts, otherwise to
+		// tomorrow's start hour. Example: at 22:30 with a start hour of 20, it shows 21:30:00.
+		var start_hour = cNewLandManager.Instance.HotLandListInfo.start_time_for_hot_land;
+		var target_datetime = now_datetime.Date.AddDays( 1 ).AddHours( start_hour );
+		if ( this.m_emHotLandType == HOT_LAND_TYPE.Today && now_datetime.Hour < start_hour ) {
+			target_datetime = now_datetime.Date.AddHours( start_hour );
+		}
 		var remain_timespan = target_datetime - now_datetime;
 		this.HotLandReservTime.text = Util.GetRemainTimeByColon( (int)remain_timespan.TotalSeconds );
 	}
