@@ -183,6 +183,7 @@ public class cUINetherRaidRewardDetail : PopupBase
         // Each inner list holds the raw reward items of one group for the selected tier. A group
         // is dropped when its tier has no items, so tab indexes can shift.
         List<List<DataFormRewardItemInfo>> temp_reward_list = new List<List<DataFormRewardItemInfo>>();
+        List<int> temp_group_index_list = new List<int>();
 
         //0
         List<DataFormRewardItemInfo> temp_list1 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(mSelectRankingData.reward_info_no);
@@ -225,6 +226,7 @@ public class cUINetherRaidRewardDetail : PopupBase
         if (temp_list1.Count > 0)
         {
             temp_reward_list.Add(temp_list1);
+            temp_group_index_list.Add(0);
         }
 
         //1
@@ -234,6 +236,7 @@ public class cUINetherRaidRewardDetail : PopupBase
             if (temp_list2.Count > 0)
             {
                 temp_reward_list.Add(temp_list2);
+                temp_group_index_list.Add(1);
             }
         }
 
@@ -244,6 +247,7 @@ public class cUINetherRaidRewardDetail : PopupBase
             if (temp_list3.Count > 0)
             {
                 temp_reward_list.Add(temp_list3);
+                temp_group_index_list.Add(2);
             }
         }
 
@@ -254,6 +258,7 @@ public class cUINetherRaidRewardDetail : PopupBase
             if (temp_list4.Count > 0)
             {
                 temp_reward_list.Add(temp_list4);
+                temp_group_index_list.Add(3);
             }
         }
 
@@ -269,10 +274,9 @@ public class cUINetherRaidRewardDetail : PopupBase
             List<MetaData.tRaidRewardData> raid_reward_list = GetMakeRaidRewardList(temp_reward_list[i]);
 
             List<DataFormRankingRewardInfo> temp_ranking_reward_list = new List<DataFormRankingRewardInfo>();
-            // This switch assumes index i still matches group i+1. When an earlier group was
-            // dropped for having no items, the gold and star entries come from a different group
-            // than the items at the same index.
-            switch (i)
+            // This switch uses the group index recorded for entry i, so the gold and star entries
+            // come from the same group as the items even when an earlier group was dropped.
+            switch (temp_group_index_list[i])
             {
                 case 0: temp_ranking_reward_list.Add(mSelectRankingData); break;
                 case 1: temp_ranking_reward_list.Add(data2); break;
