@@ -72,10 +72,10 @@ public class cUINetherRaidRewardDetailItem : cUIScrollListBase
                 {
                     HeroParent.SetActive(false);
                     ItemParent.SetActive(false);
-                    // The result of a constructor is never null, so this check always passes. A
-                    // missing equipment form shows up later as a null data.form.
+                    // The result of a constructor is never null, so the form is checked too. A
+                    // missing equipment form shows up as a null data.form.
                     cEquipInfo data = new cEquipInfo(-1, GameData.Instance.mEquip.Get(mRewardData.item_info_no), 0, 0, 0, 0, null, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, cEquipInfo.INIT_EXTRA_ADDITIVE, true);
-                    if (data != null)
+                    if (data != null && data.form != null)
                     {
                         EquipParent.SetActive(true);
 
@@ -103,8 +103,8 @@ public class cUINetherRaidRewardDetailItem : cUIScrollListBase
                     EquipParent.SetActive(false);
                     ItemParent.SetActive(false);
 
-                    // As with gear, this check is always true. A missing hero form surfaces inside
-                    // the hero info object.
+                    // The result of a constructor is never null, so this check is always true. A
+                    // missing hero form surfaces inside the hero info object.
                     cHeroInfo data = new cHeroInfo(-1, GameData.Instance.mHeros.GetHero(mRewardData.item_info_no));
                     if (data != null)
                     {
