@@ -31,8 +31,9 @@ public class cUINewLandHotListItem : cUIScrollListBase
         Resource.SetData(hotLandInfo.GetResourceData(), cUILandResource.EType.PerMin);
         RewardStar.text = LocalDefine.GetConcatString("+", hotLandInfo.accum_star_cnt);
 
-        // Only ranks 1 to 3 look up a cost; other ranks keep whatever m_hotLandCost already held,
-        // which is 0 on a fresh item but may be a previous entry's cost if this item is reused.
+        // Only ranks 1 to 3 look up a cost; other ranks get a cost of 0, the same as a fresh item,
+        // even if this item is reused.
+        m_hotLandCost = 0;
         if (hotLandInfo.rank <= 3)
         {
             m_hotLandCost = cNewLandManager.Instance.HotLandListInfo.GetCost(hotLandInfo.land_type, hotLandInfo.rank);
