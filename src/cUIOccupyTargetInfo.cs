@@ -738,6 +738,11 @@ public class cUIOccupyTargetInfo : PopupBase
         Buff[1].SetData(cUILandBuffInfo.EType.Defence, landInfo.defense_plus_level);
         Buff[2].SetData(cUILandBuffInfo.EType.HP, landInfo.hp_plus_level);
 
+        for (int i = 0; i < Heros.Length; ++i)
+        {
+            Heros[i].SetNoneHero();
+        }
+
         List<tNewLandPostingHeroInfo> heroList = cNewLandManager.Instance.GetLandPostHeroWithTempHero(newInfo.GetPostingHeroList(landInfo.land_seq), landInfo.land_type);
         for (int i = 0; i < heroList.Count; i++)
         {
@@ -765,8 +770,8 @@ public class cUIOccupyTargetInfo : PopupBase
 
         List<tNewLandHireSoldierInfo> hireSoldierInfoList = newInfo.GetHireSoldierList(landInfo.land_seq);
 
-        // An empty hire list or a first entry with no hero_info both count as no soldier on guard.
-        if (hireSoldierInfoList.Count == 0 || hireSoldierInfoList[0].hero_info == null)
+        // A missing or empty hire list or a first entry with no hero_info all count as no soldier on guard.
+        if (hireSoldierInfoList == null || hireSoldierInfoList.Count == 0 || hireSoldierInfoList[0].hero_info == null)
         {
             HaveSoldier.SetActive(false);
         }
@@ -783,6 +788,8 @@ public class cUIOccupyTargetInfo : PopupBase
         }
         else
         {
+            KeyRewardIcon.gameObject.SetActive(true);
+            KeyRewardDesc.gameObject.SetActive(true);
             KeyRewardIcon.spriteName = rewardInfo.reward_icon;
             KeyRewardDesc.text = rewardInfo.reward_desc;
         }
