@@ -73,11 +73,13 @@ public class cUIPVPRestartAsk : PopupBase
 	{	// Network
 		ScreenLock.Instance.LockNetwork();
 
-		// Local cooldown is zeroed only in the finish handler, which runs even when the request
-		// failed.
+		// Local cooldown is zeroed only in the finish handler, and only when the request
+		// succeeded.
 		Protocol.OnFinish = ( bool is_success ) =>
 		{
 			ScreenLock.Instance.UnLock();
+			if( !is_success )
+				return;
 			GlobalData.Instance.ColosseumMyInfo.pvp_restart_left_second = 0;
 			GlobalData.Instance.ColosseumMyInfo.pvp_ctime = cTime.ToTimestamp();
 			GlobalData.Instance.ColosseumTargetUserNo = 0;
