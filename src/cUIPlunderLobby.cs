@@ -534,7 +534,7 @@ public class cUIPlunderLobby : SceneManager
 
 		// Walk backwards so RemoveAt does not skip entries. A reclaim entry whose position is
 		// already owned again is dropped, so each slot shows only one state.
-		for (int i = reclaim_land_list.Count - 1; i >= 0 ; --i)
+		for (int i = (reclaim_land_list != null ? reclaim_land_list.Count : 0) - 1; i >= 0 ; --i)
 		{
 			if (land_list.Find(obj => obj.land_position == reclaim_land_list[i].land_position) != null)
 			{
@@ -1191,6 +1191,7 @@ public class cUIPlunderLobby : SceneManager
 			}
 			
 			mTopAdd = Util.makeTopAdd(TopAddInfo, MoneyCostType.HONOR, true, true, MoneyCostType.AP);
+			mTopAddInfo = (null != mTopAdd) ? mTopAdd.GetComponent<cTopAddInfo>() : null;
 		};
 	}
 
