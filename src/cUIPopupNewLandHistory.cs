@@ -43,17 +43,19 @@ public class cUIPopupNewLandHistory : PopupBase
 	public void SetHistoryListScroll()
 	{
 		HistoryScrollView.RemoveAll();
+		m_dicHistoryListItem.Clear();
 		if (cNewLandManager.Instance.GetHistoryData() != null && cNewLandManager.Instance.GetHistoryData().Count != 0)
 		{
 			HistoryScrollView.Init(cNewLandManager.Instance.GetHistoryData().Count, delegate(UIListItem item, int index)
 			{
 				cUINewLandHistoryListItem component = item.Target.GetComponent<cUINewLandHistoryListItem>();
-				component.SetData(cNewLandManager.Instance.GetHistoryData()[index]);
-				// Rows are reused while scrolling, so only the first row built for a seq is kept.
-				if (!m_dicHistoryListItem.ContainsKey(component.m_historyData.land_plunder_history_seq))
+				if (component.m_historyData != null && m_dicHistoryListItem.ContainsKey(component.m_historyData.land_plunder_history_seq) && m_dicHistoryListItem[component.m_historyData.land_plunder_history_seq] == component)
 				{
-					m_dicHistoryListItem.Add(component.m_historyData.land_plunder_history_seq, component);
+					m_dicHistoryListItem.Remove(component.m_historyData.land_plunder_history_seq);
 				}
+				component.SetData(cNewLandManager.Instance.GetHistoryData()[index]);
+				// Rows are reused while scrolling, so each seq maps to the row currently showing it.
+				m_dicHistoryListItem[component.m_historyData.land_plunder_history_seq] = component;
 			});
 			HistoryScrollView.ScrollRatio = 0f;
 		}
