@@ -161,11 +161,15 @@ public class cUIPopupNewLandRegisterHireSoldier : PopupBase
 	private void BuildRegisteredHireSoldier ()
 	{
 		// Slots are filled by index; more returned soldiers than RegisteredHeroInfo entries would
-		// overrun the array. Slots past the returned count keep their previous data.
+		// overrun the array. Slots past the returned count are emptied.
 		tNewLandMyHireSoldierInfo[] soldiers = cNewLandManager.Instance.GetMyHireSoldierList();
 		for (int i = 0; i < soldiers.Length; ++i)
 		{
 			RegisteredHeroInfo[i].SetData(soldiers[i]);
+		}
+		for (int i = soldiers.Length; i < RegisteredHeroInfo.Length; ++i)
+		{
+			RegisteredHeroInfo[i].SetData(null);
 		}
 	}
 
