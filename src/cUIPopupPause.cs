@@ -98,7 +98,7 @@ public class cUIPopupPause : PopupBase
 			cCustomRetryData.Instance.DeleteBattleData ();
 		}
         GlobalData.Instance.CoreType = ECoreType.None;
-		SceneChanger.LoadLevel("GuildLobby");
+		this.LoadLevel("GuildLobby");
     }
 
 	private void OnGuildBossInfoButton()
@@ -109,7 +109,7 @@ public class cUIPopupPause : PopupBase
 	private void OnGuildRaidLobbyButton()
 	{
 		GlobalData.Instance.CoreType = ECoreType.None;
-		SceneChanger.LoadLevel("GuildRaidTeamLobby");
+		this.LoadLevel("GuildRaidTeamLobby");
 	}
 
 	private void OnFriendRaidLobbyButton()
@@ -144,7 +144,7 @@ public class cUIPopupPause : PopupBase
 			cCustomRetryData.Instance.DeleteBattleData ();
 		}
 		GlobalData.Instance.CoreType = ECoreType.None;
-		SceneChanger.LoadLevel("GuildBattleTeamLobby");
+		this.LoadLevel("GuildBattleTeamLobby");
 	}
 
 	private void OnColosseumButton()
@@ -161,7 +161,7 @@ public class cUIPopupPause : PopupBase
 		}
 		// Unlike the other exits, this one sets the core type to EventPVP rather than None.
 		GlobalData.Instance.CoreType = ECoreType.EventPVP;
-		SceneChanger.LoadLevel("EventPVPLobby");
+		this.LoadLevel("EventPVPLobby");
 	}
 
 	private void OnPlunderButton()
@@ -175,7 +175,7 @@ public class cUIPopupPause : PopupBase
 
 	private void OnInfiniteChallengeButton()
 	{
-		SceneChanger.LoadLevel ("InfiniteChallenge");
+		this.LoadLevel ("InfiniteChallenge");
 	}
 
 	private void OnNewLandButton()
