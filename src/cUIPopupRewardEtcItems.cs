@@ -74,6 +74,8 @@ public class cUIPopupRewardEtcItems : PopupBase
 
 			for(int i=0;i<items.Length;i++)
 			{
+				if(items[i].mForm == null) continue;
+
 				cReward find = isRewardContains(items[i]);
 
 				if(find == null)
