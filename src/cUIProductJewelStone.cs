@@ -38,8 +38,8 @@ public class cUIProductJewelStone : PopupBase
 	List<DataFormEquipRecipe> mStoneOfMoonList;
 	List<DataFormEquipRecipe> mAccesoryMaterialList;
 
-	List<UIListItem> mJewelStoneListItem;
-	List<UIListItem> mUpgradeStoneListItem;
+	List<UIListItem> mJewelStoneListItem = new List<UIListItem>();
+	List<UIListItem> mUpgradeStoneListItem = new List<UIListItem>();
 
 
 	public enum TAP_TYPE
