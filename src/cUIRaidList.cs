@@ -222,11 +222,24 @@ public class cUIRaidList : MonoBehaviour
                 {
                     return ((cGuildRaidBossListAllInfo)x).need_guild_level.CompareTo(((cGuildRaidBossListAllInfo)y).need_guild_level);
                 }
-                return -1;
+                return RaidBossTypeOrder(x).CompareTo(RaidBossTypeOrder(y));
             });
             // Passing 1 releases the queue as a success, and OnFinish then rebuilds the list.
             next_step_callback(1);
         }
+    }
+
+    public static int RaidBossTypeOrder(cRaidBossListBase boss)
+    {
+        if (boss is cOtherRaidBossListAllInfo)
+        {
+            return 0;
+        }
+        if (boss is cGuildRaidBossListAllInfo)
+        {
+            return 1;
+        }
+        return 2;
     }
 
     private void SelectCallback(cGuildRaidBossListAllInfo info)
