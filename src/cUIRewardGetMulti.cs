@@ -178,7 +178,7 @@ public class cUIRewardGetMulti : PopupBase
 			RewardItemParents[i].SetActive(true);
 
 			RewardItems[i].SetData(mRewardList[i].GetIconName(), LocalDefine.GetConcatString(mRewardList[i].GetName()," x", mRewardList[i].TotalCount));
-			if(mRewardList[i].Type == cRewardMultiData.RewardType.ETC) RewardItems[i].SetHeroPieceCount(mRewardList[i].ItemData);
+			if(mRewardList[i].Type == cRewardMultiData.RewardType.ETC && null != mRewardList[i].ItemData) RewardItems[i].SetHeroPieceCount(mRewardList[i].ItemData);
 		}
 
 		for (int i = page_count; i < this.RewardItemParents.Length; ++i)
