@@ -228,7 +228,7 @@ public class cUIRootPopup : MonoBehaviour
 		
 		// A normal loader's end is deferred to here, so the destroy happens on the main loop
 		// rather than inside the caller.
-		if (mbTryEndLoadingProgress)
+		if (mbTryEndLoadingProgress && (mbSceneLoaderComplete || mSceneLoader == null))
 		{
 			_endLoadingProgress();
 
