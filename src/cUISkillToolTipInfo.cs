@@ -84,6 +84,10 @@ public class cUISkillToolTipInfo : MonoBehaviour
             Tooltip[_dTOOLTIP_LEADER].text = leader.GetSkillDesc(1);
             TooltipsEnabled[_dTOOLTIP_LEADER] = true;
         }
+        else if (LeaderUI != null)
+        {
+            LeaderUI.gameObject.SetActive(false);
+        }
 
         for (int i = 0; i < actives.Count; i++)
         {
