@@ -75,6 +75,7 @@ public class cUISpecialShop : PopupBase
 	private float mNextUpdateTime;
 	private MetaData.tShopListData data_HasRefreshTime;
 	private ETabType _lastTab;
+	private bool mIsRequestingShopList;
 
 	private void Start()
 	{
@@ -395,11 +396,15 @@ public class cUISpecialShop : PopupBase
 	/// </summary>
 	private void GetShopListInfo()
 	{
+		if (mIsRequestingShopList) return;
+		mIsRequestingShopList = true;
+
 		ScreenLock.Instance.LockNetwork();
 
 		// OnFinish is a single shared slot, so starting another request replaces this handler.
 		Protocol.OnFinish = (is_success) =>
 		{
+			mIsRequestingShopList = false;
 			ScreenLock.Instance.UnLock();
 
 			if (is_success)
