@@ -135,6 +135,9 @@ public class cUIStruggleSpaceHeroInfo : MonoBehaviour
 
 	void OnHeroBoxClick()
 	{
+		if (!IsExistHero())
+			return;
+
 		ShowPopupCommonHeroInfo();
 	}
 
