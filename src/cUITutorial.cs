@@ -1230,7 +1230,7 @@ public class cUITutorial : MonoBehaviour
 
         if (guide_focus != null)
         {
-            Destroy(guide_focus);
+            Destroy(guide_focus.gameObject);
             guide_focus = null;
         }
 
@@ -1251,7 +1251,7 @@ public class cUITutorial : MonoBehaviour
 
         if (guide_focus != null)
         {
-            Destroy(guide_focus);
+            Destroy(guide_focus.gameObject);
             guide_focus = null;
         }
 
