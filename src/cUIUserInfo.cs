@@ -43,9 +43,8 @@ public class cUIUserInfo : MonoBehaviour
 			
 			// exp is the fraction of the way from this level to the next. For example, with
 			// prevExp 100, next 300 and userExp 150, exp = 50/200 = 0.25. At max level the bar is
-			// shown full. If addExp is 0 below max level, the result is NaN or infinity; infinity
-			// is clamped to 1, while NaN passes through.
-			if (userLevel < userInfo.LordInfo.Form.max_level || addExp == 0)
+			// shown full. If addExp is 0, the bar is also shown full.
+			if (userLevel < userInfo.LordInfo.Form.max_level && addExp != 0)
 			{
 				exp = (float)leftExp / (float)addExp;
 				if (exp < 0)
