@@ -46,12 +46,11 @@ public class cUIVisitFriendHeroManage : cHeroListFeedback
         // the shown hero.
         int[] pos_index = new int[5] { 4, 1, 3, 0, 2 };
         // At most 5 heroes get a slot; all of them still appear in the scroll list.
-        int player_count = Mathf.Clamp(mHeroList.Count, 0, 5);
+        int player_count = pos_index.Length;
 
         for (int i = 0; i < player_count; ++i)
         {
-            // Always true while player_count comes from the list size, so slots beyond the hero
-            // count are left as they were.
+            // Slots beyond the hero count are cleared in the else branch.
             if(i < mHeroList.Count)
             {
                 // Needs LeaderHero to be set; it marks the leader's slot.
@@ -178,8 +177,9 @@ public class cUIVisitFriendHeroManage : cHeroListFeedback
 
             }
         }
-        // Runs even when MakeActor returned null.
-        mActor.Victory(false);
+        // Runs only when MakeActor returned a model.
+        if (mActor != null)
+            mActor.Victory(false);
     }
 
     // init -------------------------------------
