@@ -1389,8 +1389,11 @@ public class cUserInfo
             }
             friend_info.LeaderHero = leader;
             // Friends are keyed by leader mercenary number, not by user number. Dictionary.Add
-            // throws on a repeated key, and every friend without a leader gets the key -1.
-            friends.Add(leaderMercenaryNo, friend_info);
+            // throws on a repeated key, so friends without a leader take the keys -1, -2 and so on.
+            int friendKey = leaderMercenaryNo;
+            while (leaderMercenaryNo < 0 && friends.ContainsKey(friendKey))
+                friendKey--;
+            friends.Add(friendKey, friend_info);
         }
     }
     #endregion
