@@ -65,14 +65,18 @@ public class cWeaponListItem : cUIScrollListBase {
 
         mCount.text = string.Format("x{0}", mWeaponCnt);
 
-        // The attack row is only switched on here and never hidden, so a reused row that
-        // previously showed attack keeps it.
+        // The attack row is shown only when the weapon has an attack bonus and hidden otherwise,
+        // so a reused row does not keep a previous weapon's values.
         if (mData.atk_up > 0)
         {
             mInfoAtkObj.SetActive(true);
             mInfoAtkTitle.text = LocalDefine.GetTypeStatusTitleByRaidWeapon(true, mData.battle_type);
             // atk_up is a percentage bonus shown as a multiplier, e.g. atk_up 50 shows "x1.5".
             mInfo_Atk.text = string.Format("x{0:f1}{1}", (1f + ((float)mData.atk_up) / 100f), DataString.Get("UI_TEXT_BAE"));
+        }
+        else
+        {
+            mInfoAtkObj.SetActive(false);
         }
 
         mDescGrid.Reposition();
