@@ -44,11 +44,11 @@ namespace seltanex.BattleAnimation
 
                         // The FreezeBip transform is followed when it exists, otherwise
                         // FreezeBottom. The same rule holds for MainTarget.
-                        if (one_actor.FreezeBip != null)
+                        if (one_actor != null && one_actor.FreezeBip != null)
                         {
                             target = one_actor.FreezeBip;
                         }
-                        else
+                        else if (one_actor != null)
                         {
                             target = one_actor.FreezeBottom;
                         }
@@ -63,11 +63,11 @@ namespace seltanex.BattleAnimation
                         cHeroInfo actor = bt2.MainTarget;
                         cActor one_actor = cActorManager.Instance.GetActor(actor);
 
-                        if (one_actor.FreezeBip != null)
+                        if (one_actor != null && one_actor.FreezeBip != null)
                         {
                             target = one_actor.FreezeBip;
                         }
-                        else
+                        else if (one_actor != null)
                         {
                             target = one_actor.FreezeBottom;
                         }
