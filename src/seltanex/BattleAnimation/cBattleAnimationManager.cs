@@ -397,6 +397,11 @@ namespace seltanex.BattleAnimation
         {
 			mIsUpdateAnimation = false;
 			CustomTargetActor = null;
+
+			if (mLastLauncherFinishCallback != null)
+			{
+				mLastLauncherFinishCallback();
+			}
         }
 
         /// <summary>
@@ -417,9 +422,8 @@ namespace seltanex.BattleAnimation
 			}
 
 			mPlayedFrame = nFrame;
-			// mStartAnimationIndex is at most Count, so this test never passes and the update flag
-			// stays on until another call clears it.
-			if (mStartAnimationIndex > mCurrentReferenceData.list.Count)
+			// Once every entry has launched, updating stops and the finish callback is notified.
+			if (mStartAnimationIndex >= mCurrentReferenceData.list.Count)
             {
 				FinishCameraAnimation();
 			}
