@@ -226,9 +226,11 @@ public class tGuildStruggleSpaceSearch
             // Guild and shield are optional; a slot without a shield reads as unprotected because
             // shield_dt stays zero.
             if (data.ContainKey("guild_no"))
+            {
                 guild_no = (int)data["guild_no"];
-            guild_name = (string)data["guild_name"];
-            guild_icon = (int)data["guild_icon"];
+                guild_name = (string)data["guild_name"];
+                guild_icon = (int)data["guild_icon"];
+            }
             defence_count = (int)data["defence_count"];
             if (data.ContainKey("shield_dt"))
                 shield_dt = (int)data["shield_dt"];
