@@ -44,6 +44,7 @@ namespace seltanex.BattleAnimation
                 File.Delete(path);
             }
 
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             FileStream file_stream = new FileStream(path, FileMode.Create);
             StreamWriter writer = new StreamWriter(file_stream);
 
