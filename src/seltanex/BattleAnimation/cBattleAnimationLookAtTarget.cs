@@ -48,11 +48,11 @@ namespace seltanex.BattleAnimation
                             cHeroInfo hero = t.Commander;
                             cActor actor = cActorManager.Instance.GetActor(hero);
 
-                            if (actor.FreezeBip != null)
+                            if (actor != null && actor.FreezeBip != null)
                             {
                                 target = actor.FreezeBip;
                             }
-                            else
+                            else if (actor != null)
                             {
                                 target = actor.FreezeBottom;
                             }
@@ -67,11 +67,11 @@ namespace seltanex.BattleAnimation
                         {
                             cHeroInfo hero = t.MainTarget;
                             cActor actor = cActorManager.Instance.GetActor(hero);
-                            if (actor.FreezeBip != null)
+                            if (actor != null && actor.FreezeBip != null)
                             {
                                 target = actor.FreezeBip;
                             }
-                            else
+                            else if (actor != null)
                             {
                                 target = actor.FreezeBottom;
                             }
