@@ -40,11 +40,11 @@ namespace seltanex.BattleAnimation
                         cHeroInfo actor = bt.Commander;
                         cActor one_actor = cActorManager.Instance.GetActor(actor);
                         
-                        if (one_actor.FreezeBip != null)
+                        if (one_actor != null && one_actor.FreezeBip != null)
                         {
                             target = one_actor.FreezeBip;
                         }
-                        else
+                        else if (one_actor != null)
                         {
                             target = one_actor.FreezeBottom;
                         }
@@ -59,11 +59,11 @@ namespace seltanex.BattleAnimation
                         cHeroInfo actor = bt2.MainTarget;
                         cActor one_actor = cActorManager.Instance.GetActor(actor);
 
-                        if (one_actor.FreezeBip != null)
+                        if (one_actor != null && one_actor.FreezeBip != null)
                         {
                             target = one_actor.FreezeBip;
                         }
-                        else
+                        else if (one_actor != null)
                         {
                             target = one_actor.FreezeBottom;
                         }
