@@ -657,6 +657,7 @@ public class cUINormalShop : PopupBase
 
 	private void RefreshShopUI()
 	{
+		SetScrollList();
 		MakeScrollView();
 	}
 
