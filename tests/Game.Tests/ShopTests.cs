@@ -322,6 +322,24 @@ public class ShopTests : IClassFixture<ShopFixture>
         Assert.False(mGame.WaitFor<cTradeShopListItem>().mSprSellComplete.gameObject.activeSelf);
     }
 
+    // The arena's trade shop shows the goods its reload after a purchase brings (slot 1's goods changed, as on a new day).
+    [Fact]
+    public void TheArenaTradeShopShowsTheGoodsOfItsReload()
+    {
+        mGame.Tap("OnShopSelect");
+        mGame.Tap("OnNormalShop");
+        mGame.Tap("OnTabPvp");
+        mGame.WaitFor<cTradeShopListItem>();
+        int seq = 3 - GlobalData.Instance.ShopData.PVPShopInfo.slot_list[0].slot_seq;
+        mGame.Change(a => a.TradeShops[1].Slots[1] = seq);
+        mGame.FindRow<cTradeShopListItem>(r => r.mForm.slot_no == 2).SendMessage("doBuyShopItem");
+        mGame.Tap("doBuy");
+        mGame.Tap("OkClick");
+
+        Assert.Equal(GameData.Instance.mTradeShop.GetbyPVP(1, seq).cost.ToString(), mGame.FindRow<cTradeShopListItem>(r => r.mForm.slot_no == 1).mLblBtnCost.text);
+        mGame.Change(a => a.TradeShops.Remove(1));	// the next visit draws the day's goods afresh
+    }
+
     // The money bar's shortcut opens the top-up shop on its gold tab; a summon the stars don't cover offers the star tab.
     [Fact]
     public void TheMoneyBarsShortcutsOpenTheTopUpShop()
