@@ -179,6 +179,9 @@ public class cUILandHeroInfo : MonoBehaviour
 	//히어로가 클릭이 된 경우.
 	private void OnHeroBoxClick ()
 	{
+		if (!IsExistHero())
+			return;
+
 		ShowPopupCommonHeroInfo ();
 	}
     //히어로 정보창을 보여줌
