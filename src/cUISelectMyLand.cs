@@ -57,7 +57,7 @@ public class cUISelectMyLand : PopupBase
 			this.MyLandInfo[myLandList[k].land_position].SetDataOwn(myLandList[k], myLandList[k].land_position);
 		}
 		List<tNewLandReclaimLandInfo> reclaimLandList = cNewLandManager.Instance.MyInfo.GetReclaimLandList();
-		for (int l = 0; l < reclaimLandList.Count; l++)
+		for (int l = 0; reclaimLandList != null && l < reclaimLandList.Count; l++)
 		{
 			this.MyLandInfo[reclaimLandList[l].land_position].SetDataReclaim(reclaimLandList[l], reclaimLandList[l].land_position);
 		}
