@@ -282,6 +282,9 @@ public class cNewLandInfo
 
 	public bool IsContainReclaimLandByLandPosition( int land_position )
 	{
+		if( reclaim_land_list == null )
+			return false;
+
 		for (int i = 0; i < reclaim_land_list.Count; i++) 
 		{
 			if (reclaim_land_list[i].land_position == land_position)
