@@ -430,6 +430,28 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         InRivalsGuild(false);   // the other tests attack the other player's lands unasked
     }
 
+    // A mercenary unregistered from the guild centre: its slot shows it no more.
+    [Fact]
+    public void AnUnregisteredMercenaryLeavesItsSlot()
+    {
+        mGame.Change(a => { a.Soldiers.Clear(); if (a.Guild == null) { Rival.Guild.Members.Add(a); a.Guild = Rival.Guild; } });
+        mGame.Call(Me, ServerCmd.NEWLAND_REGISTER_HIRE_SOLDIER, "mercenary_no", 9201);
+        mGame.GuildMenu();
+        mGame.Tap("OnButtonGuildCenter");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_LOBBY), "no guild centre:\n" + Taps.Look());
+        mGame.WaitFor<cUIGuildLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnRegisterHireSoldierButton");
+        var register = mGame.WaitFor<cUIPopupNewLandRegisterHireSoldier>();
+        Assert.True(register.RegisteredHeroInfo[0].ActiveParent.activeInHierarchy);
+        register.RegisteredHeroInfo[0].SendMessage("OnUnregisterButton");
+        mGame.WaitFor<Popup>().OkClick();
+        mGame.Frames(30);
+        Assert.Empty(Me.Soldiers);
+        Assert.Equal(0, register.RegisteredHeroInfo.Count(r => r.ActiveParent.activeInHierarchy));
+        InRivalsGuild(false);
+    }
+
     [Fact]
     public void RewardsOfALandTheHomeLandAndTheAxesAreTaken()
     {
