@@ -27,9 +27,9 @@ public class cPopupProductEquip : PopupBase {
 	public cUISortMenu SortMenu;
 	private cEquipInfo.EType mEquipTapType;
 
-	private List<UIListItem> mWeaponRecipeListItem;
-	private List<UIListItem> mArmorRecipeListItem;
-	private List<UIListItem> mAccessoryRecipeListItem;
+	private List<UIListItem> mWeaponRecipeListItem = new List<UIListItem>();
+	private List<UIListItem> mArmorRecipeListItem = new List<UIListItem>();
+	private List<UIListItem> mAccessoryRecipeListItem = new List<UIListItem>();
 
 
 	private cPopupEquipMakingPlay.showHeroDetailEquipDelegate mCallback;
@@ -206,8 +206,7 @@ public class cPopupProductEquip : PopupBase {
 
 	private void UpdateList(bool is_first = false)
 	{
-		// An empty category leaves its scroll view and item list untouched, so the item list stays
-		// null; SetActiveRecipeListItem then throws on its Count.
+		// An empty category leaves its scroll view and item list untouched.
 		if(mWeaponEquipRecipeList.Count > 0)
 		{
 			mWeaponRecipeListItem = mScrollView[0].Init(mWeaponEquipRecipeList.Count, delegate(UIListItem item, int index)
