@@ -375,11 +375,13 @@ public class cColosseum_New : cUIHeroManagementBaseByScene
 	{
 		ScreenLock.Instance.LockNetwork();
 
-		// This runs whether the request succeeded or failed: the cooldown is cleared on the client
-		// and a new opponent fetch starts in both cases.
+		// The cooldown is cleared on the client and a new opponent fetch starts only when the
+		// request succeeded.
 		Protocol.OnFinish = delegate(bool is_success)
 		{
 			ScreenLock.Instance.UnLock();
+			if (!is_success)
+				return;
 
 			// Clearing the cooldown and resetting pvp_ctime to now makes isPossiblePVP_Restart
 			// return true.
