@@ -123,9 +123,8 @@ public class cUIGuildStruggleMemberListItem : cUIScrollListBase
 		case 200:
 			LitJson.JsonData lds = res.ResultJson;
 			if (lds == null) {
-				// A success with no body still continues the queue, leaving the previous friend
-				// data in place.
-				next_step_callback(1);
+				// A success with no body ends the queue as a failure, so no visit opens.
+				next_step_callback(0);
 				return;
 			}
 
