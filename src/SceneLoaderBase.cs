@@ -1273,7 +1273,7 @@ public class SceneLoaderBase : MonoBehaviour
                 else if (x is cGuildRaidBossListAllInfo && y is cGuildRaidBossListAllInfo)
                     return ((cGuildRaidBossListAllInfo)x).need_guild_level.CompareTo(((cGuildRaidBossListAllInfo)y).need_guild_level);
                 else
-                    return -1;
+                    return cUIRaidList.RaidBossTypeOrder(x).CompareTo(cUIRaidList.RaidBossTypeOrder(y));
             });
 
             next_step_callback(1);
