@@ -83,7 +83,7 @@ public class cUIFriendRaidRewardDetailItemNew : cUIScrollListBase
 					                              GameData.Instance.mEquip.Get(mRewardData.item_info_no),
 					                              0, 0, 0, 0, null, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, cEquipInfo.INIT_EXTRA_ADDITIVE, true);
 
-					if( ei != null )
+					if( ei != null && ei.form != null )
 					{
 						EquipParent.SetActive(true);
 
