@@ -357,7 +357,8 @@ public class cUIHeroDetailHeroFusionHigh : PopupRootType
 			collider.size = new Vector3(1f, 1.6f, 1f);
 		}
 		
-		actor.Victory(false);
+		if (actor != null)
+			actor.Victory(false);
 		return actor;
 	}
 
