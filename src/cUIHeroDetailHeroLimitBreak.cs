@@ -495,8 +495,8 @@ public class cUIHeroDetailHeroLimitBreak : cUIHeroDetailParent
 			box.size = new Vector3(1f, 1.6f, 1f) ;
 		}
 		
-		// This runs outside the null check, so a failed MakeActor throws here.
-		mActor[index].Victory(false);
+		if(mActor[index] != null)
+			mActor[index].Victory(false);
 	}
 	
 	public void removeActor()
