@@ -224,7 +224,7 @@ public class cPopupHeroDetailHeroMergePlay : PopupRootType
 		}
 
 		// 마지막 캐릭터일 경우에만 승리의 액션으로 보여준다.
-		if ((mActor.Length - 1) == idx)
+		if ((mActor.Length - 1) == idx && mActor[idx] != null)
 			mActor[idx].Victory(false);
 	}
 
