@@ -202,9 +202,8 @@ public class cUIHeroDetailHeroFusionNormalPlay : PopupRootType {
 			collider.center = new Vector3(0f, 1f, 0f);
 			collider.size = new Vector3(1f, 1.6f, 1f);
 		}
-		// Only the last slot, the fused hero, plays the victory pose; this is outside the null
-		// check, so a failed MakeActor there would throw.
-		if ((mActor.Length - 1) == index) {
+		// Only the last slot, the fused hero, plays the victory pose.
+		if ((mActor.Length - 1) == index && mActor[index] != null) {
 			mActor[index].Victory(false);
 		}
 	}
