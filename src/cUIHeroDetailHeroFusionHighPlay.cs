@@ -214,9 +214,8 @@ public class cUIHeroDetailHeroFusionHighPlay : PopupRootType {
 			collider.center = new Vector3(0f, 1f, 0f);
 			collider.size = new Vector3(1f, 1.6f, 1f);
 		}
-		// Only the actor in the last slot, the fused hero, plays the victory pose; this is outside
-		// the null check, so a failed MakeActor there would throw.
-		if ((mActor.Length - 1) == index) {
+		// Only the actor in the last slot, the fused hero, plays the victory pose.
+		if ((mActor.Length - 1) == index && mActor[index] != null) {
 			mActor[index].Victory(false);
 		}
 	}
