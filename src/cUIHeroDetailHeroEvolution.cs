@@ -435,11 +435,6 @@ public class cUIHeroDetailHeroEvolution : cUIHeroDetailParent {
             return;
         }
 
-        if (mList.Count <= 0)
-        {
-            return;
-        }
-
         mHeroBaseList = new cHeroUpgradeBaseList[mList.Count];
 
         // Items are bound lazily as they scroll into view. mHeroBaseCount caps how many times the
@@ -842,8 +837,8 @@ public class cUIHeroDetailHeroEvolution : cUIHeroDetailParent {
 			collider.size = new Vector3(1f, 1.6f, 1f);
 		}
 
-		// This is called outside the null check, so it will throw if MakeActor returned null.
-		mActor[index].Victory(false);
+		if (mActor[index] != null)
+			mActor[index].Victory(false);
 	}
 
     public void removeActor()
