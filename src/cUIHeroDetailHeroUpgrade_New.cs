@@ -1474,7 +1474,6 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
     void UpdateBaseList()
     {
         if (mList == null) { return; }
-        if (mList.Count <= 0) { return; }
 
         mHeroBaseList = new cHeroUpgradeBaseList[mList.Count];
 
@@ -1568,8 +1567,8 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
             collider.size = new Vector3(1, 1.6f, 1f);
         }
 
-        // This is outside the null check, so a failed MakeActor throws here.
-        mActor.Victory(false);
+        if (mActor != null)
+            mActor.Victory(false);
     }
 
     public void removeActor()
