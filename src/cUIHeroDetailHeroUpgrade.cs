@@ -1417,7 +1417,6 @@ public class cUIHeroDetailHeroUpgrade : cUIHeroDetailParent
     private void UpdateBaseList()
     {
         if (mList == null) return;
-        if (mList.Count <= 0) return;
 
         mHeroBaseList = new cHeroUpgradeBaseList[mList.Count];
 
@@ -1522,7 +1521,8 @@ public class cUIHeroDetailHeroUpgrade : cUIHeroDetailParent
 			boxCollider.size = new Vector3(1f, 1.6f, 1f);
 		}
 
-		mActor.Victory( false );
+		if( mActor != null )
+			mActor.Victory( false );
 	}
 
 	public void removeActor()
