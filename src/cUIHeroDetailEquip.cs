@@ -586,14 +586,13 @@ public class cUIHeroDetailEquip : MonoBehaviour,IObserver {
 	private bool IsDeleteFireEquipList(cEquipInfo equip_info, cEquipChoice_New equip_item = null)
 	{
 
-        // Matching is by equip number, but Remove needs the same instance or an Equals override;
-        // otherwise the entry stays while the row is still unchecked.
+        // Matching is by equip number, so the entry found is removed even when it is another
+        // instance of the same item.
         for (int i = 0; i < mFireList.Count; i++)
 		{
 			if (mFireList[i].mEquipNo == equip_info.mEquipNo)
 			{
-				if (mFireList.Contains(equip_info)) 
-                    mFireList.Remove(equip_info);
+				mFireList.RemoveAt(i);
 				if (equip_item != null) equip_item.SetCheck(false);
 				UpdateMultiFireUI();
 				return true;
