@@ -29,6 +29,8 @@ public class HeroesFixture : LobbyFixture
         Hero(a, 110, 1002, 0);
         foreach (int no in new[] { 111, 112 })
             Hero(a, no, 1005, Level40).Strengthen = 5;  // two Kestrels at their most, to merge
+        foreach (int no in new[] { 123, 124 })
+            Hero(a, no, 1005, Level40).Strengthen = 5;  // and two whose merge's list is sorted
         Hero(a, 113, 1004, 0);              // a Hana to sell alone
         Hero(a, 114, 1001, Level30).Strengthen = 5;     // a Baran ready to evolve
         Hero(a, 115, 2001, 0);              // two trolls to fuse
@@ -358,6 +360,21 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         Assert.Equal(5, ClientHero(merged.No).hero_data.grade);
         Assert.Equal(gold - 8000, mGame.Account.Gold);      // hero_merge_cost_grade4
         mGame.WaitFor<cPopupHeroDetailHeroMergePlay>();
+    }
+
+    [Fact]
+    public void TheMergesListSortedAgainStillUnchecksItsMaterial()
+    {
+        Detail(123);
+        mGame.Tap("doHeroMerge");
+        mGame.WaitFor<cPopupHeroDetailHeroMerge>();
+        mGame.Tap("OnSelectMenuButton");
+        mGame.Tap("OnMenuSelectButton");    // the sort by the newest picked again
+        TapRow<cHeroChoiceBig>(r => r.mHeroInfo.hero_no == 124, "selectHeroItem");
+        GameObject check = mGame.WaitFor<cPopupHeroDetailHeroMerge>().GetComponentsInChildren<cHeroChoiceBig>().Single(r => r.mHeroInfo.hero_no == 124).mSprCheck.gameObject;
+        Assert.True(check.activeSelf);
+        mGame.Tap("doReset");               // the material taken off
+        Assert.False(check.activeSelf);
     }
 
     [Fact]
