@@ -136,8 +136,8 @@ public class cUIHeroDetailHeroUpgrade : cUIHeroDetailParent
         mLblHeroBaseName.text = hero_base.hero_data.mRealName + " <01f97c>+" + hero_base.UpgradeLevelInfo.mCurrStrengthenLevel;
 
         int maxLev = hero_base.LevelInfo.MaxLevel;
-        // Shows whichever is larger, the max level or the current level, as the current value.
-        int lev = Mathf.Max(maxLev, hero_base.LevelInfo.Level);
+        // Shows whichever is smaller, the max level or the current level, as the current value.
+        int lev = Mathf.Min(maxLev, hero_base.LevelInfo.Level);
 
         mLblHeroBaseLevelInfo.text = "LV." + lev + " / " + maxLev;
 
@@ -1417,7 +1417,6 @@ public class cUIHeroDetailHeroUpgrade : cUIHeroDetailParent
     private void UpdateBaseList()
     {
         if (mList == null) return;
-        if (mList.Count <= 0) return;
 
         mHeroBaseList = new cHeroUpgradeBaseList[mList.Count];
 
@@ -1522,7 +1521,8 @@ public class cUIHeroDetailHeroUpgrade : cUIHeroDetailParent
 			boxCollider.size = new Vector3(1f, 1.6f, 1f);
 		}
 
-		mActor.Victory( false );
+		if( mActor != null )
+			mActor.Victory( false );
 	}
 
 	public void removeActor()
