@@ -28,6 +28,7 @@ public class LobbyFixture : IDisposable
         PopupBase.PopupStack.Clear();    // the game's popup stack, its global data and its tables start new, as in a new process
         typeof(GlobalData).GetField("gInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         typeof(GameData).GetField("gInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(cGuildStruggleManager).GetField("gInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);  // its teams too
         cFieldData.mSelectStageNo = 0;  // the map's statics too (the world and the stage the class before left it at)
         cFieldData.mCurrentStageInfoNo = cFieldData.mHighestStageNo = 10101;
         cBattleField.mBattleWorldNo = 0;
