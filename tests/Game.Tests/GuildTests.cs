@@ -586,6 +586,39 @@ public class GuildStruggleFixture : GuildMemberFixture
         foreach (GameServer.Account.Hero hero in account.Heroes) { hero.Exp = 78000; hero.Strengthen = 5; }
         account.Heroes.Add(new GameServer.Account.Hero { No = 9106, InfoNo = 1001, Exp = 78000, Strengthen = 5 });    // in no team
     }
+
+    // From the Lobby's siege button to the attack on the field's first space (space 1 of Stonekeep, held by no one: the castle's
+    // stand-ins defend it), its team placed and kept, at the start's helper choice.
+    public void ToAttack()
+    {
+        Tap("OnSiegeButton");
+        Assert.True(RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_STRUGGLE_LOBBY), "the struggle did not open:\n" + Taps.Look());
+        WaitFor<cUIGuildStruggleLobby>();
+        BeforeCountingHours();
+        Tap("OnEnterGuildStruggle");
+        WaitFor<cUIGuildStruggleMap>();
+        Tap("OnCityInfo");
+        WaitFor<cUIGuildStruggleCityInfo>();
+        Tap("OnGotoSpaceStage");
+        WaitFor<cUIGuildStruggleSpaceField>();
+        Frames(30);
+        UnityEngine.Object.FindObjectsOfType(typeof(cUI3DMapStruggleSpaceItem)).Cast<cUI3DMapStruggleSpaceItem>().First().SendMessage("OnSelectItem");
+        WaitFor<cUIGuildStruggleSpaceInfo>();
+        Tap("OnOccupySpace");
+        var team = WaitFor<cUIGuildStruggleTeamLobby>().HeroManagementController.TeamUI;
+        Frames(30);
+        for (int slot = 0; slot < 5; slot++)     // the first a hero of no other team: its place is the attack's slot
+        {
+            UnityEngine.Object.FindObjectsOfType(typeof(cUIHeroManagementHeroListItem)).Cast<cUIHeroManagementHeroListItem>()
+                .First(r => r.Hero != null && r.Hero.hero_no == (slot == 0 ? 9106 : 9101 + slot)).SendMessage("OnHeroClickButton");
+            team.HeroItems[slot].SendMessage("OnItemClick");
+            Frames(5);
+        }
+        Tap("OnTeamBatchButton");     // the attack team kept (the team management it opens is closed again)
+        Tap("ClosePopup");
+        Tap("OnStartButton");
+        WaitFor<cCommandFriendChoice>();
+    }
 }
 
 public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
@@ -602,34 +635,7 @@ public class GuildStruggleTests : IClassFixture<GuildStruggleFixture>
     public void AMemberTakesASpaceOfACastle()
     {
         int ap = mGame.Account.StruggleAp;
-        mGame.Tap("OnSiegeButton");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_STRUGGLE_LOBBY), "the struggle did not open:\n" + Taps.Look());
-        mGame.WaitFor<cUIGuildStruggleLobby>();
-        mGame.BeforeCountingHours();
-        mGame.Tap("OnEnterGuildStruggle");
-        mGame.WaitFor<cUIGuildStruggleMap>();
-        mGame.Tap("OnCityInfo");
-        mGame.WaitFor<cUIGuildStruggleCityInfo>();
-        mGame.Tap("OnGotoSpaceStage");
-        mGame.WaitFor<cUIGuildStruggleSpaceField>();
-        mGame.Frames(30);
-        // The field's first space (space 1 of Stonekeep, held by no one: the castle's stand-ins defend it).
-        UnityEngine.Object.FindObjectsOfType(typeof(cUI3DMapStruggleSpaceItem)).Cast<cUI3DMapStruggleSpaceItem>().First().SendMessage("OnSelectItem");
-        mGame.WaitFor<cUIGuildStruggleSpaceInfo>();
-        mGame.Tap("OnOccupySpace");
-        var team = mGame.WaitFor<cUIGuildStruggleTeamLobby>().HeroManagementController.TeamUI;
-        mGame.Frames(30);
-        for (int slot = 0; slot < 5; slot++)     // the first a hero of no other team: its place is the attack's slot
-        {
-            UnityEngine.Object.FindObjectsOfType(typeof(cUIHeroManagementHeroListItem)).Cast<cUIHeroManagementHeroListItem>()
-                .First(r => r.Hero != null && r.Hero.hero_no == (slot == 0 ? 9106 : 9101 + slot)).SendMessage("OnHeroClickButton");
-            team.HeroItems[slot].SendMessage("OnItemClick");
-            mGame.Frames(5);
-        }
-        mGame.Tap("OnTeamBatchButton");     // the attack team kept (the team management it opens is closed again)
-        mGame.Tap("ClosePopup");
-        mGame.Tap("OnStartButton");
-        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.ToAttack();
         mGame.Tap("doBattleStart");
         // The battle simulated, sent, then shown (cGuildStruggleBCLoader) to its result.
         Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == "BattleNormal", 3000), "no battle:\n" + Taps.Look());
@@ -698,33 +704,7 @@ public class GuildStruggleNoPointTests : IClassFixture<GuildStruggleNoPointFixtu
     [Fact]
     public void TheStartAsksAgainForTheBattlePointRefused()
     {
-        mGame.Tap("OnSiegeButton");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_STRUGGLE_LOBBY), "the struggle did not open:\n" + Taps.Look());
-        mGame.WaitFor<cUIGuildStruggleLobby>();
-        mGame.BeforeCountingHours();
-        mGame.Tap("OnEnterGuildStruggle");
-        mGame.WaitFor<cUIGuildStruggleMap>();
-        mGame.Tap("OnCityInfo");
-        mGame.WaitFor<cUIGuildStruggleCityInfo>();
-        mGame.Tap("OnGotoSpaceStage");
-        mGame.WaitFor<cUIGuildStruggleSpaceField>();
-        mGame.Frames(30);
-        UnityEngine.Object.FindObjectsOfType(typeof(cUI3DMapStruggleSpaceItem)).Cast<cUI3DMapStruggleSpaceItem>().First().SendMessage("OnSelectItem");
-        mGame.WaitFor<cUIGuildStruggleSpaceInfo>();
-        mGame.Tap("OnOccupySpace");
-        var team = mGame.WaitFor<cUIGuildStruggleTeamLobby>().HeroManagementController.TeamUI;
-        mGame.Frames(30);
-        for (int slot = 0; slot < 5; slot++)
-        {
-            UnityEngine.Object.FindObjectsOfType(typeof(cUIHeroManagementHeroListItem)).Cast<cUIHeroManagementHeroListItem>()
-                .First(r => r.Hero != null && r.Hero.hero_no == (slot == 0 ? 9106 : 9101 + slot)).SendMessage("OnHeroClickButton");
-            team.HeroItems[slot].SendMessage("OnItemClick");
-            mGame.Frames(5);
-        }
-        mGame.Tap("OnTeamBatchButton");
-        mGame.Tap("ClosePopup");
-        mGame.Tap("OnStartButton");
-        mGame.WaitFor<cCommandFriendChoice>();
+        mGame.ToAttack();
         string ask = "Not enough battle stamina. Buy more for ";
         mGame.Tap("doBattleStart");
         Assert.Contains(ask, Taps.Look());

@@ -197,6 +197,18 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mGame.ToLobby();
     }
 
+    // The guild centre's popup of the mercenaries registered for the guild to hire.
+    cUIPopupNewLandRegisterHireSoldier ToRegisterHireSoldier()
+    {
+        mGame.GuildMenu();
+        mGame.Tap("OnButtonGuildCenter");
+        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_LOBBY), "no guild centre:\n" + Taps.Look());
+        mGame.WaitFor<cUIGuildLobby>();
+        mGame.Frames(30);
+        mGame.Tap("OnRegisterHireSoldierButton");
+        return mGame.WaitFor<cUIPopupNewLandRegisterHireSoldier>();
+    }
+
     [Fact]
     public void ExploreFindsALandWhereTheDeviceIsAndRegistersIt()
     {
@@ -403,13 +415,7 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         mGame.Call(Rival, ServerCmd.NEWLAND_REGISTER_HIRE_SOLDIER, "mercenary_no", 9101);
 
         // The guild centre: the hero in no team registered for the guild to hire.
-        mGame.GuildMenu();
-        mGame.Tap("OnButtonGuildCenter");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_LOBBY), "no guild centre:\n" + Taps.Look());
-        mGame.WaitFor<cUIGuildLobby>();
-        mGame.Frames(30);
-        mGame.Tap("OnRegisterHireSoldierButton");
-        mGame.WaitFor<cUIPopupNewLandRegisterHireSoldier>();
+        ToRegisterHireSoldier();
         mGame.Tap("OnSelectHeroButton");
         mGame.WaitFor<cUIPopupNewLandRegisterHireSoldierAsk>();
         mGame.Tap("OnRegisterButton");
@@ -436,13 +442,7 @@ public class NewLandTests : IClassFixture<NewLandFixture>
     {
         mGame.Change(a => { a.Soldiers.Clear(); if (a.Guild == null) { Rival.Guild.Members.Add(a); a.Guild = Rival.Guild; } });
         mGame.Call(Me, ServerCmd.NEWLAND_REGISTER_HIRE_SOLDIER, "mercenary_no", 9201);
-        mGame.GuildMenu();
-        mGame.Tap("OnButtonGuildCenter");
-        Assert.True(mGame.RunUntil(() => LobbyFixture.Scene == SceneLevel.GUILD_LOBBY), "no guild centre:\n" + Taps.Look());
-        mGame.WaitFor<cUIGuildLobby>();
-        mGame.Frames(30);
-        mGame.Tap("OnRegisterHireSoldierButton");
-        var register = mGame.WaitFor<cUIPopupNewLandRegisterHireSoldier>();
+        var register = ToRegisterHireSoldier();
         Assert.True(register.RegisteredHeroInfo[0].ActiveParent.activeInHierarchy);
         register.RegisteredHeroInfo[0].SendMessage("OnUnregisterButton");
         mGame.WaitFor<Popup>().OkClick();
