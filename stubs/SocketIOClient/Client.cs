@@ -149,7 +149,7 @@ namespace SocketIOClient
 				for (int i = 0; i < args.Length; i++)
 				{
 					JsonElement arg = array[i + 1];
-					args[i] = arg.ValueKind == JsonValueKind.String ? (object)arg.GetString() : arg.GetRawText();
+					args[i] = arg.ValueKind == JsonValueKind.String ? arg.GetString() : arg.GetRawText();
 				}
 
 				Action<IMessage> handler;

@@ -128,7 +128,7 @@ namespace UnityEngine
                 if (!CopyValue(null, et, map, depth + 1, out probe)) return false;
                 if (v == null) return true;
                 IList src = (IList)v;
-                IList dst = type.IsArray ? (IList)Array.CreateInstance(et, src.Count) : (IList)Activator.CreateInstance(type);
+                IList dst = type.IsArray ? Array.CreateInstance(et, src.Count) : (IList)Activator.CreateInstance(type);
                 for (int i = 0; i < src.Count; i++)
                 {
                     object e;
