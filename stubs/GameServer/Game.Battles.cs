@@ -127,12 +127,12 @@ namespace GameServer
 			if (stage == null) throw new Fail(404);
 			if (!IsOpen(a, stage) || a.LordLevel < N(stage, 14)) throw new Fail(403);
 			string[] field = FieldRow(N(stage, 1));
-			int field_type = field == null ? 1 : N(field, 3);
+			int field_type = field == null ? Types.FIELD_TYPE_NORMAL : N(field, 3);
 			Account.DayPlays plays = a.Plays;
-			if (field_type == 3 && (plays.DailyPlays >= DailyFieldPlays + plays.DailyBought || plays.DailyPlays < DailyFieldPlays && N(field, 6) != Weekday))
+			if (field_type == Types.FIELD_TYPE_DAILY && (plays.DailyPlays >= DailyFieldPlays + plays.DailyBought || plays.DailyPlays < DailyFieldPlays && N(field, 6) != Weekday))
 				throw new Fail(403);
 			if (IsElite(stage) && EliteLeft(a, stage_no) <= 0) throw new Fail(403);
-			if ((field_type == 10 || field_type == 11) && a.NetherPoint < NetherLimit) throw new Fail(403);
+			if ((field_type == Types.FIELD_TYPE_HELL_1 || field_type == Types.FIELD_TYPE_HELL_2) && a.NetherPoint < NetherLimit) throw new Fail(403);
 			a.ChargeAp();
 			int ap = N(stage, 15), gold = Json.Has(r, "is_macro") && Json.Int(r, "is_macro") == 1 ? Constant("macro_cost") : 0;
 			if (a.Ap < ap) throw new Fail(405);
@@ -202,8 +202,8 @@ namespace GameServer
 			foreach (Account.Reward x in b.Rewards)
 			{
 				int target = 0;
-				if (x.Type == 1) target = a.AddItem(x.InfoNo, x.Count).No;
-				else if (x.Type == 2) target = a.AddEquip(x.InfoNo).No;
+				if (x.Type == Types.REWARD_TYPE_ITEM) target = a.AddItem(x.InfoNo, x.Count).No;
+				else if (x.Type == Types.REWARD_TYPE_EQUIP) target = a.AddEquip(x.InfoNo).No;
 				drops.Add(new KeyValuePair<Account.Reward, int>(x, target));
 			}
 			a.Gold += b.Waves.Sum(w => w.Sum(m => m.Gold));
@@ -239,8 +239,9 @@ namespace GameServer
 		{
 			Account.Battle b = a.CurrentBattle;
 			if (b == null || b.No != Json.Str(r, "battle_no")) throw new Fail(402);
-			int type = b.FieldType, cost = type == 1 || type == 16 ? 50 : type == 3 || type == 14 || type == 15 ? 150
-				: type == 8 || type == 17 || type == 9 || type == 10 || type == 11 ? 200 : 0;
+			int type = b.FieldType, cost = type == Types.FIELD_TYPE_NORMAL || type == Types.FIELD_TYPE_HARD ? 50
+				: type == Types.FIELD_TYPE_DAILY || type == Types.FIELD_TYPE_GOLD_DUNGEON || type == Types.FIELD_TYPE_EXP_DUNGEON ? 150
+				: type == Types.FIELD_TYPE_ELITE || type == Types.FIELD_TYPE_HERO || type == Types.FIELD_TYPE_EVENT_EX || type == Types.FIELD_TYPE_HELL_1 || type == Types.FIELD_TYPE_HELL_2 ? 200 : 0;
 			if (a.Star < cost) throw new Fail(403);
 			a.Star -= cost;
 			b.Continues++;
@@ -317,8 +318,8 @@ namespace GameServer
 			}
 
 			int rank = Math.Max(1, Math.Min(3, Json.Int(r, "clear_rank")));
-			if (b.FieldType == 3) a.Plays.DailyPlays++;
-			if (b.FieldType != 10 && b.FieldType != 11) a.NetherPoint = Math.Min(NetherLimit, a.NetherPoint + N(stage, 15));
+			if (b.FieldType == Types.FIELD_TYPE_DAILY) a.Plays.DailyPlays++;
+			if (b.FieldType != Types.FIELD_TYPE_HELL_1 && b.FieldType != Types.FIELD_TYPE_HELL_2) a.NetherPoint = Math.Min(NetherLimit, a.NetherPoint + N(stage, 15));
 			// The heroes alive in each cleared wave (wave_party_list, by the client's count) share that wave's exp.
 			if (Json.Has(r, "wave_party_list") && r["wave_party_list"].IsArray)
 				for (int w = 0; w < r["wave_party_list"].Count && w < b.Waves.Count; w++)
@@ -366,7 +367,7 @@ namespace GameServer
 			string[] stage = StageRow(Json.Int(r, "stage_info_no"));
 			int count = Json.Int(r, "use_cnt");
 			if (stage == null) throw new Fail(404);
-			if (count < 1 || !a.IsCleared(ForceClearStage) || a.Stage(N(stage, 0)).BestStar < 3 || N(stage, 17) == 91 || N(stage, 17) == 11) throw new Fail(403);
+			if (count < 1 || !a.IsCleared(ForceClearStage) || a.Stage(N(stage, 0)).BestStar < 3 || N(stage, 17) == Types._dSTAGE_TYPE_ELITE_NORMAL || N(stage, 17) == Types._dSTAGE_TYPE_DAILY) throw new Fail(403);
 			if (a.ForceClearsToday + count > ForceClearMax) throw new Fail(405);
 			a.ChargeAp();
 			if (a.Ap < N(stage, 15) * count) throw new Fail(406);
@@ -409,7 +410,8 @@ namespace GameServer
 		{
 			Account.DayPlays p = a.Plays;
 			IEnumerable<string[]> fields = Rows("field_info").Where(f => f.Length == 29 && f[22] != "D"
-				&& (N(f, 3) == 3 ? N(f, 6) == Weekday : N(f, 3) == 2 || N(f, 3) == 8 || N(f, 3) == 9 || N(f, 3) == 17));
+				&& (N(f, 3) == Types.FIELD_TYPE_DAILY ? N(f, 6) == Weekday
+					: N(f, 3) == Types.FIELD_TYPE_EVENT || N(f, 3) == Types.FIELD_TYPE_ELITE || N(f, 3) == Types.FIELD_TYPE_EVENT_EX || N(f, 3) == Types.FIELD_TYPE_HERO));
 			return Json.Obj("fields", Json.Arr(fields, f => Json.Obj("field_info_no", N(f, 0), "field_type", N(f, 3), "name", f[2], "field_icon", f[17],
 					"capture_rate", 0, "hunt_exp_rate", 0, "gold_rate", 0)),
 				"max_day_field_play_cnt", DailyFieldPlays, "use_day_field_play_cnt", p.DailyPlays, "max_day_field_vip_play_cnt", 0,
@@ -531,7 +533,7 @@ namespace GameServer
 			int hero_no = (int)r["mercenary_no_list"][0], cost = N(row, 7);
 			if (!a.Heroes.Any(h => h.No == hero_no)) throw new Fail(404);
 			if (a.Expeditions.Any(e => e.Region == N(row, 1) || e.HeroNo == hero_no)) throw new Fail(403);
-			bool gold = N(row, 6) == 3;
+			bool gold = N(row, 6) == Types._dEXPLORE_COST_TYPE_GOLD;
 			if ((gold ? a.Gold : a.Star) < cost) throw new Fail(405);
 			if (gold) a.Gold -= cost; else a.Star -= cost;
 			Account.Expedition x = new Account.Expedition { No = a.NextExpeditionNo++, InfoNo = N(row, 0), Region = N(row, 1), HeroNo = hero_no, Start = Account.Now };
@@ -558,9 +560,9 @@ namespace GameServer
 			a.Expeditions.Remove(x);
 			string[] row = ExploreRow(x.InfoNo);
 			int type = N(row, 8), info = N(row, 9), count = N(row, 10), target = 0;
-			if (type == 1) target = a.AddItem(info, count).No;
-			else if (type == 2) target = a.AddEquip(info).No;
-			else if (type == 3) { Account.Hero caught = new Account.Hero { No = a.NextHeroNo(), InfoNo = info }; a.Heroes.Add(caught); target = caught.No; }
+			if (type == Types.REWARD_TYPE_ITEM) target = a.AddItem(info, count).No;
+			else if (type == Types.REWARD_TYPE_EQUIP) target = a.AddEquip(info).No;
+			else if (type == Types.REWARD_TYPE_HERO) { Account.Hero caught = new Account.Hero { No = a.NextHeroNo(), InfoNo = info }; a.Heroes.Add(caught); target = caught.No; }
 			Account.Hero hero = a.Heroes.FirstOrDefault(h => h.No == x.HeroNo);
 			JsonData added = Json.Empty();
 			if (hero != null)
