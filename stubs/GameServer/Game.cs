@@ -140,10 +140,10 @@ namespace GameServer
 		{
 			if (type == 0 || count <= 0) return null;
 			int no = 0;
-			if (type == 2) no = a.AddEquip(infoNo).No;
-			else if (type == 3) a.Heroes.Add(new Account.Hero { No = no = a.NextHeroNo(), InfoNo = infoNo });
+			if (type == Types.REWARD_TYPE_EQUIP) no = a.AddEquip(infoNo).No;
+			else if (type == Types.REWARD_TYPE_HERO) a.Heroes.Add(new Account.Hero { No = no = a.NextHeroNo(), InfoNo = infoNo });
 			else no = a.AddItem(infoNo, count).No;
-			if (type != 1) count = 1;
+			if (type != Types.REWARD_TYPE_ITEM) count = 1;
 			return Json.Obj("target_type", type, "target_info_no", infoNo, "target_no", no, "target_cnt", count);
 		}
 
