@@ -128,11 +128,11 @@ namespace GameServer
 			if (item == null || item.Count < need) throw new Fail(406);
 			a.TakeItem(item, need);
 			int targetNo;
-			if (target == 2)
+			if (target == Types.REWARD_TYPE_EQUIP)
 			{
 				targetNo = a.AddEquip(info).No;
 			}
-			else if (target == 3)
+			else if (target == Types.REWARD_TYPE_HERO)
 				targetNo = HeroFromItems(a, info);
 			else
 				targetNo = a.AddItem(info, count).No;
@@ -318,8 +318,8 @@ namespace GameServer
 			foreach (KeyValuePair<Account.Item, int> item in items)
 				if (item.Key != null) a.TakeItem(item.Key, item.Value);
 			int type = int.Parse(reward[2]), info = int.Parse(reward[3]), count = int.Parse(reward[5]), no;
-			if (type == 2) { no = a.AddEquip(info).No; count = 0; }
-			else if (type == 3) no = HeroFromItems(a, info);
+			if (type == Types.REWARD_TYPE_EQUIP) { no = a.AddEquip(info).No; count = 0; }
+			else if (type == Types.REWARD_TYPE_HERO) no = HeroFromItems(a, info);
 			else no = a.AddItem(info, count).No;
 			// item_socket_cnt: the sockets of a new piece, the count of items made.
 			return Json.Obj("target_type", type, "target_no", no, "target_info_no", info, "item_socket_cnt", count, "gold", a.Gold);
