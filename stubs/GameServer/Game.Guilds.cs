@@ -526,8 +526,8 @@ namespace GameServer
 			a.AddGuildPoint(score);
 			AddGuildExp(g, score, 0, 0);
 			JsonData items = Json.Empty();
-			List<Account.Reward> rewards = b.Rewards.Where(x => x.Wave < cleared && x.Type == 1).ToList();
-			if (killed.Count > 0) rewards.Add(new Account.Reward { Type = 1, InfoNo = GuildShopToken, Count = killed.Count * GuildBattleKillTokens });
+			List<Account.Reward> rewards = b.Rewards.Where(x => x.Wave < cleared && x.Type == Types.REWARD_TYPE_ITEM).ToList();
+			if (killed.Count > 0) rewards.Add(new Account.Reward { Type = Types.REWARD_TYPE_ITEM, InfoNo = GuildShopToken, Count = killed.Count * GuildBattleKillTokens });
 			foreach (Account.Reward x in rewards)
 			{
 				Account.Item item = a.AddItem(x.InfoNo, x.Count);
