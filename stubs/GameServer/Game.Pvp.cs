@@ -293,14 +293,14 @@ namespace GameServer
 			int lordBit = a.LordInfoNo == 1000 ? 1 : a.LordInfoNo == 1001 ? 0 : a.LordInfoNo == 1002 ? 2 : -1;		// the lords the event's nation mask allows
 			if (a.LordLevel < min || (max > 0 && a.LordLevel > max) || (lordBit >= 0 && (int.Parse(f[7]) >> lordBit & 1) == 0)) throw new Fail(403);
 			Account.Item item = a.Items.FirstOrDefault(x => x.InfoNo == costItem);
-			if ((costType == 1 && a.Gold < cost) || (costType == 2 && a.Star < cost) || (costType == 3 && (item == null || item.Count < cost))) throw new Fail(403);
-			if (costType == 1) a.Gold -= cost;
-			if (costType == 2) a.Star -= cost;
-			if (costType == 3) a.TakeItem(item, cost);
+			if ((costType == CostGold && a.Gold < cost) || (costType == CostStar && a.Star < cost) || (costType == CostItem && (item == null || item.Count < cost))) throw new Fail(403);
+			if (costType == CostGold) a.Gold -= cost;
+			if (costType == CostStar) a.Star -= cost;
+			if (costType == CostItem) a.TakeItem(item, cost);
 			a.EventParties[seq] = party;
 			a.EventRanks[seq] = EventRanked(seq).Select(x => x.EventRanks[seq]).DefaultIfEmpty(0).Max() + 1;
-			return Json.Obj("use_gold", costType == 1 ? cost : 0, "use_star", costType == 2 ? cost : 0, "item_no", costType == 3 ? item.No : 0,
-				"item_info_no", costItem, "current_item_cnt", costType == 3 ? Math.Max(0, item.Count) : 0, "current_gold", a.Gold, "current_star", a.Star);
+			return Json.Obj("use_gold", costType == CostGold ? cost : 0, "use_star", costType == CostStar ? cost : 0, "item_no", costType == CostItem ? item.No : 0,
+				"item_info_no", costItem, "current_item_cnt", costType == CostItem ? Math.Max(0, item.Count) : 0, "current_gold", a.Gold, "current_star", a.Star);
 		}
 
 		// 404 not joined.
