@@ -459,9 +459,9 @@ namespace GameServer
 		{
 			switch (type)
 			{
-				case 1: return a.Gold;
-				case 2: return a.Star;
-				case 5: return a.DragonOrb;
+				case CostGold: return a.Gold;
+				case CostStar: return a.Star;
+				case CostDragonOrb: return a.DragonOrb;
 			}
 			return 0;
 		}
@@ -470,9 +470,9 @@ namespace GameServer
 		{
 			switch (type)
 			{
-				case 1: a.Gold -= cost; break;
-				case 2: a.Star -= cost; break;
-				case 5: a.DragonOrb -= cost; break;
+				case CostGold: a.Gold -= cost; break;
+				case CostStar: a.Star -= cost; break;
+				case CostDragonOrb: a.DragonOrb -= cost; break;
 			}
 		}
 
