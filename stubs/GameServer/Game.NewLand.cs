@@ -223,10 +223,10 @@ namespace GameServer
 				throw new Fail(403);
 			switch (no)
 			{
-				case 101: a.MiningPlus++; break;
-				case 102: a.StoragePlus++; break;
-				case 301: a.AttackPlus++; break;
-				case 302: a.DefensePlus++; break;
+				case (int)DataFormHomeLandInfo.UpgradeTypeNo.MINING: a.MiningPlus++; break;
+				case (int)DataFormHomeLandInfo.UpgradeTypeNo.STORAGE: a.StoragePlus++; break;
+				case (int)DataFormHomeLandInfo.UpgradeTypeNo.ATTACK: a.AttackPlus++; break;
+				case (int)DataFormHomeLandInfo.UpgradeTypeNo.DEFENCE: a.DefensePlus++; break;
 				default: a.HpPlus++; break;
 			}
 			return HomeLandJson(a);
@@ -236,11 +236,11 @@ namespace GameServer
 		{
 			switch (no)
 			{
-				case 101: return a.MiningPlus;
-				case 102: return a.StoragePlus;
-				case 301: return a.AttackPlus;
-				case 302: return a.DefensePlus;
-				case 303: return a.HpPlus;
+				case (int)DataFormHomeLandInfo.UpgradeTypeNo.MINING: return a.MiningPlus;
+				case (int)DataFormHomeLandInfo.UpgradeTypeNo.STORAGE: return a.StoragePlus;
+				case (int)DataFormHomeLandInfo.UpgradeTypeNo.ATTACK: return a.AttackPlus;
+				case (int)DataFormHomeLandInfo.UpgradeTypeNo.DEFENCE: return a.DefensePlus;
+				case (int)DataFormHomeLandInfo.UpgradeTypeNo.HP: return a.HpPlus;
 			}
 			throw new Fail(404);
 		}
