@@ -604,7 +604,7 @@ namespace GameServer
 		IEnumerable<KeyValuePair<Account, Account.Land>> HotLands()
 		{
 			return mByUser.Values.Where(x => !x.Withdrawn)
-				.SelectMany(x => x.Lands.Where(l => l.Status == LandHeld && (l.Type == 2 || l.Type == 3)).Select(l => new KeyValuePair<Account, Account.Land>(x, l)));
+				.SelectMany(x => x.Lands.Where(l => l.Status == LandHeld && (l.Type == (int)NewLandDefine.LandGrade.LANDMARK || l.Type == (int)NewLandDefine.LandGrade.RARE)).Select(l => new KeyValuePair<Account, Account.Land>(x, l)));
 		}
 
 		Account.Land HotLand(int stage)
