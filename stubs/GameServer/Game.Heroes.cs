@@ -480,7 +480,7 @@ namespace GameServer
 		static void PayAll(Account a, int[] types, int[] costs)
 		{
 			for (int i = 0; i < types.Length; i++)
-				if (costs[i] > 0 && (types[i] != 1 && types[i] != 2 && types[i] != 5 || Money(a, types[i]) < costs[i])) throw new Fail(403);
+				if (costs[i] > 0 && (types[i] != CostGold && types[i] != CostStar && types[i] != CostDragonOrb || Money(a, types[i]) < costs[i])) throw new Fail(403);
 			for (int i = 0; i < types.Length; i++)
 				if (costs[i] > 0) Pay(a, types[i], costs[i]);
 		}
