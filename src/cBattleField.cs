@@ -47,8 +47,7 @@ public class cBattleField : FieldBase
 		public void AddField(DataFormField f)
 		{
 			fields.Add(f);
-			bool flag = !isOpend && GlobalData.Instance.UserInfo.mField.IsOpenField(f, true);
-			if (flag)
+			if (!isOpend && GlobalData.Instance.UserInfo.mField.IsOpenField(f, true))
 			{
 				isOpend = true;
 			}
@@ -71,8 +70,7 @@ public class cBattleField : FieldBase
 		public void AddField(DataFormField f)
 		{
 			fields.Add(f);
-			bool flag = !isOpend && GlobalData.Instance.UserInfo.mField.IsOpenField(f, true);
-			if (flag)
+			if (!isOpend && GlobalData.Instance.UserInfo.mField.IsOpenField(f, true))
 			{
 				isOpend = true;
 			}
@@ -398,13 +396,11 @@ public class cBattleField : FieldBase
 		{
 			selectItem(GameData.Instance.mField.getWorldNoFromFieldInfoNo(stage_no), stage_no, null);
 			EnterType = eEnterType.Mission;
-			bool flag = stage_no == 202;
-			if (flag && HelpButton != null)
+			if (stage_no == 202 && HelpButton != null)
 			{
 				HelpButton.gameObject.SetActive(false);
 			}
-			bool flag2 = stage_no == 290;
-			if (flag2 && HelpButton != null)
+			if (stage_no == 290 && HelpButton != null)
 			{
 				HelpButton.info_no = 45;
 			}
@@ -425,13 +421,11 @@ public class cBattleField : FieldBase
 		{
 			DataFormStage stage = GameData.Instance.mStages.GetStage(stage_no);
 			int field_info_no = stage.field_info_no;
-			bool flag3 = field_info_no == 290;
-			if (flag3 && HelpButton != null)
+			if (field_info_no == 290 && HelpButton != null)
 			{
 				HelpButton.info_no = 45;
 			}
-			bool flag4 = field_info_no == 202;
-			if (flag4 && HelpButton != null)
+			if (field_info_no == 202 && HelpButton != null)
 			{
 				HelpButton.gameObject.SetActive(false);
 			}
@@ -447,8 +441,7 @@ public class cBattleField : FieldBase
 	{
 		DataFormStage stage = GameData.Instance.mStages.GetStage(cFieldData.mHighestStageNo);
 		int fieldInfoNo = (stage == null) ? 101 : stage.next_field_info_no;
-		bool flag = fieldInfoNo == 0;
-		if (flag)
+		if (fieldInfoNo == 0)
 		{
 			fieldInfoNo = stage.field_info_no;
 		}
@@ -491,29 +484,25 @@ public class cBattleField : FieldBase
 	/// </summary>
 	private IEnumerator loadFieldMap(string fieldmap)
 	{
-		bool flag = mbLoadComplete;
-		if (flag)
+		if (mbLoadComplete)
 		{
 			mbLoadComplete = false;
 			// Stage items and the hero belong to the old map, so they go before the map object is
 			// destroyed.
 			unloadActorAll();
-			bool flag2 = mFieldMapGameObject != null;
-			if (flag2)
+			if (mFieldMapGameObject != null)
 			{
 				UnityEngine.Object.Destroy(mFieldMapGameObject);
 				mFieldMapGameObject = null;
 			}
-			bool flag3 = mPrefabLoader == null;
-			if (flag3)
+			if (mPrefabLoader == null)
 			{
 				mPrefabLoader = AssetBundleManager.Instance.GetAssetBundleOperation("fieldmap");
 			}
 			// Waits a moment before loading the new prefab.
 			yield return new WaitForSeconds(0.1f);
 			GameObject obj = mPrefabLoader.LoadAssetBundle<GameObject>(fieldmap, ".prefab", true);
-			bool flag4 = obj != null;
-			if (flag4)
+			if (obj != null)
 			{
 				mFieldMapGameObject = UnityEngine.Object.Instantiate(obj);
 				mFieldMapGameObject.SetActive(true);
@@ -527,20 +516,16 @@ public class cBattleField : FieldBase
 			mFieldCircleCount = mFieldCircles.mCircles.Length;
 			setStages();
 			DataFormField form = GameData.Instance.mField.Get(mCurrentWorldItem.mFieldInfoNo);
-			bool flag5 = form != null;
-			if (flag5)
+			if (form != null)
 			{
-				bool flag6 = mSprHotTimeObject != null;
-				if (flag6)
+				if (mSprHotTimeObject != null)
 				{
-					bool active = GlobalData.Instance.mEventManager.CheckHotTimeField(mCurrentWorldItem.mFieldInfoNo);
-					mSprHotTimeObject.SetActive(active);
+					mSprHotTimeObject.SetActive(GlobalData.Instance.mEventManager.CheckHotTimeField(mCurrentWorldItem.mFieldInfoNo));
 				}
 				string worldName = form.worldName;
 				// Hard fields (type 16) get the orange title colors. Every other type gets the
 				// cyan set.
-				bool flag7 = form.fieldType == 16;
-				if (flag7)
+				if (form.fieldType == 16)
 				{
 					mLblTitle.gradientBottom = new Color(1f, 0.47058824f, 0f);
 					mLblTitle.effectColor = new Color(0.21960784f, 0.03529412f, 0.03529412f);
@@ -563,8 +548,7 @@ public class cBattleField : FieldBase
 	/// </summary>
 	private bool checkRightWorldScrollRatio()
 	{
-		bool result = mCurrentWorldItem != null && mWorldList != null && mScrollView.ScrollRatio == mTargetWorldScrollRatio;
-		return result;
+		return mCurrentWorldItem != null && mWorldList != null && mScrollView.ScrollRatio == mTargetWorldScrollRatio;
 	}
 
 	public override void Update()
@@ -572,36 +556,30 @@ public class cBattleField : FieldBase
 		base.Update();
 		// While a tutorial guide focus is active, the scroll collider is disabled so drags cannot
 		// move the map under the guide.
-		bool flag = cTutorialManager.Instance.ui != null && !cTutorialManager.Instance.ui.IsNull_GuideFocus();
-		if (flag)
+		if (cTutorialManager.Instance.ui != null && !cTutorialManager.Instance.ui.IsNull_GuideFocus())
 		{
-			bool enabled = mSprScroll.enabled;
-			if (enabled)
+			if (mSprScroll.enabled)
 			{
 				mSprScroll.enabled = false;
 			}
 		}
 		else
 		{
-			bool flag2 = !mSprScroll.enabled;
-			if (flag2)
+			if (!mSprScroll.enabled)
 			{
 				mSprScroll.enabled = true;
 			}
 		}
-		bool flag3 = mDoStart;
-		if (!flag3)
+		if (!mDoStart)
 		{
 			// Runs only after a map has loaded and stage items exist.
-			bool flag4 = mFieldCircles == null || mStageInfoItemList == null || mStageInfoItemList.Count == 0;
-			if (!flag4)
+			if (!(mFieldCircles == null || mStageInfoItemList == null || mStageInfoItemList.Count == 0))
 			{
 				for (int i = 0; i < mStageInfoItemList.Count; i++)
 				{
 					// Stage items are created one per circle in setStages, so index i addresses
 					// both lists. Null circles are skipped.
-					bool flag5 = mStageInfoItemList[i] == null || mFieldCircles.mCircles[i] == null;
-					if (!flag5)
+					if (!(mStageInfoItemList[i] == null || mFieldCircles.mCircles[i] == null))
 					{
 						mStageInfoItemList[i].showUI(mStageInfoItemList[i].mbOpenStage);
 						// Keeps each NGUI stage label on its 3D circle. The circle's world
@@ -623,14 +601,11 @@ public class cBattleField : FieldBase
 	/// </summary>
 	private void UpdateFieldScroll()
 	{
-		bool mIsWorldItemFold = this.mIsWorldItemFold;
 		if (!mIsWorldItemFold)
 		{
-			bool flag = !IsFieldPress;
-			if (flag)
+			if (!IsFieldPress)
 			{
-				bool flag2 = CurrNotPressTime < 5f;
-				if (flag2)
+				if (CurrNotPressTime < 5f)
 				{
 					CurrNotPressTime += Time.deltaTime;
 				}
@@ -649,11 +624,9 @@ public class cBattleField : FieldBase
 	/// </summary>
 	public void actorRun()
 	{
-		bool flag = mUserActor != null;
-		if (flag)
+		if (mUserActor != null)
 		{
-			bool flag2 = mStageInfoItemList != null && mStageInfoItemList[mUserStandOnStage].isActor();
-			if (flag2)
+			if (mStageInfoItemList != null && mStageInfoItemList[mUserStandOnStage].isActor())
 			{
 				mUserActor.Attack(false, false);
 				Invoke("UserActorRun", 3f);
@@ -672,8 +645,7 @@ public class cBattleField : FieldBase
 
 	private void UserActorRun()
 	{
-		bool flag = mUserActor != null;
-		if (flag)
+		if (mUserActor != null)
 		{
 			mUserActor.Run(false);
 		}
@@ -700,8 +672,7 @@ public class cBattleField : FieldBase
 	/// </summary>
 	private void unloadActorAll()
 	{
-		bool flag = mStageInfoItemList != null;
-		if (flag)
+		if (mStageInfoItemList != null)
 		{
 			for (int i = 0; i < mStageInfoItemList.Count; i++)
 			{
@@ -724,13 +695,11 @@ public class cBattleField : FieldBase
 		ScreenLock.Instance.LockNetwork();
 		Protocol.OnFinish = delegate(bool is_success)
 		{
-			bool flag = !already_lock;
-			if (flag)
+			if (!already_lock)
 			{
 				ScreenLock.Instance.UnLock();
 			}
-			bool flag2 = is_success;
-			if (flag2)
+			if (is_success)
 			{
 				mbScroll = false;
 				// The map loads only after clear info arrives, so stage clear and star state is
@@ -747,11 +716,9 @@ public class cBattleField : FieldBase
 	/// </summary>
 	private void ResultFieldClearInfo(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
-		int status = res.Status;
-		if (status != 200)
+		if (res.Status != 200)
 		{
-			bool is_global_error = res.is_global_error;
-			if (is_global_error)
+			if (res.is_global_error)
 			{
 				next_step_callback(0);
 			}
@@ -792,8 +759,7 @@ public class cBattleField : FieldBase
 	private IEnumerator ieLoadFieldMap(float time)
 	{
 		string map_name = mCurrentWorldItem.FormList[0].field_map_prefab_name;
-		bool flag = map_name == "NULL";
-		if (flag)
+		if (map_name == "NULL")
 		{
 			Popup.Show("map_name is wrong.. " + map_name);
 			map_name = "fieldmap_1";
@@ -805,23 +771,21 @@ public class cBattleField : FieldBase
 		cChatManager.Instance.ActiveChatForBattleField(true);
 		// With a hero placed and no stage requested, the map scrolls to the hero's circle.
 		// Otherwise it scrolls to the requested stage's circle.
-		bool flag2 = mUserActor != null && cFieldData.mSelectStageNo == 0;
-		if (flag2)
+		if (mUserActor != null && cFieldData.mSelectStageNo == 0)
 		{
 			tryScroll(mUserActor.gameObject.transform.parent.transform.position, 1f);
 		}
 		else
 		{
-			bool flag3 = false;
+			bool isStageFound = false;
 			int i = 0;
 			// The index goes over the circles but reads StageList, so it stops at whichever list
 			// ends first.
 			while (i < mFieldCircles.mCircles.Length && i < mCurrentWorldItem.StageList.Count)
 			{
-				bool flag4 = mCurrentWorldItem.StageList[i].stage_info_no == cFieldData.mSelectStageNo;
-				if (flag4)
+				if (mCurrentWorldItem.StageList[i].stage_info_no == cFieldData.mSelectStageNo)
 				{
-					flag3 = true;
+					isStageFound = true;
 					tryScroll(mFieldCircles.mCircles[i].transform.position, 1f);
 					break;
 				}
@@ -829,8 +793,7 @@ public class cBattleField : FieldBase
 			}
 			// If no circle matches, no scroll callback will call CreateFinished. It is called here
 			// after a frame under an input lock.
-			bool flag5 = !flag3;
-			if (flag5)
+			if (!isStageFound)
 			{
 				ScreenLock.Instance.LockWithoutImg();
 				LocalDefine.WaitFrameDrop(delegate
@@ -850,37 +813,30 @@ public class cBattleField : FieldBase
 	/// </summary>
 	public void selectItem(int worldNo, int fieldInfoNo, SelectDelegate callback = null)
 	{
-		bool flag = mWorldList == null;
-		if (!flag)
+		if (mWorldList != null)
 		{
-			bool flag2 = mbFirst;
-			bool flag3 = !flag2;
-			if (flag3)
+			bool isFirstSelect = !mbFirst;
+			if (isFirstSelect)
 			{
 				mbFirst = true;
 			}
 			else
 			{
-				bool flag4 = mSelectWorldNo == worldNo || !mbLoadComplete;
-				bool flag5 = flag4;
-				if (flag5)
+				if (mSelectWorldNo == worldNo || !mbLoadComplete)
 				{
 					return;
 				}
 			}
-			bool flag6 = worldNo < 1;
-			if (flag6)
+			if (worldNo < 1)
 			{
 				worldNo = 1;
 			}
 			int fieldType = GameData.Instance.mField.getFieldType(fieldInfoNo);
 			// If the first selection is refused, it retries with stage 10101's field. Later
 			// refusals just leave the current selection.
-			bool flag7 = !IsImpossibleCheckAndNavigationCheck(fieldInfoNo, fieldType, callback);
-			if (flag7)
+			if (!IsImpossibleCheckAndNavigationCheck(fieldInfoNo, fieldType, callback))
 			{
-				bool flag8 = flag3;
-				if (flag8)
+				if (isFirstSelect)
 				{
 					int stageNo = 10101;
 					cFieldData.mSelectStageNo = stageNo;
@@ -894,12 +850,10 @@ public class cBattleField : FieldBase
 				mFieldType = fieldType;
 				mSelectWorldNo = worldNo;
 				mSelectFieldInfoNo = fieldInfoNo;
-				bool flag9 = fieldType == 1;
-				if (flag9)
+				if (fieldType == 1)
 				{
 					mDiffType = EDiffType.Normal;
-					bool flag10 = flag3;
-					if (flag10)
+					if (isFirstSelect)
 					{
 						// Scroll ratio for a normal world, capped at 1. For example, with 13
 						// worlds, world 5 gives (5-1)/(13-5) = 0.5.
@@ -907,16 +861,14 @@ public class cBattleField : FieldBase
 					}
 					for (int i = 0; i < mWorldList.Length; i++)
 					{
-						bool flag11 = mWorldList[i] == null;
-						if (!flag11)
+						if (mWorldList[i] != null)
 						{
-							bool flag12 = mWorldList[i].mWorldNo == worldNo;
-							bool flag13 = flag12;
-							if (flag13)
+							bool isSelected = mWorldList[i].mWorldNo == worldNo;
+							if (isSelected)
 							{
 								mCurrentNormalWorldItem = mWorldList[i];
 							}
-							mWorldList[i].mSprSelect.gameObject.SetActive(flag12);
+							mWorldList[i].mSprSelect.gameObject.SetActive(isSelected);
 							mWorldList[i].SetDifficultUI(mDiffType);
 						}
 					}
@@ -924,45 +876,38 @@ public class cBattleField : FieldBase
 					mCurrentWorldNo = mCurrentWorldItem.mWorldNo;
 					// On later selections the world list animates to the new world instead of
 					// jumping to it.
-					bool flag14 = mCurrentWorldItem != null && !flag3;
-					if (flag14)
+					if (mCurrentWorldItem != null && !isFirstSelect)
 					{
 						tryWorldScrollRatio();
 					}
-					bool flag15 = NormalToggle != null;
-					if (flag15)
+					if (NormalToggle != null)
 					{
 						NormalToggle.value = true;
 					}
-					bool flag16 = HardToggle != null;
-					if (flag16)
+					if (HardToggle != null)
 					{
 						HardToggle.value = false;
 					}
 				}
 				else
 				{
-					bool flag17 = fieldType == 16;
-					if (flag17)
+					if (fieldType == 16)
 					{
 						mDiffType = EDiffType.Hard;
 						// Hard worlds come from the fixed HardModeItem list. Each entry's position
 						// selects the matching slot in mWorldList to highlight.
 						for (int j = 0; j < mHardWorldItemList.Count; j++)
 						{
-							bool flag18 = mHardWorldItemList[j] == null;
-							if (!flag18)
+							if (mHardWorldItemList[j] != null)
 							{
-								bool flag19 = mHardWorldItemList[j].mWorldNo == worldNo;
-								bool flag20 = flag19;
-								if (flag20)
+								bool isSelected = mHardWorldItemList[j].mWorldNo == worldNo;
+								if (isSelected)
 								{
 									mCurrentNormalWorldItem = mHardWorldItemList[j];
 								}
-								bool flag21 = j < mWorldList.Length;
-								if (flag21)
+								if (j < mWorldList.Length)
 								{
-									mWorldList[j].mSprSelect.gameObject.SetActive(flag19);
+									mWorldList[j].mSprSelect.gameObject.SetActive(isSelected);
 									mWorldList[j].SetDifficultUI(mDiffType);
 								}
 							}
@@ -972,8 +917,7 @@ public class cBattleField : FieldBase
 						// the hard look.
 						for (int k = count; k < mWorldList.Length; k++)
 						{
-							bool flag22 = mWorldList[k] == null;
-							if (!flag22)
+							if (mWorldList[k] != null)
 							{
 								mWorldList[k].mSprSelect.gameObject.SetActive(false);
 								mWorldList[k].SetDifficultUI(mDiffType);
@@ -981,13 +925,11 @@ public class cBattleField : FieldBase
 						}
 						mCurrentWorldItem = mCurrentNormalWorldItem;
 						mCurrentWorldNo = mCurrentWorldItem.mWorldNo;
-						bool flag23 = NormalToggle != null;
-						if (flag23)
+						if (NormalToggle != null)
 						{
 							NormalToggle.value = false;
 						}
-						bool flag24 = HardToggle != null;
-						if (flag24)
+						if (HardToggle != null)
 						{
 							HardToggle.value = true;
 						}
@@ -995,13 +937,11 @@ public class cBattleField : FieldBase
 					else
 					{
 						// Special buttons are built the first time they are needed.
-						bool flag25 = mWorldListSP == null || mWorldListSP.Count == 0;
-						if (flag25)
+						if (mWorldListSP == null || mWorldListSP.Count == 0)
 						{
 							SpecialField();
 						}
-						bool flag26 = mWorldListSP.ContainsKey(mSelectFieldInfoNo);
-						if (flag26)
+						if (mWorldListSP.ContainsKey(mSelectFieldInfoNo))
 						{
 							mCurrentSpecialWorldItem = mWorldListSP[mSelectFieldInfoNo];
 							mCurrentWorldItem = mCurrentSpecialWorldItem;
@@ -1009,8 +949,7 @@ public class cBattleField : FieldBase
 						}
 					}
 				}
-				bool flag27 = mCurrentWorldItem == null;
-				if (!flag27)
+				if (mCurrentWorldItem != null)
 				{
 					mSprEdge.color = mCurrentWorldItem.FormList[0].edgeColor;
 					ActiveEdgeSprite(false);
@@ -1018,8 +957,7 @@ public class cBattleField : FieldBase
 					// The clear-info request is what starts the map load, through its finish
 					// handler.
 					fieldClearInfo(mCurrentWorldItem.mFieldInfoNo);
-					bool flag28 = mLblWorldName != null;
-					if (flag28)
+					if (mLblWorldName != null)
 					{
 						// Shows the world number mod 100, so hard world 1003 is labeled "3.".
 						mLblWorldName.text = string.Concat(new string[]
@@ -1040,10 +978,10 @@ public class cBattleField : FieldBase
 	/// </summary>
 	private void CheckHardModeLock()
 	{
-		bool flag = GlobalData.Instance.UserInfo.mField.IsOpenField(109, true);
+		bool isHardModeOpen = GlobalData.Instance.UserInfo.mField.IsOpenField(109, true);
 		if (HardModeLock != null)
 		{
-			HardModeLock.SetActive(!flag);
+			HardModeLock.SetActive(!isHardModeOpen);
 		}
 	}
 
@@ -1054,8 +992,7 @@ public class cBattleField : FieldBase
 	private bool IsImpossibleCheckAndNavigationCheck(int field_info_no, int field_type, SelectDelegate callback)
 	{
 		DataFormField dataFormField = GameData.Instance.mField.Get(field_info_no);
-		bool flag = dataFormField == null;
-		if (flag)
+		if (dataFormField == null)
 		{
 			return false;
 		}
@@ -1065,28 +1002,24 @@ public class cBattleField : FieldBase
 		case 1:
 		case 16:
 		{
-			bool flag4 = field == null;
-			if (flag4)
+			if (field == null)
 			{
 				return false;
 			}
-			bool flag5 = dataFormField.worldNo != 1 && !field.IsOpenField(field_info_no, true);
-			if (flag5)
+			if (dataFormField.worldNo != 1 && !field.IsOpenField(field_info_no, true))
 			{
 				Popup.Show(DataString.Get("UI_TEXT_FIELD_IS_NOT_OPEN", new object[0]));
 				return false;
 			}
-			bool flag6 = cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
+			if (cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
 			{
 				0,
 				field_info_no
-			});
-			if (flag6)
+			}))
 			{
 				cNavNewContentManager.SetMissionNewMapOpen(field_info_no, false);
 				cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Mission);
-				bool flag7 = callback != null;
-				if (flag7)
+				if (callback != null)
 				{
 					callback();
 				}
@@ -1099,17 +1032,15 @@ public class cBattleField : FieldBase
 		case 8:
 		case 9:
 		{
-			bool flag8 = cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
+			if (cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
 			{
 				1,
 				mFieldType
-			});
-			if (flag8)
+			}))
 			{
 				cNavNewContentManager.SetMissionLastEventFieldInfoNo(mFieldType, field_info_no);
 				cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Mission);
-				bool flag9 = callback != null;
-				if (flag9)
+				if (callback != null)
 				{
 					callback();
 				}
@@ -1127,8 +1058,7 @@ public class cBattleField : FieldBase
 	private void tryWorldScrollRatio()
 	{
 		mRightWorldScrollRatioTime = 0f;
-		bool flag = mCurrentWorldItem == null || mWorldList == null;
-		if (!flag)
+		if (!(mCurrentWorldItem == null || mWorldList == null))
 		{
 			mWorldScrollRatioState = 1;
 			iTween.Stop(base.gameObject);
@@ -1157,8 +1087,7 @@ public class cBattleField : FieldBase
 	/// </summary>
 	private void fnUpdateScrollRatio(float v)
 	{
-		bool flag = Mathf.Abs(mPreScrollViewRatio - mScrollView.ScrollRatio) > 0.1f;
-		if (flag)
+		if (Mathf.Abs(mPreScrollViewRatio - mScrollView.ScrollRatio) > 0.1f)
 		{
 			mWorldScrollRatioState = 0;
 			mTargetWorldScrollRatio = mScrollView.ScrollRatio;
@@ -1179,8 +1108,7 @@ public class cBattleField : FieldBase
 
 	private void removeAllEffectObjects()
 	{
-		bool flag = mEffectObjectsList != null;
-		if (flag)
+		if (mEffectObjectsList != null)
 		{
 			for (int i = 0; i < mEffectObjectsList.Count; i++)
 			{
@@ -1196,8 +1124,7 @@ public class cBattleField : FieldBase
 	/// </summary>
 	private void setStages()
 	{
-		bool flag = mCurrentWorldItem == null;
-		if (!flag)
+		if (mCurrentWorldItem != null)
 		{
 			mUserActorPosition = 0;
 			removeAllEffectObjects();
@@ -1210,34 +1137,29 @@ public class cBattleField : FieldBase
 			int fieldType = mFieldType;
 			// Special field types take their stages from the sorted stage list. The target is the
 			// first uncleared stage after the last cleared one.
-			bool flag2 = fieldType == 2 || fieldType == 3 || fieldType == 8 || fieldType == 9 || fieldType == 10 || fieldType == 11 || fieldType == 17;
-			if (flag2)
+			if (fieldType == 2 || fieldType == 3 || fieldType == 8 || fieldType == 9 || fieldType == 10 || fieldType == 11 || fieldType == 17)
 			{
 				List<DataFormStage> stagesWithSort = GameData.Instance.mStages.GetStagesWithSort(mSelectFieldInfoNo);
 				for (int i = 0; i < stagesWithSort.Count; i++)
 				{
-					bool flag3 = GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[i].stage_info_no);
-					if (flag3)
+					if (GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[i].stage_info_no))
 					{
 						lastClearIndex = i;
 					}
 				}
 				// When nothing is cleared, the first stage is the target and the item list starts
 				// at index 0.
-				bool flag4 = lastClearIndex == -1;
-				if (flag4)
+				if (lastClearIndex == -1)
 				{
 					lastClearIndex = 0;
-					bool flag5 = !GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[0].stage_info_no);
-					if (flag5)
+					if (!GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[0].stage_info_no))
 					{
 						targetStageNo = stagesWithSort[0].stage_info_no;
 					}
 				}
 				else
 				{
-					bool flag6 = lastClearIndex < stagesWithSort.Count - 1 && !GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[lastClearIndex + 1].stage_info_no);
-					if (flag6)
+					if (lastClearIndex < stagesWithSort.Count - 1 && !GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[lastClearIndex + 1].stage_info_no))
 					{
 						targetStageNo = mCurrentWorldItem.StageList[lastClearIndex + 1].stage_info_no;
 					}
@@ -1245,8 +1167,7 @@ public class cBattleField : FieldBase
 				mFieldCircleCount = mFieldCircles.mCircles.Length;
 				mbAllClear = GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[stagesWithSort.Count - 1].stage_info_no);
 				mbGetStar = true;
-				bool flag7 = mbAllClear;
-				if (flag7)
+				if (mbAllClear)
 				{
 					mUserActorPosition = stagesWithSort.Count - 1;
 				}
@@ -1254,8 +1175,7 @@ public class cBattleField : FieldBase
 			else
 			{
 				// Mission fields: the first stage 10101, while not cleared, is always the target.
-				bool flag8 = cFieldData.mCurrentStageInfoNo == 10101 && !GlobalData.Instance.UserInfo.mField.isStageClear(cFieldData.mCurrentStageInfoNo);
-				if (flag8)
+				if (cFieldData.mCurrentStageInfoNo == 10101 && !GlobalData.Instance.UserInfo.mField.isStageClear(cFieldData.mCurrentStageInfoNo))
 				{
 					targetStageNo = cFieldData.mCurrentStageInfoNo;
 				}
@@ -1263,19 +1183,16 @@ public class cBattleField : FieldBase
 				{
 					for (int i = 0; i < mCurrentWorldItem.StageList.Count; i++)
 					{
-						bool flag9 = cFieldData.mCurrentStageInfoNo == mCurrentWorldItem.StageList[i].stage_info_no;
-						if (flag9)
+						if (cFieldData.mCurrentStageInfoNo == mCurrentWorldItem.StageList[i].stage_info_no)
 						{
 							lastClearIndex = i;
 							break;
 						}
 					}
-					bool flag10 = lastClearIndex == -1;
-					if (flag10)
+					if (lastClearIndex == -1)
 					{
 						lastClearIndex = 0;
-						bool flag11 = cFieldData.mHighestStageNo < mCurrentWorldItem.StageList[0].stage_info_no && !GlobalData.Instance.UserInfo.mField.isStageClear(mCurrentWorldItem.StageList[0].stage_info_no) && GlobalData.Instance.UserInfo.mField.IsOpenStage(mCurrentWorldItem.StageList[0]);
-						if (flag11)
+						if (cFieldData.mHighestStageNo < mCurrentWorldItem.StageList[0].stage_info_no && !GlobalData.Instance.UserInfo.mField.isStageClear(mCurrentWorldItem.StageList[0].stage_info_no) && GlobalData.Instance.UserInfo.mField.IsOpenStage(mCurrentWorldItem.StageList[0]))
 						{
 							targetStageNo = mCurrentWorldItem.StageList[0].stage_info_no;
 						}
@@ -1284,8 +1201,7 @@ public class cBattleField : FieldBase
 					{
 						// For mission fields the last StageList entry is not a regular stage, so
 						// progress stops at Count-2.
-						bool flag12 = lastClearIndex < mCurrentWorldItem.StageList.Count - 2 && !GlobalData.Instance.UserInfo.mField.isStageClear(mCurrentWorldItem.StageList[lastClearIndex + 1].stage_info_no);
-						if (flag12)
+						if (lastClearIndex < mCurrentWorldItem.StageList.Count - 2 && !GlobalData.Instance.UserInfo.mField.isStageClear(mCurrentWorldItem.StageList[lastClearIndex + 1].stage_info_no))
 						{
 							targetStageNo = mCurrentWorldItem.StageList[lastClearIndex + 1].stage_info_no;
 						}
@@ -1298,44 +1214,38 @@ public class cBattleField : FieldBase
 				// One circle fewer takes part in path lines for mission fields, matching the extra
 				// StageList entry.
 				mFieldCircleCount = mFieldCircles.mCircles.Length - 1;
-				bool flag13 = mbAllClear;
-				if (flag13)
+				if (mbAllClear)
 				{
 					mUserActorPosition = mCurrentWorldItem.StageList.Count - 2;
 				}
 			}
 			for (int i = 0; i < mFieldCircles.mCircles.Length; i++)
 			{
-				bool flag15 = mFieldCircles.mCircles[i] == null;
-				if (!flag15)
+				if (mFieldCircles.mCircles[i] != null)
 				{
 					// Circles beyond the stage list are hidden and get no stage item.
-					bool flag16 = mCurrentWorldItem.StageList.Count <= i;
-					if (flag16)
+					if (mCurrentWorldItem.StageList.Count <= i)
 					{
 						mFieldCircles.mCircles[i].gameObject.SetActive(false);
 					}
 					else
 					{
-						bool flag17 = mUserActor == null && mCurrentWorldItem.StageList[i].stage_info_no == targetStageNo;
+						bool isUserActor = mUserActor == null && mCurrentWorldItem.StageList[i].stage_info_no == targetStageNo;
 						// If the highest stage overall is this world's last regular stage, the
 						// hero stands there even when no target was found.
-						bool flag18 = i == mCurrentWorldItem.StageList.Count - 2 && mUserActor == null && cFieldData.mHighestStageNo == mCurrentWorldItem.StageList[i].stage_info_no;
-						bool flag19 = flag18;
-						if (flag19)
+						if (i == mCurrentWorldItem.StageList.Count - 2 && mUserActor == null && cFieldData.mHighestStageNo == mCurrentWorldItem.StageList[i].stage_info_no)
 						{
-							flag17 = true;
+							isUserActor = true;
 						}
 						GameObject gameObject = UnityEngine.Object.Instantiate(mStageInfoPrefab);
 						c3DMapStageInfoItem stageInfoItem = gameObject.GetComponent<c3DMapStageInfoItem>();
-						bool flag20 = i < mCurrentWorldItem.StageList.Count;
-						if (flag20)
+						if (i < mCurrentWorldItem.StageList.Count)
 						{
-							stageInfoItem.setData(this, mFieldScrollMap3D, mFieldScrollMap3D.mMapCamera.gameObject, mFieldCircles.mCircles[i], i, mCurrentWorldItem, flag17, mbAllClear && mbGetStar);
+							stageInfoItem.setData(this, mFieldScrollMap3D, mFieldScrollMap3D.mMapCamera.gameObject, mFieldCircles.mCircles[i], i, mCurrentWorldItem, isUserActor, mbAllClear && mbGetStar);
 						}
 						else
 						{
-							stageInfoItem.setData(this, mFieldScrollMap3D, mFieldScrollMap3D.mMapCamera.gameObject, mFieldCircles.mCircles[i], mCurrentWorldItem.StageList.Count - 1, mCurrentWorldItem, flag17, mbAllClear && mbGetStar);
+							stageInfoItem.setData(this, mFieldScrollMap3D, mFieldScrollMap3D.mMapCamera.gameObject, mFieldCircles.mCircles[i], mCurrentWorldItem.StageList.Count - 1, mCurrentWorldItem, isUserActor, mbAllClear && mbGetStar);
 						}
 						UIForwardEvents component = stageInfoItem.mTouchObject.GetComponent<UIForwardEvents>();
 						component.target = base.gameObject;
@@ -1344,14 +1254,12 @@ public class cBattleField : FieldBase
 						stageInfoItem.gameObject.transform.localScale = Vector3.one;
 						NGUITools.SetLayer(stageInfoItem.gameObject, mUIPanel.gameObject.layer);
 						// Elite dungeon fields (type 8) never place the hero.
-						bool flag21 = flag17 && mFieldType != 8;
-						if (flag21)
+						if (isUserActor && mFieldType != 8)
 						{
 							mUserStandOnStage = i;
 							cHeroInfo heroInfo = GlobalData.Instance.UserInfo.GetHero(cPlacementGroupManager.Instance.getCurrentLeaderHeroNo());
 							DataFormHero dataFormHero;
-							bool flag22 = heroInfo != null;
-							if (flag22)
+							if (heroInfo != null)
 							{
 								dataFormHero = heroInfo.hero_data;
 							}
@@ -1363,23 +1271,20 @@ public class cBattleField : FieldBase
 							}
 							mActorManager = cActorManager.Instance;
 							mUserActor = mActorManager.MakeActor(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : ((cHeroInfo.EBossType)heroInfo.BossType), (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no, true);
-							bool flag23 = mUserActor == null;
-							if (flag23)
+							if (mUserActor == null)
 							{
 								// MakeActor can return null until the model is loaded, so it loads
 								// the model once and tries again.
 								mActorManager.LoadActorImmediately(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : ((cHeroInfo.EBossType)heroInfo.BossType), (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no);
 								mUserActor = mActorManager.MakeActor(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : ((cHeroInfo.EBossType)heroInfo.BossType), (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no, true);
 							}
-							bool flag24 = mUserActor != null;
-							if (flag24)
+							if (mUserActor != null)
 							{
 								mUserActor.hideShadow();
 								GlobalData.SetHeroDefaultShader(mUserActor);
 								mUserActorPosition = i;
 								mUserActor.gameObject.transform.parent = mFieldCircles.mCircles[i].transform;
-								bool m_Is2DMap = mFieldScrollMap3D.m_Is2DMap;
-								if (m_Is2DMap)
+								if (mFieldScrollMap3D.m_Is2DMap)
 								{
 									// Hero scale depends on the map kind: 70 on 2D maps, 0.4 on 3D
 									// maps.
@@ -1389,8 +1294,7 @@ public class cBattleField : FieldBase
 								{
 									mUserActor.gameObject.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
 								}
-								bool flag25 = stageInfoItem.Actor != null;
-								if (flag25)
+								if (stageInfoItem.Actor != null)
 								{
 									// When the stage has its own actor, the hero stands beside it
 									// and the two face each other. Otherwise the hero faces the
@@ -1403,8 +1307,7 @@ public class cBattleField : FieldBase
 								else
 								{
 									mUserActor.gameObject.transform.localPosition = new Vector3(0f, 0.08f, 0.05f);
-									bool flag26 = i < mFieldCircles.mCircles.Length - 1 && mFieldCircles.mCircles[i + 1] != null;
-									if (flag26)
+									if (i < mFieldCircles.mCircles.Length - 1 && mFieldCircles.mCircles[i + 1] != null)
 									{
 										mUserActor.gameObject.transform.LookAt(mFieldCircles.mCircles[i + 1].transform);
 									}
@@ -1442,8 +1345,7 @@ public class cBattleField : FieldBase
 		mRewardCollectGrid.transform.parent.gameObject.SetActive(false);
 		for (int i = 0; i < exchangeItemInfoListByWorldNo.Count; i++)
 		{
-			bool flag = mRewardCollectItem == null || mRewardCollectItem.Length <= i || mRewardCollectItem[i] == null;
-			if (!flag)
+			if (!(mRewardCollectItem == null || mRewardCollectItem.Length <= i || mRewardCollectItem[i] == null))
 			{
 				mRewardCollectItem[i].gameObject.SetActive(true);
 				mRewardCollectItem[i].SetData(mAtlas, exchangeItemInfoListByWorldNo[i]);
@@ -1455,13 +1357,11 @@ public class cBattleField : FieldBase
 
 	public void unloadUserActor()
 	{
-		bool flag = mActorManager == null;
-		if (flag)
+		if (mActorManager == null)
 		{
 			mActorManager = cActorManager.Instance;
 		}
-		bool flag2 = mUserActor != null && mUserActor.HeroInfo != null;
-		if (flag2)
+		if (mUserActor != null && mUserActor.HeroInfo != null)
 		{
 			mActorManager.UnloadActor(mUserActor.HeroInfo.hero_data, mUserActor.HeroInfo.CostumeInfo.costume_info_no);
 			UnityEngine.Object.Destroy(mUserActor.gameObject);
@@ -1477,12 +1377,10 @@ public class cBattleField : FieldBase
 		mDicWorldData = new Dictionary<int, WorldData>();
 		foreach (KeyValuePair<int, DataFormField> current in GameData.Instance.mField.list)
 		{
-			bool flag = current.Value.fieldType == 1 || current.Value.fieldType == 5 || current.Value.fieldType == 16;
-			if (flag)
+			if (current.Value.fieldType == 1 || current.Value.fieldType == 5 || current.Value.fieldType == 16)
 			{
 				WorldData worldData = null;
-				bool flag2 = !mDicWorldData.TryGetValue(current.Value.worldNo, out worldData);
-				if (flag2)
+				if (!mDicWorldData.TryGetValue(current.Value.worldNo, out worldData))
 				{
 					worldData = new WorldData();
 					worldData.worldNo = current.Value.worldNo;
@@ -1505,8 +1403,7 @@ public class cBattleField : FieldBase
 		List<WorldData> list = new List<WorldData>();
 		foreach (KeyValuePair<int, WorldData> current in mDicWorldData)
 		{
-			bool flag = current.Value.worldNo < 1000;
-			if (flag)
+			if (current.Value.worldNo < 1000)
 			{
 				except_hard_world_data_list.Add(current.Value);
 			}
@@ -1517,8 +1414,7 @@ public class cBattleField : FieldBase
 		}
 		except_hard_world_data_list.Sort(new IComparerWorldData());
 		list.Sort(new IComparerWorldData());
-		bool flag2 = except_hard_world_data_list.Count > 0;
-		if (flag2)
+		if (except_hard_world_data_list.Count > 0)
 		{
 			mWorldList = new c3DMapWorldItem[except_hard_world_data_list.Count];
 			mScrollView.Init(except_hard_world_data_list.Count, delegate(UIListItem item, int index)
@@ -1526,8 +1422,7 @@ public class cBattleField : FieldBase
 				c3DMapWorldItem component5 = item.Target.GetComponent<c3DMapWorldItem>();
 				WorldData worldData = except_hard_world_data_list[index];
 				component5.setData(this, worldData.worldNo, worldData.fields);
-				bool flag16 = mCurrentWorldItem != null;
-				if (flag16)
+				if (mCurrentWorldItem != null)
 				{
 					component5.mSprSelect.gameObject.SetActive(mSelectWorldNo == component5.mWorldNo);
 				}
@@ -1535,8 +1430,7 @@ public class cBattleField : FieldBase
 				{
 					// Before any world is current, a stored hard world number minus 1000
 					// highlights its normal counterpart.
-					bool flag17 = mSelectWorldNo - 1000 == component5.mWorldNo;
-					if (flag17)
+					if (mSelectWorldNo - 1000 == component5.mWorldNo)
 					{
 						component5.mSprSelect.gameObject.SetActive(true);
 					}
@@ -1553,25 +1447,21 @@ public class cBattleField : FieldBase
 				{
 					IsFieldPress = false;
 				};
-				bool flag18 = component5.mWorldNo > 1000;
-				if (flag18)
+				if (component5.mWorldNo > 1000)
 				{
 					component5.gameObject.SetActive(false);
 				}
 				mWorldList[index] = component5;
 			});
 		}
-		bool flag3 = list.Count > 0;
-		if (flag3)
+		if (list.Count > 0)
 		{
 			mHardWorldItemList.Clear();
 			for (int i = 0; i < list.Count; i++)
 			{
-				bool flag4 = list[i] == null;
-				if (!flag4)
+				if (list[i] != null)
 				{
-					bool flag5 = HardModeItem == null || HardModeItem[i] == null;
-					if (!flag5)
+					if (!(HardModeItem == null || HardModeItem[i] == null))
 					{
 						HardModeItem[i].setData(this, list[i].worldNo, list[i].fields);
 						mHardWorldItemList.Add(HardModeItem[i]);
@@ -1580,8 +1470,7 @@ public class cBattleField : FieldBase
 			}
 		}
 		// Starts scrolled to the end when the highest world lies past the first screenful.
-		bool flag6 = cFieldData.HighestWorldNo > mScrollView.MinShowCount - 1;
-		if (flag6)
+		if (cFieldData.HighestWorldNo > mScrollView.MinShowCount - 1)
 		{
 			mScrollView.ScrollRatio = 1f;
 		}
@@ -1599,14 +1488,12 @@ public class cBattleField : FieldBase
 	/// </summary>
 	private void tryScroll(Vector3 pt, float time)
 	{
-		bool flag = mbScroll;
-		if (!flag)
+		if (!mbScroll)
 		{
 			mbScroll = true;
 			mFieldScrollMap3D.tryScroll(pt, time, delegate
 			{
-				bool flag2 = IsFirstField();
-				if (flag2)
+				if (IsFirstField())
 				{
 					ShowFirstField(delegate
 					{
@@ -1634,15 +1521,13 @@ public class cBattleField : FieldBase
 
 	public void tryScroll(Vector3 pt, float time, delegateSelectStage callback)
 	{
-		bool flag = mbScroll;
-		if (!flag)
+		if (!mbScroll)
 		{
 			mbScroll = true;
 			mFieldScrollMap3D.tryScroll(pt, time, delegate
 			{
 				mbScroll = false;
-				bool flag2 = callback != null;
-				if (flag2)
+				if (callback != null)
 				{
 					callback();
 				}
@@ -1652,11 +1537,9 @@ public class cBattleField : FieldBase
 
 	private void OnDrag(Vector2 delta)
 	{
-		bool flag = mbScroll;
-		if (!flag)
+		if (!mbScroll)
 		{
-			bool flag2 = mFieldScrollMap3D == null;
-			if (!flag2)
+			if (mFieldScrollMap3D != null)
 			{
 				mFieldScrollMap3D.myOnDrag(delta);
 			}
@@ -1665,11 +1548,9 @@ public class cBattleField : FieldBase
 
 	private void OnPress(bool pressed)
 	{
-		bool flag = mbScroll;
-		if (!flag)
+		if (!mbScroll)
 		{
-			bool flag2 = mFieldScrollMap3D == null;
-			if (!flag2)
+			if (mFieldScrollMap3D != null)
 			{
 				mFieldScrollMap3D.myOnPress(pressed);
 			}
@@ -1684,11 +1565,9 @@ public class cBattleField : FieldBase
 	{
 		tryScroll(item.mActorPosObject.transform.position, 0.5f, delegate
 		{
-			bool flag = !GlobalData.Instance.UserInfo.mField.IsOpenStage(form);
-			if (flag)
+			if (!GlobalData.Instance.UserInfo.mField.IsOpenStage(form))
 			{
-				bool flag2 = LocalDefine.IsSecretStage(form.type);
-				if (flag2)
+				if (LocalDefine.IsSecretStage(form.type))
 				{
 					DataFormField dataFormField = GameData.Instance.mField.Get(form.field_info_no);
 					string arg = (dataFormField != null) ? dataFormField.worldName : string.Empty;
@@ -1733,8 +1612,7 @@ public class cBattleField : FieldBase
 		GlobalStageSetting.Instance().SetStage(stageData);
 		DataFormField dataFormField = GameData.Instance.mField.Get(stageData.field_info_no);
 		GlobalData.Instance.CoreType = ECoreType.Normal;
-		bool flag = dataFormField == null;
-		if (flag)
+		if (dataFormField == null)
 		{
 			GlobalData.Instance.FieldType = 1;
 		}
@@ -1742,8 +1620,7 @@ public class cBattleField : FieldBase
 		{
 			GlobalData.Instance.FieldType = dataFormField.fieldType;
 		}
-		bool flag2 = skipPlacement;
-		if (flag2)
+		if (skipPlacement)
 		{
 			GlobalItemSetting.Instance().ReadLastSetting();
 			cGlobalPlacement.Instance.setGroupInfo(cPlacementGroupManager.Instance.getCurrentGroupInfo());
@@ -1778,7 +1655,7 @@ public class cBattleField : FieldBase
 	private void SpecialField()
 	{
 		mWorldListSP = new Dictionary<int, c3DMapWorldItem>();
-		bool flag = false;
+		bool hasHellField = false;
 		int count = MetaData.SpecialFieldDataList.Count;
 		for (int i = 0; i < count; i++)
 		{
@@ -1801,28 +1678,25 @@ public class cBattleField : FieldBase
 				break;
 			case 10:
 				buttonSeq = 0;
-				flag = true;
+				hasHellField = true;
 				break;
 			case 11:
 				buttonSeq = 1;
-				flag = true;
+				hasHellField = true;
 				break;
 			case 17:
 				buttonSeq = 6;
 				break;
 			}
-			bool flag2 = buttonSeq != -1;
-			if (flag2)
+			if (buttonSeq != -1)
 			{
 				gameObject = mSpecialFieldButtons[buttonSeq];
 				mLblSpecialFieldName[buttonSeq].text = dataFormField.worldName;
 			}
-			bool flag3 = gameObject == null;
-			if (!flag3)
+			if (gameObject != null)
 			{
 				worldItem = gameObject.GetComponent<c3DMapWorldItem>();
-				bool flag4 = worldItem == null;
-				if (!flag4)
+				if (worldItem != null)
 				{
 					gameObject.SetActive(true);
 					List<DataFormField> list = new List<DataFormField>();
@@ -1834,17 +1708,14 @@ public class cBattleField : FieldBase
 		}
 		// When the nether is open but no Hell field came from meta data, the two Hell buttons are
 		// filled from the field types directly.
-		bool is_nether_open = GlobalData.Instance.HellGateOpen.is_nether_open;
-		if (is_nether_open)
+		if (GlobalData.Instance.HellGateOpen.is_nether_open)
 		{
-			bool flag5 = !flag;
-			if (flag5)
+			if (!hasHellField)
 			{
 				GameObject hellButton1 = mSpecialFieldButtons[0];
 				c3DMapWorldItem hellItem1 = null;
 				DataFormField withFieldType = GameData.Instance.mField.GetWithFieldType(10);
-				bool flag6 = withFieldType != null;
-				if (flag6)
+				if (withFieldType != null)
 				{
 					List<DataFormField> list2 = new List<DataFormField>();
 					list2.Add(withFieldType);
@@ -1853,8 +1724,7 @@ public class cBattleField : FieldBase
 					mWorldListSP[withFieldType.fieldInfoNo] = hellItem1;
 					hellButton1.SetActive(true);
 					DataFormField withFieldType2 = GameData.Instance.mField.GetWithFieldType(withFieldType.fieldType);
-					bool flag7 = withFieldType2 != null;
-					if (flag7)
+					if (withFieldType2 != null)
 					{
 						hellItem1.mLblName.text = withFieldType2.worldName;
 					}
@@ -1862,8 +1732,7 @@ public class cBattleField : FieldBase
 				GameObject hellButton2 = mSpecialFieldButtons[1];
 				c3DMapWorldItem hellItem2 = null;
 				DataFormField withFieldType3 = GameData.Instance.mField.GetWithFieldType(11);
-				bool flag8 = withFieldType3 != null;
-				if (flag8)
+				if (withFieldType3 != null)
 				{
 					List<DataFormField> list3 = new List<DataFormField>();
 					list3.Add(withFieldType3);
@@ -1872,8 +1741,7 @@ public class cBattleField : FieldBase
 					mWorldListSP[withFieldType3.fieldInfoNo] = hellItem2;
 					hellButton2.SetActive(true);
 					DataFormField withFieldType4 = GameData.Instance.mField.GetWithFieldType(withFieldType3.fieldType);
-					bool flag9 = withFieldType4 != null;
-					if (flag9)
+					if (withFieldType4 != null)
 					{
 						hellItem2.mLblName.text = withFieldType4.worldName;
 					}
@@ -1888,9 +1756,8 @@ public class cBattleField : FieldBase
 	/// </summary>
 	private bool IsFirstField()
 	{
-		bool flag = gFirstFieldDict.ContainsKey(mSelectFieldInfoNo);
 		bool result;
-		if (flag)
+		if (gFirstFieldDict.ContainsKey(mSelectFieldInfoNo))
 		{
 			result = false;
 		}
@@ -1898,16 +1765,15 @@ public class cBattleField : FieldBase
 		{
 			int firstFieldValue = cCustomPrefs.GetInt(PlayerPrefsString.GetFirstField(mSelectFieldInfoNo), 0);
 			List<DataFormStage> stagesWithSort = GameData.Instance.mStages.GetStagesWithSort(mSelectFieldInfoNo);
-			bool flag2 = GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[0].stage_info_no);
-			result = (firstFieldValue != 1 && !flag2);
+			bool isFirstStageClear = GlobalData.Instance.UserInfo.mField.isStageClear(stagesWithSort[0].stage_info_no);
+			result = (firstFieldValue != 1 && !isFirstStageClear);
 		}
 		return result;
 	}
 
 	private void ShowFirstField(VoidDlegate callback)
 	{
-		bool flag = !gFirstFieldDict.ContainsKey(mSelectFieldInfoNo);
-		if (flag)
+		if (!gFirstFieldDict.ContainsKey(mSelectFieldInfoNo))
 		{
 			gFirstFieldDict.Add(mSelectFieldInfoNo, true);
 		}
@@ -1919,8 +1785,7 @@ public class cBattleField : FieldBase
 		component.SetData(GameData.Instance.mField.Get(mSelectFieldInfoNo));
 		component.closedCallback = delegate
 		{
-			bool flag2 = callback != null;
-			if (flag2)
+			if (callback != null)
 			{
 				callback();
 			}
@@ -1952,21 +1817,17 @@ public class cBattleField : FieldBase
 
 	private void OnDifficultNormal()
 	{
-		bool flag = mIsWorldItemFold;
-		if (flag)
+		if (mIsWorldItemFold)
 		{
 			OnWorldItemArrowClick();
 		}
-		bool flag2 = mDiffType == EDiffType.Normal;
-		if (!flag2)
+		if (mDiffType != EDiffType.Normal)
 		{
 			// Leaves hard mode by mapping back: world -1000, field -8. For example, 1003/111
 			// becomes 3/103.
-			bool flag3 = mSelectWorldNo < 1001;
-			if (!flag3)
+			if (!(mSelectWorldNo < 1001))
 			{
-				bool flag4 = mSelectFieldInfoNo > 108 && mSelectFieldInfoNo < 200;
-				if (flag4)
+				if (mSelectFieldInfoNo > 108 && mSelectFieldInfoNo < 200)
 				{
 					mDiffType = EDiffType.Normal;
 					int worldNoParam = mSelectWorldNo - 1000;
@@ -1979,32 +1840,26 @@ public class cBattleField : FieldBase
 
 	private void OnDifficultHard()
 	{
-		bool flag = mIsWorldItemFold;
-		if (flag)
+		if (mIsWorldItemFold)
 		{
 			OnWorldItemArrowClick();
 		}
-		bool flag2 = mDiffType == EDiffType.Hard;
-		if (!flag2)
+		if (mDiffType != EDiffType.Hard)
 		{
 			// Hard mode exists only for worlds 1–8. World +1000, field +8, so 3/103 becomes
 			// 1003/111. If the player's progress has not reached that field, it opens the highest
 			// stage's field instead.
-			bool flag3 = mSelectWorldNo > 8;
-			if (!flag3)
+			if (!(mSelectWorldNo > 8))
 			{
-				bool flag4 = mSelectFieldInfoNo <= 108;
-				if (flag4)
+				if (mSelectFieldInfoNo <= 108)
 				{
 					int hardWorldNo = mSelectWorldNo + 1000;
 					int hardFieldInfoNo = mSelectFieldInfoNo + 8;
 					DataFormStage stage = GameData.Instance.mStages.GetStage(cFieldData.mHighestStageNo);
 					DataFormField dataFormField = GameData.Instance.mField.Get(hardFieldInfoNo);
-					bool flag5 = stage != null;
-					if (flag5)
+					if (stage != null)
 					{
-						bool flag6 = dataFormField == null || stage.field_info_no < hardFieldInfoNo;
-						if (flag6)
+						if (dataFormField == null || stage.field_info_no < hardFieldInfoNo)
 						{
 							selectItemHighestStage();
 						}
@@ -2015,8 +1870,7 @@ public class cBattleField : FieldBase
 					}
 					else
 					{
-						bool flag7 = dataFormField == null;
-						if (flag7)
+						if (dataFormField == null)
 						{
 							selectItemHighestStage();
 						}
@@ -2038,8 +1892,7 @@ public class cBattleField : FieldBase
 	public override void CreateFinished()
 	{
 		base.CreateFinished();
-		bool flag = !cTutorialManager.Instance.IsTutorial();
-		if (flag)
+		if (!cTutorialManager.Instance.IsTutorial())
 		{
 			cNoticeNavigationManager.Instance.ShowNoticeNavigationByCheckNoti();
 		}
