@@ -410,8 +410,8 @@ public class cBattleField : FieldBase
 			SpecialField();
 			setFieldObject(false);
 			// The nether entry always opens the first special button, the Hell 1 slot.
-			c3DMapWorldItem component = mSpecialFieldButtons[0].GetComponent<c3DMapWorldItem>();
-			selectItem(GameData.Instance.mField.getWorldNoFromFieldInfoNo(component.mFieldInfoNo), component.mFieldInfoNo, component.UpdateNewIcon);
+			c3DMapWorldItem hellWorldItem = mSpecialFieldButtons[0].GetComponent<c3DMapWorldItem>();
+			selectItem(GameData.Instance.mField.getWorldNoFromFieldInfoNo(hellWorldItem.mFieldInfoNo), hellWorldItem.mFieldInfoNo, hellWorldItem.UpdateNewIcon);
 		}
 		else if (stage_no == 0)
 		{
@@ -501,10 +501,10 @@ public class cBattleField : FieldBase
 			}
 			// Waits a moment before loading the new prefab.
 			yield return new WaitForSeconds(0.1f);
-			GameObject obj = mPrefabLoader.LoadAssetBundle<GameObject>(fieldmap, ".prefab", true);
-			if (obj != null)
+			GameObject fieldMapPrefab = mPrefabLoader.LoadAssetBundle<GameObject>(fieldmap, ".prefab", true);
+			if (fieldMapPrefab != null)
 			{
-				mFieldMapGameObject = UnityEngine.Object.Instantiate(obj);
+				mFieldMapGameObject = UnityEngine.Object.Instantiate(fieldMapPrefab);
 				mFieldMapGameObject.SetActive(true);
 				Util.offShadows(mFieldMapGameObject);
 				mFieldMapGameObject.transform.parent = mMapBase.transform;
@@ -585,9 +585,9 @@ public class cBattleField : FieldBase
 						// Keeps each NGUI stage label on its 3D circle. The circle's world
 						// position goes to a screen point through the map camera, then back to a
 						// world point through the UI camera.
-						Vector3 vector = mFieldScrollMap3D.mMapCamera.WorldToScreenPoint(mFieldCircles.mCircles[i].transform.position);
-						Vector3 vector2 = mCamera.ScreenToWorldPoint(vector);
-						mStageInfoItemList[i].gameObject.transform.position = vector2;
+						Vector3 screenPoint = mFieldScrollMap3D.mMapCamera.WorldToScreenPoint(mFieldCircles.mCircles[i].transform.position);
+						Vector3 worldPoint = mCamera.ScreenToWorldPoint(screenPoint);
+						mStageInfoItemList[i].gameObject.transform.position = worldPoint;
 					}
 				}
 				UpdateFieldScroll();
@@ -737,16 +737,16 @@ public class cBattleField : FieldBase
 			// The whole result is stored for clear-count rewards before per-stage values are
 			// applied.
 			GlobalData.Instance.UserInfo.FieldClearCountRewardInfo.Add(res.ResultJson);
-			LitJson.JsonData resultJson = res.ResultJson["stages"];
+			LitJson.JsonData stagesJson = res.ResultJson["stages"];
 			GameData.Instance.mStages.FormatToBestStarAndClearCntByFieldInfoNo(201);
-			int count = resultJson.Count;
-			DataStage mStages = GameData.Instance.mStages;
+			int count = stagesJson.Count;
+			DataStage stageTable = GameData.Instance.mStages;
 			// Writes each returned stage's best stars and clear count into the shared stage data.
-			for (int num = 0; num < count; num++)
+			for (int i = 0; i < count; i++)
 			{
-				DataFormStage stage = mStages.GetStage((int)resultJson[num]["stage_info_no"]);
-				stage.bestStarCnt = (int)resultJson[num]["best_star_cnt"];
-				stage.clearCnt = (int)resultJson[num]["clear_cnt"];
+				DataFormStage stage = stageTable.GetStage((int)stagesJson[i]["stage_info_no"]);
+				stage.bestStarCnt = (int)stagesJson[i]["best_star_cnt"];
+				stage.clearCnt = (int)stagesJson[i]["clear_cnt"];
 			}
 			next_step_callback(1);
 		}
@@ -1237,8 +1237,8 @@ public class cBattleField : FieldBase
 						{
 							isUserActor = true;
 						}
-						GameObject gameObject = UnityEngine.Object.Instantiate(mStageInfoPrefab);
-						c3DMapStageInfoItem stageInfoItem = gameObject.GetComponent<c3DMapStageInfoItem>();
+						GameObject stageInfoObject = UnityEngine.Object.Instantiate(mStageInfoPrefab);
+						c3DMapStageInfoItem stageInfoItem = stageInfoObject.GetComponent<c3DMapStageInfoItem>();
 						if (i < mCurrentWorldItem.StageList.Count)
 						{
 							stageInfoItem.setData(this, mFieldScrollMap3D, mFieldScrollMap3D.mMapCamera.gameObject, mFieldCircles.mCircles[i], i, mCurrentWorldItem, isUserActor, mbAllClear && mbGetStar);
@@ -1247,8 +1247,8 @@ public class cBattleField : FieldBase
 						{
 							stageInfoItem.setData(this, mFieldScrollMap3D, mFieldScrollMap3D.mMapCamera.gameObject, mFieldCircles.mCircles[i], mCurrentWorldItem.StageList.Count - 1, mCurrentWorldItem, isUserActor, mbAllClear && mbGetStar);
 						}
-						UIForwardEvents component = stageInfoItem.mTouchObject.GetComponent<UIForwardEvents>();
-						component.target = base.gameObject;
+						UIForwardEvents forwardEvents = stageInfoItem.mTouchObject.GetComponent<UIForwardEvents>();
+						forwardEvents.target = base.gameObject;
 						mStageInfoItemList.Add(stageInfoItem);
 						stageInfoItem.gameObject.transform.parent = mUIPanel.transform;
 						stageInfoItem.gameObject.transform.localScale = Vector3.one;
@@ -1375,19 +1375,19 @@ public class cBattleField : FieldBase
 	private void makeWorldData()
 	{
 		mDicWorldData = new Dictionary<int, WorldData>();
-		foreach (KeyValuePair<int, DataFormField> current in GameData.Instance.mField.list)
+		foreach (KeyValuePair<int, DataFormField> fieldEntry in GameData.Instance.mField.list)
 		{
-			if (current.Value.fieldType == 1 || current.Value.fieldType == 5 || current.Value.fieldType == 16)
+			if (fieldEntry.Value.fieldType == 1 || fieldEntry.Value.fieldType == 5 || fieldEntry.Value.fieldType == 16)
 			{
 				WorldData worldData = null;
-				if (!mDicWorldData.TryGetValue(current.Value.worldNo, out worldData))
+				if (!mDicWorldData.TryGetValue(fieldEntry.Value.worldNo, out worldData))
 				{
 					worldData = new WorldData();
-					worldData.worldNo = current.Value.worldNo;
-					worldData.name = current.Value.worldName;
-					mDicWorldData.Add(current.Value.worldNo, worldData);
+					worldData.worldNo = fieldEntry.Value.worldNo;
+					worldData.name = fieldEntry.Value.worldName;
+					mDicWorldData.Add(fieldEntry.Value.worldNo, worldData);
 				}
-				worldData.AddField(current.Value);
+				worldData.AddField(fieldEntry.Value);
 			}
 		}
 		updateWorldScrollView();
@@ -1400,70 +1400,70 @@ public class cBattleField : FieldBase
 	private void updateWorldScrollView()
 	{
 		List<WorldData> except_hard_world_data_list = new List<WorldData>();
-		List<WorldData> list = new List<WorldData>();
-		foreach (KeyValuePair<int, WorldData> current in mDicWorldData)
+		List<WorldData> hard_world_data_list = new List<WorldData>();
+		foreach (KeyValuePair<int, WorldData> worldEntry in mDicWorldData)
 		{
-			if (current.Value.worldNo < 1000)
+			if (worldEntry.Value.worldNo < 1000)
 			{
-				except_hard_world_data_list.Add(current.Value);
+				except_hard_world_data_list.Add(worldEntry.Value);
 			}
 			else
 			{
-				list.Add(current.Value);
+				hard_world_data_list.Add(worldEntry.Value);
 			}
 		}
 		except_hard_world_data_list.Sort(new IComparerWorldData());
-		list.Sort(new IComparerWorldData());
+		hard_world_data_list.Sort(new IComparerWorldData());
 		if (except_hard_world_data_list.Count > 0)
 		{
 			mWorldList = new c3DMapWorldItem[except_hard_world_data_list.Count];
 			mScrollView.Init(except_hard_world_data_list.Count, delegate(UIListItem item, int index)
 			{
-				c3DMapWorldItem component5 = item.Target.GetComponent<c3DMapWorldItem>();
+				c3DMapWorldItem worldItem = item.Target.GetComponent<c3DMapWorldItem>();
 				WorldData worldData = except_hard_world_data_list[index];
-				component5.setData(this, worldData.worldNo, worldData.fields);
+				worldItem.setData(this, worldData.worldNo, worldData.fields);
 				if (mCurrentWorldItem != null)
 				{
-					component5.mSprSelect.gameObject.SetActive(mSelectWorldNo == component5.mWorldNo);
+					worldItem.mSprSelect.gameObject.SetActive(mSelectWorldNo == worldItem.mWorldNo);
 				}
 				else
 				{
 					// Before any world is current, a stored hard world number minus 1000
 					// highlights its normal counterpart.
-					if (mSelectWorldNo - 1000 == component5.mWorldNo)
+					if (mSelectWorldNo - 1000 == worldItem.mWorldNo)
 					{
-						component5.mSprSelect.gameObject.SetActive(true);
+						worldItem.mSprSelect.gameObject.SetActive(true);
 					}
 					else
 					{
-						component5.mSprSelect.gameObject.SetActive(false);
+						worldItem.mSprSelect.gameObject.SetActive(false);
 					}
 				}
-				component5.PressCallback = delegate
+				worldItem.PressCallback = delegate
 				{
 					IsFieldPress = true;
 				};
-				component5.ReleaseCallback = delegate
+				worldItem.ReleaseCallback = delegate
 				{
 					IsFieldPress = false;
 				};
-				if (component5.mWorldNo > 1000)
+				if (worldItem.mWorldNo > 1000)
 				{
-					component5.gameObject.SetActive(false);
+					worldItem.gameObject.SetActive(false);
 				}
-				mWorldList[index] = component5;
+				mWorldList[index] = worldItem;
 			});
 		}
-		if (list.Count > 0)
+		if (hard_world_data_list.Count > 0)
 		{
 			mHardWorldItemList.Clear();
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < hard_world_data_list.Count; i++)
 			{
-				if (list[i] != null)
+				if (hard_world_data_list[i] != null)
 				{
 					if (!(HardModeItem == null || HardModeItem[i] == null))
 					{
-						HardModeItem[i].setData(this, list[i].worldNo, list[i].fields);
+						HardModeItem[i].setData(this, hard_world_data_list[i].worldNo, hard_world_data_list[i].fields);
 						mHardWorldItemList.Add(HardModeItem[i]);
 					}
 				}
@@ -1570,8 +1570,8 @@ public class cBattleField : FieldBase
 				if (LocalDefine.IsSecretStage(form.type))
 				{
 					DataFormField dataFormField = GameData.Instance.mField.Get(form.field_info_no);
-					string arg = (dataFormField != null) ? dataFormField.worldName : string.Empty;
-					Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), "<00ff00>" + arg + "<->" + DataString.Get("UI_ALERT_YOU_MUST_ALL_CLEAR_STAR3", new object[0]));
+					string worldName = (dataFormField != null) ? dataFormField.worldName : string.Empty;
+					Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), "<00ff00>" + worldName + "<->" + DataString.Get("UI_ALERT_YOU_MUST_ALL_CLEAR_STAR3", new object[0]));
 				}
 				else
 				{
@@ -1587,10 +1587,10 @@ public class cBattleField : FieldBase
 
 	public void ShowStageInfoPopup(DataFormStage stageData)
 	{
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, mStageInfoPopupPrefab);
-		cUIStageInfo stageInfoUI = gameObject.GetComponent<cUIStageInfo>();
+		GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, mStageInfoPopupPrefab);
+		cUIStageInfo stageInfoUI = popupObject.GetComponent<cUIStageInfo>();
 		stageInfoUI.setData(mAtlas, stageData);
-		NGUITools.SetLayer(gameObject, UICamera.popupEventHandler.gameObject.layer);
+		NGUITools.SetLayer(popupObject, UICamera.popupEventHandler.gameObject.layer);
 		stageInfoUI.clickCancel = delegate
 		{
 			stageInfoUI.ClosePopup();
@@ -1661,7 +1661,7 @@ public class cBattleField : FieldBase
 		{
 			DataFormField dataFormField = GameData.Instance.mField.Get(MetaData.SpecialFieldDataList[i].field_info_no);
 			c3DMapWorldItem worldItem = null;
-			GameObject gameObject = null;
+			GameObject buttonObject = null;
 			int buttonSeq = -1;
 			switch (dataFormField.fieldType)
 			{
@@ -1690,18 +1690,18 @@ public class cBattleField : FieldBase
 			}
 			if (buttonSeq != -1)
 			{
-				gameObject = mSpecialFieldButtons[buttonSeq];
+				buttonObject = mSpecialFieldButtons[buttonSeq];
 				mLblSpecialFieldName[buttonSeq].text = dataFormField.worldName;
 			}
-			if (gameObject != null)
+			if (buttonObject != null)
 			{
-				worldItem = gameObject.GetComponent<c3DMapWorldItem>();
+				worldItem = buttonObject.GetComponent<c3DMapWorldItem>();
 				if (worldItem != null)
 				{
-					gameObject.SetActive(true);
-					List<DataFormField> list = new List<DataFormField>();
-					list.Add(dataFormField);
-					worldItem.setData(this, dataFormField.worldNo, list);
+					buttonObject.SetActive(true);
+					List<DataFormField> fields = new List<DataFormField>();
+					fields.Add(dataFormField);
+					worldItem.setData(this, dataFormField.worldNo, fields);
 					mWorldListSP[dataFormField.fieldInfoNo] = worldItem;
 				}
 			}
@@ -1714,36 +1714,36 @@ public class cBattleField : FieldBase
 			{
 				GameObject hellButton1 = mSpecialFieldButtons[0];
 				c3DMapWorldItem hellItem1 = null;
-				DataFormField withFieldType = GameData.Instance.mField.GetWithFieldType(10);
-				if (withFieldType != null)
+				DataFormField hellField1 = GameData.Instance.mField.GetWithFieldType(10);
+				if (hellField1 != null)
 				{
-					List<DataFormField> list2 = new List<DataFormField>();
-					list2.Add(withFieldType);
+					List<DataFormField> hellFieldList1 = new List<DataFormField>();
+					hellFieldList1.Add(hellField1);
 					hellItem1 = hellButton1.GetComponent<c3DMapWorldItem>();
-					hellItem1.setData(this, withFieldType.worldNo, list2);
-					mWorldListSP[withFieldType.fieldInfoNo] = hellItem1;
+					hellItem1.setData(this, hellField1.worldNo, hellFieldList1);
+					mWorldListSP[hellField1.fieldInfoNo] = hellItem1;
 					hellButton1.SetActive(true);
-					DataFormField withFieldType2 = GameData.Instance.mField.GetWithFieldType(withFieldType.fieldType);
-					if (withFieldType2 != null)
+					DataFormField hellNameField1 = GameData.Instance.mField.GetWithFieldType(hellField1.fieldType);
+					if (hellNameField1 != null)
 					{
-						hellItem1.mLblName.text = withFieldType2.worldName;
+						hellItem1.mLblName.text = hellNameField1.worldName;
 					}
 				}
 				GameObject hellButton2 = mSpecialFieldButtons[1];
 				c3DMapWorldItem hellItem2 = null;
-				DataFormField withFieldType3 = GameData.Instance.mField.GetWithFieldType(11);
-				if (withFieldType3 != null)
+				DataFormField hellField2 = GameData.Instance.mField.GetWithFieldType(11);
+				if (hellField2 != null)
 				{
-					List<DataFormField> list3 = new List<DataFormField>();
-					list3.Add(withFieldType3);
+					List<DataFormField> hellFieldList2 = new List<DataFormField>();
+					hellFieldList2.Add(hellField2);
 					hellItem2 = hellButton2.GetComponent<c3DMapWorldItem>();
-					hellItem2.setData(this, withFieldType3.worldNo, list3);
-					mWorldListSP[withFieldType3.fieldInfoNo] = hellItem2;
+					hellItem2.setData(this, hellField2.worldNo, hellFieldList2);
+					mWorldListSP[hellField2.fieldInfoNo] = hellItem2;
 					hellButton2.SetActive(true);
-					DataFormField withFieldType4 = GameData.Instance.mField.GetWithFieldType(withFieldType3.fieldType);
-					if (withFieldType4 != null)
+					DataFormField hellNameField2 = GameData.Instance.mField.GetWithFieldType(hellField2.fieldType);
+					if (hellNameField2 != null)
 					{
-						hellItem2.mLblName.text = withFieldType4.worldName;
+						hellItem2.mLblName.text = hellNameField2.worldName;
 					}
 				}
 			}
@@ -1780,10 +1780,10 @@ public class cBattleField : FieldBase
 		// Marks the field as seen before the popup opens, so it never shows twice.
 		cCustomPrefs.SetInt(PlayerPrefsString.GetFirstField(mSelectFieldInfoNo), 1, true);
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Map_Open");
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-		cUIFirstFieldPopup component = gameObject.GetComponent<cUIFirstFieldPopup>();
-		component.SetData(GameData.Instance.mField.Get(mSelectFieldInfoNo));
-		component.closedCallback = delegate
+		GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		cUIFirstFieldPopup firstFieldPopup = popupObject.GetComponent<cUIFirstFieldPopup>();
+		firstFieldPopup.SetData(GameData.Instance.mField.Get(mSelectFieldInfoNo));
+		firstFieldPopup.closedCallback = delegate
 		{
 			if (callback != null)
 			{
@@ -1903,9 +1903,9 @@ public class cBattleField : FieldBase
 		cUIRootPopup.HotTimeCheck(delegate
 		{
 			GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_HotTime");
-			GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-			cUIPopupHotTime component = gameObject.GetComponent<cUIPopupHotTime>();
-			component.SetData();
+			GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+			cUIPopupHotTime hotTimePopup = popupObject.GetComponent<cUIPopupHotTime>();
+			hotTimePopup.SetData();
 		}, false);
 	}
 }
