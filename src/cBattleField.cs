@@ -857,7 +857,7 @@ public class cBattleField : FieldBase
 					{
 						// Scroll ratio for a normal world, capped at 1. For example, with 13
 						// worlds, world 5 gives (5-1)/(13-5) = 0.5.
-						mScrollView.ScrollRatio = Mathf.Min(1f, (float)(mSelectWorldNo - 1) / (float)(mWorldList.Length - 5));
+						mScrollView.ScrollRatio = Mathf.Min(1f, (float)(mSelectWorldNo - 1) / (mWorldList.Length - 5));
 					}
 					for (int i = 0; i < mWorldList.Length; i++)
 					{
@@ -1062,7 +1062,7 @@ public class cBattleField : FieldBase
 		{
 			mWorldScrollRatioState = 1;
 			iTween.Stop(base.gameObject);
-			mTargetWorldScrollRatio = Mathf.Min(1f, (float)(mCurrentWorldNo - 1) / (float)(mWorldList.Length - 5));
+			mTargetWorldScrollRatio = Mathf.Min(1f, (float)(mCurrentWorldNo - 1) / (mWorldList.Length - 5));
 			iTween.ValueTo(base.gameObject, iTween.Hash(new object[]
 			{
 				"from",
@@ -1270,13 +1270,13 @@ public class cBattleField : FieldBase
 								dataFormHero = GameData.Instance.mHeros.GetHero(1001);
 							}
 							mActorManager = cActorManager.Instance;
-							mUserActor = mActorManager.MakeActor(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : ((cHeroInfo.EBossType)heroInfo.BossType), (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no, true);
+							mUserActor = mActorManager.MakeActor(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : heroInfo.BossType, (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no, true);
 							if (mUserActor == null)
 							{
 								// MakeActor can return null until the model is loaded, so it loads
 								// the model once and tries again.
-								mActorManager.LoadActorImmediately(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : ((cHeroInfo.EBossType)heroInfo.BossType), (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no);
-								mUserActor = mActorManager.MakeActor(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : ((cHeroInfo.EBossType)heroInfo.BossType), (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no, true);
+								mActorManager.LoadActorImmediately(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : heroInfo.BossType, (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no);
+								mUserActor = mActorManager.MakeActor(dataFormHero, (heroInfo == null) ? cHeroInfo.EBossType.Boss : heroInfo.BossType, (heroInfo == null) ? 0 : heroInfo.CostumeInfo.costume_info_no, true);
 							}
 							if (mUserActor != null)
 							{
