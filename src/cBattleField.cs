@@ -410,7 +410,7 @@ public class cBattleField : FieldBase
 			SpecialField();
 			setFieldObject(false);
 			// The nether entry always opens the first special button, the Hell 1 slot.
-			c3DMapWorldItem hellWorldItem = mSpecialFieldButtons[0].GetComponent<c3DMapWorldItem>();
+			c3DMapWorldItem hellWorldItem = mSpecialFieldButtons[_dSF_BUTTON_SEQ_HELL1].GetComponent<c3DMapWorldItem>();
 			selectItem(GameData.Instance.mField.getWorldNoFromFieldInfoNo(hellWorldItem.mFieldInfoNo), hellWorldItem.mFieldInfoNo, hellWorldItem.UpdateNewIcon);
 		}
 		else if (stage_no == 0)
@@ -465,7 +465,7 @@ public class cBattleField : FieldBase
 		mSpecialFieldGrid.Reposition();
 		mRewardCollectGrid.Reposition();
 		// The mission map object shows only for normal (1) and hard (16) mission fields.
-		setFieldObject(mFieldType == 1 || mFieldType == 16);
+		setFieldObject(mFieldType == _dFIELD_TYPE_MISSION || mFieldType == _dFIELD_TYPE_MISSION_HARD);
 		if (mGridHottime != null)
 		{
 			mGridHottime.Reposition();
@@ -525,7 +525,7 @@ public class cBattleField : FieldBase
 				string worldName = form.worldName;
 				// Hard fields (type 16) get the orange title colors. Every other type gets the
 				// cyan set.
-				if (form.fieldType == 16)
+				if (form.fieldType == _dFIELD_TYPE_MISSION_HARD)
 				{
 					mLblTitle.gradientBottom = new Color(1f, 0.47058824f, 0f);
 					mLblTitle.effectColor = new Color(0.21960784f, 0.03529412f, 0.03529412f);
@@ -605,7 +605,7 @@ public class cBattleField : FieldBase
 		{
 			if (!IsFieldPress)
 			{
-				if (CurrNotPressTime < 5f)
+				if (CurrNotPressTime < NotPressTime)
 				{
 					CurrNotPressTime += Time.deltaTime;
 				}
@@ -850,7 +850,7 @@ public class cBattleField : FieldBase
 				mFieldType = fieldType;
 				mSelectWorldNo = worldNo;
 				mSelectFieldInfoNo = fieldInfoNo;
-				if (fieldType == 1)
+				if (fieldType == _dFIELD_TYPE_MISSION)
 				{
 					mDiffType = EDiffType.Normal;
 					if (isFirstSelect)
@@ -891,7 +891,7 @@ public class cBattleField : FieldBase
 				}
 				else
 				{
-					if (fieldType == 16)
+					if (fieldType == _dFIELD_TYPE_MISSION_HARD)
 					{
 						mDiffType = EDiffType.Hard;
 						// Hard worlds come from the fixed HardModeItem list. Each entry's position
@@ -999,8 +999,8 @@ public class cBattleField : FieldBase
 		cFieldData field = GlobalData.Instance.UserInfo.mField;
 		switch (dataFormField.fieldType)
 		{
-		case 1:
-		case 16:
+		case _dFIELD_TYPE_MISSION:
+		case _dFIELD_TYPE_MISSION_HARD:
 		{
 			if (field == null)
 			{
@@ -1026,11 +1026,11 @@ public class cBattleField : FieldBase
 			}
 			break;
 		}
-		case 2:
+		case _dFIELD_TYPE_EVENT:
 		case 4:
 		case 5:
-		case 8:
-		case 9:
+		case _dFIELD_TYPE_SEASON:
+		case _dFIELD_TYPE_EVENTEX:
 		{
 			if (cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
 			{
@@ -1137,7 +1137,7 @@ public class cBattleField : FieldBase
 			int fieldType = mFieldType;
 			// Special field types take their stages from the sorted stage list. The target is the
 			// first uncleared stage after the last cleared one.
-			if (fieldType == 2 || fieldType == 3 || fieldType == 8 || fieldType == 9 || fieldType == 10 || fieldType == 11 || fieldType == 17)
+			if (fieldType == _dFIELD_TYPE_EVENT || fieldType == _dFIELD_TYPE_DAILY || fieldType == _dFIELD_TYPE_SEASON || fieldType == _dFIELD_TYPE_EVENTEX || fieldType == _dFIELD_TYPE_HELL_1 || fieldType == _dFIELD_TYPE_HELL_2 || fieldType == _dFIELD_TYPE_HERO_DUNGEON)
 			{
 				List<DataFormStage> stagesWithSort = GameData.Instance.mStages.GetStagesWithSort(mSelectFieldInfoNo);
 				for (int i = 0; i < stagesWithSort.Count; i++)
@@ -1254,7 +1254,7 @@ public class cBattleField : FieldBase
 						stageInfoItem.gameObject.transform.localScale = Vector3.one;
 						NGUITools.SetLayer(stageInfoItem.gameObject, mUIPanel.gameObject.layer);
 						// Elite dungeon fields (type 8) never place the hero.
-						if (isUserActor && mFieldType != 8)
+						if (isUserActor && mFieldType != _dFIELD_TYPE_SEASON)
 						{
 							mUserStandOnStage = i;
 							cHeroInfo heroInfo = GlobalData.Instance.UserInfo.GetHero(cPlacementGroupManager.Instance.getCurrentLeaderHeroNo());
@@ -1377,7 +1377,7 @@ public class cBattleField : FieldBase
 		mDicWorldData = new Dictionary<int, WorldData>();
 		foreach (KeyValuePair<int, DataFormField> fieldEntry in GameData.Instance.mField.list)
 		{
-			if (fieldEntry.Value.fieldType == 1 || fieldEntry.Value.fieldType == 5 || fieldEntry.Value.fieldType == 16)
+			if (fieldEntry.Value.fieldType == _dFIELD_TYPE_MISSION || fieldEntry.Value.fieldType == 5 || fieldEntry.Value.fieldType == _dFIELD_TYPE_MISSION_HARD)
 			{
 				WorldData worldData = null;
 				if (!mDicWorldData.TryGetValue(fieldEntry.Value.worldNo, out worldData))
@@ -1614,7 +1614,7 @@ public class cBattleField : FieldBase
 		GlobalData.Instance.CoreType = ECoreType.Normal;
 		if (dataFormField == null)
 		{
-			GlobalData.Instance.FieldType = 1;
+			GlobalData.Instance.FieldType = _dFIELD_TYPE_MISSION;
 		}
 		else
 		{
@@ -1628,18 +1628,18 @@ public class cBattleField : FieldBase
 		}
 		else
 		{
-			switch ((dataFormField == null) ? 1 : dataFormField.fieldType)
+			switch ((dataFormField == null) ? _dFIELD_TYPE_MISSION : dataFormField.fieldType)
 			{
-			case 1:
-			case 16:
+			case _dFIELD_TYPE_MISSION:
+			case _dFIELD_TYPE_MISSION_HARD:
 				SceneChanger.LoadLevel("MissionLobby");
 				break;
-			case 3:
+			case _dFIELD_TYPE_DAILY:
 			case 14:
 			case 15:
 				SceneChanger.LoadLevel("TodayDungeonTeamLobby");
 				break;
-			case 8:
+			case _dFIELD_TYPE_SEASON:
 				SceneChanger.LoadLevel("EliteDungeonTeamLobby");
 				break;
 			default:
@@ -1665,27 +1665,27 @@ public class cBattleField : FieldBase
 			int buttonSeq = -1;
 			switch (dataFormField.fieldType)
 			{
-			case 2:
-				buttonSeq = 3;
+			case _dFIELD_TYPE_EVENT:
+				buttonSeq = _dSF_BUTTON_SEQ_EVENT;
 				break;
-			case 3:
+			case _dFIELD_TYPE_DAILY:
 				continue;
-			case 8:
-				buttonSeq = 5;
+			case _dFIELD_TYPE_SEASON:
+				buttonSeq = _dSF_BUTTON_SEQ_SEASON;
 				break;
-			case 9:
-				buttonSeq = 4;
+			case _dFIELD_TYPE_EVENTEX:
+				buttonSeq = _dSF_BUTTON_SEQ_EVENT_EX;
 				break;
-			case 10:
-				buttonSeq = 0;
+			case _dFIELD_TYPE_HELL_1:
+				buttonSeq = _dSF_BUTTON_SEQ_HELL1;
 				hasHellField = true;
 				break;
-			case 11:
-				buttonSeq = 1;
+			case _dFIELD_TYPE_HELL_2:
+				buttonSeq = _dSF_BUTTON_SEQ_HELL2;
 				hasHellField = true;
 				break;
-			case 17:
-				buttonSeq = 6;
+			case _dFIELD_TYPE_HERO_DUNGEON:
+				buttonSeq = _dSF_BUTTON_SEQ_HERO_DUNGEON;
 				break;
 			}
 			if (buttonSeq != -1)
@@ -1712,9 +1712,9 @@ public class cBattleField : FieldBase
 		{
 			if (!hasHellField)
 			{
-				GameObject hellButton1 = mSpecialFieldButtons[0];
+				GameObject hellButton1 = mSpecialFieldButtons[_dSF_BUTTON_SEQ_HELL1];
 				c3DMapWorldItem hellItem1 = null;
-				DataFormField hellField1 = GameData.Instance.mField.GetWithFieldType(10);
+				DataFormField hellField1 = GameData.Instance.mField.GetWithFieldType(_dFIELD_TYPE_HELL_1);
 				if (hellField1 != null)
 				{
 					List<DataFormField> hellFieldList1 = new List<DataFormField>();
@@ -1729,9 +1729,9 @@ public class cBattleField : FieldBase
 						hellItem1.mLblName.text = hellNameField1.worldName;
 					}
 				}
-				GameObject hellButton2 = mSpecialFieldButtons[1];
+				GameObject hellButton2 = mSpecialFieldButtons[_dSF_BUTTON_SEQ_HELL2];
 				c3DMapWorldItem hellItem2 = null;
-				DataFormField hellField2 = GameData.Instance.mField.GetWithFieldType(11);
+				DataFormField hellField2 = GameData.Instance.mField.GetWithFieldType(_dFIELD_TYPE_HELL_2);
 				if (hellField2 != null)
 				{
 					List<DataFormField> hellFieldList2 = new List<DataFormField>();
