@@ -32,9 +32,9 @@ public class DBReaderInfiniteChallenge : DBReader<DataInfiniteChallenge>
             DataFormInfiniteChallenge.tRewardData reward_data = new DataFormInfiniteChallenge.tRewardData();
             // Each reward uses a stride of 3 columns: type, info number, count. For example, slot
             // 2 reads TYPE_1 + 6, + 7 and + 8. Here loop is also 3, so it doubles as the stride.
-            reward_data.type = int.Parse(arr[(int)start_index + (loop*i)]);
-            reward_data.info_no = int.Parse(arr[(int)start_index + (loop*i) + 1]);
-            reward_data.count = int.Parse(arr[(int)start_index + (loop * i) + 2]);
+            reward_data.type = int.Parse(arr[start_index + (loop*i)]);
+            reward_data.info_no = int.Parse(arr[start_index + (loop*i) + 1]);
+            reward_data.count = int.Parse(arr[start_index + (loop * i) + 2]);
             form.reward_info[i] = reward_data;
         }
 

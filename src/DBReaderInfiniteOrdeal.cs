@@ -34,9 +34,9 @@ public class DBReaderInfiniteOrdeal : DBReader<DataInfiniteOrdeal>
             DataFormInfiniteOrdeal.tRewardData reward_data = new DataFormInfiniteOrdeal.tRewardData();
             // Each slot spans column = 3 fields. For example, slot 1 reads TYPE_1 + 3, + 4 and +
             // 5.
-            reward_data.type = int.Parse(arr[(int)start_index + (column * i)]);
-            reward_data.info_no = int.Parse(arr[(int)start_index + (column * i) + 1]);
-            reward_data.count = int.Parse(arr[(int)start_index + (column * i) + 2]);
+            reward_data.type = int.Parse(arr[start_index + (column * i)]);
+            reward_data.info_no = int.Parse(arr[start_index + (column * i) + 1]);
+            reward_data.count = int.Parse(arr[start_index + (column * i) + 2]);
             form.reward_info[i] = reward_data;
         }
 
