@@ -14,8 +14,8 @@ public class cAdditive12 : cAdditiveNone
 	public override void Add(params object[] param)
 	{
 		base.Add(param);
-		float num = Value * 0.01f;
-		AdditiveReceiver.status.AdditiveStatus.CRI_RATE += num;
+		float criRate = Value * 0.01f;
+		AdditiveReceiver.status.AdditiveStatus.CRI_RATE += criRate;
 	}
 
 	/// <summary>
@@ -24,7 +24,7 @@ public class cAdditive12 : cAdditiveNone
 	public override void Remove()
 	{
 		base.Remove();
-		float num = Value * 0.01f;
-		AdditiveReceiver.status.AdditiveStatus.CRI_RATE -= num;
+		float criRate = Value * 0.01f;
+		AdditiveReceiver.status.AdditiveStatus.CRI_RATE -= criRate;
 	}
 }

@@ -14,8 +14,8 @@ public class cAdditive14 : cAdditiveNone
 	public override void Add(params object[] param)
 	{
 		base.Add(param);
-		float num = Value * 0.01f;
-		AdditiveReceiver.status.AdditiveStatus.AP_SPEED_RATE += num;
+		float speedRate = Value * 0.01f;
+		AdditiveReceiver.status.AdditiveStatus.AP_SPEED_RATE += speedRate;
 	}
 
 	/// <summary>
@@ -24,7 +24,7 @@ public class cAdditive14 : cAdditiveNone
 	public override void Remove()
 	{
 		base.Remove();
-		float num = Value * 0.01f;
-		AdditiveReceiver.status.AdditiveStatus.AP_SPEED_RATE -= num;
+		float speedRate = Value * 0.01f;
+		AdditiveReceiver.status.AdditiveStatus.AP_SPEED_RATE -= speedRate;
 	}
 }

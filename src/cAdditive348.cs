@@ -29,7 +29,7 @@ public class cAdditive348 : cAdditiveAttackAfter
         // Counts living heroes on the target's team other than the target itself. Null entries are
         // skipped, and matching is by hero_no. With no Controller the count stays zero, so the
         // effect is always resisted.
-        int num = 0;
+        int other_alive_count = 0;
 
         // 적중 대상 제외, 다른 대상이 존재하는지 위해 갯수를 셋다
         if (Controller != null)
@@ -45,13 +45,13 @@ public class cAdditive348 : cAdditiveAttackAfter
                 if (hero.IsDead == true)
                     continue;
 
-                ++num;
+                ++other_alive_count;
             }
         }
 
         // With no other living ally of the target, a Resist popup is shown outside simulated
         // battles and nothing is applied.
-        if (num < 1)
+        if (other_alive_count < 1)
         {
             if (!GlobalData.Instance.IsSimulateBattle)
             {
