@@ -49,7 +49,7 @@ public class cAdditive109 : cAdditiveActionBefore
             AdditiveReceiver.status.AdditiveStatus.HP_RATE += value;
             // Raises current HP by the same fraction. For example, with Value 10, 500 HP becomes
             // 550.
-            AdditiveReceiver.status.HP = AdditiveReceiver.status.HP + (int)((long)AdditiveReceiver.status.HP * value);
+            AdditiveReceiver.status.HP = AdditiveReceiver.status.HP + (int)(AdditiveReceiver.status.HP * value);
             mIsActive = true;
             return true;
         }

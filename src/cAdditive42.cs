@@ -30,7 +30,7 @@ public class cAdditive42 : cAdditiveDamaged
 		// cAdditive389 Value of 50 the heal drops to 100.
 		cAdditive389 Additive389 = attacker.HeroAdditiveManager.GetAdditive<cAdditive389>();
 		if(Additive389 != null) {
-			addHP -= (long)((float)addHP * (Additive389.Value * 0.01f));
+			addHP -= (long)(addHP * (Additive389.Value * 0.01f));
 		}
 		attacker.status.ChangeHP(addHP, false, false, false);
 		

@@ -21,10 +21,10 @@ public class cAdditive79 : cAdditiveActionBefore
         if (AdditiveReceiver.status.CurseCount == 0)
         {
             // F_REDUCE_PERCENT is in percent, so 30 becomes a 0.3 rate drop.
-            AdditiveReceiver.status.AdditiveStatus.STR_RATE -= (float)F_REDUCE_PERCENT * 0.01f;
-            AdditiveReceiver.status.AdditiveStatus.INT_RATE -= (float)F_REDUCE_PERCENT * 0.01f;
-            AdditiveReceiver.status.AdditiveStatus.DEX_RATE -= (float)F_REDUCE_PERCENT * 0.01f;
-            AdditiveReceiver.status.AdditiveStatus.DEF_RATE -= (float)F_REDUCE_PERCENT * 0.01f;
+            AdditiveReceiver.status.AdditiveStatus.STR_RATE -= F_REDUCE_PERCENT * 0.01f;
+            AdditiveReceiver.status.AdditiveStatus.INT_RATE -= F_REDUCE_PERCENT * 0.01f;
+            AdditiveReceiver.status.AdditiveStatus.DEX_RATE -= F_REDUCE_PERCENT * 0.01f;
+            AdditiveReceiver.status.AdditiveStatus.DEF_RATE -= F_REDUCE_PERCENT * 0.01f;
         }
         AdditiveReceiver.status.CurseCount++;
     }
@@ -50,10 +50,10 @@ public class cAdditive79 : cAdditiveActionBefore
         AdditiveReceiver.status.CurseCount--;
         if (AdditiveReceiver.status.CurseCount == 0)
         {
-            AdditiveReceiver.status.AdditiveStatus.STR_RATE += (float)F_REDUCE_PERCENT * 0.01f;
-            AdditiveReceiver.status.AdditiveStatus.INT_RATE += (float)F_REDUCE_PERCENT * 0.01f;
-            AdditiveReceiver.status.AdditiveStatus.DEX_RATE += (float)F_REDUCE_PERCENT * 0.01f;
-            AdditiveReceiver.status.AdditiveStatus.DEF_RATE += (float)F_REDUCE_PERCENT * 0.01f;
+            AdditiveReceiver.status.AdditiveStatus.STR_RATE += F_REDUCE_PERCENT * 0.01f;
+            AdditiveReceiver.status.AdditiveStatus.INT_RATE += F_REDUCE_PERCENT * 0.01f;
+            AdditiveReceiver.status.AdditiveStatus.DEX_RATE += F_REDUCE_PERCENT * 0.01f;
+            AdditiveReceiver.status.AdditiveStatus.DEF_RATE += F_REDUCE_PERCENT * 0.01f;
         }
     }
 }
