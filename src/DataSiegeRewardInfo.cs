@@ -34,7 +34,7 @@ public class DataSiegeRewardInfo : IZenreroData
 	/// </summary>
 	public List<DataFormSiegeRewardInfo> GetWithSiegeInfo(int siege_info_no)
 	{
-		List<DataFormSiegeRewardInfo> list = new List<DataFormSiegeRewardInfo>();
+		List<DataFormSiegeRewardInfo> reward_list = new List<DataFormSiegeRewardInfo>();
 		using (Dictionary<int, DataFormSiegeRewardInfo>.Enumerator enumerator = this.list.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -42,11 +42,11 @@ public class DataSiegeRewardInfo : IZenreroData
 				KeyValuePair<int, DataFormSiegeRewardInfo> current = enumerator.Current;
 				if (current.Value.siege_info_no == siege_info_no)
 				{
-					list.Add(current.Value);
+					reward_list.Add(current.Value);
 				}
 			}
 		}
-		list.Sort(
+		reward_list.Sort(
 			new Comparison<DataFormSiegeRewardInfo>(
 				(DataFormSiegeRewardInfo x, DataFormSiegeRewardInfo y) =>
 				x.siege_reward_info_no.CompareTo(y.siege_reward_info_no)
@@ -55,14 +55,14 @@ public class DataSiegeRewardInfo : IZenreroData
 		// Each reward covers the ranks from one past the previous reward's rank up to its own
 		// rank. For example, ranks 1, 3 and 10 give 1-1, 2-3 and 4-10. Every call writes these
 		// values into the shared records.
-		int num = 1;
-		for (int i = 0; i < list.Count; i++)
+		int next_start_rank = 1;
+		for (int i = 0; i < reward_list.Count; i++)
 		{
-			list[i].start_rank = num;
-			list[i].end_rank = list[i].rank;
-			num = list[i].rank + 1;
+			reward_list[i].start_rank = next_start_rank;
+			reward_list[i].end_rank = reward_list[i].rank;
+			next_start_rank = reward_list[i].rank + 1;
 		}
-		return list;
+		return reward_list;
 	}
 
 	public void Format()

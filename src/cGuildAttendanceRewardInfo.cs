@@ -40,9 +40,9 @@ public class cGuildAttendanceRewardInfo : PopupBase
 		InfoScrollView.Init (mRewardList.Count, 
 			(UIListItem item , int index) =>
 			{
-				var list = item.Target.GetComponent<cGuildAttendanceRewardInfoListItem>();
+				var list_item = item.Target.GetComponent<cGuildAttendanceRewardInfoListItem>();
 
-				list.SetData(mRewardList[index]);	
+				list_item.SetData(mRewardList[index]);	
 			}
 		);
 	}

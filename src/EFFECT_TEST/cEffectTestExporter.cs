@@ -36,7 +36,7 @@ namespace EFFECT_TEST
 		public	cAnimationData	Load( ENation nation ){
 			string path = GetPath( nation );
 			FileStream fileStream = new FileStream(path, FileMode.Open);
-			StreamReader sr = new StreamReader((Stream)fileStream);
+			StreamReader sr = new StreamReader(fileStream);
 			string text = sr.ReadToEnd();
 			sr.Close();
 			fileStream.Close();
@@ -57,7 +57,7 @@ namespace EFFECT_TEST
                 File.Delete(path);
             }
             FileStream fileStream = new FileStream(path, FileMode.CreateNew);
-            StreamWriter sw = new StreamWriter((Stream)fileStream);
+            StreamWriter sw = new StreamWriter(fileStream);
 			sw.Write( text );
 			sw.Close();
 			fileStream.Close();
