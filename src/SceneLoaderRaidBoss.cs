@@ -55,15 +55,15 @@ public class SceneLoaderRaidBoss : SceneLoaderBase {
             ".anim"
             ,true);
         
-        GameObject obj = Instantiate(avatar) as GameObject;
+        GameObject boss_obj = Instantiate(avatar) as GameObject;
 
-        obj.transform.parent = null;
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localScale = Vector3.one;
-        obj.transform.localRotation = Quaternion.identity;
-        obj.SetActive(true);
+        boss_obj.transform.parent = null;
+        boss_obj.transform.localPosition = Vector3.zero;
+        boss_obj.transform.localScale = Vector3.one;
+        boss_obj.transform.localRotation = Quaternion.identity;
+        boss_obj.SetActive(true);
         // The model must contain a child named Camera01; the loader camera is mounted on it.
-        Transform cameraObj = LocalDefine.FindChildWithName(obj.transform, "Camera01");
+        Transform cameraObj = LocalDefine.FindChildWithName(boss_obj.transform, "Camera01");
 
         Camera.transform.parent = cameraObj;
         Camera.transform.localPosition = Vector3.zero;
@@ -71,12 +71,12 @@ public class SceneLoaderRaidBoss : SceneLoaderBase {
         // The fixed 270 degree yaw aims the mounted camera along the rig's viewing direction.
         Camera.transform.localEulerAngles = new Vector3(0, 270, 0);
 
-        obj.GetComponent<Animation>().AddClip(clip, animation_movie_name);
-        obj.GetComponent<Animation>().clip = obj.GetComponent<Animation>().GetClip(animation_movie_name);
-        obj.GetComponent<Animation>().Play(animation_movie_name);
+        boss_obj.GetComponent<Animation>().AddClip(clip, animation_movie_name);
+        boss_obj.GetComponent<Animation>().clip = boss_obj.GetComponent<Animation>().GetClip(animation_movie_name);
+        boss_obj.GetComponent<Animation>().Play(animation_movie_name);
         // Plays once and keeps animating even off screen so the camera path still moves.
-        obj.GetComponent<Animation>().wrapMode = WrapMode.Once;
-        obj.GetComponent<Animation>().cullingType = AnimationCullingType.AlwaysAnimate;
+        boss_obj.GetComponent<Animation>().wrapMode = WrapMode.Once;
+        boss_obj.GetComponent<Animation>().cullingType = AnimationCullingType.AlwaysAnimate;
         return clip.length;
     }
 
