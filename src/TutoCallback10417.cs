@@ -44,7 +44,7 @@ public class TutoCallback10417 : TutoCallbackBase {
 
 		cUserInfo user_info = GlobalData.Instance.UserInfo;
 		// value indexes the command skills in the user's current command set.
-		DataFormCommand command_info = cDataUtil.GetCommand((int)user_info.mCommandSkill[user_info.CommandSetNo][value]);
+		DataFormCommand command_info = cDataUtil.GetCommand(user_info.mCommandSkill[user_info.CommandSetNo][value]);
 		cBattleCoreBase core = view.BattleController.Core;
 		cCommandDataBase command_data = new cCommandDataLord(0, command_info);
 
