@@ -62,11 +62,11 @@ public class cGameOptionAlarmProc : MonoBehaviour
 	{
 		cGameOptionAlarmProc.mMain = main;
 		// Picks toggle 0 (on) when the bit is set, otherwise toggle 1 (off).
-		int num = ((bit_flag & index) == 0) ? 1 : 0;
+		int toggle_index = ((bit_flag & index) == 0) ? 1 : 0;
 		this.mIndex = index;
 		for (int i = 0; i < this.mToggle.Length; i++)
 		{
-			this.mToggle[i].value_nocallback = (num == i);
+			this.mToggle[i].value_nocallback = (toggle_index == i);
 		}
 		this.VisibleToggle(bAllAlarm);
 	}

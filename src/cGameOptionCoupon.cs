@@ -93,9 +93,9 @@ public class cGameOptionCoupon : PopupBase
 			// own.
 			this.doClose();
 			Result result = new Result(string.Empty, writer.ToString(), 0L);
-			JsonData result2 = result.output;
-			string text = DataString.Get("UI_LABEL_COUPON_SIMPLE_REWARD_DESC", new object[0]);
-			GlobalData.Instance.rewardSimple(DataString.Get("UI_LABEL_COUPON_REWARD_TITLE", new object[0]), text, result2, null);
+			JsonData rewardJson = result.output;
+			string rewardDesc = DataString.Get("UI_LABEL_COUPON_SIMPLE_REWARD_DESC", new object[0]);
+			GlobalData.Instance.rewardSimple(DataString.Get("UI_LABEL_COUPON_REWARD_TITLE", new object[0]), rewardDesc, rewardJson, null);
 			next_step_callback.Invoke(1);
 		}
 	}
