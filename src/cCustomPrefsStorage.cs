@@ -55,8 +55,8 @@ public class cCustomPrefsStorage
             JsonData data;
             if (((System.Collections.IDictionary)json_data).Contains(cCustomPrefExporter.PREF_TYPE.INT.ToString()))
             {
-                data = json_data[cCustomPrefExporter.PREF_TYPE.INT.ToString()] as JsonData;
-                System.Collections.Specialized.IOrderedDictionary dic = data as System.Collections.Specialized.IOrderedDictionary;
+                data = json_data[cCustomPrefExporter.PREF_TYPE.INT.ToString()];
+                System.Collections.Specialized.IOrderedDictionary dic = data;
 
                 foreach (System.Collections.DictionaryEntry item in dic)
                 {
@@ -66,8 +66,8 @@ public class cCustomPrefsStorage
             }
             if (((System.Collections.IDictionary)json_data).Contains(cCustomPrefExporter.PREF_TYPE.FLOAT.ToString()))
             {
-                data = json_data[cCustomPrefExporter.PREF_TYPE.FLOAT.ToString()] as JsonData;
-                System.Collections.Specialized.IOrderedDictionary dic = data as System.Collections.Specialized.IOrderedDictionary;
+                data = json_data[cCustomPrefExporter.PREF_TYPE.FLOAT.ToString()];
+                System.Collections.Specialized.IOrderedDictionary dic = data;
                 foreach (System.Collections.DictionaryEntry item in dic)
                 {
                     key = item.Key as string;
@@ -77,8 +77,8 @@ public class cCustomPrefsStorage
             }
             if (((System.Collections.IDictionary)json_data).Contains(cCustomPrefExporter.PREF_TYPE.STRING.ToString()))
             {
-                data = json_data[cCustomPrefExporter.PREF_TYPE.STRING.ToString()] as JsonData;
-                System.Collections.Specialized.IOrderedDictionary dic = data as System.Collections.Specialized.IOrderedDictionary;
+                data = json_data[cCustomPrefExporter.PREF_TYPE.STRING.ToString()];
+                System.Collections.Specialized.IOrderedDictionary dic = data;
                 foreach (System.Collections.DictionaryEntry item in dic)
                 {
                     key = item.Key as string;
