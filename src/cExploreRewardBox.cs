@@ -255,7 +255,7 @@ public class cExploreRewardBox : MonoBehaviour
 			DataFormItem form = GameData.Instance.mItems.Get( item_reward.ItemInfoNo );
 			// The callback receives the amount counted so far, which is the total minus the
 			// remaining value shown.
-			GoldAmountCallback( (int) ( form.item_amount * item_reward.AddCount - gold ) );
+			GoldAmountCallback( form.item_amount * item_reward.AddCount - gold );
 		}
 	}
 

@@ -43,7 +43,7 @@ public class cFuryObjectData
         {
 			int val = cDataUtil.GetConstant(prefix_key + ((EType)i).ToString().ToLower());
             // Constants are percentages, e.g. 25 gives 0.25 points.
-            TYPE_VALUE[i] = (float)val / 100.0f;
+            TYPE_VALUE[i] = val / 100.0f;
         }
     }
 
