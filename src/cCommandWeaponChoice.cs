@@ -160,12 +160,12 @@ public class cCommandWeaponChoice : cCommandChoiceBase
 		// camera that renders that layer shows it. The caller owns the returned object and must
 		// destroy it.
 		GameObject effect = cEffectManager.GetEffect(Eff_Name);
-		GameObject gameObject = UnityEngine.Object.Instantiate(effect) as GameObject;
-		gameObject.SetActive(true);
-		NGUITools.SetLayer(gameObject, _layerObj.layer);
-		gameObject.transform.parent = _ParentObj.transform;
-		gameObject.transform.localPosition = new Vector3(_x, _y, _z);
-		return gameObject;
+		GameObject effect_obj = UnityEngine.Object.Instantiate(effect) as GameObject;
+		effect_obj.SetActive(true);
+		NGUITools.SetLayer(effect_obj, _layerObj.layer);
+		effect_obj.transform.parent = _ParentObj.transform;
+		effect_obj.transform.localPosition = new Vector3(_x, _y, _z);
+		return effect_obj;
 	}
 
 	public IEnumerator DestroyEffect(GameObject obj, float _time)
