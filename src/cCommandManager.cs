@@ -123,8 +123,8 @@ public class cCommandManager : cFakeMonoBehaviour
             // the mask and type 3 reads bit 0, so mask 0b1000 blocks only type 0. A type value at
             // or past Length gives a negative offset.
             int offset = command_list.Length - 1 - (int)command_list[command_index].type;
-            int flag = type >> offset;
-            command_list[command_index].is_block = ((flag & 1) == 1);
+            int block_bits = type >> offset;
+            command_list[command_index].is_block = ((block_bits & 1) == 1);
         }
     }
     /**
