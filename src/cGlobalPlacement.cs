@@ -108,7 +108,7 @@ public class cGlobalPlacement
 	{
 		Point2D point = LocalDefine.GetHeroPositionBySequence( idx );
 		
-		return GetLocation( (int)point.x, (int)point.y ) == null;
+		return GetLocation( point.x, point.y ) == null;
 	}
 
 	public cHeroInfo removeLocationSequence( int seq )
@@ -164,7 +164,7 @@ public class cGlobalPlacement
         return true;
 	}
 
-	/// per #13629 : 배치 리스트에 포함되지 않은 영웅도 클릭으로 스왑할수 있도록 5명기준으로 비교해서 스왑한다.
+	/// 배치 리스트에 포함되지 않은 영웅도 클릭으로 스왑할수 있도록 5명기준으로 비교해서 스왑한다.
 	public int swapLocationNotPlacement(cHeroInfo hero_a, cHeroInfo hero_b, int seq)
 	{
 		// Returns -3 for the leader, -2 for a character clash and -1 when hero_a is not placed.
@@ -226,7 +226,7 @@ public class cGlobalPlacement
 	{
 		Point2D point = LocalDefine.GetHeroPositionBySequence( seq );
 		
-		return GetLocation( (int)point.x, (int)point.y );
+		return GetLocation( point.x, point.y );
 	}
 	
 	public cHeroInfo GetLocation( int x, int y )
