@@ -296,41 +296,41 @@ public class UIUtil
         
         // With a separator, only the numbers are joined, e.g. 3700 seconds and ":" give "1:1:40"
         // with show_cnt 3.
-        string str1 = string.Empty;
-        int cnt1 = 0;
+        string number_str = string.Empty;
+        int number_cnt = 0;
         bool seperate_flag = false;
         
-        if(day > 0 && cnt1 < show_cnt)
+        if(day > 0 && number_cnt < show_cnt)
         {
             if(seperate_flag == true)
             {
-                str1 += separator;
+                number_str += separator;
                 seperate_flag = false;
             }
             
-            ++cnt1;
+            ++number_cnt;
             // Here the counter is raised before the check, so the unit rounded up is the one
             // before last, not the last one shown.
-            if(cnt1 == show_cnt - 1) 
+            if(number_cnt == show_cnt - 1) 
             {
                 day++;
             }
             
             seperate_flag = true;
-            str1 += day.ToString();
+            number_str += day.ToString();
         }
         
         
-        if(hour > 0 && cnt1 < show_cnt)
+        if(hour > 0 && number_cnt < show_cnt)
         {
             if(seperate_flag == true)
             {
-                str1 += separator;
+                number_str += separator;
                 seperate_flag = false;
             }
          
-            ++cnt1;
-            if(cnt1 == show_cnt - 1)
+            ++number_cnt;
+            if(number_cnt == show_cnt - 1)
             {
                 hour++;
                 
@@ -341,19 +341,19 @@ public class UIUtil
             }
             
             seperate_flag = true;
-            str1 += hour.ToString();
+            number_str += hour.ToString();
         }
         
-        if(minute > 0 && cnt1 < show_cnt)
+        if(minute > 0 && number_cnt < show_cnt)
         {
             if(seperate_flag == true)
             {
-                str1 += separator;
+                number_str += separator;
                 seperate_flag = false;
             }
          
-            ++cnt1;
-            if(cnt1 == show_cnt - 1) 
+            ++number_cnt;
+            if(number_cnt == show_cnt - 1) 
             {
                 minute++;
 
@@ -364,24 +364,24 @@ public class UIUtil
             }
 
             seperate_flag = true;
-            str1 += minute.ToString();
+            number_str += minute.ToString();
         }
         
-        if(sec > 0 && cnt1 < show_cnt)
+        if(sec > 0 && number_cnt < show_cnt)
         {
             if(seperate_flag == true)
             {
-                str1 += separator;
+                number_str += separator;
                 seperate_flag = false;
             }
 
-            ++cnt1;
+            ++number_cnt;
             
             seperate_flag = true;
-            str1 += sec.ToString();
+            number_str += sec.ToString();
         }
         
-        return str1;
+        return number_str;
     }
     
     public static void SetIconStaticSize(int height, UISprite sprite)
@@ -434,7 +434,7 @@ public class UIUtil
     public static bool isShowName(int item_type)
     {
         // Item types in this list return false; every other type returns true.
-        int[] except_show_equip_type = { 9, 10, 11, 13, 16 };
+        int[] except_show_equip_type = { (int)cItemInfo.EItemType.STAR, (int)cItemInfo.EItemType.HONOR, (int)cItemInfo.EItemType.AP, (int)cItemInfo.EItemType.GOLD, (int)cItemInfo.EItemType.GOLD_BOX };
 
         for (int i = 0; i < except_show_equip_type.Length; i++)
         {
