@@ -28,8 +28,8 @@ public class Util
     {
 		// includeInactive decides whether inactive children are searched. Single throws
 		// when no match or more than one match exists, so names must be unique in the subtree.
-		T[] aIElementTime = gameObject.GetComponentsInChildren<T>(includeInactive);
-		return aIElementTime
+		T[] components = gameObject.GetComponentsInChildren<T>(includeInactive);
+		return components
 		.Where(component => component.name == name)
 		.Single();
     }
@@ -53,15 +53,15 @@ public class Util
 	/// </returns>
 	public static Vector2 GetScreenSize(GameObject gameObject)
 	{
-		UIRoot uIRootTime = NGUITools.FindInParents<UIRoot>(gameObject);
-		if(uIRootTime == null)
+		UIRoot uiRoot = NGUITools.FindInParents<UIRoot>(gameObject);
+		if(uiRoot == null)
 		{
 			// Falls back to the object named "UI Root". If that lookup fails as well, GetComponent
 			// is called on null and throws.
-			GameObject uIRootGObj = GameObject.Find("UI Root");
-			uIRootTime = uIRootGObj.GetComponent<UIRoot>();
+			GameObject uiRootObj = GameObject.Find("UI Root");
+			uiRoot = uiRootObj.GetComponent<UIRoot>();
 		}
-		int iHGameRange = uIRootTime.activeHeight;
+		int iHGameRange = uiRoot.activeHeight;
 		// Width is scaled to the device aspect with integer math. At 720 active height on a
 		// 1920x1080 screen, the result is 720*1920/1080 = 1280.
 		int iWGameRange = iHGameRange * Screen.width / Screen.height;
@@ -620,7 +620,7 @@ public class Util
 
         // The aspect ratio is taken from the original resolution, not the clamped one. Any
         // non-16:9 device is forced to a 16:9 height derived from its width.
-        float rate = (float)mOriginalNativeResolution.x / (float)mOriginalNativeResolution.y;
+        float rate = (float)mOriginalNativeResolution.x / mOriginalNativeResolution.y;
         if (!is_set_resolution)
         {
             if (rate >= 1.77f && rate <= 1.78f) // 16:9
@@ -646,7 +646,7 @@ public class Util
         var res = new Point2D(Screen.width, Screen.height);
         var point = new Point2D(res.x, res.y);
         bool is_set_resolution = false;
-        float rate = (float)point.x / (float)point.y;
+        float rate = (float)point.x / point.y;
   
         if (!is_set_resolution)
         {
@@ -720,9 +720,9 @@ public class Util
 			int count = r_array.Length;
 			for( int i = 0; i < count; ++i )
 			{
-				var m = r_array[i];
-				m.castShadows = false;
-				m.receiveShadows = false;
+				var renderer = r_array[i];
+				renderer.castShadows = false;
+				renderer.receiveShadows = false;
 			}
 		}
 	}
@@ -978,27 +978,27 @@ public class Util
     {
         // The field_type argument is unused. The cost follows the current global field type, and
         // unlisted types cost 0.
-        if ((GlobalData.Instance.FieldType == 1) || (GlobalData.Instance.FieldType == 16))
+        if ((GlobalData.Instance.FieldType == Types.FIELD_TYPE_NORMAL) || (GlobalData.Instance.FieldType == Types.FIELD_TYPE_HARD))
         {
             return 50;
         }
 
-        if (GlobalData.Instance.FieldType == 3)
+        if (GlobalData.Instance.FieldType == Types.FIELD_TYPE_DAILY)
         {
 			return 150;
         }
 
-        if ((GlobalData.Instance.FieldType == 8) || (GlobalData.Instance.FieldType == 17))
+        if ((GlobalData.Instance.FieldType == Types.FIELD_TYPE_ELITE) || (GlobalData.Instance.FieldType == Types.FIELD_TYPE_HERO))
         {
 			return 200;
         }
 
-        if ((GlobalData.Instance.FieldType == 9) || (GlobalData.Instance.FieldType == 10) || (GlobalData.Instance.FieldType == 11))
+        if ((GlobalData.Instance.FieldType == Types.FIELD_TYPE_EVENT_EX) || (GlobalData.Instance.FieldType == Types.FIELD_TYPE_HELL_1) || (GlobalData.Instance.FieldType == Types.FIELD_TYPE_HELL_2))
         {
 			return 200;
         }
 
-        if ((GlobalData.Instance.FieldType == 14) || (GlobalData.Instance.FieldType == 15))
+        if ((GlobalData.Instance.FieldType == Types.FIELD_TYPE_GOLD_DUNGEON) || (GlobalData.Instance.FieldType == Types.FIELD_TYPE_EXP_DUNGEON))
         {
 			return 150;
         }
@@ -1095,11 +1095,11 @@ public class Util
 	
 	public static bool CheckSpecial(string letter)
 	{
-		string str1 = System.Text.RegularExpressions.Regex.Replace(letter, @"[^0-9a-zA-Z가-힣]", "");
+		string filtered = System.Text.RegularExpressions.Regex.Replace(letter, @"[^0-9a-zA-Z가-힣]", "");
 		
 		// Any character other than an ASCII letter, a digit or a Hangul syllable counts as
 		// special, including spaces.
-		return letter.Length != str1.Length;		//특수문자가 포함되어 있지 않는 경우 false 변환함.
+		return letter.Length != filtered.Length;		//특수문자가 포함되어 있지 않는 경우 false 변환함.
 	}
 
 	public static void ShowHeroBoard(DataFormHero form)
@@ -1114,7 +1114,7 @@ public class Util
 		string nickName = userInfo.mNick;
 		string serverName = string.Empty;
 		int lordLev = userInfo.LordInfo.Level;
-		bool EnableInfinite = (Connector.mTargetType == 6);
+		bool EnableInfinite = (Connector.mTargetType == Connector._TARGET_TYPE_LIVE);
 		
 		Native.ShowHeroBoard(charCode, charPath, charName, serverName, nickName, lordLev, EnableInfinite);
 	}
