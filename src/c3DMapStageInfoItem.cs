@@ -99,25 +99,25 @@ public class c3DMapStageInfoItem : MonoBehaviour
 			this.mEffectList = new List<GameObject>();
 		}
 		GameObject prefab = cEffectManager.GetEffect(Eff_Name);
-		GameObject gameObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
-		Util.offShadows(gameObject);
-		gameObject.SetActive(true);
-		NGUITools.SetLayer(gameObject, _layerObj.layer);
-		gameObject.transform.parent = _ParentObj.transform;
+		GameObject effect_obj = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		Util.offShadows(effect_obj);
+		effect_obj.SetActive(true);
+		NGUITools.SetLayer(effect_obj, _layerObj.layer);
+		effect_obj.transform.parent = _ParentObj.transform;
 		// 2D map children sit in UI pixel space, so offset and scale are in hundreds; the 3D map
 		// uses world units.
 		if (this.mFieldScrollMap3D.m_Is2DMap)
 		{
-			gameObject.transform.localPosition = new Vector3(0f, 6f, 0f);
-			gameObject.transform.localScale = new Vector3(160f, 366f, 120f);
+			effect_obj.transform.localPosition = new Vector3(0f, 6f, 0f);
+			effect_obj.transform.localScale = new Vector3(160f, 366f, 120f);
 		}
 		else
 		{
-			gameObject.transform.localPosition = new Vector3(0f, 0.03f, 0f);
+			effect_obj.transform.localPosition = new Vector3(0f, 0.03f, 0f);
 		}
-		this.mMain.mEffectObjectsList.Add(gameObject);
-		this.mEffectList.Add(gameObject);
-		return gameObject;
+		this.mMain.mEffectObjectsList.Add(effect_obj);
+		this.mEffectList.Add(effect_obj);
+		return effect_obj;
 	}
 
 	/// <summary>
