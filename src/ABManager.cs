@@ -197,7 +197,7 @@ public class ABManager : MonoBehaviour
         string text = sr.ReadToEnd();
 
         JsonData jd = JsonMapper.ToObject(text);
-        IDictionary data = (IDictionary)jd;
+        IDictionary data = jd;
 
         IDictionaryEnumerator it = data.GetEnumerator();
 		while (it.MoveNext())
