@@ -84,38 +84,38 @@ public class cUIHeroDetailSkill : MonoBehaviour
 	/// </summary>
 	public void InitEffect()
 	{
-		int num = 0;
-		while (num < this.BtnTouchEffect.Length)
+		int i = 0;
+		while (i < this.BtnTouchEffect.Length)
 		{
-			if (!(this.BtnTouchEffect[num] == null))
+			if (!(this.BtnTouchEffect[i] == null))
 			{
-				this.BtnTouchEffect[num].SetActive(false);
+				this.BtnTouchEffect[i].SetActive(false);
 			}
-			num++;
+			i++;
 		}
-		num = 0;
-		while (num < this.FullTouchEffect.Length)
+		i = 0;
+		while (i < this.FullTouchEffect.Length)
 		{
-			if (!(this.FullTouchEffect[num] == null))
+			if (!(this.FullTouchEffect[i] == null))
 			{
-				this.FullTouchEffect[num].SetActive(false);
+				this.FullTouchEffect[i].SetActive(false);
 			}
-			num++;
+			i++;
 		}
-		num = 0;
-		while (num < this.LevelUpGageEffect.Length)
+		i = 0;
+		while (i < this.LevelUpGageEffect.Length)
 		{
-			if (!(this.LevelUpGageEffect[num] == null))
+			if (!(this.LevelUpGageEffect[i] == null))
 			{
-				this.LevelUpGageEffect[num].SetActive(false);
+				this.LevelUpGageEffect[i].SetActive(false);
 			}
-			num++;
+			i++;
 		}
-		for (num = 0; num < this.mSkillLevelUpEffectList.Count; num++)
+		for (i = 0; i < this.mSkillLevelUpEffectList.Count; i++)
 		{
-			if (!(this.mSkillLevelUpEffectList[num] == null))
+			if (!(this.mSkillLevelUpEffectList[i] == null))
 			{
-				UnityEngine.Object.Destroy(this.mSkillLevelUpEffectList[num]);
+				UnityEngine.Object.Destroy(this.mSkillLevelUpEffectList[i]);
 			}
 		}
 		this.mSkillLevelUpEffectList.Clear();
@@ -210,7 +210,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 		{
 			if (this.mfCheckTime < 0.5f)
 			{
-				this.mfCheckTime += (float)this.mFactor * Time.deltaTime;
+				this.mfCheckTime += this.mFactor * Time.deltaTime;
 			}
 			else
 			{
@@ -316,19 +316,19 @@ public class cUIHeroDetailSkill : MonoBehaviour
 			return;
 		}
 		this.IsTouch = true;
-		int num = this.mHero.GetSkillNextPoint(idx) - this.mHero.GetSkillCurrPoint(idx);
-		if (this.mSkill_Item_Cnt >= num)
+		int needPotionCnt = this.mHero.GetSkillNextPoint(idx) - this.mHero.GetSkillCurrPoint(idx);
+		if (this.mSkill_Item_Cnt >= needPotionCnt)
 		{
 			// This overwrites the slot's pending count rather than adding to it.
-			this.mSkill_PotionCnt[idx] = num;
-			this.mHero.mSkillExp[idx] += 1 * num;
-			this.mMain.mHeroDetailInfo.SkillLevel_Item.mCount -= num;
+			this.mSkill_PotionCnt[idx] = needPotionCnt;
+			this.mHero.mSkillExp[idx] += SKILL_POTION_EXP * needPotionCnt;
+			this.mMain.mHeroDetailInfo.SkillLevel_Item.mCount -= needPotionCnt;
 			this.ShowSkillLevelUpPlay(idx);
 		}
 		else
 		{
 			this.mSkill_PotionCnt[idx] = this.mSkill_Item_Cnt;
-			this.mHero.mSkillExp[idx] += 1 * this.mSkill_Item_Cnt;
+			this.mHero.mSkillExp[idx] += SKILL_POTION_EXP * this.mSkill_Item_Cnt;
 			this.mMain.mHeroDetailInfo.SkillLevel_Item.mCount -= this.mSkill_Item_Cnt;
 		}
 		this.doReleaseLevelExp();
@@ -357,7 +357,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 	private void LevelUpSkillExp(int idx)
 	{
 		// Hero number -999 may only be raised inside the tutorial.
-		if (!cTutorialManager.Instance.IsTutorial() && this.mHero.hero_no == -999)
+		if (!cTutorialManager.Instance.IsTutorial() && this.mHero.hero_no == cTutorialManager.TUTORIAL_HERO_NO)
 		{
 			Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_UPGRADE_HERO", new object[0]));
 			for (int i = 0; i < this.mSkill_PotionCnt.Length; i++)
@@ -404,19 +404,19 @@ public class cUIHeroDetailSkill : MonoBehaviour
 		// Potions per tick are 1 + floor(ticks * 0.1), with ticks capped at 30. Ticks 1 to 9 spend
 		// 1, ticks 10 to 19 spend 2, ticks 20 to 29 spend 3, and from tick 30 on each spends 4.
 		this.mAccelator++;
-		if (this.mAccelator > 30)
+		if (this.mAccelator > MAX_ACCELATOR)
 		{
-			this.mAccelator = 30;
+			this.mAccelator = MAX_ACCELATOR;
 		}
-		int num = (int)((float)this.mAccelator * 0.1f);
-		int num2 = 1 + num;
-		if (this.mSkill_Item_Cnt >= num2)
+		int accelBonus = (int)(this.mAccelator * 0.1f);
+		int potionCnt = 1 + accelBonus;
+		if (this.mSkill_Item_Cnt >= potionCnt)
 		{
-			this.mHero.mSkillExp[idx] += 1 * num2;
-			this.mSkill_PotionCnt[idx] += num2;
+			this.mHero.mSkillExp[idx] += SKILL_POTION_EXP * potionCnt;
+			this.mSkill_PotionCnt[idx] += potionCnt;
 			// The shared item count is lowered now, so the label refreshed in UpdateStatus shows
 			// the remaining potions before the server confirms.
-			this.mMain.mHeroDetailInfo.SkillLevel_Item.mCount -= num2;
+			this.mMain.mHeroDetailInfo.SkillLevel_Item.mCount -= potionCnt;
 			// This clamp relies on 1 exp per potion, so exp equals baseline plus pending. For
 			// example, baseline 95, max 100 and 8 pending give 103. Overflow is 3, so pending
 			// drops to 5 and 3 potions go back to the item count.
@@ -430,12 +430,12 @@ public class cUIHeroDetailSkill : MonoBehaviour
 		}
 		else
 		{
-			this.mHero.mSkillExp[idx] += 1 * this.mSkill_Item_Cnt;
+			this.mHero.mSkillExp[idx] += SKILL_POTION_EXP * this.mSkill_Item_Cnt;
 			this.mSkill_PotionCnt[idx] += this.mSkill_Item_Cnt;
 			this.mMain.mHeroDetailInfo.SkillLevel_Item.mCount -= this.mSkill_Item_Cnt;
 		}
-		int num3 = this.mHero.mSkillExp[idx];
-		if (num3 >= nextSkillExp)
+		int skillExp = this.mHero.mSkillExp[idx];
+		if (skillExp >= nextSkillExp)
 		{
 			this.ShowSkillLevelUpPlay(idx);
 			// In the tutorial a level-up sends at once and moves the tutorial on.
@@ -467,8 +467,8 @@ public class cUIHeroDetailSkill : MonoBehaviour
 		{
 			return;
 		}
-		int num = this.mSkill_PotionCnt[0] + this.mSkill_PotionCnt[1] + this.mSkill_PotionCnt[2] + this.mSkill_PotionCnt[3];
-		if (num <= 0)
+		int pendingPotionCnt = this.mSkill_PotionCnt[0] + this.mSkill_PotionCnt[1] + this.mSkill_PotionCnt[2] + this.mSkill_PotionCnt[3];
+		if (pendingPotionCnt <= 0)
 		{
 			this.IsTouch = false;
 			return;
@@ -486,7 +486,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 	/// </summary>
 	private void UseMercenarySkillPotion()
 	{
-		if (this.mHero.hero_no == -999)
+		if (this.mHero.hero_no == cTutorialManager.TUTORIAL_HERO_NO)
 		{
 			this.Result(this.mHero.mSkillLevel[0], 1, 1, 1, this.mHero.mSkillExp[0], 0, 0, 0, 0, this.mMain.mHeroDetailInfo.SkillLevel_Item.mCount);
 		}
@@ -665,7 +665,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 			"to",
 			this.mHero.GetSkillExpPer(index),
 			"time",
-			0.5f / (float)this.mFactor,
+			0.5f / this.mFactor,
 			"easetype",
 			iTween.EaseType.linear,
 			"onupdatetarget",
@@ -749,43 +749,43 @@ public class cUIHeroDetailSkill : MonoBehaviour
 	/// </summary>
 	private void SetSkillName()
 	{
-		System.Collections.Generic.List<DataFormHeroSkill> list = GameData.Instance.mHeroSkills.Gets(this.mHero.hero_info_no);
-		DataSkill mSkills = GameData.Instance.mSkills;
-		System.Collections.Generic.List<DataFormSkill> list2 = new System.Collections.Generic.List<DataFormSkill>();
-		System.Collections.Generic.List<DataFormSkill> list3 = new System.Collections.Generic.List<DataFormSkill>();
-		DataFormSkill dataFormSkill = null;
+		System.Collections.Generic.List<DataFormHeroSkill> heroSkillList = GameData.Instance.mHeroSkills.Gets(this.mHero.hero_info_no);
+		DataSkill skillData = GameData.Instance.mSkills;
+		System.Collections.Generic.List<DataFormSkill> activeSkillList = new System.Collections.Generic.List<DataFormSkill>();
+		System.Collections.Generic.List<DataFormSkill> passiveSkillList = new System.Collections.Generic.List<DataFormSkill>();
+		DataFormSkill leaderSkill = null;
 		for (int i = 0; i < this.mbTooltipEnable.Length; i++)
 		{
 			this.mbTooltipEnable[i] = false;
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < heroSkillList.Count; j++)
 		{
-			DataFormSkill dataFormSkill2 = mSkills.Get(list[j].skillInfoNo);
-			if (dataFormSkill2.type == 3)
+			DataFormSkill skillForm = skillData.Get(heroSkillList[j].skillInfoNo);
+			if (skillForm.type == _dSKILL_TYPE_LEADER)
 			{
-				dataFormSkill = dataFormSkill2;
+				leaderSkill = skillForm;
 			}
-			else if (dataFormSkill2.type == 1)
+			else if (skillForm.type == _dSKILL_TYPE_ACTIVE)
 			{
-				list2.Add(dataFormSkill2);
-				cBattleSkill.ESkillPatternMK2 skill_pattern = (cBattleSkill.ESkillPatternMK2)dataFormSkill2.skill_pattern;
+				activeSkillList.Add(skillForm);
+				cBattleSkill.ESkillPatternMK2 skill_pattern = (cBattleSkill.ESkillPatternMK2)skillForm.skill_pattern;
 				// This is indexed by the position in the hero's whole skill list, not by the
 				// active slot.
 				if (j < this.lbl_SkillDistance.Length)
 				{
-					if (dataFormSkill2.IsMeleeSkill())
+					if (skillForm.IsMeleeSkill())
 					{
 						this.lbl_SkillDistance[j].text = DataString.Get("UI_LABEL_ZOOM_IN", new object[0]);
 					}
-					else if (dataFormSkill2.IsRangeSkill())
+					else if (skillForm.IsRangeSkill())
 					{
 						this.lbl_SkillDistance[j].text = DataString.Get("UI_LABEL_ZOOM_OUT", new object[0]);
 					}
-					else if (dataFormSkill2.IsBuff())
+					else if (skillForm.IsBuff())
 					{
 						this.lbl_SkillDistance[j].text = DataString.Get("UI_TEXT_BATTLE_HELP_BUFF", new object[0]);
 					}
-					else if (dataFormSkill2.IsDebuff())
+					else if (skillForm.IsDebuff())
 					{
 						this.lbl_SkillDistance[j].text = DataString.Get("UI_TEXT_BATTLE_HELP_DEBUFF", new object[0]);
 					}
@@ -795,49 +795,49 @@ public class cUIHeroDetailSkill : MonoBehaviour
 					}
 				}
 			}
-			else if (dataFormSkill2.type == 2)
+			else if (skillForm.type == _dSKILL_TYPE_PASSIVE)
 			{
-				list3.Add(dataFormSkill2);
+				passiveSkillList.Add(skillForm);
 			}
 		}
-		if (dataFormSkill != null)
+		if (leaderSkill != null)
 		{
 			if (this.mSprLeader != null)
 			{
 				this.mSprLeader.gameObject.SetActive(true);
-				this.mSprLeader.spriteName = dataFormSkill.icon;
+				this.mSprLeader.spriteName = leaderSkill.icon;
 			}
-			this.mTootips[0].text = dataFormSkill.GetSkillDesc(1);
+			this.mTootips[0].text = leaderSkill.GetSkillDesc(1);
 			this.mbTooltipEnable[0] = true;
-			this.mLblSkillName[0].text = dataFormSkill.name;
+			this.mLblSkillName[0].text = leaderSkill.name;
 		}
-		for (int k = 0; k < list2.Count; k++)
+		for (int k = 0; k < activeSkillList.Count; k++)
 		{
 			if (this.mSprActive[k] != null)
 			{
 				this.mSprActive[k].gameObject.SetActive(false);
 			}
-			string skillDesc = list2[k].GetSkillDesc(this.mHero.mSkillLevel[k]);
-			string nextSkillDesc = list2[k].GetNextSkillDesc(this.mHero.mSkillLevel[k]);
+			string skillDesc = activeSkillList[k].GetSkillDesc(this.mHero.mSkillLevel[k]);
+			string nextSkillDesc = activeSkillList[k].GetNextSkillDesc(this.mHero.mSkillLevel[k]);
 			// The plain tooltip shows the description at max level. The next-level tooltip shows
 			// the current level beside the next one.
-			string skillDesc2 = list2[k].GetSkillDesc(GameData.Instance.mSkillUp.GetMaxLevel(list2[k].skillInfoNo));
-			this.mTootips[1 + k].text = skillDesc2;
+			string maxSkillDesc = activeSkillList[k].GetSkillDesc(GameData.Instance.mSkillUp.GetMaxLevel(activeSkillList[k].skillInfoNo));
+			this.mTootips[1 + k].text = maxSkillDesc;
 			this.mbTooltipEnable[1 + k] = true;
 			if (this.mNextToolTips[1 + k] != null)
 			{
-				string value = string.Format(DataString.Get("UI_LABEL_CURRENT_SKILL_LEVEL", new object[0]), this.mHero.mSkillLevel[k], GameData.Instance.mSkillUp.GetMaxLevel(list2[k].skillInfoNo));
+				string levelText = string.Format(DataString.Get("UI_LABEL_CURRENT_SKILL_LEVEL", new object[0]), this.mHero.mSkillLevel[k], GameData.Instance.mSkillUp.GetMaxLevel(activeSkillList[k].skillInfoNo));
 				this.mNextToolTips[1 + k].SetData(LocalDefine.GetConcatString(new object[]
 				{
-					value,
+					levelText,
 					"\n",
 					skillDesc
 				}), nextSkillDesc);
-				this.mLblSkillName[1 + k].text = "Lv" + this.mHero.mSkillLevel[k].ToString() + "  " + list2[k].name + this.CurrPointText(0 + k);
+				this.mLblSkillName[1 + k].text = "Lv" + this.mHero.mSkillLevel[k].ToString() + "  " + activeSkillList[k].name + this.CurrPointText(0 + k);
 			}
 			else
 			{
-				this.mLblSkillName[1 + k].text = list2[k].name;
+				this.mLblSkillName[1 + k].text = activeSkillList[k].name;
 			}
 			int nextSkillExp = this.mHero.GetNextSkillExp(0 + k, this.mHero.mSkillLevel[0 + k]);
 			if (this.mBtnLevelUp[k] != null && nextSkillExp != -1)
@@ -851,34 +851,34 @@ public class cUIHeroDetailSkill : MonoBehaviour
 				this.FullLevelUpButton[k].SetActive(false);
 			}
 		}
-		for (int l = 0; l < list3.Count; l++)
+		for (int l = 0; l < passiveSkillList.Count; l++)
 		{
 			if (this.mSprPassive[l] != null)
 			{
 				this.mSprPassive[l].gameObject.SetActive(false);
 			}
-			string skillDesc3 = list3[l].GetSkillDesc(this.mHero.mSkillLevel[l + 2]);
-			string nextSkillDesc2 = list3[l].GetNextSkillDesc(this.mHero.mSkillLevel[l + 2]);
-			string skillDesc4 = list3[l].GetSkillDesc(GameData.Instance.mSkillUp.GetMaxLevel(list3[l].skillInfoNo));
-			this.mTootips[3 + l].text = skillDesc4;
+			string skillDesc = passiveSkillList[l].GetSkillDesc(this.mHero.mSkillLevel[l + 2]);
+			string nextSkillDesc = passiveSkillList[l].GetNextSkillDesc(this.mHero.mSkillLevel[l + 2]);
+			string maxSkillDesc = passiveSkillList[l].GetSkillDesc(GameData.Instance.mSkillUp.GetMaxLevel(passiveSkillList[l].skillInfoNo));
+			this.mTootips[3 + l].text = maxSkillDesc;
 			this.mbTooltipEnable[3 + l] = true;
 			if (this.mNextToolTips[3 + l] != null)
 			{
-				string value2 = string.Format(DataString.Get("UI_LABEL_CURRENT_SKILL_LEVEL", new object[0]), this.mHero.mSkillLevel[l + 2], GameData.Instance.mSkillUp.GetMaxLevel(list3[l].skillInfoNo));
+				string levelText = string.Format(DataString.Get("UI_LABEL_CURRENT_SKILL_LEVEL", new object[0]), this.mHero.mSkillLevel[l + 2], GameData.Instance.mSkillUp.GetMaxLevel(passiveSkillList[l].skillInfoNo));
 				this.mNextToolTips[3 + l].SetData(LocalDefine.GetConcatString(new object[]
 				{
-					value2,
+					levelText,
 					"\n",
-					skillDesc3
-				}), nextSkillDesc2);
-				this.mLblSkillName[3 + l].text = "Lv" + this.mHero.mSkillLevel[2 + l].ToString() + "  " + list3[l].name + this.CurrPointText(2 + l);
+					skillDesc
+				}), nextSkillDesc);
+				this.mLblSkillName[3 + l].text = "Lv" + this.mHero.mSkillLevel[2 + l].ToString() + "  " + passiveSkillList[l].name + this.CurrPointText(2 + l);
 			}
 			else
 			{
-				this.mLblSkillName[3 + l].text = list3[l].name;
+				this.mLblSkillName[3 + l].text = passiveSkillList[l].name;
 			}
-			int nextSkillExp2 = this.mHero.GetNextSkillExp(2 + l, this.mHero.mSkillLevel[2 + l]);
-			if (this.mBtnLevelUp[2 + l] != null && nextSkillExp2 != -1)
+			int nextSkillExp = this.mHero.GetNextSkillExp(2 + l, this.mHero.mSkillLevel[2 + l]);
+			if (this.mBtnLevelUp[2 + l] != null && nextSkillExp != -1)
 			{
 				this.mBtnLevelUp[2 + l].SetActive(true);
 				this.FullLevelUpButton[2 + l].SetActive(true);
