@@ -84,7 +84,7 @@ public class cGlobalPlacement
         // A slot value <= 0 is treated as empty, except -999, which counts as filled. Filling an
         // empty slot is refused once 5 heroes are placed, while replacing a filled slot is
         // allowed.
-        if( mGroupInfo.mHeroNos[ seq ] <= 0 && mGroupInfo.mHeroNos[ seq ] != -999 )
+        if( mGroupInfo.mHeroNos[ seq ] <= 0 && mGroupInfo.mHeroNos[ seq ] != cTutorialManager.TUTORIAL_HERO_NO )
 		{
             int max_count = 5;
 
@@ -118,7 +118,7 @@ public class cGlobalPlacement
 			return null;
 			
 		cHeroInfo ret = null;
-		if( mGroupInfo.mHeroNos[ seq ] > 0 || mGroupInfo.mHeroNos[ seq ] == -999 )
+		if( mGroupInfo.mHeroNos[ seq ] > 0 || mGroupInfo.mHeroNos[ seq ] == cTutorialManager.TUTORIAL_HERO_NO )
 		{
 			ret = GlobalData.Instance.UserInfo.GetHero( mGroupInfo.mHeroNos[ seq ] );
 			mGroupInfo.mHeroNos[ seq ] = -1;
