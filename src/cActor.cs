@@ -866,7 +866,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                 
                                                 // The blend back to idle is 5 frames at 30 fps,
                                                 // about 0.167 s.
-                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/(float)DEFAULT_FRAME_RATE, 0 ) );
+                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/DEFAULT_FRAME_RATE, 0 ) );
                                                 
                                                 if ( isIncludeEvent == true && CurrentAnimName != ANIM_TIRED )
                                                 {
@@ -884,7 +884,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                 
                                                 // Huge bosses blend back over 15/30 = 0.5 s, the
                                                 // same as BOSS_BLEND_FRAME.
-                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 15.0f/(float)DEFAULT_FRAME_RATE, 0 ) );
+                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 15.0f/DEFAULT_FRAME_RATE, 0 ) );
                                                 
                                                 if ( isIncludeEvent == true && CurrentAnimName != ANIM_TIRED )
                                                 {
@@ -900,7 +900,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                 
                                                 PlayAnimation( transition );
                                                 
-                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/(float)DEFAULT_FRAME_RATE, 0 ) );
+                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/DEFAULT_FRAME_RATE, 0 ) );
                                                 
                                                 if ( isIncludeEvent == true )
                                                 {
@@ -916,7 +916,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                 
                                                 PlayAnimation( transition );
                                                 
-                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 15.0f/(float)DEFAULT_FRAME_RATE, 0 ) );
+                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 15.0f/DEFAULT_FRAME_RATE, 0 ) );
                                                 
                                                 if ( isIncludeEvent == true )
                                                 {
@@ -930,7 +930,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                 
                                                 PlayAnimation( transition );
                                                 
-                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/(float)DEFAULT_FRAME_RATE, 0 ) );
+                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/DEFAULT_FRAME_RATE, 0 ) );
                                                 
                                                 if ( isIncludeEvent == true )
                                                 {
@@ -1034,7 +1034,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                                 CurrentTransition = transition;
                                                                 PlayAnimation( CurrentTransition );
                                                                 
-                                                                cActorAnimationTransition transition2 = new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/(float)DEFAULT_FRAME_RATE, 0 );
+                                                                cActorAnimationTransition transition2 = new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/DEFAULT_FRAME_RATE, 0 );
                                                                 
                                                                 NextAnimation( transition2 );
                                                                 
@@ -1111,7 +1111,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                 
                                                 PlayAnimation( transition );
                                                 
-                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/(float)DEFAULT_FRAME_RATE, 0 ) );
+                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/DEFAULT_FRAME_RATE, 0 ) );
                                                 
                                                 if ( isIncludeEvent == true )
                                                 {
@@ -1144,7 +1144,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                 
                                                 PlayAnimation( transition );
                                                 
-                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/(float)DEFAULT_FRAME_RATE, 0 ) );
+                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/DEFAULT_FRAME_RATE, 0 ) );
                                                 
                                                 if ( isIncludeEvent == true )
                                                 {
@@ -1162,7 +1162,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                 cActorAnimationTransition transition = new cActorAnimationTransition( ANIM_SKILL2, ANIM_SKILL2, false, 0.0f, 0 );
                                                 
                                                 PlayAnimation( transition );
-                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 15.0f/(float)DEFAULT_FRAME_RATE, 0 ) );
+                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 15.0f/DEFAULT_FRAME_RATE, 0 ) );
                                                 if ( isIncludeEvent == true )
                                                 {
                                                                 RunAnimationEvent( true );
@@ -1180,7 +1180,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                 
                                                 PlayAnimation( transition );
                                                 
-                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/(float)DEFAULT_FRAME_RATE, 0 ) );
+                                                NextAnimation( new cActorAnimationTransition( ANIM_IDLE, ANIM_IDLE, true, 5.0f/DEFAULT_FRAME_RATE, 0 ) );
                                                 
                                                 if ( isIncludeEvent == true )
                                                 {
@@ -1411,7 +1411,7 @@ public class cActor : MonoBehaviour, IActor, IObserver
                                                                 // Looping clips queue nothing.
                                                                 float		frame = BossType == cHeroInfo.EBossType.HugeBoss ? BOSS_BLEND_FRAME : DEFAULT_BLEND_FRAME;
                                                                 
-                                                                NextAnimation( new cActorAnimationTransition( info.next_clip, info.next_clip, true, frame/(float)DEFAULT_FRAME_RATE, 0 ) );
+                                                                NextAnimation( new cActorAnimationTransition( info.next_clip, info.next_clip, true, frame/DEFAULT_FRAME_RATE, 0 ) );
                                                 }
                                                 
                                                 if ( isIncludeEvent == true )
