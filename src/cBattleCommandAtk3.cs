@@ -146,7 +146,7 @@ public class cBattleCommandAtk3 : cBattleCommandUserCommandBase
 					// Each wave deals a quarter of the total, truncated: 10 total gives 2 per
 					// wave, so 8 in all. In Percent mode the value is a percentage of max HP, e.g.
 					// 20 gives 5% per wave, so 50 damage on a 1000 HP hero.
-					float divDamage = (float)rnd_dmg / (float)div;
+					float divDamage = (float)rnd_dmg / div;
 					int dmg = (int)divDamage;
 					if (is_custom_dammage && mCustomDamageType == ECustomDamageType.Percent)
 					{
@@ -189,7 +189,7 @@ public class cBattleCommandAtk3 : cBattleCommandUserCommandBase
 					List<cHeroInfo> list = GetHeroList();
 					for (int iHero = 0; iHero < list.Count; iHero++)
 					{
-						float divDamage = (float)rnd_dmg / (float)div;
+						float divDamage = (float)rnd_dmg / div;
 						int dmg = (int)divDamage;
 						if (is_custom_dammage && mCustomDamageType == ECustomDamageType.Percent)
 						{
@@ -213,7 +213,7 @@ public class cBattleCommandAtk3 : cBattleCommandUserCommandBase
 				// Waves fire each time the accumulated frame time passes a quarter of the
 				// particle's duration. The inner while lets a long frame trigger more than one
 				// wave. Float drift can make the last wave fall outside the loop.
-				float div_time = particle.duration / (float)div;
+				float div_time = particle.duration / div;
 				float duration = 0;
 				float one_time_duration = 0;
 
@@ -232,7 +232,7 @@ public class cBattleCommandAtk3 : cBattleCommandUserCommandBase
 
 						for (int iHero = 0; iHero < list.Count; iHero++)
 						{
-							float divDamage = (float)rnd_dmg / (float)div;
+							float divDamage = (float)rnd_dmg / div;
 							int dmg = (int)divDamage;
 							if (is_custom_dammage && mCustomDamageType == ECustomDamageType.Percent)
 							{
@@ -309,7 +309,7 @@ public class cBattleCommandAtk3 : cBattleCommandUserCommandBase
 		List<cHeroInfo> list = GetHeroList();
 		for( int i = 0; i < list.Count; ++i )
 		{
-			float divDamage = (float)rnd_dmg / (float)div;
+			float divDamage = (float)rnd_dmg / div;
 			int dmg = (int)divDamage;
 			if( is_custom_dammage && mCustomDamageType == ECustomDamageType.Percent )
 			{
