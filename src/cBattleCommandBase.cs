@@ -274,26 +274,26 @@ public abstract class cBattleCommandBase : cFakeMonoBehaviour {
             return null;
         }
 
-        float temp = 1.0f;
+        float scale = 1.0f;
         // Scales the provoke slices so their total fits in 100. With two provokers at 80 and 70,
         // each is scaled by 100/150, giving 53.3 and 46.7. Below 100 the slices stay as they are,
         // and a roll that lands past their total returns null, which falls back to aggro
         // targeting.
         if (totalPoint > 100) {
-            temp = 100.0f / totalPoint;
+            scale = 100.0f / totalPoint;
         }
 
         int prob = cBattleRandom.Range(0, 100);
-        float temp2 = 0;
-        float temp3 = 0f;
+        float sliceStart = 0;
+        float slice = 0f;
         cHeroInfo hero = null;
         for (int cnt = 0; cnt < aList.Count; cnt++) {
-            temp3 = (float)aList[cnt].status.AdditiveStatus.ProvokeValue * temp;
-            if (prob >= temp2 && prob < temp2 + temp3) {
+            slice = aList[cnt].status.AdditiveStatus.ProvokeValue * scale;
+            if (prob >= sliceStart && prob < sliceStart + slice) {
                 hero = aList[cnt];
                 break;
             }
-            temp2 += temp3;
+            sliceStart += slice;
         }
         return hero;
     }
