@@ -163,7 +163,7 @@ public class cBattleCommandSummonSkill : cBattleCommandSkill
 		// 4-0. 크리티컬 계산
 		// 4-1. 회피 계산
 		// 4-2. 대미지 계산
-		float skill_power = ((float)mSkillPower)*0.01f;
+		float skill_power = mSkillPower*0.01f;
 		// 5.1. 데미지 처리
 		cHeroInfo target = null;
 		for(int i=0;i<battleTarget.TargetCount;i++)

@@ -2515,19 +2515,19 @@ public abstract class cBattleCoreBase : cFakeMonoBehaviour
             if (defender_attack_plus_level != 0)
             {
                 DataFormHomeLandUpgradeInfo data = GameData.Instance.mHomeLandUpgradeInfo.Get(301);
-                plusAttackLevel = (defender_attack_plus_level - 1) * ((float)data.value * 0.01f);
+                plusAttackLevel = (defender_attack_plus_level - 1) * (data.value * 0.01f);
             }
 
             if (defender_defense_plus_level != 0)
             {
                 DataFormHomeLandUpgradeInfo data = GameData.Instance.mHomeLandUpgradeInfo.Get(302);
-                plusDefenseLevel = (defender_defense_plus_level - 1) * ((float)data.value * 0.01f);
+                plusDefenseLevel = (defender_defense_plus_level - 1) * (data.value * 0.01f);
             }
 
             if (defender_hp_plus_level != 0)
             {
                 DataFormHomeLandUpgradeInfo data = GameData.Instance.mHomeLandUpgradeInfo.Get(303);
-                plusHpLevel = (defender_hp_plus_level - 1) * ((float)data.value * 0.01f);
+                plusHpLevel = (defender_hp_plus_level - 1) * (data.value * 0.01f);
             }
 
             List<cHeroInfo> emenyHeroList = defender.GetHeroList();
