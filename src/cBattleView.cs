@@ -229,7 +229,7 @@ public class cBattleView : MonoBehaviour
 			case ECoreType.GuildStruggleReplay:
 				break;
 			default:
-				cBattleController controller = this.BattleController as cBattleController;
+				cBattleController controller = this.BattleController;
 				if (controller != null)
 				{
 					if (BattleUI.HeroBoxManager != null)
@@ -249,7 +249,7 @@ public class cBattleView : MonoBehaviour
 		if (BattleUI == null)
 			return;
 		this.BattleUI.Init();
-		cBattleController controller = this.BattleController as cBattleController;
+		cBattleController controller = this.BattleController;
 		if (controller != null && BattleUI.HeroBoxManager != null)
 		{
 			switch (GlobalData.Instance.CoreType)
@@ -994,11 +994,11 @@ public class cBattleView : MonoBehaviour
 		if (go == null)
 			return;
 
-		GameObject go2 = UnityEngine.Object.Instantiate(go) as GameObject;
-		if (go2 == null)
+		GameObject position_obj = UnityEngine.Object.Instantiate(go) as GameObject;
+		if (position_obj == null)
 			return;
-		go2.name = "BattlePosition";
-		BattlePosition = go2.GetComponent<cBattlePosition>();
+		position_obj.name = "BattlePosition";
+		BattlePosition = position_obj.GetComponent<cBattlePosition>();
 	}
 
 	/// <summary>
@@ -1046,17 +1046,17 @@ public class cBattleView : MonoBehaviour
 		//--Camera Shake Add
 		BattleCameraParent.AddComponent<cBattleCameraShake>();
 
-		GameObject go2 = UnityEngine.Object.Instantiate(go) as GameObject;
-		go2.name = "BattleCamera";
-		go2.transform.parent = this.BattleCameraParent.transform;
-		go2.SetActive(true);
+		GameObject camera_obj = UnityEngine.Object.Instantiate(go) as GameObject;
+		camera_obj.name = "BattleCamera";
+		camera_obj.transform.parent = this.BattleCameraParent.transform;
+		camera_obj.SetActive(true);
 		// BattlePosition must already be built, because MakeBattlePosition supplies the base
 		// camera pose and FOV.
-		go2.transform.position = BattlePosition.BaseCameraPosition;
-		go2.transform.eulerAngles = BattlePosition.BaseCameraRotate;
-		go2.transform.localScale = Vector3.one;
-		go2.GetComponent<Camera>().fieldOfView = BattlePosition.BaseCameraFOV;
-		BattleCamera = go2.GetComponent<Camera>();
+		camera_obj.transform.position = BattlePosition.BaseCameraPosition;
+		camera_obj.transform.eulerAngles = BattlePosition.BaseCameraRotate;
+		camera_obj.transform.localScale = Vector3.one;
+		camera_obj.GetComponent<Camera>().fieldOfView = BattlePosition.BaseCameraFOV;
+		BattleCamera = camera_obj.GetComponent<Camera>();
 
 		// Boss maps whose name contains "fire" draw to 1000 units. All other maps draw to 500.
 		if (is_boss == true && map_name != null && map_name.Contains("fire") == true)
@@ -1079,8 +1079,8 @@ public class cBattleView : MonoBehaviour
 			mFocusLayerManager = null;
 		}
 		GameObject FocusLayerManager = LocalDefine.ResourceLoad("FocusLayerParent");
-		GameObject go3 = UnityEngine.Object.Instantiate(FocusLayerManager) as GameObject;
-		mFocusLayerManager = go3.GetComponent<cBattleFocusLayerManager>();
+		GameObject focus_layer_obj = UnityEngine.Object.Instantiate(FocusLayerManager) as GameObject;
+		mFocusLayerManager = focus_layer_obj.GetComponent<cBattleFocusLayerManager>();
 		mFocusLayerManager.SetBaseCamera(this.BattleCamera.gameObject);
 
 		MakeEffectFrontBackCamera();
@@ -1109,9 +1109,9 @@ public class cBattleView : MonoBehaviour
 		}
 		this.EffectFrontParent = new GameObject("EffectFrontParent");
 
-		GameObject go0 = LocalDefine.ResourceLoad("BattleEffectCameraFront");
-		GameObject go1 = UnityEngine.Object.Instantiate(go0) as GameObject;
-		this.EffectFront = go1.GetComponent<Camera>();
+		GameObject camera_prefab = LocalDefine.ResourceLoad("BattleEffectCameraFront");
+		GameObject front_camera_obj = UnityEngine.Object.Instantiate(camera_prefab) as GameObject;
+		this.EffectFront = front_camera_obj.GetComponent<Camera>();
 		this.EffectFront.transform.parent = this.EffectFrontParent.transform;
 
 		if (this.EffectBackParent != null)
@@ -1121,9 +1121,9 @@ public class cBattleView : MonoBehaviour
 		}
 		this.EffectBackParent = new GameObject("EffectBackParent");
 
-		go0 = LocalDefine.ResourceLoad("BattleEffectCameraBack");
-		GameObject go2 = UnityEngine.Object.Instantiate(go0) as GameObject;
-		this.EffectBack = go2.GetComponent<Camera>();
+		camera_prefab = LocalDefine.ResourceLoad("BattleEffectCameraBack");
+		GameObject back_camera_obj = UnityEngine.Object.Instantiate(camera_prefab) as GameObject;
+		this.EffectBack = back_camera_obj.GetComponent<Camera>();
 		this.EffectBack.transform.parent = this.EffectBackParent.transform;
 	}
 
