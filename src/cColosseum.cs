@@ -82,7 +82,7 @@ public class cColosseum : SceneManager
 
 				ScreenLock.Instance.LockNetwork();
 
-				cNetworkManager.RequestFinishDelegate temp = (bool is_success) =>
+				cNetworkManager.RequestFinishDelegate onFinish = (bool is_success) =>
 				{
 					ScreenLock.Instance.UnLock();
 					BuildRankList();	// list 갱신
@@ -92,7 +92,7 @@ public class cColosseum : SceneManager
 
 				// OnFinish unlocks the screen and rebuilds both lists once the queued requests
 				// finish, whether they succeed or fail.
-				Protocol.OnFinish = temp;
+				Protocol.OnFinish = onFinish;
 				
 				if (GlobalData.Instance.ColosseumTopRankList.is_refresh)
 				{
@@ -105,13 +105,13 @@ public class cColosseum : SceneManager
 					var list = GlobalData.Instance.UserInfo.GetFriendList();
 					// The friend ranking query takes the user numbers of every friend in list
 					// order.
-					var temp2 = new int[list.Count];
+					var friendUserNos = new int[list.Count];
 					for (var i = 0; i < list.Count; ++i)
 					{
-						temp2[i] = list[i].mUserNo;
+						friendUserNos[i] = list[i].mUserNo;
 					}
 
-					Protocol.QueryColosseumFriendRank(temp2, new tNetworkReceiver(this, new cNetworkManager.ResultDelegate(ResultColosseumFriendRank)
+					Protocol.QueryColosseumFriendRank(friendUserNos, new tNetworkReceiver(this, new cNetworkManager.ResultDelegate(ResultColosseumFriendRank)
 					, cNetworkManager.ERetryType.ForceRetry));
 				}
 			}
@@ -179,12 +179,12 @@ public class cColosseum : SceneManager
 	{
 		int reset_time = cDataUtil.GetConstant("colosseum_reset_time");
 
-		int temp = reset_time;
-		int dayofweek = temp / 10000;
-		temp -= dayofweek * 10000;
-		int hour = temp / 100;
-		temp -= hour * 100;
-		int min = temp;
+		int remain_time = reset_time;
+		int dayofweek = remain_time / 10000;
+		remain_time -= dayofweek * 10000;
+		int hour = remain_time / 100;
+		remain_time -= hour * 100;
+		int min = remain_time;
 
 		int now = GameInfo.Instance.GetCurrentUnixTime();
 		// The current time is taken from cTime.Now_Unix; the earlier GameInfo value is
@@ -270,7 +270,7 @@ public class cColosseum : SceneManager
 		else
 		{
 			// Win percentage with up to two decimals; for example, 3 wins and 1 loss shows "75%".
-			MyRate.text = ((float)winCnt / (float)totalCnt * 100.0f).ToString("##0.##") + "%";
+			MyRate.text = ((float)winCnt / totalCnt * 100.0f).ToString("##0.##") + "%";
 		}
 	}
 
