@@ -340,7 +340,7 @@ public class cColosseumBCLoader : cBattleControllerLoader
         if (total_hp == 0)
             return 0f;
 
-        return (float)cur_hp / (float)total_hp;
+        return (float)cur_hp / total_hp;
     }
 
     public override bool DefeatCheck()
