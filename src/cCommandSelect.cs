@@ -175,10 +175,10 @@ public class cCommandSelect : MonoBehaviour, ICreateListener
 			break;
 		}
 		this.mLblCurrCost.text = this.mCurrCost.ToString();
-		UILabel uILabel = this.mLblMaxCost;
-		int num = this.mUserInfo.MaxCommandCost;
+		UILabel maxCostLabel = this.mLblMaxCost;
+		int maxCost = this.mUserInfo.MaxCommandCost;
 		// The format "/#" prints a value of 6 as "/6".
-		uILabel.text = num.ToString("/#");
+		maxCostLabel.text = maxCost.ToString("/#");
 	}
 
 	/// <summary>
@@ -233,9 +233,9 @@ public class cCommandSelect : MonoBehaviour, ICreateListener
 	{
 		// Marks the button whose command is the one stored for this type in the current set; its
 		// details fill the step name, description and fury labels.
-		bool flag = this.mUserInfo.mCommandSkill[this.mSetNo][this.mType] == this.mCommandList[idx].command_info_no;
-		this.mSelect[idx].gameObject.SetActive(flag);
-		if (flag)
+		bool isSelected = this.mUserInfo.mCommandSkill[this.mSetNo][this.mType] == this.mCommandList[idx].command_info_no;
+		this.mSelect[idx].gameObject.SetActive(isSelected);
+		if (isSelected)
 		{
 			this.mStepName.text = this.mCommandList[idx].command_level + DataString.Get("UI_LABEL_COMMAND_STEP") + " " + this.mCommandList[idx].command_name;
 			this.mDesc.text = this.mCommandList[idx].desc;
@@ -298,26 +298,26 @@ public class cCommandSelect : MonoBehaviour, ICreateListener
 
 	private void SetLockMoney(int idx)
 	{
-		float num = 0f;
+		float price = 0f;
 		switch (this.mCommandList[idx].money_type)
 		{
-		case 2:
+		case MTYPE_STAR:
 			// Prices are shown in units of ten thousand. For example, a prime cost of 50000 gives
 			// 5 and the label "5만". Money types other than 2, 3 and 4 leave the price label
 			// unchanged.
-			num = (float)this.mCommandList[idx].prime_cost * 0.0001f;
+			price = this.mCommandList[idx].prime_cost * 0.0001f;
 			this.mBuyImg[idx].spriteName = "cs_hero_manager_command_money";
-			this.mBuyPrice[idx].text = num.ToString("##만");
+			this.mBuyPrice[idx].text = price.ToString("##만");
 			break;
-		case 3:
-			num = (float)this.mCommandList[idx].prime_cost * 0.0001f;
+		case MTYPE_GOLD:
+			price = this.mCommandList[idx].prime_cost * 0.0001f;
 			this.mBuyImg[idx].spriteName = "cs_hero_manager_command_money";
-			this.mBuyPrice[idx].text = num.ToString("##만");
+			this.mBuyPrice[idx].text = price.ToString("##만");
 			break;
-		case 4:
-			num = (float)this.mCommandList[idx].prime_cost * 0.0001f;
+		case MTYPE_HONOR:
+			price = this.mCommandList[idx].prime_cost * 0.0001f;
 			this.mBuyImg[idx].spriteName = "cs_hero_manager_command_money";
-			this.mBuyPrice[idx].text = num.ToString("##만");
+			this.mBuyPrice[idx].text = price.ToString("##만");
 			break;
 		}
 	}
@@ -393,7 +393,7 @@ public class cCommandSelect : MonoBehaviour, ICreateListener
 		}
 		// The previous choice is kept so the assignment can be undone when the new total goes over
 		// the limit.
-		int num = this.mUserInfo.mCommandSkill[this.mSetNo][this.mType];
+		int prevCommandNo = this.mUserInfo.mCommandSkill[this.mSetNo][this.mType];
 		this.mUserInfo.mCommandSkill[this.mSetNo][this.mType] = this.mCommandList[idx].command_info_no;
 		this.mCurrCost = 0;
 		for (int i = 0; i < 3; i++)
@@ -404,7 +404,7 @@ public class cCommandSelect : MonoBehaviour, ICreateListener
 		// a popup.
 		if (this.mCurrCost > this.mUserInfo.MaxCommandCost)
 		{
-			this.mUserInfo.mCommandSkill[this.mSetNo][this.mType] = num;
+			this.mUserInfo.mCommandSkill[this.mSetNo][this.mType] = prevCommandNo;
 			Popup.Show(DataString.Get("UI_LABEL_COMMAND_COST_OVER_TITLE"), DataString.Get("UI_LABEL_COMMAND_COST_OVER_PHRASE1"));
 			return;
 		}
@@ -430,38 +430,38 @@ public class cCommandSelect : MonoBehaviour, ICreateListener
 		}
 		for (int j = 0; j < 12; j++)
 		{
-			bool flag = this.mUserInfo.mCommandSkill[this.mSetNo][this.mType] == this.mCommandList[j].command_info_no;
-			this.mSelect[j].gameObject.SetActive(flag);
+			bool isSelected = this.mUserInfo.mCommandSkill[this.mSetNo][this.mType] == this.mCommandList[j].command_info_no;
+			this.mSelect[j].gameObject.SetActive(isSelected);
 		}
 		this.mStepName.text = this.mCommandList[idx].command_level + DataString.Get("UI_LABEL_COMMAND_STEP") + " " + this.mCommandList[idx].command_name;
 		this.mDesc.text = this.mCommandList[idx].desc;
 		this.mFuryCost.text = DataString.Get("UI_LABEL_COMMAND_FURY_GAGE", "<>VALUE<>", this.mCommandList[idx].fury_value);
 		if (this.mFriendMain != null)
 		{
-			GameObject gameObject = this.mFriendMain.MakeEffect("ui_command_button_click", this.mFriendMain.mEffectCamera.gameObject, this.mIcon[idx].gameObject, 0f, 0f, 0f);
+			GameObject friendButtonEffect = this.mFriendMain.MakeEffect("ui_command_button_click", this.mFriendMain.mEffectCamera.gameObject, this.mIcon[idx].gameObject, 0f, 0f, 0f);
 			// The effect plays on both the pressed button and the slot icon of the set screen;
 			// each clone is destroyed after 2 seconds.
-			GameObject gameObject2 = this.mFriendMain.MakeEffect("ui_command_button_click", this.mFriendMain.mEffectCamera.gameObject, this.mUISet.mSprIcon[this.mType].gameObject, 0f, 0f, 0f);
-			if (gameObject != null)
+			GameObject friendSlotEffect = this.mFriendMain.MakeEffect("ui_command_button_click", this.mFriendMain.mEffectCamera.gameObject, this.mUISet.mSprIcon[this.mType].gameObject, 0f, 0f, 0f);
+			if (friendButtonEffect != null)
 			{
-				base.StartCoroutine(this.mFriendMain.DestroyEffect(gameObject, 2f));
+				base.StartCoroutine(this.mFriendMain.DestroyEffect(friendButtonEffect, 2f));
 			}
-			if (gameObject2 != null)
+			if (friendSlotEffect != null)
 			{
-				base.StartCoroutine(this.mFriendMain.DestroyEffect(gameObject2, 2f));
+				base.StartCoroutine(this.mFriendMain.DestroyEffect(friendSlotEffect, 2f));
 			}
 		}
 		if (this.mWeaponMain != null)
 		{
-			GameObject gameObject3 = this.mWeaponMain.MakeEffect("ui_command_button_click", this.mWeaponMain.mEffectCamera.gameObject, this.mIcon[idx].gameObject, 0f, 0f, 0f);
-			GameObject gameObject4 = this.mWeaponMain.MakeEffect("ui_command_button_click", this.mWeaponMain.mEffectCamera.gameObject, this.mUISet.mSprIcon[this.mType].gameObject, 0f, 0f, 0f);
-			if (gameObject3 != null)
+			GameObject weaponButtonEffect = this.mWeaponMain.MakeEffect("ui_command_button_click", this.mWeaponMain.mEffectCamera.gameObject, this.mIcon[idx].gameObject, 0f, 0f, 0f);
+			GameObject weaponSlotEffect = this.mWeaponMain.MakeEffect("ui_command_button_click", this.mWeaponMain.mEffectCamera.gameObject, this.mUISet.mSprIcon[this.mType].gameObject, 0f, 0f, 0f);
+			if (weaponButtonEffect != null)
 			{
-				base.StartCoroutine(this.mWeaponMain.DestroyEffect(gameObject3, 2f));
+				base.StartCoroutine(this.mWeaponMain.DestroyEffect(weaponButtonEffect, 2f));
 			}
-			if (gameObject4 != null)
+			if (weaponSlotEffect != null)
 			{
-				base.StartCoroutine(this.mWeaponMain.DestroyEffect(gameObject4, 2f));
+				base.StartCoroutine(this.mWeaponMain.DestroyEffect(weaponSlotEffect, 2f));
 			}
 		}
 		// Refreshes the set screen so its slot icons show the new choice.
@@ -561,34 +561,34 @@ public class cCommandSelect : MonoBehaviour, ICreateListener
 	private void SetBuyCommand(JsonData data)
 	{
 		cUserInfo userInfo = GlobalData.Instance.UserInfo;
-		int num = 0;
+		int moneyType = 0;
 		int goods;
-		int num2 = -1;
-		num = Util.ParseInt(data["money_type"]);
+		int honorNo = -1;
+		moneyType = Util.ParseInt(data["money_type"]);
 		goods = Util.ParseInt(data["currentGoods"]);
 		// "honor_no" is optional; without it an honor-type purchase (money type 4) leaves the
 		// inventory unchanged.
 		if (((IDictionary)data).Contains("honor_no"))
 		{
-			num2 = Util.ParseInt(data["honor_no"]);
+			honorNo = Util.ParseInt(data["honor_no"]);
 		}
-		switch (num)
+		switch (moneyType)
 		{
-		case 2:
+		case MTYPE_STAR:
 			// The server's currentGoods replaces the local balance; it is not a difference to
 			// subtract.
 			userInfo.mStar = goods;
 			break;
-		case 3:
+		case MTYPE_GOLD:
 			userInfo.mGold = goods;
 			break;
-		case 4:
-			if (num2 == -1)
+		case MTYPE_HONOR:
+			if (honorNo == -1)
 			{
 				return;
 			}
 			// The honor item count is updated through AddItem with the returned currentGoods.
-			userInfo.AddItem(num2, 10601, goods);
+			userInfo.AddItem(honorNo, 10601, goods);
 			break;
 		}
 	}
@@ -625,34 +625,34 @@ public class cCommandSelect : MonoBehaviour, ICreateListener
 			}
 			return;
 		}
-		JsonData jsonData = res.ResultJson["command_list"];
+		JsonData commandListJson = res.ResultJson["command_list"];
 		cUserInfo userInfo = GlobalData.Instance.UserInfo;
-		for (int i = 0; i < jsonData.Count; i++)
+		for (int i = 0; i < commandListJson.Count; i++)
 		{
 			// sort_no is used directly as the set index into mCommandSkill, so it must be within
 			// that array's range.
-			int num = Util.ParseInt(jsonData[i]["sort_no"]);
-			userInfo.mCommandSkill[num][0] = Util.ParseInt(jsonData[i]["command_slot1"]);
-			userInfo.mCommandSkill[num][1] = Util.ParseInt(jsonData[i]["command_slot2"]);
-			userInfo.mCommandSkill[num][2] = Util.ParseInt(jsonData[i]["command_slot3"]);
+			int setNo = Util.ParseInt(commandListJson[i]["sort_no"]);
+			userInfo.mCommandSkill[setNo][0] = Util.ParseInt(commandListJson[i]["command_slot1"]);
+			userInfo.mCommandSkill[setNo][1] = Util.ParseInt(commandListJson[i]["command_slot2"]);
+			userInfo.mCommandSkill[setNo][2] = Util.ParseInt(commandListJson[i]["command_slot3"]);
 		}
-		JsonData jsonData2 = res.ResultJson["paid_command_list"];
+		JsonData paidCommandListJson = res.ResultJson["paid_command_list"];
 		// Free commands (money type 0) whose open level has been reached are added first; the
 		// commands the server reports as paid are added after them.
-		List<DataFormCommand> list = GameData.Instance.mCommand.ToList();
-		for (int j = 0; j < list.Count; j++)
+		List<DataFormCommand> commandFormList = GameData.Instance.mCommand.ToList();
+		for (int j = 0; j < commandFormList.Count; j++)
 		{
-			DataFormCommand item = list[j];
+			DataFormCommand item = commandFormList[j];
 			if (item.open_level <= userInfo.LordInfo.Level && item.money_type == 0)
 			{
 				GameData.Instance.mCommand.Add_HaveList(item);
 			}
 		}
-		for (int k = 0; k < jsonData2.Count; k++)
+		for (int k = 0; k < paidCommandListJson.Count; k++)
 		{
-			int command_no = Util.ParseInt(jsonData2[k]["command_info_no"]);
-			DataFormCommand item2 = GameData.Instance.mCommand.Get(command_no);
-			GameData.Instance.mCommand.Add_HaveList(item2);
+			int command_no = Util.ParseInt(paidCommandListJson[k]["command_info_no"]);
+			DataFormCommand paidCommand = GameData.Instance.mCommand.Get(command_no);
+			GameData.Instance.mCommand.Add_HaveList(paidCommand);
 		}
 		next_step_callback(1);
 	}
