@@ -143,7 +143,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
 
     private void ResultStartBattleNormal(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
-        int response = (int)res.Status;
+        int response = res.Status;
 
         switch (response)
         {
@@ -368,7 +368,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
 
     private void ResultFriendRecommendList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
-        int response = (int)res.Status;
+        int response = res.Status;
 
         switch (response)
         {
@@ -509,7 +509,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
 
     private void ResultFriendList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
-        int response = (int)res.Status;
+        int response = res.Status;
 
         switch (response)
         {
