@@ -639,7 +639,7 @@ public class cEventManager
         }
 
         // Truncates toward zero. For example, AP 15 at 70% gives 10.
-        return (int)((float) ap * (float) dc_ap / 100.0f);
+        return (int)((float) ap * dc_ap / 100.0f);
     }
 
     public int GetGold_DC(int event_type, int gold)
@@ -647,7 +647,7 @@ public class cEventManager
         // Adds the gaps from 100 of every running event of this type. For example, one 150 event
         // turns 200 gold into 300.
         int dc_gold = 100 + CheckHotTimeProgressByEventType(event_type);
-        return (int)((float)gold * (float)dc_gold / 100.0f);
+        return (int)((float)gold * dc_gold / 100.0f);
     }
 
     public int GetGold_SHOP_BUFF(int gold)
@@ -752,15 +752,15 @@ public class cEventManager
                 {
                     // stage_type 2 goes to the stage table, 1 to the field table, and any other
                     // value to the all-stage table.
-                    SetDicStageValue( hot_data.stage_value, (int)hot_data.event_type, hot_data.event_value );
+                    SetDicStageValue( hot_data.stage_value, hot_data.event_type, hot_data.event_value );
                 }
                 else if( hot_data.stage_type == 1 )
                 {
-                    SetDicFieldValue( hot_data.stage_value, (int)hot_data.event_type, hot_data.event_value );
+                    SetDicFieldValue( hot_data.stage_value, hot_data.event_type, hot_data.event_value );
                 }
                 else
                 {
-                    SetAllStageValue( (int)hot_data.event_type, hot_data.event_value );
+                    SetAllStageValue( hot_data.event_type, hot_data.event_value );
                 }
                 break;
             }
