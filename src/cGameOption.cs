@@ -76,7 +76,7 @@ public class cGameOption : PopupBase
 		base.Awake();
 		// Bit for each alarm row, in the order of mEachAlarms. Bit 4 is left out because the night
 		// alarm has its own toggle pair. The array needs at least as many entries as mEachAlarms.
-		int[] array = new int[]
+		int[] alarmBits = new int[]
 		{
 			1,
 			8,
@@ -85,10 +85,10 @@ public class cGameOption : PopupBase
 			2,
 			64
 		};
-		int num = this.mEachAlarms.Length;
-		for (int i = 0; i < num; i++)
+		int alarmCount = this.mEachAlarms.Length;
+		for (int i = 0; i < alarmCount; i++)
 		{
-			this.mEachAlarms[i].SetData(this, array[i], cGameOption.mEachPushBitFlag, cGameOption.mbPushOn);
+			this.mEachAlarms[i].SetData(this, alarmBits[i], cGameOption.mEachPushBitFlag, cGameOption.mbPushOn);
 		}
 		this.mRandDamage.SetActive(false);
 	}
@@ -112,16 +112,16 @@ public class cGameOption : PopupBase
 		this.TogTypeFPS = Application.targetFrameRate;
 		this.TogTypeQuality = QualitySettings.GetQualityLevel();
 		this.SkillCount = cGameOption.mBattleSkillReserveCount;
-		// str is built but never shown.
-		string str = string.Empty;
+		// targetTypeText is built but never shown.
+		string targetTypeText = string.Empty;
 		if (!GlobalData.mbSkipTuto)
 		{
-			str = Connector._TARGET_TYPE[Connector.mTargetType];
+			targetTypeText = Connector._TARGET_TYPE[Connector.mTargetType];
 		}
 		else
 		{
-			str = Connector._TARGET_TYPE[Connector.mTargetType];
-			str += " skip tuto";
+			targetTypeText = Connector._TARGET_TYPE[Connector.mTargetType];
+			targetTypeText += " skip tuto";
 		}
 		this.mLblKakao_no.text = GlobalData.Instance.UserInfo.mNick;
 		this.mLblVersion.text = string.Format("v{0} build{1}", GlobalData.Version, GlobalData.Build);
@@ -238,22 +238,22 @@ public class cGameOption : PopupBase
 	/// </summary>
 	private void SetTogFPSStartingState(int _type)
 	{
-		int[] array = new int[]
+		int[] fpsOptions = new int[]
 		{
 			16,
 			26,
 			30
 		};
-		bool flag = false;
+		bool isMatched = false;
 		for (int i = 0; i < this.mTogFPS.Length; i++)
 		{
-			if (!flag)
+			if (!isMatched)
 			{
-				flag = (array[i] == _type);
+				isMatched = (fpsOptions[i] == _type);
 			}
-			this.mTogFPS[i].startsActive = (array[i] == _type);
+			this.mTogFPS[i].startsActive = (fpsOptions[i] == _type);
 		}
-		if (!flag)
+		if (!isMatched)
 		{
 			this.doFPS30();
 			this.mTogFPS[1].startsActive = true;
@@ -262,22 +262,22 @@ public class cGameOption : PopupBase
 
 	private void SetTogQualityStartingState(int _type)
 	{
-		int[] array = new int[]
+		int[] qualityLevels = new int[]
 		{
 			0,
 			1,
 			2
 		};
-		bool flag = false;
+		bool isMatched = false;
 		for (int i = 0; i < this.mTogQuality.Length; i++)
 		{
-			if (!flag)
+			if (!isMatched)
 			{
-				flag = (array[i] == _type);
+				isMatched = (qualityLevels[i] == _type);
 			}
-			this.mTogQuality[i].startsActive = (array[i] == _type);
+			this.mTogQuality[i].startsActive = (qualityLevels[i] == _type);
 		}
-		if (!flag)
+		if (!isMatched)
 		{
 			this.doGraphicMid();
 			this.mTogQuality[1].startsActive = true;
@@ -289,22 +289,22 @@ public class cGameOption : PopupBase
 	/// </summary>
 	private void SetTogSkillCountStartingState(int _count)
 	{
-		int[] array = new int[]
+		int[] skillCounts = new int[]
 		{
 			1,
 			2,
 			3
 		};
-		bool flag = false;
+		bool isMatched = false;
 		for (int i = 0; i < this.mTogSkillCount.Length; i++)
 		{
-			if (!flag)
+			if (!isMatched)
 			{
-				flag = (array[i] == _count);
+				isMatched = (skillCounts[i] == _count);
 			}
-			this.mTogSkillCount[i].startsActive = (array[i] == _count);
+			this.mTogSkillCount[i].startsActive = (skillCounts[i] == _count);
 		}
-		if (!flag)
+		if (!isMatched)
 		{
 			this.doSkillReserveCount(1);
 			this.mTogSkillCount[0].startsActive = true;
@@ -331,21 +331,21 @@ public class cGameOption : PopupBase
 
 	public void doBGM()
 	{
-		int num = cCustomPrefs.GetInt(PlayerPrefsString.GetBGM(), 1);
+		int bgmOn = cCustomPrefs.GetInt(PlayerPrefsString.GetBGM(), 1);
 		// Flips the stored 0/1 flag. A value that is neither 0 nor 1 would make every later check
 		// == 1 fail.
-		num ^= 1;
-		cCustomPrefs.SetInt(PlayerPrefsString.GetBGM(), num, false);
-		ESoundManager.Instance.SetBgm(num == 1, !this.mIsIngame);
+		bgmOn ^= 1;
+		cCustomPrefs.SetInt(PlayerPrefsString.GetBGM(), bgmOn, false);
+		ESoundManager.Instance.SetBgm(bgmOn == 1, !this.mIsIngame);
 		this.UpdateSoundUI();
 	}
 
 	public void doSound()
 	{
-		int num = cCustomPrefs.GetInt(PlayerPrefsString.GetSound(), 1);
-		num ^= 1;
-		cCustomPrefs.SetInt(PlayerPrefsString.GetSound(), num, false);
-		ESoundManager.Instance.SetSound(num == 1);
+		int soundOn = cCustomPrefs.GetInt(PlayerPrefsString.GetSound(), 1);
+		soundOn ^= 1;
+		cCustomPrefs.SetInt(PlayerPrefsString.GetSound(), soundOn, false);
+		ESoundManager.Instance.SetSound(soundOn == 1);
 		this.UpdateSoundUI();
 	}
 
@@ -396,8 +396,8 @@ public class cGameOption : PopupBase
 		}
 		else
 		{
-			Popup popup2 = Popup.Show(DataString.Get("POPUP_UNREGISTER_CONFIRM", new object[0]), Popup.Type.OK);
-			popup2.clickOk = delegate
+			Popup confirmPopup = Popup.Show(DataString.Get("POPUP_UNREGISTER_CONFIRM", new object[0]), Popup.Type.OK);
+			confirmPopup.clickOk = delegate
 			{
 				TapjoyIntegration.Quit();
 				next_step_callback.Invoke(1);
@@ -769,8 +769,8 @@ public class cGameOption : PopupBase
 
 	private void EachAlarmUpdate(bool bShow)
 	{
-		int num = this.mEachAlarms.Length;
-		for (int i = 0; i < num; i++)
+		int alarmCount = this.mEachAlarms.Length;
+		for (int i = 0; i < alarmCount; i++)
 		{
 			this.mEachAlarms[i].VisibleToggle(bShow);
 		}
