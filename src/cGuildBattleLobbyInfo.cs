@@ -185,7 +185,7 @@ public class cGuildBattleLobbyInfo : MonoBehaviour
         GuildRank.text = GetGuildRank(info.guild_score);
         GuildScoreMax.text = LocalDefine.GetConcatString(Util.getValueWithCommaToString(my_score), "/", Util.getValueWithCommaToString(next_rank));
         // When next_rank is 0, float division gives NaN or infinity instead of throwing.
-        GuildRankBar.value = (float)my_score / (float)next_rank;
+        GuildRankBar.value = (float)my_score / next_rank;
 
         GuildScore.text = Util.getValueWithCommaToString(info.guild_score);
         MyScore.text = Util.getValueWithCommaToString(info.my_score);

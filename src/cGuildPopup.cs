@@ -78,7 +78,7 @@ public class cGuildPopup : PopupBase
             {
                 // Example: fame_exp 300 against need_fame_exp 1200 gives 0.25, shown as "25.00%".
                 // A requirement of 0 shows 0 so the code never divides by zero.
-                mSliderFame.value = (float)GlobalData.Instance.GuildDataInfo.MyGuildDetailInfo.fame_exp / (float)next_guild_level_data.need_fame_exp;
+                mSliderFame.value = (float)GlobalData.Instance.GuildDataInfo.MyGuildDetailInfo.fame_exp / next_guild_level_data.need_fame_exp;
             }
             else
             {
@@ -87,7 +87,7 @@ public class cGuildPopup : PopupBase
 
             if (next_guild_level_data.need_peace_exp != 0)
             {
-                mSliderPeace.value = (float)GlobalData.Instance.GuildDataInfo.MyGuildDetailInfo.peace_exp / (float)next_guild_level_data.need_peace_exp;
+                mSliderPeace.value = (float)GlobalData.Instance.GuildDataInfo.MyGuildDetailInfo.peace_exp / next_guild_level_data.need_peace_exp;
             }
             else
             {
@@ -96,7 +96,7 @@ public class cGuildPopup : PopupBase
 
             if (next_guild_level_data.need_research_exp != 0)
             {
-                mSliderResearch.value = (float)GlobalData.Instance.GuildDataInfo.MyGuildDetailInfo.research_exp / (float)next_guild_level_data.need_research_exp;
+                mSliderResearch.value = (float)GlobalData.Instance.GuildDataInfo.MyGuildDetailInfo.research_exp / next_guild_level_data.need_research_exp;
             }
             else
             {
