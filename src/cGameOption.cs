@@ -601,8 +601,7 @@ public class cGameOption : PopupBase
 	/// </summary>
 	public static void DoLogOut(MonoBehaviour mono, bool deleteUserInfo = true)
 	{
-		bool isSocialLogin = GlobalData.Instance.isSocialLogin;
-		if (isSocialLogin)
+		if (GlobalData.Instance.isSocialLogin)
 		{
 			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
 		}
