@@ -65,8 +65,7 @@ public class Util
 		// Width is scaled to the device aspect with integer math. At 720 active height on a
 		// 1920x1080 screen, the result is 720*1920/1080 = 1280.
 		int iWGameRange = iHGameRange * Screen.width / Screen.height;
-		Vector2 result = new Vector2(iWGameRange, iHGameRange);
-		return result;
+		return new Vector2(iWGameRange, iHGameRange);
 	}
 	
 	
@@ -137,8 +136,7 @@ public class Util
 		var info = mRemainTimeInfo;
 		info.Set(timestamp);
 		// Days are dropped here, so 90061 seconds reads "01:01", not "25:01".
-		string timeHourMinutesStr = string.Format("{0}:{1}", info.hour.ToString("00"), info.minute.ToString("00"));
-		return timeHourMinutesStr;
+		return string.Format("{0}:{1}", info.hour.ToString("00"), info.minute.ToString("00"));
 	}
 	
 	/// <summary>
@@ -314,8 +312,7 @@ public class Util
 		info.Set(seconds);
 		
 		// Hours and days are dropped, so 3700 seconds reads "01:40".
-		string time = string.Format( "{0}:{1}", info.minute.ToString("00"), info.second.ToString("00") );
-		return time;
+		return string.Format( "{0}:{1}", info.minute.ToString("00"), info.second.ToString("00") );
 	}
 	
 	/// <summary>
@@ -761,8 +758,7 @@ public class Util
 	public static string OpeningPath
 	{
 		get{
-			string file_path = Application.persistentDataPath + "/download/Opening_seltanex.mp4.unity3d";
-			return file_path;
+			return Application.persistentDataPath + "/download/Opening_seltanex.mp4.unity3d";
 		}
 	}
 
