@@ -362,8 +362,7 @@ public class cEliteDungeonLobby : cUIHeroManagementBaseByScene {
     private int[] GetItemInfo()
     {
         // Always six zeros: no items are sent with the start request.
-        int[] item = new int[6];
-        return item;
+        return new int[6];
     }
 
     private void ResultFriendRecommendList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
