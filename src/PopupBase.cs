@@ -474,8 +474,8 @@ public class PopupBase : MonoBehaviour, ICreateListener
 	void SetPopupSound()
 	{
 		// Sound data is looked up by prefab name, so the instance's "(Clone)" suffix is stripped.
-		string str = name.Replace("(Clone)", string.Empty);
-		DataFormPopupSound data =  GameData.Instance.mPopupSound.Get(str);
+		string prefab_name = name.Replace("(Clone)", string.Empty);
+		DataFormPopupSound data =  GameData.Instance.mPopupSound.Get(prefab_name);
 		if (data == null)
 			return;
 		// Zero means no sound for that slot.
