@@ -173,7 +173,7 @@ public class cGuildPopup : PopupBase
         }
 
         // Lock 69 gets its own notice popup instead of being ignored silently.
-        if (cLockMenuManager.Instance.IsLock(69))
+        if (cLockMenuManager.Instance.IsLock(cLockMenuManager.ELockMenu.MENU_GuildBattleAttack))
         {
             Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_GUILD_BATTLE_PLAYING_WEEKDAY"));
             return;
