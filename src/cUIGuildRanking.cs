@@ -107,8 +107,8 @@ public class cUIGuildRanking : PopupBase
 		// Rewards are keyed by reward_info_no in one shared pair of dictionaries for both groups.
 		// A duplicate number within or across groups 100 and 101 makes Add throw, so the tier
 		// lookups by 80001–80004 and 80101–80104 need every one of those ids present in the table.
-		this.GuildRewardInfo = GameData.Instance.mRankingRewardInfo.ToListWithGroupNo(100);
-		this.MemberRewardInfo = GameData.Instance.mRankingRewardInfo.ToListWithGroupNo(101);
+		this.GuildRewardInfo = GameData.Instance.mRankingRewardInfo.ToListWithGroupNo(GuildReward_group_no);
+		this.MemberRewardInfo = GameData.Instance.mRankingRewardInfo.ToListWithGroupNo(MemberReward_group_no);
 		for (int i = 0; i < this.GuildRewardInfo.Count; i++)
 		{
 			this.RewardStartRank.Add(this.GuildRewardInfo[i].reward_info_no, this.GuildRewardInfo[i].target_start_ranking);
@@ -124,8 +124,8 @@ public class cUIGuildRanking : PopupBase
 	private void OnEnable()
 	{
 		// The top bar is built each time the popup is enabled, and its scale is reset to one.
-		GameObject gameObject = Util.makeTopAdd(this.mTopInfoObject, MoneyCostType.HONOR, true, true, MoneyCostType.AP);
-		gameObject.transform.localScale = Vector3.one;
+		GameObject topBar = Util.makeTopAdd(this.mTopInfoObject, MoneyCostType.HONOR, true, true, MoneyCostType.AP);
+		topBar.transform.localScale = Vector3.one;
 	}
 
 	private void Update()
@@ -301,14 +301,14 @@ public class cUIGuildRanking : PopupBase
 		else
 		{
 			// These stay 0 when there is no past entry, so the labels then show "0".
-			int num = 0;
-			int num2 = 0;
+			int pastRank = 0;
+			int pastRankPoint = 0;
 			if (this.mState == cUIGuildRanking.eSTATE.Guild)
 			{
 				this.mGuildLabel.text = DataString.Get("UI_LABEL_FILTER_GUILD", new object[0]);
 				this.mLastWeekMyLabel.text = DataString.Get("UI_TEXT_RAID_RANKING_MYGUILD_INFO", new object[0]);
-				num = GlobalData.Instance.GuildDataInfo.GuildRankingManager.m_PastMyGuildRank;
-				num2 = GlobalData.Instance.GuildDataInfo.GuildRankingManager.m_PastMyGuildRankPoint;
+				pastRank = GlobalData.Instance.GuildDataInfo.GuildRankingManager.m_PastMyGuildRank;
+				pastRankPoint = GlobalData.Instance.GuildDataInfo.GuildRankingManager.m_PastMyGuildRankPoint;
 			}
 			else
 			{
@@ -318,14 +318,14 @@ public class cUIGuildRanking : PopupBase
 				cGuildRankingData myPastRankInGuildData = GlobalData.Instance.GuildDataInfo.GuildRankingManager.GetMyPastRankInGuildData();
 				if (myPastRankInGuildData != null)
 				{
-					num = myPastRankInGuildData.rank;
-					num2 = myPastRankInGuildData.rank_point;
+					pastRank = myPastRankInGuildData.rank;
+					pastRankPoint = myPastRankInGuildData.rank_point;
 				}
 			}
 			this.mLastRankOther.gameObject.SetActive(false);
 			this.mLastRankTwenty.gameObject.SetActive(true);
-			this.mLastRankTwenty.text = num.ToString();
-			this.mRankScore.text = num2.ToString();
+			this.mLastRankTwenty.text = pastRank.ToString();
+			this.mRankScore.text = pastRankPoint.ToString();
 		}
 	}
 
@@ -367,19 +367,19 @@ public class cUIGuildRanking : PopupBase
 				// For example, with S covering 1–3 and A covering 4–10, rank 7 gets the second
 				// sprite. The C tier has no upper bound. A rank that matches none of the tests
 				// leaves the icon visible with whatever sprite it had before.
-				if (this.RewardStartRank[80001] <= rank && rank <= this.RewardEndRank[80001])
+				if (this.RewardStartRank[Guild_S] <= rank && rank <= this.RewardEndRank[Guild_S])
 				{
 					this.RankingReward.MyRankIcon.spriteName = "icon_guild_ranking_00";
 				}
-				else if (this.RewardStartRank[80002] <= rank && rank <= this.RewardEndRank[80002])
+				else if (this.RewardStartRank[Guild_A] <= rank && rank <= this.RewardEndRank[Guild_A])
 				{
 					this.RankingReward.MyRankIcon.spriteName = "icon_guild_ranking_01";
 				}
-				else if (this.RewardStartRank[80003] <= rank && rank <= this.RewardEndRank[80003])
+				else if (this.RewardStartRank[Guild_B] <= rank && rank <= this.RewardEndRank[Guild_B])
 				{
 					this.RankingReward.MyRankIcon.spriteName = "icon_guild_ranking_02";
 				}
-				else if (this.RewardStartRank[80004] <= rank)
+				else if (this.RewardStartRank[Guild_C] <= rank)
 				{
 					this.RankingReward.MyRankIcon.spriteName = "icon_guild_ranking_03";
 				}
@@ -394,11 +394,11 @@ public class cUIGuildRanking : PopupBase
 			}
 			else
 			{
-				int rank2 = GlobalData.Instance.GuildDataInfo.GuildRankingManager.m_CurrentRivalGuildRank.rank;
+				int rivalRank = GlobalData.Instance.GuildDataInfo.GuildRankingManager.m_CurrentRivalGuildRank.rank;
 				this.RankingReward.RivalRanking.text = DataString.Get("UI_TEXT_RANK", new object[]
 				{
 					"<>RANK<>",
-					rank2
+					rivalRank
 				});
 				this.RankingReward.RivalLevel.text = LocalDefine.GetConcatString(new object[]
 				{
@@ -443,19 +443,19 @@ public class cUIGuildRanking : PopupBase
 				this.RankingReward.MyRankIcon.gameObject.SetActive(true);
 				// This uses the same first-match tier rule as the guild branch, but with the
 				// member reward ids. The C tier again accepts any rank at or above its start.
-				if (this.RewardStartRank[80101] <= myCurrentRankInGuildData.rank && myCurrentRankInGuildData.rank <= this.RewardEndRank[80101])
+				if (this.RewardStartRank[Member_S] <= myCurrentRankInGuildData.rank && myCurrentRankInGuildData.rank <= this.RewardEndRank[Member_S])
 				{
 					this.RankingReward.MyRankIcon.spriteName = "icon_guild_ranking_00";
 				}
-				else if (this.RewardStartRank[80102] <= myCurrentRankInGuildData.rank && myCurrentRankInGuildData.rank <= this.RewardEndRank[80102])
+				else if (this.RewardStartRank[Member_A] <= myCurrentRankInGuildData.rank && myCurrentRankInGuildData.rank <= this.RewardEndRank[Member_A])
 				{
 					this.RankingReward.MyRankIcon.spriteName = "icon_guild_ranking_01";
 				}
-				else if (this.RewardStartRank[80103] <= myCurrentRankInGuildData.rank && myCurrentRankInGuildData.rank <= this.RewardEndRank[80103])
+				else if (this.RewardStartRank[Member_B] <= myCurrentRankInGuildData.rank && myCurrentRankInGuildData.rank <= this.RewardEndRank[Member_B])
 				{
 					this.RankingReward.MyRankIcon.spriteName = "icon_guild_ranking_02";
 				}
-				else if (this.RewardStartRank[80104] <= myCurrentRankInGuildData.rank)
+				else if (this.RewardStartRank[Member_C] <= myCurrentRankInGuildData.rank)
 				{
 					this.RankingReward.MyRankIcon.spriteName = "icon_guild_ranking_03";
 				}
@@ -511,12 +511,12 @@ public class cUIGuildRanking : PopupBase
 			}
 			for (int i = 0; i < this.GuildRewardInfo.Count; i++)
 			{
-				GameObject gameObject = NGUITools.AddChild(this.mRewardGrid.gameObject, this.mRewardObj);
-				cUIGuildRewardItemInfo component = gameObject.GetComponent<cUIGuildRewardItemInfo>();
+				GameObject rewardRow = NGUITools.AddChild(this.mRewardGrid.gameObject, this.mRewardObj);
+				cUIGuildRewardItemInfo rewardItem = rewardRow.GetComponent<cUIGuildRewardItemInfo>();
 				// The index is passed along with the row's data, so row order follows the order of
 				// the reward table.
-				component.SetData(this.GuildRewardInfo[i], i);
-				this.mRewardList.Add(component.gameObject);
+				rewardItem.SetData(this.GuildRewardInfo[i], i);
+				this.mRewardList.Add(rewardItem.gameObject);
 			}
 		}
 		else
@@ -527,10 +527,10 @@ public class cUIGuildRanking : PopupBase
 			}
 			for (int i = 0; i < this.MemberRewardInfo.Count; i++)
 			{
-				GameObject gameObject2 = NGUITools.AddChild(this.mRewardGrid.gameObject, this.mRewardObj);
-				cUIGuildRewardItemInfo component2 = gameObject2.GetComponent<cUIGuildRewardItemInfo>();
-				component2.SetData(this.MemberRewardInfo[i], i);
-				this.mRewardList.Add(component2.gameObject);
+				GameObject rewardRow = NGUITools.AddChild(this.mRewardGrid.gameObject, this.mRewardObj);
+				cUIGuildRewardItemInfo rewardItem = rewardRow.GetComponent<cUIGuildRewardItemInfo>();
+				rewardItem.SetData(this.MemberRewardInfo[i], i);
+				this.mRewardList.Add(rewardItem.gameObject);
 			}
 		}
 		this.mRewardGrid.Reposition();
@@ -662,8 +662,8 @@ public class cUIGuildRanking : PopupBase
 				// passed.
 				_data.master_nick_name = string.Empty;
 				_data.score = mThisWeek[index].rank_point;
-				cUIGuildBattleGuildRankListItem component = item.Target.GetComponent<cUIGuildBattleGuildRankListItem>();
-				component.SetData(_data);
+				cUIGuildBattleGuildRankListItem guildRow = item.Target.GetComponent<cUIGuildBattleGuildRankListItem>();
+				guildRow.SetData(_data);
 			});
 			// The view returns to the top each time it is rebuilt.
 			this.mThisWeek_Guild_ScrollView.ScrollRatio = 0f;
@@ -692,8 +692,8 @@ public class cUIGuildRanking : PopupBase
 				_data.guild_icon = mLastWeek[index].icon;
 				_data.master_nick_name = string.Empty;
 				_data.score = mLastWeek[index].rank_point;
-				cUIGuildBattleGuildRankListItem component = item.Target.GetComponent<cUIGuildBattleGuildRankListItem>();
-				component.SetData(_data);
+				cUIGuildBattleGuildRankListItem guildRow = item.Target.GetComponent<cUIGuildBattleGuildRankListItem>();
+				guildRow.SetData(_data);
 			});
 			this.mLastWeek_Guild_ScrollView.ScrollRatio = 0f;
 			this.mLastWeek_Guild_ScrollView.ResetPosition();
@@ -709,17 +709,17 @@ public class cUIGuildRanking : PopupBase
 			this.mThisWeek_Member_ScrollView.RemoveAll();
 			this.mThisWeek_Member_ScrollView.Init(mThisWeek.Count, delegate(UIListItem item, int index)
 			{
-				cBattleRankInfo cBattleRankInfo = new cBattleRankInfo();
-				cBattleRankInfo.rank = mThisWeek[index].rank;
-				cBattleRankInfo.user_no = mThisWeek[index].check_no;
-				cBattleRankInfo.nickname = mThisWeek[index].name;
-				cBattleRankInfo.level = mThisWeek[index].level;
-				cBattleRankInfo.score = mThisWeek[index].rank_point;
+				cBattleRankInfo rankInfo = new cBattleRankInfo();
+				rankInfo.rank = mThisWeek[index].rank;
+				rankInfo.user_no = mThisWeek[index].check_no;
+				rankInfo.nickname = mThisWeek[index].name;
+				rankInfo.level = mThisWeek[index].level;
+				rankInfo.score = mThisWeek[index].rank_point;
 				// Leader unit and costume ids are copied so the row can draw the member's leader.
-				cBattleRankInfo.leader_mercenary_info_no = mThisWeek[index].leader_info;
-				cBattleRankInfo.leader_costume_info_no = mThisWeek[index].leader_costume_info_no;
-				cUIGuildRaidUserRankListItem component = item.Target.GetComponent<cUIGuildRaidUserRankListItem>();
-				component.SetData(cBattleRankInfo);
+				rankInfo.leader_mercenary_info_no = mThisWeek[index].leader_info;
+				rankInfo.leader_costume_info_no = mThisWeek[index].leader_costume_info_no;
+				cUIGuildRaidUserRankListItem memberRow = item.Target.GetComponent<cUIGuildRaidUserRankListItem>();
+				memberRow.SetData(rankInfo);
 			});
 			this.mThisWeek_Member_ScrollView.ScrollRatio = 0f;
 			this.mThisWeek_Member_ScrollView.ResetPosition();
@@ -739,16 +739,16 @@ public class cUIGuildRanking : PopupBase
 			this.mLastWeek_Member_ScrollView.RemoveAll();
 			this.mLastWeek_Member_ScrollView.Init(mLastWeek.Count, delegate(UIListItem item, int index)
 			{
-				cBattleRankInfo cBattleRankInfo = new cBattleRankInfo();
-				cBattleRankInfo.rank = mLastWeek[index].rank;
-				cBattleRankInfo.user_no = mLastWeek[index].check_no;
-				cBattleRankInfo.nickname = mLastWeek[index].name;
-				cBattleRankInfo.level = mLastWeek[index].level;
-				cBattleRankInfo.score = mLastWeek[index].rank_point;
-				cBattleRankInfo.leader_mercenary_info_no = mLastWeek[index].leader_info;
-				cBattleRankInfo.leader_costume_info_no = mLastWeek[index].leader_costume_info_no;
-				cUIGuildRaidUserRankListItem component = item.Target.GetComponent<cUIGuildRaidUserRankListItem>();
-				component.SetData(cBattleRankInfo);
+				cBattleRankInfo rankInfo = new cBattleRankInfo();
+				rankInfo.rank = mLastWeek[index].rank;
+				rankInfo.user_no = mLastWeek[index].check_no;
+				rankInfo.nickname = mLastWeek[index].name;
+				rankInfo.level = mLastWeek[index].level;
+				rankInfo.score = mLastWeek[index].rank_point;
+				rankInfo.leader_mercenary_info_no = mLastWeek[index].leader_info;
+				rankInfo.leader_costume_info_no = mLastWeek[index].leader_costume_info_no;
+				cUIGuildRaidUserRankListItem memberRow = item.Target.GetComponent<cUIGuildRaidUserRankListItem>();
+				memberRow.SetData(rankInfo);
 			});
 			this.mLastWeek_Member_ScrollView.ScrollRatio = 0f;
 			this.mLastWeek_Member_ScrollView.ResetPosition();
