@@ -120,10 +120,10 @@ public class cUIInventoryItemTouchByMaterialStrengthenStone : PopupBase
 		LitJson.JsonData resultJson = res.ResultJson;
 		int no = Util.ParseInt(resultJson["material_item_no"]);
 		int cnt = Util.ParseInt(resultJson["material_item_cnt"]);
-		int num = Util.ParseInt(resultJson["target_type"]);
-		int no2 = Util.ParseInt(resultJson["target_no"]);
+		int target_type = Util.ParseInt(resultJson["target_type"]);
+		int target_no = Util.ParseInt(resultJson["target_no"]);
 		int info_no = Util.ParseInt(resultJson["target_info_no"]);
-		int cnt2 = Util.ParseInt(resultJson["target_cnt"]);
+		int target_cnt = Util.ParseInt(resultJson["target_cnt"]);
 		// Default extra additive values are overwritten only by the keys that are present in the
 		// response.
 		int[] extra_additive_info_no = (int[])cEquipInfo.INIT_EXTRA_ADDITIVE.Clone();
@@ -140,38 +140,38 @@ public class cUIInventoryItemTouchByMaterialStrengthenStone : PopupBase
 		// exist locally.
 		GlobalData.Instance.UserInfo.AddItem(itemByItemInfoNo.mItemNo, itemByItemInfoNo.mItemInfoNo, cnt);
 		// 2 is equipment, 3 is a hero, and any other value is an item reward.
-		switch (num)
+		switch (target_type)
 		{
-		case 2:
+		case Types.REWARD_TYPE_EQUIP:
 		{
 			DataFormEquip dataFormEquip = GameData.Instance.mEquip.Get(info_no);
 			if (dataFormEquip != null)
 			{
 				GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_RoulleteEquip");
-				GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-				cRoulleteEquip component = gameObject.GetComponent<cRoulleteEquip>();
-				cEquipInfo equipInfo = new cEquipInfo(no2, dataFormEquip, 0, 0, 0, cnt2, cEquipInfo.INIT_SOCKET_ITEMS, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, extra_additive_info_no, true);
+				GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+				cRoulleteEquip roulleteEquip = popupObject.GetComponent<cRoulleteEquip>();
+				cEquipInfo equipInfo = new cEquipInfo(target_no, dataFormEquip, 0, 0, 0, target_cnt, cEquipInfo.INIT_SOCKET_ITEMS, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, extra_additive_info_no, true);
 				GlobalData.Instance.UserInfo.AddEquip(equipInfo, true);
-				component.setDataFromProductEquip(equipInfo, false, 255f);
-				component.closedCallback = delegate
+				roulleteEquip.setDataFromProductEquip(equipInfo, false, 255f);
+				roulleteEquip.closedCallback = delegate
 				{
 				};
 			}
 			break;
 		}
-		case 3:
+		case Types.REWARD_TYPE_HERO:
 		{
 			DataFormHero dataFormHero = cDataUtil.GetDataFormHero(info_no);
 			if (dataFormHero != null)
 			{
-				GameObject popupPrefab2 = LocalDefine.GetPopupPrefab("Popup_RoulleteCharacter");
-				GameObject gameObject2 = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab2);
-				cRoulleteCharacter RoulletHero = gameObject2.GetComponent<cRoulleteCharacter>();
+				GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_RoulleteCharacter");
+				GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+				cRoulleteCharacter RoulletHero = popupObject.GetComponent<cRoulleteCharacter>();
 				RoulletHero.OnClickCallback = delegate
 				{
 					RoulletHero.ClosePopup();
 				};
-				GlobalData.Instance.UserInfo.AddNewHero(no2, info_no);
+				GlobalData.Instance.UserInfo.AddNewHero(target_no, info_no);
 				RoulletHero.setData(dataFormHero, true, 220f, 2);
 				RoulletHero.closedCallback = delegate
 				{
@@ -181,16 +181,16 @@ public class cUIInventoryItemTouchByMaterialStrengthenStone : PopupBase
 		}
 		default:
 		{
-			cItemInfo cItemInfo2 = new cItemInfo(no2, info_no, true);
-			cItemInfo2.mCount = cnt2;
+			cItemInfo itemInfo = new cItemInfo(target_no, info_no, true);
+			itemInfo.mCount = target_cnt;
 			// An item with no form is neither added nor shown, yet success is still reported.
-			if (cItemInfo2.mForm != null)
+			if (itemInfo.mForm != null)
 			{
-				GameObject popupPrefab3 = LocalDefine.GetPopupPrefab("Popup_Reward_Get");
-				GameObject gameObject3 = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab3);
-				cUIPopupRewardItem component2 = gameObject3.GetComponent<cUIPopupRewardItem>();
-				GlobalData.Instance.UserInfo.AddItem(cItemInfo2);
-				component2.setData(DataString.Get("UI_TEXT_GAIN_INFO"), cItemInfo2);
+				GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Reward_Get");
+				GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+				cUIPopupRewardItem rewardPopup = popupObject.GetComponent<cUIPopupRewardItem>();
+				GlobalData.Instance.UserInfo.AddItem(itemInfo);
+				rewardPopup.setData(DataString.Get("UI_TEXT_GAIN_INFO"), itemInfo);
 			}
 			break;
 		}
