@@ -180,7 +180,7 @@ public class cUIFriendRaidRewardDetailNew : PopupBase
 	private void SetBossLevelButtonCheck(int boss_level) 
 	{
 		var select_id = 0;
-		for(int i = 0; i < 3; ++i) {
+		for(int i = 0; i < MAX_REWARD_GROUP_COUNT; ++i) {
 			if(boss_level >= mBossBattleInfo.ranking_reward_boss_level[i]) {
 				select_id = i;
 			}
@@ -218,12 +218,12 @@ public class cUIFriendRaidRewardDetailNew : PopupBase
 		if(mBossBattleInfo == null) return;
 		
 		var select_id = 0;
-		for(int i = 0; i < 3; ++i) {
+		for(int i = 0; i < MAX_REWARD_GROUP_COUNT; ++i) {
 			if(boss_level >= mBossBattleInfo.ranking_reward_boss_level[i]) {
 				select_id = i;
 			}
 		}
-		for(int i = 0; i < 3; ++i) {
+		for(int i = 0; i < MAX_REWARD_GROUP_COUNT; ++i) {
 			Select[i].SetActive(i == select_id);
 		}
 	}
