@@ -131,7 +131,7 @@ public class cUIBattleCommandItem : MonoBehaviour
 	/// </summary>
 	public void UpdateCommandReserve(cCommandDataBase data)
 	{
-		if ((object)this.mData != (object)data)
+		if (this.mData != data)
 		{
 			this.ShowReservedEffect(false);
 			return;
@@ -144,7 +144,7 @@ public class cUIBattleCommandItem : MonoBehaviour
 
 	public void UpdateCommandCancel(cCommandDataBase data)
 	{
-		if ((object)this.mData != (object)data)
+		if (this.mData != data)
 			return;
 
 		this.ShowReservedEffect(false);
@@ -152,7 +152,7 @@ public class cUIBattleCommandItem : MonoBehaviour
 
 	public void UpdateCommandUse(cCommandDataBase data)
 	{
-		if ((object)this.mData != (object)data)
+		if (this.mData != data)
 			return;
 
 		this.ShowReservedEffect(false);
@@ -213,7 +213,7 @@ public class cUIBattleCommandItem : MonoBehaviour
 	/// </summary>
 	private void UpdatePossibleCount(int count)
 	{
-		this.PossibleCount.text = ((int)(count / 20)).ToString();
+		this.PossibleCount.text = (count / 20).ToString();
 	}
 
 	public void UpdateCommandCooltime(float value)

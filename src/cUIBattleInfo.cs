@@ -81,7 +81,7 @@ public class cUIBattleInfo : MonoBehaviour
 	{
 		for (int i = 0; i < max; i++)
 		{
-			this.WaveIcon[i].SetCurrentWave((int)current);
+			this.WaveIcon[i].SetCurrentWave(current);
 		}
 	}
 

@@ -1495,7 +1495,7 @@ public class cUIBattleMain : MonoBehaviour, IObserver
         {
             int mission_info_no = (int)sequenceJson["mission_info_no"];
             if(mission_info_no != -1)
-                MissionManager.Init(GameData.Instance.mMission.Get((int)mission_info_no));
+                MissionManager.Init(GameData.Instance.mMission.Get(mission_info_no));
         }
        
         LoadCenterText(ECenterTextKey.BattleStart, "BattleStart");

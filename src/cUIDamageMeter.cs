@@ -70,7 +70,7 @@ public class cUIDamageMeter : PopupBase
 			this.NoneParent.SetActive( false );
 			this.InfoParent.SetActive( true );
 
-			this.HeroIcon.mainTexture = (Texture)Util.getFaceTex( hero_info.hero_data, hero_info.CostumeInfo.costume_info_no );
+			this.HeroIcon.mainTexture = Util.getFaceTex( hero_info.hero_data, hero_info.CostumeInfo.costume_info_no );
 			this.Grade.spriteName = cHeroInfo.GetIconGrade( hero_info.hero_data.grade );
 			this.Grade.MakePixelPerfect();
 			this.Grade.transform.localScale = new Vector3( 0.8f, 0.8f, 0.0f );
@@ -149,7 +149,7 @@ public class cUIDamageMeter : PopupBase
 			this.NoneParent.SetActive( false );
 			this.InfoParent.SetActive( true );
 
-			this.HeroIcon.mainTexture = (Texture)Util.getFaceTex( hero_info.hero_data, hero_info.CostumeInfo.costume_info_no );
+			this.HeroIcon.mainTexture = Util.getFaceTex( hero_info.hero_data, hero_info.CostumeInfo.costume_info_no );
 			this.Grade.spriteName = cHeroInfo.GetIconGrade( hero_info.hero_data.grade );
 			this.Grade.MakePixelPerfect();
 			this.Grade.transform.localScale = new Vector3( 0.8f, 0.8f, 0.0f );
