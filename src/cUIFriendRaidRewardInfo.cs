@@ -156,7 +156,7 @@ public class cUIFriendRaidRewardInfo : PopupBase
 	/// </summary>
 	private void SetSize()
 	{
-		float total_width = Grid.cellWidth * (float)RankItems.Count;
+		float total_width = Grid.cellWidth * RankItems.Count;
 		BG.width = (int)(total_width + 20.0f);
 
 		var pos = CloseButton.transform.localPosition;

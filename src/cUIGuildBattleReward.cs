@@ -124,7 +124,7 @@ public class cUIGuildBattleReward : PopupBase
         int myScore = myGuildScore - startScores[scoreIndex];
         // The gauge is split into six equal segments, e.g. index 2 half way through gives 2/6 +
         // 0.5/6 = about 0.42.
-        float progress = Mathf.Clamp01(((float)scoreIndex / 6.0f) + (((float)myScore / (float)maxScore)) / 6.0f);
+        float progress = Mathf.Clamp01((scoreIndex / 6.0f) + (((float)myScore / (float)maxScore)) / 6.0f);
         GuildBattleScoreGage.value = progress;
 
         GuildBattleScore.text = Util.getValueWithCommaToString(guildBattleInfo.guild_score);
