@@ -711,7 +711,7 @@ public class cUIHeroDetailEquip : MonoBehaviour,IObserver {
 		int cost = 0;
 		for (int i = 0; i < mFireList.Count; i++)
 		{
-			cost += (int)mFireList[i].GetSellCost();
+			cost += mFireList[i].GetSellCost();
 		}
 		return cost;
 	}

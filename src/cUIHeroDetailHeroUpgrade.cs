@@ -1372,7 +1372,7 @@ public class cUIHeroDetailHeroUpgrade : cUIHeroDetailParent
 
         // muk starts at mu^0 and munk at (1-mu)^n. Each pass multiplies muk by mu and divides munk
         // by (1-mu), stepping both exponents by one.
-        muk = 1; munk = Mathf.Pow(1 - mu, (float)n);
+        muk = 1; munk = Mathf.Pow(1 - mu, n);
         for (k = 0; k <= n; k++)
         {
             nn = n; kn = k; nkn = n - k;

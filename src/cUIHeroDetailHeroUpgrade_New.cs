@@ -1404,7 +1404,7 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
         float       blend, muk, munk;
         Vector3     b       = new Vector3();
                     muk     = 1;
-                    munk    = Mathf.Pow(1 - mu, (float)n);
+                    munk    = Mathf.Pow(1 - mu, n);
 
         for (k = 0; k <= n; k++)
         {
@@ -1421,12 +1421,12 @@ public class cUIHeroDetailHeroUpgrade_New : cUIHeroDetailParent, IObserver
                 nn--;
                 if (kn > 1)
                 {
-                    blend   /= (float)kn;
+                    blend   /= kn;
                     kn--;
                 }
                 if (nkn > 1)
                 {
-                    blend   /= (float)nkn;
+                    blend   /= nkn;
                     nkn--;
                 }
             }

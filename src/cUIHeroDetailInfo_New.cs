@@ -558,7 +558,7 @@ public class cUIHeroDetailInfo_New : MonoBehaviour, IObserver {
 			mHeroLevelItem.text = mHeroLevel_ItemInfo.mForm.name;
 			mHeroLevelItem_Cnt.text = mHeroLevel_ItemInfo.mCount.ToString("#,##0");
 
-			mHeroLevel_Item_Cnt = (int)mHeroLevel_ItemInfo.mCount;
+			mHeroLevel_Item_Cnt = mHeroLevel_ItemInfo.mCount;
 		}
 		else
 		{
@@ -980,7 +980,7 @@ public class cUIHeroDetailInfo_New : MonoBehaviour, IObserver {
 		{
 			// Hero -999 has no server record, so the local values are applied straight away and no
 			// request is made.
-			this.Result( mHero.LevelInfo.Level, mHero.LevelInfo.Exp, -1, (int)mHeroLevel_ItemInfo.mCount );
+			this.Result( mHero.LevelInfo.Level, mHero.LevelInfo.Exp, -1, mHeroLevel_ItemInfo.mCount );
 		}
 		else 
 		{
@@ -1019,7 +1019,7 @@ public class cUIHeroDetailInfo_New : MonoBehaviour, IObserver {
 		int exp 				= mHero.LevelInfo.Exp;
 		int used_potion_item_cnt= -1;
 		// Each value falls back to the locally predicted one when the server reply omits the key.
-		int current_potion_item_cnt = (int)mHeroLevel_ItemInfo.mCount;
+		int current_potion_item_cnt = mHeroLevel_ItemInfo.mCount;
 		
 		if( ((IDictionary)jData).Contains( "level" ) ) 					level = Util.ParseInt(jData[ "level" ]);
 		if( ((IDictionary)jData).Contains( "exp" ) ) 						exp = Util.ParseInt(jData[ "exp" ]);
