@@ -722,7 +722,7 @@ public class cUIHeroManagement : PopupRootType
 	{
 		// Five hero slots default to -1 for empty, followed by a sixth value of 0; a slot is
 		// filled only by a Normal hero placed at that position.
-		int[] party_info = new int[]{ (int)-1, (int)-1, (int)-1, (int)-1, (int)-1, (int)0 };
+		int[] party_info = new int[]{ -1, -1, -1, -1, -1, 0 };
 
 		// The current placement group is loaded into cGlobalPlacement first; without this,
 		// GetLocations would return a previous group's layout.

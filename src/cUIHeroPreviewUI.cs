@@ -25,7 +25,7 @@ public class cUIHeroPreviewUI : cUIBattleMain {
 	private const int _dSKILL_TYPE_ACTIVE                   = 1;
 
 
-	public static int Type_PrePopup = (int)TYPE_EMPTY;
+	public static int Type_PrePopup = TYPE_EMPTY;
 
 	void Awake() {
 		if (SkillBox == null) return;

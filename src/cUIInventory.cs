@@ -94,7 +94,7 @@ public class cUIInventory : PopupBase, IObserver {
 
         // The inventory listens to its own notifier, so SetActiveTapType and SetChoiceType reach
         // UpdateSubject synchronously.
-        AddObserver((IObserver)this);
+        AddObserver(this);
     }
 
     void Start() {
