@@ -171,8 +171,8 @@ public class cUIColosseumRankListItem : cUIScrollListBase
 			friendInfo.SetGuildName(guild_name);
 			
 			LitJson.JsonData  heroList = LocalDefine.getSimpleHeroListWithJsonData(json);
-			int num = heroList.Count;
-			for(int i = 0; i < num; i++)
+			int heroCount = heroList.Count;
+			for(int i = 0; i < heroCount; i++)
 			{
 				cHeroInfo detailHero = LocalDefine.AddDetailHero(heroList[i], true);
 				if(detailHero == null)
@@ -243,8 +243,8 @@ public class cUIColosseumRankListItem : cUIScrollListBase
 			// from its "target" node.
 			LocalDefine.BattleStartData = json;
 			LitJson.JsonData  heroList = LocalDefine.getSimpleHeroListWithJsonData(json["target"]);
-			int num = heroList.Count;
-			for(int i = 0; i < num; i++)
+			int heroCount = heroList.Count;
+			for(int i = 0; i < heroCount; i++)
 			{
 				cHeroInfo detailHero = LocalDefine.AddDetailHero(heroList[i], true);
 				if(detailHero != null)

@@ -327,8 +327,8 @@ public class cUICostumeEnchantLayout : MonoBehaviour, IObserver
 					else {
 						// Remainder for the last slot, e.g. item_cnt 23 and slot_cnt 3 gives 23 -
 						// 20 = 3.
-						int num = enum_item_info.Value.item_cnt - (10 * (slot_cnt-1));
-						m_data = new cCostumeEnchantController.tMaterialData(enum_item_info.Value.item_no, enum_item_info.Value.item_info_no, enum_item_info.Value.item_grade, num);
+						int remain_cnt = enum_item_info.Value.item_cnt - (10 * (slot_cnt-1));
+						m_data = new cCostumeEnchantController.tMaterialData(enum_item_info.Value.item_no, enum_item_info.Value.item_info_no, enum_item_info.Value.item_grade, remain_cnt);
 					}
 					break;
 				case 2:
@@ -336,8 +336,8 @@ public class cUICostumeEnchantLayout : MonoBehaviour, IObserver
 						m_data = new cCostumeEnchantController.tMaterialData(enum_item_info.Value.item_no, enum_item_info.Value.item_info_no, enum_item_info.Value.item_grade, 5);
 					}
 					else {
-						int num = enum_item_info.Value.item_cnt - (5 * (slot_cnt-1));
-						m_data = new cCostumeEnchantController.tMaterialData(enum_item_info.Value.item_no, enum_item_info.Value.item_info_no, enum_item_info.Value.item_grade, num);
+						int remain_cnt = enum_item_info.Value.item_cnt - (5 * (slot_cnt-1));
+						m_data = new cCostumeEnchantController.tMaterialData(enum_item_info.Value.item_no, enum_item_info.Value.item_info_no, enum_item_info.Value.item_grade, remain_cnt);
 					}
 					break;
 				case 3:
@@ -345,8 +345,8 @@ public class cUICostumeEnchantLayout : MonoBehaviour, IObserver
 						m_data = new cCostumeEnchantController.tMaterialData(enum_item_info.Value.item_no, enum_item_info.Value.item_info_no, enum_item_info.Value.item_grade, 2);
 					}
 					else {
-						int num = enum_item_info.Value.item_cnt - (2 * (slot_cnt-1));
-						m_data = new cCostumeEnchantController.tMaterialData(enum_item_info.Value.item_no, enum_item_info.Value.item_info_no, enum_item_info.Value.item_grade, num);
+						int remain_cnt = enum_item_info.Value.item_cnt - (2 * (slot_cnt-1));
+						m_data = new cCostumeEnchantController.tMaterialData(enum_item_info.Value.item_no, enum_item_info.Value.item_info_no, enum_item_info.Value.item_grade, remain_cnt);
 					}
 					break;
 				default: // ³ª¸ÓÁö´Â 1°³ ½½·Ô¾¿ »ç¿ë
@@ -973,23 +973,23 @@ public class cUICostumeEnchantLayout : MonoBehaviour, IObserver
 		if (mCostumeEnchantParent != null)
 			mCostumeEnchantParent.IgnoreBackKey = true;
 		
-		for(int num=0; num<mItemMaterials.Length; num++)
+		for(int i=0; i<mItemMaterials.Length; i++)
 		{
-			if (mItemMaterials[num].ItemInfo == null)
+			if (mItemMaterials[i].ItemInfo == null)
 				continue;
 			
-			StartCoroutine(ActiveMaterialEffect(num));
+			StartCoroutine(ActiveMaterialEffect(i));
 			
-			material_no_list.Remove(mItemMaterials[num].ItemInfo.mItemNo);
-			mItemMaterials[num].SetData(null);
+			material_no_list.Remove(mItemMaterials[i].ItemInfo.mItemNo);
+			mItemMaterials[i].SetData(null);
 			
 			yield return new WaitForSeconds(0.25f);
 			
-			if (num+1 >= mItemMaterials.Length)
+			if (i+1 >= mItemMaterials.Length)
 				break;
 			
 			// 5¹øÂ° ¼¼·Î¿­ Ãâ·Â
-			if (mustNextMatPlay && num >= 5 && mItemMaterials[num+1].ItemInfo != null)
+			if (mustNextMatPlay && i >= 5 && mItemMaterials[i+1].ItemInfo != null)
 			{
 				yield return new WaitForSeconds(1f);
 				mustNextMatPlay = false;
