@@ -187,13 +187,13 @@ public class cUIGlobalRaidInfo : MonoBehaviour
 
 		switch (status)
 		{
-			case 0:
+			case cRaidBossListBase.BOSS_PREPARE:
 				text = string.Format("{0}", DataString.Get("UI_FRIEND_RAID_STATUS_REPAIR"));
 				mState = EState.Prepair;
 				RemainTime.color = STATUS_SUCCESS_TEXT_COLOR;
 				break;
 
-			case 1:
+			case cRaidBossListBase.BOSS_PROGRESS:
 				// A Hell raid has no time limit, so it shows the infinite text instead of a
 				// countdown.
 				if (GlobalData.Instance.RaidInfo.CurrentRaid.boss_appear_zone == (int)EBossAppearZone.Hellgate)
@@ -211,13 +211,13 @@ public class cUIGlobalRaidInfo : MonoBehaviour
 				mState = EState.Playing;
 				break;
 
-			case 7:
+			case cRaidBossListBase.BOSS_SUPPRESS_SUCCESS_NOT_REWARD:
 				text = string.Format("{0} {1}", DataString.Get("UI_FRIEND_RAID_STATUS_CLOSE"), DataString.Get("UI_FRIEND_RAID_STATUS_SUCCESS"));
 				mState = EState.Win;
 				RemainTime.color = STATUS_SUCCESS_TEXT_COLOR;
 				break;
 
-			case 9:
+			case cRaidBossListBase.BOSS_SUPPRESS_FAILED:
 				text = string.Format("{0} {1}", DataString.Get("UI_FRIEND_RAID_STATUS_CLOSE"), DataString.Get("UI_FRIEND_RAID_STATUS_FAILED"));
 				mState = EState.Failed;
 				RemainTime.color = STATUS_FAIL_TEXT_COLOR;

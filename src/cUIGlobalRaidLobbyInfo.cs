@@ -112,20 +112,20 @@ public class cUIGlobalRaidLobbyInfo : MonoBehaviour
 
 		switch (status)
 		{
-			case 0:
+			case cRaidBossListBase.BOSS_PREPARE:
 				text = string.Format("{0}", DataString.Get("UI_FRIEND_RAID_STATUS_REPAIR"));
 				mState = EState.Prepair;
 				RemainTime.color = STATUS_SUCCESS_TEXT_COLOR;
 				break;
 
-			case 1:
+			case cRaidBossListBase.BOSS_PROGRESS:
 				// When under 1 second remains, the shared raid status is changed to 9 (failed) and
 				// the failed text is returned right away. For example, end 100 at now 100 counts
 				// as failed.
 				if (end_dt - now_unix_time < 1)
 				{
-					GlobalData.Instance.RaidInfo.CurrentRaid.status = 9;
-					return GetStatusText(9, start_dt, end_dt);
+					GlobalData.Instance.RaidInfo.CurrentRaid.status = cRaidBossListBase.BOSS_SUPPRESS_FAILED;
+					return GetStatusText(cRaidBossListBase.BOSS_SUPPRESS_FAILED, start_dt, end_dt);
 				}
 
 				text = string.Concat(DataString.Get("UI_FRIEND_RAID_STATUS_REMAIN", "<>REMAIN<>", Util.GetRemainTime(end_dt - now_unix_time)), " ", DataString.Get("UI_TEXT_REMAIN_WORD"));
@@ -133,14 +133,14 @@ public class cUIGlobalRaidLobbyInfo : MonoBehaviour
 				mState = EState.Playing;
 				break;
 
-			case 7:
-			case 17:
+			case cRaidBossListBase.BOSS_SUPPRESS_SUCCESS_NOT_REWARD:
+			case cRaidBossListBase.BOSS_SUPRESS_SUCCESS_GET_REWARD:
 				text = string.Concat(DataString.Get("UI_FRIEND_RAID_STATUS_CLOSE"), " ", DataString.Get("UI_FRIEND_RAID_STATUS_SUCCESS"));
 				mState = EState.Win;
 				RemainTime.color = STATUS_SUCCESS_TEXT_COLOR;
 				break;
 
-			case 9:
+			case cRaidBossListBase.BOSS_SUPPRESS_FAILED:
 				text = string.Concat(DataString.Get("UI_FRIEND_RAID_STATUS_CLOSE"), " ", DataString.Get("UI_FRIEND_RAID_STATUS_FAILED"));
 				mState = EState.Failed;
 				RemainTime.color = STATUS_FAIL_TEXT_COLOR;
@@ -187,7 +187,7 @@ public class cUIGlobalRaidLobbyInfo : MonoBehaviour
 		script.SetTitle(String.Format(DataString.Get("UI_TEXT_REWARD_TITLE"), DataString.Get("UI_TEXT_BOSS_RAID")));
 
 		// Boss 900004 passes false for the hero-sprite flag, and every other boss passes true.
-		if (raid_info.boss_info_no == 900004)
+		if (raid_info.boss_info_no == cRaidInfo.NETHER_BOSS)
 		{
 			script.SetData(raid_info.boss_info_no, raid_info.boss_level, false);
 		}
