@@ -34,7 +34,7 @@ public class cUIGuildStruggleRankingRewardListItem : cUIScrollListBase
 
 		switch(reward_data.target_type)
 		{
-		case 1:
+		case Types.REWARD_TYPE_ITEM:
 			var item_form = GameData.Instance.mItems.Get(reward_data.target_info_no);
 			if (item_form != null) {
 				ItemParent.SetActive(true);
@@ -53,7 +53,7 @@ public class cUIGuildStruggleRankingRewardListItem : cUIScrollListBase
 				}
 			}
 			break;
-		case 2:
+		case Types.REWARD_TYPE_EQUIP:
 			cEquipInfo equip_info = new cEquipInfo(-1, GameData.Instance.mEquip.Get(reward_data.target_info_no), 0, 0, 0, 0, null, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, cEquipInfo.INIT_EXTRA_ADDITIVE, true);
 			if (equip_info != null) {
 				EquipParent.SetActive(true);
@@ -67,7 +67,7 @@ public class cUIGuildStruggleRankingRewardListItem : cUIScrollListBase
 				RewardName.text = equip_info.getUIName();
 			}
 			break;
-		case 3:
+		case Types.REWARD_TYPE_HERO:
 			cHeroInfo hero_info = new cHeroInfo(-1, GameData.Instance.mHeros.GetHero(reward_data.target_info_no));
 			if (hero_info != null) {
 				HeroParent.SetActive(true);
