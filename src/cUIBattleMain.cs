@@ -1210,7 +1210,7 @@ public class cUIBattleMain : MonoBehaviour, IObserver
         DataFormStage data = GlobalStageSetting.Instance().GetStage();
         if(data != null)
         {
-            if (data.stage_info_no == 10820)
+            if (data.stage_info_no == cNormalBCLoader.DARK_DRAGON_STAGE)
             {
                 RaidBossInfo.gameObject.SetActive(true);
                 RaidBossInfo.InitWithNoramlDarkDragon();
@@ -1225,7 +1225,7 @@ public class cUIBattleMain : MonoBehaviour, IObserver
                 MissionButton.SetActive(false);
                 RewardGoldParent.SetActive(false);
             }
-            else if (data.stage_info_no == 11020)
+            else if (data.stage_info_no == cNormalBCLoader.RED_DRAGON_STAGE)
             {
                 RaidBossInfo.gameObject.SetActive(true);
                 RaidBossInfo.InitWithNoramlRedDragon();
@@ -1240,7 +1240,7 @@ public class cUIBattleMain : MonoBehaviour, IObserver
                 MissionButton.SetActive(false);
                 RewardGoldParent.SetActive(false);
             }           
-            else if (data.stage_info_no == 13018)
+            else if (data.stage_info_no == cNormalBCLoader.BLUE_DRAGON_STAGE)
             {
                 RaidBossInfo.gameObject.SetActive(true);
                 RaidBossInfo.InitWithNormalBlueDragon();

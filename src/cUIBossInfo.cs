@@ -76,7 +76,7 @@ public class cUIBossInfo : MonoBehaviour
 	public void InitWithNoramlDarkDragon()
 	{
 		string iconName = "cs_boss_face_";
-		int bossMonsterNo = 900021;
+		int bossMonsterNo = cNormalBCLoader.DARK_DRAGON_INFO_NO;
 
 		DataFormHero bossData = GameData.Instance.mHugeBoss.GetHero(bossMonsterNo);
 
@@ -90,7 +90,7 @@ public class cUIBossInfo : MonoBehaviour
 	public void InitWithNoramlRedDragon()
 	{
 		string iconName = "cs_boss_face_";
-		int bossMonsterNo = 900037;
+		int bossMonsterNo = cNormalBCLoader.RED_DRAGON_INFO_NO;
 
 		DataFormHero bossData = GameData.Instance.mHugeBoss.GetHero(bossMonsterNo);
 
@@ -104,7 +104,7 @@ public class cUIBossInfo : MonoBehaviour
 	public void InitWithNormalBlueDragon()
 	{
 		string iconName = "cs_boss_face_";
-		int bossMonsterNo = 900046;
+		int bossMonsterNo = cNormalBCLoader.BLUE_DRAGON_INFO_NO;
 		
 		DataFormHero bossData = GameData.Instance.mHugeBoss.GetHero(bossMonsterNo);
 		
@@ -245,7 +245,7 @@ public class cUIBossInfo : MonoBehaviour
 
     bool IsBossDragonStage(int stage_info_no)
     {
-        int[] dragons = new int[] { 10820, 11020, 13018 };
+        int[] dragons = new int[] { cNormalBCLoader.DARK_DRAGON_STAGE, cNormalBCLoader.RED_DRAGON_STAGE, cNormalBCLoader.BLUE_DRAGON_STAGE };
 
         for (int i = 0; i < dragons.Length; i++)
         {
