@@ -111,7 +111,7 @@ public class cUIBattleTypeChoice : PopupBase
     private void OnBossRaidButton()
     {
         // Notify type 13 is sent to the server so that flag is cleared before the raid list opens.
-        var notify_type = 13;
+        var notify_type = cLobby._dNOTIFY_OBJ_BOSS_RAID;
         
         ScreenLock.Instance.LockNetwork();
         // OnFinish runs after the queued request completes, success or not, so the screen always
