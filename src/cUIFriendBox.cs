@@ -162,10 +162,9 @@ public class cUIFriendBox : MonoBehaviour, IObserver
 
 			return;
 		}
-		var casted = param as cCommandCooltime;
 		// Fill is the remaining share of the cooldown, floored at 0; e.g. Last 12, elapsed 9,
 		// Cooltime 6 gives 0.5.
-		var fill_amount = Mathf.Max(0.0f, ((casted.Last - cBattleTimer.ElapseTime) / casted.Cooltime));
+		var fill_amount = Mathf.Max(0.0f, ((param.Last - cBattleTimer.ElapseTime) / param.Cooltime));
 		if (!this.GlobalCoolTime.gameObject.activeSelf) { this.GlobalCoolTime.gameObject.SetActive(true); }
 
 		this.GlobalCoolTime.fillAmount = fill_amount;
