@@ -45,14 +45,14 @@ public class cUIInventoryListItem : cUIScrollListBase
 		this.mItemInfo = item;
 		// The status code is ignored: -1 means hero piece without exchange info, -2 means plunder
 		// material without exchange info, 0 means done.
-		int num = this.UpdateUI();
+		this.UpdateUI();
 	}
 
 	private int UpdateUI()
 	{
 		this.Icon.spriteName = this.mItemInfo.mForm.icon;
 		this.Name.text = this.mItemInfo.mForm.name;
-		int num = 0;
+		int needCount = 0;
 		// The "new" badge is keyed by the item number, not the item info number.
 		this.NewIcon.SetActive(cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Item, new int[]
 		{
@@ -65,16 +65,16 @@ public class cUIInventoryListItem : cUIScrollListBase
 			cExchangeItemInfoList.cExchangeItemInfo exchangeInfoItem = GlobalData.Instance.mHeroPieceExchangeInfo.GetExchangeInfoItem(this.mItemInfo.mItemInfoNo);
 			// Without exchange info the required count shows as -1, and because any count is at
 			// least -1 the exchange badge turns on before the early return.
-			num = ((exchangeInfoItem == null) ? -1 : exchangeInfoItem.material_item_cnt);
+			needCount = ((exchangeInfoItem == null) ? -1 : exchangeInfoItem.material_item_cnt);
 			this.Count.text = LocalDefine.GetConcatString(new object[]
 			{
 				this.mItemInfo.mCount,
 				" / ",
-				num
+				needCount
 			});
 			if (this.PossibleExchange != null)
 			{
-				this.PossibleExchange.SetActive(this.mItemInfo.mCount >= num);
+				this.PossibleExchange.SetActive(this.mItemInfo.mCount >= needCount);
 			}
 			if (exchangeInfoItem != null)
 			{
@@ -95,8 +95,8 @@ public class cUIInventoryListItem : cUIScrollListBase
 			this.Grade.gameObject.SetActive(false);
 			if (this.mItemInfo.ItemType == cItemInfo.EItemType.PLUNDER)
 			{
-				cExchangeItemInfoList.cExchangeItemInfo exchangeInfoItem2 = GlobalData.Instance.mEvoPieceExchangeInfo.GetExchangeInfoItem(this.mItemInfo.mItemInfoNo);
-				if (exchangeInfoItem2 == null)
+				cExchangeItemInfoList.cExchangeItemInfo exchangeInfoItem = GlobalData.Instance.mEvoPieceExchangeInfo.GetExchangeInfoItem(this.mItemInfo.mItemInfoNo);
+				if (exchangeInfoItem == null)
 				{
 					// The count label is left unchanged when a plunder item has no exchange entry.
 					return -2;
@@ -105,7 +105,7 @@ public class cUIInventoryListItem : cUIScrollListBase
 				{
 					this.mItemInfo.mCount,
 					" / ",
-					exchangeInfoItem2.material_item_cnt
+					exchangeInfoItem.material_item_cnt
 				});
 			}
 			else if (this.mItemInfo.ItemType == cItemInfo.EItemType.SIEGE_MATERIAL)
@@ -147,10 +147,10 @@ public class cUIInventoryListItem : cUIScrollListBase
 		{
 		// Target type 1 has no grade; types 2 and 3 show the grade of the equipment or hero, and
 		// other types leave the grade as it was.
-		case 1:
+		case Types.REWARD_TYPE_ITEM:
 			this.Grade.gameObject.SetActive(false);
 			break;
-		case 2:
+		case Types.REWARD_TYPE_EQUIP:
 		{
 			DataFormEquip dataFormEquip = GameData.Instance.mEquip.Get(target_info_no);
 			this.Grade.gameObject.SetActive(true);
@@ -158,7 +158,7 @@ public class cUIInventoryListItem : cUIScrollListBase
 			this.Grade.MakePixelPerfect();
 			break;
 		}
-		case 3:
+		case Types.REWARD_TYPE_HERO:
 		{
 			DataFormHero hero = GameData.Instance.mHeros.GetHero(target_info_no);
 			this.Grade.gameObject.SetActive(true);
