@@ -87,8 +87,8 @@ public class cUIJumpingReward : PopupBase
 		{
 			var json = res.ResultJson;
 			// The server returns the new claim state, stored so a second touch is refused.
-			int flag = (int) json["jumping_reward"];
-			cTutorialManager.Instance.SetJumpingRewardFlag((cTutorialManager.EReceiveReward) flag);
+			int receive_state = (int) json["jumping_reward"];
+			cTutorialManager.Instance.SetJumpingRewardFlag((cTutorialManager.EReceiveReward) receive_state);
 			cTutorialManager.Instance.JumpingRewardData.Build(json);
 			
 			next_step_callback(1);
@@ -121,7 +121,7 @@ public class cUIJumpingReward : PopupBase
 
 			// Type 2 is equipment and 3 is a hero; every other type is treated as a counted item.
 			// Entries with no matching data are skipped.
-			if (target_type == 2) // Equip
+			if (target_type == Types.REWARD_TYPE_EQUIP) // Equip
 			{
 				DataFormEquip equip = GameData.Instance.mEquip.Get(target_info_no);
 				if (equip != null)
@@ -131,7 +131,7 @@ public class cUIJumpingReward : PopupBase
 					GlobalData.Instance.UserInfo.AddEquip (param, true);
 				}
 			}
-			else if (target_type == 3) // Hero
+			else if (target_type == Types.REWARD_TYPE_HERO) // Hero
 			{
 				DataFormHero hero = cDataUtil.GetDataFormHero(target_info_no);
 				if (hero != null)
@@ -169,17 +169,17 @@ public class cUIJumpingReward : PopupBase
 	private IEnumerator RoutineShowGainPopup(int target_type, int target_no, int target_info_no, int target_cnt, int[] extra_additive_info_nos)
 	{
 		bool is_close = false;
-		if (target_type == 2) // Equip
+		if (target_type == Types.REWARD_TYPE_EQUIP) // Equip
 		{
 			DataFormEquip form_equip = GameData.Instance.mEquip.Get(target_info_no);
 			if (form_equip != null)
 			{
 				GameObject prefab = LocalDefine.GetPopupPrefab("Popup_RoulleteEquip");
-				var obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-				var equip_ui = obj.GetComponent<cRoulleteEquip>();
+				var popup_obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+				var equip_ui = popup_obj.GetComponent<cRoulleteEquip>();
 				var equip_info = new cEquipInfo(target_no, form_equip, 0, 0, 0, target_cnt, 
 					cEquipInfo.INIT_SOCKET_ITEMS, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, extra_additive_info_nos, true);
-				equip_ui.setData(equip_info, false, (float)255);
+				equip_ui.setData(equip_info, false, 255);
 				equip_ui.closedCallback = delegate()
 				{
 					is_close = true;
@@ -188,7 +188,7 @@ public class cUIJumpingReward : PopupBase
 			else
 				is_close = true;
 		}
-		else if (target_type == 3) // Hero
+		else if (target_type == Types.REWARD_TYPE_HERO) // Hero
 		{
 			DataFormHero hero = cDataUtil.GetDataFormHero(target_info_no);
 			if (hero != null)
@@ -211,13 +211,13 @@ public class cUIJumpingReward : PopupBase
 			if (item_info.mForm != null)
 			{
 				GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Reward_Get");
-				var obj = NGUITools.AddChild (UICamera.popupEventHandler.gameObject, prefab);
-				var ui = obj.GetComponent<cUIPopupRewardItem> ();
+				var popup_obj = NGUITools.AddChild (UICamera.popupEventHandler.gameObject, prefab);
+				var ui = popup_obj.GetComponent<cUIPopupRewardItem> ();
 				
 				ui.setData (DataString.Get ("UI_LABEL_GET_REWARD_TITLE"), item_info);
 				ui.closedCallback = delegate (){ is_close = true; };
 				
-				LocalDefine.WaitFrameDropWithTweenAutoTouchLock (obj, ui);
+				LocalDefine.WaitFrameDropWithTweenAutoTouchLock (popup_obj, ui);
 			}
 			else
 				is_close = true;
