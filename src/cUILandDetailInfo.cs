@@ -121,7 +121,7 @@ public class cUILandDetailInfo : MonoBehaviour
 			return;
 		
 		// Fill ratio of elapsed to total reward minutes.
-		RewardSlider.value = (float)mNewLandInfo.pastRewardMinutes / (float)mNewLandInfo.reward_minutes;
+		RewardSlider.value = (float)mNewLandInfo.pastRewardMinutes / mNewLandInfo.reward_minutes;
 
 		if (mNewLandInfo.pastRewardMinutes >= mNewLandInfo.reward_minutes)
 		{
