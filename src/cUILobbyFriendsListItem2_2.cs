@@ -83,7 +83,7 @@ public class cUILobbyFriendsListItem2_2 : cUILobbyFriendsListItemBase
 		int status_code = res.Status;		
 		switch( status_code )
 		{
-		case ( int )200:
+		case 200:
 			{
 				Popup.Show(DataString.Get("POPUP_INVITE_FIRNED"), DataString.Get("POPUP_SUCCESS_INVITE_FRIEND", new object[] { "<>WHO<>", mFriend.mNick }));
 

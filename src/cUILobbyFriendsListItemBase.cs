@@ -36,7 +36,7 @@ public class cUILobbyFriendsListItemBase : cUIScrollListBase
 		int status_code = res.Status;
 		switch( status_code )
 		{
-		case ( int )200:
+		case 200:
 			{
 				// 플레이  	
 				mFriend.clearHeros();
@@ -143,7 +143,7 @@ public class cUILobbyFriendsListItemBase : cUIScrollListBase
 
                     // The honor reward is added to the player's items under the returned item
                     // number.
-                    GlobalData.Instance.UserInfo.AddItem(honor_item_no, 10601, honor);
+                    GlobalData.Instance.UserInfo.AddItem(honor_item_no, MetaData.HONOR_ITEM_INFONO, honor);
 
                     // This in-memory flag is what makes IsSendHonorFriend refuse a second gift in
                     // this session.
