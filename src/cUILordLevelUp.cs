@@ -46,40 +46,40 @@ public class cUILordLevelUp : PopupBase
         level_after = this.mLevelBefore + 1;
         // Current max AP starts at 11 and rises by 2 for each level below 20 and by 1 above that.
         // For example, level_before 3 gives 11 + 2 + 2 = 15, before any VIP bonus.
-        int num = 11;
+        int curAP = 11;
         for (int i = 1; i < level_before; i++)
         {
-            num++;
+            curAP++;
             if (i < 20)
             {
-                num++;
+                curAP++;
             }
         }
         DataFormVipBonusInfo vipType = cVIPManager.Instance.GetVipType(cVIPManager.EType.APMax);
         if (vipType != null)
         {
             int bonus_cnt = vipType.bonus_cnt;
-            num += bonus_cnt;
+            curAP += bonus_cnt;
         }
         // The next level adds 2 more AP if it is under 20 and 1 otherwise, e.g. 15 becomes 17.
-        int num2 = num + ((level_after < 20) ? 2 : 1);
+        int maxAP = curAP + ((level_after < 20) ? 2 : 1);
         string unLockDesc = this.getUnLockDesc(level_after);
-        int num3 = level_after - level_before;
+        int levelGap = level_after - level_before;
         this.mLblTitleLevel.text = DataString.Get("UI_LABEL_LORD_LEVEL_UP_TITLE", new object[]
         {
             "<>LEVEL<>",
             level_after
         });
-        if (num3 > 0)
+        if (levelGap > 0)
         {
-            this.mLblTalent.text = "+" + num3;
+            this.mLblTalent.text = "+" + levelGap;
         }
         else
         {
             this.mLblTalent.text = string.Empty;
         }
-        this.mLblCurAP.text = num.ToString();
-        this.mLblMaxAP.text = num2.ToString();
+        this.mLblCurAP.text = curAP.ToString();
+        this.mLblMaxAP.text = maxAP.ToString();
         this.mLblUnLock.text = unLockDesc;
         base.GetComponent<Animation>().Play("popup_king_levelup");
         // The level event is tracked once for each step shown.
@@ -88,7 +88,7 @@ public class cUILordLevelUp : PopupBase
 
     private string getUnLockDesc(int lord_level)
     {
-        string text = string.Empty;
+        string descText = string.Empty;
         // Joins the unlock descriptions for that level with ", ". If the level has no
         // descriptions, the text is empty.
         List<string> desc = GameData.Instance.mLockMenuInfo.GetDesc(lord_level);
@@ -96,11 +96,11 @@ public class cUILordLevelUp : PopupBase
         {
             if (i > 0)
             {
-                text += ", ";
+                descText += ", ";
             }
-            text += desc[i];
+            descText += desc[i];
         }
-        return text;
+        return descText;
     }
 
     /// <summary>
