@@ -103,7 +103,7 @@ public class cUIMessage : cPopupBaseListener
 	#endregion
 	void SetDefaultTab()
 	{
-		SetTab(0);
+		SetTab(_dALL);
 	}
 
 	public void setData(JsonData data)
@@ -132,7 +132,7 @@ public class cUIMessage : cPopupBaseListener
 				{
 					makeList();
 					initScrollViewAll();
-					setScrollList(0);
+					setScrollList(_dALL);
 					mIsLateUpdateCalled = true;
 				}
 			};
@@ -142,14 +142,14 @@ public class cUIMessage : cPopupBaseListener
 
 		makeList();
 		initScrollViewAll();
-		setScrollList(0);
+		setScrollList(_dALL);
 
 		mIsLateUpdateCalled = true;
 	}
 
 	void ResultSetNotify(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
-		int status = (int)res.Status;
+		int status = res.Status;
 		switch (status)
 		{
 			case 200:
@@ -289,27 +289,27 @@ public class cUIMessage : cPopupBaseListener
 
 	void doAll()
 	{
-		setScrollList(0);
+		setScrollList(_dALL);
 	}
 
 	void doHonor()
 	{
-		setScrollList(1);
+		setScrollList(_dHONOR);
 	}
 
 	void doItem()
 	{
-		setScrollList(2);
+		setScrollList(_dGIFT);
 	}
 
 	void doStar()
 	{
-		setScrollList(3);
+		setScrollList(_dAP);
 	}
 
 	void doMessage()
 	{
-		setScrollList(4);
+		setScrollList(_dMESSAGE);
 	}
 
 	/// <summary>
@@ -395,7 +395,7 @@ public class cUIMessage : cPopupBaseListener
 
 		int[] types = { 1, 2, 3, 4 };
 
-		mReceiveMessageReceiveType = types[(int)mState];
+		mReceiveMessageReceiveType = types[mState];
 		ScreenLock.Instance.LockNetwork();
 		Protocol.OnFinish = delegate (bool is_success)
 		{
@@ -409,7 +409,7 @@ public class cUIMessage : cPopupBaseListener
 			{
 				// Status 401 means the server has nothing to give, so the list is reloaded to drop
 				// stale rows.
-				if (Protocol.GetResult(7010).Status == 401) //no_item 일경우
+				if (Protocol.GetResult(ServerCmd.GET_MESSAGE_ITEM).Status == 401) //no_item 일경우
 					RefreshUI();
 			}
 		};
@@ -461,14 +461,14 @@ public class cUIMessage : cPopupBaseListener
 				{
 					// Status 402 means the message no longer exists on the server, so the list is
 					// reloaded.
-					if (Protocol.GetResult(7020).Status == 402) //no_content 일경우
+					if (Protocol.GetResult(ServerCmd.DELETE_TEXT_MESSAGE).Status == 402) //no_content 일경우
 						RefreshUI();
 				}
 			};
 			Protocol.MessageDeleteWithTextMessage(mChooseMessageListItem.mMessageItem.message_no, new tNetworkReceiver(this, ResultRemoveMessage, cNetworkManager.ERetryType.ForceRetry));
 		}
 
-		else if (item.mMessageItem.target_type == 3) 
+		else if (item.mMessageItem.target_type == Types.REWARD_TYPE_HERO) 
 		{
 			// 영웅을 받을 경우
 			if (GlobalData.Instance.UserInfo.isHeroSlotFull)
@@ -481,7 +481,7 @@ public class cUIMessage : cPopupBaseListener
 			}
 		}
 
-		else if (item.mMessageItem.target_type == 2) 
+		else if (item.mMessageItem.target_type == Types.REWARD_TYPE_EQUIP) 
 		{
 			// 장비를 얻는 경우
 			if (GlobalData.Instance.UserInfo.isEquipSlotFull)
@@ -495,7 +495,7 @@ public class cUIMessage : cPopupBaseListener
 			}
 		}
 
-		else if (item.mMessageItem.target_type == 1) // 아이템을 얻을 경우
+		else if (item.mMessageItem.target_type == Types.REWARD_TYPE_ITEM) // 아이템을 얻을 경우
 		{
 			DataFormItem itemData = GameData.Instance.mItems.Get(item.mMessageItem.target_info_no);
 			if (itemData != null)
@@ -504,11 +504,11 @@ public class cUIMessage : cPopupBaseListener
 				{
 					// Gacha items are only stored here and not opened, so they fall through to the
 					// normal claim.
-					case 7: // 가차류는 바로 열지 않고 받기만
+					case (int)cItemInfo.EItemType.RANDOMBOX: // 가차류는 바로 열지 않고 받기만
 
 						break;
 					// Coin items can yield a hero or equipment, so both slot types must have room.
-					case 8: // 가차 코인류
+					case (int)cItemInfo.EItemType.BUNDLEBOX: // 가차 코인류
 						if (GlobalData.Instance.UserInfo.isHeroSlotFull)
 						{
 							Popup.Show(DataString.Get("POPUP_ALERT_HEROSLOT_MAX_TITLE"), DataString.Get("POPUP_ALERT_MESSAGE_HEROSLOT_MAX"), Popup.Type.YESNO).clickOk = () =>
@@ -529,7 +529,7 @@ public class cUIMessage : cPopupBaseListener
 						}
 						break;
 
-					case 18: // 영웅소환 코인류
+					case (int)cItemInfo.EItemType.MER_BOX: // 영웅소환 코인류
 						if (GlobalData.Instance.UserInfo.isHeroSlotFull)
 						{
 							Popup.Show(DataString.Get("POPUP_ALERT_HEROSLOT_MAX_TITLE"), DataString.Get("POPUP_ALERT_MESSAGE_HEROSLOT_MAX"), Popup.Type.YESNO).clickOk = () =>
@@ -540,7 +540,7 @@ public class cUIMessage : cPopupBaseListener
 						}
 
 						break;
-					case 32: // 보석 코인류
+					case (int)cItemInfo.EItemType.EQUIP_BOX: // 보석 코인류
 						if (GlobalData.Instance.UserInfo.isEquipSlotFull)
 						{
 							Popup.Show(DataString.Get("POPUP_ALERT_EQUIPSLOT_MAX_TITLE"), DataString.Get("POPUP_ALERT_MESSAGE_EQUIPSLOT_MAX")
@@ -557,8 +557,8 @@ public class cUIMessage : cPopupBaseListener
 					case (int)cItemInfo.EItemType.ITEM_DROP_BOOST:
 						// Receiving a boost applies it. If one of the same kind is still running,
 						// the player must confirm first.
-						MetaData.tBoostData.tItemBoostData itemData_ = GlobalData.Instance.BoostInfo.GetItemBoostData(itemData.itemType);
-						if (itemData_ != null && itemData_.remain_boost_sec > 0)
+						MetaData.tBoostData.tItemBoostData boostData = GlobalData.Instance.BoostInfo.GetItemBoostData(itemData.itemType);
+						if (boostData != null && boostData.remain_boost_sec > 0)
 						{
 							string type = GetBoostTypeString(itemData.itemType);
 							Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_ALREADY_BOOST_USE_ASK", "<>TYPE<>", type, "<>DESC<>", itemData.desc), Popup.Type.OKCANCEL).clickOk = () => {
@@ -576,16 +576,16 @@ public class cUIMessage : cPopupBaseListener
 						// here.
 						return;
 
-					case 33:
+					case (int)cItemInfo.EItemType.CHOICE_COUPON:
 						// 선택 영웅 or 선택 장비 쿠폰
 						ShowChoiceCouponPopup(item, itemData);
 						return;
 
-					case 64:
+					case (int)cItemInfo.EItemType.OKSAE_POINT:
 						// 무한의 돌 수량 최대치 체크
 						int monarchy_ticket_cnt = 0;
-						if (GlobalData.Instance.UserInfo.GetItemByItemInfoNo(60005) != null)
-							monarchy_ticket_cnt = GlobalData.Instance.UserInfo.GetItemByItemInfoNo(60005).mCount;
+						if (GlobalData.Instance.UserInfo.GetItemByItemInfoNo(MetaData.OKSAE_POINT_INFO_NO) != null)
+							monarchy_ticket_cnt = GlobalData.Instance.UserInfo.GetItemByItemInfoNo(MetaData.OKSAE_POINT_INFO_NO).mCount;
 
 						if (monarchy_ticket_cnt >= 9999)
 						{
@@ -624,7 +624,7 @@ public class cUIMessage : cPopupBaseListener
 		// 가차셀렉트에서 1개만 있는 이유는 중복 아이템이 있을지도 모르는 가능성을 보이나 동일 아이템으로 선행해서 사용함.
 		switch (formList[0].reward_type)
 		{
-			case 2: // 장비
+			case Types.REWARD_TYPE_EQUIP: // 장비
 				if (GlobalData.Instance.UserInfo.isEquipSlotFull)
 				{
 					Popup.Show(DataString.Get("POPUP_ALERT_EQUIPSLOT_MAX_TITLE"), DataString.Get("POPUP_ALERT_MESSAGE_EQUIPSLOT_MAX"), Popup.Type.YESNO).clickOk = () =>
@@ -647,7 +647,7 @@ public class cUIMessage : cPopupBaseListener
 						QueryReceiveChoiceCoupon(message_item, equip_info.form.mEquipInfoNo);
 				};
 				break;
-			case 3: // 영웅				
+			case Types.REWARD_TYPE_HERO: // 영웅				
 				if (GlobalData.Instance.UserInfo.isHeroSlotFull)
 				{
 					Popup.Show(DataString.Get("POPUP_ALERT_HEROSLOT_MAX_TITLE"), DataString.Get("POPUP_ALERT_MESSAGE_HEROSLOT_MAX"), Popup.Type.YESNO).clickOk = () =>
@@ -686,7 +686,7 @@ public class cUIMessage : cPopupBaseListener
 			}
 			else
 			{
-				if (Protocol.GetResult(7010).Status == 401) //no_item 일경우
+				if (Protocol.GetResult(ServerCmd.GET_MESSAGE_ITEM).Status == 401) //no_item 일경우
 					RefreshUI();
 			}
 		};
@@ -697,7 +697,7 @@ public class cUIMessage : cPopupBaseListener
 	#region ScrollItem 제거
 	void ResultRemoveMessage(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
-		int status = (int)res.Status;
+		int status = res.Status;
 		switch (status)
 		{
 			case 200:
@@ -759,7 +759,7 @@ public class cUIMessage : cPopupBaseListener
 			}
 			else
 			{
-				if (Protocol.GetResult(7010).Status == 401) //no_item 일경우
+				if (Protocol.GetResult(ServerCmd.GET_MESSAGE_ITEM).Status == 401) //no_item 일경우
 					RefreshUI();
 			}
 		};
@@ -784,7 +784,7 @@ public class cUIMessage : cPopupBaseListener
 		// This unlock also runs before OnFinish unlocks.
 		ScreenLock.Instance.UnLock();
 
-		int status = (int)res.Status;
+		int status = res.Status;
 		switch (status)
 		{
 			case 200:
@@ -832,10 +832,10 @@ public class cUIMessage : cPopupBaseListener
 						GlobalData.Instance.UserInfo.mAp = ap;
 
 					if (add_honor > 0)
-						GlobalData.Instance.UserInfo.AddItem(honor_item_no, 10601, honor);
+						GlobalData.Instance.UserInfo.AddItem(honor_item_no, MetaData.HONOR_ITEM_INFONO, honor);
 
 					if (add_hero_card > 0)
-						GlobalData.Instance.UserInfo.AddItem(hero_card_item_no, 60001, hero_card);
+						GlobalData.Instance.UserInfo.AddItem(hero_card_item_no, MetaData.HERO_CARD_ITEM_INFONO, hero_card);
 
 					if (add_yongok > 0)
 						GlobalData.Instance.UserInfo.mDragonOrb = yongok;
@@ -844,17 +844,17 @@ public class cUIMessage : cPopupBaseListener
 					{
 						// A single claim from a specific tab removes the same message object from
 						// that tab and from ALL, with no reload.
-						if (mChooseMessageListItem.mTab != 0)
+						if (mChooseMessageListItem.mTab != _dALL)
 						{
 							// 전체 탭이 아닐 경우 해당 아이디 탭과 전체 탭에서 삭제
 							mLists[mChooseMessageListItem.mTab].Remove(mChooseMessageListItem.mMessageItem);
-							mLists[0].Remove(mChooseMessageListItem.mMessageItem);
+							mLists[_dALL].Remove(mChooseMessageListItem.mMessageItem);
 
 							cNavNewContentManager.SetMessageCount(mChooseMessageListItem.mTab, mLists[mChooseMessageListItem.mTab].Count);
 							cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Message);
 
 							initScrollView(mChooseMessageListItem.mTab, false);
-							initScrollView(0, true);
+							initScrollView(_dALL, true);
 							updateNewContent();
 						}
 						else if (((IDictionary)data).Contains("message_list"))
@@ -989,7 +989,7 @@ public class cUIMessage : cPopupBaseListener
 
 	void ResultMessageList(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
-		int status = (int)res.Status;
+		int status = res.Status;
 		switch (status)
 		{
 			case 200:
