@@ -40,7 +40,7 @@ public class cUIMiniChat : cUIChatBase
 		// Fires once every two seconds. Setting the time to 0 forces the next frame to fire.
 		if (this.mLastUpdateTime < realtimeSinceStartup)
 		{
-			this.mLastUpdateTime = realtimeSinceStartup + (float)this._dMINICHAT_MESSAGE_SHOWTIME;
+			this.mLastUpdateTime = realtimeSinceStartup + this._dMINICHAT_MESSAGE_SHOWTIME;
 			this.ShowMiniChat();
 		}
 	}
@@ -135,17 +135,17 @@ public class cUIMiniChat : cUIChatBase
 			{
 				break;
 			}
-			cChattingLineInfoBase cChattingLineInfoBase = line_info[index];
-			int sequence = cChattingLineInfoBase.sequence;
+			cChattingLineInfoBase lineInfo = line_info[index];
+			int sequence = lineInfo.sequence;
 			if (sequence <= lastSequence)
 			{
 				break;
 			}
 			count++;
 			// Your own lines still advance the sequence but never appear in the ticker.
-			if (!cChattingLineInfoBase.is_my_chat)
+			if (!lineInfo.is_my_chat)
 			{
-				this.mMiniChatQueue.Enqueue(cChattingLineInfoBase);
+				this.mMiniChatQueue.Enqueue(lineInfo);
 			}
 			if (sequence > maxSequence)
 			{
@@ -162,37 +162,37 @@ public class cUIMiniChat : cUIChatBase
 
 	private string GetChatStringWithNormal(cChattingLineInfoBase line_info)
 	{
-		cChattingLineInfoNormal cChattingLineInfoNormal = line_info as cChattingLineInfoNormal;
+		cChattingLineInfoNormal normalLine = line_info as cChattingLineInfoNormal;
 		return LocalDefine.GetConcatString(new object[]
 		{
 			"<ff9900>",
-			cChattingLineInfoNormal.nickname,
+			normalLine.nickname,
 			"<->",
 			" : ",
 			"<00ffff>",
-			cChattingLineInfoNormal.msg,
+			normalLine.msg,
 			"<->"
 		});
 	}
 
 	private string GetChatStringWithGuild(cChattingLineInfoBase line_info)
 	{
-		cChattingLineInfoGuild cChattingLineInfoGuild = line_info as cChattingLineInfoGuild;
+		cChattingLineInfoGuild guildLine = line_info as cChattingLineInfoGuild;
 		return LocalDefine.GetConcatString(new object[]
 		{
 			"<8064a2>",
-			cChattingLineInfoGuild.nickname,
+			guildLine.nickname,
 			"<->",
 			" : ",
 			"<00ffff>",
-			cChattingLineInfoGuild.msg,
+			guildLine.msg,
 			"<->"
 		});
 	}
 
 	private string GetChatStringWithNotice(cChattingLineInfoBase line_info)
 	{
-		cChattingLineInfoNotice cChattingLineInfoNotice = line_info as cChattingLineInfoNotice;
+		cChattingLineInfoNotice noticeLine = line_info as cChattingLineInfoNotice;
 		return LocalDefine.GetConcatString(new object[]
 		{
 			"<ff0000>",
@@ -200,14 +200,14 @@ public class cUIMiniChat : cUIChatBase
 			"<->",
 			" : ",
 			"<ff0000>",
-			cChattingLineInfoNotice.msg,
+			noticeLine.msg,
 			"<->"
 		});
 	}
 
 	private string GetChatStringWithSystem(cChattingLineInfoBase line_info)
 	{
-		cChattingLineInfoSystem cChattingLineInfoSystem = line_info as cChattingLineInfoSystem;
+		cChattingLineInfoSystem systemLine = line_info as cChattingLineInfoSystem;
 		return LocalDefine.GetConcatString(new object[]
 		{
 			"<ff0000>",
@@ -215,16 +215,16 @@ public class cUIMiniChat : cUIChatBase
 			"<->",
 			" : ",
 			"<ff0000>",
-			cChattingLineInfoSystem.msg,
+			systemLine.msg,
 			"<->"
 		});
 	}
 
 	private string GetChatStringWithObtain(cChattingLineInfoBase line_info)
 	{
-		cChattingLineInfoObtain cChattingLineInfoObtain = line_info as cChattingLineInfoObtain;
-		cChattingLineInfoObtain.ObtainChatInfo obtaininfo = cChattingLineInfoObtain.obtaininfo;
-		string result = LocalDefine.GetConcatString(new object[]
+		cChattingLineInfoObtain obtainLine = line_info as cChattingLineInfoObtain;
+		cChattingLineInfoObtain.ObtainChatInfo obtaininfo = obtainLine.obtaininfo;
+		return LocalDefine.GetConcatString(new object[]
 		{
 			"<ff5050>",
 			obtaininfo.nickname,
@@ -245,6 +245,5 @@ public class cUIMiniChat : cUIChatBase
 			obtaininfo.desc3,
 			"<->"
 		});
-		return result;
 	}
 }
