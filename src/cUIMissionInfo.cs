@@ -145,7 +145,7 @@ public class cUIMissionInfo : MonoBehaviour
             ClearCount.text = LocalDefine.GetConcatString(mFieldClearCountReward.field_clear_cnt, "/", mFieldClearCountReward.field_clear_reward_cnt);
             // Reaches 1 exactly when the target is met, e.g. 3 clears of 5 gives 0.6; a target of
             // 0 yields infinity or NaN from float division.
-            ClearBar.value = (float)mFieldClearCountReward.field_clear_cnt / (float)mFieldClearCountReward.field_clear_reward_cnt;
+            ClearBar.value = (float)mFieldClearCountReward.field_clear_cnt / mFieldClearCountReward.field_clear_reward_cnt;
             // The "not yet" overlay stays visible while clears are below the target, matching the
             // condition that blocks claiming.
             DontGetReward.SetActive(mFieldClearCountReward.field_clear_cnt < mFieldClearCountReward.field_clear_reward_cnt);
