@@ -64,29 +64,28 @@ public class cUIMissionManager : MonoBehaviour, IObserver
         DataFormMission.EMissionType mission_type = (DataFormMission.EMissionType)mission_form.mission_type;
         // Missions[0] is mission type 2, Missions[1] is type 3, and so on. For example, type 5
         // maps to index 3.
-        int num = (int)mission_type - 2;
+        int missionIndex = (int)mission_type - 2;
         for (int i = 0; i < this.Missions.Length; i++)
         {
             // All panels except the chosen one are hidden, including all of them when the index is
             // negative.
-            if (num != i)
+            if (missionIndex != i)
             {
                 this.Missions[i].gameObject.SetActive(false);
             }
         }
         // Types below 2 have no panel, so mCurrentMission stays null and the manager is not
         // registered as an observer.
-        if (num < 0)
+        if (missionIndex < 0)
         {
             return;
         }
-        this.mCurrentMission = this.Missions[num];
+        this.mCurrentMission = this.Missions[missionIndex];
         this.mCurrentMission.gameObject.SetActive(true);
         this.mCurrentMission.Init(mission_form);
-        cBattleView viewInstance = cBattleView.ViewInstance;
         // Registration comes after the panel's Init, so no notification reaches a panel that has
         // not been set up.
-        viewInstance.BattleController.Core.AddObserver(this);
+        cBattleView.ViewInstance.BattleController.Core.AddObserver(this);
     }
 
     public void StageStart()
@@ -152,10 +151,10 @@ public class cUIMissionManager : MonoBehaviour, IObserver
     /// </summary>
     public void OnMissionButton()
     {
-        GameObject original = LocalDefine.GetPopupPrefab("Popup_Mission_info");
-        GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, original);
-        cUIMissionInfoPopup component = gameObject.GetComponent<cUIMissionInfoPopup>();
-        component.SetData(this.mMissionForm);
-        component.MakeDarkBG(0f);
+        GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Mission_info");
+        GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+        cUIMissionInfoPopup missionInfoPopup = popupObj.GetComponent<cUIMissionInfoPopup>();
+        missionInfoPopup.SetData(this.mMissionForm);
+        missionInfoPopup.MakeDarkBG(0f);
     }
 }
