@@ -49,12 +49,12 @@ public class cUIMissionProtectHero : cUIMissionBase
             effect.transform.localPosition = new Vector3(0, 0.1f, 0);
             effect.transform.localEulerAngles = Vector3.zero;
             effect.transform.localScale = Vector3.one;
-            GameObject effect2 = cEffectManager.InstantiateEffect("mission_protect", false);
-            effect2.transform.parent = actor.FreezeBottom.transform;
-            effect2.transform.localPosition = new Vector3(0, 1f, 0);
+            GameObject protectEffect = cEffectManager.InstantiateEffect("mission_protect", false);
+            protectEffect.transform.parent = actor.FreezeBottom.transform;
+            protectEffect.transform.localPosition = new Vector3(0, 1f, 0);
             cEffectManager.SetEffectScale(effect);
             NGUITools.SetLayer(effect, LayerMask.NameToLayer("Default"));
-            NGUITools.SetLayer(effect2, LayerMask.NameToLayer("Default"));
+            NGUITools.SetLayer(protectEffect, LayerMask.NameToLayer("Default"));
             // Holds the flow for 3 seconds so the markers can be seen before battle starts.
             yield return new WaitForSeconds(3f);
         }
@@ -77,6 +77,6 @@ public class cUIMissionProtectHero : cUIMissionBase
             return;
         }
 
-        HeroHPBar.value = (float)this.mHero.status.HP / (float)this.mHero.status.MAX_HP;
+        HeroHPBar.value = (float)this.mHero.status.HP / this.mHero.status.MAX_HP;
     }
 }

@@ -93,7 +93,7 @@ public class cUIMissionTargetKill : cUIMissionBase
             return;
         }
 
-        this.HeroHPBar.value = (float)this.mHero.status.HP / (float)this.mHero.status.MAX_HP;
+        this.HeroHPBar.value = (float)this.mHero.status.HP / this.mHero.status.MAX_HP;
     }
 
     public override void ShowStartEffect(cBattleControllerLoader.StageStartDelegate callback)
