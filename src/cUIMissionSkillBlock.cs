@@ -23,21 +23,21 @@ public class cUIMissionSkillBlock : cUIMissionBase
         this.mMissionForm = mission_form;
         // Starts as true and becomes false as soon as any user hero is found without a blocked
         // skill. An empty team leaves it true.
-        bool flag = true;
+        bool allSkillBlocked = true;
         cTeamInfo userTeam = viewInstance.BattleController.Core.UserTeam;
-        List<cHeroInfo> list = userTeam.GetHeroList();
-        for (int i = 0; i < list.Count; i++)
+        List<cHeroInfo> heroList = userTeam.GetHeroList();
+        for (int i = 0; i < heroList.Count; i++)
         {
-            if (!list[i].IsBlockSkill)
+            if (!heroList[i].IsBlockSkill)
             {
-                flag = false;
+                allSkillBlocked = false;
                 break;
             }
         }
         for (int j = 0; j < this.HideObjects.Length; j++)
         {
             // The HideObjects entries are shown unless every user hero has a blocked skill.
-            this.HideObjects[j].SetActive(!flag);
+            this.HideObjects[j].SetActive(!allSkillBlocked);
         }
     }
 
@@ -81,14 +81,14 @@ public class cUIMissionSkillBlock : cUIMissionBase
             view.BattleUI.UICommand.UpdateCommandBlock();
         UnityEngine.Object.Destroy(this.m_startEffect);
         cTeamInfo userTeam = view.BattleController.Core.UserTeam;
-        List<cHeroInfo> list = userTeam.GetHeroList();
+        List<cHeroInfo> heroList = userTeam.GetHeroList();
         // Heroes are marked as blocked only after the chain effect has finished.
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < heroList.Count; i++)
         {
-            if (list[i].IsBlockSkill)
+            if (heroList[i].IsBlockSkill)
             {
-                cUIHeroBox heroBox = view.BattleUI.HeroBoxManager.GetHeroBox(list[i]);
-                if (!(null == heroBox))
+                cUIHeroBox heroBox = view.BattleUI.HeroBoxManager.GetHeroBox(heroList[i]);
+                if (null != heroBox)
                 {
                     heroBox.BlockSkill(true);
                 }
