@@ -26,21 +26,21 @@ public class cUIMissionTimeAttack : cUIMissionBase
             return;
         }
         DataFormMissionType2 missionType = GameData.Instance.mMissionType2.Get<DataFormMissionType2>(this.mMissionForm.mission_type_info_no);
-        float num = missionType.time;
+        float timeLimit = missionType.time;
         // Remaining time is the limit minus elapsed time, with bonus time added back, and never
         // below 0.
-        float num2 = Mathf.Max(0f, num - (cBattleTimer.ElapseTime - cMissionManager.BonusTime));
-        int num3 = (int)num2;
+        float remainTime = Mathf.Max(0f, timeLimit - (cBattleTimer.ElapseTime - cMissionManager.BonusTime));
+        int remainSeconds = (int)remainTime;
         // For example, 75.46 seconds left gives 75 whole seconds and 46 hundredths, shown as 01c15
         // and 46.
-        int num4 = (int)((num2 - (float)num3) * 100f);
-        int num5 = num3 / 60;
-        int num6 = num3 - num5 * 60;
-        this.MainTime.number = num5.ToString("00") + "c" + num6.ToString("00");
-        this.Millisecond.number = num4.ToString("00");
+        int hundredths = (int)((remainTime - remainSeconds) * 100f);
+        int minutes = remainSeconds / 60;
+        int seconds = remainSeconds - minutes * 60;
+        this.MainTime.number = minutes.ToString("00") + "c" + seconds.ToString("00");
+        this.Millisecond.number = hundredths.ToString("00");
 
         // The warning effect starts once, when fewer than 10 whole seconds are left.
-        if (false == mIsShowTimeEffect && 10f > num3)
+        if (false == mIsShowTimeEffect && 10f > remainSeconds)
         {
             ShowTimeEffect();
         }
