@@ -324,7 +324,7 @@ public class cUIMissionRewardBoxNew : cUIScrollListBase {
     /// </summary>
     private void SetRewardMustShowGradeItem(DataFormItem form)
     {
-        if (form.itemType != 60)
+        if (form.itemType != (int)cItemInfo.EItemType.PIECE)
         {
             return;
         }
@@ -337,7 +337,7 @@ public class cUIMissionRewardBoxNew : cUIScrollListBase {
 
         switch(dataFormItemExchangeInfo.target_type)
         {
-            case 3:
+            case Types.REWARD_TYPE_HERO:
                 DataFormHero targetHeroData = GameData.Instance.mHeros.GetHero(dataFormItemExchangeInfo.target_info_no);
                 if (targetHeroData != null)
                 {
@@ -442,17 +442,17 @@ public class cUIMissionRewardBoxNew : cUIScrollListBase {
         // In clear tickets, type 3 means a hero. Other types leave the cell empty.
         switch (reward_info.targetType)
         {
-            case 1:
+            case Types.REWARD_TYPE_ITEM:
                 SetItem(reward_info.targetInfoNo, reward_info.targetCount);
                 RewardTypeBoxIndex = _dREWARD_TYPE_BOX_MISSION;
                 break;
 
-            case 2:
+            case Types.REWARD_TYPE_EQUIP:
                 SetEquip(reward_info.targetInfoNo);
                 RewardTypeBoxIndex = _dREWARD_TYPE_BOX_MISSION;
                 break;
 
-            case 3:
+            case Types.REWARD_TYPE_HERO:
                 SetHero(reward_info.targetInfoNo);
                 RewardTypeBoxIndex = _dREWARD_TYPE_BOX_CARD;
                 break;
@@ -491,7 +491,7 @@ public class cUIMissionRewardBoxNew : cUIScrollListBase {
             DataFormItem item_form = GameData.Instance.mItems.Get(real_reward.ItemInfoNo);
             // Item type 13 is shown in the gold layout, matching the count-up in
             // FlashHideComplete.
-            if (item_form.itemType == 13)
+            if (item_form.itemType == (int)cItemInfo.EItemType.GOLD)
             {
                 GoldIcon.gameObject.SetActive(true);
                 GoldAmount.gameObject.SetActive(true);
@@ -516,11 +516,11 @@ public class cUIMissionRewardBoxNew : cUIScrollListBase {
         {
             MetaData.cBattleRewardItem real_reward = mReward as MetaData.cBattleRewardItem;
             DataFormItem item_form = GameData.Instance.mItems.Get(real_reward.ItemInfoNo);
-            if (item_form.itemType == 13)
+            if (item_form.itemType == (int)cItemInfo.EItemType.GOLD)
             {
                 // Counts from the full amount down to 0 over 0.5 s. GoldAmountUpdate reports total
                 // minus value, so listeners see the gold rise from 0 to the total.
-                iTween.ValueTo(gameObject, iTween.Hash("from", (int)(item_form.item_amount * real_reward.AddCount),
+                iTween.ValueTo(gameObject, iTween.Hash("from", item_form.item_amount * real_reward.AddCount,
                                                     "to", 0,
                                                     "time", 0.5f,
                                                     "easetype", iTween.EaseType.linear,
@@ -536,14 +536,14 @@ public class cUIMissionRewardBoxNew : cUIScrollListBase {
     /// </summary>
     private void GoldAmountUpdate(float v)
     {
-        int num = (int)v;
+        int remainAmount = (int)v;
 
         if (GoldAmountUpdateCallback != null)
         {
             MetaData.cBattleRewardItem real_reward = mReward as MetaData.cBattleRewardItem;
             DataFormItem item_form = GameData.Instance.mItems.Get(real_reward.ItemInfoNo);
             // For example, a total of 500 with v = 200 reports 300 granted so far.
-            GoldAmountUpdateCallback(item_form.item_amount * real_reward.AddCount - num);
+            GoldAmountUpdateCallback(item_form.item_amount * real_reward.AddCount - remainAmount);
         }
     }
 
