@@ -384,7 +384,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 		if (cur_stage == null)
 			return false;
 
-		return cur_stage.type == 12;
+		return cur_stage.type == Types._dSTAGE_TYPE_GOLD_AND_EXP_DUNGEON;
 	}
 
 	private bool IsDailyDungeon()
@@ -393,7 +393,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 		if (cur_stage == null)
 			return false;
 
-		return cur_stage.type == 11;
+		return cur_stage.type == Types._dSTAGE_TYPE_DAILY;
 	}
 
 	private bool IsEliteDungeon()
@@ -739,12 +739,12 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 		this.mGold = mHuntGold;
 
 		// board game에서 받은 gold를 획득 한 골드로 표시
-		List<MetaData.cBattleReward> list = MetaData.GetBattleRewards();
-		for (int i = 0; i < list.Count; i++)
+		List<MetaData.cBattleReward> battleRewards = MetaData.GetBattleRewards();
+		for (int i = 0; i < battleRewards.Count; i++)
 		{
-			if (list[i] is MetaData.cBattleRewardItem)
+			if (battleRewards[i] is MetaData.cBattleRewardItem)
 			{
-				MetaData.cBattleRewardItem itemReward = list[i] as MetaData.cBattleRewardItem;
+				MetaData.cBattleRewardItem itemReward = battleRewards[i] as MetaData.cBattleRewardItem;
 				if (itemReward.IsGold)
 				{
 					DataFormItem item = GameData.Instance.mItems.Get(itemReward.ItemInfoNo);
@@ -1003,16 +1003,16 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 
 		// Battle rewards not yet obtained are skipped, so they get no box and are not counted
 		// toward centring.
-		List<MetaData.cBattleReward> list = MetaData.GetBattleRewards();
-		for (int i = 0; i < list.Count; i++)
+		List<MetaData.cBattleReward> battleRewards = MetaData.GetBattleRewards();
+		for (int i = 0; i < battleRewards.Count; i++)
 		{
-			if (list[i].IsObtain == false)
+			if (battleRewards[i].IsObtain == false)
 				continue;
 
 			cUIMissionRewardBoxNew ui = this.addRewardBox();
 			++cnt;
 			ui.name = cnt + "_reward";
-			ui.SetData(list[i]);
+			ui.SetData(battleRewards[i]);
 
 			ui.ShowTooltipCallback = delegate ()
 			{
@@ -1481,9 +1481,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 	private int[] GetItemInfo()
 	{
 		// Always six zero entries; no items are sent with a retry.
-		int[] itemInfoNoArrary = new int[6];
-
-		return itemInfoNoArrary;
+		return new int[6];
 	}
 
 	void OnGotoTownButton()
@@ -1600,7 +1598,7 @@ public class cUIMissionSuccessPopupNew : cGameResultPopupBase
 	private void SetExpBar( int current , int max , bool is_max_level = false )
 	{
 		// Ratio in 0..1 for the progress bar. Example: 30 of 120 gives 0.25, shown as "25%".
-		float exp_percentage = (float)current/(float)max;
+		float exp_percentage = (float)current/max;
 
 		this.ExpBar.value = exp_percentage ;
 
