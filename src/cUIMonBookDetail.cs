@@ -261,18 +261,18 @@ public class cUIMonBookDetail : PopupRootType
         GlobalData.Instance.CoreType = ECoreType.None;
 
         cHeroDetail.mHero = mHero;
-        cUIHeroPreviewUI.Type_PrePopup = 2;
+        cUIHeroPreviewUI.Type_PrePopup = cUIHeroPreviewUI.TYPE_HERO_MONBOOK;
         SceneChanger.LoadLevelPPL("HeroPreview");
     }
 
     void doHowToGet()
     {
         var popupPrefab = LocalDefine.GetPopupPrefab( "Popup_MonBookHeroGetInfo" );
-        var obj = NGUITools.AddChild( this.mUICamera.gameObject, popupPrefab );
-        NGUITools.SetLayer( obj, mMonBookHeroDetail.gameObject.layer );
-        var buyConformPopup = obj.GetComponent<cMonBookHeroGetInfoPopup>();
-        buyConformPopup.setDataWithHeroReferenceInfoNo(mHero.ReferenceheroInfoNo);
-        buyConformPopup.ShowDetailButton( false );
+        var popupObj = NGUITools.AddChild( this.mUICamera.gameObject, popupPrefab );
+        NGUITools.SetLayer( popupObj, mMonBookHeroDetail.gameObject.layer );
+        var getInfoPopup = popupObj.GetComponent<cMonBookHeroGetInfoPopup>();
+        getInfoPopup.setDataWithHeroReferenceInfoNo(mHero.ReferenceheroInfoNo);
+        getInfoPopup.ShowDetailButton( false );
     }
 
     void doEvolutionInfo()
@@ -289,8 +289,8 @@ public class cUIMonBookDetail : PopupRootType
         else
         {
             var popupPrefab = LocalDefine.GetPopupPrefab("Popup_MonBookHeroEvolution");
-            var obj = Object.Instantiate(popupPrefab) as GameObject;
-            var popup = obj.GetComponent<cUIMonBookHeroEvolution>();
+            var popupObj = Object.Instantiate(popupPrefab) as GameObject;
+            var popup = popupObj.GetComponent<cUIMonBookHeroEvolution>();
             popup.setData(mForm);
 
         }
