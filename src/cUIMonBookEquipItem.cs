@@ -53,12 +53,12 @@ public class cUIMonBookEquipItem : cUIScrollListBase
         {
             return;
         }
-        DataFormEquip p = mList[itemIdx];
+        DataFormEquip equipForm = mList[itemIdx];
 
         var popupPrefab = LocalDefine.GetPopupPrefab("Popup_MonBookEquipItemInfo");
-        var obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-        var popup = obj.GetComponent<cUIMonBookEquipItemPopup>();
-        popup.setData(p);
+        var popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+        var popup = popupObj.GetComponent<cUIMonBookEquipItemPopup>();
+        popup.setData(equipForm);
     }
 
     void Update()

@@ -16,35 +16,35 @@ public class cUIMonBookEquipItemButton : MonoBehaviour
 
     public UILabel SpecialType;
 
-    DataFormEquip mFormHero;
+    DataFormEquip mFormEquip;
 
-    public void setData(DataFormEquip dfh)
+    public void setData(DataFormEquip form)
     {
-        mFormHero = dfh;
-        if (dfh.mType == (int)cEquipInfo.EType.Weapon)
+        mFormEquip = form;
+        if (form.mType == (int)cEquipInfo.EType.Weapon)
         {
             // Armor and accessory use the same shield icon.
             mTypeIcon.spriteName = "vocabu_char_sword";
         }
-        else if (dfh.mType == (int)cEquipInfo.EType.Armor)
+        else if (form.mType == (int)cEquipInfo.EType.Armor)
         {
             mTypeIcon.spriteName = "vocabu_char_shield";
         }
-        else if (dfh.mType == (int)cEquipInfo.EType.Accessory)
+        else if (form.mType == (int)cEquipInfo.EType.Accessory)
         {
             mTypeIcon.spriteName = "vocabu_char_shield";
         }
 
-        mEquip.spriteName = dfh.mIcon.ToString();
-        mStar.spriteName = LocalDefine.GetConcatString("cs_vocabu_star_", dfh.mGrade);
+        mEquip.spriteName = form.mIcon.ToString();
+        mStar.spriteName = LocalDefine.GetConcatString("cs_vocabu_star_", form.mGrade);
         mStar.MakePixelPerfect();
 
         // The overlay is dimmed when the item is not owned in the collection book.
-        mAlpha.SetActive( dfh.isHave4MonBook == false );
+        mAlpha.SetActive( form.isHave4MonBook == false );
 
         if (SpecialType != null)
         {
-            SpecialType.text = LocalDefine.GetEquipSpecialTypeString(dfh.mSpecial);
+            SpecialType.text = LocalDefine.GetEquipSpecialTypeString(form.mSpecial);
         }
 
         UpdateNewIcon();
@@ -53,18 +53,18 @@ public class cUIMonBookEquipItemButton : MonoBehaviour
     void doSelectItem()
     {
         var prefab = LocalDefine.GetPopupPrefab("Popup_MonBookEquipItemInfo");
-        var obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-        var popup = obj.GetComponent<cUIMonBookEquipItemPopup>();
-        popup.setData(mFormHero);
+        var popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+        var popup = popupObj.GetComponent<cUIMonBookEquipItemPopup>();
+        popup.setData(mFormEquip);
 
         // Clears this item's "new" mark once its detail has been opened, then refreshes the badge.
-        cNavigationManager.Instance.ReleaseNewContent(cNavNewContentManager.EContent.Monbook, new int[] { 2, mFormHero.mEquipInfoNo });
+        cNavigationManager.Instance.ReleaseNewContent(cNavNewContentManager.EContent.Monbook, new int[] { 2, mFormEquip.mEquipInfoNo });
         UpdateNewIcon();
     }
 
     void UpdateNewIcon()
     {
-        mSprNew.gameObject.SetActive(cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Monbook, new int[3] { 2, 1, mFormHero.mEquipInfoNo }));
+        mSprNew.gameObject.SetActive(cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Monbook, new int[3] { 2, 1, mFormEquip.mEquipInfoNo }));
     }
 
 }

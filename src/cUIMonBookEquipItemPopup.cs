@@ -39,8 +39,8 @@ public class cUIMonBookEquipItemPopup : PopupBase
     void doHowToGet()
     {
         var popupPrefab = LocalDefine.GetPopupPrefab( "Popup_MonBookHeroGetInfo" );
-        var obj = NGUITools.AddChild( UICamera.popupEventHandler.gameObject, popupPrefab );
-        var popup = obj.GetComponent<cMonBookHeroGetInfoPopup>();
+        var popupObj = NGUITools.AddChild( UICamera.popupEventHandler.gameObject, popupPrefab );
+        var popup = popupObj.GetComponent<cMonBookHeroGetInfoPopup>();
         popup.setDataWithEquipInfoNo( mEquip.form.mEquipInfoNo );
         popup.ShowDetailButton( false );
     }
@@ -55,9 +55,9 @@ public class cUIMonBookEquipItemPopup : PopupBase
             Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_EVOLUTION_NONE_DATA"));
             return;
         }
-        var popupPrefab = LocalDefine.GetPopupPrefab("Popup_EquipEvolution") as GameObject;
-        var obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-        var popup = obj.GetComponent<cUIEquipEvolution>();
+        var popupPrefab = LocalDefine.GetPopupPrefab("Popup_EquipEvolution");
+        var popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+        var popup = popupObj.GetComponent<cUIEquipEvolution>();
         popup.SetData(mEquip.form.mEquipInfoNo);
     }
 }
