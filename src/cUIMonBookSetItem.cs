@@ -65,20 +65,20 @@ public class cUIMonBookSetItem : cUIScrollListBase {
 			// table.
 			if (this.mDataFormMonBook.heroInfoNos[i] > 0)
 			{
-				DataFormHero df = dataHero.GetHero (this.mDataFormMonBook.heroInfoNos [i]);
-				if (df != null) {
+				DataFormHero heroForm = dataHero.GetHero (this.mDataFormMonBook.heroInfoNos [i]);
+				if (heroForm != null) {
 					this.mGroupHeros.Add (dataHero.list [this.mDataFormMonBook.heroInfoNos [i]]);
 				}
 			}
 		}
-		DataFormComboSkill dfForm = null;
+		DataFormComboSkill comboSkillForm = null;
 		if (this.mDataFormMonBook.comboskill_info_no > 0)
 		{
-			dfForm = GameData.Instance.mComboSkill.Get(this.mDataFormMonBook.comboskill_info_no);
+			comboSkillForm = GameData.Instance.mComboSkill.Get(this.mDataFormMonBook.comboskill_info_no);
 		}
-		if (null != dfForm) {
-			this.mComboSkillName = dfForm.name;
-			this.mComboSkillDesc2 = dfForm.desc2;
+		if (null != comboSkillForm) {
+			this.mComboSkillName = comboSkillForm.name;
+			this.mComboSkillDesc2 = comboSkillForm.desc2;
 		} else {
 			this.mComboSkillName = string.Empty;
 			this.mComboSkillDesc2 = string.Empty;
@@ -190,7 +190,7 @@ public class cUIMonBookSetItem : cUIScrollListBase {
 
 	private void ResultMonBookReward(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
 	{
-		int status = (int) res.Status;
+		int status = res.Status;
 
 		// Global errors are passed straight on with 0. Other errors wait for the OK click before
 		// passing on.
