@@ -247,7 +247,7 @@ public class cUINewLandResultPopup : cGameResultPopupBase
     /// </summary>
     private void ExpChangeUpdateByReplay()
     {
-        float expValue = (float)cNewLandManager.Instance.NewLandMyInfo.level_up_point;
+        float expValue = cNewLandManager.Instance.NewLandMyInfo.level_up_point;
         DataHomeLandInfo hlInfo = GameData.Instance.mHomeLandInfo;        
         int gradeIndex = hlInfo.GetByLevelUpPoint( (int)expValue ).land_level;
         int nextExpValue = 1;
@@ -291,7 +291,7 @@ public class cUINewLandResultPopup : cGameResultPopupBase
     private void SetExpBar( float current, int max )
     {
         // Format "##0.##" prints at most two decimals, for example 0.5 becomes "50%".
-        float value = (float)current / (float)max; 
+        float value = (float)current / max; 
         HomeLandExpSlider.value = value;
         HomeLandExpPercent.text = ( value * 100.0f ).ToString( "##0.##" ) + "%";
     }
