@@ -243,7 +243,7 @@ public class cUIOccupyTargetInfo : PopupBase
             {
                 // nSearchRange is scaled by 0.01 to give kilometres, e.g. 250 shows "2.5km" and
                 // 1234 shows "12.34km"; a range of 0 leaves the label as it was.
-                SearchKm.text = ((float)nSearchRange*0.01f).ToString("0.##") + "km";
+                SearchKm.text = (nSearchRange*0.01f).ToString("0.##") + "km";
             }
             
             // The nearby list gets 120 seconds to choose from and hot land gets 60; the other
@@ -690,8 +690,7 @@ public class cUIOccupyTargetInfo : PopupBase
 
         SetLandIconMark();
 
-        int currentIndex = m_currentIndex;
-        CurrentCnt.text = (currentIndex + 1).ToString();
+        CurrentCnt.text = (m_currentIndex + 1).ToString();
 
         cNewLandInfo newInfo = cNewLandManager.Instance.SearchInfo.m_landInfo;
         int land_seq = newInfo.GetIndexToLandSeq(m_currentIndex);
@@ -827,8 +826,8 @@ public class cUIOccupyTargetInfo : PopupBase
                                                             ClosePopup();
 
                                                             GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Plunder_Land_Search_By_LocalOccupy_New");
-                                                            GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-                                                            cUIOccupyTargetInfo info = obj.GetComponent<cUIOccupyTargetInfo>();
+                                                            GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+                                                            cUIOccupyTargetInfo info = popupObj.GetComponent<cUIOccupyTargetInfo>();
                                                             info.SetData(emOccupyType.ALL_SEARCH_LAND);
                                                         }
                                                     });
@@ -1033,8 +1032,8 @@ public class cUIOccupyTargetInfo : PopupBase
     private void ShowSelectMyLandPopup()
     {
         GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Plunder_Occupy_Select");
-        GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-        cUISelectMyLand info = obj.GetComponent<cUISelectMyLand>();
+        GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+        cUISelectMyLand info = popupObj.GetComponent<cUISelectMyLand>();
         info.BuildUI(true);
         info.StartOccupyCallback = new cUISelectMyLand.StartOccupyDelegate(SendOccupy);
     }
