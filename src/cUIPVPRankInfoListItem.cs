@@ -154,8 +154,8 @@ public class cUIPVPRankInfoListItem : cUIScrollListBase
 			friendInfo.SetGuildName(guild_name);
 			
 			LitJson.JsonData  heroList = LocalDefine.getSimpleHeroListWithJsonData(json);
-			int num = heroList.Count;
-			for(int i = 0; i < num; i++)
+			int heroCount = heroList.Count;
+			for(int i = 0; i < heroCount; i++)
 			{
 				cHeroInfo detailHero = LocalDefine.AddDetailHero(heroList[i], true);
 				if(detailHero == null)
