@@ -178,7 +178,7 @@ public class cUIPVPRestartAsk : PopupBase
 		int restart_sec = GlobalData.Instance.ColosseumMyInfo.pvp_restart_left_second;
 		int remain_left_sec = restart_sec - restart_ctime;
 		
-		mUseCost = Mathf.CeilToInt( ((float)remain_left_sec / (float)FORCED_STAR_PVP_SEC_BY_ONE_STAR) );
+		mUseCost = Mathf.CeilToInt( ((float)remain_left_sec / FORCED_STAR_PVP_SEC_BY_ONE_STAR) );
 		mCost.text = mUseCost.ToString("-#,##0");
 	}
 
