@@ -77,7 +77,7 @@ public class cUIPlunderInfo : MonoBehaviour {
 			nowHP += (int)heroList[i].status.HP;
 		}
 		// With no heroes max is 0, so value becomes NaN, or infinity if nowHP is nonzero.
-		float value = (float)nowHP / (float)max;
+		float value = (float)nowHP / max;
 
 		UITweener[] target;
 		if( isUserTeam ) {
