@@ -574,7 +574,7 @@ public class cUIPlunderLobby : SceneManager
 					int 				totalExp = myInfo.level_up_point - rtHomeLandInfo.need_level_up_point;
 					int 				maxExp = rtNextHomeLandInfo.need_level_up_point - rtHomeLandInfo.need_level_up_point;
 
-    				expSlider.value = ((float)totalExp) / ((float)maxExp);
+    				expSlider.value = ((float)totalExp) / maxExp;
 				}
 			}
 		}
@@ -594,7 +594,7 @@ public class cUIPlunderLobby : SceneManager
 
 	void UpdateAxTime()
 	{
-		tNewLandDataInfo rt = cNewLandManager.Instance.DataInfo;
+		tNewLandDataInfo dataInfo = cNewLandManager.Instance.DataInfo;
 
 		if (AxRewardButton.gameObject.activeSelf || AxRewardSlider.gameObject.activeSelf)
 		{
@@ -625,7 +625,7 @@ public class cUIPlunderLobby : SceneManager
 		}
 		else
 		{
-			tNewLandDataInfo rt = cNewLandManager.Instance.DataInfo;
+			tNewLandDataInfo dataInfo = cNewLandManager.Instance.DataInfo;
 
 			if (mCheckStart)
 			{
@@ -640,26 +640,26 @@ public class cUIPlunderLobby : SceneManager
 				{
 					m_fCurrentUIActionTime += Time.deltaTime;
 
-					// Clamp so n never exceeds 1 on the last frame. The bar must land exactly on
+					// Clamp so rate never exceeds 1 on the last frame. The bar must land exactly on
 					// the new count.
 					if (m_fCurrentUIActionTime > m_fPlayUIActionTime)
 					{
 						m_fCurrentUIActionTime = m_fPlayUIActionTime;
 					}
 
-					// n runs from 0 to 1 over m_fPlayUIActionTime. Example: old count 3, new count
-					// 7, after 0.25s of 0.5s n is 0.5, so the label shows 3 + (int)2 = 5 and the
+					// rate runs from 0 to 1 over m_fPlayUIActionTime. Example: old count 3, new count
+					// 7, after 0.25s of 0.5s rate is 0.5, so the label shows 3 + (int)2 = 5 and the
 					// slider shows 5/max.
-					float n = (float)m_fCurrentUIActionTime / (float)m_fPlayUIActionTime;
+					float rate = m_fCurrentUIActionTime / m_fPlayUIActionTime;
 
 					int totalValue	= cNewLandManager.Instance.DataInfo.ax_reward_cnt;
 					int	deltaValue	= cNewLandManager.Instance.DataInfo.ax_reward_cnt - cNewLandManager.Instance.m_oldAxCount;
 					int	maxValue	= cNewLandManager.Instance.DataInfo.ax_reward_max_cnt;
 
-					float progressValue = deltaValue * n;
+					float progressValue = deltaValue * rate;
 
 					AxRewardLabel.text = LocalDefine.GetConcatString(cNewLandManager.Instance.m_oldAxCount + (int)progressValue, "/", maxValue);
-					AxRewardSlider.value = ((float)cNewLandManager.Instance.m_oldAxCount + progressValue) / ((float)maxValue);
+					AxRewardSlider.value = (cNewLandManager.Instance.m_oldAxCount + progressValue) / maxValue;
 				}
 				else
 				{
@@ -667,10 +667,10 @@ public class cUIPlunderLobby : SceneManager
 					// count and decide the button visibility.
 					mCheckStart = false;
 					
-					AxRewardLabel.text = LocalDefine.GetConcatString(cNewLandManager.Instance.DataInfo.ax_reward_cnt, "/", rt.ax_reward_max_cnt);
-					AxRewardSlider.value = ((float)cNewLandManager.Instance.DataInfo.ax_reward_cnt) / ((float)rt.ax_reward_max_cnt);
+					AxRewardLabel.text = LocalDefine.GetConcatString(cNewLandManager.Instance.DataInfo.ax_reward_cnt, "/", dataInfo.ax_reward_max_cnt);
+					AxRewardSlider.value = ((float)cNewLandManager.Instance.DataInfo.ax_reward_cnt) / dataInfo.ax_reward_max_cnt;
 
-					if (rt.ax_reward_cnt >= rt.ax_reward_max_cnt)
+					if (dataInfo.ax_reward_cnt >= dataInfo.ax_reward_max_cnt)
 					{
 						AxRewardButton.gameObject.SetActive(true);
 					}
@@ -693,18 +693,18 @@ public class cUIPlunderLobby : SceneManager
 
 	void SetAxOldState()
 	{
-		tNewLandDataInfo rt = cNewLandManager.Instance.DataInfo;
+		tNewLandDataInfo dataInfo = cNewLandManager.Instance.DataInfo;
 
 		// A negative m_oldAxCount means no baseline has been taken yet. Seed it from the current
 		// count so no gain is animated on first entry.
 		if (cNewLandManager.Instance.m_oldAxCount < 0)
 		{
-			cNewLandManager.Instance.m_oldAxCount = rt.ax_reward_cnt;
+			cNewLandManager.Instance.m_oldAxCount = dataInfo.ax_reward_cnt;
 		}
 
 		// The collect button shows only when the count is full and there is no pending animation,
 		// meaning old equals current. A max of zero or less never shows it.
-		if (rt.ax_reward_max_cnt > 0 && cNewLandManager.Instance.m_oldAxCount == rt.ax_reward_cnt && rt.ax_reward_cnt == rt.ax_reward_max_cnt)
+		if (dataInfo.ax_reward_max_cnt > 0 && cNewLandManager.Instance.m_oldAxCount == dataInfo.ax_reward_cnt && dataInfo.ax_reward_cnt == dataInfo.ax_reward_max_cnt)
 		{
 			AxRewardButton.gameObject.SetActive(true);
 		}
@@ -715,7 +715,7 @@ public class cUIPlunderLobby : SceneManager
 
 		// The wait timer branch is taken here only when the count is negative as well as the timer
 		// running. Otherwise the slider is shown.
-		if (rt.ax_Reward_Left_Second > 0 && rt.ax_reward_cnt < 0)
+		if (dataInfo.ax_Reward_Left_Second > 0 && dataInfo.ax_reward_cnt < 0)
 		{
 			UpdateAxTime();
 		}
@@ -727,24 +727,24 @@ public class cUIPlunderLobby : SceneManager
 
 			// While a gain is still pending, show the old count so the later animation in
 			// UpdateAxState starts from where the bar visibly is.
-			if (cNewLandManager.Instance.m_oldAxCount < rt.ax_reward_cnt)
+			if (cNewLandManager.Instance.m_oldAxCount < dataInfo.ax_reward_cnt)
 			{
-				AxRewardLabel.text = LocalDefine.GetConcatString(cNewLandManager.Instance.m_oldAxCount, "/", rt.ax_reward_max_cnt);
-				AxRewardSlider.value = ((float)cNewLandManager.Instance.m_oldAxCount) / ((float)rt.ax_reward_max_cnt);	
+				AxRewardLabel.text = LocalDefine.GetConcatString(cNewLandManager.Instance.m_oldAxCount, "/", dataInfo.ax_reward_max_cnt);
+				AxRewardSlider.value = ((float)cNewLandManager.Instance.m_oldAxCount) / dataInfo.ax_reward_max_cnt;	
 			}
 			else
 			{
 				// A max of zero or less would divide by zero. Fall back to the same placeholder
 				// text that Start writes.
-				if (rt.ax_reward_max_cnt <= 0)
+				if (dataInfo.ax_reward_max_cnt <= 0)
 				{
 					AxRewardLabel.text = "0 / 10" ;
 					AxRewardSlider.value = 0;	
 				}
 				else
 				{
-					AxRewardLabel.text = LocalDefine.GetConcatString(rt.ax_reward_cnt, "/", rt.ax_reward_max_cnt);
-					AxRewardSlider.value = ((float)rt.ax_reward_cnt) / ((float)rt.ax_reward_max_cnt);	
+					AxRewardLabel.text = LocalDefine.GetConcatString(dataInfo.ax_reward_cnt, "/", dataInfo.ax_reward_max_cnt);
+					AxRewardSlider.value = ((float)dataInfo.ax_reward_cnt) / dataInfo.ax_reward_max_cnt;	
 				}
 			}
 		}
