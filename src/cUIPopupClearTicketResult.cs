@@ -82,7 +82,7 @@ public class cUIPopupClearTicketResult : PopupBase
 
 	public void SetRewardItems()
 	{
-		List<UIListItem> list = RewardScrollView.Init(mResult.totalRewardItems.Count, (UIListItem item, int index) =>
+		List<UIListItem> listItems = RewardScrollView.Init(mResult.totalRewardItems.Count, (UIListItem item, int index) =>
 		                                              {
 			cUIMissionRewardBoxNew rewardBox = item.Target.GetComponent<cUIMissionRewardBoxNew>();
 			rewardBox.SetData(mResult.totalRewardItems[index]);
@@ -90,9 +90,9 @@ public class cUIPopupClearTicketResult : PopupBase
 		});
 
 		// A separate ui local is captured for each box so that each tooltip shows its own box.
-		for(int i = 0; i < list.Count; i++)
+		for(int i = 0; i < listItems.Count; i++)
 		{
-			cUIMissionRewardBoxNew rewardBox = list[i].Target.GetComponent<cUIMissionRewardBoxNew>();
+			cUIMissionRewardBoxNew rewardBox = listItems[i].Target.GetComponent<cUIMissionRewardBoxNew>();
 			
 			cUIMissionRewardBoxNew ui = rewardBox;
 			rewardBox.ShowTooltipCallback = () => ShowInfo(ui);
@@ -221,7 +221,7 @@ public class cUIPopupClearTicketResult : PopupBase
 		int maxLvExp = LocalDefine.GetLordExp(lv + 1);
 		int minLvExp = LocalDefine.GetLordExp(lv);
 		
-		int cur = (int)(currentExp) - (int)(minLvExp);
+		int cur = currentExp - minLvExp;
 		
 		Level.text = "Lv" + lv;
 		
@@ -240,7 +240,7 @@ public class cUIPopupClearTicketResult : PopupBase
 	private void SetExpBar(int current, int max)
 	{
 		// For a level span of 200 and a current value of 50, this gives 0.25, shown as "25%".
-		float value = ((float)current / (float)max);
+		float value = ((float)current / max);
 		ExpBar.value = value;
 		ExpBarText.text = (value *100).ToString("##0.##") + "%";
 	}
