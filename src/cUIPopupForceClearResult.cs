@@ -275,7 +275,7 @@ public class cUIPopupForceClearResult : PopupBase {
 
     private void SetExpBar(int current, int max)
     {
-        float rate = (float)current / (float)max;
+        float rate = (float)current / max;
 
         ExpBar.value = rate;
         // Format drops trailing zeros, so 0.5 shows as "50%" and 0.1234 as "12.34%".
