@@ -70,8 +70,8 @@ public class cUIPopupLandDetailInfo : PopupBase
 	private void HireSoldierBuyCallback(tNewLandRegisteredHireSoldierInfo hire_soldier_info)
 	{
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Plunder_Buy_Mercenary");
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-		cUIPopupNewLandHireSoldierAsk ui = gameObject.GetComponent<cUIPopupNewLandHireSoldierAsk>();
+		GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		cUIPopupNewLandHireSoldierAsk ui = popupObj.GetComponent<cUIPopupNewLandHireSoldierAsk>();
 		ui.SetData(hire_soldier_info);
 		ui.clickCancel = delegate
 		{
@@ -113,8 +113,8 @@ public class cUIPopupLandDetailInfo : PopupBase
 			return;
 		}
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Plunder_LandName");
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-		cUIPopupNewLandNameChange ui = gameObject.GetComponent<cUIPopupNewLandNameChange>();
+		GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		cUIPopupNewLandNameChange ui = popupObj.GetComponent<cUIPopupNewLandNameChange>();
 		ui.SetDataByChangeLandName(this.DetailInfo.NewLandInfo);
 		ui.OnNameChangeCallback = delegate(string changed_name)
 		{
@@ -122,8 +122,8 @@ public class cUIPopupLandDetailInfo : PopupBase
 			// need a confirmation, the first one is free.
 			if (this.DetailInfo.NewLandInfo.is_rename == 1)
 			{
-				int num = 100;
-				if (GlobalData.Instance.UserInfo.mStar < num)
+				int renameCost = 100;
+				if (GlobalData.Instance.UserInfo.mStar < renameCost)
 				{
 					LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.STAR, false);
 				}
@@ -132,7 +132,7 @@ public class cUIPopupLandDetailInfo : PopupBase
 					Popup popup = Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_NEWLAND_RENAME_NEED_COST_DESC", new object[]
 					{
 						"<>COST<>",
-						num
+						renameCost
 					}), Popup.Type.YESNO);
 					popup.clickOk = delegate
 					{
@@ -178,10 +178,10 @@ public class cUIPopupLandDetailInfo : PopupBase
 			return;
 		}
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Plunder_BuyStrengthen");
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-		cUIPopupNewLandUpgrade component = gameObject.GetComponent<cUIPopupNewLandUpgrade>();
-		component.SetData(this.DetailInfo.NewLandInfo.land_seq);
-		component.RefreshCallback = delegate
+		GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		cUIPopupNewLandUpgrade upgradePopup = popupObj.GetComponent<cUIPopupNewLandUpgrade>();
+		upgradePopup.SetData(this.DetailInfo.NewLandInfo.land_seq);
+		upgradePopup.RefreshCallback = delegate
 		{
 			this.DetailInfo.SetBuffInfo();
 		};
@@ -217,17 +217,17 @@ public class cUIPopupLandDetailInfo : PopupBase
 
 	private void OnDiscardLandButton()
 	{
-		string text = DataString.Get("UI_TEXT_DISCARD_LAND_ASK");
+		string message = DataString.Get("UI_TEXT_DISCARD_LAND_ASK");
 		if (this.mLand_info.isBeginnerLandMark)
 		{
-			text = DataString.Get("UI_TEXT_BEGINNER_LAND_ASK");
+			message = DataString.Get("UI_TEXT_BEGINNER_LAND_ASK");
 		}
-		Popup popup = Popup.Show(DataString.Get("UI_TITLE_NOTICE"), text, Popup.Type.YESNO);
+		Popup popup = Popup.Show(DataString.Get("UI_TITLE_NOTICE"), message, Popup.Type.YESNO);
 		popup.clickOk = delegate
 		{
 			// Status 10 with occupy seconds still left blocks discarding; this is checked after
 			// the user confirms, not before the question.
-			if (this.DetailInfo.NewLandInfo.status == 10 && this.DetailInfo.NewLandInfo.remain_sec_occupy > 0)
+			if (this.DetailInfo.NewLandInfo.status == (int)tNewLandInfo.EStatus.StandByOccupation && this.DetailInfo.NewLandInfo.remain_sec_occupy > 0)
 			{
 				Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_NEWLAND_IMPOSSIBLE_DISCARD_LAND_BY_REMAIN_SECOND_OCCUPY"));
 			}
@@ -275,9 +275,9 @@ public class cUIPopupLandDetailInfo : PopupBase
 			return;
 		}
 		// Mercenaries cannot be hired while the land has status 10.
-		if (this.mLand_info.status == 10)
+		if (this.mLand_info.status == (int)tNewLandInfo.EStatus.StandByOccupation)
 		{
-			Popup popup2 = Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_RECLAIM_HIRED_SOLDIER"), Popup.Type.OK);
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_RECLAIM_HIRED_SOLDIER"), Popup.Type.OK);
 			return;
 		}
 		cNewLandManager.Instance.QueryGetRegisteredHireSoldierList(delegate(cNewLandManager.EResult result)
@@ -303,14 +303,14 @@ public class cUIPopupLandDetailInfo : PopupBase
 				break;
 			}
 		}
-		cUIHeroManagement cUIHeroManagement = cUIHeroManagement.MakeHeroManagement(cUIHeroManagementController.tHeroManagementGroupData.EType.NewLand, this.DetailInfo.NewLandInfo.land_position);
-		cUIHeroManagement.prevCloseCallback = delegate
+		cUIHeroManagement heroManagement = cUIHeroManagement.MakeHeroManagement(cUIHeroManagementController.tHeroManagementGroupData.EType.NewLand, this.DetailInfo.NewLandInfo.land_position);
+		heroManagement.prevCloseCallback = delegate
 		{
 			this.DetailInfo.SetHeros(this.DetailInfo.NewLandInfo.land_seq);
 		};
 		// On a party error the land list is reloaded with forced retry while the screen is locked;
 		// the popup closes whatever the outcome.
-		cUIHeroManagement.PartyErrorCallback = delegate
+		heroManagement.PartyErrorCallback = delegate
 		{
 			ScreenLock.Instance.LockNetwork();
 			Protocol.OnFinish = delegate(bool is_success)
