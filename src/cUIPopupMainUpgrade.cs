@@ -44,9 +44,9 @@ public class cUIPopupMainUpgrade : PopupBase
 		m_listHomeUpgradeInfo = GameData.Instance.mHomeLandUpgradeInfo.ToList();
 		for (int i = 0; i < UpgardeInfo.Length; i++)
 		{
-			cUIPopupMainUpgradeInfo obj = UpgardeInfo[i];
+			cUIPopupMainUpgradeInfo upgradeInfo = UpgardeInfo[i];
 			// Must run before BuildUI so every slot has a handler even if building it fails.
-			SetButtonDelegate(obj.UpgradeButton, i);
+			SetButtonDelegate(upgradeInfo.UpgradeButton, i);
 		}
 		BuildUI();
 	}
@@ -96,10 +96,10 @@ public class cUIPopupMainUpgrade : PopupBase
 	private void HomeLandUpgrade(int nIndex)
 	{
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("popup_plunder_upgrade_ask");
-		GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-		cUIPopupMainUpgradeAsk component = obj.GetComponent<cUIPopupMainUpgradeAsk>();
+		GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		cUIPopupMainUpgradeAsk askPopup = popupObj.GetComponent<cUIPopupMainUpgradeAsk>();
 		// The ask popup keeps this instance and calls BuildUI on it after a successful upgrade.
-		component.BuildUI(nIndex, this);
+		askPopup.BuildUI(nIndex, this);
 	}
 
 	private void OnResetHomeLandUpgrade()
@@ -138,32 +138,32 @@ public class cUIPopupMainUpgrade : PopupBase
 
 	private void BuildUpgardeInfo(int nIndex)
 	{
-		cUIPopupMainUpgradeInfo cUIPopupMainUpgradeInfo = UpgardeInfo[nIndex];
+		cUIPopupMainUpgradeInfo upgradeInfoUI = UpgardeInfo[nIndex];
 		DataFormHomeLandUpgradeInfo dataFormHomeLandUpgradeInfo = m_listHomeUpgradeInfo[nIndex];
 		// Stays 0 for an unknown upgrade type, giving LV.0 and a negative current value.
-		int num = 0;
+		int upgradeLevel = 0;
 		switch ((DataFormHomeLandInfo.UpgradeTypeNo)dataFormHomeLandUpgradeInfo.home_land_upgrade_info_no)
 		{
 		case DataFormHomeLandInfo.UpgradeTypeNo.ATTACK:
-			num = cNewLandManager.Instance.MyHomeLandInfo.attack_plus_level;
+			upgradeLevel = cNewLandManager.Instance.MyHomeLandInfo.attack_plus_level;
 			break;
 		case DataFormHomeLandInfo.UpgradeTypeNo.DEFENCE:
-			num = cNewLandManager.Instance.MyHomeLandInfo.defense_plus_level;
+			upgradeLevel = cNewLandManager.Instance.MyHomeLandInfo.defense_plus_level;
 			break;
 		case DataFormHomeLandInfo.UpgradeTypeNo.HP:
-			num = cNewLandManager.Instance.MyHomeLandInfo.hp_plus_level;
+			upgradeLevel = cNewLandManager.Instance.MyHomeLandInfo.hp_plus_level;
 			break;
 		case DataFormHomeLandInfo.UpgradeTypeNo.MINING:
-			num = cNewLandManager.Instance.MyHomeLandInfo.mining_plus_level;
+			upgradeLevel = cNewLandManager.Instance.MyHomeLandInfo.mining_plus_level;
 			break;
 		case DataFormHomeLandInfo.UpgradeTypeNo.STORAGE:
-			num = cNewLandManager.Instance.MyHomeLandInfo.storage_plus_level;
+			upgradeLevel = cNewLandManager.Instance.MyHomeLandInfo.storage_plus_level;
 			break;
 		}
-		cUIPopupMainUpgradeInfo.CurrentLevel.text = LocalDefine.GetConcatString("LV.", num);
+		upgradeInfoUI.CurrentLevel.text = LocalDefine.GetConcatString("LV.", upgradeLevel);
 		// Level 1 counts as no bonus: with value 5 and level 3, current is 10% and next is 15%.
-		int num2 = dataFormHomeLandUpgradeInfo.value * (num - 1);
-		int num3 = dataFormHomeLandUpgradeInfo.value * num;
+		int currentValue = dataFormHomeLandUpgradeInfo.value * (upgradeLevel - 1);
+		int nextValue = dataFormHomeLandUpgradeInfo.value * upgradeLevel;
 		int home_land_level = cNewLandManager.Instance.MyHomeLandInfo.home_land_level;
 		switch ((DataFormHomeLandInfo.UpgradeTypeNo)dataFormHomeLandUpgradeInfo.home_land_upgrade_info_no)
 		{
@@ -171,20 +171,20 @@ public class cUIPopupMainUpgrade : PopupBase
 		case DataFormHomeLandInfo.UpgradeTypeNo.DEFENCE:
 		case DataFormHomeLandInfo.UpgradeTypeNo.HP:
 		case DataFormHomeLandInfo.UpgradeTypeNo.MINING:
-			cUIPopupMainUpgradeInfo.CurrentValue[0].text = LocalDefine.GetConcatString(num2, "%");
-			cUIPopupMainUpgradeInfo.NextValue[0].text = LocalDefine.GetConcatString(num3, "%");
-			cUIPopupMainUpgradeInfo.MaxCapacityValue.text = LocalDefine.GetConcatString(num2, "%");
+			upgradeInfoUI.CurrentValue[0].text = LocalDefine.GetConcatString(currentValue, "%");
+			upgradeInfoUI.NextValue[0].text = LocalDefine.GetConcatString(nextValue, "%");
+			upgradeInfoUI.MaxCapacityValue.text = LocalDefine.GetConcatString(currentValue, "%");
 			break;
 		case DataFormHomeLandInfo.UpgradeTypeNo.STORAGE:
 		{
 			DataFormHomeLandInfo dataFormHomeLandInfo = GameData.Instance.mHomeLandInfo.Get(home_land_level);
 			// Storage bonuses add to the base capacity of the current home-land level; item and
 			// gold share the same bonus.
-			cUIPopupMainUpgradeInfo.CurrentValue[0].text = (num2 + dataFormHomeLandInfo.item_storage_capacity).ToString();
-			cUIPopupMainUpgradeInfo.NextValue[0].text = (num3 + dataFormHomeLandInfo.item_storage_capacity).ToString();
-			cUIPopupMainUpgradeInfo.CurrentValue[1].text = (num2 + dataFormHomeLandInfo.gold_storage_capacity).ToString();
-			cUIPopupMainUpgradeInfo.NextValue[1].text = (num3 + dataFormHomeLandInfo.gold_storage_capacity).ToString();
-			cUIPopupMainUpgradeInfo.MaxCapacityValue.text = (num2 + dataFormHomeLandInfo.item_storage_capacity).ToString();
+			upgradeInfoUI.CurrentValue[0].text = (currentValue + dataFormHomeLandInfo.item_storage_capacity).ToString();
+			upgradeInfoUI.NextValue[0].text = (nextValue + dataFormHomeLandInfo.item_storage_capacity).ToString();
+			upgradeInfoUI.CurrentValue[1].text = (currentValue + dataFormHomeLandInfo.gold_storage_capacity).ToString();
+			upgradeInfoUI.NextValue[1].text = (nextValue + dataFormHomeLandInfo.gold_storage_capacity).ToString();
+			upgradeInfoUI.MaxCapacityValue.text = (currentValue + dataFormHomeLandInfo.item_storage_capacity).ToString();
 			break;
 		}
 		}
@@ -192,21 +192,21 @@ public class cUIPopupMainUpgrade : PopupBase
 		// instead.
 		if (cNewLandManager.Instance.MyHomeLandInfo.remainUpgradePoint <= 0)
 		{
-			cUIPopupMainUpgradeInfo.UpgradeButton.isEnabled = false;
+			upgradeInfoUI.UpgradeButton.isEnabled = false;
 		}
 		else
 		{
-			cUIPopupMainUpgradeInfo.UpgradeButton.isEnabled = true;
+			upgradeInfoUI.UpgradeButton.isEnabled = true;
 		}
-		if (num >= dataFormHomeLandUpgradeInfo.max_level)
+		if (upgradeLevel >= dataFormHomeLandUpgradeInfo.max_level)
 		{
-			cUIPopupMainUpgradeInfo.UpgradeInfoParent.SetActive(false);
-			cUIPopupMainUpgradeInfo.MaxLevelParent.SetActive(true);
+			upgradeInfoUI.UpgradeInfoParent.SetActive(false);
+			upgradeInfoUI.MaxLevelParent.SetActive(true);
 		}
 		else
 		{
-			cUIPopupMainUpgradeInfo.UpgradeInfoParent.SetActive(true);
-			cUIPopupMainUpgradeInfo.MaxLevelParent.SetActive(false);
+			upgradeInfoUI.UpgradeInfoParent.SetActive(true);
+			upgradeInfoUI.MaxLevelParent.SetActive(false);
 		}
 	}
 }

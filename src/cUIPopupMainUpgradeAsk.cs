@@ -34,33 +34,33 @@ public class cUIPopupMainUpgradeAsk : PopupBase
 	public void BuildUI(int nIndex, cUIPopupMainUpgrade popup)
 	{
 		mainUpgrade = popup;
-		cUIUpgradeInfo cUIUpgradeInfo = UpgardeInfo[nIndex];
+		cUIUpgradeInfo upgradeInfoUI = UpgardeInfo[nIndex];
 		currentDataInfo = GameData.Instance.mHomeLandUpgradeInfo.ToList()[nIndex];
 		// Only the chosen slot is shown; the others keep their prefab state.
-		cUIUpgradeInfo.UpgradeObject.gameObject.SetActive(true);
-		int num = 0;
+		upgradeInfoUI.UpgradeObject.gameObject.SetActive(true);
+		int upgradeLevel = 0;
 		switch ((DataFormHomeLandInfo.UpgradeTypeNo)currentDataInfo.home_land_upgrade_info_no)
 		{
 		case DataFormHomeLandInfo.UpgradeTypeNo.ATTACK:
-			num = cNewLandManager.Instance.MyHomeLandInfo.attack_plus_level;
+			upgradeLevel = cNewLandManager.Instance.MyHomeLandInfo.attack_plus_level;
 			break;
 		case DataFormHomeLandInfo.UpgradeTypeNo.DEFENCE:
-			num = cNewLandManager.Instance.MyHomeLandInfo.defense_plus_level;
+			upgradeLevel = cNewLandManager.Instance.MyHomeLandInfo.defense_plus_level;
 			break;
 		case DataFormHomeLandInfo.UpgradeTypeNo.HP:
-			num = cNewLandManager.Instance.MyHomeLandInfo.hp_plus_level;
+			upgradeLevel = cNewLandManager.Instance.MyHomeLandInfo.hp_plus_level;
 			break;
 		case DataFormHomeLandInfo.UpgradeTypeNo.MINING:
-			num = cNewLandManager.Instance.MyHomeLandInfo.mining_plus_level;
+			upgradeLevel = cNewLandManager.Instance.MyHomeLandInfo.mining_plus_level;
 			break;
 		case DataFormHomeLandInfo.UpgradeTypeNo.STORAGE:
-			num = cNewLandManager.Instance.MyHomeLandInfo.storage_plus_level;
+			upgradeLevel = cNewLandManager.Instance.MyHomeLandInfo.storage_plus_level;
 			break;
 		}
 		// Same formula as the main popup: value times (level minus one) now, value times level
 		// after.
-		int num2 = currentDataInfo.value * (num - 1);
-		int num3 = currentDataInfo.value * num;
+		int currentValue = currentDataInfo.value * (upgradeLevel - 1);
+		int nextValue = currentDataInfo.value * upgradeLevel;
 		int home_land_level = cNewLandManager.Instance.MyHomeLandInfo.home_land_level;
 		switch ((DataFormHomeLandInfo.UpgradeTypeNo)currentDataInfo.home_land_upgrade_info_no)
 		{
@@ -68,16 +68,16 @@ public class cUIPopupMainUpgradeAsk : PopupBase
 		case DataFormHomeLandInfo.UpgradeTypeNo.DEFENCE:
 		case DataFormHomeLandInfo.UpgradeTypeNo.HP:
 		case DataFormHomeLandInfo.UpgradeTypeNo.MINING:
-			cUIUpgradeInfo.CurrentValue[0].text = LocalDefine.GetConcatString(num2, "%");
-			cUIUpgradeInfo.NextValue[0].text = LocalDefine.GetConcatString(num3, "%");
+			upgradeInfoUI.CurrentValue[0].text = LocalDefine.GetConcatString(currentValue, "%");
+			upgradeInfoUI.NextValue[0].text = LocalDefine.GetConcatString(nextValue, "%");
 			break;
 		case DataFormHomeLandInfo.UpgradeTypeNo.STORAGE:
 		{
 			DataFormHomeLandInfo dataFormHomeLandInfo = GameData.Instance.mHomeLandInfo.Get(home_land_level);
-			cUIUpgradeInfo.CurrentValue[0].text = (num2 + dataFormHomeLandInfo.item_storage_capacity).ToString();
-			cUIUpgradeInfo.NextValue[0].text = (num3 + dataFormHomeLandInfo.item_storage_capacity).ToString();
-			cUIUpgradeInfo.CurrentValue[1].text = (num2 + dataFormHomeLandInfo.gold_storage_capacity).ToString();
-			cUIUpgradeInfo.NextValue[1].text = (num3 + dataFormHomeLandInfo.gold_storage_capacity).ToString();
+			upgradeInfoUI.CurrentValue[0].text = (currentValue + dataFormHomeLandInfo.item_storage_capacity).ToString();
+			upgradeInfoUI.NextValue[0].text = (nextValue + dataFormHomeLandInfo.item_storage_capacity).ToString();
+			upgradeInfoUI.CurrentValue[1].text = (currentValue + dataFormHomeLandInfo.gold_storage_capacity).ToString();
+			upgradeInfoUI.NextValue[1].text = (nextValue + dataFormHomeLandInfo.gold_storage_capacity).ToString();
 			break;
 		}
 		}
