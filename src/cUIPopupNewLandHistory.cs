@@ -48,14 +48,14 @@ public class cUIPopupNewLandHistory : PopupBase
 		{
 			HistoryScrollView.Init(cNewLandManager.Instance.GetHistoryData().Count, delegate(UIListItem item, int index)
 			{
-				cUINewLandHistoryListItem component = item.Target.GetComponent<cUINewLandHistoryListItem>();
-				if (component.m_historyData != null && m_dicHistoryListItem.ContainsKey(component.m_historyData.land_plunder_history_seq) && m_dicHistoryListItem[component.m_historyData.land_plunder_history_seq] == component)
+				cUINewLandHistoryListItem listItem = item.Target.GetComponent<cUINewLandHistoryListItem>();
+				if (listItem.m_historyData != null && m_dicHistoryListItem.ContainsKey(listItem.m_historyData.land_plunder_history_seq) && m_dicHistoryListItem[listItem.m_historyData.land_plunder_history_seq] == listItem)
 				{
-					m_dicHistoryListItem.Remove(component.m_historyData.land_plunder_history_seq);
+					m_dicHistoryListItem.Remove(listItem.m_historyData.land_plunder_history_seq);
 				}
-				component.SetData(cNewLandManager.Instance.GetHistoryData()[index]);
+				listItem.SetData(cNewLandManager.Instance.GetHistoryData()[index]);
 				// Rows are reused while scrolling, so each seq maps to the row currently showing it.
-				m_dicHistoryListItem[component.m_historyData.land_plunder_history_seq] = component;
+				m_dicHistoryListItem[listItem.m_historyData.land_plunder_history_seq] = listItem;
 			});
 			HistoryScrollView.ScrollRatio = 0f;
 		}
@@ -70,18 +70,18 @@ public class cUIPopupNewLandHistory : PopupBase
 	public void OnChangeTab()
 	{
 		// Only an actual tab change refetches, so repeated toggle events make no request.
-		bool flag = m_isPlunderTab;
+		bool isPlunderTab = m_isPlunderTab;
 		if (PlunderButton.value)
 		{
-			flag = true;
+			isPlunderTab = true;
 		}
 		else
 		{
-			flag = false;
+			isPlunderTab = false;
 		}
-		if (flag != m_isPlunderTab)
+		if (isPlunderTab != m_isPlunderTab)
 		{
-			m_isPlunderTab = flag;
+			m_isPlunderTab = isPlunderTab;
 			SetData();
 		}
 	}
@@ -97,12 +97,12 @@ public class cUIPopupNewLandHistory : PopupBase
 	private void OnMessageBox()
 	{
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Message");
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-		if (gameObject != null)
+		GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		if (popupObj != null)
 		{
-			cUIMessage component = gameObject.GetComponent<cUIMessage>();
-			component.setData();
-			component.closedCallback = delegate
+			cUIMessage messagePopup = popupObj.GetComponent<cUIMessage>();
+			messagePopup.setData();
+			messagePopup.closedCallback = delegate
 			{
 				UpdateMessageNewIcon();
 			};

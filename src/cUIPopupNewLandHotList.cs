@@ -42,8 +42,8 @@ public class cUIPopupNewLandHotList : PopupBase
 		{
 			HotScrollView.Init(m_listCurrentHotLandInfo.Count, delegate(UIListItem item, int index)
 			{
-				cUINewLandHotListItem component = item.Target.GetComponent<cUINewLandHotListItem>();
-				component.SetData(m_listCurrentHotLandInfo[index]);
+				cUINewLandHotListItem listItem = item.Target.GetComponent<cUINewLandHotListItem>();
+				listItem.SetData(m_listCurrentHotLandInfo[index]);
 			});
 			HotScrollView.ScrollRatio = 0f;
 		}
@@ -51,19 +51,19 @@ public class cUIPopupNewLandHotList : PopupBase
 
 	public void OnChangeTab()
 	{
-		bool flag = m_isLandMarkTab;
+		bool isLandMarkTab = m_isLandMarkTab;
 		if (LandMarkButton.value)
 		{
-			flag = true;
+			isLandMarkTab = true;
 		}
 		else
 		{
-			flag = false;
+			isLandMarkTab = false;
 		}
 		// Rebuilds only when the tab really changes.
-		if (flag != m_isLandMarkTab)
+		if (isLandMarkTab != m_isLandMarkTab)
 		{
-			m_isLandMarkTab = flag;
+			m_isLandMarkTab = isLandMarkTab;
 			SetHotLandListInfoScroll();
 		}
 	}
