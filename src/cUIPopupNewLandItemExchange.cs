@@ -295,7 +295,7 @@ public class cUIPopupNewLandItemExchange : PopupBase
 
             // Storage bar and label show what remains after pending exchanges, so they drop as
             // items are queued.
-            this.StorageItemSlider.value = (float)(land_info.GetAllStorageAmount(mItemType) - GetTotalAddExchangeItemAmount()) / (float)land_info.m_baseInfo.GetMaxItemStorage();
+            this.StorageItemSlider.value = (float)(land_info.GetAllStorageAmount(mItemType) - GetTotalAddExchangeItemAmount()) / land_info.m_baseInfo.GetMaxItemStorage();
             this.StorageItemAmount.text = (land_info.GetAllStorageAmount(mItemType) - GetTotalAddExchangeItemAmount()) + "/" + land_info.m_baseInfo.GetMaxItemStorage();
         }
     }
