@@ -54,7 +54,7 @@ public class cUIPopupTutorialReward : PopupBase
 		
 		mSprIconHero.mainTexture = Util.getFaceTex(form_hero, 0);
 		mLblDesc.text = DataString.Get("UI_TEXT_REWARD_ITEM_NAME_COUNT", "<>NAME<>", form_hero.name, "<>COUNT<>", count);
-		mSprIconGrade.spriteName = cHeroInfo.GetIconGrade((int) form_hero.grade);
+		mSprIconGrade.spriteName = cHeroInfo.GetIconGrade(form_hero.grade);
 		mSprIconGrade.MakePixelPerfect();
 	}
 
@@ -69,7 +69,7 @@ public class cUIPopupTutorialReward : PopupBase
 		
 		mSprIconEquip.spriteName = form_equip.mIcon;
 		mLblDesc.text = DataString.Get("UI_TEXT_REWARD_ITEM_NAME_COUNT", "<>NAME<>", form_equip.mName, "<>COUNT<>", count);
-		mSprIconGrade.spriteName = cHeroInfo.GetIconGrade((int) form_equip.mGrade);
+		mSprIconGrade.spriteName = cHeroInfo.GetIconGrade(form_equip.mGrade);
 		mSprIconGrade.MakePixelPerfect();
 	}
 	
