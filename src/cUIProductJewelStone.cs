@@ -160,17 +160,17 @@ public class cUIProductJewelStone : PopupBase
 	/// </summary>
 	List<DataFormEquipRecipe> GetUpgradeStoneList()
 	{
-		List<DataFormEquipRecipe> list = new List<DataFormEquipRecipe>();
+		List<DataFormEquipRecipe> recipeList = new List<DataFormEquipRecipe>();
 
 		switch(mCurrentIndexType)
 		{
-		case INDEX_TYPE.ALL:			list = mUpgradeStoneList;	break;
-		case INDEX_TYPE.WEAPON:			list = mFragmentOfSunList;	break;
-		case INDEX_TYPE.ARMOR:			list = mStoneOfMoonList;	break;
-		case INDEX_TYPE.ACCESSORY:		list = mAccesoryMaterialList;	break;
+		case INDEX_TYPE.ALL:			recipeList = mUpgradeStoneList;	break;
+		case INDEX_TYPE.WEAPON:			recipeList = mFragmentOfSunList;	break;
+		case INDEX_TYPE.ARMOR:			recipeList = mStoneOfMoonList;	break;
+		case INDEX_TYPE.ACCESSORY:		recipeList = mAccesoryMaterialList;	break;
 		}
 
-		return list;
+		return recipeList;
 	}
 
 	/// <summary>
@@ -188,11 +188,11 @@ public class cUIProductJewelStone : PopupBase
 			}
 		}
 
-		List<DataFormEquipRecipe> list = GetUpgradeStoneList();
+		List<DataFormEquipRecipe> recipeList = GetUpgradeStoneList();
 
-		if (list.Count > 0)
+		if (recipeList.Count > 0)
 		{
-			mUpgradeStoneListItem = UpgradeStoneScrollView.Init(list.Count, OnChangeScrollUpgradeStone);
+			mUpgradeStoneListItem = UpgradeStoneScrollView.Init(recipeList.Count, OnChangeScrollUpgradeStone);
 			if (is_first)
 			{
 				UpgradeStoneScrollView.ScrollRatio = 0f;
@@ -215,20 +215,20 @@ public class cUIProductJewelStone : PopupBase
 		if(index >= mJewelStoneList.Count)
 			return;
 		
-		cUIRecipeListItem GetGacha = item.Target.GetComponent<cUIRecipeListItem>();
-		if(GetGacha != null)
+		cUIRecipeListItem recipeItem = item.Target.GetComponent<cUIRecipeListItem>();
+		if(recipeItem != null)
 		{
-			GetGacha.SetData( mJewelStoneList[ index ]);
-			GetGacha.SetRecipeCallback = SetRecipeMake;
+			recipeItem.SetData( mJewelStoneList[ index ]);
+			recipeItem.SetRecipeCallback = SetRecipeMake;
 			
 			// With no selected recipe the row keeps whatever highlight it had from its previous
 			// content.
 			if(RecipeRewardInfo.RecipeData != null)
 			{
-				if( RecipeRewardInfo.RecipeData == GetGacha.RecipeData)
-					GetGacha.ActiveSelect(true);
+				if( RecipeRewardInfo.RecipeData == recipeItem.RecipeData)
+					recipeItem.ActiveSelect(true);
 				else
-					GetGacha.ActiveSelect(false);
+					recipeItem.ActiveSelect(false);
 			}
 		}
 	}
@@ -243,23 +243,23 @@ public class cUIProductJewelStone : PopupBase
 
 		// The list is looked up again on every call, so rows always follow the current index
 		// filter.
-		List<DataFormEquipRecipe> list = GetUpgradeStoneList();
+		List<DataFormEquipRecipe> recipeList = GetUpgradeStoneList();
 
-		if(index >= list.Count)
+		if(index >= recipeList.Count)
 			return;
 		
-		cUIRecipeListItem GetGacha = item.Target.GetComponent<cUIRecipeListItem>();
-		if(GetGacha != null)
+		cUIRecipeListItem recipeItem = item.Target.GetComponent<cUIRecipeListItem>();
+		if(recipeItem != null)
 		{
-			GetGacha.SetData(list[ index ]);
-			GetGacha.SetRecipeCallback = SetRecipeMake;
+			recipeItem.SetData(recipeList[ index ]);
+			recipeItem.SetRecipeCallback = SetRecipeMake;
 			
 			if(RecipeRewardInfo.RecipeData != null)
 			{
-				if( RecipeRewardInfo.RecipeData == GetGacha.RecipeData)
-					GetGacha.ActiveSelect(true);
+				if( RecipeRewardInfo.RecipeData == recipeItem.RecipeData)
+					recipeItem.ActiveSelect(true);
 				else
-					GetGacha.ActiveSelect(false);
+					recipeItem.ActiveSelect(false);
 			}
 		}
 	}
@@ -690,7 +690,7 @@ public class cUIProductJewelStone : PopupBase
 		// result popup.
 		switch(target_type)
 		{
-		case 1:
+		case Types.REWARD_TYPE_ITEM:
 			cItemInfo item_info = new cItemInfo(target_no, target_info_no, true);
 			// For an item result, item_socket_cnt carries the quantity crafted.
 			item_info.mCount = item_socket_cnt;
@@ -704,7 +704,7 @@ public class cUIProductJewelStone : PopupBase
 				CurUI.SetDataByItem(item_info, mCallback);
 			}
 			break;
-		case 2:		// 장비
+		case Types.REWARD_TYPE_EQUIP:		// 장비
 			DataFormEquip form = GameData.Instance.mEquip.Get(target_info_no);
 			if(form == null)
 				return;
@@ -722,7 +722,7 @@ public class cUIProductJewelStone : PopupBase
 			}
 			break;
 
-		case 3:
+		case Types.REWARD_TYPE_HERO:
 			UserInfo.AddNewHero(target_no, target_info_no);
 			break;
 		}
