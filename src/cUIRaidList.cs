@@ -20,8 +20,7 @@ public class cUIRaidList : MonoBehaviour
     {
         Util.makeTopAdd(this.TopInfoObject, MoneyCostType.HONOR, true, true, MoneyCostType.AP);
         // The gauge fill is current nether points over the limit, e.g. 30 of 120 gives 0.25.
-        float value = (float)GlobalData.Instance.GuildDataInfo.NetherWorldValue.now_point / (float)GlobalData.Instance.GuildDataInfo.NetherWorldValue.limit_point;
-        this.NetherBar.value = value;
+        this.NetherBar.value = (float)GlobalData.Instance.GuildDataInfo.NetherWorldValue.now_point / GlobalData.Instance.GuildDataInfo.NetherWorldValue.limit_point;
         this.BuildUI();
     }
 
@@ -100,12 +99,12 @@ public class cUIRaidList : MonoBehaviour
         // list.
         this.RaidScrollView.Init(show_boss_list.Count, delegate(UIListItem item, int index)
         {
-            cUIRaidBossListItem component = item.Target.GetComponent<cUIRaidBossListItem>();
-            component.SetData(show_boss_list[index]);
+            cUIRaidBossListItem listItem = item.Target.GetComponent<cUIRaidBossListItem>();
+            listItem.SetData(show_boss_list[index]);
             // Each item gets both callbacks every time it is bound, so a recycled item never keeps
             // a handler from an earlier entry.
-            component.SelectCallback = new cUIRaidBossListItem.SelectDelegate(this.SelectCallback);
-            component.OnPrepareCallback = new cUIRaidBossListItem.RaidBossListItemDelegate(this.QueryGuildRaidListAll);
+            listItem.SelectCallback = new cUIRaidBossListItem.SelectDelegate(this.SelectCallback);
+            listItem.OnPrepareCallback = new cUIRaidBossListItem.RaidBossListItemDelegate(this.QueryGuildRaidListAll);
         });
         // Starts the view at the top after every rebuild, including a rebuild after a refresh.
         this.RaidScrollView.ScrollRatio = 0f;
@@ -163,15 +162,15 @@ public class cUIRaidList : MonoBehaviour
             GlobalData.Instance.RaidInfo.AllRaidBossList = new List<cRaidBossListBase>();
             // Every boss goes into its own typed list and also into AllRaidBossList, which is what
             // the screen reads.
-            JsonData jsonData = resultJson["other_boss_list"];
-            if (jsonData.Count > 0)
+            JsonData otherBossList = resultJson["other_boss_list"];
+            if (otherBossList.Count > 0)
             {
-                for (int i = 0; i < jsonData.Count; i++)
+                for (int i = 0; i < otherBossList.Count; i++)
                 {
-                    cOtherRaidBossListAllInfo cOtherRaidBossListAllInfo = new cOtherRaidBossListAllInfo();
-                    cOtherRaidBossListAllInfo.Build(jsonData[i]);
-                    GlobalData.Instance.RaidInfo.OtherRaidBossListAll.Add(cOtherRaidBossListAllInfo);
-                    GlobalData.Instance.RaidInfo.AllRaidBossList.Add(cOtherRaidBossListAllInfo);
+                    cOtherRaidBossListAllInfo otherBoss = new cOtherRaidBossListAllInfo();
+                    otherBoss.Build(otherBossList[i]);
+                    GlobalData.Instance.RaidInfo.OtherRaidBossListAll.Add(otherBoss);
+                    GlobalData.Instance.RaidInfo.AllRaidBossList.Add(otherBoss);
                 }
             }
             // Other bosses are kept in boss_appear_zone order.
@@ -179,26 +178,26 @@ public class cUIRaidList : MonoBehaviour
             {
                 return x.boss_appear_zone.CompareTo(y.boss_appear_zone);
             });
-            JsonData jsonData2 = resultJson["guild_boss_list"];
-            for (int j = 0; j < jsonData2.Count; j++)
+            JsonData guildBossList = resultJson["guild_boss_list"];
+            for (int j = 0; j < guildBossList.Count; j++)
             {
-                cGuildRaidBossListAllInfo cGuildRaidBossListAllInfo = new cGuildRaidBossListAllInfo();
-                cGuildRaidBossListAllInfo.Build(jsonData2[j]);
-                GlobalData.Instance.RaidInfo.GuildRaidBossListAll.Add(cGuildRaidBossListAllInfo);
-                GlobalData.Instance.RaidInfo.AllRaidBossList.Add(cGuildRaidBossListAllInfo);
+                cGuildRaidBossListAllInfo guildBoss = new cGuildRaidBossListAllInfo();
+                guildBoss.Build(guildBossList[j]);
+                GlobalData.Instance.RaidInfo.GuildRaidBossListAll.Add(guildBoss);
+                GlobalData.Instance.RaidInfo.AllRaidBossList.Add(guildBoss);
             }
             // Guild bosses are kept in ascending need_guild_level order.
             GlobalData.Instance.RaidInfo.GuildRaidBossListAll.Sort(delegate(cGuildRaidBossListAllInfo x, cGuildRaidBossListAllInfo y)
             {
                 return x.need_guild_level.CompareTo(y.need_guild_level);
             });
-            JsonData jsonData3 = resultJson["reserved_other_boss_list"];
-            for (int k = 0; k < jsonData3.Count; k++)
+            JsonData reservedBossList = resultJson["reserved_other_boss_list"];
+            for (int k = 0; k < reservedBossList.Count; k++)
             {
-                cReservedOtherBossListAllInfo cReservedOtherBossListAllInfo = new cReservedOtherBossListAllInfo();
-                cReservedOtherBossListAllInfo.Build(jsonData3[k]);
-                GlobalData.Instance.RaidInfo.ReservedOtherRaidBossListAll.Add(cReservedOtherBossListAllInfo);
-                GlobalData.Instance.RaidInfo.AllRaidBossList.Add(cReservedOtherBossListAllInfo);
+                cReservedOtherBossListAllInfo reservedBoss = new cReservedOtherBossListAllInfo();
+                reservedBoss.Build(reservedBossList[k]);
+                GlobalData.Instance.RaidInfo.ReservedOtherRaidBossListAll.Add(reservedBoss);
+                GlobalData.Instance.RaidInfo.AllRaidBossList.Add(reservedBoss);
             }
             // Reserved bosses are kept in start_dt order.
             GlobalData.Instance.RaidInfo.ReservedOtherRaidBossListAll.Sort(delegate(cReservedOtherBossListAllInfo x, cReservedOtherBossListAllInfo y)
@@ -253,11 +252,11 @@ public class cUIRaidList : MonoBehaviour
     /// </summary>
     private void CheckBossOpenState(cGuildRaidBossListAllInfo info)
     {
-        cRaidBossInfo cRaidBossInfo = new cRaidBossInfo();
-        cRaidBossInfo.raid_boss_seq = info.raid_boss_seq;
-        cRaidBossInfo.boss_info_no = info.boss_info_no;
-        cRaidBossInfo.need_point = info.need_guild_point;
-        GlobalData.Instance.RaidInfo.CurrentRaid = cRaidBossInfo;
+        cRaidBossInfo raidBossInfo = new cRaidBossInfo();
+        raidBossInfo.raid_boss_seq = info.raid_boss_seq;
+        raidBossInfo.boss_info_no = info.boss_info_no;
+        raidBossInfo.need_point = info.need_guild_point;
+        GlobalData.Instance.RaidInfo.CurrentRaid = raidBossInfo;
         if (info.status == 0)
         {
             SceneChanger.LoadLevel("GuildRaidPrepare");
