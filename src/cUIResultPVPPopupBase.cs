@@ -275,13 +275,13 @@ public abstract class cUIResultPVPPopupBase : cGameResultPopupBase
             cLobby.mRootHeroCamera.gameObject.SetActive(false);
         }
 
-        GameObject obj = Instantiate(prefab) as GameObject;
+        GameObject popupObj = Instantiate(prefab) as GameObject;
 
-        cLobbyVisitFriend frined_popup = obj.GetComponent<cLobbyVisitFriend>();
+        cLobbyVisitFriend frined_popup = popupObj.GetComponent<cLobbyVisitFriend>();
         frined_popup.setData(cLobbyVisitFriend.VisitType.NORMAL);
 
         // 팝업 관련 초기화를 해둔다.
-        LocalDefine.WaitFrameDropWithTweenAutoTouchLock(obj, frined_popup);
+        LocalDefine.WaitFrameDropWithTweenAutoTouchLock(popupObj, frined_popup);
     }
 
     protected virtual void RunCustom()
