@@ -123,7 +123,7 @@ public class cUIRewardItem : cUIScrollListBase
 	/// </summary>
 	private void SetRewardMustShowGradeItem( DataFormItem form )
 	{
-		if ( 60 != form.itemType )
+		if ( (int)cItemInfo.EItemType.PIECE != form.itemType )
 			return;
 
 		DataFormItemExchangeInfo data = GameData.Instance.mItemExchangeInfo.GetDataByTypeAndMaterialItemInfoNo( (int)ItemExchangeType.FIELD_PIECE, form.itemInfoNo );
@@ -209,7 +209,7 @@ public class cUIRewardItem : cUIScrollListBase
 	{
 		if (PressCallback != null)
 		{
-			PressCallback(mRewardItem as cUIStageInfoBase.cReward);
+			PressCallback(mRewardItem);
 		}
 	} 
 	
@@ -217,7 +217,7 @@ public class cUIRewardItem : cUIScrollListBase
 	{
 		if (ReleaseCallback != null)
 		{
-			ReleaseCallback(mRewardItem as cUIStageInfoBase.cReward);
+			ReleaseCallback(mRewardItem);
 		}
 	}
 }
