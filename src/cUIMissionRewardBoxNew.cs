@@ -329,7 +329,7 @@ public class cUIMissionRewardBoxNew : cUIScrollListBase {
             return;
         }
 
-        DataFormItemExchangeInfo dataFormItemExchangeInfo = GameData.Instance.mItemExchangeInfo.GetDataByTypeAndMaterialItemInfoNo(1, form.itemInfoNo);
+        DataFormItemExchangeInfo dataFormItemExchangeInfo = GameData.Instance.mItemExchangeInfo.GetDataByTypeAndMaterialItemInfoNo((int)ItemExchangeType.FIELD_PIECE, form.itemInfoNo);
         if (dataFormItemExchangeInfo == null)
         {
             return;
