@@ -92,7 +92,7 @@ public class cUIRewardListItemBase : cUIScrollListBase
         {
             MultiRewardIcon.SetActive(false);
         }
-	    if (target_type == 1) // item
+	    if (target_type == Types.REWARD_TYPE_ITEM) // item
 	    {
 		    RewardItemParent.SetActive(true);
 		    RewardHeroParent.SetActive(false);
@@ -110,7 +110,7 @@ public class cUIRewardListItemBase : cUIScrollListBase
                 ToolTipRewardName.text = form.name;
             }
 	    }
-	    else if (target_type == 2) // equip
+	    else if (target_type == Types.REWARD_TYPE_EQUIP) // equip
 	    {
 		    RewardItemParent.SetActive(false);
 		    RewardHeroParent.SetActive(false);
@@ -234,9 +234,9 @@ public class cUIRewardListItemBase : cUIScrollListBase
 
         // This opens a detail popup that lists every item in the bundle, using the row's current
         // label text as the title.
-        GameObject go = LocalDefine.GetPopupPrefab("Popup_RewardSystemDetail");
-        GameObject prefabObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, go);
-        cUIRewardSystemDetail popup = prefabObj.GetComponent<cUIRewardSystemDetail>();
+        GameObject prefab = LocalDefine.GetPopupPrefab("Popup_RewardSystemDetail");
+        GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+        cUIRewardSystemDetail popup = popupObj.GetComponent<cUIRewardSystemDetail>();
         popup.SetData(RewardText.text, mReward);
     }
 
