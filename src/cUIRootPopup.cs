@@ -827,8 +827,8 @@ public class cUIRootPopup : MonoBehaviour
 				
 				// 유저정보갱신
 				tEventRewardDatailInfo reward = GlobalData.Instance.UserInfo.RewardInfo.GetDetailInfo(cRewardInfo.EType.GrowthLordLevel);
-				reward.Parse((LitJson.JsonData)result);
-				cVIPManager.Instance.Build((LitJson.JsonData)result);
+				reward.Parse(result);
+				cVIPManager.Instance.Build(result);
 				GlobalData.Instance.UserInfo.mStar	= (int)result["current_star"];	
 				
 				MetaData.tLordGrowthPackageData itemm = null;
