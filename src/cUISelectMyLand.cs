@@ -40,13 +40,13 @@ public class cUISelectMyLand : PopupBase
 		}
 		// Slots below the count allowed by home land level are open, the rest locked; owned and
 		// reclaim data then override by land_position, which must be below MyLandInfo.Length.
-		int num = GameData.Instance.mHomeLandInfo.GetLandCount(cNewLandManager.Instance.MyHomeLandInfo.home_land_level);
-		for (int i = 0; i < num; i++)
+		int openLandCount = GameData.Instance.mHomeLandInfo.GetLandCount(cNewLandManager.Instance.MyHomeLandInfo.home_land_level);
+		for (int i = 0; i < openLandCount; i++)
 		{
 			this.MyLandInfo[i].SetDataRegister(i);
 			cNewLandManager.Instance.AddObserver(this.MyLandInfo[i]);
 		}
-		for (int j = num; j < this.MyLandInfo.Length; j++)
+		for (int j = openLandCount; j < this.MyLandInfo.Length; j++)
 		{
 			this.MyLandInfo[j].SetDataLock(j);
 			cNewLandManager.Instance.AddObserver(this.MyLandInfo[j]);
@@ -66,22 +66,22 @@ public class cUISelectMyLand : PopupBase
 		{
 			return;
 		}
-		int num2 = cNewLandManager.Instance.CurrLandPosition;
+		int selectPosition = cNewLandManager.Instance.CurrLandPosition;
 		// Ends on the last open register slot, or slot 0 if none is a register slot; with zero
 		// open slots the position stays -1.
-		for (int m = 0; m < num; m++)
+		for (int m = 0; m < openLandCount; m++)
 		{
-			if (this.MyLandInfo[m].Register.activeSelf || num2 == -1)
+			if (this.MyLandInfo[m].Register.activeSelf || selectPosition == -1)
 			{
-				if (num2 != -1)
+				if (selectPosition != -1)
 				{
-					this.MyLandInfo[num2].Select.SetActive(false);
+					this.MyLandInfo[selectPosition].Select.SetActive(false);
 				}
 				this.MyLandInfo[m].Select.SetActive(true);
-				num2 = m;
+				selectPosition = m;
 			}
 		}
-		cNewLandManager.Instance.SetCurrentLandPostion(num2);
+		cNewLandManager.Instance.SetCurrentLandPostion(selectPosition);
 	}
 
 	private void OnOccupy()
@@ -92,31 +92,30 @@ public class cUISelectMyLand : PopupBase
 			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_NEWLAND_CANT_OCCUPY3"));
 			return;
 		}
-		bool flag = false;
+		bool isBeginnerLand = false;
 		List<tNewLandInfo> landList = cNewLandManager.Instance.NewLandMyInfo.m_landInfo.GetLandList();
 		for (int i = 0; i < landList.Count; i++)
 		{
 			if (landList[i].land_position == this.m_selectIndex)
 			{
-				if (landList[i].status == 10)
+				if (landList[i].status == (int)tNewLandInfo.EStatus.StandByOccupation)
 				{
 					Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_NEWLAND_CANT_OCCUPY2"));
 					return;
 				}
 				if (landList[i].isBeginnerLandMark)
 				{
-					flag = true;
+					isBeginnerLand = true;
 				}
-				cNewLandManager instance = cNewLandManager.Instance;
 				// Lands marked as today's hot land cannot be occupied.
-				if (instance.HotLandListInfo.IsTodayHotLand(landList[i].land_seq))
+				if (cNewLandManager.Instance.HotLandListInfo.IsTodayHotLand(landList[i].land_seq))
 				{
 					Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_NEWLAND_CANT_OCCUPY4"));
 					return;
 				}
 			}
 		}
-		if (flag)
+		if (isBeginnerLand)
 		{
 			Popup popup = Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_BEGINNER_LAND_ASK"), Popup.Type.YESNO);
 			popup.clickOk = delegate
@@ -131,11 +130,10 @@ public class cUISelectMyLand : PopupBase
 		{
 			// Occupying a slot that holds a reclaimable land first gives up the reclaim on the
 			// server, then starts.
-			bool flag2 = cNewLandManager.Instance.MyInfo.IsContainReclaimLandByLandPosition(this.m_selectIndex);
-			if (flag2)
+			if (cNewLandManager.Instance.MyInfo.IsContainReclaimLandByLandPosition(this.m_selectIndex))
 			{
-				Popup popup2 = Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_RECLAIM_LAND_GIVE_UP_EXECUTE_DESC"), Popup.Type.YESNO);
-				popup2.clickOk = delegate
+				Popup popup = Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_RECLAIM_LAND_GIVE_UP_EXECUTE_DESC"), Popup.Type.YESNO);
+				popup.clickOk = delegate
 				{
 					cNewLandManager.Instance.QueryReclaimGiveUp(this.m_selectIndex, delegate(cNewLandManager.EResult result)
 					{
@@ -145,7 +143,7 @@ public class cUISelectMyLand : PopupBase
 						}
 					});
 				};
-				popup2.clickCancel = delegate
+				popup.clickCancel = delegate
 				{
 				};
 			}
