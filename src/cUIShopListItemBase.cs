@@ -142,9 +142,9 @@ public class cUIShopListItemBase : cUIScrollListBase
                 return "cs_shop_money";
             case Types._dCOST_TYPE_ITEM:
                 {
-                    if (mShopData.item_info_no == 10601)
+                    if (mShopData.item_info_no == MetaData.HONOR_ITEM_INFONO)
                         return "cs_shop_honor";
-					else if(mShopData.item_info_no == 10352)
+					else if(mShopData.item_info_no == MetaData.MILEAGE_INFO_NO)
 						return "icon_mileage"; // 대전 무기교환 마일리지
                     else
                         return string.Empty;
@@ -177,8 +177,8 @@ public class cUIShopListItemBase : cUIScrollListBase
 
     public void ShowAskPopup()
     {
-        GameObject obj = LocalDefine.GetPopupPrefab("Popup_Buy_Shop_Item");
-        GameObject instObj= NGUITools.AddChild(UICamera.popupEventHandler.gameObject, obj);
+        GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Buy_Shop_Item");
+        GameObject instObj= NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
 
         cUIPopupShopItem item = instObj.GetComponent<cUIPopupShopItem>();
         item.setData(mShopData, BuyCompleteCallback);
@@ -242,8 +242,8 @@ public class cUIShopListItemBase : cUIScrollListBase
                 break;
             default:
                 {
-                    GameObject obj = LocalDefine.GetPopupPrefab("Popup_ShopBuyAsk");
-                    GameObject instObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, obj);
+                    GameObject prefab = LocalDefine.GetPopupPrefab("Popup_ShopBuyAsk");
+                    GameObject instObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
 
                     cUIShopBuyAsk ask = instObj.GetComponent<cUIShopBuyAsk>();
                     ask.SetData(mShopData);
@@ -258,8 +258,7 @@ public class cUIShopListItemBase : cUIScrollListBase
 
     int GetMoneyType()
     {
-        int money_type = mShopData.money_type;
-        return money_type;
+        return mShopData.money_type;
     }
 
     void OnBuyShopItem()
@@ -334,7 +333,7 @@ public class cUIShopListItemBase : cUIScrollListBase
         cUIRootPopup.checkAchieveAlert ();
 
         LitJson.JsonData result_json = res.ResultJson;
-        LitJson.JsonData result = result_json["result"] as LitJson.JsonData;
+        LitJson.JsonData result = result_json["result"];
         int add_gold = (int)result["add_gold"];
         int add_star = (int)result["add_star"];
         int add_ap = (int)result["add_ap"];
@@ -346,13 +345,13 @@ public class cUIShopListItemBase : cUIScrollListBase
         // popups.
         Util.ApplyCurrency(result);
 
-        LitJson.JsonData items = result["items"] as LitJson.JsonData;
+        LitJson.JsonData items = result["items"];
 
-        LitJson.JsonData mercenaries = result["mercenaries"] as LitJson.JsonData;
+        LitJson.JsonData mercenaries = result["mercenaries"];
 
-        LitJson.JsonData equips = result["equips"] as LitJson.JsonData;
+        LitJson.JsonData equips = result["equips"];
 
-        LitJson.JsonData mailes = result["mail_box"] as LitJson.JsonData;
+        LitJson.JsonData mailes = result["mail_box"];
 
         if (add_gold > 0)
         {
@@ -479,7 +478,7 @@ public class cUIShopListItemBase : cUIScrollListBase
         cRoullete roulete = inst_obj.GetComponent<cRoullete>();
         // The first argument to roulete.setData picks the draw kind; each do* method passes its
         // own fixed value from 0 to 6.
-        roulete.setData(4, mShopData);// 영웅 신화 10회
+        roulete.setData(cRoullete._dTYPE_HERO_SP_TEN, mShopData);// 영웅 신화 10회
     }
     void doGotchaHeroNormalTen()
     {
@@ -488,7 +487,7 @@ public class cUIShopListItemBase : cUIScrollListBase
         GameObject inst_obj = (GameObject)GameObject.Instantiate(prefab);
 
         cRoullete roulete = inst_obj.GetComponent<cRoullete>();
-        roulete.setData(5, mShopData);// 영웅 영웅 10회
+        roulete.setData(cRoullete._dTYPE_HERO_NORMAL_TEN, mShopData);// 영웅 영웅 10회
     }
     //1회
     void doGotchaHeroRare()
@@ -498,7 +497,7 @@ public class cUIShopListItemBase : cUIScrollListBase
         GameObject inst_obj = (GameObject)GameObject.Instantiate(prefab);
 
         cRoullete roulete = inst_obj.GetComponent<cRoullete>();
-        roulete.setData(1, mShopData);// 영웅 신화 1회
+        roulete.setData(cRoullete._dTYPE_HERO_SP, mShopData);// 영웅 신화 1회
     }
     void doGotchaHeroNormal()
     {
@@ -507,7 +506,7 @@ public class cUIShopListItemBase : cUIScrollListBase
         GameObject inst_obj = (GameObject)GameObject.Instantiate(prefab);
 
         cRoullete roulete = inst_obj.GetComponent<cRoullete>();
-        roulete.setData(0, mShopData);// 영웅 영웅 1회
+        roulete.setData(cRoullete._dTYPE_HERO_NORMAL, mShopData);// 영웅 영웅 1회
     }
     void doGotchaEquipRare()
     {
@@ -516,7 +515,7 @@ public class cUIShopListItemBase : cUIScrollListBase
         GameObject inst_obj = (GameObject)GameObject.Instantiate(prefab);
 
         cRoullete roulete = inst_obj.GetComponent<cRoullete>();
-        roulete.setData(3, mShopData);// 악세 신화 1회
+        roulete.setData(cRoullete._dTYPE_EQUIP_SP, mShopData);// 악세 신화 1회
     }
     //악세사리 10회
     void doGotchaEquipRareTen()
@@ -526,7 +525,7 @@ public class cUIShopListItemBase : cUIScrollListBase
         GameObject inst_obj = (GameObject)GameObject.Instantiate(prefab);
 
         cRoullete roulete = inst_obj.GetComponent<cRoullete>();
-        roulete.setData(6, mShopData);// 악세 신화 10회
+        roulete.setData(cRoullete._dTYPE_EQUIP_RARE_TEN, mShopData);// 악세 신화 10회
     }
     void doGotchaEquipNormal()
     {
@@ -535,6 +534,6 @@ public class cUIShopListItemBase : cUIScrollListBase
         GameObject inst_obj = (GameObject)GameObject.Instantiate(prefab);
 
         cRoullete roulete = inst_obj.GetComponent<cRoullete>();
-        roulete.setData(2, mShopData);// 악세 보통 1회
+        roulete.setData(cRoullete._dTYPE_EQUIP_NORMAL, mShopData);// 악세 보통 1회
     }
 }
