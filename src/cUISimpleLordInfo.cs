@@ -41,15 +41,15 @@ public class cUISimpleLordInfo : cChatPopupBase
 		mbUseAlpha = false;
 		CloseChatPopup();
 		
-		GameObject obj = Instantiate (prefab) as GameObject;
-		cLobbyVisitFriend popup = obj.GetComponent<cLobbyVisitFriend>();
+		GameObject popupObj = Instantiate (prefab) as GameObject;
+		cLobbyVisitFriend popup = popupObj.GetComponent<cLobbyVisitFriend>();
 		popup.setData(cLobbyVisitFriend.VisitType.NORMAL);
 		// Chat is hidden while the visit popup is open and shown again when it closes.
 		popup.closedCallback = delegate() {
 			cChatManager.Instance.ActiveChat(true);
 		};
 		cChatManager.Instance.ActiveChat(false);
-		LocalDefine.WaitFrameDropWithTweenAutoTouchLock(obj, popup, false, null);
+		LocalDefine.WaitFrameDropWithTweenAutoTouchLock(popupObj, popup, false, null);
     }
 	
 	//친구초대.
