@@ -329,17 +329,17 @@ public class cUIStageInfo : cUIStageInfoBase
     {
         switch (in_form.item_type_no)
         {
-            case 1:
+            case Types.REWARD_TYPE_ITEM:
                 // Get may return null for an unknown item_info_no; such a reward is not hidden.
                 DataFormItem item = GameData.Instance.mItems.Get(in_form.item_info_no);
                 if (item != null)
                 switch (item.itemType)
                 {
-                    case 9:
-                    case 10:
-                    case 13:
-                    case 16:
-                    case 20:
+                    case (int)cItemInfo.EItemType.STAR:
+                    case (int)cItemInfo.EItemType.HONOR:
+                    case (int)cItemInfo.EItemType.GOLD:
+                    case (int)cItemInfo.EItemType.GOLD_BOX:
+                    case (int)cItemInfo.EItemType.STAR_BOX:
                         return true;
                 }
                 break;
@@ -359,19 +359,19 @@ public class cUIStageInfo : cUIStageInfoBase
 		
 		switch (type) 
 		{
-		case 1:
+		case Types._dSTAGE_TYPE_NORMAL:
 			tempString = DataString.Get("UI_STAGE_INFO_NORMAL");
 			break;
 			
-		case 2:
+		case Types._dSTAGE_TYPE_BOSS:
 			tempString = DataString.Get("UI_STAGE_INFO_BOSS");
 			break;
 			
-		case 3:
+		case Types._dSTAGE_TYPE_SECRET:
 			tempString = DataString.Get("UI_STAGE_INFO_SECRET");
 			break;
 
-        case 4:
+        case Types._dSTAGE_TYPE_BOSS_SMALL:
             tempString = DataString.Get("UI_STAGE_INFO_MIDDLEBOSS");
             break;
 		}
@@ -430,11 +430,11 @@ public class cUIStageInfo : cUIStageInfoBase
                 {
                     switch (fieldForm.fieldType)
                     {
-                        case 8:
-                        case 9:
-                        case 16:
-                        case 17:
-                        case 1:
+                        case Types.FIELD_TYPE_ELITE:
+                        case Types.FIELD_TYPE_EVENT_EX:
+                        case Types.FIELD_TYPE_HARD:
+                        case Types.FIELD_TYPE_HERO:
+                        case Types.FIELD_TYPE_NORMAL:
                             // For these field types the boss level shown is adjusted from the wave
                             // count and the field's per-wave level value.
                             uic.UpdateBossLevel(mData.waveCnt, fieldForm.wavePerMonsterLevel);
@@ -614,9 +614,9 @@ public class cUIStageInfo : cUIStageInfoBase
                 }
                 else
                 {
-                    string str = string.Format(DataString.Get("UI_TEXT_CLEAR_TICKET_BUY_TICKET_AND_DUNGEON"), needStar);
+                    string message = string.Format(DataString.Get("UI_TEXT_CLEAR_TICKET_BUY_TICKET_AND_DUNGEON"), needStar);
 
-                    LocalDefine.ShowUseJewel(ticket_need_jewel_one + dungeon_play_need_star, needStar, str, () =>
+                    LocalDefine.ShowUseJewel(ticket_need_jewel_one + dungeon_play_need_star, needStar, message, () =>
                     {
                         this.BuyElitePlayCount(true);
                     });
@@ -637,10 +637,10 @@ public class cUIStageInfo : cUIStageInfoBase
             {
                 // Discount percentage of the star price against the jewel price; for example 50
                 // stars against 100 jewels gives 50. A jewel price of 0 would divide by zero.
-                int dc = (int)((float)ticket_need_star / (float)ticket_need_jewel_one * 100.0f);
-                string str = string.Format(DataString.Get("UI_TEXT_CLEAR_TICKET_BUY_TICKET"), ticket_need_star , tic.mAddCount , tic.mMaxAddCount );
+                int dc = (int)((float)ticket_need_star / ticket_need_jewel_one * 100.0f);
+                string message = string.Format(DataString.Get("UI_TEXT_CLEAR_TICKET_BUY_TICKET"), ticket_need_star , tic.mAddCount , tic.mMaxAddCount );
 
-                LocalDefine.ShowUseJewel(ticket_need_jewel_one , ticket_need_star , dc , str, this.BuyClearTicket);
+                LocalDefine.ShowUseJewel(ticket_need_jewel_one , ticket_need_star , dc , message, this.BuyClearTicket);
             }
         }
         else if( edd.remain_cnt <= 0 )
@@ -656,9 +656,9 @@ public class cUIStageInfo : cUIStageInfoBase
             else
             {
                 // The last value shown is a fixed 5, not read from the field data.
-                string str = string.Format(DataString.Get("UI_TEXT_CLEAR_TICKET_BUY_DUNGEON"), dungeon_play_need_star , sf.total_vip_add_cnt , 5 );
+                string message = string.Format(DataString.Get("UI_TEXT_CLEAR_TICKET_BUY_DUNGEON"), dungeon_play_need_star , sf.total_vip_add_cnt , 5 );
 
-                LocalDefine.ShowUseJewel(dungeon_play_need_star , dungeon_play_need_star , str, () =>
+                LocalDefine.ShowUseJewel(dungeon_play_need_star , dungeon_play_need_star , message, () =>
                 {
                     this.BuyElitePlayCount( false );
                 });
