@@ -65,7 +65,7 @@ public class cUIStatusGraph : MonoBehaviour
         {
             // The ratio is clamped to 0..1, so a stat above its maximum sits on the outer vertex.
             // A maximum of 0 gives infinity or NaN before the clamp.
-            float lerpValue = Mathf.Clamp01((float)heroValue[i] / (float)values[i].max);
+            float lerpValue = Mathf.Clamp01((float)heroValue[i] / values[i].max);
             // Each point lies on the line from the centre to its max vertex. For example, STR 50
             // with a max of 200 places the point a quarter of the way out.
             widget.TargetPoints[i] = center + (MaxPositions[i].localPosition - center) * lerpValue;
