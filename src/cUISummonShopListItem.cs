@@ -471,7 +471,7 @@ public class cUISummonShopListItem : cUIScrollListBase
                 return "cs_shop_cash";
             case Types._dCOST_TYPE_GOLD:
                 return "cs_shop_money";
-            case 3:
+            case Types._dCOST_TYPE_ITEM:
                 return "cs_shop_honor";
             default:
                 return string.Empty;
@@ -487,13 +487,13 @@ public class cUISummonShopListItem : cUIScrollListBase
         int money_type = shop_data.money_type;
         switch (money_type)
         {
-            case 2: return GlobalData.Instance.UserInfo.mStar < shop_data.sale_cost;
-            case 1: return GlobalData.Instance.UserInfo.mGold < shop_data.sale_cost;
-            case 3:
+            case Types._dCOST_TYPE_STAR: return GlobalData.Instance.UserInfo.mStar < shop_data.sale_cost;
+            case Types._dCOST_TYPE_GOLD: return GlobalData.Instance.UserInfo.mGold < shop_data.sale_cost;
+            case Types._dCOST_TYPE_ITEM:
                 int my_count = 0;
                 if (GlobalData.Instance.UserInfo.GetItemByItemInfoNo(shop_data.item_info_no) != null)
                 {
-                    my_count = (int)GlobalData.Instance.UserInfo.GetItemByItemInfoNo(shop_data.item_info_no).mCount;
+                    my_count = GlobalData.Instance.UserInfo.GetItemByItemInfoNo(shop_data.item_info_no).mCount;
                 }
                 return my_count < shop_data.sale_cost;
         }
@@ -509,13 +509,13 @@ public class cUISummonShopListItem : cUIScrollListBase
         int money_type = shop_data.money_type;
         switch (money_type)
         {
-            case 2:
+            case Types._dCOST_TYPE_STAR:
                 LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.STAR, false);
                 break;
-            case 1:
+            case Types._dCOST_TYPE_GOLD:
                 LocalDefine.ShowPopupShopCharge(cPopupCharge.CHARGE_TYPE.GOLD, false);
                 break;
-            case 3:
+            case Types._dCOST_TYPE_ITEM:
                 Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_EXCHANGE_ITEM_LACK"));
                 break;
         }
@@ -528,13 +528,13 @@ public class cUISummonShopListItem : cUIScrollListBase
             AskChargeMoney(shop_data);
             return;
         }
-        GameObject go = LocalDefine.GetPopupPrefab("Popup_Roullete1");
-        GameObject popup = GameObject.Instantiate(go) as GameObject;
-        cRoullete cr = popup.GetComponent<cRoullete>();
+        GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Roullete1");
+        GameObject popup = GameObject.Instantiate(prefab) as GameObject;
+        cRoullete roullete = popup.GetComponent<cRoullete>();
         // The first argument selects the roulette mode; each Enter method passes its own fixed
         // number.
-        cr.setData(4, shop_data);
-        cr.prevCloseCallback = delegate
+        roullete.setData(cRoullete._dTYPE_HERO_SP_TEN, shop_data);
+        roullete.prevCloseCallback = delegate
         {
             if (GachaBackCallback != null)
             {
@@ -550,11 +550,11 @@ public class cUISummonShopListItem : cUIScrollListBase
             AskChargeMoney(shop_data);
             return;
         }
-        GameObject go = LocalDefine.GetPopupPrefab("Popup_Roullete1");
-        GameObject popup = GameObject.Instantiate(go) as GameObject;
-        cRoullete cr = popup.GetComponent<cRoullete>();
-        cr.setData(5, shop_data);
-        cr.prevCloseCallback = delegate
+        GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Roullete1");
+        GameObject popup = GameObject.Instantiate(prefab) as GameObject;
+        cRoullete roullete = popup.GetComponent<cRoullete>();
+        roullete.setData(cRoullete._dTYPE_HERO_NORMAL_TEN, shop_data);
+        roullete.prevCloseCallback = delegate
         {
             if (GachaBackCallback != null)
             {
@@ -612,11 +612,11 @@ public class cUISummonShopListItem : cUIScrollListBase
 
         }
 
-        GameObject go = LocalDefine.GetPopupPrefab("Popup_Roullete1");
-        GameObject popup = GameObject.Instantiate(go) as GameObject;
-        cRoullete cr = popup.GetComponent<cRoullete>();
-        cr.setData(1, shop_data);
-        cr.prevCloseCallback = delegate
+        GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Roullete1");
+        GameObject popup = GameObject.Instantiate(prefab) as GameObject;
+        cRoullete roullete = popup.GetComponent<cRoullete>();
+        roullete.setData(cRoullete._dTYPE_HERO_SP, shop_data);
+        roullete.prevCloseCallback = delegate
         {
             if (GachaBackCallback != null)
             {
@@ -669,11 +669,11 @@ public class cUISummonShopListItem : cUIScrollListBase
             cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Shop);
         }
 
-        GameObject go = LocalDefine.GetPopupPrefab("Popup_Roullete1");
-        GameObject popup = GameObject.Instantiate(go) as GameObject;
-        cRoullete cr = popup.GetComponent<cRoullete>();
-        cr.setData(0, shop_data);
-        cr.prevCloseCallback = delegate
+        GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Roullete1");
+        GameObject popup = GameObject.Instantiate(prefab) as GameObject;
+        cRoullete roullete = popup.GetComponent<cRoullete>();
+        roullete.setData(cRoullete._dTYPE_HERO_NORMAL, shop_data);
+        roullete.prevCloseCallback = delegate
         {
             if (GachaBackCallback != null)
             {
@@ -690,11 +690,11 @@ public class cUISummonShopListItem : cUIScrollListBase
             AskChargeMoney(shop_data);
             return;
         }
-        GameObject go = LocalDefine.GetPopupPrefab("Popup_Roullete1");
-        GameObject popup = GameObject.Instantiate(go) as GameObject;
-        cRoullete cr = popup.GetComponent<cRoullete>();
-        cr.setData(3, shop_data);
-        cr.prevCloseCallback = delegate
+        GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Roullete1");
+        GameObject popup = GameObject.Instantiate(prefab) as GameObject;
+        cRoullete roullete = popup.GetComponent<cRoullete>();
+        roullete.setData(cRoullete._dTYPE_EQUIP_SP, shop_data);
+        roullete.prevCloseCallback = delegate
         {
             if (GachaBackCallback != null)
             {
@@ -710,11 +710,11 @@ public class cUISummonShopListItem : cUIScrollListBase
             AskChargeMoney(shop_data);
             return;
         }
-        GameObject go = LocalDefine.GetPopupPrefab("Popup_Roullete1");
-        GameObject popup = GameObject.Instantiate(go) as GameObject;
-        cRoullete cr = popup.GetComponent<cRoullete>();
-        cr.setData(6, shop_data);
-        cr.prevCloseCallback = delegate
+        GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Roullete1");
+        GameObject popup = GameObject.Instantiate(prefab) as GameObject;
+        cRoullete roullete = popup.GetComponent<cRoullete>();
+        roullete.setData(cRoullete._dTYPE_EQUIP_RARE_TEN, shop_data);
+        roullete.prevCloseCallback = delegate
         {
             if (GachaBackCallback != null)
             {
@@ -730,11 +730,11 @@ public class cUISummonShopListItem : cUIScrollListBase
             AskChargeMoney(shop_data);
             return;
         }
-        GameObject go = LocalDefine.GetPopupPrefab("Popup_Roullete1");
-        GameObject popup = GameObject.Instantiate(go) as GameObject;
-        cRoullete cr = popup.GetComponent<cRoullete>();
-        cr.setData(2, shop_data);
-        cr.prevCloseCallback = delegate
+        GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Roullete1");
+        GameObject popup = GameObject.Instantiate(prefab) as GameObject;
+        cRoullete roullete = popup.GetComponent<cRoullete>();
+        roullete.setData(cRoullete._dTYPE_EQUIP_NORMAL, shop_data);
+        roullete.prevCloseCallback = delegate
         {
             if (GachaBackCallback != null)
             {
@@ -768,9 +768,9 @@ public class cUISummonShopListItem : cUIScrollListBase
         // check.
         if (!mEventShopData.is_possible_buy)
         {
-            string temp = string.Format(DataString.Get("UI_TEXT_POPUP_SHOP_LIMIT_BUY_COUNT"),
+            string message = string.Format(DataString.Get("UI_TEXT_POPUP_SHOP_LIMIT_BUY_COUNT"),
                                         mEventShopData.buy_count_limit);
-            Popup.Show(DataString.Get("UI_TITLE_NOTICE"), temp);
+            Popup.Show(DataString.Get("UI_TITLE_NOTICE"), message);
             return;
         }
 
