@@ -301,16 +301,16 @@ public class cUITutorial : MonoBehaviour
 
         // Each strip is padded by 800 beyond its computed extent, so the dark cover still reaches
         // past the screen edge even if the size estimate falls short.
-        SetSize(side[0],    (int)sideW + 800,   (int)sideS + 800);
-        SetSize(side[1],    width,              (int)sideS + 800);
-        SetSize(side[2],    (int)sideE + 800,   (int)sideS + 800);
+        SetSize(side[0],    sideW + 800,        sideS + 800);
+        SetSize(side[1],    width,              sideS + 800);
+        SetSize(side[2],    sideE + 800,        sideS + 800);
 
-        SetSize(side[3],    (int)sideW + 800,   height);
-        SetSize(side[4],    (int)sideE + 800,   height);
+        SetSize(side[3],    sideW + 800,        height);
+        SetSize(side[4],    sideE + 800,        height);
 
-        SetSize(side[5],    (int)sideW + 800,   (int)sideN + 800);
-        SetSize(side[6],    width,              (int)sideN + 800);
-        SetSize(side[7],    (int)sideE + 800,   (int)sideN + 800);
+        SetSize(side[5],    sideW + 800,        sideN + 800);
+        SetSize(side[6],    width,              sideN + 800);
+        SetSize(side[7],    sideE + 800,        sideN + 800);
     }
 
     private void SetSize(UIWidget widget, int width, int height)
@@ -501,8 +501,8 @@ public class cUITutorial : MonoBehaviour
                 if(guide_focus == null)
                 {
                     GameObject prefab = LocalDefine.GetPopupPrefab("Popup_GuideFocus");
-                    GameObject obj = NGUITools.AddChild(null, prefab);
-                    cUIGuideFocus ui = obj.GetComponent<cUIGuideFocus>();
+                    GameObject popupObj = NGUITools.AddChild(null, prefab);
+                    cUIGuideFocus ui = popupObj.GetComponent<cUIGuideFocus>();
                     
                     guide_focus = ui;
                 }
@@ -798,9 +798,9 @@ public class cUITutorial : MonoBehaviour
             int target_cnt              = (int)reward_data["target_cnt"];
 
             GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Tutorial_Reward_Get");
-            GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+            GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
 
-            cUIPopupTutorialReward ui = obj.GetComponent<cUIPopupTutorialReward>();
+            cUIPopupTutorialReward ui = popupObj.GetComponent<cUIPopupTutorialReward>();
 
             ui.SetData(target_type, target_info_no, target_cnt);
 
@@ -972,17 +972,17 @@ public class cUITutorial : MonoBehaviour
 
     private void FindTutoFocus(DataFormTutorial form)
     {
-        GameObject obj = GameObject.FindWithTag(form.focus_tag);
+        GameObject focusObj = GameObject.FindWithTag(form.focus_tag);
 
-        if (obj != null)
+        if (focusObj != null)
         {
-            UIWidget widget = obj.GetComponent<UIWidget>();
+            UIWidget widget = focusObj.GetComponent<UIWidget>();
 
             if(widget != null)
             {
                 // The world position is scaled by 360 to approximate local UI coordinates. The
                 // focus box and text placement depend on this factor matching the UI root scale.
-                Vector3 pos = obj.transform.position * 360;
+                Vector3 pos = focusObj.transform.position * 360;
 
                 SetFocusDarkBG(form, CenterWidget, ColliderWidgets, pos, new Point2D(widget.width, widget.height));
 
