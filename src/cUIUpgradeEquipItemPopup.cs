@@ -66,8 +66,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
         UpdateUI(bHasHero);
         // The blocker picked here belongs to the same row that UpdateUI turns on, so only the
         // visible buttons are covered.
-        GameObject obj = bHasHero == true ? this.obj_ButtonBlocker_HasHero : this.obj_ButtonBlocker_Default;
-        obj.SetActive((equip.form.only_type == 0) == false);
+        GameObject blocker = bHasHero == true ? this.obj_ButtonBlocker_HasHero : this.obj_ButtonBlocker_Default;
+        blocker.SetActive((equip.form.only_type == 0) == false);
     }
 
     /// <summary>
@@ -98,15 +98,15 @@ public class cUIUpgradeEquipItemPopup : PopupBase
         mDesc.text = mEquipInfo.getUIName();
         mEnchant.text = mEquipInfo.getEnchantString();
 
-        string text;
+        string statusText;
 
         // A stat line is shown only when its value is above zero. Zero or negative values hide the
         // label rather than showing "+ 0".
         if (mEquipInfo.STR > 0)
         {
             mStatus.gameObject.SetActive(true);
-            text = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_STR"), " + ", mEquipInfo.STR);
-            mStatus.text = text;
+            statusText = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_STR"), " + ", mEquipInfo.STR);
+            mStatus.text = statusText;
         }
         else
         {
@@ -116,8 +116,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
         if (mEquipInfo.DEF > 0)
         {
             mStatus2.gameObject.SetActive(true);
-            text = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_DEF"), " + ", mEquipInfo.DEF);
-            mStatus2.text = text;
+            statusText = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_DEF"), " + ", mEquipInfo.DEF);
+            mStatus2.text = statusText;
         }
         else
         {
@@ -127,8 +127,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
         if (mEquipInfo.HP > 0)
         {
             mStatus3.gameObject.SetActive(true);
-            text = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_HP"), " + ", mEquipInfo.HP);
-            mStatus3.text = text;
+            statusText = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_HP"), " + ", mEquipInfo.HP);
+            mStatus3.text = statusText;
         }
         else
         {
@@ -138,8 +138,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
         if (mEquipInfo.DEX > 0)
         {
             mStatus4.gameObject.SetActive(true);
-            text = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_DEX"), " + ", mEquipInfo.DEX);
-            mStatus4.text = text;
+            statusText = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_DEX"), " + ", mEquipInfo.DEX);
+            mStatus4.text = statusText;
         }
         else
         {
@@ -149,8 +149,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
         if (mEquipInfo.INT > 0)
         {
             mStatus5.gameObject.SetActive(true);
-            text = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_INT"), " + ", mEquipInfo.INT);
-            mStatus5.text = text;
+            statusText = LocalDefine.GetConcatString(DataString.Get("UI_LABEL_INT"), " + ", mEquipInfo.INT);
+            mStatus5.text = statusText;
         }
         else
         {
@@ -263,8 +263,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
     private void DoReleaseEquip()
     {
         GameObject prefab = LocalDefine.GetPopupPrefab("Popup_EquipItem_Release");
-        GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-        cUIAskEquipItemRelease popup = obj.GetComponent<cUIAskEquipItemRelease>();
+        GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+        cUIAskEquipItemRelease popup = popupObj.GetComponent<cUIAskEquipItemRelease>();
         popup.SetData(mEquipInfo);
         // After a release, the hero screen goes back to the equip view when one exists and to the
         // info view otherwise. This popup then closes itself.
@@ -297,8 +297,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
         {
             GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Jewel");
 
-            GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-            cPopupEquipInsertJewel popup = obj.GetComponent<cPopupEquipInsertJewel>();
+            GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+            cPopupEquipInsertJewel popup = popupObj.GetComponent<cPopupEquipInsertJewel>();
             popup.setData(mEquipInfo);
             popup.closedCallback = () =>
                 {
@@ -367,8 +367,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
         // This popup closes before the socket popup opens, so the two are never stacked.
         this.ClosePopup();
         GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroDetailEquip");
-        GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-        cPopupHeroDetailEquip popup = obj.GetComponent<cPopupHeroDetailEquip>();
+        GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+        cPopupHeroDetailEquip popup = popupObj.GetComponent<cPopupHeroDetailEquip>();
         popup.setDataSocket(null, null, 4, mEquipInfo, true, null);
     }
 
@@ -382,8 +382,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
 
         this.ClosePopup();
         GameObject prefab = LocalDefine.GetPopupPrefab("Popup_AddEmperorSocket");
-        GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-        cUIAddEmperorSocket popup = obj.GetComponent<cUIAddEmperorSocket>();
+        GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+        cUIAddEmperorSocket popup = popupObj.GetComponent<cUIAddEmperorSocket>();
         popup.SetData(mEquipInfo);
     }
 
@@ -486,8 +486,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
             if (cHeroDetail.mHero.getWeapon() == null)
             {
                 GameObject prefab = LocalDefine.GetPopupPrefab("Popup_EmptyChangeEquipItem");
-                GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-                cUIEmptyChangeEquipItemPopup ui = obj.GetComponent<cUIEmptyChangeEquipItemPopup>();
+                GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+                cUIEmptyChangeEquipItemPopup ui = popupObj.GetComponent<cUIEmptyChangeEquipItemPopup>();
                 ui.SetData(equip);
                 ui.clickOk = () =>
                 {
@@ -502,8 +502,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
             else
             {
                 GameObject prefab = LocalDefine.GetPopupPrefab("Popup_ChangeEquipItem");
-                GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-                cUIChangeEquipItemPopup ui = obj.GetComponent<cUIChangeEquipItemPopup>();
+                GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+                cUIChangeEquipItemPopup ui = popupObj.GetComponent<cUIChangeEquipItemPopup>();
                 ui.SetData(cHeroDetail.mHero.getWeapon(), equip);
                 ui.clickOk = () =>
                 {
@@ -521,8 +521,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
             if (cHeroDetail.mHero.getArmor() == null)
             {
                 GameObject prefab = LocalDefine.GetPopupPrefab("Popup_EmptyChangeEquipItem");
-                GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-                cUIEmptyChangeEquipItemPopup ui = obj.GetComponent<cUIEmptyChangeEquipItemPopup>();
+                GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+                cUIEmptyChangeEquipItemPopup ui = popupObj.GetComponent<cUIEmptyChangeEquipItemPopup>();
                 ui.SetData(equip);
                 ui.clickOk = () =>
                 {
@@ -537,8 +537,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
             else
             {
                 GameObject prefab = LocalDefine.GetPopupPrefab("Popup_ChangeEquipItem");
-                GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-                cUIChangeEquipItemPopup ui = obj.GetComponent<cUIChangeEquipItemPopup>();
+                GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+                cUIChangeEquipItemPopup ui = popupObj.GetComponent<cUIChangeEquipItemPopup>();
                 ui.SetData(cHeroDetail.mHero.getArmor(), equip);
                 ui.clickOk = () =>
                 {
@@ -556,8 +556,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
             if (cHeroDetail.mHero.GetAccessory() == null)
             {
                 GameObject prefab = LocalDefine.GetPopupPrefab("Popup_EmptyChangeEquipItem");
-                GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-                cUIEmptyChangeEquipItemPopup ui = obj.GetComponent<cUIEmptyChangeEquipItemPopup>();
+                GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+                cUIEmptyChangeEquipItemPopup ui = popupObj.GetComponent<cUIEmptyChangeEquipItemPopup>();
                 ui.SetData(equip);
                 ui.clickOk = () =>
                 {
@@ -572,8 +572,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
             else
             {
                 GameObject prefab = LocalDefine.GetPopupPrefab("Popup_ChangeEquipItem");
-                GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-                cUIChangeEquipItemPopup ui = obj.GetComponent<cUIChangeEquipItemPopup>();
+                GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+                cUIChangeEquipItemPopup ui = popupObj.GetComponent<cUIChangeEquipItemPopup>();
                 ui.SetData(cHeroDetail.mHero.GetAccessory(), equip);
                 ui.clickOk = () =>
                 {
@@ -666,8 +666,8 @@ public class cUIUpgradeEquipItemPopup : PopupBase
         }
 
         GameObject prefab = LocalDefine.GetPopupPrefab("Popup_EquipEvolution");
-        GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-        cUIEquipEvolution ui = obj.GetComponent<cUIEquipEvolution>();
+        GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+        cUIEquipEvolution ui = popupObj.GetComponent<cUIEquipEvolution>();
         ui.SetData(mEquipInfo.form.mEquipInfoNo);
     }
 	
