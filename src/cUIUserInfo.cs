@@ -46,7 +46,7 @@ public class cUIUserInfo : MonoBehaviour
 			// shown full. If addExp is 0, the bar is also shown full.
 			if (userLevel < userInfo.LordInfo.Form.max_level && addExp != 0)
 			{
-				exp = (float)leftExp / (float)addExp;
+				exp = (float)leftExp / addExp;
 				if (exp < 0)
 				{
 					exp = 0.0f;
