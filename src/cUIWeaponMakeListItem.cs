@@ -194,7 +194,7 @@ public class cUIWeaponMakeListItem : cUIScrollListBase
 	{
 		// With need_item_count of zero this divides by zero; the gauge receives an infinity or
 		// NaN.
-		NeedItemGage.value = (float)mOwn_Count / (float)mNeed_Count;
+		NeedItemGage.value = (float)mOwn_Count / mNeed_Count;
 	}
 
 	/// <summary>
@@ -225,16 +225,16 @@ public class cUIWeaponMakeListItem : cUIScrollListBase
 	private void ShowPopupMakeWeaponComplete()
 	{
 		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Weapon_Complete");
-		GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-		cUIWeaponComplete popup = obj.GetComponent<cUIWeaponComplete>();
+		GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+		cUIWeaponComplete popup = popupObj.GetComponent<cUIWeaponComplete>();
 		popup.SetData(mData);
 	}
 
 	private void ShowPopupMakeWeaponReceive()
 	{
 		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Weapon_Receipt");
-		GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-		cUIWeaponReceipt popup = obj.GetComponent<cUIWeaponReceipt>();
+		GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+		cUIWeaponReceipt popup = popupObj.GetComponent<cUIWeaponReceipt>();
 		popup.SetData(mData);
 	}
 
@@ -259,16 +259,16 @@ public class cUIWeaponMakeListItem : cUIScrollListBase
 
 	private void OnMakeButton()
 	{
-		var list = GlobalData.Instance.GuildDataInfo.WeaponMakeList.list;
+		var makeList = GlobalData.Instance.GuildDataInfo.WeaponMakeList.list;
 		// Only one build may run at a time: any entry in the build list blocks a new one.
-		if(list != null && list.Count > 0) {
+		if(makeList != null && makeList.Count > 0) {
 			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_WEAPON_MAKE_IMPOSSIBLE_DESC"));
 			return;
 		}
 		
 		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_AskWeaponMake");
-		GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
-		cUIAskWeaponMake popup = obj.GetComponent<cUIAskWeaponMake>();
+		GameObject popupObj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+		cUIAskWeaponMake popup = popupObj.GetComponent<cUIAskWeaponMake>();
 		popup.SetData(mData);
 		
 		popup.clickOk = () => {
