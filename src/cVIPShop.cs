@@ -12,7 +12,7 @@ public class cVIPShop : cTradeShopBase
     /// Tab count is one past the last tab index, so MakeShopInfo and MakeScrollViews get exactly
     /// one list.
     /// </summary>
-    private const int _dTAB_MAX = (int)(_dTAB_VIP+1);
+    private const int _dTAB_MAX = _dTAB_VIP+1;
 
     public UILabel mRemainTime = null;
 
@@ -74,11 +74,11 @@ public class cVIPShop : cTradeShopBase
     {
         var slot_list = mSlotInfos;
 
-        cTradeShopListBase list = item.Target.GetComponent<cTradeShopListBase>();
-        list.setData(index, mLists[type][index], slot_list[index]);
+        cTradeShopListBase listItem = item.Target.GetComponent<cTradeShopListBase>();
+        listItem.setData(index, mLists[type][index], slot_list[index]);
         // After a purchase the screen is rebuilt with no callback so prices and stock reflect the
         // new server data.
-        list.OnBuyComplete = () =>
+        listItem.OnBuyComplete = () =>
         {
             setData(null);
         };
