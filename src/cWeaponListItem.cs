@@ -72,7 +72,7 @@ public class cWeaponListItem : cUIScrollListBase {
             mInfoAtkObj.SetActive(true);
             mInfoAtkTitle.text = LocalDefine.GetTypeStatusTitleByRaidWeapon(true, mData.battle_type);
             // atk_up is a percentage bonus shown as a multiplier, e.g. atk_up 50 shows "x1.5".
-            mInfo_Atk.text = string.Format("x{0:f1}{1}", (1f + ((float)mData.atk_up) / 100f), DataString.Get("UI_TEXT_BAE"));
+            mInfo_Atk.text = string.Format("x{0:f1}{1}", (1f + mData.atk_up / 100f), DataString.Get("UI_TEXT_BAE"));
         }
         else
         {
@@ -114,8 +114,8 @@ public class cWeaponListItem : cUIScrollListBase {
 
     private void MakeWeaponPopup()
     {
-        GameObject go;
-        go = LocalDefine.GetPopupPrefab("Popup_WeaponMake");
-        NGUITools.AddChild(UICamera.popupEventHandler.gameObject, go);
+        GameObject prefab;
+        prefab = LocalDefine.GetPopupPrefab("Popup_WeaponMake");
+        NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
     }
 }
