@@ -29,7 +29,7 @@ namespace seltanex.BattleAnimation
 
 			iTween.MoveTo(mManager.BattleCamera.gameObject, iTween.Hash(
 							"position", basePos + addPos,
-							"time", (float)Data.move_frame / 30f,
+							"time", Data.move_frame / 30f,
 							"easetype", Data.ease_type,
 							"islocal", false));
 		}

@@ -17,7 +17,7 @@ namespace seltanex.BattleAnimation
 
         public override void Run()
         {
-            UnityEngine.Vector3 basePos = mManager.BattleView.BattlePosition.BaseCameraRotate;
+            UnityEngine.Vector3 baseRot = mManager.BattleView.BattlePosition.BaseCameraRotate;
             UnityEngine.Vector3 addRot = new UnityEngine.Vector3((float)Data.rot_x, (float)Data.rot_y, (float)Data.rot_z);
 
             // For a normal enemy actor y and z are negated to mirror the angle across the field.
@@ -28,8 +28,8 @@ namespace seltanex.BattleAnimation
             }
 
             iTween.RotateTo(mManager.BattleCamera.gameObject, iTween.Hash(
-                            "rotation", basePos + addRot,
-                            "time", (float)Data.rotate_frame / 30f,
+                            "rotation", baseRot + addRot,
+                            "time", Data.rotate_frame / 30f,
                             "easetype", Data.ease_type,
                             "islocal", false
             ));
