@@ -470,7 +470,7 @@ public class cUIPlunderLobby : SceneManager
 
 	protected void doHero()
 	{
-		var ui = cUIHeroManagement.MakeHeroManagement(cUIHeroManagementController.tHeroManagementGroupData.EType.Social, 0);
+		cUIHeroManagement.MakeHeroManagement(cUIHeroManagementController.tHeroManagementGroupData.EType.Social, 0);
 	}
 	
 	#region topmenu
