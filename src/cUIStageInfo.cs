@@ -1002,8 +1002,8 @@ public class cUIStageInfo : cUIStageInfoBase
 
     void UseForceClear( int count )
     {
-        var ui = GlobalData.Instance.UserInfo;
-        var fci = ui.ForceClearInfo;
+        var userInfo = GlobalData.Instance.UserInfo;
+        var fci = userInfo.ForceClearInfo;
         // Both the remaining force-clear count and the energy for count runs (stageAp times count,
         // undiscounted) must cover the request before anything is sent.
         if( fci.remain_cnt < count )
@@ -1011,7 +1011,7 @@ public class cUIStageInfo : cUIStageInfoBase
             Popup.Show(DataString.Get("UI_TEXT_FORCE_CLEAR_NOT_ENOUGH_COUNT"));
             return;
         }
-        if( ui.mAp < (this.mData.stageAp * count) )
+        if( userInfo.mAp < (this.mData.stageAp * count) )
         {
             LocalDefine.ShowPopupShopCharge( cPopupCharge.CHARGE_TYPE.AP, false );
             return;
