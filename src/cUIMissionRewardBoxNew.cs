@@ -41,7 +41,6 @@ public class cUIMissionRewardBoxNew : cUIScrollListBase {
     public GameObject[] RewardTypeBoxs;
     public UILabel mLblRewardTypeBoxDailyDungeon;
 
-    // per #13610
     const int _dREWARD_TYPE_BOX_CARD = 0;               //카드
     const int _dREWARD_TYPE_BOX_FIRST = 1;              //최초클리어
     const int _dREWARD_TYPE_BOX_MISSION = 2;            //미션
@@ -82,7 +81,7 @@ public class cUIMissionRewardBoxNew : cUIScrollListBase {
         GoldParent.SetActive( false );
         EquipParent.SetActive( false );
         // Gold, star and honor use the amount layout. Every other item type uses the item layout.
-        if (item_info.ItemType == cItemInfo.EItemType.GOLD || item_info.ItemType == cItemInfo.EItemType.STAR || item_info.ItemType == cItemInfo.EItemType.HONOR)//소탕권획득 혜택 개선 요청 20160401#12262 명예의 별도 사용
+        if (item_info.ItemType == cItemInfo.EItemType.GOLD || item_info.ItemType == cItemInfo.EItemType.STAR || item_info.ItemType == cItemInfo.EItemType.HONOR)//소탕권획득 혜택 개선 요청 명예의 별도 사용
         {
             SetAmountItem(item_info);
         }
