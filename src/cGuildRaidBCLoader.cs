@@ -523,7 +523,7 @@ public class cGuildRaidBCLoader : cBattleControllerLoader
         JsonData json = res.ResultJson;
         // Once is_final_attack is 1, later replies never set it back to 0; only a 406 clears it.
         int is_final_attack = (int)json["is_final_attack"];
-        long boss_hp2 = (long)json["boss_hp"];
+        long server_boss_hp = (long)json["boss_hp"];
 
         if (is_final_attack == 1 && GlobalData.Instance.RaidInfo.CurrentRaid.is_final_attack == 0)
             GlobalData.Instance.RaidInfo.CurrentRaid.is_final_attack = is_final_attack;
@@ -539,7 +539,7 @@ public class cGuildRaidBCLoader : cBattleControllerLoader
             // Damage dealt by others is the HP sent minus the HP the server now reports. For
             // example, sending 1,000,000 and getting back 950,000 means 50,000 of friend damage. A
             // negative result becomes 0.
-            int damage = (int)LocalDefine.LongMax(0, mSendBossHP - boss_hp2);
+            int damage = (int)LocalDefine.LongMax(0, mSendBossHP - server_boss_hp);
 
             // A result of 0 does not overwrite friend damage that has not been applied yet.
             if (damage > 0)
@@ -680,7 +680,7 @@ public class cGuildRaidBCLoader : cBattleControllerLoader
             // times 0.01, times the maximum. For example, a roll of 30 gives 30% of the maximum.
             // Bosses and user heroes use separate constant sets.
             float ap = cBattleRandom.Range(cDataUtil.GetConstant("boss_init_ap_min"), cDataUtil.GetConstant("boss_init_ap_max")) * 0.01f;
-            hero.status.AP = (int)cHeroStatus.MAX_AP * ap;
+            hero.status.AP = cHeroStatus.MAX_AP * ap;
 
             float sp = cBattleRandom.Range(cDataUtil.GetConstant("boss_init_sp_min"), cDataUtil.GetConstant("boss_init_sp_max")) * 0.01f;
             hero.status.SP = hero.status.MAX_SP * sp;
@@ -691,7 +691,7 @@ public class cGuildRaidBCLoader : cBattleControllerLoader
         else
         {
             float ap = cBattleRandom.Range(cDataUtil.GetConstant("user_init_ap_min"), cDataUtil.GetConstant("user_init_ap_max")) * 0.01f;
-            hero.status.AP = (int)cHeroStatus.MAX_AP * ap;
+            hero.status.AP = cHeroStatus.MAX_AP * ap;
 
             float sp = cBattleRandom.Range(cDataUtil.GetConstant("user_init_sp_min"), cDataUtil.GetConstant("user_init_sp_max")) * 0.01f;
             hero.status.SP = hero.status.MAX_SP * sp;
