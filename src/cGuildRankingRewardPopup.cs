@@ -22,8 +22,8 @@ public class cGuildRankingRewardPopup : PopupBase
 	{
 		InfoScrollView.Init(mRewardList.Count, (item, index) =>
 		{
-			cGuildRewardDetailItem c = item.Target.GetComponent<cGuildRewardDetailItem>();
-			c.SetData(mRewardList[index], index == 0 && showFixLabelOnFirst ? true : false);
+			cGuildRewardDetailItem detail_item = item.Target.GetComponent<cGuildRewardDetailItem>();
+			detail_item.SetData(mRewardList[index], index == 0 && showFixLabelOnFirst ? true : false);
 		});
 	}
 
