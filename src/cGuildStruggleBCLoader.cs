@@ -368,7 +368,7 @@ public class cGuildStruggleBCLoader : cBattleControllerLoader
         // AP starts at a random 60–80% of the maximum; SP and BP use the same value for both
         // limits, so they always start at 50%.
         float ap = cBattleRandom.Range(0.6f, 0.8f);
-        hero.status.AP = (int)cHeroStatus.MAX_AP * ap;
+        hero.status.AP = cHeroStatus.MAX_AP * ap;
 
         float sp = cBattleRandom.Range(0.5f, 0.5f);
         hero.status.SP = hero.status.MAX_SP * sp;
