@@ -192,9 +192,9 @@ public class cGuildStruggleTeamLobbyInfo : MonoBehaviour
 		// Attack averages a physical and a magic blend, e.g. summed STR 100 and INT 50 give 85 and
 		// 65, mean 75. With 2 heroes that shows 37 after truncation. Defence uses integer
 		// division.
-		float atkPhisical = ((float)str * 0.7f + (float)intel * 0.3f);
-		float atkMagic = ((float)str * 0.3f + (float)intel * 0.7f);
-		AttackStat.text = ((int)((atkPhisical + atkMagic) * 0.5f / (float)dic_enemy_hero.Count)).ToString();
+		float atkPhisical = (str * 0.7f + intel * 0.3f);
+		float atkMagic = (str * 0.3f + intel * 0.7f);
+		AttackStat.text = ((int)((atkPhisical + atkMagic) * 0.5f / dic_enemy_hero.Count)).ToString();
 		DefenceStat.text = (def / dic_enemy_hero.Count).ToString();
 	}
 }
