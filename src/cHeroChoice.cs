@@ -172,39 +172,39 @@ public class cHeroChoice : cUIScrollListBase, IObserver
 		this.mLblGroup.gameObject.SetActive(bPlacement);
 		if (bPlacement)
 		{
-			string text = string.Empty;
+			string groupText = string.Empty;
 			// Each nonzero entry marks the team at that index. A null result leaves the label text
 			// unchanged from any earlier use.
-			int[] array = cPlacementGroupManager.Instance.isAnyGroupPlacement(this.mHeroInfo.hero_no);
-			if (array == null)
+			int[] groupPlacements = cPlacementGroupManager.Instance.isAnyGroupPlacement(this.mHeroInfo.hero_no);
+			if (groupPlacements == null)
 			{
 				return;
 			}
-			bool flag = false;
-			for (int i = 0; i < array.Length; i++)
+			bool hasTeam = false;
+			for (int i = 0; i < groupPlacements.Length; i++)
 			{
-				if (array[i] != 0)
+				if (groupPlacements[i] != 0)
 				{
-					if (flag)
+					if (hasTeam)
 					{
-						text += ", ";
+						groupText += ", ";
 					}
 					// The index mapped from server group 1 is shown as the star label; other teams
 					// show index + 1. For example, entries {1,0,1} give "1, 3" followed by the
 					// team suffix when neither index is the star index.
 					if (i == cPlacementGroupManager.GetServerToClientGroupIndex(1))
 					{
-						text += DataString.Get("UI_LABEL_STAR_SHAPE", new object[0]);
+						groupText += DataString.Get("UI_LABEL_STAR_SHAPE", new object[0]);
 					}
 					else
 					{
-						text += (i + 1).ToString();
+						groupText += (i + 1).ToString();
 					}
-					flag = true;
+					hasTeam = true;
 				}
 			}
-			text += DataString.Get("UI_LABEL_TEAM", new object[0]);
-			this.mLblGroup.text = text;
+			groupText += DataString.Get("UI_LABEL_TEAM", new object[0]);
+			this.mLblGroup.text = groupText;
 		}
 	}
 
@@ -288,9 +288,9 @@ public class cHeroChoice : cUIScrollListBase, IObserver
 
 	public void updataChooseItem(cHeroInfo choose_hero)
 	{
-		bool flag = choose_hero != null && this.mHeroInfo != null && this.mHeroInfo.hero_no == choose_hero.hero_no;
-		this.mSprChooseLine.gameObject.SetActive(flag);
-		this.mDetailIconObject.SetActive(flag);
+		bool isChosen = choose_hero != null && this.mHeroInfo != null && this.mHeroInfo.hero_no == choose_hero.hero_no;
+		this.mSprChooseLine.gameObject.SetActive(isChosen);
+		this.mDetailIconObject.SetActive(isChosen);
 	}
 
 	private void doDetail()
@@ -392,7 +392,7 @@ public class cHeroChoice : cUIScrollListBase, IObserver
 			this.InfiniteBlackBG.SetActive(this.mHeroInfo.status.InfiniteChallengeHP == 0);
 			this.InfiniteHPBar.gameObject.SetActive(true);
 			// Hit points are stored out of 10000; for example, 5000 fills half the bar.
-			this.InfiniteHPBar.value = (float)this.mHeroInfo.status.InfiniteChallengeHP / 10000f;
+			this.InfiniteHPBar.value = this.mHeroInfo.status.InfiniteChallengeHP / 10000f;
 			// Depends on the team label's visibility, which update sets earlier in setData.
 			if (this.IsContainTeam())
 			{
