@@ -93,29 +93,29 @@ public class cHeroChoiceBig : cUIScrollListBase
 		this.mLblGroup.gameObject.SetActive(bPlacement);
 		if (bPlacement)
 		{
-			string text = string.Empty;
-			int[] array = cPlacementGroupManager.Instance.isAnyGroupPlacement(this.mHeroInfo.hero_no);
-			if (array == null)
+			string groupText = string.Empty;
+			int[] groupPlacements = cPlacementGroupManager.Instance.isAnyGroupPlacement(this.mHeroInfo.hero_no);
+			if (groupPlacements == null)
 			{
 				return;
 			}
-			bool flag = false;
+			bool hasTeam = false;
 			// Team numbers are index + 1, joined with commas; unlike cHeroChoice, there is no star
 			// label here.
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < groupPlacements.Length; i++)
 			{
-				if (array[i] != 0)
+				if (groupPlacements[i] != 0)
 				{
-					if (flag)
+					if (hasTeam)
 					{
-						text += ", ";
+						groupText += ", ";
 					}
-					text += (i + 1).ToString();
-					flag = true;
+					groupText += (i + 1).ToString();
+					hasTeam = true;
 				}
 			}
-			text += DataString.Get("UI_LABEL_TEAM", new object[0]);
-			this.mLblGroup.text = text;
+			groupText += DataString.Get("UI_LABEL_TEAM", new object[0]);
+			this.mLblGroup.text = groupText;
 		}
 	}
 
