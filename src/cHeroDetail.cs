@@ -317,8 +317,8 @@ public class cHeroDetail : PopupRootType
 		}
 		else
 		{
-			GameObject original = LocalDefine.GetPopupPrefab("Popup_HeroDetailEquip");
-			this.mPopupHeroDetailEquip = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, original);
+			GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroDetailEquip");
+			this.mPopupHeroDetailEquip = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
 		}
 		cPopupHeroDetailEquip ui = this.mPopupHeroDetailEquip.GetComponent<cPopupHeroDetailEquip>();
 		ui.setDataEnchant(this, cHeroDetail.mHero, 1, equip_base, bHideEquipBase, delegate
@@ -352,11 +352,11 @@ public class cHeroDetail : PopupRootType
 		}
 		else
 		{
-			GameObject original = LocalDefine.GetPopupPrefab("Popup_HeroDetailEquip");
-			this.mPopupHeroDetailEquip = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, original);
+			GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroDetailEquip");
+			this.mPopupHeroDetailEquip = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
 		}
-		cPopupHeroDetailEquip component = this.mPopupHeroDetailEquip.GetComponent<cPopupHeroDetailEquip>();
-		component.setDataMerge(this, cHeroDetail.mHero, 2, equip_base, bHideEquipBase, delegate
+		cPopupHeroDetailEquip equipPopup = this.mPopupHeroDetailEquip.GetComponent<cPopupHeroDetailEquip>();
+		equipPopup.setDataMerge(this, cHeroDetail.mHero, 2, equip_base, bHideEquipBase, delegate
 		{
 			this.showHeroDetailEquip();
 		});
@@ -414,11 +414,11 @@ public class cHeroDetail : PopupRootType
 		}
 		else
 		{
-			GameObject original = LocalDefine.GetPopupPrefab("Popup_HeroDetailHeroMerge");
-			this.mPopupHeroDetailMerge = NGUITools.AddChild(null, original);
+			GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroDetailHeroMerge");
+			this.mPopupHeroDetailMerge = NGUITools.AddChild(null, prefab);
 		}
-		cPopupHeroDetailHeroMerge component = this.mPopupHeroDetailMerge.GetComponent<cPopupHeroDetailHeroMerge>();
-		component.setData(this, cHeroDetail.mHero, cHeroListFeedback.FEEDBACK_TYPE_HERO_MERGE, new cPopupHeroDetailHeroMergePlay.showHeroDetailHeroMergeDelegate(this.doBack));
+		cPopupHeroDetailHeroMerge mergePopup = this.mPopupHeroDetailMerge.GetComponent<cPopupHeroDetailHeroMerge>();
+		mergePopup.setData(this, cHeroDetail.mHero, cHeroListFeedback.FEEDBACK_TYPE_HERO_MERGE, new cPopupHeroDetailHeroMergePlay.showHeroDetailHeroMergeDelegate(this.doBack));
 		this.mEffectPos.SetActive(false);
 	}
 
@@ -458,11 +458,11 @@ public class cHeroDetail : PopupRootType
 		}
 		else
 		{
-			GameObject original = LocalDefine.GetPopupPrefab("Popup_HeroDetailEvolution");
-			this.mPopupHeroDetailEvolution = NGUITools.AddChild(null, original);
+			GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroDetailEvolution");
+			this.mPopupHeroDetailEvolution = NGUITools.AddChild(null, prefab);
 		}
-		cPopupHeroDetailEvolution component = this.mPopupHeroDetailEvolution.GetComponent<cPopupHeroDetailEvolution>();
-		component.setData(this, cHeroDetail.mHero, cHeroListFeedback.FEEDBACK_TYPE_HERO_EVOLUTION, dataFormHeroEvo, new cPopupHeroDetailEvolutionPlay.showHeroDetailEvolutionDelegate(this.doBack));
+		cPopupHeroDetailEvolution evolutionPopup = this.mPopupHeroDetailEvolution.GetComponent<cPopupHeroDetailEvolution>();
+		evolutionPopup.setData(this, cHeroDetail.mHero, cHeroListFeedback.FEEDBACK_TYPE_HERO_EVOLUTION, dataFormHeroEvo, new cPopupHeroDetailEvolutionPlay.showHeroDetailEvolutionDelegate(this.doBack));
 		this.mEffectPos.SetActive(false);
 	}
 
@@ -486,11 +486,11 @@ public class cHeroDetail : PopupRootType
 		}
 		else
 		{
-			GameObject original = LocalDefine.GetPopupPrefab("Popup_HeroDetailHeroLevelUp");
-			this.mPopupHeroDetailLevelUp = NGUITools.AddChild(null, original);
+			GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroDetailHeroLevelUp");
+			this.mPopupHeroDetailLevelUp = NGUITools.AddChild(null, prefab);
 		}
-		cPopupHeroDetailHeroLevelUp component = this.mPopupHeroDetailLevelUp.GetComponent<cPopupHeroDetailHeroLevelUp>();
-		component.SetData(this, cHeroDetail.mHero);
+		cPopupHeroDetailHeroLevelUp levelUpPopup = this.mPopupHeroDetailLevelUp.GetComponent<cPopupHeroDetailHeroLevelUp>();
+		levelUpPopup.SetData(this, cHeroDetail.mHero);
 		this.mEffectPos.SetActive(false);
 	}
 
@@ -513,11 +513,11 @@ public class cHeroDetail : PopupRootType
 		}
 		else
 		{
-			GameObject original = LocalDefine.GetPopupPrefab("Popup_HeroDetailHeroUpgrade_New");
-			this.mPopupHeroDetailUpgrade = NGUITools.AddChild(null, original);
+			GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroDetailHeroUpgrade_New");
+			this.mPopupHeroDetailUpgrade = NGUITools.AddChild(null, prefab);
 		}
-		cPopupHeroDetailHeroUpgrade_New component = this.mPopupHeroDetailUpgrade.GetComponent<cPopupHeroDetailHeroUpgrade_New>();
-		component.SetData(this, cHeroDetail.mHero);
+		cPopupHeroDetailHeroUpgrade_New upgradePopup = this.mPopupHeroDetailUpgrade.GetComponent<cPopupHeroDetailHeroUpgrade_New>();
+		upgradePopup.SetData(this, cHeroDetail.mHero);
 		this.mEffectPos.SetActive(false);
 	}
 
@@ -536,11 +536,11 @@ public class cHeroDetail : PopupRootType
 		}
 		else
 		{
-			GameObject original = LocalDefine.GetPopupPrefab("Popup_HeroDetailHeroLimitBreak");
-			this.mPopupHeroDetailLimitBreak = NGUITools.AddChild(null, original);
+			GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroDetailHeroLimitBreak");
+			this.mPopupHeroDetailLimitBreak = NGUITools.AddChild(null, prefab);
 		}
-		cPopupHeroDetailHeroLimitBreak component = this.mPopupHeroDetailLimitBreak.GetComponent<cPopupHeroDetailHeroLimitBreak>();
-		component.setData(this, cHeroDetail.mHero, cHeroListFeedback.FEEDBACK_TYPE_HERO_LIMIT_BREAK);
+		cPopupHeroDetailHeroLimitBreak limitBreakPopup = this.mPopupHeroDetailLimitBreak.GetComponent<cPopupHeroDetailHeroLimitBreak>();
+		limitBreakPopup.setData(this, cHeroDetail.mHero, cHeroListFeedback.FEEDBACK_TYPE_HERO_LIMIT_BREAK);
 		this.mEffectPos.SetActive(false);
 	}
 
@@ -581,9 +581,9 @@ public class cHeroDetail : PopupRootType
 			// Clicks and drags on the model are forwarded to this object, which reaches OnClick
 			// and OnDrag. The box collider is what lets the model receive touches at all. It is
 			// 1.6 units tall and centred 1 unit up, so it spans about 0.2 to 1.8 above the feet.
-			UIForwardEvents uIForwardEvents = this.mActor.gameObject.AddComponent<UIForwardEvents>();
-			uIForwardEvents.target = base.gameObject;
-			uIForwardEvents.onClick = (uIForwardEvents.onDrag = true);
+			UIForwardEvents forwardEvents = this.mActor.gameObject.AddComponent<UIForwardEvents>();
+			forwardEvents.target = base.gameObject;
+			forwardEvents.onClick = (forwardEvents.onDrag = true);
 			BoxCollider boxCollider = this.mActor.gameObject.AddComponent<BoxCollider>();
 			boxCollider.center = new Vector3(0f, 1f, 0f);
 			boxCollider.size = new Vector3(1f, 1.6f, 1f);
@@ -608,18 +608,18 @@ public class cHeroDetail : PopupRootType
 	/// </summary>
 	private void HeroSoundLoad()
 	{
-		cDataAnimation cDataAnimation = GameData.Instance.mAnimationEvent.Get(cHeroDetail.mHero.hero_data.animation_info_no);
-		if (cDataAnimation == null)
+		cDataAnimation animationData = GameData.Instance.mAnimationEvent.Get(cHeroDetail.mHero.hero_data.animation_info_no);
+		if (animationData == null)
 		{
 			return;
 		}
-		string[] animationKeys = cDataAnimation.GetAnimationKeys();
+		string[] animationKeys = animationData.GetAnimationKeys();
 		for (int i = 0; i < animationKeys.Length; i++)
 		{
-			DataFormAnimationEvent[] array = cDataAnimation.Get(animationKeys[i]);
-			for (int j = 0; j < array.Length; j++)
+			DataFormAnimationEvent[] events = animationData.Get(animationKeys[i]);
+			for (int j = 0; j < events.Length; j++)
 			{
-				string[] array2 = new string[]
+				string[] soundKeys = new string[]
 				{
 					"sound",
 					"sound2",
@@ -627,11 +627,11 @@ public class cHeroDetail : PopupRootType
 					"sound4",
 					"sound5"
 				};
-				for (int k = 0; k < array2.Length; k++)
+				for (int k = 0; k < soundKeys.Length; k++)
 				{
-					if (array[j].param.Contains(array2[k]))
+					if (events[j].param.Contains(soundKeys[k]))
 					{
-						string sound = (string)array[j].param[array2[k]];
+						string sound = (string)events[j].param[soundKeys[k]];
 						this._LoadSoundImmediately(sound);
 					}
 				}
@@ -733,10 +733,10 @@ public class cHeroDetail : PopupRootType
 			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_UNLOCK_TOOLTIP_MAKE_EQUIP", new object[0]));
 			return;
 		}
-		GameObject original = LocalDefine.GetPopupPrefab("Popup_ChoiceMakeRecipe");
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, original);
-		cUIChoiceMakeRecipe component = gameObject.GetComponent<cUIChoiceMakeRecipe>();
-		component.PlayAfterCallback = new cPopupEquipMakingPlay.showHeroDetailEquipDelegate(this.showHeroDetailEquip);
+		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_ChoiceMakeRecipe");
+		GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+		cUIChoiceMakeRecipe recipePopup = popupObject.GetComponent<cUIChoiceMakeRecipe>();
+		recipePopup.PlayAfterCallback = new cPopupEquipMakingPlay.showHeroDetailEquipDelegate(this.showHeroDetailEquip);
 	}
 
 	/// <summary>
@@ -816,27 +816,26 @@ public class cHeroDetail : PopupRootType
 	/// </summary>
 	private void OnCostume()
 	{
-		bool flag = GameData.Instance.mCostume.IsExistCostume(cHeroDetail.mHero.hero_data.character_no);
-		if (!flag)
+		if (!GameData.Instance.mCostume.IsExistCostume(cHeroDetail.mHero.hero_data.character_no))
 		{
-			GameObject original = LocalDefine.GetPopupPrefab("Popup_Costume");
-			GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, original);
+			GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Costume");
+			NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
 		}
 		else
 		{
 			cCostumeManager.Instance.SetSelectHero(cHeroDetail.mHero);
-			GameObject original2 = LocalDefine.GetPopupPrefab("Popup_CostumeHero");
-			GameObject gameObject2 = NGUITools.AddChild(null, original2);
-			cUICostumeHero component = gameObject2.GetComponent<cUICostumeHero>();
+			GameObject costumeHeroPrefab = LocalDefine.GetPopupPrefab("Popup_CostumeHero");
+			GameObject popupObject = NGUITools.AddChild(null, costumeHeroPrefab);
+			cUICostumeHero costumePopup = popupObject.GetComponent<cUICostumeHero>();
 			if (cCostumeManager.Instance.IsSelectHero)
 			{
-				component.SetData(cCostumeManager.Instance.SelectHero.hero_data, cCostumeManager.Instance.SelectHero.CostumeInfo.costume_info_no);
+				costumePopup.SetData(cCostumeManager.Instance.SelectHero.hero_data, cCostumeManager.Instance.SelectHero.CostumeInfo.costume_info_no);
 			}
 			else
 			{
-				component.SetData(cHeroDetail.mHero.hero_data, 0);
+				costumePopup.SetData(cHeroDetail.mHero.hero_data, 0);
 			}
-			component.prevCloseCallback = delegate
+			costumePopup.prevCloseCallback = delegate
 			{
 				this.showHeroDetailInfo(false);
 				this.UpdateUI();
@@ -846,9 +845,9 @@ public class cHeroDetail : PopupRootType
 
 	public void tryUpgradeEquipItem(int pos, cEquipInfo equip, bool bHasHero = false)
 	{
-		GameObject original = LocalDefine.GetPopupPrefab("Popup_UpgradeEquipItem");
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, original);
-		cUIUpgradeEquipItemPopup ui = gameObject.GetComponent<cUIUpgradeEquipItemPopup>();
+		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_UpgradeEquipItem");
+		GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+		cUIUpgradeEquipItemPopup ui = popupObject.GetComponent<cUIUpgradeEquipItemPopup>();
 		ui.SetData(this, equip, bHasHero);
 		ui.clickOk = delegate
 		{
@@ -871,9 +870,9 @@ public class cHeroDetail : PopupRootType
 			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_ALERT_IMPOSSIBLE_SELL_EQUIP_LOCK", new object[0]));
 			return;
 		}
-		GameObject original = LocalDefine.GetPopupPrefab("Popup_AskSellEquipItem");
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, original);
-		cUIAskUpgradeEquipItemPopup ui = gameObject.GetComponent<cUIAskUpgradeEquipItemPopup>();
+		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_AskSellEquipItem");
+		GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
+		cUIAskUpgradeEquipItemPopup ui = popupObject.GetComponent<cUIAskUpgradeEquipItemPopup>();
 		ui.SetData(equip, this);
 		ui.clickOk = delegate
 		{
@@ -905,13 +904,13 @@ public class cHeroDetail : PopupRootType
 	/// </summary>
 	private GameObject MakeEffect(string Eff_Name, GameObject _layerObj, GameObject _ParentObj, float _x, float _y, float _z)
 	{
-		GameObject original = cEffectManager.GetEffect(Eff_Name);
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
-		gameObject.SetActive(true);
-		NGUITools.SetLayer(gameObject, _layerObj.layer);
-		gameObject.transform.parent = _ParentObj.transform;
-		gameObject.transform.localPosition = new Vector3(_x, _y, _z);
-		return gameObject;
+		GameObject effectPrefab = cEffectManager.GetEffect(Eff_Name);
+		GameObject effect = UnityEngine.Object.Instantiate(effectPrefab) as GameObject;
+		effect.SetActive(true);
+		NGUITools.SetLayer(effect, _layerObj.layer);
+		effect.transform.parent = _ParentObj.transform;
+		effect.transform.localPosition = new Vector3(_x, _y, _z);
+		return effect;
 	}
 
 	public override void ClosePopup()
