@@ -380,9 +380,7 @@ public class cHeroInfo
 		else
 			min = GameData.Instance.mSkillUp.GetNeedExp(heroSkill.skillInfoNo, mSkillLevel[idx] - 1);
 		
-		int a = lv - min;
-		
-		return a;
+		return lv - min;
 	}
 	
 	public int GetSkillNextPoint(int idx)
@@ -440,9 +438,7 @@ public class cHeroInfo
 		if (heroSkill == null)
 			return -1;
 		
-		int max = GameData.Instance.mSkillUp.GetNeedExp(heroSkill.skillInfoNo, level);
-		
-		return max;
+		return GameData.Instance.mSkillUp.GetNeedExp(heroSkill.skillInfoNo, level);
 	}
 	public int GetMaxSkillExp(int idx)
 	{
@@ -459,9 +455,7 @@ public class cHeroInfo
 		if (heroSkill == null)
 			return 0;
 		
-		int max = GameData.Instance.mSkillUp.GetMaxExp(heroSkill.skillInfoNo);
-		
-		return max;
+		return GameData.Instance.mSkillUp.GetMaxExp(heroSkill.skillInfoNo);
 	}
 	
 	public cHeroLevel LevelInfo
@@ -665,7 +659,7 @@ public class cHeroInfo
 	{
 		get
 		{
-			return ((float)status.HP / (float)status.MAX_HP) <= LocalDefine.TiredValue;
+			return ((float)status.HP / status.MAX_HP) <= LocalDefine.TiredValue;
 		}
 	}
 	
@@ -1070,7 +1064,7 @@ public class cHeroInfo
 		DataFormBossBattleInfo boss_battle_info = GameData.Instance.mBossBattleInfo.GetWithBossInfoNo(data.heroInfoNo);
 		if (boss_battle_info == null)
 			type = (EBossType)data.bossType;
-		else if ((int)boss_battle_info.boss_appear_zone == 1)
+		else if (boss_battle_info.boss_appear_zone == 1)
 			type = EBossType.Boss;
 		else
 			type = EBossType.HugeBoss;
@@ -1382,10 +1376,10 @@ public class cHeroInfo
 				return;
 
 			DataFormGuildCastleSpaceInfo f_data = cGuildStruggleManager.Instance.CurrCastleSpace;
-			tGuildStruggleSpaceSearch.tCastleSpaceData d_data = cGuildStruggleManager.Instance.SpaceSearch.GetCastleSpaceData((int)f_data.space_num);
+			tGuildStruggleSpaceSearch.tCastleSpaceData d_data = cGuildStruggleManager.Instance.SpaceSearch.GetCastleSpaceData(f_data.space_num);
 			if (d_data != null)
 			{
-				float p = (float)((float)d_data.penalty_percent * 0.01f);
+				float p = (float)(d_data.penalty_percent * 0.01f);
 				status.CustomStatus.PHYSICS_ATTACK_RATE -= p;
 				status.CustomStatus.SKILL_ATTACK_RATE -= p;
 				status.CustomStatus.PHYSICS_DEF_RATE -= p;
@@ -1939,8 +1933,7 @@ public class cHeroInfo
 		int lv = LevelInfo.Level;
 		int st = LevelInfo.currStrengthenLevel;
 		// 레벨당 2%의 추가 보상과 강화 레벨당 20% 추가 보상
-		int dicharge_value = Mathf.FloorToInt(discharge + discharge * (lv-1) * 0.02f + (discharge * st * 0.2f));
-		return dicharge_value;
+		return Mathf.FloorToInt(discharge + discharge * (lv-1) * 0.02f + (discharge * st * 0.2f));
 	}
 	
 	public int getMergeCost()
