@@ -988,7 +988,7 @@ public class cHeroStatus
 
 		agent.SetPosition(actor.FreezeSpine.position);
 
-		agent.SetData(null, null, cUINewHudUI.EHudType.Text_Evade, (long)0, 0);
+		agent.SetData(null, null, cUINewHudUI.EHudType.Text_Evade, 0, 0);
 	}
 
 	public void MakeHudForCounter(bool isCounter) {
@@ -1008,7 +1008,7 @@ public class cHeroStatus
 		cUINewHudUI agent = obj.GetComponent<cUINewHudUI>();
 		agent.SetPosition(actor.FreezeSpine.position);
 
-		agent.SetData(null, null, cUINewHudUI.EHudType.Text_Counter, (long)0, 0);
+		agent.SetData(null, null, cUINewHudUI.EHudType.Text_Counter, 0, 0);
 	}
 
 	//파쇄표창 / 영웅 발화 함용
@@ -1029,14 +1029,13 @@ public class cHeroStatus
 		cUINewHudUI agent = obj.GetComponent<cUINewHudUI>();
 		agent.SetPosition(actor.FreezeSpine.position);
 
-		agent.SetData(null, null, cUINewHudUI.EHudType.Text_Critical, (long)0, dead_index);
+		agent.SetData(null, null, cUINewHudUI.EHudType.Text_Critical, 0, dead_index);
 	}
 
     public int Level {
         get {
             // Level is floored at 1 so level-based formulas never see 0.
-            int level = UnityEngine.Mathf.Max(1, mHero.LevelInfo.Level);
-            return level;
+            return UnityEngine.Mathf.Max(1, mHero.LevelInfo.Level);
         }
     }
 }
