@@ -19,13 +19,13 @@ public class cInfiniteChallengeLobby : cUIHeroManagementBaseByScene
 	{
 		// Every mode's party data is filled in, but the controller is opened on the
 		// InfiniteChallenge group at index 0.
-		Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> dictionary = new Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]>();
-		base.MakePartyDataWithMission(dictionary);
-		base.MakePartyDataWithSocial(dictionary);
-		base.MakePartyDataWithNewLand(dictionary);
-		base.MakePartyDataWithInfiniteOrdeal(dictionary);
-		base.MakePartyDataWithInfiniteChallenge(dictionary);
-		base.HeroManagementController.SetData(cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteChallenge, 0, dictionary, null);
+		Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]> partyGroups = new Dictionary<cUIHeroManagementController.tHeroManagementGroupData.EType, cUIHeroManagementController.tHeroManagementGroupData[]>();
+		base.MakePartyDataWithMission(partyGroups);
+		base.MakePartyDataWithSocial(partyGroups);
+		base.MakePartyDataWithNewLand(partyGroups);
+		base.MakePartyDataWithInfiniteOrdeal(partyGroups);
+		base.MakePartyDataWithInfiniteChallenge(partyGroups);
+		base.HeroManagementController.SetData(cUIHeroManagementController.tHeroManagementGroupData.EType.InfiniteChallenge, 0, partyGroups, null);
 	}
 
 	public override void onResume()
@@ -251,13 +251,13 @@ public class cInfiniteChallengeLobby : cUIHeroManagementBaseByScene
 		{
 			return false;
 		}
-		cPlacementGroupManager.cGroupInfo cGroupInfo = cPlacementGroupManager.Instance.AccessGroupInfo();
+		cPlacementGroupManager.cGroupInfo groupInfo = cPlacementGroupManager.Instance.AccessGroupInfo();
 		for (int i = 0; i < 5; i++)
 		{
-			cHeroInfo hero = userInfo.GetHero(cGroupInfo.mHeroNos[i]);
+			cHeroInfo hero = userInfo.GetHero(groupInfo.mHeroNos[i]);
 			if (hero != null)
 			{
-				tInfiniteChallengelInfo.tPartyInfo partyHeroInfo = infiniteChallengeInfo.GetPartyHeroInfo(cGroupInfo.mHeroNos[i]);
+				tInfiniteChallengelInfo.tPartyInfo partyHeroInfo = infiniteChallengeInfo.GetPartyHeroInfo(groupInfo.mHeroNos[i]);
 				if (partyHeroInfo != null && partyHeroInfo.hp != -1)
 				{
 					if (partyHeroInfo.hp <= 0)
@@ -296,26 +296,26 @@ public class cInfiniteChallengeLobby : cUIHeroManagementBaseByScene
 				return;
 			}
 			cUserInfo userInfo = GlobalData.Instance.UserInfo;
-			cHeroInfo cHeroInfo = null;
+			cHeroInfo hero = null;
 			int count = simpleHeroListWithJsonData.Count;
 			// Heroes not known locally are built from the reply and added; known heroes are synced
 			// in place. Entries that fail to build are skipped.
 			for (int i = 0; i < count; i++)
 			{
-				int num = (int)simpleHeroListWithJsonData[i]["mercenary_no"];
-				cHeroInfo = userInfo.GetHero(num);
-				if (cHeroInfo == null)
+				int heroNo = (int)simpleHeroListWithJsonData[i]["mercenary_no"];
+				hero = userInfo.GetHero(heroNo);
+				if (hero == null)
 				{
-					cHeroInfo = LocalDefine.AddDetailHero(simpleHeroListWithJsonData[i], true);
-					if (cHeroInfo == null)
+					hero = LocalDefine.AddDetailHero(simpleHeroListWithJsonData[i], true);
+					if (hero == null)
 					{
 						continue;
 					}
-					userInfo.AddOldHero(cHeroInfo);
+					userInfo.AddOldHero(hero);
 				}
 				else
 				{
-					LocalDefine.SyncHero(cHeroInfo, simpleHeroListWithJsonData[i], true);
+					LocalDefine.SyncHero(hero, simpleHeroListWithJsonData[i], true);
 				}
 			}
 			LocalDefine.SetMaxLevelHeroInfoNoList(res.ResultJson);
