@@ -89,22 +89,22 @@ public class cInfiniteChallengeLobbyInfo : UnityEngine.MonoBehaviour
 			}
 			this.NoEnemyParent.SetActive(false);
 			this.EnemyHeroListView.gameObject.SetActive(true);
-			JsonData jsonData = heroListWithClearStage["mercenary_list"];
+			JsonData mercenaryList = heroListWithClearStage["mercenary_list"];
 			int leader_hero_no = (int)heroListWithClearStage["leader_mercenary_no"];
-			this.EnemyHeroListView.Init(jsonData.Count, delegate(UIListItem item, int index)
+			this.EnemyHeroListView.Init(mercenaryList.Count, delegate(UIListItem item, int index)
 			{
-				cUIInfiniteTowerChallengeEnemyInfo component = item.Target.GetComponent<cUIInfiniteTowerChallengeEnemyInfo>();
-				JsonData jsonData2 = jsonData[index];
-				int no = (int)jsonData2["mercenary_no"];
-				int mercenary_info_no = (int)jsonData2["mercenary_info_no"];
-				int level = (int)jsonData2["level"];
-				int strength = (int)jsonData2["strengthen"];
-				int num = 0;
-				if (jsonData2.ContainKey("costume_info_no"))
+				cUIInfiniteTowerChallengeEnemyInfo enemyInfo = item.Target.GetComponent<cUIInfiniteTowerChallengeEnemyInfo>();
+				JsonData mercenary = mercenaryList[index];
+				int no = (int)mercenary["mercenary_no"];
+				int mercenary_info_no = (int)mercenary["mercenary_info_no"];
+				int level = (int)mercenary["level"];
+				int strength = (int)mercenary["strengthen"];
+				int costume_info_no = 0;
+				if (mercenary.ContainKey("costume_info_no"))
 				{
-					num = (int)jsonData2["costume_info_no"];
+					costume_info_no = (int)mercenary["costume_info_no"];
 				}
-				component.SetMonster(mercenary_info_no, level, strength, no == leader_hero_no, 0f, false, num);
+				enemyInfo.SetMonster(mercenary_info_no, level, strength, no == leader_hero_no, 0f, false, costume_info_no);
 			});
 		}
 		else if (stage_id > infiniteChallengeInfo.current_stage_id)
@@ -116,45 +116,45 @@ public class cInfiniteChallengeLobbyInfo : UnityEngine.MonoBehaviour
 		{
 			this.EnemyHeroListView.gameObject.SetActive(true);
 			JsonData heroListWithTarget = GlobalData.Instance.UserInfo.InfiniteChallengeInfo.GetHeroListWithTarget();
-			JsonData jsonData2 = heroListWithTarget["mercenary_list"];
+			JsonData mercenaryList = heroListWithTarget["mercenary_list"];
 			int leader_hero_no = 0;
-			JsonData jsonData3 = heroListWithTarget["mercenary_list"];
+			JsonData leaderCandidates = heroListWithTarget["mercenary_list"];
 			// The last entry flagged is_leader wins; if none is flagged, leader_hero_no stays 0.
-			for (int i = 0; i < jsonData3.Count; i++)
+			for (int i = 0; i < leaderCandidates.Count; i++)
 			{
-				if ((int)jsonData3[i]["is_leader"] == 1)
+				if ((int)leaderCandidates[i]["is_leader"] == 1)
 				{
-					leader_hero_no = (int)jsonData3[i]["mercenary_no"];
+					leader_hero_no = (int)leaderCandidates[i]["mercenary_no"];
 				}
 			}
-			this.NoEnemyParent.SetActive(jsonData2.Count <= 0);
-			this.EnemyHeroListView.Init(jsonData2.Count, delegate(UIListItem item, int index)
+			this.NoEnemyParent.SetActive(mercenaryList.Count <= 0);
+			this.EnemyHeroListView.Init(mercenaryList.Count, delegate(UIListItem item, int index)
 			{
-				cUIInfiniteTowerChallengeEnemyInfo component = item.Target.GetComponent<cUIInfiniteTowerChallengeEnemyInfo>();
-				JsonData jsonData4 = jsonData2[index];
-				int no = (int)jsonData4["mercenary_no"];
-				int mercenary_info_no = (int)jsonData4["mercenary_info_no"];
-				int level = (int)jsonData4["level"];
-				int strength = (int)jsonData4["strengthen"];
-				int num = 0;
-				if (jsonData4.ContainKey("costume_info_no"))
+				cUIInfiniteTowerChallengeEnemyInfo enemyInfo = item.Target.GetComponent<cUIInfiniteTowerChallengeEnemyInfo>();
+				JsonData mercenary = mercenaryList[index];
+				int no = (int)mercenary["mercenary_no"];
+				int mercenary_info_no = (int)mercenary["mercenary_info_no"];
+				int level = (int)mercenary["level"];
+				int strength = (int)mercenary["strengthen"];
+				int costume_info_no = 0;
+				if (mercenary.ContainKey("costume_info_no"))
 				{
-					num = (int)jsonData4["costume_info_no"];
+					costume_info_no = (int)mercenary["costume_info_no"];
 				}
-				int num2 = (int)jsonData4["hp"];
-				int num3 = 1;
-				if (jsonData4.ContainKey("max_hp"))
+				int hp = (int)mercenary["hp"];
+				int max_hp = 1;
+				if (mercenary.ContainKey("max_hp"))
 				{
-					num3 = (int)jsonData4["max_hp"];
+					max_hp = (int)mercenary["max_hp"];
 				}
 				// A negative hp means untouched, shown as full (1/1). For example hp 300 with
 				// max_hp 600 gives a bar of 0.5, and hp 0 marks the enemy dead.
-				if (num2 < 0)
+				if (hp < 0)
 				{
-					num2 = 1;
-					num3 = 1;
+					hp = 1;
+					max_hp = 1;
 				}
-				component.SetMonster(mercenary_info_no, level, strength, no == leader_hero_no, (float)num2 / (float)num3, num2 == 0, num);
+				enemyInfo.SetMonster(mercenary_info_no, level, strength, no == leader_hero_no, (float)hp / max_hp, hp == 0, costume_info_no);
 			});
 		}
 	}
@@ -162,9 +162,9 @@ public class cInfiniteChallengeLobbyInfo : UnityEngine.MonoBehaviour
 	private void OnRewardInfoButton()
 	{
 		UnityEngine.GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Reward_Info_Infinity");
-		UnityEngine.GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-		cUIInfiniteTowerRewardInfo component = gameObject.GetComponent<cUIInfiniteTowerRewardInfo>();
-		component.SetData(this.mInfiniteChallengeData);
+		UnityEngine.GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		cUIInfiniteTowerRewardInfo rewardInfoPopup = popupObject.GetComponent<cUIInfiniteTowerRewardInfo>();
+		rewardInfoPopup.SetData(this.mInfiniteChallengeData);
 	}
 
 	private void OnResetButton()
