@@ -70,47 +70,47 @@ public class cInfiniteOrdealLobbyInfo : UnityEngine.MonoBehaviour
 			this.ItemParent.SetActive(false);
 			// SelectRewardIndex counts from 1, and 0 or less falls back to the first entry; for
 			// example 3 picks reward_info[2].
-			int num = UnityEngine.Mathf.Max(0, GlobalData.Instance.InfiniteShopInfo.SelectRewardIndex - 1);
-			DataFormInfiniteOrdeal.tRewardData tRewardData = data.reward_info[num];
-			switch (tRewardData.type)
+			int rewardIndex = UnityEngine.Mathf.Max(0, GlobalData.Instance.InfiniteShopInfo.SelectRewardIndex - 1);
+			DataFormInfiniteOrdeal.tRewardData reward = data.reward_info[rewardIndex];
+			switch (reward.type)
 			{
 			case 1:
 			{
-				DataFormItem dataFormItem = GameData.Instance.mItems.Get(tRewardData.info_no);
+				DataFormItem dataFormItem = GameData.Instance.mItems.Get(reward.info_no);
 				if (dataFormItem != null)
 				{
 					this.ItemParent.SetActive(true);
 					this.ItemIcon.spriteName = dataFormItem.icon;
-					this.ItemCount.text = (dataFormItem.item_amount * tRewardData.count).ToString();
-					this.RewardDesc.text = dataFormItem.GetItemDesc(tRewardData.count);
+					this.ItemCount.text = (dataFormItem.item_amount * reward.count).ToString();
+					this.RewardDesc.text = dataFormItem.GetItemDesc(reward.count);
 					return;
 				}
 				break;
 			}
 			case 2:
 			{
-				cEquipInfo cEquipInfo2 = new cEquipInfo(-1, GameData.Instance.mEquip.Get(tRewardData.info_no), 0, 0, 0, 0, null, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, cEquipInfo.INIT_EXTRA_ADDITIVE, true);
-				if (cEquipInfo2 != null)
+				cEquipInfo equip = new cEquipInfo(-1, GameData.Instance.mEquip.Get(reward.info_no), 0, 0, 0, 0, null, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, cEquipInfo.INIT_EXTRA_ADDITIVE, true);
+				if (equip != null)
 				{
 					this.EquipParent.SetActive(true);
-					this.EquipIcon.spriteName = cEquipInfo2.getIcon();
-					this.EquipGrade.spriteName = cEquipInfo2.getIconGrade6();
+					this.EquipIcon.spriteName = equip.getIcon();
+					this.EquipGrade.spriteName = equip.getIconGrade6();
 					this.EquipGrade.MakePixelPerfect();
-					this.RewardDesc.text = cEquipInfo2.getSimpleDesc();
+					this.RewardDesc.text = equip.getSimpleDesc();
 					return;
 				}
 				break;
 			}
 			case 3:
 			{
-				cHeroInfo cHeroInfo = new cHeroInfo(-1, GameData.Instance.mHeros.GetHero(tRewardData.info_no));
-				if (cHeroInfo != null)
+				cHeroInfo hero = new cHeroInfo(-1, GameData.Instance.mHeros.GetHero(reward.info_no));
+				if (hero != null)
 				{
 					this.HeroParent.SetActive(true);
-					this.HeroIcon.mainTexture = Util.getFaceTex(cHeroInfo.hero_data, cHeroInfo.CostumeInfo.costume_info_no);
-					this.HeroGrade.spriteName = cHeroInfo.getUIIconGrade3();
+					this.HeroIcon.mainTexture = Util.getFaceTex(hero.hero_data, hero.CostumeInfo.costume_info_no);
+					this.HeroGrade.spriteName = hero.getUIIconGrade3();
 					this.HeroGrade.MakePixelPerfect();
-					this.RewardDesc.text = cHeroInfo.hero_data.mDesc;
+					this.RewardDesc.text = hero.hero_data.mDesc;
 				}
 				break;
 			}
