@@ -80,13 +80,13 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 		switch (GlobalData.Instance.InfiniteShopInfo.Type)
 		{
 		case tInfiniteShopInfo.EType.AtkUp:
-			atkRate = (float)cDataUtil.GetConstant("infinite_buff_atk") * 0.01f;
+			atkRate = cDataUtil.GetConstant("infinite_buff_atk") * 0.01f;
 			break;
 		case tInfiniteShopInfo.EType.DefUp:
-			defRate = (float)cDataUtil.GetConstant("infinite_buff_def") * 0.01f;
+			defRate = cDataUtil.GetConstant("infinite_buff_def") * 0.01f;
 			break;
 		case tInfiniteShopInfo.EType.HpUp:
-			hpRate = (float)cDataUtil.GetConstant("infinite_buff_hp") * 0.01f;
+			hpRate = cDataUtil.GetConstant("infinite_buff_hp") * 0.01f;
 			break;
 		}
 		List<cHeroInfo> heroList = base.Core.UserTeam.GetHeroList();
@@ -99,7 +99,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 			heroList[i].status.CustomStatus.HP_RATE += hpRate;
 			// Current HP grows by the same rate, using integer truncation: 1000 HP with a 0.10
 			// rate gives 1100.
-			heroList[i].status.HP += (int)((float)heroList[i].status.HP * hpRate);
+			heroList[i].status.HP += (int)(heroList[i].status.HP * hpRate);
 		}
 		// Init is called once the bonus is added, so a bought buff applies to a single battle and
 		// is not stacked again on the next load.
@@ -207,7 +207,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 							}
 							else
 							{
-								hero.status.HP = (long)hp;
+								hero.status.HP = hp;
 							}
 							base.Core.EnemyTeam.SetHero(hero, hero.hero_no == leaderNo);
 							if (hero.hero_no == leaderNo)
@@ -243,34 +243,34 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 	/// </summary>
 	private int[][] GetEnemyPartyInfo()
 	{
-		int[][] array = new int[LocalDefine.PositionIndex.Length][];
+		int[][] enemyParty = new int[LocalDefine.PositionIndex.Length][];
 		for (int i = 0; i < LocalDefine.PositionIndex.Length; i++)
 		{
-			array[i] = new int[7];
+			enemyParty[i] = new int[7];
 			Point2D heroPositionBySequence = LocalDefine.GetHeroPositionBySequence(i);
 			cHeroInfo hero = GlobalData.Instance.BattleController.Core.EnemyTeam.GetHero(heroPositionBySequence.x, heroPositionBySequence.y);
 			if (hero == null)
 			{
-				array[i][0] = -1;
-				array[i][1] = -1;
-				array[i][2] = -1;
-				array[i][3] = -1;
-				array[i][4] = -1;
-				array[i][5] = -1;
-				array[i][6] = -1;
+				enemyParty[i][0] = -1;
+				enemyParty[i][1] = -1;
+				enemyParty[i][2] = -1;
+				enemyParty[i][3] = -1;
+				enemyParty[i][4] = -1;
+				enemyParty[i][5] = -1;
+				enemyParty[i][6] = -1;
 			}
 			else
 			{
-				array[i][0] = hero.hero_no;
-				array[i][1] = (int)hero.status.HP;
-				array[i][2] = (int)hero.status.AP;
-				array[i][3] = (int)hero.status.BP;
-				array[i][4] = (int)hero.status.SP;
-				array[i][5] = (int)hero.status.MAX_HP;
-				array[i][6] = hero.LevelInfo.currStrengthenLevel;
+				enemyParty[i][0] = hero.hero_no;
+				enemyParty[i][1] = (int)hero.status.HP;
+				enemyParty[i][2] = (int)hero.status.AP;
+				enemyParty[i][3] = (int)hero.status.BP;
+				enemyParty[i][4] = (int)hero.status.SP;
+				enemyParty[i][5] = (int)hero.status.MAX_HP;
+				enemyParty[i][6] = hero.LevelInfo.currStrengthenLevel;
 			}
 		}
-		return array;
+		return enemyParty;
 	}
 
 	/// <summary>
@@ -279,30 +279,30 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 	/// </summary>
 	private int[][] GetUserPartyInfo()
 	{
-		int[][] array = new int[LocalDefine.PositionIndex.Length][];
+		int[][] userParty = new int[LocalDefine.PositionIndex.Length][];
 		for (int i = 0; i < LocalDefine.PositionIndex.Length; i++)
 		{
-			array[i] = new int[5];
+			userParty[i] = new int[5];
 			Point2D heroPositionBySequence = LocalDefine.GetHeroPositionBySequence(i);
 			cHeroInfo hero = GlobalData.Instance.BattleController.Core.UserTeam.GetHero(heroPositionBySequence.x, heroPositionBySequence.y);
 			if (hero == null)
 			{
-				array[i][0] = -1;
-				array[i][1] = -1;
-				array[i][2] = -1;
-				array[i][3] = -1;
-				array[i][4] = -1;
+				userParty[i][0] = -1;
+				userParty[i][1] = -1;
+				userParty[i][2] = -1;
+				userParty[i][3] = -1;
+				userParty[i][4] = -1;
 			}
 			else
 			{
-				array[i][0] = hero.hero_no;
-				array[i][1] = (int)hero.status.HP;
-				array[i][2] = (int)hero.status.AP;
-				array[i][3] = (int)hero.status.BP;
-				array[i][4] = (int)hero.status.SP;
+				userParty[i][0] = hero.hero_no;
+				userParty[i][1] = (int)hero.status.HP;
+				userParty[i][2] = (int)hero.status.AP;
+				userParty[i][3] = (int)hero.status.BP;
+				userParty[i][4] = (int)hero.status.SP;
 			}
 		}
-		return array;
+		return userParty;
 	}
 
 	public override void QueryBattleComplete(bool isWin)
@@ -449,7 +449,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 	{
 		// When time runs out, the side with the larger share of HP left wins. A tie goes to the
 		// user.
-		if ((float)cDataUtil.GetConstant("colosseum_play_time") - cBattleTimer.ElapseTime <= 0f)
+		if (cDataUtil.GetConstant("colosseum_play_time") - cBattleTimer.ElapseTime <= 0f)
 		{
 			float userRatio = this.GetTeamHPRatio(base.Core.UserTeam);
 			float enemyRatio = this.GetTeamHPRatio(base.Core.EnemyTeam);
@@ -484,7 +484,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 		{
 			return 0f;
 		}
-		return (float)hp / (float)maxHp;
+		return (float)hp / maxHp;
 	}
 
 	public override IEnumerator UserTeamDefeat()
@@ -588,7 +588,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 			{
 				if (partyHeroInfo.ap != -1)
 				{
-					hero.status.AP = (float)partyHeroInfo.ap;
+					hero.status.AP = partyHeroInfo.ap;
 				}
 				else
 				{
@@ -596,7 +596,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 				}
 				if (partyHeroInfo.sp != -1)
 				{
-					hero.status.SP = (float)partyHeroInfo.sp;
+					hero.status.SP = partyHeroInfo.sp;
 				}
 				else
 				{
@@ -604,7 +604,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 				}
 				if (partyHeroInfo.bp != -1)
 				{
-					hero.status.SetBP((float)partyHeroInfo.bp, false);
+					hero.status.SetBP(partyHeroInfo.bp, false);
 				}
 				else
 				{
