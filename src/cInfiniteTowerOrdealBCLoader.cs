@@ -57,13 +57,13 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 		switch (GlobalData.Instance.InfiniteShopInfo.Type)
 		{
 		case tInfiniteShopInfo.EType.AtkUp:
-			atkRate = (float)cDataUtil.GetConstant("infinite_buff_atk") * 0.01f;
+			atkRate = cDataUtil.GetConstant("infinite_buff_atk") * 0.01f;
 			break;
 		case tInfiniteShopInfo.EType.DefUp:
-			defRate = (float)cDataUtil.GetConstant("infinite_buff_def") * 0.01f;
+			defRate = cDataUtil.GetConstant("infinite_buff_def") * 0.01f;
 			break;
 		case tInfiniteShopInfo.EType.HpUp:
-			hpRate = (float)cDataUtil.GetConstant("infinite_buff_hp") * 0.01f;
+			hpRate = cDataUtil.GetConstant("infinite_buff_hp") * 0.01f;
 			break;
 		}
 		List<cHeroInfo> heroList = base.Core.UserTeam.GetHeroList();
@@ -74,7 +74,7 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 			heroList[i].status.CustomStatus.PHYSICS_DEF_RATE += defRate;
 			heroList[i].status.CustomStatus.MAGIC_DEF_RATE += defRate;
 			heroList[i].status.CustomStatus.HP_RATE += hpRate;
-			heroList[i].status.HP += (int)((float)heroList[i].status.HP * hpRate);
+			heroList[i].status.HP += (int)(heroList[i].status.HP * hpRate);
 		}
 		GlobalData.Instance.InfiniteShopInfo.Init();
 	}
@@ -120,7 +120,7 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 	/// </summary>
 	private int[] GetHeroInfoNoWithNextWaveData(int wave_no)
 	{
-		List<int> list = new List<int>();
+		List<int> heroInfoNos = new List<int>();
 		JsonData waveList = LocalDefine.BattleStartData["wave_list"];
 		for (int i = wave_no; i < waveList.Count; i++)
 		{
@@ -131,14 +131,14 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 			while (j < count)
 			{
 				int heroInfoNo = (int)monsters[j]["mercenary_info_no"];
-				if (!list.Contains(heroInfoNo))
+				if (!heroInfoNos.Contains(heroInfoNo))
 				{
-					list.Add(heroInfoNo);
+					heroInfoNos.Add(heroInfoNo);
 				}
 				j++;
 			}
 		}
-		return list.ToArray();
+		return heroInfoNos.ToArray();
 	}
 
 	private void SetWaveData(JsonData nextWaveData)
@@ -196,7 +196,7 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 		{
 			DataFormMission dataFormMission = GameData.Instance.mMission.Get(stage.mission_info_no);
 			// Mission type 10 preloads the ballista_count effect.
-			if (dataFormMission.mission_type == 10)
+			if (dataFormMission.mission_type == (int)DataFormMission.EMissionType.DeathCounter)
 			{
 				this._LoadEffectImmediately("ballista_count", 1);
 			}
@@ -232,10 +232,10 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 		yield return new WaitForSeconds(0.08f);
 		// Old enemy commands are removed before the team is cleared, so no command points to a
 		// removed hero.
-		List<cHeroInfo> list = base.Core.EnemyTeam.GetHeroList();
-		for (int i = 0; i < list.Count; i++)
+		List<cHeroInfo> enemies = base.Core.EnemyTeam.GetHeroList();
+		for (int i = 0; i < enemies.Count; i++)
 		{
-			base.Core.BattleCommandManager.RemoveHeroCommand(list[i]);
+			base.Core.BattleCommandManager.RemoveHeroCommand(enemies[i]);
 		}
 		base.Core.EnemyTeam.ClearHeros();
 		int[] wave_hero_info_no = this.GetHeroInfoNoWithNextWaveData(GlobalData.Instance.WaveNo);
@@ -400,7 +400,7 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 				DataFormMission dataFormMission = GameData.Instance.mMission.Get(stage.mission_info_no);
 				// Mission type 7 keeps SP, and below BP, at zero while a hero's skills are
 				// blocked.
-				if (dataFormMission.mission_type == 7 && hero.IsBlockSkill)
+				if (dataFormMission.mission_type == (int)DataFormMission.EMissionType.SkillBlock && hero.IsBlockSkill)
 				{
 					hero.status.SP = 0.0f;
 				}
@@ -416,7 +416,7 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 			if (stage != null)
 			{
 				DataFormMission dataFormMission = GameData.Instance.mMission.Get(stage.mission_info_no);
-				if (dataFormMission.mission_type == 7 && hero.IsBlockSkill)
+				if (dataFormMission.mission_type == (int)DataFormMission.EMissionType.SkillBlock && hero.IsBlockSkill)
 				{
 					hero.status.BP = 0.0f;
 				}
@@ -432,7 +432,7 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 			if (stage != null)
 			{
 				DataFormMission dataFormMission = GameData.Instance.mMission.Get(stage.mission_info_no);
-				if (dataFormMission.mission_type == 7)
+				if (dataFormMission.mission_type == (int)DataFormMission.EMissionType.SkillBlock)
 				{
 				}
 			}
