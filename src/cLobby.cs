@@ -730,7 +730,7 @@ public class cLobby : SceneManager
 	/// gives infinity or NaN. Nothing in this class calls it.
 	/// </summary>
 	private void SetHellGateGage() {
-		float ratio = (float)GlobalData.Instance.GuildDataInfo.NetherWorldValue.now_point / (float)GlobalData.Instance.GuildDataInfo.NetherWorldValue.limit_point;
+		float ratio = (float)GlobalData.Instance.GuildDataInfo.NetherWorldValue.now_point / GlobalData.Instance.GuildDataInfo.NetherWorldValue.limit_point;
 		float value = Mathf.Floor(ratio * 1000f) / 1000f;
 		mNetherPercent.text = value.ToString("0.0%");
 		mNetherBar.value = value;
@@ -1371,8 +1371,8 @@ public class cLobby : SceneManager
 	}
 
 	private IEnumerator ieDoAchievement() {
-		GameObject mAchievePrefab = LocalDefine.GetPopupPrefab("Popup_Achieve");
-		GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, mAchievePrefab);
+		GameObject achievePrefab = LocalDefine.GetPopupPrefab("Popup_Achieve");
+		GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, achievePrefab);
 		cUIAchieve ui = obj.GetComponent<cUIAchieve>();
 		ui.setData();
 		ui.closedCallback = () => {
@@ -1771,13 +1771,13 @@ public class cLobby : SceneManager
 		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Shop");
 		GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
 		obj.transform.localPosition = Vector3.zero;
-		cShopBase sb = obj.GetComponent<cShopBase>();
-		sb.setData(null);
-		sb.closedCallback = () => {
+		cShopBase shop = obj.GetComponent<cShopBase>();
+		shop.setData(null);
+		shop.closedCallback = () => {
 			updateNotifyInfo();
 		};
-		LocalDefine.WaitFrameDropWithTweenAutoTouchLock(obj, sb, false, (ICreateListener listener) => {
-			sb.CreateFinished();
+		LocalDefine.WaitFrameDropWithTweenAutoTouchLock(obj, shop, false, (ICreateListener listener) => {
+			shop.CreateFinished();
 		});
 		TapjoyIntegration.TryShowPlacement(TapjoyPlacementID.ShopClick);
 		TapjoyIntegration.TryShowPlacement(TapjoyPlacementID.RedballPack);
@@ -1791,13 +1791,13 @@ public class cLobby : SceneManager
 		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroPiece");
 		// Parented to null rather than the popup root used by other popups.
 		GameObject obj = NGUITools.AddChild(null, prefab);
-		cUIHeroPiece sb = obj.GetComponent<cUIHeroPiece>();
-		sb.setData();
-		sb.closedCallback = () => {
+		cUIHeroPiece heroPiece = obj.GetComponent<cUIHeroPiece>();
+		heroPiece.setData();
+		heroPiece.closedCallback = () => {
 			updateNotifyInfo();
 		};
-		LocalDefine.WaitFrameDropWithTweenAutoTouchLock(obj, sb, false, (ICreateListener listener) => {
-			sb.CreateFinished();
+		LocalDefine.WaitFrameDropWithTweenAutoTouchLock(obj, heroPiece, false, (ICreateListener listener) => {
+			heroPiece.CreateFinished();
 		});
 	}
 
@@ -2010,8 +2010,8 @@ public class cLobby : SceneManager
 		cFader.FadeIn(0.7f, false);
 		// Instantiate runs even when prefab is null, after the warning popup.
 		GameObject obj = Object.Instantiate<GameObject>(prefab);
-		cHeroDetail sb = obj.GetComponent<cHeroDetail>();
-		sb.prevCloseCallback = () => {
+		cHeroDetail heroDetail = obj.GetComponent<cHeroDetail>();
+		heroDetail.prevCloseCallback = () => {
 			List<cHeroInfo> heroList = getAlignHeroList();
 			UpdateUserActorImmediately(heroList);
 			if (mUIUserInfo != null) {
@@ -2214,27 +2214,27 @@ public class cLobby : SceneManager
 		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_ChoiceMission");
 		GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
 		cChoiceMissionPopup popup = obj.GetComponent<cChoiceMissionPopup>();
-		DataFormField fieldType9 = null;
-		DataFormField fieldType8 = null;
-		DataFormField fieldType17 = null;
+		DataFormField eventExField = null;
+		DataFormField eliteField = null;
+		DataFormField heroField = null;
 		for (int count = MetaData.SpecialFieldDataList.Count, i = 0; i < count; i++) {
 			DataFormField field = GameData.Instance.mField.Get(MetaData.SpecialFieldDataList[i].field_info_no);
 			if (field == null) {
 				continue;
 			}
 			switch (field.fieldType) {
-			case 8:
-				fieldType8 = field;
+			case Types.FIELD_TYPE_ELITE:
+				eliteField = field;
 				break;
-			case 9:
-				fieldType9 = field;
+			case Types.FIELD_TYPE_EVENT_EX:
+				eventExField = field;
 				break;
-			case 17:
-				fieldType17 = field;
+			case Types.FIELD_TYPE_HERO:
+				heroField = field;
 				break;
 			}
 		}
-		popup.SetMissionLock(fieldType8, fieldType9, fieldType17);
+		popup.SetMissionLock(eliteField, eventExField, heroField);
 	}
 
 	public void RefreshUserInfoUI() {
