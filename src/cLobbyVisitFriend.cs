@@ -354,7 +354,7 @@ public class cLobbyVisitFriend : PopupRootType
 		List<cHeroInfo> listInfo 	= new List<cHeroInfo>();
 		int nLeaderNo 				= mFriendInfo.LeaderHero.hero_no;
 		cHeroInfo leaderHeroInfo	= null;
-		cHeroInfo leaderHeroInfo_2	= null;
+		cHeroInfo mercenary	= null;
 
 		List<cHeroInfo> list 		= new List<cHeroInfo>();
 		List<cHeroInfo> newList 	= new List<cHeroInfo>();
@@ -365,12 +365,12 @@ public class cLobbyVisitFriend : PopupRootType
 		{
 			if (i < list.Count)
 			{
-				leaderHeroInfo_2 = list[i];
+				mercenary = list[i];
 
-				if (leaderHeroInfo_2.hero_no == nLeaderNo)
-					leaderHeroInfo = leaderHeroInfo_2;
+				if (mercenary.hero_no == nLeaderNo)
+					leaderHeroInfo = mercenary;
 				else
-					newList.Add(leaderHeroInfo_2);
+					newList.Add(mercenary);
 			}
 			else
 			{
@@ -383,7 +383,7 @@ public class cLobbyVisitFriend : PopupRootType
 		{
 			for (int i = 0; i < newList.Count; i++)
 			{
-				cHeroInfo linfo = newList[i] as cHeroInfo;
+				cHeroInfo linfo = newList[i];
 
 				if (linfo == null)					
 					continue;
@@ -1052,17 +1052,17 @@ public class cLobbyVisitFriend : PopupRootType
 			return;
 		}
 
-		GuildInfo mResult = new GuildInfo ();
-		mResult.Build (res.ResultJson);
+		GuildInfo guildDetail = new GuildInfo ();
+		guildDetail.Build (res.ResultJson);
 
 		// The detail also refreshes my own guild cache only when it is my guild.
 		// CurrentGuildDetailInfo is always replaced, and GuildButtonActive reads it.
-		if (mResult.guild_no == GlobalData.Instance.GuildDataInfo.MyGuildInfo.guild_no) {
+		if (guildDetail.guild_no == GlobalData.Instance.GuildDataInfo.MyGuildInfo.guild_no) {
 			GlobalData.Instance.GuildDataInfo.MyGuildInfo.Build (res.ResultJson);
-			GlobalData.Instance.GuildDataInfo.MyGuildDetailInfo = mResult;
+			GlobalData.Instance.GuildDataInfo.MyGuildDetailInfo = guildDetail;
 		}
 
-		GlobalData.Instance.GuildDataInfo.CurrentGuildDetailInfo = mResult;
+		GlobalData.Instance.GuildDataInfo.CurrentGuildDetailInfo = guildDetail;
 
 		next_step_callback.Invoke (1);
 	}
