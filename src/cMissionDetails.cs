@@ -141,7 +141,7 @@ public class cMissionDetails : MonoBehaviour {
 			ClearCount.text = LocalDefine.GetConcatString( mFieldClearCountReward.field_clear_cnt, "/", mFieldClearCountReward.field_clear_reward_cnt );
 			// Float division gives a 0..1 fill, e.g. 3 of 10 clears gives 0.3; a reward target of
 			// 0 would divide by zero.
-			ClearBar.value = ( float )mFieldClearCountReward.field_clear_cnt / ( float )mFieldClearCountReward.field_clear_reward_cnt;
+			ClearBar.value = ( float )mFieldClearCountReward.field_clear_cnt / mFieldClearCountReward.field_clear_reward_cnt;
 
 			// The "not yet" cover stays up until the clear count reaches the target, e.g. 9/10
 			// shows it and 10/10 hides it.
