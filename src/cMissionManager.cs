@@ -847,7 +847,7 @@ public class cMissionManager
                 DataFormMissionType2 typeForm = GameData.Instance.mMissionType2.Get<DataFormMissionType2>(dataForm.mission_type_info_no);
                 // This gives the time left, capped at the full limit. With a limit of 60, an
                 // elapsed time of 70 and a bonus of 0, 60 - 70 = -10, so usedTime is -10.
-                float usedTime = Mathf.Min((float)typeForm.time, typeForm.time - (cBattleTimer.ElapseTime - mBonusTime));
+                float usedTime = Mathf.Min(typeForm.time, typeForm.time - (cBattleTimer.ElapseTime - mBonusTime));
                 // The bonus grows by the amount of overtime. In that example it grows by 70, so
                 // the effective elapsed time becomes 0 and a continue restarts the full limit.
                 mBonusTime += typeForm.time - usedTime; // 제한된 시간 중에서 사용할 수 있는 최대 시간
