@@ -110,7 +110,7 @@ public class cMissionPenaltyUpdater : cMissionUpdater
 	{
 		DataFormMissionType9 type_form = mTypeForm;
 		// time is in milliseconds for Time mode and is a turn count for the turn modes.
-		mNextTime = cBattleTimer.ElapseTime + ((float)type_form.time / 1000f);
+		mNextTime = cBattleTimer.ElapseTime + (type_form.time / 1000f);
 		mRepeatTurn = type_form.time;
 		mIsOneshot = type_form.time == 0;
 
