@@ -133,16 +133,16 @@ public class cMonBookHeroGetInfoPopup : PopupBase
 
     GameObject MakePrefabs(string Prefab_PathName, GameObject _layerObj, GameObject _ParentObj, float _x, float _y, float _z)
     {
-        GameObject obj = LocalDefine.GetPopupPrefab(Prefab_PathName);
-        GameObject mpObj = GameObject.Instantiate(obj) as GameObject;
+        GameObject prefab = LocalDefine.GetPopupPrefab(Prefab_PathName);
+        GameObject instance = GameObject.Instantiate(prefab) as GameObject;
 
-        NGUITools.SetLayer(mpObj, _layerObj.layer);
+        NGUITools.SetLayer(instance, _layerObj.layer);
 
-        mpObj.transform.parent = _ParentObj.transform;
-        mpObj.transform.localPosition = new Vector3(_x, _y, _z);
-        mpObj.transform.localScale = new Vector3(1, 1, 1);
+        instance.transform.parent = _ParentObj.transform;
+        instance.transform.localPosition = new Vector3(_x, _y, _z);
+        instance.transform.localScale = new Vector3(1, 1, 1);
 
-        return mpObj;
+        return instance;
     }
 
     #endregion
@@ -151,25 +151,25 @@ public class cMonBookHeroGetInfoPopup : PopupBase
         List<DataFormStage> stage_list = new List<DataFormStage>();
 
         Dictionary<int, DataFormRewardItemInfo> item_list = GameData.Instance.mRewardItemInfo.GetWithItemInfoNo(Types.REWARD_TYPE_ITEM, item_info_no);
-        List<DataFormStage> list = GameData.Instance.mStages.GetAllStages();
-        for (int i = 0; i < list.Count; i++)
+        List<DataFormStage> all_stages = GameData.Instance.mStages.GetAllStages();
+        for (int i = 0; i < all_stages.Count; i++)
         {
             //201은 가차(데일리) 스테이지 번호
             //601 ~ 604는 전투시뮬 스테이지 번호
-            if( (list[i].field_info_no == LocalDefine.DAILY_FIELD_INFO_NO ) ||
-                ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_1_FIELD_INFO_NO ) || ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_2_FIELD_INFO_NO ) ||
-                ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_3_FIELD_INFO_NO ) || ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_4_FIELD_INFO_NO ) )
+            if( (all_stages[i].field_info_no == LocalDefine.DAILY_FIELD_INFO_NO ) ||
+                ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_1_FIELD_INFO_NO ) || ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_2_FIELD_INFO_NO ) ||
+                ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_3_FIELD_INFO_NO ) || ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_4_FIELD_INFO_NO ) )
             {
                 continue;
             }
 
             // Only the first wave_reward_info_cnt entries are checked. The break adds each stage
             // at most once.
-            for (int j = 0; j < list[i].wave_reward_info_cnt; j++)
+            for (int j = 0; j < all_stages[i].wave_reward_info_cnt; j++)
             {
-                if (item_list.ContainsKey(list[i].wave_reward_info[j]))
+                if (item_list.ContainsKey(all_stages[i].wave_reward_info[j]))
                 {
-                    stage_list.Add(list[i]);
+                    stage_list.Add(all_stages[i]);
                     break;
                 }
             }
@@ -182,22 +182,22 @@ public class cMonBookHeroGetInfoPopup : PopupBase
         List<DataFormStage> stage_list = new List<DataFormStage>();
 
         Dictionary<int, DataFormRewardItemInfo> item_list = GameData.Instance.mRewardItemInfo.GetWithItemInfoNo(Types.REWARD_TYPE_EQUIP, equip_info_no);
-        List<DataFormStage> list = GameData.Instance.mStages.GetAllStages();
-        for (int i = 0; i < list.Count; i++)
+        List<DataFormStage> all_stages = GameData.Instance.mStages.GetAllStages();
+        for (int i = 0; i < all_stages.Count; i++)
         {
             //201은 가차(데일리) 스테이지 번호
             //601 ~ 604는 전투시뮬 스테이지 번호
-            if( (list[i].field_info_no == LocalDefine.DAILY_FIELD_INFO_NO ) ||
-                ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_1_FIELD_INFO_NO ) || ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_2_FIELD_INFO_NO ) ||
-                ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_3_FIELD_INFO_NO ) || ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_4_FIELD_INFO_NO ) )
+            if( (all_stages[i].field_info_no == LocalDefine.DAILY_FIELD_INFO_NO ) ||
+                ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_1_FIELD_INFO_NO ) || ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_2_FIELD_INFO_NO ) ||
+                ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_3_FIELD_INFO_NO ) || ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_4_FIELD_INFO_NO ) )
             {
                 continue;
             }
-            for (int j = 0; j < list[i].wave_reward_info_cnt; j++)
+            for (int j = 0; j < all_stages[i].wave_reward_info_cnt; j++)
             {
-                if (item_list.ContainsKey(list[i].wave_reward_info[j]))
+                if (item_list.ContainsKey(all_stages[i].wave_reward_info[j]))
                 {
-                    stage_list.Add(list[i]);
+                    stage_list.Add(all_stages[i]);
                     break;
                 }
             }
@@ -209,24 +209,24 @@ public class cMonBookHeroGetInfoPopup : PopupBase
     {
         List<DataFormStage> stage_list = new List<DataFormStage>();
 
-        List<DataFormStage> list = GameData.Instance.mStages.GetAllStages();
-        for (int i = 0; i < list.Count; i++)
+        List<DataFormStage> all_stages = GameData.Instance.mStages.GetAllStages();
+        for (int i = 0; i < all_stages.Count; i++)
         {
             
             //201은 가차(데일리) 스테이지 번호
             //601 ~ 604는 전투시뮬 스테이지 번호
-            if( (list[i].field_info_no == LocalDefine.DAILY_FIELD_INFO_NO ) ||
-                ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_1_FIELD_INFO_NO ) || ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_2_FIELD_INFO_NO ) ||
-                ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_3_FIELD_INFO_NO ) || ( list[i].field_info_no == LocalDefine.SIMULATION_BATTLE_4_FIELD_INFO_NO ) )
+            if( (all_stages[i].field_info_no == LocalDefine.DAILY_FIELD_INFO_NO ) ||
+                ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_1_FIELD_INFO_NO ) || ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_2_FIELD_INFO_NO ) ||
+                ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_3_FIELD_INFO_NO ) || ( all_stages[i].field_info_no == LocalDefine.SIMULATION_BATTLE_4_FIELD_INFO_NO ) )
             {
                 continue;
             }
             
             // A stage is listed once, at the first wave that contains a matching hero. Missing
             // waves are skipped.
-            for (int j = 0; j < list[i].waveCnt; j++)
+            for (int j = 0; j < all_stages[i].waveCnt; j++)
             {
-                DataFormWave wave_form = GameData.Instance.mWaves.GetWave( list[i].waves[j] );
+                DataFormWave wave_form = GameData.Instance.mWaves.GetWave( all_stages[i].waves[j] );
                 if ( wave_form == null )
                 {
                     continue;
@@ -236,7 +236,7 @@ public class cMonBookHeroGetInfoPopup : PopupBase
                 {
                     
 
-                    stage_list.Add(list[i]);
+                    stage_list.Add(all_stages[i]);
                     break;
                 }
             }
@@ -251,8 +251,8 @@ public class cMonBookHeroGetInfoPopup : PopupBase
 
     void OnDetailButton()
     {
-        GameObject objSummonPopup = LocalDefine.GetPopupPrefab("Popup_MonBookDetail");
-        GameObject popupObject = (GameObject)GameObject.Instantiate(objSummonPopup);
+        GameObject detailPrefab = LocalDefine.GetPopupPrefab("Popup_MonBookDetail");
+        GameObject popupObject = (GameObject)GameObject.Instantiate(detailPrefab);
         cUIMonBookDetail script = popupObject.GetComponent<cUIMonBookDetail>();
         script.setData(cDataUtil.GetDataFormHero(mInfoNo));
     }
