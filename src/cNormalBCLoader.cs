@@ -258,30 +258,30 @@ public class cNormalBCLoader : cBattleControllerLoader
     /// <param name="stage_info_no"></param>
     private void MapEffectCreate(int stage_info_no)
     {
-        List<DataFormStageEffectInfo> list = GameData.Instance.mStageEffectInfo.ToList(stage_info_no);
-        if (list == null)
+        List<DataFormStageEffectInfo> effect_list = GameData.Instance.mStageEffectInfo.ToList(stage_info_no);
+        if (effect_list == null)
             return;
 
-        for (int i = 0; i < list.Count; ++i)
+        for (int i = 0; i < effect_list.Count; ++i)
         {
-            GameObject resource = cEffectManager.GetEffect(list[i].effect_name);
+            GameObject resource = cEffectManager.GetEffect(effect_list[i].effect_name);
             if (resource == null)
                 continue;
 
-            GameObject obj = (GameObject)GameObject.Instantiate(resource);
-            obj.SetActive(true);
+            GameObject effect = (GameObject)GameObject.Instantiate(resource);
+            effect.SetActive(true);
 
-            Transform tr = obj.transform;
+            Transform tr = effect.transform;
             // With no MapParticles object, the effect is left at the scene root, and its local
             // transform then acts as world coordinates.
             tr.parent = View.BattleMapManager.MapParticles == null ? null : View.BattleMapManager.MapParticles.transform;
-            tr.localPosition = new Vector3(list[i].pos_x, list[i].pos_y, list[i].pos_z);
-            tr.localEulerAngles = new Vector3(list[i].rot_x, list[i].rot_y, list[i].rot_z);
-            tr.localScale = new Vector3(list[i].scale_x, list[i].scale_y, list[i].scale_z);
+            tr.localPosition = new Vector3(effect_list[i].pos_x, effect_list[i].pos_y, effect_list[i].pos_z);
+            tr.localEulerAngles = new Vector3(effect_list[i].rot_x, effect_list[i].rot_y, effect_list[i].rot_z);
+            tr.localScale = new Vector3(effect_list[i].scale_x, effect_list[i].scale_y, effect_list[i].scale_z);
 	  		#region	예외처리
         	// Scale adjustment applied after the table scale, so it overrides per-effect values
         	// set just above.
-        	cEffectManager.SetEffectScale(obj);
+        	cEffectManager.SetEffectScale(effect);
         	#endregion
         }
     }
@@ -355,7 +355,7 @@ public class cNormalBCLoader : cBattleControllerLoader
 
             // Type 1 is a stackable item with its count. Type 2 is equipment, always one piece.
             // Other types are ignored here.
-            if (type == 1)
+            if (type == Types.REWARD_TYPE_ITEM)
             {
                 MetaData.AddBattleReward(new MetaData.cBattleRewardItem()
                 {
@@ -365,7 +365,7 @@ public class cNormalBCLoader : cBattleControllerLoader
                     AddCount = cnt,
                 });
             }
-            else if (type == 2)
+            else if (type == Types.REWARD_TYPE_EQUIP)
             {
                 MetaData.AddBattleReward(new MetaData.cBattleRewardEquip()
                 {
@@ -569,7 +569,7 @@ public class cNormalBCLoader : cBattleControllerLoader
             DataFormMission missionData = GameData.Instance.mMission.Get(form.mission_info_no);
             //발리스타 미션일 경우 
             //발리스타 UI에 필요한 총탄수 표시를 위한 이펙트 로딩
-            if (missionData.mission_type == 10)
+            if (missionData.mission_type == (int)DataFormMission.EMissionType.DeathCounter)
                 _LoadEffectImmediately("ballista_count", 1);
         }
     }
@@ -829,7 +829,7 @@ public class cNormalBCLoader : cBattleControllerLoader
     private bool IsDailyDungeon()
     {
         DataFormStage form = GlobalStageSetting.Instance().GetStage();
-        return (form.type == 11 || form.type == 12);
+        return (form.type == Types._dSTAGE_TYPE_DAILY || form.type == Types._dSTAGE_TYPE_GOLD_AND_EXP_DUNGEON);
     }
 
     private void QueryBattleCompleteNormal(bool isWin)
@@ -1282,7 +1282,7 @@ public class cNormalBCLoader : cBattleControllerLoader
         {
             DataFormMission missionData = GameData.Instance.mMission.Get(form.mission_info_no);
             //발리스타 미션이 아닌 경우 기존 흐름처럼 웨이브 처리
-            if(missionData.mission_type != 3)
+            if(missionData.mission_type != (int)DataFormMission.EMissionType.Defence)
                 View.BattleUI.BattleInfo.SetWave(GlobalData.Instance.WaveNo + 1, GlobalData.Instance.MaxWave);
         }
     }
@@ -1328,7 +1328,7 @@ public class cNormalBCLoader : cBattleControllerLoader
             {
                 DataFormMission missionData = GameData.Instance.mMission.Get(stage_form.mission_info_no);
                 // On mission type 7, heroes with blocked skills have their gauge held at 0.
-                if (missionData.mission_type == 7)
+                if (missionData.mission_type == (int)DataFormMission.EMissionType.SkillBlock)
                 {
                     if(hero.IsBlockSkill)
                         hero.status.SP = 0f;
@@ -1345,7 +1345,7 @@ public class cNormalBCLoader : cBattleControllerLoader
             if (stage_form != null)
             {
                 DataFormMission missionData = GameData.Instance.mMission.Get(stage_form.mission_info_no);
-                if (missionData.mission_type == 7)
+                if (missionData.mission_type == (int)DataFormMission.EMissionType.SkillBlock)
                 {
                     if (hero.IsBlockSkill)
                         hero.status.BP = 0f;
@@ -1362,7 +1362,7 @@ public class cNormalBCLoader : cBattleControllerLoader
             if (stage_form != null)
             {
                 DataFormMission missionData = GameData.Instance.mMission.Get(stage_form.mission_info_no);
-                if (missionData.mission_type == 7)
+                if (missionData.mission_type == (int)DataFormMission.EMissionType.SkillBlock)
                 {
                 }
             }
@@ -1867,7 +1867,7 @@ public class cNormalBCLoader : cBattleControllerLoader
             if(item.ContainKey("extra_additive_info_no1")) extra_additive_info_no[0] = Util.ParseInt(item["extra_additive_info_no1"]);
             if(item.ContainKey("extra_additive_info_no2")) extra_additive_info_no[1] = Util.ParseInt(item["extra_additive_info_no2"]);
 
-            if (type == 1)
+            if (type == Types.REWARD_TYPE_ITEM)
             {
                 MetaData.AddBattleReward(new MetaData.cBattleRewardItem()
                 {
@@ -1882,7 +1882,7 @@ public class cNormalBCLoader : cBattleControllerLoader
                 // Items are added to the inventory by the server-sent count.
                 GlobalData.Instance.UserInfo.AddItemAddCount(target_no, info_no, add_count);
             }
-            else if (type == 2)
+            else if (type == Types.REWARD_TYPE_EQUIP)
             {
                 MetaData.AddBattleReward(new MetaData.cBattleRewardEquip()
                 {
@@ -1913,7 +1913,7 @@ public class cNormalBCLoader : cBattleControllerLoader
         if (item.ContainKey("extra_additive_info_no1")) extra_additive_info_no[0] = Util.ParseInt(item["extra_additive_info_no1"]);
         if (item.ContainKey("extra_additive_info_no2")) extra_additive_info_no[1] = Util.ParseInt(item["extra_additive_info_no2"]);
 
-        if (type == 1)
+        if (type == Types.REWARD_TYPE_ITEM)
         {
             MetaData.AddBattleReward(new MetaData.cBattleRewardItem()
             {
@@ -1927,7 +1927,7 @@ public class cNormalBCLoader : cBattleControllerLoader
             int add_count = cnt;
             GlobalData.Instance.UserInfo.AddItemAddCount(target_no, info_no, add_count);
         }
-        else if (type == 2)
+        else if (type == Types.REWARD_TYPE_EQUIP)
         {
             MetaData.AddBattleReward(new MetaData.cBattleRewardEquip()
             {
@@ -1942,7 +1942,7 @@ public class cNormalBCLoader : cBattleControllerLoader
             GlobalData.Instance.UserInfo.AddEquip(target_no, info_no, 0, 0, 0, cnt,
                 cEquipInfo.INIT_SOCKET_ITEMS, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, extra_additive_info_no, true);
         }
-        else if (type == 3)
+        else if (type == Types.REWARD_TYPE_HERO)
         {
             MetaData.AddBattleReward(new MetaData.cBattleRewardHero()
             {
