@@ -74,7 +74,7 @@ public class cInfiniteOrdealLobbyInfo : UnityEngine.MonoBehaviour
 			DataFormInfiniteOrdeal.tRewardData reward = data.reward_info[rewardIndex];
 			switch (reward.type)
 			{
-			case 1:
+			case Types.REWARD_TYPE_ITEM:
 			{
 				DataFormItem dataFormItem = GameData.Instance.mItems.Get(reward.info_no);
 				if (dataFormItem != null)
@@ -87,7 +87,7 @@ public class cInfiniteOrdealLobbyInfo : UnityEngine.MonoBehaviour
 				}
 				break;
 			}
-			case 2:
+			case Types.REWARD_TYPE_EQUIP:
 			{
 				cEquipInfo equip = new cEquipInfo(-1, GameData.Instance.mEquip.Get(reward.info_no), 0, 0, 0, 0, null, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, cEquipInfo.INIT_EXTRA_ADDITIVE, true);
 				if (equip != null)
@@ -101,7 +101,7 @@ public class cInfiniteOrdealLobbyInfo : UnityEngine.MonoBehaviour
 				}
 				break;
 			}
-			case 3:
+			case Types.REWARD_TYPE_HERO:
 			{
 				cHeroInfo hero = new cHeroInfo(-1, GameData.Instance.mHeros.GetHero(reward.info_no));
 				if (hero != null)

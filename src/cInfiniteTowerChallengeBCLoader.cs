@@ -371,7 +371,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 			int infoNo = (int)reward_list[i]["target_info_no"];
 			int targetNo = (int)reward_list[i]["target_no"];
 			int count = (int)reward_list[i]["target_cnt"];
-			if (type == 2)
+			if (type == Types.REWARD_TYPE_EQUIP)
 			{
 				DataFormEquip dataFormEquip = GameData.Instance.mEquip.Get(infoNo);
 				if (dataFormEquip != null)
@@ -380,7 +380,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 					GlobalData.Instance.UserInfo.AddEquip(equipInfo, true);
 				}
 			}
-			else if (type == 3)
+			else if (type == Types.REWARD_TYPE_HERO)
 			{
 				DataFormHero dataFormHero = cDataUtil.GetDataFormHero(infoNo);
 				if (dataFormHero != null)
