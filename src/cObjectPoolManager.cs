@@ -82,12 +82,12 @@ public class cObjectPoolManager : MonoBehaviour
         {
             for (int i = 0; i < nCount; i++)
             {
-                GameObject m_poolObjectGameObject = GameObject.Instantiate(m_SourceObject) as GameObject;
+                GameObject poolGameObject = GameObject.Instantiate(m_SourceObject) as GameObject;
                 // Needs the manager instance to exist; new copies sit under it, inactive, until
                 // handed out.
-                m_poolObjectGameObject.transform.parent = cObjectPoolManager.Instance.transform;
-                m_listPoolObject.Add(m_poolObjectGameObject);
-                m_poolObjectGameObject.SetActive(false); // 비활성화
+                poolGameObject.transform.parent = cObjectPoolManager.Instance.transform;
+                m_listPoolObject.Add(poolGameObject);
+                poolGameObject.SetActive(false); // 비활성화
             }
         }
     }
@@ -188,10 +188,10 @@ public class cObjectPoolManager : MonoBehaviour
     }
     public static void PlayUVTextureAni(GameObject obj)
     {
-        AnimatedTextureUVWithCSharp[] list = obj.GetComponentsInChildren<AnimatedTextureUVWithCSharp>(true);
-        for (int i = 0; i < list.Length; i++)
+        AnimatedTextureUVWithCSharp[] uv_animation_list = obj.GetComponentsInChildren<AnimatedTextureUVWithCSharp>(true);
+        for (int i = 0; i < uv_animation_list.Length; i++)
         {
-            list[i].Init();
+            uv_animation_list[i].Init();
         }
 
     }
@@ -208,15 +208,15 @@ public class cObjectPoolManager : MonoBehaviour
             return -1f;
 
         float time = -1f;
-        RuntimeAnimatorController c;
+        RuntimeAnimatorController controller;
 
         for (int i = 0; i < animator_list.Length; i++)
         {
-            c = animator_list[i].runtimeAnimatorController;
-            if (c == null)
+            controller = animator_list[i].runtimeAnimatorController;
+            if (controller == null)
                 continue;
-            for (int j = 0; j < c.animationClips.Length; j++)
-                time = Mathf.Max(time, c.animationClips[j].length);
+            for (int j = 0; j < controller.animationClips.Length; j++)
+                time = Mathf.Max(time, controller.animationClips[j].length);
         }
 
         return time;
@@ -256,9 +256,7 @@ public class cObjectPoolManager : MonoBehaviour
         if (!m_dicPoolObjectManager.ContainsKey(key))
             CreateEffectObject(key, 1);
 
-        GameObject pool_object = GetPoolObject(key, life_time, include_play_time,parent);
-
-        return pool_object;
+        return GetPoolObject(key, life_time, include_play_time,parent);
     }
 
     public GameObject Get(string key, float life_time, GameObject parent)
@@ -300,17 +298,17 @@ public class cObjectPoolManager : MonoBehaviour
         
         if (include_play_time)
         {
-            float lt1 = PlayParticles(poolObject.gameObject);
-            float lt2 = PlayAnimators(poolObject.gameObject);
-            float lt3 = PlayAnimations(poolObject.gameObject);
+            float particleTime = PlayParticles(poolObject.gameObject);
+            float animatorTime = PlayAnimators(poolObject.gameObject);
+            float animationTime = PlayAnimations(poolObject.gameObject);
 
             // With no timed part found, the life time stays as given, at least -1. Otherwise it
             // grows to cover the longest particle or clip. With a life time of 1 and clips of 2.5,
             // the result is 2.5.
-            if (lt1 <= 0 && lt2 <= 0 && lt3 <= 0)
+            if (particleTime <= 0 && animatorTime <= 0 && animationTime <= 0)
                 poolObject.LifeTime = Mathf.Max(new float[] { life_time, poolObject.LifeTime, -1 });
             else
-                poolObject.LifeTime = Mathf.Max(new float[] { life_time, lt1, lt2, lt3 });
+                poolObject.LifeTime = Mathf.Max(new float[] { life_time, particleTime, animatorTime, animationTime });
         }
 
         m_listCurrentActiveObject.Add(poolObject);
@@ -322,7 +320,6 @@ public class cObjectPoolManager : MonoBehaviour
     {
         // A positive life time always forces the play-time check, so the effect is never cut
         // before its clips finish.
-        GameObject eff_obj = cObjectPoolManager.Instance.Get(eff, life_time, (life_time > 0f) ? true : include_play_time);
-        return eff_obj;
+        return cObjectPoolManager.Instance.Get(eff, life_time, (life_time > 0f) ? true : include_play_time);
     }
 }
