@@ -490,7 +490,7 @@ public class cPatchGroupManager
 		dir_full_path = dir_full_path.Replace ("//", "/");
 		BuildGroupImpl (compress_root, dir_full_path + "/", dir, bw);
 
-		bw.Write ((int)-1);
+		bw.Write (-1);
 
 		out_fs.Flush ();
 		bw.Close ();
@@ -520,15 +520,15 @@ public class cPatchGroupManager
 		path = path.Replace (@"\", "/");
 
 		byte[] pathToBytes = System.Text.Encoding.UTF8.GetBytes (path);
-		bw.Write ((int)pathToBytes.Length);
-		bw.Write ((byte[])pathToBytes, 0, pathToBytes.Length);
+		bw.Write (pathToBytes.Length);
+		bw.Write (pathToBytes, 0, pathToBytes.Length);
 
-		bw.Write ((long)file.Length);
+		bw.Write (file.Length);
 		FileStream in_fs = file.OpenRead ();
 		byte[] buffer = new byte[1024];
 		int len;
 		while ((len = in_fs.Read (buffer, 0, buffer.Length)) > 0) {
-			bw.Write ((byte[])buffer, 0, len);
+			bw.Write (buffer, 0, len);
 		}
 
 		in_fs.Close ();
@@ -577,7 +577,7 @@ public class cPatchGroupManager
 			long length = br.ReadInt64 ();
 
 			long remain = length;
-			int bufferSize = (int)(remain < buffer.Length ? length : (long)buffer.Length);
+			int bufferSize = (int)(remain < buffer.Length ? length : buffer.Length);
 
 
 
@@ -587,7 +587,7 @@ public class cPatchGroupManager
 				if (remain == 0)
 					break;
 
-				bufferSize = (int)(remain < (long)buffer.Length ? remain : (long)buffer.Length);
+				bufferSize = (int)(remain < buffer.Length ? remain : buffer.Length);
 			}
 
 			extractStream.Flush ();
@@ -645,7 +645,7 @@ public class cPatchGroupManager
 			long length = br.ReadInt64 ();
 			
 			long remain = length;
-			int bufferSize = (int)(remain < buffer.Length ? length : (long)buffer.Length);
+			int bufferSize = (int)(remain < buffer.Length ? length : buffer.Length);
 
 			while ((itemSize = br.Read (buffer, 0, bufferSize)) > 0) {
 				extractStream.Write (buffer, 0, itemSize);
@@ -653,7 +653,7 @@ public class cPatchGroupManager
 				if (remain == 0)
 					break;
 				
-				bufferSize = (int)(remain < (long)buffer.Length ? remain : (long)buffer.Length);
+				bufferSize = (int)(remain < buffer.Length ? remain : buffer.Length);
 			}
 			
 			extractStream.Flush ();
