@@ -177,8 +177,8 @@ public class cPlacementGroupManager
                 if (hero == null)
                     continue;
 
-                hero.position.x = (int)mBattleLocList[i].i;
-                hero.position.y = (int)mBattleLocList[i].j;
+                hero.position.x = mBattleLocList[i].i;
+                hero.position.y = mBattleLocList[i].j;
             }
         }
 
