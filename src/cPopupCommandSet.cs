@@ -177,7 +177,7 @@ public class cPopupCommandSet : PopupBase
     /// </summary>
     void ResultSaveSet(tResult res, cNetworkManager.NextQueueDelegate next_step_callback)
     {
-        int status = (int)(res.Status);
+        int status = res.Status;
         switch (status)
         {
             case 200:
