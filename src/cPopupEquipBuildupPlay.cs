@@ -93,8 +93,8 @@ public class cPopupEquipBuildupPlay : PopupRootType
 		UnityEngine.GameObject prefab		= LocalDefine.GetPopupPrefab("Popup_RoulleteEquip");
 		// Parented under the NGUI popup event handler so the result window sits in the popup
 		// layer.
-		UnityEngine.GameObject obj			= NGUITools.AddChild(((UnityEngine.Component)UICamera.popupEventHandler).gameObject, prefab);
-		cRoulleteEquip equip_ui				= obj.GetComponent<cRoulleteEquip>();
+		UnityEngine.GameObject popup_obj			= NGUITools.AddChild(((UnityEngine.Component)UICamera.popupEventHandler).gameObject, prefab);
+		cRoulleteEquip equip_ui				= popup_obj.GetComponent<cRoulleteEquip>();
 		// MERGE takes the merge setter; any other type leaves the window without data.
 		if(b_type == BuildType.UPGRADE_SUCCESS)
 		{
