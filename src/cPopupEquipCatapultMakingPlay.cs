@@ -27,10 +27,10 @@ public class cPopupEquipCatapultMakingPlay : PopupRootType
 		UnityEngine.GameObject prefab		= LocalDefine.GetPopupPrefab("Popup_GetCatapult");
 		// Instantiated at the scene root rather than under the popup handler as in the equipment
 		// popups.
-		UnityEngine.GameObject obj			= UnityEngine.Object.Instantiate(prefab) as UnityEngine.GameObject;
-		cGetCatapult equip_ui				= obj.GetComponent<cGetCatapult>();
-		equip_ui.setData(data_form, false, 255);
-		equip_ui.CloseCallback = delegate()
+		UnityEngine.GameObject popup_obj			= UnityEngine.Object.Instantiate(prefab) as UnityEngine.GameObject;
+		cGetCatapult catapult_ui				= popup_obj.GetComponent<cGetCatapult>();
+		catapult_ui.setData(data_form, false, 255);
+		catapult_ui.CloseCallback = delegate()
 		{
 			if(callback != null)
 			{
