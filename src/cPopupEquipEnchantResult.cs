@@ -148,7 +148,7 @@ public class cPopupEquipEnchantResult : PopupBase
         this.SetMaterialEquip();
         // Running enchant count. It starts at the pre-enchant value and rises by one with each
         // successful material, so each success shows the step it produced.
-        int num = this.mResultData.before_enchant_count;
+        int enchantCount = this.mResultData.before_enchant_count;
         this.mResultEffect.Clear();
         // Material index i lines up with mMaterialEffect_pos[i], mMaterialIcon[i] and
         // mResultEffect[i]. The coroutine depends on this alignment.
@@ -160,28 +160,28 @@ public class cPopupEquipEnchantResult : PopupBase
                 {
                     // Cost depends on grade and the next enchant step. Example: grade 3 at enchant
                     // 2 gives 3 * (3 * 200) = 1800 before the event discount.
-                    int num2 = this.mResultData.mEquipBase.form.mGrade * ((num + 1) * 200);
-                    int gold_DC = GlobalData.Instance.mEventManager.GetGold_DC(12, num2);
-                    GameObject gameObject = NGUITools.AddChild(this.mMaterialEffect_pos[i].gameObject, this.mMat_success);
-                    gameObject.GetComponent<cEquipEffectState>().SetSuccess(num.ToString(), (num + 1).ToString());
-                    num++;
+                    int cost = this.mResultData.mEquipBase.form.mGrade * ((enchantCount + 1) * 200);
+                    int gold_DC = GlobalData.Instance.mEventManager.GetGold_DC(12, cost);
+                    GameObject effect = NGUITools.AddChild(this.mMaterialEffect_pos[i].gameObject, this.mMat_success);
+                    effect.GetComponent<cEquipEffectState>().SetSuccess(enchantCount.ToString(), (enchantCount + 1).ToString());
+                    enchantCount++;
                     // Created inactive. The coroutine turns it on at its turn.
-                    gameObject.SetActive(false);
-                    this.mResultEffect.Add(gameObject);
+                    effect.SetActive(false);
+                    this.mResultEffect.Add(effect);
                     this.mMaterialIcon[i].mReturn.SetActive(false);
                     this.mMaterialIcon[i].mCostObj.SetActive(false);
                     this.mMaterialIcon[i].mCost.text = gold_DC.ToString();
                 }
                 else
                 {
-                    int num2 = this.mResultData.mEquipBase.form.mGrade * ((num + 1) * 200);
-                    int gold_DC = GlobalData.Instance.mEventManager.GetGold_DC(12, num2);
-                    GameObject gameObject = NGUITools.AddChild(this.mMaterialEffect_pos[i].gameObject, this.mMat_fail);
+                    int cost = this.mResultData.mEquipBase.form.mGrade * ((enchantCount + 1) * 200);
+                    int gold_DC = GlobalData.Instance.mEventManager.GetGold_DC(12, cost);
+                    GameObject effect = NGUITools.AddChild(this.mMaterialEffect_pos[i].gameObject, this.mMat_fail);
                     // The bonus points convert to a displayed percent at 3 per full 10 points,
                     // using integer division. Example: 25 points gives 3 * 2 = 6.
-                    gameObject.GetComponent<cEquipEffectState>().SetFail((3 * (this.mResultData.result_bonusPoint[this.mResultData.mat_equip_list[i]] / 10)).ToString());
-                    gameObject.SetActive(false);
-                    this.mResultEffect.Add(gameObject);
+                    effect.GetComponent<cEquipEffectState>().SetFail((3 * (this.mResultData.result_bonusPoint[this.mResultData.mat_equip_list[i]] / 10)).ToString());
+                    effect.SetActive(false);
+                    this.mResultEffect.Add(effect);
                     this.mMaterialIcon[i].mReturn.SetActive(false);
                     this.mMaterialIcon[i].mCostObj.SetActive(false);
                     this.mMaterialIcon[i].mCost.text = gold_DC.ToString();
@@ -358,19 +358,19 @@ public class cPopupEquipEnchantResult : PopupBase
         }
         // Non-null materials are packed into consecutive icon slots, so a null entry in
         // mEquipMaterial leaves no gap.
-        int num = 0;
+        int iconIndex = 0;
         for (int j = 0; j < this.mResultData.mEquipMaterial.Length; j++)
         {
             if (this.mResultData.mEquipMaterial[j] != null)
             {
-                this.mMaterialIcon[num].mThumbnail.SetActive(true);
-                this.mMaterialIcon[num].mMatIcon.spriteName = this.mResultData.mEquipMaterial[j].getIcon();
-                this.mMaterialIcon[num].mMatGrade.spriteName = this.mResultData.mEquipMaterial[j].getIconGrade();
-                this.mMaterialIcon[num].mMatGrade.MakePixelPerfect();
-                this.mMaterialIcon[num].MatSpecialType.text = this.mResultData.mEquipMaterial[j].GetSpecialTypeString();
+                this.mMaterialIcon[iconIndex].mThumbnail.SetActive(true);
+                this.mMaterialIcon[iconIndex].mMatIcon.spriteName = this.mResultData.mEquipMaterial[j].getIcon();
+                this.mMaterialIcon[iconIndex].mMatGrade.spriteName = this.mResultData.mEquipMaterial[j].getIconGrade();
+                this.mMaterialIcon[iconIndex].mMatGrade.MakePixelPerfect();
+                this.mMaterialIcon[iconIndex].MatSpecialType.text = this.mResultData.mEquipMaterial[j].GetSpecialTypeString();
                 if (this.mResultData.mEquipMaterial[j].getEnchant() > 0)
                 {
-                    this.mMaterialIcon[num].mMatEnchant.text = LocalDefine.GetConcatString(new object[]
+                    this.mMaterialIcon[iconIndex].mMatEnchant.text = LocalDefine.GetConcatString(new object[]
                     {
                         "+",
                         this.mResultData.mEquipMaterial[j].getEnchant()
@@ -378,42 +378,42 @@ public class cPopupEquipEnchantResult : PopupBase
                 }
                 else
                 {
-                    this.mMaterialIcon[num].mMatEnchant.text = string.Empty;
+                    this.mMaterialIcon[iconIndex].mMatEnchant.text = string.Empty;
                 }
                 if (this.mResultData.mEquipMaterial[j].mSocketItemCnt > 0)
                 {
-                    this.mMaterialIcon[num].mSlot1.gameObject.SetActive(true);
+                    this.mMaterialIcon[iconIndex].mSlot1.gameObject.SetActive(true);
                     if (this.mResultData.mEquipMaterial[j].mSocketItemInfoNo[0] > 0)
                     {
-                        this.mMaterialIcon[num].mSlot1.spriteName = "cs_equipment_slot_active_small";
+                        this.mMaterialIcon[iconIndex].mSlot1.spriteName = "cs_equipment_slot_active_small";
                     }
                     else
                     {
-                        this.mMaterialIcon[num].mSlot1.spriteName = "cs_equipment_slot_inactive_small";
+                        this.mMaterialIcon[iconIndex].mSlot1.spriteName = "cs_equipment_slot_inactive_small";
                     }
                 }
                 else
                 {
-                    this.mMaterialIcon[num].mSlot1.gameObject.SetActive(false);
+                    this.mMaterialIcon[iconIndex].mSlot1.gameObject.SetActive(false);
                 }
                 if (this.mResultData.mEquipMaterial[j].mSocketItemCnt > 1)
                 {
-                    this.mMaterialIcon[num].mSlot2.gameObject.SetActive(true);
+                    this.mMaterialIcon[iconIndex].mSlot2.gameObject.SetActive(true);
                     if (this.mResultData.mEquipMaterial[j].mSocketItemInfoNo[1] > 0)
                     {
-                        this.mMaterialIcon[num].mSlot2.spriteName = "cs_equipment_slot_active_small";
+                        this.mMaterialIcon[iconIndex].mSlot2.spriteName = "cs_equipment_slot_active_small";
                     }
                     else
                     {
-                        this.mMaterialIcon[num].mSlot2.spriteName = "cs_equipment_slot_inactive_small";
+                        this.mMaterialIcon[iconIndex].mSlot2.spriteName = "cs_equipment_slot_inactive_small";
                     }
                 }
                 else
                 {
-                    this.mMaterialIcon[num].mSlot2.gameObject.SetActive(false);
+                    this.mMaterialIcon[iconIndex].mSlot2.gameObject.SetActive(false);
                 }
-                this.mMaterialIcon[num].mReturn.SetActive(false);
-                num++;
+                this.mMaterialIcon[iconIndex].mReturn.SetActive(false);
+                iconIndex++;
             }
         }
     }
