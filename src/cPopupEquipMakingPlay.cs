@@ -58,8 +58,8 @@ public class cPopupEquipMakingPlay : PopupRootType
 		
 		//강화 장비 팝업 아이템 보여주기
 		UnityEngine.GameObject prefab		= LocalDefine.GetPopupPrefab("Popup_RoulleteEquip");
-		UnityEngine.GameObject obj			= NGUITools.AddChild(((UnityEngine.Component)(UICamera.popupEventHandler)).gameObject, prefab);
-		cRoulleteEquip equip_ui				= obj.GetComponent<cRoulleteEquip>();
+		UnityEngine.GameObject popup_obj			= NGUITools.AddChild(((UnityEngine.Component)(UICamera.popupEventHandler)).gameObject, prefab);
+		cRoulleteEquip equip_ui				= popup_obj.GetComponent<cRoulleteEquip>();
 		equip_ui.setDataFromProductEquipMaking(equip_info, false, 255);
 		equip_ui.closedCallback = delegate()
 		{
@@ -79,8 +79,8 @@ public class cPopupEquipMakingPlay : PopupRootType
 		
 		yield return new UnityEngine.WaitForSeconds( 4 );
         UnityEngine.GameObject prefab = LocalDefine.GetPopupPrefab( "Popup_Reward_Get" );
-        UnityEngine.GameObject obj = NGUITools.AddChild( ( ( UnityEngine.Component )( UICamera.popupEventHandler ) ).gameObject, prefab );
-		cUIPopupRewardItem ui = obj.GetComponent<cUIPopupRewardItem>();
+        UnityEngine.GameObject popup_obj = NGUITools.AddChild( ( ( UnityEngine.Component )( UICamera.popupEventHandler ) ).gameObject, prefab );
+		cUIPopupRewardItem ui = popup_obj.GetComponent<cUIPopupRewardItem>();
 		ui.setData(DataString.Get("UI_TEXT_JEWEL_MAKE"), item_info);
 		ui.closedCallback = delegate()
 		{
