@@ -87,7 +87,7 @@ public class cPopupHeroDetailAddSocketResult : PopupBase
 		
 		// A local copy with the counts bumped by one on success; only the display uses it and prev
 		// stays unchanged.
-		var tempNew								=		new cEquipInfo(
+		var shownEquip								=		new cEquipInfo(
 																				prev.mEquipNo, 
 																				prev.form, 
 																				prev.mEnchant, 
@@ -104,14 +104,14 @@ public class cPopupHeroDetailAddSocketResult : PopupBase
 		
 		// Clip name is numbered by the slot tried. From 1 socket: success plays Success2, failure
 		// Failure2 because the count stays 1.
-		string			str_clipName		=		isSuccess? string.Format("Popup_Socket_Equip_Result_Success{0}", tempNew.mSocketItemCnt) : string.Format("Popup_Socket_Equip_Result_Failure{0}", tempNew.mSocketItemCnt + 1);
+		string			str_clipName		=		isSuccess? string.Format("Popup_Socket_Equip_Result_Success{0}", shownEquip.mSocketItemCnt) : string.Format("Popup_Socket_Equip_Result_Failure{0}", shownEquip.mSocketItemCnt + 1);
 		_anim.Play(str_clipName);
 		
 		yield return new WaitForSeconds(_anim.GetClip(str_clipName).length);
 		yield return new WaitForEndOfFrame();
 		
 		_anim.Stop();
-		SetEquipIconUI(_equipIcon, tempNew);
+		SetEquipIconUI(_equipIcon, shownEquip);
 		// Cleared so doClose does not stop a coroutine that has already finished.
 		co_Anim									=		null;
 	}
@@ -124,7 +124,7 @@ public class cPopupHeroDetailAddSocketResult : PopupBase
 		yield return new WaitForSeconds(_anim.GetClip("Popup_Socket_Equip_Result").length);
 		yield return new WaitForEndOfFrame();
 		
-		var tempNew								=		new cEquipInfo(
+		var shownEquip								=		new cEquipInfo(
 			prev.mEquipNo, 
 			prev.form, 
 			prev.mEnchant, 
@@ -140,14 +140,14 @@ public class cPopupHeroDetailAddSocketResult : PopupBase
 			);
 		
 		// Same numbering as Normal, driven by the emperor socket count.
-		string			str_clipName		=		isSuccess? string.Format("Popup_Socket_Equip_Result_Success{0}", tempNew.nEmperorSocketCnt) : string.Format("Popup_Socket_Equip_Result_Failure{0}", tempNew.nEmperorSocketCnt + 1);
+		string			str_clipName		=		isSuccess? string.Format("Popup_Socket_Equip_Result_Success{0}", shownEquip.nEmperorSocketCnt) : string.Format("Popup_Socket_Equip_Result_Failure{0}", shownEquip.nEmperorSocketCnt + 1);
 		_anim.Play(str_clipName);
 		
 		yield return new WaitForSeconds(_anim.GetClip(str_clipName).length);
 		yield return new WaitForEndOfFrame();
 		
 		_anim.Stop();
-		SetEquipIconUI(_equipIcon, tempNew);
+		SetEquipIconUI(_equipIcon, shownEquip);
 		co_Anim									=		null;
 	}
 	
