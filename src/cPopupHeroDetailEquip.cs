@@ -189,14 +189,14 @@ public class cPopupHeroDetailEquip : PopupBase
 			string target_name = DataString.Get("GOTO_IMPOSSIBLE_TEXT_MAKE_EQUIP");
 			// Picks the Korean subject particle to match the final consonant of the target name.
 			string hangul = HangulJongsungChecker.Get(target_name, EHangulJongsungChecker.I_Ga);
-			string text = string.Format(DataString.Get("GOTO_IMPOSSIBLE_TEXT"), target_name, hangul);
-			Popup.Show(text);
+			string message = string.Format(DataString.Get("GOTO_IMPOSSIBLE_TEXT"), target_name, hangul);
+			Popup.Show(message);
 		}
 		else
 		{
 			UnityEngine.GameObject prefab		= LocalDefine.GetPopupPrefab("Popup_ProductEquip");
-			UnityEngine.GameObject obj			= NGUITools.AddChild(((UnityEngine.Component)(UICamera.popupEventHandler)).gameObject, prefab);
-			cPopupProductEquip popup			= obj.GetComponent<cPopupProductEquip>();
+			UnityEngine.GameObject popup_obj			= NGUITools.AddChild(((UnityEngine.Component)(UICamera.popupEventHandler)).gameObject, prefab);
+			cPopupProductEquip popup			= popup_obj.GetComponent<cPopupProductEquip>();
 			// mMain may be null after the no-base enchant setup; then the callback does nothing.
 			cHeroDetail main					= mMain;
 			popup.setData(() => { if(main != null) main.showHeroDetailEquip(); });
