@@ -213,9 +213,9 @@ public class cPopupHeroDetailHeroMergePlay : PopupRootType
 			GlobalData.TempSetUseLightProbes(mActor[idx], false);
 
 			// 영웅 클릭 이벤트를 팝업으로 전달한다.
-			UIForwardEvents mEvents = mActor[idx].gameObject.AddComponent<UIForwardEvents>();
-			mEvents.target = gameObject;
-			mEvents.onClick = mEvents.onPress = mEvents.onDrag = true;
+			UIForwardEvents forwardEvents = mActor[idx].gameObject.AddComponent<UIForwardEvents>();
+			forwardEvents.target = gameObject;
+			forwardEvents.onClick = forwardEvents.onPress = forwardEvents.onDrag = true;
 
 			// 영웅 콜라이더 조정
 			BoxCollider collider = mActor[idx].gameObject.AddComponent<BoxCollider>();
