@@ -39,7 +39,7 @@ public class cPopupInfiniteTowerChallengeAsk : PopupBase {
 
     private void SetEnemyList(int stage_id) {
         LitJson.JsonData hero_list = GlobalData.Instance.UserInfo.InfiniteChallengeInfo.GetHeroListWithTarget();
-        LitJson.JsonData m_info = hero_list["mercenary_list"];
+        LitJson.JsonData enemy_list = hero_list["mercenary_list"];
 
         int leader_hero_no = 0;
         LitJson.JsonData mercenary_list = hero_list["mercenary_list"];
@@ -53,10 +53,10 @@ public class cPopupInfiniteTowerChallengeAsk : PopupBase {
             }
         }
 
-        EnemyHeroListView.Init(m_info.Count, (UIListItem item, int index) =>
+        EnemyHeroListView.Init(enemy_list.Count, (UIListItem item, int index) =>
         {
-		    cUIInfiniteTowerChallengeEnemyInfo component = item.Target.GetComponent<cUIInfiniteTowerChallengeEnemyInfo>();
-		    LitJson.JsonData mercenary_data = m_info[index];
+		    cUIInfiniteTowerChallengeEnemyInfo enemy_info = item.Target.GetComponent<cUIInfiniteTowerChallengeEnemyInfo>();
+		    LitJson.JsonData mercenary_data = enemy_list[index];
 		    int mercenary_no = (int)mercenary_data["mercenary_no"];
 		    int mercenary_info_no = (int)mercenary_data["mercenary_info_no"];
 		    int level = (int)mercenary_data["level"];
@@ -87,7 +87,7 @@ public class cPopupInfiniteTowerChallengeAsk : PopupBase {
                 
 		    }
 		    // Dead is shown only for exactly zero hp; for example 300 of 1200 hp gives a 0.25 bar.
-		    component.SetMonster(mercenary_info_no, level, strengthen, mercenary_no == leader_hero_no, ((float)hp) / ((float)max_hp), hp == 0, costume_info_no);
+		    enemy_info.SetMonster(mercenary_info_no, level, strengthen, mercenary_no == leader_hero_no, ((float)hp) / max_hp, hp == 0, costume_info_no);
         });
     }
 
