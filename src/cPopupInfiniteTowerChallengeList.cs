@@ -125,8 +125,8 @@ public class cPopupInfiniteTowerChallengeList : SceneManager
 
 		System.Collections.Generic.List<UIListItem> items = StageListView.Init(data_list.Count, (UIListItem item, int index) =>
         {
-			cUIInfiniteTowerChallengeInfoListItem component = item.Target.GetComponent<cUIInfiniteTowerChallengeInfoListItem>();
-			component.SetData(data_list[index], mSelectedStageID);
+			cUIInfiniteTowerChallengeInfoListItem list_item = item.Target.GetComponent<cUIInfiniteTowerChallengeInfoListItem>();
+			list_item.SetData(data_list[index], mSelectedStageID);
         });
 
 		for (int i = 0; i < items.Count; i++) {
@@ -140,7 +140,7 @@ public class cPopupInfiniteTowerChallengeList : SceneManager
         
         // Index 0 is start_stage_id, so for floors 101..150 picking 125 gives 24/49, about 0.49; a
         // list of one item divides by zero.
-        StageListView.ScrollRatio = (float)(mSelectedStageID - current.start_stage_id) / (float)(data_list.Count - 1);
+        StageListView.ScrollRatio = (float)(mSelectedStageID - current.start_stage_id) / (data_list.Count - 1);
     }
 
     private void OnGotoMyBestFloor() {
@@ -155,7 +155,7 @@ public class cPopupInfiniteTowerChallengeList : SceneManager
 
 		int last_index = data_list.Count - 1;
 		float cur_ratio = StageListView.ScrollRatio;
-		float target_ratio = (float)(stage_id - current.start_stage_id) / (float)(data_list.Count - 1);
+		float target_ratio = (float)(stage_id - current.start_stage_id) / (data_list.Count - 1);
 
 		float ratio = Mathf.Abs(cur_ratio - target_ratio);
 		// The tween time scales with the distance: a full scroll across the list takes 1 second.
@@ -181,14 +181,14 @@ public class cPopupInfiniteTowerChallengeList : SceneManager
             ScreenLock.Instance.UnLock();
             if (is_success)
             {
-			    GameObject _popup = LocalDefine.GetPopupPrefab("Popup_Shop_Normal");
-			    GameObject obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, _popup);
-			    obj.transform.localPosition = Vector3.zero;
+			    GameObject shop_prefab = LocalDefine.GetPopupPrefab("Popup_Shop_Normal");
+			    GameObject shop_obj = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, shop_prefab);
+			    shop_obj.transform.localPosition = Vector3.zero;
 
-			    cUINormalShop s = obj.GetComponent<cUINormalShop>();
-			    s.SetData(cUINormalShop.ETabType.ChallengeTower);
+			    cUINormalShop shop = shop_obj.GetComponent<cUINormalShop>();
+			    shop.SetData(cUINormalShop.ETabType.ChallengeTower);
                 // When the shop closes, the screen is rebuilt so the medal count is updated.
-                s.prevCloseCallback = InitUI;
+                shop.prevCloseCallback = InitUI;
             }
         };
 		GlobalData.Instance.ShopData.GetNormalShopTradeShopInfos();
