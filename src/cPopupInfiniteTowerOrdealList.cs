@@ -144,9 +144,9 @@ public class cPopupInfiniteTowerOrdealList : SceneManager
 
         List<UIListItem> items = StageListView.Init(data_list.Count, (UIListItem item, int index) =>
         {
-            cUIInfiniteTowerOrdealInfoListItem component = item.Target.GetComponent<cUIInfiniteTowerOrdealInfoListItem>();
+            cUIInfiniteTowerOrdealInfoListItem list_item = item.Target.GetComponent<cUIInfiniteTowerOrdealInfoListItem>();
             // Items are filled in reverse, so visible index 0 shows the last table entry.
-            component.SetData(data_list[last_index - index], mSelectedStageID);
+            list_item.SetData(data_list[last_index - index], mSelectedStageID);
 
         });
 
@@ -165,7 +165,7 @@ public class cPopupInfiniteTowerOrdealList : SceneManager
         int current_stage_id = GlobalData.Instance.UserInfo.InfiniteOrdealInfo.current_stage_id;
         // This uses the uncapped current_stage_id and assumes stage ids start at 1; for 50 floors
         // and floor 10 the ratio is (49-9)/49, about 0.82.
-        StageListView.ScrollRatio = (float)(last_index - (current_stage_id - 1)) / (float)(data_list.Count - 1);
+        StageListView.ScrollRatio = (float)(last_index - (current_stage_id - 1)) / (data_list.Count - 1);
     }
 
     private void OnMoveBG()
@@ -183,8 +183,8 @@ public class cPopupInfiniteTowerOrdealList : SceneManager
         }else{
             // At or below half scroll the tint fades from 255 at ratio 0 to 200 at 0.5, so it
             // joins the constant 200 grey above that point.
-            float c = ((200.0f - 255.0f)/0.5f)*StageListView.ScrollRatio + 255.0f;
-            BG.color = new Color(c/255.0f, c/255.0f, c/255.0f);
+            float tint = ((200.0f - 255.0f)/0.5f)*StageListView.ScrollRatio + 255.0f;
+            BG.color = new Color(tint/255.0f, tint/255.0f, tint/255.0f);
         }
             
     }
@@ -216,7 +216,7 @@ public class cPopupInfiniteTowerOrdealList : SceneManager
 
         BuildDetailItems(stage_id);
         float cur_ratio = StageListView.ScrollRatio;
-        float target_ratio = (float)(last_index - (stage_id - 1)) / (float)(data_list.Count - 1);
+        float target_ratio = (float)(last_index - (stage_id - 1)) / (data_list.Count - 1);
 
         float ratio = Mathf.Abs(cur_ratio - target_ratio);
         // This scroll is six times slower than the challenge list, taking 6 seconds across the
