@@ -211,15 +211,15 @@ public class cPopupProductEquip : PopupBase {
 		{
 			mWeaponRecipeListItem = mScrollView[0].Init(mWeaponEquipRecipeList.Count, delegate(UIListItem item, int index)
 			{
-				cUIEquipRecipeListItem component = item.Target.GetComponent<cUIEquipRecipeListItem>();
-				component.setData(this, mWeaponEquipRecipeList[index]);
+				cUIEquipRecipeListItem recipe_item = item.Target.GetComponent<cUIEquipRecipeListItem>();
+				recipe_item.setData(this, mWeaponEquipRecipeList[index]);
 
 				// Rows are marked only while a recipe is selected; with none selected, they keep
 				// whatever highlight they had before.
 				if(mRecipeBase.Form != null)
 				{
-					bool is_select = (mRecipeBase.Form == component.Form);
-					component.ActiveSelect(is_select);
+					bool is_select = (mRecipeBase.Form == recipe_item.Form);
+					recipe_item.ActiveSelect(is_select);
 				}
 			});
 
@@ -233,13 +233,13 @@ public class cPopupProductEquip : PopupBase {
 		{
 			mArmorRecipeListItem = mScrollView[1].Init(mArmorEquipRecipeList.Count, delegate(UIListItem item, int index)
 			{
-				cUIEquipRecipeListItem component = item.Target.GetComponent<cUIEquipRecipeListItem>();
-				component.setData(this, mArmorEquipRecipeList[index]);
+				cUIEquipRecipeListItem recipe_item = item.Target.GetComponent<cUIEquipRecipeListItem>();
+				recipe_item.setData(this, mArmorEquipRecipeList[index]);
 
 				if(mRecipeBase.Form != null)
 				{
-					bool is_select = (mRecipeBase.Form == component.Form);
-					component.ActiveSelect(is_select);
+					bool is_select = (mRecipeBase.Form == recipe_item.Form);
+					recipe_item.ActiveSelect(is_select);
 				}
 			});
 
@@ -253,13 +253,13 @@ public class cPopupProductEquip : PopupBase {
 		{
 			mAccessoryRecipeListItem = mScrollView[2].Init(mAccessoryEquipRecipeList.Count, delegate(UIListItem item, int index)
 			{
-				cUIEquipRecipeListItem component = item.Target.GetComponent<cUIEquipRecipeListItem>();
-				component.setData(this, mAccessoryEquipRecipeList[index]);
+				cUIEquipRecipeListItem recipe_item = item.Target.GetComponent<cUIEquipRecipeListItem>();
+				recipe_item.setData(this, mAccessoryEquipRecipeList[index]);
 
 				if(mRecipeBase.Form != null)
 				{
-					bool is_select = (mRecipeBase.Form == component.Form);
-					component.ActiveSelect(is_select);
+					bool is_select = (mRecipeBase.Form == recipe_item.Form);
+					recipe_item.ActiveSelect(is_select);
 				}
 			});
 
@@ -469,23 +469,23 @@ public class cPopupProductEquip : PopupBase {
 		{
 			if(mWeaponRecipeListItem[i] != null)
 			{
-				cUIEquipRecipeListItem component = mWeaponRecipeListItem[i].Target.GetComponent<cUIEquipRecipeListItem>();
+				cUIEquipRecipeListItem recipe_item = mWeaponRecipeListItem[i].Target.GetComponent<cUIEquipRecipeListItem>();
 				
-				if(component == null)
+				if(recipe_item == null)
 					continue;
 				
 				// Index -1 marks a pooled row that is not bound to any entry, so it is skipped.
-				if(component.Form == null || component.ListItem.Index == -1)
+				if(recipe_item.Form == null || recipe_item.ListItem.Index == -1)
 					continue;
 				
 				if(mRecipeBase.Form != null)
 				{
-					bool is_select = (mRecipeBase.Form == component.Form);
-					component.ActiveSelect(is_select);
+					bool is_select = (mRecipeBase.Form == recipe_item.Form);
+					recipe_item.ActiveSelect(is_select);
 				}
 				else
 				{
-					component.ActiveSelect(false);
+					recipe_item.ActiveSelect(false);
 				}
 			}
 		}
@@ -494,22 +494,22 @@ public class cPopupProductEquip : PopupBase {
 		{
 			if(mArmorRecipeListItem[i] != null)
 			{
-				cUIEquipRecipeListItem component = mArmorRecipeListItem[i].Target.GetComponent<cUIEquipRecipeListItem>();
+				cUIEquipRecipeListItem recipe_item = mArmorRecipeListItem[i].Target.GetComponent<cUIEquipRecipeListItem>();
 				
-				if(component == null)
+				if(recipe_item == null)
 					continue;
 				
-				if(component.Form == null || component.ListItem.Index == -1)
+				if(recipe_item.Form == null || recipe_item.ListItem.Index == -1)
 					continue;
 				
 				if(mRecipeBase.Form != null)
 				{
-					bool is_select = (mRecipeBase.Form == component.Form);
-					component.ActiveSelect(is_select);
+					bool is_select = (mRecipeBase.Form == recipe_item.Form);
+					recipe_item.ActiveSelect(is_select);
 				}
 				else
 				{
-					component.ActiveSelect(false);
+					recipe_item.ActiveSelect(false);
 				}
 			}
 		}
@@ -518,22 +518,22 @@ public class cPopupProductEquip : PopupBase {
 		{
 			if(mAccessoryRecipeListItem[i] != null)
 			{
-				cUIEquipRecipeListItem component = mAccessoryRecipeListItem[i].Target.GetComponent<cUIEquipRecipeListItem>();
+				cUIEquipRecipeListItem recipe_item = mAccessoryRecipeListItem[i].Target.GetComponent<cUIEquipRecipeListItem>();
 				
-				if(component == null)
+				if(recipe_item == null)
 					continue;
 				
-				if(component.Form == null || component.ListItem.Index == -1)
+				if(recipe_item.Form == null || recipe_item.ListItem.Index == -1)
 					continue;
 				
 				if(mRecipeBase.Form != null)
 				{
-					bool is_select = (mRecipeBase.Form == component.Form);
-					component.ActiveSelect(is_select);
+					bool is_select = (mRecipeBase.Form == recipe_item.Form);
+					recipe_item.ActiveSelect(is_select);
 				}
 				else
 				{
-					component.ActiveSelect(false);
+					recipe_item.ActiveSelect(false);
 				}
 			}
 		}
@@ -638,7 +638,7 @@ public class cPopupProductEquip : PopupBase {
 
 				switch(nTargetType)
 				{
-				case 1://item
+				case Types.REWARD_TYPE_ITEM://item
 					// For an item result, item_socket_cnt holds the amount granted, and that
 					// amount is added to the stack.
 					cItemInfo itemInfo = new cItemInfo(nTargetNo, nTargetInfoNo, true);
@@ -648,13 +648,13 @@ public class cPopupProductEquip : PopupBase {
 
 					if(itemInfo.mForm != null)
 					{
-						GameObject p = LocalDefine.GetPopupPrefab("Popup_Equiment_Making");
-						GameObject m = GameObject.Instantiate(p) as GameObject;
-						cPopupEquipMakingPlay popup_making = m.GetComponent<cPopupEquipMakingPlay>();
+						GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Equiment_Making");
+						GameObject popup_obj = GameObject.Instantiate(prefab) as GameObject;
+						cPopupEquipMakingPlay popup_making = popup_obj.GetComponent<cPopupEquipMakingPlay>();
 						popup_making.SetDataByItem(itemInfo, mCallback);
 					}
 					break;
-				case 2: // equip
+				case Types.REWARD_TYPE_EQUIP: // equip
 					DataFormEquip equipInfo = GameData.Instance.mEquip.Get(nTargetInfoNo);
 					// With an unknown equip info no no equip is added, and the queue still advances.
 					if(equipInfo == null)
@@ -664,13 +664,13 @@ public class cPopupProductEquip : PopupBase {
 					userInfo.AddEquip(nTargetNo, nTargetInfoNo, 0, 0, 0, nItemSocketCnt, cEquipInfo.INIT_SOCKET_ITEMS, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, extra_additive_nos);
 					if(equip != null)
 					{
-						GameObject p = LocalDefine.GetPopupPrefab("Popup_Equiment_Making");
-						GameObject m = GameObject.Instantiate(p) as GameObject;
-						cPopupEquipMakingPlay popup_making = m.GetComponent<cPopupEquipMakingPlay>();
+						GameObject prefab = LocalDefine.GetPopupPrefab("Popup_Equiment_Making");
+						GameObject popup_obj = GameObject.Instantiate(prefab) as GameObject;
+						cPopupEquipMakingPlay popup_making = popup_obj.GetComponent<cPopupEquipMakingPlay>();
 						popup_making.setData(equip, mCallback);
 					}
 					break;
-				case 3: // demi
+				case Types.REWARD_TYPE_HERO: // demi
 					userInfo.AddNewHero(nTargetNo, nTargetInfoNo);
 					break;
 				}
