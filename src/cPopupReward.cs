@@ -649,7 +649,7 @@ public class cPopupReward : cPopupBaseListener {
 
         // param is sent as the reward's idx. ForceRetry is passed so the network layer retries
         // this request.
-        Protocol.ReceiveEventReward((int)attendance_type, invoice_idx, new tNetworkReceiver(this, ResultReceiveEventReward, cNetworkManager.ERetryType.ForceRetry));
+        Protocol.ReceiveEventReward(attendance_type, invoice_idx, new tNetworkReceiver(this, ResultReceiveEventReward, cNetworkManager.ERetryType.ForceRetry));
     }
 
     /// <summary>
@@ -715,7 +715,7 @@ public class cPopupReward : cPopupBaseListener {
         };
 
         for (int i = 0; i < reward_list.Count; ++i) {
-            Protocol.ReceiveEventReward((int)attendance_type, reward_list[i].idx, new tNetworkReceiver(this, ResultReceiveAllEventReward, cNetworkManager.ERetryType.ForceRetry));
+            Protocol.ReceiveEventReward(attendance_type, reward_list[i].idx, new tNetworkReceiver(this, ResultReceiveAllEventReward, cNetworkManager.ERetryType.ForceRetry));
         }
     }
 
