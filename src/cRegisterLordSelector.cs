@@ -99,7 +99,7 @@ public class cRegisterLordSelector : PopupRootType
 		base.Awake();
 		this.mQueueRotate = new Queue<int>();
 		// State must be set before ShowStateUI runs so the first pass shows step 1.
-		setState((int)0);
+		setState(0);
 		StartCoroutine(ShowStateUI(true, 0.5f));
 	}
 
@@ -178,47 +178,47 @@ public class cRegisterLordSelector : PopupRootType
 	private IEnumerator LordNameOnAnimation()
 	{
 		Animation anim = this.GetComponent<Animation>();
-		AnimationClip f = anim.GetClip("Popup_LordSelector_On");
+		AnimationClip clip = anim.GetClip("Popup_LordSelector_On");
 		this.GetComponent<Animation>().Play("Popup_LordSelector_On");
 		AnimationState state_first = anim["Popup_LordSelector_On"];
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 	}
 
 	private IEnumerator LordNameOffAnimation()
 	{
 		Animation anim = this.GetComponent<Animation>();
-		AnimationClip f = anim.GetClip("Popup_LordSelector_Off");
+		AnimationClip clip = anim.GetClip("Popup_LordSelector_Off");
 		this.GetComponent<Animation>().Play("Popup_LordSelector_Off");
 		AnimationState state_first = anim["Popup_LordSelector_Off"];
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 	}
 
 
 	private IEnumerator LordUIWaterAnimation()
 	{
 		Animation anim = this.GetComponent<Animation>();
-		AnimationClip f = anim.GetClip("Popup_LordSelector_water");
+		AnimationClip clip = anim.GetClip("Popup_LordSelector_water");
 		this.GetComponent<Animation>().Play("Popup_LordSelector_water");
 		AnimationState state_first = anim["Popup_LordSelector_water"];
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 	}
 
 	private IEnumerator LordUIWoodAnimation()
 	{
 		Animation anim = this.GetComponent<Animation>();
-		AnimationClip f = anim.GetClip("Popup_LordSelector_wood");
+		AnimationClip clip = anim.GetClip("Popup_LordSelector_wood");
 		this.GetComponent<Animation>().Play("Popup_LordSelector_wood");
 		AnimationState state_first = anim["Popup_LordSelector_wood"];
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 	}
 
 	private IEnumerator LordUIFireAnimation()
 	{
 		Animation anim = this.GetComponent<Animation>();
-		AnimationClip f = anim.GetClip("Popup_LordSelector_fire");
+		AnimationClip clip = anim.GetClip("Popup_LordSelector_fire");
 		this.GetComponent<Animation>().Play("Popup_LordSelector_fire");
 		AnimationState state_first = anim["Popup_LordSelector_fire"];
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 	}
 
 	private void ShowActorByState(int s)
