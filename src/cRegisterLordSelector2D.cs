@@ -54,7 +54,7 @@ public class cRegisterLordSelector2D : PopupRootType {
 		this.mbUseAlpha = false;
 		this.mbUseDarkBG = false;
 		base.Awake();
-		setState((int)0);
+		setState(0);
 		// No slide on first show; only the step objects are toggled.
 		StartCoroutine(ShowStateUI(true));
 	}
@@ -95,10 +95,10 @@ public class cRegisterLordSelector2D : PopupRootType {
 	private IEnumerator PlayNameInputAnimation()
 	{
 		Animation anim = this.GetComponent<Animation>();
-		AnimationClip f = anim.GetClip("lord_selector_name_input");
+		AnimationClip clip = anim.GetClip("lord_selector_name_input");
 		this.GetComponent<Animation>().Play("lord_selector_name_input");
 		AnimationState state_first = anim["lord_selector_name_input"];
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 	}
 
 	private IEnumerator PlayZozoNokLeftToRightAnimation()
@@ -109,12 +109,12 @@ public class cRegisterLordSelector2D : PopupRootType {
 		Animation anim = this.GetComponent<Animation>();
 
 		//animation 실행
-		AnimationClip f = anim.GetClip("lord_selector_zozo_nok_left");
+		AnimationClip clip = anim.GetClip("lord_selector_zozo_nok_left");
 		this.GetComponent<Animation>().Play("lord_selector_zozo_nok_left");
 		AnimationState state_first = anim["lord_selector_zozo_nok_left"];
 		
 		//animation 종료까지 대기
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 		ScreenLock.Instance.UnLock();
 	}
 	private IEnumerator PlayZozoNokRightToLeftAnimation()
@@ -123,12 +123,12 @@ public class cRegisterLordSelector2D : PopupRootType {
 		Animation anim = this.GetComponent<Animation>();
 		
 		//animation 실행
-		AnimationClip f = anim.GetClip("lord_selector_zozo_nok_right");
+		AnimationClip clip = anim.GetClip("lord_selector_zozo_nok_right");
 		this.GetComponent<Animation>().Play("lord_selector_zozo_nok_right");
 		AnimationState state_first = anim["lord_selector_zozo_nok_right"];
 
 		//animation 종료까지 대기
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 		ScreenLock.Instance.UnLock();
 	}
 
@@ -138,12 +138,12 @@ public class cRegisterLordSelector2D : PopupRootType {
 		Animation anim = this.GetComponent<Animation>();
 		
 		//animation 실행
-		AnimationClip f = anim.GetClip("lord_selector_sonkwon_hong_left");
+		AnimationClip clip = anim.GetClip("lord_selector_sonkwon_hong_left");
 		this.GetComponent<Animation>().Play("lord_selector_sonkwon_hong_left");
 		AnimationState state_first = anim["lord_selector_sonkwon_hong_left"];
 		
 		//animation 종료까지 대기
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 		ScreenLock.Instance.UnLock();
 	}
 
@@ -153,12 +153,12 @@ public class cRegisterLordSelector2D : PopupRootType {
 		
 		//animation 실행
 		Animation anim = this.GetComponent<Animation>();
-		AnimationClip f = anim.GetClip("lord_selector_sonkwon_hong_right");
+		AnimationClip clip = anim.GetClip("lord_selector_sonkwon_hong_right");
 		this.GetComponent<Animation>().Play("lord_selector_sonkwon_hong_right");
 		AnimationState state_first = anim["lord_selector_sonkwon_hong_right"];
 		
 		//animation 종료까지 대기
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 		ScreenLock.Instance.UnLock();
 	}
 
@@ -168,12 +168,12 @@ public class cRegisterLordSelector2D : PopupRootType {
 		Animation anim = this.GetComponent<Animation>();
 		
 		//animation 실행
-		AnimationClip f = anim.GetClip("lord_selector_yubi_chung_left");
+		AnimationClip clip = anim.GetClip("lord_selector_yubi_chung_left");
 		this.GetComponent<Animation>().Play("lord_selector_yubi_chung_left");
 		AnimationState state_first = anim["lord_selector_yubi_chung_left"];
 		
 		//animation 종료까지 대기
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 		ScreenLock.Instance.UnLock();
 	}
 
@@ -183,12 +183,12 @@ public class cRegisterLordSelector2D : PopupRootType {
 		
 		//animation 실행
 		Animation anim = this.GetComponent<Animation>();
-		AnimationClip f = anim.GetClip("lord_selector_yubi_chung_right");
+		AnimationClip clip = anim.GetClip("lord_selector_yubi_chung_right");
 		this.GetComponent<Animation>().Play("lord_selector_yubi_chung_right");
 		AnimationState state_first = anim["lord_selector_yubi_chung_right"];
 		
 		//animation 종료까지 대기
-		yield return new WaitForSeconds(f.length);
+		yield return new WaitForSeconds(clip.length);
 		ScreenLock.Instance.UnLock();
 	}
 	
