@@ -630,12 +630,12 @@ public class cRoullete : PopupRootType {
 		{
 			if(mStrGrade[i] == -1)
 			{
-				int temp = 0;
+				int randomGrade = 0;
 				do
 				{
-					temp = UnityEngine.Random.Range(0, 6);
-					mStrGrade[i] = temp;
-				}while(JanggumDataForm.ranges[temp] == 0);
+					randomGrade = UnityEngine.Random.Range(0, 6);
+					mStrGrade[i] = randomGrade;
+				}while(JanggumDataForm.ranges[randomGrade] == 0);
 			}
 		}
 		// The slots are 45 degrees apart and offset by half a slot: slot 0 sits at -22.5, slot 1
@@ -872,14 +872,14 @@ public class cRoullete : PopupRootType {
 								  float _z)
 	{
 		GameObject tempPrefab = cEffectManager.GetEffect(Eff_Name);
-		GameObject LobjInit = GameObject.Instantiate(tempPrefab) as GameObject;
-		LobjInit.SetActive(true);
-		NGUITools.SetLayer( LobjInit,_layerObj.layer );
-		LobjInit.transform.parent = _ParentObj.transform;
-		LobjInit.transform.localPosition = new Vector3(_x,_y,_z);
-		LobjInit.transform.localScale = Vector3.one;
+		GameObject instance = GameObject.Instantiate(tempPrefab) as GameObject;
+		instance.SetActive(true);
+		NGUITools.SetLayer( instance,_layerObj.layer );
+		instance.transform.parent = _ParentObj.transform;
+		instance.transform.localPosition = new Vector3(_x,_y,_z);
+		instance.transform.localScale = Vector3.one;
 		
-		return LobjInit;
+		return instance;
 	}
 	
 	private void ResetEffect()
@@ -894,13 +894,13 @@ public class cRoullete : PopupRootType {
 	                              float _z)
 	{
 		GameObject tempPrefab = LocalDefine.GetPopupPrefab(Prefab_PathName);
-		GameObject LobjInit = GameObject.Instantiate(tempPrefab) as GameObject;   
-		NGUITools.SetLayer( LobjInit,_layerObj.layer );
-		LobjInit.transform.parent = _ParentObj.transform;
-		LobjInit.transform.localPosition = new Vector3(_x,_y,_z);
-		LobjInit.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
+		GameObject instance = GameObject.Instantiate(tempPrefab) as GameObject;   
+		NGUITools.SetLayer( instance,_layerObj.layer );
+		instance.transform.parent = _ParentObj.transform;
+		instance.transform.localPosition = new Vector3(_x,_y,_z);
+		instance.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 		
-		return LobjInit;
+		return instance;
 	}
 	
 	/// <summary>
@@ -1062,34 +1062,34 @@ public class cRoullete : PopupRootType {
 		switch( mType )
 		{
             case _dTYPE_HERO_NORMAL_TEN:
-			    step_type = (int)mHeroArr[9].hero_data.battleType-1;
-			    step_grade = (int)mHeroArr[9].hero_data.grade-1;
+			    step_type = mHeroArr[9].hero_data.battleType-1;
+			    step_grade = mHeroArr[9].hero_data.grade-1;
 			break;
 			case _dTYPE_HERO_SP_TEN:
-			    step_type = (int)mHeroArr[9].hero_data.battleType-1;
-			    step_grade = (int)mHeroArr[9].hero_data.grade-1;
+			    step_type = mHeroArr[9].hero_data.battleType-1;
+			    step_grade = mHeroArr[9].hero_data.grade-1;
 			break;
 			case _dTYPE_HERO_NORMAL:
-			    step_type = (int)mHero.hero_data.battleType-1;
-			    step_grade = (int)mHero.hero_data.grade-1;
+			    step_type = mHero.hero_data.battleType-1;
+			    step_grade = mHero.hero_data.grade-1;
 			break;
 			case _dTYPE_HERO_SP:
-			    step_type = (int)mHero.hero_data.battleType-1;
-			    step_grade = (int)mHero.hero_data.grade-1;
+			    step_type = mHero.hero_data.battleType-1;
+			    step_grade = mHero.hero_data.grade-1;
 			break;
 			case _dTYPE_EQUIP_NORMAL:
 			    step_type = -1;
-			    step_grade = (int)mEquip.form.mGrade-1;
+			    step_grade = mEquip.form.mGrade-1;
 				mBattleTypeObject.SetActive(false);
 			break;
 			case _dTYPE_EQUIP_RARE_TEN:
 				step_type = -1;
-				step_grade = (int)mEquipArr[9].form.mGrade-1;
+				step_grade = mEquipArr[9].form.mGrade-1;
 				mBattleTypeObject.SetActive(false);
 				break;
 			case _dTYPE_EQUIP_SP:
 			    step_type = -1;
-				step_grade = (int)mEquip.form.mGrade-1;
+				step_grade = mEquip.form.mGrade-1;
 				mBattleTypeObject.SetActive(false);
 			break;
 		}
@@ -2368,8 +2368,8 @@ public class cRoullete : PopupRootType {
 			"<>SLOT<>", add);
 
         GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Buy_Slot");
-        GameObject temp = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-        cUIBuySomething ui = temp.GetComponent<cUIBuySomething>();
+        GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+        cUIBuySomething ui = popupObject.GetComponent<cUIBuySomething>();
         ui.SetData(MoneyCostType.STAR, money_cost, title, up_phrase, down_phrase);
         ui.BuySomethingCallback = () =>
         {
