@@ -26,7 +26,7 @@ public class cScreenSetter : MonoBehaviour
         DontDestroyOnLoad(this);
 
         Point2D pt = Native.GetResolution();
-        mOriginalAspect = (float)pt.x / (float)pt.y;
+        mOriginalAspect = (float)pt.x / pt.y;
     }
 
 	void Start ()
