@@ -141,7 +141,7 @@ public class cSessionManager : MonoBehaviour
     {
         // Only status 200 updates reward data; every other status ends the step with 0 and leaves
         // data as is.
-        int ack = (int)res.Status;
+        int ack = res.Status;
         switch (ack)
         {
             case 200:
