@@ -237,7 +237,7 @@ public class cShopBase : PopupBase
 				if(mLists[_dTAB_SPECIAL] == null){
 					mLists[_dTAB_SPECIAL] = new List<MetaData.tShopListData>();
 				}
-				mLists[_dTAB_SPECIAL].Insert(0, item.Value as MetaData.tShopListData);
+				mLists[_dTAB_SPECIAL].Insert(0, item.Value);
 			}
 		}
 	}
@@ -319,9 +319,9 @@ public class cShopBase : PopupBase
 	}
 
     void setUIShopListItem ( UIListItem item, int type, int index ) {
-		cShopListItem temp = item.Target.GetComponent<cShopListItem>();
-		temp.SetData(cShopListItem.DataType.Basic, mLists[type][index]);
-		temp.BuyCompleteCallback = this.RefreshShop;
+		cShopListItem shopItem = item.Target.GetComponent<cShopListItem>();
+		shopItem.SetData(cShopListItem.DataType.Basic, mLists[type][index]);
+		shopItem.BuyCompleteCallback = this.RefreshShop;
 	}
 
     void SetUIShopListItemBySpecial(UIListItem item, int type, int index) {
@@ -559,7 +559,7 @@ public class cShopBase : PopupBase
 					// hold it here.
 					JsonData jsonRoot = LitJson.JsonMapper.ToObject(res.Input);
 					int type = (int)jsonRoot["trade_shop_type"];
-					GlobalData.Instance.ShopData.Build((int)type, res.ResultJson);
+					GlobalData.Instance.ShopData.Build(type, res.ResultJson);
                     next_step_callback(1);
                 }
                 break;
