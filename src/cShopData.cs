@@ -107,7 +107,7 @@ public class cShopData
 					// that come back out of order still reach the right shop.
 					JsonData jsonRoot = LitJson.JsonMapper.ToObject(res.Input);
 					int type = (int)jsonRoot["trade_shop_type"];
-					Build((int)type, res.ResultJson);
+					Build(type, res.ResultJson);
                     next_step_callback(1);
                 }
                 break;
