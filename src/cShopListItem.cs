@@ -836,7 +836,7 @@ public class cShopListItem : cUIScrollListBase
                     // The gauge fills as time passes. Example: with the 259200-second rare
                     // interval and 86400 seconds left, the value is (259200 - 86400) / 259200 ≈
                     // 0.667.
-                    value = (float)(FREE_HERO_RARE_INTERVAL - mFreeTime) / (float)FREE_HERO_RARE_INTERVAL;
+                    value = (float)(FREE_HERO_RARE_INTERVAL - mFreeTime) / FREE_HERO_RARE_INTERVAL;
                     mRewardFree.value = value;
                     mFreeRemainTime.text = FreeRemainTime( mFreeTime );
                 }
@@ -848,7 +848,7 @@ public class cShopListItem : cUIScrollListBase
                 else {
                     mRewardFree.gameObject.SetActive( true );
                     mFreeTime = GetFreeRemainTime( GlobalData.Instance.UserInfo.mNormalHeroFreeTime );
-                    value = (float)(FREE_HERO_NORMAL_INTERVAL - mFreeTime) / (float)FREE_HERO_NORMAL_INTERVAL;
+                    value = (float)(FREE_HERO_NORMAL_INTERVAL - mFreeTime) / FREE_HERO_NORMAL_INTERVAL;
                     mRewardFree.value = value;
                     mFreeRemainTime.text = FreeRemainTime( mFreeTime );
                 }
