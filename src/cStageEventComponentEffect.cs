@@ -94,7 +94,7 @@ public class cStageEventComponentEffect : cStageEventComponent
 
 				if( mEffectDict.ContainsKey (id) )
 				{
-					GameObject effect_obj = (GameObject) mEffectDict[id];
+					GameObject effect_obj = mEffectDict[id];
 					GameObject.Destroy(effect_obj);
 				}
 			}
@@ -162,11 +162,11 @@ public class cStageEventComponentEffect : cStageEventComponent
 
 		// Position values are one-based, while HeroPosition is zero-based; position 1 maps to
 		// Main.
-		int temp = position - 1;
+		int sequence = position - 1;
 
-		if( temp >= (int)LocalDefine.HeroPosition.Main && temp <= (int)LocalDefine.HeroPosition.Season )
+		if( sequence >= (int)LocalDefine.HeroPosition.Main && sequence <= (int)LocalDefine.HeroPosition.Season )
 		{
-			Point2D point = LocalDefine.GetHeroPositionBySequence((LocalDefine.HeroPosition)temp);
+			Point2D point = LocalDefine.GetHeroPositionBySequence((LocalDefine.HeroPosition)sequence);
 			cTeamInfo team = view.BattleController.Core.UserTeam;
 			return view.BattlePosition.GetAllyPosition(point.x,  point.y, team.FormationType);
 		}
@@ -200,11 +200,11 @@ public class cStageEventComponentEffect : cStageEventComponent
 			return view.BattlePosition.GetAllyPosition(point.x,  point.y, team.FormationType);
 		}
 
-		if( temp >= (int)LocalDefine.HeroPosition.EmemyMain && temp <= (int)LocalDefine.HeroPosition.EmemySeason )
+		if( sequence >= (int)LocalDefine.HeroPosition.EmemyMain && sequence <= (int)LocalDefine.HeroPosition.EmemySeason )
 		{
 			// Enemy slots reuse the ally sequence by subtracting EmemyMain, but the point is still
 			// converted with GetAllyPosition.
-			Point2D point = LocalDefine.GetHeroPositionBySequence((LocalDefine.HeroPosition)temp-(int)LocalDefine.HeroPosition.EmemyMain);
+			Point2D point = LocalDefine.GetHeroPositionBySequence((LocalDefine.HeroPosition)sequence-(int)LocalDefine.HeroPosition.EmemyMain);
 			cTeamInfo team = view.BattleController.Core.EnemyTeam;
 			return view.BattlePosition.GetAllyPosition(point.x,  point.y, team.FormationType);
 		}
@@ -233,7 +233,7 @@ public class cStageEventComponentEffect : cStageEventComponent
 		{
 			var item = iter.Current;
 			if( item.Value != null )
-				GameObject.Destroy( (GameObject)item.Value );
+				GameObject.Destroy( item.Value );
 		}
 	}
 
