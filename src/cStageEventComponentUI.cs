@@ -69,7 +69,7 @@ public class cStageEventComponentUI : cStageEventComponent
 			{
 				if( mUIDict.ContainsKey (data.ui_name))
 				{
-					GameObject obj = (GameObject) mUIDict[data.ui_name];
+					GameObject obj = mUIDict[data.ui_name];
 					// Removed before closing, so UnLoad does not close it again.
 					mUIDict.Remove (data.ui_name);
 					
