@@ -60,12 +60,12 @@ public class cStoneFloorManager : MonoBehaviour {
         foreach (GameObject item in mStoneFloors)
         {
             
-            Renderer[] mRenderers = item.GetComponentsInChildren<Renderer>();
-            for (int i = 0; i < mRenderers.Length; i++)
+            Renderer[] renderers = item.GetComponentsInChildren<Renderer>();
+            for (int i = 0; i < renderers.Length; i++)
             {
-                mRenderers[i].sharedMaterial.shader = Resources.Load("Shaders/MyDiffuse") as Shader;
-                mRenderers[i].sharedMaterial.color = mOutputColor;
-                mRenderers[i].sharedMaterial.SetColor("_AmbientColor", mOutputColor);
+                renderers[i].sharedMaterial.shader = Resources.Load("Shaders/MyDiffuse") as Shader;
+                renderers[i].sharedMaterial.color = mOutputColor;
+                renderers[i].sharedMaterial.SetColor("_AmbientColor", mOutputColor);
             }
             
         }
@@ -73,11 +73,11 @@ public class cStoneFloorManager : MonoBehaviour {
         string sEffectName = "lobby_stonefloor_effect_fire";
         // One fire effect is loaded and a copy is placed at each fire anchor with local position
         // zero.
-        GameObject pObject = GetEffect(sEffectName);
+        GameObject firePrefab = GetEffect(sEffectName);
         
         for (int i = 0; i < mStoneFloorFires.Length; i++)
         {
-            GameObject item = GameObject.Instantiate(pObject) as GameObject;
+            GameObject item = GameObject.Instantiate(firePrefab) as GameObject;
             item.transform.parent = mStoneFloorFires[i].transform;
             item.transform.localPosition = Vector3.zero;
         }
