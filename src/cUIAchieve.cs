@@ -153,10 +153,10 @@ public class cUIAchieve : cPopupBaseListener
             case 4: groupNo = _dEVENT; break;
         }
 
-        List<cAchieveItem>[] key = GlobalData.Instance.UserInfo.mAchieve.GetList();
+        List<cAchieveItem>[] achieveLists = GlobalData.Instance.UserInfo.mAchieve.GetList();
         // Rows are filled lazily through the callback, which reads the list again when it runs, so
         // rows show current data after a reload.
-        this.mScrollViews[state].Init(key[state].Count, delegate(UIListItem item, int index)
+        this.mScrollViews[state].Init(achieveLists[state].Count, delegate(UIListItem item, int index)
         {
             setUIAchieveListItem(item, state, index);
         });
@@ -182,7 +182,7 @@ public class cUIAchieve : cPopupBaseListener
     private void UpdateNewIcon(int tab_index)
     {
         this.mTabNewObject[tab_index].SetActive(cNavigationManager.Instance.IsNewContent(
-            cNavNewContentManager.EContent.Achieve, (int)tab_index));
+            cNavNewContentManager.EContent.Achieve, tab_index));
     }
 
     private void UpdateMessageNewIcon()
@@ -200,11 +200,11 @@ public class cUIAchieve : cPopupBaseListener
 
         achieveListItem = item.Target.GetComponent<cUIAchieveListItem>();
 
-        List<cAchieveItem>[] key = GlobalData.Instance.UserInfo.mAchieve.GetList();
+        List<cAchieveItem>[] achieveLists = GlobalData.Instance.UserInfo.mAchieve.GetList();
         // Guards against an index past the end when the list shrank after Init sized the view.
-        if (key[type].Count >= index + 1)
+        if (achieveLists[type].Count >= index + 1)
         {
-            achieveListItem.setData(this, key[type][index], false);
+            achieveListItem.setData(this, achieveLists[type][index], false);
             // After the player returns from a navigation target, only the current tab is rebuilt.
             achieveListItem.NavigationPrevClosedCallback = this.RefreshUI;
         }
@@ -550,12 +550,12 @@ public class cUIAchieve : cPopupBaseListener
 
         if (data.ContainKey("list"))
         {
-            JsonData list = data["list"];
-            int count = list.Count;
+            JsonData notifyList = data["list"];
+            int count = notifyList.Count;
 
             for (int i = 0; i < count; i++)
             {
-                GlobalData.Instance.mNotifyInfo.addNotifyType(Util.ParseInt(list[i]["noti_type"]));
+                GlobalData.Instance.mNotifyInfo.addNotifyType(Util.ParseInt(notifyList[i]["noti_type"]));
             }
         }
         nextStepCallback(1);
