@@ -209,7 +209,7 @@ public class cUIActorUI : MonoBehaviour
 
         mUpdateTime = 0.0f;
 
-        float value = (float)mHero.status.HP / (float)mHero.status.MAX_HP;
+        float value = (float)mHero.status.HP / mHero.status.MAX_HP;
 
         // Any HP change restarts the 2.5-second visibility window used in UpdateUI.
         if (HPBar.value != value)
@@ -277,7 +277,7 @@ public class cUIActorUI : MonoBehaviour
 		Level.text = mLevel.ToString();
 
 		int rate = mHero.hero_data.levelUpExpRate;
-		float levelUpRate = (float)rate * 0.01f;
+		float levelUpRate = rate * 0.01f;
         // Exp thresholds scale by a percent rate: rate 150 with a table value 1000 gives a cap of
         // 1500.
         mMaxExp = Mathf.FloorToInt(GameData.Instance.mLevelUpExp.Get(mLevel) * levelUpRate);
@@ -364,18 +364,18 @@ public class cUIActorUI : MonoBehaviour
         UpdateValue();
 
         var lvup = cObjectPoolManager.GetEffectObject("lvup", 3.0f, true);
-        var transform = lvup.transform;
-        transform.parent = Actor.FreezeBottom;
-        transform.localPosition = Vector3.zero;
-        transform.localEulerAngles = Vector3.zero;
-        transform.localScale = Vector3.one;
+        var lvupTransform = lvup.transform;
+        lvupTransform.parent = Actor.FreezeBottom;
+        lvupTransform.localPosition = Vector3.zero;
+        lvupTransform.localEulerAngles = Vector3.zero;
+        lvupTransform.localScale = Vector3.one;
 
         lvup.SetActive(true);
     }
 
     public void SetExpBar(int current, int max)
     {
-        ExpBar.value = (float)current / (float)max;
+        ExpBar.value = (float)current / max;
 
         if (mHero != null)
         {
