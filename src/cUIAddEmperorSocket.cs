@@ -95,7 +95,7 @@ public class cUIAddEmperorSocket : PopupBase {
 		mMaterialList.Clear();
 
 		cUserInfo userinfo = GlobalData.Instance.UserInfo;
-		List<cEquipInfo> tempList = new List<cEquipInfo>();
+		List<cEquipInfo> socketEquipList = new List<cEquipInfo>();
 		
 		using(var it = userinfo.mEquips.GetEnumerator())
 		{
@@ -104,14 +104,14 @@ public class cUIAddEmperorSocket : PopupBase {
 				// Only socket-type equipment is offered as material.
 				if(it.Current.Value.form.only_type == 1)
 				{
-					tempList.Add(it.Current.Value);
+					socketEquipList.Add(it.Current.Value);
 				}
 			}
 		}
 
 		// Default order: grade descending, then socket count descending, then equipment number
 		// ascending.
-		mMaterialList = tempList
+		mMaterialList = socketEquipList
 			.OrderByDescending(a=>a.form.mGrade)
 			.ThenByDescending(b => b.mSocketItemCnt)
 			.ThenBy(c => c.mEquipNo).ToList<cEquipInfo>();
