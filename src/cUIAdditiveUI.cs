@@ -40,8 +40,7 @@ public class cUIAdditiveUI : MonoBehaviour
         GameObject root = cObjectPoolManager.Instance.Get("AdditiveRoot", -1.0f, false);
         root.SetActive(true);
 
-        cUIAdditiveUI additive = root.GetComponent<cUIAdditiveUI>();
-        return additive;
+        return root.GetComponent<cUIAdditiveUI>();
     }
 
     void Start()
