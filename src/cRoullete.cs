@@ -361,7 +361,7 @@ public class cRoullete : PopupRootType {
 		
 		// Types 1, 3, 4 and 6 are the SP and rare types, which use the red backdrop. Normal types
 		// use the blue one.
-		bool is_red_map = (mType == 1 || mType == 3 || mType == 4 || mType == 6);
+		bool is_red_map = (mType == _dTYPE_HERO_SP || mType == _dTYPE_EQUIP_SP || mType == _dTYPE_HERO_SP_TEN || mType == _dTYPE_EQUIP_RARE_TEN);
 		
 		mDecoBackBlue.SetActive( !is_red_map );
 		mDecoBackRed.SetActive( is_red_map );

@@ -377,12 +377,12 @@ public class cRoulleteCharacter : PopupBase
     {
         // Types 0/2 use the blue deco and 1/3 use the red. Any other type leaves the roulette
         // unrefreshed here.
-        if (mRoullete.mType == 0 || mRoullete.mType == 2)
+        if (mRoullete.mType == cRoullete._dTYPE_HERO_NORMAL || mRoullete.mType == cRoullete._dTYPE_EQUIP_NORMAL)
         {
             mRoullete.mDecoBackBlue_Up.SetActive(false);
             mRoullete.setData(mRoullete.mType, mRoullete.ShopData);
         }
-        else if (mRoullete.mType == 1 || mRoullete.mType == 3)
+        else if (mRoullete.mType == cRoullete._dTYPE_HERO_SP || mRoullete.mType == cRoullete._dTYPE_EQUIP_SP)
         {
             mRoullete.mDecoBackRed_Up.SetActive(false);
             mRoullete.setData(mRoullete.mType, mRoullete.ShopData);

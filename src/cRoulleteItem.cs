@@ -95,11 +95,11 @@ public class cRoulleteItem : MonoBehaviour
     {
         if (mRoullete != null)
         {
-            if (mRoullete.mType == 0 || mRoullete.mType == 2 || mRoullete.mType == 5)
+            if (mRoullete.mType == cRoullete._dTYPE_HERO_NORMAL || mRoullete.mType == cRoullete._dTYPE_EQUIP_NORMAL || mRoullete.mType == cRoullete._dTYPE_HERO_NORMAL_TEN)
             {
                 mRoullete.mDecoBackBlue_Up.SetActive(false);
             }
-            else if (mRoullete.mType == 1 || mRoullete.mType == 3 || mRoullete.mType == 4)
+            else if (mRoullete.mType == cRoullete._dTYPE_HERO_SP || mRoullete.mType == cRoullete._dTYPE_EQUIP_SP || mRoullete.mType == cRoullete._dTYPE_HERO_SP_TEN)
             {
                 mRoullete.mDecoBackRed_Up.SetActive(false);
             }
