@@ -654,7 +654,7 @@ public class cLobby : SceneManager
 		cUIRootPopup.setEndNewLandLoadProcess();
 		// Loader type 6 waits for the loading teardown coroutine itself; other loaders start the
 		// teardown and finish after a frame-drop wait.
-		if (cUIRootPopup.mSceneLoaderType == 6) {
+		if (cUIRootPopup.mSceneLoaderType == cUIRootPopup._dSceneLoader_NewLand) {
 			ScreenLock.Instance.LockWithoutImg();
 			StartCoroutine(CoroutineManager.CoroutineWithCallback(this, DestroyLoadingObject(), () => {
 				ScreenLock.Instance.UnLock();
@@ -2272,7 +2272,7 @@ public class cLobby : SceneManager
 		/// the data entry exists.
 		/// </summary>
 		public void SetReward(tEventRewardDatailInfo.tReward reward) {
-			if (reward.target_type == 1) {
+			if (reward.target_type == Types.REWARD_TYPE_ITEM) {
 				Item.SetActive(true);
 				Hero.SetActive(false);
 				Equip.SetActive(false);
@@ -2284,7 +2284,7 @@ public class cLobby : SceneManager
 					int amount = item.item_amount * reward.target_cnt;
 					ItemCount.text = LocalDefine.GetConcatString(new object[] { "x", amount.ToString("#,##0") });
 				}
-			} else if (reward.target_type == 2) {
+			} else if (reward.target_type == Types.REWARD_TYPE_EQUIP) {
 				Item.SetActive(false);
 				Hero.SetActive(false);
 				Equip.SetActive(true);
