@@ -48,7 +48,7 @@ public class cMissionDetails : MonoBehaviour {
 		/// box, and Name keeps its previous value.
 		/// </summary>
 		public void SetReward( cFieldClearCountRewardInfo.FieldClearReward reward ) {
-			if( reward.target_type == 1 ) {
+			if( reward.target_type == Types.REWARD_TYPE_ITEM ) {
 				Parent.SetActive( true );
 				Item.SetActive( true );
 				Hero.SetActive( false );
@@ -64,7 +64,7 @@ public class cMissionDetails : MonoBehaviour {
 				mName = item_data.name;
 
 			}
-			else if( reward.target_type == 2 ) {
+			else if( reward.target_type == Types.REWARD_TYPE_EQUIP ) {
 				Parent.SetActive( true );
 				Item.SetActive( false );
 				Hero.SetActive( false );
@@ -78,7 +78,7 @@ public class cMissionDetails : MonoBehaviour {
 				ToolTip.text = equip_data.mName;
 				mName = equip_data.mName;
 			}
-			else if( reward.target_type == 3 ) {
+			else if( reward.target_type == Types.REWARD_TYPE_HERO ) {
 				Parent.SetActive( true );
 				Item.SetActive( false );
 				Hero.SetActive( true );

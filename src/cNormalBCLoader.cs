@@ -1779,7 +1779,7 @@ public class cNormalBCLoader : cBattleControllerLoader
 
             // A hero reward is added when target_type is 3 or any target_info_no is set, and its
             // experience starts at 0.
-            if (target_type == 3 || target_info_no > 0)
+            if (target_type == Types.REWARD_TYPE_HERO || target_info_no > 0)
             {
                 cHeroInfo heroData = GlobalData.Instance.UserInfo.AddNewHero(target_no, target_info_no);
                 if (heroData != null)
