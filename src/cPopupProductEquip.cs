@@ -309,7 +309,7 @@ public class cPopupProductEquip : PopupBase {
 
 		// For an equip first material only the chosen base equip in mRecipeMatEquip is checked,
 		// not material_1_cnt; that equip's mEquipNo is what gets sent to the server.
-		if(recipe_form.material_1_target_type == 2)
+		if(recipe_form.material_1_target_type == Types.REWARD_TYPE_EQUIP)
 		{
  			if(mRecipeMatEquip.EquipInfo == null)
 			{
@@ -439,7 +439,7 @@ public class cPopupProductEquip : PopupBase {
 		if(form.Count != 1)
 			return;
 		
-		if(form[0].item_type_no != 2)
+		if(form[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 			return;
 		
 		int make_info_no = GameData.Instance.mEquipRecipe.GetBaseEquipMakeInfoNo(form[0].item_info_no);
@@ -843,13 +843,13 @@ public class cPopupProductEquip : PopupBase {
 			reward_item_data_list1 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(s1.reward_info_no);
 			if(reward_item_data_list1.Count != 1)
 				return 0;
-			if(reward_item_data_list1[0].item_type_no != 2)
+			if(reward_item_data_list1[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 				return 0;
 
 			reward_item_data_list2 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(s2.reward_info_no);
 			if(reward_item_data_list2.Count != 1)
 				return 0;
-			if(reward_item_data_list2[0].item_type_no != 2)
+			if(reward_item_data_list2[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 				return 0;
 
 			// mEquip.Get is used without a null check here and in the subclasses, so every equip
@@ -882,14 +882,14 @@ public class cPopupProductEquip : PopupBase {
 		protected override int CompareImpl(DataFormEquipRecipe s1, DataFormEquipRecipe s2)
 		{
 			reward_item_data_list1 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(s1.reward_info_no);
-			if(reward_item_data_list1.Count != 1 || reward_item_data_list1[0].item_type_no != 2)
+			if(reward_item_data_list1.Count != 1 || reward_item_data_list1[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 			{
 				mIsRewardEquip = false;
 				return 0;
 			}
 
 			reward_item_data_list2 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(s2.reward_info_no);
-			if(reward_item_data_list2.Count != 1 || reward_item_data_list2[0].item_type_no != 2)
+			if(reward_item_data_list2.Count != 1 || reward_item_data_list2[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 			{
 				mIsRewardEquip = false;
 				return 0;
@@ -925,7 +925,7 @@ public class cPopupProductEquip : PopupBase {
 
 			// Target type 2 means the first material is an equip, counted through GetEquipCount;
 			// any other type is checked as an item stack.
-			if(form.material_1_target_type == 2)
+			if(form.material_1_target_type == Types.REWARD_TYPE_EQUIP)
 			{
 				if(userInfo.GetEquipCount(form.material_1_info_no) < form.material_1_cnt)
 					return false;
@@ -968,14 +968,14 @@ public class cPopupProductEquip : PopupBase {
 		protected override int CompareImpl(DataFormEquipRecipe s1, DataFormEquipRecipe s2)
 		{
 			List<DataFormRewardItemInfo> reward_list1 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(s1.reward_info_no);
-			if(reward_list1.Count != 1 || reward_list1[0].item_type_no != 2)
+			if(reward_list1.Count != 1 || reward_list1[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 			{
 				mIsRewardEquip = false;
 				return 0;
 			}
 
 			List<DataFormRewardItemInfo> reward_list2 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(s2.reward_info_no);
-			if(reward_list2.Count != 1 || reward_list2[0].item_type_no != 2)
+			if(reward_list2.Count != 1 || reward_list2[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 			{
 				mIsRewardEquip = false;
 				return 0;
@@ -998,14 +998,14 @@ public class cPopupProductEquip : PopupBase {
 		protected override int CompareImpl(DataFormEquipRecipe s1, DataFormEquipRecipe s2)
 		{
 			List<DataFormRewardItemInfo> reward_list1 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(s1.reward_info_no);
-			if(reward_list1.Count != 1 || reward_list1[0].item_type_no != 2)
+			if(reward_list1.Count != 1 || reward_list1[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 			{
 				mIsRewardEquip = false;
 				return 0;
 			}
 
 			List<DataFormRewardItemInfo> reward_list2 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(s2.reward_info_no);
-			if(reward_list2.Count != 1 || reward_list2[0].item_type_no != 2)
+			if(reward_list2.Count != 1 || reward_list2[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 			{
 				mIsRewardEquip = false;
 				return 0;
@@ -1028,14 +1028,14 @@ public class cPopupProductEquip : PopupBase {
 		protected override int CompareImpl(DataFormEquipRecipe s1, DataFormEquipRecipe s2)
 		{
 			List<DataFormRewardItemInfo> reward_list1 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(s1.reward_info_no);
-			if(reward_list1.Count != 1 || reward_list1[0].item_type_no != 2)
+			if(reward_list1.Count != 1 || reward_list1[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 			{
 				mIsRewardEquip = false;
 				return 0;
 			}
 
 			List<DataFormRewardItemInfo> reward_list2 = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(s2.reward_info_no);
-			if(reward_list2.Count != 1 || reward_list2[0].item_type_no != 2)
+			if(reward_list2.Count != 1 || reward_list2[0].item_type_no != Types.REWARD_TYPE_EQUIP)
 			{
 				mIsRewardEquip = false;
 				return 0;
