@@ -246,7 +246,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
 			if(s1.form.item_type_no != s2.form.item_type_no)
 				return s1.form.item_type_no > s2.form.item_type_no ? -1 : 1;
 
-			if(s1.form.item_type_no == 1)
+			if(s1.form.item_type_no == Types.REWARD_TYPE_ITEM)
 			{
 				DataFormItem item1 = GameData.Instance.mItems.Get(s1.form.item_info_no);
 				DataFormItem item2 = GameData.Instance.mItems.Get(s2.form.item_info_no);
@@ -269,18 +269,18 @@ public class cUIDailyDungeon : cUIStageInfoBase
 	/// </summary>
 	private bool CheckHasStageReward(DataFormRewardItemInfo in_form)
 	{
-		if(in_form.item_type_no == 1)
+		if(in_form.item_type_no == Types.REWARD_TYPE_ITEM)
 		{
 			DataFormItem item_form = GameData.Instance.mItems.Get(in_form.item_info_no);
 
 			if(item_form != null)
 			switch(item_form.itemType)
 			{
-			case 9:
-			case 10:
-			case 13:
-			case 16:
-			case 20:
+			case (int)cItemInfo.EItemType.STAR:
+			case (int)cItemInfo.EItemType.HONOR:
+			case (int)cItemInfo.EItemType.GOLD:
+			case (int)cItemInfo.EItemType.GOLD_BOX:
+			case (int)cItemInfo.EItemType.STAR_BOX:
 				return true;
 			}
 		}
@@ -546,7 +546,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
 		// is unlocked; after that, every tab is open.
 		int daily_dungeon_idx = GetDailyDungeonIdxFromFieldInfoNo(mOpenFieldInfo.field_info_no);
 
-		if(mOpenFieldInfo.field_type == 3)
+		if(mOpenFieldInfo.field_type == Types.FIELD_TYPE_DAILY)
 		{
 			for(int i = 0;i < mDailyTap.Length;i++)
 			{
@@ -562,7 +562,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
 				}
 			}
 		} 
-		else if (mOpenFieldInfo.field_type == 14 || mOpenFieldInfo.field_type == 15) //Gold, Exp Dungeon.
+		else if (mOpenFieldInfo.field_type == Types.FIELD_TYPE_GOLD_DUNGEON || mOpenFieldInfo.field_type == Types.FIELD_TYPE_EXP_DUNGEON) //Gold, Exp Dungeon.
 		{
 			for (int i = 0; i < mDailyTap.Length; i++)
 			{
@@ -575,7 +575,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
 	{
 		int daily_dungeon_idx = GetDailyDungeonIdxFromFieldInfoNo(mFieldInfoNo);
 
-		if (mOpenFieldInfo.field_type != 3) return;
+		if (mOpenFieldInfo.field_type != Types.FIELD_TYPE_DAILY) return;
 
 		for (int i = 0; i < mDailyTap.Length; i++)
 		{
@@ -667,7 +667,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
     /// </summary>
     private void OnStartButton()
     {
-		if (mOpenFieldInfo.field_type == 3)
+		if (mOpenFieldInfo.field_type == Types.FIELD_TYPE_DAILY)
 		{
 			cSpecialFieldInfo specialField = GlobalData.Instance.SpecialField;
 
@@ -860,7 +860,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
 
 		for (int i = 0; i < fieldInfos.Count; i++)
 		{
-			if (fieldInfos[i].field_type == 3)//Daily
+			if (fieldInfos[i].field_type == Types.FIELD_TYPE_DAILY)//Daily
 			{
 				dailyField = fieldInfos[i];
 			}
@@ -885,7 +885,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
 
 		for (int i = 0; i < fieldInfos.Count; i++)
 		{
-			if (fieldInfos[i].field_type == 15)//Exp
+			if (fieldInfos[i].field_type == Types.FIELD_TYPE_EXP_DUNGEON)//Exp
 			{
 				expField = fieldInfos[i];
 			}
@@ -918,7 +918,7 @@ public class cUIDailyDungeon : cUIStageInfoBase
 
 		for (int i = 0; i < fieldInfos.Count; i++)
 		{
-			if (fieldInfos[i].field_type == 14)//Gold
+			if (fieldInfos[i].field_type == Types.FIELD_TYPE_GOLD_DUNGEON)//Gold
 			{
 				goldField = fieldInfos[i];
 			}
