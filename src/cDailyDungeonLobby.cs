@@ -45,11 +45,11 @@ public class cDailyDungeonLobby : cUIHeroManagementBaseByScene
         DataFormStage stage_data = GlobalStageSetting.Instance().GetStage();
         // Type 11 and 12 stages get different titles; any other type keeps the label's existing
         // text.
-        if (stage_data.type == 11)
+        if (stage_data.type == Types._dSTAGE_TYPE_DAILY)
         {
             DailyDungeonTitleLabel.text = DataString.Get("UI_LABEL_DUNGEON_DAILY");
         }
-        else if (stage_data.type == 12)
+        else if (stage_data.type == Types._dSTAGE_TYPE_GOLD_AND_EXP_DUNGEON)
         {
             DailyDungeonTitleLabel.text = DataString.Get("UI_LABEL_DUNGEON_EVERYDAY");
         }
@@ -224,7 +224,7 @@ public class cDailyDungeonLobby : cUIHeroManagementBaseByScene
     private bool IsDailyDungeon()
     {
         DataFormStage stage = GlobalStageSetting.Instance().GetStage();
-        if (stage.type == 11)
+        if (stage.type == Types._dSTAGE_TYPE_DAILY)
             return true;
 
         return false;
@@ -243,7 +243,7 @@ public class cDailyDungeonLobby : cUIHeroManagementBaseByScene
         ui.BattleStartCallback = (failed_callback) =>
         {
             //당일던전입장평일체크
-            if (GlobalStageSetting.Instance().GetStage().type == 11 && this.IsChangeDay() == true && GlobalData.Instance.SpecialField.IsUserBoughtDailyDungeonCount() == false)
+            if (GlobalStageSetting.Instance().GetStage().type == Types._dSTAGE_TYPE_DAILY && this.IsChangeDay() == true && GlobalData.Instance.SpecialField.IsUserBoughtDailyDungeonCount() == false)
             {
                 Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_TODAYDUNGEON_CHANGE_DAY"));
                 return;

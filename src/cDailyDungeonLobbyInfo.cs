@@ -280,17 +280,17 @@ public class cDailyDungeonLobbyInfo : MonoBehaviour {
     {
         // Stage type 12 reads gold or experience dungeon counters by field type; any other type
         // uses the shared day-field counters.
-        if(mStageData.type == 12)
+        if(mStageData.type == Types._dSTAGE_TYPE_GOLD_AND_EXP_DUNGEON)
         {
             DataFormField _fieldData = GameData.Instance.mField.Get(GlobalStageSetting.Instance().GetStage().field_info_no);
             // A type 12 field that is neither 14 nor 15 leaves RemainCount with its previous text.
-            if (_fieldData.fieldType == 14)
+            if (_fieldData.fieldType == Types.FIELD_TYPE_GOLD_DUNGEON)
             {
                 int current = GlobalData.Instance.SpecialField.remain_gold_dungeon_play_cnt;
                 int max = GlobalData.Instance.SpecialField.possible_gold_dungeon_field_max_play_cnt;
                 RemainCount.text = LocalDefine.GetConcatString(current, "/", max);
             }
-            else if (_fieldData.fieldType == 15)
+            else if (_fieldData.fieldType == Types.FIELD_TYPE_EXP_DUNGEON)
             {
                 int current = GlobalData.Instance.SpecialField.remain_exp_dungeon_play_cnt;
                 int max = GlobalData.Instance.SpecialField.possible_exp_dungeon_field_max_play_cnt;

@@ -369,7 +369,7 @@ public class cGotoNavigationManager
         // The loop does not stop at the first match, so the last entry of field type 3 wins.
         for (int i = 0; i < info.Count; ++i)
         {
-            if (info[i].field_type == 3)
+            if (info[i].field_type == Types.FIELD_TYPE_DAILY)
             {
                 special_field_info = info[i];
             }

@@ -101,7 +101,7 @@ public class cUIMissionFailPopup : cGameResultPopupBase
 		if(ds == null)
 			return false;
 
-		return ds.type == 11 || ds.type == 12;
+		return ds.type == Types._dSTAGE_TYPE_DAILY || ds.type == Types._dSTAGE_TYPE_GOLD_AND_EXP_DUNGEON;
 	}
 
 	void DarkBGUpdate(float f)
