@@ -249,7 +249,7 @@ public class cNetworkManager : MonoBehaviour
 			return;
 
 		// CMD [70000]		
-		JsonWriter writer = NetUtil.GetDefaultJsonWriter(70000);		
+		JsonWriter writer = NetUtil.GetDefaultJsonWriter(ServerCmd.PROTOCOL_SEQUENCE);		
 		writer.WritePropertyName("sequence");
 		writer.WriteArrayStart();
 		for (int i = 0; i < mListProtocolSeq.Count; i++)
