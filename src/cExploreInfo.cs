@@ -131,7 +131,7 @@ public class cExploreInfo : PopupBase {
 	{
 		switch (mItem.Form.reward_type)
 		{
-		case 1: //아이템
+		case Types.REWARD_TYPE_ITEM: //아이템
 		{
 			DataFormItem baseItem = GameData.Instance.mItems.Get(mItem.Form.reward_info_no);
 			
@@ -140,13 +140,13 @@ public class cExploreInfo : PopupBase {
 			mRewardName.text = baseItem.name;
 		}
 			break;
-		case 2: //장비
+		case Types.REWARD_TYPE_EQUIP: //장비
 			
 			mRewardIcon.atlas = mAtlas[2];
 			mRewardIcon.spriteName = "Weapon_004";
 			mRewardName.text = DataString.Get("UI_LABEL_EQUIP_ITEM");
 			break;
-		case 3: //영웅
+		case Types.REWARD_TYPE_HERO: //영웅
 			
 			mRewardIcon.atlas = mAtlas[1];
 			mRewardIcon.spriteName = "Icon_08";

@@ -251,7 +251,7 @@ public class cExploreItem : MonoBehaviour {
 	{
 		switch (mForm.reward_type)
 		{
-		case 1: //아이템
+		case Types.REWARD_TYPE_ITEM: //아이템
 		{
 			DataFormItem baseItem = GameData.Instance.mItems.Get(mForm.reward_info_no);
 			
@@ -260,13 +260,13 @@ public class cExploreItem : MonoBehaviour {
 			mRewardName.text = baseItem.name;
 		}
 			break;
-		case 2: //장비
+		case Types.REWARD_TYPE_EQUIP: //장비
 			
 			mRewardIcon.atlas = mAtlas[2];
 			mRewardIcon.spriteName = "Weapon_004";
 			mRewardName.text = DataString.Get("UI_LABEL_EQUIP_ITEM");
 			break;
-		case 3: //영웅
+		case Types.REWARD_TYPE_HERO: //영웅
 			
 			mRewardIcon.atlas = mAtlas[1];
 			mRewardIcon.spriteName = "Icon_08";
@@ -336,14 +336,14 @@ public class cExploreItem : MonoBehaviour {
 		if (GlobalData.Instance.UserInfo.isHeroSlotFull == false)
 			return false;
 		
-		if (Form.reward_type == 1) //아이템
+		if (Form.reward_type == Types.REWARD_TYPE_ITEM) //아이템
 		{
 			DataFormItem baseItem = GameData.Instance.mItems.Get(Form.reward_info_no);
 			if (baseItem.itemType == 18) //영웅조각
 				return true;
 			return false;
 		}
-		else if (Form.reward_type == 3) //영웅
+		else if (Form.reward_type == Types.REWARD_TYPE_HERO) //영웅
 			return true;
 		return false;
 	}

@@ -104,7 +104,7 @@ public class cExploreStep2 : cHeroListFeedback
             SetAreaImage();
 
             // Cost type 3 shows the gold icon; any other type shows the jewel icon.
-            mSprCostIcon.spriteName = mForm.search_cost_type == 3 ? "icon_money" : "cs_hero_vs_request_jewel_icon";
+            mSprCostIcon.spriteName = mForm.search_cost_type == Types._dEXPLORE_COST_TYPE_GOLD ? "icon_money" : "cs_hero_vs_request_jewel_icon";
 
             SetRewardItemUI();
         }
