@@ -57,7 +57,7 @@ public class DataEquipRecipe :
 				List<DataFormRewardItemInfo> formReward = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo( pair.Value.reward_info_no );
 				if( formReward.Count != 1 )
 					continue;
-				if( formReward[0].item_type_no != 2 )
+				if( formReward[0].item_type_no != Types.REWARD_TYPE_EQUIP )
 					continue;
 				DataFormEquip formEquip = GameData.Instance.mEquip.Get( formReward[0].item_info_no );
 				if( formEquip.mType != 0 )
@@ -79,7 +79,7 @@ public class DataEquipRecipe :
 				List<DataFormRewardItemInfo> formReward = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo( pair.Value.reward_info_no );
 				if( formReward.Count != 1 )
 					continue;
-				if( formReward[0].item_type_no != 2 )
+				if( formReward[0].item_type_no != Types.REWARD_TYPE_EQUIP )
 					continue;
 				DataFormEquip formEquip = GameData.Instance.mEquip.Get( formReward[0].item_info_no );
 				if( formEquip.mType != 1 )
@@ -104,7 +104,7 @@ public class DataEquipRecipe :
 			// 報酬が1件でないものは対象外
 			if( formRewardList.Count != 1 )
 				continue;
-			if( formRewardList[0].item_type_no != 2 ) // 2が装備の事です。
+			if( formRewardList[0].item_type_no != Types.REWARD_TYPE_EQUIP ) // 2が装備の事です。
 				continue;
 			DataFormEquip formEquip = GameData.Instance.mEquip.Get( formRewardList[0].item_info_no );
 			if( formEquip.KindType == kind_type )
@@ -142,7 +142,7 @@ public class DataEquipRecipe :
 			// 報酬が1件でないものは対象外
 			if( formRewardList.Count != 1 )
 				continue;
-			if( formRewardList[0].item_type_no != 2 )
+			if( formRewardList[0].item_type_no != Types.REWARD_TYPE_EQUIP )
 				continue;// 2が装備の事です。
 			var formEquip = GameData.Instance.mEquip.Get( formRewardList[0].item_info_no );
 			// Indexing does not create keys, so each equipment KindType reaching this line must be
@@ -262,7 +262,7 @@ public class DataEquipRecipe :
 			if(formRewardList.Count > 0)
 			{
 				// レシピが製作する報酬のタイプが装備以外の場合次にいく
-				if( formRewardList[0].item_type_no!=2 ){// 2が装備の事
+				if( formRewardList[0].item_type_no!=Types.REWARD_TYPE_EQUIP ){// 2が装備の事
 					continue;
 				}
 

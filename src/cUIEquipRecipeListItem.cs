@@ -33,7 +33,7 @@ public class cUIEquipRecipeListItem : cUIScrollListBase {
 		System.Collections.Generic.List<DataFormRewardItemInfo> reward_item = GameData.Instance.mRewardItemInfo.GetWithRewardInfoNo(form.reward_info_no);
 		if(reward_item.Count != 1)	//방어로직
 			return;
-		if(reward_item[0].item_type_no != 2)		// 장비포인트 방어로직
+		if(reward_item[0].item_type_no != Types.REWARD_TYPE_EQUIP)		// 장비포인트 방어로직
 			return;
 
 		DataFormEquip equip = GameData.Instance.mEquip.Get(reward_item[0].item_info_no);

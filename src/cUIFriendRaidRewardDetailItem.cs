@@ -22,7 +22,7 @@ public class cUIFriendRaidRewardDetailItem : cUIScrollListBase
     public void SetData(DataFormRewardItemInfo rewardData)
     {
         // Type 1 item, 2 equipment, 3 hero; any other type leaves the row unchanged.
-        if (rewardData.item_type_no == 1)
+        if (rewardData.item_type_no == Types.REWARD_TYPE_ITEM)
         {
             DataFormItem item              = GameData.Instance.mItems.Get(rewardData.item_info_no);
 
@@ -33,7 +33,7 @@ public class cUIFriendRaidRewardDetailItem : cUIScrollListBase
             // 50 shows " x100".
             Name.text                      = item.name + (item.item_amount < 0 ? " MAX" : " x" + rewardData.item_cnt * item.item_amount);
         }
-        else if (rewardData.item_type_no == 2)
+        else if (rewardData.item_type_no == Types.REWARD_TYPE_EQUIP)
         {
             DataFormEquip equip            = GameData.Instance.mEquip.Get(rewardData.item_info_no);
 
@@ -42,7 +42,7 @@ public class cUIFriendRaidRewardDetailItem : cUIScrollListBase
 
             Name.text                      = equip.mName + " x" + rewardData.item_cnt;
         }
-        else if (rewardData.item_type_no == 3)
+        else if (rewardData.item_type_no == Types.REWARD_TYPE_HERO)
         {
             DataFormHero hero              = cDataUtil.GetDataFormHero(rewardData.item_info_no);
 
