@@ -809,7 +809,7 @@ public class MetaData
 		public bool IsGold
 		{
 			// Item type 13 is treated as gold.
-			get { return GameData.Instance.mItems.Get(this.ItemInfoNo).itemType == 13; }
+			get { return GameData.Instance.mItems.Get(this.ItemInfoNo).itemType == (int)cItemInfo.EItemType.GOLD; }
 		}
 
 		/// <summary>

@@ -282,7 +282,7 @@ public class cUIMissionRewardBox : MonoBehaviour
             DataFormItem dataFormItem = GameData.Instance.mItems.Get(cBattleRewardItem.ItemInfoNo);
             // Item type 13 is checked again in ShowReal and FlashHideComplete. All three checks
             // must agree, or the wrong part is revealed or counted.
-            if (dataFormItem.itemType == 13)
+            if (dataFormItem.itemType == (int)cItemInfo.EItemType.GOLD)
             {
                 return 1f;
             }
@@ -355,7 +355,7 @@ public class cUIMissionRewardBox : MonoBehaviour
             cBattleRewardItem cBattleRewardItem = this.mReward as cBattleRewardItem;
             DataFormItem dataFormItem = GameData.Instance.mItems.Get(cBattleRewardItem.ItemInfoNo);
             // Item type 13 reveals the gold parts, matching the layout that SetGold built.
-            if (dataFormItem.itemType == 13)
+            if (dataFormItem.itemType == (int)cItemInfo.EItemType.GOLD)
             {
                 this.GoldIcon.gameObject.SetActive(true);
                 this.GoldAmount.gameObject.SetActive(true);
@@ -380,7 +380,7 @@ public class cUIMissionRewardBox : MonoBehaviour
         {
             cBattleRewardItem cBattleRewardItem = this.mReward as cBattleRewardItem;
             DataFormItem dataFormItem = GameData.Instance.mItems.Get(cBattleRewardItem.ItemInfoNo);
-            if (dataFormItem.itemType == 13)
+            if (dataFormItem.itemType == (int)cItemInfo.EItemType.GOLD)
             {
                 iTween.ValueTo(base.gameObject, iTween.Hash(new object[]
                 {

@@ -135,7 +135,7 @@ public class cUIStageInfoRewardItem : cUIScrollListBase
 	/// </summary>
 	private void SetRewardMustShowGradeItem( DataFormItem form )
 	{
-		if ( form.itemType != 60 ) {
+		if ( form.itemType != (int)cItemInfo.EItemType.PIECE ) {
 			return;
 		}
 
