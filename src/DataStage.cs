@@ -64,12 +64,12 @@ public class DataStage
                     {
                         // Field types 1 and 16 are always listed. A field type without a case here
                         // is never listed.
-                        case 1:
-                        case 16:
+                        case Types.FIELD_TYPE_NORMAL:
+                        case Types.FIELD_TYPE_HARD:
                             list.Add(current2.Value);
                             break;
                         // Type 10 is listed only while GlobalData reports is_nether_open.
-                        case 10:
+                        case Types.FIELD_TYPE_HELL_1:
                             if (GlobalData.Instance.HellGateOpen.is_nether_open)
                             {
                                 list.Add(current2.Value);
@@ -78,7 +78,7 @@ public class DataStage
                         // Type 8 is listed only if its field_info_no appears in
                         // MetaData.SpecialFieldDataList. A null list or null entries count as no
                         // match.
-                        case 8:
+                        case Types.FIELD_TYPE_ELITE:
                             if (MetaData.SpecialFieldDataList != null)
                             {
                                 int count = MetaData.SpecialFieldDataList.Count;

@@ -153,25 +153,25 @@ public class c3DMapWorldItem : cUIScrollListBase
 		// listed types by field type, type 3 with no id.
 		switch (dataFormField.fieldType)
 		{
-		case 1:
+		case Types.FIELD_TYPE_NORMAL:
 			this.NewIcon.SetActive(cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
 			{
 				0,
 				this.mFieldInfoNo
 			}));
 			break;
-		case 2:
-		case 4:
-		case 5:
-		case 8:
-		case 9:
+		case Types.FIELD_TYPE_EVENT:
+		case Types.FIELD_TYPE_UNLIMITE:
+		case Types.FIELD_TYPE_EXTREME:
+		case Types.FIELD_TYPE_ELITE:
+		case Types.FIELD_TYPE_EVENT_EX:
 			this.NewIcon.SetActive(cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
 			{
 				1,
 				this.mFieldType
 			}));
 			break;
-		case 3:
+		case Types.FIELD_TYPE_DAILY:
 			this.NewIcon.SetActive(cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
 			{
 				2
