@@ -241,17 +241,17 @@ public class cDailyDungeonLobbyInfo : MonoBehaviour {
     {
         switch (in_form.item_type_no)
         {
-            case 1:
+            case Types.REWARD_TYPE_ITEM:
                 DataFormItem itemData = GameData.Instance.mItems.Get(in_form.item_info_no);
                 // Items of these types are never listed as first-clear rewards.
                 if (itemData != null)
                 switch (itemData.itemType)
                 {
-                    case 9:
-                    case 10:
-                    case 13:
-                    case 16:
-                    case 20:
+                    case (int)cItemInfo.EItemType.STAR:
+                    case (int)cItemInfo.EItemType.HONOR:
+                    case (int)cItemInfo.EItemType.GOLD:
+                    case (int)cItemInfo.EItemType.GOLD_BOX:
+                    case (int)cItemInfo.EItemType.STAR_BOX:
                         return true;
                 }
                 break;

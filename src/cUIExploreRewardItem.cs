@@ -42,7 +42,7 @@ public class cUIExploreRewardItem : MonoBehaviour
             {
                 // Type 1 is an item, 2 is equipment and 3 is a hero. Other types leave icons and
                 // name as they were.
-                case 1:
+                case Types.REWARD_TYPE_ITEM:
                     {
                         ItemIcon.gameObject.SetActive(true);
                         EquipIcon.gameObject.SetActive(false);
@@ -59,7 +59,7 @@ public class cUIExploreRewardItem : MonoBehaviour
                     }
                     break;
 
-                case 2:
+                case Types.REWARD_TYPE_EQUIP:
                     {
                         ItemIcon.gameObject.SetActive(false);
                         EquipIcon.gameObject.SetActive(true);
@@ -75,7 +75,7 @@ public class cUIExploreRewardItem : MonoBehaviour
                     
                     break;
 
-                case 3:
+                case Types.REWARD_TYPE_HERO:
                     {
                         ItemIcon.gameObject.SetActive(false);
                         EquipIcon.gameObject.SetActive(false);

@@ -180,7 +180,7 @@ public class cUIGuildRewardItemInfo : MonoBehaviour {
 				// 아이템 종류에 따른 정렬
 				switch( x.item_type_no )
 				{
-				case 2: // 장비. 등급 > 특전
+				case Types.REWARD_TYPE_EQUIP: // 장비. 등급 > 특전
 					DataFormEquip xEquip = GameData.Instance.mEquip.Get( x.item_info_no );
 					DataFormEquip yEquip = GameData.Instance.mEquip.Get( y.item_info_no );
 					if( xEquip == null || yEquip == null)
@@ -195,7 +195,7 @@ public class cUIGuildRewardItemInfo : MonoBehaviour {
 					{
 						return yEquip.mGrade.CompareTo( xEquip.mGrade );
 					}
-				case 3: // 용병 : 희귀레벨
+				case Types.REWARD_TYPE_HERO: // 용병 : 희귀레벨
 					DataFormHero xHero = GameData.Instance.mHeros.GetHero( x.item_info_no );
 					DataFormHero yHero = GameData.Instance.mHeros.GetHero( y.item_info_no );
 					if( xHero == null || yHero == null)
