@@ -19,14 +19,14 @@ public class cAdditive71 : cAdditiveNone
 		
 		System.Collections.Generic.List<cAdditiveBase>	removeList = AdditiveReceiver.HeroAdditiveManager.GetBuffAdditiveList();
 		
-		int	num = Value;
+		int	removeCount = Value;
 		
-		if( num <= 0 ) {
-			num = removeList.Count;
+		if( removeCount <= 0 ) {
+			removeCount = removeList.Count;
 		}
 
 		// バフ状態を先頭から最大(ValueX)件解除する
-		int maxNum = UnityEngine.Mathf.Min(num, removeList.Count);
+		int maxNum = UnityEngine.Mathf.Min(removeCount, removeList.Count);
 		for (int i = 0; i < maxNum; ++i) {
 			AdditiveReceiver.HeroAdditiveManager.Remove(removeList[i], false);
 		}

@@ -18,14 +18,14 @@ public class cAdditive72 : cAdditiveNone
 		
 		System.Collections.Generic.List<cAdditiveBase>	removeList = AdditiveReceiver.HeroAdditiveManager.GetDebuffAdditiveList();
 		
-		int	num = Value;
+		int	removeCount = Value;
 		
-		if( num <= 0 ) {
-			num = removeList.Count;
+		if( removeCount <= 0 ) {
+			removeCount = removeList.Count;
 		}
 		
 		// 解除する状態が見つからない
-		int	max = UnityEngine.Mathf.Min(num, removeList.Count);
+		int	max = UnityEngine.Mathf.Min(removeCount, removeList.Count);
 		if (max <= 0) {
 			return;
 		}

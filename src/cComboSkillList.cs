@@ -29,25 +29,25 @@ public class cComboSkillList
         for (int i = 0; i < size; ++i)
         {
             ret = null;
-            DataFormComboSkill tmp = comboSkillList[i];
+            DataFormComboSkill candidate = comboSkillList[i];
 
             // Combos that need more heroes than the party has are skipped before any matching is
             // done.
-            if (tmp.combo_count > heroList.Count) continue;
+            if (candidate.combo_count > heroList.Count) continue;
 
-            switch (tmp.type)
+            switch (candidate.type)
             {
                 case (int)cBattleSkill.ESkillTriggerKind.ComboByUniqueNumber:
-                    if (IsHeroUniqueNumber(heroList, tmp))
-                        ret = tmp;
+                    if (IsHeroUniqueNumber(heroList, candidate))
+                        ret = candidate;
                     break;
                 case (int)cBattleSkill.ESkillTriggerKind.ComboByBattleType:
-                    if (IsHeroBattleType(heroList, tmp))
-                        ret = tmp;
+                    if (IsHeroBattleType(heroList, candidate))
+                        ret = candidate;
                     break;
                 case (int)cBattleSkill.ESkillTriggerKind.ComboByTribeType:
-                    if (IsHeroTribeType(heroList, tmp))
-                        ret = tmp;
+                    if (IsHeroTribeType(heroList, candidate))
+                        ret = candidate;
                     break;
             }
 
@@ -96,15 +96,15 @@ public class cComboSkillList
 
         for (int i = 0; i < size; ++i)
         {
-            DataFormComboSkill tmp = comboSkillList[i];
+            DataFormComboSkill candidate = comboSkillList[i];
 
-            if (tmp.combo_count > heroList.Count) continue;
+            if (candidate.combo_count > heroList.Count) continue;
 
-            switch (tmp.type)
+            switch (candidate.type)
             {
                 case (int)cBattleSkill.ESkillTriggerKind.ComboByUniqueNumber:
-                    if (IsHeroUniqueNumber(heroList, tmp))
-                        comboSkill.Add(tmp);
+                    if (IsHeroUniqueNumber(heroList, candidate))
+                        comboSkill.Add(candidate);
                     break;
                 default:
                     break;
@@ -133,31 +133,31 @@ public class cComboSkillList
 
     static bool IsHeroBattleType(List<cHeroInfo> heroList, DataFormComboSkill comboSkillData)
     {
-        int tmp = 0;
+        int matchCount = 0;
         for (int h = 0; h < heroList.Count; ++h)
         {
             if ((int)heroList[h].BattleType == comboSkillData.combo_hero1_no)
             {
-                ++tmp;
+                ++matchCount;
             }
         }
 
         // Met when at least combo_count heroes share the value; a count of 0 always matches.
-        return comboSkillData.combo_count <= tmp;
+        return comboSkillData.combo_count <= matchCount;
     }
 
     static bool IsHeroTribeType(List<cHeroInfo> heroList, DataFormComboSkill comboSkillData)
     {
-        int tmp = 0;
+        int matchCount = 0;
         for (int h = 0; h < heroList.Count; ++h)
         {
             if ((int)heroList[h].TribeType == comboSkillData.combo_hero1_no)
             {
-                ++tmp;
+                ++matchCount;
             }
         }
 
-        return comboSkillData.combo_count <= tmp;
+        return comboSkillData.combo_count <= matchCount;
     }
 
     static bool CompareHero(List<int> HeroInfoNos, int count, params int[] heroNos)

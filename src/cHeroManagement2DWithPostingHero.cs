@@ -426,9 +426,9 @@ public class cHeroManagement2DWithPostingHero : cHeroManagement2D
 			// stale.
 			mUIHeroPos2DItems[i].setData(this, null, cHeroListFeedback.FEEDBACK_TYPE_HERO, false, false);
 
-			TweenPosition flag = mUIHeroPos2DItems[i].GetComponent<TweenPosition>();
-			if(flag != null){
-				flag.enabled = false;
+			TweenPosition tween = mUIHeroPos2DItems[i].GetComponent<TweenPosition>();
+			if(tween != null){
+				tween.enabled = false;
 			}
 		}
 		
