@@ -1921,8 +1921,8 @@ public class cActorEventReceiver : MonoBehaviour
         }
 
         // "value" is required. A missing value makes float.Parse throw.
-        string v1 = (string)table["value"];
-        float value = float.Parse(v1, CultureInfo.InvariantCulture);
+        string valueText = (string)table["value"];
+        float value = float.Parse(valueText, CultureInfo.InvariantCulture);
         float time = 0.15f;
         if (table.Contains("time"))
         {

@@ -159,10 +159,10 @@ public class cStageEventComponentMove : cStageEventComponent
 	private cHeroInfo GetCommander(int target)
 	{
 		// target is one-based; target 1 maps to HeroPosition.Main.
-		int temp = target-1;
-		if( temp >= (int)LocalDefine.HeroPosition.Main && temp <= (int)LocalDefine.HeroPosition.Season )
+		int position = target-1;
+		if( position >= (int)LocalDefine.HeroPosition.Main && position <= (int)LocalDefine.HeroPosition.Season )
 		{
-			Point2D point = LocalDefine.GetHeroPositionBySequence((LocalDefine.HeroPosition)temp);
+			Point2D point = LocalDefine.GetHeroPositionBySequence((LocalDefine.HeroPosition)position);
 			cTeamInfo team = mView.BattleController.Core.UserTeam;
 			cHeroInfo hero = team.GetHero(point.x, point.y);
 			// An empty ally slot falls back to the current leader hero.
@@ -190,9 +190,9 @@ public class cStageEventComponentMove : cStageEventComponent
 			}
 			return hero;
 		}
-		else if( temp >= (int)LocalDefine.HeroPosition.EmemyMain && temp <= (int)LocalDefine.HeroPosition.EmemySeason )
+		else if( position >= (int)LocalDefine.HeroPosition.EmemyMain && position <= (int)LocalDefine.HeroPosition.EmemySeason )
 		{
-			Point2D point = LocalDefine.GetHeroPositionBySequence((LocalDefine.HeroPosition)temp-(int)LocalDefine.HeroPosition.EmemyMain);
+			Point2D point = LocalDefine.GetHeroPositionBySequence((LocalDefine.HeroPosition)position-(int)LocalDefine.HeroPosition.EmemyMain);
 			cTeamInfo team = mView.BattleController.Core.EnemyTeam;
 			cHeroInfo hero = team.GetHero(point.x, point.y);
 

@@ -163,13 +163,13 @@ public class cUIGuildBattleUserRankListItem : cUIScrollListBase
 			guild_name = (string)json["guild_name"];
 		}
 		
-		cFriendInfo temp = new cFriendInfo();
+		cFriendInfo friend_info = new cFriendInfo();
 		
-		temp.addFriend(user_no, nickname, string.Empty,
+		friend_info.addFriend(user_no, nickname, string.Empty,
 			hero_no, 0, level, 0, leader_hero_no, leader_hero_info_no,
 			leader_hero_exp, cFriendInfo.EFriendType.None, 0, 0);
 
-		temp.SetGuildName(guild_name);
+		friend_info.SetGuildName(guild_name);
 		
 		LitJson.JsonData mercenary_array = LocalDefine.getSimpleHeroListWithJsonData(json);
 		int hero_count = mercenary_array.Count;
@@ -180,19 +180,19 @@ public class cUIGuildBattleUserRankListItem : cUIScrollListBase
 			{
 				continue;
 			}
-			temp.AddOldHero(hero_info);
+			friend_info.AddOldHero(hero_info);
 			
 			// LeaderHero is set only when a parsed hero's number matches leader_mercenary_no; if
 			// none matches it stays unset.
 			if (hero_info.hero_no == leader_hero_no)
 			{
-				temp.LeaderHero = hero_info;
+				friend_info.LeaderHero = hero_info;
 			}
 		}
 		
 		// cLobbyVisitFriend reads this static field when the visit screen opens in OnFinish, so it
 		// must be filled before next_step_callback(1).
-		cLobbyVisitFriend.mFriendInfo = temp;
+		cLobbyVisitFriend.mFriendInfo = friend_info;
 		next_step_callback(1);
 	}
 }
