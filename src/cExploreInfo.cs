@@ -68,9 +68,9 @@ public class cExploreInfo : PopupBase {
 		var iter = GlobalData.Instance.UserInfo.mMercenaries.GetEnumerator();
 		while (iter.MoveNext())
 		{
-			var item2 = iter.Current;
-			if (item2.Value.mExploreResionNo == mItem.Region)
-				heroInfoList.Add(item2.Value);
+			var pair = iter.Current;
+			if (pair.Value.mExploreResionNo == mItem.Region)
+				heroInfoList.Add(pair.Value);
 		}
 		
 		// Slots beyond the number of heroes found for this region get null, so an unused slot is
@@ -364,10 +364,10 @@ public class cExploreInfo : PopupBase {
 		var iter = GlobalData.Instance.UserInfo.mMercenaries.GetEnumerator();
 		while (iter.MoveNext())
 		{
-			var item2 = iter.Current;
+			var pair = iter.Current;
 			// Matches on Form.local_search_region, while setData matches on Region.
-			if (item2.Value.mExploreResionNo == mItem.Form.local_search_region)
-				heroInfoList.Add(item2.Value);
+			if (pair.Value.mExploreResionNo == mItem.Form.local_search_region)
+				heroInfoList.Add(pair.Value);
 		}
 
 		ScreenLock.Instance.LockNetwork();

@@ -18,8 +18,8 @@ public class cUIPopupNewLandDamageHistory : PopupBase
 		{
 			HistoryScrollView.Init(cNewLandManager.Instance.GetDamageHistoryData().Count, delegate(UIListItem item, int index)
 			{
-				cUINewLandHistoryListItem component2 = item.Target.GetComponent<cUINewLandHistoryListItem>();
-				component2.SetData(cNewLandManager.Instance.GetDamageHistoryData()[index]);
+				cUINewLandHistoryListItem history_item = item.Target.GetComponent<cUINewLandHistoryListItem>();
+				history_item.SetData(cNewLandManager.Instance.GetDamageHistoryData()[index]);
 			});
 			// Starts the list at the top after each rebuild.
 			HistoryScrollView.ScrollRatio = 0f;
