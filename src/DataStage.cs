@@ -52,8 +52,8 @@ public class DataStage
             {
                 while (stageEnumerator.MoveNext())
                 {
-                    KeyValuePair<int, DataFormStage> current2 = stageEnumerator.Current;
-                    int field_info_no = current2.Value.field_info_no;
+                    KeyValuePair<int, DataFormStage> current = stageEnumerator.Current;
+                    int field_info_no = current.Value.field_info_no;
                     DataFormField dataFormField = mField.Get(field_info_no);
                     // Leaves out stages whose field is missing from the field table.
                     if (dataFormField == null)
@@ -66,13 +66,13 @@ public class DataStage
                         // is never listed.
                         case Types.FIELD_TYPE_NORMAL:
                         case Types.FIELD_TYPE_HARD:
-                            list.Add(current2.Value);
+                            list.Add(current.Value);
                             break;
                         // Type 10 is listed only while GlobalData reports is_nether_open.
                         case Types.FIELD_TYPE_HELL_1:
                             if (GlobalData.Instance.HellGateOpen.is_nether_open)
                             {
-                                list.Add(current2.Value);
+                                list.Add(current.Value);
                             }
                             break;
                         // Type 8 is listed only if its field_info_no appears in
@@ -88,7 +88,7 @@ public class DataStage
                                     {
                                         if (MetaData.SpecialFieldDataList[i].field_info_no == field_info_no)
                                         {
-                                            list.Add(current2.Value);
+                                            list.Add(current.Value);
                                             // Leaves the inner loop, so a stage is added only once
                                             // even if its field appears twice in the list.
                                             break;
