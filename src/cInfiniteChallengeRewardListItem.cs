@@ -33,7 +33,7 @@ public class cInfiniteChallengeRewardListItem : cUIScrollListBase
 		this.ItemParent.SetActive(false);
 		switch (reward_data.type)
 		{
-		case 1:
+		case Types.REWARD_TYPE_ITEM:
 		{
 			DataFormItem dataFormItem = GameData.Instance.mItems.Get(reward_data.info_no);
 			if (dataFormItem != null)
@@ -48,31 +48,31 @@ public class cInfiniteChallengeRewardListItem : cUIScrollListBase
 			}
 			break;
 		}
-		case 2:
+		case Types.REWARD_TYPE_EQUIP:
 		{
 			// A display-only equipment object, built with id -1 so it can read icons and names.
-			cEquipInfo cEquipInfo2 = new cEquipInfo(-1, GameData.Instance.mEquip.Get(reward_data.info_no), 0, 0, 0, 0, null, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, cEquipInfo.INIT_EXTRA_ADDITIVE, true);
-			if (cEquipInfo2 != null)
+			cEquipInfo equipInfo = new cEquipInfo(-1, GameData.Instance.mEquip.Get(reward_data.info_no), 0, 0, 0, 0, null, 0, 0, cEquipInfo.INIT_EMPEROR_SOCKET_ITEMS, cEquipInfo.INIT_EXTRA_ADDITIVE, true);
+			if (equipInfo != null)
 			{
 				this.EquipParent.SetActive(true);
-				this.EquipIcon.spriteName = cEquipInfo2.getIcon();
-				this.EquipGrade.spriteName = cEquipInfo2.getIconGrade6();
+				this.EquipIcon.spriteName = equipInfo.getIcon();
+				this.EquipGrade.spriteName = equipInfo.getIconGrade6();
 				this.EquipGrade.MakePixelPerfect();
-				this.RewardName.text = cEquipInfo2.getUIName();
+				this.RewardName.text = equipInfo.getUIName();
 				return;
 			}
 			break;
 		}
-		case 3:
+		case Types.REWARD_TYPE_HERO:
 		{
-			cHeroInfo cHeroInfo = new cHeroInfo(-1, GameData.Instance.mHeros.GetHero(reward_data.info_no));
-			if (cHeroInfo != null)
+			cHeroInfo heroInfo = new cHeroInfo(-1, GameData.Instance.mHeros.GetHero(reward_data.info_no));
+			if (heroInfo != null)
 			{
 				this.HeroParent.SetActive(true);
-				this.HeroIcon.mainTexture = Util.getFaceTex(cHeroInfo.hero_data, cHeroInfo.CostumeInfo.costume_info_no);
-				this.HeroGrade.spriteName = cHeroInfo.getUIIconGrade3();
+				this.HeroIcon.mainTexture = Util.getFaceTex(heroInfo.hero_data, heroInfo.CostumeInfo.costume_info_no);
+				this.HeroGrade.spriteName = heroInfo.getUIIconGrade3();
 				this.HeroGrade.MakePixelPerfect();
-				this.RewardName.text = cHeroInfo.hero_data.mRealName;
+				this.RewardName.text = heroInfo.hero_data.mRealName;
 			}
 			break;
 		}
