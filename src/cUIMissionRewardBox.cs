@@ -159,31 +159,31 @@ public class cUIMissionRewardBox : MonoBehaviour
         }
         if (this.mReward is cBattleRewardHero)
         {
-            cBattleRewardHero cBattleRewardHero = this.mReward as cBattleRewardHero;
-            DataFormHero dataFormHero = cDataUtil.GetDataFormHero(cBattleRewardHero.HeroInfoNo);
-            this.SetHero(cBattleRewardHero.IsPremium, dataFormHero);
+            cBattleRewardHero rewardHero = this.mReward as cBattleRewardHero;
+            DataFormHero dataFormHero = cDataUtil.GetDataFormHero(rewardHero.HeroInfoNo);
+            this.SetHero(rewardHero.IsPremium, dataFormHero);
         }
         else if (this.mReward is cBattleRewardItem)
         {
-            cBattleRewardItem cBattleRewardItem = this.mReward as cBattleRewardItem;
-            DataFormItem dataFormItem = GameData.Instance.mItems.Get(cBattleRewardItem.ItemInfoNo);
-            if (cBattleRewardItem.IsGold)
+            cBattleRewardItem rewardItem = this.mReward as cBattleRewardItem;
+            DataFormItem dataFormItem = GameData.Instance.mItems.Get(rewardItem.ItemInfoNo);
+            if (rewardItem.IsGold)
             {
                 // Gold totals the form amount times the count, e.g. 100 per item times 3 gives
                 // 300.
-                int amount = dataFormItem.item_amount * cBattleRewardItem.AddCount;
-                this.SetGold(cBattleRewardItem.IsPremium, dataFormItem, amount);
+                int amount = dataFormItem.item_amount * rewardItem.AddCount;
+                this.SetGold(rewardItem.IsPremium, dataFormItem, amount);
             }
             else
             {
-                this.SetItem(cBattleRewardItem.IsPremium, dataFormItem, cBattleRewardItem.AddCount);
+                this.SetItem(rewardItem.IsPremium, dataFormItem, rewardItem.AddCount);
             }
         }
         else if (this.mReward is cBattleRewardEquip)
         {
-            cBattleRewardEquip cBattleRewardEquip = this.mReward as cBattleRewardEquip;
-            DataFormEquip dataFormEquip = GameData.Instance.mEquip.Get(cBattleRewardEquip.EquipInfoNo);
-            this.SetEquip(cBattleRewardEquip.IsPremium, dataFormEquip);
+            cBattleRewardEquip rewardEquip = this.mReward as cBattleRewardEquip;
+            DataFormEquip dataFormEquip = GameData.Instance.mEquip.Get(rewardEquip.EquipInfoNo);
+            this.SetEquip(rewardEquip.IsPremium, dataFormEquip);
         }
     }
 
@@ -278,8 +278,8 @@ public class cUIMissionRewardBox : MonoBehaviour
         }
         if (this.mReward is cBattleRewardItem)
         {
-            cBattleRewardItem cBattleRewardItem = this.mReward as cBattleRewardItem;
-            DataFormItem dataFormItem = GameData.Instance.mItems.Get(cBattleRewardItem.ItemInfoNo);
+            cBattleRewardItem rewardItem = this.mReward as cBattleRewardItem;
+            DataFormItem dataFormItem = GameData.Instance.mItems.Get(rewardItem.ItemInfoNo);
             // Item type 13 is checked again in ShowReal and FlashHideComplete. All three checks
             // must agree, or the wrong part is revealed or counted.
             if (dataFormItem.itemType == (int)cItemInfo.EItemType.GOLD)
@@ -352,8 +352,8 @@ public class cUIMissionRewardBox : MonoBehaviour
         }
         else if (this.mReward is cBattleRewardItem)
         {
-            cBattleRewardItem cBattleRewardItem = this.mReward as cBattleRewardItem;
-            DataFormItem dataFormItem = GameData.Instance.mItems.Get(cBattleRewardItem.ItemInfoNo);
+            cBattleRewardItem rewardItem = this.mReward as cBattleRewardItem;
+            DataFormItem dataFormItem = GameData.Instance.mItems.Get(rewardItem.ItemInfoNo);
             // Item type 13 reveals the gold parts, matching the layout that SetGold built.
             if (dataFormItem.itemType == (int)cItemInfo.EItemType.GOLD)
             {
@@ -378,14 +378,14 @@ public class cUIMissionRewardBox : MonoBehaviour
         // After the flash fades out, type 13 gold counts down from the total to 0 over 0.5 s.
         if (this.mReward is cBattleRewardItem)
         {
-            cBattleRewardItem cBattleRewardItem = this.mReward as cBattleRewardItem;
-            DataFormItem dataFormItem = GameData.Instance.mItems.Get(cBattleRewardItem.ItemInfoNo);
+            cBattleRewardItem rewardItem = this.mReward as cBattleRewardItem;
+            DataFormItem dataFormItem = GameData.Instance.mItems.Get(rewardItem.ItemInfoNo);
             if (dataFormItem.itemType == (int)cItemInfo.EItemType.GOLD)
             {
                 iTween.ValueTo(base.gameObject, iTween.Hash(new object[]
                 {
                     "from",
-                    dataFormItem.item_amount * cBattleRewardItem.AddCount,
+                    dataFormItem.item_amount * rewardItem.AddCount,
                     "to",
                     0,
                     "time",
@@ -410,9 +410,9 @@ public class cUIMissionRewardBox : MonoBehaviour
         int value = (int)v;
         if (this.GoldAmountUpdateCallback != null)
         {
-            cBattleRewardItem cBattleRewardItem = this.mReward as cBattleRewardItem;
-            DataFormItem dataFormItem = GameData.Instance.mItems.Get(cBattleRewardItem.ItemInfoNo);
-            this.GoldAmountUpdateCallback(dataFormItem.item_amount * cBattleRewardItem.AddCount - value);
+            cBattleRewardItem rewardItem = this.mReward as cBattleRewardItem;
+            DataFormItem dataFormItem = GameData.Instance.mItems.Get(rewardItem.ItemInfoNo);
+            this.GoldAmountUpdateCallback(dataFormItem.item_amount * rewardItem.AddCount - value);
         }
     }
 
@@ -424,9 +424,9 @@ public class cUIMissionRewardBox : MonoBehaviour
     {
         if (this.GoldAmountCompleteCallback != null)
         {
-            cBattleRewardItem cBattleRewardItem = this.mReward as cBattleRewardItem;
-            DataFormItem dataFormItem = GameData.Instance.mItems.Get(cBattleRewardItem.ItemInfoNo);
-            this.GoldAmountCompleteCallback(dataFormItem.item_amount * cBattleRewardItem.AddCount);
+            cBattleRewardItem rewardItem = this.mReward as cBattleRewardItem;
+            DataFormItem dataFormItem = GameData.Instance.mItems.Get(rewardItem.ItemInfoNo);
+            this.GoldAmountCompleteCallback(dataFormItem.item_amount * rewardItem.AddCount);
         }
     }
 
