@@ -97,14 +97,14 @@ public class cChattingLine_New : cUIScrollListBase
 	private void UpdateMessageNormal()
 	{
 		Color color = new Color(1f, 1f, 1f);
-		cChattingLineInfoNormal cChattingLineInfoNormal = this.mItem as cChattingLineInfoNormal;
+		cChattingLineInfoNormal normalLine = this.mItem as cChattingLineInfoNormal;
 		this.mNormalID.text = LocalDefine.GetConcatString(new object[]
 		{
 			DataString.Get("UI_TEXT_CHAT_NORMAL"),
-			cChattingLineInfoNormal.nickname,
+			normalLine.nickname,
 			" : "
 		});
-		this.mNormalMsg.text = cChattingLineInfoNormal.msg;
+		this.mNormalMsg.text = normalLine.msg;
 		// Your own lines are cyan and other players' names are orange.
 		this.mNormalID.color = ((!this.mItem.is_my_chat) ? new Color(1f, 0.6f, 0f) : new Color(0f, 1f, 1f));
 		this.mNormalMsg.color = color;
@@ -115,14 +115,14 @@ public class cChattingLine_New : cUIScrollListBase
 	private void UpdateMessageGuild()
 	{
 		Color color = new Color(1f, 0.9019608f, 0.74509805f);
-		cChattingLineInfoGuild cChattingLineInfoGuild = this.mItem as cChattingLineInfoGuild;
+		cChattingLineInfoGuild guildLine = this.mItem as cChattingLineInfoGuild;
 		this.mNormalID.text = LocalDefine.GetConcatString(new object[]
 		{
 			DataString.Get("UI_TEXT_CHAT_GUILD"),
-			cChattingLineInfoGuild.nickname,
+			guildLine.nickname,
 			" : "
 		});
-		this.mNormalMsg.text = cChattingLineInfoGuild.msg;
+		this.mNormalMsg.text = guildLine.msg;
 		// Same as the normal layout but with guild colours. Own lines stay cyan.
 		this.mNormalID.color = ((!this.mItem.is_my_chat) ? new Color(0.5019608f, 0.39215687f, 0.63529414f) : new Color(0f, 1f, 1f));
 		this.mNormalMsg.color = color;
@@ -133,13 +133,13 @@ public class cChattingLine_New : cUIScrollListBase
 	private void UpdateMessageNotice()
 	{
 		Color color = new Color(1f, 1f, 0f);
-		cChattingLineInfoNotice cChattingLineInfoNotice = this.mItem as cChattingLineInfoNotice;
+		cChattingLineInfoNotice noticeLine = this.mItem as cChattingLineInfoNotice;
 		this.mNoticeMsg.color = color;
 		this.mNoticeMsg.text = LocalDefine.GetConcatString(new object[]
 		{
 			DataString.Get("UI_TEXT_CHAT_NOTICE"),
 			" ",
-			cChattingLineInfoNotice.msg
+			noticeLine.msg
 		});
 	}
 
@@ -151,40 +151,40 @@ public class cChattingLine_New : cUIScrollListBase
 
 	private void UpdateMessageObtain()
 	{
-		cChattingLineInfoObtain cChattingLineInfoObtain = this.mItem as cChattingLineInfoObtain;
+		cChattingLineInfoObtain obtainLine = this.mItem as cChattingLineInfoObtain;
 		// Leaves the labels unchanged if the item is not an obtain line.
-		if (cChattingLineInfoObtain == null || cChattingLineInfoObtain.obtaininfo == null)
+		if (obtainLine == null || obtainLine.obtaininfo == null)
 		{
 			return;
 		}
 		this.mObtainID.text = LocalDefine.GetConcatString(new object[]
 		{
 			"<ff5050>",
-			cChattingLineInfoObtain.obtaininfo.nickname,
+			obtainLine.obtaininfo.nickname,
 			"<->"
 		});
 		this.mObtainMsg1.text = LocalDefine.GetConcatString(new object[]
 		{
 			"<ffe6be>",
-			cChattingLineInfoObtain.obtaininfo.desc1,
+			obtainLine.obtaininfo.desc1,
 			"<->",
 			"<ffffff>",
-			cChattingLineInfoObtain.obtaininfo.placename,
+			obtainLine.obtaininfo.placename,
 			"<->",
 			"<ffe6be>",
-			cChattingLineInfoObtain.obtaininfo.desc2,
+			obtainLine.obtaininfo.desc2,
 			"<->"
 		});
 		this.mObtainItem.text = LocalDefine.GetConcatString(new object[]
 		{
-			cChattingLine_New.GetEncodingColor(cChattingLineInfoObtain.obtaininfo),
-			cChattingLineInfoObtain.obtaininfo.typename,
+			cChattingLine_New.GetEncodingColor(obtainLine.obtaininfo),
+			obtainLine.obtaininfo.typename,
 			"<->"
 		});
 		this.mObtainMsg2.text = LocalDefine.GetConcatString(new object[]
 		{
 			"<ffe6be>",
-			cChattingLineInfoObtain.obtaininfo.desc3,
+			obtainLine.obtaininfo.desc3,
 			"<->"
 		});
 		// Chains the four labels left to right. Each label is placed only after the one before it
@@ -212,7 +212,7 @@ public class cChattingLine_New : cUIScrollListBase
 		}
 		// Types other than 2 and 3 keep the default of 4 and so show grade-4 colour.
 		int grade = 4;
-		if (info.type == 2)
+		if (info.type == Types.CHAT_OBTAIN_EQUIP)
 		{
 			DataFormEquip dataFormEquip = GameData.Instance.mEquip.Get(info.type_info_no);
 			if (dataFormEquip == null)
@@ -221,7 +221,7 @@ public class cChattingLine_New : cUIScrollListBase
 			}
 			grade = dataFormEquip.mGrade;
 		}
-		else if (info.type == 3)
+		else if (info.type == Types.CHAT_OBTAIN_HERO)
 		{
 			DataFormHero hero = GameData.Instance.mHeros.GetHero(info.type_info_no);
 			if (hero == null)
@@ -259,30 +259,30 @@ public class cChattingLine_New : cUIScrollListBase
 	/// </summary>
 	private void SetObtainData()
 	{
-		cChattingLineInfoObtain cChattingLineInfoObtain = this.mItem as cChattingLineInfoObtain;
-		int type = cChattingLineInfoObtain.obtaininfo.type;
+		cChattingLineInfoObtain obtainLine = this.mItem as cChattingLineInfoObtain;
+		int type = obtainLine.obtaininfo.type;
 		switch (type)
 		{
-		case 2:
-			this.mObtainEquipData = GameData.Instance.mEquip.Get(cChattingLineInfoObtain.obtaininfo.type_info_no);
+		case Types.CHAT_OBTAIN_EQUIP:
+			this.mObtainEquipData = GameData.Instance.mEquip.Get(obtainLine.obtaininfo.type_info_no);
 			break;
-		case 3:
-			this.mObtainHeroData = GameData.Instance.mHeros.GetHero(cChattingLineInfoObtain.obtaininfo.type_info_no);
+		case Types.CHAT_OBTAIN_HERO:
+			this.mObtainHeroData = GameData.Instance.mHeros.GetHero(obtainLine.obtaininfo.type_info_no);
 			break;
 		}
 	}
 
 	private void DoSelectItem()
 	{
-		cChattingLineInfoObtain cChattingLineInfoObtain = this.mItem as cChattingLineInfoObtain;
-		if (cChattingLineInfoObtain == null)
+		cChattingLineInfoObtain obtainLine = this.mItem as cChattingLineInfoObtain;
+		if (obtainLine == null)
 		{
 			return;
 		}
-		int type = cChattingLineInfoObtain.obtaininfo.type;
-		if (type != 2)
+		int type = obtainLine.obtaininfo.type;
+		if (type != Types.CHAT_OBTAIN_EQUIP)
 		{
-			if (type == 3)
+			if (type == Types.CHAT_OBTAIN_HERO)
 			{
 				this.ShowHeroInfoPopup();
 			}
@@ -383,29 +383,29 @@ public class cChattingLine_New : cUIScrollListBase
 			{
 				guildName = (string)resultJson["guild_name"];
 			}
-			cFriendInfo cFriendInfo = new cFriendInfo();
-			cFriendInfo.addFriend(friendUserNo, nickName, string.Empty, herono, 0, level, 0, leaderMercenaryNo, leader_mercenary_info_no, merc_exp, cFriendInfo.EFriendType.None, 0, 0);
-			cFriendInfo.SetGuildName(guildName);
+			cFriendInfo friendInfo = new cFriendInfo();
+			friendInfo.addFriend(friendUserNo, nickName, string.Empty, herono, 0, level, 0, leaderMercenaryNo, leader_mercenary_info_no, merc_exp, cFriendInfo.EFriendType.None, 0, 0);
+			friendInfo.SetGuildName(guildName);
 			LitJson.JsonData jsonData = LocalDefine.getSimpleHeroListWithJsonData(resultJson);
 			int i = 0;
 			int count = jsonData.Count;
 			while (i < count)
 			{
-				cHeroInfo cHeroInfo = LocalDefine.AddDetailHero(jsonData[i], true);
-				if (cHeroInfo != null)
+				cHeroInfo heroInfo = LocalDefine.AddDetailHero(jsonData[i], true);
+				if (heroInfo != null)
 				{
-					cFriendInfo.AddOldHero(cHeroInfo);
+					friendInfo.AddOldHero(heroInfo);
 					// The leader hero is the one whose hero_no matches leader_mercenary_no. If
 					// none matches, LeaderHero stays unset.
-					if (cHeroInfo.hero_no == leaderMercenaryNo)
+					if (heroInfo.hero_no == leaderMercenaryNo)
 					{
-						cFriendInfo.LeaderHero = cHeroInfo;
+						friendInfo.LeaderHero = heroInfo;
 					}
 				}
 				i++;
 			}
 			// Stored statically so that ShowLordInfo can read it when OnFinish fires.
-			cLobbyVisitFriend.mFriendInfo = cFriendInfo;
+			cLobbyVisitFriend.mFriendInfo = friendInfo;
 			next_step_callback.Invoke(1);
 			return;
 		}
