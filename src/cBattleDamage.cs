@@ -110,7 +110,6 @@ public class cBattleDamage
 					//バトルシーンならFever用のオブジェを画面に表示
 					if (GameInfo.isBattleScene)
 					{
-						// HEROSELECTSCENE#3398
 						if (SceneChanger.CurrentScene != "HeroPreview")
 						{
 							if (GlobalData.Instance.CoreType == ECoreType.Normal ||
