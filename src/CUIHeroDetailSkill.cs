@@ -293,13 +293,13 @@ public class cUIHeroDetailSkill : MonoBehaviour
 	{
 		if (this.mSkill_Item_Cnt <= 0)
 		{
-			Popup.Show(DataString.Get("UI_LABEL_SKILL_LEVEL_FAIL_TITLE", new object[0]), DataString.Get("UI_LABEL_SKILL_LEVEL_FAIL_PHRASE2", new object[0]));
+			Popup.Show(DataString.Get("UI_LABEL_SKILL_LEVEL_FAIL_TITLE"), DataString.Get("UI_LABEL_SKILL_LEVEL_FAIL_PHRASE2"));
 			return false;
 		}
 		int nextSkillExp = this.mHero.GetNextSkillExp(idx, this.mHero.mSkillLevel[idx]);
 		if (nextSkillExp == -1)
 		{
-			Popup.Show(DataString.Get("UI_LABEL_SKILL_LEVEL_FAIL_TITLE", new object[0]), DataString.Get("UI_LABEL_SKILL_LEVEL_FAIL_PHRASE1", new object[0]));
+			Popup.Show(DataString.Get("UI_LABEL_SKILL_LEVEL_FAIL_TITLE"), DataString.Get("UI_LABEL_SKILL_LEVEL_FAIL_PHRASE1"));
 			return false;
 		}
 		return true;
@@ -359,7 +359,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 		// Hero number -999 may only be raised inside the tutorial.
 		if (!cTutorialManager.Instance.IsTutorial() && this.mHero.hero_no == cTutorialManager.TUTORIAL_HERO_NO)
 		{
-			Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_UPGRADE_HERO", new object[0]));
+			Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_UPGRADE_HERO"));
 			for (int i = 0; i < this.mSkill_PotionCnt.Length; i++)
 			{
 				if (this.mSkill_PotionCnt[i] > 0)
@@ -442,7 +442,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 			if (cTutorialManager.Instance.IsTutorial())
 			{
 				this.doReleaseLevelExp();
-				cDelegateManager.Instance.RunDelegate("tutorial_focus_click", true, new object[0]);
+				cDelegateManager.Instance.RunDelegate("tutorial_focus_click", true);
 			}
 		}
 		this.UpdateStatus();
@@ -520,7 +520,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 			}
 			else
 			{
-				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate()
+				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate()
 				{
 					next_step_callback(0);
 				};
@@ -775,19 +775,19 @@ public class cUIHeroDetailSkill : MonoBehaviour
 				{
 					if (skillForm.IsMeleeSkill())
 					{
-						this.lbl_SkillDistance[j].text = DataString.Get("UI_LABEL_ZOOM_IN", new object[0]);
+						this.lbl_SkillDistance[j].text = DataString.Get("UI_LABEL_ZOOM_IN");
 					}
 					else if (skillForm.IsRangeSkill())
 					{
-						this.lbl_SkillDistance[j].text = DataString.Get("UI_LABEL_ZOOM_OUT", new object[0]);
+						this.lbl_SkillDistance[j].text = DataString.Get("UI_LABEL_ZOOM_OUT");
 					}
 					else if (skillForm.IsBuff())
 					{
-						this.lbl_SkillDistance[j].text = DataString.Get("UI_TEXT_BATTLE_HELP_BUFF", new object[0]);
+						this.lbl_SkillDistance[j].text = DataString.Get("UI_TEXT_BATTLE_HELP_BUFF");
 					}
 					else if (skillForm.IsDebuff())
 					{
-						this.lbl_SkillDistance[j].text = DataString.Get("UI_TEXT_BATTLE_HELP_DEBUFF", new object[0]);
+						this.lbl_SkillDistance[j].text = DataString.Get("UI_TEXT_BATTLE_HELP_DEBUFF");
 					}
 					else
 					{
@@ -826,7 +826,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 			this.mbTooltipEnable[1 + k] = true;
 			if (this.mNextToolTips[1 + k] != null)
 			{
-				string levelText = string.Format(DataString.Get("UI_LABEL_CURRENT_SKILL_LEVEL", new object[0]), this.mHero.mSkillLevel[k], GameData.Instance.mSkillUp.GetMaxLevel(activeSkillList[k].skillInfoNo));
+				string levelText = string.Format(DataString.Get("UI_LABEL_CURRENT_SKILL_LEVEL"), this.mHero.mSkillLevel[k], GameData.Instance.mSkillUp.GetMaxLevel(activeSkillList[k].skillInfoNo));
 				this.mNextToolTips[1 + k].SetData(LocalDefine.GetConcatString(new object[]
 				{
 					levelText,
@@ -864,7 +864,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 			this.mbTooltipEnable[3 + l] = true;
 			if (this.mNextToolTips[3 + l] != null)
 			{
-				string levelText = string.Format(DataString.Get("UI_LABEL_CURRENT_SKILL_LEVEL", new object[0]), this.mHero.mSkillLevel[l + 2], GameData.Instance.mSkillUp.GetMaxLevel(passiveSkillList[l].skillInfoNo));
+				string levelText = string.Format(DataString.Get("UI_LABEL_CURRENT_SKILL_LEVEL"), this.mHero.mSkillLevel[l + 2], GameData.Instance.mSkillUp.GetMaxLevel(passiveSkillList[l].skillInfoNo));
 				this.mNextToolTips[3 + l].SetData(LocalDefine.GetConcatString(new object[]
 				{
 					levelText,

@@ -763,7 +763,7 @@ public class GlobalData
 					cUIPopupRewardItem popup	= getRewardItemGameObj.GetComponent<cUIPopupRewardItem>();
 					
 					GlobalData.Instance.UserInfo.AddItem(item);
-					popup.setData(DataString.Get("UI_LABEL_GET_REWARD_TITLE", new object[0]), item);
+					popup.setData(DataString.Get("UI_LABEL_GET_REWARD_TITLE"), item);
 
 					LocalDefine.WaitFrameDropWithTweenAutoTouchLock( getRewardItemGameObj, popup, false, null);
 				}
@@ -830,7 +830,7 @@ public class GlobalData
 				GameObject popupPrefab		= LocalDefine.GetPopupPrefab("Popup_Reward_Get");
 				GameObject popupGameObj	= NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
 				cUIPopupRewardItem popup	= popupGameObj.GetComponent<cUIPopupRewardItem>();
-				popup.setCustomData(DataString.Get("UI_LABEL_GET_REWARD_TITLE",new object[0]),null, item_type, item_value);
+				popup.setCustomData(DataString.Get("UI_LABEL_GET_REWARD_TITLE"),null, item_type, item_value);
 				LocalDefine.WaitFrameDropWithTweenAutoTouchLock( popupGameObj, popup, false, null);
 			}
 			else if(reward_count > 1)
@@ -838,7 +838,7 @@ public class GlobalData
 				GameObject popupPrefab		= LocalDefine.GetPopupPrefab("Popup_Reward_Get_2");
 				GameObject popupGameObj	= NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
 				cUIRewardGetMulti popup	= popupGameObj.GetComponent<cUIRewardGetMulti>();
-				popup.SetData(DataString.Get("UI_LABEL_GET_REWARD_TITLE",new object[0]), add_gold, add_ap, add_honor, add_star, add_hero_card, add_sanctum_point, itemList.ToArray() );
+				popup.SetData(DataString.Get("UI_LABEL_GET_REWARD_TITLE"), add_gold, add_ap, add_honor, add_star, add_hero_card, add_sanctum_point, itemList.ToArray() );
 			}
 		}
 	}

@@ -724,7 +724,7 @@ public class cBattleField : FieldBase
 			}
 			else
 			{
-				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate
 				{
 					next_step_callback(0);
@@ -1008,7 +1008,7 @@ public class cBattleField : FieldBase
 			}
 			if (dataFormField.worldNo != 1 && !field.IsOpenField(field_info_no, true))
 			{
-				Popup.Show(DataString.Get("UI_TEXT_FIELD_IS_NOT_OPEN", new object[0]));
+				Popup.Show(DataString.Get("UI_TEXT_FIELD_IS_NOT_OPEN"));
 				return false;
 			}
 			if (cNavigationManager.Instance.IsNewContent(cNavNewContentManager.EContent.Mission, new int[]
@@ -1571,11 +1571,11 @@ public class cBattleField : FieldBase
 				{
 					DataFormField dataFormField = GameData.Instance.mField.Get(form.field_info_no);
 					string worldName = (dataFormField != null) ? dataFormField.worldName : string.Empty;
-					Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), "<00ff00>" + worldName + "<->" + DataString.Get("UI_ALERT_YOU_MUST_ALL_CLEAR_STAR3", new object[0]));
+					Popup.Show(DataString.Get("UI_TITLE_NOTICE"), "<00ff00>" + worldName + "<->" + DataString.Get("UI_ALERT_YOU_MUST_ALL_CLEAR_STAR3"));
 				}
 				else
 				{
-					Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_TEXT_NOT_OPEN_STAGE", new object[0]));
+					Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_NOT_OPEN_STAGE"));
 				}
 			}
 			else
@@ -1886,7 +1886,7 @@ public class cBattleField : FieldBase
 
 	private void OnHardModeLock()
 	{
-		Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_TEXT_BATTLE_FIELD_HARD_LOCK_DESC", new object[0]));
+		Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_BATTLE_FIELD_HARD_LOCK_DESC"));
 	}
 
 	public override void CreateFinished()

@@ -351,7 +351,7 @@ public class cGameOption : PopupBase
 
 	public void doUnRegister()
 	{
-		Popup popup = Popup.Show(DataString.Get("POPUP_ASK_UNREGISTER", new object[0]), Popup.Type.OKCANCEL);
+		Popup popup = Popup.Show(DataString.Get("POPUP_ASK_UNREGISTER"), Popup.Type.OKCANCEL);
 		popup.clickOk = delegate
 		{
 			this.QueryUnRegister();
@@ -383,7 +383,7 @@ public class cGameOption : PopupBase
 		{
 			if (!res.is_global_error)
 			{
-				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate
 				{
 					next_step_callback.Invoke(0);
@@ -396,7 +396,7 @@ public class cGameOption : PopupBase
 		}
 		else
 		{
-			Popup confirmPopup = Popup.Show(DataString.Get("POPUP_UNREGISTER_CONFIRM", new object[0]), Popup.Type.OK);
+			Popup confirmPopup = Popup.Show(DataString.Get("POPUP_UNREGISTER_CONFIRM"), Popup.Type.OK);
 			confirmPopup.clickOk = delegate
 			{
 				TapjoyIntegration.Quit();

@@ -27,7 +27,7 @@ public class cGameOptionCoupon : PopupBase
 		}
 		if (this.mInputCoupon.text.Length == 0 || this.mInputCoupon.text == this.mInputCoupon.defaultText)
 		{
-			Popup.Show(DataString.Get("UI_LABEL_OPTION_INFO_COUPON_PHRASE2", new object[0]), Popup.Type.OK);
+			Popup.Show(DataString.Get("UI_LABEL_OPTION_INFO_COUPON_PHRASE2"), Popup.Type.OK);
 			return;
 		}
 		this.QueryUseCouponWithMessage(this.mInputCoupon.text);
@@ -57,7 +57,7 @@ public class cGameOptionCoupon : PopupBase
 		{
 			if (!res.is_global_error)
 			{
-				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate
 				{
 					next_step_callback.Invoke(0);
@@ -94,8 +94,8 @@ public class cGameOptionCoupon : PopupBase
 			this.doClose();
 			Result result = new Result(string.Empty, writer.ToString(), 0L);
 			JsonData rewardJson = result.output;
-			string rewardDesc = DataString.Get("UI_LABEL_COUPON_SIMPLE_REWARD_DESC", new object[0]);
-			GlobalData.Instance.rewardSimple(DataString.Get("UI_LABEL_COUPON_REWARD_TITLE", new object[0]), rewardDesc, rewardJson, null);
+			string rewardDesc = DataString.Get("UI_LABEL_COUPON_SIMPLE_REWARD_DESC");
+			GlobalData.Instance.rewardSimple(DataString.Get("UI_LABEL_COUPON_REWARD_TITLE"), rewardDesc, rewardJson, null);
 			next_step_callback.Invoke(1);
 		}
 	}

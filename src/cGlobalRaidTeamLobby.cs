@@ -167,7 +167,7 @@ public class cGlobalRaidTeamLobby : cUIHeroManagementBaseByScene
 			}
 			else
 			{	  
-				Popup.ShowUpFader(DataString.Get ("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => { 
+				Popup.ShowUpFader(DataString.Get ("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => { 
 					next_step_callback(0);
 				};
 			}

@@ -194,7 +194,7 @@ public class cHeroChoice : cUIScrollListBase, IObserver
 					// team suffix when neither index is the star index.
 					if (i == cPlacementGroupManager.GetServerToClientGroupIndex(1))
 					{
-						groupText += DataString.Get("UI_LABEL_STAR_SHAPE", new object[0]);
+						groupText += DataString.Get("UI_LABEL_STAR_SHAPE");
 					}
 					else
 					{
@@ -203,7 +203,7 @@ public class cHeroChoice : cUIScrollListBase, IObserver
 					hasTeam = true;
 				}
 			}
-			groupText += DataString.Get("UI_LABEL_TEAM", new object[0]);
+			groupText += DataString.Get("UI_LABEL_TEAM");
 			this.mLblGroup.text = groupText;
 		}
 	}
@@ -225,7 +225,7 @@ public class cHeroChoice : cUIScrollListBase, IObserver
 		// mark.
 		if (!this.IsPossibleSelectHero())
 		{
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_LABEL_HERO_IS_BUSY", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_HERO_IS_BUSY"));
 			return;
 		}
 		switch (this.mChoiceType)

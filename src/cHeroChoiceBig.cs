@@ -114,7 +114,7 @@ public class cHeroChoiceBig : cUIScrollListBase
 					hasTeam = true;
 				}
 			}
-			groupText += DataString.Get("UI_LABEL_TEAM", new object[0]);
+			groupText += DataString.Get("UI_LABEL_TEAM");
 			this.mLblGroup.text = groupText;
 		}
 	}
@@ -135,7 +135,7 @@ public class cHeroChoiceBig : cUIScrollListBase
 		// Outside a tutorial, hero_no -999 cannot be selected and shows an alert instead.
 		if (!cTutorialManager.Instance.IsTutorial() && this.mHeroInfo.hero_no == -999)
 		{
-			Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_SELECT_HERO", new object[0]));
+			Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_SELECT_HERO"));
 		}
 		else
 		{

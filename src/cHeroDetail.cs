@@ -218,11 +218,11 @@ public class cHeroDetail : PopupRootType
 			this.makeActor(cHeroDetail.mHero);
 			if (cHeroDetail.mHero.LevelInfo.IsPossibleLimitBreak)
 			{
-				this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_LIMITBREAK", new object[0]);
+				this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_LIMITBREAK");
 			}
 			else
 			{
-				this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_DETAIL_UPGRADE", new object[0]);
+				this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_DETAIL_UPGRADE");
 			}
 			if (this.mEffect == null)
 			{
@@ -248,11 +248,11 @@ public class cHeroDetail : PopupRootType
 	{
 		if (cHeroDetail.mHero.LevelInfo.IsPossibleLimitBreak)
 		{
-			this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_LIMITBREAK", new object[0]);
+			this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_LIMITBREAK");
 		}
 		else
 		{
-			this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_DETAIL_UPGRADE", new object[0]);
+			this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_DETAIL_UPGRADE");
 		}
 		this.mHeroPos.SetActive(true);
 		this.mHeroDetailNameObject.SetActive(true);
@@ -273,11 +273,11 @@ public class cHeroDetail : PopupRootType
 	{
 		if (cHeroDetail.mHero.LevelInfo.IsPossibleLimitBreak)
 		{
-			this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_LIMITBREAK", new object[0]);
+			this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_LIMITBREAK");
 		}
 		else
 		{
-			this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_DETAIL_UPGRADE", new object[0]);
+			this.mLblHeroUpgradeOrLimitBreak.text = DataString.Get("UI_LABEL_HERO_DETAIL_UPGRADE");
 		}
 		this.mHeroPos.SetActive(true);
 		this.mHeroDetailNameObject.SetActive(true);
@@ -373,18 +373,18 @@ public class cHeroDetail : PopupRootType
 	{
 		if (cHeroDetail.mHero.hero_data.grade >= 6)
 		{
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_LABEL_MERGE_NOTHING2", new object[0]), Popup.Type.OK);
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_MERGE_NOTHING2"), Popup.Type.OK);
 			return;
 		}
 		if (cHeroDetail.mHero.UpgradeLevelInfo.mCurrStrengthenLevel < 5 || cHeroDetail.mHero.LevelInfo.Level < cHeroDetail.mHero.LevelInfo.MaxBasicLevel)
 		{
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_LABEL_MERGE_NOTHING", new object[0]), Popup.Type.OK);
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_MERGE_NOTHING"), Popup.Type.OK);
 			return;
 		}
 		List<cHeroInfo> allGroupHeroInfoList = cPlacementGroupManager.Instance.getAllGroupHeroInfoList();
 		if (allGroupHeroInfoList.Contains(cHeroDetail.mHero))
 		{
-			Popup.Show(DataString.Get("UI_LABEL_EVOLUTION_INFO", new object[0]), DataString.Get("UI_LABEL_EVOLUTION_HEROBASE_GROUP_CONTAIN", new object[0]), Popup.Type.OK).clickOk = delegate
+			Popup.Show(DataString.Get("UI_LABEL_EVOLUTION_INFO"), DataString.Get("UI_LABEL_EVOLUTION_HEROBASE_GROUP_CONTAIN"), Popup.Type.OK).clickOk = delegate
 			{
 			};
 			return;
@@ -392,14 +392,14 @@ public class cHeroDetail : PopupRootType
 		List<cHeroInfo> infinityTowerGroupHeroInfoList = cPlacementGroupManager.Instance.getInfinityTowerGroupHeroInfoList();
 		if (infinityTowerGroupHeroInfoList.Contains(cHeroDetail.mHero))
 		{
-			Popup.Show(DataString.Get("UI_LABEL_EVOLUTION_INFO", new object[0]), DataString.Get("UI_LABEL_EVOLUTION_HEROBASE_GROUP_CONTAIN", new object[0]), Popup.Type.OK).clickOk = delegate
+			Popup.Show(DataString.Get("UI_LABEL_EVOLUTION_INFO"), DataString.Get("UI_LABEL_EVOLUTION_HEROBASE_GROUP_CONTAIN"), Popup.Type.OK).clickOk = delegate
 			{
 			};
 			return;
 		}
 		if (cNewLandManager.Instance.IsContainPostingHero(cHeroDetail.mHero.hero_no) || cHeroDetail.mHero.IsNoneActive())
 		{
-			Popup.Show(DataString.Get("UI_LABEL_EVOLUTION_INFO", new object[0]), DataString.Get("UI_LABEL_EVOLUTION_HEROBASE_GROUP_CONTAIN", new object[0]), Popup.Type.OK).clickOk = delegate
+			Popup.Show(DataString.Get("UI_LABEL_EVOLUTION_INFO"), DataString.Get("UI_LABEL_EVOLUTION_HEROBASE_GROUP_CONTAIN"), Popup.Type.OK).clickOk = delegate
 			{
 			};
 			return;
@@ -432,18 +432,18 @@ public class cHeroDetail : PopupRootType
 		DataFormHeroEvo dataFormHeroEvo = GameData.Instance.mHeroEvo.Get(cHeroDetail.mHero.hero_info_no);
 		if (dataFormHeroEvo == null)
 		{
-			Popup.Show(DataString.Get("UI_LABEL_HERO_DETAIL_EVOLUTION", new object[0]), DataString.Get("UI_LABEL_EVOLUTION_NOTHING", new object[0]), Popup.Type.OK);
+			Popup.Show(DataString.Get("UI_LABEL_HERO_DETAIL_EVOLUTION"), DataString.Get("UI_LABEL_EVOLUTION_NOTHING"), Popup.Type.OK);
 			return;
 		}
 		DataFormHero dataFormHero = cDataUtil.GetDataFormHero(dataFormHeroEvo.evoHeroInfoNo);
 		if (dataFormHero == null)
 		{
-			Popup.Show(DataString.Get("UI_LABEL_HERO_DETAIL_EVOLUTION", new object[0]), DataString.Get("UI_LABEL_EVOLUTION_NOTHING", new object[0]), Popup.Type.OK);
+			Popup.Show(DataString.Get("UI_LABEL_HERO_DETAIL_EVOLUTION"), DataString.Get("UI_LABEL_EVOLUTION_NOTHING"), Popup.Type.OK);
 			return;
 		}
 		if (dataFormHero.status == "U")
 		{
-			Popup.Show(DataString.Get("UI_LABEL_HERO_DETAIL_EVOLUTION", new object[0]), DataString.Get("UI_LABEL_EVOLUTION_HERO_UPDATE", new object[0]));
+			Popup.Show(DataString.Get("UI_LABEL_HERO_DETAIL_EVOLUTION"), DataString.Get("UI_LABEL_EVOLUTION_HERO_UPDATE"));
 			return;
 		}
 		this.mHeroPos.SetActive(false);
@@ -730,7 +730,7 @@ public class cHeroDetail : PopupRootType
 	{
 		if (cLockMenuManager.Instance.IsLock(this.mProductEquipBtn))
 		{
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_UNLOCK_TOOLTIP_MAKE_EQUIP", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_UNLOCK_TOOLTIP_MAKE_EQUIP"));
 			return;
 		}
 		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_ChoiceMakeRecipe");
@@ -754,7 +754,7 @@ public class cHeroDetail : PopupRootType
 		{
 			if (!cTutorialManager.Instance.IsTutorial() && cHeroDetail.mHero.hero_no == -999)
 			{
-				Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_EQUIP_HERO", new object[0]));
+				Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_EQUIP_HERO"));
 				return;
 			}
 			this.showHeroDetailEquip();
@@ -776,7 +776,7 @@ public class cHeroDetail : PopupRootType
 		{
 			if (!cTutorialManager.Instance.IsTutorial() && cHeroDetail.mHero.hero_no == -999)
 			{
-				Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_EQUIP_HERO", new object[0]));
+				Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_EQUIP_HERO"));
 				return;
 			}
 			this.showHeroDetailEquip();
@@ -798,7 +798,7 @@ public class cHeroDetail : PopupRootType
 		{
 			if (!cTutorialManager.Instance.IsTutorial() && cHeroDetail.mHero.hero_no == -999)
 			{
-				Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_EQUIP_HERO", new object[0]));
+				Popup.Show(DataString.Get("UI_ALERT_IMPOSSIBLE_EQUIP_HERO"));
 				return;
 			}
 			this.showHeroDetailEquip();
@@ -867,7 +867,7 @@ public class cHeroDetail : PopupRootType
 	{
 		if (cAutoSellAndRegisterManager.Instance.IsLockEquip(equip.mEquipNo))
 		{
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_ALERT_IMPOSSIBLE_SELL_EQUIP_LOCK", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_ALERT_IMPOSSIBLE_SELL_EQUIP_LOCK"));
 			return;
 		}
 		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_AskSellEquipItem");
@@ -877,7 +877,7 @@ public class cHeroDetail : PopupRootType
 		ui.clickOk = delegate
 		{
 			ui.ClosePopup();
-			Popup.Show(DataString.Get("UI_LABEL_EQUIP_ITEM_SELL", new object[0]), DataString.Get("UI_LABEL_EQUIP_ITEM_SELL_DESC", new object[]
+			Popup.Show(DataString.Get("UI_LABEL_EQUIP_ITEM_SELL"), DataString.Get("UI_LABEL_EQUIP_ITEM_SELL_DESC", new object[]
 			{
 				"<>NAME<>",
 				equip.getUIName(),

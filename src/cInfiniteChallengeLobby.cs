@@ -119,13 +119,13 @@ public class cInfiniteChallengeLobby : cUIHeroManagementBaseByScene
 		int current_stage_id = infiniteChallengeInfo.current_stage_id;
 		if (!infiniteChallengeInfo.IsPossiblePlayTime)
 		{
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_TEXT_INFINITE_CHALLENGE_IMPOSSIBLE_PLAY_TIME", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_INFINITE_CHALLENGE_IMPOSSIBLE_PLAY_TIME"));
 			return;
 		}
 		// An expired challenge sends the player back to the main Lobby once OK is clicked.
 		if (infiniteChallengeInfo.IsExpireDate)
 		{
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("POPUP_ALERT_CLOSE_INFINITE_CHALLGE", new object[0])).clickOk = delegate
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("POPUP_ALERT_CLOSE_INFINITE_CHALLGE")).clickOk = delegate
 			{
 				SceneChanger.LoadLevel("Lobby");
 			};
@@ -133,7 +133,7 @@ public class cInfiniteChallengeLobby : cUIHeroManagementBaseByScene
 		}
 		if (!LocalDefine.IsContainHeroThisTeam(7))
 		{
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_LABEL_NOT_CONTAIN_HERO_THIS_TEAM", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_NOT_CONTAIN_HERO_THIS_TEAM"));
 			return;
 		}
 		if (this.IsInfiniteChallengeRestriction())
@@ -176,7 +176,7 @@ public class cInfiniteChallengeLobby : cUIHeroManagementBaseByScene
 				next_step_callback(0);
 				return;
 			}
-			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
+			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
 			{
 				next_step_callback(0);
 			};
@@ -201,7 +201,7 @@ public class cInfiniteChallengeLobby : cUIHeroManagementBaseByScene
 				next_step_callback(0);
 				return;
 			}
-			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
+			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
 			{
 				next_step_callback(0);
 				// On status 402 the hero list is fetched again after the error popup, so local
@@ -280,7 +280,7 @@ public class cInfiniteChallengeLobby : cUIHeroManagementBaseByScene
 				next_step_callback(0);
 				return;
 			}
-			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
+			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
 			{
 				next_step_callback(0);
 			};

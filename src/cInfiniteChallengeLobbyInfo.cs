@@ -172,7 +172,7 @@ public class cInfiniteChallengeLobbyInfo : UnityEngine.MonoBehaviour
 		// Resets are blocked locally once today_reset_cnt reaches 0.
 		if (GlobalData.Instance.UserInfo.InfiniteChallengeInfo.today_reset_cnt <= 0)
 		{
-			Popup.Show(DataString.Get("UI_TEXT_INFINITE_CHALLENGE_RESET_IMPOSSIBLE", new object[0]));
+			Popup.Show(DataString.Get("UI_TEXT_INFINITE_CHALLENGE_RESET_IMPOSSIBLE"));
 			return;
 		}
 		ScreenLock.Instance.LockNetwork();
@@ -201,7 +201,7 @@ public class cInfiniteChallengeLobbyInfo : UnityEngine.MonoBehaviour
 				next_step_callback(0);
 				return;
 			}
-			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
+			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
 			{
 				next_step_callback(0);
 			};
@@ -231,7 +231,7 @@ public class cInfiniteChallengeLobbyInfo : UnityEngine.MonoBehaviour
 				next_step_callback(0);
 				return;
 			}
-			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
+			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
 			{
 				next_step_callback(0);
 			};

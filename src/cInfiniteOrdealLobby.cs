@@ -87,7 +87,7 @@ public class cInfiniteOrdealLobby : cUIHeroManagementBaseByScene
 	{
 		if (!LocalDefine.IsContainHeroThisTeam(6))
 		{
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_LABEL_NOT_CONTAIN_HERO_THIS_TEAM", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LABEL_NOT_CONTAIN_HERO_THIS_TEAM"));
 			return;
 		}
 		DataFormInfiniteOrdeal dataFormInfiniteOrdeal = GameData.Instance.mInfiniteOrdeal.Get(GlobalData.Instance.UserInfo.InfiniteOrdealInfo.current_stage_id);
@@ -95,7 +95,7 @@ public class cInfiniteOrdealLobby : cUIHeroManagementBaseByScene
 		// opens.
 		if (!LocalDefine.IsInfiniteOrdealRestrictWithTeam(dataFormInfiniteOrdeal.restriction, dataFormInfiniteOrdeal.restriction_count))
 		{
-			Popup.Show(string.Format(DataString.Get("UI_TEXT_INFINITE_ORDEAL_RESTRICTION_COUNT", new object[0]), LocalDefine.GetRestrictionTypeText(dataFormInfiniteOrdeal.restriction, dataFormInfiniteOrdeal.restriction_count)));
+			Popup.Show(string.Format(DataString.Get("UI_TEXT_INFINITE_ORDEAL_RESTRICTION_COUNT"), LocalDefine.GetRestrictionTypeText(dataFormInfiniteOrdeal.restriction, dataFormInfiniteOrdeal.restriction_count)));
 			return;
 		}
 		UnityEngine.GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_CommandFriendChoice");
@@ -147,7 +147,7 @@ public class cInfiniteOrdealLobby : cUIHeroManagementBaseByScene
 				next_step_callback(0);
 				return;
 			}
-			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
+			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = delegate
 			{
 				next_step_callback(0);
 			};

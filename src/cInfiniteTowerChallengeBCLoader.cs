@@ -329,7 +329,7 @@ public class cInfiniteTowerChallengeBCLoader : cBattleControllerLoader
 			else
 			{
 				// On a non-global error, OK leaves the battle scene after the queue is released.
-				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate()
 				{
 					next_step_callback(0);

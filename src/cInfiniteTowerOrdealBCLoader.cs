@@ -267,7 +267,7 @@ public class cInfiniteTowerOrdealBCLoader : cBattleControllerLoader
 			}
 			else
 			{
-				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate()
 				{
 					next_step_callback(0);

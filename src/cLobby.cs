@@ -501,7 +501,7 @@ public class cLobby : SceneManager
 				updateNotifyInfo();
 				next_step_callback(1);
 			} else {
-				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
+				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
 				};
 				next_step_callback(0);
 			}
@@ -538,7 +538,7 @@ public class cLobby : SceneManager
 				}
 				next_step_callback(1);
 			} else {
-				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
+				Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
 				};
 				next_step_callback(0);
 			}
@@ -704,13 +704,13 @@ public class cLobby : SceneManager
 		string desc = string.Empty;
 		if (isRaidNew) {
 			if (GlobalData.Instance.HellGateOpen.is_boss_open) {
-				desc = DataString.Get("UI_TEXT_RAID_BOSS_ON_NETHER", new object[0]);
+				desc = DataString.Get("UI_TEXT_RAID_BOSS_ON_NETHER");
 			} else if (GlobalData.Instance.BossRaidSimple.is_exist_guild_boss && GlobalData.Instance.BossRaidSimple.is_exist_event_boss) {
-				desc = DataString.Get("UI_TEXT_RAID_BOSS_ON_EVENT_AND_GUILD", new object[0]);
+				desc = DataString.Get("UI_TEXT_RAID_BOSS_ON_EVENT_AND_GUILD");
 			} else if (GlobalData.Instance.BossRaidSimple.is_exist_guild_boss) {
-				desc = DataString.Get("UI_TEXT_RAID_BOSS_ON_GUILD", new object[0]);
+				desc = DataString.Get("UI_TEXT_RAID_BOSS_ON_GUILD");
 			} else if (GlobalData.Instance.BossRaidSimple.is_exist_event_boss) {
-				desc = DataString.Get("UI_TEXT_RAID_BOSS_ON_EVENT", new object[0]);
+				desc = DataString.Get("UI_TEXT_RAID_BOSS_ON_EVENT");
 			}
 		}
 		BossOnDesc.text = desc;
@@ -746,7 +746,7 @@ public class cLobby : SceneManager
 			MonthlyNormal.SetActive(myInfo.remain_day >= shopData.renewal_bonus_day);
 			MonthlyPossibleReBuy.SetActive(myInfo.remain_day < shopData.renewal_bonus_day);
 			for (int i = 0; i < MonthlyRewardRemainDay.Length; i++) {
-				MonthlyRewardRemainDay[i].text = LocalDefine.GetConcatString(new object[] { DataString.Get("UI_TEXT_REMAIN_TIME_DAY", new object[] { "<>TIME<>", myInfo.remain_day }), " ", DataString.Get("UI_TEXT_REMAIN_WORD", new object[0]) });
+				MonthlyRewardRemainDay[i].text = LocalDefine.GetConcatString(new object[] { DataString.Get("UI_TEXT_REMAIN_TIME_DAY", new object[] { "<>TIME<>", myInfo.remain_day }), " ", DataString.Get("UI_TEXT_REMAIN_WORD") });
 			}
 		} else {
 			MonthlyRewardParent.SetActive(false);
@@ -796,7 +796,7 @@ public class cLobby : SceneManager
 	private void OnFriendBossButton() {
 		// Uses badge index 17 as the lock menu number.
 		if (cLockMenuManager.Instance.IsLock(_dNOTIFY_OBJ_PVP)) {
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_LOBBY_TOOLTIP_BATTLE", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LOBBY_TOOLTIP_BATTLE"));
 			return;
 		}
 		// Notify type 11, taken from the gift badge constant, is sent as read; the raid list loads
@@ -821,7 +821,7 @@ public class cLobby : SceneManager
 		}
 		// Menu 69 locked means the guild battle is in progress and shows the weekday notice.
 		if (cLockMenuManager.Instance.IsLock(69)) {
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_TEXT_GUILD_BATTLE_PLAYING_WEEKDAY", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_GUILD_BATTLE_PLAYING_WEEKDAY"));
 			return;
 		}
 		if (GlobalData.Instance.UserInfo.mGuildNo == 0) {
@@ -838,7 +838,7 @@ public class cLobby : SceneManager
 
 	private void OnSiegeButton() {
 		if (GlobalData.Instance.UserInfo.mGuildNo == 0) {
-			Popup.Show(DataString.Get("UI_TEXT_GUILD_STRUGGLE", new object[0]), DataString.Get("UI_LABEL_GUILD_STRUGGLE_NOT_JOIN_GUILD", new object[0]), Popup.Type.OK);
+			Popup.Show(DataString.Get("UI_TEXT_GUILD_STRUGGLE"), DataString.Get("UI_LABEL_GUILD_STRUGGLE_NOT_JOIN_GUILD"), Popup.Type.OK);
 			return;
 		}
 		// The second mGuildNo check below can never hit, since zero has already returned.
@@ -1340,7 +1340,7 @@ public class cLobby : SceneManager
 
 	private void DoDailyDungeon() {
 		if (cLockMenuManager.Instance.IsLock(2)) {
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_LOBBY_TOOLTIP_DAILY_DUNGEON", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_LOBBY_TOOLTIP_DAILY_DUNGEON"));
 			return;
 		}
 		// After a day change, special field data is reloaded before navigating, and navigation
@@ -1349,13 +1349,13 @@ public class cLobby : SceneManager
 			Protocol.OnFinish = (bool is_success) => {
 				ScreenLock.Instance.UnLock();
 				if (is_success) {
-					cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.BattleField_Daily, new object[0]);
+					cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.BattleField_Daily);
 					TapjoyIntegration.TryShowPlacement(TapjoyPlacementID.DailyDungeonClick);
 				}
 			};
 			Protocol.SpecialFieldData(new tNetworkReceiver(this, ResultSpecialFieldData, cNetworkManager.ERetryType.ForceRetry));
 		} else {
-			cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.BattleField_Daily, new object[0]);
+			cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.BattleField_Daily);
 			TapjoyIntegration.TryShowPlacement(TapjoyPlacementID.DailyDungeonClick);
 		}
 	}
@@ -1391,7 +1391,7 @@ public class cLobby : SceneManager
 				next_step_callback(0);
 				return;
 			}
-			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
+			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
 				next_step_callback(0);
 			};
 			return;
@@ -1489,7 +1489,7 @@ public class cLobby : SceneManager
 				next_step_callback(0);
 				return;
 			}
-			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
+			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
 				next_step_callback(0);
 			};
 			return;
@@ -1515,7 +1515,7 @@ public class cLobby : SceneManager
 				next_step_callback(1);
 				return;
 			}
-			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
+			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
 				next_step_callback(0);
 			};
 			return;
@@ -1538,7 +1538,7 @@ public class cLobby : SceneManager
 
 	protected void OnMonthlyReward() {
 		if (!GlobalData.Instance.UserInfo.IsHaveMyMonthlyShopInfo) {
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_TEXT_MONTHLY_REWARD_END_DESC", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_MONTHLY_REWARD_END_DESC"));
 			return;
 		}
 		mbSkipOnResume = false;
@@ -1633,7 +1633,7 @@ public class cLobby : SceneManager
 				next_step_callback(0);
 				return;
 			}
-			Popup.Show(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
+			Popup.Show(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
 				next_step_callback(0);
 			};
 			return;
@@ -1785,7 +1785,7 @@ public class cLobby : SceneManager
 
 	protected void doHeroPiece() {
 		if (GlobalData.Instance.mHeroPieceExchangeInfo.GetExchangeInfoItemCount() <= 0) {
-			Popup.Show(DataString.Get("UI_LABEL_HAVE_NOT_HERO_PIECE", new object[0]));
+			Popup.Show(DataString.Get("UI_LABEL_HAVE_NOT_HERO_PIECE"));
 			return;
 		}
 		GameObject prefab = LocalDefine.GetPopupPrefab("Popup_HeroPiece");
@@ -1982,7 +1982,7 @@ public class cLobby : SceneManager
 			return;
 		}
 		if (!GlobalData.Instance.UserInfo.mField.isStageClear(10111)) {
-			Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_TEXT_TUTORIAL_NOT_COMPLETE_SKILL_UP", new object[0]));
+			Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_TUTORIAL_NOT_COMPLETE_SKILL_UP"));
 			return;
 		}
 		if (ZoomState == LobbyZoomState.ZOOM_OUT) {
@@ -2175,7 +2175,7 @@ public class cLobby : SceneManager
 				next_step_callback(0);
 				return;
 			}
-			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
+			Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK).clickOk = () => {
 				next_step_callback(0);
 			};
 			return;

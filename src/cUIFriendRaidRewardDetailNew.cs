@@ -43,9 +43,9 @@ public class cUIFriendRaidRewardDetailNew : PopupBase
 	/// </summary>
 	private void BuildUI()
 	{
-		BossLevel[0].text = DataString.Get ("UI_TEXT_BOSS_LEVEL", new object[0]) + " " + mBossBattleInfo.ranking_reward_boss_level[0] + "~" + (mBossBattleInfo.ranking_reward_boss_level[1] - 1);
-		BossLevel[1].text = DataString.Get ("UI_TEXT_BOSS_LEVEL", new object[0]) + " " + mBossBattleInfo.ranking_reward_boss_level[1] + "~" + (mBossBattleInfo.ranking_reward_boss_level[2] - 1);
-		BossLevel[2].text = DataString.Get ("UI_TEXT_BOSS_LEVEL", new object[0]) + " " + mBossBattleInfo.ranking_reward_boss_level[2] + DataString.Get ("UI_TEXT_UP", new object[0]);
+		BossLevel[0].text = DataString.Get ("UI_TEXT_BOSS_LEVEL") + " " + mBossBattleInfo.ranking_reward_boss_level[0] + "~" + (mBossBattleInfo.ranking_reward_boss_level[1] - 1);
+		BossLevel[1].text = DataString.Get ("UI_TEXT_BOSS_LEVEL") + " " + mBossBattleInfo.ranking_reward_boss_level[1] + "~" + (mBossBattleInfo.ranking_reward_boss_level[2] - 1);
+		BossLevel[2].text = DataString.Get ("UI_TEXT_BOSS_LEVEL") + " " + mBossBattleInfo.ranking_reward_boss_level[2] + DataString.Get ("UI_TEXT_UP");
 	}
 
 	private void MakeScrollView ()

@@ -122,21 +122,21 @@ public class cUIFriendRaidRewardItem : cUIScrollListBase
 			return start + "~" + end;
 		}
 
-		return DataString.Get ("UI_TEXT_ALL_CHALLENGER", new object[0]);
+		return DataString.Get ("UI_TEXT_ALL_CHALLENGER");
 	}
 	
 	private string GetRankTextWithWi(int start, int end) 
 	{
 		if(start == end) {
-			return start + DataString.Get ("UI_LABEL_RANK2", new object[0]);
+			return start + DataString.Get ("UI_LABEL_RANK2");
 		}
 		
 		if(end >= 0)
 		{
-			return start + "~" + end + DataString.Get ("UI_LABEL_RANK2", new object[0]);
+			return start + "~" + end + DataString.Get ("UI_LABEL_RANK2");
 		}
 
-		return DataString.Get ("UI_TEXT_ALL_CHALLENGER", new object[0]);
+		return DataString.Get ("UI_TEXT_ALL_CHALLENGER");
 	}
 
 	private void OnInfoButton()

@@ -48,7 +48,7 @@ public class cUIFriendRaidRewardItemForFoundScene : cUIScrollListBase
 			return DataString.Get ("UI_TEXT_RANK", new object[] { "<>RANK<>", start + "~" + end});
 		}
 		
-		return DataString.Get ("UI_TEXT_ALL_CHALLENGER", new object[0]);
+		return DataString.Get ("UI_TEXT_ALL_CHALLENGER");
 	}
 	
 	private void OnInfoButton()

@@ -88,7 +88,7 @@ public class cUIGuildBattleRewardBox : MonoBehaviour
                 this.ToolTipName.text = this.mReward.mForm.name;
                 break;
             case cUIGuildBattleRewardBox.DataSetType.Gold:
-                this.ToolTipName.text = DataString.Get("UI_LABEL_SHOP_GOLD", new object[0]);
+                this.ToolTipName.text = DataString.Get("UI_LABEL_SHOP_GOLD");
                 break;
         }
     }

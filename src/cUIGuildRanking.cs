@@ -291,11 +291,11 @@ public class cUIGuildRanking : PopupBase
 		{
 			if (this.mState == cUIGuildRanking.eSTATE.Guild)
 			{
-				this.mGuildLabel.text = DataString.Get("UI_LABEL_FILTER_GUILD", new object[0]);
+				this.mGuildLabel.text = DataString.Get("UI_LABEL_FILTER_GUILD");
 			}
 			else
 			{
-				this.mGuildLabel.text = DataString.Get("UI_TEXT_GUILD_LOBBY_GUILD_MEMBER", new object[0]);
+				this.mGuildLabel.text = DataString.Get("UI_TEXT_GUILD_LOBBY_GUILD_MEMBER");
 			}
 		}
 		else
@@ -305,15 +305,15 @@ public class cUIGuildRanking : PopupBase
 			int pastRankPoint = 0;
 			if (this.mState == cUIGuildRanking.eSTATE.Guild)
 			{
-				this.mGuildLabel.text = DataString.Get("UI_LABEL_FILTER_GUILD", new object[0]);
-				this.mLastWeekMyLabel.text = DataString.Get("UI_TEXT_RAID_RANKING_MYGUILD_INFO", new object[0]);
+				this.mGuildLabel.text = DataString.Get("UI_LABEL_FILTER_GUILD");
+				this.mLastWeekMyLabel.text = DataString.Get("UI_TEXT_RAID_RANKING_MYGUILD_INFO");
 				pastRank = GlobalData.Instance.GuildDataInfo.GuildRankingManager.m_PastMyGuildRank;
 				pastRankPoint = GlobalData.Instance.GuildDataInfo.GuildRankingManager.m_PastMyGuildRankPoint;
 			}
 			else
 			{
-				this.mGuildLabel.text = DataString.Get("UI_TEXT_GUILD_LOBBY_GUILD_MEMBER", new object[0]);
-				this.mLastWeekMyLabel.text = DataString.Get("UI_TEXT_RAID_RANKING_MY_INFO", new object[0]);
+				this.mGuildLabel.text = DataString.Get("UI_TEXT_GUILD_LOBBY_GUILD_MEMBER");
+				this.mLastWeekMyLabel.text = DataString.Get("UI_TEXT_RAID_RANKING_MY_INFO");
 				// If the player has no past member entry, the rank and points shown stay at 0.
 				cGuildRankingData myPastRankInGuildData = GlobalData.Instance.GuildDataInfo.GuildRankingManager.GetMyPastRankInGuildData();
 				if (myPastRankInGuildData != null)
@@ -333,10 +333,10 @@ public class cUIGuildRanking : PopupBase
 	{
 		if (this.mState == cUIGuildRanking.eSTATE.Guild)
 		{
-			this.RankingReward.RootTitle.text = DataString.Get("UI_LABEL_FILTER_GUILD", new object[0]);
-			this.RankingReward.MyTitle.text = DataString.Get("UI_TEXT_MYGUILD_RANKING", new object[0]);
-			this.RankingReward.RivalTitle.text = DataString.Get("UI_TEXT_RIVALGUILD_RANKING", new object[0]);
-			this.RankingReward.RewardTitle.text = DataString.Get("UI_TEXT_GUILD_REWARD", new object[0]);
+			this.RankingReward.RootTitle.text = DataString.Get("UI_LABEL_FILTER_GUILD");
+			this.RankingReward.MyTitle.text = DataString.Get("UI_TEXT_MYGUILD_RANKING");
+			this.RankingReward.RivalTitle.text = DataString.Get("UI_TEXT_RIVALGUILD_RANKING");
+			this.RankingReward.RewardTitle.text = DataString.Get("UI_TEXT_GUILD_REWARD");
 			// With no current guild rank, every field is blanked and the tier icon is hidden
 			// rather than left at stale values.
 			if (GlobalData.Instance.GuildDataInfo.GuildRankingManager.m_CurrentMyGuildRank == null)
@@ -411,10 +411,10 @@ public class cUIGuildRanking : PopupBase
 		}
 		else
 		{
-			this.RankingReward.RootTitle.text = DataString.Get("UI_TEXT_GUILD_LOBBY_GUILD_MEMBER", new object[0]);
-			this.RankingReward.MyTitle.text = DataString.Get("UI_TEXT_MY_RANKING", new object[0]);
-			this.RankingReward.RivalTitle.text = DataString.Get("UI_TEXT_RIVAL_RANKING", new object[0]);
-			this.RankingReward.RewardTitle.text = DataString.Get("UI_TEXT_MEMBER_REWARD", new object[0]);
+			this.RankingReward.RootTitle.text = DataString.Get("UI_TEXT_GUILD_LOBBY_GUILD_MEMBER");
+			this.RankingReward.MyTitle.text = DataString.Get("UI_TEXT_MY_RANKING");
+			this.RankingReward.RivalTitle.text = DataString.Get("UI_TEXT_RIVAL_RANKING");
+			this.RankingReward.RewardTitle.text = DataString.Get("UI_TEXT_MEMBER_REWARD");
 			cGuildRankingData myCurrentRankInGuildData = GlobalData.Instance.GuildDataInfo.GuildRankingManager.GetMyCurrentRankInGuildData();
 			// With no current member entry, the fields are blanked and the icon is hidden,
 			// matching the guild branch.
@@ -551,7 +551,7 @@ public class cUIGuildRanking : PopupBase
 				next_step_callback(0);
 				return;
 			}
-			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			popup.clickOk = delegate
 			{
 				next_step_callback(0);
@@ -577,7 +577,7 @@ public class cUIGuildRanking : PopupBase
 				next_step_callback(0);
 				return;
 			}
-			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			popup.clickOk = delegate
 			{
 				next_step_callback(0);
@@ -603,7 +603,7 @@ public class cUIGuildRanking : PopupBase
 				next_step_callback(0);
 				return;
 			}
-			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			popup.clickOk = delegate
 			{
 				next_step_callback(0);
@@ -629,7 +629,7 @@ public class cUIGuildRanking : PopupBase
 				next_step_callback(0);
 				return;
 			}
-			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+			Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 			popup.clickOk = delegate
 			{
 				next_step_callback(0);

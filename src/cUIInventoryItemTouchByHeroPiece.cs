@@ -222,8 +222,8 @@ public class cUIInventoryItemTouchByHeroPiece : PopupBase
         // ToolTipParents, ToolTips and ToolTipTitle are indexed together and must be at least as
         // long as one another.
         for (int i = 0; i < ToolTipParents.Length; i++) {
-            ToolTips[i].text = DataString.Get("UI_LABEL_EMPTY_SKILL_DESC", new object[0]);
-            ToolTipTitle[i].text = DataString.Get("UI_LABEL_EMPTY_SKILL", new object[0]);
+            ToolTips[i].text = DataString.Get("UI_LABEL_EMPTY_SKILL_DESC");
+            ToolTipTitle[i].text = DataString.Get("UI_LABEL_EMPTY_SKILL");
         }
 
         // Skills are sorted by type; a later leader skill replaces an earlier one, and unknown
@@ -343,7 +343,7 @@ public class cUIInventoryItemTouchByHeroPiece : PopupBase
 
         // Worlds above 8 are treated as having no place to obtain the hero.
         if (world_no > 8) {
-            Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_TEXT_NO_WHERE_GET", new object[0]));
+            Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_NO_WHERE_GET"));
             return;
         }
 
@@ -351,7 +351,7 @@ public class cUIInventoryItemTouchByHeroPiece : PopupBase
         // -1 means no field exists for the world; a field that is not yet open also blocks
         // navigation.
         if (field_info_no == -1 || !GlobalData.Instance.UserInfo.mField.IsOpenField(field_info_no, true)) {
-            Popup.Show(DataString.Get("UI_TITLE_NOTICE", new object[0]), DataString.Get("UI_TEXT_NO_WHERE_GET", new object[0]));
+            Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_TEXT_NO_WHERE_GET"));
             return;
         }
 
@@ -360,7 +360,7 @@ public class cUIInventoryItemTouchByHeroPiece : PopupBase
         if (world_no >= 0) {
             cBattleField.mBattleWorldNo = world_no;
         }
-        cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.BattleField_Mission, new object[0]);
+        cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.BattleField_Mission);
     }
 
     /// <summary>
@@ -370,7 +370,7 @@ public class cUIInventoryItemTouchByHeroPiece : PopupBase
         // Re-checked here because counts may have changed since the buttons were last updated.
         cItemInfo material_item = GlobalData.Instance.UserInfo.GetItemByItemInfoNo(mExchangeItemInfo.material_item_info_no);
         if (material_item == null || material_item.mCount < mExchangeItemInfo.material_item_cnt) {
-            Popup.Show(DataString.Get("UI_LABEL_FIELD_REWARD_MAT_LACK_TITLE", new object[0]), DataString.Get("UI_LABEL_FIELD_REWARD_MAT_LACK_PHRASE1", new object[0]));
+            Popup.Show(DataString.Get("UI_LABEL_FIELD_REWARD_MAT_LACK_TITLE"), DataString.Get("UI_LABEL_FIELD_REWARD_MAT_LACK_PHRASE1"));
             return;
         }
 
@@ -413,7 +413,7 @@ public class cUIInventoryItemTouchByHeroPiece : PopupBase
                 next_step_callback(0);
                 return;
             }
-            Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+            Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
             popup.clickOk = delegate {
                 next_step_callback(0);
             };
@@ -480,7 +480,7 @@ public class cUIInventoryItemTouchByHeroPiece : PopupBase
                 GameObject popup_object = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, prefab);
                 cUIPopupRewardItem reward_popup = popup_object.GetComponent<cUIPopupRewardItem>();
                 GlobalData.Instance.UserInfo.AddItem(reward_item);
-                reward_popup.setData(DataString.Get("UI_TEXT_GAIN_INFO", new object[0]), reward_item);
+                reward_popup.setData(DataString.Get("UI_TEXT_GAIN_INFO"), reward_item);
             }
         }
 

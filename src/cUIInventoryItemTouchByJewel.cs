@@ -36,6 +36,6 @@ public class cUIInventoryItemTouchByJewel : PopupBase
 
 	private void DoInstallJewel()
 	{
-		cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.HeroManagement, new object[0]);
+		cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.HeroManagement);
 	}
 }

@@ -63,7 +63,7 @@ public class cUIInventoryItemTouchByMaterialStrengthenStone : PopupBase
 
 	private void GainStrengthenStone()
 	{
-		cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.NewLand, new object[0]);
+		cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.NewLand);
 	}
 
 	private void DoExchangeStrengthenStone()
@@ -72,7 +72,7 @@ public class cUIInventoryItemTouchByMaterialStrengthenStone : PopupBase
 		// The owned count is re-checked against the required count before the request is sent.
 		if (itemByItemInfoNo == null || itemByItemInfoNo.mCount < this.mExchangeItemInfo.material_item_cnt)
 		{
-			Popup.Show(DataString.Get("UI_LABEL_FIELD_REWARD_MAT_LACK_TITLE", new object[0]), DataString.Get("UI_LABEL_FIELD_REWARD_MAT_LACK_PHRASE1", new object[0]));
+			Popup.Show(DataString.Get("UI_LABEL_FIELD_REWARD_MAT_LACK_TITLE"), DataString.Get("UI_LABEL_FIELD_REWARD_MAT_LACK_PHRASE1"));
 		}
 		else
 		{
@@ -109,7 +109,7 @@ public class cUIInventoryItemTouchByMaterialStrengthenStone : PopupBase
 			}
 			else
 			{
-				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+				Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
 				popup.clickOk = delegate
 				{
 					next_step_callback(0);

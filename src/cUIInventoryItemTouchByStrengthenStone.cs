@@ -35,7 +35,7 @@ public class cUIInventoryItemTouchByStrengthenStone : PopupBase
 
 	private void GainStrengthenStone()
 	{
-		cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.NewLand, new object[0]);
+		cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.NewLand);
 	}
 
 	private void DoExchangeStrengthenStone()

@@ -71,7 +71,7 @@ public class cUIMissionRewardBox : MonoBehaviour
         }
         if (this.ItemTypeLabel != null)
         {
-            this.ItemTypeLabel.text = DataString.Get("UI_TEXT_REWARD_FIRST_CLEAR", new object[0]);
+            this.ItemTypeLabel.text = DataString.Get("UI_TEXT_REWARD_FIRST_CLEAR");
         }
     }
 
@@ -115,7 +115,7 @@ public class cUIMissionRewardBox : MonoBehaviour
         }
         if (this.ItemTypeLabel != null)
         {
-            this.ItemTypeLabel.text = DataString.Get("UI_TEXT_REWARD_CARD", new object[0]);
+            this.ItemTypeLabel.text = DataString.Get("UI_TEXT_REWARD_CARD");
         }
     }
 

@@ -270,7 +270,7 @@ public class cUIPopupLandDetailInfo : PopupBase
 			Popup popup = Popup.Show(DataString.Get("UI_TITLE_NOTICE"), DataString.Get("UI_ALERT_YOU_MUST_JOIN_THE_GUILD"), Popup.Type.YESNO, DataString.Get("POPUP_OK"), DataString.Get("UI_TEXT_GOTO_GUILD"));
 			popup.clickCancel = delegate
 			{
-				cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.Guild_Lobby, new object[0]);
+				cNavigationManager.Instance.GotoNavigation(cGotoNavigationManager.ENavigationInfo.Guild_Lobby);
 			};
 			return;
 		}

@@ -144,7 +144,7 @@ public class cUIRaidList : MonoBehaviour
             {
                 // Other errors keep the player here, and the queue is released only when OK is
                 // pressed.
-                Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE", new object[0]), DataString.GetNetErrMsg(res), Popup.Type.OK);
+                Popup popup = Popup.ShowUpFader(DataString.Get("NETWORK_ERROR_NOTICE"), DataString.GetNetErrMsg(res), Popup.Type.OK);
                 popup.clickOk = delegate
                 {
                     next_step_callback(0);
