@@ -87,7 +87,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 		int i = 0;
 		while (i < this.BtnTouchEffect.Length)
 		{
-			if (!(this.BtnTouchEffect[i] == null))
+			if (this.BtnTouchEffect[i] != null)
 			{
 				this.BtnTouchEffect[i].SetActive(false);
 			}
@@ -96,7 +96,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 		i = 0;
 		while (i < this.FullTouchEffect.Length)
 		{
-			if (!(this.FullTouchEffect[i] == null))
+			if (this.FullTouchEffect[i] != null)
 			{
 				this.FullTouchEffect[i].SetActive(false);
 			}
@@ -105,7 +105,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 		i = 0;
 		while (i < this.LevelUpGageEffect.Length)
 		{
-			if (!(this.LevelUpGageEffect[i] == null))
+			if (this.LevelUpGageEffect[i] != null)
 			{
 				this.LevelUpGageEffect[i].SetActive(false);
 			}
@@ -113,7 +113,7 @@ public class cUIHeroDetailSkill : MonoBehaviour
 		}
 		for (i = 0; i < this.mSkillLevelUpEffectList.Count; i++)
 		{
-			if (!(this.mSkillLevelUpEffectList[i] == null))
+			if (this.mSkillLevelUpEffectList[i] != null)
 			{
 				UnityEngine.Object.Destroy(this.mSkillLevelUpEffectList[i]);
 			}

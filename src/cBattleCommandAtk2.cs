@@ -47,7 +47,7 @@ public class cBattleCommandAtk2 : cBattleCommandHeroBase
 			for (int i = 0; i < mHeroList.Count; i++)
 			{
 				GameObject gameObject = cObjectPoolManager.Instance.Get(data.form.text_effect_name);
-				if (!(gameObject == null))
+				if (gameObject != null)
 				{
 					cActor actor = cActorManager.Instance.GetActor(mHeroList[i]);
 					Vector3 position = actor.FreezeSpine.position;

@@ -1203,7 +1203,7 @@ public abstract class cBattleCoreBase : cFakeMonoBehaviour
     bool IsFriendDeadWithTag()
     {
         cHeroInfo friend = FriendTagDeadCheck();
-        return !(friend == null);
+        return friend != null;
     }
 
     cHeroInfo SummonTagDeadCheck(cTeamInfo team)

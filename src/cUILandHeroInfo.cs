@@ -173,7 +173,7 @@ public class cUILandHeroInfo : MonoBehaviour
 	
 	protected bool	IsExistHero()
 	{
-		return !(mHeroData == null);
+		return mHeroData != null;
 	}
 	
 	//히어로가 클릭이 된 경우.
