@@ -22,18 +22,18 @@ public abstract class DBReaderAIBase : DBReader<DataAIBase>
             return true;
         }
 
-		var temp = CreateInstance();
+		var form = CreateInstance();
         // int.Parse throws on text that is not a number, and that ends the whole load.
-        temp.ai_info_no = int.Parse(arr[0]);
-        temp.ai_range_type = int.Parse(arr[1]);
-        temp.ai_attribute = int.Parse(arr[2]);
-        temp.ai_condition1 = int.Parse(arr[3]);
-        temp.ai_value1_min = int.Parse(arr[4]);
-        temp.ai_value1_max = int.Parse(arr[5]);
-        temp.ai_condition2 = int.Parse(arr[6]);
-        temp.ai_value2_min = int.Parse(arr[7]);
-        temp.ai_value2_max = int.Parse(arr[8]);
+        form.ai_info_no = int.Parse(arr[0]);
+        form.ai_range_type = int.Parse(arr[1]);
+        form.ai_attribute = int.Parse(arr[2]);
+        form.ai_condition1 = int.Parse(arr[3]);
+        form.ai_value1_min = int.Parse(arr[4]);
+        form.ai_value1_max = int.Parse(arr[5]);
+        form.ai_condition2 = int.Parse(arr[6]);
+        form.ai_value2_min = int.Parse(arr[7]);
+        form.ai_value2_max = int.Parse(arr[8]);
 
-		return mData.Add(temp);
+		return mData.Add(form);
 	}
 }

@@ -13,23 +13,23 @@ public class DBReaderAchieve : DBReader<DataAchieve>
             return false;
         }
 
-        var temp = new DataFormAchieve();
-        temp.infoNo = int.Parse(arr[0]);
-        temp.groupNo = int.Parse(arr[1]);
-        temp.achieve_level = int.Parse(arr[2]);
-        temp.needCnt = int.Parse(arr[3]);
-        temp.type = int.Parse(arr[4]);
-        temp.requireLevel = int.Parse(arr[5]);
+        var form = new DataFormAchieve();
+        form.infoNo = int.Parse(arr[0]);
+        form.groupNo = int.Parse(arr[1]);
+        form.achieve_level = int.Parse(arr[2]);
+        form.needCnt = int.Parse(arr[3]);
+        form.type = int.Parse(arr[4]);
+        form.requireLevel = int.Parse(arr[5]);
         // Column 6 is skipped and never read.
-        temp.name = arr[7];
-        temp.status = arr[8];
-        temp.icon = arr[9];
-        temp.desc = arr[10];
-        temp.target_type = int.Parse(arr[11]);
-        temp.target_info_no = int.Parse(arr[12]);
-        temp.target_cnt = int.Parse(arr[13]);
-        temp.navigation_info_no = int.Parse(arr[14]);
+        form.name = arr[7];
+        form.status = arr[8];
+        form.icon = arr[9];
+        form.desc = arr[10];
+        form.target_type = int.Parse(arr[11]);
+        form.target_info_no = int.Parse(arr[12]);
+        form.target_cnt = int.Parse(arr[13]);
+        form.navigation_info_no = int.Parse(arr[14]);
 
-        return mData.Add(temp);
+        return mData.Add(form);
     }
 }

@@ -20,13 +20,13 @@ public class DBReaderAdditive : DBReader<DataAdditive>
 			return false;
 		}
 
-        var temp = new DataFormAdditive();
-        temp.add_no = int.Parse(arr[0]);
-        temp.name = arr[1];
-        temp.desc = arr[2];
-        temp.condition = int.Parse(arr[3]);
-        temp.attack_remove_rate = int.Parse(arr[4]);
+        var form = new DataFormAdditive();
+        form.add_no = int.Parse(arr[0]);
+        form.name = arr[1];
+        form.desc = arr[2];
+        form.condition = int.Parse(arr[3]);
+        form.attack_remove_rate = int.Parse(arr[4]);
 
-		return mData.Add(temp);
+		return mData.Add(form);
 	}
 }

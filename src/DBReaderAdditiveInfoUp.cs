@@ -20,14 +20,14 @@ public class DBReaderAdditiveInfoUp : DBReader<DataAdditiveInfoUp>
 			return false;
 		}
 
-        var temp = new DataFormAdditiveInfoUp();
-        temp.additive_info_no = int.Parse(arr[0]);
-        temp.level = int.Parse(arr[1]);
-        temp.chance = int.Parse(arr[2]);
-        temp.rate = int.Parse(arr[3]);
-        temp.addValue = int.Parse(arr[4]);
-        temp.turn = int.Parse(arr[5]);
+        var form = new DataFormAdditiveInfoUp();
+        form.additive_info_no = int.Parse(arr[0]);
+        form.level = int.Parse(arr[1]);
+        form.chance = int.Parse(arr[2]);
+        form.rate = int.Parse(arr[3]);
+        form.addValue = int.Parse(arr[4]);
+        form.turn = int.Parse(arr[5]);
 
-		return mData.Add(temp);
+		return mData.Add(form);
 	}
 }

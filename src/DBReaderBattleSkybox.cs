@@ -19,18 +19,18 @@ public class DBReaderBattleSkybox : DBReader<DataBattleSkybox>
             return false;
         }
 
-        var temp = new DataFormBattleSkybox();
-        temp.infoNo = int.Parse(arr[0]);
-        temp.name = arr[1];
+        var form = new DataFormBattleSkybox();
+        form.infoNo = int.Parse(arr[0]);
+        form.name = arr[1];
         // hero ave color
-        temp.skybox_r = (int.Parse(arr[2]) / 255.0f);
-        temp.skybox_g = (int.Parse(arr[3]) / 255.0f);
-        temp.skybox_b = (int.Parse(arr[4]) / 255.0f);
+        form.skybox_r = (int.Parse(arr[2]) / 255.0f);
+        form.skybox_g = (int.Parse(arr[3]) / 255.0f);
+        form.skybox_b = (int.Parse(arr[4]) / 255.0f);
 
         // Read as base-16 text. Example: "FF8000" becomes 16744448.
-        temp.hero_main = System.Convert.ToInt32(arr[5], 16);
-        temp.hero_rim = System.Convert.ToInt32(arr[6], 16);
+        form.hero_main = System.Convert.ToInt32(arr[5], 16);
+        form.hero_rim = System.Convert.ToInt32(arr[6], 16);
 
-        return mData.Add(temp);
+        return mData.Add(form);
     }
 }

@@ -19,12 +19,12 @@ public class DBReaderBattleSupport : DBReader<DataBattleSupport>
             return false;
         }
 
-        var temp = new DataFormBattleSupport();
-        temp.info_no = int.Parse(arr[0]);
-        temp.range_min = int.Parse(arr[1]);
-        temp.range_max = int.Parse(arr[2]);
-        temp.desc = arr[3];
+        var form = new DataFormBattleSupport();
+        form.info_no = int.Parse(arr[0]);
+        form.range_min = int.Parse(arr[1]);
+        form.range_max = int.Parse(arr[2]);
+        form.desc = arr[3];
 
-        return mData.Add(temp);
+        return mData.Add(form);
     }
 }

@@ -25,31 +25,31 @@ public class DBReaderComboSkill : DBReader<DataComboSkill>
             return true;
         }
 
-        var temp = new DataFormComboSkill();
-        temp.skillInfoNo = int.Parse(arr[0]);
-        temp.name = arr[1];
-        temp.icon = arr[2];
-        temp.desc = arr[3];
-        temp.skill_type = int.Parse(arr[4]);
+        var form = new DataFormComboSkill();
+        form.skillInfoNo = int.Parse(arr[0]);
+        form.name = arr[1];
+        form.icon = arr[2];
+        form.desc = arr[3];
+        form.skill_type = int.Parse(arr[4]);
         // Parsing starts again at column 6 because column 5 holds the status.
-        temp.cutscene = arr[6];
-        temp.combo_animation_name = arr[7];
-        temp.type = int.Parse(arr[8]);
-        temp.combo_count = int.Parse(arr[9]);
-        temp.combo_hero1_no = int.Parse(arr[10]);
-        temp.combo_hero1_skill_no = int.Parse(arr[11]);
-        temp.combo_hero2_no = int.Parse(arr[12]);
-        temp.combo_hero2_skill_no = int.Parse(arr[13]);
-        temp.combo_hero3_no = int.Parse(arr[14]);
-        temp.combo_hero3_skill_no = int.Parse(arr[15]);
-        temp.combo_hero4_no = int.Parse(arr[16]);
-        temp.combo_hero4_skill_no = int.Parse(arr[17]);
-        temp.combo_hero5_no = int.Parse(arr[18]);
-        temp.combo_hero5_skill_no = int.Parse(arr[19]);
-        temp.combo_hero6_no = int.Parse(arr[20]);
-        temp.combo_hero6_skill_no = int.Parse(arr[21]);
-		temp.desc2 = arr[22];
+        form.cutscene = arr[6];
+        form.combo_animation_name = arr[7];
+        form.type = int.Parse(arr[8]);
+        form.combo_count = int.Parse(arr[9]);
+        form.combo_hero1_no = int.Parse(arr[10]);
+        form.combo_hero1_skill_no = int.Parse(arr[11]);
+        form.combo_hero2_no = int.Parse(arr[12]);
+        form.combo_hero2_skill_no = int.Parse(arr[13]);
+        form.combo_hero3_no = int.Parse(arr[14]);
+        form.combo_hero3_skill_no = int.Parse(arr[15]);
+        form.combo_hero4_no = int.Parse(arr[16]);
+        form.combo_hero4_skill_no = int.Parse(arr[17]);
+        form.combo_hero5_no = int.Parse(arr[18]);
+        form.combo_hero5_skill_no = int.Parse(arr[19]);
+        form.combo_hero6_no = int.Parse(arr[20]);
+        form.combo_hero6_skill_no = int.Parse(arr[21]);
+		form.desc2 = arr[22];
 
-		return mData.Add(temp);
+		return mData.Add(form);
 	}
 }

@@ -16,39 +16,39 @@ public class DBReaderCommand : DBReader<DataCommand>
             return false;
         }
 
-        var temp = new DataFormCommand();
-        temp.command_info_no = int.Parse(arr[0]);
-        temp.command_name = arr[1];
-        temp.icon = arr[2];
-        temp.desc = arr[3];
-        temp.open_level = int.Parse(arr[4]);
-        temp.command_type = int.Parse(arr[5]);
-        temp.parent_info_no = int.Parse(arr[6]);
-        temp.command_level = int.Parse(arr[7]);
-        temp.range = int.Parse(arr[8]);
-        temp.who = int.Parse(arr[9]);
-        temp.battle_type = int.Parse(arr[10]);
-        temp.tribe_type = int.Parse(arr[11]);
-        temp.p_dmg = int.Parse(arr[12]);
+        var form = new DataFormCommand();
+        form.command_info_no = int.Parse(arr[0]);
+        form.command_name = arr[1];
+        form.icon = arr[2];
+        form.desc = arr[3];
+        form.open_level = int.Parse(arr[4]);
+        form.command_type = int.Parse(arr[5]);
+        form.parent_info_no = int.Parse(arr[6]);
+        form.command_level = int.Parse(arr[7]);
+        form.range = int.Parse(arr[8]);
+        form.who = int.Parse(arr[9]);
+        form.battle_type = int.Parse(arr[10]);
+        form.tribe_type = int.Parse(arr[11]);
+        form.p_dmg = int.Parse(arr[12]);
 
         // Columns 13 to 15 are three ability numbers.
-        temp.additive_info_no = new int[3];
+        form.additive_info_no = new int[3];
         for (int i = 0; i < 3; i++)
         {
-            temp.additive_info_no[i] = int.Parse(arr[13 + i]);
+            form.additive_info_no[i] = int.Parse(arr[13 + i]);
         }
 
-        temp.fury_value = int.Parse(arr[16]);
-        temp.command_cost = int.Parse(arr[17]);
-        temp.money_type = int.Parse(arr[18]);
-        temp.prime_cost = int.Parse(arr[19]);
-        temp.time = float.Parse(arr[20], System.Globalization.CultureInfo.InvariantCulture);
-        temp.use_selector = int.Parse(arr[21]);
-        temp.selector_icon_name = arr[22];
-        temp.team_effect = arr[23];
-        temp.text_effect_type = int.Parse(arr[24]);
-        temp.text_effect_name = arr[25];
+        form.fury_value = int.Parse(arr[16]);
+        form.command_cost = int.Parse(arr[17]);
+        form.money_type = int.Parse(arr[18]);
+        form.prime_cost = int.Parse(arr[19]);
+        form.time = float.Parse(arr[20], System.Globalization.CultureInfo.InvariantCulture);
+        form.use_selector = int.Parse(arr[21]);
+        form.selector_icon_name = arr[22];
+        form.team_effect = arr[23];
+        form.text_effect_type = int.Parse(arr[24]);
+        form.text_effect_name = arr[25];
 
-		return mData.Add(temp);
+		return mData.Add(form);
 	}
 }

@@ -32,31 +32,31 @@ public class DBReaderCostumePackage : DBReader<DataCostumePackage>
 			return false;
 		}
 
-        var temp = new DataFormCostumePackage();
-        temp.costume_package_info_no = int.Parse(arr[0]);
-        temp.package_icon = arr[1];
-        temp.package_name = arr[2];
-        temp.package_description = arr[3];
+        var form = new DataFormCostumePackage();
+        form.costume_package_info_no = int.Parse(arr[0]);
+        form.package_icon = arr[1];
+        form.package_name = arr[2];
+        form.package_description = arr[3];
 
-        temp.money_type = new int[MONEY_COUNT];
-        temp.prime_cost = new int[MONEY_COUNT];
-        temp.sale_cost = new int[MONEY_COUNT];
-        temp.discount = new int[MONEY_COUNT];
+        form.money_type = new int[MONEY_COUNT];
+        form.prime_cost = new int[MONEY_COUNT];
+        form.sale_cost = new int[MONEY_COUNT];
+        form.discount = new int[MONEY_COUNT];
         
         for (int i = 0; i < MONEY_COUNT; i++)
         {
             // Each currency takes four columns. Currency 0 uses columns 4 to 7 and currency 1 uses
             // 8 to 11.
-            temp.money_type[i] = int.Parse(arr[MONEY_START_INDEX + (i * 4) + 0]);
-            temp.prime_cost[i] = int.Parse(arr[MONEY_START_INDEX + (i * 4) + 1]);
-            temp.sale_cost[i] = int.Parse(arr[MONEY_START_INDEX + (i * 4) + 2]);
-            temp.discount[i] = int.Parse(arr[MONEY_START_INDEX + (i * 4) + 3]);
+            form.money_type[i] = int.Parse(arr[MONEY_START_INDEX + (i * 4) + 0]);
+            form.prime_cost[i] = int.Parse(arr[MONEY_START_INDEX + (i * 4) + 1]);
+            form.sale_cost[i] = int.Parse(arr[MONEY_START_INDEX + (i * 4) + 2]);
+            form.discount[i] = int.Parse(arr[MONEY_START_INDEX + (i * 4) + 3]);
         }
 
         
-        temp.status = arr[12];
-        temp.banner_name = arr[13];
+        form.status = arr[12];
+        form.banner_name = arr[13];
 
-        return mData.Add(temp);
+        return mData.Add(form);
     }
 }

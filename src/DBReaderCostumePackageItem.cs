@@ -16,11 +16,11 @@ public class DBReaderCostumePackageItem : DBReader<DataCostumePackageItem>
 			return false;
 		}
 
-        var temp = new DataFormCostumePackageItem();
-        temp.costume_package_item_info_no = int.Parse(arr[0]);
-        temp.costume_package_info_no = int.Parse(arr[1]);
-        temp.costume_info_no = int.Parse(arr[2]);
+        var form = new DataFormCostumePackageItem();
+        form.costume_package_item_info_no = int.Parse(arr[0]);
+        form.costume_package_info_no = int.Parse(arr[1]);
+        form.costume_info_no = int.Parse(arr[2]);
 
-        return mData.Add(temp);
+        return mData.Add(form);
     }
 }

@@ -10,18 +10,18 @@ public class DBReaderCustomClipInfo : DBReader<DataCustomClipInfo>
     protected override bool MakeData(string[] arr)
     {
         // No length check. A row needs at least 11 columns, or the clip loop throws.
-        var temp = new DataFormCustomClipInfo();
-        temp.custom_clip_info_no = int.Parse(arr[0]);
+        var form = new DataFormCustomClipInfo();
+        form.custom_clip_info_no = int.Parse(arr[0]);
         int index = 1;
         int count = 10;
 
-        temp.clips = new string[count];
+        form.clips = new string[count];
         // Ten clip names are read from columns 1 to 10.
         for (int i = 0; i < count; i++)
         {
-            temp.clips[i] = arr[index + i];
+            form.clips[i] = arr[index + i];
         }
 
-        return mData.Add(temp);
+        return mData.Add(form);
     }
 }

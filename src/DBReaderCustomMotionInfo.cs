@@ -7,12 +7,12 @@ public class DBReaderCustomMotionInfo : DBReader<DataCustomMotionInfo>
     protected override bool MakeData(string[] arr)
     {
         // No length check. A row needs at least 4 columns.
-        var temp = new DataFormCustomMotionInfo();
-        temp.custom_motion_info_no = int.Parse(arr[0]);
-        temp.clip = arr[1];
-        temp.next_clip = arr[2];
-        temp.is_loop = int.Parse(arr[3]);
+        var form = new DataFormCustomMotionInfo();
+        form.custom_motion_info_no = int.Parse(arr[0]);
+        form.clip = arr[1];
+        form.next_clip = arr[2];
+        form.is_loop = int.Parse(arr[3]);
 
-        return mData.Add(temp);
+        return mData.Add(form);
     }
 }

@@ -21,25 +21,25 @@ public class DBReaderDisposition : DBReader<DataDisposition>
             return true;
         }
 
-        var temp = new DataFormDisposition();
-        temp.disposition_info_no = int.Parse(arr[0]);
-        temp.name = arr[1];
-        temp.icon = arr[2];
-        temp.desc = arr[3];
-        temp.open_type = int.Parse(arr[4]);
-        temp.open_type_value = int.Parse(arr[5]);
-        temp.position = arr[6];
+        var form = new DataFormDisposition();
+        form.disposition_info_no = int.Parse(arr[0]);
+        form.name = arr[1];
+        form.icon = arr[2];
+        form.desc = arr[3];
+        form.open_type = int.Parse(arr[4]);
+        form.open_type_value = int.Parse(arr[5]);
+        form.position = arr[6];
 
         // Columns 7 to 9 are three ability numbers.
-        temp.additive_info_no = new int[3];
+        form.additive_info_no = new int[3];
         for (int i = 0; i < 3; i++)
         {
-            temp.additive_info_no[i] = int.Parse(arr[7 + i]);
+            form.additive_info_no[i] = int.Parse(arr[7 + i]);
         }
 
-        temp.max_level = int.Parse(arr[10]);
-        temp.usable_level = int.Parse(arr[11]);
+        form.max_level = int.Parse(arr[10]);
+        form.usable_level = int.Parse(arr[11]);
 
-		return mData.Add(temp);
+		return mData.Add(form);
 	}
 }

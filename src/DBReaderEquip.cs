@@ -29,8 +29,8 @@ public class DBReaderEquip : DBReader<DataEquip>
 		}
 
         // The record parses the raw columns itself.
-        var temp = new DataFormEquip(arr);
+        var form = new DataFormEquip(arr);
 
-        return mData.Add(temp);
+        return mData.Add(form);
 	}
 }

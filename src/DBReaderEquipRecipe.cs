@@ -24,25 +24,25 @@ public class DBReaderEquipRecipe : DBReader<DataEquipRecipe>
 			return true;
 		}
 		
-        var temp = new DataFormEquipRecipe();
-		temp.equip_make_info_no = int.Parse(arr[0]);
-		temp.division_type = int.Parse(arr[1]);
-        temp.make_icon = arr[2];
-        temp.make_name = arr[3];
-		temp.make_desc = arr[4];
-        temp.material_1_target_type = int.Parse(arr[5]);
-        temp.material_1_info_no = int.Parse(arr[6]);
-        temp.material_1_cnt = int.Parse(arr[7]);
-		temp.material_2_item_info_no = int.Parse(arr[8]);
-		temp.material_2_item_info_no_cnt = int.Parse(arr[9]);
-		temp.material_3_item_info_no = int.Parse(arr[10]);
-		temp.material_3_item_info_no_cnt = int.Parse(arr[11]);
-		temp.reward_info_no = int.Parse(arr[12]);
-		temp.make_equip_cost = int.Parse(arr[13]);
+        var form = new DataFormEquipRecipe();
+		form.equip_make_info_no = int.Parse(arr[0]);
+		form.division_type = int.Parse(arr[1]);
+        form.make_icon = arr[2];
+        form.make_name = arr[3];
+		form.make_desc = arr[4];
+        form.material_1_target_type = int.Parse(arr[5]);
+        form.material_1_info_no = int.Parse(arr[6]);
+        form.material_1_cnt = int.Parse(arr[7]);
+		form.material_2_item_info_no = int.Parse(arr[8]);
+		form.material_2_item_info_no_cnt = int.Parse(arr[9]);
+		form.material_3_item_info_no = int.Parse(arr[10]);
+		form.material_3_item_info_no_cnt = int.Parse(arr[11]);
+		form.reward_info_no = int.Parse(arr[12]);
+		form.make_equip_cost = int.Parse(arr[13]);
 		// Reads column 15, after the status column.
-		temp.base_equip_make_info_no = int.Parse(arr[15]);
+		form.base_equip_make_info_no = int.Parse(arr[15]);
 
 
-		return mData.Add(temp);
+		return mData.Add(form);
     }
 }

@@ -20,31 +20,31 @@ public class DBReaderEventHomeLandInfo : DBReader<DataEventHomeLandInfo>
             return false;
         }
 
-        var temp = new DataFormEventHomeLandInfo();
+        var form = new DataFormEventHomeLandInfo();
 
-        temp.event_home_land_info_no = int.Parse(arr[0]);
-        temp.event_type = int.Parse(arr[1]);
-        temp.land_type = int.Parse(arr[2]);
-        temp.land_name = arr[3];
-        temp.description = arr[4];
-        temp.icon = arr[5];
+        form.event_home_land_info_no = int.Parse(arr[0]);
+        form.event_type = int.Parse(arr[1]);
+        form.land_type = int.Parse(arr[2]);
+        form.land_name = arr[3];
+        form.description = arr[4];
+        form.icon = arr[5];
 
-        temp.mat_water_value = int.Parse(arr[6]);
-        temp.mat_fire_value = int.Parse(arr[7]);
-        temp.mat_wood_value = int.Parse(arr[8]);
-        temp.mat_dark_value = int.Parse(arr[9]);
+        form.mat_water_value = int.Parse(arr[6]);
+        form.mat_fire_value = int.Parse(arr[7]);
+        form.mat_wood_value = int.Parse(arr[8]);
+        form.mat_dark_value = int.Parse(arr[9]);
 
-        temp.wave_info_no = int.Parse(arr[10]);
+        form.wave_info_no = int.Parse(arr[10]);
 
-        temp.normal_mercenary_level = int.Parse(arr[11]);
-        temp.boss_mercenary_level = int.Parse(arr[12]);
+        form.normal_mercenary_level = int.Parse(arr[11]);
+        form.boss_mercenary_level = int.Parse(arr[12]);
 
-        temp.normal_mercenary_strengthen = int.Parse(arr[13]);
-        temp.boss_mercenary_strengthen = int.Parse(arr[14]);
+        form.normal_mercenary_strengthen = int.Parse(arr[13]);
+        form.boss_mercenary_strengthen = int.Parse(arr[14]);
 
         // The status is stored but never used to filter rows here, so every status is loaded.
-        temp.status = arr[15];
+        form.status = arr[15];
 
-        return mData.Add(temp);
+        return mData.Add(form);
     }
 }

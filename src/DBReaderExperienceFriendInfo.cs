@@ -20,12 +20,12 @@ public class DBReaderExperienceFriendInfo : DBReader<DataExperienceFriendInfo>
             return false;
         }
 
-        var temp = new DataFormExperienceFriendInfo();
-        temp.experience_friend_no = int.Parse(arr[0]);
-        temp.mercenary_info_no = int.Parse(arr[1]);
-        temp.mercenary_level = int.Parse(arr[2]);
-        temp.nickname = arr[3];
+        var form = new DataFormExperienceFriendInfo();
+        form.experience_friend_no = int.Parse(arr[0]);
+        form.mercenary_info_no = int.Parse(arr[1]);
+        form.mercenary_level = int.Parse(arr[2]);
+        form.nickname = arr[3];
 
-        return mData.Add(temp);
+        return mData.Add(form);
     }
 }

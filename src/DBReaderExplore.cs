@@ -25,7 +25,7 @@ public class DBReaderExplore : DBReader<DataExplore>
 			return false;
 		}
 
-        var temp = new DataFormExplore(arr);
-		return mData.Add(temp);
+        var form = new DataFormExplore(arr);
+		return mData.Add(form);
 	}
 }

@@ -60,8 +60,8 @@ public class DBReaderHugeBoss : DBReader<DataHero>
 
         form.mNickName = arr[(int)eXHeroInfoDBType.NICK_NAME];
         form.mRealName = arr[(int)eXHeroInfoDBType.REAL_NAME];
-        string temp = form.mNickName.Replace(" ", string.Empty);
-        if (temp == "0" || temp.ToUpper() == "NULL" || temp.ToUpper().Contains("NULL"))
+        string nickName = form.mNickName.Replace(" ", string.Empty);
+        if (nickName == "0" || nickName.ToUpper() == "NULL" || nickName.ToUpper().Contains("NULL"))
         {
             form.mNickName = string.Empty;
         }
