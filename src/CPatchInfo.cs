@@ -106,21 +106,21 @@ public class CUnBundledPatchInfo
         {
             using (StreamReader streamReader = new StreamReader(stream))
             {
-                string temp = null;
+                string line = null;
                 string[] splitString = null;
                 while (!streamReader.EndOfStream)
                 {
-                    temp = streamReader.ReadLine();
+                    line = streamReader.ReadLine();
                     CUnAssetBundlePatchData patchData = new CUnAssetBundlePatchData();
 
 
 
-                    splitString = temp.Split(new string[] { "@" }, System.StringSplitOptions.None);
+                    splitString = line.Split(new string[] { "@" }, System.StringSplitOptions.None);
                     string strFileName = splitString[0];
 
-                    string[] temp1 = splitString[1].Split(new string[] { "#" }, System.StringSplitOptions.None);
-                    string str_Hash = temp1[0];
-                    string strFileSize = temp1[1];
+                    string[] hashAndSize = splitString[1].Split(new string[] { "#" }, System.StringSplitOptions.None);
+                    string str_Hash = hashAndSize[0];
+                    string strFileSize = hashAndSize[1];
 
                     patchData.str_fileName = strFileName;
                     patchData.str_Hash = str_Hash;
