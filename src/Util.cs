@@ -456,9 +456,9 @@ public class Util
         {
             return 0;
         }
-        int temp = 0;
-        int.TryParse(num, out temp);
-        return temp;
+        int result = 0;
+        int.TryParse(num, out result);
+        return result;
     }
 	
 	public static double ParseDouble(JsonData data)
