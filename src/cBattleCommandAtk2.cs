@@ -9,8 +9,8 @@ public class cBattleCommandAtk2 : cBattleCommandHeroBase
 
 	public override void MakeHeroList()
 	{
-		cTeamInfo cTeamInfo = (!Data.is_user_team) ? mCore.EnemyTeam : mCore.UserTeam;
-		cHeroInfo randomHero = GetRandomHero(cTeamInfo.GetHeroListWithAlive());
+		cTeamInfo teamInfo = (!Data.is_user_team) ? mCore.EnemyTeam : mCore.UserTeam;
+		cHeroInfo randomHero = GetRandomHero(teamInfo.GetHeroListWithAlive());
 		// With no living hero the list stays empty, so no effect plays.
 		if (randomHero != null)
 		{
@@ -46,8 +46,8 @@ public class cBattleCommandAtk2 : cBattleCommandHeroBase
 			float scale = 0.0027777778f * hud_camera.orthographicSize;
 			for (int i = 0; i < mHeroList.Count; i++)
 			{
-				GameObject gameObject = cObjectPoolManager.Instance.Get(data.form.text_effect_name);
-				if (gameObject != null)
+				GameObject effectObject = cObjectPoolManager.Instance.Get(data.form.text_effect_name);
+				if (effectObject != null)
 				{
 					cActor actor = cActorManager.Instance.GetActor(mHeroList[i]);
 					Vector3 position = actor.FreezeSpine.position;
@@ -55,17 +55,17 @@ public class cBattleCommandAtk2 : cBattleCommandHeroBase
 					// by the HUD camera.
 					position = main_camera.WorldToViewportPoint(position);
 					position = hud_camera.ViewportToWorldPoint(position);
-					gameObject.transform.parent = null;
-					gameObject.transform.position = position;
-					gameObject.transform.rotation = hud_camera.transform.rotation;
-					gameObject.transform.localScale = new Vector3(scale, scale, scale);
-					gameObject.SetActive(true);
-					cEffectManager.SetEffectScale(gameObject);
-					NGUITools.SetLayer(gameObject, hud_camera.gameObject.layer);
-					StartCoroutine(LocalDefine.PlayAnimationWithoutTimescale(gameObject, "wakeup"));
-					cPoolObject component = gameObject.GetComponent<cPoolObject>();
-					time = Mathf.Max(time, component.LifeTime);
-					eff_list.Add(gameObject);
+					effectObject.transform.parent = null;
+					effectObject.transform.position = position;
+					effectObject.transform.rotation = hud_camera.transform.rotation;
+					effectObject.transform.localScale = new Vector3(scale, scale, scale);
+					effectObject.SetActive(true);
+					cEffectManager.SetEffectScale(effectObject);
+					NGUITools.SetLayer(effectObject, hud_camera.gameObject.layer);
+					StartCoroutine(LocalDefine.PlayAnimationWithoutTimescale(effectObject, "wakeup"));
+					cPoolObject poolObject = effectObject.GetComponent<cPoolObject>();
+					time = Mathf.Max(time, poolObject.LifeTime);
+					eff_list.Add(effectObject);
 				}
 			}
 			// time starts at -1, so when no effect was spawned or none has a positive LifeTime,
