@@ -207,9 +207,9 @@ public class cBattleCommandStageBattleEvent : cFakeMonoBehaviour {
 		int target_position = target-1;
 		if (target_position >= 0 &&
 		    target_position <= 4) {
-			Point2D temp = LocalDefine.GetHeroPositionBySequence(target_position);
+			Point2D grid_position = LocalDefine.GetHeroPositionBySequence(target_position);
 			cTeamInfo user_team = View.BattleController.Core.UserTeam;
-			cHeroInfo hero = user_team.GetHero(temp.x, temp.y);
+			cHeroInfo hero = user_team.GetHero(grid_position.x, grid_position.y);
 			// An empty user slot falls back to the leader hero, so scripts still run when the
 			// player's formation differs.
 			if (hero == null) {
@@ -227,9 +227,9 @@ public class cBattleCommandStageBattleEvent : cFakeMonoBehaviour {
 			return hero;
 		} else if(target_position >= 100 &&
 		          target_position <= 104) {
-			Point2D temp = LocalDefine.GetHeroPositionBySequence(target_position-100);
+			Point2D grid_position = LocalDefine.GetHeroPositionBySequence(target_position-100);
 			cTeamInfo enemy_team = View.BattleController.Core.EnemyTeam;
-			cHeroInfo hero = enemy_team.GetHero(temp.x, temp.y);
+			cHeroInfo hero = enemy_team.GetHero(grid_position.x, grid_position.y);
 			return hero;
 		}
 		return null;
