@@ -300,9 +300,9 @@ public class cChattingLine_New : cUIScrollListBase
 			return;
 		}
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_EquipItemInfo");
-		GameObject gameObject = NGUITools.AddChild(cChat_New.ChatPopupParent, popupPrefab);
-		cUISimpleEquipInfo component = gameObject.GetComponent<cUISimpleEquipInfo>();
-		component.setData(this.mObtainEquipData);
+		GameObject popupObject = NGUITools.AddChild(cChat_New.ChatPopupParent, popupPrefab);
+		cUISimpleEquipInfo equipInfo = popupObject.GetComponent<cUISimpleEquipInfo>();
+		equipInfo.setData(this.mObtainEquipData);
 	}
 
 	private void ShowHeroInfoPopup()
@@ -312,9 +312,9 @@ public class cChattingLine_New : cUIScrollListBase
 			return;
 		}
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Hero_Info");
-		GameObject gameObject = NGUITools.AddChild(cChat_New.ChatPopupParent, popupPrefab);
-		cUISimpleHeroInfo component = gameObject.GetComponent<cUISimpleHeroInfo>();
-		component.SetData(this.mObtainHeroData);
+		GameObject popupObject = NGUITools.AddChild(cChat_New.ChatPopupParent, popupPrefab);
+		cUISimpleHeroInfo heroInfo = popupObject.GetComponent<cUISimpleHeroInfo>();
+		heroInfo.SetData(this.mObtainHeroData);
 	}
 
 	/// <summary>
@@ -414,8 +414,8 @@ public class cChattingLine_New : cUIScrollListBase
 	private void ShowLordInfo()
 	{
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Infinity_Friend_Info");
-		GameObject gameObject = NGUITools.AddChild(cChat_New.ChatPopupParent, popupPrefab);
-		cUISimpleLordInfo component = gameObject.GetComponent<cUISimpleLordInfo>();
-		component.SetData(cLobbyVisitFriend.mFriendInfo);
+		GameObject popupObject = NGUITools.AddChild(cChat_New.ChatPopupParent, popupPrefab);
+		cUISimpleLordInfo lordInfo = popupObject.GetComponent<cUISimpleLordInfo>();
+		lordInfo.SetData(cLobbyVisitFriend.mFriendInfo);
 	}
 }
