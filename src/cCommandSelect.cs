@@ -487,11 +487,11 @@ public class cCommandSelect : MonoBehaviour, ICreateListener
 	private void AskCommandBuyPopup(int idx)
 	{
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Command_Limlt_Money");
-		cPopupCommandLimitMoney component = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab).GetComponent<cPopupCommandLimitMoney>();
-		component.SetData(this.mCommandList[idx]);
+		cPopupCommandLimitMoney limitMoneyPopup = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab).GetComponent<cPopupCommandLimitMoney>();
+		limitMoneyPopup.SetData(this.mCommandList[idx]);
 		// The OK callback only plays the unlock effect and reloads the list after 0.3 seconds. The
 		// list shows the new command as owned only if the have-list already contains it.
-		component.clickOk = delegate
+		limitMoneyPopup.clickOk = delegate
 		{
 			base.StartCoroutine(this.BuyCommandEffect(idx));
 		};
