@@ -89,13 +89,13 @@ public class cCustomPrefsStorage
 
         public bool HasKey(string key)
         {
-            bool temp = false;
-            temp = ContainsFloat(key);
-            if (temp) return true;
-            temp = ContainsInt(key);
-            if (temp) return true;
-            temp = ContainsString(key);
-            if (temp) return true;
+            bool found = false;
+            found = ContainsFloat(key);
+            if (found) return true;
+            found = ContainsInt(key);
+            if (found) return true;
+            found = ContainsString(key);
+            if (found) return true;
 
             return false;
         }
