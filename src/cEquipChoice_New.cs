@@ -223,8 +223,8 @@ public class cEquipChoice_New : cUIScrollListBase, IObserver
 	private void ShowCommonEquipInfoPopup()
 	{
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_CommonEquipItemInfo");
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-		cUICommonEquipItemInfo component = gameObject.GetComponent<cUICommonEquipItemInfo>();
-		component.setData(this.mEquip);
+		GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		cUICommonEquipItemInfo equipInfo = popupObject.GetComponent<cUICommonEquipItemInfo>();
+		equipInfo.setData(this.mEquip);
 	}
 }
