@@ -113,23 +113,23 @@ public class cFuryObjectAction : MonoBehaviour
 
     private void flyUpdateX(float x)
     {
-        Vector3 tmp = this.transform.position;
-        tmp.x = x;
-        this.transform.position = tmp;
+        Vector3 position = this.transform.position;
+        position.x = x;
+        this.transform.position = position;
     }
 
     private void flyUpdateY(float y)
     {
-        Vector3 tmp = this.transform.position;
-        tmp.y = y;
-        this.transform.position = tmp;
+        Vector3 position = this.transform.position;
+        position.y = y;
+        this.transform.position = position;
     }
 
     private void flyUpdateZ(float z)
     {
-        Vector3 tmp = this.transform.position;
-        tmp.z = z;
-        this.transform.position = tmp;
+        Vector3 position = this.transform.position;
+        position.z = z;
+        this.transform.position = position;
     }
 
     private void flyComplete()
