@@ -23,15 +23,15 @@ public class cGameObjectLinearMoveUpdater : MonoBehaviour
 			{
 				string strGameObjectName = "GameObjectLinearMoveUpdater";
 				
-				GameObject gameObject = GameObject.Find(strGameObjectName);
+				GameObject updaterObject = GameObject.Find(strGameObjectName);
 				
-				if (gameObject == null)
-					gameObject = new GameObject(strGameObjectName);
+				if (updaterObject == null)
+					updaterObject = new GameObject(strGameObjectName);
 				
-				gInstance = gameObject.GetComponent<cGameObjectLinearMoveUpdater>();
+				gInstance = updaterObject.GetComponent<cGameObjectLinearMoveUpdater>();
 				
 				if (gInstance == null)
-					gInstance = gameObject.AddComponent<cGameObjectLinearMoveUpdater>();
+					gInstance = updaterObject.AddComponent<cGameObjectLinearMoveUpdater>();
 			}
 			
 			return gInstance;
@@ -55,12 +55,12 @@ public class cGameObjectLinearMoveUpdater : MonoBehaviour
 		mList.Add(data);
 	}
 	
-	public void Stop(Transform transform)
+	public void Stop(Transform mover)
 	{
 		// Removes only the first match; Add keeps the list to one per mover, so that is enough.
 		for (int i = 0; i < mList.Count; ++i)
 		{
-			if (mList[i].mMover == transform)
+			if (mList[i].mMover == mover)
 			{
 				mList.RemoveAt(i);
 				break;
