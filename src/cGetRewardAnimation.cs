@@ -25,9 +25,9 @@ public class cGetRewardAnimation : MonoBehaviour
 
     private void flyUpdateY(float y)
     {
-        Vector3 tmp = this.transform.position;
-        tmp.y = y;
-        this.transform.position = tmp;
+        Vector3 position = this.transform.position;
+        position.y = y;
+        this.transform.position = position;
     }
 
     public void Run()
