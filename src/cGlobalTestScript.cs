@@ -101,10 +101,10 @@ public class cGlobalTestScript : cTitleBase
 		this.mTitleNetwork.DoNetwork(delegate
 		{
 			GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Terms_New");
-			GameObject gameObject = NGUITools.AddChild(UICamera.eventHandler.gameObject, popupPrefab);
-			cTermsNew component = gameObject.GetComponent<cTermsNew>();
-			component.setData();
-			component.clickOk = delegate()
+			GameObject popupObject = NGUITools.AddChild(UICamera.eventHandler.gameObject, popupPrefab);
+			cTermsNew termsPopup = popupObject.GetComponent<cTermsNew>();
+			termsPopup.setData();
+			termsPopup.clickOk = delegate()
 			{
 			};
 		}, this, null);
