@@ -92,45 +92,45 @@ public class GuildRecommendList
     {
         // "list", "new_list" and "random_list" are read without a key check, so each must be in
         // the reply even when empty.
-        LitJson.JsonData temp_array = json_data["list"];
+        LitJson.JsonData guild_array = json_data["list"];
 
         list.Clear();
         list_no.Clear();
-        for (int i = 0; i < temp_array.Count; i++)
+        for (int i = 0; i < guild_array.Count; i++)
         {
-            List temp = new List();
-            temp.Build(temp_array[i]);
-            list.Add(temp);
-            list_no.Add(temp.guild_no);
+            List guild = new List();
+            guild.Build(guild_array[i]);
+            list.Add(guild);
+            list_no.Add(guild.guild_no);
         }
 
-        temp_array = json_data["new_list"];
+        guild_array = json_data["new_list"];
 
-        for (int i = 0; i < temp_array.Count; i++)
+        for (int i = 0; i < guild_array.Count; i++)
         {
-            List temp = new List();
-            temp.Build(temp_array[i]);
+            List guild = new List();
+            guild.Build(guild_array[i]);
             // Duplicates between the lists are dropped by guild number.
-            if (false == list_no.Contains(temp.guild_no))
+            if (false == list_no.Contains(guild.guild_no))
             {
-                list.Add(temp);
-                list_no.Add(temp.guild_no);
+                list.Add(guild);
+                list_no.Add(guild.guild_no);
             }
         }
 
         if (10 > list.Count)
         {
-            temp_array = json_data["random_list"];
+            guild_array = json_data["random_list"];
 
-            for (int i = 0; i < temp_array.Count; i++)
+            for (int i = 0; i < guild_array.Count; i++)
             {
-                List temp = new List();
-                temp.Build(temp_array[i]);
-                if (false == list_no.Contains(temp.guild_no))
+                List guild = new List();
+                guild.Build(guild_array[i]);
+                if (false == list_no.Contains(guild.guild_no))
                 {
                     // Guilds added from the random list are not put in list_no, so a guild
                     // repeated within the random list can appear twice.
-                    list.Add(temp);
+                    list.Add(guild);
                 }
 
                 if (10 <= list.Count) break;
