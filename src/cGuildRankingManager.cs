@@ -65,9 +65,9 @@ public class cGuildRankingManager
 
             for (int i = 0; i < listRankJsonData.Count; ++i)
             {
-                cGuildRankingData temp = new cGuildRankingData();
-                temp.BuildGuildRankData(listRankJsonData[i]);
-                m_listCurrentGuildRanking.Add(temp);
+                cGuildRankingData rankingData = new cGuildRankingData();
+                rankingData.BuildGuildRankData(listRankJsonData[i]);
+                m_listCurrentGuildRanking.Add(rankingData);
             }
         }
 
@@ -121,9 +121,9 @@ public class cGuildRankingManager
             JsonData listRankJsonData = json_data["guild_rank_list"];
             for (int i = 0; i < listRankJsonData.Count; ++i)
             {
-                cGuildRankingData temp = new cGuildRankingData();
-                temp.BuildGuildRankData(listRankJsonData[i]);
-                m_listPastGuildRanking.Add(temp);
+                cGuildRankingData rankingData = new cGuildRankingData();
+                rankingData.BuildGuildRankData(listRankJsonData[i]);
+                m_listPastGuildRanking.Add(rankingData);
             }
         }
 
@@ -180,8 +180,8 @@ public class cGuildRankingManager
             JsonData listRankJsonData = json_data["guild_members_rank_list"];
             for (int i = 0; i < listRankJsonData.Count; ++i)
             {
-                cGuildRankingData temp = new cGuildRankingData();
-                temp.BuildMemberRankData(listRankJsonData[i]);
+                cGuildRankingData rankingData = new cGuildRankingData();
+                rankingData.BuildMemberRankData(listRankJsonData[i]);
 
                 // When a row has the same rank_point as the one before, it takes that row's rank,
                 // so ties share a rank; for points 500, 500, 300 with ranks 1, 2, 3 the result is
@@ -189,12 +189,12 @@ public class cGuildRankingManager
                 if (0 < m_listCurrentMemberRanking.Count)
                 {
                     // 현재 데이터의 랭킹 포인트와 이전에 빌드된 데이터의 랭킹 포인트가 동일하면 이전 데이터의 랭킹을 삽입한다.
-                    if (temp.rank_point == m_listCurrentMemberRanking[m_listCurrentMemberRanking.Count - 1].rank_point)
+                    if (rankingData.rank_point == m_listCurrentMemberRanking[m_listCurrentMemberRanking.Count - 1].rank_point)
                     {
-                        temp.rank = m_listCurrentMemberRanking[m_listCurrentMemberRanking.Count - 1].rank;
+                        rankingData.rank = m_listCurrentMemberRanking[m_listCurrentMemberRanking.Count - 1].rank;
                     }
                 }
-                m_listCurrentMemberRanking.Add(temp);
+                m_listCurrentMemberRanking.Add(rankingData);
             }
         }
     }
@@ -210,18 +210,18 @@ public class cGuildRankingManager
             JsonData listRankJsonData = json_data["guild_members_rank_list"];
             for (int i = 0; i < listRankJsonData.Count; ++i)
             {
-                cGuildRankingData temp = new cGuildRankingData();
-                temp.BuildMemberRankData(listRankJsonData[i]);
+                cGuildRankingData rankingData = new cGuildRankingData();
+                rankingData.BuildMemberRankData(listRankJsonData[i]);
 
                 if (0 < m_listPastMemberRanking.Count)
                 {
                     // 현재 데이터의 랭킹 포인트와 이전에 빌드된 데이터의 랭킹 포인트가 동일하면 이전 데이터의 랭킹을 삽입한다.
-                    if (temp.rank_point == m_listPastMemberRanking[m_listPastMemberRanking.Count - 1].rank_point)
+                    if (rankingData.rank_point == m_listPastMemberRanking[m_listPastMemberRanking.Count - 1].rank_point)
                     {
-                        temp.rank = m_listPastMemberRanking[m_listPastMemberRanking.Count - 1].rank;
+                        rankingData.rank = m_listPastMemberRanking[m_listPastMemberRanking.Count - 1].rank;
                     }
                 }
-                m_listPastMemberRanking.Add(temp);
+                m_listPastMemberRanking.Add(rankingData);
             }
         }
     }
