@@ -231,17 +231,17 @@ public class cGuildStruggleManager
 	public List<cHeroInfo> GetTempHeroList(int grade_type)
 	{
 		List<cHeroInfo> list = new List<cHeroInfo>();
-		DataFormTempPostingHero temp = GameData.Instance.mTempPostingHero.Get(4 + grade_type);
-		if (temp == null)
+		DataFormTempPostingHero posting = GameData.Instance.mTempPostingHero.Get(4 + grade_type);
+		if (posting == null)
 			return list;
 
-		for (int i = 0; i < temp.heros.Length; ++i)
+		for (int i = 0; i < posting.heros.Length; ++i)
 		{
-			DataFormHero form = cDataUtil.GetDataFormHero(temp.heros[i]);
+			DataFormHero form = cDataUtil.GetDataFormHero(posting.heros[i]);
 			if (form == null)
 				continue;
 
-			cHeroInfo hero = new cHeroInfo(temp.heros[i], form);
+			cHeroInfo hero = new cHeroInfo(posting.heros[i], form);
 			hero.LevelInfo.Level = form.maxLv;
 			list.Add(hero);
 		}
