@@ -347,38 +347,38 @@ public class cHeroAdditiveManager
 
     public List<cAdditiveBase> GetBuffAdditiveList()
     {
-        List<cAdditiveBase> array = new List<cAdditiveBase>();
+        List<cAdditiveBase> buffList = new List<cAdditiveBase>();
         for (int i = 0; i < mAdditiveList.Count; i++)
         {
             if (mAdditiveList[i].Type == cAdditiveBase.EType.Buff)
             {
-                array.Add(mAdditiveList[i]);
+                buffList.Add(mAdditiveList[i]);
             }
         }
-        return array;
+        return buffList;
     }
 
     public List<cAdditiveBase> GetDebuffAdditiveList()
     {
-        List<cAdditiveBase> array = new List<cAdditiveBase>();
+        List<cAdditiveBase> debuffList = new List<cAdditiveBase>();
         for (int i = 0; i < mAdditiveList.Count; i++)
         {
             if (mAdditiveList[i].Type == cAdditiveBase.EType.DeBuff)
             {
-                array.Add(mAdditiveList[i]);
+                debuffList.Add(mAdditiveList[i]);
             }
         }
-        return array;
+        return debuffList;
     }
 
     public List<cAdditiveBase> GetAllAdditiveList()
     {
-        List<cAdditiveBase> array = new List<cAdditiveBase>();
+        List<cAdditiveBase> additiveList = new List<cAdditiveBase>();
         for (int i = 0; i < mAdditiveList.Count; i++)
         {
-            array.Add(mAdditiveList[i]);
+            additiveList.Add(mAdditiveList[i]);
         }
-        return array;
+        return additiveList;
     }
 
     /// <summary>
