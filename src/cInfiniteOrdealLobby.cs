@@ -99,13 +99,13 @@ public class cInfiniteOrdealLobby : cUIHeroManagementBaseByScene
 			return;
 		}
 		UnityEngine.GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_CommandFriendChoice");
-		UnityEngine.GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-		cCommandFriendChoice ui = gameObject.GetComponent<cCommandFriendChoice>();
+		UnityEngine.GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		cCommandFriendChoice ui = popupObject.GetComponent<cCommandFriendChoice>();
 		if (ui != null)
 		{
 			ui.setDataWithInfinite();
 		}
-		LocalDefine.WaitFrameDropWithTweenAutoTouchLock(gameObject, ui, true, delegate(ICreateListener a)
+		LocalDefine.WaitFrameDropWithTweenAutoTouchLock(popupObject, ui, true, delegate(ICreateListener a)
 		{
 		});
 		// The start request is sent only when the popup's battle button fires. On failure the
