@@ -310,8 +310,8 @@ public class cNewLandManager
 	public List<tNewLandPostingHeroInfo> GetLandPostHeroWithTempHero(List<tNewLandPostingHeroInfo> posting_hero_list, int land_type)
 	{
 		List<tNewLandPostingHeroInfo> list = new List<tNewLandPostingHeroInfo>(posting_hero_list);
-		DataFormTempPostingHero temp = GameData.Instance.mTempPostingHero.Get(land_type);
-		if (temp == null)
+		DataFormTempPostingHero posting = GameData.Instance.mTempPostingHero.Get(land_type);
+		if (posting == null)
 			return list;
 
 		bool has_leader = false;
@@ -321,18 +321,18 @@ public class cNewLandManager
 				has_leader = true;
 		}
 
-		for (int slot = 0; slot < temp.heros.Length; ++slot)
+		for (int slot = 0; slot < posting.heros.Length; ++slot)
 		{
 			if (list.Exists(obj => obj.slot_no == slot))
 				continue;
 
-			DataFormHero hero = cDataUtil.GetDataFormHero(temp.heros[slot]);
+			DataFormHero hero = cDataUtil.GetDataFormHero(posting.heros[slot]);
 			if (hero == null)
 				continue;
 
 			tNewLandPostingHeroInfo info = new tNewLandPostingHeroInfo();
 			info.slot_no = slot;
-			info.hero_info_no = temp.heros[slot];
+			info.hero_info_no = posting.heros[slot];
 			info.hero_level = hero.maxLv;
 			info.is_leader = (!has_leader && slot == 0) ? 1 : 0;
 			list.Add(info);
