@@ -619,8 +619,8 @@ public class cNormalBCLoader : cBattleControllerLoader
                 || heroList[i].hero_info_no == RED_DRAGON_INFO_NO 
                 || heroList[i].hero_info_no == BLUE_DRAGON_INFO_NO)
             {
-                DataFormHero temp = cDataUtil.GetDataFormHero(mTempBossInfoNo);
-                result += Mathf.FloorToInt(temp.huntExp * heroList[i].LevelInfo.Level * temp.huntExpRate * 0.01f * stageRate);
+                DataFormHero bossForm = cDataUtil.GetDataFormHero(mTempBossInfoNo);
+                result += Mathf.FloorToInt(bossForm.huntExp * heroList[i].LevelInfo.Level * bossForm.huntExpRate * 0.01f * stageRate);
             }
             else
             {
