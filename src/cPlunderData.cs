@@ -193,9 +193,9 @@ public class cPlunderData
 				JsonData list = json_data["mercenary_list"];
 				target_mer_list.Clear();
 				for(int i = 0;i < list.Count;i++ ){
-					tInfoList temp = new tInfoList();
-					temp.Build(list[i]);
-					target_mer_list.Add(temp);
+					tInfoList mercenary = new tInfoList();
+					mercenary.Build(list[i]);
+					target_mer_list.Add(mercenary);
 				}
 			}
 			public class tInfoList
