@@ -44,12 +44,12 @@ public class cPopupAskInsertJewel : PopupBase
     /// </summary>
     private void setItem(int index, DataFormItem form)
     {
-        cPopupAskInsertJewel.cUIAskInsertJewelItemInfo cUIAskInsertJewelItemInfo = (index != 0) ? this.src : this.dest;
-        if (form != null && cUIAskInsertJewelItemInfo != null)
+        cPopupAskInsertJewel.cUIAskInsertJewelItemInfo itemPanel = (index != 0) ? this.src : this.dest;
+        if (form != null && itemPanel != null)
         {
-            cUIAskInsertJewelItemInfo.mSprIcon.spriteName = form.icon;
-            cUIAskInsertJewelItemInfo.mLblName.text = form.name;
-            cUIAskInsertJewelItemInfo.mLblDesc.text = form.GetItemDesc(1);
+            itemPanel.mSprIcon.spriteName = form.icon;
+            itemPanel.mLblName.text = form.name;
+            itemPanel.mLblDesc.text = form.GetItemDesc(1);
         }
     }
 
