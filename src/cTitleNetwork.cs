@@ -1462,9 +1462,9 @@ public class cTitleNetwork : MonoBehaviour {
                     GameData.Instance.mCommand.ClearHaveList();
                     for (int i = 0; i < commandList.Count; ++i)
                     {
-                        DataFormCommand tmp = commandList[i];
-                        if (tmp.open_level <= userInfo.LordInfo.Level && tmp.money_type == 0)
-                            GameData.Instance.mCommand.Add_HaveList(tmp);
+                        DataFormCommand command = commandList[i];
+                        if (command.open_level <= userInfo.LordInfo.Level && command.money_type == 0)
+                            GameData.Instance.mCommand.Add_HaveList(command);
                     }
 
                     for (int i = 0; i < jsonPaidList.Count; i++)
