@@ -1092,9 +1092,9 @@ public class tTutoJumpingReward
         JsonData rewardList = data["reward_list"];
         for (int i = 0; i < rewardList.Count; i++)
         {
-            tRewardData temp = new tRewardData();
-            temp.Build(rewardList[i]);
-            reward_list.Add(temp);
+            tRewardData reward = new tRewardData();
+            reward.Build(rewardList[i]);
+            reward_list.Add(reward);
         }
     }
 
