@@ -111,12 +111,12 @@ public class cUIGuildRaidList : MonoBehaviour
     {
         // A fresh cRaidBossInfo replaces CurrentRaid, so only sequence, boss number and point cost
         // are set here; other fields stay at their defaults.
-        cRaidBossInfo temp = new cRaidBossInfo();
-        temp.raid_boss_seq = info.raid_boss_seq;
-        temp.boss_info_no = info.boss_info_no;
-        temp.need_point = info.need_guild_point;
+        cRaidBossInfo raidBossInfo = new cRaidBossInfo();
+        raidBossInfo.raid_boss_seq = info.raid_boss_seq;
+        raidBossInfo.boss_info_no = info.boss_info_no;
+        raidBossInfo.need_point = info.need_guild_point;
         
-        GlobalData.Instance.RaidInfo.CurrentRaid = temp;
+        GlobalData.Instance.RaidInfo.CurrentRaid = raidBossInfo;
 
         // Status 0 means the boss has not been summoned yet, so the prepare scene opens; any other
         // status goes straight to the team lobby.
