@@ -179,8 +179,8 @@ public class cUIGuildStruggleHistoryListItem : cUIScrollListBase
         // The elapsed seconds are turned into a DateTime, and its Day is used as the day count,
         // leaving 5 - Day, never below zero. For example, with Day equal to 2 the row shows 3 days
         // left.
-        System.DateTime DateTime = cTime.ToDateTime(cTime.Now_Unix - mHistoryData.play_dt);
-        int RemainDayCount = Mathf.Max(0, 5 - DateTime.Day);
+        System.DateTime elapsedTime = cTime.ToDateTime(cTime.Now_Unix - mHistoryData.play_dt);
+        int RemainDayCount = Mathf.Max(0, 5 - elapsedTime.Day);
 
         RemainDay.text = LocalDefine.GetConcatString(
             DataString.Get("UI_TEXT_REMAIN_TIME_DAY", "<>TIME<>", RemainDayCount.ToString()),
