@@ -1129,10 +1129,10 @@ public class cUIHeroDetailInfo_New : MonoBehaviour, IObserver {
 		}
 
 		int per = mHero.hero_data.levelUpExpRate;
-		float temp = per * 0.01f;
+		float exp_rate = per * 0.01f;
 		// Exp needed for the next level is the table value scaled by the hero's levelUpExpRate
 		// percent, floored. For example, 1000 at a rate of 150 gives 1500.
-		int hero_level_up_exp = Mathf.FloorToInt(GameData.Instance.mLevelUpExp.Get(mHero.LevelInfo.Level) * temp);
+		int hero_level_up_exp = Mathf.FloorToInt(GameData.Instance.mLevelUpExp.Get(mHero.LevelInfo.Level) * exp_rate);
 		
 		// mAccelator is reset to zero only in doReleaseLevelExp, so holding the button longer
 		// speeds the spend up to MAX_ACCELATOR.
