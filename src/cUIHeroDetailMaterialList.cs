@@ -113,12 +113,12 @@ public class cUIHeroDetailMaterialList : MonoBehaviour, IObserver
 
         mUIListItems = mScrollView.Init(mList.Count, (UIListItem item, int index) =>
         {
-            cUIScrollItemHeroUpgrade component = item.Target.GetComponent<cUIScrollItemHeroUpgrade>();
-            component.SetData(mList[index]);
+            cUIScrollItemHeroUpgrade scrollItem = item.Target.GetComponent<cUIScrollItemHeroUpgrade>();
+            scrollItem.SetData(mList[index]);
 
-            component.ClickCallback   = InsertMaterialItem;
-            component.PressCallback   = PressMaterialItem;
-            component.ReleaseCallback = ReleaseMaterialItem;
+            scrollItem.ClickCallback   = InsertMaterialItem;
+            scrollItem.PressCallback   = PressMaterialItem;
+            scrollItem.ReleaseCallback = ReleaseMaterialItem;
         });
 
         mScrollView.ScrollRatio = 0f;
