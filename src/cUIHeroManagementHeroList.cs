@@ -554,9 +554,9 @@ public class cUIHeroManagementHeroList : MonoBehaviour
 			// move behind the rest. For example, with types 0..4 the keys become 5,6,3,4,7, so
 			// type 2 (key 3) sorts before type 0 (key 5). The false flag means the order stays the
 			// same whichever direction the menu shows.
-			int item1 = s1.hero_data.battleType < 3 ? s1.hero_data.battleType + 5 : s1.hero_data.battleType;
-			int item2 = s2.hero_data.battleType < 3 ? s2.hero_data.battleType + 5 : s2.hero_data.battleType;
-			return ParseAlign(item1.CompareTo(item2), false);
+			int key1 = s1.hero_data.battleType < 3 ? s1.hero_data.battleType + 5 : s1.hero_data.battleType;
+			int key2 = s2.hero_data.battleType < 3 ? s2.hero_data.battleType + 5 : s2.hero_data.battleType;
+			return ParseAlign(key1.CompareTo(key2), false);
 		}
 	}
 	
@@ -570,9 +570,9 @@ public class cUIHeroManagementHeroList : MonoBehaviour
 		{
 			// The raw battleType is the key, so the lowest type leads. The order ignores the
 			// ascending or descending setting.
-			int item1 = s1.hero_data.battleType;
-			int item2 = s2.hero_data.battleType;
-			return ParseAlign(item1.CompareTo(item2), false);
+			int key1 = s1.hero_data.battleType;
+			int key2 = s2.hero_data.battleType;
+			return ParseAlign(key1.CompareTo(key2), false);
 		}
 	}
 	
@@ -586,9 +586,9 @@ public class cUIHeroManagementHeroList : MonoBehaviour
 		{
 			// Same rotation with a cut at 2: types 0 and 1 become 5 and 6, so the list starts at
 			// type 2. The order ignores the ascending or descending setting.
-			int item1 = s1.hero_data.battleType < 2 ? s1.hero_data.battleType + 5 : s1.hero_data.battleType;
-			int item2 = s2.hero_data.battleType < 2 ? s2.hero_data.battleType + 5 : s2.hero_data.battleType;
-			return ParseAlign(item1.CompareTo(item2), false);
+			int key1 = s1.hero_data.battleType < 2 ? s1.hero_data.battleType + 5 : s1.hero_data.battleType;
+			int key2 = s2.hero_data.battleType < 2 ? s2.hero_data.battleType + 5 : s2.hero_data.battleType;
+			return ParseAlign(key1.CompareTo(key2), false);
 		}
 	}
 	
@@ -602,9 +602,9 @@ public class cUIHeroManagementHeroList : MonoBehaviour
 		{
 			// Same rotation with a cut at 4: types 0..3 become 5..8, so type 4 leads. The order
 			// ignores the ascending or descending setting.
-			int item1 = s1.hero_data.battleType < 4 ? s1.hero_data.battleType + 5 : s1.hero_data.battleType;
-			int item2 = s2.hero_data.battleType < 4 ? s2.hero_data.battleType + 5 : s2.hero_data.battleType;
-			return ParseAlign(item1.CompareTo(item2), false);
+			int key1 = s1.hero_data.battleType < 4 ? s1.hero_data.battleType + 5 : s1.hero_data.battleType;
+			int key2 = s2.hero_data.battleType < 4 ? s2.hero_data.battleType + 5 : s2.hero_data.battleType;
+			return ParseAlign(key1.CompareTo(key2), false);
 		}
 	}
 	
@@ -618,9 +618,9 @@ public class cUIHeroManagementHeroList : MonoBehaviour
 		{
 			// Same rotation with a cut at 5: every type below 5 moves up by 5, so any type of 5 or
 			// more leads the list. The order ignores the ascending or descending setting.
-			int item1 = s1.hero_data.battleType < 5 ? s1.hero_data.battleType + 5 : s1.hero_data.battleType;
-			int item2 = s2.hero_data.battleType < 5 ? s2.hero_data.battleType + 5 : s2.hero_data.battleType;
-			return ParseAlign(item1.CompareTo(item2), false);
+			int key1 = s1.hero_data.battleType < 5 ? s1.hero_data.battleType + 5 : s1.hero_data.battleType;
+			int key2 = s2.hero_data.battleType < 5 ? s2.hero_data.battleType + 5 : s2.hero_data.battleType;
+			return ParseAlign(key1.CompareTo(key2), false);
 		}
 	}
 	
