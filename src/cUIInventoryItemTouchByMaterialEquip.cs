@@ -65,8 +65,8 @@ public class cUIInventoryItemTouchByMaterialEquip : PopupBase
 	{
 		this.mScrollView.Init(list.Count, delegate(UIListItem item, int index)
 		{
-			cMonBookGetInfoBtn component = item.Target.GetComponent<cMonBookGetInfoBtn>();
-			component.setData(list[index]);
+			cMonBookGetInfoBtn getInfoButton = item.Target.GetComponent<cMonBookGetInfoBtn>();
+			getInfoButton.setData(list[index]);
 		});
 		// The list starts scrolled to the top each time it is rebuilt.
 		this.mScrollView.ScrollRatio = 0f;
@@ -91,7 +91,7 @@ public class cUIInventoryItemTouchByMaterialEquip : PopupBase
 		else
 		{
 			GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_ChoiceMakeRecipe");
-			GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+			GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
 		}
 	}
 }
