@@ -41,7 +41,7 @@ public class cUIInventoryItemTouchByStrengthenStone : PopupBase
 	private void DoExchangeStrengthenStone()
 	{
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_ExchangeItemShop");
-		GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+		GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
 	}
 
 	private void DoStrength()
@@ -49,8 +49,8 @@ public class cUIInventoryItemTouchByStrengthenStone : PopupBase
 		GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_HeroDetailHeroUpgrade_New");
 		// The upgrade popup is added with no parent, unlike the other popups, which attach under
 		// the popup event handler.
-		GameObject gameObject = NGUITools.AddChild(null, popupPrefab);
-		cPopupHeroDetailHeroUpgrade_New component = gameObject.GetComponent<cPopupHeroDetailHeroUpgrade_New>();
-		component.setData_NoneBase();
+		GameObject popupObject = NGUITools.AddChild(null, popupPrefab);
+		cPopupHeroDetailHeroUpgrade_New upgradePopup = popupObject.GetComponent<cPopupHeroDetailHeroUpgrade_New>();
+		upgradePopup.setData_NoneBase();
 	}
 }
