@@ -37,11 +37,11 @@ public class cUIMissionOverkill : cUIMissionBase
     {
         if (param is cOverKillDamageParam)
         {
-            cOverKillDamageParam cOverKillDamageParam = param as cOverKillDamageParam;
+            cOverKillDamageParam overkillParam = param as cOverKillDamageParam;
             // Only overkill damage from the user's team is counted.
-            if (cOverKillDamageParam.Team.IsUserTeam)
+            if (overkillParam.Team.IsUserTeam)
             {
-                this.SetDamage((int)cOverKillDamageParam.Damage);
+                this.SetDamage((int)overkillParam.Damage);
             }
         }
     }
