@@ -71,9 +71,9 @@ public class cUIReclaimMessageInfo : PopupBase
 				if (result == cNewLandManager.EResult.Success)
 				{
 					GameObject popupPrefab = LocalDefine.GetPopupPrefab("Popup_Plunder_Land_Search_By_LocalOccupy_New");
-					GameObject gameObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
-					cUIOccupyTargetInfo component = gameObject.GetComponent<cUIOccupyTargetInfo>();
-					component.SetReclaimData(this.mReclaimLandInfo);
+					GameObject popupObject = NGUITools.AddChild(UICamera.popupEventHandler.gameObject, popupPrefab);
+					cUIOccupyTargetInfo occupyTargetInfo = popupObject.GetComponent<cUIOccupyTargetInfo>();
+					occupyTargetInfo.SetReclaimData(this.mReclaimLandInfo);
 				}
 			});
 		}
