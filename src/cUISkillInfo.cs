@@ -102,25 +102,25 @@ public class cUISkillInfo : MonoBehaviour
         List<DataFormSkill> actives = new List<DataFormSkill>();
         List<DataFormSkill> passives = new List<DataFormSkill>();
         DataFormSkill leader = null;
-        DataFormSkill temp = null;
+        DataFormSkill skill = null;
 
         if (mTooltipsEnabled == null || mTooltipsEnabled.Length == 0) initTooltipsEnabled();
 
         for (int i = 0; i < list.Count; i++)
         {
-            temp = skills.Get(list[i].skillInfoNo);
+            skill = skills.Get(list[i].skillInfoNo);
             // Only one leader skill is kept; if several are listed, the last one wins.
-            if (temp.type == _dSKILL_TYPE_LEADER)
+            if (skill.type == _dSKILL_TYPE_LEADER)
             {
-                leader = temp;
+                leader = skill;
             }
-            else if (temp.type == _dSKILL_TYPE_ACTIVE)
+            else if (skill.type == _dSKILL_TYPE_ACTIVE)
             {
-                actives.Add(temp);
+                actives.Add(skill);
             }
-            else if (temp.type == _dSKILL_TYPE_PASSIVE)
+            else if (skill.type == _dSKILL_TYPE_PASSIVE)
             {
-                passives.Add(temp);
+                passives.Add(skill);
             }
         }
 

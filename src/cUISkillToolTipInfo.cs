@@ -51,25 +51,25 @@ public class cUISkillToolTipInfo : MonoBehaviour
         List<DataFormSkill> actives = new List<DataFormSkill>();
         List<DataFormSkill> passives = new List<DataFormSkill>();
         DataFormSkill leader = null;
-        DataFormSkill temp = null;
+        DataFormSkill skill = null;
 
         // Clears the flags first, so skills from an earlier hero do not count as filled.
         for (int i = 0; i < TooltipsEnabled.Length; i++) TooltipsEnabled[i] = false;
 
         for (int i = 0; i < list.Count; i++)
         {
-            temp = skills.Get(list[i].skillInfoNo);
-            if (temp.type == _dSKILL_TYPE_LEADER)
+            skill = skills.Get(list[i].skillInfoNo);
+            if (skill.type == _dSKILL_TYPE_LEADER)
             {
-                leader = temp;
+                leader = skill;
             }
-            else if (temp.type == _dSKILL_TYPE_ACTIVE)
+            else if (skill.type == _dSKILL_TYPE_ACTIVE)
             {
-                actives.Add(temp);
+                actives.Add(skill);
             }
-            else if (temp.type == _dSKILL_TYPE_PASSIVE)
+            else if (skill.type == _dSKILL_TYPE_PASSIVE)
             {
-                passives.Add(temp);
+                passives.Add(skill);
             }
         }
 
