@@ -385,24 +385,24 @@ public class cUIStageInfo : cUIStageInfoBase
 	/// </summary>
 	public static List<int> GetMonsters( int waveCnt , int[] waveNo)
 	{
-		List<int> temp = new List<int> ();
+		List<int> monsters = new List<int> ();
 		
 		for( int i = 0 ; i < waveCnt ; i++ )
 		{
 			//wave 정보 가저온다.
-			DataFormWave tempWave = GameData.Instance.mWaves.GetWave(waveNo[i]);
+			DataFormWave wave = GameData.Instance.mWaves.GetWave(waveNo[i]);
 
-			for (int j = 0; j < tempWave.mons.Length; j++)
+			for (int j = 0; j < wave.mons.Length; j++)
 			{
-				int monster = tempWave.mons[j];
-				if( monster != 0 && !temp.Contains( monster ))
+				int monster = wave.mons[j];
+				if( monster != 0 && !monsters.Contains( monster ))
 				{
-					temp.Add( monster );
+					monsters.Add( monster );
 				}
 			}
 		}
 		
-		return temp;
+		return monsters;
 	}
 
 
