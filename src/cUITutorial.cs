@@ -115,15 +115,15 @@ public class cUITutorial : MonoBehaviour
 
     public static void ClearTutoPopup()
     {
-        cUITutorial[] temp = gPopupTutoList.ToArray();
+        cUITutorial[] popups = gPopupTutoList.ToArray();
 
         gPopupTutoList.Clear();
 
-        for(int i = 0; i < temp.Length; ++i)
+        for(int i = 0; i < popups.Length; ++i)
         {
-            if (temp[i] == null) continue;
+            if (popups[i] == null) continue;
 
-            temp[i].doClose();
+            popups[i].doClose();
         }
     }
 
@@ -322,12 +322,12 @@ public class cUITutorial : MonoBehaviour
 
     void calcScreenSize()
     {
-        Vector2 tmp = NGUITools.screenSize;
+        Vector2 screenSize = NGUITools.screenSize;
 
         UIRoot root = NGUITools.GetRoot(this.gameObject).GetComponent<UIRoot>();
 
         // Width comes from the camera aspect times the UIRoot manual height, so it is in UI units,
-        // not pixels; the tmp value read above is not used.
+        // not pixels; the screenSize value read above is not used.
         mScreenHeight = root.manualHeight;
         mScreenWidth = TutoCamera.aspect * mScreenHeight;
     }
@@ -390,10 +390,10 @@ public class cUITutorial : MonoBehaviour
         {
             if (mTutoData[i].command == (int)ECommandType.Scenario)
             {
-                cStageEventManager temp = new cStageEventManager();
-                temp.Load(mTutoData[i].value);
-                temp.PreLoad();
-                mStageEventManager.Add(temp);
+                cStageEventManager eventManager = new cStageEventManager();
+                eventManager.Load(mTutoData[i].value);
+                eventManager.PreLoad();
+                mStageEventManager.Add(eventManager);
             }
         }
     }
@@ -860,9 +860,9 @@ public class cUITutorial : MonoBehaviour
             return;
         }
 
-        JsonData temp = res.ResultJson;
+        JsonData resultJson = res.ResultJson;
 
-        cDelegateManager.Instance.RunDelegate("tutorial_reward_delegate", true, new object[] { temp });
+        cDelegateManager.Instance.RunDelegate("tutorial_reward_delegate", true, new object[] { resultJson });
 
         next_step_callback(1);
     }
