@@ -151,7 +151,7 @@ public class cUIStageInfo : cUIStageInfoBase
             if (s1.form.item_type_no != s2.form.item_type_no)
                 return s1.form.item_type_no > s2.form.item_type_no ? -1 : 1;
 
-            if (s1.form.item_type_no == 1)
+            if (s1.form.item_type_no == Types.REWARD_TYPE_ITEM)
             {
                 DataFormItem item1 = GameData.Instance.mItems.Get(s1.form.item_info_no);
                 DataFormItem item2 = GameData.Instance.mItems.Get(s2.form.item_info_no);
