@@ -86,7 +86,6 @@ public class cUIGuildStruggleCityInfo : PopupBase
 
 		BuildOccupyingGuild();
 		BuildOccupyCandidateGuild();
-		BuildMyGuildRank();
 		BuildCityBuff();
 
 		// Runs last and may stop early at any missing table entry, leaving the icon as the prefab
@@ -191,9 +190,9 @@ public class cUIGuildStruggleCityInfo : PopupBase
 
 	private void BuildMyGuildRank()
 	{
-		// The rank is the zero-based position of the player's guild in castle_list, so index 0 is
-		// shown as rank 1; -1 means the guild is absent.
-		int my_rank = cGuildStruggleManager.Instance.Search.castle_list.FindIndex(a => a.guild_no == GlobalData.Instance.UserInfo.mGuildNo);
+		// The rank is the zero-based position of the player's guild in this castle's ranked guilds,
+		// so index 0 is shown as rank 1; -1 means the guild is absent or no rank data came.
+		int my_rank = t_castle_rank == null ? -1 : t_castle_rank.today_guild_list.FindIndex(a => a.guild_no == GlobalData.Instance.UserInfo.mGuildNo);
 
 		if (my_rank > -1)
 		{
@@ -250,6 +249,7 @@ public class cUIGuildStruggleCityInfo : PopupBase
 				CurrFirstGuildIcon.gameObject.SetActive(false);
 				CurrFirstGuildName.text = DataString.Get("UI_TEXT_GUILD_STRUGGLE_NO_CANDIDATE");
 			}
+			BuildMyGuildRank();
 		});
 	}
 

@@ -796,5 +796,20 @@ public class GuildStruggleSeasonTests : IClassFixture<GuildStruggleFixture>
         Assert.Equal(0, (int)mGame.Call(mGame.Account, ServerCmd.GUILD_STRUGGLE_CHECK_REWARD)["is_reward_flag"]);
     }
 
+    // A space held ranks the guild at its castle: the castle's info shows that rank.
+    [Fact]
+    public void TheCastlesInfoShowsTheGuildsRankThere()
+    {
+        Hold();
+        ToStruggle();
+        mGame.BeforeCountingHours();
+        mGame.Tap("OnEnterGuildStruggle");
+        mGame.WaitFor<cUIGuildStruggleMap>();
+        mGame.Tap("OnCityInfo");
+        var info = mGame.WaitFor<cUIGuildStruggleCityInfo>();
+        mGame.Frames(30);
+        Assert.Equal("Rank 1", info.MyGuildRank.text);
+    }
+
     static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 }
