@@ -30,8 +30,6 @@ public class cUIGuildStruggleCityItem : MonoBehaviour
 		CityName.text = mGuildCastleData.castle_name;
 
 		tGuildStruggleSearch search = cGuildStruggleManager.Instance.Search;
-		// search is already used here, before the null check below.
-		System.Collections.Generic.List<tGuildStruggleSearch.tCastleDataBase> occupy = search.GetOccypyingCastleData(mGuildCastleData.castle_info_no);
 		if (search == null)
 		{
 			GuildIcon.gameObject.SetActive(false);
@@ -40,6 +38,7 @@ public class cUIGuildStruggleCityItem : MonoBehaviour
 			obj_PlayerOccupiedIndicator.SetActive(false);
 			return;
 		}
+		System.Collections.Generic.List<tGuildStruggleSearch.tCastleDataBase> occupy = search.GetOccypyingCastleData(mGuildCastleData.castle_info_no);
 
 		if (occupy.Count > 0)
 		{
