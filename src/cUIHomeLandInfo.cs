@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Home base panel: shows the home land level, the reward gauge, and the reward button once the
-/// gauge is full.
+/// gauge is full or while a tutorial runs.
 /// </summary>
 public class cUIHomeLandInfo : MonoBehaviour 
 {
@@ -133,7 +133,7 @@ public class cUIHomeLandInfo : MonoBehaviour
 		}
 
 		// 光石が獲得できる
-		if( cNewLandManager.Instance.NewLandMyInfo.current_home_land_reward_sec >= cNewLandManager.Instance.NewLandMyInfo.home_land_reward_sec )
+		if( cTutorialManager.Instance.IsTutorial() || cNewLandManager.Instance.NewLandMyInfo.current_home_land_reward_sec >= cNewLandManager.Instance.NewLandMyInfo.home_land_reward_sec )
 		{
 			// 光石獲得ボタンを表示
 			this.RewardButton.SetActive( true );
