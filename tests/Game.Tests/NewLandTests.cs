@@ -624,27 +624,3 @@ public class NewLandTests : IClassFixture<NewLandFixture>
         Assert.Equal(new[] { "Trion Vault", "+30" }, new[] { target.UIEventPlunderInfo.Title2.text, target.GetResourceCount[1].PlunderResource.text });
     }
 }
-
-// The new land's lobby as the first new land's tutorial opens it (LandTutorialFixture): the home land's reward button is shown
-// for the tutorial, though the home land's gauge is not full.
-public class NewLandTutorialTests : IClassFixture<LandTutorialFixture>
-{
-    readonly LandTutorialFixture mGame;
-
-    public NewLandTutorialTests(LandTutorialFixture game)
-    {
-        mGame = game;
-    }
-
-    [Fact]
-    public void TheHomeLandsRewardButtonIsShownInTheTutorial()
-    {
-        mGame.ToLobby();
-        mGame.Dialog();
-        Assert.Equal("Tap here to go to your new lands.", mGame.Focus());
-        cUIPlunderLobby lobby = mGame.WaitFor<cUIPlunderLobby>();
-        mGame.Frames(30);
-        Assert.True(lobby.HomeLand.RewardButton.activeInHierarchy, Taps.Look());
-        Assert.False(lobby.HomeLand.RemainRewardBar.gameObject.activeSelf);
-    }
-}

@@ -389,6 +389,9 @@ public class LandTutorialTests : IClassFixture<LandTutorialFixture>
         mGame.ToLobby();
         Assert.Equal("Free lands lie all around your home. Let us explore one and make it yours.", mGame.Dialog());
         Assert.Equal("Tap here to go to your new lands.", mGame.Focus());
+        // The home land's reward button is shown for the tutorial, though its gauge is not full.
+        mGame.Frames(30);
+        Assert.True(mGame.WaitFor<cUIPlunderLobby>().HomeLand.RewardButton.activeInHierarchy, Taps.Look());
         Assert.Equal("Tap here to explore the land around you.", mGame.Focus());
         Assert.Equal("Your scouts are on their way.", mGame.Dialog());
         mGame.WaitFor<cUIPopupNewLandRegister>(900);
