@@ -14,7 +14,7 @@ public class DBReaderLord : DBReader<DataLord>
 			return false;
 		
 		//사용 x인 것은 넘어감
-		if(arr[13] == "D")
+		if(arr[15] == "D")
 			return true;
 		
 		DataFormLord data = new DataFormLord();

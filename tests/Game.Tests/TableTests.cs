@@ -21,6 +21,16 @@ public class TableTests
     }
 
     [Fact]
+    public void LordRowsMarkedDeletedAreLeftOutOfTheLordChoice()
+    {
+        var lords = new DataLord();
+        new DBReaderLord(lords).Load(new TextAsset(
+            "1000|1|1|1|0|Lord A|60|0|0|100|0|0|0|1001|Kept|0\r\n1009|2|1|2|0|Lord Z|60|0|0|100|0|0|0|1002|Gone|D\r\n"));
+        Assert.Equal(new[] { 1000 }, lords.toList().ConvertAll(l => l.lordInfoNo));
+        Assert.Equal(1001, lords.GetLord(1000).ippn_hero_info_no);
+    }
+
+    [Fact]
     public void TextsFillTheirPlaceholdersAndPickTheKoreanParticle()
     {
         new DBReaderString(GameData.Instance.mString).Load(new TextAsset(
