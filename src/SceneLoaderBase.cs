@@ -1210,6 +1210,7 @@ public class SceneLoaderBase : MonoBehaviour
 
             GlobalData.Instance.RaidInfo.GuildRaidBossListAll = new List<cGuildRaidBossListAllInfo>();
             GlobalData.Instance.RaidInfo.OtherRaidBossListAll = new List<cOtherRaidBossListAllInfo>();
+            GlobalData.Instance.RaidInfo.ReservedOtherRaidBossListAll = new List<cReservedOtherBossListAllInfo>();
             GlobalData.Instance.RaidInfo.AllRaidBossList = new List<cRaidBossListBase>();
 
             LitJson.JsonData json_list;
