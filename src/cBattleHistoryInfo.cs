@@ -113,10 +113,6 @@ public class cBattleHistoryInfo
             this.event_pvp_defense_user_rank = Util.ParseInt(data["event_pvp_defense_user_rank"]);
         }
 
-        // This runs before sequence is read, so it passes whatever sequence was already held, not
-        // the new one. BuildForNewLand does this in the reverse order.
-        GlobalData.Instance.BattleSimulateGASData.SetSimulateData(random_seed, attacker_replay_info, defender_replay_info, sequence);
-        
         // The sequence is optional; when it is present, the buff levels and replay version are
         // filled from it.
         if (((IDictionary)data).Contains("sequence"))
@@ -125,6 +121,9 @@ public class cBattleHistoryInfo
 
             BuildSequenceData();
         }
+
+        // Runs after the sequence is read, so the newly parsed sequence is the one passed on.
+        GlobalData.Instance.BattleSimulateGASData.SetSimulateData(random_seed, attacker_replay_info, defender_replay_info, sequence);
         
         return true;
 	}
