@@ -233,6 +233,8 @@ public class cCustomPrefs
     /// </summary>
 	public static void DeleteAll()
     {
+        gIsChangedUserData = true;
+        gIsChangedGlobalData = true;
         cCustomPrefsStorage.Instance.UserPrefData.Clear();
         cCustomPrefsStorage.Instance.GlobalPrefData.Clear();
     }
