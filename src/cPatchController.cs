@@ -215,28 +215,30 @@ public class cPatchController : MonoBehaviour
 
 	void Update ()
 	{
-		if (mIsComplete == false && mPatchList != null 
-			&& mCurrentDownloadIndex >= mPatchList.Count && mCompressList.Count == 0) {
-			mIsComplete = true;
+		lock (mDicRunCompress) {
+			if (mIsComplete == false && mPatchList != null 
+				&& mCurrentDownloadIndex >= mPatchList.Count && mCompressList.Count == 0) {
+				mIsComplete = true;
+				
+				mSubject.Notify (new cPatchCompleteParam ());
+				
+				System.GC.Collect ();
+			}
 			
-			mSubject.Notify (new cPatchCompleteParam ());
-			
-			System.GC.Collect ();
-		}
-		
-		if (mCompressList.Count > 0 && mDicRunCompress.Count < MaxThread) {
-			DecompressData compress_data = mCompressList[0];
-			mCompressList.Remove (compress_data);
-			
-			saveBundle (compress_data.patchInfo.GetPath (), compress_data.byteData, (is_success_thread) => {
-				if (is_success_thread)
-				{
-					compress_data.patchInfo.SetPatch (false);
-					SavePatchFile ();
-				}
-				else
-					mCompressList.Add (compress_data);
-			});
+			if (mCompressList.Count > 0 && mDicRunCompress.Count < MaxThread) {
+				DecompressData compress_data = mCompressList[0];
+				mCompressList.Remove (compress_data);
+				
+				saveBundle (compress_data.patchInfo.GetPath (), compress_data.byteData, (is_success_thread) => {
+					if (is_success_thread)
+					{
+						compress_data.patchInfo.SetPatch (false);
+						SavePatchFile ();
+					}
+					else
+						mCompressList.Add (compress_data);
+				});
+			}
 		}
 	}
 
@@ -299,7 +301,7 @@ public class cPatchController : MonoBehaviour
 			}
 		} else {
 			DecompressData decompressData = new DecompressData (item, www.bytes);
-			mCompressList.Add (decompressData);
+			lock (mDicRunCompress) mCompressList.Add (decompressData);
 			
 			callback.Invoke (true, string.Empty);
 		}
@@ -438,8 +440,10 @@ public class cPatchController : MonoBehaviour
 		} catch (System.Exception) {
 
 		} finally {
-			mDicRunCompress.Remove (path);
-			save_patch_callback.Invoke(l_bIsSuccess);
+			lock (mDicRunCompress) {
+				mDicRunCompress.Remove (path);
+				save_patch_callback.Invoke(l_bIsSuccess);
+			}
 		}
 	}
 }
