@@ -217,7 +217,7 @@ public class cPatchController : MonoBehaviour
 	{
 		lock (mDicRunCompress) {
 			if (mIsComplete == false && mPatchList != null 
-				&& mCurrentDownloadIndex >= mPatchList.Count && mCompressList.Count == 0) {
+				&& mCurrentDownloadIndex >= mPatchList.Count && mCompressList.Count == 0 && mDicRunCompress.Count == 0) {
 				mIsComplete = true;
 				
 				mSubject.Notify (new cPatchCompleteParam ());
