@@ -303,7 +303,7 @@ namespace GameServer
 			foreach (string[] f in Rows("lord_info"))
 			{
 				int no;
-				if (f.Length == 16 && f[13] != "D" && int.TryParse(f[0], out no)) lords.Add(no);
+				if (f.Length == 16 && f[15] != "D" && int.TryParse(f[0], out no)) lords.Add(no);
 			}
 			return lords;
 		}
