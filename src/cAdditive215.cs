@@ -5,13 +5,13 @@ public class cAdditive215 : cAdditiveNone
 	public override void Add (params object[] param)
 	{	
 		base.Add (param);
-		// The value is cast to int after scaling, and Remove applies the same cast.
-		AdditiveReceiver.status.AdditiveStatus.CAST_RATE += (int)(Value*0.01f);
+		// Value is a percent: 20 takes 0.2 off the cast-time multiplier, and Remove gives it back.
+		AdditiveReceiver.status.AdditiveStatus.CAST_RATE += Value*0.01f;
 	}
 	
 	public override void Remove ()
 	{
 		base.Remove ();
-		AdditiveReceiver.status.AdditiveStatus.CAST_RATE -= (int)(Value*0.01f);
+		AdditiveReceiver.status.AdditiveStatus.CAST_RATE -= Value*0.01f;
 	}	
 }

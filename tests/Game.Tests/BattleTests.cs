@@ -19,12 +19,6 @@ public class BattleTests
         foreach (var single in new[] { typeof(GlobalData).GetField("gInstance", BindingFlags.NonPublic | BindingFlags.Static),
                                        typeof(cPlacementGroupManager).GetField("mManager", BindingFlags.NonPublic | BindingFlags.Static) })
             single.SetValue(null, null);
-        if (Program.Prepare() == null)
-        {
-            // Built outside the repo (artifacts folder): the repo's data/ is beside this file's folder.
-            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "..", "data"));
-            Scenes.Fill();
-        }
         LoadTables();
 
         // The player's colosseum party (the social group): heroes 1001..1005 at level 20.
@@ -51,6 +45,33 @@ public class BattleTests
         cBattleRandom.SetRandomSeed(2);
         Simulate(30, false, out win);
         Assert.False(win, "level 20 beat level 30");
+    }
+
+    // Rules of the battle core on their own: heroes from the tables, as a simulated battle holds them.
+    [Fact]
+    public void BattleRulesHold()
+    {
+        LoadTables();
+        GlobalData.Instance.SetSimulateBattleState();
+        try
+        {
+            // A cast-time cut of 20 makes the hero cast in 0.8 of the time, and its removal gives the time back.
+            cHeroInfo caster = Fighter();
+            var cut = new cAdditive215 { Value = 20, AdditiveReceiver = caster, AdditiveInfoForm = new DataFormAdditiveInfo() };
+            cut.Add();
+            Assert.Equal(0.8f, caster.status.CAST_RATE, 3);
+            cut.Remove();
+            Assert.Equal(1f, caster.status.CAST_RATE, 3);
+        }
+        finally
+        {
+            GlobalData.Instance.EndSimulateBattleState();
+        }
+    }
+
+    static cHeroInfo Fighter()
+    {
+        return new cHeroInfo(0, GameData.Instance.mHeros.GetHero(1001));
     }
 
     // One colosseum battle against an enemy party of the given level; returns its history (each turn and the HP after it).
@@ -101,6 +122,12 @@ public class BattleTests
     // The tables (bundle "db") and the animation clips a simulation loads, from data/bundles, as the patch would have cached them.
     static void LoadTables()
     {
+        if (Program.Prepare() == null)
+        {
+            // Built outside the repo (artifacts folder): the repo's data/ is beside this file's folder.
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "..", "data"));
+            Scenes.Fill();
+        }
         string root = Path.Combine(Path.GetTempPath(), "battle-" + Path.GetRandomFileName());
         foreach (string type in new[] { "db", "animations" })
         {
