@@ -199,7 +199,7 @@ public abstract class cBattleCommandBase : cFakeMonoBehaviour {
             if( skill.AIType == cBattleSkill.EAIType.CancelDebuff ) {
                 for (int cnt = 0; cnt < heroList.Count; cnt++) {
                     cHeroInfo aHero = heroList[cnt];
-                    if( selectedHero == null || selectedHero.HeroAdditiveManager.BuffCount < aHero.HeroAdditiveManager.BuffCount ) {
+                    if( selectedHero == null || selectedHero.HeroAdditiveManager.DebuffCount < aHero.HeroAdditiveManager.DebuffCount ) {
                         selectedHero = aHero;
                     }
                 }

@@ -56,12 +56,20 @@ public class BattleTests
         try
         {
             // A cast-time cut of 20 makes the hero cast in 0.8 of the time, and its removal gives the time back.
-            cHeroInfo caster = Fighter();
+            cHeroInfo caster = Fighter(), cleansed = Fighter();
             var cut = new cAdditive215 { Value = 20, AdditiveReceiver = caster, AdditiveInfoForm = new DataFormAdditiveInfo() };
             cut.Add();
             Assert.Equal(0.8f, caster.status.CAST_RATE, 3);
             cut.Remove();
             Assert.Equal(1f, caster.status.CAST_RATE, 3);
+
+            // A cleanse (ally skill of the CancelDebuff kind) aims at the ally with the most debuffs, not the most buffs.
+            caster.HeroAdditiveManager.Add(new cAdditive215 { Type = cAdditiveBase.EType.Buff, AdditiveReceiver = caster });
+            cleansed.HeroAdditiveManager.Add(new cAdditive215 { Type = cAdditiveBase.EType.DeBuff, AdditiveReceiver = cleansed });
+            var command = RuntimeHelpers.GetUninitializedObject(typeof(cBattleCommandSkill));
+            Assert.Same(cleansed, typeof(cBattleCommandBase).GetMethod("getMainTargetFromList", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(command, new object[] { new Cleanse(caster), new List<cHeroInfo> { caster, cleansed } }));
+
         }
         finally
         {
@@ -72,6 +80,15 @@ public class BattleTests
     static cHeroInfo Fighter()
     {
         return new cHeroInfo(0, GameData.Instance.mHeros.GetHero(1001));
+    }
+
+    // An ally skill that lifts debuffs from one target.
+    class Cleanse : cBattleSkill
+    {
+        public Cleanse(cHeroInfo commander) : base(commander, null) { }
+        public override EAIType AIType { get { return EAIType.CancelDebuff; } }
+        public override ETarget Target { get { return ETarget.Ally; } }
+        public override ESkillRange SkillRange { get { return ESkillRange.Single; } }
     }
 
     // One colosseum battle against an enemy party of the given level; returns its history (each turn and the HP after it).
