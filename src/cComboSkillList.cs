@@ -66,8 +66,8 @@ public class cComboSkillList
                             if (comboSkill[j].combo_count < ret.combo_count)
                             {
                                 comboSkill[j] = ret;
-                                ret = null;
                             }
+                            ret = null;
                             break;
                         }
                     }

@@ -70,9 +70,18 @@ public class BattleTests
             Assert.Same(cleansed, typeof(cBattleCommandBase).GetMethod("getMainTargetFromList", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(command, new object[] { new Cleanse(caster), new List<cHeroInfo> { caster, cleansed } }));
 
+            // Of two combos on the same battle type that the party meets, only the one asking for more heroes is kept.
+            var party = new List<cHeroInfo> { caster, cleansed };
+            int type = (int)caster.BattleType;
+            GameData.Instance.mComboSkill.Add(new DataFormComboSkill { skillInfoNo = 99001, type = (int)cBattleSkill.ESkillTriggerKind.ComboByBattleType, combo_count = 2, combo_hero1_no = type });
+            GameData.Instance.mComboSkill.Add(new DataFormComboSkill { skillInfoNo = 99002, type = (int)cBattleSkill.ESkillTriggerKind.ComboByBattleType, combo_count = 1, combo_hero1_no = type });
+            Assert.Equal(new[] { 99001 }, Array.FindAll(cComboSkillList.GetSkillList(party), no => no > 99000));
         }
         finally
         {
+            var rows = (Dictionary<int, DataFormComboSkill>)typeof(DataComboSkill).GetField("list", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameData.Instance.mComboSkill);
+            rows.Remove(99001);
+            rows.Remove(99002);
             GlobalData.Instance.EndSimulateBattleState();
         }
     }
