@@ -69,7 +69,7 @@ namespace PP
 			_pp = pp;
 			_layer = layer;
 			// Tangents are kept only for materials whose shader name contains "PP/ADV".
-			_useAdvanceShader = _layer.Mat.shader.name.Contains ("PP/ADV");
+			_useAdvanceShader = material.shader.name.Contains ("PP/ADV");
 		}
 
 		public bool UseAdvanceShader 
