@@ -33,10 +33,10 @@ public class cParticleSystemLoopManager : MonoBehaviour
         if (particleSystem != null)
         {
             particleSystem.loop = loop;
-            // Custom type only stops through TryForceClose; a zero time never schedules a stop.
-            if (looping_type == LoopingType.Time && force_close_time > 0.0f)
-                Invoke("ForceClose", force_close_time);
         }
+        // Custom type only stops through TryForceClose; a zero time never schedules a stop.
+        if (looping_type == LoopingType.Time && force_close_time > 0.0f)
+            Invoke("ForceClose", force_close_time);
 
     }
 

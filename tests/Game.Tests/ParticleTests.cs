@@ -23,4 +23,24 @@ public class ParticleTests
         Assert.Empty(layer.Emitter.ActiveNodes);
         Assert.False(effect.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void ChildSystemsStopLoopingAtTheCloseTime()
+    {
+        FrameLoop.Reset();
+        var effect = new GameObject("effect");
+        effect.SetActive(false);
+        var manager = effect.AddComponent<cParticleSystemLoopManager>();
+        manager.children_ctrl = true;
+        manager.force_close_time = 1f;
+        var child = new GameObject("spark").AddComponent<ParticleSystem>();
+        child.transform.parent = effect.transform;
+        child.duration = 1f;
+        effect.SetActive(true);
+        child.Play();
+
+        FrameLoop.Run(30, 0.1f);
+        Assert.False(child.isPlaying);
+    }
+
 }
