@@ -34,7 +34,7 @@ public class cCombineMesh : MonoBehaviour {
 				combine [length].transform = mesh_filter [i].transform.localToWorldMatrix;
 				length ++;
 			}
-			mesh_filter [i].gameObject.SetActive (true);
+			mesh_filter [i].gameObject.SetActive (false);
 		}
 		//get meshrender & mat
 		MeshRenderer renderer = target.GetComponent<MeshRenderer> ();

@@ -43,4 +43,22 @@ public class ParticleTests
         Assert.False(child.isPlaying);
     }
 
+    [Fact]
+    public void MergedMeshesHideTheirSources()
+    {
+        FrameLoop.Reset();
+        var background = new GameObject("background").AddComponent<cCombineMesh>();
+        var parts = new GameObject[2];
+        for (int i = 0; i < parts.Length; i++)
+        {
+            parts[i] = new GameObject("part" + i);
+            parts[i].transform.parent = background.transform;
+            parts[i].AddComponent<MeshFilter>().sharedMesh = new Mesh();
+            parts[i].AddComponent<MeshRenderer>();
+        }
+
+        background.Merge();
+        Assert.True(GameObject.Find("auto_build_background").transform.Find("background").gameObject.activeSelf);
+        Assert.All(parts, p => Assert.False(p.activeSelf));
+    }
 }
