@@ -557,6 +557,8 @@ public class cPlacementGroupManager
     /// <summary>
     /// If the current sort number has no entry, an empty team is added and the first entry in
     /// dictionary order is returned. The current index is switched to that entry's key as well.
+    /// The infinite modes' teams 6 and 7 follow the core type, not the current index, so there
+    /// the new team itself is returned and the current index is kept.
     /// </summary>
     public cGroupInfo getCurrentGroupInfo()
     {
@@ -568,6 +570,8 @@ public class cPlacementGroupManager
         catch (System.Exception)
         {
             mGroupInfo.Add(sort_no, new cGroupInfo(sort_no, -1, -1, -1, -1, -1, -1));
+            if (sort_no == INFINITE_ORDEAL_1 || sort_no == INFINITE_CHALLENGE_1)
+                return mGroupInfo[sort_no];
             cGroupInfo group_info = null;
             foreach (KeyValuePair<int, cGroupInfo> values in mGroupInfo)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -179,6 +180,29 @@ public class BattleJobTests : IClassFixture<BattleJobFixture>
         Assert.Equal(1, a.FieldRewardsTaken[101]);
         var shown = BattleJobTests.Find<cUIPopupSimpleRewardAlram>();
         if (shown != null) mGame.Tap("doClose");
+    }
+
+    [Fact]
+    public void TheOrdealTeamMadeOnFirstUseKeepsTheChosenTeam()
+    {
+        // The teams as a new process holds them before the party list: 1 to 5, the ordeal's (6) not made yet.
+        var manager = typeof(cPlacementGroupManager).GetField("mManager", BindingFlags.NonPublic | BindingFlags.Static);
+        object teams = manager.GetValue(null);
+        ECoreType core = GlobalData.Instance.CoreType;
+        int chosen = cPlacementGroupManager.Instance.getCurrentGroupIndexToSortNo();
+        try
+        {
+            manager.SetValue(null, null);
+            GlobalData.Instance.CoreType = ECoreType.InfiniteOrdeal;
+            Assert.Equal(cPlacementGroupManager.INFINITE_ORDEAL_1, cPlacementGroupManager.Instance.getCurrentGroupInfo().mSortNo);
+            GlobalData.Instance.CoreType = core;
+            Assert.Equal(chosen, cPlacementGroupManager.Instance.getCurrentGroupIndexToSortNo());
+        }
+        finally
+        {
+            manager.SetValue(null, teams);
+            GlobalData.Instance.CoreType = core;
+        }
     }
 }
 
