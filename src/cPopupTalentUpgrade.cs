@@ -236,6 +236,7 @@ public class cPopupTalentUpgrade : PopupBase
             if (is_success && TalentUpgradeSuccessCallback != null)
                 TalentUpgradeSuccessCallback();
         };
+        Protocol.TalentApply ( (int)GlobalData.Instance.UserInfo.TalentSectionManager.CurrentSection, GlobalData.Instance.UserInfo.TalentSectionManager.CurrentTalentList, new tNetworkReceiver ( this, ResultTalentSave, cNetworkManager.ERetryType.ForceRetry ) );
     }
 
     void ResultTalentSave ( tResult res, cNetworkManager.NextQueueDelegate next_step_callback )

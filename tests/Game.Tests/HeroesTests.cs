@@ -157,6 +157,11 @@ public class HeroesTests : IClassFixture<HeroesFixture>
         mGame.Tap("OkClick");
         mGame.Tap("OkClick");
         Assert.Contains(mGame.Account.Talents, t => t.Section == section);
+        // One more point on the picked talent through its upgrade popup: saved at once.
+        mGame.Tap("OnUpgradeButton");
+        mGame.WaitFor<cPopupTalentUpgrade>();
+        mGame.Tap("OnUpgradeButton");
+        Assert.Equal(2, mGame.Account.Talents.Single(t => t.Section == section).Count);
         mGame.Tap("doInitTalentPoint");
         mGame.WaitFor<cPopupTalentInit>();
         mGame.Tap("OnInitButton");
