@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The player: past the menu locks and the colosseum's stage, the colosseum's tutorial done, five level-20 heroes in the first,
-// colosseum and tower parties, sixty stars.
+// colosseum and tower parties (the leader in a coat), sixty stars.
 // The other players: two accounts the server registered first, each with five level-1 heroes, that entered the colosseum
 // (ranks 1 and 2) and joined the running event before the player; a third with a hero in no party.
 public class PvpFixture : LobbyFixture
@@ -28,6 +28,7 @@ public class PvpFixture : LobbyFixture
         }
         a.Tutorials.UnionWith(new[] { 11106, 11107 });
         Team(a, 19000, 1, 2, 6, 7);
+        a.Costumes.Add(new GameServer.Account.Costume { No = 1, InfoNo = 9101, HeroNo = 9101 });     // the leader's coat
     }
 
     // From the Lobby to the colosseum's lobby. The colosseum asks for Riverlands' secret stage open, which the client knows once
@@ -312,6 +313,7 @@ public class PvpTests : IClassFixture<PvpFixture>
         mGame.Tap("doMatch");
         Fight(() => Find<cUIFriendMatchPopupBase>() != null);
         Assert.NotNull(Find<cUIFriendMatchWinPopup>());
+        Assert.Equal("face_1001", Find<cUIFriendMatchInfo>().RightIcon.mainTexture.name);    // the rival's leader's own face, not the coat
         Assert.True(Find<cBattleController>().Core.EnemyTeam.IsAllDead);
         Assert.InRange(cBattleTimer.ElapseTime, 1f, cDataUtil.GetConstant("colosseum_play_time"));
         Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(cFriendMatchBCLoader)));
