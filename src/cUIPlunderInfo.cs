@@ -53,7 +53,7 @@ public class cUIPlunderInfo : MonoBehaviour {
 
 		RightName.text = nick;
 		RightScore.text = cont.ToString();
-		RightIcon.mainTexture = Util.getFaceTex(heroData, hero.CostumeInfo.costume_info_no);
+		RightIcon.mainTexture = Util.getFaceTex(heroData);
 	}
 
 	public void UpdateGauge( bool immediately )
