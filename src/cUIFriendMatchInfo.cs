@@ -49,7 +49,6 @@ public class cUIFriendMatchInfo : MonoBehaviour
 
 		data = cDataUtil.GetDataFormHero(leader_no_right);
 		this.RightName.text = friend_nick;
-		// The right icon takes its costume number from the friend's leader hero.
 		this.RightIcon.mainTexture = Util.getFaceTex(data, friend_info.LeaderHero.CostumeInfo.costume_info_no);
 	}
 
