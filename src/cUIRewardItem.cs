@@ -51,7 +51,7 @@ public class cUIRewardItem : cUIScrollListBase
 				this.form_hero = GameData.Instance.mHeros.GetHero(rewardInfo.item_info_no);
 				if (this.form_hero != null) 
 				{
-					rewardNameAndDesc = LocalDefine.GetConcatString("<ffff00>", form_hero.face ,"\n<ffffff>", form_hero.mDesc);
+					rewardNameAndDesc = LocalDefine.GetConcatString("<ffff00>", form_hero.name ,"\n<ffffff>", form_hero.mDesc);
 				}
 				break;
 		}
