@@ -55,8 +55,7 @@ public class cUIStageInfoRewardItem : cUIScrollListBase
 			form_hero = GameData.Instance.mHeros.GetHero(info.item_info_no);
 			if ( form_hero != null )
             {
-				// For heroes the first line shows the face field rather than a name.
-				sRet = "<ffff00>" + form_hero.face +
+				sRet = "<ffff00>" + form_hero.name +
 					   "\n<ffffff>" + form_hero.mDesc;
             }
 			break;
