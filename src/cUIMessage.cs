@@ -701,13 +701,16 @@ public class cUIMessage : cPopupBaseListener
 		switch (status)
 		{
 			case 200:
-				// The row is removed only from its own tab's list, which is the message tab here.
+				// The row is removed from its own tab's list, which is the message tab here, and from ALL,
+				// which also lists a text that names a reward.
 				mLists[mChooseMessageListItem.mTab].Remove(mChooseMessageListItem.mMessageItem);
+				mLists[_dALL].Remove(mChooseMessageListItem.mMessageItem);
 
 				// 로컬(client) 저장버전으로 교체
 				cNavigationManager.Instance.SaveLocalNewContent(cNavNewContentManager.EContent.Message);
 
 				initScrollView(mChooseMessageListItem.mTab);
+				initScrollView(_dALL);
 				updateNewContent();
 
 				next_step_callback(1);

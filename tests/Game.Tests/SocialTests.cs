@@ -74,7 +74,7 @@ public class SocialTests : IClassFixture<SocialFixture>
     [Fact]
     public void AMailsRewardIsTakenAndATextIsRead()
     {
-        mGame.Change(a => { a.SendMail(11, null, "A gift", 1, 20002, 2); a.SendMail(1, null, "Welcome", 0, 0, 0); });
+        mGame.Change(a => { a.SendMail(11, null, "A gift", 1, 20002, 2); a.SendMail(1, null, "Welcome", 0, 0, 0); a.SendMail(1, null, "A note", 1, 20002, 1); });
         int scrolls = Count(20002);
         mGame.Tap("doMessage");
         mGame.WaitFor<cUIMessage>();
@@ -94,6 +94,12 @@ public class SocialTests : IClassFixture<SocialFixture>
         mGame.Frames(30);
         Assert.DoesNotContain(Rows<cUIMessageListItem>(), r => r.mMessageItem.msg == "Welcome");
         Assert.DoesNotContain(mGame.Account.Mails, m => m.Msg == "Welcome");
+
+        // A text that names a reward is listed on the ALL tab too: deleted from the message tab, it leaves both.
+        Row<cUIMessageListItem>(r => r.mMessageItem.msg == "A note").SendMessage("doClick");
+        mGame.Frames(30);
+        mGame.Tap("doAll");
+        Assert.DoesNotContain(Rows<cUIMessageListItem>(), r => r.mMessageItem.msg == "A note");
     }
 
     [Fact]
