@@ -325,23 +325,25 @@ public class cPatchController : MonoBehaviour
 		if (mPatchInfoRoot == null)
 			return;
 
-		string file_path = PATCH_PATH;
-		if (File.Exists (file_path)) {
-			File.Delete (file_path);
+		lock (mDicRunCompress) {
+			string file_path = PATCH_PATH;
+			if (File.Exists (file_path)) {
+				File.Delete (file_path);
+			}
+
+			StringBuilder sb = new StringBuilder ();
+			JsonWriter writer = new JsonWriter (sb);
+
+			MakePatchJson (mPatchInfoRoot, writer);
+			string json_str = sb.ToString ();
+			string encript_str = Crypto.AES_encrypt (json_str, "PLACEHOLDER_PATCH_AES_KEY_32CHAR");
+
+			FileStream fs = new FileStream (file_path, FileMode.Create, FileAccess.Write);
+			StreamWriter sw = new StreamWriter (fs);
+			sw.Write (encript_str);
+			sw.Close ();
+			fs.Close ();
 		}
-
-		StringBuilder sb = new StringBuilder ();
-		JsonWriter writer = new JsonWriter (sb);
-
-		MakePatchJson (mPatchInfoRoot, writer);
-		string json_str = sb.ToString ();
-		string encript_str = Crypto.AES_encrypt (json_str, "PLACEHOLDER_PATCH_AES_KEY_32CHAR");
-
-		FileStream fs = new FileStream (file_path, FileMode.Create, FileAccess.Write);
-		StreamWriter sw = new StreamWriter (fs);
-		sw.Write (encript_str);
-		sw.Close ();
-		fs.Close ();
 	}
 
 	void MakePatchJson (PatchInfoBase root, JsonWriter writer)
