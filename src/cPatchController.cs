@@ -15,7 +15,7 @@ public class cPatchController : MonoBehaviour
 	public delegate void PatchPrepairDelegate (int patch_count);
 	public delegate void PatchListCheckResultDelegate (string text, string local_text);
 	public delegate void DownloadResultDelegate (bool result, string reason);
-	public delegate void SavePatchDelegate (bool is_success);
+	public delegate void SavePatchDelegate (bool is_success, string reason);
 
 	const int _dSERVER_TIME_OUT = 300;
 	const int MaxThread = 5;
@@ -66,6 +66,7 @@ public class cPatchController : MonoBehaviour
 	cPatchProgressParam mPatchProgress = null;
 	List<DecompressData> mCompressList = new List<DecompressData> ();
 	Dictionary<string, Thread> mDicRunCompress = new Dictionary<string, Thread> ();
+	cPatchDownloadErrorParam mExtractError = null;
 	cPatchExtractParam mPatchExtractParam = null;
 
 	public void AddObserver (IObserver observer)
@@ -109,6 +110,7 @@ public class cPatchController : MonoBehaviour
 	public void Prepair (string[] download_type, PatchPrepairDelegate callback)
 	{
 		mIsComplete = false;
+		mExtractError = null;
 
 		mPatchExtractParam = new cPatchExtractParam ();
 		
@@ -216,6 +218,12 @@ public class cPatchController : MonoBehaviour
 	void Update ()
 	{
 		lock (mDicRunCompress) {
+			if (mIsComplete == false && mExtractError != null) {
+				mIsComplete = true;
+
+				mSubject.Notify (mExtractError);
+			}
+
 			if (mIsComplete == false && mPatchList != null 
 				&& mCurrentDownloadIndex >= mPatchList.Count && mCompressList.Count == 0 && mDicRunCompress.Count == 0) {
 				mIsComplete = true;
@@ -229,14 +237,14 @@ public class cPatchController : MonoBehaviour
 				DecompressData compress_data = mCompressList[0];
 				mCompressList.Remove (compress_data);
 				
-				saveBundle (compress_data.patchInfo.GetPath (), compress_data.byteData, (is_success_thread) => {
+				saveBundle (compress_data.patchInfo.GetPath (), compress_data.byteData, (is_success_thread, reason) => {
 					if (is_success_thread)
 					{
 						compress_data.patchInfo.SetPatch (false);
 						SavePatchFile ();
 					}
 					else
-						mCompressList.Add (compress_data);
+						mExtractError = new cPatchDownloadErrorParam (compress_data.patchInfo, reason);
 				});
 			}
 		}
@@ -429,6 +437,7 @@ public class cPatchController : MonoBehaviour
 	void saveBundleThread (string path, byte[] data, SavePatchDelegate save_patch_callback)
 	{
 		bool l_bIsSuccess = false;
+		string l_sError = string.Empty;
 		try {
 			if (cPatchGroupManager.IsPatchGroup (path) == true) {
 				cPatchGroupManager.Extract (path, data);
@@ -439,12 +448,12 @@ public class cPatchController : MonoBehaviour
 				saveBundleFile (remove_comp_path, decompressData);
 			}
 			l_bIsSuccess = true;
-		} catch (System.Exception) {
-
+		} catch (System.Exception e) {
+			l_sError = e.Message;
 		} finally {
 			lock (mDicRunCompress) {
 				mDicRunCompress.Remove (path);
-				save_patch_callback.Invoke(l_bIsSuccess);
+				save_patch_callback.Invoke(l_bIsSuccess, l_sError);
 			}
 		}
 	}
