@@ -202,11 +202,11 @@ public class cStageEventComponentEffect : cStageEventComponent
 
 		if( sequence >= (int)LocalDefine.HeroPosition.EmemyMain && sequence <= (int)LocalDefine.HeroPosition.EmemySeason )
 		{
-			// Enemy slots reuse the ally sequence by subtracting EmemyMain, but the point is still
-			// converted with GetAllyPosition.
+			// Enemy slots reuse the ally sequence by subtracting EmemyMain, and the point is
+			// converted with GetEnemyPosition.
 			Point2D point = LocalDefine.GetHeroPositionBySequence((LocalDefine.HeroPosition)sequence-(int)LocalDefine.HeroPosition.EmemyMain);
 			cTeamInfo team = view.BattleController.Core.EnemyTeam;
-			return view.BattlePosition.GetAllyPosition(point.x,  point.y, team.FormationType);
+			return view.BattlePosition.GetEnemyPosition(point.x,  point.y, team.FormationType);
 		}
 
 		return view.BattlePosition.transform.position;
