@@ -333,7 +333,7 @@ public class cActorManager : MonoBehaviour
 		{
 			if (actor != null)
 			{
-				cPoolObjectTimer[] pools = actor.GetComponentsInChildren<cPoolObjectTimer>(true);
+				cPoolObject[] pools = actor.GetComponentsInChildren<cPoolObject>(true);
 				for (int i = 0; i < pools.Length; ++i)
 					pools[i].Complete();
 				
