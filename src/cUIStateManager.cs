@@ -148,6 +148,7 @@ public class cUIStateManager : PP.SingletonMonoBehaviour<cUIStateManager>
             if (currentState_ == newState) return;
 
 
+            bool pushed = false;
             if (currentState_ != null)
             {
                 currentState_.OnExit();
@@ -157,6 +158,7 @@ public class cUIStateManager : PP.SingletonMonoBehaviour<cUIStateManager>
                 if (StateCheck(currentState_))
                 {
                     restoreStack_.Push(currentState_);
+                    pushed = true;
                 }  
             }
 
@@ -193,9 +195,11 @@ public class cUIStateManager : PP.SingletonMonoBehaviour<cUIStateManager>
                     /// 비정상 종료가 될 수 있으므로..
                     /// 그 상황에서는 정상 진입을 함.. 근본 원인을 해결책잉 아님..
                     /// 다시 스택에 넣어주고,,
-                    restoreStack_.Pop();
+                    if (pushed)
+                        restoreStack_.Pop();
 
-                    currentState_.OnEnter();
+                    if (currentState_ != null)
+                        currentState_.OnEnter();
                 }
 
                 if(currentState_ != null)
