@@ -172,9 +172,8 @@ public class cUIStateManager : PP.SingletonMonoBehaviour<cUIStateManager>
             {
                 Log("GotoState scene load : " + newState.SceneName);
                 
-                // A state whose scene was loaded once before is not loaded again here, and its
-                // OnEnter is not called by this method.
-                if(!dict_LoadedScene.ContainsKey(newState))
+                // A state whose scene is still loaded from an earlier visit is not loaded again here.
+                if(!dict_LoadedScene.ContainsKey(newState) || !UnityEngine.SceneManagement.SceneManager.GetSceneByName(newState.SceneName).isLoaded)
                     StartCoroutine(LoadSceneAsync(newState, mode, OnCompleteLoadScene));
             }
 
