@@ -181,7 +181,10 @@ public class cUIStateManager : PP.SingletonMonoBehaviour<cUIStateManager>
             if (sameScene)
             {
                 Log("GotoState state id : " + newState.ID);
+                cUIState oldState = currentState_;
                 bool bRes = newState.OnEnter();
+                // An OnEnter that switched to another state itself has already made that one current.
+                if (currentState_ != oldState) return;
 
                 if (bRes)
                 {

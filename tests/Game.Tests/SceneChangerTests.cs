@@ -23,4 +23,14 @@ public class SceneChangerTests
         Assert.Equal(SceneLevel.LOBBY, SceneChanger.Instance.getNextScene());
         SceneChanger.CurrentScene = null;
     }
+
+    // The UI state machine's start state passes straight on to the intro within its own entry: the intro is then current.
+    [Fact]
+    public void StartStatePassesOnToTheIntro()
+    {
+        FrameLoop.Reset();
+        cUIStateManager manager = cUIStateManager.Instance;
+        manager.GotoStatewCustomSceneName(STATE_ID.START, UnityEngine.SceneManagement.LoadSceneMode.Single, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal(STATE_ID.INTRO, manager.CurrentState.ID);
+    }
 }
