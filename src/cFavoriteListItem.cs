@@ -22,6 +22,11 @@ public class cFavoriteListItem : MonoBehaviour, IObserver
         SetActiveUI();
 	}
 
+	void OnDestroy()
+	{
+		cFavoritesManager.Instance.RemoveObserver( this );
+	}
+
     /// <summary>
     /// 영웅 즐겨찾기 타입을 내 즐겨찾기로 추가합니다.
     /// </summary>

@@ -36,6 +36,11 @@ public class cFavoritesManager
 		mSubject.Attach(observer);
 	}
 
+	public void RemoveObserver(IObserver observer)
+	{
+		mSubject.Deatch(observer);
+	}
+
 	/// <summary>
 	/// The open favorites popup follows the changes like the rows do.
 	/// </summary>
