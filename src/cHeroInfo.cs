@@ -2434,6 +2434,9 @@ public class cHeroInfo
 	
 	public class CompareHeroInfoRandom : IComparer<cHeroInfo>		// 비교합니다.
 	{
+		// A random order for each sort (one comparer a sort) that holds for every pair within it.
+		private int mSeed = UnityEngine.Random.Range(int.MinValue, int.MaxValue);
+
 		public int Compare(cHeroInfo s1, cHeroInfo s2)
 		{
 			int val = cTutorialCustomFucntions.TutorialHeroManagementCompare(s1, s2);
@@ -2445,11 +2448,7 @@ public class cHeroInfo
 			val = ExploreCompare(s1, s2);
 			if (val != 0)	return val;
 			
-			// The result is random on every call, so the comparison is inconsistent and the
-			// resulting order varies between sorts.
-			float value = UnityEngine.Random.value;
-			if (value < 0.5f)	return -1;
-			return 1;
+			return (s1.hero_no ^ mSeed).CompareTo(s2.hero_no ^ mSeed);
 		}
 	}
 	#endregion	
