@@ -924,8 +924,7 @@ public class cHeroStatus
 
 	public void MakeHud(long val, bool isCri = false) {
 		cActor actor = mHero.ActorManager.GetActor(mHero);
-		// A missing actor passes this check, but the position lookup below then dereferences it.
-		if (actor != null && actor.gameObject != null && !actor.gameObject.activeInHierarchy) {
+		if (actor == null || (actor.gameObject != null && !actor.gameObject.activeInHierarchy)) {
 			return;
 		}
 
@@ -948,7 +947,7 @@ public class cHeroStatus
 		}
 
 		cActor actor = mHero.ActorManager.GetActor(mHero);
-		if (actor != null && actor.gameObject != null && !actor.gameObject.activeInHierarchy) { return; }
+		if (actor == null || (actor.gameObject != null && !actor.gameObject.activeInHierarchy)) { return; }
 
 		UnityEngine.GameObject obj = cObjectPoolManager.Instance.Get("NewHUDRoot");
 		obj.SetActive(true);
@@ -977,7 +976,7 @@ public class cHeroStatus
 		}
 
 		cActor actor = mHero.ActorManager.GetActor(mHero);
-		if (actor != null && actor.gameObject != null && !actor.gameObject.activeInHierarchy) {
+		if (actor == null || (actor.gameObject != null && !actor.gameObject.activeInHierarchy)) {
 			return;
 		}
 
@@ -998,7 +997,7 @@ public class cHeroStatus
 
 		cActor actor = mHero.ActorManager.GetActor(mHero);
 
-		if (actor != null && actor.gameObject != null && !actor.gameObject.activeInHierarchy) {
+		if (actor == null || (actor.gameObject != null && !actor.gameObject.activeInHierarchy)) {
 			return;
 		}
 
@@ -1019,7 +1018,7 @@ public class cHeroStatus
 
 		cActor actor = mHero.ActorManager.GetActor(mHero);
 
-		if (actor != null && actor.gameObject != null && !actor.gameObject.activeInHierarchy) {
+		if (actor == null || (actor.gameObject != null && !actor.gameObject.activeInHierarchy)) {
 			return;
 		}
 
